@@ -1,0 +1,122 @@
+using System;
+using JetBrains.Collections;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Diagnostics;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Base;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rd.Util;
+using JetBrains.Serialization;
+
+// MelbeTra disable RedundantNameQualifier
+// MelbeTra disable InconsistentNaming
+// MelbeTra disable CheckNamespace
+// MelbeTra disable UnusedParameter.Local
+// MelbeTra disable RedundantUsingDirective
+
+namespace JetBrains.Rider.Sqlproj.Worker.Frontend.Generated {
+	/// <summary>
+	/// Concrete deploy-script operation for publishing. Its wire layout must match the peer's model
+	/// exactly, field for field, or reads on the other side misalign.
+	/// </summary>
+	public sealed class RdGenerateDeployScriptForPublish : RdGenerateDeployScript
+	{
+		/// <summary>
+		/// Private constructor used by Read, so the reactive parts decoded from the wire are passed
+		/// in rather than created fresh.
+		/// </summary>
+		private RdGenerateDeployScriptForPublish(RdProperty<string?> result, Guid id, Guid? parentId, string name, RdOperationEnvironment environment, RdProperty<RdOperationStatus> status, RdProperty<DateTime> startTime, RdProperty<DateTime> endTime, RdList<RdOperationOutput> output) : base(result, id, parentId, name, environment, status, startTime, endTime, output)
+		{
+		}
+		
+		/// <summary>
+		/// Public constructor for a new operation. It creates fresh, unbound reactive parts for
+		/// result, status, times and output, and the two DateTime properties share one serializer
+		/// pair. The 1L passed to RdList is its starting version.
+		/// </summary>
+		public RdGenerateDeployScriptForPublish(Guid id, Guid? parentId, string name, RdOperationEnvironment environment) : this(new RdProperty<string?>(Serializers.ReadString, Serializers.WriteString), id, parentId, name, environment, new RdProperty<RdOperationStatus>(ReadRdOperationStatus, WriteRdOperationStatus), new RdProperty<DateTime>(Serializers.ReadDateTime, Serializers.WriteDateTime), new RdProperty<DateTime>(Serializers.ReadDateTime, Serializers.WriteDateTime), new RdList<RdOperationOutput>(RdOperationOutput.Read, RdOperationOutput.Write, 1L)) {}
+		
+		/// <summary>
+		/// Prints every field in the same order as the wire layout. Reactive fields are printed
+		/// through their backing properties.
+		/// </summary>
+		public override void Print(PrettyPrinter printer)
+		{
+			printer.Println("RdGenerateDeployScriptForPublish (");
+			using (printer.IndentCookie()) {
+				printer.Print("result = "); _Result.PrintEx(printer); printer.Println();
+				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
+				printer.Print("parentId = "); ParentId.PrintEx(printer); printer.Println();
+				printer.Print("name = "); Name.PrintEx(printer); printer.Println();
+				printer.Print("environment = "); Environment.PrintEx(printer); printer.Println();
+				printer.Print("status = "); _Status.PrintEx(printer); printer.Println();
+				printer.Print("startTime = "); _StartTime.PrintEx(printer); printer.Println();
+				printer.Print("endTime = "); _EndTime.PrintEx(printer); printer.Println();
+				printer.Print("output = "); _Output.PrintEx(printer); printer.Println();
+			}
+			printer.Print(")");
+		}
+		
+		public override string ToString()
+		{
+			var printer = new SingleLinePrettyPrinter();
+			Print(printer);
+			return printer.ToString();
+		}
+		
+		/// <summary>
+		/// Reading must follow Write's order exactly: RdId first, then result, id, parentId, name,
+		/// environment, status, startTime, endTime and output. Reordering either side breaks every
+		/// message.
+		/// </summary>
+		public new static CtxReadDelegate<RdGenerateDeployScriptForPublish> Read = (ctx, reader) =>
+		{
+			var _id = RdId.Read(reader);
+			var _result = RdProperty<string?>.Read(ctx, reader, Serializers.ReadString, Serializers.WriteString);
+			var id = reader.ReadGuid();
+			var parentId = ReadGuidNullable(ctx, reader);
+			var name = reader.ReadString();
+			var environment = RdOperationEnvironment.Read(ctx, reader);
+			var status = RdProperty<RdOperationStatus>.Read(ctx, reader, ReadRdOperationStatus, WriteRdOperationStatus);
+			var startTime = RdProperty<DateTime>.Read(ctx, reader, Serializers.ReadDateTime, Serializers.WriteDateTime);
+			var endTime = RdProperty<DateTime>.Read(ctx, reader, Serializers.ReadDateTime, Serializers.WriteDateTime);
+			var output = RdList<RdOperationOutput>.Read(ctx, reader, RdOperationOutput.Read, RdOperationOutput.Write);
+			// WithId restores the identity read at the start so the rebuilt object binds to the
+			// same remote entity.
+			return new RdGenerateDeployScriptForPublish(_result, id, parentId, name, environment, status, startTime, endTime, output).WithId(_id);
+		};
+		
+		/// <summary>
+		/// Nullable Guid reader. It uses a presence flag, so a null parentId round-trips as null
+		/// rather than as an empty Guid.
+		/// </summary>
+		public new static CtxReadDelegate<Guid?> ReadGuidNullable = SerializersEx.NullableStruct<Guid>(Serializers.ReadGuid);
+		
+		public new static CtxReadDelegate<RdOperationStatus> ReadRdOperationStatus = new CtxReadDelegate<RdOperationStatus>(Serializers.ReadEnum<RdOperationStatus>);
+
+		/// <summary>
+		/// Mirror of Read. Any field added here must be added to Read in the same position.
+		/// </summary>
+		public new static CtxWriteDelegate<RdGenerateDeployScriptForPublish> Write = (ctx, writer, value) =>
+		{
+			value.RdId.Write(writer);
+			RdProperty<string?>.Write(ctx, writer, value._Result);
+			writer.Write(value.Id);
+			WriteGuidNullable(ctx, writer, value.ParentId);
+			writer.Write(value.Name);
+			RdOperationEnvironment.Write(ctx, writer, value.Environment);
+			RdProperty<RdOperationStatus>.Write(ctx, writer, value._Status);
+			RdProperty<DateTime>.Write(ctx, writer, value._StartTime);
+			RdProperty<DateTime>.Write(ctx, writer, value._EndTime);
+			RdList<RdOperationOutput>.Write(ctx, writer, value._Output);
+		};
+		
+		public new static CtxWriteDelegate<Guid?> WriteGuidNullable = SerializersEx.NullableStruct<Guid>(Serializers.WriteGuid);
+		
+		public new static CtxWriteDelegate<RdOperationStatus> WriteRdOperationStatus = new CtxWriteDelegate<RdOperationStatus>(Serializers.WriteEnum<RdOperationStatus>);
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Rider.SqlProj.Worker.Models;
+
+public enum RdSqlProjectFileType
+{
+  Script,
+  XmlSchemaCollection 
+}

@@ -1,0 +1,8 @@
+namespace Rider.SqlProj.Worker.Projects.References;
+
+internal interface ISqlProjectReference
+{
+  string Path { get; }
+  
+  SqlProject From { get; }
+}

@@ -1,0 +1,81 @@
+using System;
+using JetBrains.Rider.Model;
+using Microsoft.Data.Tools.Schema.Sql.Compare.Schema;
+using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
+using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare.DataModel;
+
+namespace Rider.SqlProj.Worker.SchemaComparison.Translators
+{
+  public static class SchemaDiffInclusionStateTranslator
+  {
+    /// <summary>
+    /// Error and Ignore collapse into None, so the front end sees only three explicit states
+    /// besides None.
+    /// </summary>
+    public static RdSchemaCompareDiffInclusionState ToRd(this SchemaDiffInclusionState inclusionState)
+    {
+      switch (inclusionState)
+      {
+        case SchemaDiffInclusionState.ExplicitInclude:
+          return RdSchemaCompareDiffInclusionState.ExplicitInclude;
+        case SchemaDiffInclusionState.ExplicitExclude:
+          return RdSchemaCompareDiffInclusionState.ExplicitExclude;
+        case SchemaDiffInclusionState.ImplicitInclude:
+          return RdSchemaCompareDiffInclusionState.ImplicitInclude;
+        case SchemaDiffInclusionState.None:
+        case SchemaDiffInclusionState.Error:
+        case SchemaDiffInclusionState.Ignore:
+          return RdSchemaCompareDiffInclusionState.None;
+        default:
+          throw new ArgumentOutOfRangeException(nameof(inclusionState), inclusionState, null);
+      }
+    }
+
+    public static RdSchemaCompareUpdateType ToRd(this SchemaUpdateType schemaUpdateType)
+    {
+      switch (schemaUpdateType)
+      {
+        case SchemaUpdateType.UpdateTarget:
+          return RdSchemaCompareUpdateType.UpdateTarget;
+        case SchemaUpdateType.UpdateProject:
+          return RdSchemaCompareUpdateType.UpdateProject;
+        case SchemaUpdateType.AllowDatabaseUpdate:
+          return RdSchemaCompareUpdateType.AllowDatabaseUpdate;
+        case SchemaUpdateType.AllowDatabaseDropUpdate:
+          return RdSchemaCompareUpdateType.AllowDatabaseDropUpdate;
+        case SchemaUpdateType.AllowObjectDeletes:
+          return RdSchemaCompareUpdateType.AllowObjectDeletes;
+        default:
+          throw new ArgumentOutOfRangeException(nameof(schemaUpdateType), schemaUpdateType, null);
+      }
+    }
+
+    /// <summary>
+    /// Casting through int relies on both enums sharing the same numeric values; a value added to
+    /// one side only maps to an undefined member instead of failing.
+    /// </summary>
+    public static RdSchemaCompareGroupBySetting ToRd(this SchemaCompareGroupBySetting groupBySetting)
+    {
+      return (RdSchemaCompareGroupBySetting) (int) groupBySetting;
+    }
+
+    public static SchemaCompareGroupBySetting FromRd(this RdSchemaCompareGroupBySetting groupBySetting)
+    {
+      return (SchemaCompareGroupBySetting) (int) groupBySetting;
+    }
+
+    /// <summary>
+    /// Same numeric-value cast as the group-by mapping, so progress codes must stay aligned on both
+    /// sides.
+    /// </summary>
+    public static RdProgressCode ToRd(this ProgressCode progressCode)
+    {
+      return (RdProgressCode)(int)progressCode;
+    }
+
+    public static RdSchemaCompareNodeDefinitionScripts ToRd(this ObjectCreationScripts objectCreationScripts)
+    {
+      return new RdSchemaCompareNodeDefinitionScripts(objectCreationScripts.SourceScript, objectCreationScripts.TargetScript);
+    }
+  }
+}

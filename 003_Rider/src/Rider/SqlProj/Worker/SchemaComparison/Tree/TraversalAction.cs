@@ -1,0 +1,7 @@
+namespace Rider.SqlProj.Worker.SchemaComparison.Tree;
+
+public enum TraversalAction
+{
+  Continue,
+  SkipChildren,
+}

@@ -1,0 +1,8 @@
+namespace Rider.SqlProj.Worker.SchemaComparison.Tree;
+
+internal enum VisibilityChangeAction
+{
+  Added,
+  Removed,
+  None
+}

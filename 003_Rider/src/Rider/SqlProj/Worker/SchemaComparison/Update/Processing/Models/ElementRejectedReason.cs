@@ -1,0 +1,17 @@
+namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models;
+
+internal enum ElementRejectedReason
+{
+  NoOwner, 
+  NotScriptable, 
+  BuiltIn, 
+  External, 
+  Composing, 
+  ParentDecorator, 
+  Encrypted, 
+  WillBeInlined, 
+  NotSuitable, 
+  CounterpartNotFound,
+  Error,
+  AlreadyProcessed
+}

@@ -1,0 +1,31 @@
+using JetBrains.Platform.RdFramework.Base;
+using JetBrains.Platform.RdFramework.Impl;
+using JetBrains.Platform.RdFramework.Tasks;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.Platform.RdFramework;
+using JetBrains.Platform.RdFramework.Util;
+using JetBrains.Platform.RdFramework.Text;
+using JetBrains.Annotations;
+using JetBrains.Platform.RdFramework.Base;
+using JetBrains.Platform.RdFramework.Impl;
+using JetBrains.Platform.RdFramework.Tasks;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.Platform.RdFramework;
+using JetBrains.Platform.RdFramework.Util;
+using JetBrains.Platform.RdFramework.Text;
+
+namespace JetBrains.Rider.Model.HotReloadAgentModel {
+	#region RdXamlHotReloadNotificationCode
+	
+	/// <summary>
+	/// Status codes for live reloading of UI markup. The numeric values follow declaration order,
+	/// so appending keeps existing values stable, while reordering changes what each value means on
+	/// both sides of the protocol.
+	/// </summary>
+	public enum RdXamlHotReloadNotificationCode {
+		AgentStartFailed, ApplyFailed, ApplySucceeded, Disabled, PageReloadFailed, ValidationFailed, AgentInitializationTimeout
+	}
+	#endregion
+}

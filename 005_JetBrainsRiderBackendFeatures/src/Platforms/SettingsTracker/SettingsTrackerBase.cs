@@ -1,0 +1,58 @@
+using JetBrains.Annotations;
+using JetBrains.Application.DataContext;
+using JetBrains.Application.Settings;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.DataContext;
+
+namespace JetBrains.Rider.Backend.Features.Platforms.SettingsTracker
+{
+  /// <summary>
+  /// Reads one setting value either with no context (shell) or bound to the current solution
+  /// instance.
+  /// </summary>
+  public abstract class SettingsTrackerBase<T>
+  {
+    [NotNull] private readonly ISettingsStore mySettingsStore;
+    [NotNull] private readonly SolutionInstanceSettingsTracker mySolutionInstanceSettingsTracker;
+
+    public Lifetime Lifetime { get; }
+
+    [NotNull] public ISimpleSignal HasChanged { get; }
+
+    [CanBeNull]
+    public T ForShell
+    {
+      get
+      {
+        // An empty custom context range reads only the settings that do not depend on a solution.
+        IContextBoundSettingsStore contextBoundSettingsStore = mySettingsStore.BindToContextTransient(
+          ContextRange.Custom(
+            (l, contexts) => contexts.Empty,
+            (l, contexts) => contexts.Empty)
+          );
+        return GetSettingsValueFromStore(contextBoundSettingsStore, null);
+      }
+    }
+
+    [CanBeNull]
+    public T ForSolution
+    {
+      get
+      {
+        ISolution solutionOrNull = mySolutionInstanceSettingsTracker.Solution;
+        // Returns default when no solution instance has its settings loaded yet, or after it has
+        // closed.
+        if (solutionOrNull == null)
+          return default(T);
+        IContextBoundSettingsStore contextBoundSettingsStore = mySettingsStore.BindToContextTransient(
+          ContextRange.Smart(solutionOrNull.ToDataContext())
+          );
+        return GetSettingsValueFromStore(contextBoundSettingsStore, solutionOrNull);
+      }
+    }
+
+    protected abstract T GetSettingsValueFromStore(IContextBoundSettingsStore store, ISolution solution);
+  }
+}

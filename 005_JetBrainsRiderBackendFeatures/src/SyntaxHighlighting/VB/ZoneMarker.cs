@@ -1,0 +1,13 @@
+using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.MelbeTra.Psi.VB;
+
+namespace JetBrains.Rider.Backend.Features.SyntaxHighlighting.VB
+{
+  /// <summary>
+  /// Components in this namespace load only when the VB language zone is active.
+  /// </summary>
+  [ZoneMarker]
+  public class ZoneMarker : IRequire<ILanguageVBZone>
+  {
+  }
+}

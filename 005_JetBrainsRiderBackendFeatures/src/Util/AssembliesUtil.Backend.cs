@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using JetBrains.Lifetimes;
+using JetBrains.Metadata.Access;
+using JetBrains.Metadata.Reader.API;
+using JetBrains.Metadata.Utils;
+using JetBrains.Util;
+using JetBrains.Util.Extension;
+
+namespace JetBrains.Rider.Backend.Features.Util
+{
+  public static class AssembliesUtil
+  {
+    /// <summary>
+    /// Walks references from the root assembly names and returns the simple names of all loaded,
+    /// non-framework assemblies, resolved from the folder of the given assembly.
+    /// </summary>
+    public static List<string> GetAllAssemblyDependencies(
+      Lifetime lifetime, Assembly thisAssembly, Func<VirtualFileSystemPath, bool> isFrameworkAssembly,
+      params string[] rootAssemblies)
+    {
+      var referencingAssembly = thisAssembly.GetPath().Parent;
+      var referenceResolver = new AssemblyResolverOnFolders(MetadataProviderFactory.DefaultProvider,
+        referencingAssembly.ToVirtualFileSystemPath());
+
+      using var loader = new MetadataLoader(MetadataProviderFactory.DefaultProvider,
+        referenceResolver, hasRuntimePack: false, hasRuntimeIndependentPack: true);
+
+      var processedAssemblies = new HashSet<string>();
+      var assembliesToProcess = rootAssemblies.Select(AssemblyNameInfo.Parse).ToList();
+
+      while (!assembliesToProcess.IsEmpty())
+      {
+        // Checked every iteration so a cancelled lifetime stops a long walk by throwing.
+        lifetime.ThrowIfNotAlive();
+
+        var assemblyNameInfo = assembliesToProcess.Pop();
+
+        // Deduplicates by simple name, so different versions of the same assembly are processed
+        // once.
+        if (processedAssemblies.Contains(assemblyNameInfo.Name))
+          continue;
+
+        var assembly = loader.TryLoad(assemblyNameInfo, JetFunc<AssemblyNameInfo>.True, true);
+        // Unresolvable assemblies are skipped silently, along with their references.
+        if (assembly == null)
+          continue;
+
+        var psi = assembly.Location?.AssemblyPhysicalPath;
+        // Framework assemblies are excluded and their references are not followed.
+        if (psi != null && isFrameworkAssembly(psi))
+          continue;
+
+        processedAssemblies.Add(assemblyNameInfo.Name);
+        assembliesToProcess.AddRange(assembly.ReferencedAssembliesNames);
+      }
+
+      return processedAssemblies.ToList();
+    }
+  }
+}

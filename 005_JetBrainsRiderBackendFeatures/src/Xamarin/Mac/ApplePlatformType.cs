@@ -1,0 +1,7 @@
+namespace JetBrains.Rider.Backend.Features.Xamarin.Mac
+{
+  public enum ApplePlatformType
+  {
+    iOS, tvOS, watchOS, MacOS
+  }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DPA.Core.DataCollector.Dal.Sql
+{
+  /// <summary>
+  /// Value equality covers both fields, so repeats on one thread compare equal.
+  /// </summary>
+  public readonly record struct CommandError(uint ThreadId, Guid CommandId);
+} // namespace DPA.Core.DataCollector.Dal.Sql

@@ -1,0 +1,12 @@
+using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.ProjectModel;
+
+namespace DPA.Core.SolutionComponents.DPA;
+
+/// <summary>
+/// Loads these components only when both the DPA zone and the project model zone are active.
+/// </summary>
+[ZoneMarker]
+public class ZoneMarker : IRequire<IDpaZone>, IRequire<IProjectModelZone>
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace JetBrains.ClrStack.Worker;
+
+/// <summary>
+/// Carries the PID of the process that exited.
+/// </summary>
+public class ProcessHasExitedException : Exception
+{
+    public long Pid { get; }
+}

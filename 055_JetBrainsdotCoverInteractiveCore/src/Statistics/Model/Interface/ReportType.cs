@@ -1,0 +1,14 @@
+namespace JetBrains.dotCover.Interactive.Core.Statistics.Model.Interface
+{
+  /// <summary>
+  /// Defines the set of report types.
+  /// </summary>
+  public enum ReportType
+  {
+    Html,
+    Json,
+    Xml,
+    DetailedXml,
+    NDepend,
+  }
+}

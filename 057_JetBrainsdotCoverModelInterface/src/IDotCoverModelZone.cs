@@ -1,0 +1,14 @@
+using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.dotCover.Core.Platform.Zones;
+
+namespace JetBrains.dotCover.Model.Interface;
+
+[ZoneDefinition]
+public class IDotCoverModelZone : IZone, IRequire<IDotCoverFeatureZone>
+{
+}
+
+[ZoneMarker]
+public class ZoneMarker : IRequire<IDotCoverModelZone>
+{
+}

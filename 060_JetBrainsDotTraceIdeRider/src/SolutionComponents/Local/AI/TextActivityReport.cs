@@ -1,0 +1,81 @@
+using JetBrains.Rider.Model;
+
+namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
+{
+  /// <summary>
+  /// Fans one activity out to every wrapped report, in the order they were passed; an empty list
+  /// makes Report a no-op.
+  /// </summary>
+  public class MultiActivityReport : IAiActivityReport
+  {
+    public MultiActivityReport(params IAiActivityReport[] reports)
+    {
+      this.myReports = reports;
+    }
+    private IAiActivityReport[] myReports;
+
+    public void Report(ProfilerAiActivityType activity, string message)
+    {
+      foreach (IAiActivityReport iaiActivityReport in this.myReports)
+        iaiActivityReport.Report(activity, message);
+    }
+  }
+
+  public class FileActivityReport : TextActivityReport, IAiActivityReport
+  {
+    public FileActivityReport(JetBrains.Util.FileSystemPath reportFilePath)
+    {
+      // OpenOrCreate does not truncate, so a shorter log written over an existing file leaves old
+      // bytes at its end; FileShare.Read lets the chat window read the log while it is still open
+      // here.
+      this.myWriter = new global::System.IO.StreamWriter(reportFilePath.OpenStream(global::System.IO.FileMode.OpenOrCreate, global::System.IO.FileAccess.Write, global::System.IO.FileShare.Read));
+      // Flushing every line keeps the file current for the prompt-with-history button, which reads
+      // it back mid-session.
+      this.myWriter.AutoFlush = true;
+    }
+
+    public void Report(ProfilerAiActivityType activity, string message)
+    {
+      string messageToWrite = JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI.TextActivityReport.DecorateMessage(activity, message);
+      this.myWriter.WriteLine(messageToWrite);
+    }
+
+    private readonly global::System.IO.StreamWriter myWriter;
+  }
+
+  public abstract class TextActivityReport
+  {
+    /// <summary>
+    /// Frames a message with a dashed header naming its type and ends it with CRLF; an activity
+    /// type not listed throws instead of writing an unlabelled entry.
+    /// </summary>
+    protected static string DecorateMessage(ProfilerAiActivityType activity, string message)
+    {
+      string str;
+      switch (activity)
+      {
+        case ProfilerAiActivityType.User:
+          str = "User";
+          break;
+        case ProfilerAiActivityType.Assistant:
+          str = "Assistant";
+          break;
+        case ProfilerAiActivityType.FunctionCall:
+          str = "Function Call";
+          break;
+        case ProfilerAiActivityType.FunctionResult:
+          str = "Function Result";
+          break;
+        case ProfilerAiActivityType.DebugMessage:
+          str = "Debug Message";
+          break;
+        case ProfilerAiActivityType.ErrorMessage:
+          str = "Error Message";
+          break;
+        default:
+          throw new global::System.ArgumentOutOfRangeException();
+      }
+      return "------------------------------ " + str + " ------------------------------\r\n" + message + "\r\n";
+    }
+  }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+// MelbeTra disable CheckNamespace
+// MelbeTra disable ArrangeTypeModifiers
+
+namespace JetBrains.DotTrace.Sdk;
+
+/// <summary>
+/// Asynchronously signals between the producer (caller of <see cref="Set"/>) and the consumer (caller of <see cref="WaitAsync()"/>) - "Level synchronization".
+/// </summary>
+public class AsyncManualResetEvent
+{
+  /// <summary>
+  /// Continuations always run asynchronously, so awaiting code never runs inline on the thread that
+  /// completes the source. The field is volatile because Reset swaps it from other threads.
+  /// </summary>
+  private volatile TaskCompletionSource<bool> myTcs = new (TaskCreationOptions.RunContinuationsAsynchronously);
+
+  /// <summary>
+  /// Wait for a signal from the producer.
+  /// </summary>
+  /// <returns>Task that is successfully completed after <see cref="Set"/> (can be already completed). The next call of <see cref="Reset"/> starts the next iteration</returns>
+  public Task WaitAsync()
+  {
+    return myTcs.Task;
+  }
+  /// <summary>
+  /// Wait for a signal from the producer.
+  /// </summary>
+  /// <param name="cancellationToken">Cancellation token</param>
+  /// <returns>Task that is successfully completed after <see cref="Set"/> (can be already completed). The next call of <see cref="Reset"/> starts the next iteration</returns>
+  public Task WaitAsync(CancellationToken cancellationToken)
+  {
+    if (cancellationToken.IsCancellationRequested)
+      return Task.FromCanceled(cancellationToken);
+    // Read the field once: a concurrent Reset may replace it, and this waiter stays bound to the
+    // iteration it saw.
+    var task = myTcs.Task;
+    if (task.IsCompleted)
+      return task;
+    var tcsWithCancel = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+    // Cancellation completes only the wrapper task; the shared task is untouched, so other waiters
+    // still observe Set.
+    var registration = cancellationToken.Register(() => tcsWithCancel.TrySetCanceled(cancellationToken));
+    _ = task.ContinueWith(
+      task1 =>
+      {
+        if (task1.IsCanceled)
+          tcsWithCancel.TrySetCanceled();
+        else if (task1.IsFaulted)
+          tcsWithCancel.TrySetException(task1.Exception?.InnerExceptions ?? new Exception[] { task1.Exception! });
+        else
+          tcsWithCancel.TrySetResult(true);
+
+        // Release the token registration once the shared task ends, so the token no longer refers
+        // to the wrapper.
+        registration.Dispose();
+      },
+      TaskScheduler.Default);
+    return tcsWithCancel.Task;
+  }
+
+  /// <summary>
+  /// Signal the event asynchronously. It will end <see cref="WaitAsync()"/>, even if it was called after <see cref="Set"/>
+  /// </summary>
+  public void Set()
+  {
+    // Copy the field first, so the deferred completion targets the iteration current at Set, not
+    // one created by a later Reset. Completion runs on the thread pool, so a WaitAsync right after
+    // Set may still get a pending task.
+    var myTcs2 = myTcs;
+    _ = Task.Factory.StartNew(
+      () => myTcs2.TrySetResult(true),
+      CancellationToken.None,
+      TaskCreationOptions.RunContinuationsAsynchronously,
+      TaskScheduler.Default);
+  }
+
+  /// <summary>
+  /// Reset the event
+  /// </summary>
+  public void Reset()
+  {
+    TaskCompletionSource<bool> comparand;
+    do
+    {
+      // Only a completed source is replaced; an unsignalled one is kept, so Reset before Set
+      // leaves waiters pending. CompareExchange retries if another thread swapped the field
+      // meanwhile.
+      comparand = myTcs;
+    }
+    while (comparand.Task.IsCompleted && Interlocked.CompareExchange(ref myTcs, new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously), comparand) != comparand);
+  }
+}

@@ -1,0 +1,13 @@
+using JetBrains.Annotations;
+
+namespace JetBrains.DPA.Ide.Core.DpaSolutionScope.Backend
+{
+    /// <summary>
+    /// Empty type marked as used implicitly so it can still be resolved by the container.
+    /// </summary>
+    [UsedImplicitly]
+    public class SolutionStatisticsStub
+    {
+        
+    }
+}
