@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's code annotation attribute CanBeNullAttribute.
+using System;
+
+namespace JetBrains.Annotations
+{
+  [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+  public sealed class CanBeNullAttribute : Attribute
+  {
+
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's code annotation attribute ItemCanBeNullAttribute.
+using System;
+
+namespace JetBrains.Annotations
+{
+  [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+  public sealed class ItemCanBeNullAttribute : Attribute
+  {
+
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's IViewableList: a list whose changes can be advised.
+// Advising it reports every present item as added first.
+using System.Collections.Generic;
+
+namespace JetBrains.Collections.Viewable
+{
+  public interface IViewableList<T> : IList<T>, ISource<ListEvent<T>>
+  {
+  }
+}

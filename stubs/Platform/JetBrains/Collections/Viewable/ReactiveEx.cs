@@ -1,0 +1,135 @@
+// Stand-in for the vendor platform's reactive extension methods on sources, properties and
+// viewable collections.
+using System;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Collections.Viewable
+{
+  public static class ReactiveEx
+  {
+    public static void AdviseOnce<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler)
+    {
+      var def = lifetime.CreateNested();
+      source.Advise(def.Lifetime, value =>
+      {
+        def.Terminate();
+        handler(value);
+      });
+    }
+
+    /// <summary>Handles values until the handler returns true.</summary>
+    public static void AdviseUntil<T>(this ISource<T> source, Lifetime lifetime, Func<T, bool> handler)
+    {
+      var def = lifetime.CreateNested();
+      source.Advise(def.Lifetime, value =>
+      {
+        if (def.Lifetime.IsAlive && handler(value)) def.Terminate();
+      });
+    }
+
+    public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
+    {
+      source.Advise(lifetime, value =>
+      {
+        if (value != null) handler(value);
+      });
+    }
+
+    /// <summary>Calls the handler with a lifetime that lasts while the property holds the value.</summary>
+    public static void View<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)
+    {
+      LifetimeDefinition current = null;
+      lifetime.OnTermination(() => current?.Terminate());
+      property.Advise(lifetime, value =>
+      {
+        current?.Terminate();
+        current = lifetime.CreateNested();
+        handler(current.Lifetime, value);
+      });
+    }
+
+    public static void WhenTrue(this IReadonlyProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
+    {
+      property.View(lifetime, (lt, value) =>
+      {
+        if (value) handler(lt);
+      });
+    }
+
+    public static void WhenFalse(this IReadonlyProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
+    {
+      property.View(lifetime, (lt, value) =>
+      {
+        if (!value) handler(lt);
+      });
+    }
+
+    /// <summary>Calls the handler for each entry with a lifetime that lasts while the entry stays.</summary>
+    public static void View<TK, TV>(this IViewableMap<TK, TV> map, Lifetime lifetime, Action<Lifetime, TK, TV> handler)
+    {
+      var entries = new System.Collections.Generic.Dictionary<TK, LifetimeDefinition>();
+      map.Advise(lifetime, e =>
+      {
+        if (e.Kind != AddUpdateRemove.Add && entries.TryGetValue(e.Key, out var old))
+        {
+          entries.Remove(e.Key);
+          old.Terminate();
+        }
+        if (e.Kind == AddUpdateRemove.Remove) return;
+        var def = lifetime.CreateNested();
+        entries[e.Key] = def;
+        handler(def.Lifetime, e.Key, e.NewValue);
+      });
+    }
+
+    public static void View<T>(this IViewableSet<T> set, Lifetime lifetime, Action<Lifetime, T> handler)
+    {
+      var entries = new System.Collections.Generic.Dictionary<T, LifetimeDefinition>();
+      set.Advise(lifetime, e =>
+      {
+        if (e.Kind == AddRemove.Add)
+        {
+          var def = lifetime.CreateNested();
+          entries[e.Value] = def;
+          handler(def.Lifetime, e.Value);
+        }
+        else if (entries.TryGetValue(e.Value, out var def))
+        {
+          entries.Remove(e.Value);
+          def.Terminate();
+        }
+      });
+    }
+
+    public static void View<T>(this IViewableList<T> list, Lifetime lifetime, Action<Lifetime, int, T> handler)
+    {
+      var entries = new System.Collections.Generic.List<LifetimeDefinition>();
+      list.Advise(lifetime, e =>
+      {
+        if (e.Kind != AddUpdateRemove.Add)
+        {
+          entries[e.Index].Terminate();
+          entries.RemoveAt(e.Index);
+        }
+        if (e.Kind == AddUpdateRemove.Remove) return;
+        var def = lifetime.CreateNested();
+        entries.Insert(e.Index, def);
+        handler(def.Lifetime, e.Index, e.NewValue);
+      });
+    }
+
+    public static void AdviseAddRemove<TK, TV>(this IViewableMap<TK, TV> map, Lifetime lifetime, Action<AddRemove, TK, TV> handler)
+    {
+      map.Advise(lifetime, e =>
+      {
+        if (e.Kind != AddUpdateRemove.Add) handler(AddRemove.Remove, e.Key, e.OldValue);
+        if (e.Kind != AddUpdateRemove.Remove) handler(AddRemove.Add, e.Key, e.NewValue);
+      });
+    }
+
+    public static void AdviseAddRemove<T>(this IViewableSet<T> set, Lifetime lifetime, Action<AddRemove, T> handler)
+    {
+      set.Advise(lifetime, e => handler(e.Kind, e.Value));
+    }
+  }
+}

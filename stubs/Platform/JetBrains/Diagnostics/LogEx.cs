@@ -1,0 +1,44 @@
+// Stand-in for the vendor platform's logging extension methods on ILog.
+using System;
+
+namespace JetBrains.Diagnostics
+{
+  public static class LogEx
+  {
+    public static bool IsTraceEnabled(this ILog log) => log.IsEnabled(LoggingLevel.TRACE);
+    public static bool IsVersboseEnabled(this ILog log) => log.IsEnabled(LoggingLevel.VERBOSE);
+    public static void Trace(this ILog log, string message) => log.Log(LoggingLevel.TRACE, message);
+    public static void Verbose(this ILog log, string message) => log.Log(LoggingLevel.VERBOSE, message);
+    public static void Info(this ILog log, string message) => log.Log(LoggingLevel.INFO, message);
+    public static void Warn(this ILog log, string message) => log.Log(LoggingLevel.WARN, message);
+    public static void Warn(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
+    public static void Error(this ILog log, string message) => log.Log(LoggingLevel.ERROR, message);
+    public static void Error(this ILog log, string message, Exception exception) => log.Log(LoggingLevel.ERROR, message, exception);
+    public static void Error(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
+
+    public static void Catch(this ILog log, Action action)
+    {
+      try
+      {
+        action();
+      }
+      catch (Exception e)
+      {
+        log.Error(e);
+      }
+    }
+
+    public static T Catch<T>(this ILog log, Func<T> action)
+    {
+      try
+      {
+        return action();
+      }
+      catch (Exception e)
+      {
+        log.Error(e);
+        return default;
+      }
+    }
+  }
+}

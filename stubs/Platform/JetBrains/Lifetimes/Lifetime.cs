@@ -1,0 +1,165 @@
+// Stand-in for the vendor platform's Lifetime: a cheap handle to a LifetimeDefinition that code
+// subscribes termination actions to. The default value is the eternal lifetime.
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace JetBrains.Lifetimes
+{
+  public readonly struct Lifetime : IEquatable<Lifetime>
+  {
+    private readonly LifetimeDefinition myDefinition;
+
+    internal Lifetime(LifetimeDefinition definition) { myDefinition = definition; }
+
+    internal LifetimeDefinition Definition => myDefinition ?? LifetimeDefinition.EternalDefinition;
+
+    public static Lifetime Eternal => default;
+    public static readonly Lifetime Terminated = CreateTerminated();
+
+    private static Lifetime CreateTerminated()
+    {
+      var def = new LifetimeDefinition { Id = "Terminated" };
+      def.Terminate();
+      return def.Lifetime;
+    }
+
+    public static LifetimeDefinition Define() => new LifetimeDefinition();
+    public static LifetimeDefinition Define(Lifetime parent, string id = null) => new LifetimeDefinition(parent) { Id = id };
+
+    public static LifetimeDefinition Define(Lifetime parent, string id, Action<LifetimeDefinition> atomicAction)
+    {
+      return new LifetimeDefinition(parent, atomicAction) { Id = id };
+    }
+
+    public static LifetimeDefinition DefineIntersection(params Lifetime[] lifetimes)
+    {
+      var def = new LifetimeDefinition();
+      foreach (var lifetime in lifetimes) lifetime.Definition.AttachNested(def);
+      return def;
+    }
+
+    public static Lifetime Intersect(params Lifetime[] lifetimes) => DefineIntersection(lifetimes).Lifetime;
+    public Lifetime Intersect(Lifetime other) => DefineIntersection(this, other).Lifetime;
+
+    public LifetimeStatus Status => Definition.Status;
+    public bool IsAlive => Definition.Status == LifetimeStatus.Alive;
+    public bool IsNotAlive => !IsAlive;
+    public bool IsEternal => Definition.IsEternal;
+    public string Id => Definition.Id;
+    public CancellationToken ToCancellationToken() => Definition.Token;
+    public static implicit operator CancellationToken(Lifetime lifetime) => lifetime.Definition.Token;
+
+    public LifetimeDefinition CreateNested() => new LifetimeDefinition(this);
+
+    public Lifetime OnTermination(Action action)
+    {
+      if (!TryOnTermination(action))
+      {
+        action();
+      }
+      return this;
+    }
+
+    public Lifetime OnTermination(IDisposable disposable)
+    {
+      if (!TryOnTermination(disposable))
+      {
+        disposable.Dispose();
+      }
+      return this;
+    }
+
+    public bool TryOnTermination(Action action) => Definition.TryAdd(action);
+    public bool TryOnTermination(IDisposable disposable) => Definition.TryAdd(disposable);
+    public void AddAction(Action action) => OnTermination(action);
+
+    public void Bracket(Action opening, Action closing)
+    {
+      ThrowIfNotAlive();
+      opening();
+      OnTermination(closing);
+    }
+
+    public T Bracket<T>(Func<T> opening, Action closing)
+    {
+      ThrowIfNotAlive();
+      var result = opening();
+      OnTermination(closing);
+      return result;
+    }
+
+    public bool TryBracket(Action opening, Action closing)
+    {
+      if (!IsAlive) return false;
+      opening();
+      if (!TryOnTermination(closing))
+      {
+        closing();
+        return false;
+      }
+      return true;
+    }
+
+    public T KeepAlive<T>(T disposable) where T : IDisposable
+    {
+      OnTermination(disposable);
+      return disposable;
+    }
+
+    public void ThrowIfNotAlive()
+    {
+      if (!IsAlive) throw new OperationCanceledException("Lifetime is not alive: " + this);
+    }
+
+    public void Execute(Action action)
+    {
+      ThrowIfNotAlive();
+      action();
+    }
+
+    public T Execute<T>(Func<T> action)
+    {
+      ThrowIfNotAlive();
+      return action();
+    }
+
+    public bool TryExecute(Action action)
+    {
+      if (!IsAlive) return false;
+      action();
+      return true;
+    }
+
+    public static void Using(Action<Lifetime> action)
+    {
+      using (var def = new LifetimeDefinition()) action(def.Lifetime);
+    }
+
+    public static T Using<T>(Func<Lifetime, T> action)
+    {
+      using (var def = new LifetimeDefinition()) return action(def.Lifetime);
+    }
+
+    public static async Task UsingAsync(Func<Lifetime, Task> action)
+    {
+      using (var def = new LifetimeDefinition()) await action(def.Lifetime);
+    }
+
+
+    public Lifetime CreateTerminatedAfter(TimeSpan timeSpan)
+    {
+      var def = CreateNested();
+      var timer = new Timer(_ => def.Terminate(), null, timeSpan, Timeout.InfiniteTimeSpan);
+      def.Lifetime.OnTermination(timer);
+      return def.Lifetime;
+    }
+
+    public bool Equals(Lifetime other) => ReferenceEquals(Definition, other.Definition);
+    public override bool Equals(object obj) => obj is Lifetime other && Equals(other);
+    public override int GetHashCode() => Definition.GetHashCode();
+    public static bool operator ==(Lifetime a, Lifetime b) => a.Equals(b);
+    public static bool operator !=(Lifetime a, Lifetime b) => !a.Equals(b);
+    public override string ToString() => IsEternal ? "Lifetime `Eternal`" : "Lifetime of " + Definition;
+  }
+}

@@ -1,0 +1,61 @@
+// Stand-in for the vendor platform's RdBindableBase: an entity with named bindable children.
+// Identifying it gives each child the id mixed from this id and the child's name; binding it
+// binds the children.
+using System;
+using System.Collections.Generic;
+using JetBrains.Lifetimes;
+using JetBrains.Rd.Util;
+
+namespace JetBrains.Rd.Base
+{
+  public abstract class RdBindableBase : IRdBindable
+  {
+    public RdId RdId { get; set; }
+    public string Name { get; private set; }
+    public IRdDynamic Parent { get; private set; }
+    public bool IsBound => Parent != null;
+    public IProtocol Proto => Parent?.Proto;
+    public SerializationCtx SerializationContext => Parent?.SerializationContext ?? default;
+    public Lifetime BindLifetime { get; private set; } = Lifetime.Terminated;
+
+    protected List<KeyValuePair<string, object>> BindableChildren { get; } = new List<KeyValuePair<string, object>>();
+
+    public virtual void Identify(IIdentities identities, RdId id)
+    {
+      RdId = id;
+      foreach (var child in BindableChildren)
+      {
+        if (child.Value is IRdBindable bindable) bindable.Identify(identities, id.Mix("." + child.Key));
+      }
+    }
+
+    public virtual void Bind(Lifetime lifetime, IRdDynamic parent, string name)
+    {
+      if (Parent != null) throw new InvalidOperationException($"{this} is already bound to {Parent}");
+      if (RdId.IsNil) throw new InvalidOperationException($"{GetType().Name} '{name}' has no id");
+      Parent = parent;
+      Name = name;
+      BindLifetime = lifetime;
+      lifetime.OnTermination(() =>
+      {
+        Parent = null;
+        BindLifetime = Lifetime.Terminated;
+      });
+      Init(lifetime);
+    }
+
+    protected virtual void Init(Lifetime lifetime)
+    {
+      foreach (var child in BindableChildren)
+      {
+        if (child.Value is IRdBindable bindable) bindable.Bind(lifetime, this, child.Key);
+      }
+    }
+
+    protected void BindTopLevel(Lifetime lifetime, IProtocol protocol, string name) => Bind(lifetime, protocol, name);
+
+    public virtual void Print(PrettyPrinter printer) => printer.Print(GetType().Name);
+
+    public override string ToString() => $"{GetType().Name} '{Name}' ({RdId})";
+  }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's RdReactiveEx.
+namespace JetBrains.Rd.Base
+{
+  public static class RdReactiveEx
+  {
+    /// <summary>Gives a value read from the wire the id it was sent with.</summary>
+    public static T WithId<T>(this T entity, RdId id) where T : IRdBindable
+    {
+      entity.RdId = id;
+      return entity;
+    }
+  }
+}

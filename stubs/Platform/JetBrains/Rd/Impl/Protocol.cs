@@ -1,0 +1,32 @@
+// Stand-in for the vendor platform's Protocol: ties a wire to the serializers, identities and
+// scheduler that the models bound to it use.
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Rd.Impl
+{
+  public class Protocol : IProtocol
+  {
+    public Protocol(string name, ISerializers serializers, IIdentities identities, IScheduler scheduler, IWire wire, Lifetime lifetime)
+    {
+      Name = name;
+      Serializers = serializers;
+      Identities = identities;
+      Scheduler = scheduler;
+      Wire = wire;
+      Lifetime = lifetime;
+      SerializationContext = new SerializationCtx(this);
+    }
+
+    public string Name { get; }
+    public ISerializers Serializers { get; }
+    public IIdentities Identities { get; }
+    public IScheduler Scheduler { get; }
+    public IWire Wire { get; }
+    public Lifetime Lifetime { get; }
+    public IProtocol Proto => this;
+    public SerializationCtx SerializationContext { get; }
+
+    public override string ToString() => $"Protocol '{Name}'";
+  }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's SequentialIdentities: identities numbered in sequence.
+namespace JetBrains.Rd
+{
+  public class SequentialIdentities : Identities
+  {
+    public SequentialIdentities(IdKind kind) : base(kind) { }
+  }
+}

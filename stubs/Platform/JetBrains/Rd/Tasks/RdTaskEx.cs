@@ -1,0 +1,51 @@
+// Stand-in for the vendor platform's extension methods on calls and their tasks.
+using System;
+using System.Threading.Tasks;
+using JetBrains.Core;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Rd.Tasks
+{
+  public static class RdTaskEx
+  {
+    public static Task<T> AsTask<T>(this IRdTask<T> task)
+    {
+      var source = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+      task.Result.Advise(Lifetime.Eternal, result =>
+      {
+        if (result == null) return;
+        switch (result.Status)
+        {
+          case RdTaskStatus.Success: source.TrySetResult(result.Result); break;
+          case RdTaskStatus.Canceled: source.TrySetCanceled(); break;
+          default: source.TrySetException(result.Error); break;
+        }
+      });
+      return source.Task;
+    }
+
+    public static RdTask<T> ToRdTask<T>(this Task<T> task)
+    {
+      var result = new RdTask<T>();
+      task.ContinueWith(t =>
+      {
+        if (t.IsCanceled) result.SetCancelled();
+        else if (t.IsFaulted) result.Set(t.Exception!.InnerExceptions.Count == 1 ? t.Exception.InnerException! : t.Exception);
+        else result.Set(t.Result);
+      }, TaskContinuationOptions.ExecuteSynchronously);
+      return result;
+    }
+
+    public static void SetVoid<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Action<TReq> handler)
+    {
+      endpoint.SetSync(request =>
+      {
+        handler(request);
+        return Unit.Instance;
+      });
+    }
+
+    public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>
+      call.Start(lifetime, request).AsTask();
+  }
+}

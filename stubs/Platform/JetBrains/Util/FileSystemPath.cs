@@ -1,0 +1,81 @@
+// Stand-in for the vendor platform's FileSystemPath: an absolute or relative path on the local
+// file system, with the file operations its callers use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace JetBrains.Util
+{
+  public sealed class FileSystemPath : IEquatable<FileSystemPath>, IComparable<FileSystemPath>
+  {
+    public static readonly FileSystemPath Empty = new FileSystemPath("");
+
+    private FileSystemPath(string path) { FullPath = path; }
+
+    public static FileSystemPath Parse(string path)
+    {
+      if (path == null) throw new ArgumentNullException(nameof(path));
+      return TryParse(path);
+    }
+
+    public static FileSystemPath TryParse(string path)
+    {
+      if (string.IsNullOrWhiteSpace(path)) return Empty;
+      var normalized = path.Trim().Replace('\\', '/');
+      if (normalized.Length > 1) normalized = normalized.TrimEnd('/');
+      return new FileSystemPath(normalized.Length == 0 ? "/" : normalized);
+    }
+
+    public string FullPath { get; }
+    public bool IsEmpty => FullPath.Length == 0;
+    public bool IsAbsolute => Path.IsPathRooted(FullPath);
+    public string Name => Path.GetFileName(FullPath);
+    public string NameWithoutExtension => Path.GetFileNameWithoutExtension(FullPath);
+    public string ExtensionWithDot => Path.GetExtension(FullPath);
+    public string ExtensionNoDot => ExtensionWithDot.TrimStart('.');
+    public FileSystemPath Parent => TryParse(Path.GetDirectoryName(FullPath));
+    public FileSystemPath Directory => Parent;
+    public bool ExistsFile => !IsEmpty && File.Exists(FullPath);
+    public bool ExistsDirectory => !IsEmpty && System.IO.Directory.Exists(FullPath);
+
+    public FileSystemPath Combine(string relativePath)
+    {
+      if (string.IsNullOrEmpty(relativePath)) return this;
+      return TryParse(IsEmpty ? relativePath : Path.Combine(FullPath, relativePath.Replace('\\', '/')));
+    }
+
+    public static FileSystemPath operator /(FileSystemPath path, string relativePath) => path.Combine(relativePath);
+
+    public void CreateDirectory() => System.IO.Directory.CreateDirectory(FullPath);
+    public void DeleteFile() => File.Delete(FullPath);
+    public string ReadAllText() => File.ReadAllText(FullPath);
+    public byte[] ReadAllBytes() => File.ReadAllBytes(FullPath);
+
+    public void WriteAllText(string text)
+    {
+      Parent.CreateDirectory();
+      File.WriteAllText(FullPath, text);
+    }
+
+    public void WriteAllBytes(byte[] bytes)
+    {
+      Parent.CreateDirectory();
+      File.WriteAllBytes(FullPath, bytes);
+    }
+
+    public IList<FileSystemPath> GetChildFiles(string mask = "*") =>
+      ExistsDirectory ? System.IO.Directory.GetFiles(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
+
+    public IList<FileSystemPath> GetChildDirectories(string mask = "*") =>
+      ExistsDirectory ? System.IO.Directory.GetDirectories(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
+
+    public bool Equals(FileSystemPath other) => other is not null && string.Equals(FullPath, other.FullPath, StringComparison.Ordinal);
+    public override bool Equals(object obj) => Equals(obj as FileSystemPath);
+    public override int GetHashCode() => FullPath.GetHashCode();
+    public int CompareTo(FileSystemPath other) => string.CompareOrdinal(FullPath, other?.FullPath);
+    public static bool operator ==(FileSystemPath a, FileSystemPath b) => a?.Equals(b) ?? b is null;
+    public static bool operator !=(FileSystemPath a, FileSystemPath b) => !(a == b);
+    public override string ToString() => FullPath;
+  }
+}

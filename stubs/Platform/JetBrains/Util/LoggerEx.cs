@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's logging extension methods on ILogger.
+using System;
+using JetBrains.Diagnostics;
+
+namespace JetBrains.Util
+{
+  public static class LoggerEx
+  {
+    public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
+    public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
+    public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
+    public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
+    public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);
+    public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
+    public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
+    public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
+    public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
+    public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
+  }
+}
