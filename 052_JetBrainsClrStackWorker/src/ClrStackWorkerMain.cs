@@ -69,7 +69,7 @@ public static class ClrStackWorkerMain
 
     private static int DumpStackTraces(ExecuteOptions executionOptions)
     {
-        var result = StackTracesCollector.CollectStackTracesSync(Lifetime.Eternal, executionOptions);
+        var result = StackTracesCollector.CollectStackTracesSync(Lifetime.Eternal, executionOptions, false);
         // Serializing for a parent process takes priority over --save-to and printing, but only
         // when the variable names a file that already exists.
         var serializeTo = FileSystemPath.TryParse(Environment.GetEnvironmentVariable("CHILD_PROCESS_SERIALIZE_TO_BYTES_TO"));

@@ -7,5 +7,7 @@ namespace JetBrains.ClrStack.Worker;
 /// </summary>
 public class ProcessHasExitedException : Exception
 {
+    public ProcessHasExitedException(long pid) { Pid = pid; }
+
     public long Pid { get; }
 }

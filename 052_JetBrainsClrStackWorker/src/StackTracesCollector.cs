@@ -18,7 +18,7 @@ using JetBrains.Threading;
 using JetBrains.Util;
 using JetBrains.Util.Collections;
 using Microsoft.Diagnostics.Runtime;
-using StackTrace = Microsoft.Diagnostics.Runtime.StackTrace;
+using ClrThread = JetBrains.Rider.Model.ClrStackWorker.ClrThread;
 
 namespace JetBrains.ClrStack.Worker;
 
@@ -313,7 +313,7 @@ internal static class StackTracesCollector
   }
 
 
-  private static StackTracesResult GetStackTraces(Lifetime lifetime, bool suspend, ClrThread clrThread)
+  private static StackTracesResult GetStackTraces(Lifetime lifetime, bool suspend, Microsoft.Diagnostics.Runtime.ClrThread clrThread)
   {
     try
     {
@@ -338,7 +338,7 @@ internal static class StackTracesCollector
   }
 
   private static IEnumerable<string> EnumerateStackTracesWithInfinityLoopInterruption(Lifetime lifetime,
-    ClrThread clrThread, IInfinityLoopDetectorStrategy strategy)
+    Microsoft.Diagnostics.Runtime.ClrThread clrThread, IInfinityLoopDetectorStrategy strategy)
   {
     foreach (var frame in clrThread.EnumerateStackTrace())
     {

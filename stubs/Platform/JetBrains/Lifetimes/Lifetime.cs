@@ -107,6 +107,10 @@ namespace JetBrains.Lifetimes
       return disposable;
     }
 
+    /// <summary>Runs the code of a using block under this lifetime: see LifetimeDefinition.ExecuteIfAliveCookie.</summary>
+    public LifetimeDefinition.ExecuteIfAliveCookie UsingExecuteIfAlive(bool allowTerminationUnderExecution = false) =>
+      Definition.UsingExecuteIfAlive(allowTerminationUnderExecution);
+
     public void ThrowIfNotAlive()
     {
       if (!IsAlive) throw new OperationCanceledException("Lifetime is not alive: " + this);

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's LifetimeDefinition: the owner of a lifetime, which runs the
 // lifetime's termination actions (last added, first run) when it is terminated. Nested
-// definitions end with their parent.
+// definitions end with their parent. Termination first marks the lifetime as canceling and waits
+// for the code running under UsingExecuteIfAlive cookies to finish.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -16,6 +17,7 @@ namespace JetBrains.Lifetimes
     private readonly CancellationTokenSource myCts = new CancellationTokenSource();
     private bool myEternal;
     private LifetimeStatus myStatus = LifetimeStatus.Alive;
+    private int myExecutingCount;
 
     public LifetimeDefinition() { }
 
@@ -35,6 +37,13 @@ namespace JetBrains.Lifetimes
     public Lifetime Lifetime => new Lifetime(this);
     public LifetimeStatus Status { get { lock (myLock) return myStatus; } }
     public bool IsEternal => myEternal;
+    public int ExecutingCount => Volatile.Read(ref myExecutingCount);
+
+    /// <summary>
+    /// How long termination waits for the running executions: forever, or five seconds, after
+    /// which FailFast ends the process and Default goes on with the termination.
+    /// </summary>
+    public LifetimeTerminationTimeoutKind TerminationTimeoutKind { get; set; }
     internal CancellationToken Token => myEternal ? CancellationToken.None : myCts.Token;
 
     internal void AttachNested(LifetimeDefinition nested)
@@ -60,11 +69,16 @@ namespace JetBrains.Lifetimes
       lock (myLock)
       {
         if (myStatus != LifetimeStatus.Alive) return;
+        myStatus = LifetimeStatus.Canceling;
+      }
+      try { myCts.Cancel(); } catch (Exception) { }
+      WaitForExecutions();
+      lock (myLock)
+      {
         myStatus = LifetimeStatus.Terminating;
         actions = new List<object>(myActions);
         myActions.Clear();
       }
-      try { myCts.Cancel(); } catch (Exception) { }
       for (var i = actions.Count - 1; i >= 0; i--)
       {
         try
@@ -85,6 +99,47 @@ namespace JetBrains.Lifetimes
     }
 
     public void Dispose() => Terminate();
+
+    private void WaitForExecutions()
+    {
+      var waitForever = TerminationTimeoutKind == LifetimeTerminationTimeoutKind.WaitForeverAndReportNotification;
+      if (SpinWait.SpinUntil(() => ExecutingCount == 0, waitForever ? Timeout.InfiniteTimeSpan : TimeSpan.FromSeconds(5))) return;
+      var message = $"{this}: {ExecutingCount} executions still run after the termination timeout";
+      if (TerminationTimeoutKind == LifetimeTerminationTimeoutKind.FailFast) Environment.FailFast(message);
+      Console.Error.WriteLine(message);
+    }
+
+    internal ExecuteIfAliveCookie UsingExecuteIfAlive(bool allowTerminationUnderExecution)
+    {
+      if (myEternal) return new ExecuteIfAliveCookie(null, true);
+      lock (myLock)
+      {
+        if (myStatus != LifetimeStatus.Alive) return new ExecuteIfAliveCookie(null, false);
+        // An execution that allows termination under it is not waited for.
+        if (allowTerminationUnderExecution) return new ExecuteIfAliveCookie(null, true);
+        Interlocked.Increment(ref myExecutingCount);
+        return new ExecuteIfAliveCookie(this, true);
+      }
+    }
+
+    /// <summary>Marks code that runs while the lifetime is alive; termination waits until it is disposed.</summary>
+    public readonly struct ExecuteIfAliveCookie : IDisposable
+    {
+      private readonly LifetimeDefinition myDefinition;
+
+      internal ExecuteIfAliveCookie(LifetimeDefinition definition, bool succeed)
+      {
+        myDefinition = definition;
+        Succeed = succeed;
+      }
+
+      public bool Succeed { get; }
+
+      public void Dispose()
+      {
+        if (myDefinition != null) Interlocked.Decrement(ref myDefinition.myExecutingCount);
+      }
+    }
 
     public override string ToString() => $"LifetimeDefinition `{Id ?? "<noname>"}` [{Status}]";
   }

@@ -30,6 +30,9 @@ namespace JetBrains.Util
     public string FullPath { get; }
     public bool IsEmpty => FullPath.Length == 0;
     public bool IsAbsolute => Path.IsPathRooted(FullPath);
+    public bool IsValidOnCurrentOS => !IsEmpty && FullPath.IndexOfAny(Path.GetInvalidPathChars()) < 0;
+    /// <summary>The path to hand to the file system's calls.</summary>
+    public string FileAccessPath => FullPath;
     public string Name => Path.GetFileName(FullPath);
     public string NameWithoutExtension => Path.GetFileNameWithoutExtension(FullPath);
     public string ExtensionWithDot => Path.GetExtension(FullPath);
@@ -49,6 +52,13 @@ namespace JetBrains.Util
 
     public void CreateDirectory() => System.IO.Directory.CreateDirectory(FullPath);
     public void DeleteFile() => File.Delete(FullPath);
+
+    /// <summary>Deletes the file or the folder with all it holds; nothing happens when neither exists.</summary>
+    public void Delete()
+    {
+      if (ExistsDirectory) System.IO.Directory.Delete(FullPath, true);
+      else if (!IsEmpty) File.Delete(FullPath);
+    }
     public string ReadAllText() => File.ReadAllText(FullPath);
     public byte[] ReadAllBytes() => File.ReadAllBytes(FullPath);
 

@@ -1,5 +1,7 @@
 // Stand-in for the vendor platform's FileLogEventListener: appends each event as a line to a
 // file. "{pdate}" in the path becomes the process start time, so each run has its own file.
+// Unless told to append, a file left by an earlier run is begun anew; with rolling, a file that
+// has grown past its size is moved to "<file>.1" and a new one begun.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -18,6 +20,14 @@ namespace JetBrains.Util.Logging
 
     public FileLogEventListener(FileSystemPath path) : this(path.FullPath) { }
 
+    public FileLogEventListener(FileSystemPath path, bool append, Rolling rolling) : this(path.FullPath)
+    {
+      RollingOptions = rolling;
+      if (!append) File.Delete(Path.FullPath);
+    }
+
+    public Rolling RollingOptions { get; }
+
     public FileSystemPath Path { get; }
 
     public void OnLogEvent(LogEvent logEvent)
@@ -25,8 +35,17 @@ namespace JetBrains.Util.Logging
       lock (myLock)
       {
         Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path.FullPath)!);
+        if (RollingOptions != null && File.Exists(Path.FullPath) && new FileInfo(Path.FullPath).Length >= RollingOptions.MaxFileSize)
+          File.Move(Path.FullPath, Path.FullPath + ".1", true);
         File.AppendAllText(Path.FullPath, logEvent + Environment.NewLine);
       }
+    }
+
+    public class Rolling
+    {
+      public Rolling(long maxFileSize) { MaxFileSize = maxFileSize; }
+
+      public long MaxFileSize { get; }
     }
   }
 }

@@ -2,7 +2,7 @@
 // numbers and a server with even ones.
 using System.Threading;
 
-namespace JetBrains.Rd
+namespace JetBrains.Rd.Impl
 {
   public class Identities : IIdentities
   {

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's SequentialIdentities: identities numbered in sequence.
-namespace JetBrains.Rd
+namespace JetBrains.Rd.Impl
 {
   public class SequentialIdentities : Identities
   {

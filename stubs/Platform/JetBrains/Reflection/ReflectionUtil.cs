@@ -1,0 +1,36 @@
+// Stand-in for the vendor platform's extension methods that reach an object's members by name,
+// whatever their visibility.
+using System;
+using System.Reflection;
+
+namespace JetBrains.Reflection
+{
+  public static class ReflectionUtil
+  {
+    private const BindingFlags InstanceMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    public static T GetDynamicProperty<T>(this object target, string name)
+    {
+      var property = FindMember(target.GetType(), type => type.GetProperty(name, InstanceMembers | BindingFlags.DeclaredOnly), name);
+      return (T)property.GetValue(target);
+    }
+
+    public static void SetDynamicFieldOrProperty(this object target, string name, object value)
+    {
+      var member = FindMember<MemberInfo>(target.GetType(),
+        type => (MemberInfo)type.GetField(name, InstanceMembers | BindingFlags.DeclaredOnly) ?? type.GetProperty(name, InstanceMembers | BindingFlags.DeclaredOnly), name);
+      if (member is FieldInfo field) field.SetValue(target, value);
+      else ((PropertyInfo)member).SetValue(target, value);
+    }
+
+    private static TMember FindMember<TMember>(Type type, Func<Type, TMember> find, string name) where TMember : MemberInfo
+    {
+      for (var current = type; current != null; current = current.BaseType)
+      {
+        var member = find(current);
+        if (member != null) return member;
+      }
+      throw new MissingMemberException(type.FullName, name);
+    }
+  }
+}

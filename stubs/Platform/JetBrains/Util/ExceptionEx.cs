@@ -1,0 +1,17 @@
+// Stand-in for the vendor platform's extension methods on exceptions.
+using System;
+using System.Linq;
+
+namespace JetBrains.Util
+{
+  public static class ExceptionEx
+  {
+    /// <summary>True for a cancellation, also when it comes wrapped in an AggregateException.</summary>
+    public static bool IsOperationCanceled(this Exception exception) => exception switch
+    {
+      OperationCanceledException => true,
+      AggregateException aggregate => aggregate.InnerExceptions.Count > 0 && aggregate.InnerExceptions.All(IsOperationCanceled),
+      _ => false
+    };
+  }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's PlatformUtil: what the current process runs on.
+using System;
+using JetBrains.HabitatDetector;
+
+namespace JetBrains.Util
+{
+  public static class PlatformUtil
+  {
+    public static bool IsRunningUnderWindows => OperatingSystem.IsWindows();
+
+    public static JetPlatform RuntimePlatform =>
+      OperatingSystem.IsWindows() ? JetPlatform.Windows :
+      OperatingSystem.IsMacOS() ? JetPlatform.MacOsX :
+      OperatingSystem.IsLinux() ? JetPlatform.Linux : JetPlatform.Unknown;
+  }
+}
