@@ -70,6 +70,32 @@ namespace JetBrains.Util
     public IList<FileSystemPath> GetChildDirectories(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetDirectories(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 
+    // The entries under this folder that match the mask, relative to it; none when the folder
+    // does not exist.
+    public IList<DirectoryEntryData> GetDirectoryEntries(string mask, PathSearchFlags flags)
+    {
+      if (!ExistsDirectory) return new List<DirectoryEntryData>();
+      var option = (flags & PathSearchFlags.RecurseIntoSubdirectories) != 0 ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+      var files = (flags & PathSearchFlags.ExcludeFiles) != 0 ? Enumerable.Empty<string>() : System.IO.Directory.EnumerateFiles(FullPath, mask, option);
+      var folders = (flags & PathSearchFlags.ExcludeDirectories) != 0 ? Enumerable.Empty<string>() : System.IO.Directory.EnumerateDirectories(FullPath, mask, option);
+      return folders.Concat(files).Select(entry => new DirectoryEntryData(this, RelativePath.Parse(Path.GetRelativePath(FullPath, entry)))).ToList();
+    }
+
+    // Copies this folder with everything below it into the destination folder, keeping what the
+    // filter (when given) refuses out.
+    public void CopyDirectory(FileSystemPath destination, bool overwrite, Func<FileSystemPath, bool> filter)
+    {
+      destination.CreateDirectory();
+      foreach (var entry in GetDirectoryEntries("*", PathSearchFlags.RecurseIntoSubdirectories))
+      {
+        var source = entry.GetAbsolutePath();
+        if (filter != null && !filter(source)) continue;
+        var target = destination.Combine(entry.RelativePath.FullPath);
+        if (source.ExistsDirectory) target.CreateDirectory();
+        else File.Copy(source.FullPath, target.FullPath, overwrite);
+      }
+    }
+
     public bool Equals(FileSystemPath other) => other is not null && string.Equals(FullPath, other.FullPath, StringComparison.Ordinal);
     public override bool Equals(object obj) => Equals(obj as FileSystemPath);
     public override int GetHashCode() => FullPath.GetHashCode();

@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's PathSearchFlags: what FileSystemPath.GetDirectoryEntries
+// lists.
+using System;
+
+namespace JetBrains.Util
+{
+  [Flags]
+  public enum PathSearchFlags
+  {
+    RecurseIntoSubdirectories = 1,
+    ExcludeFiles = 2,
+    ExcludeDirectories = 4
+  }
+}
