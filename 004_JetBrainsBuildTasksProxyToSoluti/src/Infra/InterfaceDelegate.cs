@@ -155,7 +155,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask.Infra
       public Wrapper(IDictionary dictionaryMarshaled)
       {
         this._dictionaryMarshaled = dictionaryMarshaled ?? throw new ArgumentNullException(nameof(dictionaryMarshaled));
-        foreach (var elem in dictionaryMarshaled)
+        foreach (var elem in (IEnumerable)dictionaryMarshaled)
         {
           if (!Equals(elem, Identity))
             throw new InvalidOperationException("You attempted to wrap an instance which is not an InterfaceDelegate.");
