@@ -52,7 +52,8 @@ namespace JetBrains.Util.Crossgen
 
       myLogger.Verbose($"{myCrossgenPath} {string.Join(" ", start.ArgumentList)}");
       using var process = Process.Start(start);
-      process.PriorityClass = priority;
+      try { process.PriorityClass = priority; }
+      catch (InvalidOperationException) { } // it has already ended
       var output = process.StandardOutput.ReadToEndAsync();
       var errors = process.StandardError.ReadToEndAsync();
       using (lifetime.ToCancellationToken().Register(() => process.Kill()))
