@@ -115,8 +115,8 @@ public class ClrStackWorkerTests : IDisposable
   {
     var (exitCode, _, error) = RunWorker(null, "--port", "1");
     Assert.Equal(1, exitCode);
-    Assert.Contains("--parentPid=<int>", error);
-    Assert.Contains("--pid=<int>", error);
+    Assert.Contains("--parentPid <int>", error);
+    Assert.Contains("--pid <int>", error);
   }
 
   // Worker mode, started as the IDE starts it, answers CollectStackTraces over the protocol with

@@ -12,5 +12,13 @@ namespace JetBrains.Util
       OperatingSystem.IsWindows() ? JetPlatform.Windows :
       OperatingSystem.IsMacOS() ? JetPlatform.MacOsX :
       OperatingSystem.IsLinux() ? JetPlatform.Linux : JetPlatform.Unknown;
+
+    /// <summary>The older names of the platforms that RuntimePlatform is compared with.</summary>
+    public static class Platform
+    {
+      public const JetPlatform Windows = JetPlatform.Windows;
+      public const JetPlatform OSX = JetPlatform.MacOsX;
+      public const JetPlatform Unix = JetPlatform.Linux;
+    }
   }
 }

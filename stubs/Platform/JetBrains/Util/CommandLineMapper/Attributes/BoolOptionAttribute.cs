@@ -5,7 +5,7 @@ namespace JetBrains.Util.CommandLineMapper.Attributes
   {
     public BoolOptionAttribute(string name) : base(name) { }
 
-    public override string Usage => $"--{Name}";
+    public override string Usage => $"--{Name}{(Alias != null ? ", -" + Alias : "")}";
     protected override string ValueName => "bool";
 
     public override object Convert(string value) => value == null || bool.Parse(value);
