@@ -1,0 +1,8 @@
+namespace Mono.Debugging.Client.CallStacks
+{
+  public enum StackFrameKind
+  {
+    ManagedFrame,
+    NativeFrame
+  }
+}

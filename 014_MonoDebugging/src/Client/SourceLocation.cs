@@ -1,0 +1,33 @@
+using System;
+
+namespace Mono.Debugging.Client
+{
+  /// <summary>
+  /// A place in a source file: the method, the file (null when unknown), the 1-based start and
+  /// end positions and, optionally, the file's hash.
+  /// </summary>
+  [Serializable]
+  public class SourceLocation
+  {
+    public SourceLocation(string methodName, string fileName, int line, int column, int endLine, int endColumn, byte[] fileHash = null)
+    {
+      MethodName = methodName;
+      FileName = fileName;
+      Line = line;
+      Column = column;
+      EndLine = endLine;
+      EndColumn = endColumn;
+      FileHash = fileHash;
+    }
+
+    public string MethodName { get; }
+    public string FileName { get; }
+    public int Line { get; }
+    public int Column { get; }
+    public int EndLine { get; }
+    public int EndColumn { get; }
+    public byte[] FileHash { get; }
+
+    public override string ToString() => $"[SourceLocation Method={MethodName}, Filename={FileName}, Line={Line}, Column={Column}]";
+  }
+}

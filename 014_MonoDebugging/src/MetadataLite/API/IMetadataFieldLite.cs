@@ -1,0 +1,11 @@
+using JetBrains.Annotations;
+
+namespace Mono.Debugging.MetadataLite.API
+{
+  public interface IMetadataFieldLite : IMetadataTypeMemberLite
+  {
+    [NotNull] IMetadataTypeLite Type { get; }
+
+    bool IsLiteral { get; }
+  }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using Mono.Debugging.Evaluation;
+
+namespace Mono.Debugging.MetadataLite.API
+{
+  public static class MetadataTypeLiteEx
+  {
+    /// <summary>Compares the full name of the type's generic definition, e.g. "System.Nullable`1".</summary>
+    public static bool Is([NotNull] this IMetadataTypeLite type, [NotNull] string fullName) =>
+      type.FullName == fullName || type.IsGenericType && type.GetGenericTypeDefinition().FullName == fullName;
+
+    public static bool IsNullable([NotNull] this IMetadataTypeLite type) =>
+      type.IsConstructedGenericType && type.IsCorLibType && type.Is("System.Nullable`1");
+
+    public static bool IsEnum([NotNull] this IMetadataTypeLite type) =>
+      type.GetBaseType()?.FullName == "System.Enum";
+
+    public static bool IsString([NotNull] this IMetadataTypeLite type) => type.FullName == "System.String";
+
+    public static bool IsGeneratedType([NotNull] this IMetadataTypeLite type) =>
+      DotNetCompilerNamingUtil.IsGeneratedTypeName(type.ShortName);
+
+    /// <summary>Base types from the nearest up, then every interface, each type once.</summary>
+    [NotNull]
+    public static IEnumerable<IMetadataTypeLite> GetBaseTypesAndInterfacesRecursively([NotNull] this IMetadataTypeLite type)
+    {
+      var seen = new HashSet<string>();
+      var interfaces = new List<IMetadataTypeLite>();
+      for (var current = type; current != null; current = current.GetBaseType())
+      {
+        if (current != type && seen.Add(current.FullName + current.GenericArguments.Length)) yield return current;
+        interfaces.AddRange(current.GetInterfaces());
+      }
+
+      for (var i = 0; i < interfaces.Count; i++)
+      {
+        var anInterface = interfaces[i];
+        if (!seen.Add(anInterface.FullName + "<" + string.Join(",", anInterface.GenericArguments.Select(x => x.FullName)) + ">")) continue;
+        yield return anInterface;
+        interfaces.AddRange(anInterface.GetInterfaces());
+      }
+    }
+
+    [NotNull]
+    public static IEnumerable<IMetadataTypeLite> GetBaseTypesAndInterfacesRecursivelyAndSelf([NotNull] this IMetadataTypeLite type) =>
+      new[] { type }.Concat(type.GetBaseTypesAndInterfacesRecursively());
+
+    /// <summary>True when the type is the named type or derives from it or implements it.</summary>
+    public static bool IsInstanceOfType([CanBeNull] IMetadataTypeLite type, [NotNull] string fullName) =>
+      type != null && type.GetBaseTypesAndInterfacesRecursivelyAndSelf().Any(x => x.Is(fullName));
+  }
+}
