@@ -18,7 +18,14 @@ namespace Mono.Debugging.MetadataLite.API
     bool IsVirtual { get; }
     bool IsAbstract { get; }
 
-    uint Token { get; }
+    uint MetadataToken { get; }
+
+    /// <summary>The type that declares the method; the same as OwnerType.</summary>
+    [NotNull] IMetadataTypeLite DeclaringType => OwnerType;
+
+    [NotNull] IMetadataCustomAttributeLite[] CustomAttributes { get; }
+
+    bool HasCustomAttribute([NotNull] string attributeFullName);
 
     [NotNull] IMetadataMethodLite GetGenericDefinition();
   }

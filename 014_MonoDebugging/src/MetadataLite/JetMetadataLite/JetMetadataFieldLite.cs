@@ -1,0 +1,25 @@
+using JetBrains.Annotations;
+using JetBrains.Metadata.Reader.API;
+using Mono.Debugging.MetadataLite.API;
+
+namespace Mono.Debugging.MetadataLite.JetMetadataLite
+{
+  public sealed class JetMetadataFieldLite : IMetadataFieldLite
+  {
+    private readonly JetMetadataTypeLite myOwner;
+
+    public JetMetadataFieldLite([NotNull] IMetadataField field, [NotNull] JetMetadataTypeLite ownerType)
+    {
+      Field = field;
+      myOwner = ownerType;
+    }
+
+    [NotNull] public IMetadataField Field { get; }
+    public string Name => Field.Name;
+    public IMetadataTypeLite OwnerType => myOwner;
+    public bool IsStatic => Field.IsStatic;
+    public bool IsLiteral => Field.IsLiteral;
+    public IMetadataTypeLite Type => new JetMetadataTypeLite(Field.Type.SubstituteGenericArguments(myOwner.Substitution));
+    public override string ToString() => Name;
+  }
+}

@@ -1,0 +1,33 @@
+// Stand-in for the vendor platform's metadata reader: an assembly read from its file.
+using System;
+using JetBrains.Metadata.Utils;
+using JetBrains.Util;
+
+namespace JetBrains.Metadata.Reader.API
+{
+  public interface IMetadataAssembly : IDisposable
+  {
+    AssemblyNameInfo AssemblyName { get; }
+
+    FileSystemPath Location { get; }
+
+    Guid Mvid { get; }
+
+    IMetadataTypeInfo[] GetTypes();
+
+    /// <summary>The type definition of this assembly with the given full name, or null.</summary>
+    IMetadataTypeInfo GetTypeInfoFromQualifiedName(string qualifiedName, bool caseSensitive);
+
+    /// <summary>A class type for the name; unresolved when this assembly does not define it.</summary>
+    IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool caseSensitive);
+
+    IMetadataTypeInfo GetTypeInfoFromToken(MetadataToken token);
+
+    IMetadataMethod GetMethodFromToken(MetadataToken token);
+
+    IMetadataCustomAttribute[] GetCustomAttributes(string attributeFullName);
+
+    /// <summary>The loader that read this assembly, which resolves types of other assemblies.</summary>
+    MetadataLoader Loader { get; }
+  }
+}

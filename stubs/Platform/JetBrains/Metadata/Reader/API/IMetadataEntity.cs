@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's metadata reader: an entity of an assembly that carries
+// custom attributes.
+namespace JetBrains.Metadata.Reader.API
+{
+  public interface IMetadataEntity
+  {
+    MetadataToken Token { get; }
+
+    IMetadataCustomAttribute[] CustomAttributes { get; }
+
+    bool HasCustomAttribute(string attributeFullName);
+  }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the vendor platform's metadata reader: a method definition.
+namespace JetBrains.Metadata.Reader.API
+{
+  public interface IMetadataMethod : IMetadataTypeMember
+  {
+    IMetadataParameter[] Parameters { get; }
+
+    IMetadataReturnValue ReturnValue { get; }
+
+    IMetadataTypeParameter[] TypeParameters { get; }
+
+    MethodSignature Signature { get; }
+
+    bool IsStatic { get; }
+    bool IsVirtual { get; }
+    bool IsAbstract { get; }
+    bool IsPublic { get; }
+    bool IsPrivate { get; }
+    bool IsFamily { get; }
+    bool IsAssembly { get; }
+    bool IsSpecialName { get; }
+
+    /// <summary>Relative virtual address of the body; 0 for a method without one.</summary>
+    int CodeRva { get; }
+  }
+}

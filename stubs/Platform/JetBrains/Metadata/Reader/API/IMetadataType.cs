@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's metadata reader: a type as a signature names it.
+namespace JetBrains.Metadata.Reader.API
+{
+  public interface IMetadataType
+  {
+    /// <summary>Namespace-qualified name, nested types joined with "+", arguments in brackets.</summary>
+    string FullName { get; }
+
+    /// <summary>The name as C# shows it, with aliases for the built-in types.</summary>
+    string PresentableName { get; }
+  }
+}

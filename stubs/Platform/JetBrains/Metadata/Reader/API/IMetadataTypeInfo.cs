@@ -1,0 +1,31 @@
+// Stand-in for the vendor platform's metadata reader: a type definition of an assembly.
+namespace JetBrains.Metadata.Reader.API
+{
+  public interface IMetadataTypeInfo : IMetadataTypeMember
+  {
+    /// <summary>Namespace and name, nested types joined with "+", with the backtick arity.</summary>
+    string FullyQualifiedName { get; }
+
+    string NamespaceName { get; }
+
+    IMetadataAssembly Assembly { get; }
+
+    /// <summary>The base type, or null for interfaces and System.Object.</summary>
+    IMetadataClassType Base { get; }
+
+    IMetadataClassType[] Interfaces { get; }
+
+    IMetadataTypeParameter[] TypeParameters { get; }
+
+    bool IsInterface { get; }
+    bool IsAbstract { get; }
+    bool IsSealed { get; }
+    bool IsResolved { get; }
+
+    IMetadataMethod[] GetMethods();
+    IMetadataField[] GetFields();
+    IMetadataProperty[] GetProperties();
+    IMetadataEvent[] GetEvents();
+    IMetadataTypeInfo[] GetNestedTypes();
+  }
+}

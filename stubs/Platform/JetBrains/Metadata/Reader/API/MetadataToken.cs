@@ -1,0 +1,27 @@
+// Stand-in for the vendor platform's metadata reader: a metadata token (table in the high byte,
+// row in the rest).
+using System;
+
+namespace JetBrains.Metadata.Reader.API
+{
+  public readonly struct MetadataToken : IEquatable<MetadataToken>
+  {
+    public MetadataToken(uint value) => Value = value;
+
+    public uint Value { get; }
+
+    public uint Rid => Value & 0x00FFFFFF;
+
+    public bool IsNil => Rid == 0;
+
+    public static explicit operator MetadataToken(int value) => new((uint)value);
+    public static explicit operator MetadataToken(uint value) => new(value);
+
+    public bool Equals(MetadataToken other) => Value == other.Value;
+    public override bool Equals(object obj) => obj is MetadataToken other && Equals(other);
+    public override int GetHashCode() => (int)Value;
+    public static bool operator ==(MetadataToken left, MetadataToken right) => left.Value == right.Value;
+    public static bool operator !=(MetadataToken left, MetadataToken right) => left.Value != right.Value;
+    public override string ToString() => "0x" + Value.ToString("X8");
+  }
+}

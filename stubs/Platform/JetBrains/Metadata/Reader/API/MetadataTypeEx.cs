@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's metadata type helpers.
+namespace JetBrains.Metadata.Reader.API
+{
+  public static class MetadataTypeEx
+  {
+    /// <summary>Two signature types are equal when they name the same type with the same arguments.</summary>
+    public static bool IsEqualTo(this IMetadataType type, IMetadataType other) =>
+      ReferenceEquals(type, other) || type != null && other != null && type.GetType() == other.GetType() && type.FullName == other.FullName;
+  }
+}

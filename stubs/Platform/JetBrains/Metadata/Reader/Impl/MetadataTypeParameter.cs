@@ -1,0 +1,22 @@
+// Stand-in for the vendor platform's metadata reader: a generic parameter of a type or method.
+using JetBrains.Metadata.Reader.API;
+
+namespace JetBrains.Metadata.Reader.Impl
+{
+  public sealed class MetadataTypeParameter : IMetadataTypeParameter
+  {
+    public MetadataTypeParameter(string name, uint index, IMetadataTypeInfo typeOwner, IMetadataMethod methodOwner)
+    {
+      Name = name;
+      Index = index;
+      TypeOwner = typeOwner;
+      MethodOwner = methodOwner;
+    }
+
+    public string Name { get; }
+    public uint Index { get; }
+    public IMetadataTypeInfo TypeOwner { get; }
+    public IMetadataMethod MethodOwner { get; }
+    public override string ToString() => Name;
+  }
+}
