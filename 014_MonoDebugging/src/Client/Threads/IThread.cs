@@ -1,0 +1,26 @@
+using JetBrains.Annotations;
+using Mono.Debugging.Backend.Threads;
+using Mono.Debugging.Backend.Values.ValueReferences;
+using Mono.Debugging.Client.CallStacks;
+
+namespace Mono.Debugging.Client.Threads
+{
+  public interface IThread
+  {
+    long Id { get; }
+
+    [CanBeNull] string Name { get; }
+
+    [NotNull] ICallStack CallStack { get; }
+
+    [NotNull] IThreadPhysicalAdapter PhysicalAdapter { get; }
+
+    bool IsActive { get; }
+
+    bool IsSuspended();
+
+    void SetActive();
+
+    [CanBeNull] IValueReference ActiveException { get; }
+  }
+}

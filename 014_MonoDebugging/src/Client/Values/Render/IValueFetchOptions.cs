@@ -1,0 +1,13 @@
+using System;
+
+namespace Mono.Debugging.Client.Values.Render
+{
+  /// <summary>What reading a value in the debuggee may do: whether and how long it may run code there.</summary>
+  public interface IValueFetchOptions
+  {
+    bool AllowTargetInvoke { get; }
+    bool AllowFullInvokes { get; }
+    bool AllowInvokeWithCrossThreadDependency { get; }
+    TimeSpan EvaluationTimeout { get; }
+  }
+}

@@ -1,0 +1,48 @@
+using System;
+using Mono.Debugging.Client.DebuggerOptions;
+
+namespace Mono.Debugging.Client.Values.Render
+{
+  /// <summary>
+  /// The options as plain settable values. Changing one of a shared instance changes it for every
+  /// user, so callers change copies made by <see cref="PresentationOptionsEx.WithOverridden{T}"/>.
+  /// </summary>
+  public class PresentationOptions : IPresentationOptions
+  {
+    public static IPresentationOptions Default { get; } = new EvaluationOptions();
+
+    public bool AllowTargetInvoke { get; set; } = true;
+    public bool AllowFullInvokes { get; set; } = true;
+    public bool AllowInvokeWithCrossThreadDependency { get; set; }
+    public TimeSpan EvaluationTimeout { get; set; } = TimeSpan.FromSeconds(5);
+    public bool EllipsizeStrings { get; set; }
+    public bool StaticMembers { get; set; } = true;
+    public bool NonPublicMembers { get; set; } = true;
+    public bool GroupPrivateMembers { get; set; }
+    public bool ShowCompilerGeneratedMembers { get; set; }
+    public bool EvaluateDebuggerTypeProxy { get; set; } = true;
+    public bool RawNodeForDebuggerBrowsableValues { get; set; }
+    public bool FullyQualifiedNames { get; set; }
+    public bool AssemblyQualification { get; set; }
+    public bool UseTypeAliases { get; set; } = true;
+
+    protected void CopyFrom(IValueFetchOptions source)
+    {
+      AllowTargetInvoke = source.AllowTargetInvoke;
+      AllowFullInvokes = source.AllowFullInvokes;
+      AllowInvokeWithCrossThreadDependency = source.AllowInvokeWithCrossThreadDependency;
+      EvaluationTimeout = source.EvaluationTimeout;
+      if (source is not IPresentationOptions presentation) return;
+      EllipsizeStrings = presentation.EllipsizeStrings;
+      StaticMembers = presentation.StaticMembers;
+      NonPublicMembers = presentation.NonPublicMembers;
+      GroupPrivateMembers = presentation.GroupPrivateMembers;
+      ShowCompilerGeneratedMembers = presentation.ShowCompilerGeneratedMembers;
+      EvaluateDebuggerTypeProxy = presentation.EvaluateDebuggerTypeProxy;
+      RawNodeForDebuggerBrowsableValues = presentation.RawNodeForDebuggerBrowsableValues;
+      FullyQualifiedNames = presentation.FullyQualifiedNames;
+      AssemblyQualification = presentation.AssemblyQualification;
+      UseTypeAliases = presentation.UseTypeAliases;
+    }
+  }
+}
