@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using JetBrains.Annotations;
+using Mono.Debugging.Client.Values.Render;
+using Mono.Debugging.MetadataLite.API;
+
+namespace Mono.Debugging.Backend.Values.ValueRoles
+{
+  public interface IDelegateValueRole<TValue> : IObjectValueRole<TValue>
+  {
+    /// <summary>How many methods the delegate calls: 1 for a plain delegate, more for a multicast one.</summary>
+    int GetBoundedDelegatesCount([NotNull] IValueFetchOptions options);
+
+    /// <summary>The single delegates a multicast delegate calls, in order.</summary>
+    [NotNull] IEnumerable<IObjectValueRole<TValue>> GetBoundedDelegates([NotNull] IValueFetchOptions options);
+
+    /// <summary>The object the method is called on; null for a static method.</summary>
+    [CanBeNull] IObjectValueRole<TValue> GetTarget([NotNull] IValueFetchOptions options);
+
+    [CanBeNull] IMetadataMethodLite GetMethodPropertyAsMetadata([NotNull] IValueFetchOptions options);
+  }
+}

@@ -1,0 +1,23 @@
+using JetBrains.Annotations;
+using Mono.Debugging.Backend.Values.ValueReferences;
+using Mono.Debugging.MetadataLite.API;
+using TypeSystem;
+
+namespace Mono.Debugging.Backend.Values.ValueRoles
+{
+  /// <summary>What a value is (an object, a primitive, a string, an array...) and what can be done with it.</summary>
+  public interface IValueRole
+  {
+    [NotNull] IValueReference ValueReference { get; }
+
+    /// <summary>The runtime type of the value.</summary>
+    [NotNull] IMetadataTypeLite Type { get; }
+  }
+
+  public interface IValueRole<TValue> : IValueRole
+  {
+    [NotNull] new IValueReference<TValue> ValueReference { get; }
+
+    [NotNull] IReifiedType<TValue> ReifiedType { get; }
+  }
+}

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Autofac;
+using JetBrains.Annotations;
+using JetBrains.Util;
+using JetBrains.Util.Logging;
+using Mono.Debugging.Autofac;
+using Mono.Debugging.Autofac.AssembliesProviders;
+using Mono.Debugging.Backend;
+using Mono.Debugging.Client.DebuggerOptions;
+using Mono.Debugging.Client.Events;
+using Mono.Debugging.Tools;
+using Mono.Debugging.Utils;
+using TypeSystem;
+
+namespace Mono.Debugging.Client
+{
+  /// <summary>
+  /// A debugging session: its options, the debuggee's timestamp, and the container that creates
+  /// the session's components. Every class marked [DebuggerSessionComponent] in the given
+  /// assemblies (for no debugger type, or for this session's) is registered, generic ones as open
+  /// generics; [Injected] properties are set after creation, and IInitializable components are
+  /// initialized once all are injected.
+  /// </summary>
+  public abstract class DebuggerSession<TValue> : IDebuggerSessionInternal, IDisposable where TValue : class
+  {
+    private readonly IContainer myContainer;
+    private int myDebuggeeTimestamp;
+    private volatile bool myCustomNotificationsEnabled = true;
+
+    protected DebuggerSession([NotNull] DebuggerSessionOptions options, [CanBeNull] Type debuggerType,
+      [NotNull] IInjectableAssembliesProvider assembliesProvider, [CanBeNull] Action<ContainerBuilder> registerRuntimeParts = null)
+    {
+      Options = options;
+      Logger = JetBrains.Util.Logging.Logger.GetLogger(GetType());
+      var builder = new ContainerBuilder();
+      builder.RegisterInstance(this).As<DebuggerSession<TValue>>().As<IDebuggerSession>().As<IDebuggerSessionInternal>().ExternallyOwned();
+      builder.RegisterInstance(Logger).As<ILogger>();
+      foreach (var type in assembliesProvider.GetAssemblies().SelectMany(GetLoadableTypes))
+      {
+        var attribute = type.GetCustomAttribute<DebuggerSessionComponentAttribute>();
+        if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && attribute.DebuggerType != debuggerType) continue;
+        if (type.IsGenericTypeDefinition)
+          builder.RegisterGeneric(type).AsSelf().AsImplementedInterfaces().SingleInstance()
+            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true);
+        else
+          builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance()
+            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true);
+      }
+
+      registerRuntimeParts?.Invoke(builder);
+      myContainer = builder.Build();
+    }
+
+    private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+    {
+      try
+      {
+        return assembly.GetTypes();
+      }
+      catch (ReflectionTypeLoadException e)
+      {
+        return e.Types.Where(x => x != null);
+      }
+    }
+
+    /// <summary>Selects the properties marked [Injected], whatever their setter's access.</summary>
+    private sealed class InjectedPropertySelector : global::Autofac.Core.IPropertySelector
+    {
+      public bool InjectProperty(PropertyInfo propertyInfo, object instance) => propertyInfo.GetCustomAttribute<InjectedAttribute>() != null;
+    }
+
+    [NotNull] protected ILogger Logger { get; }
+
+    /// <summary>The session's component of the given type, created with its dependencies and initialized on first request.</summary>
+    [NotNull]
+    public T GetComponent<T>() where T : class
+    {
+      var component = myContainer.Resolve<T>();
+      if (component is IInitializable initializable && myInitialized.Add(component))
+        initializable.Initialize();
+      return component;
+    }
+
+    private readonly HashSet<object> myInitialized = new(ReferenceEqualityComparer.Instance);
+
+    public DebuggerSessionOptions Options { get; }
+
+    public IEvaluationOptions EvaluationOptions => Options.EvaluationOptions;
+
+    public abstract ITypeUniverse TypeUniverse { get; }
+
+    public IOperationsController OperationsController => GetComponent<IOperationsController>();
+
+    public bool CustomNotificationsEnabled => myCustomNotificationsEnabled;
+
+    public void SetEnableCustomNotification(bool enabled) => myCustomNotificationsEnabled = enabled;
+
+    public event EventHandler<ModuleLoadedEventArgs> ModuleLoaded;
+    public event EventHandler<ModuleLoadedEventArgs> ModuleUnloaded;
+
+    protected void OnModuleLoaded(ModuleLoadedEventArgs args) => ModuleLoaded?.Invoke(this, args);
+    protected void OnModuleUnloaded(ModuleLoadedEventArgs args) => ModuleUnloaded?.Invoke(this, args);
+
+    public int DebuggeeTimestamp => Volatile.Read(ref myDebuggeeTimestamp);
+
+    public int IncrementDebuggeeTimestamp() => Interlocked.Increment(ref myDebuggeeTimestamp);
+
+    public TimestampedValue<T> CreateTimestampedValue<T>(Func<T> factory) => new(this, factory);
+
+    public virtual void Dispose() => myContainer.Dispose();
+  }
+}

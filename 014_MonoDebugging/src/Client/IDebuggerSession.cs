@@ -1,0 +1,25 @@
+using System;
+using JetBrains.Annotations;
+using Mono.Debugging.Client.DebuggerOptions;
+using Mono.Debugging.Client.Events;
+using TypeSystem;
+
+namespace Mono.Debugging.Client
+{
+  /// <summary>A debugging session of one debuggee process.</summary>
+  public interface IDebuggerSession
+  {
+    [NotNull] IEvaluationOptions EvaluationOptions { get; }
+
+    [NotNull] DebuggerSessionOptions Options { get; }
+
+    [NotNull] ITypeUniverse TypeUniverse { get; }
+
+    /// <summary>Whether custom notifications of the debuggee are handled while evaluating.</summary>
+    void SetEnableCustomNotification(bool enabled);
+
+    event EventHandler<ModuleLoadedEventArgs> ModuleLoaded;
+
+    event EventHandler<ModuleLoadedEventArgs> ModuleUnloaded;
+  }
+}

@@ -1,0 +1,11 @@
+using JetBrains.Annotations;
+using Mono.Debugging.Backend.Values.ValueReferences;
+
+namespace Mono.Debugging.Client.Values
+{
+  /// <summary>A value that reads the debuggee through a reference to its place.</summary>
+  public interface IValue<TValue> : IValue
+  {
+    [NotNull] IValueReference<TValue> ValueReference { get; }
+  }
+}
