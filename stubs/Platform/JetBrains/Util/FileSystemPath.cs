@@ -28,6 +28,7 @@ namespace JetBrains.Util
     }
 
     public string FullPath { get; }
+    public string FileAccessPath => FullPath;
     public bool IsEmpty => FullPath.Length == 0;
     public bool IsAbsolute => Path.IsPathRooted(FullPath);
     public string Name => Path.GetFileName(FullPath);

@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's .NET installation found on disk.
+using System.Collections.Generic;
+using JetBrains.Util;
+
+namespace JetBrains.Application.platforms
+{
+  public sealed class DotNetCoreCli : IDotNetCoreCli
+  {
+    public DotNetCoreCli(VirtualFileSystemPath exePath, IReadOnlyList<DotNetCoreSdk> sdks)
+    {
+      ExePath = exePath;
+      Sdks = sdks;
+    }
+
+    public VirtualFileSystemPath ExePath { get; }
+    public IReadOnlyList<DotNetCoreSdk> Sdks { get; }
+  }
+}

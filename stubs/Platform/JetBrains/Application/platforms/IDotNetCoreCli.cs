@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's IDotNetCoreCli: one installation of the .NET command-line
+// host (the `dotnet` executable) with the SDKs installed beside it.
+using System.Collections.Generic;
+using JetBrains.Util;
+
+namespace JetBrains.Application.platforms
+{
+  public interface IDotNetCoreCli
+  {
+    VirtualFileSystemPath ExePath { get; }
+    IReadOnlyList<DotNetCoreSdk> Sdks { get; }
+  }
+}
