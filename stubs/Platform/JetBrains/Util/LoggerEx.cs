@@ -16,5 +16,12 @@ namespace JetBrains.Util
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
+
+    public static void LogEnvironmentVariables(this ILogger logger)
+    {
+      if (!logger.IsEnabled(LoggingLevel.VERBOSE)) return;
+      foreach (System.Collections.DictionaryEntry variable in Environment.GetEnvironmentVariables())
+        logger.Verbose($"Environment variable {variable.Key}={variable.Value}");
+    }
   }
 }

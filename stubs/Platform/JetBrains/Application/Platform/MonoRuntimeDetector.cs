@@ -13,9 +13,9 @@ namespace JetBrains.Application.Platform
     {
       var exeName = OperatingSystem.IsWindows() ? "mono.exe" : "mono";
       var binFolders = new List<string>();
-      binFolders.AddRange((Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator, StringSplitOptions.RemoveEmptyEntries));
+      binFolders.AddRange((System.Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator, StringSplitOptions.RemoveEmptyEntries));
       if (OperatingSystem.IsWindows())
-        binFolders.Add(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Mono", "bin"));
+        binFolders.Add(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles), "Mono", "bin"));
       else
         binFolders.AddRange(new[] { "/usr/bin", "/usr/local/bin", "/Library/Frameworks/Mono.framework/Versions/Current/bin" });
 

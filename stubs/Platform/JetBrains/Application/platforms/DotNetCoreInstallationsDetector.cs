@@ -40,14 +40,14 @@ namespace JetBrains.Application.platforms
 
     private static IEnumerable<string> CandidateRoots(string exeName)
     {
-      var dotnetRoot = Environment.GetEnvironmentVariable("DOTNET_ROOT");
+      var dotnetRoot = System.Environment.GetEnvironmentVariable("DOTNET_ROOT");
       if (!string.IsNullOrEmpty(dotnetRoot)) yield return dotnetRoot;
-      foreach (var dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator, StringSplitOptions.RemoveEmptyEntries))
+      foreach (var dir in (System.Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator, StringSplitOptions.RemoveEmptyEntries))
         if (File.Exists(Path.Combine(dir, exeName))) yield return dir;
       if (OperatingSystem.IsWindows())
       {
-        yield return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "dotnet");
-        yield return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "dotnet");
+        yield return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles), "dotnet");
+        yield return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86), "dotnet");
       }
       else
       {
@@ -56,7 +56,7 @@ namespace JetBrains.Application.platforms
         yield return "/usr/local/share/dotnet";
         yield return "/opt/dotnet";
       }
-      yield return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dotnet");
+      yield return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".dotnet");
     }
   }
 }

@@ -68,6 +68,13 @@ namespace JetBrains.Rd.Impl
     private readonly Dictionary<Type, KeyValuePair<long, Action<SerializationCtx, UnsafeWriter, object>>> myWriters = new Dictionary<Type, KeyValuePair<long, Action<SerializationCtx, UnsafeWriter, object>>>();
     private readonly HashSet<Type> myToplevels = new HashSet<Type>();
 
+    public Serializers(System.Threading.Tasks.TaskScheduler scheduler, ITypesRegistrar registrar) : this()
+    {
+      TypesRegistrar = registrar;
+    }
+
+    public ITypesRegistrar TypesRegistrar { get; }
+
     public Serializers()
     {
       Register(ReadString, WriteString);

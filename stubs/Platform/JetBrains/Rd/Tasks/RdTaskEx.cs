@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's extension methods on calls and their tasks.
 using System;
 using System.Threading.Tasks;
+using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 using JetBrains.Lifetimes;
 
@@ -43,6 +44,15 @@ namespace JetBrains.Rd.Tasks
         handler(request);
         return Unit.Instance;
       });
+    }
+
+    public static void SetVoid<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Action<TReq> handler, IScheduler cancellationScheduler, IScheduler handlerScheduler)
+    {
+      endpoint.SetSync(request =>
+      {
+        handler(request);
+        return Unit.Instance;
+      }, cancellationScheduler, handlerScheduler);
     }
 
     public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>

@@ -10,7 +10,6 @@ using JetBrains.Platform.RdFramework.Impl;
 using JetBrains.Rider.Model;
 using JetBrains.RdBackend.Common.Features;
 using JetBrains.MelbeTra.Feature.Services;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resources;
 using JetBrains.Threading;
 using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.Util;

@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's IActivate: on a zone activator, a zone it activates.
+namespace JetBrains.Application.BuildScript.Application.Zones
+{
+  public interface IActivate<out TZone>
+  {
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IActivateDynamic: on a zone activator, a zone it activates
+// when ActivatorEnabled answers true.
+namespace JetBrains.Application.BuildScript.Application.Zones
+{
+  public interface IActivateDynamic<out TZone>
+  {
+    bool ActivatorEnabled();
+  }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's IDeactivate: on a zone activator, a zone it keeps inactive.
+namespace JetBrains.Application.BuildScript.Application.Zones
+{
+  public interface IDeactivate<out TZone>
+  {
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IDeactivateDynamic: on a zone activator, a zone it keeps
+// inactive when IsDeactivateActive answers true.
+namespace JetBrains.Application.BuildScript.Application.Zones
+{
+  public interface IDeactivateDynamic<out TZone>
+  {
+    bool IsDeactivateActive();
+  }
+}

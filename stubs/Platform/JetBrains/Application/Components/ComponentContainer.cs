@@ -1,0 +1,147 @@
+// Stand-in for the vendor platform's component container: holds given instances and component
+// types, creates each component type once with its constructor's arguments (other components,
+// the container's lifetime, a logger named after the component, the container itself,
+// Optional<T>, and IEnumerable<T> or T[] of every component of a type), and on the termination
+// of its lifetime disposes the components it created, the last created first.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using JetBrains.Lifetimes;
+using JetBrains.Util;
+using JetBrains.Util.Logging;
+
+namespace JetBrains.Application.Components
+{
+  public class ComponentContainer : IComponentContainer
+  {
+    private readonly List<object> myInstances = new List<object>();
+    private readonly List<Type> myTypes = new List<Type>();
+    private readonly Dictionary<Type, object> myCreated = new Dictionary<Type, object>();
+    private readonly HashSet<Type> myCreating = new HashSet<Type>();
+    private readonly List<object> myCreationOrder = new List<object>();
+
+    public ComponentContainer(Lifetime lifetime, string id)
+    {
+      Lifetime = lifetime;
+      Id = id;
+      lifetime.OnTermination(() =>
+      {
+        for (var i = myCreationOrder.Count - 1; i >= 0; i--)
+          (myCreationOrder[i] as IDisposable)?.Dispose();
+      });
+    }
+
+    public Lifetime Lifetime { get; }
+    public string Id { get; }
+
+    public ComponentContainer Register(object instance)
+    {
+      myInstances.Add(instance);
+      return this;
+    }
+
+    public ComponentContainer RegisterTypes(IEnumerable<Type> types)
+    {
+      myTypes.AddRange(types.Where(t => !myTypes.Contains(t)));
+      return this;
+    }
+
+    /// <summary>Creates every registered component type that is not created yet.</summary>
+    public void Compose()
+    {
+      foreach (var type in myTypes.ToList()) GetOrCreate(type);
+    }
+
+    public object GetComponent(Type type)
+    {
+      var candidates = Candidates(type).ToList();
+      if (candidates.Count == 0) throw new InvalidOperationException($"{Id}: no component of type {type.FullName}");
+      if (candidates.Count > 1) throw new InvalidOperationException($"{Id}: several components of type {type.FullName}: {string.Join(", ", candidates.Select(c => c.ToString()))}");
+      return Resolve(candidates[0]);
+    }
+
+    public T GetComponent<T>() => (T)GetComponent(typeof(T));
+
+    public IEnumerable<object> GetComponents(Type type) => Candidates(type).Select(Resolve).ToList();
+
+    /// <summary>Creates an object of a type that is not a component, with its arguments from the container.</summary>
+    public object CreateInstance(Type type)
+    {
+      var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        .OrderByDescending(c => c.IsPublic).ThenByDescending(c => c.GetParameters().Length).FirstOrDefault();
+      if (constructor == null) throw new InvalidOperationException($"{Id}: {type.FullName} has no constructor");
+      return Call(() => constructor.Invoke(Arguments(constructor, type)));
+    }
+
+    /// <summary>Calls a static method with its arguments from the container.</summary>
+    public object Invoke(MethodInfo method) => Call(() => method.Invoke(null, Arguments(method, method.DeclaringType)));
+
+    private IEnumerable<object> Candidates(Type type) =>
+      myInstances.Where(type.IsInstanceOfType).Concat(myTypes.Where(type.IsAssignableFrom).Cast<object>());
+
+    private object Resolve(object candidate) => candidate is Type type && myTypes.Contains(type) ? GetOrCreate(type) : candidate;
+
+    private object GetOrCreate(Type type)
+    {
+      if (myCreated.TryGetValue(type, out var existing)) return existing;
+      if (!myCreating.Add(type)) throw new InvalidOperationException($"{Id}: circular dependency through {type.FullName}");
+      try
+      {
+        var component = CreateInstance(type);
+        myCreated[type] = component;
+        myCreationOrder.Add(component);
+        return component;
+      }
+      finally
+      {
+        myCreating.Remove(type);
+      }
+    }
+
+    private object[] Arguments(MethodBase method, Type owner) =>
+      method.GetParameters().Select(p => Argument(p, owner)).ToArray();
+
+    private object Argument(ParameterInfo parameter, Type owner)
+    {
+      var type = parameter.ParameterType;
+      if (type == typeof(Lifetime)) return Lifetime;
+      if (type == typeof(ILogger)) return Logger.GetLogger(owner);
+      if (type.IsInstanceOfType(this)) return this;
+      if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Optional<>))
+      {
+        var itemType = type.GetGenericArguments()[0];
+        var found = Candidates(itemType).Take(1).Select(Resolve).FirstOrDefault();
+        return Activator.CreateInstance(type, found);
+      }
+      var collectionItem = type.IsArray ? type.GetElementType()
+        : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>) ? type.GetGenericArguments()[0] : null;
+      if (collectionItem != null)
+      {
+        var items = GetComponents(collectionItem).ToList();
+        var array = Array.CreateInstance(collectionItem, items.Count);
+        for (var i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+        return array;
+      }
+      if (Candidates(type).Any()) return GetComponent(type);
+      if (parameter.HasDefaultValue) return parameter.DefaultValue;
+      if (parameter.GetCustomAttributes().Any(a => a.GetType().Name == "CanBeNullAttribute")) return null;
+      throw new InvalidOperationException($"{Id}: cannot create {owner.FullName}: no component for parameter '{parameter.Name}' of type {type.FullName}");
+    }
+
+    private static object Call(Func<object> call)
+    {
+      try
+      {
+        return call();
+      }
+      catch (TargetInvocationException e) when (e.InnerException != null)
+      {
+        ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        throw;
+      }
+    }
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's InstantiationEx: named Instantiation values.
+namespace JetBrains.Application.Parts
+{
+  public static class InstantiationEx
+  {
+    public const Instantiation LegacyDefault = Instantiation.LegacyDefault;
+    public const Instantiation DemandAnyThreadSafe = Instantiation.DemandAnyThreadSafe;
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's ShellComponentAttribute: a component of the shell, created
+// once when the shell starts and terminated with it.
+using JetBrains.Application.Components;
+
+namespace JetBrains.Application
+{
+  public sealed class ShellComponentAttribute : ComponentAttribute
+  {
+    public ShellComponentAttribute(Instantiation instantiation = Instantiation.LegacyDefault) : base(instantiation) { }
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's IThreading: the shell's threading services.
+using JetBrains.Application.Threading.Tasks;
+
+namespace JetBrains.Application.Threading
+{
+  public interface IThreading
+  {
+    ITaskHost Tasks { get; }
+  }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's ShellRdDispatcher: the protocol's scheduler of the shell; it
+// runs the protocol's actions on the dispatcher of the thread that created it (the main thread).
+using System;
+using JetBrains.Application;
+using JetBrains.Collections.Viewable;
+using JetBrains.Threading;
+
+namespace JetBrains.Platform.RdFramework.Impl
+{
+  [ShellComponent]
+  public class ShellRdDispatcher : IScheduler
+  {
+    private readonly JetDispatcher myDispatcher = JetDispatcher.CurrentDispatcher;
+
+    public void Queue(Action action) => myDispatcher.BeginInvoke(action);
+    public bool IsActive => myDispatcher.CheckAccess();
+    public bool OutOfOrderExecution => false;
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's StringUtil: string helpers.
+namespace JetBrains.Util
+{
+  public static class StringUtil
+  {
+    /// <summary>"true" or "false" in any case as a bool; anything else, or null, as null.</summary>
+    public static bool? ToBool(this string value) => bool.TryParse(value?.Trim(), out var result) ? result : null;
+  }
+}
