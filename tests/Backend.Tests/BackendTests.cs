@@ -1,0 +1,86 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using JetBrains.Application.Components;
+using JetBrains.Application.Environment;
+using JetBrains.Application.Environment.RunsProducts;
+using JetBrains.Application.Hosting;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Backend.Env;
+using JetBrains.Rider.Backend.Product;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class BackendTests
+{
+  private static readonly string HostDll = Path.Combine(AppContext.BaseDirectory, "BackendHost.dll");
+
+  // The backend, started through its host as the IDE starts it, connects to the IDE's port and
+  // ends with 0 once the IDE asks it to shut down.
+  [Fact]
+  public void ConnectsAndShutsDownWhenAsked()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => shellModel.Connected.Value, TimeSpan.FromSeconds(60)), "the backend did not connect");
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      Assert.True(backend.WaitForExit(60_000), "the backend did not shut down");
+      Assert.Equal(0, backend.ExitCode);
+    }
+    finally
+    {
+      if (!backend.HasExited) backend.Kill();
+    }
+  }
+
+  // Without a port in its settings the shell protocol cannot be created: the start fails with 1.
+  [Fact]
+  public void FailsToStartWithoutAPort()
+  {
+    var start = new ProcessStartInfo("dotnet", new[] { HostDll }) { RedirectStandardError = true };
+    using var backend = Process.Start(start)!;
+    var error = backend.StandardError.ReadToEnd();
+    Assert.True(backend.WaitForExit(60_000));
+    Assert.Equal(1, backend.ExitCode);
+    Assert.Contains("Port wasn't specified", error);
+  }
+
+  // The backend's zone activators decide the running zones from the product's command line: the
+  // feature zone always runs (with the model zone), the performance-testing zone only with
+  // /PerfTests, and the performance-diagnostic mode only without /UnitTests.
+  [Fact]
+  public void ZoneActivatorsFollowTheCommandLine()
+  {
+    ProductConfigurations Configure(params string[] args)
+    {
+      using var definition = Lifetime.Define();
+      var container = new ComponentContainer(definition.Lifetime, "Test");
+      container.Register(new ProductCommandLine(args));
+      var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly };
+      return new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
+    }
+
+    var plain = Configure();
+    Assert.True(plain.IsActive(typeof(IRiderFeatureZone)));
+    Assert.True(plain.IsActive(typeof(IRiderModelZone)));
+    Assert.True(plain.IsActive(typeof(IPerformanceDiagnosticModeZone)));
+    Assert.False(plain.IsActive(typeof(IPerfTestingZone)));
+    Assert.True(plain.IsAllowed(typeof(RiderMain)));
+
+    var testing = Configure("/PerfTests", "/UnitTests");
+    Assert.True(testing.IsActive(typeof(IPerfTestingZone)));
+    Assert.True(testing.IsActive(typeof(IInternalTestingZone)));
+    Assert.False(testing.IsActive(typeof(IPerformanceDiagnosticModeZone)));
+  }
+}
