@@ -630,5 +630,30 @@ namespace JetBrains.Rider.Backend.Resources
         return ResourceManager.GetString("DefaultLanguage_Text", null);
       }
     }
+    public static string ShowTypeDependencyDiagramEapActionText { get { return ResourceManager.GetString("ShowTypeDependencyDiagramEapActionText"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Generated { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Generated"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Related_Symbols { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Related_Symbols"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Related_Usages { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Related_Usages"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Dynamic { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Dynamic"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Documentation { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Documentation"); } }
+    /// <summary>
+    /// The double underscores in this key and the next are part of the resource key as written;
+    /// they must stay in sync with the resource file exactly, since no normalisation is applied
+    /// before lookup.
+    /// </summary>
+    public static string RiderUsageLocalizer_ToLocalizedString_Dynamic__smart_ { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Dynamic__smart_"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Dynamic__other_ { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Dynamic__other_"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Other { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Other"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_DependentCode { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_DependentCode"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_MacroBody { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_MacroBody"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_InactiveCode { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_InactiveCode"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Textual { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Textual"); } }
+    /// <summary>
+    /// The double underscores here follow the same rule as the other variant keys: they are matched
+    /// literally against the resource file.
+    /// </summary>
+    public static string RiderUsageLocalizer_ToLocalizedString_Textual__fuzzy_ { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Textual__fuzzy_"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Compiled { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Compiled"); } }
+    public static string RiderUsageLocalizer_ToLocalizedString_Extension_for_objects { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Extension_for_objects"); } }
   }
 }

@@ -1294,5 +1294,15 @@ namespace JetBrains.Rider.Backend.Resources
         return Strings.ResourceManager.GetString("AndroidSDKPlatformForApplicationAPI_Text", (CultureInfo) null);
       }
     }
+        /// <summary>
+        ///   Looks up a localized string similar to Turning Off &lt;customErrors&gt; In All Web.Configs In The Solution.
+        /// </summary>
+        public static string AspNetErrorsDefaultSettings_Text
+        {
+            get
+            {
+                return ResourceManager.GetString("AspNetErrorsDefaultSettings_Text", null);
+            }
+        }
   }
 }

@@ -11,9 +11,9 @@ namespace JetBrains.Rider.Backend.Resources
   using System;
   
   [DebuggerNonUserCode]
-  public static class Strings
+  public static partial class Strings
   {
-    [NotNull] private static readonly ILogger ourLog = Logger.GetLogger("JetBrains.Rider.Backend.Resources.Strings");
+    [JetBrains.Annotations.NotNull] private static readonly ILogger ourLog = Logger.GetLogger("JetBrains.Rider.Backend.Resources.Strings");
     
     static Strings()
     {
