@@ -1,7 +1,8 @@
 // Host program that plays the vendor platform's start of the IDE backend: it loads the backend
 // assemblies beside it, works out the running zones for the backend product's environment zone,
 // has the component container create the environment and shell components, and calls the
-// [PublicStaticIntMain] method with its arguments from the container. Its exit code is that
+// [PublicStaticIntMain] method with its arguments from the container. The protocol's top-level
+// models are created as components too. Its exit code is that
 // method's result. Arguments: the product's command line (`/Port=N` and other `/Key[=Value]`).
 using System;
 using System.IO;
@@ -13,6 +14,8 @@ using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Base;
 using JetBrains.Rider.Backend.Product;
 
 internal static class Program
@@ -27,7 +30,12 @@ internal static class Program
       container.Register(new ProductCommandLine(args));
       var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
       container.Register(configurations);
-      container.RegisterTypes(configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute)));
+      var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute)).ToList();
+      container.RegisterTypes(components);
+      // The protocol's top-level models are components bound to the shell's protocol, but where a
+      // component extends one.
+      container.RegisterTypes(configurations.Types.Where(t => typeof(RdExtBase).IsAssignableFrom(t) && !t.IsAbstract && configurations.IsAllowed(t)
+        && t.GetConstructor(new[] { typeof(Lifetime), typeof(IProtocol) }) != null && !components.Any(t.IsAssignableFrom)));
       container.Compose();
 
       var main = configurations.Types.Where(configurations.IsAllowed)

@@ -44,6 +44,34 @@ public class BackendTests
     }
   }
 
+  // The shell's host answers the IDE: once started it says it is initialized and on which runtime
+  // it runs, and it writes the environment's XML where the IDE asks.
+  [Fact]
+  public void AnalyzesTheEnvironmentWhenTheIdeAsks()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
+      Assert.Contains(Environment.Version.ToString(), shellModel.BackendRuntime.Value);
+
+      var xml = Path.Combine(Directory.CreateTempSubdirectory("backend").FullName, "environment.xml");
+      ((JetBrains.Rd.Tasks.IRdCall<string, JetBrains.Core.Unit>)shellModel.AnalyzeEnvironment).Sync(xml);
+      Assert.NotEmpty(System.Xml.Linq.XDocument.Load(xml).Root!.Element("dotNetCoreRuntimes")!.Elements("dotNetCoreRuntime"));
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(60_000)) backend.Kill();
+    }
+  }
+
   // Without a port in its settings the shell protocol cannot be created: the start fails with 1.
   [Fact]
   public void FailsToStartWithoutAPort()

@@ -14,6 +14,7 @@
 // 
 // Types ===========================
 // |  1 : RdShellModel 
+// |  2 : SystemInfoModel 
 
 // ---------------------------------------------------------
 //    namespace decl block
@@ -30,6 +31,7 @@ namespace JetBrains.Rider.Model
 		{
 			serializers.RegisterToplevelOnce(typeof(IdeRoot), RegisterDeclaredTypesSerializers);
 			serializers.RegisterToplevelOnce(typeof(RdShellModel), RdShellModel.RegisterDeclaredTypesSerializers);
+			serializers.RegisterToplevelOnce(typeof(SystemInfoModel), SystemInfoModel.RegisterDeclaredTypesSerializers);
 		}
 		
 		

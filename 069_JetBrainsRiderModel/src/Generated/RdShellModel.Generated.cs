@@ -14,8 +14,19 @@
 // 
 // Types ===========================
 // |  1 : RdShellModel 
-// |  - RdProperty:  2 : ShutdownRequest (: property Boolean : : : RdShellModel.ShutdownRequest)
-// |  - RdCall:  3 : SetClrStackWorkerPid (: rdcall Int -> Void : : : RdShellModel.SetClrStackWorkerPid)
+// |  - RdProperty:  2 : ShutdownRequest (: property bool : : : RdShellModel.ShutdownRequest)
+// |  - RdCall:  3 : SetClrStackWorkerPid (: rdcall int, Unit : : : RdShellModel.SetClrStackWorkerPid)
+// |  - RdProperty:  4 : WaveMarketingName (: property string : : : RdShellModel.WaveMarketingName)
+// |  - RdProperty:  5 : BackendRuntime (: property string : : : RdShellModel.BackendRuntime)
+// |  - RdProperty:  6 : Initialized (: property bool : : : RdShellModel.Initialized)
+// |  - RdProperty:  7 : VcxFilters (: property bool : : : RdShellModel.VcxFilters)
+// |  - RdCall:  8 : SyncImpulseToCheckLatency (: rdcall Unit, Unit : : : RdShellModel.SyncImpulseToCheckLatency)
+// |  - RdCall:  9 : SyncImpulse (: rdcall Unit, Unit : : : RdShellModel.SyncImpulse)
+// |  - RdCall:  10 : GetTotalMemory (: rdcall ExpectedMemoryUsage, long : : : RdShellModel.GetTotalMemory)
+// |  - RdCall:  11 : GetZombieSolutionCount (: rdcall int, int : : : RdShellModel.GetZombieSolutionCount)
+// |  - RdCall:  12 : ClearStaticCaches (: rdcall Unit, Unit : : : RdShellModel.ClearStaticCaches)
+// |  - RdCall:  13 : LogException (: rdcall Unit, Unit : : : RdShellModel.LogException)
+// |  - RdCall:  14 : AnalyzeEnvironment (: rdcall string, Unit : : : RdShellModel.AnalyzeEnvironment)
 
 // ---------------------------------------------------------
 //    namespace decl block
@@ -50,25 +61,108 @@ namespace JetBrains.Rider.Model
 		[NotNull] private readonly RdCall<int, Unit> _SetClrStackWorkerPid;
 		[NotNull] public IRdEndpoint<int, Unit> SetClrStackWorkerPid => _SetClrStackWorkerPid;
 		
+		[NotNull] private readonly RdProperty<string> _WaveMarketingName;
+		[NotNull] public IViewableProperty<string> WaveMarketingName => _WaveMarketingName;
+		
+		[NotNull] private readonly RdProperty<string> _BackendRuntime;
+		[NotNull] public IViewableProperty<string> BackendRuntime => _BackendRuntime;
+		
+		[NotNull] private readonly RdProperty<bool> _Initialized;
+		[NotNull] public IViewableProperty<bool> Initialized => _Initialized;
+		
+		[NotNull] private readonly RdProperty<bool> _VcxFilters;
+		[NotNull] public IViewableProperty<bool> VcxFilters => _VcxFilters;
+		
+		[NotNull] private readonly RdCall<Unit, Unit> _SyncImpulseToCheckLatency;
+		[NotNull] public IRdEndpoint<Unit, Unit> SyncImpulseToCheckLatency => _SyncImpulseToCheckLatency;
+		
+		[NotNull] private readonly RdCall<Unit, Unit> _SyncImpulse;
+		[NotNull] public IRdEndpoint<Unit, Unit> SyncImpulse => _SyncImpulse;
+		
+		[NotNull] private readonly RdCall<ExpectedMemoryUsage, long> _GetTotalMemory;
+		[NotNull] public IRdEndpoint<ExpectedMemoryUsage, long> GetTotalMemory => _GetTotalMemory;
+		
+		[NotNull] private readonly RdCall<int, int> _GetZombieSolutionCount;
+		[NotNull] public IRdEndpoint<int, int> GetZombieSolutionCount => _GetZombieSolutionCount;
+		
+		[NotNull] private readonly RdCall<Unit, Unit> _ClearStaticCaches;
+		[NotNull] public IRdEndpoint<Unit, Unit> ClearStaticCaches => _ClearStaticCaches;
+		
+		[NotNull] private readonly RdCall<Unit, Unit> _LogException;
+		[NotNull] public IRdEndpoint<Unit, Unit> LogException => _LogException;
+		
+		[NotNull] private readonly RdCall<string, Unit> _AnalyzeEnvironment;
+		[NotNull] public IRdEndpoint<string, Unit> AnalyzeEnvironment => _AnalyzeEnvironment;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
+			if (waveMarketingName == null) throw new ArgumentNullException("waveMarketingName");
+			if (backendRuntime == null) throw new ArgumentNullException("backendRuntime");
+			if (initialized == null) throw new ArgumentNullException("initialized");
+			if (vcxFilters == null) throw new ArgumentNullException("vcxFilters");
+			if (syncImpulseToCheckLatency == null) throw new ArgumentNullException("syncImpulseToCheckLatency");
+			if (syncImpulse == null) throw new ArgumentNullException("syncImpulse");
+			if (getTotalMemory == null) throw new ArgumentNullException("getTotalMemory");
+			if (getZombieSolutionCount == null) throw new ArgumentNullException("getZombieSolutionCount");
+			if (clearStaticCaches == null) throw new ArgumentNullException("clearStaticCaches");
+			if (logException == null) throw new ArgumentNullException("logException");
+			if (analyzeEnvironment == null) throw new ArgumentNullException("analyzeEnvironment");
 			
 			_ShutdownRequest = shutdownRequest;
 			_SetClrStackWorkerPid = setClrStackWorkerPid;
+			_WaveMarketingName = waveMarketingName;
+			_BackendRuntime = backendRuntime;
+			_Initialized = initialized;
+			_VcxFilters = vcxFilters;
+			_SyncImpulseToCheckLatency = syncImpulseToCheckLatency;
+			_SyncImpulse = syncImpulse;
+			_GetTotalMemory = getTotalMemory;
+			_GetZombieSolutionCount = getZombieSolutionCount;
+			_ClearStaticCaches = clearStaticCaches;
+			_LogException = logException;
+			_AnalyzeEnvironment = analyzeEnvironment;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
+			_WaveMarketingName.OptimizeNested = true;
+			_BackendRuntime.OptimizeNested = true;
+			_Initialized.OptimizeNested = true;
+			_VcxFilters.OptimizeNested = true;
+			_SyncImpulseToCheckLatency.Async = true;
+			_AnalyzeEnvironment.Async = true;
 			
 			BindableChildren.Add(new KeyValuePair<string, object>("shutdownRequest", _ShutdownRequest));
 			BindableChildren.Add(new KeyValuePair<string, object>("setClrStackWorkerPid", _SetClrStackWorkerPid));
+			BindableChildren.Add(new KeyValuePair<string, object>("waveMarketingName", _WaveMarketingName));
+			BindableChildren.Add(new KeyValuePair<string, object>("backendRuntime", _BackendRuntime));
+			BindableChildren.Add(new KeyValuePair<string, object>("initialized", _Initialized));
+			BindableChildren.Add(new KeyValuePair<string, object>("vcxFilters", _VcxFilters));
+			BindableChildren.Add(new KeyValuePair<string, object>("syncImpulseToCheckLatency", _SyncImpulseToCheckLatency));
+			BindableChildren.Add(new KeyValuePair<string, object>("syncImpulse", _SyncImpulse));
+			BindableChildren.Add(new KeyValuePair<string, object>("getTotalMemory", _GetTotalMemory));
+			BindableChildren.Add(new KeyValuePair<string, object>("getZombieSolutionCount", _GetZombieSolutionCount));
+			BindableChildren.Add(new KeyValuePair<string, object>("clearStaticCaches", _ClearStaticCaches));
+			BindableChildren.Add(new KeyValuePair<string, object>("logException", _LogException));
+			BindableChildren.Add(new KeyValuePair<string, object>("analyzeEnvironment", _AnalyzeEnvironment));
 		}
 		
 		//primary ctor
 		private RdShellModel() : this(
 			new RdProperty<bool>(Serializers.ReadBool, Serializers.WriteBool, false),
-			new RdCall<int, Unit>(Serializers.ReadInt, Serializers.WriteInt, Serializers.ReadVoid, Serializers.WriteVoid)
+			new RdCall<int, Unit>(Serializers.ReadInt, Serializers.WriteInt, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdProperty<string>(Serializers.ReadString, Serializers.WriteString),
+			new RdProperty<string>(Serializers.ReadString, Serializers.WriteString),
+			new RdProperty<bool>(Serializers.ReadBool, Serializers.WriteBool, false),
+			new RdProperty<bool>(Serializers.ReadBool, Serializers.WriteBool, false),
+			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdCall<ExpectedMemoryUsage, long>(ExpectedMemoryUsage.Read, ExpectedMemoryUsage.Write, Serializers.ReadLong, Serializers.WriteLong),
+			new RdCall<int, int>(Serializers.ReadInt, Serializers.WriteInt, Serializers.ReadInt, Serializers.WriteInt),
+			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid)
 			) {}
 		
 		//pretty print
@@ -79,6 +173,17 @@ namespace JetBrains.Rider.Model
 			{
 				printer.Print("shutdownRequest = "); _ShutdownRequest.PrintEx(printer); printer.Println();
 				printer.Print("setClrStackWorkerPid = "); _SetClrStackWorkerPid.PrintEx(printer); printer.Println();
+				printer.Print("waveMarketingName = "); _WaveMarketingName.PrintEx(printer); printer.Println();
+				printer.Print("backendRuntime = "); _BackendRuntime.PrintEx(printer); printer.Println();
+				printer.Print("initialized = "); _Initialized.PrintEx(printer); printer.Println();
+				printer.Print("vcxFilters = "); _VcxFilters.PrintEx(printer); printer.Println();
+				printer.Print("syncImpulseToCheckLatency = "); _SyncImpulseToCheckLatency.PrintEx(printer); printer.Println();
+				printer.Print("syncImpulse = "); _SyncImpulse.PrintEx(printer); printer.Println();
+				printer.Print("getTotalMemory = "); _GetTotalMemory.PrintEx(printer); printer.Println();
+				printer.Print("getZombieSolutionCount = "); _GetZombieSolutionCount.PrintEx(printer); printer.Println();
+				printer.Print("clearStaticCaches = "); _ClearStaticCaches.PrintEx(printer); printer.Println();
+				printer.Print("logException = "); _LogException.PrintEx(printer); printer.Println();
+				printer.Print("analyzeEnvironment = "); _AnalyzeEnvironment.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

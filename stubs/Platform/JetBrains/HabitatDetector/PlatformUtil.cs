@@ -13,5 +13,11 @@ namespace JetBrains.HabitatDetector
       OperatingSystem.IsFreeBSD() ? JetPlatform.FreeBsd : JetPlatform.Unknown;
 
     public static bool IsRunningUnderWindows => RuntimePlatform == JetPlatform.Windows;
+
+    public static JetClrImplementation RuntimeClrImplementation =>
+      Type.GetType("Mono.Runtime") != null ? JetClrImplementation.Mono :
+      System.Runtime.InteropServices.RuntimeInformation.FrameworkDescription.StartsWith(".NET Framework") ? JetClrImplementation.NetFramework : JetClrImplementation.CoreClr;
+
+    public static bool IsRunningOnCore => RuntimeClrImplementation == JetClrImplementation.CoreClr;
   }
 }

@@ -155,6 +155,20 @@ namespace JetBrains.Lifetimes
       return def.Lifetime;
     }
 
+    /// <summary>A task completion source that is cancelled when the lifetime terminates.</summary>
+    public TaskCompletionSource<T> CreateTaskCompletionSource<T>()
+    {
+      var source = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+      if (!TryOnTermination(() => source.TrySetCanceled())) source.TrySetCanceled();
+      return source;
+    }
+
+    public Task Start(TaskScheduler scheduler, Action action, TaskCreationOptions options = TaskCreationOptions.None) =>
+      Task.Factory.StartNew(action, ToCancellationToken(), options, scheduler);
+
+    public Task<T> Start<T>(TaskScheduler scheduler, Func<T> action, TaskCreationOptions options = TaskCreationOptions.None) =>
+      Task.Factory.StartNew(action, ToCancellationToken(), options, scheduler);
+
     public bool Equals(Lifetime other) => ReferenceEquals(Definition, other.Definition);
     public override bool Equals(object obj) => obj is Lifetime other && Equals(other);
     public override int GetHashCode() => Definition.GetHashCode();

@@ -7,5 +7,7 @@ namespace JetBrains.Util
   {
     public static FileSystemPath Combine(Environment.SpecialFolder folder, RelativePath relativePath) =>
       FileSystemPath.Parse(Environment.GetFolderPath(folder)).Combine(relativePath.Path);
+
+    public static FileSystemPath ToFileSystemPath(this Environment.SpecialFolder folder) => FileSystemPath.Parse(Environment.GetFolderPath(folder));
   }
 }

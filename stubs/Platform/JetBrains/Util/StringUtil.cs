@@ -5,5 +5,9 @@ namespace JetBrains.Util
   {
     /// <summary>"true" or "false" in any case as a bool; anything else, or null, as null.</summary>
     public static bool? ToBool(this string value) => bool.TryParse(value?.Trim(), out var result) ? result : null;
+
+    public static string AggregateString(this System.Collections.Generic.IEnumerable<string> items, string separator) => string.Join(separator, items);
+
+    public static FileSystemPath ToFileSystemPath(this string path) => FileSystemPath.TryParse(path);
   }
 }

@@ -5,5 +5,6 @@ namespace JetBrains.Application.Threading
   {
     bool IsOnMainThread();
     void AssertMainThread();
+    ReentrancyGuard ReentrancyGuard { get; }
   }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's shell locks: the main thread is the thread that created the
-// shell (the one that later runs the dispatcher); background tasks run on the default scheduler.
+// shell (the one that later runs the dispatcher), whose dispatcher runs the reentrancy guard's
+// queue; background tasks run on the default scheduler.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,6 +12,8 @@ namespace JetBrains.Application.Threading
   public class ShellLocks : IShellLocks, ITaskHost
   {
     private readonly Thread myMainThread = Thread.CurrentThread;
+
+    public ReentrancyGuard ReentrancyGuard { get; } = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
 
     public ITaskHost Tasks => this;
     public TaskScheduler Scheduler => TaskScheduler.Default;

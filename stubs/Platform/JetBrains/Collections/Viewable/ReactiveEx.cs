@@ -7,6 +7,8 @@ namespace JetBrains.Collections.Viewable
 {
   public static class ReactiveEx
   {
+    public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
+
     public static void AdviseOnce<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler)
     {
       var def = lifetime.CreateNested();

@@ -55,6 +55,12 @@ namespace JetBrains.Rd.Tasks
       }, cancellationScheduler, handlerScheduler);
     }
 
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      endpoint.SetSync(handler, cancellationScheduler, handlerScheduler);
+
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      endpoint.SetAsync(handler, cancellationScheduler, handlerScheduler);
+
     public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>
       call.Start(lifetime, request).AsTask();
   }

@@ -78,8 +78,13 @@ namespace JetBrains.Application.Environment.RunsProducts
 
     public bool IsAllowed(Type type) => RequiredZones(type).All(myActive.Contains);
 
-    public IEnumerable<Type> ComponentTypes(params Type[] attributeTypes) =>
-      Types.Where(t => !t.IsAbstract && attributeTypes.Any(a => t.IsDefined(a, false)) && IsAllowed(t));
+    /// <summary>The allowed types marked with one of the attributes, but those that another of them hides (IHideImplementation).</summary>
+    public IEnumerable<Type> ComponentTypes(params Type[] attributeTypes)
+    {
+      var components = Types.Where(t => !t.IsAbstract && attributeTypes.Any(a => t.IsDefined(a, false)) && IsAllowed(t)).ToList();
+      var hidden = new HashSet<Type>(components.SelectMany(c => GenericArguments(c, typeof(IHideImplementation<>))));
+      return components.Where(c => !hidden.Contains(c));
+    }
 
     private static (List<Type> on, List<Type> off) Apply(Type activatorType, Func<Type, object> createActivator)
     {

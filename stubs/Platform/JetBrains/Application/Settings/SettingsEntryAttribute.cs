@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's SettingsEntryAttribute: a settings entry with its default
+// value.
+using System;
+
+namespace JetBrains.Application.Settings
+{
+  [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+  public sealed class SettingsEntryAttribute : Attribute
+  {
+    public SettingsEntryAttribute(object defaultValue, string description) { DefaultValue = defaultValue; Description = description; }
+    public SettingsEntryAttribute(object defaultValue, Type resourceType, string descriptionResourceName) { DefaultValue = defaultValue; Description = descriptionResourceName; }
+
+    public object DefaultValue { get; }
+    public string Description { get; }
+  }
+}

@@ -1,0 +1,66 @@
+// Stand-in for the vendor platform's ReentrancyGuard: the queue of work that runs on the main
+// thread's dispatcher, one action at a time, higher priorities first, each while its lifetime is
+// alive.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Lifetimes;
+using JetBrains.Threading;
+using JetBrains.Util;
+using JetBrains.Util.Logging;
+using JetBrains.Util.Threading.Tasks;
+
+namespace JetBrains.Application.Threading
+{
+  public class ReentrancyGuard
+  {
+    private readonly JetDispatcher myDispatcher;
+    private readonly List<(Lifetime lifetime, string name, Action action, TaskPriority priority)> myQueue = new List<(Lifetime, string, Action, TaskPriority)>();
+
+    public ReentrancyGuard(JetDispatcher dispatcher) { myDispatcher = dispatcher; }
+
+    public bool IsEmpty
+    {
+      get { lock (myQueue) return myQueue.Count == 0; }
+    }
+
+    public void Queue(Lifetime lifetime, string name, Action action, TaskPriority priority = TaskPriority.Normal)
+    {
+      lock (myQueue) myQueue.Add((lifetime, name, action, priority));
+      myDispatcher.BeginInvoke(ExecuteNext);
+    }
+
+    public DiagnosticTraces EnableDiagnosticTraces(Lifetime lifetime) => new DiagnosticTraces(this);
+
+    private void ExecuteNext()
+    {
+      (Lifetime lifetime, string name, Action action, TaskPriority priority) next;
+      lock (myQueue)
+      {
+        if (myQueue.Count == 0) return;
+        next = myQueue.OrderByDescending(e => e.priority).First();
+        myQueue.Remove(next);
+      }
+      if (!next.lifetime.IsAlive) return;
+      try
+      {
+        next.action();
+      }
+      catch (Exception e)
+      {
+        Logger.GetLogger<ReentrancyGuard>().Error(e, $"Queued action '{next.name}' failed");
+      }
+    }
+
+    public sealed class DiagnosticTraces
+    {
+      private readonly ReentrancyGuard myGuard;
+      internal DiagnosticTraces(ReentrancyGuard guard) { myGuard = guard; }
+
+      public IEnumerable<string> GetQueuedActions()
+      {
+        lock (myGuard.myQueue) return myGuard.myQueue.Select(e => e.name).ToList();
+      }
+    }
+  }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's SelfProfilingTool: where the process's self-profiling
+// snapshots go. The profiler itself is a native engine that is not here.
+using JetBrains.Lifetimes;
+using JetBrains.Util;
+
+namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool
+{
+  public class SelfProfilingTool
+  {
+    private readonly SnapshotFolderProvider mySnapshotFolderProvider;
+
+    public SelfProfilingTool(Lifetime lifetime, SnapshotFolderProvider snapshotFolderProvider)
+    {
+      mySnapshotFolderProvider = snapshotFolderProvider;
+    }
+
+    public FileSystemPath SnapshotsFolder => mySnapshotFolderProvider.GetSnapshotsFolder();
+  }
+}

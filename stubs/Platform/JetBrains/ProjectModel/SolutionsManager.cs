@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's SolutionsManager: the solution the shell has open.
+using JetBrains.Application;
+using JetBrains.Collections.Viewable;
+
+namespace JetBrains.ProjectModel
+{
+  [ShellComponent]
+  public class SolutionsManager
+  {
+    public IViewableProperty<ISolution> Solution { get; } = new ViewableProperty<ISolution>(null);
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's TaskPriority: the order in which queued work runs.
+namespace JetBrains.Util.Threading.Tasks
+{
+  public enum TaskPriority
+  {
+    Low,
+    Normal,
+    High
+  }
+}
