@@ -14,8 +14,6 @@ using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
-using JetBrains.Rd;
-using JetBrains.Rd.Base;
 using JetBrains.Rider.Backend.Product;
 
 internal static class Program
@@ -32,10 +30,7 @@ internal static class Program
       container.Register(configurations);
       var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute)).ToList();
       container.RegisterTypes(components);
-      // The protocol's top-level models are components bound to the shell's protocol, but where a
-      // component extends one.
-      container.RegisterTypes(configurations.Types.Where(t => typeof(RdExtBase).IsAssignableFrom(t) && !t.IsAbstract && configurations.IsAllowed(t)
-        && t.GetConstructor(new[] { typeof(Lifetime), typeof(IProtocol) }) != null && !components.Any(t.IsAssignableFrom)));
+      container.RegisterTypes(configurations.ProtocolModelTypes(components));
       container.Compose();
 
       var main = configurations.Types.Where(configurations.IsAllowed)

@@ -84,6 +84,30 @@ public class BackendTests
     Assert.Contains("Port wasn't specified", error);
   }
 
+  // Composed as the host composes the shell, every shell and environment component of the built
+  // backend that its zones allow is created, and the terminated shell disposes them.
+  [Fact]
+  public void CreatesEveryShellComponentOfTheBackend()
+  {
+    var definition = Lifetime.Define();
+    var container = new ComponentContainer(definition.Lifetime, "Test shell");
+    container.Register(new ProductCommandLine(new[] { "/Port=1" }));
+    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly };
+    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
+    container.Register(configurations);
+    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute)).ToList();
+    container.RegisterTypes(components);
+    container.RegisterTypes(configurations.ProtocolModelTypes(components));
+    container.Compose();
+
+    var backendComponents = typeof(RiderMain).Assembly.GetTypes()
+      .Where(t => t.IsDefined(typeof(JetBrains.Application.ShellComponentAttribute), false) || t.IsDefined(typeof(EnvironmentComponentAttribute), false)).ToList();
+    Assert.NotEmpty(backendComponents);
+    foreach (var type in backendComponents.Where(configurations.IsAllowed))
+      Assert.Single(container.GetComponents(type));
+    definition.Terminate();
+  }
+
   // The backend's zone activators decide the running zones from the product's command line: the
   // feature zone always runs (with the model zone), the performance-testing zone only with
   // /PerfTests, and the performance-diagnostic mode only without /UnitTests.

@@ -72,7 +72,7 @@ public class RiderPrimaryThreadWatchdogDumpCollector : RiderWatchdogListenerBase
       // The request is fire and forget: it uses an eternal lifetime and runs synchronously on the
       // calling thread. Failures are only logged.
       myRdShellModel.CollectBackendDump
-        .Start(Lifetime.Eternal, currentProcessId, SynchronousScheduler.Instance);
+        .Start(Lifetime.Eternal, new CollectBackendDumpArgs(currentProcessId, null), SynchronousScheduler.Instance);
     }
     catch (Exception e)
     {

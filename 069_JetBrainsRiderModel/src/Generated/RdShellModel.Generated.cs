@@ -94,8 +94,11 @@ namespace JetBrains.Rider.Model
 		[NotNull] private readonly RdCall<string, Unit> _AnalyzeEnvironment;
 		[NotNull] public IRdEndpoint<string, Unit> AnalyzeEnvironment => _AnalyzeEnvironment;
 		
+		[NotNull] private readonly RdCall<CollectBackendDumpArgs, string> _CollectBackendDump;
+		[NotNull] public IRdCall<CollectBackendDumpArgs, string> CollectBackendDump => _CollectBackendDump;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -110,6 +113,7 @@ namespace JetBrains.Rider.Model
 			if (clearStaticCaches == null) throw new ArgumentNullException("clearStaticCaches");
 			if (logException == null) throw new ArgumentNullException("logException");
 			if (analyzeEnvironment == null) throw new ArgumentNullException("analyzeEnvironment");
+			if (collectBackendDump == null) throw new ArgumentNullException("collectBackendDump");
 			
 			_ShutdownRequest = shutdownRequest;
 			_SetClrStackWorkerPid = setClrStackWorkerPid;
@@ -124,6 +128,7 @@ namespace JetBrains.Rider.Model
 			_ClearStaticCaches = clearStaticCaches;
 			_LogException = logException;
 			_AnalyzeEnvironment = analyzeEnvironment;
+			_CollectBackendDump = collectBackendDump;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -146,6 +151,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("clearStaticCaches", _ClearStaticCaches));
 			BindableChildren.Add(new KeyValuePair<string, object>("logException", _LogException));
 			BindableChildren.Add(new KeyValuePair<string, object>("analyzeEnvironment", _AnalyzeEnvironment));
+			BindableChildren.Add(new KeyValuePair<string, object>("collectBackendDump", _CollectBackendDump));
 		}
 		
 		//primary ctor
@@ -162,8 +168,12 @@ namespace JetBrains.Rider.Model
 			new RdCall<int, int>(Serializers.ReadInt, Serializers.WriteInt, Serializers.ReadInt, Serializers.WriteInt),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
-			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid)
+			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable)
 			) {}
+		
+		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
+		public static CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.WriteString);
 		
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -184,6 +194,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("clearStaticCaches = "); _ClearStaticCaches.PrintEx(printer); printer.Println();
 				printer.Print("logException = "); _LogException.PrintEx(printer); printer.Println();
 				printer.Print("analyzeEnvironment = "); _AnalyzeEnvironment.PrintEx(printer); printer.Println();
+				printer.Print("collectBackendDump = "); _CollectBackendDump.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -87,5 +87,20 @@ namespace JetBrains.Lifetimes
     public void Dispose() => Terminate();
 
     public override string ToString() => $"LifetimeDefinition `{Id ?? "<noname>"}` [{Status}]";
+
+    /// <summary>What a termination that waits too long reports about the lifetime; null while nobody asks.</summary>
+    public static AdditionalDiagnosticsInfo AdditionalDiagnostics { get; set; }
+
+    public sealed class AdditionalDiagnosticsInfo
+    {
+      public AdditionalDiagnosticsInfo(bool suppressExceptions, Func<LifetimeDefinition, System.Threading.Tasks.Task<string>> getDiagnostics)
+      {
+        SuppressExceptions = suppressExceptions;
+        GetDiagnostics = getDiagnostics;
+      }
+
+      public bool SuppressExceptions { get; }
+      public Func<LifetimeDefinition, System.Threading.Tasks.Task<string>> GetDiagnostics { get; }
+    }
   }
 }

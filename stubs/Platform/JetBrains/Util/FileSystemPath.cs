@@ -19,6 +19,8 @@ namespace JetBrains.Util
       return TryParse(path);
     }
 
+    public static FileSystemPath TryParse(string path, FileSystemPathInternStrategy internStrategy) => TryParse(path);
+
     public static FileSystemPath TryParse(string path)
     {
       if (string.IsNullOrWhiteSpace(path)) return Empty;

@@ -8,6 +8,14 @@ namespace JetBrains.Util
     public static FileSystemPath Combine(Environment.SpecialFolder folder, RelativePath relativePath) =>
       FileSystemPath.Parse(Environment.GetFolderPath(folder)).Combine(relativePath.Path);
 
+    /// <summary>The file's text, with the encoding its byte order mark names (UTF-8 without one).</summary>
+    public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this FileSystemPath path)
+    {
+      using var reader = new System.IO.StreamReader(path.FullPath, System.Text.Encoding.UTF8, true);
+      var text = reader.ReadToEnd();
+      return (text, reader.CurrentEncoding);
+    }
+
     public static FileSystemPath ToFileSystemPath(this Environment.SpecialFolder folder) => FileSystemPath.Parse(Environment.GetFolderPath(folder));
   }
 }

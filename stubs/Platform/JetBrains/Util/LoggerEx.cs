@@ -17,6 +17,20 @@ namespace JetBrains.Util
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
 
+    /// <summary>The function's result, or default with the exception logged.</summary>
+    public static T Catch<T>(this ILogger logger, Func<T> func)
+    {
+      try
+      {
+        return func();
+      }
+      catch (Exception e)
+      {
+        logger.LogException(e);
+        return default;
+      }
+    }
+
     public static void LogEnvironmentVariables(this ILogger logger)
     {
       if (!logger.IsEnabled(LoggingLevel.VERBOSE)) return;

@@ -9,5 +9,6 @@ namespace JetBrains.Util
     public static string AggregateString(this System.Collections.Generic.IEnumerable<string> items, string separator) => string.Join(separator, items);
 
     public static FileSystemPath ToFileSystemPath(this string path) => FileSystemPath.TryParse(path);
+    public static FileSystemPath ToFileSystemPathNoCache(this string path) => FileSystemPath.TryParse(path);
   }
 }

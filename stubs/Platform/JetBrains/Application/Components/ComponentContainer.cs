@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's component container: holds given instances and component
 // types, creates each component type once with its constructor's arguments (other components,
 // the container's lifetime, a logger named after the component, the container itself,
-// Optional<T>, and IEnumerable<T> or T[] of every component of a type), and on the termination
+// Optional<T> or IOptional<T>, and IEnumerable<T> or T[] of every component of a type), and on the termination
 // of its lifetime disposes the components it created, the last created first.
 using System;
 using System.Collections;
@@ -110,11 +110,11 @@ namespace JetBrains.Application.Components
       if (type == typeof(Lifetime)) return Lifetime;
       if (type == typeof(ILogger)) return Logger.GetLogger(owner);
       if (type.IsInstanceOfType(this)) return this;
-      if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Optional<>))
+      if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(Optional<>) || type.GetGenericTypeDefinition() == typeof(ComponentProcessing.IOptional<>)))
       {
         var itemType = type.GetGenericArguments()[0];
         var found = Candidates(itemType).Take(1).Select(Resolve).FirstOrDefault();
-        return Activator.CreateInstance(type, found);
+        return Activator.CreateInstance(typeof(Optional<>).MakeGenericType(itemType), found);
       }
       var collectionItem = type.IsArray ? type.GetElementType()
         : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>) ? type.GetGenericArguments()[0] : null;

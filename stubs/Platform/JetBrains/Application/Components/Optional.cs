@@ -1,8 +1,10 @@
 // Stand-in for the vendor platform's Optional: a constructor argument for a component that may
 // not exist; CanBeNull is then null.
+using JetBrains.Application.Components.ComponentProcessing;
+
 namespace JetBrains.Application.Components
 {
-  public sealed class Optional<T> where T : class
+  public sealed class Optional<T> : IOptional<T> where T : class
   {
     public Optional(T value) { CanBeNull = value; }
     public T CanBeNull { get; }

@@ -1,13 +1,20 @@
 // Stand-in for the vendor platform's IContextBoundSettingsStore: reads and writes settings entries,
-// named by a lambda over their key class, such as (VcxFilterSettings s) => s.UseFilters.
+// named by a lambda over their key class, such as (VcxFilterSettings s) => s.UseFilters, and binds
+// data-flow properties to entries.
 using System;
 using System.Linq.Expressions;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
 
 namespace JetBrains.Application.Settings
 {
   public interface IContextBoundSettingsStore
   {
+    SettingsSchema Schema { get; }
     TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry);
     void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value);
+
+    /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
+    void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property);
   }
 }

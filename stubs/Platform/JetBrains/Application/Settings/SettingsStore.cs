@@ -1,9 +1,13 @@
 // Stand-in for the vendor platform's settings store: keeps the values written to it for each
-// range, key class and entry; an entry never written reads as the default of its SettingsEntry.
+// range and entry; an entry never written reads as the default of its SettingsEntry. Properties
+// bound to an entry follow it both ways.
 using System;
 using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Reflection;
+using JetBrains.Collections.Viewable;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
 
 namespace JetBrains.Application.Settings
 {
@@ -11,13 +15,23 @@ namespace JetBrains.Application.Settings
   public class SettingsStore : ISettingsStore
   {
     private readonly ConcurrentDictionary<(ContextRange, MemberInfo), object> myValues = new ConcurrentDictionary<(ContextRange, MemberInfo), object>();
+    private readonly Signal<(ContextRange range, MemberInfo member)> myChanged = new Signal<(ContextRange, MemberInfo)>();
 
     public IContextBoundSettingsStore BindToContextTransient(ContextRange range) => new Bound(this, range);
 
-    private static MemberInfo Entry(LambdaExpression entry) =>
-      entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsEntryAttribute), false)
-        ? member.Member
-        : throw new ArgumentException($"'{entry}' does not name a settings entry");
+    private object Read(ContextRange range, SettingsScalarEntry entry, Type type)
+    {
+      if (myValues.TryGetValue((range, entry.Member), out var value)) return value;
+      var defaultValue = entry.DefaultValue;
+      return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
+    }
+
+    private void Write(ContextRange range, SettingsScalarEntry entry, object value)
+    {
+      if (myValues.TryGetValue((range, entry.Member), out var old) && Equals(old, value)) return;
+      myValues[(range, entry.Member)] = value;
+      myChanged.Fire((range, entry.Member));
+    }
 
     private sealed class Bound : IContextBoundSettingsStore
     {
@@ -30,15 +44,26 @@ namespace JetBrains.Application.Settings
         myRange = range;
       }
 
-      public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry)
-      {
-        var member = Entry(entry);
-        if (myStore.myValues.TryGetValue((myRange, member), out var value)) return (TValue)value;
-        var defaultValue = member.GetCustomAttribute<SettingsEntryAttribute>().DefaultValue;
-        return defaultValue == null ? default : (TValue)Convert.ChangeType(defaultValue, typeof(TValue));
-      }
+      public SettingsSchema Schema => SettingsSchema.Instance;
 
-      public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.myValues[(myRange, Entry(entry))] = value;
+      public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry) =>
+        (TValue)myStore.Read(myRange, Schema.GetScalarEntry(entry), typeof(TValue));
+
+      public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) =>
+        myStore.Write(myRange, Schema.GetScalarEntry(entry), value);
+
+      public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property)
+      {
+        property.Value = (T)myStore.Read(myRange, entry, typeof(T));
+        property.Change.Advise(lifetime, args =>
+        {
+          if (args.HasNew) myStore.Write(myRange, entry, args.New);
+        });
+        myStore.myChanged.Advise(lifetime, changed =>
+        {
+          if (changed.range == myRange && changed.member == entry.Member) property.Value = (T)myStore.Read(myRange, entry, typeof(T));
+        });
+      }
     }
   }
 }

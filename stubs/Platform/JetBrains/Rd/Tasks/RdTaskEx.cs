@@ -61,6 +61,8 @@ namespace JetBrains.Rd.Tasks
     public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
       endpoint.SetAsync(handler, cancellationScheduler, handlerScheduler);
 
+    public static System.Runtime.CompilerServices.TaskAwaiter<T> GetAwaiter<T>(this IRdTask<T> task) => task.AsTask().GetAwaiter();
+
     public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>
       call.Start(lifetime, request).AsTask();
   }

@@ -86,6 +86,16 @@ namespace JetBrains.Application.Environment.RunsProducts
       return components.Where(c => !hidden.Contains(c));
     }
 
+    /// <summary>
+    /// The protocol's top-level models (an RdExtBase with a (Lifetime, IProtocol) constructor) that
+    /// the zones allow and that none of the given components extends: the shell creates them as
+    /// components, bound to its protocol.
+    /// </summary>
+    public IEnumerable<Type> ProtocolModelTypes(IReadOnlyCollection<Type> components) =>
+      Types.Where(t => typeof(JetBrains.Rd.Base.RdExtBase).IsAssignableFrom(t) && !t.IsAbstract && IsAllowed(t)
+        && t.GetConstructor(new[] { typeof(JetBrains.Lifetimes.Lifetime), typeof(JetBrains.Rd.IProtocol) }) != null
+        && !components.Any(t.IsAssignableFrom));
+
     private static (List<Type> on, List<Type> off) Apply(Type activatorType, Func<Type, object> createActivator)
     {
       object instance = null;

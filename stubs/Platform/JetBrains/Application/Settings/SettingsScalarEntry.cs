@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's SettingsScalarEntry: one entry of a settings key class.
+using System.Reflection;
+
+namespace JetBrains.Application.Settings
+{
+  public sealed class SettingsScalarEntry
+  {
+    public SettingsScalarEntry(MemberInfo member) { Member = member; }
+    public MemberInfo Member { get; }
+    public object DefaultValue => Member.GetCustomAttribute<SettingsEntryAttribute>().DefaultValue;
+    public override string ToString() => Member.DeclaringType?.Name + "." + Member.Name;
+  }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the vendor platform's SettingsSchema: finds the entry that a lambda over a settings
+// key class names, such as (VcxFilterSettings s) => s.UseFilters.
+using System;
+using System.Linq.Expressions;
+
+namespace JetBrains.Application.Settings
+{
+  public sealed class SettingsSchema
+  {
+    public static readonly SettingsSchema Instance = new SettingsSchema();
+
+    public SettingsScalarEntry GetScalarEntry(LambdaExpression entry) =>
+      entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsEntryAttribute), false)
+        ? new SettingsScalarEntry(member.Member)
+        : throw new ArgumentException($"'{entry}' does not name a settings entry");
+  }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the vendor platform's data-flow property helpers.
+using System;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.DataFlow
+{
+  public static class PropertyEx
+  {
+    /// <summary>A property that follows the source through the function while the lifetime lasts.</summary>
+    public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime, string id, Func<TSource, TResult> func)
+    {
+      var result = new Property<TResult>(lifetime, id);
+      source.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) result.Value = func(args.New);
+      });
+      return result;
+    }
+
+    /// <summary>Calls the handler for each non-null value, with a lifetime that ends when the value changes.</summary>
+    public static void WhenNotNull<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class
+    {
+      LifetimeDefinition current = null;
+      property.Change.Advise(lifetime, args =>
+      {
+        current?.Terminate();
+        current = null;
+        if (args.HasNew && args.New != null)
+        {
+          current = lifetime.CreateNested();
+          handler(current.Lifetime, args.New);
+        }
+      });
+    }
+  }
+}
