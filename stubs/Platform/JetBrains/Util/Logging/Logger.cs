@@ -14,6 +14,7 @@ namespace JetBrains.Util.Logging
       Environment.GetEnvironmentVariable("JETLOGS") is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
 
     public static ILogger GetLogger(string category) => (ILogger)Log.GetLog(category);
+    public static ILogger Interface => GetLogger("Interface");
     public static ILogger GetLogger(Type type) => (ILogger)Log.GetLog(type);
     public static ILogger GetLogger<T>() => GetLogger(typeof(T));
 
