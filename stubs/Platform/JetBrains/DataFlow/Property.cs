@@ -15,8 +15,6 @@ namespace JetBrains.DataFlow
 
     public Property(Lifetime lifetime, string id) : this(id) { }
 
-    public Property(Lifetime lifetime, string id, T value) : this(id) { Value = value; }
-
     public string Id { get; }
     public bool HasValue { get; private set; }
     public ISource<PropertyChangedEventArgs<T>> Change => this;

@@ -9,7 +9,6 @@ namespace JetBrains.Metadata.Access.ILReader
     public static readonly ILReaderMetadataProvider Instance = new ILReaderMetadataProvider();
     private readonly ConcurrentDictionary<string, object> myCache = new ConcurrentDictionary<string, object>();
 
-    public int CachedCount => myCache.Count;
     public void ClearCaches() => myCache.Clear();
   }
 }
