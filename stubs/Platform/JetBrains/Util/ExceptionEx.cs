@@ -13,5 +13,12 @@ namespace JetBrains.Util
       AggregateException aggregate => aggregate.InnerExceptions.Count > 0 && aggregate.InnerExceptions.All(IsOperationCanceled),
       _ => false
     };
+
+    /// <summary>Attaches data that logs and reports are to treat as sensitive.</summary>
+    public static TException WithSensitiveData<TException>(this TException exception, string key, object value) where TException : Exception
+    {
+      exception.Data["Sensitive:" + key] = value;
+      return exception;
+    }
   }
 }

@@ -19,6 +19,8 @@ namespace JetBrains.Util
       return TryParse(path);
     }
 
+    public static FileSystemPath TryParse(string path, FileSystemPathInternStrategy internStrategy) => TryParse(path);
+
     public static FileSystemPath TryParse(string path)
     {
       if (string.IsNullOrWhiteSpace(path)) return Empty;
@@ -28,11 +30,11 @@ namespace JetBrains.Util
     }
 
     public string FullPath { get; }
+    public string FileAccessPath => FullPath;
     public bool IsEmpty => FullPath.Length == 0;
     public bool IsAbsolute => Path.IsPathRooted(FullPath);
     public bool IsValidOnCurrentOS => !IsEmpty && FullPath.IndexOfAny(Path.GetInvalidPathChars()) < 0;
     /// <summary>The path to hand to the file system's calls.</summary>
-    public string FileAccessPath => FullPath;
     public string Name => Path.GetFileName(FullPath);
     public string NameWithoutExtension => Path.GetFileNameWithoutExtension(FullPath);
     public string ExtensionWithDot => Path.GetExtension(FullPath);

@@ -8,10 +8,12 @@ namespace JetBrains.Util
     private RelativePath(string path) { FullPath = path; }
 
     public static RelativePath Parse(string path) => new RelativePath(path.Replace('\\', '/'));
+    public static explicit operator RelativePath(string path) => Parse(path);
 
     public string FullPath { get; }
-    public string Name => Path.GetFileName(FullPath);
-    public string ExtensionNoDot => Path.GetExtension(FullPath).TrimStart('.');
+    public string Path => FullPath;
+    public string Name => System.IO.Path.GetFileName(FullPath);
+    public string ExtensionNoDot => System.IO.Path.GetExtension(FullPath).TrimStart('.');
     public override string ToString() => FullPath;
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's extension methods on calls and their tasks.
 using System;
 using System.Threading.Tasks;
+using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 using JetBrains.Lifetimes;
 
@@ -44,6 +45,23 @@ namespace JetBrains.Rd.Tasks
         return Unit.Instance;
       });
     }
+
+    public static void SetVoid<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Action<TReq> handler, IScheduler cancellationScheduler, IScheduler handlerScheduler)
+    {
+      endpoint.SetSync(request =>
+      {
+        handler(request);
+        return Unit.Instance;
+      }, cancellationScheduler, handlerScheduler);
+    }
+
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      endpoint.SetSync(handler, cancellationScheduler, handlerScheduler);
+
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      endpoint.SetAsync(handler, cancellationScheduler, handlerScheduler);
+
+    public static System.Runtime.CompilerServices.TaskAwaiter<T> GetAwaiter<T>(this IRdTask<T> task) => task.AsTask().GetAwaiter();
 
     public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>
       call.Start(lifetime, request).AsTask();
