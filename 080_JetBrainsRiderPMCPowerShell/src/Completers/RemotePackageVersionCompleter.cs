@@ -42,7 +42,7 @@ namespace JetBrains.Rider.PMC.PowerShell.Completers
 
             if (source == null)
             {
-                RdCompletionResult[] rdResults = PsModuleExecutionContext.BackendModel.CompleteRemotePackageVersion.Sync(new RemotePackageVersionCompletionArguments(id, includePrerelease, wordToComplete));
+                var rdResults = PsModuleExecutionContext.BackendModel.CompleteRemotePackageVersion.Sync(new RemotePackageVersionCompletionArguments(id, includePrerelease, wordToComplete));
                 return rdResults.Select(r => r.FromRd());
             }
 

@@ -248,9 +248,9 @@ namespace JetBrains.Rider.PMC.PowerShell.Model
       WriteRdDependencyBehaviorNullable(ctx, writer, value.DependencyVersion);
     };
     
-    public static CtxWriteDelegate<RdFileConflictAction?> WriteRdFileConflictActionNullable = SerializersEx.NullableStruct(Serializers.WriteEnum<RdFileConflictAction>);
+    public static CtxWriteDelegate<RdFileConflictAction?> WriteRdFileConflictActionNullable = SerializersEx.NullableStruct<RdFileConflictAction>(Serializers.WriteEnum<RdFileConflictAction>);
     
-    public static CtxWriteDelegate<RdDependencyBehavior?> WriteRdDependencyBehaviorNullable = SerializersEx.NullableStruct(Serializers.WriteEnum<RdDependencyBehavior>);
+    public static CtxWriteDelegate<RdDependencyBehavior?> WriteRdDependencyBehaviorNullable = SerializersEx.NullableStruct<RdDependencyBehavior>(Serializers.WriteEnum<RdDependencyBehavior>);
     
     public override bool Equals(object obj)
     {

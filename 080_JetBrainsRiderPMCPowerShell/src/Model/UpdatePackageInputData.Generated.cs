@@ -3,7 +3,6 @@ using JetBrains.Rd;
 using JetBrains.Rd.Base;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Util;
-using JetBrains.Rdx.Protocol;
 using JetBrains.Rider.PMC.PowerShell.Model;
 using JetBrains.Serialization;
 using JetBrains.Annotations;

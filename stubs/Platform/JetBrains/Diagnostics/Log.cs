@@ -15,7 +15,10 @@ namespace JetBrains.Diagnostics
 
     public static ILog Root { get; } = GetLog("");
 
-    public static ILog GetLog(string category) => new LogCategory(category);
+    /// <summary>Where GetLog takes its categories from; when null, they go to the root listeners.</summary>
+    public static ILogFactory DefaultFactory { get; set; }
+
+    public static ILog GetLog(string category) => DefaultFactory?.GetLog(category) ?? new LogCategory(category);
     public static ILog GetLog(Type type) => GetLog(type.FullName ?? type.Name);
     public static ILog GetLog<T>() => GetLog(typeof(T));
 
@@ -64,6 +67,42 @@ namespace JetBrains.Diagnostics
         catch (Exception e)
         {
           Console.Error.WriteLine("Log listener failed: " + e);
+        }
+      }
+    }
+
+    /// <summary>A factory whose categories append their events, of every level, to the file until the lifetime ends.</summary>
+    public static ILogFactory CreateFileLogFactory(Lifetime lifetime, string path) => new FileLogFactory(lifetime, new JetBrains.Util.Logging.FileLogEventListener(path));
+
+    private sealed class FileLogFactory : ILogFactory
+    {
+      private readonly Lifetime myLifetime;
+      private readonly ILogEventListener myListener;
+
+      public FileLogFactory(Lifetime lifetime, ILogEventListener listener)
+      {
+        myLifetime = lifetime;
+        myListener = listener;
+      }
+
+      public ILog GetLog(string category) => new FileLogCategory(category, this);
+
+      private sealed class FileLogCategory : ILogger
+      {
+        private readonly FileLogFactory myFactory;
+
+        public FileLogCategory(string category, FileLogFactory factory)
+        {
+          Category = category;
+          myFactory = factory;
+        }
+
+        public string Category { get; }
+        public bool IsEnabled(LoggingLevel level) => myFactory.myLifetime.IsAlive;
+
+        public void Log(LoggingLevel level, string message, Exception exception = null)
+        {
+          if (IsEnabled(level)) myFactory.myListener.OnLogEvent(new LogEvent(DateTime.Now, level, Category, message, exception));
         }
       }
     }

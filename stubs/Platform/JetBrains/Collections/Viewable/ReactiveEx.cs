@@ -27,6 +27,17 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    public static void Fire(this ISignal<JetBrains.Core.Unit> signal) => signal.Fire(JetBrains.Core.Unit.Instance);
+
+    /// <summary>The first value (the current one included) that meets the condition; cancelled when the lifetime ends first.</summary>
+    public static System.Threading.Tasks.Task<T> NextValueAsync<T>(this ISource<T> source, Lifetime lifetime, Func<T, bool> condition)
+    {
+      var result = new System.Threading.Tasks.TaskCompletionSource<T>(System.Threading.Tasks.TaskCreationOptions.RunContinuationsAsynchronously);
+      lifetime.OnTermination(() => result.TrySetCanceled());
+      source.AdviseUntil(lifetime, value => condition(value) && result.TrySetResult(value));
+      return result.Task;
+    }
+
     public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
     {
       source.Advise(lifetime, value =>

@@ -86,6 +86,9 @@ namespace JetBrains.Rd.Impl
       BindValue(myValueLifetime.Lifetime, value, "$");
     }
 
+    /// <summary>Takes a value read with the property's own serialized form, as a value received.</summary>
+    protected void SetReceivedValue(T value) => myProperty.Value = value;
+
     public static RdProperty<T> Read(SerializationCtx ctx, UnsafeReader reader, CtxReadDelegate<T> readValue, CtxWriteDelegate<T> writeValue)
     {
       var id = RdId.Read(reader);

@@ -21,6 +21,8 @@ namespace JetBrains.Rd.Impl
     }
 
     public CtxReadDelegate<T> ReadValueDelegate { get; }
+    /// <summary>Whether a null value may be sent; the stand-in sends whatever its serializer can write.</summary>
+    public bool ValueCanBeNull { get; set; }
     public CtxWriteDelegate<T> WriteValueDelegate { get; }
 
     public void Fire(T value)

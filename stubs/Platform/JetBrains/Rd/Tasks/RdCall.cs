@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's RdCall: a remote call. A request message holds the id of the
 // request and its value; the answering side runs its handler on its protocol's scheduler and
-// sends the result to the request's id: its status, then the value or the fault.
+// sends the result to the request's id: its status, then the value or the fault. A result that is
+// a bindable entity is bound on both sides, under the call, for as long as the call is bound.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,6 +30,8 @@ namespace JetBrains.Rd.Tasks
     public CtxReadDelegate<TReq> ReadRequestDelegate { get; }
     public CtxWriteDelegate<TReq> WriteRequestDelegate { get; }
     public CtxReadDelegate<TRes> ReadResponseDelegate { get; }
+    /// <summary>Whether a null value may be sent; the stand-in sends whatever its serializer can write.</summary>
+    public bool ValueCanBeNull { get; set; }
     public CtxWriteDelegate<TRes> WriteResponseDelegate { get; }
 
     public void Set(Func<Lifetime, TReq, RdTask<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)
@@ -71,6 +74,7 @@ namespace JetBrains.Rd.Tasks
       task.Result.Advise(requestLifetime.Lifetime, result =>
       {
         if (result == null) return;
+        if (result.Status == RdTaskStatus.Success) BindValue(BindLifetime, result.Result, "$");
         wire.Send(taskId, writer =>
         {
           writer.Write((int)result.Status);
@@ -167,7 +171,9 @@ namespace JetBrains.Rd.Tasks
         switch (status)
         {
           case RdTaskStatus.Success:
-            myTask.Set(myCall.ReadResponseDelegate(myCtx, reader));
+            var value = myCall.ReadResponseDelegate(myCtx, reader);
+            myCall.BindValue(myCall.BindLifetime, value, "$");
+            myTask.Set(value);
             break;
           case RdTaskStatus.Canceled:
             myTask.SetCancelled();

@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's CollectionEx: extension methods on collections.
+using System.Collections.Generic;
+
+namespace JetBrains.Collections
+{
+  public static class CollectionEx
+  {
+    /// <summary>A hash of the items in their order, which equal sequences share.</summary>
+    public static int ContentHashCode<T>(this IEnumerable<T> items)
+    {
+      unchecked
+      {
+        var hash = 0;
+        foreach (var item in items) hash = hash * 31 + (item == null ? 0 : EqualityComparer<T>.Default.GetHashCode(item));
+        return hash;
+      }
+    }
+  }
+}
