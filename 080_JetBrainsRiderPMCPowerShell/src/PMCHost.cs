@@ -8,17 +8,12 @@ namespace JetBrains.Rider.PMC.PowerShell
     /// </summary>
     internal static class PMCHost
     {
-        public static PSHost Host { get; private set; }
-
         /// <summary>
-        /// The major version of the PowerShell that hosts the module.
+        /// Notes the host and the major version of the PowerShell that runs the module; nothing in
+        /// the module tells what else the console needs of its host.
         /// </summary>
-        public static int MajorVersion { get; private set; }
-
         public static void PatchHost(PSHost host, int majorVersion)
         {
-            Host = host;
-            MajorVersion = majorVersion;
             Log.GetLog(nameof(PMCHost)).Info($"PowerShell {majorVersion} host: {host.Name} {host.Version}");
         }
     }

@@ -22,7 +22,7 @@ namespace JetBrains.Rider.PMC.PowerShell.Cmdlets
     /// </summary>
     public abstract class RdCmdlet : PSCmdlet
     {
-        private static readonly ILog Logger = Log.GetLog<RdCmdlet>();
+        private static ILog Logger => Log.GetLog(nameof(RdCmdlet));
 
         private LifetimeDefinition _lifetimeDef;
         private PowerShellOperationsQueue _operations;
@@ -96,9 +96,10 @@ namespace JetBrains.Rider.PMC.PowerShell.Cmdlets
             if (!_operations.TryRestart())
                 throw new PipelineStoppedException();
 
-            if (error != null)
-                ThrowTerminatingError(new ErrorRecord(new InvalidOperationException(error), "PackageManagerConsoleError",
-                    ErrorCategory.NotSpecified, null));
+            if (error == null) return;
+            _lifetimeDef.Terminate();
+            ThrowTerminatingError(new ErrorRecord(new InvalidOperationException(error), "PackageManagerConsoleError",
+                ErrorCategory.NotSpecified, null));
         }
 
         private void AdviseSession(Lifetime lifetime, CmdletProcessingSession session)
