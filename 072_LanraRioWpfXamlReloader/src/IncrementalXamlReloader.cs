@@ -99,8 +99,8 @@ internal class IncrementalXamlReloader(
         ourLoader.Load(
             xaml: nextXaml,
             sourceUri: sourceUri,
-            assembly: target.GetType().Assembly,
-            intoTarget: target,
+            localAssembly: target.GetType().Assembly,
+            target: target,
             interceptors: [
                 new MergedDictionaryPreserver(),
                 new ResourceDictionaryClearer(),
@@ -128,8 +128,8 @@ internal class IncrementalXamlReloader(
         ourLoader.Load(
             xaml: nextXaml,
             sourceUri: sourceUri,
-            assembly: assembly,
-            intoTarget: target,
+            localAssembly: assembly,
+            target: target,
             interceptors: [
                 new EventSetterPreserver(),
                 new TargetBaseUriPreserver(),

@@ -101,7 +101,7 @@ internal class XamlLiveMatcher
     var candidates = xamlChildren.Where(x => !matched.Contains(x) && x.Name.LocalName == typeName);
 
     // If @liveChild has a name, prefer the candidate that carries the same name and fallback to the first one.
-    var matchReason = string.IsNullOrEmpty(name) ? MatchReason.Type : MatchReason.Name;
+    var matchReason = string.IsNullOrEmpty(name) ? MatchReason.Structural : MatchReason.Name;
     // A named live element matches only a candidate with that same name; it never falls back to a
     // different candidate of its type.
     var xamlChild = matchReason == MatchReason.Name

@@ -1,9 +1,7 @@
 using System.Xml.Linq;
 using JetBrains.Annotations;
-using LanraRio.Wpf.XamlReloader.Catalog;
 using LanraRio.Wpf.XamlReloader.Comparison;
 using LanraRio.Wpf.XamlReloader.Matching;
-using LanraRio.Wpf.XamlReloader.Utils.Annotations;
 using LanraRio.Wpf.XamlReloader.Utils.Wpf;
 using LanraRio.Wpf.XamlReloader.Utils.Xaml;
 

@@ -12,8 +12,8 @@ namespace LanraRio.Wpf.XamlReloader.Preserving;
 /// TElement.
 /// </summary>
 public class StateSaver<TElement, TState>(
-  Func<TElement, TState> stateFactory,
-  ICollection<DependencyProperty> dependencyProperties,
+  Func<TElement, TState> stateFactory = null,
+  ICollection<DependencyProperty> dependencyProperties = null,
   int order = 0)
   : IStateSaver
   where TElement : DependencyObject
@@ -36,7 +36,7 @@ public class StateSaver<TElement, TState>(
   public virtual TState? Capture(TElement element)
   {
     var dpValues = new Dictionary<DependencyProperty, object>();
-    foreach (var dp in dependencyProperties)
+    foreach (var dp in dependencyProperties ?? TrackedProperties(element))
     {
       var localValue = element.ReadLocalValue(dp);
       // Unset values and bound values are skipped, so a reload never writes over a binding with a
@@ -57,12 +57,18 @@ public class StateSaver<TElement, TState>(
 
     ourLogger.LogDebug("State saver action: state captured (" + element.Display() + ")");
 
-    var state = stateFactory(element);
+    var state = stateFactory != null ? stateFactory(element) : (TState)Activator.CreateInstance(typeof(TState), element);
     state.DpValues = dpValues;
     state.WasFocused = wasFocused;
 
     return state;
   }
+
+  /// <summary>
+  /// Without a list, the properties that dirty tracking follows on the element's type are kept.
+  /// </summary>
+  private static IEnumerable<DependencyProperty> TrackedProperties(TElement element) =>
+    HotReloadExtensionRegistry.DirtyPropertyRules.Where(r => r.ElementType.IsInstanceOfType(element)).Select(r => r.Property).Distinct();
 
   private static readonly ILogger ourLogger = LoggerProvider.Create<StateSaver<TElement, TState>>();
 }

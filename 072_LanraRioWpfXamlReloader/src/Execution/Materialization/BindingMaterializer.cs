@@ -98,8 +98,9 @@ internal static class BindingMaterializer {
 
     writer.Close();
 
-    // Trailing nodes are trimmed because the copy can end with nodes beyond the root object.
-    var binding = nodeList.MaterializeRootObject<BindingBase>(trimTrailingNodes: true)
+    // The root is taken as written, so the binding object itself comes back rather than a value
+    // it would provide.
+    var binding = nodeList.MaterializeRootObject<BindingBase>(skipProvideValueOnRoot: true)
                   ?? throw new InvalidOperationException("Failed to materialize binding object");
 
     return new BindingInfo(binding, converter, source);

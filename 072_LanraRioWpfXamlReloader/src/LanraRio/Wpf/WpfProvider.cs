@@ -310,7 +310,7 @@ internal class WpfProvider : HotReloadProviderBase
     {
       HotReloadAgent.LogError(e);
       Sender?.Message(new HotReloadAgentModel.RdHotReloadMessage(
-        HotReloadAgentModel.RdXamlHotReloadNotificationCode.ReloadPageFailed,
+        HotReloadAgentModel.RdXamlHotReloadNotificationCode.PageReloadFailed,
         HotReloadAgentModel.RdHotReloadMessageLevel.Error,
         "HotReload was not able to reload page",
         "See Debug Output for details"));

@@ -13,7 +13,7 @@ namespace LanraRio.Wpf.XamlReloader.Planning.Operations
   /// </summary>
   public record UpdatePropertyOp(ElementKey TargetKey, XamlElement TargetElement, PropertyEdit Edit, [CanBeNull] XamlElement OldElement) : Operation
   {
-    public static UpdatePropertyOp Create(XamlElement targetElement, PropertyEdit propertyEdit, [CanBeNull] XamlElement oldElement)
+    public static UpdatePropertyOp Create(XamlElement targetElement, PropertyEdit propertyEdit, [CanBeNull] XamlElement oldElement = null)
     {
       return new UpdatePropertyOp(targetElement.Key, targetElement, propertyEdit, oldElement);
     }

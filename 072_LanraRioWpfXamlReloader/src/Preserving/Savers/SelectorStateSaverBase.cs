@@ -8,9 +8,9 @@ namespace LanraRio.Wpf.XamlReloader.Preserving.Savers;
 internal abstract class SelectorStateSaverBase : StateSaver<Selector, SelectorState>
 {
   protected SelectorStateSaverBase(
-    System.Func<Selector, SelectorState> stateFactory,
-    ICollection<DependencyProperty> dependencyProperties,
-    int order)
+    System.Func<Selector, SelectorState> stateFactory = null,
+    ICollection<DependencyProperty> dependencyProperties = null,
+    int order = 0)
     : base(stateFactory, dependencyProperties, order) { }
 
 

@@ -18,7 +18,7 @@ namespace LanraRio.Wpf.XamlReloader.Utils.Events
   [MarkupExtensionReturnType(typeof(Delegate))]
   public class LateBoundEventHandlerExtension : MarkupExtension
   {
-    internal const string MarkupName = nameof(LateBoundEventHandler);
+    internal const string MarkupName = "LateBoundEventHandler";
 
     private static readonly ILogger ourLogger = LoggerProvider.Create<LateBoundEventHandlerExtension>();
 

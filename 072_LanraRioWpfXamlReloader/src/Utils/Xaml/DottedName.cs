@@ -18,7 +18,7 @@ internal static class XamlNameExtensions
     /// Splits at the first dot, so "Grid.Row.X" becomes Owner "Grid" and Name "Row.X". Names
     /// without a dot give null.
     /// </summary>
-    public static DottedName? TrySplitDottedName (string name)
+    public static DottedName? TrySplitDottedName (this string name)
     {
         var firstDotIndex = name.IndexOf ('.');
         if (firstDotIndex < 0)

@@ -10,7 +10,7 @@ internal readonly record struct PrefixedName (string Prefix, string Name)
 
 internal static class XamlTokenParser
 {
-    public static PrefixedName? TrySplitPrefixedName (string name)
+    public static PrefixedName? TrySplitPrefixedName (this string name)
     {
         var index = name.IndexOf (':');
         if (index < 0)
@@ -23,7 +23,7 @@ internal static class XamlTokenParser
     /// Splits at the last dot, unlike TrySplitDottedName: "a.b.Prop" gives Owner "a.b" and Name
     /// "Prop".
     /// </summary>
-    public static DottedName? TrySplitMemberPath (string path)
+    public static DottedName? TrySplitMemberPath (this string path)
     {
         var index = path.LastIndexOf ('.');
         if (index < 0)

@@ -10,7 +10,7 @@ internal static class XamlTreeWalker
     /// property elements are visited before plain children. Other property-element content is never
     /// visited.
     /// </summary>
-    public static void Walk<TContext> (XElement root, TContext context, Func<XElement, TContext, TContext> visitor)
+    public static void Walk<TContext> (this XElement root, TContext context, Func<XElement, TContext, TContext> visitor)
     {
         var newContext = visitor (root, context);
         foreach (var child in root.Elements ())

@@ -1,14 +1,11 @@
 using System.Xml.Linq;
 using JetBrains.Annotations;
-using LanraRio.Wpf.XamlReloader.Catalog;
-using LanraRio.Wpf.XamlReloader.Catalog.Resources;
 using LanraRio.Wpf.XamlReloader.Comparison;
 using LanraRio.Wpf.XamlReloader.Matching;
 using LanraRio.Wpf.XamlReloader.Parsing;
 using LanraRio.Wpf.XamlReloader.Planning.Operations;
 using LanraRio.Wpf.XamlReloader.Telemetry;
 using LanraRio.Wpf.XamlReloader.Utils;
-using LanraRio.Wpf.XamlReloader.Utils.Annotations;
 using LanraRio.Wpf.XamlReloader.Utils.Wpf;
 
 namespace LanraRio.Wpf.XamlReloader.Planning.Expanders.Resources;

@@ -19,13 +19,13 @@ public class ReplaceTextContentGenerator : ActionGeneratorBase<CreateElementOp>
     {
         // Only for elements edited in place, not inserted or replaced, where some edit touches
         // text content; such elements are rebuilt from markup instead of patched.
-        return operation.Edit.Kind is not (EditKind.None or EditKind.Insert or EditKind.Replace)
+        return operation.Edit.Kind is not (EditKind.Insert or EditKind.Replace)
             && operation.Edit.PropertyEdits.Any(p => p.AffectsTextContent());
     }
 
     protected override IEnumerable<PhasedAction> Plan(CreateElementOp operation, PlanContext context)
     {
-        var (prev, next) = operation.Edit;
+        var (prev, next) = (operation.Edit.Prev, operation.Edit.Next);
 
         var parent = context.NextModel.Elements[next.ParentKey];
         // The position is reused when re-adding, so the element keeps its place; a child missing

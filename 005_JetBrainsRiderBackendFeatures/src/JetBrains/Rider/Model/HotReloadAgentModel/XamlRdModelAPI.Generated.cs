@@ -1,20 +1,8 @@
-using JetBrains.Platform.RdFramework.Base;
-using JetBrains.Platform.RdFramework.Impl;
-using JetBrains.Platform.RdFramework.Tasks;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
-using JetBrains.Platform.RdFramework;
-using JetBrains.Platform.RdFramework.Util;
-using JetBrains.Platform.RdFramework.Text;
 using JetBrains.Annotations;
-using JetBrains.Platform.RdFramework.Base;
-using JetBrains.Platform.RdFramework.Impl;
-using JetBrains.Platform.RdFramework.Tasks;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
-using JetBrains.Platform.RdFramework;
-using JetBrains.Platform.RdFramework.Util;
-using JetBrains.Platform.RdFramework.Text;
 
 namespace JetBrains.Rider.Model.HotReloadAgentModel {
 	#region RdXamlHotReloadNotificationCode
