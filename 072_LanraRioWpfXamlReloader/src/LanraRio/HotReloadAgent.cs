@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
@@ -53,6 +54,13 @@ public static class HotReloadAgent
     // Finding the IDE's address may take a while, so it is done on the agent's thread too.
     scheduler.Queue(() => Connect(definition, scheduler, ResolveEndPoint(port, hostAddresses), provider, incompatibility));
   }
+
+  /// <summary>
+  /// The assemblies the debugger loads into the application before the agent's own: the
+  /// platform's lifetimes and protocol.
+  /// </summary>
+  public static IEnumerable<string> GetDependencyAssemblies() =>
+    new[] { typeof(Lifetime).Assembly, typeof(Protocol).Assembly }.Distinct().Select(a => a.Location);
 
   private static void Connect(LifetimeDefinition definition, IScheduler scheduler, IPEndPoint endPoint, IHotReloadProvider? provider, string? incompatibility)
   {
