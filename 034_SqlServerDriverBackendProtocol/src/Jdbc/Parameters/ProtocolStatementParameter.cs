@@ -53,5 +53,11 @@ namespace SqlServerDriver.Backend.Protocol.Jdbc.Parameters
         {
             _currentState = new ReadyState(parameter);
         }
+
+        public void Close()
+        {
+            _currentState = NotReadyState.Instance;
+            _statementParameterPool.Return(this);
+        }
     }
 }

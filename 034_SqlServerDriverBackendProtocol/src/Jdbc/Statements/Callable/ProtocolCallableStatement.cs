@@ -8,7 +8,7 @@ using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 using JetBrains.Lifetimes;
 using SqlServerDriver.Backend.Protocol.Jdbc.Parameters;
-using SqlServerDriver.Backend.Protocol.Jdbc.ResultSets;
+using SqlServerDriver.Backend.Protocol.Jdbc.ResultSet;
 using SqlServerDriver.Backend.Protocol.Jdbc.Statements.Callable.States;
 using SqlServerDriver.Backend.Protocol.Pooling.Parameters;
 using SqlServerDriver.Backend.Protocol.Pooling.ResultSets;

@@ -4,5 +4,13 @@ namespace JetBrains.Collections.Viewable
   public interface IViewableProperty<T> : IReadonlyProperty<T>
   {
     new T Value { get; set; }
+
+    /// <summary>Sets the value; false when it was that value already.</summary>
+    bool SetValue(T value)
+    {
+      if (HasValue && Equals(Value, value)) return false;
+      Value = value;
+      return true;
+    }
   }
 }

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using JetBrains.Collections;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Serialization;
+using JetBrains.Rd;
+using JetBrains.Rd.Base;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rd.Util;
+using JetBrains.Diagnostics;
+using JetBrains.Lifetimes;
+// MelbeTra disable RedundantEmptyObjectCreationArgumentList
+// MelbeTra disable RedundantNameQualifier
+
+namespace JdbcDriver.Backend.Contracts.Models
+{
+	/// <summary>
+	/// <p>Asks for the attributes of user-defined types.</p>
+	/// </summary>
+	public sealed class RdGetAttributesRequest : IPrintable, IEquatable<RdGetAttributesRequest>
+	{
+		public string? Catalog { get; }
+		public string? SchemaPattern { get; }
+		public string? TypeNamePattern { get; }
+		public string? AttributeNamePattern { get; }
+		public RdGetAttributesRequest(string? catalog, string? schemaPattern, string? typeNamePattern, string? attributeNamePattern)
+		{
+			Catalog = catalog;
+			SchemaPattern = schemaPattern;
+			TypeNamePattern = typeNamePattern;
+			AttributeNamePattern = attributeNamePattern;
+		}
+		
+		#region Primary constructor
+		
+		public void Deconstruct(out string? catalog, out string? schemaPattern, out string? typeNamePattern, out string? attributeNamePattern)
+		{
+			catalog = Catalog;
+			schemaPattern = SchemaPattern;
+			typeNamePattern = TypeNamePattern;
+			attributeNamePattern = AttributeNamePattern;
+		}
+		#endregion
+		
+		#region Equality
+		
+		public override bool Equals(object? obj)
+		{
+			if (ReferenceEquals(null, obj)) return false;
+			if (ReferenceEquals(this, obj)) return true;
+			if (obj.GetType() != GetType()) return false;
+			return Equals((RdGetAttributesRequest) obj);
+		}
+		
+		public bool Equals(RdGetAttributesRequest? other)
+		{
+			if (ReferenceEquals(null, other)) return false;
+			if (ReferenceEquals(this, other)) return true;
+			return Equals(Catalog, other.Catalog) && Equals(SchemaPattern, other.SchemaPattern) && Equals(TypeNamePattern, other.TypeNamePattern) && Equals(AttributeNamePattern, other.AttributeNamePattern);
+		}
+		
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+			    var hash = 0;
+			    hash = hash * 31 + (Catalog != null ? Catalog.GetHashCode() : 0);
+			    hash = hash * 31 + (SchemaPattern != null ? SchemaPattern.GetHashCode() : 0);
+			    hash = hash * 31 + (TypeNamePattern != null ? TypeNamePattern.GetHashCode() : 0);
+			    hash = hash * 31 + (AttributeNamePattern != null ? AttributeNamePattern.GetHashCode() : 0);
+			    return hash;
+			}
+		}
+		#endregion
+		
+		#region Printable
+		
+		public void Print(PrettyPrinter printer)
+		{
+			printer.Println("RdGetAttributesRequest (");
+			using (printer.IndentCookie())
+			{
+				printer.Print("catalog = "); Catalog.PrintEx(printer); printer.Println();
+				printer.Print("schemaPattern = "); SchemaPattern.PrintEx(printer); printer.Println();
+				printer.Print("typeNamePattern = "); TypeNamePattern.PrintEx(printer); printer.Println();
+				printer.Print("attributeNamePattern = "); AttributeNamePattern.PrintEx(printer); printer.Println();
+			}
+			printer.Print(")");
+		}
+		
+		public override string ToString()
+		{
+			var printer = new SingleLinePrettyPrinter();
+			Print(printer);
+			return printer.ToString();
+		}
+		#endregion
+		
+		#region Serializer
+		
+		public static CtxReadDelegate<RdGetAttributesRequest> Read = (ctx, reader) =>
+		{
+			string? catalog = ReadStringNullable(ctx, reader);
+			string? schemaPattern = ReadStringNullable(ctx, reader);
+			string? typeNamePattern = ReadStringNullable(ctx, reader);
+			string? attributeNamePattern = ReadStringNullable(ctx, reader);
+			RdGetAttributesRequest _result = new RdGetAttributesRequest(catalog, schemaPattern, typeNamePattern, attributeNamePattern);
+			return _result;
+		};
+		
+		public static CtxReadDelegate<string?> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		
+		public static CtxWriteDelegate<RdGetAttributesRequest> Write = (ctx, writer, value) =>
+		{
+			WriteStringNullable(ctx, writer, value.Catalog);
+			WriteStringNullable(ctx, writer, value.SchemaPattern);
+			WriteStringNullable(ctx, writer, value.TypeNamePattern);
+			WriteStringNullable(ctx, writer, value.AttributeNamePattern);
+		};
+		public static CtxWriteDelegate<string?> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
+		#endregion
+	}
+}

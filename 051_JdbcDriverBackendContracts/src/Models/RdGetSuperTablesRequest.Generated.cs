@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using JetBrains.Collections;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Serialization;
+using JetBrains.Rd;
+using JetBrains.Rd.Base;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rd.Util;
+using JetBrains.Diagnostics;
+using JetBrains.Lifetimes;
+// MelbeTra disable RedundantEmptyObjectCreationArgumentList
+// MelbeTra disable RedundantNameQualifier
+
+namespace JdbcDriver.Backend.Contracts.Models
+{
+	/// <summary>
+	/// <p>Asks for the super tables of tables.</p>
+	/// </summary>
+	public sealed class RdGetSuperTablesRequest : IPrintable, IEquatable<RdGetSuperTablesRequest>
+	{
+		public string? Catalog { get; }
+		public string? SchemaPattern { get; }
+		public string? TableNamePattern { get; }
+		public RdGetSuperTablesRequest(string? catalog, string? schemaPattern, string? tableNamePattern)
+		{
+			Catalog = catalog;
+			SchemaPattern = schemaPattern;
+			TableNamePattern = tableNamePattern;
+		}
+		
+		#region Primary constructor
+		
+		public void Deconstruct(out string? catalog, out string? schemaPattern, out string? tableNamePattern)
+		{
+			catalog = Catalog;
+			schemaPattern = SchemaPattern;
+			tableNamePattern = TableNamePattern;
+		}
+		#endregion
+		
+		#region Equality
+		
+		public override bool Equals(object? obj)
+		{
+			if (ReferenceEquals(null, obj)) return false;
+			if (ReferenceEquals(this, obj)) return true;
+			if (obj.GetType() != GetType()) return false;
+			return Equals((RdGetSuperTablesRequest) obj);
+		}
+		
+		public bool Equals(RdGetSuperTablesRequest? other)
+		{
+			if (ReferenceEquals(null, other)) return false;
+			if (ReferenceEquals(this, other)) return true;
+			return Equals(Catalog, other.Catalog) && Equals(SchemaPattern, other.SchemaPattern) && Equals(TableNamePattern, other.TableNamePattern);
+		}
+		
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+			    var hash = 0;
+			    hash = hash * 31 + (Catalog != null ? Catalog.GetHashCode() : 0);
+			    hash = hash * 31 + (SchemaPattern != null ? SchemaPattern.GetHashCode() : 0);
+			    hash = hash * 31 + (TableNamePattern != null ? TableNamePattern.GetHashCode() : 0);
+			    return hash;
+			}
+		}
+		#endregion
+		
+		#region Printable
+		
+		public void Print(PrettyPrinter printer)
+		{
+			printer.Println("RdGetSuperTablesRequest (");
+			using (printer.IndentCookie())
+			{
+				printer.Print("catalog = "); Catalog.PrintEx(printer); printer.Println();
+				printer.Print("schemaPattern = "); SchemaPattern.PrintEx(printer); printer.Println();
+				printer.Print("tableNamePattern = "); TableNamePattern.PrintEx(printer); printer.Println();
+			}
+			printer.Print(")");
+		}
+		
+		public override string ToString()
+		{
+			var printer = new SingleLinePrettyPrinter();
+			Print(printer);
+			return printer.ToString();
+		}
+		#endregion
+		
+		#region Serializer
+		
+		public static CtxReadDelegate<RdGetSuperTablesRequest> Read = (ctx, reader) =>
+		{
+			string? catalog = ReadStringNullable(ctx, reader);
+			string? schemaPattern = ReadStringNullable(ctx, reader);
+			string? tableNamePattern = ReadStringNullable(ctx, reader);
+			RdGetSuperTablesRequest _result = new RdGetSuperTablesRequest(catalog, schemaPattern, tableNamePattern);
+			return _result;
+		};
+		
+		public static CtxReadDelegate<string?> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		
+		public static CtxWriteDelegate<RdGetSuperTablesRequest> Write = (ctx, writer, value) =>
+		{
+			WriteStringNullable(ctx, writer, value.Catalog);
+			WriteStringNullable(ctx, writer, value.SchemaPattern);
+			WriteStringNullable(ctx, writer, value.TableNamePattern);
+		};
+		public static CtxWriteDelegate<string?> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
+		#endregion
+	}
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using JetBrains.Collections;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Serialization;
+using JetBrains.Rd;
+using JetBrains.Rd.Base;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rd.Util;
+using JetBrains.Diagnostics;
+using JetBrains.Lifetimes;
+// MelbeTra disable RedundantEmptyObjectCreationArgumentList
+// MelbeTra disable RedundantNameQualifier
+
+namespace JdbcDriver.Backend.Contracts.Models
+{
+	/// <summary>
+	/// <p>Asks for user-defined types.</p>
+	/// </summary>
+	public sealed class RdGetUDTsRequest : IPrintable, IEquatable<RdGetUDTsRequest>
+	{
+		public string? Catalog { get; }
+		public string? SchemaPattern { get; }
+		public string? TypeNamePattern { get; }
+		public int[]? Types { get; }
+		public RdGetUDTsRequest(string? catalog, string? schemaPattern, string? typeNamePattern, int[]? types)
+		{
+			Catalog = catalog;
+			SchemaPattern = schemaPattern;
+			TypeNamePattern = typeNamePattern;
+			Types = types;
+		}
+		
+		#region Primary constructor
+		
+		public void Deconstruct(out string? catalog, out string? schemaPattern, out string? typeNamePattern, out int[]? types)
+		{
+			catalog = Catalog;
+			schemaPattern = SchemaPattern;
+			typeNamePattern = TypeNamePattern;
+			types = Types;
+		}
+		#endregion
+		
+		#region Equality
+		
+		public override bool Equals(object? obj)
+		{
+			if (ReferenceEquals(null, obj)) return false;
+			if (ReferenceEquals(this, obj)) return true;
+			if (obj.GetType() != GetType()) return false;
+			return Equals((RdGetUDTsRequest) obj);
+		}
+		
+		public bool Equals(RdGetUDTsRequest? other)
+		{
+			if (ReferenceEquals(null, other)) return false;
+			if (ReferenceEquals(this, other)) return true;
+			return Equals(Catalog, other.Catalog) && Equals(SchemaPattern, other.SchemaPattern) && Equals(TypeNamePattern, other.TypeNamePattern) && (Types == null ? other.Types == null : other.Types != null && Types.SequenceEqual(other.Types));
+		}
+		
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+			    var hash = 0;
+			    hash = hash * 31 + (Catalog != null ? Catalog.GetHashCode() : 0);
+			    hash = hash * 31 + (SchemaPattern != null ? SchemaPattern.GetHashCode() : 0);
+			    hash = hash * 31 + (TypeNamePattern != null ? TypeNamePattern.GetHashCode() : 0);
+			    hash = hash * 31 + (Types != null ? Types.ContentHashCode() : 0);
+			    return hash;
+			}
+		}
+		#endregion
+		
+		#region Printable
+		
+		public void Print(PrettyPrinter printer)
+		{
+			printer.Println("RdGetUDTsRequest (");
+			using (printer.IndentCookie())
+			{
+				printer.Print("catalog = "); Catalog.PrintEx(printer); printer.Println();
+				printer.Print("schemaPattern = "); SchemaPattern.PrintEx(printer); printer.Println();
+				printer.Print("typeNamePattern = "); TypeNamePattern.PrintEx(printer); printer.Println();
+				printer.Print("types = "); Types.PrintEx(printer); printer.Println();
+			}
+			printer.Print(")");
+		}
+		
+		public override string ToString()
+		{
+			var printer = new SingleLinePrettyPrinter();
+			Print(printer);
+			return printer.ToString();
+		}
+		#endregion
+		
+		#region Serializer
+		
+		public static CtxReadDelegate<RdGetUDTsRequest> Read = (ctx, reader) =>
+		{
+			string? catalog = ReadStringNullable(ctx, reader);
+			string? schemaPattern = ReadStringNullable(ctx, reader);
+			string? typeNamePattern = ReadStringNullable(ctx, reader);
+			int[]? types = ReadIntArrayNullable(ctx, reader);
+			RdGetUDTsRequest _result = new RdGetUDTsRequest(catalog, schemaPattern, typeNamePattern, types);
+			return _result;
+		};
+		
+		public static CtxReadDelegate<string?> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		public static CtxReadDelegate<int[]?> ReadIntArrayNullable = JetBrains.Rd.Impl.Serializers.ReadInt.Array().NullableClass();
+		
+		public static CtxWriteDelegate<RdGetUDTsRequest> Write = (ctx, writer, value) =>
+		{
+			WriteStringNullable(ctx, writer, value.Catalog);
+			WriteStringNullable(ctx, writer, value.SchemaPattern);
+			WriteStringNullable(ctx, writer, value.TypeNamePattern);
+			WriteIntArrayNullable(ctx, writer, value.Types);
+		};
+		public static CtxWriteDelegate<string?> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
+		public static CtxWriteDelegate<int[]?> WriteIntArrayNullable = JetBrains.Rd.Impl.Serializers.WriteInt.Array().NullableClass();
+		#endregion
+	}
+}
