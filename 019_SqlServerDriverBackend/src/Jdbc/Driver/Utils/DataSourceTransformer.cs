@@ -29,7 +29,7 @@ public static class DataSourceTransformer
             {
                 var sb = new StringBuilder();
 
-                sb.Append(protocol.Prefix);
+                sb.Append(protocol.Prefix).Append(protocol == Protocol.None ? "" : ":");
                 sb.Append(LOOPBACK);
 
                 if (dataSourceInfo.InstanceName != null)
@@ -51,7 +51,7 @@ public static class DataSourceTransformer
             {
                 var sb = new StringBuilder();
 
-                sb.Append(protocol.Prefix);
+                sb.Append(protocol.Prefix).Append(protocol == Protocol.None ? "" : ":");
                 sb.Append(LOCALHOST);
 
                 if (dataSourceInfo.InstanceName != null)
