@@ -1,17 +1,18 @@
-// Stand-in for the vendor platform's Unit: the single value of a type that carries no data.
+// Stand-in for the vendor platform's Unit: the single value of a type that carries no data (a
+// class, so that it satisfies reference-type constraints).
 using System;
 
 namespace JetBrains.Core
 {
-  public readonly struct Unit : IEquatable<Unit>
+  public sealed class Unit : IEquatable<Unit>
   {
-    public static readonly Unit Instance = default;
+    public static readonly Unit Instance = new Unit();
 
-    public bool Equals(Unit other) => true;
+    private Unit() { }
+
+    public bool Equals(Unit other) => other is not null;
     public override bool Equals(object obj) => obj is Unit;
     public override int GetHashCode() => 0;
     public override string ToString() => "<unit>";
-    public static bool operator ==(Unit a, Unit b) => true;
-    public static bool operator !=(Unit a, Unit b) => false;
   }
 }

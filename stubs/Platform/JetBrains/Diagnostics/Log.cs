@@ -1,8 +1,12 @@
 // Stand-in for the vendor platform's Log: hands out logging categories and passes every event
 // to the root listeners attached for a lifetime (see JetBrains.Util.Logging.Logger). With no
-// listener attached, errors go to the standard error stream.
+// listener attached, errors go to the standard error stream. Once a default factory is set, every
+// category (also one handed out before) logs through the category that factory makes.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using JetBrains.Diagnostics.Internal;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -14,6 +18,23 @@ namespace JetBrains.Diagnostics
     private static KeyValuePair<LoggingLevel, Action<LogEvent>>[] ourListeners = Array.Empty<KeyValuePair<LoggingLevel, Action<LogEvent>>>();
 
     public static ILog Root { get; } = GetLog("");
+
+    public static ILogFactory DefaultFactory { get; set; }
+
+    public static string DefaultFormat(DateTime date, LoggingLevel level, string category, Thread thread, string message, Exception exception)
+    {
+      var text = $"{date:HH:mm:ss.fff} |{level.ToString()[0]}| {category,-40} | {thread.Name ?? thread.ManagedThreadId.ToString(),-20} | {message}";
+      return (exception == null ? text : text + Environment.NewLine + exception) + Environment.NewLine;
+    }
+
+    public static TextWriterLogFactory CreateFileLogFactory(Lifetime lifetime, string path, bool append = false, LoggingLevel enabledLevel = LoggingLevel.VERBOSE)
+    {
+      var directory = Path.GetDirectoryName(path);
+      if (!string.IsNullOrEmpty(directory)) Directory.CreateDirectory(directory);
+      var writer = new StreamWriter(path, append);
+      lifetime.OnTermination(writer);
+      return new TextWriterLogFactory(writer, enabledLevel);
+    }
 
     public static ILog GetLog(string category) => new LogCategory(category);
     public static ILog GetLog(Type type) => GetLog(type.FullName ?? type.Name);
@@ -73,10 +94,15 @@ namespace JetBrains.Diagnostics
       public LogCategory(string category) { Category = category; }
 
       public string Category { get; }
-      public bool IsEnabled(LoggingLevel level) => JetBrains.Diagnostics.Log.IsEnabled(level);
+      public bool IsEnabled(LoggingLevel level) => DefaultFactory?.GetLog(Category).IsEnabled(level) ?? JetBrains.Diagnostics.Log.IsEnabled(level);
 
       public void Log(LoggingLevel level, string message, Exception exception = null)
       {
+        if (DefaultFactory is { } factory)
+        {
+          factory.GetLog(Category).Log(level, message, exception);
+          return;
+        }
         if (!IsEnabled(level)) return;
         Publish(new LogEvent(DateTime.Now, level, Category, message, exception));
       }

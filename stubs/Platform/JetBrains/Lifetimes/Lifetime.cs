@@ -124,6 +124,18 @@ namespace JetBrains.Lifetimes
       return action();
     }
 
+    /// <summary>A cookie whose Succeed tells whether the lifetime was alive when it was taken.</summary>
+    public ExecuteIfAliveCookie UsingExecuteIfAlive() => new ExecuteIfAliveCookie(IsAlive);
+
+    public readonly struct ExecuteIfAliveCookie : IDisposable
+    {
+      internal ExecuteIfAliveCookie(bool succeed) { Succeed = succeed; }
+
+      public bool Succeed { get; }
+
+      public void Dispose() { }
+    }
+
     public bool TryExecute(Action action)
     {
       if (!IsAlive) return false;

@@ -2,7 +2,6 @@ using JetBrains.Diagnostics;
 using Rider.Sqlproj.Worker.Logging;
 using Rider.Sqlproj.Worker.Startup;
 using Rider.Sqlproj.Worker.Startup.CommandLine;
-using Rider.Sqlproj.Worker.Startup.Compatibility;
 
 namespace Rider.Sqlproj.Worker;
 

@@ -27,6 +27,10 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    public static void Set<T>(this IViewableProperty<T> property, T value) => property.Value = value;
+
+    public static void Fire(this ISignal<JetBrains.Core.Unit> signal) => signal.Fire(JetBrains.Core.Unit.Instance);
+
     public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
     {
       source.Advise(lifetime, value =>

@@ -9,8 +9,15 @@ namespace JetBrains.Collections.Viewable
 {
   public class ViewableSet<T> : IViewableSet<T>
   {
-    private readonly HashSet<T> myStorage = new HashSet<T>();
+    private readonly ISet<T> myStorage;
     private readonly Signal<SetEvent<T>> myChange = new Signal<SetEvent<T>>();
+
+    public ViewableSet() : this(new HashSet<T>()) { }
+
+    public ViewableSet(ISet<T> storage)
+    {
+      myStorage = storage;
+    }
 
     public void Advise(Lifetime lifetime, Action<SetEvent<T>> handler)
     {

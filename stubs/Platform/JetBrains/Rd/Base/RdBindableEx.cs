@@ -12,5 +12,8 @@ namespace JetBrains.Rd.Base
     }
 
     public static IProtocol TryGetProto(this IRdDynamic entity) => entity?.Proto;
+
+    public static IProtocol GetProtoOrThrow(this IRdDynamic entity) =>
+      entity.Proto ?? throw new System.InvalidOperationException($"{entity} is not bound to a protocol");
   }
 }

@@ -230,5 +230,9 @@ namespace JetBrains.Rd.Impl
 
       public int Port { get; }
     }
+
+    /// <summary>The port a server wire listens on.</summary>
+    public static int GetServerPort(this IWire wire) =>
+      (wire as Server)?.Port ?? throw new ArgumentException($"{wire} is not a server socket wire");
   }
 }

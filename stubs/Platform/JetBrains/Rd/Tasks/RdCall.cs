@@ -30,6 +30,7 @@ namespace JetBrains.Rd.Tasks
     public CtxWriteDelegate<TReq> WriteRequestDelegate { get; }
     public CtxReadDelegate<TRes> ReadResponseDelegate { get; }
     public CtxWriteDelegate<TRes> WriteResponseDelegate { get; }
+    public bool ValueCanBeNull { get; set; }
 
     public void Set(Func<Lifetime, TReq, RdTask<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)
     {

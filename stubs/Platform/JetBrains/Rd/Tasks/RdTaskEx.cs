@@ -45,6 +45,17 @@ namespace JetBrains.Rd.Tasks
       });
     }
 
+    public static void SetVoidAsync<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Func<Lifetime, TReq, Task> handler)
+    {
+      endpoint.SetAsync(async (lifetime, request) =>
+      {
+        await handler(lifetime, request);
+        return Unit.Instance;
+      });
+    }
+
+    public static System.Runtime.CompilerServices.TaskAwaiter<T> GetAwaiter<T>(this IRdTask<T> task) => task.AsTask().GetAwaiter();
+
     public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>
       call.Start(lifetime, request).AsTask();
   }

@@ -39,8 +39,9 @@ public class SqlModel
     // the field non-default.
     _modelLifetime = _modelLifetimes.Next();
     // The initial reload is queued before project changes are subscribed, so later updates apply
-    // to the loaded model.
+    // to the loaded model; it counts as a change, so the loaded model is validated too.
     ScheduleModelReload();
+    Interlocked.Increment(ref _pendingChangesCount);
     ValidateModelPeriodically(projectLifetime);
     BeginProcessingAsync(_channel.Reader);
     sqlProject.ProjectChanged.Advise(projectLifetime, OnProjectChange);

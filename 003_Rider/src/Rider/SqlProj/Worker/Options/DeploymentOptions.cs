@@ -29,6 +29,14 @@ public class DeploymentOptions(DacDeployOptions dacDeployOptions)
         return new DeploymentOptions(options);
     }
 
+    /// <summary>
+    /// A comparison starts from the DacFx defaults.
+    /// </summary>
+    public static DeploymentOptions CreateDefaultForCompare()
+    {
+        return new DeploymentOptions(new DacDeployOptions());
+    }
+
     public static DeploymentOptions CreateFrom(DacDeployOptions dacDeployOptions)
     {
         return new DeploymentOptions(dacDeployOptions);

@@ -94,10 +94,10 @@ internal class PublishSession
     // applying the change are not seen here.
     _applier.ApplyChanges(
       lifetime: lifetime,
-      projectId: _project.ProjectGuid,
-      additions: new List<string> { location },
-      updates: new List<string>(),
-      removals: new List<string>()).NoAwait();
+      projectGuid: _project.ProjectGuid,
+      addedFiles: new List<string> { location },
+      changedFiles: new List<string>(),
+      deletedFiles: new List<string>()).NoAwait();
   }
   
   public void GenerateDeployScript(PublishParameters publishParameters)

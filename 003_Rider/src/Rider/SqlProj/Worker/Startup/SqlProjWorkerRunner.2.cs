@@ -4,7 +4,7 @@ using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Base;
 using JetBrains.Rd.Impl;
-using JetBrains.Rd.Impl.SocketWire;
+using static JetBrains.Rd.Impl.SocketWire;
 using JetBrains.Rider.Sqlproj.Worker.Backend.Generated;
 using JetBrains.Rider.Sqlproj.Worker.Frontend.Generated;
 using Rider.Sqlproj.Worker.DI;

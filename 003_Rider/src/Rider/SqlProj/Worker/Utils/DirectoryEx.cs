@@ -6,7 +6,7 @@ internal static class DirectoryEx
     /// Copies recursively and merges into an existing target. Files with the same name are
     /// overwritten, and extra files already in the target are kept.
     /// </summary>
-    public static void Copy(DirectoryInfo source, DirectoryInfo target)
+    public static void Copy(this DirectoryInfo source, DirectoryInfo target)
     {
         Directory.CreateDirectory(target.FullName);
 

@@ -46,28 +46,24 @@ namespace Rider.Sqlproj.Worker.Model.Commands
         }
      
         /// <summary>
-        /// For the three listed platforms the engine version is set on the options, which are
-        /// mutated in place, and the model is built with the Sql150 server version; other platforms
-        /// pass straight through.
+        /// The three listed platforms are built with their own server version; other platforms pass
+        /// straight through as the server version of the same value.
         /// </summary>
         private static TSqlModel CreateModel(SqlPlatforms platforms, TSqlModelOptions options)
         {
             switch (platforms)
             {
                 case SqlPlatforms.Sql150:
-                    options.EngineVersion = EngineVersion.Sql150;
                     return new TSqlModel(SqlServerVersion.Sql150, options);
 
                 case SqlPlatforms.Sql160:
-                    options.EngineVersion = EngineVersion.Sql160;
-                    return new TSqlModel(SqlServerVersion.Sql150, options);
+                    return new TSqlModel(SqlServerVersion.Sql160, options);
 
                 case SqlPlatforms.Sql170:
-                    options.EngineVersion = EngineVersion.Sql170;
-                    return new TSqlModel(SqlServerVersion.Sql150, options);
+                    return new TSqlModel(SqlServerVersion.Sql170, options);
 
                 default:
-                    return new TSqlModel(platforms, options);
+                    return new TSqlModel((SqlServerVersion)platforms, options);
             }
         }
     }

@@ -20,11 +20,13 @@ namespace Rider.Sqlproj.Worker.Model.Extensions
             try
             {
                 // The script's own QUOTED_IDENTIFIER and ANSI_NULLS settings are passed along,
-                // since they change how its text is parsed.
+                // since they change how its text is parsed. Errors the model already holds do not
+                // block the script.
                 model.AddOrUpdateObjects(fileSnapshot.Text, fileSnapshot.Path, new TSqlObjectOptions
                 {
                     QuotedIdentifier = fileSnapshot.QuotedIdentifiers,
                     AnsiNulls = fileSnapshot.AnsiNulls,
+                    SkipExistingModelValidation = true,
                 });
             }
             catch (Exception e)

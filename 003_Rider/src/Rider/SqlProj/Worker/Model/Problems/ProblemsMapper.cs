@@ -41,7 +41,7 @@ public static class ProblemsMapper
 
   private static SqlProjectProblemSeverity ToProblemSeverity(this ModelErrorSeverity severity) => severity switch
   {
-    ModelErrorSeverity.Message => SqlProjectProblemSeverity.Message,
+    ModelErrorSeverity.Unknown => SqlProjectProblemSeverity.Message,
     ModelErrorSeverity.Warning => SqlProjectProblemSeverity.Warning,
     ModelErrorSeverity.Error => SqlProjectProblemSeverity.Error,
     _ => throw new ArgumentOutOfRangeException($"Unknown severity: {severity.ToString()}")

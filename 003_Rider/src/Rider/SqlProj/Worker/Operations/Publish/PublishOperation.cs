@@ -1,5 +1,6 @@
 using JetBrains.Core;
 using JetBrains.Lifetimes;
+using Microsoft.SqlServer.Dac;
 using Rider.Sqlproj.Worker.Operations.Running;
 using Rider.Sqlproj.Worker.Projects;
 

@@ -154,8 +154,8 @@ internal static class RdExtensions
                                        .ToList();
     
     return new RdDeployOptions(
-        publishOptions: deployOptions,
-        publishObjects: objectTypes);
+        generalOptions: deployOptions,
+        objectTypes: objectTypes);
   }
 
   private static RdPublishOption ToRd(this Options.DeployOption<bool> deployOption, bool value)

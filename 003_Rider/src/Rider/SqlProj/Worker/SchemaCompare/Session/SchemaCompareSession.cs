@@ -147,8 +147,7 @@ internal class SchemaCompareSession
 
     public void SaveToFile(string file)
     {
-        // Saves settings only. Per-difference include and exclude choices are not written to the
-        // file.
-        Parameters.AsSchemaComparison().SaveToFile(file, ignoreIncludeExcludeState: true);
+        // Saves the settings with the excluded objects, over an existing file.
+        Parameters.AsSchemaComparison().SaveToFile(file, overwrite: true);
     }
 }

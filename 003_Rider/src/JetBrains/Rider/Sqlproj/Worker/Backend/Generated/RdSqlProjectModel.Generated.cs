@@ -17,22 +17,15 @@ using JetBrains.Threading;
 using JetBrains.Collections;
 using JetBrains.Rd;
 using JetBrains.Rd.Base;
-using JetBrains.Rd.Calc;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
-using JetBrains.Rd.Text;
 using JetBrains.Rd.Util;
-using JetBrains.Rd.Util.Diff;
 using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
 using JetBrains.Serialization;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 using JetBrains.Rider.Sqlproj.Worker.Backend.Generated;
-using JetBrains.Rider.Train.MsSql.Generated;
-using Worker.Util.Build;
-using Worker.Util.MultiTenant;
-using Worker.Util.Sql;
 namespace JetBrains.Rider.Sqlproj.Worker.Backend.Generated
 {
   /// <summary>

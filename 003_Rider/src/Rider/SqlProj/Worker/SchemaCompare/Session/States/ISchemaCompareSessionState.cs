@@ -21,7 +21,7 @@ public interface ISchemaCompareSessionState
 
   Task SetPublishOptionValue(DeployOption<bool> option, bool value);
   Task ExcludeOrIncludeObject(DeployObjectType objectType, bool exclude);
-  (string sourceScript, string targetScript) GetDiffScripts(int nodeId);
+  (string Source, string Target) GetDiffScripts(int nodeId);
   /// <summary>
   /// Node ids are those of nodes in the schema compare tree.
   /// </summary>

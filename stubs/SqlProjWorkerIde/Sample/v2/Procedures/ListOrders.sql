@@ -1,0 +1,2 @@
+CREATE PROCEDURE [dbo].[ListOrders]
+AS SELECT [Id], [Total] FROM [dbo].[Orders]
