@@ -49,16 +49,6 @@ namespace JetBrains.Rider.Sqlproj.Worker.Frontend.Generated
       value.RdId.Write(writer);
       RdSignal<Unit>.Write(ctx, writer, value._Cancel);
     };
-
-    public override void Print(PrettyPrinter printer)
-    {
-      printer.Println("RdSession_Unknown (");
-      using (printer.IndentCookie())
-      {
-        printer.Print("cancel = "); _Cancel.PrintEx(printer); printer.Println();
-      }
-      printer.Print(")");
-    }
   }
 
   /// <summary>
