@@ -4,7 +4,7 @@
 //   SqlProjWorkerIde <project.sqlproj> [<other version: .sqlproj or .dacpac>] [<connection string>]
 // The connection string names a SQL Server for publishing, importing and updating a database; by
 // default a named pipe on this machine, which this platform cannot reach, so that these fail at
-// once (DacFx retries a TCP address that does not answer for many minutes).
+// once (DacFx retries a TCP address that does not answer for about 13 minutes).
 using JetBrains.Core;
 using JetBrains.Rider.Sqlproj.Worker.Frontend.Generated;
 
