@@ -1,13 +1,14 @@
-// Stand-in for the vendor platform's CollectionEx: extension methods on collections.
+// Stand-in for the vendor platform's CollectionEx: collection helpers the generated models use.
 using System.Collections.Generic;
 
 namespace JetBrains.Collections
 {
   public static class CollectionEx
   {
-    /// <summary>A hash of the items in their order, which equal sequences share.</summary>
+    /// <summary>A hash of the items in order, agreeing with an item-by-item equality.</summary>
     public static int ContentHashCode<T>(this IEnumerable<T> items)
     {
+      if (items == null) return 0;
       unchecked
       {
         var hash = 0;

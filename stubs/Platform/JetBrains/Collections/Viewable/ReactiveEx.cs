@@ -40,6 +40,8 @@ namespace JetBrains.Collections.Viewable
       return result.Task;
     }
 
+    public static void Set<T>(this IViewableProperty<T> property, T value) => property.Value = value;
+
     public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
     {
       source.Advise(lifetime, value =>

@@ -3,12 +3,34 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using JetBrains.Lifetimes;
 
 namespace JetBrains.Collections.Viewable
 {
   public static class SchedulerEx
   {
-    /// <summary>A task scheduler that runs each task as an action queued to the scheduler.</summary>
+    /// <summary>Runs the action at once when called on the scheduler's thread, else queues it.</summary>
+    public static void InvokeOrQueue(this IScheduler scheduler, Action action)
+    {
+      if (scheduler.IsActive) action();
+      else scheduler.Queue(action);
+    }
+
+    /// <summary>Like InvokeOrQueue, but runs the action only while the lifetime is alive.</summary>
+    public static void InvokeOrQueue(this IScheduler scheduler, Lifetime lifetime, Action action)
+    {
+      scheduler.InvokeOrQueue(() =>
+      {
+        if (lifetime.IsAlive) action();
+      });
+    }
+
+    public static void AssertThread(this IScheduler scheduler)
+    {
+      if (!scheduler.IsActive) throw new InvalidOperationException($"Must be executed on the thread of {scheduler}");
+    }
+
+    /// <summary>A task scheduler whose tasks run on this scheduler.</summary>
     public static TaskScheduler AsTaskScheduler(this IScheduler scheduler) => new SchedulerTaskScheduler(scheduler);
 
     private sealed class SchedulerTaskScheduler : TaskScheduler

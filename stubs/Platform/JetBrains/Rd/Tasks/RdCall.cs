@@ -33,6 +33,7 @@ namespace JetBrains.Rd.Tasks
     /// <summary>Whether a null value may be sent; the stand-in sends whatever its serializer can write.</summary>
     public bool ValueCanBeNull { get; set; }
     public CtxWriteDelegate<TRes> WriteResponseDelegate { get; }
+    public bool ValueCanBeNull { get; set; }
 
     public void Set(Func<Lifetime, TReq, RdTask<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)
     {
