@@ -30,9 +30,8 @@ namespace JetBrains.Rd.Tasks
     public CtxReadDelegate<TReq> ReadRequestDelegate { get; }
     public CtxWriteDelegate<TReq> WriteRequestDelegate { get; }
     public CtxReadDelegate<TRes> ReadResponseDelegate { get; }
-    /// <summary>Whether a null value may be sent; the stand-in sends whatever its serializer can write.</summary>
-    public bool ValueCanBeNull { get; set; }
     public CtxWriteDelegate<TRes> WriteResponseDelegate { get; }
+    /// <summary>Whether a null value may be sent; the stand-in sends whatever its serializer can write.</summary>
     public bool ValueCanBeNull { get; set; }
 
     public void Set(Func<Lifetime, TReq, RdTask<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)

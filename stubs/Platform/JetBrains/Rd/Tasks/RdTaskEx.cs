@@ -71,6 +71,8 @@ namespace JetBrains.Rd.Tasks
     }
 
 
+    public static System.Runtime.CompilerServices.TaskAwaiter<T> GetAwaiter<T>(this IRdTask<T> task) => task.AsTask().GetAwaiter();
+
     public static Task<TRes> StartAsTask<TReq, TRes>(this IRdCall<TReq, TRes> call, Lifetime lifetime, TReq request) =>
       call.Start(lifetime, request).AsTask();
   }
