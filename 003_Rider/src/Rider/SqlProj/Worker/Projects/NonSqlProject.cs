@@ -18,6 +18,8 @@ namespace Rider.SqlProj.Worker.Projects
         }
 
         public string Path => myRdProject.ProjectFilePath;
+
+        public bool IsValid() => true;
         
         /// <summary>
         /// Returns null when the property is absent, rather than throwing from the indexer.

@@ -1,13 +1,8 @@
 using System;
-using JetBrains.Application;
-using JetBrains.Application.changes;
-using JetBrains.Application.Parts;
-using JetBrains.Application.threading;
 using JetBrains.Collections;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
-using Microsoft.Data.Tools.Schema.Common.DataTools.XEventProvider;
 
 namespace Rider.SqlProj.Worker.Projects
 {

@@ -15,6 +15,7 @@ using Rider.SqlProj.Worker.Projects.References;
 using Rider.SqlProj.Worker.Projects.References.Factories;
 using Rider.SqlProj.Worker.Projects.Validation;
 using Rider.SqlProj.Worker.Rd;
+using Rider.SqlProj.Worker.Resources;
 using Rider.SqlProj.Worker.Unsafe;
 
 namespace Rider.SqlProj.Worker.Projects
@@ -174,10 +175,34 @@ namespace Rider.SqlProj.Worker.Projects
       {
         // No update result yet, for example before the first update, counts as valid along with an
         // OK result.
-        var result = myRdDatabaseProject.UpdateSession.Value.Result.Value;
-        return result is null or RdSqlProjectUpdateResultOk;
+        var result = myLastUpdateResult;
+        return result is null or RdSqlProjectUpdateSuccess;
       });
     }
+
+    /// <summary>
+    /// Hands the changes to the IDE, which applies them to the project's files, and completes with
+    /// its answer. One update runs at a time.
+    /// </summary>
+    public Task<RdSqlProjectUpdateResult> ApplyChanges(RdSqlProjectChanges changes) =>
+      myBackendModel.QueueAndWaitIfAlive(myProjectLifetime, () =>
+      {
+        if (myUpdateInProgress)
+          return Task.FromResult<RdSqlProjectUpdateResult>(new RdSqlProjectUpdateFailure(Strings.SqlProj_ProjectUpdateInProgress));
+
+        myUpdateInProgress = true;
+        var completion = new TaskCompletionSource<RdSqlProjectUpdateResult>();
+        var session = new RdSqlProjectUpdateSession(changes);
+        session.Result.AdviseOnce(myProjectLifetime, result =>
+        {
+          myLastUpdateResult = result;
+          myUpdateInProgress = false;
+          completion.TrySetResult(result);
+        });
+        myProjectLifetime.OnTermination(() => completion.TrySetResult(new RdSqlProjectUpdateFailure(Strings.SqlProj_ProjectIsClosed)));
+        myRdDatabaseProject.UpdateSession.Value = session;
+        return completion.Task;
+      }) ?? Task.FromResult<RdSqlProjectUpdateResult>(new RdSqlProjectUpdateFailure(Strings.SqlProj_ProjectIsClosed));
 
     public string? GetProperty(string name) => mySqlProjectState?.SqlTaskHost.GetPropertyWithDefault(name);
 
@@ -223,6 +248,8 @@ namespace Rider.SqlProj.Worker.Projects
 
     private SqlProjectState? mySqlProjectState;
     private bool myIsInInitialization;
+    private bool myUpdateInProgress;
+    private RdSqlProjectUpdateResult? myLastUpdateResult;
 
     private void SubscribeToProperties(Lifetime lifetime)
     {

@@ -5,7 +5,6 @@ using JetBrains.Rd.Base;
 using JetBrains.Rider.Model;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare.DataModel;
 using Rider.SqlProj.Worker.Extensions;
-using Rider.SqlProj.Worker.SchemaComparison.Models;
 using Rider.SqlProj.Worker.SchemaComparison.Translators;
 
 namespace Rider.SqlProj.Worker.SchemaComparison;

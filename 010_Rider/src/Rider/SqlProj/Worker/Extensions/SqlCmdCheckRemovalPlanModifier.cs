@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.Data.Tools.Schema.Extensibility;
 using Microsoft.Data.Tools.Schema.Sql;
 using Microsoft.Data.Tools.Schema.Sql.Deployment;
-using Microsoft.Data.Tools.Schema.Sql.Model;
 
 namespace Rider.SqlProj.Worker.Extensions;
 

@@ -1,5 +1,5 @@
 using Microsoft.Data.Tools.Schema.Sql.SchemaModel;
-using Microsoft.Data.Tools.Schema.Sql.SchemaModel.SqlScriptDomGenerator;
+using static Microsoft.Data.Tools.Schema.Sql.SchemaModel.SqlScriptDomGenerator;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare.DataModel;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Data.Tools.Schema.SchemaModel;
-using Microsoft.Data.Tools.Schema.Utilities.Sql.Compare.Data;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update;

@@ -5,7 +5,6 @@ using JetBrains.Diagnostics;
 using Microsoft.Data.Tools.Schema;
 using Microsoft.Data.Tools.Schema.SchemaModel;
 using Microsoft.Data.Tools.Schema.Sql.SchemaModel;
-using Microsoft.Data.Tools.Schema.Utilities.Sql.Compare.Data;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
 using Rider.SqlProj.Worker.Exceptions;
 using Rider.SqlProj.Worker.Models;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Diagnostics;
-using JetBrains.Rd.Reflection;
 using Microsoft.Data.Tools.Schema.SchemaModel;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Add.Processors.Interfaces;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Add.Provider;
