@@ -15,7 +15,10 @@ namespace JetBrains.Diagnostics
 
     public static ILog Root { get; } = GetLog("");
 
-    public static ILog GetLog(string category) => new LogCategory(category);
+    /// <summary>When set, hands out the categories instead of this class.</summary>
+    public static ILogFactory DefaultFactory { get; set; }
+
+    public static ILog GetLog(string category) => DefaultFactory?.GetLog(category) ?? new LogCategory(category);
     public static ILog GetLog(Type type) => GetLog(type.FullName ?? type.Name);
     public static ILog GetLog<T>() => GetLog(typeof(T));
 

@@ -8,6 +8,7 @@ namespace JetBrains.Diagnostics
     public static bool IsTraceEnabled(this ILog log) => log.IsEnabled(LoggingLevel.TRACE);
     public static bool IsVersboseEnabled(this ILog log) => log.IsEnabled(LoggingLevel.VERBOSE);
     public static void Trace(this ILog log, string message) => log.Log(LoggingLevel.TRACE, message);
+    public static void TraceFormat(this ILog log, string format, params object[] args) { if (log.IsEnabled(LoggingLevel.TRACE)) log.Log(LoggingLevel.TRACE, string.Format(format, args)); }
     public static void Verbose(this ILog log, string message) => log.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILog log, string message) => log.Log(LoggingLevel.INFO, message);
     public static void Warn(this ILog log, string message) => log.Log(LoggingLevel.WARN, message);

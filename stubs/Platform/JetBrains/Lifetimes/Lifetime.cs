@@ -51,6 +51,7 @@ namespace JetBrains.Lifetimes
     public static implicit operator CancellationToken(Lifetime lifetime) => lifetime.Definition.Token;
 
     public LifetimeDefinition CreateNested() => new LifetimeDefinition(this);
+    public LifetimeDefinition.ExecuteIfAliveCookie UsingExecuteIfAlive() => new LifetimeDefinition.ExecuteIfAliveCookie(IsAlive);
 
     public Lifetime OnTermination(Action action)
     {

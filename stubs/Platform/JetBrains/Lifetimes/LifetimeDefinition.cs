@@ -19,6 +19,14 @@ namespace JetBrains.Lifetimes
 
     public LifetimeDefinition() { }
 
+    /// <summary>Tells whether the lifetime was alive when the cookie was taken.</summary>
+    public readonly struct ExecuteIfAliveCookie : IDisposable
+    {
+      public ExecuteIfAliveCookie(bool succeed) => Succeed = succeed;
+      public bool Succeed { get; }
+      public void Dispose() { }
+    }
+
     public LifetimeDefinition(Lifetime parent) : this(parent, null) { }
 
     public LifetimeDefinition(Lifetime parent, Action<LifetimeDefinition> atomicAction)

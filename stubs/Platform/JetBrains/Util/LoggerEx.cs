@@ -10,6 +10,21 @@ namespace JetBrains.Util
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
+    public static void Info(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.INFO, string.Format(format, args));
+
+    /// <summary>Logs how long the scope took when it is disposed.</summary>
+    public static IDisposable PerformanceCookie(this ILogger logger, string name)
+    {
+      var started = System.Diagnostics.Stopwatch.StartNew();
+      return new PerformanceScope(() => logger.Log(LoggingLevel.INFO, $"{name} took {started.ElapsedMilliseconds} ms"));
+    }
+
+    private sealed class PerformanceScope : IDisposable
+    {
+      private readonly Action myOnDispose;
+      public PerformanceScope(Action onDispose) => myOnDispose = onDispose;
+      public void Dispose() => myOnDispose();
+    }
     public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);
     public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);

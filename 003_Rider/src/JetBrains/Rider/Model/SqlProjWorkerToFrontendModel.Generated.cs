@@ -41,11 +41,10 @@ namespace JetBrains.Rider.Model
   public enum RdSchemaCompareUpdateType
   {
     notChanged,
-    UpdateTarget,
-    UpdateProject,
-    AllowDatabaseUpdate,
-    AllowDatabaseDropUpdate,
-    AllowObjectDeletes,
+    Delete,
+    Change,
+    Add,
+    NoAction,
   }
 
   public enum RdSchemaCompareGroupBySetting

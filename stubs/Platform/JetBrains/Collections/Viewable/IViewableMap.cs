@@ -6,5 +6,7 @@ namespace JetBrains.Collections.Viewable
 {
   public interface IViewableMap<TK, TV> : IDictionary<TK, TV>, ISource<MapEvent<TK, TV>>
   {
+    /// <summary>The changes from now on, without the entries already present.</summary>
+    ISource<MapEvent<TK, TV>> Change { get; }
   }
 }

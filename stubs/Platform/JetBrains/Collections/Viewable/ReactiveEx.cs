@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's reactive extension methods on sources, properties and
 // viewable collections.
 using System;
+using JetBrains.Core;
 using JetBrains.Lifetimes;
 
 namespace JetBrains.Collections.Viewable
@@ -36,6 +37,15 @@ namespace JetBrains.Collections.Viewable
     }
 
     /// <summary>Calls the handler with a lifetime that lasts while the property holds the value.</summary>
+    public static void Fire(this ISignal<Unit> signal) => signal.Fire(Unit.Instance);
+
+    /// <summary>Like View, for the non-null values only.</summary>
+    public static void ViewNotNull<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
+      property.View(lifetime, (valueLifetime, value) =>
+      {
+        if (value != null) handler(valueLifetime, value);
+      });
+
     public static void View<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)
     {
       LifetimeDefinition current = null;

@@ -41,6 +41,8 @@ namespace JetBrains.Collections.Viewable
       }
     }
 
+    public ISource<MapEvent<TK, TV>> Change => myChange;
+
     public void Add(TK key, TV value)
     {
       myStorage.Add(key, value);

@@ -100,6 +100,8 @@ namespace JetBrains.Rd.Impl
       }
     }
 
+    public ISource<MapEvent<TK, TV>> Change => myMap.Change;
+
     public void Add(TK key, TV value)
     {
       if (myMap.ContainsKey(key)) throw new ArgumentException($"Key {key} is already in the map");

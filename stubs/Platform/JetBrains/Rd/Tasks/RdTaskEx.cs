@@ -36,6 +36,9 @@ namespace JetBrains.Rd.Tasks
       return result;
     }
 
+    /// <summary>Answers each request synchronously with the handler's result.</summary>
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<TReq, TRes> handler) => endpoint.SetSync(handler);
+
     public static void SetVoid<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Action<TReq> handler)
     {
       endpoint.SetSync(request =>

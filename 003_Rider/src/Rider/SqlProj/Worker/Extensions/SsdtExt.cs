@@ -7,6 +7,7 @@ using Microsoft.Data.Tools.Schema.Utilities.Sql.Common;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare.DataModel;
 using Rider.SqlProj.Worker.Types;
+using Microsoft.Data.Tools.Sql.DesignServices;
 
 namespace Rider.SqlProj.Worker.Extensions;
 
@@ -62,13 +63,13 @@ internal static class SsdtExt
   /// Characters that are illegal in NTFS names are replaced, so the result can be used as a file or
   /// folder name.
   /// </summary>
-  public static string? GetName(this SqlSchema schema, ElementNameStyle style) => SqlFileUtils.ReplaceIllegalNtfsCharacters(schema.GetUIServices()?.GetElementName(schema, style), true, true);
+  public static string? GetName(this SqlSchema schema, ElementNameStyle style = ElementNameStyle.SimpleName) => SqlFileUtils.ReplaceIllegalNtfsCharacters(schema.GetUIServices()?.GetElementName(schema, style), true, true);
 
   /// <summary>
   /// Throws when the matching options type is missing or not available, so callers never receive a
   /// null options object from this path.
   /// </summary>
-  public static Sql80DatabaseModelOptions? GetOptionsForDsp(DatabaseSchemaProvider dsp)
+  public static Sql80DatabaseModelOptions? GetOptionsForDsp(this DatabaseSchemaProvider dsp)
   {
     var optionsType = GetOptionsType(dsp);
     if (optionsType == null || !optionsType.IsAvailable())
@@ -197,8 +198,8 @@ internal static class SsdtExt
   /// <summary>
   /// A set filter bit hides that category, so visibility means the bit is clear.
   /// </summary>
-  public static bool AreEqualObjectsVisible(this SchemaCompareDataModel schemaCompareDataModel) => (schemaCompareDataModel.Filter & DataModelFilterOptions.EqualObjects) == 0;
+  public static bool AreEqualObjectsVisible(this SchemaCompareDataModel schemaCompareDataModel) => (schemaCompareDataModel.Filter & SchemaCompareFilterSetting.Equals_Objects) == 0;
 
   public static bool AreUnsupportedObjectsVisible(this SchemaCompareDataModel schemaCompareDataModel) =>
-    (schemaCompareDataModel.Filter & DataModelFilterOptions.UnsupportedObjects) == 0;
+    (schemaCompareDataModel.Filter & SchemaCompareFilterSetting.Not_Supported_Deploy) == 0;
 }

@@ -32,7 +32,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Compare
       // element. Other update types never get the flag.
       switch (entry.UpdateType)
       {
-        case SchemaUpdateType.Update:
+        case SchemaUpdateType.Change:
         {
           var targetElement = diffEntry.TargetElement;
           if (IsInlineConstraint(targetElement)) 
@@ -62,7 +62,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Compare
     private bool IsInlineConstraint(Microsoft.Data.Tools.Schema.SchemaModel.IModelElement modelElement) 
       => CreateStatementGenerator.IsInlineConstraint(
         modelElement,
-        CreateTableInlineConstraintsMode.AllConstraints
+        CreateTableInlineConstraintsMode.ModelFidelity
       );
     #endregion
   }

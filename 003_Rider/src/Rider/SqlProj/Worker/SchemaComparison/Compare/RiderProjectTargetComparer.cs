@@ -95,7 +95,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Compare
         _context.DataModel.DatabaseSchemaProvider.ServerFeatures
       );
       
-      var existingElements = myTargetModel.GetElements<SqlServerOptions>(ModelElementQueryFilter.Script);
+      var existingElements = myTargetModel.GetElements<SqlServerOptions>(ModelElementQueryFilter.Internal);
       
       // Server settings are imported only when the target has exactly one SqlServerOptions element
       // and the source database is not master. A count of zero or more than one skips the import.

@@ -101,7 +101,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Compare
             catch (Exception e)
             {
                 var error = new DataSchemaError(Strings.SqlProj_UnexpectedErrorOnProjectModelPopulation, ErrorSeverity.Error);
-                errorManager.Add(error, SchemaCompareErrorCategory.Participant);
+                errorManager.Add(error, SchemaCompareErrorCategory.DataPopulation);
                 myLogger.Error(e, "Error during model population");
             }
             // Cancellation also ends here, returning false without recording an error.

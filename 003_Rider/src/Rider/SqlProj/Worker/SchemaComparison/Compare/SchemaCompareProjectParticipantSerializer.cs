@@ -3,6 +3,7 @@ using System.Xml;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.Common;
 using Rider.SqlProj.Worker.Exceptions;
 using Rider.SqlProj.Worker.Resources;
+using Microsoft.Data.Tools.Schema.Common;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Compare
 {
@@ -25,11 +26,11 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Compare
         
         public static void Serialize(XmlNode parent, RiderSchemaCompareParticipantForProject participantForProject)
         {
-            var projectBasedModelProviderElement = parent.AddChild(ProjectBasedModelProviderElementName);
+            var projectBasedModelProviderElement = XmlUtilities.AddChild(parent, ProjectBasedModelProviderElementName, null, null);
             // Guid is written in "B" format, e.g. {xxxxxxxx-xxxx-xxxx-xxxx-xxxxxxxxxxxx}, which
             // the Guid constructor parses back.
-            projectBasedModelProviderElement.AddChild(ProjectGuidElementName, value: participantForProject.ProjectGuid.ToString("B"));
-            projectBasedModelProviderElement.AddChild(NameElementName, value: participantForProject.Name);
+            XmlUtilities.AddChild(projectBasedModelProviderElement, ProjectGuidElementName, null, participantForProject.ProjectGuid.ToString("B"));
+            XmlUtilities.AddChild(projectBasedModelProviderElement, NameElementName, null, participantForProject.Name);
         }
         
         /// <summary>

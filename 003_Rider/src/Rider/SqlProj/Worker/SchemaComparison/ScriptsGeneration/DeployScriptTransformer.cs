@@ -86,7 +86,7 @@ internal class DeployScriptTransformer
           if (messageType is ScriptMessageType.FatalError or ScriptMessageType.Error)
           {
             myErrorReporter.AddError(Strings.SqlProj_DeploymentScriptTransformationError,
-              SchemaCompareErrorCategory.Execution);
+              SchemaCompareErrorCategory.ScriptGeneration);
             myLogger.Error(message);
             errorOccured = true;
           }
@@ -109,7 +109,7 @@ internal class DeployScriptTransformer
     {
       myLogger.Error(e, "Error during deployment script transformation");
       myErrorReporter.AddError(Strings.SqlProj_DeploymentScriptTransformationError,
-        SchemaCompareErrorCategory.Execution);
+        SchemaCompareErrorCategory.ScriptGeneration);
       errorOccured = true;
     }
 

@@ -100,10 +100,10 @@ internal class SchemaCompareService
   /// XOR flips only the ShowEquals bit and leaves every other filter flag as it was.
   /// </summary>
   public SchemaCompareOperationResult<OperationEventArgs> ToggleVisibilityOfEqualsObjects(Lifetime lifetime) =>
-    SetFilter(lifetime, myModel.Filter ^ SchemaCompareFilterSetting.ShowEquals);
+    SetFilter(lifetime, myModel.Filter ^ SchemaCompareFilterSetting.Equals_Objects);
 
   public SchemaCompareOperationResult<OperationEventArgs> ToggleVisibilityOfNotSupportedObjects(Lifetime lifetime) =>
-    SetFilter(lifetime, myModel.Filter ^ SchemaCompareFilterSetting.ShowNoPreview);
+    SetFilter(lifetime, myModel.Filter ^ SchemaCompareFilterSetting.Not_Supported_Deploy);
 
   public SchemaCompareOperationResult<OperationEventArgs> SetFilter(
     Lifetime lifetime,
@@ -213,7 +213,7 @@ internal class SchemaCompareService
           mySchemaCompareSession.SyncModels(myModel);
           // The SSDT result flags are cast straight to the Rd enum, so the two enums must keep the
           // same underlying values.
-          mySchemaCompareSession.Status.Value = (SsdtOperationResult)raisedEvent.ResultFlags;
+          mySchemaCompareSession.Status.Value = (RdSchemaCompareOperationResultFlags)raisedEvent.ResultFlags;
         });
     }
 

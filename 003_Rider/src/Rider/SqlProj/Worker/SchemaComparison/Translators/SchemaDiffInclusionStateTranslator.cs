@@ -16,15 +16,15 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Translators
     {
       switch (inclusionState)
       {
-        case SchemaDiffInclusionState.ExplicitInclude:
+        case SchemaDiffInclusionState.Included:
           return RdSchemaCompareDiffInclusionState.ExplicitInclude;
-        case SchemaDiffInclusionState.ExplicitExclude:
+        case SchemaDiffInclusionState.Excluded:
           return RdSchemaCompareDiffInclusionState.ExplicitExclude;
-        case SchemaDiffInclusionState.ImplicitInclude:
+        case SchemaDiffInclusionState.IncludedByDependency:
           return RdSchemaCompareDiffInclusionState.ImplicitInclude;
         case SchemaDiffInclusionState.None:
-        case SchemaDiffInclusionState.Error:
-        case SchemaDiffInclusionState.Ignore:
+        case SchemaDiffInclusionState.PartiallyIncluded:
+        case SchemaDiffInclusionState.IncludedByDependencyNoChildren:
           return RdSchemaCompareDiffInclusionState.None;
         default:
           throw new ArgumentOutOfRangeException(nameof(inclusionState), inclusionState, null);
@@ -35,16 +35,16 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Translators
     {
       switch (schemaUpdateType)
       {
-        case SchemaUpdateType.UpdateTarget:
-          return RdSchemaCompareUpdateType.UpdateTarget;
-        case SchemaUpdateType.UpdateProject:
-          return RdSchemaCompareUpdateType.UpdateProject;
-        case SchemaUpdateType.AllowDatabaseUpdate:
-          return RdSchemaCompareUpdateType.AllowDatabaseUpdate;
-        case SchemaUpdateType.AllowDatabaseDropUpdate:
-          return RdSchemaCompareUpdateType.AllowDatabaseDropUpdate;
-        case SchemaUpdateType.AllowObjectDeletes:
-          return RdSchemaCompareUpdateType.AllowObjectDeletes;
+        case SchemaUpdateType.NotSpecified:
+          return RdSchemaCompareUpdateType.notChanged;
+        case SchemaUpdateType.Delete:
+          return RdSchemaCompareUpdateType.Delete;
+        case SchemaUpdateType.Change:
+          return RdSchemaCompareUpdateType.Change;
+        case SchemaUpdateType.Add:
+          return RdSchemaCompareUpdateType.Add;
+        case SchemaUpdateType.NoAction:
+          return RdSchemaCompareUpdateType.NoAction;
         default:
           throw new ArgumentOutOfRangeException(nameof(schemaUpdateType), schemaUpdateType, null);
       }

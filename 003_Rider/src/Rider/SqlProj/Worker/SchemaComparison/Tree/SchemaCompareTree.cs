@@ -10,6 +10,7 @@ using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare.DataModel;
 using Rider.SqlProj.Worker.SchemaComparison.Storage;
 using Rider.SqlProj.Worker.Extensions;
 using Rider.SqlProj.Worker.Unsafe;
+using Rider.SqlProj.Worker.SchemaComparison.Translators;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Tree
 {
@@ -355,7 +356,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Tree
       SchemaDiffInclusionState? stateFromParent)
     {
       // An Inherit entry with nothing from above gets the enum's default value.
-      return diffEntry.InclusionState == SchemaDiffInclusionState.Inherit ? stateFromParent.GetValueOrDefault() : diffEntry.InclusionState;
+      return diffEntry.InclusionState == SchemaDiffInclusionState.None ? stateFromParent.GetValueOrDefault() : diffEntry.InclusionState;
     }
 
     private static SchemaDiffInclusionState? GetStateForChildren(SchemaDiffEntry diffEntry, SchemaDiffInclusionState? stateFromParent)

@@ -17,6 +17,7 @@ using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Add.Paths;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models.Changes.Interfaces;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils;
+using JetBrains;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update;
 
@@ -64,7 +65,7 @@ internal class ProjectUpdateContext
   public ModelComparisonChangeDefinition GetChangeDefinition(IModelElement modelElement)
   {
     // Returns the change definition only for elements present in the changed list after exclusion.
-    return myComparisonResult.ElementsChanged.GetValue(modelElement);
+    return myComparisonResult.ElementsChanged.GetValueSafe(modelElement);
   }
 
   public IDictionary<IModelElement, ModelComparisonChangeDefinition> GetChangedElements()

@@ -13,5 +13,6 @@ internal enum ElementRejectedReason
   NotSuitable, 
   CounterpartNotFound,
   Error,
-  AlreadyProcessed
+  AlreadyProcessed,
+  IsFileTableSystemConstraint
 }

@@ -42,7 +42,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils
       if (!log.IsTraceEnabled())
         return;
 
-      log.Trace($"Element = {modelElement.GetDisplayName(ElementNameStyle.FullyQualified)} has change = {projectChange.Describe()}");
+      log.Trace($"Element = {modelElement.GetDisplayName(ElementNameStyle.FullyQualifiedName)} has change = {projectChange.Describe()}");
     }
 
     #region private

@@ -8,6 +8,7 @@ using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
 using Rider.SqlProj.Worker.Extensions;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models.Changes;
+using Microsoft.Data.Tools.Sql.DesignServices;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Add.Processors;
 
@@ -145,7 +146,7 @@ internal class GeneralAddProcessor : AddProcessor
     /// </summary>
     private static string GetFileName(IModelElement element, bool includeSchemaName)
     {
-        string elementName = element.GetDisplayName();
+        string elementName = element.GetDisplayName(Microsoft.Data.Tools.Schema.ElementNameStyle.SimpleName);
 
         if (includeSchemaName == false)
         {

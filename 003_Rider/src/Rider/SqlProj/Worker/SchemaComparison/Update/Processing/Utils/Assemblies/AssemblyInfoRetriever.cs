@@ -10,7 +10,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.Assembli
   {
     public AssemblyInformation? RetrieveAssemblyInfoFromScript(TSqlFragment tSqlFragment)
     {
-      CreateAssemblyStatement createAssemblyStatement = tSqlFragment.LocateStatement<CreateAssemblyStatement>();
+      CreateAssemblyStatement createAssemblyStatement = ScriptDomUtils.LocateStatement<CreateAssemblyStatement>(tSqlFragment);
       if (createAssemblyStatement == null)
       {
         return null;
@@ -22,7 +22,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.Assembli
       string assemblyContents = GetAssemblyContents(createAssemblyStatement);
       // Visibility comes from a separate ALTER ASSEMBLY statement; with no such statement or no
       // on/off option, the assembly counts as visible.
-      bool valueOrDefault = GetIsVisible(tSqlFragment.LocateStatement<AlterAssemblyStatement>()) ?? true;
+      bool valueOrDefault = GetIsVisible(ScriptDomUtils.LocateStatement<AlterAssemblyStatement>(tSqlFragment)) ?? true;
       return new AssemblyInformation(value, owner, permissionSet, assemblyContents, valueOrDefault);
     }
 

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using Microsoft.Data.Tools.Schema.ScriptDom.Sql;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.Common;
+using Microsoft.Data.Tools.Schema.Common;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.Assemblies
 {
@@ -74,7 +75,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.Assembli
       AssemblyInformation value = assemblyInformation.Value;
       // The literal holds the assembly binary as a hex string, which is turned back into bytes for
       // writing the .dll and for reading its metadata name.
-      byte[] assemblyContents = SqlStringUtils.ConvertHexStringToByteArray(value.AssemblyContents);
+      byte[] assemblyContents = StringUtils.ConvertHexStringToByteArray(value.AssemblyContents);
       AddOrUpdateAssemblyReference change = processingState.AddOrUpdateAssemblyReference(value.SqlAssemblyName,
         assemblyContents, assemblyPathProvider.GetPath(assemblyContents, value, context, element),
         CreateReferenceProperties(value));

@@ -8,6 +8,7 @@ using Microsoft.Data.Tools.Schema.ScriptDom.Sql;
 using Microsoft.Data.Tools.Schema.SchemaModel;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.Common;
 using static Rider.SqlProj.Worker.Extensions.SsdtExt;
+using Microsoft.Data.Tools.Sql.DesignServices;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.XML
 {

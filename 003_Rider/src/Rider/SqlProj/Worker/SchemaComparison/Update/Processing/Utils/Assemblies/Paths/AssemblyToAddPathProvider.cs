@@ -1,4 +1,5 @@
 using Microsoft.Data.Tools.Schema.Utilities.Sql.Common;
+using Microsoft.Data.Tools.Sql.DesignServices;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.Assemblies.Paths
 {

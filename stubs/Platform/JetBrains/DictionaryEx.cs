@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's dictionary helpers.
+using System.Collections.Generic;
+
+namespace JetBrains
+{
+  public static class DictionaryEx
+  {
+    /// <summary>The value for the key, or the default when there is none.</summary>
+    public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      key != null && dictionary.TryGetValue(key, out var value) ? value : default;
+  }
+}

@@ -1,0 +1,51 @@
+// Stand-in for the vendor platform's LogManager: the log factory of a process, whose configuration
+// can be raised per category for a lifetime. Events go to the root listeners (see Logger).
+using System;
+using JetBrains.Diagnostics;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Util.Logging
+{
+  public sealed class LogManager : ILogFactory
+  {
+    public static LogManager Instance { get; } = new LogManager();
+
+    private LogConfig myConfig = LogConfig.Empty;
+
+    public FileSystemPath ConfigurationFile { get; private set; }
+
+    public void Initialize(FileSystemPath configurationFile, LogSubconfiguration subconfiguration) => ConfigurationFile = configurationFile;
+
+    public void ApplyTransformation(Lifetime lifetime, string description, Func<LogConfig, LogConfig> transformation)
+    {
+      LogConfig previous = null;
+      lifetime.Bracket(() =>
+      {
+        previous = myConfig;
+        myConfig = transformation(myConfig);
+      }, () => myConfig = previous);
+    }
+
+    public ILog GetLog(string category) => new ConfiguredLog(this, category);
+
+    private sealed class ConfiguredLog : ILogger
+    {
+      private readonly LogManager myManager;
+
+      public ConfiguredLog(LogManager manager, string category)
+      {
+        myManager = manager;
+        Category = category;
+      }
+
+      public string Category { get; }
+
+      public bool IsEnabled(LoggingLevel level) => JetBrains.Diagnostics.Log.IsEnabled(level) || myManager.myConfig.IsEnabled(Category, level);
+
+      public void Log(LoggingLevel level, string message, Exception exception = null)
+      {
+        if (IsEnabled(level)) JetBrains.Diagnostics.Log.Publish(new LogEvent(DateTime.Now, level, Category, message, exception));
+      }
+    }
+  }
+}
