@@ -74,6 +74,7 @@ public sealed class WorkerIde : IDisposable
       var wire = new SocketWire.Client(Lifetime, myScheduler, success.SsdtWorkerPortForFrontend, "IDE frontend");
       var protocol = new Protocol("IDE frontend", new Serializers(), new Identities(IdKind.Client), myScheduler, wire, Lifetime);
       myFrontend = OnScheduler(() => new SqlProjWorkerToFrontendModel(Lifetime, protocol));
+      Field<RdSignal<string>>(myFrontend, "Error").Advise(Lifetime, error => WorkerOutput.Add("error reported to the frontend: " + error));
       WaitFor(() => myReady, "the worker to be ready");
     }
     return status;
@@ -226,18 +227,18 @@ public sealed class WorkerIde : IDisposable
       {
         Directory.CreateDirectory(Path.GetDirectoryName(file.Path)!);
         File.WriteAllText(file.Path, file.Content);
-        items.Add(new XElement(ns + "Build", new XAttribute("Include", Path.GetRelativePath(folder, file.Path))));
-        applied.Add($"created {Path.GetRelativePath(folder, file.Path)}:{Environment.NewLine}{file.Content.TrimEnd()}");
+        items.Add(new XElement(ns + "Build", new XAttribute("Include", ProjectItem(folder, file.Path))));
+        applied.Add($"created {ProjectItem(folder, file.Path)}:{Environment.NewLine}{file.Content.TrimEnd()}");
       }
       foreach (var file in changes.FilesToUpdate)
       {
         File.WriteAllText(file.Path, file.Content);
-        applied.Add($"updated {Path.GetRelativePath(folder, file.Path)}:{Environment.NewLine}{file.Content.TrimEnd()}");
+        applied.Add($"updated {ProjectItem(folder, file.Path)}:{Environment.NewLine}{file.Content.TrimEnd()}");
       }
       foreach (var file in changes.FilesToDelete)
       {
         File.Delete(file.Path);
-        var relative = Path.GetRelativePath(folder, file.Path);
+        var relative = ProjectItem(folder, file.Path);
         document.Descendants(ns + "Build").Where(x => (string)x.Attribute("Include") == relative).Remove();
         applied.Add($"deleted {relative}");
       }
@@ -257,6 +258,9 @@ public sealed class WorkerIde : IDisposable
     Field<RdSignal<RdSqlProjectUpdateResult>>(session, "Result").Fire(result);
   }
 
+  /// <summary>A file as a project item names it: relative to the project, with backslashes.</summary>
+  private static string ProjectItem(string projectFolder, string file) => Path.GetRelativePath(projectFolder, file).Replace('/', '\\');
+
   private Guid ProjectGuid(RdSqlProject project) => OnScheduler(() => myBackend.Projects.Single(x => ReferenceEquals(x.Value, project)).Key);
 
   private static List<string> ScriptsOf(XDocument document, string projectFile)
@@ -269,8 +273,12 @@ public sealed class WorkerIde : IDisposable
     return files.Select(Path.GetFullPath).ToList();
   }
 
+  /// <summary>The root, the folders and the changed elements: what a user opens to see the differences.</summary>
   private static List<int> NodesToExpand(Comparison comparison, HashSet<int> expanded) =>
-    comparison.Nodes.Values.Where(x => x.Node.Children && !expanded.Contains(x.Node.Id)).Select(x => x.Node.Id).ToList();
+    comparison.Nodes.Values
+      .Where(x => x.Node.Children && !expanded.Contains(x.Node.Id))
+      .Where(x => x.Node is RdSchemaCompareRoot or RdSchemaCompareFolder || x.Node is RdSchemaCompareElement { UpdateType: RdSchemaCompareUpdateType.Change })
+      .Select(x => x.Node.Id).ToList();
 
   private static List<string> TreeLines(Comparison comparison)
   {
