@@ -307,7 +307,7 @@ public sealed class WorkerIde : IDisposable
   private TRes Call<TReq, TRes>(IRdEndpoint<TReq, TRes> endpoint, TReq request) =>
     ((IRdCall<TReq, TRes>)endpoint).Sync(request, new RpcTimeouts(ourTimeout, ourTimeout));
 
-  private T OnScheduler<T>(Func<T> action)
+  public T OnScheduler<T>(Func<T> action)
   {
     if (myScheduler.IsActive) return action();
     T result = default;
@@ -327,11 +327,14 @@ public sealed class WorkerIde : IDisposable
   private T WaitFor<T>(Func<T> value, string what) where T : class
   {
     var started = Stopwatch.StartNew();
+    Stopwatch ended = null;
     while (started.Elapsed < ourTimeout)
     {
       var current = value();
       if (current != null) return current;
-      if (myWorker is { HasExited: true }) throw new InvalidOperationException($"The worker ended while waiting for {what}:{Environment.NewLine}{string.Join(Environment.NewLine, WorkerOutput)}");
+      // What the worker sent just before it ended may still be on its way.
+      if (myWorker is { HasExited: true }) ended ??= Stopwatch.StartNew();
+      if (ended?.Elapsed > TimeSpan.FromSeconds(5)) throw new InvalidOperationException($"The worker ended while waiting for {what}:{Environment.NewLine}{string.Join(Environment.NewLine, WorkerOutput)}");
       Thread.Sleep(50);
     }
     throw new TimeoutException($"Timed out waiting for {what}:{Environment.NewLine}{string.Join(Environment.NewLine, WorkerOutput)}");

@@ -3,6 +3,7 @@
 //   Protocol model between the SQL-project worker (older generation) and the IDE's frontend.
 // </auto-generated>
 //------------------------------------------------------------------------------
+#nullable enable annotations
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -36,6 +36,10 @@ namespace JetBrains.Rd.Impl
           Socket socket;
           lock (myLock)
           {
+            // Messages sent before the end still go out (for a second at most), so a last message
+            // is not lost.
+            var deadline = DateTime.UtcNow.AddSeconds(1);
+            while (mySocket != null && mySendQueue.Count > 0 && DateTime.UtcNow < deadline) Monitor.Wait(myLock, 50);
             socket = mySocket;
             mySocket = null;
             Monitor.PulseAll(myLock);
@@ -75,7 +79,7 @@ namespace JetBrains.Rd.Impl
           lock (myLock)
           {
             while (Lifetime.IsAlive && (mySocket == null || mySendQueue.Count == 0)) Monitor.Wait(myLock, 500);
-            if (!Lifetime.IsAlive) return;
+            if (mySocket == null || mySendQueue.Count == 0) return;
             frame = mySendQueue.First!.Value;
             mySendQueue.RemoveFirst();
             socket = mySocket;
@@ -84,6 +88,7 @@ namespace JetBrains.Rd.Impl
           {
             var sent = 0;
             while (sent < frame.Length) sent += socket.Send(frame, sent, frame.Length - sent, SocketFlags.None);
+            lock (myLock) Monitor.PulseAll(myLock);
           }
           catch (Exception e)
           {

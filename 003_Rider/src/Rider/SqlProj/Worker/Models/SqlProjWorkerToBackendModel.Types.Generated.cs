@@ -3,6 +3,7 @@
 //   Types of the protocol model between the SQL-project worker (older generation) and the IDE's backend; its root is SqlProjWorkerToBackendModel.
 // </auto-generated>
 //------------------------------------------------------------------------------
+#nullable enable annotations
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -1,0 +1,1 @@
+CREATE VIEW [dbo].[CustomerNames] AS SELECT [Name] FROM [dbo].[Customer]

@@ -1,0 +1,4 @@
+CREATE TABLE [dbo].[Customer]
+(
+    [Id] INT NOT NULL PRIMARY KEY
+)

@@ -1,0 +1,1 @@
+CREATE VIEW [dbo].[Broken] AS SELEC 1

@@ -1,0 +1,1 @@
+CREATE VIEW [dbo].[Orphans] AS SELECT [Id] FROM [dbo].[Customer]
