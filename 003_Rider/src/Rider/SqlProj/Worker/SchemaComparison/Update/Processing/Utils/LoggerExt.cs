@@ -79,6 +79,8 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils
           return "Element's = {0} was rejected due to error";
         case ElementRejectedReason.AlreadyProcessed:
           return "Element = {0} has been already processed";
+        case ElementRejectedReason.IsFileTableSystemConstraint:
+          return "Element = {0} is a system constraint of a file table";
         default:
           throw new ArgumentOutOfRangeException();
       }
