@@ -4,7 +4,7 @@
 // SQL projects given on its command line, prints their problems, compares the first (source) with
 // the second (target), prints the differences as a tree, updates the target project from the
 // comparison (applying the worker's changes to its files as the IDE does) and ends the worker.
-//   SqlProjWorkerIde <worker dll> <tools folder> [<source project dir> <target project dir>]
+//   OlderSqlProjWorkerIde <worker dll> <tools folder> [<source project dir> <target project dir>]
 using System;
 using System.Linq;
 
@@ -14,7 +14,7 @@ internal static class Program
   {
     if (args.Length != 2 && args.Length != 4)
     {
-      Console.Error.WriteLine("Usage: SqlProjWorkerIde <worker dll> <tools folder> [<source project dir> <target project dir>]");
+      Console.Error.WriteLine("Usage: OlderSqlProjWorkerIde <worker dll> <tools folder> [<source project dir> <target project dir>]");
       return 2;
     }
 
