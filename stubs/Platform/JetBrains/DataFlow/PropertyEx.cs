@@ -32,5 +32,12 @@ namespace JetBrains.DataFlow
         }
       });
     }
+
+    /// <summary>Runs the handler under a nested lifetime for each non-null value, ending it when the value changes.</summary>
+    public static void WhenNotNull<T>(this JetBrains.Collections.Viewable.IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
+      JetBrains.Collections.Viewable.ReactiveEx.View(property, lifetime, (valueLifetime, value) =>
+      {
+        if (value != null) handler(valueLifetime, value);
+      });
   }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's CollectionUtil: collection helpers.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,6 +15,26 @@ namespace JetBrains.Util
       var items = source.ToList();
       var shown = withDots && items.Count > 10 ? items.Take(10).Select(i => i?.ToString()).Append("...") : items.Select(i => i?.ToString());
       return items.Count == 0 ? "0 items" : $"{items.Count} items: {string.Join(", ", shown)}";
+    }
+
+    /// <summary>
+    /// The items ordered so that each comes after the item it depends on (null for none); items
+    /// keep their order otherwise.
+    /// </summary>
+    public static IEnumerable<T> TopoSort<T>(this ICollection<T> items, Func<T, T> dependency) where T : class
+    {
+      var done = new HashSet<T>();
+      var result = new List<T>();
+      void Visit(T item, HashSet<T> path)
+      {
+        if (done.Contains(item) || !path.Add(item)) return;
+        var before = dependency(item);
+        if (before != null) Visit(before, path);
+        done.Add(item);
+        result.Add(item);
+      }
+      foreach (var item in items) Visit(item, new HashSet<T>());
+      return result;
     }
   }
 }

@@ -9,9 +9,10 @@ namespace JetBrains.Util
     /// <summary>True for a cancellation, also when it comes wrapped in an AggregateException.</summary>
     public static bool IsOperationCanceled(this Exception exception) => exception switch
     {
+      null => false,
       OperationCanceledException => true,
       AggregateException aggregate => aggregate.InnerExceptions.Count > 0 && aggregate.InnerExceptions.All(IsOperationCanceled),
-      _ => false
+      _ => IsOperationCanceled(exception.InnerException)
     };
 
     /// <summary>Attaches data that logs and reports are to treat as sensitive.</summary>

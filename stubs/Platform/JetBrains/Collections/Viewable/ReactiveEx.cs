@@ -40,8 +40,6 @@ namespace JetBrains.Collections.Viewable
       return result.Task;
     }
 
-    public static void Set<T>(this IViewableProperty<T> property, T value) => property.Value = value;
-
     public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
     {
       source.Advise(lifetime, value =>
@@ -49,6 +47,13 @@ namespace JetBrains.Collections.Viewable
         if (value != null) handler(value);
       });
     }
+
+    /// <summary>Like View, for the non-null values only.</summary>
+    public static void ViewNotNull<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
+      property.View(lifetime, (valueLifetime, value) =>
+      {
+        if (value != null) handler(valueLifetime, value);
+      });
 
     /// <summary>Calls the handler with a lifetime that lasts while the property holds the value.</summary>
     public static void View<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)

@@ -5,7 +5,6 @@ using JetBrains.Diagnostics;
 using Microsoft.Data.Tools.Schema;
 using Microsoft.Data.Tools.Schema.SchemaModel;
 using Microsoft.Data.Tools.Schema.Sql.SchemaModel;
-using Microsoft.Data.Tools.Schema.Utilities.Sql.Compare.Data;
 using Microsoft.Data.Tools.Schema.Utilities.Sql.SchemaCompare;
 using Rider.SqlProj.Worker.Exceptions;
 using Rider.SqlProj.Worker.Models;
@@ -18,6 +17,7 @@ using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Add.Paths;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Models.Changes.Interfaces;
 using Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils;
+using JetBrains;
 
 namespace Rider.SqlProj.Worker.SchemaComparison.Update;
 
@@ -65,7 +65,7 @@ internal class ProjectUpdateContext
   public ModelComparisonChangeDefinition GetChangeDefinition(IModelElement modelElement)
   {
     // Returns the change definition only for elements present in the changed list after exclusion.
-    return myComparisonResult.ElementsChanged.GetValue(modelElement);
+    return myComparisonResult.ElementsChanged.GetValueSafe(modelElement);
   }
 
   public IDictionary<IModelElement, ModelComparisonChangeDefinition> GetChangedElements()

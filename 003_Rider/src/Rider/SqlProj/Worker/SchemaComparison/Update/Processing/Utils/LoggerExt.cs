@@ -42,7 +42,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils
       if (!log.IsTraceEnabled())
         return;
 
-      log.Trace($"Element = {modelElement.GetDisplayName(ElementNameStyle.FullyQualified)} has change = {projectChange.Describe()}");
+      log.Trace($"Element = {modelElement.GetDisplayName(ElementNameStyle.FullyQualifiedName)} has change = {projectChange.Describe()}");
     }
 
     #region private
@@ -79,6 +79,8 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils
           return "Element's = {0} was rejected due to error";
         case ElementRejectedReason.AlreadyProcessed:
           return "Element = {0} has been already processed";
+        case ElementRejectedReason.IsFileTableSystemConstraint:
+          return "Element = {0} is a system constraint of a file table";
         default:
           throw new ArgumentOutOfRangeException();
       }
