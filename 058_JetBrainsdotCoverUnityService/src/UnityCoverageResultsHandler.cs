@@ -136,8 +136,8 @@ namespace JetBrains.dotCover.UnityService
           if (!myServiceModel.Connected.Maybe.ValueOrDefault)
             return;
           var alertSeverity = severity == AlertSeverity.Error
-            ? AlertEventSeverity.Error
-            : AlertEventSeverity.Warning;
+            ? AlertEventSeverity.error
+            : AlertEventSeverity.warning;
           myServiceModel.Alert(new RdModel.Host.AlertEventArgs(message, alertSeverity));
           ourLogger.Verbose("Alert event passed to Rider");
         }

@@ -76,6 +76,32 @@ namespace JetBrains.Util
       File.WriteAllBytes(FullPath, bytes);
     }
 
+    public void WriteAllText(string text, System.Text.Encoding encoding)
+    {
+      Parent.CreateDirectory();
+      File.WriteAllText(FullPath, text, encoding ?? new System.Text.UTF8Encoding(false));
+    }
+
+    public T ReadTextStream<T>(Func<TextReader, T> read)
+    {
+      using var reader = new StreamReader(FullPath);
+      return read(reader);
+    }
+
+    public Stream OpenFileForWriting() => File.Create(FullPath);
+
+    /// <summary>Opens the file and holds it open until the handle is disposed.</summary>
+    public IDisposable OpenFileHandle(FileMode mode, FileAccess access, FileShare share, JetBrains.Interop.WinApi.Declarations.Constants.FileFlagsAndAttributes flags) =>
+      new FileStream(FullPath, mode, access, share, 4096,
+        (flags & JetBrains.Interop.WinApi.Declarations.Constants.FileFlagsAndAttributes.DeleteOnClose) != 0 ? FileOptions.DeleteOnClose : FileOptions.None);
+
+    /// <summary>The path of a child of this folder, by its single file name.</summary>
+    public FileSystemPath CombineWithShortName(string name)
+    {
+      if (name.IndexOfAny(new[] { '/', '\\' }) >= 0) throw new ArgumentException($"'{name}' is not a short name", nameof(name));
+      return Combine(name);
+    }
+
     public IList<FileSystemPath> GetChildFiles(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetFiles(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 

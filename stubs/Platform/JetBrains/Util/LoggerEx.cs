@@ -17,6 +17,27 @@ namespace JetBrains.Util
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
 
+    public static void Verbose(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.VERBOSE, string.Format(format, args));
+    public static void Info(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.INFO, string.Format(format, args));
+    public static void Warn(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.WARN, string.Format(format, args));
+    public static void Error(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args));
+    public static void Error(this ILogger logger, Exception exception, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args), exception);
+    /// <summary>Logs the exception as a warning, not as an error that is reported.</summary>
+    public static void LogExceptionSilently(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.WARN, exception.Message, exception);
+
+    /// <summary>Runs the action; an exception it throws is logged and goes no further.</summary>
+    public static void CatchIgnore(this ILogger logger, Action action)
+    {
+      try
+      {
+        action();
+      }
+      catch (Exception e)
+      {
+        logger.LogExceptionSilently(e);
+      }
+    }
+
     /// <summary>The function's result, or default with the exception logged.</summary>
     public static T Catch<T>(this ILogger logger, Func<T> func)
     {

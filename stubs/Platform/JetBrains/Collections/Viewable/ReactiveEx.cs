@@ -7,6 +7,12 @@ namespace JetBrains.Collections.Viewable
 {
   public static class ReactiveEx
   {
+    extension<T>(IReadonlyProperty<T> property)
+    {
+      /// <summary>The property's value, or none while it has none.</summary>
+      public JetBrains.Core.Maybe<T> Maybe => property.HasValue ? new JetBrains.Core.Maybe<T>(property.Value) : JetBrains.Core.Maybe<T>.None;
+    }
+
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
 
     public static void AdviseOnce<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler)

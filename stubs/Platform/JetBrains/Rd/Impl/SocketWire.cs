@@ -23,6 +23,7 @@ namespace JetBrains.Rd.Impl
       private readonly object myLock = new object();
       private readonly LinkedList<byte[]> mySendQueue = new LinkedList<byte[]>();
       private Socket mySocket;
+      private bool mySending, myStopped;
 
       protected Base(string id, Lifetime lifetime, IScheduler scheduler)
       {
@@ -36,6 +37,10 @@ namespace JetBrains.Rd.Impl
           Socket socket;
           lock (myLock)
           {
+            // Messages queued before the end still go out, for a second at most, while connected.
+            var deadline = Environment.TickCount64 + 1000;
+            while ((mySendQueue.Count > 0 || mySending) && mySocket != null && Environment.TickCount64 < deadline) Monitor.Wait(myLock, 50);
+            myStopped = true;
             socket = mySocket;
             mySocket = null;
             Monitor.PulseAll(myLock);
@@ -74,22 +79,29 @@ namespace JetBrains.Rd.Impl
           Socket socket;
           lock (myLock)
           {
-            while (Lifetime.IsAlive && (mySocket == null || mySendQueue.Count == 0)) Monitor.Wait(myLock, 500);
-            if (!Lifetime.IsAlive) return;
+            while (!myStopped && (mySocket == null || mySendQueue.Count == 0)) Monitor.Wait(myLock, 500);
+            if (myStopped) return;
             frame = mySendQueue.First!.Value;
             mySendQueue.RemoveFirst();
             socket = mySocket;
+            mySending = true;
           }
           try
           {
             var sent = 0;
             while (sent < frame.Length) sent += socket.Send(frame, sent, frame.Length - sent, SocketFlags.None);
+            lock (myLock)
+            {
+              mySending = false;
+              Monitor.PulseAll(myLock);
+            }
           }
           catch (Exception e)
           {
             Log.Verbose($"Send failed, the message waits for the next connection: {e.Message}");
             lock (myLock)
             {
+              mySending = false;
               mySendQueue.AddFirst(frame);
               if (ReferenceEquals(mySocket, socket)) mySocket = null;
             }

@@ -10,5 +10,10 @@ namespace JetBrains.Util.Logging
     public FileSystemPath ConfigurationFile { get; private set; }
 
     public void Initialize(FileSystemPath configurationFile) => ConfigurationFile = configurationFile;
+
+    /// <summary>The configuration set in code instead of a file.</summary>
+    public XmlLogConfigModel Config { get; private set; }
+
+    public void SetConfig(XmlLogConfigModel config) => Config = config;
   }
 }

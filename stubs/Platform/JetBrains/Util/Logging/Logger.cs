@@ -10,8 +10,11 @@ namespace JetBrains.Util.Logging
 {
   public static class Logger
   {
+    /// <summary>The environment variable that names the log folder.</summary>
+    public const string JETLOGS_DIRECTORY_ENV_VARIABLE = "JETLOGS";
+
     public static FileSystemPath LogFolderPath { get; set; } = FileSystemPath.Parse(
-      Environment.GetEnvironmentVariable("JETLOGS") is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
+      Environment.GetEnvironmentVariable(JETLOGS_DIRECTORY_ENV_VARIABLE) is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
 
     public static ILogger GetLogger(string category) => (ILogger)Log.GetLog(category);
     public static ILogger Interface => GetLogger("Interface");
@@ -21,6 +24,15 @@ namespace JetBrains.Util.Logging
     public static void AttachRootListener(Lifetime lifetime, ILogEventListener listener, LoggingLevel level)
     {
       Log.AttachListener(lifetime, level, listener.OnLogEvent);
+    }
+
+    /// <summary>Deletes the log files of the folder that are older than a week.</summary>
+    public static void CleanupOldLogFiles(FileSystemPath folder)
+    {
+      foreach (var file in folder.GetChildFiles("*.log"))
+      {
+        if (File.GetLastWriteTimeUtc(file.FullPath) < DateTime.UtcNow.AddDays(-7)) GetLogger(typeof(Logger)).CatchIgnore(file.DeleteFile);
+      }
     }
 
     public static void LogException(Exception exception) => Log.Root.Error(exception);
