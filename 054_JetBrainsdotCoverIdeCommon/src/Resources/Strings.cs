@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System.Diagnostics;
 using System.Globalization;
 using JetBrains.Application.I18n;
@@ -12,7 +13,7 @@ namespace JetBrains.dotCover.Ide.Common.Resources
     [DebuggerNonUserCode]
     public static class Strings
     {
-        static readonly ILogger ourLog = Logging.Logger.GetLogger(
+        static readonly ILogger ourLog = Util.Logging.Logger.GetLogger(
           "JetBrains.dotCover.Ide.Common.Resources.Strings");
 
         [CanBeNull]

@@ -11,7 +11,7 @@ namespace JetBrains.Application.I18n
 
     private ErrorJetResourceManager() { }
 
-    public override IFormatProvider ChoiceFormatter => null;
+    public override Plurals.ChoiceFormatter ChoiceFormatter => null;
     public override string GetString(string name, CultureInfo culture = null) => name;
   }
 }

@@ -18,7 +18,7 @@ namespace JetBrains.Application.I18n
 
     protected JetResourceManager() { }
 
-    public virtual IFormatProvider ChoiceFormatter => CultureInfo.CurrentUICulture;
+    public virtual Plurals.ChoiceFormatter ChoiceFormatter => new Plurals.ChoiceFormatter(CultureInfo.CurrentUICulture);
 
     public virtual string GetString(string name, CultureInfo culture = null)
     {

@@ -12,5 +12,7 @@ namespace JetBrains.Application.Settings
 
     public object DefaultValue { get; }
     public string Description { get; }
+    /// <summary>The name the entry is stored under, where it differs from its member name.</summary>
+    public string EntryNameOverride { get; set; }
   }
 }

@@ -12,5 +12,7 @@ namespace JetBrains.Application.Settings
 
     public Type Parent { get; }
     public string Description { get; }
+    /// <summary>The name the key is stored under, where it differs from its class name.</summary>
+    public string KeyNameOverride { get; set; }
   }
 }

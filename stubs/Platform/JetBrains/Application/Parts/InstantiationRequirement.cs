@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's InstantiationRequirement: whether the components that
+// implement an interface must be created when the container is composed.
+namespace JetBrains.Application.Parts
+{
+  public enum InstantiationRequirement
+  {
+    Instant,
+    NotRequired
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's factory of feature-usage event fields.
+using System;
+
+namespace JetBrains.UsageStatistics.FUS.EventLog.Events
+{
+  public static class EventFields
+  {
+    public static EventField<T> Enum<T>(string name, string description) where T : struct, Enum => new EventField<T>(name, description);
+    public static EventField<bool> Boolean(string name, string description) => new EventField<bool>(name, description);
+  }
+}
