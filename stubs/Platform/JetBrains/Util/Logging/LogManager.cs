@@ -49,5 +49,10 @@ namespace JetBrains.Util.Logging
         if (IsEnabled(level)) JetBrains.Diagnostics.Log.Publish(new LogEvent(DateTime.Now, level, Category, message, exception));
       }
     }
+
+    /// <summary>The configuration set in code instead of a file.</summary>
+    public XmlLogConfigModel Config { get; private set; }
+
+    public void SetConfig(XmlLogConfigModel config) => Config = config;
   }
 }
