@@ -13,6 +13,12 @@ namespace JetBrains.Util
       OperatingSystem.IsMacOS() ? JetPlatform.MacOsX :
       OperatingSystem.IsLinux() ? JetPlatform.Linux : JetPlatform.Unknown;
 
+    public static JetClrImplementation RuntimeClrImplementation =>
+      Type.GetType("Mono.Runtime") != null ? JetClrImplementation.Mono :
+      System.Runtime.InteropServices.RuntimeInformation.FrameworkDescription.StartsWith(".NET Framework") ? JetClrImplementation.NetFramework : JetClrImplementation.CoreClr;
+
+    public static bool IsRunningOnCore => RuntimeClrImplementation == JetClrImplementation.CoreClr;
+
     /// <summary>The older names of the platforms that RuntimePlatform is compared with.</summary>
     public static class Platform
     {

@@ -14,5 +14,14 @@ namespace JetBrains.Util
       Architecture.Arm => ProcessorArchitecture.ARM,
       _ => ProcessorArchitecture.UNKNOWN
     };
+
+    public static JetBrains.HabitatDetector.JetArchitecture ProcessArchitecture => RuntimeInformation.ProcessArchitecture switch
+    {
+      Architecture.X86 => JetBrains.HabitatDetector.JetArchitecture.X86,
+      Architecture.X64 => JetBrains.HabitatDetector.JetArchitecture.X64,
+      Architecture.Arm => JetBrains.HabitatDetector.JetArchitecture.Arm,
+      Architecture.Arm64 => JetBrains.HabitatDetector.JetArchitecture.Arm64,
+      _ => JetBrains.HabitatDetector.JetArchitecture.Unknown
+    };
   }
 }
