@@ -11,7 +11,8 @@ namespace JetBrains.Util
     public static JetPlatform RuntimePlatform =>
       OperatingSystem.IsWindows() ? JetPlatform.Windows :
       OperatingSystem.IsMacOS() ? JetPlatform.MacOsX :
-      OperatingSystem.IsLinux() ? JetPlatform.Linux : JetPlatform.Unknown;
+      OperatingSystem.IsLinux() ? JetPlatform.Linux :
+      OperatingSystem.IsFreeBSD() ? JetPlatform.FreeBsd : JetPlatform.Unknown;
 
     public static JetClrImplementation RuntimeClrImplementation =>
       Type.GetType("Mono.Runtime") != null ? JetClrImplementation.Mono :

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's ProcessorUtil: the processor architecture of the machine.
 using System.Runtime.InteropServices;
+using JetBrains.HabitatDetector;
 using JetBrains.Interop.WinApi;
 
 namespace JetBrains.Util
@@ -15,13 +16,16 @@ namespace JetBrains.Util
       _ => ProcessorArchitecture.UNKNOWN
     };
 
-    public static JetBrains.HabitatDetector.JetArchitecture ProcessArchitecture => RuntimeInformation.ProcessArchitecture switch
+    public static JetArchitecture ProcessArchitecture => RuntimeInformation.ProcessArchitecture switch
     {
-      Architecture.X86 => JetBrains.HabitatDetector.JetArchitecture.X86,
-      Architecture.X64 => JetBrains.HabitatDetector.JetArchitecture.X64,
-      Architecture.Arm => JetBrains.HabitatDetector.JetArchitecture.Arm,
-      Architecture.Arm64 => JetBrains.HabitatDetector.JetArchitecture.Arm64,
-      _ => JetBrains.HabitatDetector.JetArchitecture.Unknown
+      Architecture.X86 => JetArchitecture.X86,
+      Architecture.X64 => JetArchitecture.X64,
+      Architecture.Arm => JetArchitecture.Arm,
+      Architecture.Arm64 => JetArchitecture.Arm64,
+      Architecture.LoongArch64 => JetArchitecture.LoongArch64,
+      Architecture.Ppc64le => JetArchitecture.Ppc64le,
+      Architecture.S390x => JetArchitecture.S390x,
+      _ => JetArchitecture.Unknown
     };
   }
 }
