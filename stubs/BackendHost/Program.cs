@@ -2,8 +2,10 @@
 // assemblies beside it, works out the running zones for the backend product's environment zone,
 // has the component container create the environment and shell components, and calls the
 // [PublicStaticIntMain] method with its arguments from the container. The protocol's top-level
-// models are created as components too. Its exit code is that
-// method's result. Arguments: the product's command line (`/Port=N` and other `/Key[=Value]`).
+// models are created as components too. A solution folder given on the command line is opened as
+// the main thread's first work: its solution components are created under the solution's lifetime.
+// Its exit code is that method's result. Arguments: the product's command line (`/Port=N` and other
+// `/Key[=Value]`) and, optionally, a solution folder.
 using System;
 using System.IO;
 using System.Linq;
@@ -14,7 +16,10 @@ using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
 using JetBrains.Rider.Backend.Product;
+using JetBrains.Threading;
+using JetBrains.Util;
 
 internal static class Program
 {
@@ -32,6 +37,11 @@ internal static class Program
       container.RegisterTypes(components);
       container.RegisterTypes(configurations.ProtocolModelTypes(components));
       container.Compose();
+
+      var solutionFolder = args.FirstOrDefault(Directory.Exists);
+      if (solutionFolder != null)
+        JetDispatcher.CurrentDispatcher.BeginInvoke(() =>
+          container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(Path.GetFullPath(solutionFolder), InteractionContext.Local)));
 
       var main = configurations.Types.Where(configurations.IsAllowed)
         .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static))

@@ -4,15 +4,19 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using JetBrains.Application.Components;
+using JetBrains.Collections.Viewable;
 using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
+using JetBrains.RdBackend.Common.Features.ProjectModel;
 using JetBrains.Rider.Backend.Env;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
+using JetBrains.Util;
 using Xunit;
 
 public class BackendTests
@@ -41,6 +45,33 @@ public class BackendTests
     finally
     {
       if (!backend.HasExited) backend.Kill();
+    }
+  }
+
+  // Started with a solution folder, the backend opens it and publishes it to the IDE, whose documents
+  // the solution's document host then serves.
+  [Fact]
+  public void OpensTheSolutionFolderOfItsCommandLine()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    var ready = false;
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = true));
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port, folder })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => ready, TimeSpan.FromSeconds(60)), "the backend did not open the solution");
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(60_000)) backend.Kill();
     }
   }
 
@@ -85,26 +116,32 @@ public class BackendTests
   }
 
   // Composed as the host composes the shell, every shell and environment component of the built
-  // backend that its zones allow is created, and the terminated shell disposes them.
+  // backend that its zones allow is created; a solution folder opened then has every solution
+  // component created, and the terminated shell disposes them.
   [Fact]
-  public void CreatesEveryShellComponentOfTheBackend()
+  public void CreatesEveryShellAndSolutionComponentOfTheBackend()
   {
     var definition = Lifetime.Define();
     var container = new ComponentContainer(definition.Lifetime, "Test shell");
     container.Register(new ProductCommandLine(new[] { "/Port=1" }));
-    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly };
+    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly };
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
     container.Register(configurations);
     var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute)).ToList();
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
     container.Compose();
+    var folder = VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local);
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(folder);
 
-    var backendComponents = typeof(RiderMain).Assembly.GetTypes()
-      .Where(t => t.IsDefined(typeof(JetBrains.Application.ShellComponentAttribute), false) || t.IsDefined(typeof(EnvironmentComponentAttribute), false)).ToList();
-    Assert.NotEmpty(backendComponents);
-    foreach (var type in backendComponents.Where(configurations.IsAllowed))
-      Assert.Single(container.GetComponents(type));
+    bool Marked(Type type, Type attribute) => type.IsDefined(attribute, false) && configurations.IsAllowed(type);
+    var backendTypes = typeof(RiderMain).Assembly.GetTypes();
+    var shellComponents = backendTypes.Where(t => Marked(t, typeof(JetBrains.Application.ShellComponentAttribute)) || Marked(t, typeof(EnvironmentComponentAttribute))).ToList();
+    var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute))).ToList();
+    Assert.NotEmpty(shellComponents);
+    Assert.NotEmpty(solutionComponents);
+    foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));
+    foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
     definition.Terminate();
   }
 

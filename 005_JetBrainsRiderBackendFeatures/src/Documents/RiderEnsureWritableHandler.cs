@@ -8,7 +8,6 @@ using JetBrains.Rider.Model;
 using JetBrains.DataFlow;
 using JetBrains.Rd;
 using JetBrains.Rd.Tasks;
-using JetBrains.Rider.Platform.RdFramework.Base;
 using JetBrains.Util.Logging;
 using JetBrains.Application.I18n;
 using JetBrains.ProjectModel.Properties.Common;

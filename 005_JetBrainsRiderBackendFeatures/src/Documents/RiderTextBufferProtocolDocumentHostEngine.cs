@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using JetBrains.Lifetimes;
 using JetBrains.Rider.Model;
 using System;
+using JetBrains.Application.Parts;
 using JetBrains.Application.Threading;
 using JetBrains.ProjectModel;
 using JetBrains.RdBackend.Common.Features.Documents;

@@ -32,6 +32,9 @@ namespace JetBrains.DataFlow
       }
     }
 
+    /// <summary>Sets the value; the cookie names the change for the property's subscribers.</summary>
+    public void SetValue(T value, object cookie) => Value = value;
+
     void ISource<PropertyChangedEventArgs<T>>.Advise(Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler)
     {
       myChange.Advise(lifetime, handler);

@@ -1,13 +1,19 @@
-// Stand-in for the vendor platform's ISolution: an open solution.
-using JetBrains.Lifetimes;
+// Stand-in for the vendor platform's ISolution: an open solution, the container of its components.
+using System.Collections.Generic;
+using JetBrains.Application.Components;
+using JetBrains.Application.Threading;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
-  public interface ISolution
+  public interface ISolution : IComponentContainer
   {
     string Name { get; }
     VirtualFileSystemPath SolutionDirectory { get; }
-    Lifetime GetSolutionLifetimes();
+    IShellLocks Locks { get; }
+    SolutionLifetimes GetSolutionLifetimes();
+    IEnumerable<IProject> GetAllProjects();
+    T GetComponent<T>() where T : class;
+    T TryGetComponent<T>() where T : class;
   }
 }

@@ -1,12 +1,64 @@
-// Stand-in for the vendor platform's SolutionsManager: the solution the shell has open.
+// Stand-in for the vendor platform's SolutionsManager: opens a solution folder, which the shell's
+// container then holds with the components of the solution (those marked [SolutionComponent] that
+// the running zones allow), and closes it again.
+using System.Linq;
 using JetBrains.Application;
+using JetBrains.Application.Components;
+using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.Impl;
+using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
   [ShellComponent]
   public class SolutionsManager
   {
+    private readonly Lifetime myLifetime;
+    private readonly ComponentContainer myShell;
+    private readonly ProductConfigurations myConfigurations;
+    private readonly ILogger myLogger;
+    private LifetimeDefinition mySolutionLifetime;
+
+    public SolutionsManager(Lifetime lifetime, ComponentContainer shell, ProductConfigurations configurations, ILogger logger)
+    {
+      myLifetime = lifetime;
+      myShell = shell;
+      myConfigurations = configurations;
+      myLogger = logger;
+    }
+
+    /// <summary>The open solution once its components are created; null while none is open.</summary>
     public IViewableProperty<ISolution> Solution { get; } = new ViewableProperty<ISolution>(null);
+
+    public IViewableProperty<ISolution> RealSolution => Solution;
+
+    /// <summary>Fires with a solution that is opening, before its components are created.</summary>
+    public ISignal<SolutionElement> SolutionContainerCreated { get; } = new Signal<SolutionElement>();
+
+    /// <summary>Closes the open solution, then opens the folder and creates the solution's components.</summary>
+    public ISolution OpenSolution(VirtualFileSystemPath directory)
+    {
+      CloseSolution();
+      myLogger.Info($"Opening solution {directory}");
+      mySolutionLifetime = myLifetime.CreateNested();
+      mySolutionLifetime.Id = "Solution " + directory.Name;
+      var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
+      SolutionContainerCreated.Fire(solution);
+      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute)).ToList());
+      solution.Container.Compose();
+      Solution.Value = solution;
+      return solution;
+    }
+
+    public void CloseSolution()
+    {
+      if (mySolutionLifetime == null) return;
+      myLogger.Info($"Closing {Solution.Value}");
+      Solution.Value = null;
+      mySolutionLifetime.Terminate();
+      mySolutionLifetime = null;
+    }
   }
 }

@@ -9,6 +9,8 @@ namespace JetBrains.Util
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
+    public static void Trace(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.TRACE, string.Format(format, args));
+    public static void Verbose(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.VERBOSE, string.Format(format, args));
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
     public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);
     public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);

@@ -1,8 +1,10 @@
 // Stand-in for the vendor platform's component container: holds given instances and component
 // types, creates each component type once with its constructor's arguments (other components,
 // the container's lifetime, a logger named after the component, the container itself,
-// Optional<T> or IOptional<T>, and IEnumerable<T> or T[] of every component of a type), and on the termination
-// of its lifetime disposes the components it created, the last created first.
+// Optional<T> or IOptional<T>, ILazy<T> that creates the component when first asked, and
+// IEnumerable<T>, T[] or a read-only list of every component of a type), and on the termination
+// of its lifetime disposes the components it created, the last created first. A nested container
+// (a solution's) also hands out the components of its parent (the shell's).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +24,10 @@ namespace JetBrains.Application.Components
     private readonly Dictionary<Type, object> myCreated = new Dictionary<Type, object>();
     private readonly HashSet<Type> myCreating = new HashSet<Type>();
     private readonly List<object> myCreationOrder = new List<object>();
+
+    private readonly ComponentContainer myParent;
+
+    public ComponentContainer(ComponentContainer parent, Lifetime lifetime, string id) : this(lifetime, id) { myParent = parent; }
 
     public ComponentContainer(Lifetime lifetime, string id)
     {
@@ -58,6 +64,7 @@ namespace JetBrains.Application.Components
     public object GetComponent(Type type)
     {
       var candidates = Candidates(type).ToList();
+      if (candidates.Count == 0 && myParent != null) return myParent.GetComponent(type);
       if (candidates.Count == 0) throw new InvalidOperationException($"{Id}: no component of type {type.FullName}");
       if (candidates.Count > 1) throw new InvalidOperationException($"{Id}: several components of type {type.FullName}: {string.Join(", ", candidates.Select(c => c.ToString()))}");
       return Resolve(candidates[0]);
@@ -65,7 +72,8 @@ namespace JetBrains.Application.Components
 
     public T GetComponent<T>() => (T)GetComponent(typeof(T));
 
-    public IEnumerable<object> GetComponents(Type type) => Candidates(type).Select(Resolve).ToList();
+    public IEnumerable<object> GetComponents(Type type) =>
+      Candidates(type).Select(Resolve).Concat(myParent?.GetComponents(type) ?? Enumerable.Empty<object>()).ToList();
 
     /// <summary>Creates an object of a type that is not a component, with its arguments from the container.</summary>
     public object CreateInstance(Type type)
@@ -86,18 +94,21 @@ namespace JetBrains.Application.Components
 
     private object GetOrCreate(Type type)
     {
-      if (myCreated.TryGetValue(type, out var existing)) return existing;
-      if (!myCreating.Add(type)) throw new InvalidOperationException($"{Id}: circular dependency through {type.FullName}");
-      try
+      lock (myCreationOrder)
       {
-        var component = CreateInstance(type);
-        myCreated[type] = component;
-        myCreationOrder.Add(component);
-        return component;
-      }
-      finally
-      {
-        myCreating.Remove(type);
+        if (myCreated.TryGetValue(type, out var existing)) return existing;
+        if (!myCreating.Add(type)) throw new InvalidOperationException($"{Id}: circular dependency through {type.FullName}");
+        try
+        {
+          var component = CreateInstance(type);
+          myCreated[type] = component;
+          myCreationOrder.Add(component);
+          return component;
+        }
+        finally
+        {
+          myCreating.Remove(type);
+        }
       }
     }
 
@@ -116,19 +127,46 @@ namespace JetBrains.Application.Components
         var found = Candidates(itemType).Take(1).Select(Resolve).FirstOrDefault();
         return Activator.CreateInstance(typeof(Optional<>).MakeGenericType(itemType), found);
       }
+      if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ILazy<>))
+      {
+        var itemType = type.GetGenericArguments()[0];
+        return Activator.CreateInstance(typeof(LazyComponent<>).MakeGenericType(itemType), new Func<object>(() => Argument(itemType, parameter, owner)));
+      }
+      return Argument(type, parameter, owner);
+    }
+
+    private object Argument(Type type, ParameterInfo parameter, Type owner)
+    {
       var collectionItem = type.IsArray ? type.GetElementType()
-        : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>) ? type.GetGenericArguments()[0] : null;
+        : type.IsGenericType && ourListTypes.Contains(type.GetGenericTypeDefinition()) ? type.GetGenericArguments()[0] : null;
       if (collectionItem != null)
       {
         var items = GetComponents(collectionItem).ToList();
         var array = Array.CreateInstance(collectionItem, items.Count);
         for (var i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-        return array;
+        return type.IsAssignableFrom(array.GetType()) ? array : Activator.CreateInstance(typeof(ComponentList<>).MakeGenericType(collectionItem), array);
       }
-      if (Candidates(type).Any()) return GetComponent(type);
+      if (Candidates(type).Any() || myParent?.GetComponents(type).Any() == true) return GetComponent(type);
       if (parameter.HasDefaultValue) return parameter.DefaultValue;
       if (parameter.GetCustomAttributes().Any(a => a.GetType().Name == "CanBeNullAttribute")) return null;
       throw new InvalidOperationException($"{Id}: cannot create {owner.FullName}: no component for parameter '{parameter.Name}' of type {type.FullName}");
+    }
+
+    private static readonly Type[] ourListTypes =
+      { typeof(IEnumerable<>), typeof(IReadOnlyList<>), typeof(JetBrains.Util.IJetReadonlyList<>), typeof(JetBrains.Util.Collections.IReadyImmutableList<>) };
+
+    private sealed class ComponentList<T> : List<T>, JetBrains.Util.IJetReadonlyList<T>, JetBrains.Util.Collections.IReadyImmutableList<T>
+    {
+      public ComponentList(T[] items) : base(items) { }
+    }
+
+    private sealed class LazyComponent<T> : ILazy<T>
+    {
+      private readonly Lazy<T> myLazy;
+      public LazyComponent(Func<object> create) { myLazy = new Lazy<T>(() => (T)create()); }
+      public T Value => myLazy.Value;
+      public System.Threading.Tasks.Task<T> GetValueAsync(Lifetime lifetime, JetBrains.Util.Threading.Tasks.TaskPriority priority = default) =>
+        System.Threading.Tasks.Task.FromResult(myLazy.Value);
     }
 
     private static object Call(Func<object> call)

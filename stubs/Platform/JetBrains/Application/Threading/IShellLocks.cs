@@ -1,4 +1,7 @@
 // Stand-in for the vendor platform's IShellLocks: the shell's main thread and its locks.
+using System;
+using JetBrains.Lifetimes;
+
 namespace JetBrains.Application.Threading
 {
   public interface IShellLocks : IThreading
@@ -6,5 +9,11 @@ namespace JetBrains.Application.Threading
     bool IsOnMainThread();
     void AssertMainThread();
     ReentrancyGuard ReentrancyGuard { get; }
+
+    /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
+    void ExecuteOrQueue(Lifetime lifetime, string name, Action action);
+
+    /// <summary>Takes the shell's read lock until the cookie is disposed.</summary>
+    IDisposable UsingReadLock();
   }
 }

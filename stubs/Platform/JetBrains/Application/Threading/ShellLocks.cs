@@ -1,10 +1,12 @@
 // Stand-in for the vendor platform's shell locks: the main thread is the thread that created the
 // shell (the one that later runs the dispatcher), whose dispatcher runs the reentrancy guard's
-// queue; background tasks run on the default scheduler.
+// queue; background tasks run on the default scheduler. The read lock is a reader-writer lock of
+// the shell.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Application.Threading.Tasks;
+using JetBrains.Lifetimes;
 
 namespace JetBrains.Application.Threading
 {
@@ -18,6 +20,29 @@ namespace JetBrains.Application.Threading
     public ITaskHost Tasks => this;
     public TaskScheduler Scheduler => TaskScheduler.Default;
     public bool IsOnMainThread() => Thread.CurrentThread == myMainThread;
+
+    private static readonly ReaderWriterLockSlim ourReadWriteLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+
+    public void ExecuteOrQueue(Lifetime lifetime, string name, Action action)
+    {
+      if (IsOnMainThread()) lifetime.TryExecute(action);
+      else ReentrancyGuard.Queue(lifetime, name, action);
+    }
+
+    public IDisposable UsingReadLock() => EnterReadLock();
+
+    internal static IDisposable EnterReadLock()
+    {
+      ourReadWriteLock.EnterReadLock();
+      return new Disposable(ourReadWriteLock.ExitReadLock);
+    }
+
+    private sealed class Disposable : IDisposable
+    {
+      private Action myAction;
+      public Disposable(Action action) { myAction = action; }
+      public void Dispose() => Interlocked.Exchange(ref myAction, null)?.Invoke();
+    }
 
     public void AssertMainThread()
     {

@@ -1,6 +1,7 @@
-// Stand-in for the vendor platform's RdBindableBase: an entity with named bindable children.
-// Identifying it gives each child the id mixed from this id and the child's name; binding it
-// binds the children.
+// Stand-in for the vendor platform's RdBindableBase: an entity with named bindable children and
+// extensions. Identifying it gives each child the id mixed from this id and the child's name;
+// binding it binds the children. An extension, created on first request by its name, is bound
+// with the entity as its children are.
 using System;
 using System.Collections.Generic;
 using JetBrains.Lifetimes;
@@ -19,14 +20,37 @@ namespace JetBrains.Rd.Base
     public Lifetime BindLifetime { get; private set; } = Lifetime.Terminated;
 
     protected List<KeyValuePair<string, object>> BindableChildren { get; } = new List<KeyValuePair<string, object>>();
+    private readonly Dictionary<string, object> myExtensions = new Dictionary<string, object>();
+    private IIdentities myIdentities;
+
+    /// <summary>The extension of the name, created by the factory when it is first asked for.</summary>
+    public T GetOrCreateExtension<T>(string name, Func<T> create) where T : class
+    {
+      lock (myExtensions)
+      {
+        if (myExtensions.TryGetValue(name, out var existing)) return (T)existing;
+        var extension = create();
+        myExtensions[name] = extension;
+        if (extension is IRdBindable bindable && myIdentities != null)
+        {
+          bindable.Identify(myIdentities, RdId.Mix("." + name));
+          if (IsBound) bindable.Bind(BindLifetime, this, name);
+        }
+        return extension;
+      }
+    }
 
     public virtual void Identify(IIdentities identities, RdId id)
     {
       RdId = id;
+      myIdentities = identities;
       foreach (var child in BindableChildren)
       {
         if (child.Value is IRdBindable bindable) bindable.Identify(identities, id.Mix("." + child.Key));
       }
+      lock (myExtensions)
+        foreach (var extension in myExtensions)
+          if (extension.Value is IRdBindable bindable) bindable.Identify(identities, id.Mix("." + extension.Key));
     }
 
     public virtual void Bind(Lifetime lifetime, IRdDynamic parent, string name)
@@ -50,6 +74,9 @@ namespace JetBrains.Rd.Base
       {
         if (child.Value is IRdBindable bindable) bindable.Bind(lifetime, this, child.Key);
       }
+      lock (myExtensions)
+        foreach (var extension in myExtensions)
+          if (extension.Value is IRdBindable bindable) bindable.Bind(lifetime, this, extension.Key);
     }
 
     protected void BindTopLevel(Lifetime lifetime, IProtocol protocol, string name) => Bind(lifetime, protocol, name);

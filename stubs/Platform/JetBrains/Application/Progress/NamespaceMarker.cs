@@ -1,6 +1,6 @@
-// Stand-in for the vendor platform's JetBrains.Util.Collections namespace, which files import
+// Stand-in for the vendor platform's JetBrains.Application.Progress namespace, which files import
 // without using a type of it so far: this internal type only makes the namespace exist.
-namespace JetBrains.Util.Collections
+namespace JetBrains.Application.Progress
 {
   internal static class NamespaceMarker
   {

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's ICommandProcessor: the user commands that the shell runs,
+// with the changes each of them made, for undo.
+namespace JetBrains.Application.CommandProcessing
+{
+  public interface ICommandProcessor
+  {
+    void AddUndoRedoHandler(IUndoRedoHandler handler);
+  }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's IUndoRedoHandler: a change that can be done and undone.
+namespace JetBrains.Application.CommandProcessing
+{
+  public interface IUndoRedoHandler
+  {
+    void Do();
+  }
+}

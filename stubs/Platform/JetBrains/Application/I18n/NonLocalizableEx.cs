@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's marker of strings that are not to be translated.
+namespace JetBrains.Application.I18n
+{
+  public static class NonLocalizableEx
+  {
+    public static string NON_LOCALIZABLE(this string text) => text;
+  }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's helpers of the shell's threading.
+using System;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Application.Threading
+{
+  public static class ShellLocksEx
+  {
+    public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
+
+    public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
+  }
+}

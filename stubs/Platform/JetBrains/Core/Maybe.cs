@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's Maybe: a value that may be absent.
+namespace JetBrains.Core
+{
+  public readonly struct Maybe<T>
+  {
+    public static readonly Maybe<T> None = default;
+
+    public Maybe(T value)
+    {
+      Value = value;
+      HasValue = true;
+    }
+
+    public bool HasValue { get; }
+    public T Value { get; }
+    public T ValueOrDefault => HasValue ? Value : default;
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IDocument: the text of a file that the backend holds.
+namespace JetBrains.DocumentModel
+{
+  public interface IDocument
+  {
+    string Moniker { get; }
+    string GetText();
+  }
+}

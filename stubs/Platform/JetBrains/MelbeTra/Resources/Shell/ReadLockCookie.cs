@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's ReadLockCookie: holds the shell's read lock until disposed.
+using System;
+using JetBrains.Application.Threading;
+
+namespace JetBrains.MelbeTra.Resources.Shell
+{
+  public static class ReadLockCookie
+  {
+    public static IDisposable Create() => ShellLocks.EnterReadLock();
+  }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's SolutionLoadTask: work that runs at a stage of loading a solution.
+using System;
+
+namespace JetBrains.ProjectModel.Tasks
+{
+  public sealed class SolutionLoadTask
+  {
+    public SolutionLoadTask(string taskName, SolutionLoadTaskKinds kinds, Action action)
+    {
+      TaskName = taskName;
+      Kinds = kinds;
+      Action = action;
+    }
+
+    public string TaskName { get; }
+    public SolutionLoadTaskKinds Kinds { get; }
+    public Action Action { get; }
+    public override string ToString() => $"{TaskName} ({Kinds})";
+  }
+}

@@ -1,0 +1,96 @@
+// Stand-in for the vendor platform's solution load scheduler: once the solution's components are
+// created, it runs the queued load tasks on the main thread, one per turn of the main thread's
+// queue, stage by stage, then the solution's listeners for the end of loading (those after Done,
+// then those as late as possible). A task queued after loading runs on the next turn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Application.Components;
+using JetBrains.Application.Threading;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.Tasks.Listeners;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel.Tasks
+{
+  [SolutionComponent]
+  public class SolutionLoadTasksScheduler : ISolutionLoadTasksScheduler
+  {
+    private const string TaskName = "ScheduleNextSolutionLoadTask";
+    private readonly Lifetime myLifetime;
+    private readonly IShellLocks myLocks;
+    private readonly IComponentContainer myContainer;
+    private readonly ILogger myLogger;
+    private readonly List<SolutionLoadTask> myTasks = new List<SolutionLoadTask>();
+    private bool myLoaded;
+
+    public SolutionLoadTasksScheduler(Lifetime lifetime, IShellLocks locks, IComponentContainer container, ILogger logger)
+    {
+      myLifetime = lifetime;
+      myLocks = locks;
+      myContainer = container;
+      myLogger = logger;
+      locks.ReentrancyGuard.Queue(lifetime, TaskName, RunNext);
+    }
+
+    public void EnqueueTask(SolutionLoadTask task)
+    {
+      lock (myTasks) myTasks.Add(task);
+      if (myLoaded) myLocks.ReentrancyGuard.Queue(myLifetime, TaskName, RunNext);
+    }
+
+    private static int Stage(SolutionLoadTaskKinds kinds)
+    {
+      var stages = (int)(kinds & ~SolutionLoadTaskKinds.Open);
+      return stages == 0 ? 0 : 32 - System.Numerics.BitOperations.LeadingZeroCount((uint)stages);
+    }
+
+    private void RunNext()
+    {
+      SolutionLoadTask next;
+      lock (myTasks)
+      {
+        next = myTasks.OrderBy(t => Stage(t.Kinds)).FirstOrDefault();
+        if (next != null) myTasks.Remove(next);
+      }
+      if (next == null)
+      {
+        if (!myLoaded) Loaded();
+        return;
+      }
+      myLogger.Verbose($"Running solution load task {next}");
+      try
+      {
+        next.Action();
+      }
+      catch (Exception e)
+      {
+        myLogger.Error(e, $"Solution load task {next} failed");
+      }
+      myLocks.ReentrancyGuard.Queue(myLifetime, TaskName, RunNext);
+    }
+
+    private void Loaded()
+    {
+      myLoaded = true;
+      var loadLifetime = new OuterLifetime(myLifetime);
+      foreach (ISolutionLoadTasksAfterDoneListener2 listener in myContainer.GetComponents(typeof(ISolutionLoadTasksAfterDoneListener2)))
+        RunSteps(listener, () => listener.OnSolutionLoadAfterDone(loadLifetime));
+      foreach (ISolutionLoadTasksAsLateAsPossibleListener2 listener in myContainer.GetComponents(typeof(ISolutionLoadTasksAsLateAsPossibleListener2)))
+        RunSteps(listener, () => listener.OnSolutionLoadAsLateAsPossible(loadLifetime));
+      myLogger.Info("Solution loaded");
+    }
+
+    private void RunSteps(object listener, Func<IEnumerable<SolutionLoadTasksListenerExecutionStep>> steps)
+    {
+      try
+      {
+        foreach (var step in steps()) step.Execute();
+      }
+      catch (Exception e)
+      {
+        myLogger.Error(e, $"Solution load listener {listener.GetType().Name} failed");
+      }
+    }
+  }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's IProtocolDocumentSynchronizer: a synchronizer whose document
+// takes its content from the IDE over the protocol.
+namespace JetBrains.RdBackend.Common.Features.Documents
+{
+  public interface IProtocolDocumentSynchronizer : IDocumentSynchronizer
+  {
+  }
+}

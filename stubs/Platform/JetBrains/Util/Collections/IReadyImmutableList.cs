@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's IReadyImmutableList: an immutable list whose items are all
+// created.
+using System.Collections.Generic;
+
+namespace JetBrains.Util.Collections
+{
+  public interface IReadyImmutableList<out T> : IReadOnlyList<T>
+  {
+  }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the vendor platform's DictionaryEx: dictionary helpers.
+using System;
+using System.Collections.Generic;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Util
+{
+  public static class DictionaryEx
+  {
+    /// <summary>The value of the key, created by the factory and added when the key is absent.</summary>
+    public static TV GetOrCreateValue<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, Func<TK, TV> create)
+    {
+      if (dictionary.TryGetValue(key, out var value)) return value;
+      value = create(key);
+      dictionary.Add(key, value);
+      return value;
+    }
+
+    /// <summary>Adds the entry, and removes it when the lifetime ends.</summary>
+    public static void Add<TK, TV>(this IDictionary<TK, TV> dictionary, Lifetime lifetime, TK key, TV value)
+    {
+      lifetime.Bracket(() => dictionary.Add(key, value), () => dictionary.Remove(key));
+    }
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's helpers of virtual file system paths.
+namespace JetBrains.Util
+{
+  public static class VirtualFileSystemPathEx
+  {
+    /// <summary>The path of the text, an empty path when it is none.</summary>
+    public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
+
+    public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
+  }
+}

@@ -1,0 +1,104 @@
+// Stand-in for the vendor platform's DocumentHostBase: the backend side of the documents that the
+// IDE has open. It holds a view of each document model, the backend document of each opened one
+// (whose text follows the IDE's changes), and closes the documents that stand for the same file.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JetBrains.Application.Threading;
+using JetBrains.Collections.Viewable;
+using JetBrains.DocumentManagers;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.Rd.Text;
+using JetBrains.Rd.Text.Impl;
+using JetBrains.RdBackend.Common.Features.Shared;
+using JetBrains.Rider.Model;
+using JetBrains.Util;
+
+namespace JetBrains.RdBackend.Common.Features.Documents
+{
+  public abstract class DocumentHostBase
+  {
+    public static readonly Key<IDocumentViewModel> DocumentModelKey = new Key<IDocumentViewModel>("DocumentModel");
+    public static readonly Key<RdDocumentId> DocumentIdKey = new Key<RdDocumentId>("DocumentId");
+
+    protected DocumentHostBase(Lifetime componentLifetime, ISolution solution, DocumentManager documentManager, ILogger logger, IShellLocks locks,
+      Lifetime lifetime, RiderSolutionDocumentTransactionManager transactionManager, IRiderAssertion riderAssertion,
+      SandboxDocumentsHelper sandboxDocumentsHelper, RiderDocumentOperationsImplCore documentOperations)
+    {
+      ComponentLifetime = componentLifetime;
+      Lifetime = lifetime;
+      Solution = solution;
+      DocumentManager = documentManager;
+      Logger = logger;
+      Locks = locks;
+    }
+
+    protected Lifetime ComponentLifetime { get; }
+    protected Lifetime Lifetime { get; }
+    protected ISolution Solution { get; }
+    protected DocumentManager DocumentManager { get; }
+    protected ILogger Logger { get; }
+    protected IShellLocks Locks { get; }
+    public bool IsReady { get; protected set; }
+
+    /// <summary>The views of the document models that the IDE has open.</summary>
+    public IViewableMap<RdDocumentId, IDocumentViewModel> DocumentModels { get; } = new ViewableMap<RdDocumentId, IDocumentViewModel>();
+
+    /// <summary>The backend documents of the opened documents, each while its lifetime lasts.</summary>
+    public IViewableMap<RdDocumentId, RiderDocument> OpenedDocuments { get; } = new ViewableMap<RdDocumentId, RiderDocument>();
+
+    public abstract IDocumentViewModel RegisterDocument(RdDocumentId documentId, IProjectFile projectFile);
+
+    public virtual void RequestForRecoverDocument(RdDocumentId documentId) => WarnToLoggerDocumentNeedsRecover(documentId);
+
+    public virtual void Unbind(RdDocumentId id) => DocumentModels.Remove(id);
+
+    /// <summary>Closes the other documents that stand for the same file.</summary>
+    protected void CloseAssociatedDocuments(IProjectFile projectFile, VirtualFileSystemPath path, RdDocumentId documentId)
+    {
+      var location = projectFile?.Location ?? path;
+      if (location == null || location.IsEmpty) return;
+      foreach (var other in DocumentModels.Keys.OfType<RdFileDocumentId>().Where(id => !id.Equals(documentId) && VirtualFileSystemPath.TryParse(id.FilePath, InteractionContext.Local) == location).ToList())
+      {
+        Logger.Verbose($"Closing {other.ToDebugString()}, which stands for the same file as {documentId.ToDebugString()}");
+        Unbind(other);
+      }
+    }
+
+    /// <summary>The backend document of an opened document: that of its file, else one with the model's text.</summary>
+    protected RiderDocument GetOrCreateBackendDocument(RdDocumentId documentId, IDocumentViewModel documentModel, Lifetime lifetime)
+    {
+      if (documentId is RdFileDocumentId fileId)
+      {
+        var path = VirtualFileSystemPath.TryParse(fileId.FilePath, InteractionContext.Local);
+        if (!path.IsEmpty)
+        {
+          var projectFile = DocumentHostProjectFileUtil.GetOrCreateProjectFile(Solution, path, documentId, out _);
+          var document = (RiderDocument)DocumentManager.GetOrCreateDocument(projectFile);
+          document.SetText(documentModel.Text.Text);
+          return document;
+        }
+      }
+      return new RiderDocument(documentId.ToDebugString(), documentModel.Text.Text);
+    }
+
+    /// <summary>Applies a change that the IDE made to its copy of the document to the backend document.</summary>
+    protected void ApplyChangeFromFrontend(RdTextChange change, RiderDocument hostDocument, RdTextBuffer buffer, RdDocumentId documentId)
+    {
+      Logger.Trace($"Change of {documentId.ToDebugString()} from the IDE: {change}");
+      hostDocument.SetText(change.ApplyTo(hostDocument.GetText()));
+    }
+
+    /// <summary>Reads the document's file anew, once the file has changed on disk.</summary>
+    protected virtual void SyncDocumentWithDisk(RdDocumentId documentId, VirtualFileSystemPath fileSystemPath, RiderFileSystemDocumentHandler fspHandler, RiderDocument hostDocument)
+    {
+      if (fileSystemPath.ExistsFile) hostDocument.SetText(File.ReadAllText(fileSystemPath.FileAccessPath));
+    }
+
+    protected void WarnToLoggerDocumentNeedsRecover(RdDocumentId documentId) =>
+      Logger.Warn($"The document {documentId.ToDebugString()} is out of step with the IDE's copy and needs to be recovered");
+
+    protected void OnClosed(RdDocumentId documentId, RiderDocument hostDocument) => Logger.Verbose($"Closed {documentId.ToDebugString()} ({hostDocument.Moniker})");
+  }
+}

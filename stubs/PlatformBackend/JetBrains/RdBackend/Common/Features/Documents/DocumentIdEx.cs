@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's helpers of document ids.
+using JetBrains.Rider.Model;
+
+namespace JetBrains.RdBackend.Common.Features.Documents
+{
+  public static class DocumentIdEx
+  {
+    public static string ToDebugString(this RdDocumentId documentId) =>
+      documentId is RdFileDocumentId fileId ? "file:" + fileId.FilePath : documentId?.ToString() ?? "<null>";
+  }
+}

@@ -1,0 +1,46 @@
+// Stand-in for the vendor platform's RiderDocument: a backend document whose text follows the IDE's
+// copy: its handler of the IDE's changes, its synchronizer and the data put on it.
+using System.Collections.Generic;
+using JetBrains.DocumentModel;
+using JetBrains.Util;
+
+namespace JetBrains.RdBackend.Common.Features.Documents
+{
+  public class RiderDocument : IDocument
+  {
+    private readonly Dictionary<object, object> myData = new Dictionary<object, object>();
+    private string myText;
+
+    public RiderDocument(string moniker, string text)
+    {
+      Moniker = moniker;
+      myText = text;
+    }
+
+    public string Moniker { get; }
+    public HostProtocolDocumentOperationHandler Handler { get; set; }
+    public IDocumentSynchronizer DocumentSynchronizer { get; set; }
+
+    public string GetText()
+    {
+      lock (myData) return myText;
+    }
+
+    public void SetText(string text)
+    {
+      lock (myData) myText = text;
+    }
+
+    public void PutData<T>(Key<T> key, T value) where T : class
+    {
+      lock (myData) myData[key] = value;
+    }
+
+    public T GetData<T>(Key<T> key) where T : class
+    {
+      lock (myData) return myData.TryGetValue(key, out var value) ? (T)value : null;
+    }
+
+    public override string ToString() => Moniker;
+  }
+}
