@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's Maybe: a value that may be absent.
+// Stand-in for the vendor platform's Maybe: a value that may be missing.
 namespace JetBrains.Core
 {
   public readonly struct Maybe<T>

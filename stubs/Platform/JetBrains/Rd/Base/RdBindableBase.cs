@@ -81,6 +81,8 @@ namespace JetBrains.Rd.Base
 
     protected void BindTopLevel(Lifetime lifetime, IProtocol protocol, string name) => Bind(lifetime, protocol, name);
 
+    public IProtocol GetProtoOrThrow() => Proto ?? throw new InvalidOperationException($"{this} is not bound to a protocol");
+
     public virtual void Print(PrettyPrinter printer) => printer.Print(GetType().Name);
 
     public override string ToString() => $"{GetType().Name} '{Name}' ({RdId})";
