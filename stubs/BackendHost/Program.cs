@@ -19,6 +19,7 @@ using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Threading;
+using JetBrains.UsageStatistics.FUS.Collectors;
 using JetBrains.Util;
 
 internal static class Program
@@ -33,7 +34,7 @@ internal static class Program
       container.Register(new ProductCommandLine(args));
       var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
       container.Register(configurations);
-      var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute)).ToList();
+      var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
       container.RegisterTypes(components);
       container.RegisterTypes(configurations.ProtocolModelTypes(components));
       container.Compose();

@@ -1,9 +1,10 @@
 // Example that plays the IDE's frontend for its backend (part 005): it listens on a loopback port,
-// starts the backend's host program (the dll given on the command line) with that port and the
-// solution folder, if one is given, waits for the backend to connect, prints the solutions it opens,
+// starts the backend's host program (the dll given on the command line) with that port, the
+// solution folder, if one is given, and a log folder, waits for the backend to connect, prints the solutions it opens,
 // asks it to shut down, and prints its exit code.
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using JetBrains.Collections.Viewable;
@@ -37,7 +38,9 @@ internal static class Program
     }));
 
     Console.WriteLine($"Listening on port {wire.Port}");
-    using var backend = Process.Start("dotnet", new[] { args[0], "/Port=" + wire.Port }.Concat(args.Skip(1)));
+    var start = new ProcessStartInfo("dotnet", new[] { args[0], "/Port=" + wire.Port }.Concat(args.Skip(1)));
+    start.Environment["JETLOGS"] = Path.Combine(Path.GetTempPath(), "BackendIdeLogs");
+    using var backend = Process.Start(start);
     if (!SpinWait.SpinUntil(() => shellModel.Connected.Value || backend.HasExited, TimeSpan.FromMinutes(1)) || !shellModel.Connected.Value)
     {
       Console.Error.WriteLine("The backend did not connect");

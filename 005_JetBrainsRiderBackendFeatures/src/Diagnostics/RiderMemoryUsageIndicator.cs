@@ -10,7 +10,6 @@ using JetBrains.MelbeTra.Features.SolBuilderDuo.ConsoleRunner;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
 using JetBrains.RdBackend.Common.Features;
-using JetBrains.Rider.Backend.Features.Rider2Front.Solutions;
 using Base = JetBrains.Rd.Impl.SocketWire.Base;
 
 

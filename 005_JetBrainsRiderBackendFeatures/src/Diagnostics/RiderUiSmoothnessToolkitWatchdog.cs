@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
+using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.Application.Settings;
 using JetBrains.Collections;
@@ -106,7 +107,7 @@ public class RiderUiSmoothnessToolkitWatchdog : RiderWatchdogListenerBase
         var id = Process.GetCurrentProcess().Id;
         // Runs with the eternal lifetime, so the dump is not cancelled when the toolkit is turned
         // off.
-        myRdShellModel.CollectBackendDump.Start(Lifetime.Eternal, id, SynchronousScheduler.Instance);
+        myRdShellModel.CollectBackendDump.Start(Lifetime.Eternal, new CollectBackendDumpArgs(id, null), SynchronousScheduler.Instance);
         myLastDumpStopwatch.Restart();
       }
     }).NoAwait();

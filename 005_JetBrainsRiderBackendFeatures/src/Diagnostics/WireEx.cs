@@ -9,7 +9,7 @@ namespace JetBrains.Rider.Backend.Features.Diagnostics;
 public static class WireEx
 {
     [CanBeNull]
-    public static Base GetWireBase(IWire wire)
+    public static Base GetWireBase(this IWire wire)
     {
         // Unwraps wrappers through their RealWire member recursively. The result is null when no
         // SocketWire.Base is reached.

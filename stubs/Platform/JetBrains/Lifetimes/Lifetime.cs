@@ -89,6 +89,13 @@ namespace JetBrains.Lifetimes
       return result;
     }
 
+    public void Bracket<T>(Func<T> opening, Action<T> closing)
+    {
+      ThrowIfNotAlive();
+      var value = opening();
+      OnTermination(() => closing(value));
+    }
+
     public bool TryBracket(Action opening, Action closing)
     {
       if (!IsAlive) return false;

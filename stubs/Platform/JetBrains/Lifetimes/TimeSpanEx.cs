@@ -8,5 +8,6 @@ namespace JetBrains.Lifetimes
     public static TimeSpan Milliseconds(this int value) => TimeSpan.FromMilliseconds(value);
     public static TimeSpan Seconds(this int value) => TimeSpan.FromSeconds(value);
     public static TimeSpan Hour(this int value) => TimeSpan.FromHours(value);
+    public static TimeSpan Minutes(this int value) => TimeSpan.FromMinutes(value);
   }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's CollectionUtil: collection helpers.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,6 +8,12 @@ namespace JetBrains.Util
   public static class CollectionUtil
   {
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
+
+    public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) => source.Select(selector).ToList();
+
+    public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
+
+    public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, T item) => source.Append(item);
 
     /// <summary>The count of the items and, after it, the items; withDots cuts the list after ten with "...".</summary>
     public static string ToStringWithCount<T>(this IEnumerable<T> source, bool withDots = false)

@@ -16,6 +16,8 @@ namespace JetBrains.Util
       return value;
     }
 
+    public static TV GetOrCreate<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, Func<TK, TV> create) => dictionary.GetOrCreateValue(key, create);
+
     /// <summary>Adds the entry, and removes it when the lifetime ends.</summary>
     public static void Add<TK, TV>(this IDictionary<TK, TV> dictionary, Lifetime lifetime, TK key, TV value)
     {

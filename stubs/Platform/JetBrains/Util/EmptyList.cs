@@ -7,5 +7,6 @@ namespace JetBrains.Util
   public static class EmptyList<T>
   {
     public static readonly IList<T> Instance = Array.Empty<T>();
+    public static readonly IEnumerable<T> Enumerable = Array.Empty<T>();
   }
 }

@@ -32,6 +32,7 @@ namespace JetBrains.Util
     public string FullPath { get; }
     public string FileAccessPath => FullPath;
     public bool IsEmpty => FullPath.Length == 0;
+    public bool IsNotEmpty => !IsEmpty;
     public bool IsAbsolute => Path.IsPathRooted(FullPath);
     public bool IsValidOnCurrentOS => !IsEmpty && FullPath.IndexOfAny(Path.GetInvalidPathChars()) < 0;
     /// <summary>The path to hand to the file system's calls.</summary>

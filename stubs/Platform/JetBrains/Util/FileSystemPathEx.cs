@@ -20,5 +20,16 @@ namespace JetBrains.Util
     }
 
     public static FileSystemPath ToFileSystemPath(this Environment.SpecialFolder folder) => FileSystemPath.Parse(Environment.GetFolderPath(folder));
+
+    public static FileSystemPath Combine(this FileSystemPath path, string relativePath, FileSystemPathInternStrategy internStrategy) => path.Combine(relativePath);
+
+    /// <summary>Writes the file through the writer, which no other may write to meanwhile.</summary>
+    public static void WriteTextStreamDenyWrite(this FileSystemPath path, Action<System.IO.TextWriter> write)
+    {
+      path.Parent.CreateDirectory();
+      using var stream = new System.IO.FileStream(path.FullPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
+      using var writer = new System.IO.StreamWriter(stream);
+      write(writer);
+    }
   }
 }

@@ -6,6 +6,7 @@ namespace JetBrains.Util
   {
     INTERN,
     TRY_GET_INTERNED_BUT_DO_NOT_INTERN,
-    DO_NOT_INTERN
+    DO_NOT_INTERN,
+    Intern = INTERN
   }
 }

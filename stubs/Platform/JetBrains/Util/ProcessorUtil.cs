@@ -27,5 +27,8 @@ namespace JetBrains.Util
       Architecture.S390x => JetArchitecture.S390x,
       _ => JetArchitecture.Unknown
     };
+
+    /// <summary>The number of processors that the process may run on.</summary>
+    public static uint GetProcessorCountWithAffinityMask() => (uint)System.Environment.ProcessorCount;
   }
 }

@@ -4,7 +4,8 @@
 // Optional<T> or IOptional<T>, ILazy<T> that creates the component when first asked, and
 // IEnumerable<T>, T[] or a read-only list of every component of a type), and on the termination
 // of its lifetime disposes the components it created, the last created first. A nested container
-// (a solution's) also hands out the components of its parent (the shell's).
+// (a solution's) also hands out the components of its parent (the shell's). It keeps how long each
+// component's constructor took.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +25,13 @@ namespace JetBrains.Application.Components
     private readonly Dictionary<Type, object> myCreated = new Dictionary<Type, object>();
     private readonly HashSet<Type> myCreating = new HashSet<Type>();
     private readonly List<object> myCreationOrder = new List<object>();
+    private readonly List<KeyValuePair<Type, TimeSpan>> myCreationDurations = new List<KeyValuePair<Type, TimeSpan>>();
+
+    /// <summary>How long the constructor of each created component took (with the components it asked for).</summary>
+    public IReadOnlyList<KeyValuePair<Type, TimeSpan>> CreationDurations
+    {
+      get { lock (myCreationOrder) return myCreationDurations.ToList(); }
+    }
 
     private readonly ComponentContainer myParent;
 
@@ -100,7 +108,9 @@ namespace JetBrains.Application.Components
         if (!myCreating.Add(type)) throw new InvalidOperationException($"{Id}: circular dependency through {type.FullName}");
         try
         {
+          var stopwatch = System.Diagnostics.Stopwatch.StartNew();
           var component = CreateInstance(type);
+          myCreationDurations.Add(new KeyValuePair<Type, TimeSpan>(type, stopwatch.Elapsed));
           myCreated[type] = component;
           myCreationOrder.Add(component);
           return component;

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's HostInfo: the details of the program that hosts the shell,
 // taken from its entry assembly.
+using JetBrains.Application.BuildScript;
 using System.Reflection;
 
 namespace JetBrains.Application.Environment

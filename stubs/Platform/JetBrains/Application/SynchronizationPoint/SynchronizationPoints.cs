@@ -2,6 +2,7 @@
 // caches up to date with the file system.
 namespace JetBrains.Application.SynchronizationPoint
 {
+  [ShellComponent]
   public class SynchronizationPoints
   {
   }

@@ -1,9 +1,10 @@
 // Stand-in for the vendor platform's ReentrancyGuard: the queue of work that runs on the main
 // thread's dispatcher, one action at a time, higher priorities first, each while its lifetime is
-// alive.
+// alive. Its diagnostic traces tell of each action queued, taken from the queue and run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.Threading;
 using JetBrains.Util;
@@ -17,7 +18,11 @@ namespace JetBrains.Application.Threading
     private readonly JetDispatcher myDispatcher;
     private readonly List<(Lifetime lifetime, string name, Action action, TaskPriority priority)> myQueue = new List<(Lifetime, string, Action, TaskPriority)>();
 
-    public ReentrancyGuard(JetDispatcher dispatcher) { myDispatcher = dispatcher; }
+    public ReentrancyGuard(JetDispatcher dispatcher)
+    {
+      myDispatcher = dispatcher;
+      myTraces = new DiagnosticTraces(this);
+    }
 
     public bool IsEmpty
     {
@@ -27,10 +32,13 @@ namespace JetBrains.Application.Threading
     public void Queue(Lifetime lifetime, string name, Action action, TaskPriority priority = TaskPriority.Normal)
     {
       lock (myQueue) myQueue.Add((lifetime, name, action, priority));
+      myTraces.WhenQueued.Fire(name);
       myDispatcher.BeginInvoke(ExecuteNext);
     }
 
-    public DiagnosticTraces EnableDiagnosticTraces(Lifetime lifetime) => new DiagnosticTraces(this);
+    private readonly DiagnosticTraces myTraces;
+
+    public DiagnosticTraces EnableDiagnosticTraces(Lifetime lifetime) => myTraces;
 
     private void ExecuteNext()
     {
@@ -41,7 +49,9 @@ namespace JetBrains.Application.Threading
         next = myQueue.OrderByDescending(e => e.priority).First();
         myQueue.Remove(next);
       }
+      myTraces.WhenExecutedFromQueue.Fire(next.name);
       if (!next.lifetime.IsAlive) return;
+      myTraces.BeforeAnyExecution.Fire(next.name);
       try
       {
         next.action();
@@ -56,6 +66,10 @@ namespace JetBrains.Application.Threading
     {
       private readonly ReentrancyGuard myGuard;
       internal DiagnosticTraces(ReentrancyGuard guard) { myGuard = guard; }
+
+      public Signal<string> WhenQueued { get; } = new Signal<string>();
+      public Signal<string> WhenExecutedFromQueue { get; } = new Signal<string>();
+      public Signal<string> BeforeAnyExecution { get; } = new Signal<string>();
 
       public IEnumerable<string> GetQueuedActions()
       {

@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's shell locks: the main thread is the thread that created the
 // shell (the one that later runs the dispatcher), whose dispatcher runs the reentrancy guard's
-// queue; background tasks run on the default scheduler. The read lock is a reader-writer lock of
-// the shell.
+// queue; background tasks run on the default scheduler, main-thread tasks on the guard's queue. The
+// read lock is a reader-writer lock of the shell.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -15,10 +15,35 @@ namespace JetBrains.Application.Threading
   {
     private readonly Thread myMainThread = Thread.CurrentThread;
 
-    public ReentrancyGuard ReentrancyGuard { get; } = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
+    public ShellLocks()
+    {
+      ReentrancyGuard = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
+      GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
+    }
+
+    public ReentrancyGuard ReentrancyGuard { get; }
+    public GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
 
     public ITaskHost Tasks => this;
     public TaskScheduler Scheduler => TaskScheduler.Default;
+
+    private TaskScheduler SchedulerOf(Scheduling scheduling) =>
+      scheduling is Scheduling.MainGuard or Scheduling.MainGuardIndispensable ? GuardedMainThreadScheduler : Scheduler;
+
+    public Task StartNew(Lifetime lifetime, Scheduling scheduling, Action action) =>
+      Task.Factory.StartNew(action, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling));
+
+    public Task StartNew(Lifetime lifetime, Scheduling scheduling, JetBrains.Util.Threading.Tasks.TaskPriority priority, Func<Task> action) =>
+      Task.Factory.StartNew(action, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling)).Unwrap();
+
+    public void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval)
+    {
+      var timer = new Timer(_ => lifetime.TryExecute(action), null, (start - DateTime.Now).Duration(), interval);
+      lifetime.OnTermination(timer);
+    }
+
+    public Task YieldTo(Lifetime lifetime, Scheduling scheduling) =>
+      Task.Factory.StartNew(() => { }, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling));
     public bool IsOnMainThread() => Thread.CurrentThread == myMainThread;
 
     private static readonly ReaderWriterLockSlim ourReadWriteLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);

@@ -4,7 +4,7 @@ using NuGet.Versioning;
 
 namespace JetBrains.Application.platforms
 {
-  public readonly struct DotNetCoreSdk
+  public sealed class DotNetCoreSdk
   {
     public DotNetCoreSdk(NuGetVersion version, VirtualFileSystemPath directory)
     {

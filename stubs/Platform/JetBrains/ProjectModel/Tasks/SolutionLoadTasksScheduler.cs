@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Application.Components;
 using JetBrains.Application.Threading;
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel.Tasks.Listeners;
 using JetBrains.Util;
@@ -32,6 +33,9 @@ namespace JetBrains.ProjectModel.Tasks
       myLogger = logger;
       locks.ReentrancyGuard.Queue(lifetime, TaskName, RunNext);
     }
+
+    /// <summary>The load task that runs now.</summary>
+    public IViewableProperty<SolutionLoadTask> CurrentTask { get; } = new ViewableProperty<SolutionLoadTask>(null);
 
     public void EnqueueTask(SolutionLoadTask task)
     {
@@ -59,6 +63,7 @@ namespace JetBrains.ProjectModel.Tasks
         return;
       }
       myLogger.Verbose($"Running solution load task {next}");
+      CurrentTask.Value = next;
       try
       {
         next.Action();
@@ -66,6 +71,10 @@ namespace JetBrains.ProjectModel.Tasks
       catch (Exception e)
       {
         myLogger.Error(e, $"Solution load task {next} failed");
+      }
+      finally
+      {
+        CurrentTask.Value = null;
       }
       myLocks.ReentrancyGuard.Queue(myLifetime, TaskName, RunNext);
     }

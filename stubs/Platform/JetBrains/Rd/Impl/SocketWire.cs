@@ -49,6 +49,12 @@ namespace JetBrains.Rd.Impl
       public MessageBroker MessageBroker { get; } = new MessageBroker();
       public IViewableProperty<bool> Connected { get; } = new ViewableProperty<bool>(false);
 
+      private long myWrittenBytesCount, myReadBytesCount;
+
+      /// <summary>The bytes sent and received over the wire so far.</summary>
+      public long WrittenBytesCount => Interlocked.Read(ref myWrittenBytesCount);
+      public long ReadBytesCount => Interlocked.Read(ref myReadBytesCount);
+
       public void Send(RdId id, Action<UnsafeWriter> writer)
       {
         var body = new UnsafeWriter();
@@ -57,6 +63,7 @@ namespace JetBrains.Rd.Impl
         writer(body);
         var frame = body.ToArray();
         BitConverter.TryWriteBytes(new Span<byte>(frame, 0, 4), frame.Length - 4);
+        Interlocked.Add(ref myWrittenBytesCount, frame.Length);
         lock (myLock)
         {
           mySendQueue.AddLast(frame);
@@ -122,6 +129,7 @@ namespace JetBrains.Rd.Impl
             var length = BitConverter.ToInt32(header, 0);
             var message = new byte[length];
             if (!ReceiveExactly(socket, message)) break;
+            Interlocked.Add(ref myReadBytesCount, header.Length + length);
             var id = new RdId(BitConverter.ToInt64(message, 0));
             var body = new byte[length - 8];
             Buffer.BlockCopy(message, 8, body, 0, body.Length);

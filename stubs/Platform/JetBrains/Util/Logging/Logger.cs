@@ -10,8 +10,11 @@ namespace JetBrains.Util.Logging
 {
   public static class Logger
   {
+    /// <summary>The environment variable that names the log folder.</summary>
+    public const string JETLOGS_DIRECTORY_ENV_VARIABLE = "JETLOGS";
+
     public static FileSystemPath LogFolderPath { get; set; } = FileSystemPath.Parse(
-      Environment.GetEnvironmentVariable("JETLOGS") is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
+      Environment.GetEnvironmentVariable(JETLOGS_DIRECTORY_ENV_VARIABLE) is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
 
     public static ILogger GetLogger(string category) => (ILogger)Log.GetLog(category);
     public static ILogger Interface => GetLogger("Interface");

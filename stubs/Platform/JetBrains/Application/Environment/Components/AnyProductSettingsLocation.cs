@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's AnyProductSettingsLocation: the folder of the settings that
 // every product of the host shares, below the user's roaming or local application data.
+using JetBrains.Application.BuildScript;
 using System.IO;
 using JetBrains.Util;
 

@@ -1,11 +1,26 @@
 // Stand-in for the vendor platform's task host: the task scheduler that the shell's background
-// work runs on.
+// work runs on, the scheduler of the main thread's guarded queue, and tasks started on either.
+using System;
 using System.Threading.Tasks;
+using JetBrains.Lifetimes;
+using JetBrains.Util.Threading.Tasks;
 
 namespace JetBrains.Application.Threading.Tasks
 {
   public interface ITaskHost
   {
     TaskScheduler Scheduler { get; }
+    GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
+
+    /// <summary>Runs the action as a task of the scheduling, while the lifetime is alive.</summary>
+    Task StartNew(Lifetime lifetime, Scheduling scheduling, Action action);
+
+    Task StartNew(Lifetime lifetime, Scheduling scheduling, TaskPriority priority, Func<Task> action);
+
+    /// <summary>Runs the action first at the start time, then at each interval, while the lifetime is alive.</summary>
+    void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval);
+
+    /// <summary>Continues the awaiting code as a task of the scheduling.</summary>
+    Task YieldTo(Lifetime lifetime, Scheduling scheduling);
   }
 }

@@ -5,6 +5,7 @@ namespace JetBrains.Util.Threading.Tasks
   {
     Low,
     Normal,
-    High
+    High,
+    Immediate
   }
 }

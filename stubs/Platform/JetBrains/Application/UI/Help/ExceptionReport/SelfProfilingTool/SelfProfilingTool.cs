@@ -5,11 +5,11 @@ using JetBrains.Util;
 
 namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool
 {
-  public class SelfProfilingTool
+  public class SelfProfilingTool : ISelfProfilingTool
   {
-    private readonly SnapshotFolderProvider mySnapshotFolderProvider;
+    private readonly ISnapshotFolderProvider mySnapshotFolderProvider;
 
-    public SelfProfilingTool(Lifetime lifetime, SnapshotFolderProvider snapshotFolderProvider)
+    public SelfProfilingTool(Lifetime lifetime, ISnapshotFolderProvider snapshotFolderProvider)
     {
       mySnapshotFolderProvider = snapshotFolderProvider;
     }

@@ -6,7 +6,7 @@ using JetBrains.Util;
 namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool
 {
   [ShellComponent]
-  public class SnapshotFolderProvider
+  public class SnapshotFolderProvider : ISnapshotFolderProvider
   {
     public virtual FileSystemPath GetSnapshotsFolder() => FileSystemPath.Parse(Path.GetTempPath()).Combine("Snapshots");
   }

@@ -1,0 +1,37 @@
+// Stand-in for the vendor platform's helpers of data-flow property changes.
+using System;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.DataFlow
+{
+  public static class PropertyChangeEx
+  {
+    /// <summary>Calls the handler for each change that carries a new value.</summary>
+    public static void Advise_HasNew<T>(this ISource<PropertyChangedEventArgs<T>> change, Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler) =>
+      change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) handler(args);
+      });
+
+    /// <summary>Calls the handler each time the value becomes true, with a lifetime that ends when it stops being true.</summary>
+    public static void WhenTrue(this IProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
+    {
+      LifetimeDefinition current = null;
+      property.Change.Advise(lifetime, args =>
+      {
+        if (!args.HasNew) return;
+        if (args.New && current == null)
+        {
+          current = lifetime.CreateNested();
+          handler(current.Lifetime);
+        }
+        else if (!args.New && current != null)
+        {
+          current.Terminate();
+          current = null;
+        }
+      });
+    }
+  }
+}

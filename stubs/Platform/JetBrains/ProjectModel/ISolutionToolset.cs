@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's ISolutionToolset: the .NET toolset that the solution is built
+// and run with.
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.ProjectModel.BuildTools;
+
+namespace JetBrains.ProjectModel
+{
+  public interface ISolutionToolset
+  {
+    DotNetCoreToolset GetDotNetCoreToolset();
+    ISignal<Unit> Changed { get; }
+  }
+}
