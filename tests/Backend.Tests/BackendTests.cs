@@ -103,6 +103,40 @@ public class BackendTests
     }
   }
 
+  // A setting that the IDE changes is written to the settings folder and read by the next start:
+  // the VCX filters that the IDE turned on come back on.
+  [Fact]
+  public void KeepsTheIdesSettingsForTheNextStart()
+  {
+    var settingsFolder = Directory.CreateTempSubdirectory("settings").FullName;
+    bool Start(Action<RdShellModel> withIde)
+    {
+      using var definition = Lifetime.Define();
+      var lifetime = definition.Lifetime;
+      var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+      var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+      var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+      var shellModel = new RdShellModel(lifetime, protocol);
+      var start = new ProcessStartInfo("dotnet", new[] { HostDll, "/Port=" + wire.Port }) { Environment = { ["MELBETRA_HOST_CONFIG_DIR"] = settingsFolder } };
+      using var backend = Process.Start(start)!;
+      try
+      {
+        Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
+        var filters = shellModel.VcxFilters.Value;
+        scheduler.Queue(() => withIde(shellModel));
+        return filters;
+      }
+      finally
+      {
+        scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+        if (!backend.WaitForExit(60_000)) backend.Kill();
+      }
+    }
+
+    Assert.False(Start(model => model.VcxFilters.Value = true));
+    Assert.True(Start(_ => { }));
+  }
+
   // Without a port in its settings the shell protocol cannot be created: the start fails with 1.
   [Fact]
   public void FailsToStartWithoutAPort()

@@ -1,8 +1,16 @@
 // Stand-in for the vendor platform's settings store: keeps the values written to it for each
 // range and entry; an entry never written reads as the default of its SettingsEntry. Properties
-// bound to an entry follow it both ways.
+// bound to an entry follow it both ways. The application-wide values are kept in a file of the
+// settings folder (GlobalSettings.xml), read when the store is created and written at each change.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using JetBrains.Application.Components;
+using JetBrains.Application.Environment.Components;
 using System.Linq.Expressions;
 using System.Reflection;
 using JetBrains.Collections.Viewable;
@@ -16,12 +24,27 @@ namespace JetBrains.Application.Settings
   {
     private readonly ConcurrentDictionary<(ContextRange, MemberInfo), object> myValues = new ConcurrentDictionary<(ContextRange, MemberInfo), object>();
     private readonly Signal<(ContextRange range, MemberInfo member)> myChanged = new Signal<(ContextRange, MemberInfo)>();
+    private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
+    private readonly string myFile;
+
+    public SettingsStore(Optional<AnyProductSettingsLocation> location)
+    {
+      if (location.CanBeNull == null) return;
+      myFile = location.CanBeNull.SettingsPath.Combine("GlobalSettings.xml").FullPath;
+      if (!File.Exists(myFile)) return;
+      foreach (var entry in XDocument.Load(myFile).Root!.Elements("Entry")) myStored[(string)entry.Attribute("Key")] = entry.Value;
+    }
+
+    private static string KeyOf(SettingsScalarEntry entry) => entry.Member.DeclaringType?.FullName + "." + entry.Member.Name;
 
     public IContextBoundSettingsStore BindToContextTransient(ContextRange range) => new Bound(this, range);
 
     private object Read(ContextRange range, SettingsScalarEntry entry, Type type)
     {
       if (myValues.TryGetValue((range, entry.Member), out var value)) return value;
+      lock (myStored)
+        if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
+          return type.IsEnum ? Enum.Parse(type, stored) : Convert.ChangeType(stored, type, CultureInfo.InvariantCulture);
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
     }
@@ -30,7 +53,19 @@ namespace JetBrains.Application.Settings
     {
       if (myValues.TryGetValue((range, entry.Member), out var old) && Equals(old, value)) return;
       myValues[(range, entry.Member)] = value;
+      if (range == ContextRange.ApplicationWide && myFile != null) Save(KeyOf(entry), Convert.ToString(value, CultureInfo.InvariantCulture));
       myChanged.Fire((range, entry.Member));
+    }
+
+    private void Save(string key, string value)
+    {
+      lock (myStored)
+      {
+        myStored[key] = value;
+        Directory.CreateDirectory(Path.GetDirectoryName(myFile)!);
+        new XDocument(new XElement("Settings", myStored.OrderBy(e => e.Key, StringComparer.Ordinal)
+          .Select(e => new XElement("Entry", new XAttribute("Key", e.Key), e.Value)))).Save(myFile);
+      }
     }
 
     private sealed class Bound : IContextBoundSettingsStore
