@@ -1,5 +1,7 @@
 // Stand-in for the vendor platform's DelayedInitializationStrategy: runs each waiting action
-// later, as a task of the given task host, while its lifetime and the strategy's are alive.
+// later, once the shell has started (as a task of the task host's main-thread queue, which runs
+// after the composition of the shell, when the main thread pumps), while its lifetime and the
+// strategy's are alive.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -33,7 +35,7 @@ namespace JetBrains.Application.Components
         {
           Logger.GetLogger<DelayedInitializationStrategy>().Error(e, $"Initialization '{name}' failed");
         }
-      }, CancellationToken.None, TaskCreationOptions.None, myTasks.Scheduler);
+      }, CancellationToken.None, TaskCreationOptions.None, myTasks.GuardedMainThreadScheduler);
     }
   }
 }
