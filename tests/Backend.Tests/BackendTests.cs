@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using JetBrains.Application.Components;
 using JetBrains.Collections.Viewable;
+using JetBrains.Rd.Text;
 using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
@@ -48,31 +50,68 @@ public class BackendTests
     }
   }
 
-  // Started with a solution folder, the backend opens it and publishes it to the IDE, whose documents
-  // the solution's document host then serves.
-  [Fact]
-  public void OpensTheSolutionFolderOfItsCommandLine()
+  // Starts the backend on a solution folder, with the IDE's models, and waits until the solution
+  // is open and its documents are ready; the IDE's action then runs on its protocol thread.
+  private static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide)
   {
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
-    var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
     var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
     var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
     var shellModel = new RdShellModel(lifetime, protocol);
     var solutionModel = new SolutionModel(lifetime, protocol);
-    var ready = false;
-    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = true));
-    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Solution ready = null;
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = solution));
     using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port, folder })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => ready, TimeSpan.FromSeconds(60)), "the backend did not open the solution");
+      Assert.True(SpinWait.SpinUntil(() => ready != null, TimeSpan.FromSeconds(60)), "the backend did not open the solution");
+      return ide(ready, scheduler);
     }
     finally
     {
       scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
       if (!backend.WaitForExit(60_000)) backend.Kill();
     }
+  }
+
+  // Started with a solution folder, the backend opens it and publishes it to the IDE, with the
+  // solution's diagnostic folders.
+  [Fact]
+  public void OpensTheSolutionFolderOfItsCommandLine()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var paths = WithOpenSolution(folder, (solution, _) =>
+    {
+      var specialPaths = solution.GetDiagnosticsModel().SpecialPaths;
+      SpinWait.SpinUntil(() => specialPaths.ContainsKey("SolutionCacheFolder"), TimeSpan.FromSeconds(10));
+      return specialPaths.Keys.ToList();
+    });
+    Assert.Contains("SolutionCacheFolder", paths);
+    Assert.Contains("JetLogs", paths);
+  }
+
+  // A document that the IDE opens gets a backend document, which follows the IDE's edits: asked to
+  // compare, the backend answers with the edited text.
+  [Fact]
+  public void FollowsTheIdesEditsOfAnOpenDocument()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    var text = WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+      scheduler.Queue(() =>
+      {
+        solution.DocumentsOperationModel.Documents.Add(new RdFileDocumentId(Path.Combine(folder, "A.cs")), document);
+        document.Text.Reset("class A {}");
+        document.Text.Fire(new RdTextChange(RdTextChangeKind.Insert, 0, "", "// ", 13));
+      });
+      SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
+      return ((JetBrains.Rd.Tasks.IRdCall<string, string>)document.CompareAllTextTask).Sync("// class A {}");
+    });
+    Assert.Equal("// class A {}", text);
   }
 
   // The shell's host answers the IDE: once started it says it is initialized and on which runtime

@@ -31,9 +31,10 @@ namespace JetBrains.Rd.Base
         if (myExtensions.TryGetValue(name, out var existing)) return (T)existing;
         var extension = create();
         myExtensions[name] = extension;
-        if (extension is IRdBindable bindable && myIdentities != null)
+        var identities = myIdentities ?? Proto?.Identities;
+        if (extension is IRdBindable bindable && identities != null)
         {
-          bindable.Identify(myIdentities, RdId.Mix("." + name));
+          bindable.Identify(identities, RdId.Mix("." + name));
           if (IsBound) bindable.Bind(BindLifetime, this, name);
         }
         return extension;
@@ -76,7 +77,11 @@ namespace JetBrains.Rd.Base
       }
       lock (myExtensions)
         foreach (var extension in myExtensions)
-          if (extension.Value is IRdBindable bindable) bindable.Bind(lifetime, this, extension.Key);
+          if (extension.Value is IRdBindable bindable)
+          {
+            if (bindable.RdId.IsNil) bindable.Identify(Proto.Identities, RdId.Mix("." + extension.Key));
+            bindable.Bind(lifetime, this, extension.Key);
+          }
     }
 
     protected void BindTopLevel(Lifetime lifetime, IProtocol protocol, string name) => Bind(lifetime, protocol, name);
