@@ -4,7 +4,6 @@ namespace JetBrains.ProjectModel
 {
   public interface IProject
   {
-    string Name { get; }
     bool IsDotNetCoreProject();
   }
 }

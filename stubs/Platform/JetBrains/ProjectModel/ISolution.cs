@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's ISolution: an open solution, the container of its components.
 using System.Collections.Generic;
 using JetBrains.Application.Components;
-using JetBrains.Application.Threading;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
@@ -10,7 +9,6 @@ namespace JetBrains.ProjectModel
   {
     string Name { get; }
     VirtualFileSystemPath SolutionDirectory { get; }
-    IShellLocks Locks { get; }
     SolutionLifetimes GetSolutionLifetimes();
     IEnumerable<IProject> GetAllProjects();
     T GetComponent<T>() where T : class;

@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's DocumentToProjectFileMappingStorage: which document holds the
 // text of which project file or path.
 using System.Collections.Generic;
-using System.Linq;
 using JetBrains.DocumentModel;
 using JetBrains.ProjectModel;
 using JetBrains.Util;
@@ -26,11 +25,6 @@ namespace JetBrains.DocumentManagers
     public VirtualFileSystemPath TryGetDocumentFilePath(IDocument document)
     {
       lock (myMapping) return myMapping.TryGetValue(document, out var entry) ? entry.path : null;
-    }
-
-    public IDocument TryGetDocument(VirtualFileSystemPath path)
-    {
-      lock (myMapping) return myMapping.FirstOrDefault(e => e.Value.path == path).Key;
     }
 
     public void CleanMapping(VirtualFileSystemPath path, IDocument document)

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Application.Components;
-using JetBrains.Application.Threading;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -20,14 +19,12 @@ namespace JetBrains.ProjectModel.Impl
       SolutionDirectory = directory;
       Name = directory.Name;
       myLifetimes = new SolutionLifetimes(lifetime);
-      Locks = shell.GetComponent<IShellLocks>();
       Container = new ComponentContainer(shell, lifetime, "Solution " + Name).Register(this);
     }
 
     public ComponentContainer Container { get; }
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }
-    public IShellLocks Locks { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
     public IEnumerable<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>();
     public object GetComponent(Type type) => Container.GetComponent(type);

@@ -9,7 +9,6 @@ namespace JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine
     public const long InitialDocumentVersion = 0;
     private long myVersion = InitialDocumentVersion;
 
-    public long Version => Interlocked.Read(ref myVersion);
     public long Increment() => Interlocked.Increment(ref myVersion);
   }
 }
