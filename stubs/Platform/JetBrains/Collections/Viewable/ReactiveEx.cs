@@ -7,6 +7,12 @@ namespace JetBrains.Collections.Viewable
 {
   public static class ReactiveEx
   {
+    extension<T>(IReadonlyProperty<T> property)
+    {
+      /// <summary>The property's value, or none while it has none.</summary>
+      public JetBrains.Core.Maybe<T> Maybe => property.HasValue ? new JetBrains.Core.Maybe<T>(property.Value) : JetBrains.Core.Maybe<T>.None;
+    }
+
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
 
     public static void AdviseOnce<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler)
@@ -29,6 +35,17 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    public static void Fire(this ISignal<JetBrains.Core.Unit> signal) => signal.Fire(JetBrains.Core.Unit.Instance);
+
+    /// <summary>The first value (the current one included) that meets the condition; cancelled when the lifetime ends first.</summary>
+    public static System.Threading.Tasks.Task<T> NextValueAsync<T>(this ISource<T> source, Lifetime lifetime, Func<T, bool> condition)
+    {
+      var result = new System.Threading.Tasks.TaskCompletionSource<T>(System.Threading.Tasks.TaskCreationOptions.RunContinuationsAsynchronously);
+      lifetime.OnTermination(() => result.TrySetCanceled());
+      source.AdviseUntil(lifetime, value => condition(value) && result.TrySetResult(value));
+      return result.Task;
+    }
+
     public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
     {
       source.Advise(lifetime, value =>
@@ -36,6 +53,13 @@ namespace JetBrains.Collections.Viewable
         if (value != null) handler(value);
       });
     }
+
+    /// <summary>Like View, for the non-null values only.</summary>
+    public static void ViewNotNull<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
+      property.View(lifetime, (valueLifetime, value) =>
+      {
+        if (value != null) handler(valueLifetime, value);
+      });
 
     /// <summary>Calls the handler with a lifetime that lasts while the property holds the value.</summary>
     public static void View<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)
