@@ -1,18 +1,24 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using JetBrains.Application.Components;
+using JetBrains.Collections.Viewable;
+using JetBrains.Rd.Text;
 using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
+using JetBrains.RdBackend.Common.Features.ProjectModel;
 using JetBrains.Rider.Backend.Env;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
+using JetBrains.Util;
 using Xunit;
 
 public class BackendTests
@@ -44,6 +50,70 @@ public class BackendTests
     }
   }
 
+  // Starts the backend on a solution folder, with the IDE's models, and waits until the solution
+  // is open and its documents are ready; the IDE's action then runs on its protocol thread.
+  private static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide)
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ready = null;
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = solution));
+    using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port, folder })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => ready != null, TimeSpan.FromSeconds(60)), "the backend did not open the solution");
+      return ide(ready, scheduler);
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(60_000)) backend.Kill();
+    }
+  }
+
+  // Started with a solution folder, the backend opens it and publishes it to the IDE, with the
+  // solution's diagnostic folders.
+  [Fact]
+  public void OpensTheSolutionFolderOfItsCommandLine()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var paths = WithOpenSolution(folder, (solution, _) =>
+    {
+      var specialPaths = solution.GetDiagnosticsModel().SpecialPaths;
+      SpinWait.SpinUntil(() => specialPaths.ContainsKey("SolutionCacheFolder"), TimeSpan.FromSeconds(10));
+      return specialPaths.Keys.ToList();
+    });
+    Assert.Contains("SolutionCacheFolder", paths);
+    Assert.Contains("JetLogs", paths);
+  }
+
+  // A document that the IDE opens gets a backend document, which follows the IDE's edits: asked to
+  // compare, the backend answers with the edited text.
+  [Fact]
+  public void FollowsTheIdesEditsOfAnOpenDocument()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    var text = WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+      scheduler.Queue(() =>
+      {
+        solution.DocumentsOperationModel.Documents.Add(new RdFileDocumentId(Path.Combine(folder, "A.cs")), document);
+        document.Text.Reset("class A {}");
+        document.Text.Fire(new RdTextChange(RdTextChangeKind.Insert, 0, "", "// ", 13));
+      });
+      SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
+      return ((JetBrains.Rd.Tasks.IRdCall<string, string>)document.CompareAllTextTask).Sync("// class A {}");
+    });
+    Assert.Equal("// class A {}", text);
+  }
+
   // The shell's host answers the IDE: once started it says it is initialized and on which runtime
   // it runs, and it writes the environment's XML where the IDE asks.
   [Fact]
@@ -72,6 +142,40 @@ public class BackendTests
     }
   }
 
+  // A setting that the IDE changes is written to the settings folder and read by the next start:
+  // the VCX filters that the IDE turned on come back on.
+  [Fact]
+  public void KeepsTheIdesSettingsForTheNextStart()
+  {
+    var settingsFolder = Directory.CreateTempSubdirectory("settings").FullName;
+    bool Start(Action<RdShellModel> withIde)
+    {
+      using var definition = Lifetime.Define();
+      var lifetime = definition.Lifetime;
+      var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+      var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+      var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+      var shellModel = new RdShellModel(lifetime, protocol);
+      var start = new ProcessStartInfo("dotnet", new[] { HostDll, "/Port=" + wire.Port }) { Environment = { ["MELBETRA_HOST_CONFIG_DIR"] = settingsFolder } };
+      using var backend = Process.Start(start)!;
+      try
+      {
+        Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
+        var filters = shellModel.VcxFilters.Value;
+        scheduler.Queue(() => withIde(shellModel));
+        return filters;
+      }
+      finally
+      {
+        scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+        if (!backend.WaitForExit(60_000)) backend.Kill();
+      }
+    }
+
+    Assert.False(Start(model => model.VcxFilters.Value = true));
+    Assert.True(Start(_ => { }));
+  }
+
   // Without a port in its settings the shell protocol cannot be created: the start fails with 1.
   [Fact]
   public void FailsToStartWithoutAPort()
@@ -85,26 +189,32 @@ public class BackendTests
   }
 
   // Composed as the host composes the shell, every shell and environment component of the built
-  // backend that its zones allow is created, and the terminated shell disposes them.
+  // backend that its zones allow is created; a solution folder opened then has every solution
+  // component created, and the terminated shell disposes them.
   [Fact]
-  public void CreatesEveryShellComponentOfTheBackend()
+  public void CreatesEveryShellAndSolutionComponentOfTheBackend()
   {
     var definition = Lifetime.Define();
     var container = new ComponentContainer(definition.Lifetime, "Test shell");
     container.Register(new ProductCommandLine(new[] { "/Port=1" }));
-    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly };
+    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly };
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
     container.Register(configurations);
-    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute)).ToList();
+    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute), typeof(JetBrains.UsageStatistics.FUS.Collectors.CounterUsagesCollectorAttribute)).ToList();
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
     container.Compose();
+    var folder = VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local);
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(folder);
 
-    var backendComponents = typeof(RiderMain).Assembly.GetTypes()
-      .Where(t => t.IsDefined(typeof(JetBrains.Application.ShellComponentAttribute), false) || t.IsDefined(typeof(EnvironmentComponentAttribute), false)).ToList();
-    Assert.NotEmpty(backendComponents);
-    foreach (var type in backendComponents.Where(configurations.IsAllowed))
-      Assert.Single(container.GetComponents(type));
+    bool Marked(Type type, Type attribute) => type.IsDefined(attribute, false) && configurations.IsAllowed(type);
+    var backendTypes = typeof(RiderMain).Assembly.GetTypes();
+    var shellComponents = backendTypes.Where(t => Marked(t, typeof(JetBrains.Application.ShellComponentAttribute)) || Marked(t, typeof(EnvironmentComponentAttribute))).ToList();
+    var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute))).ToList();
+    Assert.NotEmpty(shellComponents);
+    Assert.NotEmpty(solutionComponents);
+    foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));
+    foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
     definition.Terminate();
   }
 

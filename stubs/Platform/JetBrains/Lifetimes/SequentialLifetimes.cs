@@ -12,6 +12,10 @@ namespace JetBrains.Lifetimes
       myParent = parent;
     }
 
+    public bool IsCurrentTerminated => myCurrent == null || !myCurrent.Lifetime.IsAlive;
+
+    public void TerminateCurrent() => System.Threading.Interlocked.Exchange(ref myCurrent, null)?.Terminate();
+
     public Lifetime Next()
     {
       var next = myParent.CreateNested();

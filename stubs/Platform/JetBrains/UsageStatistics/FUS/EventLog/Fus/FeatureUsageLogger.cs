@@ -7,6 +7,7 @@ using JetBrains.Util.Logging;
 
 namespace JetBrains.UsageStatistics.FUS.EventLog.Fus
 {
+  [JetBrains.Application.ShellComponent]
   public class FeatureUsageLogger
   {
     private static readonly ILogger ourLogger = Logger.GetLogger(typeof(FeatureUsageLogger));
