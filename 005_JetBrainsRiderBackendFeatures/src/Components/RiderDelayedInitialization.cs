@@ -1,5 +1,6 @@
 using System.Threading.Channels;
 using JetBrains.Application;
+using JetBrains.Application.Parts;
 using JetBrains.Application.Shell;
 using JetBrains.Application.Threading;
 using JetBrains.Application.Threading.Tasks;

@@ -1,6 +1,5 @@
 using JetBrains.Application.Components;
 using JetBrains.Application.BuildScript.Application.Zones;
-using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using JetBrains.Annotations;
 using JetBrains.Application.Components;
 using JetBrains.Application.Logging;
-using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.Collections;
 using JetBrains.Collections.Synchronized;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
-using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.Application.Settings;
 using JetBrains.Collections;

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using JetBrains.Annotations;
 using JetBrains.Application.FileSystemTracker;
-using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's SolutionComponentAttribute: a component of an open solution,
 // created once when the solution opens and terminated when it closes.
+using JetBrains.Application.Parts;
 using JetBrains.Application;
 using JetBrains.Application.Components;
 

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's component attributes' base: marks a class that the component
 // container creates once, with its constructor's arguments.
+using JetBrains.Application.Parts;
 using System;
 
 namespace JetBrains.Application.Components

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's EnvironmentComponentAttribute: a component of the hosting
 // environment, created with the shell's components.
+using JetBrains.Application.Parts;
 using JetBrains.Application.Components;
 
 namespace JetBrains.Application.Environment

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's CounterUsagesCollectorAttribute: marks a shell component that
 // counts feature usages.
+using JetBrains.Application.Parts;
 using JetBrains.Application;
 using JetBrains.Application.Components;
 
