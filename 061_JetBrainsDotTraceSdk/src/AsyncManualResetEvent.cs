@@ -49,7 +49,7 @@ public class AsyncManualResetEvent
         if (task1.IsCanceled)
           tcsWithCancel.TrySetCanceled();
         else if (task1.IsFaulted)
-          tcsWithCancel.TrySetException(task1.Exception?.InnerExceptions ?? new Exception[] { task1.Exception! });
+          tcsWithCancel.TrySetException(task1.Exception?.InnerExceptions ?? (System.Collections.Generic.IEnumerable<Exception>)new Exception[] { task1.Exception! });
         else
           tcsWithCancel.TrySetResult(true);
 

@@ -14,17 +14,17 @@ namespace JetBrains.dotTrace.SdkDaemon.Protocol
     /// Every overload also converts the shared filter block, so all operations honour the same
     /// filter parameters.
     /// </summary>
-    public static SnapshotInfoArgs ToSdk(DotTraceSdkInfoArgs args)
+    public static SnapshotInfoArgs ToSdk(this DotTraceSdkInfoArgs args)
       => new SnapshotInfoArgs(args.Format, ToSdk(args.Filters));
 
-    public static SnapshotFiltersArgs ToSdk(DotTraceSdkFiltersArgs args)
+    public static SnapshotFiltersArgs ToSdk(this DotTraceSdkFiltersArgs args)
       => new SnapshotFiltersArgs(args.Format, ToSdk(args.Filters));
 
     /// <summary>
     /// The argument order must match the SDK constructor's positional order; several of these
     /// values share a type, so a swap still compiles but changes meaning.
     /// </summary>
-    public static SnapshotTreeArgs ToSdk(DotTraceSdkTreeArgs args)
+    public static SnapshotTreeArgs ToSdk(this DotTraceSdkTreeArgs args)
       => new SnapshotTreeArgs(
         args.NodeId,
         args.MinOwnTimePercent,
@@ -34,10 +34,10 @@ namespace JetBrains.dotTrace.SdkDaemon.Protocol
         args.Format,
         ToSdk(args.Filters));
 
-    public static SnapshotTimelineArgs ToSdk(DotTraceSdkTimelineArgs args)
+    public static SnapshotTimelineArgs ToSdk(this DotTraceSdkTimelineArgs args)
       => new SnapshotTimelineArgs(args.Buckets, args.FilterIntervals, args.TimeRangeStart, args.TimeRangeEnd, args.Format, ToSdk(args.Filters));
 
-    public static SnapshotEventsArgs ToSdk(DotTraceSdkEventsArgs args)
+    public static SnapshotEventsArgs ToSdk(this DotTraceSdkEventsArgs args)
       => new SnapshotEventsArgs(args.EventTypes, args.MaxEvents, args.Format, ToSdk(args.Filters));
 
     /// <summary>
@@ -46,19 +46,19 @@ namespace JetBrains.dotTrace.SdkDaemon.Protocol
     /// </summary>
     public static SnapshotFilterParams ToSdk(DotTraceSdkFilterParams f)
       => new SnapshotFilterParams(
-        filterEvent: f.FilterEvent,
-        filterThreadState: f.FilterThreadState,
-        filterFileIoDirection: f.FilterFileIoDirection,
-        filterThreads: f.FilterThreads,
-        filterSubsystems: f.FilterSubsystems,
-        filterFileIoFileNames: f.FilterFileIoFileNames,
-        filterGcTypes: f.FilterGcTypes,
-        filterGcGens: f.FilterGcGens,
-        filterGcHeaps: f.FilterGcHeaps,
-        filterAllocatedTypes: f.FilterAllocatedTypes,
-        filterActivatingThreads: f.FilterActivatingThreads,
-        filterCpuCores: f.FilterCpuCores,
-        timeRangeStart: f.TimeRangeStart,
-        timeRangeEnd: f.TimeRangeEnd);
+        FilterEvent: f.FilterEvent,
+        FilterThreadState: f.FilterThreadState,
+        FilterFileIoDirection: f.FilterFileIoDirection,
+        FilterThreads: f.FilterThreads,
+        FilterSubsystems: f.FilterSubsystems,
+        FilterFileIoFileNames: f.FilterFileIoFileNames,
+        FilterGcTypes: f.FilterGcTypes,
+        FilterGcGens: f.FilterGcGens,
+        FilterGcHeaps: f.FilterGcHeaps,
+        FilterAllocatedTypes: f.FilterAllocatedTypes,
+        FilterActivatingThreads: f.FilterActivatingThreads,
+        FilterCpuCores: f.FilterCpuCores,
+        TimeRangeStart: f.TimeRangeStart,
+        TimeRangeEnd: f.TimeRangeEnd);
   }
 }

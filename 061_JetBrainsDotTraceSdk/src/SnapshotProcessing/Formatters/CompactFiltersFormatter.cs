@@ -41,13 +41,13 @@ namespace JetBrains.DotTrace.Sdk.SnapshotProcessing.Formatters
             /// </summary>
             public readonly bool IsTimeout;
 
-            public RadioItemData(string name, long payload, bool isAvailable, bool isActive, bool isTimeout = false)
+            public RadioItemData(string name, long payload, bool IsAvailable, bool IsActive, bool IsTimeout = false)
             {
                 Name = name;
                 Payload = payload;
-                IsAvailable = isAvailable;
-                IsActive = isActive;
-                IsTimeout = isTimeout;
+                this.IsAvailable = IsAvailable;
+                this.IsActive = IsActive;
+                this.IsTimeout = IsTimeout;
             }
         }
 

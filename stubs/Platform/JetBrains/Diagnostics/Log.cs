@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's Log: hands out logging categories and passes every event
 // to the root listeners attached for a lifetime (see JetBrains.Util.Logging.Logger). With no
-// listener attached, errors go to the standard error stream.
+// listener attached, errors go to the standard error stream. Where log filters are added, an
+// event passes when none denies it and one accepts it.
 using System;
 using System.Collections.Generic;
 using JetBrains.Lifetimes;
@@ -13,7 +14,28 @@ namespace JetBrains.Diagnostics
     private static readonly object ourLock = new object();
     private static KeyValuePair<LoggingLevel, Action<LogEvent>>[] ourListeners = Array.Empty<KeyValuePair<LoggingLevel, Action<LogEvent>>>();
 
+    private static JetBrains.Util.Logging.IFilter[] ourFilters = Array.Empty<JetBrains.Util.Logging.IFilter>();
+
     public static ILog Root { get; } = GetLog("");
+
+    public static void AddFilter(Lifetime lifetime, JetBrains.Util.Logging.IFilter filter) =>
+      lifetime.Bracket(
+        () => { lock (ourLock) ourFilters = new List<JetBrains.Util.Logging.IFilter>(ourFilters) { filter }.ToArray(); },
+        () => { lock (ourLock) ourFilters = Array.FindAll(ourFilters, f => f != filter); });
+
+    private static bool PassesFilters(LogEvent logEvent)
+    {
+      var filters = ourFilters;
+      if (filters.Length == 0) return true;
+      var accepted = false;
+      foreach (var filter in filters)
+      {
+        var decision = filter.Filter(logEvent);
+        if (decision == JetBrains.Util.Logging.FilterDecision.Deny) return false;
+        accepted |= decision == JetBrains.Util.Logging.FilterDecision.Accept;
+      }
+      return accepted;
+    }
 
     /// <summary>Where GetLog takes its categories from; when null, they go to the root listeners.</summary>
     public static ILogFactory DefaultFactory { get; set; }
@@ -51,6 +73,7 @@ namespace JetBrains.Diagnostics
 
     internal static void Publish(LogEvent logEvent)
     {
+      if (!PassesFilters(logEvent)) return;
       var listeners = ourListeners;
       if (listeners.Length == 0)
       {

@@ -5,6 +5,8 @@ namespace JetBrains.Diagnostics
 {
   public static class LogEx
   {
+    /// <summary>Whether the level is an error or a fatal error.</summary>
+    public static bool IsSeriousError(this LoggingLevel level) => level != LoggingLevel.OFF && level <= LoggingLevel.ERROR;
     public static bool IsTraceEnabled(this ILog log) => log.IsEnabled(LoggingLevel.TRACE);
     public static bool IsVersboseEnabled(this ILog log) => log.IsEnabled(LoggingLevel.VERBOSE);
     public static void Trace(this ILog log, string message) => log.Log(LoggingLevel.TRACE, message);

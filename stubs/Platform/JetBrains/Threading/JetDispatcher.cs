@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's JetDispatcher: the message loop of one thread. Actions queued
 // with BeginInvoke run on that thread, in order, while Run pumps; BeginInvokeShutdown ends Run
-// once the actions queued before it have run.
+// once the actions queued before it have run. RunOrSleep pumps while a condition holds.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,6 +21,29 @@ namespace JetBrains.Threading
     public bool CheckAccess() => Thread.CurrentThread == Thread;
 
     public void BeginInvoke(Action action) => myQueue.Add(action);
+
+    /// <summary>A scheduler that queues its work to this dispatcher's thread.</summary>
+    public JetBrains.Collections.Viewable.IScheduler AsTaskScheduler => new DispatcherScheduler(this);
+
+    /// <summary>Pumps the current thread's dispatcher while the condition holds, at most for the timeout.</summary>
+    public static void RunOrSleep(Func<bool> condition, TimeSpan timeout)
+    {
+      var dispatcher = CurrentDispatcher;
+      var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+      while (condition() && stopwatch.Elapsed < timeout)
+      {
+        if (dispatcher.myQueue.TryTake(out var action, 100)) action();
+      }
+    }
+
+    private sealed class DispatcherScheduler : JetBrains.Collections.Viewable.IScheduler
+    {
+      private readonly JetDispatcher myDispatcher;
+      public DispatcherScheduler(JetDispatcher dispatcher) { myDispatcher = dispatcher; }
+      public void Queue(Action action) => myDispatcher.BeginInvoke(action);
+      public bool IsActive => myDispatcher.CheckAccess();
+      public bool OutOfOrderExecution => false;
+    }
 
     public void BeginInvokeShutdown() => myQueue.Add(() => myShutdown = true);
 

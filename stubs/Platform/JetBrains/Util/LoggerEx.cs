@@ -11,6 +11,7 @@ namespace JetBrains.Util
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
     public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);
+    public static void Warn(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.WARN, string.Format(format, args));
     public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);

@@ -7,6 +7,8 @@ namespace JetBrains.Util
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 
+    public static bool IsNotEmpty(this string text) => !string.IsNullOrEmpty(text);
+
     /// <summary>"true" or "false" in any case as a bool; anything else, or null, as null.</summary>
     public static bool? ToBool(this string value) => bool.TryParse(value?.Trim(), out var result) ? result : null;
 

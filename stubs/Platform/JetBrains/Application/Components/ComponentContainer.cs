@@ -3,6 +3,7 @@
 // the container's lifetime, a logger named after the component, the container itself,
 // Optional<T> or IOptional<T>, and IEnumerable<T> or T[] of every component of a type), and on the termination
 // of its lifetime disposes the components it created, the last created first.
+// A container chained to a parent looks up there what it does not hold itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,15 +16,16 @@ using JetBrains.Util.Logging;
 
 namespace JetBrains.Application.Components
 {
-  public class ComponentContainer : IComponentContainer
+  public class ComponentContainer : IComponentContainer, IContainerComposing
   {
+    private IComponentContainer myParent;
     private readonly List<object> myInstances = new List<object>();
     private readonly List<Type> myTypes = new List<Type>();
     private readonly Dictionary<Type, object> myCreated = new Dictionary<Type, object>();
     private readonly HashSet<Type> myCreating = new HashSet<Type>();
     private readonly List<object> myCreationOrder = new List<object>();
 
-    public ComponentContainer(Lifetime lifetime, string id)
+    public ComponentContainer(Lifetime lifetime, string id, IInitializationStrategy initializationStrategy = null)
     {
       Lifetime = lifetime;
       Id = id;
@@ -58,6 +60,8 @@ namespace JetBrains.Application.Components
     public object GetComponent(Type type)
     {
       var candidates = Candidates(type).ToList();
+      if (candidates.Count == 0 && type.IsInstanceOfType(this)) return this;
+      if (candidates.Count == 0 && myParent != null) return myParent.GetComponent(type);
       if (candidates.Count == 0) throw new InvalidOperationException($"{Id}: no component of type {type.FullName}");
       if (candidates.Count > 1) throw new InvalidOperationException($"{Id}: several components of type {type.FullName}: {string.Join(", ", candidates.Select(c => c.ToString()))}");
       return Resolve(candidates[0]);
@@ -65,7 +69,32 @@ namespace JetBrains.Application.Components
 
     public T GetComponent<T>() => (T)GetComponent(typeof(T));
 
-    public IEnumerable<object> GetComponents(Type type) => Candidates(type).Select(Resolve).ToList();
+    /// <summary>Registers the component types of the catalog that carry the attribute and that the running zones allow.</summary>
+    public ComponentContainer RegisterCatalog<TAttribute>(JetBrains.Application.Extensibility.ShellPartCatalogSet catalogSet,
+      JetBrains.Application.Catalogs.Filtering.PartSelector selector) where TAttribute : ComponentAttribute =>
+      RegisterTypes(catalogSet.Configurations.ComponentTypes(typeof(TAttribute)).Where(selector.Accepts));
+
+    /// <summary>Components that this container does not hold are looked up in the parent.</summary>
+    public ComponentContainer ChainTo(IComponentContainer parent)
+    {
+      myParent = parent;
+      return this;
+    }
+
+    public IContainerComposing ComposeAsync()
+    {
+      Compose();
+      return this;
+    }
+
+    public System.Threading.Tasks.Task WhenContainerSyncComposed() => System.Threading.Tasks.Task.CompletedTask;
+    public System.Threading.Tasks.Task WhenContainerAsyncComposed() => System.Threading.Tasks.Task.CompletedTask;
+
+    public IEnumerable<object> GetComponents(Type type)
+    {
+      var own = Candidates(type).Select(Resolve).ToList();
+      return own.Count == 0 && myParent != null ? myParent.GetComponents(type) : own;
+    }
 
     /// <summary>Creates an object of a type that is not a component, with its arguments from the container.</summary>
     public object CreateInstance(Type type)
@@ -125,7 +154,7 @@ namespace JetBrains.Application.Components
         for (var i = 0; i < items.Count; i++) array.SetValue(items[i], i);
         return array;
       }
-      if (Candidates(type).Any()) return GetComponent(type);
+      if (Candidates(type).Any() || myParent != null && myParent.GetComponents(type).Any()) return GetComponent(type);
       if (parameter.HasDefaultValue) return parameter.DefaultValue;
       if (parameter.GetCustomAttributes().Any(a => a.GetType().Name == "CanBeNullAttribute")) return null;
       throw new InvalidOperationException($"{Id}: cannot create {owner.FullName}: no component for parameter '{parameter.Name}' of type {type.FullName}");

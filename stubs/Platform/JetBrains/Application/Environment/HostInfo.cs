@@ -13,6 +13,15 @@ namespace JetBrains.Application.Environment
       Details = new ApplicationHostDetails(entry?.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company ?? "", entry?.GetName().Name ?? "Host");
     }
 
+    private HostInfo(ApplicationHostDetails details)
+    {
+      Details = details;
+    }
+
+    /// <summary>The details of a host of the given name, of the entry assembly's company.</summary>
+    public static HostInfo CreateForCurrentWave(string hostName) =>
+      new HostInfo(new ApplicationHostDetails(Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company ?? "", hostName));
+
     public ApplicationHostDetails Details { get; }
   }
 }

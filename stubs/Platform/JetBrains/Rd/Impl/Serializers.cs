@@ -87,7 +87,11 @@ namespace JetBrains.Rd.Impl
       Register(ReadVoid, WriteVoid);
     }
 
-    public static long TypeId(Type type) => RdId.Nil.Mix(type.Name).Value;
+    public static long TypeId(Type type) => RdId.Nil.Mix(TypeName(type)).Value;
+
+    // A closed generic type is named with its arguments, so that each closed form has an id of its own.
+    private static string TypeName(Type type) =>
+      type.IsGenericType ? type.Name + "[" + string.Join(",", System.Linq.Enumerable.Select(type.GetGenericArguments(), TypeName)) + "]" : type.Name;
 
     public void Register<T>(CtxReadDelegate<T> reader, CtxWriteDelegate<T> writer, long? predefinedType = null)
     {

@@ -1,0 +1,35 @@
+// Stand-in for the vendor platform's ReflectionSerializersFacade: the serializers of a protocol,
+// and the binding of a reflection model: each of its get-only members that is a protocol entity
+// (a call, a signal) is made with polymorphic serializers, set, and bound under its name.
+using System.Linq;
+using System.Reflection;
+using JetBrains.Lifetimes;
+using JetBrains.Rd.Base;
+using JetBrains.Rd.Impl;
+
+namespace JetBrains.Rd.Reflection
+{
+  public sealed class ReflectionSerializersFacade
+  {
+    public ISerializers Serializers { get; } = new Serializers();
+
+    public T InitBind<T>(T model, Lifetime lifetime, IProtocol protocol) where T : RdExtReflectionBindableBase
+    {
+      var type = model.GetType();
+      foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => typeof(IRdBindable).IsAssignableFrom(p.PropertyType)).OrderBy(p => p.Name))
+      {
+        var value = property.GetValue(model);
+        if (value == null)
+        {
+          value = System.Activator.CreateInstance(property.PropertyType);
+          var backingField = type.GetField($"<{property.Name}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic);
+          if (backingField != null) backingField.SetValue(model, value);
+          else property.SetValue(model, value);
+        }
+        model.AddBindableChild(property.Name, value);
+      }
+      model.Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, type.Name));
+      return model.BindTopLevel(lifetime, protocol, type.Name);
+    }
+  }
+}

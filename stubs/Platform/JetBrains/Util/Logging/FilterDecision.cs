@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's FilterDecision: what a log filter says about an event.
+namespace JetBrains.Util.Logging
+{
+  public enum FilterDecision
+  {
+    Neutral,
+    Accept,
+    Deny
+  }
+}
