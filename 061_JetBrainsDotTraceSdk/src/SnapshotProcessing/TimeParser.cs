@@ -50,13 +50,13 @@ namespace JetBrains.DotTrace.Sdk.SnapshotProcessing
                 double.TryParse(s.Substring(0, s.Length - 1), NumberStyles.Float, CultureInfo.InvariantCulture, out double sVal))
                 return (long)(sVal * NsPerSecond);
 
-            // TimeSpan format: "00:01:30.500000" means 1 minute 30.5 sec
-            if (TimeSpan.TryParse(s, CultureInfo.InvariantCulture, out var ts))
-                return (long)(ts.TotalMilliseconds * NsPerMs);
-
             // Plain number — treat as milliseconds
             if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double plainVal))
                 return (long)(plainVal * NsPerMs);
+
+            // TimeSpan format: "00:01:30.500000" means 1 minute 30.5 sec
+            if (TimeSpan.TryParse(s, CultureInfo.InvariantCulture, out var ts))
+                return (long)(ts.TotalMilliseconds * NsPerMs);
 
             // Reached when every form fails, including a suffix with a non-numeric prefix such as
             // "abcms".
