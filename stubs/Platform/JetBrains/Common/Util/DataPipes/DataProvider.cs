@@ -6,7 +6,7 @@ using JetBrains.Lifetimes;
 
 namespace JetBrains.Common.Util.DataPipes
 {
-  public class DataProvider<T> : IDataProvider<T>, IDataSink<T>
+  public class DataProvider<T> : IDataController<T>
   {
     private readonly Signal<ValueWithConsistencyState<T>> myChanged = new Signal<ValueWithConsistencyState<T>>();
     private readonly object myLock = new object();

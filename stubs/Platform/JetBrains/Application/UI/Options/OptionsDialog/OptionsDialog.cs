@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's options dialog; only the context it gives its pages is used.
+namespace JetBrains.Application.UI.Options.OptionsDialog
+{
+  public class OptionsDialog
+  {
+    /// <summary>What an options page is given by the dialog that shows it. A plain host.</summary>
+    public class OptionsPageContext
+    {
+    }
+  }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the vendor platform's OptionsPageAttribute: marks a page of the IDE's options
+// dialog, with its id, name, icon, place and help keyword.
+using System;
+
+namespace JetBrains.Application.UI.Options
+{
+  [AttributeUsage(AttributeTargets.Class)]
+  public sealed class OptionsPageAttribute : Attribute
+  {
+    public OptionsPageAttribute(string id, string name, Type icon)
+    {
+      Id = id;
+      Name = name;
+      Icon = icon;
+    }
+
+    public string Id { get; }
+    public string Name { get; }
+    public Type Icon { get; }
+    public double Sequence { get; set; }
+    public string HelpKeyword { get; set; }
+  }
+}
