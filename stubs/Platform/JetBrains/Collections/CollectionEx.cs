@@ -5,6 +5,10 @@ namespace JetBrains.Collections
 {
   public static class CollectionEx
   {
+    /// <summary>The value of the key, or the type's default where the dictionary lacks the key.</summary>
+    public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      dictionary.TryGetValue(key, out var value) ? value : default;
+
     /// <summary>A hash of the items in their order, which equal sequences share.</summary>
     public static int ContentHashCode<T>(this IEnumerable<T> items)
     {

@@ -15,6 +15,8 @@ namespace JetBrains.DataFlow
 
     public Property(Lifetime lifetime, string id) : this(id) { }
 
+    public Property(string id, T value) : this(id) { Value = value; }
+
     public string Id { get; }
     public bool HasValue { get; private set; }
     public ISource<PropertyChangedEventArgs<T>> Change => this;

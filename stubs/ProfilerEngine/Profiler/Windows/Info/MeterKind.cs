@@ -1,0 +1,12 @@
+// Stand-in for the profiling engine's MeterKind: what a performance session counts time in.
+namespace JetBrains.Profiler.Windows.Info
+{
+  public enum MeterKind
+  {
+    Ticks,
+    CpuTimeWithSleeping,
+    CallstackDepth,
+    UserDefined,
+    UnixMono
+  }
+}
