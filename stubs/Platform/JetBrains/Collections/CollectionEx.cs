@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's CollectionEx: extension methods on collections.
+// Stand-in for the vendor platform's CollectionEx: collection helpers the generated models use.
 using System.Collections.Generic;
 
 namespace JetBrains.Collections
@@ -9,9 +9,10 @@ namespace JetBrains.Collections
     public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
       dictionary.TryGetValue(key, out var value) ? value : default;
 
-    /// <summary>A hash of the items in their order, which equal sequences share.</summary>
+    /// <summary>A hash of the items in order, agreeing with an item-by-item equality.</summary>
     public static int ContentHashCode<T>(this IEnumerable<T> items)
     {
+      if (items == null) return 0;
       unchecked
       {
         var hash = 0;

@@ -1,9 +1,13 @@
 // Stand-in for the vendor platform's Log: hands out logging categories and passes every event
 // to the root listeners attached for a lifetime (see JetBrains.Util.Logging.Logger). With no
-// listener attached, errors go to the standard error stream. Where log filters are added, an
-// event passes when none denies it and one accepts it.
+// listener attached, errors go to the standard error stream. Once a default factory is set, every
+// category (also one handed out before) logs through the category that factory makes. Where log
+// filters are added, an event passes when none denies it and one accepts it.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using JetBrains.Diagnostics.Internal;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -14,9 +18,9 @@ namespace JetBrains.Diagnostics
     private static readonly object ourLock = new object();
     private static KeyValuePair<LoggingLevel, Action<LogEvent>>[] ourListeners = Array.Empty<KeyValuePair<LoggingLevel, Action<LogEvent>>>();
 
-    private static JetBrains.Util.Logging.IFilter[] ourFilters = Array.Empty<JetBrains.Util.Logging.IFilter>();
-
     public static ILog Root { get; } = GetLog("");
+
+    private static JetBrains.Util.Logging.IFilter[] ourFilters = Array.Empty<JetBrains.Util.Logging.IFilter>();
 
     public static void AddFilter(Lifetime lifetime, JetBrains.Util.Logging.IFilter filter) =>
       lifetime.Bracket(
@@ -37,10 +41,24 @@ namespace JetBrains.Diagnostics
       return accepted;
     }
 
-    /// <summary>Where GetLog takes its categories from; when null, they go to the root listeners.</summary>
     public static ILogFactory DefaultFactory { get; set; }
 
-    public static ILog GetLog(string category) => DefaultFactory?.GetLog(category) ?? new LogCategory(category);
+    public static string DefaultFormat(DateTime date, LoggingLevel level, string category, Thread thread, string message, Exception exception)
+    {
+      var text = $"{date:HH:mm:ss.fff} |{level.ToString()[0]}| {category,-40} | {thread.Name ?? thread.ManagedThreadId.ToString(),-20} | {message}";
+      return (exception == null ? text : text + Environment.NewLine + exception) + Environment.NewLine;
+    }
+
+    public static TextWriterLogFactory CreateFileLogFactory(Lifetime lifetime, string path, bool append = false, LoggingLevel enabledLevel = LoggingLevel.VERBOSE)
+    {
+      var directory = Path.GetDirectoryName(path);
+      if (!string.IsNullOrEmpty(directory)) Directory.CreateDirectory(directory);
+      var writer = new StreamWriter(path, append);
+      lifetime.OnTermination(writer);
+      return new TextWriterLogFactory(writer, enabledLevel);
+    }
+
+    public static ILog GetLog(string category) => new LogCategory(category);
     public static ILog GetLog(Type type) => GetLog(type.FullName ?? type.Name);
     public static ILog GetLog<T>() => GetLog(typeof(T));
 
@@ -94,51 +112,20 @@ namespace JetBrains.Diagnostics
       }
     }
 
-    /// <summary>A factory whose categories append their events, of every level, to the file until the lifetime ends.</summary>
-    public static ILogFactory CreateFileLogFactory(Lifetime lifetime, string path) => new FileLogFactory(lifetime, new JetBrains.Util.Logging.FileLogEventListener(path));
-
-    private sealed class FileLogFactory : ILogFactory
-    {
-      private readonly Lifetime myLifetime;
-      private readonly ILogEventListener myListener;
-
-      public FileLogFactory(Lifetime lifetime, ILogEventListener listener)
-      {
-        myLifetime = lifetime;
-        myListener = listener;
-      }
-
-      public ILog GetLog(string category) => new FileLogCategory(category, this);
-
-      private sealed class FileLogCategory : ILogger
-      {
-        private readonly FileLogFactory myFactory;
-
-        public FileLogCategory(string category, FileLogFactory factory)
-        {
-          Category = category;
-          myFactory = factory;
-        }
-
-        public string Category { get; }
-        public bool IsEnabled(LoggingLevel level) => myFactory.myLifetime.IsAlive;
-
-        public void Log(LoggingLevel level, string message, Exception exception = null)
-        {
-          if (IsEnabled(level)) myFactory.myListener.OnLogEvent(new LogEvent(DateTime.Now, level, Category, message, exception));
-        }
-      }
-    }
-
     private sealed class LogCategory : ILogger
     {
       public LogCategory(string category) { Category = category; }
 
       public string Category { get; }
-      public bool IsEnabled(LoggingLevel level) => JetBrains.Diagnostics.Log.IsEnabled(level);
+      public bool IsEnabled(LoggingLevel level) => DefaultFactory?.GetLog(Category).IsEnabled(level) ?? JetBrains.Diagnostics.Log.IsEnabled(level);
 
       public void Log(LoggingLevel level, string message, Exception exception = null)
       {
+        if (DefaultFactory is { } factory)
+        {
+          factory.GetLog(Category).Log(level, message, exception);
+          return;
+        }
         if (!IsEnabled(level)) return;
         Publish(new LogEvent(DateTime.Now, level, Category, message, exception));
       }

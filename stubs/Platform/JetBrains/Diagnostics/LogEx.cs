@@ -10,13 +10,21 @@ namespace JetBrains.Diagnostics
     public static bool IsTraceEnabled(this ILog log) => log.IsEnabled(LoggingLevel.TRACE);
     public static bool IsVersboseEnabled(this ILog log) => log.IsEnabled(LoggingLevel.VERBOSE);
     public static void Trace(this ILog log, string message) => log.Log(LoggingLevel.TRACE, message);
+    public static void TraceFormat(this ILog log, string format, params object[] args) { if (log.IsEnabled(LoggingLevel.TRACE)) log.Log(LoggingLevel.TRACE, string.Format(format, args)); }
     public static void Verbose(this ILog log, string message) => log.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILog log, string message) => log.Log(LoggingLevel.INFO, message);
+    public static void Info(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.INFO, message ?? exception.Message, exception);
     public static void Warn(this ILog log, string message) => log.Log(LoggingLevel.WARN, message);
     public static void Warn(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
     public static void Error(this ILog log, string message) => log.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILog log, string message, Exception exception) => log.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
+
+    /// <summary>Logs an error when the condition does not hold.</summary>
+    public static void Assert(this ILog log, bool condition, string message)
+    {
+      if (!condition) log.Error(message);
+    }
 
     public static void Catch(this ILog log, Action action)
     {

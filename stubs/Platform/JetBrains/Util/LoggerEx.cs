@@ -10,13 +10,47 @@ namespace JetBrains.Util
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
+    public static void Info(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.INFO, string.Format(format, args));
+
+    /// <summary>Logs how long the scope took when it is disposed.</summary>
+    public static IDisposable PerformanceCookie(this ILogger logger, string name)
+    {
+      var started = System.Diagnostics.Stopwatch.StartNew();
+      return new PerformanceScope(() => logger.Log(LoggingLevel.INFO, $"{name} took {started.ElapsedMilliseconds} ms"));
+    }
+
+    private sealed class PerformanceScope : IDisposable
+    {
+      private readonly Action myOnDispose;
+      public PerformanceScope(Action onDispose) => myOnDispose = onDispose;
+      public void Dispose() => myOnDispose();
+    }
     public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);
-    public static void Warn(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.WARN, string.Format(format, args));
     public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
+
+    public static void Verbose(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.VERBOSE, string.Format(format, args));
+    public static void Warn(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.WARN, string.Format(format, args));
+    public static void Error(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args));
+    public static void Error(this ILogger logger, Exception exception, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args), exception);
+    /// <summary>Logs the exception as a warning, not as an error that is reported.</summary>
+    public static void LogExceptionSilently(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.WARN, exception.Message, exception);
+
+    /// <summary>Runs the action; an exception it throws is logged and goes no further.</summary>
+    public static void CatchIgnore(this ILogger logger, Action action)
+    {
+      try
+      {
+        action();
+      }
+      catch (Exception e)
+      {
+        logger.LogExceptionSilently(e);
+      }
+    }
 
     /// <summary>The function's result, or default with the exception logged.</summary>
     public static T Catch<T>(this ILogger logger, Func<T> func)

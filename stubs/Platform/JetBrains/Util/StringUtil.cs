@@ -16,5 +16,9 @@ namespace JetBrains.Util
 
     public static FileSystemPath ToFileSystemPath(this string path) => FileSystemPath.TryParse(path);
     public static FileSystemPath ToFileSystemPathNoCache(this string path) => FileSystemPath.TryParse(path);
+
+    /// <summary>Every line break (CR LF, CR or LF) replaced by the given one.</summary>
+    public static string ReplaceNewLines(this string text, string newLine) =>
+      text == null ? null : System.Text.RegularExpressions.Regex.Replace(text, "\r\n|\r|\n", newLine);
   }
 }

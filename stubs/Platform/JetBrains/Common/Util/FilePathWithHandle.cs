@@ -1,21 +1,23 @@
-// Stand-in for the vendor platform's FilePathWithHandle: the path of a snapshot file and the
-// handle of it that another process holds open, if any.
+// Stand-in for the vendor platform's FilePathWithHandle: a file path, with the handle of the
+// machine or process that holds the file where it is not this one (null for a local file).
 using JetBrains.Util;
 
 namespace JetBrains.Common.Util
 {
   public sealed class FilePathWithHandle
   {
-    public FilePathWithHandle(FileSystemPath filePath, InterProcessHandle handle = default)
+    public FilePathWithHandle(FileSystemPath path, object handle = null)
     {
-      FilePath = filePath;
+      Path = path;
       Handle = handle;
     }
 
-    public FileSystemPath FilePath { get; }
-    public InterProcessHandle Handle { get; }
-    public string Name => FilePath.Name;
+    public FileSystemPath Path { get; }
+    public object Handle { get; }
 
-    public override string ToString() => FilePath.ToString();
+    public FileSystemPath FilePath => Path;
+    public string Name => Path.Name;
+
+    public static explicit operator FilePathWithHandle(FileSystemPath path) => new FilePathWithHandle(path);
   }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the vendor platform's JetThreadApartment: puts the current thread into a COM
-// apartment. There is no COM apartment off Windows; there it is the runtime's setting.
+// Stand-in for the vendor platform's JetThreadApartment: puts the current thread into a
+// single-threaded COM apartment where the system has one (Windows), and does nothing elsewhere.
+using System;
 using System.Threading;
 
 namespace JetBrains.Util.Concurrency
@@ -8,7 +9,7 @@ namespace JetBrains.Util.Concurrency
   {
     public static void STAThread()
     {
-      if (System.OperatingSystem.IsWindows()) Thread.CurrentThread.TrySetApartmentState(ApartmentState.STA);
+      if (OperatingSystem.IsWindows()) Thread.CurrentThread.TrySetApartmentState(ApartmentState.STA);
     }
   }
 }

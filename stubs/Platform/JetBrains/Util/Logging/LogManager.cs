@@ -1,29 +1,66 @@
-// Stand-in for the vendor platform's LogManager, which reads the logging configuration. The
-// stand-in reads none: Initialize notes the file it was given, and the listeners attached
-// through Logger.AttachRootListener do the logging. Transformations change the configuration of
-// the root level for their lifetime, and the file logging of Logger.Init follows it.
+// Stand-in for the vendor platform's LogManager: the log factory of a process, whose configuration
+// can be raised per category for a lifetime. Events go to the root listeners (see Logger).
+using System;
+using JetBrains.Diagnostics;
+using JetBrains.Lifetimes;
+
 namespace JetBrains.Util.Logging
 {
-  public class LogManager
+  public sealed class LogManager : ILogFactory
   {
     public static LogManager Instance { get; } = new LogManager();
+
+    private LogConfig myConfig = LogConfig.Empty;
 
     public FileSystemPath ConfigurationFile { get; private set; }
 
     public void Initialize(FileSystemPath configurationFile) => ConfigurationFile = configurationFile;
 
-    public LogConfiguration Configuration { get; private set; } = new LogConfiguration(new LogCategoryConfiguration(JetBrains.Diagnostics.LoggingLevel.INFO));
+    public void Initialize(FileSystemPath configurationFile, LogSubconfiguration subconfiguration) => ConfigurationFile = configurationFile;
 
-    public void ApplyTransformation(JetBrains.Lifetimes.Lifetime lifetime, string name, System.Func<LogConfiguration, LogConfiguration> transformation)
+    public void ApplyTransformation(Lifetime lifetime, string description, Func<LogConfig, LogConfig> transformation)
     {
-      var previous = Configuration;
-      lifetime.Bracket(() => Apply(transformation(previous)), () => Apply(previous));
+      LogConfig previous = null;
+      lifetime.Bracket(() =>
+      {
+        previous = myConfig;
+        myConfig = transformation(myConfig);
+        Logger.Init();
+      }, () =>
+      {
+        myConfig = previous;
+        Logger.Init();
+      });
     }
 
-    private void Apply(LogConfiguration configuration)
+    /// <summary>The level configured for the root category (every category).</summary>
+    public LoggingLevel RootLevel => myConfig.Root.Level;
+
+    public ILog GetLog(string category) => new ConfiguredLog(this, category);
+
+    private sealed class ConfiguredLog : ILogger
     {
-      Configuration = configuration;
-      Logger.Init();
+      private readonly LogManager myManager;
+
+      public ConfiguredLog(LogManager manager, string category)
+      {
+        myManager = manager;
+        Category = category;
+      }
+
+      public string Category { get; }
+
+      public bool IsEnabled(LoggingLevel level) => JetBrains.Diagnostics.Log.IsEnabled(level) || myManager.myConfig.IsEnabled(Category, level);
+
+      public void Log(LoggingLevel level, string message, Exception exception = null)
+      {
+        if (IsEnabled(level)) JetBrains.Diagnostics.Log.Publish(new LogEvent(DateTime.Now, level, Category, message, exception));
+      }
     }
+
+    /// <summary>The configuration set in code instead of a file.</summary>
+    public XmlLogConfigModel Config { get; private set; }
+
+    public void SetConfig(XmlLogConfigModel config) => Config = config;
   }
 }

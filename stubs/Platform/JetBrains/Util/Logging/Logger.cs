@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's Logger: hands out ILogger categories, holds the log folder
 // (the JETLOGS environment variable, else JetLogs in the temporary folder) and attaches root
-// listeners for a lifetime. With file logging enabled, Init writes the log to LogFileName at the
-// root level of the log manager's configuration.
+// listeners for a lifetime.
+// With file logging enabled, Init writes the log to LogFileName.
 using System;
 using System.IO;
 using JetBrains.Diagnostics;
@@ -11,8 +11,11 @@ namespace JetBrains.Util.Logging
 {
   public static class Logger
   {
+    /// <summary>The environment variable that names the log folder.</summary>
+    public const string JETLOGS_DIRECTORY_ENV_VARIABLE = "JETLOGS";
+
     public static FileSystemPath LogFolderPath { get; set; } = FileSystemPath.Parse(
-      Environment.GetEnvironmentVariable("JETLOGS") is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
+      Environment.GetEnvironmentVariable(JETLOGS_DIRECTORY_ENV_VARIABLE) is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
 
     public static ILogger GetLogger(string category) => (ILogger)Log.GetLog(category);
     public static ILogger Interface => GetLogger("Interface");
@@ -24,18 +27,29 @@ namespace JetBrains.Util.Logging
       Log.AttachListener(lifetime, level, listener.OnLogEvent);
     }
 
+    /// <summary>Deletes the log files of the folder that are older than a week.</summary>
+    public static void CleanupOldLogFiles(FileSystemPath folder)
+    {
+      foreach (var file in folder.GetChildFiles("*.log"))
+      {
+        if (File.GetLastWriteTimeUtc(file.FullPath) < DateTime.UtcNow.AddDays(-7)) GetLogger(typeof(Logger)).CatchIgnore(file.DeleteFile);
+      }
+    }
+
     public static bool IsFileLoggingEnabled { get; set; }
     public static FileSystemPath LogFileName { get; set; } = FileSystemPath.Empty;
 
     private static LifetimeDefinition ourFileLogging;
 
+    /// <summary>With file logging enabled, writes the log to LogFileName at the log manager's root level (INFO at least).</summary>
     public static void Init()
     {
       ourFileLogging?.Terminate();
       ourFileLogging = null;
       if (!IsFileLoggingEnabled || LogFileName.IsEmpty) return;
       ourFileLogging = Lifetime.Define();
-      AttachRootListener(ourFileLogging.Lifetime, new FileLogEventListener(LogFileName), LogManager.Instance.Configuration.Root.Level);
+      var level = LogManager.Instance.RootLevel > LoggingLevel.INFO ? LogManager.Instance.RootLevel : LoggingLevel.INFO;
+      AttachRootListener(ourFileLogging.Lifetime, new FileLogEventListener(LogFileName), level);
     }
 
     /// <summary>The function's result, or the fallback where it throws.</summary>
