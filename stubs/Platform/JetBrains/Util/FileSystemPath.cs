@@ -44,6 +44,9 @@ namespace JetBrains.Util
     public bool ExistsFile => !IsEmpty && File.Exists(FullPath);
     public bool ExistsDirectory => !IsEmpty && System.IO.Directory.Exists(FullPath);
 
+    public System.IO.Stream OpenStream(System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share) =>
+      new System.IO.FileStream(FullPath, mode, access, share);
+
     public FileSystemPath Combine(string relativePath)
     {
       if (string.IsNullOrEmpty(relativePath)) return this;

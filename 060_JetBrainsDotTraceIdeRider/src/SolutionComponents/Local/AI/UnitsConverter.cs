@@ -12,9 +12,9 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
     {
       switch (units)
       {
-        case PayloadUnits.Timings:
+        case PayloadUnits.Nanoseconds:
           return value / 1000 / 1000; // ns=>ms
-        case PayloadUnits.Heap:
+        case PayloadUnits.Bytes:
           return value / 1024 / 1024; // bytes=>MB
         default: 
           return value; // actual unit converters are not available, assume value is in units
@@ -28,9 +28,9 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
     {
       switch (units)
       {
-        case PayloadUnits.Timings:
+        case PayloadUnits.Nanoseconds:
           return "Milliseconds";
-        case PayloadUnits.Heap:
+        case PayloadUnits.Bytes:
           return "Megabytes";
         default: 
           return "Units";
