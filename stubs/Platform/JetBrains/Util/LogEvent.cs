@@ -5,8 +5,10 @@ namespace JetBrains.Util
 {
   public sealed class LogEvent
   {
-    public LogEvent(DateTime time, JetBrains.Diagnostics.LoggingLevel level, string category, string message, Exception exception)
+    public LogEvent(DateTime time, JetBrains.Diagnostics.LoggingLevel level, string category, string message, Exception exception,
+      JetBrains.Diagnostics.ExceptionOrigin exceptionOrigin = JetBrains.Diagnostics.ExceptionOrigin.Logged)
     {
+      ExceptionOrigin = exceptionOrigin;
       Time = time;
       Level = level;
       Category = category;
@@ -18,6 +20,7 @@ namespace JetBrains.Util
     public JetBrains.Diagnostics.LoggingLevel Level { get; }
     public string Category { get; }
     public string Message { get; }
+    public JetBrains.Diagnostics.ExceptionOrigin ExceptionOrigin { get; }
     public Exception Exception { get; }
 
     public string FullMessage => Exception == null ? Message : Message + Environment.NewLine + Exception;

@@ -33,6 +33,10 @@ namespace JetBrains.Util.Logging
       });
     }
 
+    /// <summary>A listener that gets the events of every category at the level, for the lifetime.</summary>
+    public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener, LoggingLevel level) =>
+      Logger.AttachRootListener(lifetime, listener, level);
+
     /// <summary>The level configured for the root category (every category).</summary>
     public LoggingLevel RootLevel => myConfig.Root.Level;
 
