@@ -6,6 +6,12 @@ namespace JetBrains.Util
   public static class FileSystemPathEx
   {
     public static bool IsNullOrEmpty(this FileSystemPath path) => path == null || path.IsEmpty;
+
+    /// <summary>The full path, in quotes where it holds a space.</summary>
+    public static string QuoteIfNeeded(this FileSystemPath path) => path.FullPath.Contains(' ') ? $"\"{path.FullPath}\"" : path.FullPath;
+
+    /// <summary>The root folder of the path (a drive, or "/").</summary>
+    public static FileSystemPath GetRootDir(this FileSystemPath path) => FileSystemPath.Parse(System.IO.Path.GetPathRoot(path.FullPath));
     public static bool IsValidAndExistFile(this FileSystemPath path) => path != null && path.IsValidOnCurrentOS && path.ExistsFile;
 
     public static FileSystemPath Combine(Environment.SpecialFolder folder, RelativePath relativePath) =>

@@ -5,6 +5,9 @@ namespace JetBrains.Profiler.Windows.Info
   {
     Sampling,
     Tracing,
-    LineByLine
+    LineByLine,
+    Time,
+    Ticks,
+    Cycles
   }
 }

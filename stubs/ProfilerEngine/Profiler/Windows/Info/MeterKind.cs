@@ -7,6 +7,11 @@ namespace JetBrains.Profiler.Windows.Info
     CpuTimeWithSleeping,
     CallstackDepth,
     UserDefined,
-    UnixMono
+    UnixMono,
+    None,
+    Sampling,
+    Tracing,
+    Precision,
+    Instrumenting
   }
 }

@@ -1,0 +1,26 @@
+// Stand-in for the vendor platform's FileSystemDefinition: file-system helpers.
+using System;
+
+namespace JetBrains.Util
+{
+  public static class FileSystemDefinition
+  {
+    /// <summary>Creates an empty file of a new name (the prefix, a unique part, the extension) in the folder.</summary>
+    public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension, string prefix)
+    {
+      System.IO.Directory.CreateDirectory(folder.FullPath);
+      while (true)
+      {
+        var file = folder.Combine(prefix + Guid.NewGuid().ToString("N").Substring(0, 8) + extension);
+        try
+        {
+          using (new System.IO.FileStream(file.FullPath, System.IO.FileMode.CreateNew)) { }
+          return file;
+        }
+        catch (System.IO.IOException) when (System.IO.File.Exists(file.FullPath))
+        {
+        }
+      }
+    }
+  }
+}
