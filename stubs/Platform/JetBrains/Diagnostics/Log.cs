@@ -1,7 +1,8 @@
 // Stand-in for the vendor platform's Log: hands out logging categories and passes every event
 // to the root listeners attached for a lifetime (see JetBrains.Util.Logging.Logger). With no
 // listener attached, errors go to the standard error stream. Once a default factory is set, every
-// category (also one handed out before) logs through the category that factory makes.
+// category (also one handed out before) logs through the category that factory makes. Where log
+// filters are added, an event passes when none denies it and one accepts it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,27 @@ namespace JetBrains.Diagnostics
     private static KeyValuePair<LoggingLevel, Action<LogEvent>>[] ourListeners = Array.Empty<KeyValuePair<LoggingLevel, Action<LogEvent>>>();
 
     public static ILog Root { get; } = GetLog("");
+
+    private static JetBrains.Util.Logging.IFilter[] ourFilters = Array.Empty<JetBrains.Util.Logging.IFilter>();
+
+    public static void AddFilter(Lifetime lifetime, JetBrains.Util.Logging.IFilter filter) =>
+      lifetime.Bracket(
+        () => { lock (ourLock) ourFilters = new List<JetBrains.Util.Logging.IFilter>(ourFilters) { filter }.ToArray(); },
+        () => { lock (ourLock) ourFilters = Array.FindAll(ourFilters, f => f != filter); });
+
+    private static bool PassesFilters(LogEvent logEvent)
+    {
+      var filters = ourFilters;
+      if (filters.Length == 0) return true;
+      var accepted = false;
+      foreach (var filter in filters)
+      {
+        var decision = filter.Filter(logEvent);
+        if (decision == JetBrains.Util.Logging.FilterDecision.Deny) return false;
+        accepted |= decision == JetBrains.Util.Logging.FilterDecision.Accept;
+      }
+      return accepted;
+    }
 
     public static ILogFactory DefaultFactory { get; set; }
 
@@ -69,6 +91,7 @@ namespace JetBrains.Diagnostics
 
     internal static void Publish(LogEvent logEvent)
     {
+      if (!PassesFilters(logEvent)) return;
       var listeners = ourListeners;
       if (listeners.Length == 0)
       {

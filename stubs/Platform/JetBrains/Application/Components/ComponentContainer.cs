@@ -6,6 +6,7 @@
 // of its lifetime disposes the components it created, the last created first. A nested container
 // (a solution's) also hands out the components of its parent (the shell's). It keeps how long each
 // component's constructor took.
+// A container chained to a parent looks up there what it does not hold itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,8 +19,9 @@ using JetBrains.Util.Logging;
 
 namespace JetBrains.Application.Components
 {
-  public class ComponentContainer : IComponentContainer
+  public class ComponentContainer : IComponentContainer, IContainerComposing
   {
+    private IComponentContainer myParent;
     private readonly List<object> myInstances = new List<object>();
     private readonly List<Type> myTypes = new List<Type>();
     private readonly Dictionary<Type, object> myCreated = new Dictionary<Type, object>();
@@ -33,11 +35,9 @@ namespace JetBrains.Application.Components
       get { lock (myCreationOrder) return myCreationDurations.ToList(); }
     }
 
-    private readonly ComponentContainer myParent;
-
     public ComponentContainer(ComponentContainer parent, Lifetime lifetime, string id) : this(lifetime, id) { myParent = parent; }
 
-    public ComponentContainer(Lifetime lifetime, string id)
+    public ComponentContainer(Lifetime lifetime, string id, IInitializationStrategy initializationStrategy = null)
     {
       Lifetime = lifetime;
       Id = id;
@@ -72,6 +72,7 @@ namespace JetBrains.Application.Components
     public object GetComponent(Type type)
     {
       var candidates = Candidates(type).ToList();
+      if (candidates.Count == 0 && type.IsInstanceOfType(this)) return this;
       if (candidates.Count == 0 && myParent != null) return myParent.GetComponent(type);
       if (candidates.Count == 0) throw new InvalidOperationException($"{Id}: no component of type {type.FullName}");
       if (candidates.Count > 1) throw new InvalidOperationException($"{Id}: several components of type {type.FullName}: {string.Join(", ", candidates.Select(c => c.ToString()))}");
@@ -79,6 +80,27 @@ namespace JetBrains.Application.Components
     }
 
     public T GetComponent<T>() => (T)GetComponent(typeof(T));
+
+    /// <summary>Registers the component types of the catalog that carry the attribute and that the running zones allow.</summary>
+    public ComponentContainer RegisterCatalog<TAttribute>(JetBrains.Application.Extensibility.ShellPartCatalogSet catalogSet,
+      JetBrains.Application.Catalogs.Filtering.PartSelector selector) where TAttribute : ComponentAttribute =>
+      RegisterTypes(catalogSet.Configurations.ComponentTypes(typeof(TAttribute)).Where(selector.Accepts));
+
+    /// <summary>Components that this container does not hold are looked up in the parent.</summary>
+    public ComponentContainer ChainTo(IComponentContainer parent)
+    {
+      myParent = parent;
+      return this;
+    }
+
+    public IContainerComposing ComposeAsync()
+    {
+      Compose();
+      return this;
+    }
+
+    public System.Threading.Tasks.Task WhenContainerSyncComposed() => System.Threading.Tasks.Task.CompletedTask;
+    public System.Threading.Tasks.Task WhenContainerAsyncComposed() => System.Threading.Tasks.Task.CompletedTask;
 
     public IEnumerable<object> GetComponents(Type type) =>
       Candidates(type).Select(Resolve).Concat(myParent?.GetComponents(type) ?? Enumerable.Empty<object>()).ToList();

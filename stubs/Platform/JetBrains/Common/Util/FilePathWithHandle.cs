@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's FilePathWithHandle: a file path, with the handle of the
-// machine that holds the file where it is not this one (null for a local file).
+// machine or process that holds the file where it is not this one (null for a local file).
 using JetBrains.Util;
 
 namespace JetBrains.Common.Util
@@ -14,6 +14,9 @@ namespace JetBrains.Common.Util
 
     public FileSystemPath Path { get; }
     public object Handle { get; }
+
+    public FileSystemPath FilePath => Path;
+    public string Name => Path.Name;
 
     public static explicit operator FilePathWithHandle(FileSystemPath path) => new FilePathWithHandle(path);
   }

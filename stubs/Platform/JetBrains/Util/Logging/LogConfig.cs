@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's log configuration: the least level logged per category prefix.
+// Stand-in for the vendor platform's log configuration: the least level logged per category prefix
+// (the root category, "", for every category).
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using JetBrains.Diagnostics;
@@ -24,8 +25,13 @@ namespace JetBrains.Util.Logging
     public bool IsEnabled(string category, LoggingLevel level)
     {
       foreach (var pair in Levels)
-        if (level <= pair.Value && (category == pair.Key || category.StartsWith(pair.Key + "."))) return true;
+        if (level <= pair.Value && (pair.Key.Length == 0 || category == pair.Key || category.StartsWith(pair.Key + "."))) return true;
       return false;
     }
+
+    /// <summary>The configuration of the root category, whose level applies to every category.</summary>
+    public LogCategoryConfig Root => new LogCategoryConfig(Levels.TryGetValue("", out var level) ? level : LoggingLevel.OFF);
+
+    public LogConfig WithRoot(LogCategoryConfig root) => new LogConfig(Levels.SetItem("", root.Level));
   }
 }

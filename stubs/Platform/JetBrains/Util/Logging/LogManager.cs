@@ -25,8 +25,20 @@ namespace JetBrains.Util.Logging
       {
         previous = myConfig;
         myConfig = transformation(myConfig);
-      }, () => myConfig = previous);
+        Logger.Init();
+      }, () =>
+      {
+        myConfig = previous;
+        Logger.Init();
+      });
     }
+
+    /// <summary>A listener that gets the events of every category at the level, for the lifetime.</summary>
+    public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener, LoggingLevel level) =>
+      Logger.AttachRootListener(lifetime, listener, level);
+
+    /// <summary>The level configured for the root category (every category).</summary>
+    public LoggingLevel RootLevel => myConfig.Root.Level;
 
     public ILog GetLog(string category) => new ConfiguredLog(this, category);
 

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's Logger: hands out ILogger categories, holds the log folder
 // (the JETLOGS environment variable, else JetLogs in the temporary folder) and attaches root
 // listeners for a lifetime.
+// With file logging enabled, Init writes the log to LogFileName.
 using System;
 using System.IO;
 using JetBrains.Diagnostics;
@@ -32,6 +33,35 @@ namespace JetBrains.Util.Logging
       foreach (var file in folder.GetChildFiles("*.log"))
       {
         if (File.GetLastWriteTimeUtc(file.FullPath) < DateTime.UtcNow.AddDays(-7)) GetLogger(typeof(Logger)).CatchIgnore(file.DeleteFile);
+      }
+    }
+
+    public static bool IsFileLoggingEnabled { get; set; }
+    public static FileSystemPath LogFileName { get; set; } = FileSystemPath.Empty;
+
+    private static LifetimeDefinition ourFileLogging;
+
+    /// <summary>With file logging enabled, writes the log to LogFileName at the log manager's root level (INFO at least).</summary>
+    public static void Init()
+    {
+      ourFileLogging?.Terminate();
+      ourFileLogging = null;
+      if (!IsFileLoggingEnabled || LogFileName.IsEmpty) return;
+      ourFileLogging = Lifetime.Define();
+      var level = LogManager.Instance.RootLevel > LoggingLevel.INFO ? LogManager.Instance.RootLevel : LoggingLevel.INFO;
+      AttachRootListener(ourFileLogging.Lifetime, new FileLogEventListener(LogFileName), level);
+    }
+
+    /// <summary>The function's result, or the fallback where it throws.</summary>
+    public static T CatchIgnore<T>(Func<T> function, T fallback = default)
+    {
+      try
+      {
+        return function();
+      }
+      catch (Exception)
+      {
+        return fallback;
       }
     }
 
