@@ -1,4 +1,5 @@
 using JetBrains.Application;
+using JetBrains.Application.Parts;
 using JetBrains.HabitatDetector;
 using JetBrains.Interop.Linux;
 using JetBrains.Lifetimes;

@@ -2,6 +2,8 @@
 // once when the shell starts and terminated with it.
 using JetBrains.Application.Components;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application
 {
   public sealed class ShellComponentAttribute : ComponentAttribute

@@ -2,6 +2,8 @@
 using JetBrains.Application;
 using JetBrains.Collections.Viewable;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.ProjectModel
 {
   [ShellComponent]

@@ -8,3 +8,11 @@ namespace JetBrains.Util
     public static readonly T[] Instance = Array.Empty<T>();
   }
 }
+
+namespace JetBrains.Util
+{
+  public static class EmptyArray
+  {
+    public static T[] GetInstance<T>() => EmptyArray<T>.Instance;
+  }
+}

@@ -51,6 +51,7 @@ namespace JetBrains.Util
     }
 
     public static FileSystemPath operator /(FileSystemPath path, string relativePath) => path.Combine(relativePath);
+    public static FileSystemPath operator /(FileSystemPath path, RelativePath relativePath) => path.Combine(relativePath.FullPath);
 
     public void CreateDirectory() => System.IO.Directory.CreateDirectory(FullPath);
     public void DeleteFile() => File.Delete(FullPath);

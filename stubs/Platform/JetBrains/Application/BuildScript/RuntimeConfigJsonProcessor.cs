@@ -8,5 +8,9 @@ namespace JetBrains.Application.BuildScript
   {
     public static RuntimeConfigJsonArtifact GetRuntimeConfigArtifact(DepsJsonFile depsJsonFile, ConfigProperties properties, string programName, string niSuffix) =>
       new RuntimeConfigJsonArtifact((programName ?? depsJsonFile.ProgramName) + niSuffix + ".runtimeconfig.json", properties);
+
+    /// <summary>The runtime configuration of the program for one platform, its name marked by the suffix.</summary>
+    public static RuntimeConfigJsonArtifact GetRuntimeConfigArtifact(DepsJsonFile depsJsonFile, ConfigProperties properties, JetBrains.HabitatDetector.JetPlatform platform, string suffix) =>
+      GetRuntimeConfigArtifact(depsJsonFile, properties, null, suffix);
   }
 }

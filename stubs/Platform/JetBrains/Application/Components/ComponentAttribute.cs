@@ -2,6 +2,8 @@
 // container creates once, with its constructor's arguments.
 using System;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Components
 {
   [AttributeUsage(AttributeTargets.Class, Inherited = false)]

@@ -4,6 +4,8 @@ using System;
 using JetBrains.Application.Environment.Components;
 using JetBrains.Lifetimes;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Components
 {
   [ShellComponent]

@@ -2,6 +2,8 @@
 // to the log.
 using JetBrains.Util;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Diagnostics
 {
   [ShellComponent]

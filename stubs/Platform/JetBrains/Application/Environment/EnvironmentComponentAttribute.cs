@@ -2,6 +2,8 @@
 // environment, created with the shell's components.
 using JetBrains.Application.Components;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Environment
 {
   public sealed class EnvironmentComponentAttribute : ComponentAttribute

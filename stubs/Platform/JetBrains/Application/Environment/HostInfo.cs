@@ -2,6 +2,8 @@
 // taken from its entry assembly.
 using System.Reflection;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Environment
 {
   [ShellComponent]

@@ -4,6 +4,8 @@
 using System.Reflection;
 using JetBrains.DataFlow;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.I18n
 {
   [ShellComponent]

@@ -3,6 +3,8 @@
 using System;
 using JetBrains.Lifetimes;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.License2
 {
   [ShellComponent]

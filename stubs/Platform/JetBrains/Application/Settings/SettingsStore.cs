@@ -9,6 +9,8 @@ using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Settings
 {
   [ShellComponent]

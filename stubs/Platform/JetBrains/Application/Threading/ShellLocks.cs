@@ -6,6 +6,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Application.Threading.Tasks;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.Threading
 {
   [ShellComponent]

@@ -1,11 +1,19 @@
 // Stand-in for the vendor build system's AllAssembliesOnSources: the assemblies built from the
-// sources, handed to build steps by the build system.
+// sources, handed to build steps by the build system, with the subplatforms they make up.
+using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Application.BuildScript.DepsJson;
+using JetBrains.Util;
 
 namespace JetBrains.Application.BuildScript.Solution
 {
   public sealed class AllAssembliesOnSources
   {
+    public FileSystemPath ProductHomeDir { get; set; } = FileSystemPath.Empty;
+    public IReadOnlyList<SubplatformName> Subplatforms { get; set; } = new SubplatformName[0];
+
     public DepsJsonFile GetDepsJsonFile<TMarker>() => new DepsJsonFile(typeof(TMarker).Assembly.GetName().Name);
+
+    public bool Has(SubplatformName name) => Subplatforms.Contains(name);
   }
 }

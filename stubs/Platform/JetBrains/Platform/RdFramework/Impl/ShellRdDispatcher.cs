@@ -5,6 +5,8 @@ using JetBrains.Application;
 using JetBrains.Collections.Viewable;
 using JetBrains.Threading;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Platform.RdFramework.Impl
 {
   [ShellComponent]

@@ -4,6 +4,8 @@ using JetBrains.Application;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.RdBackend.Common.Features
 {
   [ShellComponent]

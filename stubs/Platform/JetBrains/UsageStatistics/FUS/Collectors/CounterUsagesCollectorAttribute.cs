@@ -3,6 +3,8 @@
 using JetBrains.Application;
 using JetBrains.Application.Components;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.UsageStatistics.FUS.Collectors
 {
   public sealed class CounterUsagesCollectorAttribute : ComponentAttribute

@@ -4,6 +4,8 @@ using JetBrains.Application;
 using JetBrains.Application.Components;
 using JetBrains.DataFlow;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.RdBackend.Common.Features.ProjectModel
 {
   [ShellComponent]

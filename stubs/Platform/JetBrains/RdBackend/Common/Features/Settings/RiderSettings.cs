@@ -3,6 +3,8 @@
 using JetBrains.Application;
 using JetBrains.Application.Hosting;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.RdBackend.Common.Features.Settings
 {
   [ShellComponent]

@@ -3,6 +3,8 @@
 using System.IO;
 using JetBrains.Util;
 
+using JetBrains.Application.Parts;
+
 namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool
 {
   [ShellComponent]

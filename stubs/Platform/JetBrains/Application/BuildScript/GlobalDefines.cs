@@ -2,11 +2,13 @@
 // informational version of the program that runs.
 using System.Reflection;
 
-namespace JetBrains.Application
+namespace JetBrains.Application.BuildScript
 {
   public static class GlobalDefines
   {
     public static string FullMarketingVersionStringWithoutSpaces =>
       (Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "0.0").Replace(" ", "");
+
+    public static string SemanticVersion => FullMarketingVersionStringWithoutSpaces;
   }
 }

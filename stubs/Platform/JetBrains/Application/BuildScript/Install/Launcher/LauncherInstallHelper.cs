@@ -1,0 +1,44 @@
+// Stand-in for the vendor build system's LauncherInstallHelper: makes the native launchers of a
+// program and embeds them in a subplatform's package. The build system itself is not here (its
+// steps compile, they are not run): the parameters are collected, making launchers throws.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using JetBrains.Application.BuildScript.Application;
+using JetBrains.Application.BuildScript.Compile;
+using JetBrains.Application.BuildScript.Solution;
+using JetBrains.Lifetimes;
+using JetBrains.Util;
+
+namespace JetBrains.Application.BuildScript.Install.Launcher
+{
+  public class LauncherInstallHelper
+  {
+    public Task<IReadOnlyCollection<SubplatformFileForPackagingFast>> EmbedInSubplatformAsync(Lifetime lifetime, StuffingParams @params, ILogger logger) =>
+      throw new NotSupportedException("The build system's launcher generator is not here.");
+
+    public sealed class StuffingParams
+    {
+      public SubplatformName Subplatform { get; private set; }
+      public IReadOnlyList<LauncherConfig> Configurations { get; private set; } = new LauncherConfig[0];
+      public CoreImages AppIcon { get; private set; }
+      public LauncherCommandLineBuilder CommandLine { get; private set; }
+      public ProductNameAndVersionArtifact Product { get; private set; }
+
+      public StuffingParams WithSubplatform(SubplatformName subplatform) => With(p => p.Subplatform = subplatform);
+      public StuffingParams WithConfigurations(params LauncherConfig[] configurations) => With(p => p.Configurations = configurations);
+      public StuffingParams WithConfigurationsWindowsNativeConsole() =>
+        WithConfigurations(LauncherConfig.CreateNative(JetRuntimeId.WindowsX86, true), LauncherConfig.CreateNative(JetRuntimeId.WindowsX64, true), LauncherConfig.CreateNative(JetRuntimeId.WindowsArm64, true));
+      public StuffingParams WithAppIcon(CoreImages icon) => With(p => p.AppIcon = icon);
+      public StuffingParams WithCommandLine(LauncherCommandLineBuilder commandLine) => With(p => p.CommandLine = commandLine);
+      public StuffingParams WithProduct(ProductNameAndVersionArtifact product) => With(p => p.Product = product);
+
+      private StuffingParams With(Action<StuffingParams> change)
+      {
+        var copy = (StuffingParams)MemberwiseClone();
+        change(copy);
+        return copy;
+      }
+    }
+  }
+}
