@@ -4,7 +4,6 @@ using JetBrains.Rider.Model;
 using JetBrains.Util;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
-using JetBrains.Protocol;
 using JetBrains.Serialization;
 using JetBrains.Rd;
 using JetBrains.Rd.Base;

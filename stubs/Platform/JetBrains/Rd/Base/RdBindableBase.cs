@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's RdBindableBase: an entity with named bindable children.
 // Identifying it gives each child the id mixed from this id and the child's name; binding it
-// binds the children.
+// binds the children, and its extensions (models other parts add to it by name) the same way.
 using System;
 using System.Collections.Generic;
 using JetBrains.Lifetimes;
@@ -19,6 +19,7 @@ namespace JetBrains.Rd.Base
     public Lifetime BindLifetime { get; private set; } = Lifetime.Terminated;
 
     protected List<KeyValuePair<string, object>> BindableChildren { get; } = new List<KeyValuePair<string, object>>();
+    private readonly Dictionary<string, object> myExtensions = new Dictionary<string, object>();
 
     public virtual void Identify(IIdentities identities, RdId id)
     {
@@ -50,6 +51,30 @@ namespace JetBrains.Rd.Base
       {
         if (child.Value is IRdBindable bindable) bindable.Bind(lifetime, this, child.Key);
       }
+      lock (myExtensions)
+      {
+        foreach (var extension in myExtensions) BindExtension(extension.Key, extension.Value);
+      }
+    }
+
+    /// <summary>The extension of this entity under the name, created by the factory the first time.</summary>
+    public T GetOrCreateExtension<T>(string name, Func<T> create) where T : class
+    {
+      lock (myExtensions)
+      {
+        if (myExtensions.TryGetValue(name, out var existing)) return (T)existing;
+        var extension = create();
+        myExtensions[name] = extension;
+        if (IsBound) BindExtension(name, extension);
+        return extension;
+      }
+    }
+
+    private void BindExtension(string name, object extension)
+    {
+      if (extension is not IRdBindable bindable) return;
+      bindable.Identify(Proto.Identities, RdId.Mix(name));
+      bindable.Bind(BindLifetime, this, name);
     }
 
     protected void BindTopLevel(Lifetime lifetime, IProtocol protocol, string name) => Bind(lifetime, protocol, name);
