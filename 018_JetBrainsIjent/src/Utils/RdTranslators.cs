@@ -7,6 +7,7 @@ using JetBrains.Rider.Model;
 using JetBrains.Util;
 
 namespace JetBrains.Ijent.Utils;
+using Environment = System.Environment;
 
 /// <summary>
 /// Extension methods converting between Rd protocol types and local file-system, platform and event

@@ -10,7 +10,7 @@ namespace JetBrains.Ijent.FileSystem.Utils;
 /// Read-only view over remote entry attributes that converts timestamps to DateTime.
 /// </summary>
 internal readonly struct RdFileSystemEntryInfo(
-  [NotNull] JetBrains.Rider.Model.RdFileSystemEntryInfo rdAttributes)
+  [NotNull] JetBrains.Rider.Model.RdFileSystemEntry rdAttributes)
 {
   public bool IsReadonly => rdAttributes.IsReadonly;
   public bool IsHidden => rdAttributes.IsHidden;

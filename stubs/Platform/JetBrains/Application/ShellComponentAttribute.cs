@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's ShellComponentAttribute: a component of the shell, created
 // once when the shell starts and terminated with it.
 using JetBrains.Application.Components;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application

@@ -89,6 +89,19 @@ namespace JetBrains.Lifetimes
       return result;
     }
 
+    /// <summary>Opens while the lifetime is alive and closes what was opened when it ends; false if it had ended.</summary>
+    public bool TryBracket<T>(Func<T> opening, Action<T> closing)
+    {
+      if (!IsAlive) return false;
+      var opened = opening();
+      if (!TryOnTermination(() => closing(opened)))
+      {
+        closing(opened);
+        return false;
+      }
+      return true;
+    }
+
     public bool TryBracket(Action opening, Action closing)
     {
       if (!IsAlive) return false;
@@ -184,6 +197,9 @@ namespace JetBrains.Lifetimes
 
     public Task<T> Start<T>(TaskScheduler scheduler, Func<T> action, TaskCreationOptions options = TaskCreationOptions.None) =>
       Task.Factory.StartNew(action, ToCancellationToken(), options, scheduler);
+
+    /// <summary>Runs the work on the thread pool, cancelled when the lifetime ends.</summary>
+    public Task StartBackgroundAsync(Func<Task> action) => Task.Run(action, this);
 
     public bool Equals(Lifetime other) => ReferenceEquals(Definition, other.Definition);
     public override bool Equals(object obj) => obj is Lifetime other && Equals(other);

@@ -2,7 +2,6 @@
 // container of an open solution creates.
 using JetBrains.Application;
 using JetBrains.Application.Components;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.ProjectModel

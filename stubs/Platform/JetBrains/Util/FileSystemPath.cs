@@ -11,6 +11,14 @@ namespace JetBrains.Util
   {
     public static readonly FileSystemPath Empty = new FileSystemPath("");
 
+    /// <summary>Whether a path exists, and as what.</summary>
+    public enum Existence
+    {
+      Missing,
+      File,
+      Directory
+    }
+
     private FileSystemPath(string path) { FullPath = path; }
 
     public static FileSystemPath Parse(string path)

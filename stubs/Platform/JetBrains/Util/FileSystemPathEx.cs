@@ -20,5 +20,18 @@ namespace JetBrains.Util
     }
 
     public static FileSystemPath ToFileSystemPath(this Environment.SpecialFolder folder) => FileSystemPath.Parse(Environment.GetFolderPath(folder));
+
+    public static VirtualFileSystemPath ToVirtualFileSystemPath(this FileSystemPath path) => VirtualFileSystemPath.TryParse(path.FullPath, InteractionContext.Local);
+
+    /// <summary>The separators a path is written with.</summary>
+    public enum SeparatorStyle
+    {
+      Interim,
+      Unix
+    }
+
+    /// <summary>The path with the separators of the style: backslashes for Interim, slashes for Unix.</summary>
+    public static string NormalizeSeparators(this string path, SeparatorStyle style) =>
+      style == SeparatorStyle.Unix ? path.Replace('\\', '/') : path.Replace('/', '\\');
   }
 }

@@ -9,6 +9,9 @@ namespace JetBrains.Util
   {
     RecurseIntoSubdirectories = 1,
     ExcludeFiles = 2,
-    ExcludeDirectories = 4
+    ExcludeDirectories = 4,
+    IncludeFiles = 8,
+    IncludeDirectories = 16,
+    SkipProbablyInvalidPaths = 32
   }
 }

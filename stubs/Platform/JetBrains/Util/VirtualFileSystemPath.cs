@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's VirtualFileSystemPath: a file path as seen from one
-// interaction context (here always this machine's file system).
+// interaction context; whether it exists is asked from that context's file system.
 using System;
 using System.IO;
 
@@ -9,26 +9,40 @@ namespace JetBrains.Util
   {
     private readonly FileSystemPath myPath;
 
-    private VirtualFileSystemPath(FileSystemPath path, InteractionContext context)
+    private VirtualFileSystemPath(FileSystemPath path, IInteractionContext context)
     {
       myPath = path;
       InteractionContext = context;
     }
 
-    public InteractionContext InteractionContext { get; }
+    public IInteractionContext InteractionContext { get; }
 
-    public static VirtualFileSystemPath GetEmptyPathFor(InteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Empty, context);
-    public static VirtualFileSystemPath TryParse(string path, InteractionContext context) => new VirtualFileSystemPath(FileSystemPath.TryParse(path), context);
-    public static VirtualFileSystemPath Parse(string path, InteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Parse(path), context);
+    public static VirtualFileSystemPath GetEmptyPathFor(IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Empty, context);
+    public static VirtualFileSystemPath TryParse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.TryParse(path), context);
+    public static VirtualFileSystemPath Parse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Parse(path), context);
 
     public string FullPath => myPath.FullPath;
     public string FileAccessPath => myPath.FileAccessPath;
     public string Name => myPath.Name;
     public bool IsEmpty => myPath.IsEmpty;
-    public bool ExistsFile => myPath.ExistsFile;
-    public bool ExistsDirectory => myPath.ExistsDirectory;
+    public bool ExistsFile => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.File;
+    public bool ExistsDirectory => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.Directory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
+    public VirtualFileSystemPath Combine(RelativePath relativePath) => Combine(relativePath.FullPath);
+    public VirtualFileSystemPath CombineWithShortName(string name) => Combine(name);
+
+    /// <summary>The names of the folders and the file the path is made of, from its root.</summary>
+    public string[] Components => FullPath.Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
+
+    /// <summary>Whether the path is the other one or lies below it.</summary>
+    public bool StartsWith(VirtualFileSystemPath other)
+    {
+      var prefix = other.FullPath.TrimEnd('/', '\\');
+      return FullPath == other.FullPath || FullPath.Length > prefix.Length && FullPath.StartsWith(prefix, StringComparison.Ordinal) && FullPath[prefix.Length] is '/' or '\\';
+    }
+
+    public RelativePath MakeRelativeTo(VirtualFileSystemPath root) => RelativePath.Parse(Path.GetRelativePath(root.FullPath, FullPath));
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, string relativePath) => path.Combine(relativePath);

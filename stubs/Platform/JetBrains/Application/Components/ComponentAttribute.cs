@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's component attributes' base: marks a class that the component
 // container creates once, with its constructor's arguments.
 using System;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Components

@@ -3,7 +3,6 @@
 using System;
 using JetBrains.Application.Environment.Components;
 using JetBrains.Lifetimes;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Components

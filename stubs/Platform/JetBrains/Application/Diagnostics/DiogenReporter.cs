@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's DiogenReporter: reports the freezes that watchdogs find; here
 // to the log.
 using JetBrains.Util;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Diagnostics

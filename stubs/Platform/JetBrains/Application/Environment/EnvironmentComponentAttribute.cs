@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's EnvironmentComponentAttribute: a component of the hosting
 // environment, created with the shell's components.
 using JetBrains.Application.Components;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Environment

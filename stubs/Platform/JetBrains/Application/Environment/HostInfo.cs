@@ -1,7 +1,6 @@
 // Stand-in for the vendor platform's HostInfo: the details of the program that hosts the shell,
 // taken from its entry assembly.
 using System.Reflection;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Environment

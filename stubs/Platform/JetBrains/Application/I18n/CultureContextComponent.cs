@@ -3,7 +3,6 @@
 // shell has created it.
 using System.Reflection;
 using JetBrains.DataFlow;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.I18n

@@ -2,7 +2,6 @@
 // always refuses: it allows no entity. Each handler sees that result when it registers.
 using System;
 using JetBrains.Lifetimes;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.License2

@@ -8,7 +8,6 @@ using System.Reflection;
 using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Settings

@@ -5,7 +5,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Application.Threading.Tasks;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Threading

@@ -15,6 +15,10 @@ namespace JetBrains.Collections.Viewable
 
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
 
+    /// <summary>Handles the values on the scheduler given.</summary>
+    public static void AdviseOn<T>(this ISource<T> source, Lifetime lifetime, IScheduler scheduler, Action<T> handler) =>
+      source.Advise(lifetime, value => scheduler.Queue(() => handler(value)));
+
     public static void AdviseOnce<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler)
     {
       var def = lifetime.CreateNested();

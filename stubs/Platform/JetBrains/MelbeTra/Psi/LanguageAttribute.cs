@@ -3,7 +3,6 @@
 using System;
 using JetBrains.Application;
 using JetBrains.Application.Components;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.MelbeTra.Psi

@@ -25,6 +25,10 @@ namespace JetBrains.Rd.Impl
     public bool ValueCanBeNull { get; set; }
     public CtxWriteDelegate<T> WriteValueDelegate { get; }
 
+    /// <summary>Where the fires of the other side are delivered (by default, the protocol's scheduler).</summary>
+    public IScheduler Scheduler { get; set; }
+    public override IScheduler WireScheduler => Scheduler ?? base.WireScheduler;
+
     public void Fire(T value)
     {
       if (IsBound)

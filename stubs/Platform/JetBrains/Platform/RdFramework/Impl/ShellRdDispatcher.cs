@@ -4,7 +4,6 @@ using System;
 using JetBrains.Application;
 using JetBrains.Collections.Viewable;
 using JetBrains.Threading;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Platform.RdFramework.Impl

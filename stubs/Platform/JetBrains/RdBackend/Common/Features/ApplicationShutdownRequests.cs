@@ -3,7 +3,6 @@
 using JetBrains.Application;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.RdBackend.Common.Features

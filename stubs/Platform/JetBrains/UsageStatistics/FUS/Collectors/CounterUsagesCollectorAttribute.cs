@@ -2,7 +2,6 @@
 // counts feature usages.
 using JetBrains.Application;
 using JetBrains.Application.Components;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.UsageStatistics.FUS.Collectors

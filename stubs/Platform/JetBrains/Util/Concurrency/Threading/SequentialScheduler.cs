@@ -16,6 +16,8 @@ namespace JetBrains.Util.Concurrency.Threading
     private bool myRunning;
     [ThreadStatic] private static SequentialScheduler ourActive;
 
+    public SequentialScheduler(string id, TaskScheduler scheduler = null) : this(id, scheduler, false) { }
+
     public SequentialScheduler(string id, TaskScheduler taskScheduler, bool outOfOrderExecution)
     {
       Id = id;

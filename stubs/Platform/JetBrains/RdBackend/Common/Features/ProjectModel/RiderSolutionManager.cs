@@ -3,7 +3,6 @@
 using JetBrains.Application;
 using JetBrains.Application.Components;
 using JetBrains.DataFlow;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel

@@ -2,7 +2,6 @@
 // (`/Port=N`).
 using JetBrains.Application;
 using JetBrains.Application.Hosting;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.RdBackend.Common.Features.Settings

@@ -2,7 +2,6 @@
 // snapshots are saved.
 using System.IO;
 using JetBrains.Util;
-
 using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool

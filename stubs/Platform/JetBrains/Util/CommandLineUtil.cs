@@ -1,0 +1,30 @@
+// Stand-in for the vendor platform's CommandLineUtil: splits a command line into its arguments
+// (blanks separate them, double quotes group them, a backslash escapes a quote).
+using System.Collections.Generic;
+using System.Text;
+
+namespace JetBrains.Util
+{
+  public static class CommandLineUtil
+  {
+    public static IEnumerable<string> ToArray(string commandLine)
+    {
+      var current = new StringBuilder();
+      bool quoted = false, any = false;
+      for (var i = 0; i < (commandLine ?? "").Length; i++)
+      {
+        var c = commandLine[i];
+        if (c == '\\' && i + 1 < commandLine.Length && commandLine[i + 1] == '"') { current.Append('"'); i++; any = true; }
+        else if (c == '"') { quoted = !quoted; any = true; }
+        else if (char.IsWhiteSpace(c) && !quoted)
+        {
+          if (any) yield return current.ToString();
+          current.Clear();
+          any = false;
+        }
+        else { current.Append(c); any = true; }
+      }
+      if (any) yield return current.ToString();
+    }
+  }
+}

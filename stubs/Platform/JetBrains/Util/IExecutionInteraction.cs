@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's IExecutionInteraction: the processes an interaction context runs.
+namespace JetBrains.Util
+{
+  public interface IExecutionInteraction
+  {
+  }
+}
