@@ -15,6 +15,8 @@ using JetBrains.Collections.Viewable;
 using JetBrains.Ijent;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Daemon.Syntax;
+using JetBrains.MelbeTra.Feature.Services.Daemon;
+using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.MelbeTra.Plugins.Json.Psi;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.Rd;
@@ -23,17 +25,28 @@ using JetBrains.Rd.Tasks;
 using JetBrains.RdBackend.Common.Env;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
+using JetBrains.RiderFlow.Env;
+using JetBrains.RiderFlow.Product;
 using JetBrains.Threading;
 using JetBrains.Util;
 using Xunit;
 
 public class BackendPluginsTests
 {
-  private static readonly string[] PlugIns = { "JetBrains.Ijent", "JetBrains.MelbeTra.Plugins.Json.Rider", "JetBrains.Common.ProcessAttach", "JetBrains.MelbeTra.Plugins.FSharp.Fantomas.Client" };
+  private static readonly string[] PlugIns =
+  {
+    "JetBrains.Ijent", "JetBrains.MelbeTra.Plugins.Json.Rider", "JetBrains.Common.ProcessAttach", "JetBrains.MelbeTra.Plugins.FSharp.Fantomas.Client",
+    "JetBrains.Rider.Roslyn.Host", "JetBrains.RiderFlow.BackendHost"
+  };
 
-  // The zones that the backend's (not yet built) feature activator turns on for a remote
-  // environment with the JSON language, which these plug-ins need.
-  private static readonly Type[] PlugInZones = { typeof(IIjentZone), typeof(ILanguageJsonNewZone), typeof(IMelbeTraHostNetFeatureZone) };
+  // The zones these plug-ins need: those that the backend's (not yet built) feature activator turns
+  // on for a remote environment with the JSON language and the code analysis, and those of the
+  // game-engine plug-in's backend, which runs as a product of its own.
+  private static readonly Type[] PlugInZones =
+  {
+    typeof(IIjentZone), typeof(ILanguageJsonNewZone), typeof(IMelbeTraHostNetFeatureZone), typeof(PsiFeaturesImplZone), typeof(DaemonEngineZone),
+    typeof(IRiderFlowFeatureZone), typeof(IRiderFlowProductEnvironmentZone)
+  };
 
   // Composes the shell as the backend's host does, from the assemblies beside it, connected to
   // the IDE's port.
@@ -70,7 +83,7 @@ public class BackendPluginsTests
 
     var shellComponents = configurations.Types
       .Where(t => PlugIns.Contains(t.Assembly.GetName().Name) && t.IsDefined(typeof(ShellComponentAttribute), false)).ToList();
-    Assert.Contains(shellComponents, t => t.Assembly.GetName().Name == "JetBrains.Ijent");
+    Assert.Equal(new[] { "JetBrains.Ijent", "JetBrains.Rider.Roslyn.Host", "JetBrains.RiderFlow.BackendHost" }, shellComponents.Select(t => t.Assembly.GetName().Name).Distinct().OrderBy(n => n));
     foreach (var type in shellComponents)
     {
       Assert.True(configurations.IsAllowed(type), type.FullName);

@@ -1,0 +1,23 @@
+// Stand-in for the vendor platform's RoslynDaemonProcess: the code-analysis stage process of a file
+// that the analyzer worker analyses.
+using JetBrains.Application.Settings;
+using JetBrains.MelbeTra.Feature.Services.Daemon;
+
+namespace JetBrains.Roslyn.Host.Integration.Analyzers.Daemon
+{
+  public class RoslynDaemonProcess : IDaemonStageProcess
+  {
+    public RoslynDaemonProcess(IDaemonProcess process, DaemonProcessKind processKind, IContextBoundSettingsStore settings, RoslynDaemonStage stage)
+    {
+      DaemonProcess = process;
+      ProcessKind = processKind;
+      Settings = settings;
+      Stage = stage;
+    }
+
+    public IDaemonProcess DaemonProcess { get; }
+    public DaemonProcessKind ProcessKind { get; }
+    public IContextBoundSettingsStore Settings { get; }
+    public RoslynDaemonStage Stage { get; }
+  }
+}

@@ -1,0 +1,45 @@
+using System;
+using JetBrains.MelbeTra.Feature.Services.Daemon;
+using JetBrains.ProjectModel.Features.Diagnostics;
+using JetBrains.Rider.Roslyn.Host.Analyzers;
+using JetBrains.Rider.Roslyn.Host.ErrorsReporting;
+using JetBrains.Roslyn.Host.Integration.Analyzers;
+using JetBrains.Roslyn.Host.Integration.Monitor;
+using JetBrains.Roslyn.Host.Integration.Settings;
+using JetBrains.Roslyn.Host.Models;
+using Xunit;
+
+public class RoslynHostTests
+{
+  // During hot reload the visible document is analysed for rude edits, or by the worker's
+  // analyzers where the settings turn them on; otherwise the platform's choice stands.
+  [Fact]
+  public void ChoosesTheAnalyzersOfACodeAnalysis()
+  {
+    var settings = new RoslynEnabledInSettings();
+    var hotReload = new RoslynHotReloadStatus();
+    var service = new RiderRoslynAnalyzersKindService(settings, hotReload);
+
+    Assert.Null(service.GetAnalyzersKind(DaemonProcessKind.VISIBLE_DOCUMENT));
+    hotReload.HotReloadIsActive.Value = true;
+    Assert.Equal(AnalyzersKind.RudeEdits, service.GetAnalyzersKind(DaemonProcessKind.VISIBLE_DOCUMENT));
+    Assert.Null(service.GetAnalyzersKind(DaemonProcessKind.OTHER));
+    settings.EnabledInSettings.Value = true;
+    Assert.Equal(AnalyzersKind.RoslynAnalyzers, service.GetAnalyzersKind(DaemonProcessKind.VISIBLE_DOCUMENT));
+  }
+
+  // The worker's failures become errors of the IDE's problems view; a failed compilation offers
+  // the worker's restart, and a third-party error of a cause it does not know is refused.
+  [Fact]
+  public void ReportsTheWorkersFailures()
+  {
+    var failure = new RoslynCompilationFailureDiagnostic("App", "boom");
+    Assert.Equal((DiagnosticAttentionKind.Error, "boom"), (failure.AttentionKind, failure.PresentableText));
+    Assert.Equal("RoslynRebootAction", Assert.Single(failure.Actions).Id);
+
+    var loading = new RoslynThirdPartyDiagnostic(new RdThirdPartyError(RdThirdPartyErrorCause.AssemblyLoadingError, "Analyzer.dll", "not found", "at ..."));
+    Assert.Equal("not found" + Environment.NewLine + Environment.NewLine + "at ...", loading.PresentableText);
+    Assert.Empty(loading.Actions);
+    Assert.Throws<ArgumentOutOfRangeException>(() => new RoslynThirdPartyDiagnostic(new RdThirdPartyError((RdThirdPartyErrorCause)7, "x", "y", "z")));
+  }
+}
