@@ -8,7 +8,7 @@ namespace JetBrains.Rider.Backend.Features.Shared
     [SolutionComponent]
     public class RiderAssertion : IRiderAssertion
     {
-        private readonly DiagnosticsModel myHost;
+        private readonly SolutionDiagnosticsModel myHost;
 
         public RiderAssertion(ISolution solution)
         {

@@ -22,25 +22,25 @@ namespace JetBrains.Rider.Model
 	public sealed class RdPath : IPrintable, IEquatable<RdPath>
 	{
 		//fields
-		public string Path { get; private set; }
+		public string Value { get; private set; }
 		
 		//initializer
-		public RdPath(string path)
+		public RdPath(string value)
 		{
-			if (path == null) throw new ArgumentNullException("path");
-			Path = path;
+			if (value == null) throw new ArgumentNullException("value");
+			Value = value;
 		}
 		
 		//statics
 		public static CtxReadDelegate<RdPath> Read = (ctx, reader) =>
 		{
-			var path = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new RdPath(path);
+			var value = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var _result = new RdPath(value);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdPath> Write = (ctx, writer, value) =>
 		{
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Path);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Value);
 		};
 		
 		//equals trait
@@ -55,14 +55,14 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Path, other.Path);
+			return Equals(Value, other.Value);
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
-				hash = hash * 31 + (Path != null ? Path.GetHashCode() : 0);
+				hash = hash * 31 + (Value != null ? Value.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -71,7 +71,7 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("RdPath (");
 			using (printer.IndentCookie()) {
-				printer.Print("path = "); Path.PrintEx(printer); printer.Println();
+				printer.Print("value = "); Value.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

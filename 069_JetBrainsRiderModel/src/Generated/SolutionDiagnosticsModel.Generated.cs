@@ -36,27 +36,33 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<string, RdSpecialPath> SpecialPaths => _SpecialPaths;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> _NotifyAboutUnsupportedNetSdk;
 		public void NotifyAboutUnsupportedNetSdk(RdNotifyAboutUnsupportedNetSdkArgs value) => _NotifyAboutUnsupportedNetSdk.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _BackendDocumentAssertEnabled;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> BackendDocumentAssertEnabled => _BackendDocumentAssertEnabled;
 		
 		//initializer
-		private SolutionDiagnosticsModel(RdMemoryUsageIndicator memoryUsageIndicator, JetBrains.Rd.Impl.RdMap<string, RdSpecialPath> specialPaths, JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> notifyAboutUnsupportedNetSdk)
+		private SolutionDiagnosticsModel(RdMemoryUsageIndicator memoryUsageIndicator, JetBrains.Rd.Impl.RdMap<string, RdSpecialPath> specialPaths, JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> notifyAboutUnsupportedNetSdk, JetBrains.Rd.Impl.RdProperty<bool> backendDocumentAssertEnabled)
 		{
 			if (memoryUsageIndicator == null) throw new ArgumentNullException("memoryUsageIndicator");
 			if (specialPaths == null) throw new ArgumentNullException("specialPaths");
 			if (notifyAboutUnsupportedNetSdk == null) throw new ArgumentNullException("notifyAboutUnsupportedNetSdk");
+			if (backendDocumentAssertEnabled == null) throw new ArgumentNullException("backendDocumentAssertEnabled");
 			
 			MemoryUsageIndicator = memoryUsageIndicator;
 			_SpecialPaths = specialPaths;
 			_NotifyAboutUnsupportedNetSdk = notifyAboutUnsupportedNetSdk;
+			_BackendDocumentAssertEnabled = backendDocumentAssertEnabled;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("memoryUsageIndicator", MemoryUsageIndicator));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("specialPaths", _SpecialPaths));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("notifyAboutUnsupportedNetSdk", _NotifyAboutUnsupportedNetSdk));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("backendDocumentAssertEnabled", _BackendDocumentAssertEnabled));
 		}
 		//primary constructor
 		internal SolutionDiagnosticsModel() : this(
 			new RdMemoryUsageIndicator(),
 			new JetBrains.Rd.Impl.RdMap<string, RdSpecialPath>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdSpecialPath.Read, RdSpecialPath.Write),
-			new JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs>(RdNotifyAboutUnsupportedNetSdkArgs.Read, RdNotifyAboutUnsupportedNetSdkArgs.Write)
+			new JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs>(RdNotifyAboutUnsupportedNetSdkArgs.Read, RdNotifyAboutUnsupportedNetSdkArgs.Write),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -66,6 +72,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("memoryUsageIndicator = "); MemoryUsageIndicator.PrintEx(printer); printer.Println();
 				printer.Print("specialPaths = "); _SpecialPaths.PrintEx(printer); printer.Println();
 				printer.Print("notifyAboutUnsupportedNetSdk = "); _NotifyAboutUnsupportedNetSdk.PrintEx(printer); printer.Println();
+				printer.Print("backendDocumentAssertEnabled = "); _BackendDocumentAssertEnabled.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -2,6 +2,7 @@
 // once when the shell starts and terminated with it.
 using JetBrains.Application.Parts;
 using JetBrains.Application.Components;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application
 {

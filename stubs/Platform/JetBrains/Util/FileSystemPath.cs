@@ -11,6 +11,14 @@ namespace JetBrains.Util
   {
     public static readonly FileSystemPath Empty = new FileSystemPath("");
 
+    /// <summary>Whether a path exists, and as what.</summary>
+    public enum Existence
+    {
+      Missing,
+      File,
+      Directory
+    }
+
     private FileSystemPath(string path) { FullPath = path; }
 
     public static FileSystemPath Parse(string path)
@@ -55,6 +63,7 @@ namespace JetBrains.Util
     }
 
     public static FileSystemPath operator /(FileSystemPath path, string relativePath) => path.Combine(relativePath);
+    public static FileSystemPath operator /(FileSystemPath path, RelativePath relativePath) => path.Combine(relativePath.FullPath);
 
     public void CreateDirectory() => System.IO.Directory.CreateDirectory(FullPath);
     public void DeleteFile() => File.Delete(FullPath);

@@ -2,6 +2,7 @@
 // container creates once, with its constructor's arguments.
 using JetBrains.Application.Parts;
 using System;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Components
 {

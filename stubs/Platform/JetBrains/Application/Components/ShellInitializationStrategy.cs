@@ -3,6 +3,7 @@
 using System;
 using JetBrains.Application.Environment.Components;
 using JetBrains.Lifetimes;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Components
 {

@@ -2,6 +2,7 @@
 // environment, created with the shell's components.
 using JetBrains.Application.Parts;
 using JetBrains.Application.Components;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Environment
 {

@@ -2,6 +2,7 @@
 // taken from its entry assembly.
 using JetBrains.Application.BuildScript;
 using System.Reflection;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Environment
 {

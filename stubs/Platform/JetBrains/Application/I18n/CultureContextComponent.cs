@@ -3,6 +3,7 @@
 // shell has created it.
 using System.Reflection;
 using JetBrains.DataFlow;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.I18n
 {

@@ -2,6 +2,7 @@
 // always refuses: it allows no entity. Each handler sees that result when it registers.
 using System;
 using JetBrains.Lifetimes;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.License2
 {

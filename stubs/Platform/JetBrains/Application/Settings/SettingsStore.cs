@@ -16,6 +16,7 @@ using System.Reflection;
 using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Settings
 {

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Application.Threading.Tasks;
 using JetBrains.Lifetimes;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.Threading
 {

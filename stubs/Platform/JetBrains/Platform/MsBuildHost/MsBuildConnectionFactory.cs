@@ -6,7 +6,7 @@ using JetBrains.Application.Interaction.Files;
 using JetBrains.Application.ProcessRunner;
 using JetBrains.Application.Threading;
 using JetBrains.Lifetimes;
-using JetBrains.Platform.RdFramework.ExternalProcess;
+using JetBrains.Util;
 
 namespace JetBrains.Platform.MsBuildHost
 {

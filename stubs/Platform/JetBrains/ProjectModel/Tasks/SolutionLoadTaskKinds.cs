@@ -8,9 +8,10 @@ namespace JetBrains.ProjectModel.Tasks
   public enum SolutionLoadTaskKinds
   {
     Open = 1 << 0,
-    AfterSolutionModelUpdated = 1 << 1,
-    AfterSolutionProjectsLoaded = 1 << 2,
-    AfterProjectsBackendLoaded = 1 << 3,
-    Done = 1 << 4
+    Preparing = 1 << 1,
+    AfterSolutionModelUpdated = 1 << 2,
+    AfterSolutionProjectsLoaded = 1 << 3,
+    AfterProjectsBackendLoaded = 1 << 4,
+    Done = 1 << 5
   }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the vendor platform's solution load scheduler: once the solution's components are
 // created, it runs the queued load tasks on the main thread, one per turn of the main thread's
 // queue, stage by stage, then the solution's listeners for the end of loading (those after Done,
-// then those as late as possible). A task queued after loading runs on the next turn.
+// then those as late as possible). A task queued after loading runs on the next turn. A barrier
+// holds the tasks of its stage and later ones (and the end of loading) until it is disposed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +24,7 @@ namespace JetBrains.ProjectModel.Tasks
     private readonly IComponentContainer myContainer;
     private readonly ILogger myLogger;
     private readonly List<SolutionLoadTask> myTasks = new List<SolutionLoadTask>();
+    private readonly List<Barrier> myBarriers = new List<Barrier>();
     private bool myLoaded;
 
     public SolutionLoadTasksScheduler(Lifetime lifetime, IShellLocks locks, IComponentContainer container, ILogger logger)
@@ -43,6 +45,23 @@ namespace JetBrains.ProjectModel.Tasks
       if (myLoaded) myLocks.ReentrancyGuard.Queue(myLifetime, TaskName, RunNext);
     }
 
+    public ISolutionLoadTasksBarrierCookie SetTasksBarrier(Type owner, SolutionLoadTaskKinds kind, string description)
+    {
+      var barrier = new Barrier(this, Stage(kind), description);
+      lock (myTasks) myBarriers.Add(barrier);
+      myLogger.Verbose($"Solution load barrier set by {owner.Name}: {description}");
+      return barrier;
+    }
+
+    private void Release(Barrier barrier)
+    {
+      lock (myTasks)
+      {
+        if (!myBarriers.Remove(barrier)) return;
+      }
+      myLocks.ReentrancyGuard.Queue(myLifetime, TaskName, RunNext);
+    }
+
     private static int Stage(SolutionLoadTaskKinds kinds)
     {
       var stages = (int)(kinds & ~SolutionLoadTaskKinds.Open);
@@ -54,8 +73,10 @@ namespace JetBrains.ProjectModel.Tasks
       SolutionLoadTask next;
       lock (myTasks)
       {
-        next = myTasks.OrderBy(t => Stage(t.Kinds)).FirstOrDefault();
+        var held = myBarriers.Count == 0 ? int.MaxValue : myBarriers.Min(b => b.Stage);
+        next = myTasks.Where(t => Stage(t.Kinds) < held).OrderBy(t => Stage(t.Kinds)).FirstOrDefault();
         if (next != null) myTasks.Remove(next);
+        else if (myBarriers.Count > 0) return;
       }
       if (next == null)
       {
@@ -100,6 +121,23 @@ namespace JetBrains.ProjectModel.Tasks
       {
         myLogger.Error(e, $"Solution load listener {listener.GetType().Name} failed");
       }
+    }
+
+    private sealed class Barrier : ISolutionLoadTasksBarrierCookie
+    {
+      private readonly SolutionLoadTasksScheduler myScheduler;
+
+      public Barrier(SolutionLoadTasksScheduler scheduler, int stage, string description)
+      {
+        myScheduler = scheduler;
+        Stage = stage;
+        Description = description;
+      }
+
+      public int Stage { get; }
+      public string Description { get; }
+
+      public void Dispose() => myScheduler.Release(this);
     }
   }
 }

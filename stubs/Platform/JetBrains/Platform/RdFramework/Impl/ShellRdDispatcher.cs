@@ -4,6 +4,7 @@ using System;
 using JetBrains.Application;
 using JetBrains.Collections.Viewable;
 using JetBrains.Threading;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Platform.RdFramework.Impl
 {

@@ -3,6 +3,7 @@
 using JetBrains.Application.Parts;
 using JetBrains.Application;
 using JetBrains.Application.Components;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.UsageStatistics.FUS.Collectors
 {

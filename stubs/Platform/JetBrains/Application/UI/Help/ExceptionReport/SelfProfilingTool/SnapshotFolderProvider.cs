@@ -2,6 +2,7 @@
 // snapshots are saved.
 using System.IO;
 using JetBrains.Util;
+using JetBrains.Application.Parts;
 
 namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool
 {
