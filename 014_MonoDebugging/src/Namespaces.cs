@@ -3,5 +3,31 @@
 // and the metadata-lite namespaces the other way round. Every namespace exists in both forms, and
 // the one that holds the types is imported everywhere, so either kind of import resolves.
 global using Threading;
+global using TypeSystem;
+global using TypeSystem.KnownTypes;
+global using TypeSystem.KnownTypes.Predefined;
+global using Mono.Debugging.MetadataLite.API;
+global using Mono.Debugging.MetadataLite.API.Formatting;
+global using Mono.Debugging.MetadataLite.JetMetadataLite;
+global using Mono.Debugging.MetadataLite.Services;
 
 namespace Mono.Debugging.Threading { }
+namespace Mono.Debugging.TypeSystem { }
+namespace Mono.Debugging.TypeSystem.KnownTypes { }
+namespace Mono.Debugging.TypeSystem.KnownTypes.Predefined { }
+namespace MetadataLite.API { }
+namespace MetadataLite.API.Formatting { }
+namespace MetadataLite.JetMetadataLite { }
+namespace MetadataLite.Services { }
+
+// Namespaces that files of these parts import but use no type of.
+namespace Mono.Debugging.Frames.Classification { }
+namespace Mono.Debugging.Frames.Processing.Stack { }
+namespace Mono.Debugging.Async.Parser.Processors.Continuations.Utils { }
+namespace Mono.Debugging.Client.Values.Roles.Typed { }
+namespace Mono.Debugging.Backend.Evaluation { }
+namespace Mono.Debugging.Backend.Evaluation.Expressions { }
+namespace Mono.Debugging.Backend.EvaluateData { }
+namespace Mono.Debugging.Soft { }
+namespace Mono.Debugging.Soft.Interpreter { }
+namespace JetBrains.Debugger.Model.Plugins.Mono { }

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using JetBrains.Diagnostics;
+using JetBrains.Util;
 using JetBrains.Util.Logging;
 using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.Evaluation;

@@ -2,6 +2,7 @@ using JetBrains.Annotations;
 using JetBrains.Metadata.Reader.API;
 using MetadataLite.API;
 using Mono.Debugging.Client.CallStacks;
+using Mono.Debugging.Client.Values.Render;
 
 namespace TypeSystem
 {

@@ -88,7 +88,7 @@ namespace Mono.Debugging.Backend.CallStacks
       // because the provider's result may be lazy.
       using (var cookie = mySession.OperationsController.GetCancellationCookie("Get async frames", CancellationPolicy.OnSessionContinue))
       {
-        var result = myFrameServices.AsyncFramesProvider.GetAsyncFrames(myFrames.Value, cookie.Token);
+        var result = myFrameServices.AsyncFramesProvider.GetAsyncFrames(myFrames.Value, [], cookie.Token);
         foreach (var stackFrame in result)
         {
           cookie.Token.ThrowIfCancellationRequested();

@@ -1,3 +1,4 @@
+using Debugger.Common;
 using JetBrains.Annotations;
 
 namespace Mono.Debugging.Backend.CallStacks
@@ -12,6 +13,10 @@ namespace Mono.Debugging.Backend.CallStacks
       CanGetDebugInfoFromHost = canGetDebugInfoFromHost;
       ForGetExternalReader = forGetExternalReader;
     }
+
+    public FramePropertiesCalculationOptions(SymbolsSourceType symbolsSourceType) => SymbolsSourceType = symbolsSourceType;
+
+    public SymbolsSourceType SymbolsSourceType { get; }
 
     [PublicAPI]
     public bool CanGetDebugInfoFromHost { get; }

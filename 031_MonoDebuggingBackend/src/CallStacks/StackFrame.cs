@@ -20,7 +20,7 @@ namespace Mono.Debugging.Backend.CallStacks
   {
     private readonly ICallStack<TFrame> myParentCallStack;
 
-    public override ICallStack CallStack => myParentCallStack;
+    public override ICallStack<TFrame> CallStack => myParentCallStack;
 
     public override TFrame Frame
     {

@@ -20,6 +20,9 @@ namespace Mono.Debugging.Backend.CallStacks
     public IStackFramePropertiesProviders<TFrame> FramePropertiesProviders { get; protected internal set; }
     
     [Injected]
+    public IStackFrameExtensionsProviders<TFrame> FrameExtensionsProviders { get; protected internal set; }
+
+    [Injected]
     public IStackFrameValuesProviders<TFrame> ValuesProviders { get; protected internal set; }
     
     [Injected]

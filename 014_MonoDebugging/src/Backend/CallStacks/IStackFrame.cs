@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using Mono.Debugging.Client.CallStacks;
 
 namespace Mono.Debugging.Backend.CallStacks
 {

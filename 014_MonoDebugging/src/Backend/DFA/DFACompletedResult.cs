@@ -10,9 +10,9 @@ namespace Mono.Debugging.Backend.DFA
     /// </summary>
     private DFACompletedResult(DFACompletionStatus completionStatus) 
     :
-      base(System.Array.Empty<Evaluation.NewGen.VirtualExecution.InterpreterDiagnostic.DFAGraySpanInfo>(),
-      System.Array.Empty<Evaluation.NewGen.VirtualExecution.InterpreterDiagnostic.DFAHintInfo>(),
-      System.Array.Empty<Evaluation.NewGen.VirtualExecution.InterpreterDiagnostic.DFAPredictedStatementInfo>(),
+      base(System.Array.Empty<Mono.Debugging.Evaluation.NewGen.VirtualExecution.InterpreterDiagnostic.DFAGraySpanInfo>(),
+      System.Array.Empty<Mono.Debugging.Evaluation.NewGen.VirtualExecution.InterpreterDiagnostic.DFAHintInfo>(),
+      System.Array.Empty<Mono.Debugging.Evaluation.NewGen.VirtualExecution.InterpreterDiagnostic.DFAPredictedStatementInfo>(),
       System.Array.Empty<ExceptionPredictionAbortedInfo>(),
       System.Array.Empty<DFAProgressInfo>(),
       null)

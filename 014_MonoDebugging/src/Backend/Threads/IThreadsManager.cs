@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
+using Mono.Debugging.Client;
 using Mono.Debugging.Client.Threads;
 
 namespace Mono.Debugging.Backend.Threads

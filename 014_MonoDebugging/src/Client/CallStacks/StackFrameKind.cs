@@ -2,7 +2,10 @@ namespace Mono.Debugging.Client.CallStacks
 {
   public enum StackFrameKind
   {
-    ManagedFrame,
-    NativeFrame
+    Normal,
+    Managed,
+    Native,
+    NativeFrame,
+    NativeTransition
   }
 }

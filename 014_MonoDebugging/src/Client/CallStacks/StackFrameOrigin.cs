@@ -1,10 +1,11 @@
 namespace Mono.Debugging.Client.CallStacks
 {
-  /// <summary>Where a frame of a call stack comes from.</summary>
+  /// <summary>Where the code of a frame comes from.</summary>
   public enum StackFrameOrigin
   {
-    Physical,
-    Async,
-    ExceptionTrace
+    Unknown,
+    User,
+    FromSymbolFile,
+    Native
   }
 }

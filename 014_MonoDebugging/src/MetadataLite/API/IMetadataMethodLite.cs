@@ -28,5 +28,8 @@ namespace Mono.Debugging.MetadataLite.API
     bool HasCustomAttribute([NotNull] string attributeFullName);
 
     [NotNull] IMetadataMethodLite GetGenericDefinition();
+
+    /// <summary>The generic method definition instantiated with the type arguments.</summary>
+    [NotNull] IMetadataMethodLite MakeGenericMethod([NotNull] params IMetadataTypeLite[] arguments);
   }
 }

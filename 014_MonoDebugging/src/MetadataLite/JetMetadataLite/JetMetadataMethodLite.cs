@@ -54,6 +54,9 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
 
     public IMetadataMethodLite GetGenericDefinition() => myMethodArguments == null ? this : new JetMetadataMethodLite(Method, Owner);
 
+    public IMetadataMethodLite MakeGenericMethod(params IMetadataTypeLite[] arguments) =>
+      new JetMetadataMethodLite(Method, Owner, arguments.Select(x => ((JetMetadataTypeLite)x).MetadataType).ToArray());
+
     public IMetadataCustomAttributeLite[] CustomAttributes => Method.CustomAttributes.Select(x => x.ToLite()).ToArray();
 
     public bool HasCustomAttribute(string attributeFullName) => Method.HasCustomAttribute(attributeFullName);

@@ -7,5 +7,10 @@ namespace JetBrains.Util
   public static class CollectionUtil
   {
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
+
+    /// <summary>The sequence with the item appended.</summary>
+    public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, T item) => Enumerable.Concat(source, new[] { item });
+
+    public static IReadOnlyList<T> ToIReadOnlyList<T>(this IEnumerable<T> source) => source.ToList();
   }
 }

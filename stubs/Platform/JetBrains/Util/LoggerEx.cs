@@ -15,6 +15,20 @@ namespace JetBrains.Util
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
+    /// <summary>Runs the action; an exception it throws is logged as a warning and gives the default value.</summary>
+    public static T CatchWarn<T>(this ILogger logger, Func<T> action)
+    {
+      try
+      {
+        return action();
+      }
+      catch (Exception e)
+      {
+        logger.Warn(e);
+        return default;
+      }
+    }
+
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
   }
 }

@@ -17,12 +17,12 @@ namespace Mono.Debugging.Async.Parser.Entries;
 /// </summary>
 public sealed class SpinThenBlockingWaitFrame<TValue, TStackFrame>(
     [CanBeNull] IStackFrame<TStackFrame> frame,
-    [CanBeNull] ActionContinuationFrame<TValue, TStackFrame> actionContinuation = null,
+    [CanBeNull] ActionContinuationFrame<TValue, TStackFrame> continuation = null,
     [CanBeNull] ManualResetEventSlimWaitFrame<TValue, TStackFrame> manualResetEventSlimWait = null
 ) : AsyncInfrastructureFrame<TValue, TStackFrame>(frame)
     where TValue : class
 {
-    public ActionContinuationFrame<TValue, TStackFrame> ActionContinuation { get; } = actionContinuation;
+    public ActionContinuationFrame<TValue, TStackFrame> ActionContinuation { get; } = continuation;
 
     public ManualResetEventSlimWaitFrame<TValue, TStackFrame> ManualResetEventSlimWait { get; } = manualResetEventSlimWait;
 

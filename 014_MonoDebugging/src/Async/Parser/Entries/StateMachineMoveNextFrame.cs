@@ -59,6 +59,6 @@ public sealed class StateMachineMoveNextFrame<TValue, TStackFrame> : AsyncInfras
     public static StateMachineMoveNextFrame<TValue, TStackFrame> Active(
         [CanBeNull] IStackFrame<TStackFrame> frame,
         [CanBeNull] AsyncStateMachineDecorator<TValue> stateMachine,
-        [CanBeNull] AsyncInfrastructureFrame<TValue, TStackFrame> nextEntry
+        [CanBeNull] AsyncInfrastructureFrame<TValue, TStackFrame> nextEntry = null
     ) => new(frame, stateMachine, nextEntry, true);
 }

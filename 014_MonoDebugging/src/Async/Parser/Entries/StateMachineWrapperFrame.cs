@@ -15,7 +15,7 @@ public class StateMachineWrapperFrame<TValue, TStackFrame> : AsyncInfrastructure
     public StateMachineWrapperFrame(
         [CanBeNull] IStackFrame<TStackFrame> frame,
         [CanBeNull] AsyncStateMachineDecorator<TValue> stateMachine,
-        [CanBeNull] StateMachineMoveNextFrame<TValue, TStackFrame> moveNextFrame
+        [CanBeNull] StateMachineMoveNextFrame<TValue, TStackFrame> moveNextFrame = null
     ) : base(frame) {
         MoveNextFrame = moveNextFrame;
         StateMachine = stateMachine;

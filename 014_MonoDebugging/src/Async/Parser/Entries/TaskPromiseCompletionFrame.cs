@@ -25,7 +25,7 @@ namespace Mono.Debugging.Async.Parser.Entries
 		public TaskPromiseCompletionFrame
 			([CanBeNull]            IStackFrame<TStackFrame>  frame
 			,[CanBeNull]       TaskDecorator<TValue> task
-			,[CanBeNull] RunContinuationsFrame<TValue, TStackFrame>     runRunContinuationsFrame
+			,[CanBeNull] RunContinuationsFrame<TValue, TStackFrame>     runRunContinuationsFrame = null
 			) : base(frame)
 		{
 			RunContinuations = runRunContinuationsFrame;

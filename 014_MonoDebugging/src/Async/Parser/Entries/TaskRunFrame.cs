@@ -40,7 +40,7 @@ namespace Mono.Debugging.Async.Parser.Entries
 		/// System.Private.CoreLib.dll!System.Threading.Tasks.Task.Run(System.Action action, System.Threading.CancellationToken cancellationToken) Line 731
 		/// </code>
 		/// </summary>
-		public static TaskRunFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame)
+		public static TaskRunFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame = null)
 			=> new TaskRunFrame<TValue, TStackFrame>(frame, null);
 
 		/// <summary>

@@ -44,7 +44,7 @@ namespace Mono.Debugging.Async.Parser.Entries
 		/// Empty covers a ScheduleAndStart frame with no continuation found. Its Next is null, so
 		/// the chain ends here.
 		/// </summary>
-		public static TaskScheduleAndStartFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame)
+		public static TaskScheduleAndStartFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame = null)
 			=> new TaskScheduleAndStartFrame<TValue, TStackFrame>(frame, null);
 
 		/// <summary>

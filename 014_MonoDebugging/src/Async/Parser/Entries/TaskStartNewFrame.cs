@@ -50,7 +50,7 @@ public sealed class TaskStartNewFrame<TValue, TStackFrame> : AsyncInfrastructure
   /// <summary>
   /// No target, so Next returns null for a frame of this kind.
   /// </summary>
-  public static TaskStartNewFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame) =>
+  public static TaskStartNewFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame = null) =>
     new(frame, null);
 
   /// <summary>

@@ -27,7 +27,7 @@ public sealed class UnwrapFrame<TValue, TStackFrame> : AsyncInfrastructureFrame<
         visitor.Visit(this);
     }
 
-    public static UnwrapFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame)
+    public static UnwrapFrame<TValue, TStackFrame> Empty([CanBeNull] IStackFrame<TStackFrame> frame = null)
     {
         return new UnwrapFrame<TValue, TStackFrame>(frame, null);
     }

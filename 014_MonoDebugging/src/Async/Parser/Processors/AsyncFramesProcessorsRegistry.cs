@@ -263,7 +263,7 @@ namespace Mono.Debugging.Async.Parser.Processors
       // is not a state machine box, leaves stateMachine null. No exception is thrown in that case.
       AsyncStateMachineDecorator<TValue>? stateMachine = payload.StateMachine ??
                                       frame?
-                                        .TryGetThisReference()?
+                                        .TryGetThisReference<TValue, TStackFrame>()?
                                         .AsStateMachineBoxSafeNoThrow(context.Options)?
                                         .GetStateMachine();
       // Both the recursive step and the MoveNext step below share this one payload, so they see

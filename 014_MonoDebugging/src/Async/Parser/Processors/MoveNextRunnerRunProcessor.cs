@@ -65,7 +65,7 @@ internal sealed class MoveNextRunnerRunProcessor<TValue, TStackFrame>
 
     // Returns null when the frame has no this or it is not a move-next runner; the plan still
     // builds with a null state machine.
-    var @this = frame.TryGetThisReference();
+    var @this = frame.TryGetThisReference<TValue, TStackFrame>();
     if (@this == null)
     {
       return null;

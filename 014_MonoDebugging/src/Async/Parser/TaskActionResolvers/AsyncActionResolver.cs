@@ -53,7 +53,7 @@ namespace Mono.Debugging.Async.Parser.TaskActionResolvers {
             [NotNull] IReadOnlyList<IStackFrame<TStackFrame>> callStack) {
             // First tries to resolve the frame's own this object to the frame that will resume it,
             // searching only frames below this frame's index.
-            var thisReference = frame.TryGetThisReference();
+            var thisReference = frame.TryGetThisReference<TValue, TStackFrame>();
             if (thisReference != null) {
                 var frameAbove = this.FindFrame(classifier,
                                                 thisReference.AsObjectNoThrow(this.session.EvaluationOptions),

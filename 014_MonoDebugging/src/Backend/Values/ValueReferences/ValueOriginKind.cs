@@ -5,14 +5,14 @@ namespace Mono.Debugging.Backend.Values.ValueReferences
   {
     Other,
     This,
+    ThisArgument,
     Argument,
     LocalVariable,
-    Field,
     Property,
     ArrayElement,
     ExceptionObject,
-    ReturnValue,
     TypeVariable,
-    TypeVariableGroup
+    TypeVariableGroup,
+    GenericAdditionalValues
   }
 }

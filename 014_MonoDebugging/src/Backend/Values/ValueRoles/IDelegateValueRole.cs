@@ -11,7 +11,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
     int GetBoundedDelegatesCount([NotNull] IValueFetchOptions options);
 
     /// <summary>The single delegates a multicast delegate calls, in order.</summary>
-    [NotNull] IEnumerable<IObjectValueRole<TValue>> GetBoundedDelegates([NotNull] IValueFetchOptions options);
+    [NotNull] IEnumerable<IDelegateValueRole<TValue>> GetBoundedDelegates([NotNull] IValueFetchOptions options);
 
     /// <summary>The object the method is called on; null for a static method.</summary>
     [CanBeNull] IObjectValueRole<TValue> GetTarget([NotNull] IValueFetchOptions options);

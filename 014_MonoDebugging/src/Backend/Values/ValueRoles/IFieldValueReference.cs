@@ -17,4 +17,8 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
   {
     [NotNull] IMetadataPropertyLite Property { get; }
   }
+
+  public interface IPropertyValueReference<TValue> : IPropertyValueReference, IValueReference<TValue>
+  {
+  }
 }

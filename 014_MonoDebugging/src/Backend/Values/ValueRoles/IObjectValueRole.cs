@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Mono.Debugging.Backend.Values.ValueReferences;
@@ -9,27 +10,53 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
   /// <summary>A value that is an object (or a boxed struct) with fields, properties and methods.</summary>
   public interface IObjectValueRole : IValueRole
   {
+    /// <summary>The runtime type of the object.</summary>
+    [NotNull] IMetadataTypeLite Type { get; }
+
     /// <summary>The same object seen as an instance of its base type; null at System.Object.</summary>
     [CanBeNull] IObjectValueRole Base { get; }
 
-    /// <summary>An id of the object in the debuggee that stays the same while the object lives.</summary>
+    /// <summary>An id of the object in the debuggee that stays the same while the object lives; -1 when it cannot be read.</summary>
     long UniqueId { get; }
 
+    /// <summary>The instance fields this type declares.</summary>
     [NotNull] IEnumerable<IFieldValueReference> GetInstanceFieldReferences();
 
+    /// <summary>The instance properties this type declares.</summary>
     [NotNull] IEnumerable<IPropertyValueReference> GetInstancePropertyReferences();
+
+    /// <summary>The instance field of this type or a base type with the name; null when there is none, or an error when asked to throw.</summary>
+    [CanBeNull] IFieldValueReference GetInstanceFieldReference([NotNull] string name, bool throwIfAbsent = false);
+
+    /// <summary>The instance property of this type or a base type with the name; null when there is none, or an error when asked to throw.</summary>
+    [CanBeNull] IPropertyValueReference GetInstancePropertyReference([NotNull] string name, bool throwIfAbsent = false);
+
+    /// <summary>The result of calling the instance method the selector picks, with no arguments; null when there is none.</summary>
+    [CanBeNull] IValueReference GetInstanceMethodInvocationReference([NotNull] Func<IMetadataMethodLite, bool> selector);
   }
 
   public interface IObjectValueRole<TValue> : IObjectValueRole, IValueRole<TValue>
   {
     [CanBeNull] new IObjectValueRole<TValue> Base { get; }
 
-    /// <summary>The field of this type or a base type with the name; null when there is none.</summary>
-    [CanBeNull] IValueReference<TValue> GetInstanceFieldReference([NotNull] string name, bool searchInBaseTypes = true);
+    [NotNull] new IEnumerable<IFieldValueReference<TValue>> GetInstanceFieldReferences();
 
-    /// <summary>The property with the name; null when there is none, or an error when asked to throw.</summary>
-    [CanBeNull] IValueReference<TValue> GetInstancePropertyReference([NotNull] string name, bool throwIfAbsent = false);
+    [NotNull] IEnumerable<IFieldValueReference<TValue>> GetInstanceFieldReferences([NotNull] Func<IMetadataFieldLite, bool> filter);
 
-    TValue CallInstanceMethod([NotNull] IValueFetchOptions options, [NotNull] IMetadataMethodLite method, params TValue[] arguments);
+    [NotNull] new IEnumerable<IPropertyValueReference<TValue>> GetInstancePropertyReferences();
+
+    [NotNull] IEnumerable<IPropertyValueReference<TValue>> GetInstancePropertyReferences([NotNull] Func<IMetadataPropertyLite, bool> filter);
+
+    [CanBeNull] new IFieldValueReference<TValue> GetInstanceFieldReference([NotNull] string name, bool throwIfAbsent = false);
+
+    [CanBeNull] new IPropertyValueReference<TValue> GetInstancePropertyReference([NotNull] string name, bool throwIfAbsent = false);
+
+    [CanBeNull] new IValueReference<TValue> GetInstanceMethodInvocationReference([NotNull] Func<IMetadataMethodLite, bool> selector);
+
+    /// <summary>Calls the instance method on the object with the arguments and gives the result.</summary>
+    TValue CallInstanceMethod([NotNull] IValueFetchOptions options, [NotNull] IMetadataMethodLite method, [NotNull] params TValue[] arguments);
+
+    /// <summary>The number an enum value stands for, widened to long.</summary>
+    long GetEnumValueAsLong([NotNull] IValueFetchOptions options);
   }
 }

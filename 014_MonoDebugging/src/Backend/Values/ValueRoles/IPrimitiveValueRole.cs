@@ -1,13 +1,12 @@
 namespace Mono.Debugging.Backend.Values.ValueRoles
 {
   /// <summary>A value of a primitive type (bool, char, the numbers, IntPtr) read as a boxed CLR value.</summary>
-  public interface IPrimitiveValueRole<TValue> : IValueRole<TValue>
+  public interface IPrimitiveValueRole : IValueRole
   {
     object GetPrimitive();
   }
 
-  public interface IStringValueRole<TValue> : IValueRole<TValue>
+  public interface IPrimitiveValueRole<TValue> : IPrimitiveValueRole, IValueRole<TValue>
   {
-    string GetString();
   }
 }

@@ -10,14 +10,12 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
   {
     [NotNull] IValueReference ValueReference { get; }
 
-    /// <summary>The runtime type of the value.</summary>
-    [NotNull] IMetadataTypeLite Type { get; }
+    /// <summary>The runtime type of the value, made concrete in the debuggee.</summary>
+    [NotNull] IReifiedType ReifiedType { get; }
   }
 
   public interface IValueRole<TValue> : IValueRole
   {
     [NotNull] new IValueReference<TValue> ValueReference { get; }
-
-    [NotNull] IReifiedType<TValue> ReifiedType { get; }
   }
 }

@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using Mono.Debugging.Backend.Values.ValueReferences;
 using Mono.Debugging.Client.Values.Render;
+using TypeSystem;
 
 namespace Mono.Debugging.Backend.Values.ValueRoles
 {
@@ -8,6 +9,10 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
   public interface IValueRoleFactory<TValue>
   {
     [NotNull] IValueRole GetPrimaryRole([NotNull] IValueReference<TValue> reference, [NotNull] IValueFetchOptions options);
+
+    /// <summary>The object role of the value seen as an instance of the given type; boxing makes an object of a struct value first.</summary>
+    [NotNull] IObjectValueRole<TValue> CreateObjectRole([NotNull] IValueReference<TValue> reference, [NotNull] IReifiedType<TValue> type,
+      [NotNull] IValueFetchOptions creationOptions, bool boxing);
 
     /// <summary>False for a value the debuggee no longer holds (e.g. collected since it was read).</summary>
     bool IsValid(TValue value);

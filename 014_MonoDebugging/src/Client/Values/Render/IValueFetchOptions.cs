@@ -6,7 +6,7 @@ namespace Mono.Debugging.Client.Values.Render
   public interface IValueFetchOptions
   {
     bool AllowTargetInvoke { get; }
-    bool AllowFullInvokes { get; }
+    bool FullInvokesAllowed { get; }
     bool AllowInvokeWithCrossThreadDependency { get; }
     TimeSpan EvaluationTimeout { get; }
   }

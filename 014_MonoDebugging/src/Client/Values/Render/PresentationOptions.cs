@@ -12,7 +12,7 @@ namespace Mono.Debugging.Client.Values.Render
     public static IPresentationOptions Default { get; } = new EvaluationOptions();
 
     public bool AllowTargetInvoke { get; set; } = true;
-    public bool AllowFullInvokes { get; set; } = true;
+    public bool FullInvokesAllowed { get; set; } = true;
     public bool AllowInvokeWithCrossThreadDependency { get; set; }
     public TimeSpan EvaluationTimeout { get; set; } = TimeSpan.FromSeconds(5);
     public bool EllipsizeStrings { get; set; }
@@ -29,7 +29,7 @@ namespace Mono.Debugging.Client.Values.Render
     protected void CopyFrom(IValueFetchOptions source)
     {
       AllowTargetInvoke = source.AllowTargetInvoke;
-      AllowFullInvokes = source.AllowFullInvokes;
+      FullInvokesAllowed = source.FullInvokesAllowed;
       AllowInvokeWithCrossThreadDependency = source.AllowInvokeWithCrossThreadDependency;
       EvaluationTimeout = source.EvaluationTimeout;
       if (source is not IPresentationOptions presentation) return;

@@ -24,6 +24,10 @@ namespace Mono.Debugging.Client.Values.Render
     }
 
     /// <summary>Throws when the options do not let evaluation run code in the debuggee.</summary>
+    /// <summary>The same options with invokes that may run any code of the debuggee allowed (or not).</summary>
+    public static T AllowFullInvokes<T>(this T options, bool set = true) where T : IValueFetchOptions =>
+      options.WithOverridden(x => x.FullInvokesAllowed = set);
+
     public static void AssertTargetInvokeAllowed(this IValueFetchOptions options)
     {
       if (!options.AllowTargetInvoke)

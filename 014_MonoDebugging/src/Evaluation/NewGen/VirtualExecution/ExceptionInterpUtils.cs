@@ -27,7 +27,7 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
             return IsExceptionRelatedMethodInternal(method, true);
         }
 
-        public static bool IsBCLException(IMetadataTypeLite type)
+        public static bool IsBCLException(this IMetadataTypeLite type)
         {
             return IsBCLExceptionInternal(type, true);
         }

@@ -3,8 +3,9 @@ using System.Linq;
 using JetBrains.Annotations;
 using Mono.Debugging.Backend.CallStacks;
 using Mono.Debugging.Backend.CallStacks.Async;
+using Mono.Debugging.Client.CallStacks;
 
-namespace Mono.Debugging.Client.CallStacks
+namespace Mono.Debugging.Async.Graph
 {
   /// <summary>A thread's call stack as the async graph reads it: its physical frames and its async frames.</summary>
   public sealed class CallStack

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
+using Mono.Debugging.Client.Threads;
 using JetBrains.Annotations;
 
-namespace Mono.Debugging.Client.Threads
+namespace Mono.Debugging.Client
 {
   public interface IThreadsManager
   {

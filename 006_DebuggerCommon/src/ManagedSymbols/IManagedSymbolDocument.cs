@@ -1,0 +1,11 @@
+using JetBrains.Annotations;
+
+namespace Debugger.Common.ManagedSymbols
+{
+  /// <summary>A source document the symbols of a module refer to.</summary>
+  public interface IManagedSymbolDocument
+  {
+    /// <summary>The document's path or URL as the symbols record it.</summary>
+    [NotNull] string Url { get; }
+  }
+}

@@ -1,0 +1,19 @@
+using System;
+using Mono.Debugging.Client.Values.Render;
+
+namespace Mono.Debugging.Client.DebuggerOptions
+{
+  public static class EvaluationOptionsEx
+  {
+    /// <summary>A copy of the options with the change made to it.</summary>
+    public static IEvaluationOptions CloneWith(this IEvaluationOptions options, Action<EvaluationOptions> change) => options.WithOverridden(change);
+
+    /// <summary>A copy of the options, as evaluation options, with the change made to it.</summary>
+    public static EvaluationOptions MutableCloneWith(this IValueFetchOptions options, Action<EvaluationOptions> change)
+    {
+      var copy = EvaluationOptions.CopyOf(options);
+      change(copy);
+      return copy;
+    }
+  }
+}

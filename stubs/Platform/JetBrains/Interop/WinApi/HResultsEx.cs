@@ -1,0 +1,17 @@
+// Stand-in for the vendor platform's HResults helpers: the text shown for a result code.
+using System;
+using System.Text;
+
+namespace JetBrains.Interop.WinApi
+{
+  public static class HResultsEx
+  {
+    /// <summary>Writes the code's name when it has one, and the code in hex.</summary>
+    public static void GetDisplayTextForHr(this HResults hr, StringBuilder builder)
+    {
+      if (Enum.IsDefined(typeof(HResults), hr))
+        builder.Append(hr).Append(' ');
+      builder.Append("0x").Append(((uint)hr).ToString("X8"));
+    }
+  }
+}

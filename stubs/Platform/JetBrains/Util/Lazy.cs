@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's Lazy helper: makes a System.Lazy from a factory.
+using System;
+
+namespace JetBrains.Util
+{
+  public static class Lazy
+  {
+    public static Lazy<T> Of<T>(Func<T> factory, bool isThreadSafe = true) => new(factory, isThreadSafe);
+  }
+}
