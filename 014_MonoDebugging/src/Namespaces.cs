@@ -31,3 +31,5 @@ namespace Mono.Debugging.Backend.EvaluateData { }
 namespace Mono.Debugging.Soft { }
 namespace Mono.Debugging.Soft.Interpreter { }
 namespace JetBrains.Debugger.Model.Plugins.Mono { }
+namespace JetBrains.Core.Actions { }
+namespace Mono.Debugging.Commons.Exceptions { }

@@ -43,17 +43,29 @@ namespace Mono.Debugging.Client
       {
         var attribute = type.GetCustomAttribute<DebuggerSessionComponentAttribute>();
         if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && attribute.DebuggerType != debuggerType) continue;
+        // Injected properties are set once the whole resolution is done, so dependencies may form
+        // cycles; a component is initialized after its own properties are set.
+        // An open generic component is registered as the open generic interfaces it implements
+        // with its own type parameters; the others cannot be bound.
         if (type.IsGenericTypeDefinition)
-          builder.RegisterGeneric(type).AsSelf().AsImplementedInterfaces().SingleInstance()
-            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true);
+          builder.RegisterGeneric(type).AsSelf().As(GetOpenGenericServices(type)).SingleInstance()
+            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
+            .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
         else
           builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance()
-            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true);
+            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
+            .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
       }
 
       registerRuntimeParts?.Invoke(builder);
       myContainer = builder.Build();
     }
+
+    private static Type[] GetOpenGenericServices(Type type) =>
+      type.GetInterfaces()
+        .Where(x => x.IsGenericType && x.GetGenericArguments().All(argument => argument.IsGenericParameter && argument.DeclaringType == type))
+        .Select(x => x.GetGenericTypeDefinition())
+        .ToArray();
 
     private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
     {
@@ -75,17 +87,9 @@ namespace Mono.Debugging.Client
 
     [NotNull] protected ILogger Logger { get; }
 
-    /// <summary>The session's component of the given type, created with its dependencies and initialized on first request.</summary>
+    /// <summary>The session's component of the given type, created with its dependencies on first request.</summary>
     [NotNull]
-    public T GetComponent<T>() where T : class
-    {
-      var component = myContainer.Resolve<T>();
-      if (component is IInitializable initializable && myInitialized.Add(component))
-        initializable.Initialize();
-      return component;
-    }
-
-    private readonly HashSet<object> myInitialized = new(ReferenceEqualityComparer.Instance);
+    public T GetComponent<T>() where T : class => myContainer.Resolve<T>();
 
     public DebuggerSessionOptions Options { get; }
 

@@ -23,5 +23,8 @@ namespace Threading
     bool IsMainThread();
 
     void InvokeOrQueue(string description, Action action, QueuedDebuggerTaskType type);
+
+    /// <summary>Wakes the main thread so a pump checks its stop condition again.</summary>
+    void ForcePumperThreadCheckCondition();
   }
 }

@@ -11,6 +11,13 @@ namespace JetBrains.Util
     /// <summary>The sequence with the item appended.</summary>
     public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, T item) => Enumerable.Concat(source, new[] { item });
 
+    /// <summary>Removes each of the items from the collection.</summary>
+    public static void RemoveRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+    {
+      foreach (var item in items.ToList())
+        collection.Remove(item);
+    }
+
     public static IReadOnlyList<T> ToIReadOnlyList<T>(this IEnumerable<T> source) => source.ToList();
   }
 }

@@ -8,5 +8,8 @@ namespace JetBrains.Metadata.Reader.API
 
     /// <summary>Generic arguments, the declaring types' ones first; empty for a non-generic type.</summary>
     IMetadataType[] Arguments { get; }
+
+    /// <summary>Whether the type's definition was found in an assembly.</summary>
+    bool IsResolved => Type.IsResolved;
   }
 }
