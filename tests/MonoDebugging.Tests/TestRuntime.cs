@@ -50,11 +50,11 @@ public sealed class TestSession : DebuggerSession<TestValue>
   {
   }
 
-  public override ITypeUniverse TypeUniverse => GetComponent<ITypeUniverse>();
+  public override ITypeUniverse TypeUniverse => GetComponent<TestTypeUniverse>();
 
   private sealed class AssembliesProvider : IInjectableAssembliesProvider
   {
-    public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly };
+    public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly, typeof(TestSession).Assembly };
   }
 }
 

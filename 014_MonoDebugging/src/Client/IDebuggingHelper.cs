@@ -18,6 +18,9 @@ namespace Mono.Debugging.Client
     /// <summary>The type object of an array of the type the type object stands for.</summary>
     [NotNull] TValue MakeArrayType([NotNull] IStackFrame frame, [NotNull] TValue elementTypeObject);
 
+    /// <summary>Loads the assembly (with its symbols, when given) into the frame's app domain; the debuggee's Assembly object of it.</summary>
+    [NotNull] TValue LoadAssembly([NotNull] IStackFrame frame, [NotNull] byte[] assembly, [CanBeNull] byte[] symbols);
+
     /// <summary>The debugger's helper type, loaded into the frame's app domain when it is not yet.</summary>
     [NotNull] IReifiedType<TValue> GetHelperType([NotNull] IStackFrame frame, [NotNull] IValueFetchOptions options);
   }

@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 using JetBrains.Util;
 using Mono.Debugging.Client;
@@ -24,6 +25,15 @@ namespace Mono.Debugging.Evaluation
         /// A plain message is shown with the Exception flags and the Error string kind.
         /// </summary>
         public EvaluatorException(string message) : this(message, null)
+        {
+        }
+
+        /// <summary>
+        /// The message is the format with the arguments put in; a single array argument holds the
+        /// arguments.
+        /// </summary>
+        public EvaluatorException(string format, object arg0, params object[] args)
+            : this(string.Format(format, arg0 is object[] array && args.Length == 0 ? array : new[] { arg0 }.Concat(args).ToArray()), (Exception)null)
         {
         }
 

@@ -32,6 +32,9 @@ namespace Mono.Debugging.MetadataLite.API
     bool IsGenericParameter { get; }
     bool IsCorLibType { get; }
     bool IsValueType { get; }
+
+    /// <summary>An enum type: one whose base type is System.Enum.</summary>
+    bool IsEnum { get; }
     bool IsInterface { get; }
     bool IsArray { get; }
     bool IsPointer { get; }

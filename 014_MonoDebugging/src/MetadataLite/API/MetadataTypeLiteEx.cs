@@ -15,9 +15,6 @@ namespace Mono.Debugging.MetadataLite.API
     public static bool IsNullable([NotNull] this IMetadataTypeLite type) =>
       type.IsConstructedGenericType && type.IsCorLibType && type.Is("System.Nullable`1");
 
-    public static bool IsEnum([NotNull] this IMetadataTypeLite type) =>
-      type.GetBaseType()?.FullName == "System.Enum";
-
     public static bool IsString([NotNull] this IMetadataTypeLite type) => type.FullName == "System.String";
 
     public static bool IsGeneratedType([NotNull] this IMetadataTypeLite type) =>

@@ -15,7 +15,7 @@ namespace Mono.Debugging.MetadataLite.API
       if (type.IsByRef) return VisitByRef(type.ElementType);
       if (type.IsGenericParameter) return VisitOther(type);
       if (type.IsNullable()) return VisitNullable(type, type.GenericArguments[0]);
-      if (type.IsEnum()) return VisitEnum(type);
+      if (type.IsEnum) return VisitEnum(type);
       return VisitClass(type, type.GenericArguments);
     }
 

@@ -62,6 +62,8 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public bool IsCorLibType => TypeInfo?.Assembly is { } assembly &&
                                 ReferenceEquals(assembly.GetTypeInfoFromQualifiedName("System.Object", true)?.Assembly, assembly);
 
+    public bool IsEnum => GetBaseType()?.FullName == "System.Enum";
+
     public bool IsValueType
     {
       get

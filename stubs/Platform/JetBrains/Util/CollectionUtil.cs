@@ -8,6 +8,11 @@ namespace JetBrains.Util
   {
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    public static bool IsNullOrEmpty<T>(this ICollection<T> source) => source == null || source.Count == 0;
+
+    /// <summary>Whether the sequence has exactly one item.</summary>
+    public static bool IsSingle<T>(this IEnumerable<T> source) => source.Take(2).Count() == 1;
+
     /// <summary>The sequence with the item appended.</summary>
     public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, T item) => Enumerable.Concat(source, new[] { item });
 

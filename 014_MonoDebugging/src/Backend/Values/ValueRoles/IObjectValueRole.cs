@@ -25,11 +25,14 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
     /// <summary>The instance properties this type declares.</summary>
     [NotNull] IEnumerable<IPropertyValueReference> GetInstancePropertyReferences();
 
-    /// <summary>The instance field of this type or a base type with the name; null when there is none, or an error when asked to throw.</summary>
-    [CanBeNull] IFieldValueReference GetInstanceFieldReference([NotNull] string name, bool throwIfAbsent = false);
+    /// <summary>
+    /// The instance field with the name, of this type or, when asked, of a base type; null when
+    /// there is none, or an error when asked to throw (which also looks in the base types).
+    /// </summary>
+    [CanBeNull] IFieldValueReference GetInstanceFieldReference([NotNull] string name, bool searchInBaseTypes = false, bool throwIfAbsent = false);
 
-    /// <summary>The instance property of this type or a base type with the name; null when there is none, or an error when asked to throw.</summary>
-    [CanBeNull] IPropertyValueReference GetInstancePropertyReference([NotNull] string name, bool throwIfAbsent = false);
+    /// <summary>The instance property with the name, looked up as <see cref="GetInstanceFieldReference"/> looks up a field.</summary>
+    [CanBeNull] IPropertyValueReference GetInstancePropertyReference([NotNull] string name, bool searchInBaseTypes = false, bool throwIfAbsent = false);
 
     /// <summary>The result of calling the instance method the selector picks, with no arguments; null when there is none.</summary>
     [CanBeNull] IValueReference GetInstanceMethodInvocationReference([NotNull] Func<IMetadataMethodLite, bool> selector);
@@ -47,9 +50,9 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
 
     [NotNull] IEnumerable<IPropertyValueReference<TValue>> GetInstancePropertyReferences([NotNull] Func<IMetadataPropertyLite, bool> filter);
 
-    [CanBeNull] new IFieldValueReference<TValue> GetInstanceFieldReference([NotNull] string name, bool throwIfAbsent = false);
+    [CanBeNull] new IFieldValueReference<TValue> GetInstanceFieldReference([NotNull] string name, bool searchInBaseTypes = false, bool throwIfAbsent = false);
 
-    [CanBeNull] new IPropertyValueReference<TValue> GetInstancePropertyReference([NotNull] string name, bool throwIfAbsent = false);
+    [CanBeNull] new IPropertyValueReference<TValue> GetInstancePropertyReference([NotNull] string name, bool searchInBaseTypes = false, bool throwIfAbsent = false);
 
     [CanBeNull] new IValueReference<TValue> GetInstanceMethodInvocationReference([NotNull] Func<IMetadataMethodLite, bool> selector);
 

@@ -70,25 +70,27 @@ namespace Mono.Debugging.Commons.Values.ValueRoles
         .Where(property => !property.IsStatic && property.Getter != null && filter(property))
         .Select(property => (IPropertyValueReference<TValue>)new InstancePropertyValueReference<TValue>(this, property, RoleFactory));
 
-    public IFieldValueReference<TValue> GetInstanceFieldReference(string name, bool throwIfAbsent = false)
+    public IFieldValueReference<TValue> GetInstanceFieldReference(string name, bool searchInBaseTypes = false, bool throwIfAbsent = false)
     {
-      for (IObjectValueRole<TValue> role = this; role != null; role = role.Base)
+      for (IObjectValueRole<TValue> role = this; role != null; role = searchInBaseTypes || throwIfAbsent ? role.Base : null)
         if (role.GetInstanceFieldReferences(field => field.Name == name).FirstOrDefault() is { } field)
           return field;
       return throwIfAbsent ? throw ValueErrors.ValueError($"There is no field '{name}' on {Type.FullName}") : null;
     }
 
-    IFieldValueReference IObjectValueRole.GetInstanceFieldReference(string name, bool throwIfAbsent) => GetInstanceFieldReference(name, throwIfAbsent);
+    IFieldValueReference IObjectValueRole.GetInstanceFieldReference(string name, bool searchInBaseTypes, bool throwIfAbsent) =>
+      GetInstanceFieldReference(name, searchInBaseTypes, throwIfAbsent);
 
-    public IPropertyValueReference<TValue> GetInstancePropertyReference(string name, bool throwIfAbsent = false)
+    public IPropertyValueReference<TValue> GetInstancePropertyReference(string name, bool searchInBaseTypes = false, bool throwIfAbsent = false)
     {
-      for (IObjectValueRole<TValue> role = this; role != null; role = role.Base)
+      for (IObjectValueRole<TValue> role = this; role != null; role = searchInBaseTypes || throwIfAbsent ? role.Base : null)
         if (role.GetInstancePropertyReferences(property => property.Name == name).FirstOrDefault() is { } property)
           return property;
       return throwIfAbsent ? throw ValueErrors.ValueError($"There is no property '{name}' on {Type.FullName}") : null;
     }
 
-    IPropertyValueReference IObjectValueRole.GetInstancePropertyReference(string name, bool throwIfAbsent) => GetInstancePropertyReference(name, throwIfAbsent);
+    IPropertyValueReference IObjectValueRole.GetInstancePropertyReference(string name, bool searchInBaseTypes, bool throwIfAbsent) =>
+      GetInstancePropertyReference(name, searchInBaseTypes, throwIfAbsent);
 
     public IValueReference<TValue> GetInstanceMethodInvocationReference(Func<IMetadataMethodLite, bool> selector)
     {
@@ -106,7 +108,7 @@ namespace Mono.Debugging.Commons.Values.ValueRoles
 
     /// <summary>The number an enum value holds in its <c>value__</c> field, widened to long.</summary>
     public long GetEnumValueAsLong(IValueFetchOptions options) =>
-      Convert.ToInt64(GetInstanceFieldReference("value__", true).AsPrimitive(options).GetPrimitive());
+      Convert.ToInt64(GetInstanceFieldReference("value__", throwIfAbsent: true).AsPrimitive(options).GetPrimitive());
 
     public override string ToString() => $"{Type.FullName} ({UniqueId})";
   }

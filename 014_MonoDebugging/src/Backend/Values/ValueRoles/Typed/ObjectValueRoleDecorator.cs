@@ -37,7 +37,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles.Typed
     protected IFieldValueReference<TValue> TryGetField([NotNull] params string[] names)
     {
       foreach (var name in names)
-        if (Role.GetInstanceFieldReference(name) is { } field)
+        if (Role.GetInstanceFieldReference(name, true) is { } field)
           return field;
       return null;
     }
@@ -69,10 +69,10 @@ namespace Mono.Debugging.Backend.Values.ValueRoles.Typed
     public IEnumerable<IPropertyValueReference<TValue>> GetInstancePropertyReferences() => Role.GetInstancePropertyReferences();
     IEnumerable<IPropertyValueReference> IObjectValueRole.GetInstancePropertyReferences() => Role.GetInstancePropertyReferences();
     public IEnumerable<IPropertyValueReference<TValue>> GetInstancePropertyReferences(Func<IMetadataPropertyLite, bool> filter) => Role.GetInstancePropertyReferences(filter);
-    public IFieldValueReference<TValue> GetInstanceFieldReference(string name, bool throwIfAbsent = false) => Role.GetInstanceFieldReference(name, throwIfAbsent);
-    IFieldValueReference IObjectValueRole.GetInstanceFieldReference(string name, bool throwIfAbsent) => Role.GetInstanceFieldReference(name, throwIfAbsent);
-    public IPropertyValueReference<TValue> GetInstancePropertyReference(string name, bool throwIfAbsent = false) => Role.GetInstancePropertyReference(name, throwIfAbsent);
-    IPropertyValueReference IObjectValueRole.GetInstancePropertyReference(string name, bool throwIfAbsent) => Role.GetInstancePropertyReference(name, throwIfAbsent);
+    public IFieldValueReference<TValue> GetInstanceFieldReference(string name, bool searchInBaseTypes = false, bool throwIfAbsent = false) => Role.GetInstanceFieldReference(name, searchInBaseTypes, throwIfAbsent);
+    IFieldValueReference IObjectValueRole.GetInstanceFieldReference(string name, bool searchInBaseTypes, bool throwIfAbsent) => Role.GetInstanceFieldReference(name, searchInBaseTypes, throwIfAbsent);
+    public IPropertyValueReference<TValue> GetInstancePropertyReference(string name, bool searchInBaseTypes = false, bool throwIfAbsent = false) => Role.GetInstancePropertyReference(name, searchInBaseTypes, throwIfAbsent);
+    IPropertyValueReference IObjectValueRole.GetInstancePropertyReference(string name, bool searchInBaseTypes, bool throwIfAbsent) => Role.GetInstancePropertyReference(name, searchInBaseTypes, throwIfAbsent);
     public IValueReference<TValue> GetInstanceMethodInvocationReference(Func<IMetadataMethodLite, bool> selector) => Role.GetInstanceMethodInvocationReference(selector);
     IValueReference IObjectValueRole.GetInstanceMethodInvocationReference(Func<IMetadataMethodLite, bool> selector) => Role.GetInstanceMethodInvocationReference(selector);
     public TValue CallInstanceMethod(IValueFetchOptions options, IMetadataMethodLite method, params TValue[] arguments) => Role.CallInstanceMethod(options, method, arguments);

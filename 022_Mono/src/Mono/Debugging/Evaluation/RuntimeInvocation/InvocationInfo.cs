@@ -6,6 +6,14 @@ namespace Mono.Debugging.Evaluation.RuntimeInvocation
 {
 	public class InvocationInfo<TValue> where TValue : class
 	{
+		public InvocationInfo(IResolutionResult resolutionResult, [CanBeNull] TValue @this, IReadOnlyList<TValue> arguments)
+		{
+			ResolutionResult = resolutionResult;
+			This = @this;
+			Arguments = arguments;
+			ParamsInvocation = resolutionResult.ParamsInvocation;
+		}
+
 		public IResolutionResult ResolutionResult { get; }
 
 		/// <summary>

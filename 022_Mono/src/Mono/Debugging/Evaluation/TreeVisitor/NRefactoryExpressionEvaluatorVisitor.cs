@@ -1132,7 +1132,7 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
 
       // Void methods return no value, so a void role stands in and callers always get a
       // RoleResult.
-      return myContext.CreateRoleResult(new VoidValueRole(
+      return myContext.CreateRoleResult(new VoidValueRole<TValue>(
         myContext.Facade.KnownTypes.ForDomain(myContext.StackFrame.GetAppDomainId()).Void.ReifiedType));
     }
 

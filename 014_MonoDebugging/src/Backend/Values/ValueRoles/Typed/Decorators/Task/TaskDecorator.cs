@@ -47,7 +47,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Task
     public TaskDecorator<TValue> GetParent()
     {
       var contingentProperties = GetObjectField("m_contingentProperties");
-      var parent = contingentProperties?.GetInstanceFieldReference("m_parent");
+      var parent = contingentProperties?.GetInstanceFieldReference("m_parent", true);
       return parent == null || parent.IsNull(Options) ? null : parent.AsObjectSafe(Options) as TaskDecorator<TValue>;
     }
   }

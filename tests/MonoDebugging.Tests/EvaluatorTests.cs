@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Mono.Debugging.Backend.Values;
+using Mono.Debugging.Evaluation;
+using Xunit;
+
+public class EvaluatorTests
+{
+  // C# expressions typed in a paused frame are evaluated against the frame's values: its locals,
+  // their fields and properties, literals, operators with C#'s numeric promotion, string
+  // concatenation, conditions and compound assignment, which writes the local back.
+  [Fact]
+  public void EvaluatesCSharpExpressionsAgainstTheFramesValues()
+  {
+    using var session = new TestSession(_ => { });
+    var method = TestMethods.Get(nameof(EvaluatorTests), nameof(EvaluatesCSharpExpressionsAgainstTheFramesValues));
+    var count = new StrongBox<object>(3);
+    session.GetComponent<TestDebuggee>().Locals[method] = new Dictionary<string, StrongBox<object>>
+    {
+      ["count"] = count,
+      ["order"] = new(new EvaluatedOrder())
+    };
+    var frame = session.GetComponent<TestThreadsManager>().Start(method).CallStack.TopFrame;
+    var options = session.EvaluationOptions;
+    object Evaluate(string expression) => ((IValue<TestValue>)frame.EvaluateExpression(expression, options)).ValueReference.GetValue(options).Value;
+
+    Assert.Equal(7, Evaluate("count * 2 + 1"));
+    Assert.Equal(300, Evaluate("(byte)200 + (byte)100"));
+    Assert.Equal("Widget: 5", Evaluate("order.Name + \": \" + order.Price"));
+    Assert.Equal(10, Evaluate("order.Total"));
+    Assert.Equal(true, Evaluate("order.Price > count && !(count == 4)"));
+    Assert.Equal(5, Evaluate("order.Price > count ? order.Price : count"));
+    Assert.Equal(7, Evaluate("count += 4"));
+    Assert.Equal(7, count.Value);
+
+    Assert.Contains("'missing' does not exist", Assert.Throws<EvaluatorException>(() => Evaluate("missing + 1")).Message);
+  }
+}
+
+public class EvaluatedOrder
+{
+  public string Name = "Widget";
+  public int Price = 5;
+  public int Quantity = 2;
+  public int Total => Price * Quantity;
+}
