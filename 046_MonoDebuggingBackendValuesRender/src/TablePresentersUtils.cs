@@ -295,14 +295,14 @@ namespace Mono.Debugging.Backend.Values.Render.TablePresenters
 
                     IValueReference<TValue> exactFieldReference = fieldReferenceToken;
                     var fallbackFieldReference = fieldReferenceDeclaringType;
-                    var valueRef = exactFieldReference ?? fallbackFieldReference;
-                    if (valueRef == null)
+                    var fieldRef = exactFieldReference ?? fallbackFieldReference;
+                    if (fieldRef == null)
                     {
                         throw new InvalidOperationException(
                             $"Can't find a \"{memberLite.Name}\" field on {objectValueRole.Type}");
                     }
 
-                    results.Add(valueRef);
+                    results.Add(fieldRef);
                     continue;
                 }
 

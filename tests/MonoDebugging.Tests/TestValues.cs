@@ -41,7 +41,10 @@ public static class TestTypes
   public static Type ToClrType(IMetadataTypeLite type) =>
     typeof(object).Assembly.GetType(type.FullName) ?? typeof(TestTypes).Assembly.GetType(type.FullName);
 
-  public static IMetadataTypeLite ToLite(Type type) => TestMethods.Type(type.FullName);
+  public static IMetadataTypeLite ToLite(Type type) =>
+    type.IsConstructedGenericType
+      ? ToLite(type.GetGenericTypeDefinition()).MakeGenericType(type.GetGenericArguments().Select(ToLite).ToArray())
+      : TestMethods.Type(type.FullName);
 }
 
 [DebuggerSessionComponent]
@@ -92,6 +95,7 @@ public sealed class TestTypeUniverse : ITypeUniverse
     public IEnumerable<IMetadataFieldLite> GetFields() => Array.Empty<IMetadataFieldLite>();
     public IEnumerable<IMetadataPropertyLite> GetProperties() => Array.Empty<IMetadataPropertyLite>();
     public bool HasCustomAttribute(string attributeFullName) => false;
+    public IMetadataCustomAttributeLite[] CustomAttributes => Array.Empty<IMetadataCustomAttributeLite>();
     public bool Equals(IMetadataTypeLite other) => other?.FullName == FullName;
   }
 

@@ -7,5 +7,9 @@ namespace Mono.Debugging.MetadataLite.API
     [NotNull] IMetadataTypeLite Type { get; }
 
     bool IsLiteral { get; }
+
+    uint MetadataToken { get; }
+
+    bool IsPublic { get; }
   }
 }

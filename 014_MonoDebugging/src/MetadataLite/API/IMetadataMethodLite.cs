@@ -20,10 +20,9 @@ namespace Mono.Debugging.MetadataLite.API
 
     uint MetadataToken { get; }
 
-    /// <summary>The type that declares the method; the same as OwnerType.</summary>
-    [NotNull] IMetadataTypeLite DeclaringType => OwnerType;
+    bool IsPublic { get; }
 
-    [NotNull] IMetadataCustomAttributeLite[] CustomAttributes { get; }
+    /// <summary>The type that declares the method; the same as OwnerType.</summary>
 
     bool HasCustomAttribute([NotNull] string attributeFullName);
 

@@ -9,5 +9,10 @@ namespace Mono.Debugging.MetadataLite.API
     [CanBeNull] IMetadataMethodLite Getter { get; }
 
     [CanBeNull] IMetadataMethodLite Setter { get; }
+
+    /// <summary>The property's type with the generic arguments of its owner type put in.</summary>
+    [NotNull] IMetadataTypeLite SubstitutedType => Type;
+
+    uint MetadataToken { get; }
   }
 }

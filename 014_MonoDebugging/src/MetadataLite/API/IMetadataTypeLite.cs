@@ -61,5 +61,8 @@ namespace Mono.Debugging.MetadataLite.API
     [NotNull] IEnumerable<IMetadataPropertyLite> GetProperties();
 
     bool HasCustomAttribute([NotNull] string attributeFullName);
+
+    /// <summary>The custom attributes put on the type itself.</summary>
+    [NotNull] IMetadataCustomAttributeLite[] CustomAttributes { get; }
   }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.Metadata.Reader.API;
 using Mono.Debugging.MetadataLite.API;
@@ -20,6 +21,9 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public bool IsStatic => Field.IsStatic;
     public bool IsLiteral => Field.IsLiteral;
     public IMetadataTypeLite Type => new JetMetadataTypeLite(Field.Type.SubstituteGenericArguments(myOwner.Substitution));
+    public uint MetadataToken => Field.Token.Value;
+    public bool IsPublic => Field.IsPublic;
+    public IMetadataCustomAttributeLite[] CustomAttributes => Field.CustomAttributes.Select(x => x.ToLite()).ToArray();
     public override string ToString() => Name;
   }
 }

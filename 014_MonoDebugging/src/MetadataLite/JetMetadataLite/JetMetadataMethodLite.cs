@@ -40,6 +40,7 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public bool IsVirtual => Method.IsVirtual;
     public bool IsAbstract => Method.IsAbstract;
     public uint MetadataToken => Method.Token.Value;
+    public bool IsPublic => Method.IsPublic;
 
     public IMetadataParameterLite[] Parameters =>
       Method.Parameters.Select(x => (IMetadataParameterLite)new JetMetadataParameterLite(x.Name, new JetMetadataTypeLite(Substitute(x.Type)))).ToArray();

@@ -1,3 +1,4 @@
+using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.Metadata.Reader.API;
 using Mono.Debugging.MetadataLite.API;
@@ -21,6 +22,8 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public IMetadataTypeLite Type => new JetMetadataTypeLite(Property.Type.SubstituteGenericArguments(myOwner.Substitution));
     public IMetadataMethodLite Getter => Property.Getter == null ? null : new JetMetadataMethodLite(Property.Getter, myOwner);
     public IMetadataMethodLite Setter => Property.Setter == null ? null : new JetMetadataMethodLite(Property.Setter, myOwner);
+    public uint MetadataToken => Property.Token.Value;
+    public IMetadataCustomAttributeLite[] CustomAttributes => Property.CustomAttributes.Select(x => x.ToLite()).ToArray();
     public override string ToString() => Name;
   }
 }

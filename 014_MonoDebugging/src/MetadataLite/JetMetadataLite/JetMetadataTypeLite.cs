@@ -116,6 +116,9 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
 
     public bool HasCustomAttribute(string attributeFullName) => TypeInfo?.HasCustomAttribute(attributeFullName) == true;
 
+    public IMetadataCustomAttributeLite[] CustomAttributes =>
+      TypeInfo?.CustomAttributes.Select(x => x.ToLite()).ToArray() ?? System.Array.Empty<IMetadataCustomAttributeLite>();
+
     public bool Equals(IMetadataTypeLite other) =>
       other is JetMetadataTypeLite jet && jet.MetadataType.FullName == MetadataType.FullName &&
       Equals(jet.TypeInfo?.Assembly?.AssemblyName, TypeInfo?.Assembly?.AssemblyName);

@@ -29,6 +29,20 @@ namespace JetBrains.Util
       }
     }
 
+    /// <summary>Runs the function; an exception it throws is logged as an error of the algorithm and gives the default value.</summary>
+    public static T CatchAsAlgorithmError<T>(this ILogger logger, Func<T> action)
+    {
+      try
+      {
+        return action();
+      }
+      catch (Exception e)
+      {
+        logger.Error(e);
+        return default;
+      }
+    }
+
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
   }
 }

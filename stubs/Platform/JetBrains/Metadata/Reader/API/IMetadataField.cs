@@ -11,6 +11,8 @@ namespace JetBrains.Metadata.Reader.API
 
     bool IsInitOnly { get; }
 
+    bool IsPublic { get; }
+
     /// <summary>The value of a constant field, else null.</summary>
     object ConstantValue { get; }
   }

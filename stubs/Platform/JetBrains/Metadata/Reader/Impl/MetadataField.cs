@@ -30,6 +30,7 @@ namespace JetBrains.Metadata.Reader.Impl
     public bool IsStatic => (myDefinition.Attributes & FieldAttributes.Static) != 0;
     public bool IsLiteral => (myDefinition.Attributes & FieldAttributes.Literal) != 0;
     public bool IsInitOnly => (myDefinition.Attributes & FieldAttributes.InitOnly) != 0;
+    public bool IsPublic => (myDefinition.Attributes & FieldAttributes.FieldAccessMask) == FieldAttributes.Public;
 
     public object ConstantValue
     {
