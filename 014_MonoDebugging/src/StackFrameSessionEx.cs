@@ -33,6 +33,11 @@ namespace Mono.Debugging
     [CanBeNull]
     public static IReifiedType GetContainingReifiedType([NotNull] this IStackFrame frame) => ((IStackFrameInternal)frame).PhysicalAdapter.ContainingType;
 
+    /// <summary>The method the frame runs; null for a frame without one (a native frame).</summary>
+    [CanBeNull]
+    public static Mono.Debugging.MetadataLite.API.IMetadataMethodLite GetMetadataMethodLite([NotNull] this IStackFrame frame) =>
+      ((IStackFrameInternal)frame).PhysicalAdapter.Method;
+
     /// <summary>The frame's session, as a session of the runtime whose values are of the given type.</summary>
     [NotNull]
     public static IDebuggerSessionInternal<TValue> GetSessionInternal<TValue>([NotNull] this IStackFrame frame) where TValue : class =>

@@ -166,6 +166,7 @@ public sealed class TestThreadShimsFactory : IThreadShimsFactory<TestThread>
 
     public long GetId() => myThread.Thread.Id;
     public string GetName() => "Test thread " + myThread.Thread.Id;
+    public System.Threading.ThreadState GetState() => System.Threading.ThreadState.Running;
     public IValueReference GetActiveExceptionReference() => null;
     public IReadOnlyList<IMetadataMethodLite> EnumerateFrames() => myThread.Thread.Frames;
     public IMetadataMethodLite GetTopFrame() => myThread.Thread.Frames.FirstOrDefault();

@@ -1,4 +1,5 @@
 using JetBrains.Annotations;
+using JetBrains.Metadata.Debug;
 
 namespace Debugger.Common.ManagedSymbols
 {
@@ -7,5 +8,8 @@ namespace Debugger.Common.ManagedSymbols
   {
     /// <summary>The document's path or URL as the symbols record it.</summary>
     [NotNull] string Url { get; }
+
+    /// <summary>Where the document's debug data was read from.</summary>
+    DebugDataOrigin Origin { get; }
   }
 }

@@ -10,6 +10,9 @@ namespace Mono.Debugging.Backend.Threads
 
     [CanBeNull] string GetName();
 
+    /// <summary>The state the runtime keeps for the thread (running, waiting, stopped, ...).</summary>
+    System.Threading.ThreadState GetState();
+
     [CanBeNull] IValueReference GetActiveExceptionReference();
   }
 

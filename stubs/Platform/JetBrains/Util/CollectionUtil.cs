@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's CollectionUtil: collection helpers.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -22,6 +23,17 @@ namespace JetBrains.Util
       foreach (var item in items.ToList())
         collection.Remove(item);
     }
+
+    /// <summary>Adds the items to the collection.</summary>
+    public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+    {
+      foreach (var item in items)
+        collection.Add(item);
+    }
+
+    /// <summary>The selected values that are not null.</summary>
+    public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : class =>
+      source.Select(selector).Where(item => item != null);
 
     public static IReadOnlyList<T> ToIReadOnlyList<T>(this IEnumerable<T> source) => source.ToList();
   }

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
+using JetBrains.Util;
+using Mono.Debugging.Client;
+using Mono.Debugging.Client.Values.DelegateSubscribers;
 using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.MetadataLite.API;
 
@@ -17,5 +20,8 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
     [CanBeNull] IObjectValueRole<TValue> GetTarget([NotNull] IValueFetchOptions options);
 
     [CanBeNull] IMetadataMethodLite GetMethodPropertyAsMetadata([NotNull] IValueFetchOptions options);
+
+    /// <summary>Where the delegate's method is written, read from its module's symbols; null when they do not tell.</summary>
+    [CanBeNull] DelegateSourceInfo GetDelegateMethodSymbolsInfo([NotNull] IValueFetchOptions options, [NotNull] IDebuggerSession session, [NotNull] ILogger logger);
   }
 }

@@ -161,7 +161,7 @@ namespace Mono.Debugging.Client.TasksView.Processors
       return new AsyncDelegateExecutionInfo(metadataMethodLite.DeclaringType.Assembly?.Mvid,
                                             metadataMethodLite.MetadataToken,
                                             PresentDelegate(metadataMethodLite),
-                                            delegateSourceInfo);
+                                            delegateSourceInfo != null, delegateSourceInfo);
     }
 
     [CanBeNull]

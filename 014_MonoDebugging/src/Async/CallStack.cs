@@ -5,7 +5,7 @@ using Mono.Debugging.Backend.CallStacks;
 using Mono.Debugging.Backend.CallStacks.Async;
 using Mono.Debugging.Client.CallStacks;
 
-namespace Mono.Debugging.Async.Graph
+namespace Mono.Debugging.Async
 {
   /// <summary>A thread's call stack as the async graph reads it: its physical frames and its async frames.</summary>
   public sealed class CallStack

@@ -1,0 +1,8 @@
+namespace Debugger.Common.PathResolution
+{
+  /// <summary>A source file path as the user sees it (in the solution or on disk).</summary>
+  public interface IUserDebugPath
+  {
+    string Path { get; }
+  }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the vendor platform's OneToSetMap: each key maps to a set of values.
+using System.Collections.Generic;
+
+namespace JetBrains.Util
+{
+  public class OneToSetMap<TKey, TValue>
+  {
+    private readonly Dictionary<TKey, HashSet<TValue>> myMap = new();
+
+    /// <summary>Adds the value to the key's set; false when it was there already.</summary>
+    public bool Add(TKey key, TValue value)
+    {
+      if (!myMap.TryGetValue(key, out var set))
+        myMap[key] = set = new HashSet<TValue>();
+      return set.Add(value);
+    }
+
+    /// <summary>Removes the value from the key's set, and the key when its set becomes empty.</summary>
+    public bool Remove(TKey key, TValue value)
+    {
+      if (!myMap.TryGetValue(key, out var set) || !set.Remove(value))
+        return false;
+      if (set.Count == 0)
+        myMap.Remove(key);
+      return true;
+    }
+
+    /// <summary>The key's values; an empty set when it has none.</summary>
+    public ISet<TValue> GetValuesSafe(TKey key) =>
+      myMap.TryGetValue(key, out var set) ? set : new HashSet<TValue>();
+  }
+}
