@@ -33,3 +33,5 @@ namespace Mono.Debugging.Soft.Interpreter { }
 namespace JetBrains.Debugger.Model.Plugins.Mono { }
 namespace JetBrains.Core.Actions { }
 namespace Mono.Debugging.Commons.Exceptions { }
+namespace JetBrains.Diagnostics.StringInterpolation { }
+namespace JetBrains.Util.DataStructures { }

@@ -42,6 +42,19 @@ namespace JetBrains.Util
     public bool ExistsFile => !IsEmpty && File.Exists(FullPath);
     public bool ExistsDirectory => !IsEmpty && System.IO.Directory.Exists(FullPath);
 
+    /// <summary>What the path names on disk now.</summary>
+    public Existence Exists => ExistsFile ? Existence.File : ExistsDirectory ? Existence.Directory : Existence.Missing;
+
+    /// <summary>The drive letter of a Windows path (upper case), or the path's first character (the root) elsewhere.</summary>
+    public char GetDriveName() => IsEmpty ? '\0' : FullPath.Length > 1 && FullPath[1] == ':' ? char.ToUpperInvariant(FullPath[0]) : FullPath[0];
+
+    public enum Existence
+    {
+      Missing,
+      File,
+      Directory,
+    }
+
     public FileSystemPath Combine(string relativePath)
     {
       if (string.IsNullOrEmpty(relativePath)) return this;

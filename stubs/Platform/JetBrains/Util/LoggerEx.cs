@@ -8,6 +8,7 @@ namespace JetBrains.Util
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
+    public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
     public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);

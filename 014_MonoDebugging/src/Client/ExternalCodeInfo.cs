@@ -1,0 +1,11 @@
+namespace Mono.Debugging.Client
+{
+  /// <summary>Whether code is the user's own (for "just my code") or a library's.</summary>
+  public enum ExternalCodeInfo
+  {
+    /// <summary>Nothing tells; another source of the answer is to be asked.</summary>
+    Unsure,
+    UserCode,
+    ExternalCode,
+  }
+}
