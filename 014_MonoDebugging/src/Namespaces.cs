@@ -35,3 +35,4 @@ namespace JetBrains.Core.Actions { }
 namespace Mono.Debugging.Commons.Exceptions { }
 namespace JetBrains.Diagnostics.StringInterpolation { }
 namespace JetBrains.Util.DataStructures { }
+namespace Mono.Debugging.Backend.Values.FrameServices { }

@@ -11,6 +11,9 @@ namespace JetBrains.Util
 
     public PerfStatCookie(string label) => Label = label;
 
+    /// <summary>Times the scope that ends when the cookie is disposed.</summary>
+    public static PerfStatCookie MeasureScope(string label) => new(label);
+
     public string Label { get; }
 
     public long ItemsProcessed { get; set; }

@@ -6,5 +6,8 @@ namespace JetBrains.Util
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
+
+    /// <summary>Ordinal, case-sensitive equality.</summary>
+    public static bool EqualTo(this string text, string other) => string.Equals(text, other, System.StringComparison.Ordinal);
   }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: an assembly read from its file.
 using System;
+using JetBrains.Metadata.Access;
 using JetBrains.Metadata.Utils;
 using JetBrains.Util;
 
@@ -26,6 +27,12 @@ namespace JetBrains.Metadata.Reader.API
     IMetadataMethod GetMethodFromToken(MetadataToken token);
 
     IMetadataCustomAttribute[] GetCustomAttributes(string attributeFullName);
+
+    /// <summary>Its tables, read by token.</summary>
+    IMetadataAccess MetadataAccess { get; }
+
+    /// <summary>Lookups by raw metadata tokens.</summary>
+    IMetadataAssemblyInternals Internals { get; }
 
     /// <summary>The loader that read this assembly, which resolves types of other assemblies.</summary>
     MetadataLoader Loader { get; }

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
+using JetBrains.Metadata.Access;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Metadata.Utils;
 using JetBrains.Util;
@@ -15,13 +16,14 @@ using AssemblyNameInfo = JetBrains.Metadata.Utils.AssemblyNameInfo;
 
 namespace JetBrains.Metadata.Reader.Impl
 {
-  public sealed class MetadataAssembly : IMetadataAssembly
+  public sealed class MetadataAssembly : IMetadataAssembly, IMetadataAssemblyInternals
   {
     private readonly PEReader myPeReader;
     private readonly ConcurrentDictionary<TypeDefinitionHandle, MetadataTypeInfo> myTypes = new();
     private readonly ConcurrentDictionary<MethodDefinitionHandle, MetadataMethod> myMethods = new();
     private Dictionary<string, TypeDefinitionHandle> myTypesByName;
     private Dictionary<string, ExportedTypeHandle> myExportedByName;
+    private IMetadataAccess myMetadataAccess;
 
     public MetadataAssembly(MetadataLoader loader, FileSystemPath location, byte[] image)
     {
@@ -135,6 +137,18 @@ namespace JetBrains.Metadata.Reader.Impl
       var handle = MetadataTokens.EntityHandle((int)token.Value);
       return handle.Kind == HandleKind.MethodDefinition ? GetMethod((MethodDefinitionHandle)handle) : null;
     }
+
+    API.MethodSpecification IMetadataAssemblyInternals.GetMethodFromToken(MetadataToken token)
+    {
+      var handle = MetadataTokens.EntityHandle((int)token.Value);
+      if (handle.Kind == HandleKind.MethodSpecification)
+        handle = Reader.GetMethodSpecification((MethodSpecificationHandle)handle).Method;
+      return handle.Kind == HandleKind.MethodDefinition ? new API.MethodSpecification(GetMethod((MethodDefinitionHandle)handle)) : null;
+    }
+
+    public IMetadataAccess MetadataAccess => myMetadataAccess ??= new MetadataAccess(this);
+
+    public IMetadataAssemblyInternals Internals => this;
 
     public IMetadataCustomAttribute[] GetCustomAttributes(string attributeFullName) =>
       GetCustomAttributes(Reader.GetAssemblyDefinition().GetCustomAttributes())

@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's IL reader: an exception-handling clause of a method body.
-namespace JetBrains.Metadata.IL
+// Stand-in for the vendor platform's metadata reader: an exception-handling clause of a method body.
+namespace JetBrains.Metadata.Reader.API
 {
   public interface IMethodBodyExceptionHandler
   {

@@ -1,0 +1,63 @@
+// Stand-in for the vendor platform's raw metadata access over an assembly read with
+// System.Reflection.Metadata.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
+using JetBrains.Metadata.Access;
+using JetBrains.Metadata.Reader.API;
+
+namespace JetBrains.Metadata.Reader.Impl
+{
+  internal sealed class MetadataAccess : IMetadataAccess
+  {
+    private readonly MetadataAssembly myAssembly;
+
+    public MetadataAccess(MetadataAssembly assembly) => myAssembly = assembly;
+
+    private MetadataReader Reader => myAssembly.Reader;
+
+    public IEnumerable<MetadataToken> GetProperties(MetadataToken typeToken) =>
+      Reader.GetTypeDefinition((TypeDefinitionHandle)MetadataTokens.EntityHandle((int)typeToken.Value))
+        .GetProperties().Select(h => new MetadataToken((uint)MetadataTokens.GetToken(h))).ToList();
+
+    public IEnumerable<MetadataToken> GetCustomAttributes(MetadataToken ownerToken) =>
+      Reader.GetCustomAttributes(MetadataTokens.EntityHandle((int)ownerToken.Value))
+        .Select(h => new MetadataToken((uint)MetadataTokens.GetToken(h))).ToList();
+
+    public MetadataTypeName GetCustomAttributeTypeName(MetadataToken attributeToken)
+    {
+      var attribute = Reader.GetCustomAttribute((CustomAttributeHandle)MetadataTokens.EntityHandle((int)attributeToken.Value));
+      var type = attribute.Constructor.Kind == HandleKind.MethodDefinition
+        ? (EntityHandle)Reader.GetMethodDefinition((MethodDefinitionHandle)attribute.Constructor).GetDeclaringType()
+        : Reader.GetMemberReference((MemberReferenceHandle)attribute.Constructor).Parent;
+      return type.Kind switch
+      {
+        HandleKind.TypeDefinition => NameOf((TypeDefinitionHandle)type),
+        HandleKind.TypeReference => NameOf((TypeReferenceHandle)type),
+        _ => new MetadataTypeName(string.Empty, string.Empty)
+      };
+    }
+
+    private MetadataTypeName NameOf(TypeDefinitionHandle handle)
+    {
+      var definition = Reader.GetTypeDefinition(handle);
+      var name = Reader.GetString(definition.Name);
+      var declaring = definition.GetDeclaringType();
+      if (declaring.IsNil)
+        return new MetadataTypeName(Reader.GetString(definition.Namespace), name);
+      var outer = NameOf(declaring);
+      return outer with { ShortName = outer.ShortName + "+" + name };
+    }
+
+    private MetadataTypeName NameOf(TypeReferenceHandle handle)
+    {
+      var reference = Reader.GetTypeReference(handle);
+      var name = Reader.GetString(reference.Name);
+      if (reference.ResolutionScope.Kind != HandleKind.TypeReference)
+        return new MetadataTypeName(Reader.GetString(reference.Namespace), name);
+      var outer = NameOf((TypeReferenceHandle)reference.ResolutionScope);
+      return outer with { ShortName = outer.ShortName + "+" + name };
+    }
+  }
+}
