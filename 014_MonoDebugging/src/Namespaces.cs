@@ -36,3 +36,5 @@ namespace Mono.Debugging.Commons.Exceptions { }
 namespace JetBrains.Diagnostics.StringInterpolation { }
 namespace JetBrains.Util.DataStructures { }
 namespace Mono.Debugging.Backend.Values.FrameServices { }
+namespace Mono.Debugging.Client.TypeValues { }
+namespace JetBrains.Util.Extension { }

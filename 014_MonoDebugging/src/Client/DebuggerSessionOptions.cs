@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using Mono.Debugging.Client.DebuggerOptions;
+using Mono.Debugging.HotReload;
 
 namespace Mono.Debugging.Client
 {
@@ -9,5 +10,8 @@ namespace Mono.Debugging.Client
     public DebuggerSessionOptions([NotNull] EvaluationOptions evaluationOptions) => EvaluationOptions = evaluationOptions;
 
     [NotNull] public EvaluationOptions EvaluationOptions { get; }
+
+    /// <summary>The hot reload agent to inject into the debuggee, and where; null when hot reload is off.</summary>
+    [CanBeNull] public HotReloadInfo HotReload { get; set; }
   }
 }

@@ -24,6 +24,9 @@ namespace JetBrains.Util
         collection.Remove(item);
     }
 
+    /// <summary>The items' texts joined with the separator.</summary>
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+
     /// <summary>Adds the items to the collection.</summary>
     public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
     {

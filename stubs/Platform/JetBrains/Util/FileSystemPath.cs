@@ -73,6 +73,9 @@ namespace JetBrains.Util
       else if (!IsEmpty) File.Delete(FullPath);
     }
     public string ReadAllText() => File.ReadAllText(FullPath);
+    /// <summary>The same path with another extension (given with its dot).</summary>
+    public FileSystemPath ChangeExtension(string extensionWithDot) => TryParse(Path.ChangeExtension(FullPath, extensionWithDot));
+
     public byte[] ReadAllBytes() => File.ReadAllBytes(FullPath);
 
     public void WriteAllText(string text)
