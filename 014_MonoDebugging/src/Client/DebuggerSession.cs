@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using Autofac;
 using JetBrains.Annotations;
+using JetBrains.Lifetimes;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
 using Mono.Debugging.Autofac;
@@ -21,13 +22,14 @@ namespace Mono.Debugging.Client
   /// <summary>
   /// A debugging session: its options, the debuggee's timestamp, and the container that creates
   /// the session's components. Every class marked [DebuggerSessionComponent] in the given
-  /// assemblies (for no debugger type, or for this session's) is registered, generic ones as open
+  /// assemblies (for no debugger type, or for this session's or a base of it) is registered, generic ones as open
   /// generics; [Injected] properties are set after creation, and IInitializable components are
   /// initialized once all are injected.
   /// </summary>
   public abstract class DebuggerSession<TValue> : IDebuggerSessionInternal, IDisposable where TValue : class
   {
     private readonly IContainer myContainer;
+    private readonly LifetimeDefinition myLifetimeDefinition = new();
     private int myDebuggeeTimestamp;
     private volatile bool myCustomNotificationsEnabled = true;
 
@@ -39,10 +41,11 @@ namespace Mono.Debugging.Client
       var builder = new ContainerBuilder();
       builder.RegisterInstance(this).As<DebuggerSession<TValue>>().As<IDebuggerSession>().As<IDebuggerSessionInternal>().ExternallyOwned();
       builder.RegisterInstance(Logger).As<ILogger>();
+      builder.Register(_ => myLifetimeDefinition.Lifetime).As<Lifetime>();
       foreach (var type in assembliesProvider.GetAssemblies().SelectMany(GetLoadableTypes))
       {
         var attribute = type.GetCustomAttribute<DebuggerSessionComponentAttribute>();
-        if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && attribute.DebuggerType != debuggerType) continue;
+        if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && (debuggerType == null || !attribute.DebuggerType.IsAssignableFrom(debuggerType))) continue;
         // Injected properties are set once the whole resolution is done, so dependencies may form
         // cycles; a component is initialized after its own properties are set.
         // An open generic component is registered as the open generic interfaces it implements
@@ -115,6 +118,13 @@ namespace Mono.Debugging.Client
 
     public TimestampedValue<T> CreateTimestampedValue<T>(Func<T> factory) => new(this, factory);
 
-    public virtual void Dispose() => myContainer.Dispose();
+    /// <summary>The session's lifetime: it ends when the session is disposed.</summary>
+    public Lifetime Lifetime => myLifetimeDefinition.Lifetime;
+
+    public virtual void Dispose()
+    {
+      myLifetimeDefinition.Terminate();
+      myContainer.Dispose();
+    }
   }
 }

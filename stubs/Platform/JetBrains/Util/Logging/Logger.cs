@@ -23,6 +23,9 @@ namespace JetBrains.Util.Logging
     }
 
     public static void LogException(Exception exception) => Log.Root.Error(exception);
+
+    /// <summary>Runs the action; an exception it throws is logged and not rethrown.</summary>
+    public static void Catch(Action action) => Log.Root.Catch(action);
     public static void LogError(string message) => Log.Root.Error(message);
   }
 }
