@@ -10,6 +10,8 @@ global using Mono.Debugging.MetadataLite.API;
 global using Mono.Debugging.MetadataLite.API.Formatting;
 global using Mono.Debugging.MetadataLite.JetMetadataLite;
 global using Mono.Debugging.MetadataLite.Services;
+// Files that name types as JetMetadataLite.X (from Mono.Debugging.MetadataLite) find them too.
+global using JetMetadataLite = Mono.Debugging.MetadataLite.JetMetadataLite;
 
 namespace Mono.Debugging.Threading { }
 namespace Mono.Debugging.TypeSystem { }
@@ -38,3 +40,4 @@ namespace JetBrains.Util.DataStructures { }
 namespace Mono.Debugging.Backend.Values.FrameServices { }
 namespace Mono.Debugging.Client.TypeValues { }
 namespace JetBrains.Util.Extension { }
+namespace JetBrains.Metadata.EditAndContinue { }

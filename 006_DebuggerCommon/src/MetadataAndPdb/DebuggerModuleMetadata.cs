@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using JetBrains.Metadata.Reader.API;
-using JetBrains.Util;
 
 namespace Debugger.Common.MetadataAndPdb
 {
@@ -11,17 +10,17 @@ namespace Debugger.Common.MetadataAndPdb
     /// <param name="isFullAssembly">Whether it was read from the whole assembly (with its manifest), not from the module alone.</param>
     /// <param name="assemblyLocation">The assembly's file, when it is known.</param>
     public DebuggerModuleMetadata([NotNull] IMetadataAssembly metadataAssembly, bool isFullAssembly = true,
-      [CanBeNull] FileSystemPath assemblyLocation = null)
+      [CanBeNull] AssemblyLocation assemblyLocation = null)
     {
       MetadataAssembly = metadataAssembly;
       IsFullAssembly = isFullAssembly;
-      AssemblyLocation = assemblyLocation ?? metadataAssembly.Location;
+      AssemblyLocation = assemblyLocation ?? metadataAssembly.Location?.ToAssemblyLocation();
     }
 
     [NotNull] public IMetadataAssembly MetadataAssembly { get; }
 
     public bool IsFullAssembly { get; }
 
-    [CanBeNull] public FileSystemPath AssemblyLocation { get; }
+    [CanBeNull] public AssemblyLocation AssemblyLocation { get; }
   }
 }

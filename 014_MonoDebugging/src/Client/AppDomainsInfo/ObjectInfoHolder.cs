@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using JetBrains.Diagnostics;
 using JetBrains.Diagnostics.StringInterpolation;
 using JetBrains.Lifetimes;

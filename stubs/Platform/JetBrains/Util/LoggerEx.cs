@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's logging extension methods on ILogger.
+// Stand-in for the vendor platform's logging extension methods on ILogger. Warnings and caught
+// errors given no logger (null) are dropped.
 using System;
 using JetBrains.Diagnostics;
 
@@ -11,7 +12,7 @@ namespace JetBrains.Util
     public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
-    public static void Warn(this ILogger logger, string message) => logger.Log(LoggingLevel.WARN, message);
+    public static void Warn(this ILogger logger, string message) => logger?.Log(LoggingLevel.WARN, message);
     public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
@@ -39,7 +40,7 @@ namespace JetBrains.Util
       }
       catch (Exception e)
       {
-        logger.Error(e);
+        logger?.Error(e);
         return default;
       }
     }

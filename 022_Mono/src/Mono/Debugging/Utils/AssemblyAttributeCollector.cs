@@ -68,7 +68,7 @@ namespace Mono.Debugging.Utils
           if (location != null)
           {
             var assembly =
-              myMetadataStorage.MetadataLoader.TryLoadFrom(location.ToAssemblyLocation());
+              myMetadataStorage.MetadataLoader.TryLoadFrom(location);
             if (assembly != null)
             {
               attributes.AddRange(assembly.GetCustomAttributes(attributeFullName));

@@ -1,11 +1,11 @@
-// Stand-in for the vendor platform's metadata reader: where an assembly is read from.
+// Stand-in for the vendor platform's metadata reader: where an assembly is read from (its file).
 using JetBrains.Util;
 
 namespace JetBrains.Metadata.Reader.API
 {
-  public sealed record AssemblyLocation(FileSystemPath Path)
+  public sealed record AssemblyLocation(FileSystemPath AssemblyPhysicalPath)
   {
-    public override string ToString() => Path.FullPath;
+    public override string ToString() => AssemblyPhysicalPath?.FullPath ?? "";
   }
 
   public static class AssemblyLocationEx

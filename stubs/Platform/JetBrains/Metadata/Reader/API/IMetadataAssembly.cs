@@ -28,6 +28,9 @@ namespace JetBrains.Metadata.Reader.API
 
     IMetadataCustomAttribute[] GetCustomAttributes(string attributeFullName);
 
+    /// <summary>The custom attributes of the entity, read through the access (of this or another assembly's metadata).</summary>
+    IMetadataCustomAttribute[] GetCustomAttributes(IMetadataAccess access, MetadataToken ownerToken);
+
     /// <summary>Its tables, read by token.</summary>
     IMetadataAccess MetadataAccess { get; }
 

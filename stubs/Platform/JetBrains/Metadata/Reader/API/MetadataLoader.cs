@@ -58,7 +58,7 @@ namespace JetBrains.Metadata.Reader.API
     }
 
     /// <summary>Null when the file is missing or is not an assembly.</summary>
-    public IMetadataAssembly TryLoadFrom(AssemblyLocation location) => TryLoadFrom(location?.Path);
+    public IMetadataAssembly TryLoadFrom(AssemblyLocation location) => TryLoadFrom(location?.AssemblyPhysicalPath);
 
     /// <summary>A loaded assembly with the name, or one found in the search folders; null if none.</summary>
     public IMetadataAssembly TryResolve(AssemblyNameInfo name)

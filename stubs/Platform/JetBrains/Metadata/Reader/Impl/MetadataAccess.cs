@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's raw metadata access over an assembly read with
-// System.Reflection.Metadata.
+// System.Reflection.Metadata. The assembly belongs to its loader, so disposing the access leaves
+// it open.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection.Metadata;
@@ -9,11 +10,27 @@ using JetBrains.Metadata.Reader.API;
 
 namespace JetBrains.Metadata.Reader.Impl
 {
-  internal sealed class MetadataAccess : IMetadataAccess
+  internal sealed class MetadataAccess : IMetadataAccess, IMetadataProvider
   {
     private readonly MetadataAssembly myAssembly;
 
     public MetadataAccess(MetadataAssembly assembly) => myAssembly = assembly;
+
+    internal MetadataAssembly Assembly => myAssembly;
+
+    public IMetadataProvider MetadataProvider => this;
+
+    public IMetadataAccess GetFromAssemblyLocation(AssemblyLocation location) =>
+      myAssembly.Loader.TryLoadFrom(location)?.MetadataAccess;
+
+    public MetadataAssemblyInfo GetAssemblyInfo() => new(new MetadataToken((uint)MetadataTokens.GetToken(EntityHandle.AssemblyDefinition)));
+
+    public IReadOnlyList<MetadataTypeName> GetCustomAttributesTypeNames(MetadataToken ownerToken) =>
+      GetCustomAttributes(ownerToken).Select(GetCustomAttributeTypeName).ToList();
+
+    public void Dispose()
+    {
+    }
 
     private MetadataReader Reader => myAssembly.Reader;
 

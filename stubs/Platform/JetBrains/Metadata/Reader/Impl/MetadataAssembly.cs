@@ -154,6 +154,12 @@ namespace JetBrains.Metadata.Reader.Impl
       GetCustomAttributes(Reader.GetAssemblyDefinition().GetCustomAttributes())
         .Where(x => attributeFullName == null || x.TypeFullName == attributeFullName).ToArray();
 
+    public IMetadataCustomAttribute[] GetCustomAttributes(IMetadataAccess access, MetadataToken ownerToken)
+    {
+      var assembly = ((MetadataAccess)access).Assembly;
+      return assembly.GetCustomAttributes(assembly.Reader.GetCustomAttributes(MetadataTokens.EntityHandle((int)ownerToken.Value)));
+    }
+
     internal IMetadataCustomAttribute[] GetCustomAttributes(CustomAttributeHandleCollection handles) =>
       handles.Select(h => (IMetadataCustomAttribute)new MetadataCustomAttribute(this, h)).ToArray();
 
