@@ -16,6 +16,9 @@ namespace JetBrains.Diagnostics
     public static void Error(this ILog log, string message, Exception exception) => log.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
 
+    /// <summary>The category at verbose level (messages are dropped when it is off).</summary>
+    public static LogWithLevel Verbose(this ILog log) => new(log, LoggingLevel.VERBOSE);
+
     /// <summary>The category at trace level, or null when trace is off.</summary>
     public static LogWithLevel? WhenTrace(this ILog log) => log.IsEnabled(LoggingLevel.TRACE) ? new LogWithLevel(log, LoggingLevel.TRACE) : null;
 

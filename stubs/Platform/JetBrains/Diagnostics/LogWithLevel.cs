@@ -14,6 +14,27 @@ namespace JetBrains.Diagnostics
 
     public LoggingLevel Level { get; }
 
-    public void Log(string message) => Logger.Log(Level, message);
+    public void Log(string message)
+    {
+      if (Logger.IsEnabled(Level))
+        Logger.Log(Level, message);
+    }
+
+    /// <summary>Logs the message with the time it took, when the returned cookie is disposed.</summary>
+    public System.IDisposable StopwatchCookie(string message)
+    {
+      var log = this;
+      var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+      return new Cookie(() => log.Log($"{message}: {stopwatch.ElapsedMilliseconds} ms"));
+    }
+
+    private sealed class Cookie : System.IDisposable
+    {
+      private System.Action myOnDispose;
+
+      public Cookie(System.Action onDispose) => myOnDispose = onDispose;
+
+      public void Dispose() => System.Threading.Interlocked.Exchange(ref myOnDispose, null)?.Invoke();
+    }
   }
 }

@@ -9,7 +9,7 @@ namespace JetBrains.Util
   {
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
-    public static bool IsNullOrEmpty<T>(this ICollection<T> source) => source == null || source.Count == 0;
+    public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
     /// <summary>Whether the sequence has exactly one item.</summary>
     public static bool IsSingle<T>(this IEnumerable<T> source) => source.Take(2).Count() == 1;
@@ -23,6 +23,10 @@ namespace JetBrains.Util
       foreach (var item in items.ToList())
         collection.Remove(item);
     }
+
+    /// <summary>The key's value, or the default when the dictionary has none.</summary>
+    public static TValue TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      dictionary.TryGetValue(key, out var value) ? value : default;
 
     /// <summary>The items' texts joined with the separator.</summary>
     public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);

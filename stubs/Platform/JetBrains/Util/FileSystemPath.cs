@@ -73,6 +73,14 @@ namespace JetBrains.Util
       else if (!IsEmpty) File.Delete(FullPath);
     }
     public string ReadAllText() => File.ReadAllText(FullPath);
+    /// <summary>This path relative to the prefix, which it starts with (or the whole path when it does not).</summary>
+    public RelativePath RemovePrefix(FileSystemPath prefix)
+    {
+      if (prefix == null || prefix.IsEmpty || !FullPath.StartsWith(prefix.FullPath, StringComparison.OrdinalIgnoreCase))
+        return RelativePath.Parse(FullPath);
+      return RelativePath.Parse(FullPath.Substring(prefix.FullPath.Length).TrimStart('/'));
+    }
+
     /// <summary>The same path with another extension (given with its dot).</summary>
     public FileSystemPath ChangeExtension(string extensionWithDot) => TryParse(Path.ChangeExtension(FullPath, extensionWithDot));
 

@@ -14,6 +14,9 @@ namespace JetBrains.Util
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
     public static void Warn(this ILogger logger, string message) => logger?.Log(LoggingLevel.WARN, message);
     public static void Warn(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.WARN, message ?? exception.Message, exception);
+    /// <summary>A warning about an exception from outside (the origin tells where from).</summary>
+    public static void Warn(this ILogger logger, Exception exception, ExceptionOrigin origin, string message) =>
+      logger?.Log(LoggingLevel.WARN, $"[{origin}] {message}", exception);
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);

@@ -48,6 +48,9 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    /// <summary>Fires a signal that carries no value.</summary>
+    public static void Fire(this ISignal<JetBrains.Core.Unit> signal) => signal.Fire(JetBrains.Core.Unit.Instance);
+
     public static void WhenTrue(this IReadonlyProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
     {
       property.View(lifetime, (lt, value) =>

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using JetBrains.Util;
+
+namespace Debugger.Common.PathResolution
+{
+  /// <summary>Matches paths of the symbols with the user's paths by their trailing folders.</summary>
+  public static class DebugPathsUtils
+  {
+    /// <summary>
+    /// The candidate that ends with the most of the path's segments (compared without case), e.g.
+    /// for <c>C:/work/a/B.cs</c> the candidate <c>/build/src/a/B.cs</c> rather than <c>/build/b/B.cs</c>;
+    /// null when none has even the file name in common.
+    /// </summary>
+    [CanBeNull]
+    public static string GetNearestPath([NotNull] string path, [NotNull] IEnumerable<string> candidates)
+    {
+      var segments = Split(path);
+      string nearest = null;
+      var nearestCommon = 0;
+      foreach (var candidate in candidates)
+      {
+        var common = CommonSuffixLength(segments, Split(candidate));
+        if (common > nearestCommon)
+        {
+          nearest = candidate;
+          nearestCommon = common;
+        }
+      }
+
+      return nearest;
+    }
+
+    /// <summary>
+    /// The folders the two paths of one file differ in: both paths without the trailing segments
+    /// they share, e.g. <c>/build/src/a/B.cs</c> and <c>C:/work/a/B.cs</c> give <c>/build/src</c> and <c>C:/work</c>.
+    /// </summary>
+    public static (FileSystemPath prefixSymbol, FileSystemPath prefixUser) GetPrefixMapping([NotNull] string symbolPath, [NotNull] string userPath)
+    {
+      var symbolSegments = Split(symbolPath);
+      var userSegments = Split(userPath);
+      var common = CommonSuffixLength(symbolSegments, userSegments);
+      return (Prefix(symbolPath, symbolSegments.Length - common), Prefix(userPath, userSegments.Length - common));
+    }
+
+    private static string[] Split(string path) => path.Split(['/', '\\'], StringSplitOptions.RemoveEmptyEntries);
+
+    private static int CommonSuffixLength(string[] left, string[] right)
+    {
+      var common = 0;
+      while (common < left.Length && common < right.Length &&
+             string.Equals(left[left.Length - 1 - common], right[right.Length - 1 - common], StringComparison.OrdinalIgnoreCase))
+        common++;
+      return common;
+    }
+
+    /// <summary>The path cut after its first segments (a leading root separator kept).</summary>
+    private static FileSystemPath Prefix(string path, int segmentCount)
+    {
+      var rooted = path.StartsWith("/") || path.StartsWith("\\");
+      var prefix = string.Join("/", Split(path).Take(segmentCount));
+      return FileSystemPath.TryParse(rooted ? "/" + prefix : prefix);
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using JetBrains.Annotations;
+
+namespace Debugger.Common.PathResolution
+{
+  /// <summary>A document path read from symbols.</summary>
+  public sealed class SymbolUrl : ISymbolUrl
+  {
+    public SymbolUrl([NotNull] string originUrl)
+    {
+      OriginUrl = originUrl;
+      ShortName = ShortName.Create(originUrl);
+    }
+
+    public string OriginUrl { get; }
+
+    public ShortName ShortName { get; }
+
+    public override string ToString() => OriginUrl;
+  }
+}
