@@ -8,6 +8,9 @@ namespace Mono.Debugging.MetadataLite.API
 
     bool IsLiteral { get; }
 
+    /// <summary>The value of a constant (literal) field; null for other fields.</summary>
+    [CanBeNull] object ConstantValue { get; }
+
     uint MetadataToken { get; }
 
     bool IsPublic { get; }

@@ -15,6 +15,11 @@ namespace Mono.Debugging.MetadataLite.API
     public static bool IsNullable([NotNull] this IMetadataTypeLite type) =>
       type.IsConstructedGenericType && type.IsCorLibType && type.Is("System.Nullable`1");
 
+    /// <summary>The members of an enum type in metadata order: each name with its value (of the enum's underlying type).</summary>
+    [NotNull]
+    public static IReadOnlyList<(string, object)> GetEnumElements([NotNull] this IMetadataTypeLite type) =>
+      type.GetFields().Where(field => field.IsStatic && field.IsLiteral).Select(field => (field.Name, field.ConstantValue)).ToList();
+
     public static bool IsString([NotNull] this IMetadataTypeLite type) => type.FullName == "System.String";
 
     public static bool IsGeneratedType([NotNull] this IMetadataTypeLite type) =>

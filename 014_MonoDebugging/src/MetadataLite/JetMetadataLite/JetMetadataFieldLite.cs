@@ -20,6 +20,7 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public IMetadataTypeLite OwnerType => myOwner;
     public bool IsStatic => Field.IsStatic;
     public bool IsLiteral => Field.IsLiteral;
+    public object ConstantValue => Field.ConstantValue;
     public IMetadataTypeLite Type => new JetMetadataTypeLite(Field.Type.SubstituteGenericArguments(myOwner.Substitution));
     public uint MetadataToken => Field.Token.Value;
     public bool IsPublic => Field.IsPublic;

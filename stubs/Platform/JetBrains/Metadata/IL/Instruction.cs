@@ -17,7 +17,11 @@ namespace JetBrains.Metadata.IL
 
     public OpCode Code { get; }
 
-    /// <summary>The operand: a number, a string, a token or a branch target; null for none.</summary>
+    /// <summary>
+    /// The operand: an int, long, float or double for a number; an int for a local's or argument's
+    /// index; the target offset (an int) for a branch, an int[] of them for a switch; the string for
+    /// ldstr; the metadata token for a type, member or signature; null for none.
+    /// </summary>
     public object Operand { get; }
 
     public override string ToString() => $"IL_{Offset:x4}: {Code.Name} {Operand}";

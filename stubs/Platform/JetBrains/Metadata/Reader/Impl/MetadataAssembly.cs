@@ -16,9 +16,11 @@ using AssemblyNameInfo = JetBrains.Metadata.Utils.AssemblyNameInfo;
 
 namespace JetBrains.Metadata.Reader.Impl
 {
-  public sealed class MetadataAssembly : IMetadataAssembly, IMetadataAssemblyInternals
+  public sealed partial class MetadataAssembly : IMetadataAssembly, IMetadataAssemblyInternals
   {
     private readonly PEReader myPeReader;
+
+    internal PEReader PeReader => myPeReader;
     private readonly ConcurrentDictionary<TypeDefinitionHandle, MetadataTypeInfo> myTypes = new();
     private readonly ConcurrentDictionary<MethodDefinitionHandle, MetadataMethod> myMethods = new();
     private Dictionary<string, TypeDefinitionHandle> myTypesByName;
@@ -136,14 +138,6 @@ namespace JetBrains.Metadata.Reader.Impl
     {
       var handle = MetadataTokens.EntityHandle((int)token.Value);
       return handle.Kind == HandleKind.MethodDefinition ? GetMethod((MethodDefinitionHandle)handle) : null;
-    }
-
-    API.MethodSpecification IMetadataAssemblyInternals.GetMethodFromToken(MetadataToken token)
-    {
-      var handle = MetadataTokens.EntityHandle((int)token.Value);
-      if (handle.Kind == HandleKind.MethodSpecification)
-        handle = Reader.GetMethodSpecification((MethodSpecificationHandle)handle).Method;
-      return handle.Kind == HandleKind.MethodDefinition ? new API.MethodSpecification(GetMethod((MethodDefinitionHandle)handle)) : null;
     }
 
     public IMetadataAccess MetadataAccess => myMetadataAccess ??= new MetadataAccess(this);
