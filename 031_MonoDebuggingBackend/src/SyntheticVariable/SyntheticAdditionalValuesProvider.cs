@@ -26,7 +26,7 @@ namespace Mono.Debugging.Backend.SyntheticVariable {
     /// <summary>
     /// Native frames get none of these extra locals.
     /// </summary>
-    public IEnumerable<IValueEntity> GetAdditionalLocals(IStackFrame frame) {
+    public IEnumerable<IValueEntity> GetAdditionalLocals(IStackFrame frame, JetBrains.Lifetimes.Lifetime lifetime) {
       if (frame.Properties.FrameKind == StackFrameKind.NativeFrame) {
         yield break;
       }
