@@ -30,7 +30,7 @@ namespace Mono.Debugging.Backend.TypeArguments {
       myLogger = logger;
     }
 
-    public IEnumerable<IValueEntity> GetAdditionalLocals(IStackFrame frame) {
+    public IEnumerable<IValueEntity> GetAdditionalLocals(IStackFrame frame, JetBrains.Lifetimes.Lifetime lifetime) {
       if (!ShowNode(frame)) {
         yield break;
       }

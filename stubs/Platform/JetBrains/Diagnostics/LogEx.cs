@@ -20,6 +20,9 @@ namespace JetBrains.Diagnostics
     public static LogWithLevel Verbose(this ILog log) => new(log, LoggingLevel.VERBOSE);
 
     /// <summary>The category at trace level, or null when trace is off.</summary>
+    public static LogWithLevel? Trace(this ILog log) => log.WhenTrace();
+
+    /// <summary>The category at trace level, or null when trace is off.</summary>
     public static LogWithLevel? WhenTrace(this ILog log) => log.IsEnabled(LoggingLevel.TRACE) ? new LogWithLevel(log, LoggingLevel.TRACE) : null;
 
     public static void Catch(this ILog log, Action action)
