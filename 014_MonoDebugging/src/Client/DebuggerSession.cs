@@ -11,6 +11,7 @@ using JetBrains.Util.Logging;
 using Mono.Debugging.Autofac;
 using Mono.Debugging.Autofac.AssembliesProviders;
 using Mono.Debugging.Backend;
+using Mono.Debugging.Client.AppDomainsInfo;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Events;
 using Mono.Debugging.Tools;
@@ -99,6 +100,8 @@ namespace Mono.Debugging.Client
     public IEvaluationOptions EvaluationOptions => Options.EvaluationOptions;
 
     public abstract ITypeUniverse TypeUniverse { get; }
+
+    public IAppDomainsManager AppDomainsManager => GetComponent<IAppDomainsManager>();
 
     public IOperationsController OperationsController => GetComponent<IOperationsController>();
 

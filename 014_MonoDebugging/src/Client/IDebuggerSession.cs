@@ -1,5 +1,6 @@
 using System;
 using JetBrains.Annotations;
+using Mono.Debugging.Client.AppDomainsInfo;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Events;
 using TypeSystem;
@@ -14,6 +15,9 @@ namespace Mono.Debugging.Client
     [NotNull] DebuggerSessionOptions Options { get; }
 
     [NotNull] ITypeUniverse TypeUniverse { get; }
+
+    /// <summary>The debuggee's app domains and what is loaded into them.</summary>
+    [NotNull] IAppDomainsManager AppDomainsManager { get; }
 
     /// <summary>Whether custom notifications of the debuggee are handled while evaluating.</summary>
     void SetEnableCustomNotification(bool enabled);

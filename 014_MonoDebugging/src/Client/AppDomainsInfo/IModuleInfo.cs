@@ -1,5 +1,7 @@
 using System;
+using Debugger.Common.ManagedSymbols;
 using Debugger.Common.MetadataAndPdb;
+using Debugger.Common.PathResolution;
 using JetBrains.Annotations;
 using JetBrains.Util;
 
@@ -20,5 +22,11 @@ namespace Mono.Debugging.Client.AppDomainsInfo
 
     /// <summary>The module's metadata, or null when it could not be read.</summary>
     [CanBeNull] DebuggerModuleMetadata Metadata { get; }
+
+    /// <summary>The document of the module's symbols with the URL; null when it has none.</summary>
+    [CanBeNull] IManagedSymbolDocument GetDocument([NotNull] ISymbolUrl symbolUrl);
+
+    /// <summary>The document of the module's symbols at the user's path; null when it has none.</summary>
+    [CanBeNull] IManagedSymbolDocument GetDocument([NotNull] IUserDebugPath userPath);
   }
 }

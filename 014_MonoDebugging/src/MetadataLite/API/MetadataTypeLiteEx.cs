@@ -15,6 +15,20 @@ namespace Mono.Debugging.MetadataLite.API
     public static bool IsNullable([NotNull] this IMetadataTypeLite type) =>
       type.IsConstructedGenericType && type.IsCorLibType && type.Is("System.Nullable`1");
 
+    /// <summary>The first method of the type (then of its base types, when asked to) that matches; null when none does.</summary>
+    [CanBeNull]
+    public static IMetadataMethodLite LookupMethod([NotNull] this IMetadataTypeLite type, [NotNull] Func<IMetadataMethodLite, bool> predicate, bool searchBaseTypes)
+    {
+      for (var current = type; current != null; current = searchBaseTypes ? current.GetBaseType() : null)
+      {
+        var method = current.GetMethods().FirstOrDefault(predicate);
+        if (method != null)
+          return method;
+      }
+
+      return null;
+    }
+
     /// <summary>The members of an enum type in metadata order: each name with its value (of the enum's underlying type).</summary>
     [NotNull]
     public static IReadOnlyList<(string, object)> GetEnumElements([NotNull] this IMetadataTypeLite type) =>

@@ -38,6 +38,9 @@ namespace JetBrains.Util
         collection.Add(item);
     }
 
+    /// <summary>The items that are not null.</summary>
+    public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
+
     /// <summary>The selected values that are not null.</summary>
     public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : class =>
       source.Select(selector).Where(item => item != null);
