@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Mono.Debugging.Backend.Values;
 using Mono.Debugging.Evaluation;
@@ -34,6 +35,10 @@ public class EvaluatorTests
     Assert.Equal(7, count.Value);
 
     Assert.Contains("'missing' does not exist", Assert.Throws<EvaluatorException>(() => Evaluate("missing + 1")).Message);
+
+    // An evaluated object expands into its members, as the session's children renderers give them.
+    var order = (IValue<TestValue>)frame.EvaluateExpression("order", options);
+    Assert.Equal(new[] { "Name", "Price", "Quantity", "Total" }, order.GetChildren(options).Select(x => x.SimpleName));
   }
 }
 

@@ -1,3 +1,5 @@
+using System.Threading;
+using Mono.Debugging.Backend.Values.Render.ChildrenRenderers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -182,6 +184,11 @@ public sealed class TestValueServices : IValueServicesFacade<TestValue>, IValueR
   }
 
   public IValueEntity GetValueStubForException(Exception exception, string name, IStackFrame frame) => throw exception;
+
+  [Injected] public IEnumerable<IChildrenRenderer<TestValue>> ChildrenRenderers { get; set; }
+
+  public IEnumerable<IValueEntity> GetChildren(IValueRole role, IMetadataTypeLite instanceType, IPresentationOptions options, CancellationToken token) =>
+    ChildrenRenderersUtil.RenderChildren(ChildrenRenderers, role, instanceType, options, token);
 
   private abstract class RoleBase : IValueRole<TestValue>
   {

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
+using Mono.Debugging.Client.Values;
 using JetBrains.Annotations;
 using Mono.Debugging.Backend.Values.Render;
 using Mono.Debugging.Backend.Values.ValueReferences;
@@ -41,6 +44,12 @@ namespace Mono.Debugging.Backend.Values
       {
         return null;
       }
+    }
+
+    public IEnumerable<IValueEntity> GetChildren(IPresentationOptions options, CancellationToken token = default)
+    {
+      var role = GetPrimaryRole(options);
+      return Renderers.GetChildren(role, role.ReifiedType.MetadataType, options, token);
     }
 
     public override string ToString() => SimpleName;

@@ -7,6 +7,9 @@ namespace Mono.Debugging.MetadataLite.API
   {
     [NotNull] string Name { get; }
 
+    /// <summary>The assembly's display name (name, version, culture, public key token).</summary>
+    [NotNull] string FullName { get; }
+
     Guid? Mvid { get; }
   }
 }

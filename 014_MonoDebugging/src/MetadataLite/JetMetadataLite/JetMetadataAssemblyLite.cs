@@ -13,6 +13,8 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
 
     public string Name => MetadataAssembly.AssemblyName.Name;
 
+    public string FullName => MetadataAssembly.AssemblyName.FullName;
+
     public Guid? Mvid => MetadataAssembly.Mvid;
   }
 }

@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
+using Mono.Debugging.Backend.Values.ValueRoles;
+using Mono.Debugging.Client.Values.Render;
+using Mono.Debugging.MetadataLite.API;
 using JetBrains.Annotations;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Client.Values;
@@ -10,5 +15,9 @@ namespace Mono.Debugging.Backend.Values.Render
   {
     /// <summary>A value that stands for a failure to get a value: it shows the exception under the name.</summary>
     [NotNull] IValueEntity GetValueStubForException([NotNull] Exception exception, [NotNull] string name, [NotNull] IStackFrame frame);
+
+    /// <summary>The children of a value of the role and type (see <see cref="ChildrenRenderers.ChildrenRenderersUtil.RenderChildren{TValue}"/>).</summary>
+    [NotNull] IEnumerable<IValueEntity> GetChildren([NotNull] IValueRole role, [NotNull] IMetadataTypeLite instanceType,
+      [NotNull] IPresentationOptions options, CancellationToken token);
   }
 }

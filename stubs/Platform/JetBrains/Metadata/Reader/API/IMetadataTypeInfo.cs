@@ -10,6 +10,9 @@ namespace JetBrains.Metadata.Reader.API
 
     IMetadataAssembly Assembly { get; }
 
+    /// <summary>The name of the assembly the type is in: its assembly's, or for a type known only by name, the one the name gives (null when it gives none).</summary>
+    JetBrains.Metadata.Utils.AssemblyNameInfo DeclaringAssemblyName => Assembly?.AssemblyName;
+
     /// <summary>The base type, or null for interfaces and System.Object.</summary>
     IMetadataClassType Base { get; }
 

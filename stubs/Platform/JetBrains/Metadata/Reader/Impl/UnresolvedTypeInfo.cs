@@ -2,13 +2,18 @@
 // assembly could not be found; it has a name and nothing else.
 using System;
 using JetBrains.Metadata.Reader.API;
+using JetBrains.Metadata.Utils;
 
 namespace JetBrains.Metadata.Reader.Impl
 {
   public sealed class UnresolvedTypeInfo : IMetadataTypeInfo
   {
-    public UnresolvedTypeInfo(string fullyQualifiedName, IMetadataAssembly referencingAssembly)
+    /// <param name="fullyQualifiedName">The type's name.</param>
+    /// <param name="referencingAssembly">The assembly whose signature names the type, if any.</param>
+    /// <param name="declaringAssemblyName">The assembly the name says the type is in, if it says.</param>
+    public UnresolvedTypeInfo(string fullyQualifiedName, IMetadataAssembly referencingAssembly, AssemblyNameInfo declaringAssemblyName = null)
     {
+      DeclaringAssemblyName = declaringAssemblyName;
       FullyQualifiedName = fullyQualifiedName;
       Assembly = referencingAssembly;
       var nestedStart = fullyQualifiedName.LastIndexOf('+');
@@ -22,6 +27,7 @@ namespace JetBrains.Metadata.Reader.Impl
     public string NamespaceName { get; }
     public string FullyQualifiedName { get; }
     public IMetadataAssembly Assembly { get; }
+    public AssemblyNameInfo DeclaringAssemblyName { get; }
     public MetadataToken Token => default;
     public IMetadataTypeInfo DeclaringType => null;
     public IMetadataClassType Base => null;

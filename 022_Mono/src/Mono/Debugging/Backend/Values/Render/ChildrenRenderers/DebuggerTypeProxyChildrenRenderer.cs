@@ -33,7 +33,7 @@ namespace Mono.Debugging.Backend.Values.Render.ChildrenRenderers
     /// The type universe.
     /// </value>
     [Injected]
-    public TypeSystem.ITypeUniverse TypeUniverse { get; [UsedImplicitly] protected internal set; }
+    public global::TypeSystem.ITypeUniverse TypeUniverse { get; [UsedImplicitly] protected internal set; }
     
     /// <summary>
     /// Gets or sets the invocator.
@@ -64,7 +64,7 @@ namespace Mono.Debugging.Backend.Values.Render.ChildrenRenderers
         throw new InvalidOperationException("No DebuggerTypeProxyAttribute on type " + instanceType.FullName);
 
       var proxyTypeName = attribute.ProxyTypeName;
-      var nameToParse = TypeSystem.TypeNamesUtil.ParseTypeName(proxyTypeName);
+      var nameToParse = global::TypeSystem.TypeNamesUtil.ParseTypeName(proxyTypeName);
       if (!(nameToParse is JetBrains.Metadata.Reader.API.IMetadataClassType proxyTypeMetadata))
         yield break;
 
@@ -76,7 +76,7 @@ namespace Mono.Debugging.Backend.Values.Render.ChildrenRenderers
         if (assembly?.FullName == null) yield break;
 
         proxyTypeMetadata =
-          TypeSystem.TypeNamesUtil.ParseTypeName($"{proxyTypeName}, {assembly.FullName}") as
+          global::TypeSystem.TypeNamesUtil.ParseTypeName($"{proxyTypeName}, {assembly.FullName}") as
             JetBrains.Metadata.Reader.API.IMetadataClassType;
       }
 
