@@ -5,11 +5,13 @@ using System.Reflection;
 using System.Threading;
 using Autofac;
 using JetBrains.Annotations;
+using JetBrains.Lifetimes;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
 using Mono.Debugging.Autofac;
 using Mono.Debugging.Autofac.AssembliesProviders;
 using Mono.Debugging.Backend;
+using Mono.Debugging.Client.AppDomainsInfo;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Events;
 using Mono.Debugging.Tools;
@@ -21,13 +23,14 @@ namespace Mono.Debugging.Client
   /// <summary>
   /// A debugging session: its options, the debuggee's timestamp, and the container that creates
   /// the session's components. Every class marked [DebuggerSessionComponent] in the given
-  /// assemblies (for no debugger type, or for this session's) is registered, generic ones as open
+  /// assemblies (for no debugger type, or for this session's or a base of it) is registered, generic ones as open
   /// generics; [Injected] properties are set after creation, and IInitializable components are
   /// initialized once all are injected.
   /// </summary>
   public abstract class DebuggerSession<TValue> : IDebuggerSessionInternal, IDisposable where TValue : class
   {
     private readonly IContainer myContainer;
+    private readonly LifetimeDefinition myLifetimeDefinition = new();
     private int myDebuggeeTimestamp;
     private volatile bool myCustomNotificationsEnabled = true;
 
@@ -39,21 +42,34 @@ namespace Mono.Debugging.Client
       var builder = new ContainerBuilder();
       builder.RegisterInstance(this).As<DebuggerSession<TValue>>().As<IDebuggerSession>().As<IDebuggerSessionInternal>().ExternallyOwned();
       builder.RegisterInstance(Logger).As<ILogger>();
+      builder.Register(_ => myLifetimeDefinition.Lifetime).As<Lifetime>();
       foreach (var type in assembliesProvider.GetAssemblies().SelectMany(GetLoadableTypes))
       {
         var attribute = type.GetCustomAttribute<DebuggerSessionComponentAttribute>();
-        if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && attribute.DebuggerType != debuggerType) continue;
+        if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && (debuggerType == null || !attribute.DebuggerType.IsAssignableFrom(debuggerType))) continue;
+        // Injected properties are set once the whole resolution is done, so dependencies may form
+        // cycles; a component is initialized after its own properties are set.
+        // An open generic component is registered as the open generic interfaces it implements
+        // with its own type parameters; the others cannot be bound.
         if (type.IsGenericTypeDefinition)
-          builder.RegisterGeneric(type).AsSelf().AsImplementedInterfaces().SingleInstance()
-            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true);
+          builder.RegisterGeneric(type).AsSelf().As(GetOpenGenericServices(type)).SingleInstance()
+            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
+            .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
         else
           builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance()
-            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true);
+            .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
+            .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
       }
 
       registerRuntimeParts?.Invoke(builder);
       myContainer = builder.Build();
     }
+
+    private static Type[] GetOpenGenericServices(Type type) =>
+      type.GetInterfaces()
+        .Where(x => x.IsGenericType && x.GetGenericArguments().All(argument => argument.IsGenericParameter && argument.DeclaringType == type))
+        .Select(x => x.GetGenericTypeDefinition())
+        .ToArray();
 
     private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
     {
@@ -75,23 +91,17 @@ namespace Mono.Debugging.Client
 
     [NotNull] protected ILogger Logger { get; }
 
-    /// <summary>The session's component of the given type, created with its dependencies and initialized on first request.</summary>
+    /// <summary>The session's component of the given type, created with its dependencies on first request.</summary>
     [NotNull]
-    public T GetComponent<T>() where T : class
-    {
-      var component = myContainer.Resolve<T>();
-      if (component is IInitializable initializable && myInitialized.Add(component))
-        initializable.Initialize();
-      return component;
-    }
-
-    private readonly HashSet<object> myInitialized = new(ReferenceEqualityComparer.Instance);
+    public T GetComponent<T>() where T : class => myContainer.Resolve<T>();
 
     public DebuggerSessionOptions Options { get; }
 
     public IEvaluationOptions EvaluationOptions => Options.EvaluationOptions;
 
     public abstract ITypeUniverse TypeUniverse { get; }
+
+    public IAppDomainsManager AppDomainsManager => GetComponent<IAppDomainsManager>();
 
     public IOperationsController OperationsController => GetComponent<IOperationsController>();
 
@@ -111,6 +121,13 @@ namespace Mono.Debugging.Client
 
     public TimestampedValue<T> CreateTimestampedValue<T>(Func<T> factory) => new(this, factory);
 
-    public virtual void Dispose() => myContainer.Dispose();
+    /// <summary>The session's lifetime: it ends when the session is disposed.</summary>
+    public Lifetime Lifetime => myLifetimeDefinition.Lifetime;
+
+    public virtual void Dispose()
+    {
+      myLifetimeDefinition.Terminate();
+      myContainer.Dispose();
+    }
   }
 }

@@ -7,5 +7,12 @@ namespace Mono.Debugging.MetadataLite.API
     [NotNull] IMetadataTypeLite Type { get; }
 
     bool IsLiteral { get; }
+
+    /// <summary>The value of a constant (literal) field; null for other fields.</summary>
+    [CanBeNull] object ConstantValue { get; }
+
+    uint MetadataToken { get; }
+
+    bool IsPublic { get; }
   }
 }

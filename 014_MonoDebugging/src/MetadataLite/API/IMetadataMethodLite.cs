@@ -20,13 +20,15 @@ namespace Mono.Debugging.MetadataLite.API
 
     uint MetadataToken { get; }
 
-    /// <summary>The type that declares the method; the same as OwnerType.</summary>
-    [NotNull] IMetadataTypeLite DeclaringType => OwnerType;
+    bool IsPublic { get; }
 
-    [NotNull] IMetadataCustomAttributeLite[] CustomAttributes { get; }
+    /// <summary>The type that declares the method; the same as OwnerType.</summary>
 
     bool HasCustomAttribute([NotNull] string attributeFullName);
 
     [NotNull] IMetadataMethodLite GetGenericDefinition();
+
+    /// <summary>The generic method definition instantiated with the type arguments.</summary>
+    [NotNull] IMetadataMethodLite MakeGenericMethod([NotNull] params IMetadataTypeLite[] arguments);
   }
 }

@@ -32,6 +32,9 @@ namespace Mono.Debugging.MetadataLite.API
     bool IsGenericParameter { get; }
     bool IsCorLibType { get; }
     bool IsValueType { get; }
+
+    /// <summary>An enum type: one whose base type is System.Enum.</summary>
+    bool IsEnum { get; }
     bool IsInterface { get; }
     bool IsArray { get; }
     bool IsPointer { get; }
@@ -58,5 +61,8 @@ namespace Mono.Debugging.MetadataLite.API
     [NotNull] IEnumerable<IMetadataPropertyLite> GetProperties();
 
     bool HasCustomAttribute([NotNull] string attributeFullName);
+
+    /// <summary>The custom attributes put on the type itself.</summary>
+    [NotNull] IMetadataCustomAttributeLite[] CustomAttributes { get; }
   }
 }

@@ -40,6 +40,7 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public bool IsVirtual => Method.IsVirtual;
     public bool IsAbstract => Method.IsAbstract;
     public uint MetadataToken => Method.Token.Value;
+    public bool IsPublic => Method.IsPublic;
 
     public IMetadataParameterLite[] Parameters =>
       Method.Parameters.Select(x => (IMetadataParameterLite)new JetMetadataParameterLite(x.Name, new JetMetadataTypeLite(Substitute(x.Type)))).ToArray();
@@ -53,6 +54,9 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
       .Select(x => (IMetadataTypeLite)new JetMetadataTypeLite(x)).ToArray();
 
     public IMetadataMethodLite GetGenericDefinition() => myMethodArguments == null ? this : new JetMetadataMethodLite(Method, Owner);
+
+    public IMetadataMethodLite MakeGenericMethod(params IMetadataTypeLite[] arguments) =>
+      new JetMetadataMethodLite(Method, Owner, arguments.Select(x => ((JetMetadataTypeLite)x).MetadataType).ToArray());
 
     public IMetadataCustomAttributeLite[] CustomAttributes => Method.CustomAttributes.Select(x => x.ToLite()).ToArray();
 

@@ -62,6 +62,8 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     public bool IsCorLibType => TypeInfo?.Assembly is { } assembly &&
                                 ReferenceEquals(assembly.GetTypeInfoFromQualifiedName("System.Object", true)?.Assembly, assembly);
 
+    public bool IsEnum => GetBaseType()?.FullName == "System.Enum";
+
     public bool IsValueType
     {
       get
@@ -113,6 +115,9 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
       TypeInfo?.GetProperties().Select(x => (IMetadataPropertyLite)new JetMetadataPropertyLite(x, this)) ?? Array.Empty<IMetadataPropertyLite>();
 
     public bool HasCustomAttribute(string attributeFullName) => TypeInfo?.HasCustomAttribute(attributeFullName) == true;
+
+    public IMetadataCustomAttributeLite[] CustomAttributes =>
+      TypeInfo?.CustomAttributes.Select(x => x.ToLite()).ToArray() ?? System.Array.Empty<IMetadataCustomAttributeLite>();
 
     public bool Equals(IMetadataTypeLite other) =>
       other is JetMetadataTypeLite jet && jet.MetadataType.FullName == MetadataType.FullName &&

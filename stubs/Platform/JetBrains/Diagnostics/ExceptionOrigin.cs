@@ -1,10 +1,20 @@
-// Stand-in for the vendor platform's ExceptionOrigin: how an exception came to be logged: logged
-// by the code, or observed by the runtime (an unobserved task's exception).
+// Stand-in for the vendor platform's ExceptionOrigin: where a logged exception came from (how it
+// came to be logged, and which side of the program it belongs to).
 namespace JetBrains.Diagnostics
 {
   public enum ExceptionOrigin
   {
+    Default,
     Logged,
-    ExceptionObserved
+    ExceptionObserved,
+    /// <summary>An algorithm of the program itself.</summary>
+    Algorithmic,
+    /// <summary>Reading or writing files the program does not own.</summary>
+    ExternalFileIO,
+    Foreign,
+    Framework,
+    OuterWorld,
+    Protocol,
+    RD
   }
 }

@@ -42,5 +42,37 @@ namespace JetBrains.Util
       foreach (var item in items) Visit(item, new HashSet<T>());
       return result;
     }
+
+    public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
+
+    /// <summary>Whether the sequence has exactly one item.</summary>
+    public static bool IsSingle<T>(this IEnumerable<T> source) => source.Take(2).Count() == 1;
+
+    /// <summary>Removes each of the items from the collection.</summary>
+    public static void RemoveRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+    {
+      foreach (var item in items.ToList())
+        collection.Remove(item);
+    }
+
+    /// <summary>The key's value, or the default when the dictionary has none.</summary>
+    public static TValue TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      dictionary.TryGetValue(key, out var value) ? value : default;
+
+    /// <summary>The items' texts joined with the separator.</summary>
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+
+    /// <summary>The selected values that are not null.</summary>
+    public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : class =>
+      source.Select(selector).Where(item => item != null);
+
+    public static IReadOnlyList<T> ToIReadOnlyList<T>(this IEnumerable<T> source) => source.ToList();
+
+    /// <summary>Adds the items to the set.</summary>
+    public static void AddRange<T>(this ISet<T> set, IEnumerable<T> items)
+    {
+      foreach (var item in items)
+        set.Add(item);
+    }
   }
 }

@@ -7,9 +7,15 @@ namespace JetBrains.Util
 {
   public sealed class EmptyList<T> : IList<T>, IReadOnlyList<T>
   {
-    public static readonly EmptyList<T> Instance = new EmptyList<T>();
+    public static readonly EmptyList<T> Instance = new();
 
-    private EmptyList() { }
+    public static readonly IReadOnlyList<T> Collection = Instance;
+
+    private EmptyList()
+    {
+    }
+
+    public static readonly IEnumerable<T> Enumerable = Instance;
 
     public int Count => 0;
     public bool IsReadOnly => true;
@@ -24,7 +30,5 @@ namespace JetBrains.Util
     public bool Remove(T item) => throw new NotSupportedException();
     public void RemoveAt(int index) => throw new NotSupportedException();
     public void Clear() => throw new NotSupportedException();
-
-    public static readonly IEnumerable<T> Enumerable = Instance;
   }
 }

@@ -56,6 +56,12 @@ namespace JetBrains.Util
     public System.IO.Stream OpenStream(System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share) =>
       new System.IO.FileStream(FullPath, mode, access, share);
 
+    /// <summary>What the path names on disk now.</summary>
+    public Existence Exists => ExistsFile ? Existence.File : ExistsDirectory ? Existence.Directory : Existence.Missing;
+
+    /// <summary>The drive letter of a Windows path (upper case), or the path's first character (the root) elsewhere.</summary>
+    public char GetDriveName() => IsEmpty ? '\0' : FullPath.Length > 1 && FullPath[1] == ':' ? char.ToUpperInvariant(FullPath[0]) : FullPath[0];
+
     public FileSystemPath Combine(string relativePath)
     {
       if (string.IsNullOrEmpty(relativePath)) return this;
@@ -75,6 +81,17 @@ namespace JetBrains.Util
       else if (!IsEmpty) File.Delete(FullPath);
     }
     public string ReadAllText() => File.ReadAllText(FullPath);
+    /// <summary>This path relative to the prefix, which it starts with (or the whole path when it does not).</summary>
+    public RelativePath RemovePrefix(FileSystemPath prefix)
+    {
+      if (prefix == null || prefix.IsEmpty || !FullPath.StartsWith(prefix.FullPath, StringComparison.OrdinalIgnoreCase))
+        return RelativePath.Parse(FullPath);
+      return RelativePath.Parse(FullPath.Substring(prefix.FullPath.Length).TrimStart('/'));
+    }
+
+    /// <summary>The same path with another extension (given with its dot).</summary>
+    public FileSystemPath ChangeExtension(string extensionWithDot) => TryParse(Path.ChangeExtension(FullPath, extensionWithDot));
+
     public byte[] ReadAllBytes() => File.ReadAllBytes(FullPath);
 
     public void WriteAllText(string text)

@@ -1,12 +1,11 @@
-// Stand-in for the vendor platform's Lazy helpers.
+// Stand-in for the vendor platform's Lazy helper: makes a System.Lazy from a factory.
 using System;
-using System.Threading;
 
 namespace JetBrains.Util
 {
   public static class Lazy
   {
-    public static Lazy<T> Of<T>(Func<T> factory, bool assumeThreadSafe) =>
-      new Lazy<T>(factory, assumeThreadSafe ? LazyThreadSafetyMode.PublicationOnly : LazyThreadSafetyMode.ExecutionAndPublication);
+    public static Lazy<T> Of<T>(Func<T> factory, bool assumeThreadSafe = false) =>
+      new Lazy<T>(factory, assumeThreadSafe ? System.Threading.LazyThreadSafetyMode.PublicationOnly : System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
   }
 }

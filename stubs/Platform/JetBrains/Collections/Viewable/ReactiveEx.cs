@@ -78,6 +78,7 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+
     public static void WhenTrue(this IReadonlyProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
     {
       property.View(lifetime, (lt, value) =>

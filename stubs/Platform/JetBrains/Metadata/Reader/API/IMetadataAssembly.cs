@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: an assembly read from its file.
 using System;
+using JetBrains.Metadata.Access;
 using JetBrains.Metadata.Utils;
 using JetBrains.Util;
 
@@ -26,6 +27,15 @@ namespace JetBrains.Metadata.Reader.API
     IMetadataMethod GetMethodFromToken(MetadataToken token);
 
     IMetadataCustomAttribute[] GetCustomAttributes(string attributeFullName);
+
+    /// <summary>The custom attributes of the entity, read through the access (of this or another assembly's metadata).</summary>
+    IMetadataCustomAttribute[] GetCustomAttributes(IMetadataAccess access, MetadataToken ownerToken);
+
+    /// <summary>Its tables, read by token.</summary>
+    IMetadataAccess MetadataAccess { get; }
+
+    /// <summary>Lookups by raw metadata tokens.</summary>
+    IMetadataAssemblyInternals Internals { get; }
 
     /// <summary>The loader that read this assembly, which resolves types of other assemblies.</summary>
     MetadataLoader Loader { get; }

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
+using JetBrains.Metadata.Access;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Metadata.Utils;
 using JetBrains.Util;
@@ -15,13 +16,16 @@ using AssemblyNameInfo = JetBrains.Metadata.Utils.AssemblyNameInfo;
 
 namespace JetBrains.Metadata.Reader.Impl
 {
-  public sealed class MetadataAssembly : IMetadataAssembly
+  public sealed partial class MetadataAssembly : IMetadataAssembly, IMetadataAssemblyInternals
   {
     private readonly PEReader myPeReader;
+
+    internal PEReader PeReader => myPeReader;
     private readonly ConcurrentDictionary<TypeDefinitionHandle, MetadataTypeInfo> myTypes = new();
     private readonly ConcurrentDictionary<MethodDefinitionHandle, MetadataMethod> myMethods = new();
     private Dictionary<string, TypeDefinitionHandle> myTypesByName;
     private Dictionary<string, ExportedTypeHandle> myExportedByName;
+    private IMetadataAccess myMetadataAccess;
 
     public MetadataAssembly(MetadataLoader loader, FileSystemPath location, byte[] image)
     {
@@ -136,9 +140,19 @@ namespace JetBrains.Metadata.Reader.Impl
       return handle.Kind == HandleKind.MethodDefinition ? GetMethod((MethodDefinitionHandle)handle) : null;
     }
 
+    public IMetadataAccess MetadataAccess => myMetadataAccess ??= new MetadataAccess(this);
+
+    public IMetadataAssemblyInternals Internals => this;
+
     public IMetadataCustomAttribute[] GetCustomAttributes(string attributeFullName) =>
       GetCustomAttributes(Reader.GetAssemblyDefinition().GetCustomAttributes())
         .Where(x => attributeFullName == null || x.TypeFullName == attributeFullName).ToArray();
+
+    public IMetadataCustomAttribute[] GetCustomAttributes(IMetadataAccess access, MetadataToken ownerToken)
+    {
+      var assembly = ((MetadataAccess)access).Assembly;
+      return assembly.GetCustomAttributes(assembly.Reader.GetCustomAttributes(MetadataTokens.EntityHandle((int)ownerToken.Value)));
+    }
 
     internal IMetadataCustomAttribute[] GetCustomAttributes(CustomAttributeHandleCollection handles) =>
       handles.Select(h => (IMetadataCustomAttribute)new MetadataCustomAttribute(this, h)).ToArray();

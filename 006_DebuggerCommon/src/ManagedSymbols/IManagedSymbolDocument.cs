@@ -1,0 +1,15 @@
+using JetBrains.Annotations;
+using JetBrains.Metadata.Debug;
+
+namespace Debugger.Common.ManagedSymbols
+{
+  /// <summary>A source document the symbols of a module refer to.</summary>
+  public interface IManagedSymbolDocument
+  {
+    /// <summary>The document's path or URL as the symbols record it.</summary>
+    [NotNull] string Url { get; }
+
+    /// <summary>Where the document's debug data was read from.</summary>
+    DebugDataOrigin Origin { get; }
+  }
+}

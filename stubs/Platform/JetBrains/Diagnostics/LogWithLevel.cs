@@ -1,0 +1,40 @@
+// Stand-in for the vendor platform's LogWithLevel: a category bound to one level, handed out only
+// when that level is enabled (so messages are built only then).
+namespace JetBrains.Diagnostics
+{
+  public readonly struct LogWithLevel
+  {
+    public LogWithLevel(ILog logger, LoggingLevel level)
+    {
+      Logger = logger;
+      Level = level;
+    }
+
+    public ILog Logger { get; }
+
+    public LoggingLevel Level { get; }
+
+    public void Log(string message)
+    {
+      if (Logger.IsEnabled(Level))
+        Logger.Log(Level, message);
+    }
+
+    /// <summary>Logs the message with the time it took, when the returned cookie is disposed.</summary>
+    public System.IDisposable StopwatchCookie(string message)
+    {
+      var log = this;
+      var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+      return new Cookie(() => log.Log($"{message}: {stopwatch.ElapsedMilliseconds} ms"));
+    }
+
+    private sealed class Cookie : System.IDisposable
+    {
+      private System.Action myOnDispose;
+
+      public Cookie(System.Action onDispose) => myOnDispose = onDispose;
+
+      public void Dispose() => System.Threading.Interlocked.Exchange(ref myOnDispose, null)?.Invoke();
+    }
+  }
+}
