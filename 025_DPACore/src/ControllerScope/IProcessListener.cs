@@ -41,7 +41,7 @@ public interface IProcessListenerEvents
   /// <summary>
   /// Signal fired when the process has started, providing the process ID.
   /// </summary>
-  ISignal<(int ProcessId, int? DebuggerWorkerPid)> StartNotified { get; }
+  ISignal<(int myProcessId, int? myParentProcessId)> StartNotified { get; }
 
   /// <summary>
   /// Signal fired when the process has terminated, providing the exit code.

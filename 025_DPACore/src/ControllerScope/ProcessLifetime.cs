@@ -1,3 +1,4 @@
+using DPA.Core.DataCollector.Dal;
 using DPA.Core.Processing.Impl.ProcessTree;
 using JetBrains.DataFlow;
 using JetBrains.Diagnostics.StringInterpolation;

@@ -10,7 +10,7 @@ namespace DPA.Core.SolutionComponents
   /// solution is reopened.
   /// </summary>
   [SolutionComponent]
-  public class DpaSolutionStatistics : IDpaSolutionStatistics
+  public class DpaSolutionStatistics : ISolutionStatistics
   {
     private readonly IDpaStatistics myDpaStatistics;
 

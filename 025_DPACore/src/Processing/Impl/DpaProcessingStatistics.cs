@@ -12,7 +12,7 @@ namespace DPA.Core.Processing.Impl
   /// ends.
   /// </summary>
   [UsedImplicitly]
-  public class DpaProcessingStatistics : IDpaProcessingStatistics
+  public class DpaProcessingStatistics : IProcessingStatisticsCollector
   {
     private readonly IDpaStatistics myDpaStatistics;
 

@@ -32,6 +32,14 @@ namespace JetBrains.DataFlow
       }
     }
 
+    /// <summary>Sets the value; false when it was that value already.</summary>
+    public bool SetValue(T value)
+    {
+      if (HasValue && EqualityComparer<T>.Default.Equals(myValue, value)) return false;
+      Value = value;
+      return true;
+    }
+
     void ISource<PropertyChangedEventArgs<T>>.Advise(Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler)
     {
       myChange.Advise(lifetime, handler);

@@ -8,6 +8,20 @@ namespace JetBrains.Util
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
+    public static void Trace(this ILogger logger, string format, params object[] args) { if (logger.IsTraceEnabled()) logger.Log(LoggingLevel.TRACE, string.Format(format, args)); }
+
+    /// <summary>The logger's trace output when tracing is on, else null: <c>logger.Trace()?.Log(message)</c>.</summary>
+    public static TraceOutput? Trace(this ILogger logger) => logger.IsTraceEnabled() ? new TraceOutput(logger) : null;
+
+    /// <summary>A sublogger: the category of this logger with the name appended.</summary>
+    public static ILogger GetSublogger(this ILogger logger, string name) => Logging.Logger.GetLogger(logger.Category + "." + name);
+
+    public readonly struct TraceOutput
+    {
+      private readonly ILogger myLogger;
+      public TraceOutput(ILogger logger) => myLogger = logger;
+      public void Log(string message) => myLogger.Log(LoggingLevel.TRACE, message);
+    }
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
     public static void Info(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.INFO, string.Format(format, args));

@@ -3,6 +3,7 @@ using DPA.Core.Model;
 using DPA.Core.Model.Id;
 using DPA.Core.Storage.Dal;
 using DPA.Core.Util;
+using StackTrace = DPA.Core.Model.StackTrace;
 
 namespace DPA.Core.Processing.Impl.SuspicionMatcherService
 {

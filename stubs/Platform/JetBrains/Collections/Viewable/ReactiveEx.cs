@@ -54,6 +54,15 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    /// <summary>Calls the handler with the values that are not null.</summary>
+    public static void AdviseNotNull<T>(this ISource<T?> source, Lifetime lifetime, Action<T> handler) where T : struct
+    {
+      source.Advise(lifetime, value =>
+      {
+        if (value.HasValue) handler(value.Value);
+      });
+    }
+
     /// <summary>Like View, for the non-null values only.</summary>
     public static void ViewNotNull<T>(this IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
       property.View(lifetime, (valueLifetime, value) =>

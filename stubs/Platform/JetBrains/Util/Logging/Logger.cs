@@ -16,6 +16,9 @@ namespace JetBrains.Util.Logging
     public static FileSystemPath LogFolderPath { get; set; } = FileSystemPath.Parse(
       Environment.GetEnvironmentVariable(JETLOGS_DIRECTORY_ENV_VARIABLE) is { Length: > 0 } folder ? folder : Path.Combine(Path.GetTempPath(), "JetLogs"));
 
+    /// <summary>The file the log is written to, when a file listener was attached; else null.</summary>
+    public static FileSystemPath LogFileName { get; set; }
+
     public static ILogger GetLogger(string category) => (ILogger)Log.GetLog(category);
     public static ILogger Interface => GetLogger("Interface");
     public static ILogger GetLogger(Type type) => (ILogger)Log.GetLog(type);

@@ -1,0 +1,7 @@
+namespace DPA.Core.DataCollector.Etw
+{
+  /// <summary>The elevated host process that runs the ETW collector on Windows.</summary>
+  public interface IEtwCollectorHost
+  {
+  }
+}

@@ -1,0 +1,23 @@
+using System;
+using DPA.Core.DataCollector.Dal;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+
+namespace DPA.Core.Session
+{
+  /// <summary>A signal of a session's events, each fired with the tick it happened at.</summary>
+  public interface ISignalWithTimestamp<T>
+  {
+    void Fire(ulong timestamp, T @event);
+    void AdviseWithTimestamp(Lifetime lifetime, Action<EventWithTimestamp<T>> handler);
+  }
+
+  public class SignalWithTimestamp<T> : ISignalWithTimestamp<T>
+  {
+    private readonly Signal<EventWithTimestamp<T>> mySignal = new Signal<EventWithTimestamp<T>>();
+
+    public void Fire(ulong timestamp, T @event) => mySignal.Fire(new EventWithTimestamp<T>(@event, timestamp));
+
+    public void AdviseWithTimestamp(Lifetime lifetime, Action<EventWithTimestamp<T>> handler) => mySignal.Advise(lifetime, handler);
+  }
+}

@@ -1,0 +1,100 @@
+// Stand-in for the vendor platform's data pipes: the operators on data providers.
+using System;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Common.Util.DataPipes
+{
+  public static class DataProviderEx
+  {
+    /// <summary>A provider of the source's values mapped through the function.</summary>
+    public static IDataProvider<TResult> Select<T, TResult>(this IDataProvider<T> source, Func<T, TResult> map) =>
+      new Derived<TResult>((lifetime, h) => source.Subscribe(lifetime, value => h(map(value))), () => source.HasValue, () => map(source.Value));
+
+    /// <summary>A provider of the source's values that pass the predicate.</summary>
+    public static IDataProvider<T> Where<T>(this IDataProvider<T> source, Func<T, bool> predicate) =>
+      new Derived<T>((lifetime, h) => source.Subscribe(lifetime, value => { if (predicate(value)) h(value); }),
+        () => source.HasValue && predicate(source.Value), () => source.Value);
+
+    /// <summary>The last value of each source combined; it has a value once both have.</summary>
+    public static IDataProvider<TResult> Combine<T1, T2, TResult>(this IDataProvider<T1> first, IDataProvider<T2> second, Func<T1, T2, TResult> combine) =>
+      new Derived<TResult>((lifetime, h) =>
+      {
+        first.Subscribe(lifetime, value => { if (second.HasValue) h(combine(value, second.Value)); });
+        second.Subscribe(lifetime, value => { if (first.HasValue) h(combine(first.Value, value)); });
+      }, () => first.HasValue && second.HasValue, () => combine(first.Value, second.Value));
+
+    /// <summary>The values are handed on on the thread they come on: this stand-in has no UI thread to move them to.</summary>
+    public static IDataProvider<T> SwitchToMainThread<T>(this IDataProvider<T> source) => source;
+
+    /// <summary>The values are handed on at once: subscribers here see each change, not only the settled one.</summary>
+    public static IDataProvider<T> DeferUpdate<T>(this IDataProvider<T> source, TimeSpan delay) => source;
+
+    /// <summary>A provider that tells the action of each value of the source before its subscribers get it.</summary>
+    public static IDataProvider<T> TrackBeforeChange<T>(this IDataProvider<T> source, Action<IDataProvider<T>> beforeChange) =>
+      new Derived<T>((lifetime, h) => source.Subscribe(lifetime, value =>
+      {
+        beforeChange(source);
+        h(value);
+      }), () => source.HasValue, () => source.Value);
+
+    public static IDataNotifier<T> Publish<T>(this IDataProvider<T> source) => source;
+
+    /// <summary>A sink that sets the controller's value while the lifetime lasts.</summary>
+    public static IDataSink<T> ToSink<T>(this IDataController<T> controller, Lifetime lifetime) => new Sink<T>(lifetime, controller);
+
+    public static void SubscribeFirst<T>(this IDataNotifier<T> source, Lifetime lifetime, Action<T> handler)
+    {
+      var definition = lifetime.CreateNested();
+      source.Subscribe(definition.Lifetime, value =>
+      {
+        if (!definition.Lifetime.IsAlive) return;
+        definition.Terminate();
+        handler(value);
+      });
+    }
+
+    public static void SubscribeOnce<T>(this IDataNotifier<T> source, Lifetime lifetime, Action<T> handler) => SubscribeFirst(source, lifetime, handler);
+
+    /// <summary>Calls the handler once, when the value first is true.</summary>
+    public static void SubscribeFirstTrue(this IDataNotifier<bool> source, Lifetime lifetime, Action handler) =>
+      SubscribeFirst(source.Where(lifetime), lifetime, _ => handler());
+
+    private static IDataNotifier<bool> Where(this IDataNotifier<bool> source, Lifetime lifetime) =>
+      new Derived<bool>((lt, h) => source.Subscribe(lt, value => { if (value) h(true); }), () => false, () => true);
+
+    private sealed class Sink<T> : IDataSink<T>
+    {
+      private readonly Lifetime myLifetime;
+      private readonly IDataController<T> myController;
+
+      public Sink(Lifetime lifetime, IDataController<T> controller)
+      {
+        myLifetime = lifetime;
+        myController = controller;
+      }
+
+      public void Put(T value)
+      {
+        if (myLifetime.IsAlive) myController.Value = value;
+      }
+    }
+
+    private sealed class Derived<T> : IDataProvider<T>
+    {
+      private readonly Action<Lifetime, Action<T>> mySubscribe;
+      private readonly Func<bool> myHasValue;
+      private readonly Func<T> myValue;
+
+      public Derived(Action<Lifetime, Action<T>> subscribe, Func<bool> hasValue, Func<T> value)
+      {
+        mySubscribe = subscribe;
+        myHasValue = hasValue;
+        myValue = value;
+      }
+
+      public T Value => myValue();
+      public bool HasValue => myHasValue();
+      public void Subscribe(Lifetime lifetime, Action<T> handler) => mySubscribe(lifetime, handler);
+    }
+  }
+}
