@@ -8,6 +8,7 @@ using DPA.Core.DataSessionScope;
 using DPA.Core.Model;
 using DPA.Core.Processing;
 using DPA.Core.Storage;
+using DPA.Core.Storage.CollectorStorage;
 using DPA.Core.Storage.Impl;
 using DPA.Core.Util;
 using JetBrains.Common.ArmatureExtension;
@@ -36,6 +37,11 @@ namespace DPA.Core.Assembler
       Builder.Treat<IStorage>().AsCreated<Storage.Impl.Storage>().AsSingleton(lifetime);
       Builder.Treat<IStorageScope>().AsCreatedWith(() => Builder.Build<IStorage>());
       Builder.Treat<IIdGenerator>().AsCreated<IdGenerator>().AsSingleton(lifetime);
+      Builder.Treat<IStringStorage>().AsCreated<StringStorage>().AsSingleton(lifetime);
+      Builder.Treat<ISuspicionStorage>().AsCreated<SuspicionStorage>().AsSingleton(lifetime);
+      Builder.Treat<SuspicionCache>().AsIs().AsSingleton(lifetime);
+      Builder.Treat<ISuspicionCache>().As<SuspicionCache>();
+      Builder.Treat<IMetadataCache>().As<SuspicionCache>();
       configurator.SetupSolutionScope(this, lifetime);
     }
 

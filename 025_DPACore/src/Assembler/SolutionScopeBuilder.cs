@@ -4,7 +4,10 @@ using DPA.Core.Processing;
 using DPA.Core.Processing.Impl;
 using DPA.Core.Session;
 using DPA.Core.Storage;
+using DPA.Core.Storage.CollectorStorage;
 using DPA.Core.Storage.Impl;
+using DPA.Core.Processing.Impl.SuspicionMatcherService;
+using DPA.Core.Session.Impl.Inspections;
 using DPA.Core.Util.Tasks;
 using JetBrains.Common.ArmatureExtension;
 using JetBrains.Lifetimes;
@@ -38,6 +41,8 @@ namespace DPA.Core.Assembler
       builder.Treat<CompletionSource>().AsIs().AsSingleton(lifetime);
       builder.Treat<ICompletionSource>().As<CompletionSource>();
       builder.Treat<ICollectorParametersService>().AsCreated<CollectorParametersService>().AsSingleton(lifetime);
+      builder.Treat<IssuePersistenceHelper>().AsIs().AsSingleton(lifetime);
+      builder.Treat<SuspicionMatcher>().AsIs().AsSingleton(lifetime);
     }
 
     /// <summary>Starts the processing: the exclusions are loaded, after which the issues flow.</summary>
@@ -47,6 +52,7 @@ namespace DPA.Core.Assembler
       scope.Builder.Build<IIssuesExcludeService>().LoadMutedIssues(CancellationToken.None);
 #pragma warning restore CS0618
       scope.Builder.Build<IReadyIssuesProvider>();
+      scope.Builder.Build<SuspicionMatcher>();
     }
   }
 }

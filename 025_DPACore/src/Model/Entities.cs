@@ -20,23 +20,14 @@ namespace DPA.Core.Model
   }
 
   /// <summary>The parts of a method's name: its namespace and type, its own name and its signature.</summary>
-  public class MethodNameParts
+  public sealed record MethodNameParts(string NamespaceAndType, string Name, string EtwSignature)
   {
-    public MethodNameParts(MethodNamePartsId id, string namespaceAndType, string name, string etwSignature)
-    {
-      Id = id;
-      NamespaceAndType = namespaceAndType;
-      Name = name;
-      EtwSignature = etwSignature;
-    }
+    public string NamespaceAndTypeAndName => NamespaceAndType + "." + Name;
 
-    public MethodNamePartsId Id { get; }
-    public string NamespaceAndType { get; }
-    public string Name { get; }
-    /// <summary>The signature as the runtime's events write it.</summary>
-    public string EtwSignature { get; }
+    /// <summary>The name with the signature, which tells overloads apart.</summary>
+    public string Fqn => NamespaceAndTypeAndName + EtwSignature;
 
-    public override string ToString() => $"{NamespaceAndType}.{Name}{EtwSignature}";
+    public override string ToString() => Fqn;
   }
 
   /// <summary>
@@ -59,6 +50,9 @@ namespace DPA.Core.Model
     public MethodNameParts NameParts { get; }
     public Method OwnerMethod { get; }
     public Module Module { get; }
+
+    /// <summary>For an async method's state machine, the method that declared it, once it is known.</summary>
+    public Method AsyncDeclarationMethod { get; set; }
 
     public override string ToString() => NameParts.ToString();
 

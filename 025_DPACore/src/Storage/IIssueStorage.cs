@@ -13,6 +13,7 @@ namespace DPA.Core.Storage
   {
     Dal.Issue GetIssue(IssueId issueId);
     void PersistIssue(IssueId issueId, Dal.Issue issue);
+    IEnumerable<KeyValuePair<IssueId, Dal.Issue>> GetIssues();
 
     IEnumerable<IssueId> GetExcludedIssues();
     void ExcludeIssue(IssueId issueId);

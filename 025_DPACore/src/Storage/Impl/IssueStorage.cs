@@ -31,6 +31,8 @@ namespace DPA.Core.Storage.Impl
 
     public void PersistIssue(IssueId issueId, Dal.Issue issue) => myIssues[issueId] = issue;
 
+    public IEnumerable<KeyValuePair<IssueId, Dal.Issue>> GetIssues() => myIssues.ToList();
+
     public IEnumerable<IssueId> GetExcludedIssues() => myExcluded.Keys.ToList();
 
     public void ExcludeIssue(IssueId issueId) => myExcluded[issueId] = issueId.Value;

@@ -9,6 +9,10 @@ namespace JetBrains.Util
   {
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
+
+    public static IEnumerable<T?> WhereNotNull<T>(this IEnumerable<T?> source) where T : struct => source.Where(item => item.HasValue);
+
     /// <summary>The count of the items and, after it, the items; withDots cuts the list after ten with "...".</summary>
     public static string ToStringWithCount<T>(this IEnumerable<T> source, bool withDots = false)
     {

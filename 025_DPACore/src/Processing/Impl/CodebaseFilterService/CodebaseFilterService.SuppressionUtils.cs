@@ -1,4 +1,3 @@
-using BeatyBit.Armature.Interface;
 using DPA.Core.Model;
 using DPA.Core.Presentation.Impl.Highlightings;
 using DPA.Core.Resources;

@@ -8,6 +8,7 @@ using DPA.Core.Processing;
 using DPA.Core.Session.Impl.Stacktrace;
 using JetBrains.Annotations;
 using JetBrains.Common.Util.DataPipes;
+using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
@@ -47,7 +48,7 @@ namespace DPA.Core.Session.Impl.Inspections
       myCallstackForest = callstackForest ?? throw new ArgumentNullException(nameof(callstackForest));
 
       dataEventsProvider.OnAllocationTick.Advise(lifetime, OnAllocationTick);
-      myProcessingStateDataController = DataProviders.CreateAsync(ProcessingState.Processing, asyncDataControllerGroup);
+      myProcessingStateDataController = DataProviders.CreateAsync(Model.ProcessingState.Processing, asyncDataControllerGroup);
       OnSuspicion = new Signal<Suspicion>(lifetime, "OnSuspicion" + GetType().Name);
       // Suspicions are fired only from FinalizeInspection, so nothing reaches subscribers while
       // data is still streaming.
@@ -65,7 +66,7 @@ namespace DPA.Core.Session.Impl.Inspections
       }
 
       ourLogger.Info("SessionId: {0}, {1} inspection generate {2} suspicions containing {3} with user frames", mySessionId, Type, myTotalSuspicionCount, myTotalSuspicionWithUserFrameCount);
-      myProcessingStateDataController.Value = ProcessingState.Ready;
+      myProcessingStateDataController.Value = Model.ProcessingState.Ready;
     }
 
     protected class Statistics

@@ -4,6 +4,7 @@ using DPA.Core.Model.Id;
 using DPA.Core.Model.Session;
 using DPA.Core.Processing;
 using DPA.Core.Processing.Impl;
+using SuspicionMatcherService = DPA.Core.Processing.Impl.SuspicionMatcherService;
 using DPA.Core.Session.Metadata;
 using DPA.Core.Storage;
 using DPA.Core.Storage.CollectorStorage;

@@ -10,6 +10,13 @@ namespace JetBrains.Collections.Viewable
     private readonly object myLock = new object();
     private Action<T>[] myListeners = Array.Empty<Action<T>>();
 
+    public Signal() { }
+
+    /// <summary>A signal named for diagnostics; the lifetime is the one it is used for.</summary>
+    public Signal(string id) { }
+
+    public Signal(Lifetime lifetime, string id) { }
+
     public bool HasListeners => myListeners.Length > 0;
 
     public virtual void Fire(T value)

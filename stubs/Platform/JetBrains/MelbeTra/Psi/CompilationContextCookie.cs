@@ -1,0 +1,23 @@
+// Stand-in for the vendor IDE's code model: the module context that code-model reads resolve
+// references in, set for as long as the cookie is not disposed.
+using System;
+using JetBrains.Metadata.Reader.API;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public sealed class CompilationContextCookie : IDisposable
+  {
+    [ThreadStatic] private static IModuleReferenceResolveContext ourContext;
+    private readonly IModuleReferenceResolveContext myPrevious;
+
+    private CompilationContextCookie(IModuleReferenceResolveContext context)
+    {
+      myPrevious = ourContext;
+      ourContext = context;
+    }
+
+    public static IDisposable GetOrCreate(IModuleReferenceResolveContext context) => new CompilationContextCookie(context);
+
+    public void Dispose() => ourContext = myPrevious;
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor IDE's code model: a declared element that carries attributes.
+using System.Collections.Generic;
+using JetBrains.Metadata.Reader.API;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public interface IAttributesOwner : IDeclaredElement
+  {
+    IList<IAttributeInstance> GetAttributeInstances(IClrTypeName clrName, AttributesSource attributesSource);
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IClrTypeName: a type's full CLR name.
+namespace JetBrains.Metadata.Reader.API
+{
+  public interface IClrTypeName
+  {
+    string FullName { get; }
+    string ShortName { get; }
+  }
+}
