@@ -16,7 +16,6 @@ namespace JetBrains.DPA.Protocol.Core {
   using global::DPA.Monitoring.Counters;
   using global::DPA.Monitoring.Services;
   using JetBrains.Collections;
-  using JetBrains.Collections.Synchronized;
   using JetBrains.Collections.Viewable;
   using JetBrains.Common.Util;
   using JetBrains.Common.Util.Metadata;

@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ReflectionSerializers: the read and write delegates of any
 // value type of a reflection-based model, made from the type itself. Primitives, strings, enums,
-// nullables, arrays and paths are written as such; a nested model as its id (the other side makes
+// nullables, arrays, lists, dictionaries and paths are written as such; a nested model as its id (the other side makes
 // its own instance under that id); any other class or struct as its fields, one after another in
 // declaration order, a class with a leading flag for null. A value declared by an abstract type,
 // an interface or a class that is not sealed carries the name of its own type before it.
@@ -116,6 +116,10 @@ namespace JetBrains.Rd.Reflection
             foreach (var item in array) element.Write(c, w, item);
           });
       }
+      if (type.IsGenericType && DictionaryTypes.Contains(type.GetGenericTypeDefinition()))
+        return BuildDictionary(type.GetGenericArguments()[0], type.GetGenericArguments()[1]);
+      if (type.IsGenericType && ListTypes.Contains(type.GetGenericTypeDefinition()))
+        return BuildList(type.GetGenericArguments()[0]);
       if (typeof(IRdBindable).IsAssignableFrom(type))
         return ((c, r) =>
           {
@@ -129,6 +133,67 @@ namespace JetBrains.Rd.Reflection
       if (type.IsInterface || type.IsAbstract || type.IsClass && !type.IsSealed && type != typeof(object) || type == typeof(object))
         return (ReadPolymorphic, WritePolymorphic);
       return BuildFields(type);
+    }
+
+    private static readonly Type[] DictionaryTypes = { typeof(System.Collections.Generic.Dictionary<,>), typeof(System.Collections.Generic.IDictionary<,>), typeof(System.Collections.Generic.IReadOnlyDictionary<,>) };
+    private static readonly Type[] ListTypes = { typeof(System.Collections.Generic.List<>), typeof(System.Collections.Generic.IList<>), typeof(System.Collections.Generic.IReadOnlyList<>), typeof(System.Collections.Generic.ICollection<>), typeof(System.Collections.Generic.IReadOnlyCollection<>), typeof(System.Collections.Generic.IEnumerable<>) };
+
+    /// <summary>A list as its count (-1 for null) and its items; read back as a List.</summary>
+    private static (Reader, Writer) BuildList(Type itemType)
+    {
+      var item = Get(itemType);
+      var listType = typeof(System.Collections.Generic.List<>).MakeGenericType(itemType);
+      return ((c, r) =>
+        {
+          var count = r.ReadInt();
+          if (count < 0) return null;
+          var list = (System.Collections.IList)Activator.CreateInstance(listType);
+          for (var i = 0; i < count; i++) list.Add(item.Read(c, r));
+          return list;
+        },
+        (c, w, v) =>
+        {
+          if (v is not System.Collections.IEnumerable items)
+          {
+            w.Write(-1);
+            return;
+          }
+          var all = items.Cast<object>().ToList();
+          w.Write(all.Count);
+          foreach (var value in all) item.Write(c, w, value);
+        });
+    }
+
+    /// <summary>A dictionary as its count (-1 for null) and its keys and values; read back as a Dictionary.</summary>
+    private static (Reader, Writer) BuildDictionary(Type keyType, Type valueType)
+    {
+      var key = Get(keyType);
+      var value = Get(valueType);
+      var dictionaryType = typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(keyType, valueType);
+      return ((c, r) =>
+        {
+          var count = r.ReadInt();
+          if (count < 0) return null;
+          var dictionary = (System.Collections.IDictionary)Activator.CreateInstance(dictionaryType);
+          for (var i = 0; i < count; i++) dictionary.Add(key.Read(c, r), value.Read(c, r));
+          return dictionary;
+        },
+        (c, w, v) =>
+        {
+          if (v is not System.Collections.IEnumerable pairs)
+          {
+            w.Write(-1);
+            return;
+          }
+          var all = pairs.Cast<object>().ToList();
+          w.Write(all.Count);
+          foreach (var pair in all)
+          {
+            var pairType = pair.GetType();
+            key.Write(c, w, pairType.GetProperty("Key")!.GetValue(pair));
+            value.Write(c, w, pairType.GetProperty("Value")!.GetValue(pair));
+          }
+        });
     }
 
     private static object ReadPolymorphic(SerializationCtx ctx, UnsafeReader reader)
