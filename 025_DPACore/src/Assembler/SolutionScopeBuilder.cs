@@ -45,14 +45,17 @@ namespace DPA.Core.Assembler
       builder.Treat<SuspicionMatcher>().AsIs().AsSingleton(lifetime);
     }
 
-    /// <summary>Starts the processing: the exclusions are loaded, after which the issues flow.</summary>
+    /// <summary>
+    /// Starts the processing: the exclusions are loaded, after which the issues flow; the issues
+    /// stored in an earlier run are loaded on the processing scheduler, where issues are handled.
+    /// </summary>
     public static void InitBackend(this ProcessingScope scope)
     {
 #pragma warning disable CS0618
       scope.Builder.Build<IIssuesExcludeService>().LoadMutedIssues(CancellationToken.None);
 #pragma warning restore CS0618
       scope.Builder.Build<IReadyIssuesProvider>();
-      scope.Builder.Build<SuspicionMatcher>();
+      scope.Builder.Build<ITaskScheduler>().ScheduleWithGlobalLifetime(_ => scope.Builder.Build<SuspicionMatcher>(), "Load stored issues");
     }
   }
 }

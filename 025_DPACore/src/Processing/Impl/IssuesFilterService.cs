@@ -5,6 +5,7 @@ using DPA.Core.Presentation;
 using IThresholdSettings = DPA.Core.Presentation.IThresholdSettings;
 using DPA.Core.SolutionComponents;
 using DPA.Core.Storage;
+using DPA.Core.Util.Tasks;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
@@ -14,7 +15,7 @@ namespace DPA.Core.Processing.Impl
   /// <summary>
   /// The issues found that pass the filters, whose inspection is on and whose largest occurrence is
   /// over its type's threshold. A change of the filters, thresholds or switches sorts all issues
-  /// again.
+  /// again. The filtering runs on the processing scope's scheduler, where the issues are handled.
   /// </summary>
   public class IssuesFilterService : IIssuesFilterService
   {
@@ -25,9 +26,12 @@ namespace DPA.Core.Processing.Impl
     private readonly DictionaryEvents<IssueId, Issue> myActualIssues;
     private readonly object myLock = new object();
 
+    private readonly ITaskScheduler myScheduler;
+
     public IssuesFilterService(Lifetime lifetime, IIssueStorage issueStorage, IFilterSettings filterSettings,
-      IThresholdSettings thresholdSettings, IEnableInspectionsSettings enableInspectionsSettings)
+      IThresholdSettings thresholdSettings, IEnableInspectionsSettings enableInspectionsSettings, ITaskScheduler scheduler)
     {
+      myScheduler = scheduler;
       myIssueStorage = issueStorage;
       myFilterSettings = filterSettings;
       myThresholdSettings = thresholdSettings;
@@ -43,14 +47,16 @@ namespace DPA.Core.Processing.Impl
             myActualIssues.Add(args.Value.Key, args.Value.Value);
         }
       });
-      filterSettings.FilterState.Change.Advise(lifetime, _ => Refilter());
-      thresholdSettings.Thresholds.Change.Advise(lifetime, _ => Refilter());
-      enableInspectionsSettings.EnabledInspections.Change.Advise(lifetime, _ => Refilter());
+      filterSettings.FilterState.Change.Advise(lifetime, _ => ScheduleRefilter());
+      thresholdSettings.Thresholds.Change.Advise(lifetime, _ => ScheduleRefilter());
+      enableInspectionsSettings.EnabledInspections.Change.Advise(lifetime, _ => ScheduleRefilter());
     }
 
     public IDictionaryEvents<IssueId, Issue> ActualIssues => myActualIssues;
 
     public IDataProvider<ProcessingState> State { get; } = DataProviders.Create(ProcessingState.Ready);
+
+    private void ScheduleRefilter() => myScheduler.ScheduleWithGlobalLifetime(_ => Refilter(), "Refilter issues");
 
     private void Refilter()
     {

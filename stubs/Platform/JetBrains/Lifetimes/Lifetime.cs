@@ -25,6 +25,7 @@ namespace JetBrains.Lifetimes
     }
 
     public static LifetimeDefinition Define() => new LifetimeDefinition();
+    public static LifetimeDefinition Define(string id) => new LifetimeDefinition { Id = id };
     public static LifetimeDefinition Define(Lifetime parent, string id = null) => new LifetimeDefinition(parent) { Id = id };
 
     public static LifetimeDefinition Define(Lifetime parent, string id, Action<LifetimeDefinition> atomicAction)
@@ -87,6 +88,16 @@ namespace JetBrains.Lifetimes
       var result = opening();
       OnTermination(closing);
       return result;
+    }
+
+    /// <summary>Runs the opening while the lifetime is alive and the closing, with what the opening gave, when it ends; false when it ended already.</summary>
+    public bool TryBracket<T>(Func<T> opening, Action<T> closing)
+    {
+      if (!IsAlive) return false;
+      var value = opening();
+      if (!TryOnTermination(() => closing(value)))
+        closing(value);
+      return true;
     }
 
     public bool TryBracket(Action opening, Action closing)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DPA.Core.Model;
+using DPA.Core.Model.Issues;
 using DPA.Core.Model.Id;
 using DPA.Core.Session;
 using DPA.Core.Session.Impl.Inspections;
@@ -29,7 +30,7 @@ namespace DPA.Core.Processing.Impl.SuspicionMatcherService
       {
         var data = persistence.LoadIssueMatchingData(pair.Value);
         data.IssueId = pair.Key;
-        var issue = persistence.LoadIssue(pair.Key);
+        var issue = Typed(persistence.LoadIssue(pair.Key));
         myKnown[data] = issue;
         issueStorage.Issues[pair.Key] = issue;
       }
@@ -55,11 +56,23 @@ namespace DPA.Core.Processing.Impl.SuspicionMatcherService
           data.IssueId = myIds.NextIssueId();
         }
         myIssueStorage.PersistIssue(data.IssueId, myPersistence.GetDalIssue(data, occurrence, maxOccurrence, suspicion.AllocatedTypeName));
-        var issue = new Issue(data.IssueId, suspicion.Type, suspicion.AllocatedTypeName, occurrence, maxOccurrence, stackTrace);
+        var issue = Typed(new Issue(data.IssueId, suspicion.Type, suspicion.AllocatedTypeName, occurrence, maxOccurrence, stackTrace));
         myKnown[data] = issue;
         myIssueStorage.Issues[data.IssueId] = issue;
         return issue;
       }
     }
+
+    /// <summary>An allocation issue with its payloads: the allocated type, and the bytes of each occurrence.</summary>
+    private static Issue Typed(Issue issue)
+    {
+      if (issue.Type is not (IssueType.Closure or IssueType.Loh or IssueType.TopSoh)) return issue;
+      return new Issue<AllocationIssuePayload, AllocationOccurrencePayload>(issue.IssueId, issue.Type,
+        new AllocationIssuePayload(issue.AllocatedTypeName), Typed(issue.LastOccurrence), Typed(issue.MaxPayloadOccurrence), issue.StackTrace);
+    }
+
+    private static Occurrence<AllocationOccurrencePayload> Typed(Occurrence occurrence) =>
+      occurrence == null ? null : occurrence as Occurrence<AllocationOccurrencePayload>
+        ?? new Occurrence<AllocationOccurrencePayload>(occurrence.Id, occurrence.TotalAmount, occurrence.SessionInfo, new AllocationOccurrencePayload(occurrence.TotalAmount));
   }
 }

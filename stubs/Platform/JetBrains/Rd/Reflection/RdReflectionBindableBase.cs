@@ -51,7 +51,15 @@ namespace JetBrains.Rd.Reflection
     {
       if (!type.IsGenericType) return Activator.CreateInstance(type);
       var delegates = type.GetGenericArguments().SelectMany(argument => new[] { ReflectionSerializers.GetReader(argument), ReflectionSerializers.GetWriter(argument) }).ToArray();
-      return Activator.CreateInstance(type, delegates);
+      // The constructor that takes the read and write delegates, its optional parameters at their defaults.
+      var constructor = type.GetConstructors().First(c =>
+      {
+        var parameters = c.GetParameters();
+        return parameters.Length >= delegates.Length && parameters.Skip(delegates.Length).All(p => p.IsOptional)
+          && parameters.Take(delegates.Length).Select((p, i) => p.ParameterType.IsInstanceOfType(delegates[i])).All(ok => ok);
+      });
+      var arguments = delegates.Concat(constructor.GetParameters().Skip(delegates.Length).Select(p => p.DefaultValue)).ToArray();
+      return constructor.Invoke(arguments);
     }
 
     public override void Print(PrettyPrinter printer)
