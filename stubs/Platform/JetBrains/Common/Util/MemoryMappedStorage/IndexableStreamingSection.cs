@@ -48,10 +48,4 @@ namespace JetBrains.Common.Util.MemoryMappedStorage
       }
     }
   }
-
-  /// <summary>Reads fixed-size values one after another.</summary>
-  public interface IBlittableContentReader
-  {
-    int ReadInt32();
-  }
 }
