@@ -1,3 +1,4 @@
+using JetBrains.Metadata.Access;
 using JetBrains.Annotations;
 
 namespace Mono.Debugging.MetadataLite.API

@@ -1,3 +1,4 @@
+using JetBrains.Metadata.Access;
 using System;
 using JetBrains.Annotations;
 

@@ -1,3 +1,4 @@
+using JetBrains.Metadata.Access;
 using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.Metadata.Reader.API;

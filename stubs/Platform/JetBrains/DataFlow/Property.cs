@@ -37,6 +37,14 @@ namespace JetBrains.DataFlow
     /// <summary>Sets the value; the cookie names the change for the property's subscribers.</summary>
     public void SetValue(T value, object cookie) => Value = value;
 
+    /// <summary>Sets the value; false when it was that value already.</summary>
+    public bool SetValue(T value)
+    {
+      if (HasValue && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Value, value)) return false;
+      Value = value;
+      return true;
+    }
+
     void ISource<PropertyChangedEventArgs<T>>.Advise(Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler)
     {
       myChange.Advise(lifetime, handler);

@@ -9,5 +9,8 @@ namespace JetBrains.Application.Threading
     public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
 
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
+
+    public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
+      locks.ReentrancyGuard.Queue(lifetime, name, action);
   }
 }

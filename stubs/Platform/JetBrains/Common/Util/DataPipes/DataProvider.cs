@@ -1,40 +1,15 @@
 // Stand-in for the vendor platform's data pipe that holds a value of its own: setting the value
-// passes it on to those who listen.
-using System;
-using JetBrains.Collections.Viewable;
-using JetBrains.Lifetimes;
-
+// passes it on to those who listen. A state without a value clears nothing: listeners hear of
+// values only.
 namespace JetBrains.Common.Util.DataPipes
 {
-  public class DataProvider<T> : IDataController<T>
+  public class DataProvider<T> : DataController<T>
   {
-    private readonly Signal<ValueWithConsistencyState<T>> myChanged = new Signal<ValueWithConsistencyState<T>>();
-    private readonly object myLock = new object();
-
-    public ValueWithConsistencyState<T> Current { get; private set; }
-
-    public T Value
-    {
-      get => Current.Value;
-      set => Set(new ValueWithConsistencyState<T>(value));
-    }
+    public ValueWithConsistencyState<T> Current => HasValue ? new ValueWithConsistencyState<T>(Value) : default;
 
     public void Set(ValueWithConsistencyState<T> state)
     {
-      lock (myLock)
-      {
-        Current = state;
-        myChanged.Fire(state);
-      }
-    }
-
-    public void Advise(Lifetime lifetime, Action<ValueWithConsistencyState<T>> handler)
-    {
-      lock (myLock)
-      {
-        myChanged.Advise(lifetime, handler);
-        if (Current.HasValue) handler(Current);
-      }
+      if (state.HasValue) Value = state.Value;
     }
 
     public override string ToString() => Current.ToString();

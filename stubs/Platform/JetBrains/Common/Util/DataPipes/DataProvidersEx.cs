@@ -30,29 +30,15 @@ namespace JetBrains.Common.Util.DataPipes
         inner?.Terminate();
         inner = Lifetime.Define();
         if (resetOnSwitch) result.Set(default);
-        if (state.HasValue && state.Value != null) state.Value.Advise(inner.Lifetime, result.Set);
+        if (state.HasValue && state.Value != null) state.Value.Subscribe(inner.Lifetime, value => result.Value = value);
       });
-    }
-
-    public static IDataProvider<TResult> Combine<T1, T2, TResult>(this IDataProvider<T1> first, IDataProvider<T2> second, Func<T1, T2, TResult> combine)
-    {
-      var result = new DataProvider<TResult>();
-      void Update()
-      {
-        var a = first.Current;
-        var b = second.Current;
-        if (a.HasValue && b.HasValue) result.Value = combine(a.Value, b.Value);
-      }
-      first.Advise(Lifetime.Eternal, _ => Update());
-      second.Advise(Lifetime.Eternal, _ => Update());
-      return result;
     }
 
     /// <summary>Passes a value on only once its source has not changed again while it was handed on.</summary>
     public static IDataProvider<T> SkipIntermediateUpdate<T>(this IDataProvider<T> source) =>
       Derive<T, T>(source, (state, result) =>
       {
-        if (state.HasValue && Equals(source.Current.Value, state.Value)) result.Set(state);
+        if (state.HasValue && source.HasValue && Equals(source.Value, state.Value)) result.Set(state);
       });
 
     /// <summary>Calls the handler with the states that pass the filter while the activation pipe holds true.</summary>
@@ -60,9 +46,9 @@ namespace JetBrains.Common.Util.DataPipes
       Func<ValueWithConsistencyState<T>, bool> filter, Action<ValueWithConsistencyState<T>> handler)
     {
       LifetimeDefinition active = null;
-      activation.Advise(Lifetime.Eternal, state =>
+      activation.Subscribe(Lifetime.Eternal, value =>
       {
-        var on = state.HasValue && state.Value;
+        var on = value;
         if (!on)
         {
           active?.Terminate();
@@ -72,9 +58,10 @@ namespace JetBrains.Common.Util.DataPipes
         {
           active = Lifetime.Define();
           var lifetime = active.Lifetime;
-          source.Advise(lifetime, value =>
+          source.Subscribe(lifetime, next =>
           {
-            if (lifetime.IsAlive && filter(value)) handler(value);
+            var state = new ValueWithConsistencyState<T>(next);
+            if (lifetime.IsAlive && filter(state)) handler(state);
           });
         }
       });
@@ -102,7 +89,7 @@ namespace JetBrains.Common.Util.DataPipes
     private static IDataProvider<TResult> Derive<T, TResult>(IDataProvider<T> source, Action<ValueWithConsistencyState<T>, DataProvider<TResult>> onChange)
     {
       var result = new DataProvider<TResult>();
-      source.Advise(Lifetime.Eternal, state => onChange(state, result));
+      source.Subscribe(Lifetime.Eternal, value => onChange(new ValueWithConsistencyState<T>(value), result));
       return result;
     }
   }

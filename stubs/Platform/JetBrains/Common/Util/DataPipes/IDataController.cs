@@ -1,7 +1,7 @@
-// Stand-in for the vendor platform's IDataController: a data pipe whose value can also be set.
+// Stand-in for the vendor platform's data pipes: IDataController, the writable side of a data provider.
 namespace JetBrains.Common.Util.DataPipes
 {
-  public interface IDataController<T> : IDataProvider<T>, IDataSink<T>
+  public interface IDataController<T> : IDataProvider<T>
   {
     new T Value { get; set; }
   }

@@ -1,15 +1,11 @@
-// Stand-in for the vendor platform's IDataProvider: a data pipe, a value that changes over time
-// and that other pipes are computed from.
-using System;
+// Stand-in for the vendor platform's data pipes: IDataProvider, a value that its subscribers get now (when it has one) and after each change.
 using JetBrains.Lifetimes;
 
 namespace JetBrains.Common.Util.DataPipes
 {
-  public interface IDataProvider<T>
+  public interface IDataProvider<out T> : IDataNotifier<T>
   {
-    ValueWithConsistencyState<T> Current { get; }
-
-    /// <summary>Calls the handler with the current state and with each later one, while the lifetime lasts.</summary>
-    void Advise(Lifetime lifetime, Action<ValueWithConsistencyState<T>> handler);
+    T Value { get; }
+    bool HasValue { get; }
   }
 }

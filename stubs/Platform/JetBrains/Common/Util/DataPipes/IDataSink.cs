@@ -1,8 +1,8 @@
-// Stand-in for the vendor platform's IDataSink: the end of a data pipe that values are put into.
+// Stand-in for the vendor platform's data pipes: IDataSink, where values are pushed to.
 namespace JetBrains.Common.Util.DataPipes
 {
-  public interface IDataSink<T>
+  public interface IDataSink<in T>
   {
-    T Value { set; }
+    void Put(T value);
   }
 }

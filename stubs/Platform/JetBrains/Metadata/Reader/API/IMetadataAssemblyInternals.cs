@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: lookups of an assembly by raw metadata
 // tokens (as IL refers to members), and method bodies.
+using JetBrains.Metadata.Access;
 namespace JetBrains.Metadata.Reader.API
 {
   public interface IMetadataAssemblyInternals

@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's metadata reader: a custom attribute applied to an entity.
+using JetBrains.Metadata.Access;
 namespace JetBrains.Metadata.Reader.API
 {
   public interface IMetadataCustomAttribute

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: an assembly's members looked up by the
 // tokens its IL uses, and its method bodies.
+using JetBrains.Metadata.Access;
 using System;
 using System.Collections.Immutable;
 using System.Linq;

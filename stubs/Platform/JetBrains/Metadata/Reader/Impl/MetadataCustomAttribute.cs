@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: a custom attribute read from its assembly,
 // by handle or by token; its arguments are decoded on first use.
+using JetBrains.Metadata.Access;
 using System;
 using System.Collections.Immutable;
 using System.Linq;

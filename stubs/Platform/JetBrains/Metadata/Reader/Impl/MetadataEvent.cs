@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's metadata reader: an event definition read from its assembly.
+using JetBrains.Metadata.Access;
 using System.Linq;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;

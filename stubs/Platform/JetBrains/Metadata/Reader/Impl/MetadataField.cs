@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's metadata reader: a field definition read from its assembly.
+using JetBrains.Metadata.Access;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Metadata;

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: a property definition read from its
 // assembly, by handle or by token.
+using JetBrains.Metadata.Access;
 using System.Linq;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;

@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's metadata reader: a type definition read from its assembly.
+using JetBrains.Metadata.Access;
 using System;
 using System.Linq;
 using System.Reflection;

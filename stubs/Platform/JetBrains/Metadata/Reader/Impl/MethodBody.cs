@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: a method body read from the PE image, its
 // IL decoded into instructions.
+using JetBrains.Metadata.Access;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's metadata reader: a type that a signature names but whose
 // assembly could not be found; it has a name and nothing else.
+using JetBrains.Metadata.Access;
 using System;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Metadata.Utils;

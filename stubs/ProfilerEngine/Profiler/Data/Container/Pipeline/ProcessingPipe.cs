@@ -7,7 +7,7 @@ namespace JetBrains.Profiler.Data.Container.Pipeline
   public sealed class ProcessingPipe
   {
     public DataProvider<ProcessingState> State { get; } = new DataProvider<ProcessingState>();
-    public DataProvider<bool> ActivateDespiteWarnings { get; } = DataProviders.Create(false);
+    public DataProvider<bool> ActivateDespiteWarnings { get; } = new DataProvider<bool> { Value = false };
   }
 
   public sealed class ProcessingState

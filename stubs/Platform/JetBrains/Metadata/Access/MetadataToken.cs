@@ -1,8 +1,8 @@
-// Stand-in for the vendor platform's metadata reader: a metadata token (table in the high byte,
+// Stand-in for the vendor platform's metadata access layer: a metadata token (table in the high byte,
 // row in the rest).
 using System;
 
-namespace JetBrains.Metadata.Reader.API
+namespace JetBrains.Metadata.Access
 {
   public readonly struct MetadataToken : IEquatable<MetadataToken>
   {
