@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// The documents of a solution that the IDE has open.
 	/// </summary>
-	public sealed class DocumentsOperationModel : RdBindableBase
+	public class DocumentsOperationModel : RdBindableBase
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel> _Documents;
@@ -28,28 +28,40 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsReady => _IsReady;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdDocumentId> _NeedRecover;
 		public void NeedRecover(RdDocumentId value) => _NeedRecover.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _CheckInternalState;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISource<JetBrains.Core.Unit> CheckInternalState => _CheckInternalState;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string> _DumpBackendTextControls;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<JetBrains.Core.Unit, string> DumpBackendTextControls => _DumpBackendTextControls;
 		
 		//initializer
-		private DocumentsOperationModel(JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel> documents, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdSignal<RdDocumentId> needRecover)
+		protected DocumentsOperationModel(JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel> documents, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdSignal<RdDocumentId> needRecover, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> checkInternalState, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string> dumpBackendTextControls)
 		{
 			if (documents == null) throw new ArgumentNullException("documents");
 			if (isReady == null) throw new ArgumentNullException("isReady");
 			if (needRecover == null) throw new ArgumentNullException("needRecover");
+			if (checkInternalState == null) throw new ArgumentNullException("checkInternalState");
+			if (dumpBackendTextControls == null) throw new ArgumentNullException("dumpBackendTextControls");
 			
 			_Documents = documents;
 			_IsReady = isReady;
 			_NeedRecover = needRecover;
+			_CheckInternalState = checkInternalState;
+			_DumpBackendTextControls = dumpBackendTextControls;
 			_IsReady.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documents", _Documents));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isReady", _IsReady));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("needRecover", _NeedRecover));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("checkInternalState", _CheckInternalState));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("dumpBackendTextControls", _DumpBackendTextControls));
 		}
 		//primary constructor
 		public DocumentsOperationModel() : this(
 			new JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel>(JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Write, JetBrains.Rd.Impl.Polymorphic<RdDocumentModel>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentModel>.Write),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
-			new JetBrains.Rd.Impl.RdSignal<RdDocumentId>(JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Write)
+			new JetBrains.Rd.Impl.RdSignal<RdDocumentId>(JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Write),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
 		) {}
 		//statics
 		public static CtxReadDelegate<DocumentsOperationModel> Read = (ctx, reader) =>
@@ -58,7 +70,9 @@ namespace JetBrains.Rider.Model
 			var documents = JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Write, JetBrains.Rd.Impl.Polymorphic<RdDocumentModel>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentModel>.Write);
 			var isReady = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var needRecover = JetBrains.Rd.Impl.RdSignal<RdDocumentId>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Read, JetBrains.Rd.Impl.Polymorphic<RdDocumentId>.Write);
-			var _result = new DocumentsOperationModel(documents, isReady, needRecover).WithId(_id);
+			var checkInternalState = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var dumpBackendTextControls = JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
+			var _result = new DocumentsOperationModel(documents, isReady, needRecover, checkInternalState, dumpBackendTextControls).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<DocumentsOperationModel> Write = (ctx, writer, value) =>
@@ -67,6 +81,8 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel>.Write(ctx, writer, value._Documents);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsReady);
 			JetBrains.Rd.Impl.RdSignal<RdDocumentId>.Write(ctx, writer, value._NeedRecover);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._CheckInternalState);
+			JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string>.Write(ctx, writer, value._DumpBackendTextControls);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -76,6 +92,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("documents = "); _Documents.PrintEx(printer); printer.Println();
 				printer.Print("isReady = "); _IsReady.PrintEx(printer); printer.Println();
 				printer.Print("needRecover = "); _NeedRecover.PrintEx(printer); printer.Println();
+				printer.Print("checkInternalState = "); _CheckInternalState.PrintEx(printer); printer.Println();
+				printer.Print("dumpBackendTextControls = "); _DumpBackendTextControls.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -28,22 +28,27 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Text.Impl.RdTextBuffer Text { get; private set; }
 		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Tasks.RdCall<string, string> _CompareAllTextTask;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<string, string> CompareAllTextTask => _CompareAllTextTask;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel> _TextControls;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<TextControlId, TextControlModel> TextControls => _TextControls;
 		
 		//initializer
-		protected RdDocumentModel(CreationSide? creationSide, System.Collections.Generic.List<DocumentExtension> extensions, bool doNotSynchronizeOnAttach, JetBrains.Rd.Text.Impl.RdTextBuffer text, JetBrains.Rd.Tasks.RdCall<string, string> compareAllTextTask)
+		protected RdDocumentModel(CreationSide? creationSide, System.Collections.Generic.List<DocumentExtension> extensions, bool doNotSynchronizeOnAttach, JetBrains.Rd.Text.Impl.RdTextBuffer text, JetBrains.Rd.Tasks.RdCall<string, string> compareAllTextTask, JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel> textControls)
 		{
 			if (extensions == null) throw new ArgumentNullException("extensions");
 			if (text == null) throw new ArgumentNullException("text");
 			if (compareAllTextTask == null) throw new ArgumentNullException("compareAllTextTask");
+			if (textControls == null) throw new ArgumentNullException("textControls");
 			
 			CreationSide = creationSide;
 			Extensions = extensions;
 			DoNotSynchronizeOnAttach = doNotSynchronizeOnAttach;
 			Text = text;
 			_CompareAllTextTask = compareAllTextTask;
+			_TextControls = textControls;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", Text));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("compareAllTextTask", _CompareAllTextTask));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("textControls", _TextControls));
 		}
 		//primary constructor
 		public RdDocumentModel(CreationSide? creationSide, System.Collections.Generic.List<DocumentExtension> extensions, bool doNotSynchronizeOnAttach) : this(
@@ -51,7 +56,8 @@ namespace JetBrains.Rider.Model
 			extensions,
 			doNotSynchronizeOnAttach,
 			new JetBrains.Rd.Text.Impl.RdTextBuffer(),
-			new JetBrains.Rd.Tasks.RdCall<string, string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+			new JetBrains.Rd.Tasks.RdCall<string, string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel>(TextControlId.Read, TextControlId.Write, TextControlModel.Read, TextControlModel.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<CreationSide> ReadCreationSide = JetBrains.Rd.Impl.Serializers.ReadEnum<CreationSide>;
 		public static JetBrains.Rd.CtxWriteDelegate<CreationSide> WriteCreationSide = JetBrains.Rd.Impl.Serializers.WriteEnum<CreationSide>;
@@ -68,7 +74,8 @@ namespace JetBrains.Rider.Model
 			var doNotSynchronizeOnAttach = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var text = JetBrains.Rd.Text.Impl.RdTextBuffer.Read(ctx, reader);
 			var compareAllTextTask = JetBrains.Rd.Tasks.RdCall<string, string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
-			var _result = new RdDocumentModel(creationSide, extensions, doNotSynchronizeOnAttach, text, compareAllTextTask).WithId(_id);
+			var textControls = JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel>.Read(ctx, reader, TextControlId.Read, TextControlId.Write, TextControlModel.Read, TextControlModel.Write);
+			var _result = new RdDocumentModel(creationSide, extensions, doNotSynchronizeOnAttach, text, compareAllTextTask, textControls).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdDocumentModel> Write = (ctx, writer, value) =>
@@ -79,6 +86,7 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.DoNotSynchronizeOnAttach);
 			JetBrains.Rd.Text.Impl.RdTextBuffer.Write(ctx, writer, value.Text);
 			JetBrains.Rd.Tasks.RdCall<string, string>.Write(ctx, writer, value._CompareAllTextTask);
+			JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel>.Write(ctx, writer, value._TextControls);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -90,6 +98,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("doNotSynchronizeOnAttach = "); DoNotSynchronizeOnAttach.PrintEx(printer); printer.Println();
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("compareAllTextTask = "); _CompareAllTextTask.PrintEx(printer); printer.Println();
+				printer.Print("textControls = "); _TextControls.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

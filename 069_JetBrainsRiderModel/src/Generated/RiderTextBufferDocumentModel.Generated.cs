@@ -24,7 +24,7 @@ namespace JetBrains.Rider.Model
 		//fields
 		
 		//initializer
-		private RiderTextBufferDocumentModel(CreationSide? creationSide, System.Collections.Generic.List<DocumentExtension> extensions, bool doNotSynchronizeOnAttach, JetBrains.Rd.Text.Impl.RdTextBuffer text, JetBrains.Rd.Tasks.RdCall<string, string> compareAllTextTask) : base(creationSide, extensions, doNotSynchronizeOnAttach, text, compareAllTextTask)
+		private RiderTextBufferDocumentModel(CreationSide? creationSide, System.Collections.Generic.List<DocumentExtension> extensions, bool doNotSynchronizeOnAttach, JetBrains.Rd.Text.Impl.RdTextBuffer text, JetBrains.Rd.Tasks.RdCall<string, string> compareAllTextTask, JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel> textControls) : base(creationSide, extensions, doNotSynchronizeOnAttach, text, compareAllTextTask, textControls)
 		{
 			
 			
@@ -35,7 +35,8 @@ namespace JetBrains.Rider.Model
 			extensions,
 			doNotSynchronizeOnAttach,
 			new JetBrains.Rd.Text.Impl.RdTextBuffer(),
-			new JetBrains.Rd.Tasks.RdCall<string, string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+			new JetBrains.Rd.Tasks.RdCall<string, string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel>(TextControlId.Read, TextControlId.Write, TextControlModel.Read, TextControlModel.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<CreationSide> ReadCreationSide = JetBrains.Rd.Impl.Serializers.ReadEnum<CreationSide>;
 		public static JetBrains.Rd.CtxWriteDelegate<CreationSide> WriteCreationSide = JetBrains.Rd.Impl.Serializers.WriteEnum<CreationSide>;
@@ -52,7 +53,8 @@ namespace JetBrains.Rider.Model
 			var doNotSynchronizeOnAttach = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var text = JetBrains.Rd.Text.Impl.RdTextBuffer.Read(ctx, reader);
 			var compareAllTextTask = JetBrains.Rd.Tasks.RdCall<string, string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
-			var _result = new RiderTextBufferDocumentModel(creationSide, extensions, doNotSynchronizeOnAttach, text, compareAllTextTask).WithId(_id);
+			var textControls = JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel>.Read(ctx, reader, TextControlId.Read, TextControlId.Write, TextControlModel.Read, TextControlModel.Write);
+			var _result = new RiderTextBufferDocumentModel(creationSide, extensions, doNotSynchronizeOnAttach, text, compareAllTextTask, textControls).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RiderTextBufferDocumentModel> Write = (ctx, writer, value) =>
@@ -63,6 +65,7 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.DoNotSynchronizeOnAttach);
 			JetBrains.Rd.Text.Impl.RdTextBuffer.Write(ctx, writer, value.Text);
 			JetBrains.Rd.Tasks.RdCall<string, string>.Write(ctx, writer, value._CompareAllTextTask);
+			JetBrains.Rd.Impl.RdMap<TextControlId, TextControlModel>.Write(ctx, writer, value._TextControls);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -74,6 +77,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("doNotSynchronizeOnAttach = "); DoNotSynchronizeOnAttach.PrintEx(printer); printer.Println();
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("compareAllTextTask = "); _CompareAllTextTask.PrintEx(printer); printer.Println();
+				printer.Print("textControls = "); _TextControls.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -5,5 +5,6 @@ namespace JetBrains.ProjectModel
   public interface IProject
   {
     bool IsDotNetCoreProject();
+    bool IsSharedProject();
   }
 }

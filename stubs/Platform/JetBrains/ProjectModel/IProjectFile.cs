@@ -4,10 +4,8 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
-  public interface IProjectFile
+  public interface IProjectFile : IProjectItem
   {
-    VirtualFileSystemPath Location { get; }
-    ISolution GetSolution();
     void MarkReconciledWithExternalVersion();
   }
 }

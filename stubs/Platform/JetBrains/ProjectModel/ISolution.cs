@@ -11,6 +11,7 @@ namespace JetBrains.ProjectModel
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();
     IEnumerable<IProject> GetAllProjects();
+    IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location);
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
   }

@@ -13,6 +13,21 @@ namespace JetBrains.Rd
     public static readonly ClientId Host = new ClientId("Host");
     public static ClientId Current => ourCurrent.Value ?? Host;
     public string Value { get; }
+
+    /// <summary>Runs the code until the cookie is disposed on behalf of the given client.</summary>
+    public static System.IDisposable CreateCookie(ClientId clientId)
+    {
+      var previous = ourCurrent.Value;
+      ourCurrent.Value = clientId;
+      return new Cookie(() => ourCurrent.Value = previous);
+    }
+
+    private sealed class Cookie : System.IDisposable
+    {
+      private readonly System.Action myRestore;
+      public Cookie(System.Action restore) { myRestore = restore; }
+      public void Dispose() => myRestore();
+    }
     public override bool Equals(object obj) => obj is ClientId other && other.Value == Value;
     public override int GetHashCode() => Value.GetHashCode();
     public override string ToString() => Value;

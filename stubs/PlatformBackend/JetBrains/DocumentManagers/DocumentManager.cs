@@ -28,5 +28,7 @@ namespace JetBrains.DocumentManagers
         return document;
       }
     }
+
+    public IProjectFile TryGetProjectFile(IDocument document) => myMapping.TryGetProjectFile(document);
   }
 }

@@ -19,6 +19,8 @@ namespace JetBrains.ProjectModel.Impl
     public bool IsReconciledWithExternalVersion { get; private set; }
 
     public ISolution GetSolution() => mySolution;
+    /// <summary>A file of no project (the solution folder's host loads no projects).</summary>
+    public IProject GetProject() => null;
     public void MarkReconciledWithExternalVersion() => IsReconciledWithExternalVersion = true;
     public override string ToString() => Location.FullPath;
   }

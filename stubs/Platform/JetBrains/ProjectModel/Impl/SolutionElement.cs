@@ -27,6 +27,10 @@ namespace JetBrains.ProjectModel.Impl
     public VirtualFileSystemPath SolutionDirectory { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
     public IEnumerable<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>();
+    public IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location)
+    {
+      lock (myMiscFiles) return myMiscFiles.TryGetValue(location, out var file) ? new IProjectItem[] { file } : new IProjectItem[0];
+    }
     public object GetComponent(Type type) => Container.GetComponent(type);
     public IEnumerable<object> GetComponents(Type type) => Container.GetComponents(type);
     public T GetComponent<T>() where T : class => Container.GetComponent<T>();

@@ -50,6 +50,10 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 
     public abstract IDocumentViewModel RegisterDocument(RdDocumentId documentId, IProjectFile projectFile);
 
+    /// <summary>The project file of a document that the backend opens.</summary>
+    public IProjectFile GetOrCreateProjectFile(ISolution solution, VirtualFileSystemPath location, RdDocumentId documentId) =>
+      DocumentHostProjectFileUtil.GetOrCreateProjectFile(solution, location, documentId, out _);
+
     public virtual void RequestForRecoverDocument(RdDocumentId documentId) => WarnToLoggerDocumentNeedsRecover(documentId);
 
     public virtual void Unbind(RdDocumentId id) => DocumentModels.Remove(id);

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's TabOptions: how an editor's tab is opened.
+using System;
+
+namespace JetBrains.IDE
+{
+  [Flags]
+  public enum TabOptions
+  {
+    Default = 0,
+    PreviewTab = 1,
+    SetCurrentTargetFrameworkId = 2
+  }
+}

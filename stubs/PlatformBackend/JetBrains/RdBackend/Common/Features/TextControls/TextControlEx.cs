@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's TextControlEx: the IDE's id of a backend editor, kept on the
+// editor by the text control host that created it.
+using JetBrains.Rider.Model;
+using JetBrains.TextControl;
+
+namespace JetBrains.RdBackend.Common.Features.TextControls
+{
+  public static class TextControlEx
+  {
+    public static TextControlId GetTextControlId(this ITextControl textControl) => textControl.GetData(TextControlHostBase.TextControlModelIdKey);
+  }
+}
