@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's helpers that let a property's value flow into a property of
+// the protocol (converted when asked) for as long as a lifetime lasts.
+using System;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.IDE.UI.Extensions
+{
+  public static class RdFlowEx
+  {
+    public static void FlowIntoRd<T>(this IReadonlyProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
+      source.FlowIntoRd(lifetime, value => value, target);
+
+    public static void FlowIntoRd<TSource, TTarget>(this IReadonlyProperty<TSource> source, Lifetime lifetime, IViewableProperty<TTarget> target, Func<TSource, TTarget> convert) =>
+      source.FlowIntoRd(lifetime, convert, target);
+
+    public static void FlowIntoRd<TSource, TTarget>(this IReadonlyProperty<TSource> source, Lifetime lifetime, Func<TSource, TTarget> convert, IViewableProperty<TTarget> target) =>
+      source.Advise(lifetime, value => target.Value = convert(value));
+  }
+}
