@@ -52,7 +52,7 @@ public class BackendTests
 
   // Starts the backend on a solution folder, with the IDE's models, and waits until the solution
   // is open and its documents are ready; the IDE's action then runs on its protocol thread.
-  private static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide)
+  internal static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide)
   {
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
