@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// The documents of a solution that the IDE has open.
 	/// </summary>
-	public class DocumentsOperationModel : RdBindableBase
+	public sealed class DocumentsOperationModel : RdBindableBase
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel> _Documents;
@@ -34,7 +34,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<JetBrains.Core.Unit, string> DumpBackendTextControls => _DumpBackendTextControls;
 		
 		//initializer
-		protected DocumentsOperationModel(JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel> documents, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdSignal<RdDocumentId> needRecover, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> checkInternalState, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string> dumpBackendTextControls)
+		private DocumentsOperationModel(JetBrains.Rd.Impl.RdMap<RdDocumentId, RdDocumentModel> documents, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdSignal<RdDocumentId> needRecover, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> checkInternalState, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string> dumpBackendTextControls)
 		{
 			if (documents == null) throw new ArgumentNullException("documents");
 			if (isReady == null) throw new ArgumentNullException("isReady");

@@ -17,34 +17,46 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// The markup of a document.
+	/// The markup of a document: its highlighters by id.
 	/// </summary>
 	public sealed class MarkupDocumentExtension : DocumentExtension
 	{
 		//fields
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<long, HighlighterModel> _Highlighters;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<long, HighlighterModel> Highlighters => _Highlighters;
 		
 		//initializer
-		public MarkupDocumentExtension()
+		private MarkupDocumentExtension(JetBrains.Rd.Impl.RdMap<long, HighlighterModel> highlighters)
 		{
+			if (highlighters == null) throw new ArgumentNullException("highlighters");
 			
+			_Highlighters = highlighters;
 			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("highlighters", _Highlighters));
 		}
+		//primary constructor
+		public MarkupDocumentExtension() : this(
+			new JetBrains.Rd.Impl.RdMap<long, HighlighterModel>(JetBrains.Rd.Impl.Serializers.ReadLong, JetBrains.Rd.Impl.Serializers.WriteLong, HighlighterModel.Read, HighlighterModel.Write)
+		) {}
 		//statics
 		public static new CtxReadDelegate<MarkupDocumentExtension> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
-			var _result = new MarkupDocumentExtension().WithId(_id);
+			var highlighters = JetBrains.Rd.Impl.RdMap<long, HighlighterModel>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadLong, JetBrains.Rd.Impl.Serializers.WriteLong, HighlighterModel.Read, HighlighterModel.Write);
+			var _result = new MarkupDocumentExtension(highlighters).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<MarkupDocumentExtension> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
+			JetBrains.Rd.Impl.RdMap<long, HighlighterModel>.Write(ctx, writer, value._Highlighters);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("MarkupDocumentExtension (");
 			using (printer.IndentCookie()) {
+				printer.Print("highlighters = "); _Highlighters.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

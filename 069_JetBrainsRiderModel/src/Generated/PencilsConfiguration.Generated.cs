@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// The least severity of the highlightings that the editor shows, and which filters are on.
 	/// </summary>
-	public class PencilsConfiguration : RdBindableBase
+	public sealed class PencilsConfiguration : RdBindableBase
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _SeverityValue;
@@ -28,7 +28,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<string, bool> FiltersEnabled => _FiltersEnabled;
 		
 		//initializer
-		protected PencilsConfiguration(JetBrains.Rd.Impl.RdProperty<string> severityValue, JetBrains.Rd.Impl.RdMap<string, bool> filtersEnabled)
+		private PencilsConfiguration(JetBrains.Rd.Impl.RdProperty<string> severityValue, JetBrains.Rd.Impl.RdMap<string, bool> filtersEnabled)
 		{
 			if (severityValue == null) throw new ArgumentNullException("severityValue");
 			if (filtersEnabled == null) throw new ArgumentNullException("filtersEnabled");

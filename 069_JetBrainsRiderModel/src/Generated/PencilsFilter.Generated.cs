@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// A filter of the highlightings that the editor shows.
 	/// </summary>
-	public class PencilsFilter : RdBindableBase
+	public sealed class PencilsFilter : RdBindableBase
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] public string FilterId { get; private set; }
@@ -32,7 +32,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsVisible => _IsVisible;
 		
 		//initializer
-		protected PencilsFilter(string filterId, string displayName, string description, bool defaultEnabled, string kind, string groupId, JetBrains.Rd.Impl.RdProperty<bool> isVisible)
+		private PencilsFilter(string filterId, string displayName, string description, bool defaultEnabled, string kind, string groupId, JetBrains.Rd.Impl.RdProperty<bool> isVisible)
 		{
 			if (filterId == null) throw new ArgumentNullException("filterId");
 			if (displayName == null) throw new ArgumentNullException("displayName");

@@ -23,32 +23,46 @@ namespace JetBrains.Rider.Model
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
+		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
+		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
 		
 		//initializer
-		private Solution(DocumentsOperationModel documentsOperationModel)
+		private Solution(DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
 		{
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
+			if (daemon == null) throw new ArgumentNullException("daemon");
+			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
 			
 			DocumentsOperationModel = documentsOperationModel;
+			Daemon = daemon;
+			SolutionLifecycle = solutionLifecycle;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
 		}
 		//primary constructor
 		public Solution() : this(
-			new DocumentsOperationModel()
+			new DocumentsOperationModel(),
+			new DaemonModel(),
+			new SolutionLifecycleModel()
 		) {}
 		//statics
 		public static CtxReadDelegate<Solution> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
-			var _result = new Solution(documentsOperationModel).WithId(_id);
+			var daemon = DaemonModel.Read(ctx, reader);
+			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
+			var _result = new Solution(documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
+			DaemonModel.Write(ctx, writer, value.Daemon);
+			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -56,6 +70,8 @@ namespace JetBrains.Rider.Model
 			printer.Println("Solution (");
 			using (printer.IndentCookie()) {
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
+				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
+				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -35,6 +35,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(MarkupDocumentExtension.Read, MarkupDocumentExtension.Write);
 			serializers.Register(CrumbsDocumentExtension.Read, CrumbsDocumentExtension.Write);
 			serializers.Register(SandboxInfo.Read, SandboxInfo.Write);
+			serializers.Register(StringTooltipModel.Read, StringTooltipModel.Write);
 		}
 		
 		//fields

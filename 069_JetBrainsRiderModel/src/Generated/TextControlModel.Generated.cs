@@ -19,14 +19,14 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// An editor of a document that the IDE shows.
 	/// </summary>
-	public class TextControlModel : RdBindableBase
+	public sealed class TextControlModel : RdBindableBase
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Visible;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Visible => _Visible;
 		
 		//initializer
-		protected TextControlModel(JetBrains.Rd.Impl.RdProperty<bool> visible)
+		private TextControlModel(JetBrains.Rd.Impl.RdProperty<bool> visible)
 		{
 			if (visible == null) throw new ArgumentNullException("visible");
 			

@@ -9,7 +9,7 @@ using JetBrains.Util;
 
 namespace JetBrains.IDE
 {
-  public interface IEditorManager
+  public interface IEditorManager : JetBrains.IDE.Common.IEditorManager
   {
     IProperty<bool> IsFileOpenInProgress { get; }
     Task<ITextControl> OpenProjectFileAsync(IProjectFile projectFile, OpenFileOptions options);

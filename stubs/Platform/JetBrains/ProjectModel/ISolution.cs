@@ -8,6 +8,7 @@ namespace JetBrains.ProjectModel
   public interface ISolution : IComponentContainer
   {
     string Name { get; }
+    JetBrains.Application.Threading.IShellLocks Locks { get; }
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();
     IEnumerable<IProject> GetAllProjects();

@@ -9,6 +9,8 @@ namespace JetBrains.Application.Settings
   {
     public static readonly SettingsSchema Instance = new SettingsSchema();
 
+    public SettingsKey GetKey<TKey>() => new SettingsKey(typeof(TKey));
+
     public SettingsScalarEntry GetScalarEntry(LambdaExpression entry) =>
       entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsEntryAttribute), false)
         ? new SettingsScalarEntry(member.Member)

@@ -39,6 +39,11 @@ namespace JetBrains.Application.Settings
 
     public IContextBoundSettingsStore BindToContextTransient(ContextRange range) => new Bound(this, range);
 
+    public SettingsSchema Schema => SettingsSchema.Instance;
+
+    public void AdviseChange(Lifetime lifetime, SettingsKey key, Action action) =>
+      myChanged.Advise(lifetime, changed => { if (changed.member.DeclaringType == key.KeyType) action(); });
+
     private object Read(ContextRange range, SettingsScalarEntry entry, Type type)
     {
       if (myValues.TryGetValue((range, entry.Member), out var value)) return value;

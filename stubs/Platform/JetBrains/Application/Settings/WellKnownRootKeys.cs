@@ -8,5 +8,10 @@ namespace JetBrains.Application.Settings
     public class EnvironmentSettings
     {
     }
+
+    [SettingsKey(typeof(object), "Housekeeping settings")]
+    public class HousekeepingSettings
+    {
+    }
   }
 }

@@ -15,5 +15,8 @@ namespace JetBrains.Application.Threading
 
     /// <summary>Takes the shell's read lock until the cookie is disposed.</summary>
     IDisposable UsingReadLock();
+
+    /// <summary>Runs the action on the main thread after the delay, while the lifetime is alive.</summary>
+    void QueueAt(Lifetime lifetime, string name, TimeSpan delay, Action action);
   }
 }

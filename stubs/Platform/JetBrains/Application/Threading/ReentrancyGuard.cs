@@ -36,6 +36,12 @@ namespace JetBrains.Application.Threading
       myDispatcher.BeginInvoke(ExecuteNext);
     }
 
+    /// <summary>Asserts that the code runs on the guard's thread (the main thread), where the guard runs its queue.</summary>
+    public void AssertGuarded()
+    {
+      if (!myDispatcher.CheckAccess()) throw new InvalidOperationException("Must run under the reentrancy guard, on the main thread");
+    }
+
     private readonly DiagnosticTraces myTraces;
 
     public DiagnosticTraces EnableDiagnosticTraces(Lifetime lifetime) => myTraces;

@@ -56,6 +56,9 @@ namespace JetBrains.Application.Threading
 
     public IDisposable UsingReadLock() => EnterReadLock();
 
+    public void QueueAt(Lifetime lifetime, string name, TimeSpan delay, Action action) =>
+      Task.Delay(delay).ContinueWith(_ => ReentrancyGuard.Queue(lifetime, name, action), TaskScheduler.Default);
+
     internal static IDisposable EnterReadLock()
     {
       ourReadWriteLock.EnterReadLock();

@@ -8,6 +8,11 @@ namespace JetBrains.Application.Threading
   {
     public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
 
+    public static T ExecuteWithReadLock<T>(this IShellLocks locks, Func<T> action)
+    {
+      using (locks.UsingReadLock()) return action();
+    }
+
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
   }
 }

@@ -20,5 +20,10 @@ namespace JetBrains.ProjectModel.Caches
     }
 
     public FileSystemPath GetCacheFolder() => myFolder;
+
+    /// <summary>The values kept for the solution from one start to the next.</summary>
+    public SolutionPersistentProperties PersistentProperties => myPersistentProperties ??= new SolutionPersistentProperties(myFolder.Combine("PersistentProperties.txt").FullPath);
+
+    private SolutionPersistentProperties myPersistentProperties;
   }
 }

@@ -24,6 +24,7 @@ namespace JetBrains.ProjectModel.Impl
 
     public ComponentContainer Container { get; }
     public string Name { get; }
+    public JetBrains.Application.Threading.IShellLocks Locks => Container.GetComponent<JetBrains.Application.Threading.IShellLocks>();
     public VirtualFileSystemPath SolutionDirectory { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
     public IEnumerable<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>();

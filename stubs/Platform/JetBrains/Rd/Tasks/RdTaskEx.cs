@@ -64,6 +64,8 @@ namespace JetBrains.Rd.Tasks
     public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
       endpoint.SetAsync(handler, cancellationScheduler, handlerScheduler);
 
+    public static void SetAsync<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, RdTask<TRes>> handler) => endpoint.Set(handler);
+
     public static void SetVoidAsync<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Func<Lifetime, TReq, Task> handler)
     {
       endpoint.SetAsync(async (lifetime, request) =>

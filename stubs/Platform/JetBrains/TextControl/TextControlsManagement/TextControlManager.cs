@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's TextControlManager: the editors that are running, and the
 // editor that each client has focused (and focused last), which follow the editors' windows.
+using JetBrains.TextControl;
 using System.Collections.Generic;
 using JetBrains.Application;
 using JetBrains.Collections.Viewable;
@@ -20,7 +21,7 @@ namespace JetBrains.TextControl.TextControlsManagement
         textControl.Window.IsFocused.Change.Advise(textControlLifetime, args => OnFocusChanged(textControl, args.New)));
     }
 
-    public IEnumerable<ITextControl> TextControls => myRunningTextControls.TextControls;
+    public IViewableSet<ITextControl> TextControls => myRunningTextControls.TextControls;
     public IViewableMap<ClientId, ITextControl> FocusedTextControlPerClient { get; } = new ViewableMap<ClientId, ITextControl>();
     public IViewableMap<ClientId, ITextControl> LastFocusedTextControlPerClient { get; } = new ViewableMap<ClientId, ITextControl>();
 

@@ -8,7 +8,7 @@ using JetBrains.Rider.Model;
 
 namespace JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine
 {
-  public sealed class PatchEngineDocumentSynchronizer : IProtocolDocumentSynchronizer
+  public sealed class PatchEngineDocumentSynchronizer : PatchEngineDocumentSynchronizerBase, IProtocolDocumentSynchronizer
   {
     private readonly RdDocumentModel myDocumentModel;
     private readonly RiderDocument myDocument;

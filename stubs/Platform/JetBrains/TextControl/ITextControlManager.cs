@@ -1,14 +1,15 @@
 // Stand-in for the vendor platform's ITextControlManager: the editors that are open, and the one
 // that each client has focused or focused last.
+using JetBrains.TextControl;
 using System.Collections.Generic;
 using JetBrains.Collections.Viewable;
 using JetBrains.Rd;
 
-namespace JetBrains.TextControl.TextControlsManagement
+namespace JetBrains.TextControl
 {
   public interface ITextControlManager
   {
-    IEnumerable<ITextControl> TextControls { get; }
+    IViewableSet<ITextControl> TextControls { get; }
     IViewableMap<ClientId, ITextControl> FocusedTextControlPerClient { get; }
     IViewableMap<ClientId, ITextControl> LastFocusedTextControlPerClient { get; }
   }

@@ -1,0 +1,23 @@
+// Stand-in for the vendor platform's DocumentOffset: an offset in a document.
+using System;
+
+namespace JetBrains.DocumentModel
+{
+  public readonly struct DocumentOffset : IEquatable<DocumentOffset>
+  {
+    public DocumentOffset(IDocument document, int offset)
+    {
+      Document = document;
+      Offset = offset;
+    }
+
+    public IDocument Document { get; }
+    public int Offset { get; }
+    public bool IsValid() => Document != null && Offset >= 0;
+    public bool Equals(DocumentOffset other) => Document == other.Document && Offset == other.Offset;
+    public override bool Equals(object obj) => obj is DocumentOffset other && Equals(other);
+    public override int GetHashCode() => Offset;
+    public static DocumentOffset operator +(DocumentOffset offset, int delta) => new DocumentOffset(offset.Document, offset.Offset + delta);
+    public override string ToString() => $"{Offset} in {Document?.Moniker}";
+  }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the vendor platform's DocumentRange: a range of a document.
+using System;
+using JetBrains.Util;
+
+namespace JetBrains.DocumentModel
+{
+  public readonly struct DocumentRange : IEquatable<DocumentRange>
+  {
+    public static readonly DocumentRange InvalidRange = new DocumentRange(null, TextRange.InvalidRange);
+
+    public DocumentRange(IDocument document, TextRange range)
+    {
+      Document = document;
+      TextRange = range;
+    }
+
+    public DocumentRange(DocumentOffset start, DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
+
+    public IDocument Document { get; }
+    public TextRange TextRange { get; }
+    public DocumentOffset StartOffset => new DocumentOffset(Document, TextRange.StartOffset);
+    public DocumentOffset EndOffset => new DocumentOffset(Document, TextRange.EndOffset);
+    public int Length => TextRange.Length;
+    public bool IsValid() => Document != null && TextRange.IsValid;
+    public bool IsEmpty => TextRange.IsEmpty;
+    public bool Contains(DocumentRange range) => Document == range.Document && TextRange.Contains(range.TextRange);
+    public bool Equals(DocumentRange other) => Document == other.Document && TextRange.Equals(other.TextRange);
+    public override bool Equals(object obj) => obj is DocumentRange other && Equals(other);
+    public override int GetHashCode() => TextRange.GetHashCode();
+    public override string ToString() => $"{TextRange} in {Document?.Moniker}";
+  }
+}

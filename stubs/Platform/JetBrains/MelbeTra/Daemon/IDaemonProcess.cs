@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's IDaemonProcess: the analysis of one document.
+using JetBrains.DocumentModel;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Daemon
+{
+  public interface IDaemonProcess
+  {
+    IDocument Document { get; }
+    IPsiSourceFile SourceFile { get; }
+    ISolution Solution { get; }
+  }
+}

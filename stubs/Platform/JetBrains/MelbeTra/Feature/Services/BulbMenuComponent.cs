@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's BulbMenuComponent: shows the menu of a bulb (the actions of a
+// highlighting) in an editor (a host of the IDE's menu).
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Feature.Services
+{
+  [SolutionComponent]
+  public class BulbMenuComponent
+  {
+  }
+}

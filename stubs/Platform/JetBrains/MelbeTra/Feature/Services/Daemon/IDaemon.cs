@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IDaemon: the background analysis of the open documents.
+namespace JetBrains.MelbeTra.Feature.Services.Daemon
+{
+  public interface IDaemon
+  {
+    /// <summary>Drops the results of the analysis, so that the documents are analysed again.</summary>
+    void Invalidate(string reason);
+  }
+}

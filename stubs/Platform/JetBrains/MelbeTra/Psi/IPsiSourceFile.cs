@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's IPsiSourceFile: a file of the code model, with its document.
+using JetBrains.DocumentModel;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public interface IPsiSourceFile
+  {
+    IDocument Document { get; }
+    string Name { get; }
+    bool IsValid();
+    IProjectFile ToProjectFile();
+  }
+}

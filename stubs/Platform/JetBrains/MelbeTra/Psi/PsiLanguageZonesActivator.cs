@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's activator of its language zones and of the daemon: once the
+// code model's language zone runs, each language that the platform supports runs, with the daemon.
+using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.MelbeTra.Feature.Services.Daemon;
+using JetBrains.MelbeTra.Psi.Html;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  [ZoneActivator]
+  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>
+  {
+  }
+}

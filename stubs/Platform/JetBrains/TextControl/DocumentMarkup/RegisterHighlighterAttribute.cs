@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's RegisterHighlighterAttribute: registers a highlighter's
+// attribute id with how it is shown (its effect, group, layer and the id it falls back to).
+using System;
+
+namespace JetBrains.TextControl.DocumentMarkup
+{
+  [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
+  public sealed class RegisterHighlighterAttribute : Attribute
+  {
+    public RegisterHighlighterAttribute(string attributeId) { AttributeId = attributeId; }
+
+    public string AttributeId { get; }
+    public EffectType EffectType { get; set; }
+    public string GroupId { get; set; }
+    public int Layer { get; set; }
+    public bool TransmitUpdates { get; set; }
+    public string FallbackAttributeId { get; set; }
+  }
+}

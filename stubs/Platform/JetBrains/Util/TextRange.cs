@@ -1,0 +1,35 @@
+// Stand-in for the vendor platform's TextRange: a range of offsets in a text, from its start up to
+// (not including) its end.
+using System;
+
+namespace JetBrains.Util
+{
+  public readonly struct TextRange : IEquatable<TextRange>
+  {
+    public static readonly TextRange InvalidRange = new TextRange(-1, -1);
+
+    public TextRange(int startOffset, int endOffset)
+    {
+      StartOffset = startOffset;
+      EndOffset = endOffset;
+    }
+
+    public TextRange(int offset) : this(offset, offset) { }
+
+    public int StartOffset { get; }
+    public int EndOffset { get; }
+    public int Length => EndOffset - StartOffset;
+    public bool IsValid => StartOffset >= 0 && EndOffset >= StartOffset;
+    public bool IsEmpty => Length == 0;
+    public bool Contains(TextRange range) => StartOffset <= range.StartOffset && range.EndOffset <= EndOffset;
+    public bool Contains(int offset) => StartOffset <= offset && offset <= EndOffset;
+    public bool IntersectsOrContacts(TextRange range) => StartOffset <= range.EndOffset && range.StartOffset <= EndOffset;
+    public TextRange Shift(int delta) => new TextRange(StartOffset + delta, EndOffset + delta);
+    public bool Equals(TextRange other) => StartOffset == other.StartOffset && EndOffset == other.EndOffset;
+    public override bool Equals(object obj) => obj is TextRange other && Equals(other);
+    public override int GetHashCode() => StartOffset * 397 ^ EndOffset;
+    public static bool operator ==(TextRange left, TextRange right) => left.Equals(right);
+    public static bool operator !=(TextRange left, TextRange right) => !left.Equals(right);
+    public override string ToString() => $"({StartOffset}:{EndOffset})";
+  }
+}
