@@ -202,6 +202,12 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.RegisterToplevelOnce(typeof(IdeRoot), IdeRoot.RegisterDeclaredTypesSerializers);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeCheckbox.Read, JetBrains.Rider.Model.UIAutomation.BeCheckbox.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpinner.Read, JetBrains.Rider.Model.UIAutomation.BeSpinner.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeComboBox.Read, JetBrains.Rider.Model.UIAutomation.BeComboBox.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLabel.Read, JetBrains.Rider.Model.UIAutomation.BeLabel.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpacer.Read, JetBrains.Rider.Model.UIAutomation.BeSpacer.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Read, JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Write);
 		}
 		
 		public RdShellModel(Lifetime lifetime, IProtocol protocol) : this

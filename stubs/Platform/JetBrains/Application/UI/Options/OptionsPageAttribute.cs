@@ -19,5 +19,8 @@ namespace JetBrains.Application.UI.Options
     public Type Icon { get; }
     public double Sequence { get; set; }
     public string HelpKeyword { get; set; }
+    public string ParentId { get; set; }
+    public Type NameResourceType { get; set; }
+    public string NameResourceName { get; set; }
   }
 }

@@ -1,8 +1,29 @@
 // Stand-in for the vendor platform's OptionsSettingsSmartContext: the settings that an options
-// page edits. A plain host: it holds nothing of its own.
+// page edits, in the application-wide context of the settings store: it reads entries, writes
+// them, and keeps a property and an entry equal both ways.
+using System;
+using System.Linq.Expressions;
+using JetBrains.Application.Settings;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+
 namespace JetBrains.Application.UI.Options
 {
   public class OptionsSettingsSmartContext
   {
+    private readonly IContextBoundSettingsStore myStore;
+
+    public OptionsSettingsSmartContext(ISettingsStore settingsStore) { myStore = settingsStore.BindToContextTransient(ContextRange.ApplicationWide); }
+
+    public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry) => myStore.GetValue(entry);
+
+    public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
+
+    /// <summary>Starts the property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
+    public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, IViewableProperty<TValue> property)
+    {
+      property.Value = GetValue(entry);
+      property.Change.Advise(lifetime, value => SetValue(entry, value));
+    }
   }
 }

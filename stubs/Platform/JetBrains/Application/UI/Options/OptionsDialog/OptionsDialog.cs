@@ -3,8 +3,8 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
 {
   public class OptionsDialog
   {
-    /// <summary>What an options page is given by the dialog that shows it. A plain host.</summary>
-    public class OptionsPageContext
+    /// <summary>What an options page is given by the dialog that shows it, as some pages name it.</summary>
+    public class OptionsPageContext : JetBrains.Application.UI.Options.OptionsDialog.OptionsPageContext
     {
     }
   }
