@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
@@ -54,4 +55,44 @@ public class EditorTests
     });
     Assert.Equal("WARNING", severity);
   }
+}
+
+// The highlighters that the backend registers reach the IDE's registry model when it asks: all of
+// them when it holds no registry, and only those it does not know when it holds one.
+public class HighlighterRegistryTests
+{
+  private static List<string> Registered(JetBrains.Rider.Model.HighlighterRegistration.HighlighterRegistryModel registry)
+  {
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new JetBrains.Rd.Impl.SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new JetBrains.Rd.Impl.Protocol("Test IDE", new JetBrains.Rd.Impl.Serializers(), new JetBrains.Rd.Impl.Identities(JetBrains.Rd.IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var registration = new JetBrains.Rider.Model.HighlighterRegistration.HighlighterRegistrationHostModel(lifetime, protocol);
+    var ids = new List<string>();
+    registration.Packs.Advise(lifetime, pack => { lock (ids) ids.AddRange(pack.Descriptions.ConvertAll(d => d.AttributeId)); });
+    using var backend = System.Diagnostics.Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => registration.BackendReady.Value, TimeSpan.FromSeconds(60)), "the backend's registry did not get ready");
+      scheduler.Queue(() => registration.Registry.Value = registry);
+      SpinWait.SpinUntil(() => { lock (ids) return ids.Count > 0; }, TimeSpan.FromSeconds(10));
+      Thread.Sleep(500);
+      lock (ids) return ids.ToList();
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(60_000)) backend.Kill();
+    }
+  }
+
+  [Fact]
+  public void SendsTheWholeRegistryToAnIdeWithoutOne() =>
+    Assert.Contains("MelbeTra Indent Guide", Registered(new JetBrains.Rider.Model.HighlighterRegistration.CachedRegistryModel()));
+
+  [Fact]
+  public void SendsOnlyTheHighlightersThatTheIdeDoesNotKnow() =>
+    Assert.DoesNotContain("MelbeTra Indent Guide", Registered(new JetBrains.Rider.Model.HighlighterRegistration.DefaultRegistryModel(new List<string> { "MelbeTra Indent Guide" })));
 }

@@ -38,7 +38,7 @@ namespace JetBrains.Rider.Model.HighlighterRegistration
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _BackendReady;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> BackendReady => _BackendReady;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<HighlighterPack> _Packs;
-		public void Packs(HighlighterPack value) => _Packs.Fire(value);
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<HighlighterPack> Packs => _Packs;
 		
 		//initializer
 		protected HighlighterRegistrationHostModel(JetBrains.Rd.Impl.RdProperty<HighlighterRegistryModel> registry, JetBrains.Rd.Impl.RdProperty<bool> backendReady, JetBrains.Rd.Impl.RdSignal<HighlighterPack> packs)

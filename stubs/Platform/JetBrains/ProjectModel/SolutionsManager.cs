@@ -37,7 +37,7 @@ namespace JetBrains.ProjectModel
     /// <summary>Fires with a solution that is opening, before its components are created.</summary>
     public ISignal<SolutionElement> SolutionContainerCreated { get; } = new Signal<SolutionElement>();
 
-    /// <summary>Closes the open solution, then opens the folder and creates the solution's components.</summary>
+    /// <summary>Closes the open solution, then opens the folder and creates the solution's components (its daemon's stages too).</summary>
     public ISolution OpenSolution(VirtualFileSystemPath directory)
     {
       CloseSolution();
@@ -46,7 +46,7 @@ namespace JetBrains.ProjectModel
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
       SolutionContainerCreated.Fire(solution);
-      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute)).ToList());
+      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
       solution.Container.Compose();
       Solution.Value = solution;
       return solution;

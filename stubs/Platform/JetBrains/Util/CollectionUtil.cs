@@ -13,6 +13,9 @@ namespace JetBrains.Util
 
     public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);
 
+    public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : class =>
+      source.Select(selector).Where(item => item != null);
+
     public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, T item) => source.Append(item);
 
     /// <summary>The count of the items and, after it, the items; withDots cuts the list after ten with "...".</summary>

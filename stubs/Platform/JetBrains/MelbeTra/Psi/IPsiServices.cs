@@ -1,7 +1,10 @@
 // Stand-in for the vendor platform's IPsiServices: the services of the solution's code model.
+using JetBrains.MelbeTra.Psi.Files;
+
 namespace JetBrains.MelbeTra.Psi
 {
   public interface IPsiServices
   {
+    IPsiFiles Files { get; }
   }
 }

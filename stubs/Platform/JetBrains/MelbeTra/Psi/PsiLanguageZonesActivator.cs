@@ -2,12 +2,13 @@
 // code model's language zone runs, each language that the platform supports runs, with the daemon.
 using JetBrains.Application.BuildScript.Application.Zones;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
+using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.Html;
 
 namespace JetBrains.MelbeTra.Psi
 {
   [ZoneActivator]
-  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>
+  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>, IActivate<ILanguageCSharpZone>
   {
   }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's DaemonProcessBase: the analysis of one document of the solution.
 using JetBrains.DocumentModel;
+using JetBrains.MelbeTra.Feature.Services.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.ProjectModel;
 

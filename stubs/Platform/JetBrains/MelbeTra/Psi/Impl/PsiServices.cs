@@ -1,11 +1,18 @@
-// Stand-in for the vendor platform's code-model services of a solution (a host: the IDE's code
-// model is not here).
+// Stand-in for the vendor platform's code-model services of a solution (a host: the languages'
+// parsers are not here, so no file has a syntax tree).
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.MelbeTra.Psi.Files;
+using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {
   [SolutionComponent]
-  public class PsiServices : IPsiServices
+  public class PsiServices : IPsiServices, IPsiFiles
   {
+    public IPsiFiles Files => this;
+    public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
+    public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
   }
 }

@@ -18,7 +18,7 @@ namespace JetBrains.RdBackend.Common.Features.Daemon.Registration
     public void SendPacks(IEnumerable<RiderHighlighterDescription> descriptions)
     {
       foreach (var pack in descriptions.Select(ToModel).Chunk(PackSize))
-        myModel.Packs(new HighlighterPack(pack.ToList()));
+        myModel.Packs.Fire(new HighlighterPack(pack.ToList()));
     }
 
     private static HighlighterDescriptionModel ToModel(RiderHighlighterDescription description) =>

@@ -3,7 +3,7 @@ using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.ProjectModel;
 
-namespace JetBrains.MelbeTra.Daemon
+namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   public interface IDaemonProcess
   {

@@ -1,0 +1,17 @@
+// Stand-in for the vendor platform's HighlightingInfo: a highlighting with the range it shows on.
+using JetBrains.DocumentModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.Daemon
+{
+  public sealed class HighlightingInfo
+  {
+    public HighlightingInfo(DocumentRange range, IHighlighting highlighting)
+    {
+      Range = range;
+      Highlighting = highlighting;
+    }
+
+    public DocumentRange Range { get; }
+    public IHighlighting Highlighting { get; }
+  }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's IHighlightingConsumer: takes the highlightings that a stage
+// finds.
+using JetBrains.DocumentModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.Daemon
+{
+  public interface IHighlightingConsumer
+  {
+    void AddHighlighting(IHighlighting highlighting);
+    void AddHighlighting(IHighlighting highlighting, DocumentRange range);
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IFileImpl: the implementation side of a file's syntax tree.
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
+{
+  public interface IFileImpl : IFile
+  {
+  }
+}

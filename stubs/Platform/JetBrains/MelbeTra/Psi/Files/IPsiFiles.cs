@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's IPsiFiles: the syntax trees of the code model's files.
+using System.Collections.Generic;
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.Files
+{
+  public interface IPsiFiles
+  {
+    IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile);
+    IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile);
+  }
+}

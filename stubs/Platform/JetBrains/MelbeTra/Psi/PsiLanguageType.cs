@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's PsiLanguageType: a language of the code model, by name.
+namespace JetBrains.MelbeTra.Psi
+{
+  public abstract class PsiLanguageType
+  {
+    protected PsiLanguageType(string name) { Name = name; }
+    public string Name { get; }
+    public override string ToString() => Name;
+  }
+}
