@@ -208,6 +208,14 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLabel.Read, JetBrains.Rider.Model.UIAutomation.BeLabel.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpacer.Read, JetBrains.Rider.Model.UIAutomation.BeSpacer.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Read, JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Write);
+			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
+			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
+			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);
+			serializers.Register(ShellIconModel.Read, ShellIconModel.Write);
+			serializers.Register(CompositionIconModel.Read, CompositionIconModel.Write);
+			serializers.Register(ImageSourceIconModel.Read, ImageSourceIconModel.Write);
+			serializers.Register(RotatedIconModel.Read, RotatedIconModel.Write);
+			serializers.Register(ImageIconModel.Read, ImageIconModel.Write);
 		}
 		
 		public RdShellModel(Lifetime lifetime, IProtocol protocol) : this

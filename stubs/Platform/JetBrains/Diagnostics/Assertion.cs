@@ -19,6 +19,7 @@ namespace JetBrains.Diagnostics
     public static void Assert(bool condition) => Assert(condition, "Assertion failed");
 
     public static void Fail(string message) => throw new AssertionException(message);
+    public static void Fail(string format, params object[] args) => throw new AssertionException(string.Format(format, args));
 
     public static T NotNull<T>(this T value, string message = null) where T : class
     {

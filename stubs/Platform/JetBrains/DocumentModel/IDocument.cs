@@ -5,5 +5,8 @@ namespace JetBrains.DocumentModel
   {
     string Moniker { get; }
     string GetText();
+
+    /// <summary>The range of the whole text.</summary>
+    JetBrains.Util.TextRange DocumentRange { get; }
   }
 }

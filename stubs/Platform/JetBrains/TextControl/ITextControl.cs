@@ -11,6 +11,7 @@ namespace JetBrains.TextControl
     Lifetime Lifetime { get; }
     IDocument Document { get; }
     ITextControlWindow Window { get; }
+    ITextControlCaret Caret { get; }
     T GetData<T>(Key<T> key) where T : class;
     void PutData<T>(Key<T> key, T value) where T : class;
   }

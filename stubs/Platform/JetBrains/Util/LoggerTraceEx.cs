@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's trace logging with a format.
+// Stand-in for the vendor platform's trace logging: with a format, or through the writer that
+// Trace() gives only when the logger traces (null otherwise, so that no message is built).
 using JetBrains.Diagnostics;
 
 namespace JetBrains.Util
@@ -6,5 +7,14 @@ namespace JetBrains.Util
   public static class LoggerTraceEx
   {
     public static void Trace(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.TRACE, string.Format(format, args));
+
+    public static TraceWriter Trace(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE) ? new TraceWriter(logger) : null;
+
+    public sealed class TraceWriter
+    {
+      private readonly ILogger myLogger;
+      internal TraceWriter(ILogger logger) { myLogger = logger; }
+      public void Log(string message) => myLogger.Log(LoggingLevel.TRACE, message);
+    }
   }
 }

@@ -8,6 +8,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     IDocument Document { get; }
     string Name { get; }
+    IPsiSourceFileProperties Properties { get; }
     bool IsValid();
     IProjectFile ToProjectFile();
   }

@@ -4,11 +4,12 @@ using JetBrains.Application.BuildScript.Application.Zones;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.Html;
+using JetBrains.MelbeTra.Psi.VB;
 
 namespace JetBrains.MelbeTra.Psi
 {
   [ZoneActivator]
-  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>, IActivate<ILanguageCSharpZone>
+  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>, IActivate<ILanguageCSharpZone>, IActivate<ILanguageVBZone>
   {
   }
 }

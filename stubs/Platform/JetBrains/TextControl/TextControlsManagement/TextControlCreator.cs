@@ -14,7 +14,7 @@ namespace JetBrains.TextControl.TextControlsManagement
   {
     public ITextControl CreateTextControl(Lifetime lifetime, IDocument document) => new HostTextControl(lifetime, document);
 
-    private sealed class HostTextControl : ITextControl, ITextControlWindow
+    private sealed class HostTextControl : ITextControl, ITextControlWindow, ITextControlCaret
     {
       private readonly Dictionary<object, object> myData = new Dictionary<object, object>();
 
@@ -27,6 +27,9 @@ namespace JetBrains.TextControl.TextControlsManagement
       public Lifetime Lifetime { get; }
       public IDocument Document { get; }
       public ITextControlWindow Window => this;
+      public ITextControlCaret Caret => this;
+      public IProperty<int> Position { get; } = new Property<int>("TextControl.Caret", 0);
+      public void MoveTo(int offset, CaretVisualPlacement placement) => Position.Value = System.Math.Clamp(offset, 0, Document.GetText().Length);
       public IProperty<bool> IsFocused { get; } = new Property<bool>("TextControl.IsFocused", false);
       public IProperty<bool> IsVisibleOnScreen { get; } = new Property<bool>("TextControl.IsVisibleOnScreen", false);
 

@@ -655,5 +655,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string RiderUsageLocalizer_ToLocalizedString_Textual__fuzzy_ { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Textual__fuzzy_"); } }
     public static string RiderUsageLocalizer_ToLocalizedString_Compiled { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Compiled"); } }
     public static string RiderUsageLocalizer_ToLocalizedString_Extension_for_objects { get { return ResourceManager.GetString("RiderUsageLocalizer_ToLocalizedString_Extension_for_objects"); } }
+    public static string ILCode_Text { get { return ResourceManager.GetString("ILCode_Text"); } }
+    public static string ShowILCode_Text { get { return ResourceManager.GetString("ShowILCode_Text"); } }
   }
 }

@@ -13,5 +13,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 
     public Type[] StagesBefore { get; set; } = Type.EmptyTypes;
     public Type[] StagesAfter { get; set; } = Type.EmptyTypes;
+    public Type[] HighlightingTypes { get; set; } = Type.EmptyTypes;
   }
 }

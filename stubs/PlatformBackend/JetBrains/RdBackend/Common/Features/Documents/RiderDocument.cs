@@ -21,6 +21,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     public HostProtocolDocumentOperationHandler Handler { get; set; }
     public IDocumentSynchronizer DocumentSynchronizer { get; set; }
 
+    public TextRange DocumentRange => new TextRange(0, GetText().Length);
+
     public string GetText()
     {
       lock (myData) return myText;

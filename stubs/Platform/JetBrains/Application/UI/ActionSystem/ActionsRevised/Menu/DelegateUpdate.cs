@@ -1,0 +1,5 @@
+// Stand-in for the vendor platform's DelegateUpdate: the next handler's update of an action.
+namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu
+{
+  public delegate bool DelegateUpdate();
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's FrontendIconId: an icon of the IDE, by its path.
+using JetBrains.UI.Icons;
+
+namespace JetBrains.IDE.UI
+{
+  public sealed class FrontendIconId : IconId
+  {
+    public FrontendIconId(string path) { Path = path; }
+    public string Path { get; }
+  }
+}

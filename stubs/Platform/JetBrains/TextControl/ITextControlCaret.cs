@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's ITextControlCaret: the caret of an editor, at an offset of its
+// document.
+using JetBrains.DataFlow;
+
+namespace JetBrains.TextControl
+{
+  public interface ITextControlCaret
+  {
+    IProperty<int> Position { get; }
+    void MoveTo(int offset, CaretVisualPlacement placement);
+  }
+}

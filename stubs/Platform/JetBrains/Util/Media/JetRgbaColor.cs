@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's JetRgbaColor: a color by its red, green, blue and alpha bytes.
+namespace JetBrains.Util.Media
+{
+  public readonly struct JetRgbaColor
+  {
+    public JetRgbaColor(byte r, byte g, byte b, byte a = 255)
+    {
+      R = r;
+      G = g;
+      B = b;
+      A = a;
+    }
+
+    public byte R { get; }
+    public byte G { get; }
+    public byte B { get; }
+    public byte A { get; }
+    public override string ToString() => $"#{R:X2}{G:X2}{B:X2}{A:X2}";
+  }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the vendor platform's IconHostBase: turns the backend's icon ids into the protocol's
+// icon models that the IDE draws.
+using JetBrains.Application.Threading;
+using JetBrains.Rd;
+using JetBrains.Rider.Model;
+using JetBrains.UI.Icons;
+
+namespace JetBrains.RdBackend.Common.Features.Icons
+{
+  public abstract class IconHostBase
+  {
+    protected IconHostBase(IShellLocks shellLocks, IProtocol protocol)
+    {
+      ShellLocks = shellLocks;
+      Protocol = protocol;
+    }
+
+    protected IShellLocks ShellLocks { get; }
+    protected IProtocol Protocol { get; }
+
+    public abstract IconModel Transform(IconId iconId);
+  }
+}
