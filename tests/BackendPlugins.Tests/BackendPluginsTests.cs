@@ -145,6 +145,11 @@ public class BackendPluginsTests
   {
     public JsonFile(string text) { Text = text; }
     public string Text { get; }
+    public JetBrains.DocumentModel.IDocument Document => null;
+    public string Name => "a.json";
+    public IPsiSourceFileProperties Properties => null;
+    public bool IsValid() => true;
+    public JetBrains.ProjectModel.IProjectFile ToProjectFile() => null;
   }
 
   private sealed class SideCar : IRemoteEnvironmentDeploymentResource

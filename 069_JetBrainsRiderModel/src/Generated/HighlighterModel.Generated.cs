@@ -45,5 +45,8 @@ namespace JetBrains.Rider.Model
 		public HighlighterProperties Properties { get; private set; }
 		public int Start { get; private set; }
 		public int End { get; private set; }
+
+		public static JetBrains.Rd.CtxReadDelegate<HighlighterModel> Read = JetBrains.Rd.Impl.Polymorphic<HighlighterModel>.Read;
+		public static JetBrains.Rd.CtxWriteDelegate<HighlighterModel> Write = JetBrains.Rd.Impl.Polymorphic<HighlighterModel>.Write;
 	}
 }

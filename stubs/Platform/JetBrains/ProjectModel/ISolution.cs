@@ -8,9 +8,11 @@ namespace JetBrains.ProjectModel
   public interface ISolution : IComponentContainer
   {
     string Name { get; }
+    JetBrains.Application.Threading.IShellLocks Locks { get; }
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();
     IEnumerable<IProject> GetAllProjects();
+    IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location);
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
   }

@@ -1,7 +1,15 @@
-// Stand-in for the vendor platform's IPsiSourceFile: a source file of the code model.
+// Stand-in for the vendor platform's IPsiSourceFile: a file of the code model, with its document.
+using JetBrains.DocumentModel;
+using JetBrains.ProjectModel;
+
 namespace JetBrains.MelbeTra.Psi
 {
   public interface IPsiSourceFile
   {
+    IDocument Document { get; }
+    string Name { get; }
+    IPsiSourceFileProperties Properties { get; }
+    bool IsValid();
+    IProjectFile ToProjectFile();
   }
 }

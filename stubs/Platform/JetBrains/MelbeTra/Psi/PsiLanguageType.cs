@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's PsiLanguageType: a language the code model knows, by name.
+// Stand-in for the vendor platform's PsiLanguageType: a language of the code model, by name.
 namespace JetBrains.MelbeTra.Psi
 {
   public abstract class PsiLanguageType

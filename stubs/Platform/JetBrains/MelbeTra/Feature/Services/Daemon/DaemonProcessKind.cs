@@ -1,9 +1,11 @@
-// Stand-in for the vendor platform's DaemonProcessKind: why the code analysis of a file runs.
+// Stand-in for the vendor platform's DaemonProcessKind: what an analysis runs for.
 namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   public enum DaemonProcessKind
   {
     VISIBLE_DOCUMENT,
-    OTHER
+    OTHER,
+    GLOBAL_WARNINGS,
+    SOLUTION_ANALYSIS
   }
 }

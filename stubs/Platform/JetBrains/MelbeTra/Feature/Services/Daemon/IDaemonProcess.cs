@@ -1,7 +1,14 @@
-// Stand-in for the vendor platform's IDaemonProcess: the code analysis of one file.
+// Stand-in for the vendor platform's IDaemonProcess: the analysis of one document.
+using JetBrains.DocumentModel;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.ProjectModel;
+
 namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   public interface IDaemonProcess
   {
+    IDocument Document { get; }
+    IPsiSourceFile SourceFile { get; }
+    ISolution Solution { get; }
   }
 }

@@ -1,8 +1,13 @@
-// Stand-in for the vendor platform's IDaemonStageProcess: one stage of the code analysis of a file.
+// Stand-in for the vendor platform's IDaemonStageProcess: the work of a stage on a document, which
+// commits the highlightings it finds.
+using System;
+using JetBrains.MelbeTra.Daemon;
+
 namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   public interface IDaemonStageProcess
   {
     IDaemonProcess DaemonProcess { get; }
+    void Execute(Action<DaemonStageResult> committer);
   }
 }

@@ -19,5 +19,8 @@ namespace JetBrains.Roslyn.Host.Integration.Analyzers.Daemon
     public DaemonProcessKind ProcessKind { get; }
     public IContextBoundSettingsStore Settings { get; }
     public RoslynDaemonStage Stage { get; }
+
+    /// <summary>The analyzer worker that would analyse the file ships with the IDE and is not here: nothing is committed.</summary>
+    public void Execute(System.Action<DaemonStageResult> committer) { }
   }
 }
