@@ -114,6 +114,30 @@ public class BackendTests
     Assert.Equal("// class A {}", text);
   }
 
+  // A folder with a console project, opened: the project model reads the project through MSBuild's
+  // evaluation, and the IDE's model lists it as a runnable .NET project, run by its build's app host
+  // from the build's output folder.
+  [Fact]
+  public void PublishesTheRunnableProjectsOfTheOpenedFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    var projects = WithOpenSolution(folder, (solution, _) =>
+    {
+      var runnable = solution.GetRunnableProjectsModel().Projects;
+      SpinWait.SpinUntil(() => runnable.HasValue && runnable.Value != null, TimeSpan.FromSeconds(30));
+      return runnable.Value;
+    });
+    var project = Assert.Single(projects);
+    Assert.Equal("App", project.Name);
+    Assert.Equal(RunnableProjectKind.NetCoreApp, project.Kind);
+    var output = Assert.Single(project.ProjectOutputs);
+    Assert.Equal(folder + "/bin/Debug/net10.0/App", output.ExePath);
+    Assert.Equal(folder + "/bin/Debug/net10.0", output.WorkingDirectory);
+    Assert.Equal(".NET 10.0", output.Tfm!.PresentableName);
+  }
+
   // The shell's host answers the IDE: once started it says it is initialized and on which runtime
   // it runs, and it writes the environment's XML where the IDE asks.
   [Fact]
@@ -210,7 +234,7 @@ public class BackendTests
     bool Marked(Type type, Type attribute) => type.IsDefined(attribute, false) && configurations.IsAllowed(type);
     var backendTypes = typeof(RiderMain).Assembly.GetTypes();
     var shellComponents = backendTypes.Where(t => Marked(t, typeof(JetBrains.Application.ShellComponentAttribute)) || Marked(t, typeof(EnvironmentComponentAttribute))).ToList();
-    var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute))).ToList();
+    var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute)) || Marked(t, typeof(SolutionInstanceComponentAttribute))).ToList();
     Assert.NotEmpty(shellComponents);
     Assert.NotEmpty(solutionComponents);
     foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));

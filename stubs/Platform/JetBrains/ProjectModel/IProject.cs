@@ -1,9 +1,21 @@
-// Stand-in for the vendor platform's IProject: a project of the solution (the IDE's project model,
-// a host: the solution folder's host loads no projects yet).
+// Stand-in for the vendor platform's IProject: a project of the solution, as the project model read
+// it from its project file (a host of the IDE's project model).
+using System;
+using System.Collections.Generic;
+using JetBrains.ProjectModel.Properties;
+using JetBrains.Util;
+using JetBrains.Util.Dotnet.TargetFrameworkIds;
+
 namespace JetBrains.ProjectModel
 {
-  public interface IProject
+  public interface IProject : IProjectFolder
   {
     bool IsDotNetCoreProject();
+    Guid Guid { get; }
+    VirtualFileSystemPath ProjectFileLocation { get; }
+    IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; }
+    IProjectProperties ProjectProperties { get; }
+    /// <summary>The file that the project's build writes for a target framework, empty if it writes none.</summary>
+    VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId);
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's SolutionsManager: opens a solution folder, which the shell's
 // container then holds with the components of the solution (those marked [SolutionComponent] that
-// the running zones allow), and closes it again.
+// the running zones allow) and the projects that the project model reads from the folder, and closes
+// it again.
 using System.Linq;
 using JetBrains.Application;
 using JetBrains.Application.Components;
@@ -8,6 +9,7 @@ using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel.Impl;
+using JetBrains.ProjectModel.Properties;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
@@ -46,7 +48,8 @@ namespace JetBrains.ProjectModel
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
       SolutionContainerCreated.Fire(solution);
-      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute)).ToList());
+      solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
+      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute)).ToList());
       solution.Container.Compose();
       Solution.Value = solution;
       return solution;

@@ -7,6 +7,9 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The items of the list from the start index on.</summary>
+    public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
+
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
     public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) => source.Select(selector).ToList();

@@ -7,6 +7,25 @@ namespace JetBrains.Util
   {
     public static bool IsNullOrEmpty(this FileSystemPath path) => path == null || path.IsEmpty;
 
+    /// <summary>Which separator a path is written with.</summary>
+    public enum SeparatorStyle { Platform, Unix, Windows }
+
+    /// <summary>The full path written with the separators of the style.</summary>
+    public static string NormalizeSeparators(this FileSystemPath path, SeparatorStyle style) => style switch
+    {
+      SeparatorStyle.Unix => path.FullPath.Replace('\\', '/'),
+      SeparatorStyle.Windows => path.FullPath.Replace('/', '\\'),
+      _ => path.FullPath.Replace(System.IO.Path.DirectorySeparatorChar == '/' ? '\\' : '/', System.IO.Path.DirectorySeparatorChar)
+    };
+
+    /// <summary>Whether the path is the other path or one of its parent folders.</summary>
+    public static bool IsPrefixOf(this FileSystemPath path, FileSystemPath other)
+    {
+      for (var current = other; current != null && !current.IsEmpty; current = current.Parent)
+        if (current == path) return true;
+      return false;
+    }
+
     /// <summary>The full path, in quotes where it holds a space.</summary>
     public static string QuoteIfNeeded(this FileSystemPath path) => path.FullPath.Contains(' ') ? $"\"{path.FullPath}\"" : path.FullPath;
 

@@ -28,6 +28,7 @@ namespace JetBrains.Util
     public bool ExistsFile => myPath.ExistsFile;
     public bool ExistsDirectory => myPath.ExistsDirectory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
+    public VirtualFileSystemPath Directory => Parent;
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 

@@ -7,5 +7,7 @@ namespace JetBrains.Util
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
+
+    public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
   }
 }

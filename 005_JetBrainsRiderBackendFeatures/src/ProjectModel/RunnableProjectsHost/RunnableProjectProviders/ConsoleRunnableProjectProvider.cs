@@ -71,7 +71,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.Run
                 if (tfm.IsXamarinAndroid || tfm.IsXamarinMacios)
                     continue;
 
-                var rdProjectOutput = myProjectRunnableOutputDetector.CalculateProjectOutput(project, tfm, isExecutable: true);
+                var rdProjectOutput = myProjectRunnableOutputDetector.CalculateProjectOutput(project, tfm, areRunCommandPropertiesRequired: true);
                 if (rdProjectOutput != null)
                 {
                     projectOutputs.Add(rdProjectOutput);

@@ -12,5 +12,8 @@ namespace JetBrains.Collections.Viewable
       Value = value;
       return true;
     }
+
+    /// <summary>The property's value, or none while it has none.</summary>
+    JetBrains.Core.Maybe<T> Maybe => HasValue ? new JetBrains.Core.Maybe<T>(Value) : JetBrains.Core.Maybe<T>.None;
   }
 }

@@ -13,6 +13,7 @@ namespace JetBrains.ProjectModel.Impl
   {
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
+    private readonly List<IProject> myProjects = new List<IProject>();
 
     public SolutionElement(ComponentContainer shell, Lifetime lifetime, VirtualFileSystemPath directory)
     {
@@ -26,7 +27,25 @@ namespace JetBrains.ProjectModel.Impl
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
-    public IEnumerable<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>();
+    public IEnumerable<IProject> GetAllProjects() => myProjects;
+
+    /// <summary>Reads the projects of the solution folder (those of its .sln, or the project files in it); a project that
+    /// MSBuild cannot evaluate is logged and left out.</summary>
+    public void LoadProjects(IEnumerable<string> requestedProperties, ILogger logger)
+    {
+      var properties = requestedProperties.ToList();
+      foreach (var (path, guid) in ProjectsHost.SolutionHost.SolutionFileReader.ReadProjectFiles(SolutionDirectory.FullPath))
+      {
+        try
+        {
+          myProjects.Add(new ProjectImpl(this, VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext), guid, properties));
+        }
+        catch (Exception e)
+        {
+          logger.Warn($"Project {path} is not loaded: {e.Message}");
+        }
+      }
+    }
     public object GetComponent(Type type) => Container.GetComponent(type);
     public IEnumerable<object> GetComponents(Type type) => Container.GetComponents(type);
     public T GetComponent<T>() where T : class => Container.GetComponent<T>();

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IProjectModelElement: an element of the solution's project
+// model (a host of the IDE's project model).
+namespace JetBrains.ProjectModel
+{
+  public interface IProjectModelElement
+  {
+    string Name { get; }
+    ISolution GetSolution();
+    bool IsValid();
+  }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the vendor platform's ProjectExtensions: what a project's properties say of it.
+using System;
+using System.Linq;
+using JetBrains.ProjectModel.Properties;
+
+namespace JetBrains.ProjectModel
+{
+  public static class ProjectExtensions
+  {
+    /// <summary>A C++ project (whose project file is a .vcxproj).</summary>
+    public static bool IsProjectNative(this IProject project) =>
+      string.Equals(project.ProjectFileLocation.ToNativeFileSystemPath().ExtensionNoDot, "vcxproj", StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>A project on the web SDK, or one whose configurations name a web project type.</summary>
+    public static bool IsWebApplication(this IProject project) =>
+      project.ProjectProperties.ActiveConfigurations.Configurations.Any(c =>
+        string.Equals(c.PropertiesCollection.GetReadOnlyValueSafe("UsingMicrosoftNETSdkWeb"), "true", StringComparison.OrdinalIgnoreCase));
+
+    /// <summary>A component of the solution that the element belongs to.</summary>
+    public static T GetComponent<T>(this IProjectModelElement element) where T : class => element.GetSolution().GetComponent<T>();
+  }
+}

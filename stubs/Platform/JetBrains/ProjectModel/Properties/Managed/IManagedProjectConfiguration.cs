@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IManagedProjectConfiguration: the configuration of a .NET project.
+namespace JetBrains.ProjectModel.Properties.Managed
+{
+  public interface IManagedProjectConfiguration : IProjectConfiguration
+  {
+    ProjectOutputType OutputType { get; }
+    string StartupObject { get; }
+    /// <summary>Whether MSBuild says how to run the project (its RunCommand property).</summary>
+    bool HasRunCommand { get; }
+  }
+}

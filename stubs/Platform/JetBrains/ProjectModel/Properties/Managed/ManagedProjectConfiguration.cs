@@ -1,0 +1,32 @@
+// Stand-in for the vendor platform's managed project configuration: read from the evaluated
+// properties of a .NET project for one target framework.
+using System;
+using JetBrains.Util.Dotnet.TargetFrameworkIds;
+
+namespace JetBrains.ProjectModel.Properties.Managed
+{
+  public sealed class ManagedProjectConfiguration : IManagedProjectConfiguration
+  {
+    public ManagedProjectConfiguration(TargetFrameworkId targetFrameworkId, IPropertiesCollection properties)
+    {
+      TargetFrameworkId = targetFrameworkId;
+      PropertiesCollection = properties;
+    }
+
+    public TargetFrameworkId TargetFrameworkId { get; }
+    public IPropertiesCollection PropertiesCollection { get; }
+    public string StartupObject => PropertiesCollection.GetReadOnlyValueSafe("StartupObject", string.Empty);
+    public bool HasRunCommand => !string.IsNullOrEmpty(PropertiesCollection.GetReadOnlyValueSafe("RunCommand"));
+
+    public ProjectOutputType OutputType =>
+      PropertiesCollection.GetReadOnlyValueSafe("OutputType", "Library").ToLowerInvariant() switch
+      {
+        "exe" => ProjectOutputType.CONSOLE_EXE,
+        "winexe" => ProjectOutputType.WIN_EXE,
+        "library" => ProjectOutputType.LIBRARY,
+        "module" => ProjectOutputType.MODULE,
+        "appcontainerexe" => ProjectOutputType.APPCONTAINER_EXE,
+        _ => ProjectOutputType.OTHER
+      };
+  }
+}

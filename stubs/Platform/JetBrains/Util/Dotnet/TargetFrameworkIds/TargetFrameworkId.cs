@@ -1,0 +1,35 @@
+// Stand-in for the vendor platform's TargetFrameworkId: a target framework of a project, parsed by
+// NuGet's framework library from its short ("net8.0") or long (".NETCoreApp,Version=v8.0") name.
+using System;
+using NuGet.Frameworks;
+
+namespace JetBrains.Util.Dotnet.TargetFrameworkIds
+{
+  public sealed class TargetFrameworkId : IEquatable<TargetFrameworkId>
+  {
+    private readonly NuGetFramework myFramework;
+
+    private TargetFrameworkId(NuGetFramework framework) { myFramework = framework; }
+
+    public static TargetFrameworkId Create(string name) => new TargetFrameworkId(NuGetFramework.Parse(name));
+
+    /// <summary>The long name, which tells one framework from another.</summary>
+    public string UniqueString => myFramework.DotNetFrameworkName;
+    /// <summary>The short name, as a project file writes it.</summary>
+    public string PresentableString => myFramework.GetShortFolderName();
+    public Version Version => myFramework.Version;
+    public bool IsNetCoreApp => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.NetCoreApp;
+    public bool IsNetFramework => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.Net;
+    public bool IsNetStandard => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.NetStandard;
+    public bool IsXamarinAndroid => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.MonoAndroid;
+    public bool IsXamarinMacios => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinIOs || myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinMac;
+    public string PlatformIdentifier => myFramework.Platform;
+
+    public string GetUIPresentation() => IsNetCoreApp && Version.Major >= 5 ? $".NET {Version.Major}.{Version.Minor}" : PresentableString;
+
+    public bool Equals(TargetFrameworkId other) => other is not null && myFramework.Equals(other.myFramework);
+    public override bool Equals(object obj) => Equals(obj as TargetFrameworkId);
+    public override int GetHashCode() => myFramework.GetHashCode();
+    public override string ToString() => PresentableString;
+  }
+}
