@@ -12,6 +12,7 @@ using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.Features.SolutionBuilders;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.RdBackend.Common.Features.ProjectModel;
@@ -212,15 +213,11 @@ public class BackendTests
     Assert.Contains("Port wasn't specified", error);
   }
 
-  // Composed as the host composes the shell, every shell and environment component of the built
-  // backend that its zones allow is created; a solution folder opened then has every solution
-  // component created, and the terminated shell disposes them.
-  [Fact]
-  public void CreatesEveryShellAndSolutionComponentOfTheBackend()
+  // Composes the shell as the host does and opens the folder as its solution.
+  private static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1)
   {
-    var definition = Lifetime.Define();
-    var container = new ComponentContainer(definition.Lifetime, "Test shell");
-    container.Register(new ProductCommandLine(new[] { "/Port=1" }));
+    var container = new ComponentContainer(lifetime, "Test shell");
+    container.Register(new ProductCommandLine(new[] { "/Port=" + port }));
     var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly };
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
     container.Register(configurations);
@@ -228,8 +225,17 @@ public class BackendTests
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
     container.Compose();
-    var folder = VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local);
-    var solution = container.GetComponent<SolutionsManager>().OpenSolution(folder);
+    return (configurations, container, container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local)));
+  }
+
+  // Composed as the host composes the shell, every shell and environment component of the built
+  // backend that its zones allow is created; a solution folder opened then has every solution
+  // component created, and the terminated shell disposes them.
+  [Fact]
+  public void CreatesEveryShellAndSolutionComponentOfTheBackend()
+  {
+    var definition = Lifetime.Define();
+    var (configurations, container, solution) = OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
 
     bool Marked(Type type, Type attribute) => type.IsDefined(attribute, false) && configurations.IsAllowed(type);
     var backendTypes = typeof(RiderMain).Assembly.GetTypes();
@@ -240,6 +246,54 @@ public class BackendTests
     foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));
     foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
     definition.Terminate();
+  }
+
+  // Builds the folder's one project through the solution's builder of a backend composed in this
+  // process, as a build request of the IDE runs (the IDE saves its editors when the builder asks),
+  // and answers the finished request.
+  private static SolutionBuilderRequest Build(string folder, string program)
+  {
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Program.cs"), program);
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    solutionModel.Solutions.View(lifetime, (_, _, ideSolution) =>
+      ((JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>)ideSolution.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => JetBrains.Core.Unit.Instance));
+    var (_, _, solution) = OpenInProcess(lifetime, folder, wire.Port);
+    var builder = solution.GetComponent<ISolutionBuilder>();
+    var request = builder.CreateBuildRequest(BuildSessionTarget.Build, null, SolutionBuilderRequestSilentMode.None);
+    builder.ExecuteBuildRequest(request);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => request.State.Value != BuildRunState.FINISHED, TimeSpan.FromMinutes(3));
+    Assert.Equal(BuildRunState.FINISHED, request.State.Value);
+    return request;
+  }
+
+  // A build request of the opened folder's project runs through the solution builder and the build
+  // host (the SDK's `dotnet build`): it finishes without errors and the project's program is written.
+  [Fact]
+  public void BuildsTheProjectOfTheOpenedFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var request = Build(folder, "System.Console.WriteLine(\"Hi\");");
+    Assert.False(request.HasErrors.Value);
+    Assert.True(File.Exists(Path.Combine(folder, "bin/Debug/net10.0/App.dll")));
+  }
+
+  // A project that does not compile fails its build: the request and its project have errors, and
+  // the compiler's error is in the build's output as an error.
+  [Fact]
+  public void ReportsTheErrorsOfAFailedBuild()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var request = Build(folder, "System.Console.WriteLine(undefined);");
+    Assert.True(request.HasErrors.Value);
+    Assert.True(Assert.Single(request.Projects).HasErrors.Value);
+    Assert.Contains(request.Output, line => line.Kind == JetBrains.Platform.BuildEvents.OutputKind.Error && line.Message.Contains("CS0103"));
   }
 
   // The backend's zone activators decide the running zones from the product's command line: the

@@ -23,7 +23,7 @@ namespace JetBrains.Rider.Model
 	public class RiderProjectDocumentOperationModel : RdExtBase
 	{
 		//constants
-		protected override long SerializationHash => 430453103706526990L;
+		protected override long SerializationHash => 537427403301452713L;
 		
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
@@ -37,17 +37,21 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsReady => _IsReady;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _CommittingTransaction;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> CommittingTransaction => _CommittingTransaction;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> _SaveAllEditorsAfterBackendSync;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdCall<bool, JetBrains.Core.Unit> SaveAllEditorsAfterBackendSync => _SaveAllEditorsAfterBackendSync;
 		
 		//initializer
-		private RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction)
+		private RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync)
 		{
 			if (saveFiles == null) throw new ArgumentNullException("saveFiles");
 			if (isReady == null) throw new ArgumentNullException("isReady");
 			if (committingTransaction == null) throw new ArgumentNullException("committingTransaction");
+			if (saveAllEditorsAfterBackendSync == null) throw new ArgumentNullException("saveAllEditorsAfterBackendSync");
 			
 			_SaveFiles = saveFiles;
 			_IsReady = isReady;
 			_CommittingTransaction = committingTransaction;
+			_SaveAllEditorsAfterBackendSync = saveAllEditorsAfterBackendSync;
 			_IsReady.OptimizeNested = true;
 			_CommittingTransaction.OptimizeNested = true;
 			_CommittingTransaction.ValueCanBeNull = true;
@@ -55,12 +59,14 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("saveFiles", _SaveFiles));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isReady", _IsReady));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("committingTransaction", _CommittingTransaction));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("saveAllEditorsAfterBackendSync", _SaveAllEditorsAfterBackendSync));
 		}
 		//primary constructor
 		internal RiderProjectDocumentOperationModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit>(RiderProjectDocumentOperationModel.ReadStringList, RiderProjectDocumentOperationModel.WriteStringList, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
-			new JetBrains.Rd.Impl.RdProperty<string>(RiderProjectDocumentOperationModel.ReadStringNullable, RiderProjectDocumentOperationModel.WriteStringNullable)
+			new JetBrains.Rd.Impl.RdProperty<string>(RiderProjectDocumentOperationModel.ReadStringNullable, RiderProjectDocumentOperationModel.WriteStringNullable),
+			new JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
@@ -74,6 +80,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("saveFiles = "); _SaveFiles.PrintEx(printer); printer.Println();
 				printer.Print("isReady = "); _IsReady.PrintEx(printer); printer.Println();
 				printer.Print("committingTransaction = "); _CommittingTransaction.PrintEx(printer); printer.Println();
+				printer.Print("saveAllEditorsAfterBackendSync = "); _SaveAllEditorsAfterBackendSync.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -89,7 +89,7 @@ namespace JetBrains.Rider.Backend.Features.Web.Sites
               if (!path.IsAbsolute || !path.ExistsFile) continue;
               var targetFilePath = webSiteBinDirectoryPath.Combine(path.Name);
                 
-              builderRequest.AddOutputBuildMessage(Platform.BuildEvents.OutputKind.Information,
+              builderRequest.AddOutputBuildMessage(JetBrains.Platform.BuildEvents.OutputKind.Information,
                 $"Copy \"{path}\" -> \"{targetFilePath}\"", null);
               myLogger.Verbose($"Copy \"{path}\" -> \"{targetFilePath}\"...");
               // Existing files are overwritten, and a failed copy is swallowed so the remaining

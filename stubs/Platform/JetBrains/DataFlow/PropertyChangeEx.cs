@@ -14,6 +14,19 @@ namespace JetBrains.DataFlow
         if (args.HasNew) handler(args);
       });
 
+    /// <summary>Calls the handler for each change whose new value is not null.</summary>
+    public static void Advise_NewNotNull<T>(this ISource<PropertyChangedEventArgs<T>> change, Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler) =>
+      change.Advise(lifetime, args =>
+      {
+        if (args.HasNew && args.New != null) handler(args);
+      });
+
+    /// <summary>The old value, or null when the change has none.</summary>
+    public static object GetOldOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasOld ? args.Old : null;
+
+    /// <summary>The new value, or null when the change has none.</summary>
+    public static object GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : null;
+
     /// <summary>Calls the handler each time the value becomes true, with a lifetime that ends when it stops being true.</summary>
     public static void WhenTrue(this IProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
     {

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's ISolution: an open solution, the container of its components.
 using System.Collections.Generic;
 using JetBrains.Application.Components;
+using JetBrains.Application.Threading;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
@@ -13,5 +14,6 @@ namespace JetBrains.ProjectModel
     IEnumerable<IProject> GetAllProjects();
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
+    IShellLocks Locks { get; }
   }
 }

@@ -16,6 +16,9 @@ namespace JetBrains.ProjectModel
       project.ProjectProperties.ActiveConfigurations.Configurations.Any(c =>
         string.Equals(c.PropertiesCollection.GetReadOnlyValueSafe("UsingMicrosoftNETSdkWeb"), "true", StringComparison.OrdinalIgnoreCase));
 
+    /// <summary>A web site: a folder of the solution that is a project without a project file.</summary>
+    public static bool IsWebProject(this IProject project) => project.ProjectProperties.ProjectKind == ProjectKind.WEB_SITE;
+
     /// <summary>A component of the solution that the element belongs to.</summary>
     public static T GetComponent<T>(this IProjectModelElement element) where T : class => element.GetSolution().GetComponent<T>();
   }

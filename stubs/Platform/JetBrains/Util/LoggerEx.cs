@@ -52,6 +52,22 @@ namespace JetBrains.Util
       }
     }
 
+    /// <summary>Runs the action; an exception it throws is logged as an error and goes no further.</summary>
+    public static void Catch(this ILogger logger, Action action)
+    {
+      try
+      {
+        action();
+      }
+      catch (Exception e)
+      {
+        logger.LogException(e);
+      }
+    }
+
+    /// <summary>Runs the action; an exception it throws is logged silently and goes no further.</summary>
+    public static void CatchSilent(this ILogger logger, Action action) => logger.CatchIgnore(action);
+
     /// <summary>The function's result, or default with the exception logged.</summary>
     public static T Catch<T>(this ILogger logger, Func<T> func)
     {

@@ -29,6 +29,9 @@ namespace JetBrains.Util
     public bool ExistsDirectory => myPath.ExistsDirectory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
     public VirtualFileSystemPath Directory => Parent;
+    public bool IsAbsolute => myPath.IsAbsolute;
+    public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
+    public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 

@@ -36,8 +36,9 @@ namespace JetBrains.ProjectModel.Impl
       mySdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
 
       var properties = OurProperties.Concat(requestedProperties).ToList();
-      var evaluation = MsBuildEvaluation.Evaluate(file, properties, new[] { "PackageReference" }, new Dictionary<string, string>());
+      var evaluation = MsBuildEvaluation.Evaluate(file, properties, new[] { "PackageReference", "ProjectReference" }, new Dictionary<string, string>());
       PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
+      ProjectReferences = evaluation.Items.TryGetValue("ProjectReference", out var references) ? references : new List<string>();
       var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
       if (frameworks.Length == 0)
       {
@@ -69,6 +70,8 @@ namespace JetBrains.ProjectModel.Impl
     public IProjectProperties ProjectProperties { get; }
     /// <summary>The packages that the project references.</summary>
     public IReadOnlyList<string> PackageReferences { get; }
+    /// <summary>The project files that the project references, as its project file writes them.</summary>
+    public IReadOnlyList<string> ProjectReferences { get; }
 
     public bool IsDotNetCoreProject() => mySdkStyle;
     public ISolution GetSolution() => mySolution;

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Application.Components;
+using JetBrains.Application.Threading;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -15,6 +16,9 @@ namespace JetBrains.ProjectModel.Impl
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
     private readonly List<IProject> myProjects = new List<IProject>();
 
+    /// <summary>The project files of the solution that could not be loaded.</summary>
+    public List<string> UnloadedProjectFiles { get; } = new List<string>();
+
     public SolutionElement(ComponentContainer shell, Lifetime lifetime, VirtualFileSystemPath directory)
     {
       SolutionDirectory = directory;
@@ -24,6 +28,7 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public ComponentContainer Container { get; }
+    public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
@@ -43,6 +48,7 @@ namespace JetBrains.ProjectModel.Impl
         catch (Exception e)
         {
           logger.Warn($"Project {path} is not loaded: {e.Message}");
+          UnloadedProjectFiles.Add(path);
         }
       }
     }

@@ -7,6 +7,7 @@ namespace JetBrains.ProjectModel.Properties
     public static readonly ProjectKind DOTNET_SDK_STYLE = new ProjectKind("DOTNET_SDK_STYLE");
     public static readonly ProjectKind DOTNET_CORE = new ProjectKind("DOTNET_CORE");
     public static readonly ProjectKind SOLUTION_FOLDER = new ProjectKind("SOLUTION_FOLDER");
+    public static readonly ProjectKind WEB_SITE = new ProjectKind("WEB_SITE");
     public static readonly ProjectKind MISC_FILES_PROJECT = new ProjectKind("MISC_FILES_PROJECT");
 
     private ProjectKind(string name) { Name = name; }

@@ -11,6 +11,7 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionModelUpdated = 1 << 1,
     AfterSolutionProjectsLoaded = 1 << 2,
     AfterProjectsBackendLoaded = 1 << 3,
-    Done = 1 << 4
+    Done = 1 << 4,
+    Activation = 1 << 5
   }
 }

@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's ISolutionBuilder: builds the projects of the solution.
+using System.Collections.Generic;
+using JetBrains.DataFlow;
+
+namespace JetBrains.ProjectModel.Features.SolutionBuilders
+{
+  public interface ISolutionBuilder
+  {
+    /// <summary>Whether builds can start.</summary>
+    IProperty<bool> IsReady { get; }
+    /// <summary>The request that runs now, or the last one.</summary>
+    IProperty<SolutionBuilderRequest> RunningRequest { get; }
+
+    /// <summary>A request of the target for the projects (all projects of the solution when none are given).</summary>
+    SolutionBuilderRequest CreateBuildRequest(IBuildSessionTarget target, IReadOnlyCollection<IProject> projects, SolutionBuilderRequestSilentMode silentMode);
+    void ExecuteBuildRequest(SolutionBuilderRequest request);
+    /// <summary>The running request, else a new build of the whole solution, started.</summary>
+    SolutionBuilderRequest GetOrCreateBuildRequest();
+  }
+}
