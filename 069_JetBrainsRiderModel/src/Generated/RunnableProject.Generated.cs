@@ -28,11 +28,11 @@ namespace JetBrains.Rider.Model
 		public RunnableProjectKind Kind { get; private set; }
 		public System.Collections.Generic.List<ProjectOutput> ProjectOutputs { get; private set; }
 		public System.Collections.Generic.List<EnvironmentVariable> EnvironmentVariables { get; private set; }
-		public string Problems { get; private set; }
+		public string Data { get; private set; }
 		public System.Collections.Generic.List<CustomAttribute> CustomAttributes { get; private set; }
 		
 		//initializer
-		public RunnableProject(string name, string fullName, string projectFilePath, RunnableProjectKind kind, System.Collections.Generic.List<ProjectOutput> projectOutputs, System.Collections.Generic.List<EnvironmentVariable> environmentVariables, string problems, System.Collections.Generic.List<CustomAttribute> customAttributes)
+		public RunnableProject(string name, string fullName, string projectFilePath, RunnableProjectKind kind, System.Collections.Generic.List<ProjectOutput> projectOutputs, System.Collections.Generic.List<EnvironmentVariable> environmentVariables, string data, System.Collections.Generic.List<CustomAttribute> customAttributes)
 		{
 			if (name == null) throw new ArgumentNullException("name");
 			if (fullName == null) throw new ArgumentNullException("fullName");
@@ -47,7 +47,7 @@ namespace JetBrains.Rider.Model
 			Kind = kind;
 			ProjectOutputs = projectOutputs;
 			EnvironmentVariables = environmentVariables;
-			Problems = problems;
+			Data = data;
 			CustomAttributes = customAttributes;
 		}
 		
@@ -60,9 +60,9 @@ namespace JetBrains.Rider.Model
 			var kind = RunnableProjectKind.Read(ctx, reader);
 			var projectOutputs = RunnableProject.ReadProjectOutputList(ctx, reader);
 			var environmentVariables = RunnableProject.ReadEnvironmentVariableList(ctx, reader);
-			var problems = RunnableProject.ReadStringNullable(ctx, reader);
+			var data = RunnableProject.ReadStringNullable(ctx, reader);
 			var customAttributes = RunnableProject.ReadCustomAttributeList(ctx, reader);
-			var _result = new RunnableProject(name, fullName, projectFilePath, kind, projectOutputs, environmentVariables, problems, customAttributes);
+			var _result = new RunnableProject(name, fullName, projectFilePath, kind, projectOutputs, environmentVariables, data, customAttributes);
 			return _result;
 		};
 		public static CtxWriteDelegate<RunnableProject> Write = (ctx, writer, value) =>
@@ -73,7 +73,7 @@ namespace JetBrains.Rider.Model
 			RunnableProjectKind.Write(ctx, writer, value.Kind);
 			RunnableProject.WriteProjectOutputList(ctx, writer, value.ProjectOutputs);
 			RunnableProject.WriteEnvironmentVariableList(ctx, writer, value.EnvironmentVariables);
-			RunnableProject.WriteStringNullable(ctx, writer, value.Problems);
+			RunnableProject.WriteStringNullable(ctx, writer, value.Data);
 			RunnableProject.WriteCustomAttributeList(ctx, writer, value.CustomAttributes);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<ProjectOutput>> ReadProjectOutputList = ProjectOutput.Read.List();
@@ -97,7 +97,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Name, other.Name) && Equals(FullName, other.FullName) && Equals(ProjectFilePath, other.ProjectFilePath) && Equals(Kind, other.Kind) && System.Linq.Enumerable.SequenceEqual(ProjectOutputs, other.ProjectOutputs) && System.Linq.Enumerable.SequenceEqual(EnvironmentVariables, other.EnvironmentVariables) && Equals(Problems, other.Problems) && System.Linq.Enumerable.SequenceEqual(CustomAttributes, other.CustomAttributes);
+			return Equals(Name, other.Name) && Equals(FullName, other.FullName) && Equals(ProjectFilePath, other.ProjectFilePath) && Equals(Kind, other.Kind) && System.Linq.Enumerable.SequenceEqual(ProjectOutputs, other.ProjectOutputs) && System.Linq.Enumerable.SequenceEqual(EnvironmentVariables, other.EnvironmentVariables) && Equals(Data, other.Data) && System.Linq.Enumerable.SequenceEqual(CustomAttributes, other.CustomAttributes);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -110,7 +110,7 @@ namespace JetBrains.Rider.Model
 				hash = hash * 31 + (Kind != null ? Kind.GetHashCode() : 0);
 				hash = hash * 31 + (ProjectOutputs == null ? 0 : System.Linq.Enumerable.Aggregate(ProjectOutputs, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e)));
 				hash = hash * 31 + (EnvironmentVariables == null ? 0 : System.Linq.Enumerable.Aggregate(EnvironmentVariables, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e)));
-				hash = hash * 31 + (Problems != null ? Problems.GetHashCode() : 0);
+				hash = hash * 31 + (Data != null ? Data.GetHashCode() : 0);
 				hash = hash * 31 + (CustomAttributes == null ? 0 : System.Linq.Enumerable.Aggregate(CustomAttributes, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e)));
 				return hash;
 			}
@@ -126,7 +126,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("kind = "); Kind.PrintEx(printer); printer.Println();
 				printer.Print("projectOutputs = "); ProjectOutputs.PrintEx(printer); printer.Println();
 				printer.Print("environmentVariables = "); EnvironmentVariables.PrintEx(printer); printer.Println();
-				printer.Print("problems = "); Problems.PrintEx(printer); printer.Println();
+				printer.Print("data = "); Data.PrintEx(printer); printer.Println();
 				printer.Print("customAttributes = "); CustomAttributes.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

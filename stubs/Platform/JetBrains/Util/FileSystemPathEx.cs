@@ -8,15 +8,18 @@ namespace JetBrains.Util
     public static bool IsNullOrEmpty(this FileSystemPath path) => path == null || path.IsEmpty;
 
     /// <summary>Which separator a path is written with.</summary>
-    public enum SeparatorStyle { Platform, Unix, Windows }
+    public enum SeparatorStyle { Platform, Unix, Windows, Unchanged }
 
     /// <summary>The full path written with the separators of the style.</summary>
     public static string NormalizeSeparators(this FileSystemPath path, SeparatorStyle style) => style switch
     {
       SeparatorStyle.Unix => path.FullPath.Replace('\\', '/'),
       SeparatorStyle.Windows => path.FullPath.Replace('/', '\\'),
+      SeparatorStyle.Unchanged => path.FullPath,
       _ => path.FullPath.Replace(System.IO.Path.DirectorySeparatorChar == '/' ? '\\' : '/', System.IO.Path.DirectorySeparatorChar)
     };
+
+    public static string NormalizeSeparators(VirtualFileSystemPath path, SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
 
     /// <summary>Whether the path is the other path or one of its parent folders.</summary>
     public static bool IsPrefixOf(this FileSystemPath path, FileSystemPath other)

@@ -8,7 +8,7 @@ using JetBrains.Application.Threading;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Protocol;
 using JetBrains.ProjectModel;
-using JetBrains.RdBackend.Common.Features.ProjectModel.RunnableProjectsHost.RunnableProjectProviders;
+using JetBrains.MelbeTra.Features.Running;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
 

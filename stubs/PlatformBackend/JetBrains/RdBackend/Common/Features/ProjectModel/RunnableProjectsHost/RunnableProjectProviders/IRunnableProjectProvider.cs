@@ -1,17 +1,8 @@
-// Stand-in for the vendor platform's IRunnableProjectProvider: a solution component that tells
-// whether a project can be run, and how.
-using System.Collections.Generic;
-using JetBrains.ProjectModel;
-using JetBrains.Rider.Model;
-
+// Stand-in for the vendor platform's IRunnableProjectProvider of the backend: the older name of the
+// running features' provider of runnable projects, whose members it has.
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.RunnableProjectsHost.RunnableProjectProviders
 {
-  public interface IRunnableProjectProvider
+  public interface IRunnableProjectProvider : JetBrains.MelbeTra.Features.Running.IRunnableProjectProvider
   {
-    /// <summary>The runnable project of this provider's kind for the project, or null.</summary>
-    RunnableProject CreateRunnableProject(IProject project, string name, string fullName, IconModel icon);
-
-    /// <summary>Kinds of runnable projects that the IDE's list of runnable projects does not show.</summary>
-    IEnumerable<RunnableProjectKind> HiddenRunnableProjectKinds { get; }
   }
 }
