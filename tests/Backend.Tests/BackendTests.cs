@@ -115,6 +115,29 @@ public class BackendTests
     Assert.Equal("// class A {}", text);
   }
 
+  // A folder with a project, opened: the project model reads the project through MSBuild's
+  // evaluation, and the IDE's project view shows it under the solution, with the user secrets id
+  // that the web extension adds from the evaluated properties.
+  [Fact]
+  public void ShowsTheProjectsOfTheOpenedFolderInTheProjectView()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><UserSecretsId>lib-secrets</UserSecretsId></PropertyGroup></Project>");
+    var items = WithOpenSolution(folder, (solution, _) =>
+    {
+      var view = solution.GetProjectModelView().Items;
+      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+      return view.ToDictionary(item => item.Key, item => item.Value);
+    });
+    var solutionItem = Assert.Single(items, item => item.Value.ParentId == 0);
+    var project = Assert.Single(items, item => item.Value.ParentId == solutionItem.Key).Value;
+    Assert.Equal("Lib", project.Name);
+    Assert.Equal(Path.Combine(folder, "Lib", "Lib.csproj"), project.Location);
+    Assert.Contains(new RdProjectUserData("UserSecretsId", "lib-secrets"), project.UserData);
+  }
+
   // A folder with a console project, opened: the project model reads the project through MSBuild's
   // evaluation, and the IDE's model lists it as a runnable .NET project, run by its build's app host
   // from the build's output folder.

@@ -6,9 +6,8 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
-  public interface ISolution : IComponentContainer
+  public interface ISolution : IComponentContainer, IProjectModelElement
   {
-    string Name { get; }
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();
     IEnumerable<IProject> GetAllProjects();

@@ -8,6 +8,8 @@ namespace JetBrains.Util
   public static class StringBuilderEx
   {
     /// <summary>Appends the items, each turned to text by the selector, with the delimiter between them.</summary>
+    public static bool IsEmpty(this System.Text.StringBuilder builder) => builder.Length == 0;
+
     public static StringBuilder AppendDelimited<T>(this StringBuilder builder, IEnumerable<T> items, Func<T, string> selector, string delimiter)
     {
       var first = true;

@@ -32,6 +32,7 @@ namespace JetBrains.ProjectModel.Impl
       Guid = guid;
       var file = projectFile.ToNativeFileSystemPath();
       Name = file.NameWithoutExtension;
+      Mark = new ProjectsHost.Impl.ProjectMark(Name, projectFile, guid);
       var root = XDocument.Load(file.FullPath).Root!;
       mySdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
 
@@ -63,6 +64,8 @@ namespace JetBrains.ProjectModel.Impl
       myConfigurations[framework] = new ManagedProjectConfiguration(framework, new PropertiesCollection(evaluation.Properties.ToDictionary(p => p.Key, p => p.Value)));
 
     public string Name { get; }
+    /// <summary>The project's mark in the solution's structure.</summary>
+    public IProjectMark Mark { get; }
     public Guid Guid { get; }
     public VirtualFileSystemPath ProjectFileLocation { get; }
     public VirtualFileSystemPath Location => ProjectFileLocation.Parent;

@@ -32,6 +32,8 @@ namespace JetBrains.ProjectModel.Impl
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
+    public ISolution GetSolution() => this;
+    public bool IsValid() => myLifetimes.UntilSolutionCloseLifetime.IsAlive;
     public IEnumerable<IProject> GetAllProjects() => myProjects;
 
     /// <summary>Reads the projects of the solution folder (those of its .sln, or the project files in it); a project that

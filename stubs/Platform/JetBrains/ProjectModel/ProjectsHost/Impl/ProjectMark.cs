@@ -1,0 +1,21 @@
+// Stand-in for the vendor platform's ProjectMark: the mark of a project of the solution's structure.
+using System;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel.ProjectsHost.Impl
+{
+  public sealed class ProjectMark : IProjectMark
+  {
+    public ProjectMark(string name, VirtualFileSystemPath location, Guid guid)
+    {
+      Name = name;
+      Location = location;
+      Guid = guid;
+    }
+
+    public string Name { get; }
+    public VirtualFileSystemPath Location { get; }
+    public Guid Guid { get; }
+    public override string ToString() => $"{Name} ({Location})";
+  }
+}

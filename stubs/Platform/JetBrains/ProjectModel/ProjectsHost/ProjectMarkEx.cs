@@ -1,0 +1,23 @@
+// Stand-in for the vendor platform's access to the marks of the solution's projects.
+using System.Linq;
+using JetBrains.ProjectModel.Impl;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel.ProjectsHost
+{
+  public static class ProjectMarkEx
+  {
+    public static IProjectMark GetProjectMark(this IProject project) => (project as ProjectImpl)?.Mark;
+
+    /// <summary>The mark of the solution's project with this project file, null if there is none.</summary>
+    public static IProjectMark GetProjectMark(this ISolution solution, VirtualFileSystemPath projectFile) =>
+      solution.GetAllProjects().Select(GetProjectMark).FirstOrDefault(mark => mark != null && mark.Location == projectFile);
+
+    public static IProjectMark GetProjectMark(this ISolution solution, string projectFile) =>
+      string.IsNullOrEmpty(projectFile) ? null : solution.GetProjectMark(VirtualFileSystemPath.Parse(projectFile, InteractionContext.Local));
+
+    /// <summary>The loaded project of the mark, null if it is not loaded.</summary>
+    public static IProject GetProjectByMark(this ISolution solution, IProjectMark mark) =>
+      solution.GetAllProjects().FirstOrDefault(project => Equals(project.GetProjectMark(), mark));
+  }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the vendor platform's access to the evaluated properties that shell components
+// request (IProjectPropertiesRequest).
+using System.Linq;
+
+namespace JetBrains.ProjectModel.Properties
+{
+  public static class RequestedProjectPropertiesEx
+  {
+    /// <summary>The property's value when all of the project's configurations agree on it, else null.</summary>
+    public static string GetUniqueRequestedProjectProperty(this IProject project, string name)
+    {
+      var values = project.ProjectProperties.ActiveConfigurations.Configurations
+        .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Distinct().ToList();
+      return values.Count == 1 ? values[0] : null;
+    }
+  }
+}

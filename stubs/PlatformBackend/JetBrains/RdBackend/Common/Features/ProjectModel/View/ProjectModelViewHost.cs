@@ -1,0 +1,55 @@
+// Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
+// It gives the solution and each of its projects an id and publishes them as items of the view
+// (a project under the solution), with the values that the view's extensions add to a project.
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.Feature.Services.Protocol;
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.ProjectsHost;
+using JetBrains.Rider.Model;
+using JetBrains.Util;
+
+namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
+{
+  [SolutionComponent]
+  public class ProjectModelViewHost
+  {
+    private readonly Dictionary<IProjectModelElement, int> myIds = new Dictionary<IProjectModelElement, int>();
+    private readonly Dictionary<int, IProjectModelElement> myItems = new Dictionary<int, IProjectModelElement>();
+
+    public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger)
+    {
+      var view = solution.GetProtocolSolution().GetProjectModelView();
+      var solutionId = Add(solution);
+      view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>());
+      foreach (var project in solution.GetAllProjects())
+      {
+        var userData = new List<RdProjectUserData>();
+        foreach (var extension in extensions)
+        {
+          var added = logger.Catch(() => extension.TryAddUserData(project.GetProjectMark(), project, out var name, out var value) ? new RdProjectUserData(name, value) : null);
+          if (added != null) userData.Add(added);
+        }
+        view.Items[Add(project)] = new RdProjectModelItem(project.Name, project.ProjectFileLocation.FullPath, solutionId, userData);
+      }
+      lifetime.OnTermination(() => view.Items.Clear());
+    }
+
+    private int Add(IProjectModelElement element)
+    {
+      var id = myItems.Count + 1;
+      myIds[element] = id;
+      myItems[id] = element;
+      return id;
+    }
+
+    /// <summary>The item's id in the view, 0 for an element that the view does not show.</summary>
+    public int GetIdByItem(IProjectModelElement item) => item != null && myIds.TryGetValue(item, out var id) ? id : 0;
+
+    /// <summary>The element of the view's item, null for an unknown id.</summary>
+    public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
+
+    public IEnumerable<IProject> Projects => myItems.Values.OfType<IProject>();
+  }
+}
