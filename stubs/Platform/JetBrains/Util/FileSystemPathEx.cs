@@ -7,6 +7,9 @@ namespace JetBrains.Util
   {
     public static bool IsNullOrEmpty(this FileSystemPath path) => path == null || path.IsEmpty;
 
+    /// <summary>The path on the local machine as a path of the virtual file system.</summary>
+    public static VirtualFileSystemPath ToVirtualFileSystemPath(this FileSystemPath path) => VirtualFileSystemPath.Parse(path.FullPath, InteractionContext.Local);
+
     /// <summary>Which separator a path is written with.</summary>
     public enum SeparatorStyle { Platform, Unix, Windows, Unchanged }
 
@@ -35,6 +38,8 @@ namespace JetBrains.Util
     /// <summary>The root folder of the path (a drive, or "/").</summary>
     public static FileSystemPath GetRootDir(this FileSystemPath path) => FileSystemPath.Parse(System.IO.Path.GetPathRoot(path.FullPath));
     public static bool IsValidAndExistFile(this FileSystemPath path) => path != null && path.IsValidOnCurrentOS && path.ExistsFile;
+
+    public static FileSystemPath Combine(Environment.SpecialFolder folder, string relativePath) => Combine(folder, RelativePath.Parse(relativePath));
 
     public static FileSystemPath Combine(Environment.SpecialFolder folder, RelativePath relativePath) =>
       FileSystemPath.Parse(Environment.GetFolderPath(folder)).Combine(relativePath.Path);

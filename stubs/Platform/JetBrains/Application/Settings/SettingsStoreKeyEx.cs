@@ -1,0 +1,25 @@
+// Stand-in for the vendor platform's reading of a whole settings key: an instance of the key's
+// class whose entries hold the values the store has for them.
+using System;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+
+namespace JetBrains.Application.Settings
+{
+  public static class SettingsStoreKeyEx
+  {
+    public static TKey GetKey<TKey>(this IContextBoundSettingsStore store) where TKey : class, new()
+    {
+      var key = new TKey();
+      var getValue = typeof(IContextBoundSettingsStore).GetMethod(nameof(IContextBoundSettingsStore.GetValue))!;
+      foreach (var property in typeof(TKey).GetProperties().Where(p => p.CanWrite && p.IsDefined(typeof(SettingsEntryAttribute))))
+      {
+        var parameter = Expression.Parameter(typeof(TKey));
+        var entry = Expression.Lambda(typeof(Func<,>).MakeGenericType(typeof(TKey), property.PropertyType), Expression.Property(parameter, property), parameter);
+        property.SetValue(key, getValue.MakeGenericMethod(typeof(TKey), property.PropertyType).Invoke(store, new object[] { entry }));
+      }
+      return key;
+    }
+  }
+}
