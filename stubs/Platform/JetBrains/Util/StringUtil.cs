@@ -9,6 +9,9 @@ namespace JetBrains.Util
 
     public static bool IsNotEmpty(this string text) => !string.IsNullOrEmpty(text);
 
+    /// <summary>The text with its first letter in upper case.</summary>
+    public static string Capitalize(this string text) => string.IsNullOrEmpty(text) ? text : char.ToUpperInvariant(text[0]) + text.Substring(1);
+
     /// <summary>"true" or "false" in any case as a bool; anything else, or null, as null.</summary>
     public static bool? ToBool(this string value) => bool.TryParse(value?.Trim(), out var result) ? result : null;
 
