@@ -319,6 +319,35 @@ public class BackendTests
     Assert.Contains(request.Output, line => line.Kind == JetBrains.Platform.BuildEvents.OutputKind.Error && line.Message.Contains("CS0103"));
   }
 
+  // The Dockerfile that the backend writes for a console project of the opened folder: the runtime
+  // and SDK images of its framework, and the project files it and the project it references copy
+  // before the restore.
+  [Fact]
+  public void GeneratesTheDockerfileOfAConsoleProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+      "<ItemGroup><ProjectReference Include=\"..\\Lib\\Lib.csproj\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = OpenInProcess(definition.Lifetime, folder);
+    var app = solution.GetAllProjects().Single(p => p.Name == "App");
+    var generator = solution.GetComponent<JetBrains.Rider.Backend.Features.Docker.Generation.DefaultDotNetProjectDockerfileContentGenerator>();
+    var projectType = JetBrains.Rider.Backend.Features.Docker.Generation.DockerProjectTypeEx.TryGet(app);
+    Assert.Equal(JetBrains.Rider.Backend.Features.Docker.Generation.DockerProjectType.Console, projectType);
+    var dockerfile = generator.Generate(app, app.TargetFrameworkIds.Single(), projectType, solution.SolutionDirectory);
+    Assert.Contains("FROM mcr.microsoft.com/dotnet/runtime:10.0 AS base", dockerfile);
+    Assert.Contains("FROM mcr.microsoft.com/dotnet/sdk:10.0 AS build", dockerfile);
+    Assert.Contains("COPY [\"App/App.csproj\", \"App/\"]", dockerfile);
+    Assert.Contains("COPY [\"Lib/Lib.csproj\", \"Lib/\"]", dockerfile);
+    Assert.Contains("RUN dotnet restore \"App/App.csproj\"", dockerfile);
+    Assert.Contains("ENTRYPOINT [\"dotnet\", \"App.dll\"]", dockerfile);
+  }
+
   // The backend's zone activators decide the running zones from the product's command line: the
   // feature zone always runs (with the model zone), the performance-testing zone only with
   // /PerfTests, and the performance-diagnostic mode only without /UnitTests.

@@ -93,7 +93,7 @@ public static partial class DockerfileContentGenerator
       project.GetSolution().ProjectsHostContainer().GetComponent<ProjectDependenciesCalculator>();
     using (project.Locks.UsingReadLock())
     {
-      CopyProjectWithDependencies(content, project, projectDependenciesCalculator,
+      DotNetProjectDockerfileContentGeneratorUtils.AppendCopyInstructionsForProjectDependencies(content, project, projectDependenciesCalculator,
         new HashSet<IProjectMark>());
     }
 

@@ -7,5 +7,7 @@ namespace JetBrains.ProjectModel
     string Name { get; }
     ISolution GetSolution();
     bool IsValid();
+    /// <summary>The locks of the element's solution.</summary>
+    JetBrains.Application.Threading.IShellLocks Locks { get; }
   }
 }

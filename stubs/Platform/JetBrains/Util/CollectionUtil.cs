@@ -10,6 +10,18 @@ namespace JetBrains.Util
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
+    /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
+    public static T SingleItem<T>(this IEnumerable<T> source)
+    {
+      using var items = source.GetEnumerator();
+      if (!items.MoveNext()) return default;
+      var item = items.Current;
+      return items.MoveNext() ? default : item;
+    }
+
+    /// <summary>The only item that matches, or default when none or more than one does.</summary>
+    public static T SingleItem<T>(this IEnumerable<T> source, Func<T, bool> predicate) => source.Where(predicate).SingleItem();
+
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
     public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) => source.Select(selector).ToList();

@@ -15,5 +15,11 @@ namespace JetBrains.Util
     public string Name => System.IO.Path.GetFileName(FullPath);
     public string ExtensionNoDot => System.IO.Path.GetExtension(FullPath).TrimStart('.');
     public override string ToString() => FullPath;
+
+    /// <summary>The folder that holds the path, empty for a path of one name.</summary>
+    public RelativePath Parent => Parse(System.IO.Path.GetDirectoryName(FullPath) ?? "");
+
+    public string NormalizeSeparators(FileSystemPathEx.SeparatorStyle style) =>
+      style == FileSystemPathEx.SeparatorStyle.Windows ? FullPath.Replace('/', '\\') : FullPath;
   }
 }

@@ -29,6 +29,8 @@ namespace JetBrains.Util
     public bool ExistsDirectory => myPath.ExistsDirectory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
     public VirtualFileSystemPath Directory => Parent;
+    /// <summary>The path relative to the folder.</summary>
+    public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);

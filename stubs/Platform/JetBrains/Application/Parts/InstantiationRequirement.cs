@@ -5,6 +5,7 @@ namespace JetBrains.Application.Parts
   public enum InstantiationRequirement
   {
     Instant,
-    NotRequired
+    NotRequired,
+    DemandAtLeastOne
   }
 }

@@ -19,7 +19,7 @@ namespace JetBrains.ProjectModel.Impl
   {
     /// <summary>The properties that the project model itself reads, besides those the shell's components request.</summary>
     private static readonly string[] OurProperties =
-      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory" };
+      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI" };
 
     private readonly ISolution mySolution;
     private readonly bool mySdkStyle;
@@ -37,7 +37,7 @@ namespace JetBrains.ProjectModel.Impl
       mySdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
 
       var properties = OurProperties.Concat(requestedProperties).ToList();
-      var evaluation = MsBuildEvaluation.Evaluate(file, properties, new[] { "PackageReference", "ProjectReference" }, new Dictionary<string, string>());
+      var evaluation = MsBuildEvaluation.Evaluate(file, properties, new[] { "PackageReference", "ProjectReference", "ProjectCapability" }, new Dictionary<string, string>());
       PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
       ProjectReferences = evaluation.Items.TryGetValue("ProjectReference", out var references) ? references : new List<string>();
       var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
@@ -48,7 +48,7 @@ namespace JetBrains.ProjectModel.Impl
       }
       else
         foreach (var framework in frameworks)
-          Add(TargetFrameworkId.Create(framework), MsBuildEvaluation.Evaluate(file, properties, Array.Empty<string>(), new Dictionary<string, string> { ["TargetFramework"] = framework }));
+          Add(TargetFrameworkId.Create(framework), MsBuildEvaluation.Evaluate(file, properties, new[] { "ProjectCapability" }, new Dictionary<string, string> { ["TargetFramework"] = framework }));
 
       TargetFrameworkIds = myConfigurations.Keys.ToList();
       var kind = mySdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT;
@@ -61,7 +61,8 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     private void Add(TargetFrameworkId framework, MsBuildEvaluation evaluation) =>
-      myConfigurations[framework] = new ManagedProjectConfiguration(framework, new PropertiesCollection(evaluation.Properties.ToDictionary(p => p.Key, p => p.Value)));
+      myConfigurations[framework] = new ManagedProjectConfiguration(framework, new PropertiesCollection(evaluation.Properties.ToDictionary(p => p.Key, p => p.Value)),
+        new HashSet<string>(evaluation.Items.GetValueOrDefault("ProjectCapability") ?? new List<string>(), StringComparer.OrdinalIgnoreCase));
 
     public string Name { get; }
     /// <summary>The project's mark in the solution's structure.</summary>
@@ -78,6 +79,7 @@ namespace JetBrains.ProjectModel.Impl
 
     public bool IsDotNetCoreProject() => mySdkStyle;
     public ISolution GetSolution() => mySolution;
+    public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;
     public IProject GetProject() => this;
     public bool IsValid() => !mySolution.GetSolutionLifetimes().UntilSolutionCloseLifetime.IsNotAlive;
 

@@ -7,5 +7,7 @@ namespace JetBrains.ProjectModel.Properties.Managed
     string StartupObject { get; }
     /// <summary>Whether MSBuild says how to run the project (its RunCommand property).</summary>
     bool HasRunCommand { get; }
+    /// <summary>The project's capabilities (MSBuild's ProjectCapability items).</summary>
+    System.Collections.Generic.ICollection<string> CapabilitiesCollection { get; }
   }
 }

@@ -7,11 +7,14 @@ namespace JetBrains.ProjectModel.Properties.Managed
 {
   public sealed class ManagedProjectConfiguration : IManagedProjectConfiguration
   {
-    public ManagedProjectConfiguration(TargetFrameworkId targetFrameworkId, IPropertiesCollection properties)
+    public ManagedProjectConfiguration(TargetFrameworkId targetFrameworkId, IPropertiesCollection properties, System.Collections.Generic.ICollection<string> capabilities)
     {
       TargetFrameworkId = targetFrameworkId;
       PropertiesCollection = properties;
+      CapabilitiesCollection = capabilities;
     }
+
+    public System.Collections.Generic.ICollection<string> CapabilitiesCollection { get; }
 
     public TargetFrameworkId TargetFrameworkId { get; }
     public IPropertiesCollection PropertiesCollection { get; }
