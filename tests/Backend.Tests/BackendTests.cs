@@ -12,6 +12,7 @@ using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.Features.SolutionBuilders;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.RdBackend.Common.Features.ProjectModel;
@@ -20,6 +21,9 @@ using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
 using Xunit;
+
+// Each test starts a backend process; they share the machine's settings and log folders, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class BackendTests
 {
@@ -114,6 +118,53 @@ public class BackendTests
     Assert.Equal("// class A {}", text);
   }
 
+  // A folder with a project, opened: the project model reads the project through MSBuild's
+  // evaluation, and the IDE's project view shows it under the solution, with the user secrets id
+  // that the web extension adds from the evaluated properties.
+  [Fact]
+  public void ShowsTheProjectsOfTheOpenedFolderInTheProjectView()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><UserSecretsId>lib-secrets</UserSecretsId></PropertyGroup></Project>");
+    var items = WithOpenSolution(folder, (solution, _) =>
+    {
+      var view = solution.GetProjectModelView().Items;
+      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+      return view.ToDictionary(item => item.Key, item => item.Value);
+    });
+    var solutionItem = Assert.Single(items, item => item.Value.ParentId == 0);
+    var project = Assert.Single(items, item => item.Value.ParentId == solutionItem.Key).Value;
+    Assert.Equal("Lib", project.Name);
+    Assert.Equal(Path.Combine(folder, "Lib", "Lib.csproj"), project.Location);
+    Assert.Contains(new RdProjectUserData("UserSecretsId", "lib-secrets"), project.UserData);
+  }
+
+  // A folder with a console project, opened: the project model reads the project through MSBuild's
+  // evaluation, and the IDE's model lists it as a runnable .NET project, run by its build's app host
+  // from the build's output folder.
+  [Fact]
+  public void PublishesTheRunnableProjectsOfTheOpenedFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    var projects = WithOpenSolution(folder, (solution, _) =>
+    {
+      var runnable = solution.GetRunnableProjectsModel().Projects;
+      SpinWait.SpinUntil(() => runnable.HasValue && runnable.Value != null, TimeSpan.FromSeconds(30));
+      return runnable.Value;
+    });
+    var project = Assert.Single(projects);
+    Assert.Equal("App", project.Name);
+    Assert.Equal(RunnableProjectKind.NetCoreApp, project.Kind);
+    var output = Assert.Single(project.ProjectOutputs);
+    Assert.Equal(folder + "/bin/Debug/net10.0/App", output.ExePath);
+    Assert.Equal(folder + "/bin/Debug/net10.0", output.WorkingDirectory);
+    Assert.Equal(".NET 10.0", output.Tfm!.PresentableName);
+  }
+
   // The shell's host answers the IDE: once started it says it is initialized and on which runtime
   // it runs, and it writes the environment's XML where the IDE asks.
   [Fact]
@@ -188,15 +239,11 @@ public class BackendTests
     Assert.Contains("Port wasn't specified", error);
   }
 
-  // Composed as the host composes the shell, every shell and environment component of the built
-  // backend that its zones allow is created; a solution folder opened then has every solution
-  // component created, and the terminated shell disposes them.
-  [Fact]
-  public void CreatesEveryShellAndSolutionComponentOfTheBackend()
+  // Composes the shell as the host does and opens the folder as its solution.
+  private static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1)
   {
-    var definition = Lifetime.Define();
-    var container = new ComponentContainer(definition.Lifetime, "Test shell");
-    container.Register(new ProductCommandLine(new[] { "/Port=1" }));
+    var container = new ComponentContainer(lifetime, "Test shell");
+    container.Register(new ProductCommandLine(new[] { "/Port=" + port }));
     var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly };
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
     container.Register(configurations);
@@ -204,18 +251,104 @@ public class BackendTests
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
     container.Compose();
-    var folder = VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local);
-    var solution = container.GetComponent<SolutionsManager>().OpenSolution(folder);
+    return (configurations, container, container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local)));
+  }
+
+  // Composed as the host composes the shell, every shell and environment component of the built
+  // backend that its zones allow is created; a solution folder opened then has every solution
+  // component created, and the terminated shell disposes them.
+  [Fact]
+  public void CreatesEveryShellAndSolutionComponentOfTheBackend()
+  {
+    var definition = Lifetime.Define();
+    var (configurations, container, solution) = OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
 
     bool Marked(Type type, Type attribute) => type.IsDefined(attribute, false) && configurations.IsAllowed(type);
     var backendTypes = typeof(RiderMain).Assembly.GetTypes();
     var shellComponents = backendTypes.Where(t => Marked(t, typeof(JetBrains.Application.ShellComponentAttribute)) || Marked(t, typeof(EnvironmentComponentAttribute))).ToList();
-    var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute))).ToList();
+    var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute)) || Marked(t, typeof(SolutionInstanceComponentAttribute))).ToList();
     Assert.NotEmpty(shellComponents);
     Assert.NotEmpty(solutionComponents);
     foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));
     foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
     definition.Terminate();
+  }
+
+  // Builds the folder's one project through the solution's builder of a backend composed in this
+  // process, as a build request of the IDE runs (the IDE saves its editors when the builder asks),
+  // and answers the finished request.
+  private static SolutionBuilderRequest Build(string folder, string program)
+  {
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Program.cs"), program);
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    solutionModel.Solutions.View(lifetime, (_, _, ideSolution) =>
+      ((JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>)ideSolution.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => JetBrains.Core.Unit.Instance));
+    var (_, _, solution) = OpenInProcess(lifetime, folder, wire.Port);
+    var builder = solution.GetComponent<ISolutionBuilder>();
+    var request = builder.CreateBuildRequest(BuildSessionTarget.Build, null, SolutionBuilderRequestSilentMode.None);
+    builder.ExecuteBuildRequest(request);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => request.State.Value != BuildRunState.FINISHED, TimeSpan.FromMinutes(3));
+    Assert.Equal(BuildRunState.FINISHED, request.State.Value);
+    return request;
+  }
+
+  // A build request of the opened folder's project runs through the solution builder and the build
+  // host (the SDK's `dotnet build`): it finishes without errors and the project's program is written.
+  [Fact]
+  public void BuildsTheProjectOfTheOpenedFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var request = Build(folder, "System.Console.WriteLine(\"Hi\");");
+    Assert.False(request.HasErrors.Value);
+    Assert.True(File.Exists(Path.Combine(folder, "bin/Debug/net10.0/App.dll")));
+  }
+
+  // A project that does not compile fails its build: the request and its project have errors, and
+  // the compiler's error is in the build's output as an error.
+  [Fact]
+  public void ReportsTheErrorsOfAFailedBuild()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var request = Build(folder, "System.Console.WriteLine(undefined);");
+    Assert.True(request.HasErrors.Value);
+    Assert.True(Assert.Single(request.Projects).HasErrors.Value);
+    Assert.Contains(request.Output, line => line.Kind == JetBrains.Platform.BuildEvents.OutputKind.Error && line.Message.Contains("CS0103"));
+  }
+
+  // The Dockerfile that the backend writes for a console project of the opened folder: the runtime
+  // and SDK images of its framework, and the project files it and the project it references copy
+  // before the restore.
+  [Fact]
+  public void GeneratesTheDockerfileOfAConsoleProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+      "<ItemGroup><ProjectReference Include=\"..\\Lib\\Lib.csproj\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = OpenInProcess(definition.Lifetime, folder);
+    var app = solution.GetAllProjects().Single(p => p.Name == "App");
+    var generator = solution.GetComponent<JetBrains.Rider.Backend.Features.Docker.Generation.DefaultDotNetProjectDockerfileContentGenerator>();
+    var projectType = JetBrains.Rider.Backend.Features.Docker.Generation.DockerProjectTypeEx.TryGet(app);
+    Assert.Equal(JetBrains.Rider.Backend.Features.Docker.Generation.DockerProjectType.Console, projectType);
+    var dockerfile = generator.Generate(app, app.TargetFrameworkIds.Single(), projectType, solution.SolutionDirectory);
+    Assert.Contains("FROM mcr.microsoft.com/dotnet/runtime:10.0 AS base", dockerfile);
+    Assert.Contains("FROM mcr.microsoft.com/dotnet/sdk:10.0 AS build", dockerfile);
+    Assert.Contains("COPY [\"App/App.csproj\", \"App/\"]", dockerfile);
+    Assert.Contains("COPY [\"Lib/Lib.csproj\", \"Lib/\"]", dockerfile);
+    Assert.Contains("RUN dotnet restore \"App/App.csproj\"", dockerfile);
+    Assert.Contains("ENTRYPOINT [\"dotnet\", \"App.dll\"]", dockerfile);
   }
 
   // The backend's zone activators decide the running zones from the product's command line: the

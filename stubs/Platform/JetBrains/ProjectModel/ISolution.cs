@@ -1,19 +1,19 @@
 // Stand-in for the vendor platform's ISolution: an open solution, the container of its components.
 using System.Collections.Generic;
 using JetBrains.Application.Components;
+using JetBrains.Application.Threading;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
-  public interface ISolution : IComponentContainer
+  public interface ISolution : IComponentContainer, IProjectModelElement
   {
-    string Name { get; }
-    JetBrains.Application.Threading.IShellLocks Locks { get; }
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();
     IEnumerable<IProject> GetAllProjects();
     IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location);
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
+    IShellLocks Locks { get; }
   }
 }

@@ -7,12 +7,39 @@ namespace JetBrains.Util
   {
     public static bool IsNullOrEmpty(this FileSystemPath path) => path == null || path.IsEmpty;
 
+    /// <summary>The path on the local machine as a path of the virtual file system.</summary>
+    public static VirtualFileSystemPath ToVirtualFileSystemPath(this FileSystemPath path) => VirtualFileSystemPath.Parse(path.FullPath, InteractionContext.Local);
+
+    /// <summary>Which separator a path is written with.</summary>
+    public enum SeparatorStyle { Platform, Unix, Windows, Unchanged, Interim }
+
+    /// <summary>The full path written with the separators of the style.</summary>
+    public static string NormalizeSeparators(this FileSystemPath path, SeparatorStyle style) => style switch
+    {
+      SeparatorStyle.Unix => path.FullPath.Replace('\\', '/'),
+      SeparatorStyle.Windows => path.FullPath.Replace('/', '\\'),
+      SeparatorStyle.Unchanged => path.FullPath,
+      _ => path.FullPath.Replace(System.IO.Path.DirectorySeparatorChar == '/' ? '\\' : '/', System.IO.Path.DirectorySeparatorChar)
+    };
+
+    public static string NormalizeSeparators(VirtualFileSystemPath path, SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
+
+    /// <summary>Whether the path is the other path or one of its parent folders.</summary>
+    public static bool IsPrefixOf(this FileSystemPath path, FileSystemPath other)
+    {
+      for (var current = other; current != null && !current.IsEmpty; current = current.Parent)
+        if (current == path) return true;
+      return false;
+    }
+
     /// <summary>The full path, in quotes where it holds a space.</summary>
     public static string QuoteIfNeeded(this FileSystemPath path) => path.FullPath.Contains(' ') ? $"\"{path.FullPath}\"" : path.FullPath;
 
     /// <summary>The root folder of the path (a drive, or "/").</summary>
     public static FileSystemPath GetRootDir(this FileSystemPath path) => FileSystemPath.Parse(System.IO.Path.GetPathRoot(path.FullPath));
     public static bool IsValidAndExistFile(this FileSystemPath path) => path != null && path.IsValidOnCurrentOS && path.ExistsFile;
+
+    public static FileSystemPath Combine(Environment.SpecialFolder folder, string relativePath) => Combine(folder, RelativePath.Parse(relativePath));
 
     public static FileSystemPath Combine(Environment.SpecialFolder folder, RelativePath relativePath) =>
       FileSystemPath.Parse(Environment.GetFolderPath(folder)).Combine(relativePath.Path);
@@ -38,17 +65,8 @@ namespace JetBrains.Util
       write(writer);
     }
 
-    public static VirtualFileSystemPath ToVirtualFileSystemPath(this FileSystemPath path) => VirtualFileSystemPath.TryParse(path.FullPath, InteractionContext.Local);
-
-    /// <summary>The separators a path is written with.</summary>
-    public enum SeparatorStyle
-    {
-      Interim,
-      Unix
-    }
-
-    /// <summary>The path with the separators of the style: backslashes for Interim, slashes for Unix.</summary>
+    /// <summary>The path with the separators of the style: slashes for Unix, backslashes for Windows and Interim.</summary>
     public static string NormalizeSeparators(this string path, SeparatorStyle style) =>
-      style == SeparatorStyle.Unix ? path.Replace('\\', '/') : path.Replace('/', '\\');
+      style == SeparatorStyle.Unix ? path.Replace('\\', '/') : style == SeparatorStyle.Unchanged || style == SeparatorStyle.Platform ? path : path.Replace('/', '\\');
   }
 }

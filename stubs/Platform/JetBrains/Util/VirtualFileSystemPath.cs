@@ -28,6 +28,12 @@ namespace JetBrains.Util
     public bool ExistsFile => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.File;
     public bool ExistsDirectory => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.Directory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
+    public VirtualFileSystemPath Directory => Parent;
+    /// <summary>The path relative to the folder.</summary>
+    public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
+    public bool IsAbsolute => myPath.IsAbsolute;
+    public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
+    public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public VirtualFileSystemPath Combine(RelativePath relativePath) => Combine(relativePath.FullPath);
     public VirtualFileSystemPath CombineWithShortName(string name) => Combine(name);
@@ -42,7 +48,6 @@ namespace JetBrains.Util
       return FullPath == other.FullPath || FullPath.Length > prefix.Length && FullPath.StartsWith(prefix, StringComparison.Ordinal) && FullPath[prefix.Length] is '/' or '\\';
     }
 
-    public RelativePath MakeRelativeTo(VirtualFileSystemPath root) => RelativePath.Parse(Path.GetRelativePath(root.FullPath, FullPath));
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, string relativePath) => path.Combine(relativePath);

@@ -6,6 +6,7 @@ namespace JetBrains.Application.Parts
   {
     Instant,
     NotRequired,
-    StaticResolve
+    StaticResolve,
+    DemandAtLeastOne
   }
 }

@@ -19,6 +19,9 @@ namespace JetBrains.ProjectModel.Impl
     public bool IsReconciledWithExternalVersion { get; private set; }
 
     public ISolution GetSolution() => mySolution;
+    public string Name => Location.Name;
+    public bool IsValid() => mySolution.IsValid();
+    public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;
     /// <summary>A file of no project (the solution folder's host loads no projects).</summary>
     public IProject GetProject() => null;
     public void MarkReconciledWithExternalVersion() => IsReconciledWithExternalVersion = true;

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Application.Components;
+using JetBrains.Application.Threading;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -13,6 +14,10 @@ namespace JetBrains.ProjectModel.Impl
   {
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
+    private readonly List<IProject> myProjects = new List<IProject>();
+
+    /// <summary>The project files of the solution that could not be loaded.</summary>
+    public List<string> UnloadedProjectFiles { get; } = new List<string>();
 
     public SolutionElement(ComponentContainer shell, Lifetime lifetime, VirtualFileSystemPath directory)
     {
@@ -23,11 +28,33 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public ComponentContainer Container { get; }
+    public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
-    public JetBrains.Application.Threading.IShellLocks Locks => Container.GetComponent<JetBrains.Application.Threading.IShellLocks>();
     public VirtualFileSystemPath SolutionDirectory { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
-    public IEnumerable<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>();
+    public ISolution GetSolution() => this;
+    public bool IsValid() => myLifetimes.UntilSolutionCloseLifetime.IsAlive;
+    public IEnumerable<IProject> GetAllProjects() => myProjects;
+
+    /// <summary>Reads the projects of the solution folder (those of its .sln, or the project files in it); a project that
+    /// MSBuild cannot evaluate is logged and left out.</summary>
+    public void LoadProjects(IEnumerable<string> requestedProperties, ILogger logger)
+    {
+      var properties = requestedProperties.ToList();
+      foreach (var (path, guid) in ProjectsHost.SolutionHost.SolutionFileReader.ReadProjectFiles(SolutionDirectory.FullPath))
+      {
+        try
+        {
+          myProjects.Add(new ProjectImpl(this, VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext), guid, properties));
+        }
+        catch (Exception e)
+        {
+          logger.Warn($"Project {path} is not loaded: {e.Message}");
+          UnloadedProjectFiles.Add(path);
+        }
+      }
+    }
+
     public IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location)
     {
       lock (myMiscFiles) return myMiscFiles.TryGetValue(location, out var file) ? new IProjectItem[] { file } : new IProjectItem[0];

@@ -12,6 +12,7 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionModelUpdated = 1 << 2,
     AfterSolutionProjectsLoaded = 1 << 3,
     AfterProjectsBackendLoaded = 1 << 4,
-    Done = 1 << 5
+    Done = 1 << 5,
+    Activation = 1 << 6
   }
 }
