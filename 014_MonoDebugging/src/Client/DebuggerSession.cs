@@ -40,7 +40,7 @@ namespace Mono.Debugging.Client
       Options = options;
       Logger = JetBrains.Util.Logging.Logger.GetLogger(GetType());
       var builder = new ContainerBuilder();
-      builder.RegisterInstance(this).As<DebuggerSession<TValue>>().As<IDebuggerSession>().As<IDebuggerSessionInternal>().ExternallyOwned();
+      builder.RegisterInstance(this).As(GetType()).As<DebuggerSession<TValue>>().As<IDebuggerSession>().As<IDebuggerSessionInternal>().ExternallyOwned();
       builder.RegisterInstance(Logger).As<ILogger>();
       builder.Register(_ => myLifetimeDefinition.Lifetime).As<Lifetime>();
       foreach (var type in assembliesProvider.GetAssemblies().SelectMany(GetLoadableTypes))
@@ -114,6 +114,8 @@ namespace Mono.Debugging.Client
 
     protected void OnModuleLoaded(ModuleLoadedEventArgs args) => ModuleLoaded?.Invoke(this, args);
     protected void OnModuleUnloaded(ModuleLoadedEventArgs args) => ModuleUnloaded?.Invoke(this, args);
+
+    public virtual bool IsMixedMode => false;
 
     public int DebuggeeTimestamp => Volatile.Read(ref myDebuggeeTimestamp);
 

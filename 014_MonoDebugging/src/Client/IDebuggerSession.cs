@@ -25,5 +25,8 @@ namespace Mono.Debugging.Client
     event EventHandler<ModuleLoadedEventArgs> ModuleLoaded;
 
     event EventHandler<ModuleLoadedEventArgs> ModuleUnloaded;
+
+    /// <summary>Whether native code is debugged together with managed code.</summary>
+    bool IsMixedMode { get; }
   }
 }
