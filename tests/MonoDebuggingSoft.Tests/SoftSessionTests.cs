@@ -29,7 +29,7 @@ public sealed class SoftSessionTests : IDisposable
     public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly, typeof(SoftDebuggerSession).Assembly };
   }
 
-  private VirtualMachine StartDebuggee()
+  public VirtualMachine StartDebuggee()
   {
     var debuggee = Path.Combine(AppContext.BaseDirectory, "../../../Debuggee/bin/Debug/net472/SoftDebuggee.exe");
     var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
