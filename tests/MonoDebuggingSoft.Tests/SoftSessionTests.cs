@@ -14,6 +14,7 @@ using Mono.Debugging.Soft;
 using Mono.Debugging.Soft.Exceptions;
 using Mono.Debugging.Soft.HeapView;
 using Mono.Debugging.Soft.RuntimeEvents;
+using Mono.Debugging.Soft.TypeLoadHelp;
 using Mono.Debugging.Soft.Utils;
 using Xunit;
 
@@ -91,6 +92,23 @@ public sealed class SoftSessionTests : IDisposable
     Assert.Contains(targetEvents, x => x.Type == TargetEventType.ThreadStopped && x.Thread == worker);
     Assert.True(myDebuggee.WaitForExit(10000));
     Assert.Equal(3, myDebuggee.ExitCode);
+  }
+
+  [Fact]
+  public void TheRuntimeReportsTheLoadsOfTheTypesThatBreakEventsNameOnly()
+  {
+    var vm = StartDebuggee();
+    var typeLoads = mySession.GetComponent<SoftDebuggerTypeLoadManager>();
+    typeLoads.UpdateTypeLoadFilter(new MethodBreakpoint(mySession.Lifetime, "SoftDebuggee.Program", "Main"));
+    typeLoads.UpdateTypeLoadFilter(new MethodBreakpoint(mySession.Lifetime, "System.Collections.Generic.List`1", "Add"));
+    typeLoads.UpdateTypeLoadFilter(new Catchpoint(mySession.Lifetime, "System.InvalidOperationException", true));
+    Assert.Equal(new[] { "SoftDebuggee.Program", "System.InvalidOperationException" }, typeLoads.TypeNames);
+
+    var loaded = new List<string>();
+    vm.Resume();
+    for (EventSet events; (events = vm.GetNextEventSet())[0] is not (VMDeathEvent or VMDisconnectEvent); vm.Resume())
+      loaded.AddRange(events.Events.OfType<TypeLoadEvent>().Select(x => x.Type.FullName));
+    Assert.Equal(new[] { "SoftDebuggee.Program" }, loaded);
   }
 
   [Fact]

@@ -4,5 +4,8 @@ namespace Debugger.Common.PathResolution
   public interface IUserDebugPath
   {
     string Path { get; }
+
+    /// <summary>The path's file name.</summary>
+    ShortName ShortName => ShortName.Create(Path);
   }
 }
