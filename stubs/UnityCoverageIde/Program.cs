@@ -35,7 +35,7 @@ internal static class Program
         UnityArgs = string.Join(" ", args.Skip(1).Select(a => a.Contains(' ') ? $"\"{a}\"" : a)),
         ConnectionsFolderPath = connections,
         CoverageFilters = new { IncludeFilters = new object[0], ExcludeFilters = new object[0] },
-        AttributeFilters = new { Filters = new object[0] }
+        AttributeFilters = new { ExcludeFilters = new object[0] }
       });
 
     var serviceDll = typeof(DotCoverUnityServiceModel).Assembly.Location;

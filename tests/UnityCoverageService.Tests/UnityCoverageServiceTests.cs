@@ -22,7 +22,7 @@ public class UnityCoverageServiceTests
     var connections = Directory.CreateTempSubdirectory("connections").FullName;
     var configFile = Path.GetTempFileName();
     File.WriteAllText(configFile, $"{{\"UnityPath\":\"dotnet\",\"UnityArgs\":\"{ourEditorDll} EditMode\",\"ConnectionsFolderPath\":\"{connections}\"," +
-                                  "\"CoverageFilters\":{\"IncludeFilters\":[],\"ExcludeFilters\":[]},\"AttributeFilters\":{\"Filters\":[]}}");
+                                  "\"CoverageFilters\":{\"IncludeFilters\":[],\"ExcludeFilters\":[]},\"AttributeFilters\":{\"ExcludeFilters\":[]}}");
     using var service = Process.Start("dotnet", new[] { ourServiceDll, $"-ConfigFile={configFile}" })!;
 
     string connectionFile = null;

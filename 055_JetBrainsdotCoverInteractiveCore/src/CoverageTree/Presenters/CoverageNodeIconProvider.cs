@@ -5,7 +5,7 @@ namespace JetBrains.dotCover.Interactive.Core.CoverageTree.Presenters
   using JetBrains.Application;
   using JetBrains.Application.Parts;
   using JetBrains.Application.UI.Icons.ComposedIcons;
-  using JetBrains.dotCover.Core.CoverageTree;
+  using JetBrains.dotCover.Shared.CoverageTree;
   using JetBrains.dotCover.Interactive.Core.CoverageTree.Presenters.Interface;
   using JetBrains.dotCover.Interactive.Core.Resources;
   using JetBrains.UI.Icons;

@@ -9,5 +9,7 @@ namespace JetBrains.DataFlow
     T Value { get; set; }
     bool HasValue { get; }
     ISource<PropertyChangedEventArgs<T>> Change { get; }
+    T GetValue() => Value;
+    void SetValue(T value) => Value = value;
   }
 }

@@ -6,6 +6,10 @@ namespace JetBrains.DataFlow
 {
   public static class PropertyEx
   {
+    public static T GetValue<T>(this IProperty<T> property) => property.Value;
+
+    public static void SetValue<T>(this IProperty<T> property, T value) => property.Value = value;
+
     /// <summary>A property that follows the source through the function while the lifetime lasts.</summary>
     public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime, string id, Func<TSource, TResult> func)
     {

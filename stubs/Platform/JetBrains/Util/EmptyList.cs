@@ -17,6 +17,8 @@ namespace JetBrains.Util
 
     public static readonly IEnumerable<T> Enumerable = Instance;
 
+    public static readonly IList<T> InstanceList = Instance;
+
     public int Count => 0;
     public bool IsReadOnly => true;
     public T this[int index] { get => throw new ArgumentOutOfRangeException(nameof(index)); set => throw new NotSupportedException(); }

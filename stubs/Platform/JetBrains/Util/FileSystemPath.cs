@@ -118,6 +118,12 @@ namespace JetBrains.Util
       return read(reader);
     }
 
+    public T ReadStream<T>(Func<Stream, T> read)
+    {
+      using var stream = File.OpenRead(FullPath);
+      return read(stream);
+    }
+
     public Stream OpenFileForWriting() => File.Create(FullPath);
 
     /// <summary>Opens the file and holds it open until the handle is disposed.</summary>

@@ -1,6 +1,6 @@
 namespace JetBrains.dotCover.Interactive.Core.CoverageTree.Presenters.Interface
 {
-  using JetBrains.dotCover.Core.CoverageTree;
+  using JetBrains.dotCover.Shared.CoverageTree;
   using JetBrains.UI.Icons;
 
   /// <summary>

@@ -13,6 +13,7 @@ namespace JetBrains.Application.Settings
     SettingsSchema Schema { get; }
     TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry);
     void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value);
+    object GetValue(SettingsScalarEntry entry);
 
     /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
     void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property);

@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace JetBrains.Application.Settings
 {
-  public sealed class SettingsScalarEntry
+  public sealed class SettingsScalarEntry : SettingsEntry
   {
     public SettingsScalarEntry(MemberInfo member) { Member = member; }
     public MemberInfo Member { get; }

@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 
 namespace JetBrains.Application.Settings
 {
-  public sealed class SettingsSchema
+  public sealed class SettingsSchema : ISettingsSchema
   {
     public static readonly SettingsSchema Instance = new SettingsSchema();
 
@@ -13,5 +13,10 @@ namespace JetBrains.Application.Settings
       entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsEntryAttribute), false)
         ? new SettingsScalarEntry(member.Member)
         : throw new ArgumentException($"'{entry}' does not name a settings entry");
+
+    public SettingsScalarEntry GetScalarEntry<TKey, TEntry>(Expression<Func<TKey, TEntry>> entry) => GetScalarEntry((LambdaExpression)entry);
+
+    public SettingsKey GetKey<TKey>() =>
+      typeof(TKey).IsDefined(typeof(SettingsKeyAttribute), false) ? new SettingsKey(typeof(TKey)) : throw new ArgumentException($"{typeof(TKey).Name} is not a settings key");
   }
 }

@@ -69,7 +69,7 @@ namespace JetBrains.Application.Settings
       }
     }
 
-    private sealed class Bound : IContextBoundSettingsStore
+    private sealed class Bound : IContextBoundSettingsStoreImplementation
     {
       private readonly SettingsStore myStore;
       private readonly ContextRange myRange;
@@ -87,6 +87,9 @@ namespace JetBrains.Application.Settings
 
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) =>
         myStore.Write(myRange, Schema.GetScalarEntry(entry), value);
+
+      public object GetValue(SettingsScalarEntry entry) =>
+        myStore.Read(myRange, entry, entry.Member is System.Reflection.FieldInfo field ? field.FieldType : ((System.Reflection.PropertyInfo)entry.Member).PropertyType);
 
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property)
       {

@@ -29,6 +29,8 @@ namespace JetBrains.UsageStatistics.FUS.EventLog
     public EventId3<T1, T2, T3> RegisterEvent<T1, T2, T3>(string eventId, string description, EventField<T1> field1, EventField<T2> field2, EventField<T3> field3) =>
       new EventId3<T1, T2, T3>(this, eventId, field1, field2, field3);
 
+    public VarargEventId RegisterVarargEvent(string eventId, string description, params EventField[] fields) => new VarargEventId(this, eventId);
+
     internal void Log(string eventId, IReadOnlyDictionary<string, object> data) => myLogger?.Log(Id, Version, eventId, data);
   }
 }

@@ -65,7 +65,7 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model
         myFolder.CreateDirectory();
         myLogFile = FileSystemPath.Parse(logFolder ?? myFolder.FullPath) / $"Session.{myCore.CoreGuid:N}.log";
         Log($"Session {myCore.CoreGuid}, {configuration.Context}, control {configuration.ControlKind}, snapshots in {myFolder}");
-        Log($"Coverage filters: {configuration.Filters.IncludeFilters.Count} included, {configuration.Filters.ExcludeFilters.Count} excluded; attribute filters: {configuration.AttributeFilters.Filters.Count}");
+        Log($"Coverage filters: {configuration.Filters.IncludeFilters.Count} included, {configuration.Filters.ExcludeFilters.Count} excluded; attribute filters: {configuration.AttributeFilters.ExcludeFilters.Count}");
 
         var startInfo = new ProcessStartInfo(configuration.Executable, configuration.Arguments ?? "")
         {

@@ -1,4 +1,5 @@
-// Stand-in for the coverage core's set of attribute filters.
+// Stand-in for the coverage core's set of attribute filters: code marked with one of their
+// attributes is not covered.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,11 +7,11 @@ namespace JetBrains.dotCover.Workspace.Contract.Filtering
 {
   public sealed class AttributeFilterSet
   {
-    public AttributeFilterSet(IEnumerable<AttributeFilter> filters)
+    public AttributeFilterSet(IEnumerable<AttributeFilter> excludeFilters)
     {
-      Filters = (filters ?? Enumerable.Empty<AttributeFilter>()).ToList();
+      ExcludeFilters = (excludeFilters ?? Enumerable.Empty<AttributeFilter>()).ToList();
     }
 
-    public IReadOnlyList<AttributeFilter> Filters { get; }
+    public IReadOnlyList<AttributeFilter> ExcludeFilters { get; }
   }
 }

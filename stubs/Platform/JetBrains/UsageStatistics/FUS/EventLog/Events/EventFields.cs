@@ -6,8 +6,14 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
 {
   public static class EventFields
   {
-    public static EventField<T> Enum<T>(string name, string description) where T : struct, Enum => new EventField<T>(name, description);
-    public static EventField<bool> Boolean(string name, string description) => new EventField<bool>(name, description);
+    public static EnumEventField<T> Enum<T>(string name, string description) where T : struct, Enum => new EnumEventField<T>(name, description);
+    public static BooleanEventField Boolean(string name, string description) => new BooleanEventField(name, description);
+    public static StringEventField String(string name, string description, IEnumerable<string> allowedValues) => new StringEventField(name, description, allowedValues);
+    public static RoundedIntEventField RoundedInt(string name, string description) => new RoundedIntEventField(name, description);
+    public static IntEventField Int(string name, string description) => new IntEventField(name, description);
+
+    /// <summary>The field of a duration in milliseconds.</summary>
+    public static readonly LongEventField DurationMs = new LongEventField("duration_ms", "Duration in milliseconds");
     public static EventField<IList<long>> LongList(string name, string description) => new EventField<IList<long>>(name, description);
   }
 }

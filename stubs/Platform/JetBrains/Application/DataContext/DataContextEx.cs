@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's data-context helpers: components through the context's
+// component container.
+using JetBrains.Application.Components;
+
+namespace JetBrains.Application.DataContext
+{
+  public static class DataContextEx
+  {
+    /// <summary>The component of the context's container, or null where there is no container or no such component.</summary>
+    public static T TryGetComponent<T>(this IDataContext context) where T : class =>
+      context.GetData(DataConstants.COMPONENT_CONTAINER)?.TryGetComponent<T>();
+  }
+}

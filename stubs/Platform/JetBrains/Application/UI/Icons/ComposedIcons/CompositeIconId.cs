@@ -1,0 +1,17 @@
+// Stand-in for the vendor platform's CompositeIconId: icons drawn one over another, the first at
+// the bottom.
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.UI.Icons;
+
+namespace JetBrains.Application.UI.Icons.ComposedIcons
+{
+  public sealed class CompositeIconId : IconId
+  {
+    private CompositeIconId(IReadOnlyList<IconId> icons) : base(string.Join("+", icons.Select(i => i.Name))) { Icons = icons; }
+
+    public IReadOnlyList<IconId> Icons { get; }
+
+    public static IconId Compose(params IconId[] icons) => icons.Length == 1 ? icons[0] : new CompositeIconId(icons.ToList());
+  }
+}
