@@ -7,6 +7,10 @@ namespace JetBrains.Util
 {
   public static class CommandLineUtil
   {
+    /// <summary>The argument, in double quotes where it holds blanks or is empty.</summary>
+    public static string QuoteIfNeeded(string argument) =>
+      string.IsNullOrEmpty(argument) || argument.IndexOfAny(new[] { ' ', '\t' }) >= 0 ? "\"" + argument + "\"" : argument;
+
     public static IEnumerable<string> ToArray(string commandLine)
     {
       var current = new StringBuilder();

@@ -29,13 +29,16 @@ namespace JetBrains.Application.Threading
     public TaskScheduler Scheduler => TaskScheduler.Default;
 
     private TaskScheduler SchedulerOf(Scheduling scheduling) =>
-      scheduling is Scheduling.MainGuard or Scheduling.MainGuardIndispensable ? GuardedMainThreadScheduler : Scheduler;
+      scheduling is Scheduling.MainGuard or Scheduling.MainGuardIndispensable or Scheduling.MainDispatcher ? GuardedMainThreadScheduler : Scheduler;
 
     public Task StartNew(Lifetime lifetime, Scheduling scheduling, Action action) =>
       Task.Factory.StartNew(action, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling));
 
     public Task StartNew(Lifetime lifetime, Scheduling scheduling, JetBrains.Util.Threading.Tasks.TaskPriority priority, Func<Task> action) =>
       Task.Factory.StartNew(action, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling)).Unwrap();
+
+    public Task<T> StartNew<T>(Lifetime lifetime, Scheduling scheduling, Func<Task<T>> function) =>
+      Task.Factory.StartNew(function, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling)).Unwrap();
 
     public void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval)
     {

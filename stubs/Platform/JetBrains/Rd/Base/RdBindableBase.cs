@@ -15,6 +15,8 @@ namespace JetBrains.Rd.Base
     public string Name { get; private set; }
     public IRdDynamic Parent { get; private set; }
     public bool IsBound => Parent != null;
+    /// <summary>True while the entity is bound.</summary>
+    public JetBrains.Collections.Viewable.IViewableProperty<bool> IsBoundProperty { get; } = new JetBrains.Collections.Viewable.ViewableProperty<bool>(false);
     public IProtocol Proto => Parent?.Proto;
     public SerializationCtx SerializationContext => Parent?.SerializationContext ?? default;
     public Lifetime BindLifetime { get; private set; } = Lifetime.Terminated;
@@ -65,8 +67,10 @@ namespace JetBrains.Rd.Base
       {
         Parent = null;
         BindLifetime = Lifetime.Terminated;
+        IsBoundProperty.Value = false;
       });
       Init(lifetime);
+      IsBoundProperty.Value = true;
     }
 
     protected virtual void Init(Lifetime lifetime)

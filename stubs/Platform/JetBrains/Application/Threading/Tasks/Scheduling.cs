@@ -6,6 +6,7 @@ namespace JetBrains.Application.Threading.Tasks
   {
     MainGuard,
     MainGuardIndispensable,
+    MainDispatcher,
     MainThreadIOBackgroundAsync,
     FreeThreaded
   }

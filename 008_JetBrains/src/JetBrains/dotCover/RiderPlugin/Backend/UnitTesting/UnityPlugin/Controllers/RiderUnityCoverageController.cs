@@ -27,7 +27,7 @@ using JetBrains.Profiler.Profile;
 using JetBrains.ProjectModel;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
-using JetBrains.Rd.Impl.SocketWire;
+using static JetBrains.Rd.Impl.SocketWire;
 using JetBrains.Util;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
 using JetBrains.Util.Logging;
@@ -139,7 +139,7 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Control
         model.Alert.Advise(lt, args =>
         {
           // Any severity other than ERROR is shown as Info.
-          var severity = args.Severity == AlertEventSeverity.ERROR ? AlertSeverity.Error : AlertSeverity.Info;
+          var severity = args.Severity == AlertEventSeverity.error ? AlertSeverity.Error : AlertSeverity.Info;
           coverageResultsHandler.OnAlert(args.Message, severity);
         });
       });
@@ -207,8 +207,7 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Control
               var protocol = new Protocol("DotCoverUnityServiceClient", serializers, new Identities(IdKind.Client),
                 dispatcher, wire, connectionLifetimeDef.Lifetime);
               var waitForConnectionTaskCs = new TaskCompletionSource<bool>();
-              // Ending the wait clears the model (see below), whether the wait succeeded, timed
-              // out or faulted.
+              // The wait ends whether it succeeded, timed out or faulted.
               waitForConnectionTaskCs.Task.ContinueWith(_ => waitForConnectionLifetimeDef.Terminate(),
                 CancellationToken.None);
 
@@ -223,13 +222,13 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Control
                 // The timeout begins here, on the scheduler, and not when the task completion
                 // source is created.
                 waitForConnectionTaskCs.TrySetTimeout(new TimeoutException(
-                  $"Failed to connect to Unity Coverage Service within timeout ({WaitForConnectionTimeoutSec} sec)"));
+                  $"Failed to connect to Unity Coverage Service within timeout ({WaitForConnectionTimeoutSec} sec)"), TimeSpan.FromSeconds(WaitForConnectionTimeoutSec));
 
+                // Once the connection ends, after the model is unbound, the property goes back to
+                // null, which also removes the results subscriptions tied to this model.
+                connectionLifetimeDef.Lifetime.AddAction(() => myUnityCoverageServiceModel.SetValue(null));
                 var serviceModel = new DotCoverUnityServiceModel(connectionLifetimeDef.Lifetime, protocol);
                 myUnityCoverageServiceModel.SetValue(serviceModel);
-                // Once the wait ends the property goes back to null, which also removes the
-                // results subscriptions tied to this model.
-                waitForConnectionLifetimeDef.Lifetime.AddAction(() => myUnityCoverageServiceModel.SetValue(null));
 
                 // AdviseUntil keeps listening while Connected is false and unsubscribes after the
                 // first true value.

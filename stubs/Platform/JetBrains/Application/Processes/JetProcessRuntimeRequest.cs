@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's JetProcessRuntimeRequest: on which runtime a managed program
+// is to run, with the changes to its environment.
+namespace JetBrains.Application.Processes
+{
+  public sealed class JetProcessRuntimeRequest
+  {
+    private JetProcessRuntimeRequest(bool internalRuntime, EnvironmentVariableMutator environment)
+    {
+      IsInternalRuntime = internalRuntime;
+      Environment = environment;
+    }
+
+    /// <summary>On the runtime that the IDE itself runs on.</summary>
+    public static JetProcessRuntimeRequest CreateInternalRuntime(EnvironmentVariableMutator environment) =>
+      new JetProcessRuntimeRequest(true, environment);
+
+    public bool IsInternalRuntime { get; }
+    public EnvironmentVariableMutator Environment { get; }
+  }
+}

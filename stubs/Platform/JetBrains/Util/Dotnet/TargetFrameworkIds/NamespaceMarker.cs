@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's JetBrains.Util.Dotnet.TargetFrameworkIds namespace, which
+// files import without using a type of it so far: this internal type only makes the namespace exist.
+namespace JetBrains.Util.Dotnet.TargetFrameworkIds
+{
+  internal static class NamespaceMarker
+  {
+  }
+}

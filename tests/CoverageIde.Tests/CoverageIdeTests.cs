@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using JetBrains.Application;
+using JetBrains.Application.Components;
+using JetBrains.Application.Environment;
+using JetBrains.Application.Environment.RunsProducts;
+using JetBrains.Application.Hosting;
+using JetBrains.Application.Settings;
+using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
+using JetBrains.dotCover.Interactive.Core.FilterManagement.Model;
+using JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Controllers;
+using JetBrains.dotCover.TestRunnerClientController;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.TestRunner.Abstractions;
+using JetBrains.MelbeTra.TestRunner.Abstractions.Objects;
+using JetBrains.Profiler.Profile;
+using JetBrains.ProjectModel;
+using JetBrains.Rider.Backend.Product;
+using JetBrains.Threading;
+using JetBrains.UsageStatistics.FUS.Collectors;
+using JetBrains.Util;
+using Xunit;
+
+public class CoverageIdeTests
+{
+  private static readonly string[] PlugIns = { "JetBrains.dotCover.RiderPlugin.Backend", "JetBrains.dotCover.Ide.Core", "JetBrains.dotCover.Interactive.Core" };
+
+  // Composes the shell as the backend's host does, from the assemblies beside it, and opens a
+  // solution folder.
+  private static (ComponentContainer shell, ProductConfigurations configurations, ISolution solution) OpenSolution(Lifetime lifetime)
+  {
+    var shell = new ComponentContainer(lifetime, "Test shell");
+    shell.Register(new ProductCommandLine(new[] { "/Port=1" }));
+    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
+    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, shell.CreateInstance);
+    shell.Register(configurations);
+    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
+    shell.RegisterTypes(components);
+    shell.RegisterTypes(configurations.ProtocolModelTypes(components));
+    shell.Compose();
+    var folder = VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local);
+    return (shell, configurations, shell.GetComponent<SolutionsManager>().OpenSolution(folder));
+  }
+
+  private static void PumpUntil(Func<bool> condition, string what)
+  {
+    var deadline = DateTime.UtcNow.AddSeconds(60);
+    while (!condition())
+    {
+      Assert.True(DateTime.UtcNow < deadline, what);
+      JetDispatcher.PumpMessagesOnce();
+      Thread.Sleep(10);
+    }
+  }
+
+  // The backend's host creates the coverage plug-ins' shell and solution components that their
+  // zones allow; then the game-editor controller starts the coverage service with the editor the
+  // way the IDE does, connects to it through the connection file the service writes under the
+  // editor's process id, and hands on the snapshot the service sends.
+  [Fact]
+  public void StartsTheCoverageServiceAndReceivesItsSnapshot()
+  {
+    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("config").FullName);
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (shell, configurations, solution) = OpenSolution(lifetime);
+    var plugInTypes = configurations.Types.Where(t => PlugIns.Contains(t.Assembly.GetName().Name) && configurations.IsAllowed(t)).ToList();
+    foreach (var type in plugInTypes.Where(t => t.IsDefined(typeof(ShellComponentAttribute), false))) Assert.Single(shell.GetComponents(type));
+    var solutionComponents = plugInTypes.Where(t => t.IsDefined(typeof(SolutionComponentAttribute), false)).ToList();
+    Assert.Contains(solutionComponents, t => t.Name == "RiderUnityCoverageController");
+    foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
+
+    var controller = solution.GetComponent<IRiderUnityCoverageController>();
+    var results = new Results();
+    controller.AdviseOnCoverageResults(lifetime, results);
+    controller.StartUnityCoverageService("dotnet", Path.Combine(AppContext.BaseDirectory, "GameEditor.dll") + " EditMode");
+
+    var connections = shell.GetComponent<IApplicationHost>().GetHostFolder(default, default) / "UnityCoverage" / "ServiceConnections";
+    string connectionFile = null;
+    PumpUntil(() => (connectionFile = connections.ExistsDirectory ? Directory.GetFiles(connections.FullPath).FirstOrDefault() : null) != null, "the service wrote no connection file");
+    Thread.Sleep(100);
+    var connected = controller.EnsureUnityCoverageServiceIsConnected(lifetime, int.Parse(Path.GetFileName(connectionFile)));
+    PumpUntil(() => connected.IsCompleted, "the controller did not connect");
+    Assert.True(connected.Result);
+    Assert.True(controller.IsConnected.Value);
+
+    PumpUntil(() => results.Snapshots.Count > 0, "no snapshot came");
+    Assert.True(results.Snapshots[0].ExistsFile);
+    PumpUntil(() => !controller.IsConnected.Value, "the service did not end with the editor");
+  }
+
+  private sealed class Results : IRiderUnityCoverageResultsHandler
+  {
+    public readonly List<FileSystemPath> Snapshots = new List<FileSystemPath>();
+    public void OnSnapshotDone(FileSystemPath indexFile) => Snapshots.Add(indexFile);
+    public void OnLogDone(FileSystemPath logFile) { }
+    public void OnAlert(string message, AlertSeverity severity) { }
+  }
+
+  // The filters that older versions kept as XML move into the filter settings: absent masks match
+  // everything and absent or unreadable IsEnabled means enabled; of the attribute filters, those
+  // applied by default and those limited to a module whose class mask matches every attribute are
+  // dropped, and a value that is not XML migrates nothing.
+  [Fact]
+  public void MigratesTheFiltersKeptAsXml()
+  {
+    using var definition = Lifetime.Define();
+    var store = (IContextBoundSettingsStoreImplementation)new SettingsStore(new Optional<JetBrains.Application.Environment.Components.AnyProductSettingsLocation>(null)).BindToContextTransient(ContextRange.ApplicationWide);
+    store.SetValue(GlobalFilterSettingsManagerSettings.CoverageFilter,
+      "<Filters><IncludeFilters><Filter ModuleMask='App' /></IncludeFilters><ExcludeFilters><Filter ClassMask='*Test*' IsEnabled='no' /></ExcludeFilters></Filters>");
+    store.SetValue(GlobalFilterSettingsManagerSettings.AttributeFilter,
+      "<Filters><AttributeFilter ClassMask='System.CodeDom.Compiler.GeneratedCodeAttribute' /><AttributeFilter ClassMask='My.SkipAttribute' IsEnabled='false' />" +
+      "<AttributeFilter ClassMask='*' AssemblyOrModule='Old' /></Filters>");
+
+    new GlobalFilterSettingsManagerMigrateSettings().Migrate(store);
+
+    var coverage = store.GetCoverageFilters();
+    Assert.Equal(("App", "*", "*", "*", true), Single(coverage.IncludeFilters));
+    Assert.Equal(("*", "*", "*Test*", "*", true), Single(coverage.ExcludeFilters));
+    var attribute = Assert.Single(store.GetAttributeFilters().ExcludeFilters);
+    Assert.Equal(("My.SkipAttribute", false), (attribute.ClassMask, attribute.IsEnabled));
+
+    var other = (IContextBoundSettingsStoreImplementation)new SettingsStore(new Optional<JetBrains.Application.Environment.Components.AnyProductSettingsLocation>(null)).BindToContextTransient(ContextRange.ApplicationWide);
+    other.SetValue(GlobalFilterSettingsManagerSettings.CoverageFilter, "not xml");
+    new GlobalFilterSettingsManagerMigrateSettings().Migrate(other);
+    Assert.Empty(other.GetCoverageFilters().IncludeFilters);
+  }
+
+  private static (string, string, string, string, bool) Single(IReadOnlyList<JetBrains.dotCover.Workspace.Contract.Filtering.CoverageFilter> filters)
+  {
+    var filter = Assert.Single(filters);
+    return (filter.ModuleMask, filter.ModuleVersionMask, filter.ClassMask, filter.FunctionMask, filter.IsEnabled);
+  }
+
+  // In a test process under the coverage engine, the test runner's coverage controller files the
+  // coverage of each test under the test's id, of nested tests under the innermost, and of the time
+  // between top-level tests under an auxiliary group; a test that ends out of order changes nothing.
+  [Fact]
+  public void FilesTheCoverageOfEachTestUnderItsOwnGroup()
+  {
+    var session = Directory.CreateTempSubdirectory("session").FullName;
+    Environment.SetEnvironmentVariable("COVERAGE_ENGINE_STANDIN_SESSION", session);
+    var controller = new CoverageTestRunnerClientController(null);
+    Task fixture = new Task(Guid.NewGuid()), test = new Task(Guid.NewGuid()), other = new Task(Guid.NewGuid());
+    var message = "";
+    var outcome = TestOutcome.Success;
+
+    controller.BeforeRunStarted();
+    controller.BeforeTestStarted(fixture);
+    controller.BeforeTestStarted(test);
+    controller.AfterTestFinished(fixture, ref message, ref outcome);
+    controller.AfterTestFinished(test, ref message, ref outcome);
+    controller.AfterTestFinished(fixture, ref message, ref outcome);
+    controller.AfterTestFinished(other, ref message, ref outcome);
+    controller.AfterRunFinished();
+
+    var request = Assert.Single(Directory.GetFiles(session, "*.request"));
+    var groups = File.ReadAllLines(request).Where(l => l.StartsWith("group\t")).Select(l => l.Substring(6)).ToList();
+    Assert.Equal(new[] { "Auxiliary", fixture.Id.ToString(), test.Id.ToString() }, groups);
+  }
+
+  private sealed class Task : RemoteTask
+  {
+    public Task(Guid id) : base(id) { }
+  }
+}
