@@ -4,7 +4,10 @@ namespace JetBrains.Application.DataContext
   public class DataConstant<T> where T : class
   {
     public DataConstant(string name) { Name = name; }
+
     public string Name { get; }
+    public string Id => Name;
+
     public override string ToString() => Name;
   }
 }

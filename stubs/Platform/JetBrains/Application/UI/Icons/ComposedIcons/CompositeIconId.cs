@@ -1,11 +1,20 @@
-// Stand-in for the vendor platform's CompositeIconId: the icon made of others drawn over each other.
+// Stand-in for the vendor platform's CompositeIconId: icons drawn one over another, the first at
+// the bottom.
+using System.Collections.Generic;
+using System.Linq;
 using JetBrains.UI.Icons;
 
 namespace JetBrains.Application.UI.Icons.ComposedIcons
 {
   public sealed class CompositeIconId : IconId
   {
-    public CompositeIconId(System.Collections.Generic.IList<IconId> parts) { Parts = parts; }
-    public System.Collections.Generic.IList<IconId> Parts { get; }
+    private CompositeIconId(List<IconId> icons) : base(string.Join("+", icons.Select(i => i.Name))) { Icons = icons; }
+
+    public IReadOnlyList<IconId> Icons { get; }
+
+    public static IconId Compose(params IconId[] icons) => icons.Length == 1 ? icons[0] : new CompositeIconId(icons.ToList());
+
+    public CompositeIconId(IList<IconId> parts) : this(parts.ToList()) { }
+    public IReadOnlyList<IconId> Parts => Icons;
   }
 }
