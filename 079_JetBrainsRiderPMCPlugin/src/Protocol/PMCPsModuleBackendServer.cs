@@ -11,7 +11,7 @@ using JetBrains.ProjectModel;
 using JetBrains.Rd;
 using JetBrains.Rd.Base;
 using JetBrains.Rd.Impl;
-using JetBrains.Rd.Impl.SocketWire;
+using static JetBrains.Rd.Impl.SocketWire;
 using JetBrains.Rider.PMC.Plugin.Model.PowerShell;
 using JetBrains.Rider.PMC.Plugin.NuGet.Util;
 using JetBrains.Util;

@@ -6,6 +6,13 @@ namespace JetBrains.DataFlow
 {
   public static class PropertyEx
   {
+    /// <summary>Calls the handler for each change of the property that brings a new value.</summary>
+    public static void Advise_HasNew<T>(this JetBrains.Collections.Viewable.ISource<PropertyChangedEventArgs<T>> source, Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler) =>
+      source.Advise(lifetime, args =>
+      {
+        if (args.HasNew) handler(args);
+      });
+
     /// <summary>A property that follows the source through the function while the lifetime lasts.</summary>
     public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime, string id, Func<TSource, TResult> func)
     {

@@ -5,5 +5,8 @@ namespace JetBrains.DocumentModel
   {
     string Moniker { get; }
     string GetText();
+
+    /// <summary>Raised after the document's text changed.</summary>
+    event System.EventHandler DocumentChanged;
   }
 }

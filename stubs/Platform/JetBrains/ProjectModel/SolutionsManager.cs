@@ -46,7 +46,7 @@ namespace JetBrains.ProjectModel
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
       SolutionContainerCreated.Fire(solution);
-      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute)).ToList());
+      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
       solution.Container.Compose();
       Solution.Value = solution;
       return solution;

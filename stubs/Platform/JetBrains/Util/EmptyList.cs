@@ -6,6 +6,9 @@ namespace JetBrains.Util
 {
   public static class EmptyList<T>
   {
-    public static readonly IList<T> Instance = Array.Empty<T>();
+    public static readonly T[] Instance = Array.Empty<T>();
+    public static readonly IReadOnlyList<T> ReadOnly = Array.Empty<T>();
+    public static IEnumerable<T> Enumerable => Array.Empty<T>();
+    public static IReadOnlyCollection<T> Collection => Array.Empty<T>();
   }
 }

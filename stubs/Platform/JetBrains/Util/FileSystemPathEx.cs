@@ -19,6 +19,9 @@ namespace JetBrains.Util
       return (text, reader.CurrentEncoding);
     }
 
+    /// <summary>The file of the assembly.</summary>
+    public static VirtualFileSystemPath GetPath(System.Reflection.Assembly assembly) => VirtualFileSystemPath.Parse(assembly.Location, InteractionContext.Local);
+
     public static FileSystemPath ToFileSystemPath(this Environment.SpecialFolder folder) => FileSystemPath.Parse(Environment.GetFolderPath(folder));
   }
 }

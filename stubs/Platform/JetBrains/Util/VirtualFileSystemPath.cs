@@ -31,6 +31,10 @@ namespace JetBrains.Util
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 
+    /// <summary>Whether the other path is this one or below it.</summary>
+    public bool IsPrefixOf(VirtualFileSystemPath other) =>
+      other != null && (Equals(other) || other.FullPath.StartsWith(FullPath.TrimEnd('/', '\\') + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal));
+
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, string relativePath) => path.Combine(relativePath);
 
     public bool Equals(VirtualFileSystemPath other) => other is not null && myPath.Equals(other.myPath);

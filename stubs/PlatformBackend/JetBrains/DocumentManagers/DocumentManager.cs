@@ -2,6 +2,7 @@
 // created once from the file's text on disk.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using JetBrains.DocumentModel;
 using JetBrains.ProjectModel;
 using JetBrains.RdBackend.Common.Features.Documents;
@@ -15,6 +16,14 @@ namespace JetBrains.DocumentManagers
     private readonly Dictionary<IProjectFile, IDocument> myDocuments = new Dictionary<IProjectFile, IDocument>();
 
     public DocumentManager(DocumentToProjectFileMappingStorage mapping) { myMapping = mapping; }
+
+    public IProjectFile TryGetProjectFile(IDocument document) => myMapping.TryGetProjectFile(document);
+
+    /// <summary>The documents created so far, with their files.</summary>
+    public IReadOnlyList<(IProjectFile file, IDocument document)> GetDocuments()
+    {
+      lock (myDocuments) return myDocuments.Select(e => (e.Key, e.Value)).ToList();
+    }
 
     public IDocument GetOrCreateDocument(IProjectFile projectFile)
     {

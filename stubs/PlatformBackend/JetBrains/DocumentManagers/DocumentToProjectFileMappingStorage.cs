@@ -33,6 +33,11 @@ namespace JetBrains.DocumentManagers
       lock (myMapping) return myMapping.FirstOrDefault(e => e.Value.path == path).Key;
     }
 
+    public IDocument TryGetDocument(IProjectFile projectFile)
+    {
+      lock (myMapping) return myMapping.FirstOrDefault(e => e.Value.file == projectFile).Key;
+    }
+
     public void CleanMapping(VirtualFileSystemPath path, IDocument document)
     {
       lock (myMapping)

@@ -8,6 +8,9 @@ namespace JetBrains.Application.Settings
 
     public static readonly ContextRange ApplicationWide = new ContextRange("ApplicationWide");
 
+    /// <summary>The range that the context reads from (the stand-in store has the application-wide layer only).</summary>
+    public static ContextRange Smart(JetBrains.Application.DataContext.IDataContext context) => ApplicationWide;
+
     public string Name { get; }
     public override string ToString() => Name;
   }

@@ -15,5 +15,8 @@ namespace JetBrains.Application.Threading
 
     /// <summary>Takes the shell's read lock until the cookie is disposed.</summary>
     IDisposable UsingReadLock();
+
+    /// <summary>Takes the shell's write lock until the cookie is disposed.</summary>
+    IDisposable UsingWriteLock();
   }
 }

@@ -17,6 +17,17 @@ namespace JetBrains.Application.Threading
 
     public ReentrancyGuard ReentrancyGuard { get; } = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
 
+    public ShellLocks()
+    {
+      MainThreadScheduler = new MainThreadTaskScheduler(this);
+      GroupingEvents = new GroupingEventHost(this);
+    }
+
+    /// <summary>The scheduler of the main thread of the shell that started last.</summary>
+    public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
+
+    public GroupingEventHost GroupingEvents { get; }
+
     public ITaskHost Tasks => this;
     public TaskScheduler Scheduler => TaskScheduler.Default;
     public bool IsOnMainThread() => Thread.CurrentThread == myMainThread;
@@ -30,6 +41,13 @@ namespace JetBrains.Application.Threading
     }
 
     public IDisposable UsingReadLock() => EnterReadLock();
+
+    /// <summary>Takes the shell's write lock until the cookie is disposed.</summary>
+    public IDisposable UsingWriteLock()
+    {
+      ourReadWriteLock.EnterWriteLock();
+      return new Disposable(ourReadWriteLock.ExitWriteLock);
+    }
 
     internal static IDisposable EnterReadLock()
     {

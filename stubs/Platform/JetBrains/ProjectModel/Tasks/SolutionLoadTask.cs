@@ -12,6 +12,10 @@ namespace JetBrains.ProjectModel.Tasks
       Action = action;
     }
 
+    public SolutionLoadTask(Type owner, string taskName, SolutionLoadTaskKinds kinds, Action action) : this(taskName, kinds, action) { Owner = owner; }
+
+    /// <summary>The type of the component that queued the task.</summary>
+    public Type Owner { get; }
     public string TaskName { get; }
     public SolutionLoadTaskKinds Kinds { get; }
     public Action Action { get; }

@@ -31,9 +31,11 @@ namespace JetBrains.Rd.Base
         if (myExtensions.TryGetValue(name, out var existing)) return (T)existing;
         var extension = create();
         myExtensions[name] = extension;
-        if (extension is IRdBindable bindable && myIdentities != null)
+        // An entity read from the wire has its id but was not identified here: its protocol's identities serve.
+        var identities = myIdentities ?? (RdId.IsNil ? null : Proto?.Identities);
+        if (extension is IRdBindable bindable && identities != null)
         {
-          bindable.Identify(myIdentities, RdId.Mix("." + name));
+          bindable.Identify(identities, RdId.Mix("." + name));
           if (IsBound) bindable.Bind(BindLifetime, this, name);
         }
         return extension;

@@ -7,7 +7,7 @@ namespace JetBrains.Rider.Backend.Env
   /// The zone of the IDE backend's features; it comes with the backend's platform and the protocol
   /// model it talks to the IDE through.
   /// </summary>
-  public interface IRiderFeatureZone : IZone, IRequire<IRiderPlatformZone>, IRequire<IRiderModelZone>
+  public interface IRiderFeatureZone : IZone, IRiderBackendFeatureZone, IRequire<IRiderPlatformZone>, IRequire<IRiderModelZone>
   {
   }
 }

@@ -7,7 +7,7 @@ namespace JetBrains.Rider.Backend.Product
   /// The environment zone of the IDE backend product, which its host activates; it comes with the
   /// environment zones of the backend's features and shared parts.
   /// </summary>
-  public interface IRiderProductEnvironmentZone : IZone, IRequire<IRiderFeatureEnvironmentZone>, IRequire<IProductWithRiderBackendSharedEnvironmentZone>
+  public interface IRiderProductEnvironmentZone : IZone, IProductWithRiderBackendEnvironmentZone, IRequire<IRiderFeatureEnvironmentZone>
   {
   }
 }

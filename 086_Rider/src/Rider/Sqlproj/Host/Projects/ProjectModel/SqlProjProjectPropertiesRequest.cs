@@ -3,7 +3,7 @@ using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.ProjectModel.MsBuild;
 using JetBrains.ProjectModel.Properties;
-using Rider.Sqlproj.Shared;
+using Rider.SqlProj.Shared;
 
 namespace Rider.Sqlproj.Host.Projects.ProjectModel;
 

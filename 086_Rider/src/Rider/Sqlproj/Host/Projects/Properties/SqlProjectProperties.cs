@@ -5,7 +5,7 @@ using JetBrains;
 using JetBrains.ProjectModel.Properties;
 using JetBrains.Rider.Sqlproj.Worker.Backend.Generated;
 using Rider.Sqlproj.Host.Extensions;
-using Rider.Sqlproj.Shared;
+using Rider.SqlProj.Shared;
 
 namespace Rider.Sqlproj.Host.Projects.Properties;
 

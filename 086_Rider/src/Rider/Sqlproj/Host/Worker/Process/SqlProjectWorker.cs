@@ -97,7 +97,7 @@ internal class SqlProjectWorker
             var container = mySolution.ProjectsHostContainer().GetComponent<ISolutionStructureContainer>();
             // First() throws when a requested project id is not loaded. That exception surfaces in
             // the background task, and the session is never completed.
-            var projects = rdSession.ProjectGuids.Select(x => container.GetProjectsByGuid(x).First());
+            var projects = rdSession.ProjectIds.Select(x => container.GetProjectsByGuid(x).First());
 
             var buildRequest = new SolutionBuilderRequest
             {

@@ -7,6 +7,7 @@ using System.Linq;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.DocumentManagers;
+using JetBrains.DocumentModel;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
 using JetBrains.Rd.Text;
@@ -17,7 +18,7 @@ using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.Documents
 {
-  public abstract class DocumentHostBase
+  public abstract class DocumentHostBase : IDocumentHost
   {
     public static readonly Key<IDocumentViewModel> DocumentModelKey = new Key<IDocumentViewModel>("DocumentModel");
     public static readonly Key<RdDocumentId> DocumentIdKey = new Key<RdDocumentId>("DocumentId");
@@ -47,6 +48,11 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 
     /// <summary>The backend documents of the opened documents, each while its lifetime lasts.</summary>
     public IViewableMap<RdDocumentId, RiderDocument> OpenedDocuments { get; } = new ViewableMap<RdDocumentId, RiderDocument>();
+
+    /// <summary>Views each opened document with its model, for as long as it stays open.</summary>
+    public void ViewDocuments(Lifetime lifetime, System.Action<Lifetime, RdDocumentId, IDocument, IDocumentViewModel> handler) =>
+      OpenedDocuments.View(lifetime, (documentLifetime, documentId, document) =>
+        handler(documentLifetime, documentId, document, DocumentModels.TryGetValue(documentId, out var model) ? model : null));
 
     public abstract IDocumentViewModel RegisterDocument(RdDocumentId documentId, IProjectFile projectFile);
 

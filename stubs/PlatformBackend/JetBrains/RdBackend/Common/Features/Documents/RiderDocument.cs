@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's RiderDocument: a backend document whose text follows the IDE's
 // copy: its handler of the IDE's changes, its synchronizer and the data put on it.
+using System;
 using System.Collections.Generic;
 using JetBrains.DocumentModel;
 using JetBrains.Util;
@@ -26,9 +27,16 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       lock (myData) return myText;
     }
 
+    public event EventHandler DocumentChanged;
+
     public void SetText(string text)
     {
-      lock (myData) myText = text;
+      lock (myData)
+      {
+        if (myText == text) return;
+        myText = text;
+      }
+      DocumentChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public void PutData<T>(Key<T> key, T value) where T : class

@@ -40,6 +40,18 @@ namespace JetBrains.Rider.Sqlproj.Worker.Backend.Generated
     private readonly JetBrains.Rd.Impl.RdList<JetBrains.Rider.Sqlproj.Worker.Backend.Generated.RdBuildProjectsSession> _BuildProjectsSessions;
     
     [JetBrains.Annotations.NotNull]
+    private readonly JetBrains.Rd.Impl.RdSignal<string> _ProcessStandardOutput = new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
+    
+    [JetBrains.Annotations.NotNull]
+    private readonly JetBrains.Rd.Impl.RdSignal<string> _ProcessStandardError = new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
+    
+    [JetBrains.Annotations.NotNull]
+    public JetBrains.Collections.Viewable.ISignal<string> ProcessStandardOutput => _ProcessStandardOutput;
+    
+    [JetBrains.Annotations.NotNull]
+    public JetBrains.Collections.Viewable.ISignal<string> ProcessStandardError => _ProcessStandardError;
+    
+    [JetBrains.Annotations.NotNull]
     public JetBrains.Collections.Viewable.IViewableMap<System.Guid, JetBrains.Rider.Sqlproj.Worker.Backend.Generated.RdLoadedSqlProject> LoadedProjects => _LoadedProjects;
     
     [JetBrains.Annotations.NotNull]
@@ -86,6 +98,8 @@ namespace JetBrains.Rider.Sqlproj.Worker.Backend.Generated
       BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("applyChanges", _ApplyChanges));
       BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("flushDocuments", _FlushDocuments));
       BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("buildProjectsSessions", _BuildProjectsSessions));
+      BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("processStandardOutput", _ProcessStandardOutput));
+      BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("processStandardError", _ProcessStandardError));
     }
     
     /// <summary>

@@ -1,0 +1,14 @@
+using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.ProjectModel.NuGet.Searching;
+using JetBrains.RdBackend.Common.Env;
+
+namespace JetBrains.Rider.Backend.Env
+{
+  /// <summary>
+  /// The zone of the IDE backend's features that its plug-ins build on; it comes with the host's
+  /// core features and the IDE's NuGet search.
+  /// </summary>
+  public interface IRiderBackendFeatureZone : IZone, IRequire<IMelbeTraHostCoreFeatureZone>, IRequire<INuGetSearchZone>
+  {
+  }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the vendor platform's settings helpers: a store bound to a context while a lifetime
+// lasts, and a property that follows a settings entry both ways.
+using System;
+using System.Linq.Expressions;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Application.Settings
+{
+  public static class SettingsStoreEx
+  {
+    public static IContextBoundSettingsStoreLive BindToContextLive(this ISettingsStore store, Lifetime lifetime, ContextRange range) =>
+      new Live(store.BindToContextTransient(range));
+
+    public static IProperty<TValue> GetValueProperty<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry)
+    {
+      var property = new Property<TValue>(lifetime, entry.ToString());
+      store.SetBinding(lifetime, store.Schema.GetScalarEntry(entry), property);
+      return property;
+    }
+
+    private sealed class Live : IContextBoundSettingsStoreLive
+    {
+      private readonly IContextBoundSettingsStore myStore;
+      public Live(IContextBoundSettingsStore store) { myStore = store; }
+      public SettingsSchema Schema => myStore.Schema;
+      public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry) => myStore.GetValue(entry);
+      public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
+      public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
+    }
+  }
+}

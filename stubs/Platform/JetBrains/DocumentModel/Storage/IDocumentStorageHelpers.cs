@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's IDocumentStorageHelpers: writes documents to their files.
+namespace JetBrains.DocumentModel.Storage
+{
+  public interface IDocumentStorageHelpers
+  {
+    void SaveAllDocuments();
+  }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the vendor platform's ShellLifetimes: work started under a lifetime, on the shell's
+// main thread (whose awaits come back to it) or in the background, under the read lock where
+// asked; a terminated lifetime cancels work not yet started.
+using System;
+using System.Threading.Tasks;
+using JetBrains.Application.Threading;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.MelbeTra.Resources.Shell
+{
+  public static class ShellLifetimes
+  {
+    public static Task StartMainRead(this Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
+
+    public static Task<T> StartBackground<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, action);
+
+    public static Task StartBackgroundRead(Lifetime lifetime, Action action) => lifetime.Start(TaskScheduler.Default, () =>
+    {
+      using (ReadLockCookie.Create()) action();
+    });
+
+    public static Task<T> StartReadActionAsync<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
+    {
+      using (ReadLockCookie.Create()) return action();
+    });
+
+    public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
+  }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the vendor platform's RdItemMetadata: a metadata value of an MSBuild item, as
+// written (unevaluated); IsList where it holds a list.
+namespace JetBrains.Platform.MsBuildHost.Models
+{
+  public sealed record RdItemMetadata(string Name, string UnevaluatedValue, bool IsList = false);
+}

@@ -1,0 +1,48 @@
+// Stand-in for the vendor platform's MSBuild project operations: items of a project file read,
+// added (each in an item group of its own, with its condition) and updated.
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using JetBrains.Platform.MsBuildHost.Models;
+using JetBrains.ProjectModel.ProjectsHost;
+
+namespace JetBrains.Platform.MsBuildHost.ProjectModel
+{
+  public static class MsBuildProjectModelOperations
+  {
+    public static void AddItem(MsBuildProjectModelSession session, IProjectMark mark, string itemType, string include,
+      IEnumerable<RdItemMetadata> metadata, string condition, object before, object after, object options)
+    {
+      var root = session.GetDocument(mark).Root!;
+      var ns = root.Name.Namespace;
+      var item = new XElement(ns + itemType, new XAttribute("Include", include), metadata.Select(m => new XElement(ns + m.Name, m.UnevaluatedValue)));
+      var group = new XElement(ns + "ItemGroup", item);
+      if (condition != null) group.SetAttributeValue("Condition", condition);
+      root.Add(group);
+    }
+
+    public static void UpdateItem(MsBuildProjectModelSession session, IProjectMark mark, RdProjectItemIdentity identity, string itemType,
+      string newInclude, IEnumerable<RdItemMetadata> metadata, object condition, object options)
+    {
+      foreach (var item in Items(session, mark, identity.ItemType).Where(i => (string)i.Attribute("Include") == identity.Include).ToList())
+      {
+        item.Name = item.Name.Namespace + itemType;
+        item.SetAttributeValue("Include", newInclude);
+        foreach (var value in metadata)
+        {
+          var existing = item.Elements().FirstOrDefault(e => e.Name.LocalName == value.Name);
+          if (existing != null) existing.Value = value.UnevaluatedValue;
+          else item.Add(new XElement(item.Name.Namespace + value.Name, value.UnevaluatedValue));
+        }
+      }
+    }
+
+    public static IEnumerable<RdProjectItem> GetProjectItems(MsBuildProjectModelSession session, IProjectMark mark, RdGetItemsContext context) =>
+      context.ItemTypes.SelectMany(type => Items(session, mark, type)).Select(item => new RdProjectItem(item.Name.LocalName, (string)item.Attribute("Include"),
+        context.FillInMetadata ? item.Elements().Select(e => new RdItemMetadata(e.Name.LocalName, e.Value)).ToList() : new List<RdItemMetadata>())).ToList();
+
+    private static IEnumerable<XElement> Items(MsBuildProjectModelSession session, IProjectMark mark, string itemType) =>
+      session.GetDocument(mark).Root!.Elements().Where(e => e.Name.LocalName == "ItemGroup").SelectMany(g => g.Elements())
+        .Where(e => e.Name.LocalName == itemType && e.Attribute("Include") != null);
+  }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's data context of a solution.
+using JetBrains.Application.DataContext;
+
+namespace JetBrains.ProjectModel.DataContext
+{
+  public static class DataContextEx
+  {
+    public static IDataContext ToDataContext(this ISolution solution) => new SolutionDataContext(solution);
+
+    private sealed class SolutionDataContext : IDataContext
+    {
+      private readonly ISolution mySolution;
+      public SolutionDataContext(ISolution solution) { mySolution = solution; }
+      public object GetData(string key) => key == "Solution" ? mySolution : null;
+      public override string ToString() => mySolution.Name;
+    }
+  }
+}

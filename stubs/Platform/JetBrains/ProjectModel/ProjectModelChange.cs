@@ -1,0 +1,37 @@
+// Stand-in for the vendor platform's ProjectModelChange: a change of an element of the project
+// model, with the changes of the elements below it.
+using System.Collections.Generic;
+
+namespace JetBrains.ProjectModel
+{
+  public class ProjectModelChange
+  {
+    private readonly List<ProjectModelChange> myChildren = new List<ProjectModelChange>();
+
+    public ProjectModelChange(IProjectModelElement element, ProjectModelChangeType changeType)
+    {
+      ProjectModelElement = element;
+      ChangeType = changeType;
+    }
+
+    public IProjectModelElement ProjectModelElement { get; }
+    public ProjectModelChangeType ChangeType { get; }
+    public bool IsAdded => (ChangeType & ProjectModelChangeType.ADDED) != 0;
+    public bool IsRemoved => (ChangeType & ProjectModelChangeType.REMOVED) != 0;
+    public bool IsMovedIn => (ChangeType & ProjectModelChangeType.MOVED_IN) != 0;
+    public bool IsMovedOut => (ChangeType & ProjectModelChangeType.MOVED_OUT) != 0;
+    public bool IsPropertiesChanged => (ChangeType & ProjectModelChangeType.PROPERTIES) != 0;
+    public bool IsExternallyChanged => (ChangeType & ProjectModelChangeType.EXTERNAL_CHANGE) != 0;
+    public bool IsTargetFrameworkChanged => (ChangeType & ProjectModelChangeType.TARGET_FRAMEWORK) != 0;
+
+    public ProjectModelChange AddChild(ProjectModelChange child)
+    {
+      myChildren.Add(child);
+      return this;
+    }
+
+    public IEnumerable<ProjectModelChange> GetChildren() => myChildren;
+
+    public override string ToString() => $"{ChangeType} {ProjectModelElement?.Name}";
+  }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the vendor platform's IProjectMark: what the solution knows of a project before and
+// apart from loading it: its name, project file, id and type.
+using System;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel.ProjectsHost
+{
+  public interface IProjectMark
+  {
+    string Name { get; }
+    VirtualFileSystemPath Location { get; }
+    Guid Guid { get; }
+    Guid TypeGuid { get; }
+  }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the vendor platform's solution structure: the project marks that the solution host
+// found.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
+{
+  [SolutionComponent]
+  public class SolutionStructureContainer : ISolutionStructureContainer
+  {
+    private readonly List<IProjectMark> myMarks = new List<IProjectMark>();
+
+    public void Add(IProjectMark mark)
+    {
+      lock (myMarks) myMarks.Add(mark);
+    }
+
+    public IEnumerable<IProjectMark> GetProjectsByGuid(Guid guid)
+    {
+      lock (myMarks) return myMarks.Where(m => m.Guid == guid).ToList();
+    }
+  }
+}

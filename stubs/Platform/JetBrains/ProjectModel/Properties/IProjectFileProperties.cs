@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's IProjectFileProperties: the build action and the metadata of
+// a file of a project.
+using System.Collections.Generic;
+using JetBrains.Util.Dotnet.TargetFrameworkIds;
+
+namespace JetBrains.ProjectModel.Properties
+{
+  public interface IProjectFileProperties
+  {
+    BuildAction GetBuildAction(TargetFrameworkId targetFrameworkId);
+    IReadOnlyDictionary<string, string> PropertiesCollection { get; }
+  }
+}

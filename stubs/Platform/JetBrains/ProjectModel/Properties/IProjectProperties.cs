@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's IProjectProperties: the properties of a project, in each of
+// its configurations.
+using System.Collections.Generic;
+
+namespace JetBrains.ProjectModel.Properties
+{
+  public interface IProjectProperties
+  {
+    ProjectLanguage DefaultLanguage { get; }
+    IEnumerable<IProjectConfiguration> GetActiveConfigurations();
+  }
+}

@@ -1,0 +1,49 @@
+// Stand-in for the vendor platform's helpers over the projects of a solution: which are the
+// user's own projects, the files at a location, a project's target framework, and the projects a
+// project references or is referenced by (through ProjectReference items, the whole chain if
+// asked).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JetBrains.ProjectModel.Impl;
+using JetBrains.ProjectModel.Model2.Assemblies.Interfaces;
+using JetBrains.ProjectModel.ProjectsHost;
+using JetBrains.Util;
+using JetBrains.Util.Dotnet.TargetFrameworkIds;
+
+namespace JetBrains.ProjectModel
+{
+  public static class SolutionProjectsEx
+  {
+    public static bool IsSolutionFolder(this IProject project) => project.GetProjectMark()?.TypeGuid == ProjectTypesGuid.SolutionFolder;
+
+    public static bool IsSharedProject(this IProject project) =>
+      string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".shproj", StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>A project of the solution's own, not one the IDE adds (the solution's projects are all loaded from its folder).</summary>
+    public static bool IsProjectFromUserView(this IProject project) => project.GetProjectMark() != null;
+
+    public static TargetFrameworkId GetRandomTargetFrameworkId(this IProject project) => project.TargetFrameworkIds.First();
+
+    public static IEnumerable<IProjectItem> FindProjectItemsByLocation(this ISolution solution, VirtualFileSystemPath location) =>
+      solution.GetAllProjects().SelectMany(p => p.FindProjectItemsByLocation(location)).ToList();
+
+    public static ICollection<IProject> GetReferencedProjects(this IProject project, TargetFrameworkId targetFrameworkId, bool transitive)
+    {
+      var projects = project.GetSolution().GetAllProjects().ToList();
+      var result = new HashSet<IProject>();
+      var queue = new Queue<IProject>(new[] { project });
+      while (queue.Count > 0)
+      {
+        var next = queue.Dequeue();
+        foreach (var referenced in projects.Where(p => (next as ProjectImpl)?.ProjectReferences.Contains(p.ProjectFileLocation) == true))
+          if (result.Add(referenced) && transitive) queue.Enqueue(referenced);
+      }
+      return result;
+    }
+
+    public static ICollection<IProject> GetReferencingProjects(this IProject project, IModuleReferencesResolveStore store, TargetFrameworkId targetFrameworkId, bool transitive) =>
+      project.GetSolution().GetAllProjects().Where(p => p != project && p.GetReferencedProjects(targetFrameworkId, transitive).Contains(project)).ToList();
+  }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's helper that runs a change of the project model in a
+// transaction that commits when it ends.
+using System;
+using JetBrains.ProjectModel.Transaction;
+
+namespace JetBrains.ProjectModel
+{
+  public static class SolutionTransactionEx
+  {
+    public static void InvokeUnderTransaction(this ISolution solution, Action<IProjectModelTransactionCookie> action)
+    {
+      using var cookie = solution.CreateTransactionCookie(DefaultAction.Commit, "Project model change");
+      action(cookie);
+    }
+  }
+}

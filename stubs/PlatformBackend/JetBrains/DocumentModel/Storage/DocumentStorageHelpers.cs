@@ -1,0 +1,26 @@
+// Stand-in for the vendor platform's document storage: writes the text of each document of a file
+// that differs from the file's.
+using System.IO;
+using JetBrains.DocumentManagers;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.DocumentModel.Storage
+{
+  [SolutionComponent]
+  public class DocumentStorageHelpers : IDocumentStorageHelpers
+  {
+    private readonly DocumentManager myDocumentManager;
+
+    public DocumentStorageHelpers(DocumentManager documentManager) { myDocumentManager = documentManager; }
+
+    public void SaveAllDocuments()
+    {
+      foreach (var (file, document) in myDocumentManager.GetDocuments())
+      {
+        var path = file.Location.FileAccessPath;
+        var text = document.GetText();
+        if (!File.Exists(path) || File.ReadAllText(path) != text) File.WriteAllText(path, text);
+      }
+    }
+  }
+}

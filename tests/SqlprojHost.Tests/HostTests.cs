@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using JetBrains.Application.Components;
+using JetBrains.Application.Environment;
+using JetBrains.Application.Environment.RunsProducts;
+using JetBrains.Application.Hosting;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.RdBackend.Common.Features.ProjectModel;
+using JetBrains.Rider.Backend.Product;
+using JetBrains.Rider.Model;
+using JetBrains.Util;
+using Xunit;
+
+public class HostTests
+{
+  private static readonly string SampleProject = Path.Combine(AppContext.BaseDirectory, "Sample", "Sample.sqlproj");
+
+  // Composed as the backend's host composes the shell, the plug-in's shell components are created;
+  // a solution folder opened then has its SQL project loaded and every solution component of the
+  // plug-in created.
+  [Fact]
+  public void CreatesThePlugInsComponents()
+  {
+    using var definition = Lifetime.Define();
+    var container = new ComponentContainer(definition.Lifetime, "Test shell");
+    container.Register(new ProductCommandLine(new[] { "/Port=1" }));
+    var plugIn = typeof(Rider.Sqlproj.Host.ZoneMarker).Assembly;
+    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly, plugIn };
+    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
+    container.Register(configurations);
+    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute)).ToList();
+    container.RegisterTypes(components);
+    container.RegisterTypes(configurations.ProtocolModelTypes(components));
+    container.Compose();
+    var folder = VirtualFileSystemPath.Parse(Path.GetDirectoryName(SampleProject)!, InteractionContext.Local);
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(folder);
+
+    bool Marked(Type type, params Type[] attributes) => attributes.Any(a => type.IsDefined(a, false)) && configurations.IsAllowed(type);
+    var shellComponents = plugIn.GetTypes().Where(t => Marked(t, typeof(JetBrains.Application.ShellComponentAttribute))).ToList();
+    var solutionComponents = plugIn.GetTypes().Where(t => Marked(t, typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute))).ToList();
+    Assert.NotEmpty(shellComponents);
+    Assert.NotEmpty(solutionComponents);
+    foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));
+    foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
+    var project = Assert.Single(solution.GetAllProjects());
+    Assert.True(project.IsSdkSqlProject());
+  }
+}

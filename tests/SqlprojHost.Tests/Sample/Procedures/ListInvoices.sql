@@ -1,0 +1,2 @@
+CREATE PROCEDURE [dbo].[ListInvoices]
+AS SELECT * FROM [dbo].[Invoices]
