@@ -26,6 +26,8 @@ namespace JetBrains.Rider.Backend.Features.NuGet.Operations
       myRiderNuGetBindingRedirectsManager = riderNuGetBindingRedirectsManager;
     }
 
+    public IEnumerable<RdBackend.Common.Features.ProjectModel.NuGet.Runtime.AssemblyBinding> GetRequiredBindingRedirects([NotNull] IProject project) => myRiderNuGetBindingRedirectsManager.GetRequiredBindingRedirects(project);
+
     public Task<NuGetOperationAggregatedResult> GenerateAsync([NotNull] IProject project,
       [NotNull] NuGetOperationReporter reporter, int nestedLevel, NuGetNotificationMode mode)
     {
@@ -68,7 +70,7 @@ namespace JetBrains.Rider.Backend.Features.NuGet.Operations
         
         // Redirects are written only for packages.config projects and legacy-style
         // PackageReference projects; anything else is rejected.
-        if (!(nuGetProject is NuGetMsBuildProject) && !(nuGetProject is RiderNuGetLegacyPackageReferenceProject))
+        if (!(nuGetProject is NuGetMsBuildProject) && !(nuGetProject is ProjectSystems.RiderNuGetLegacyPackageReferenceProject))
         {
           var text = Strings._IsNotFrameworkProject_Text.Format(project.Name.NON_LOCALIZABLE());
           OnFail(NuGetNotification.GenerateBindingRedirectsFailed(project.Name, text,

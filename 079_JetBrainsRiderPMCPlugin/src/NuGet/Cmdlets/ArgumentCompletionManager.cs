@@ -7,6 +7,7 @@ using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.Rider.PMC.Plugin.DefaultItemSelection;
 using JetBrains.Rider.PMC.Plugin.Model.PowerShell;
 using JetBrains.Util;
+using NuGet.Packaging;
 using NuGet.ProjectManagement;
 using NuGet.Versioning;
 using System.Text.Json;

@@ -20,6 +20,7 @@ using JetBrains.Rider.Backend.Features.NuGet.Operations;
 using JetBrains.Rider.PMC.Plugin.NuGet.Cmdlets.ProcessingSession;
 using JetBrains.Rider.PMC.Plugin.Protocol;
 using NuGet;
+using NuGet.Resolver;
 using NuGet.PackageManagement;
 using NuGet.Packaging.Core;
 using NuGet.ProjectManagement;

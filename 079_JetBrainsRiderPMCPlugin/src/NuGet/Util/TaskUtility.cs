@@ -26,7 +26,7 @@ namespace JetBrains.Rider.PMC.Plugin.NuGet.Util
       });
     }
     
-    public static async Task<IEnumerable<T>> ExecuteWithErrorLoggingAsync<T>(IEnumerable<Task<T>> tasks, ILogger logger)
+    public static async Task<IEnumerable<T>> ExecuteWithErrorLoggingAsync<T>(this IEnumerable<Task<T>> tasks, ILogger logger)
     {
       var tasksList = tasks.ToList();
       foreach (var task in tasksList)

@@ -8,7 +8,8 @@ namespace JetBrains.Core
   {
     public static readonly Unit Instance = new Unit();
 
-    private Unit() { }
+    /// <summary>Any instance is the same value as Instance.</summary>
+    public Unit() { }
 
     public bool Equals(Unit other) => other is not null;
     public override bool Equals(object obj) => obj is Unit;

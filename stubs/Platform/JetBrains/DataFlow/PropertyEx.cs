@@ -13,6 +13,19 @@ namespace JetBrains.DataFlow
         if (args.HasNew) handler(args);
       });
 
+    public static void SetValue<T>(this IProperty<T> property, T value) => property.Value = value;
+
+    /// <summary>The property's value, the entry it follows named for the reader.</summary>
+    public static TValue GetValue<TKey, TValue>(this IProperty<TValue> property, System.Linq.Expressions.Expression<Func<TKey, TValue>> entry) => property.Value;
+
+    /// <summary>Fires the signal for each change of the source while the lifetime lasts.</summary>
+    public static void FlowInto<T>(this JetBrains.Collections.Viewable.ISource<T> source, Lifetime lifetime, ISimpleSignal target) =>
+      source.Advise(lifetime, _ => target.Fire());
+
+    /// <summary>Calls the handler for the property's current value, if it has one, and for each change.</summary>
+    public static void Advise_RaisingFront<T>(this JetBrains.Collections.Viewable.ISource<PropertyChangedEventArgs<T>> source, Lifetime lifetime, Action handler) =>
+      source.Advise(lifetime, _ => handler());
+
     /// <summary>A property that follows the source through the function while the lifetime lasts.</summary>
     public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime, string id, Func<TSource, TResult> func)
     {

@@ -6,5 +6,7 @@ namespace JetBrains.ProjectModel
   {
     string Name { get; }
     ISolution GetSolution();
+    /// <summary>The locks of the element's solution.</summary>
+    JetBrains.Application.Threading.IShellLocks Locks => GetSolution().Locks;
   }
 }

@@ -12,7 +12,7 @@ namespace JetBrains.ProjectModel
     VirtualFileSystemPath SolutionDirectory { get; }
     IShellLocks Locks { get; }
     SolutionLifetimes GetSolutionLifetimes();
-    IEnumerable<IProject> GetAllProjects();
+    ICollection<IProject> GetAllProjects();
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
   }

@@ -26,6 +26,22 @@ namespace JetBrains.ProjectModel
 
     public static TargetFrameworkId GetRandomTargetFrameworkId(this IProject project) => project.TargetFrameworkIds.First();
 
+    public static bool IsCppProject(this IProject project) =>
+      string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".vcxproj", StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>A program of one C# file that is its own project.</summary>
+    public static bool IsFileBasedProgramProject(this IProject project) =>
+      string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".cs", StringComparison.OrdinalIgnoreCase);
+
+    public static IEnumerable<IProject> GetProjectsByName(this ISolution solution, string name) =>
+      solution.GetAllProjects().Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+
+    /// <summary>The item and the folders that hold it, the innermost first (the stand-in's projects and files hang under no folders).</summary>
+    public static IEnumerable<IProjectItem> GetPathChain(this IProjectItem item)
+    {
+      yield return item;
+    }
+
     public static IEnumerable<IProjectItem> FindProjectItemsByLocation(this ISolution solution, VirtualFileSystemPath location) =>
       solution.GetAllProjects().SelectMany(p => p.FindProjectItemsByLocation(location)).ToList();
 

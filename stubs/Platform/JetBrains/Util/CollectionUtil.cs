@@ -9,6 +9,22 @@ namespace JetBrains.Util
   {
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    /// <summary>The items appended to a text one after another by the appender, with the separator between them.</summary>
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator, Func<System.Text.StringBuilder, T, System.Text.StringBuilder> appender)
+    {
+      var builder = new System.Text.StringBuilder();
+      foreach (var item in source)
+      {
+        if (builder.Length > 0) builder.Append(separator);
+        appender(builder, item);
+      }
+      return builder.ToString();
+    }
+
+    /// <summary>The selected values that are not null.</summary>
+    public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : class =>
+      source.Select(selector).Where(item => item != null);
+
     /// <summary>The count of the items and, after it, the items; withDots cuts the list after ten with "...".</summary>
     public static string ToStringWithCount<T>(this IEnumerable<T> source, bool withDots = false)
     {

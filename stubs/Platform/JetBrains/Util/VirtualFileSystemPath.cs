@@ -28,6 +28,8 @@ namespace JetBrains.Util
     public bool ExistsFile => myPath.ExistsFile;
     public bool ExistsDirectory => myPath.ExistsDirectory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
+    public VirtualFileSystemPath Directory => Parent;
+    public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 

@@ -7,5 +7,9 @@ namespace JetBrains.Util
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
+
+    /// <summary>The path relative to the base folder (the path itself where it has no relative form).</summary>
+    public static RelativePath TryMakeRelativeTo(this VirtualFileSystemPath path, VirtualFileSystemPath basePath) =>
+      RelativePath.Parse(System.IO.Path.GetRelativePath(basePath.FullPath, path.FullPath));
   }
 }

@@ -17,10 +17,10 @@ namespace JetBrains.Rider.PMC.Plugin.NuGet.Cmdlets.ProcessingSession
         /// <summary>
         /// An identifier of the current powershell session.
         /// </summary>
-        public required int                            SessionId                 { get; init;  }
-        public required ICmdletOperations              Operations                { get; init;  }
-        public required ISelectedItemProvider   SelectedItemProvider { get; init;  }
-        public required Lifetime                       Lifetime                  { get; init;  }
+        public int                            SessionId                 { get; init;  }
+        public ICmdletOperations              Operations                { get; init;  }
+        public ISelectedItemProvider   SelectedItemProvider { get; init;  }
+        public Lifetime                       Lifetime                  { get; init;  }
         
         public virtual PowerShellInputData             InputData                 { get; set;   }
     }

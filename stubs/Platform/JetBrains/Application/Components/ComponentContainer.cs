@@ -153,9 +153,9 @@ namespace JetBrains.Application.Components
     }
 
     private static readonly Type[] ourListTypes =
-      { typeof(IEnumerable<>), typeof(IReadOnlyList<>), typeof(JetBrains.Util.IJetReadonlyList<>), typeof(JetBrains.Util.Collections.IReadyImmutableList<>) };
+      { typeof(IEnumerable<>), typeof(IReadOnlyList<>), typeof(JetBrains.Util.IJetReadonlyList<>), typeof(JetBrains.Util.IReadyImmutableList<>) };
 
-    private sealed class ComponentList<T> : List<T>, JetBrains.Util.IJetReadonlyList<T>, JetBrains.Util.Collections.IReadyImmutableList<T>
+    private sealed class ComponentList<T> : List<T>, JetBrains.Util.IJetReadonlyList<T>, JetBrains.Util.IReadyImmutableList<T>
     {
       public ComponentList(T[] items) : base(items) { }
     }

@@ -5,6 +5,10 @@ namespace JetBrains.Application.Parts
   public enum InstantiationRequirement
   {
     Instant,
-    NotRequired
+    NotRequired,
+    StaticResolve,
+    DemandAtLeastOne,
+    /// <summary>Created once the IDE's protocol host has started.</summary>
+    START_RDPROTOCOL_FSHOST
   }
 }

@@ -19,6 +19,10 @@ namespace JetBrains.Application.Settings
       return property;
     }
 
+    /// <summary>A property that follows a settings entry; its changes are told on the apartment given.</summary>
+    public static IProperty<TValue> GetValueProperty2<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry, ApartmentForNotifications apartment) =>
+      store.GetValueProperty(lifetime, entry);
+
     private sealed class Live : IContextBoundSettingsStoreLive
     {
       private readonly IContextBoundSettingsStore myStore;

@@ -10,6 +10,9 @@ namespace JetBrains.Application.Threading
     void AssertMainThread();
     ReentrancyGuard ReentrancyGuard { get; }
 
+    /// <summary>The host of the shell's background tasks.</summary>
+    JetBrains.Application.Threading.Tasks.ITaskHost Tasks { get; }
+
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
     void ExecuteOrQueue(Lifetime lifetime, string name, Action action);
 

@@ -8,6 +8,8 @@ namespace JetBrains.Application.Threading
   {
     public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
 
+    public static void ExecuteOrQueueEx(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
+
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
   }
 }

@@ -153,6 +153,16 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    /// <summary>Calls the handler for each item added to the list (those in it first) and each removed, with its index.</summary>
+    public static void AdviseAddRemove<T>(this IViewableList<T> list, Lifetime lifetime, Action<AddRemove, int, T> handler)
+    {
+      list.Advise(lifetime, e =>
+      {
+        if (e.Kind != AddUpdateRemove.Add) handler(AddRemove.Remove, e.Index, e.OldValue);
+        if (e.Kind != AddUpdateRemove.Remove) handler(AddRemove.Add, e.Index, e.NewValue);
+      });
+    }
+
     public static void AdviseAddRemove<T>(this IViewableSet<T> set, Lifetime lifetime, Action<AddRemove, T> handler)
     {
       set.Advise(lifetime, e => handler(e.Kind, e.Value));

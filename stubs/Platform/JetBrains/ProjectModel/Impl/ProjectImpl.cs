@@ -104,7 +104,10 @@ namespace JetBrains.ProjectModel.Impl
         _ => ProjectLanguage.CSHARP
       };
       var oldProperties = ProjectProperties;
-      ProjectProperties = isSql ? new SqlProperties(language, configuration) : new PlainProperties(language, configuration);
+      // The project's type GUIDs are those its ProjectTypeGuids property names, else that of its file's type.
+      var typeGuids = (properties.GetValueOrDefault("ProjectTypeGuids") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+        .Select(g => Guid.TryParse(g, out var guid) ? guid : Guid.Empty).Where(g => g != Guid.Empty).DefaultIfEmpty(ProjectMark.TypeGuid).ToList();
+      ProjectProperties = isSql ? new SqlProperties(language, configuration) { ProjectTypeGuids = typeGuids } : new PlainProperties(language, configuration) { ProjectTypeGuids = typeGuids };
       var changeType = oldProperties == null || !PropertiesEqual(oldProperties, ProjectProperties) ? ProjectModelChangeType.PROPERTIES : ProjectModelChangeType.NONE;
       return UpdateFiles(ReadFiles(items, isSql && IsSdkStyle), new ProjectModelChange(this, changeType));
     }
@@ -219,6 +222,7 @@ namespace JetBrains.ProjectModel.Impl
       }
 
       public ProjectLanguage DefaultLanguage { get; }
+      public ICollection<Guid> ProjectTypeGuids { get; init; }
       public IEnumerable<IProjectConfiguration> GetActiveConfigurations() => new[] { ConfigurationOfProject };
     }
 

@@ -29,7 +29,7 @@ namespace JetBrains.ProjectModel.Impl
     public VirtualFileSystemPath SolutionDirectory { get; }
     public IShellLocks Locks { get; }
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
-    public IEnumerable<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>();
+    public ICollection<IProject> GetAllProjects() => Container.GetComponents(typeof(IProject)).Cast<IProject>().ToList();
     public object GetComponent(Type type) => Container.GetComponent(type);
     public IEnumerable<object> GetComponents(Type type) => Container.GetComponents(type);
     public T GetComponent<T>() where T : class => Container.GetComponent<T>();

@@ -7,6 +7,8 @@ namespace JetBrains.ProjectModel.Properties
   public interface IProjectProperties
   {
     ProjectLanguage DefaultLanguage { get; }
+    /// <summary>The GUIDs of the project's types.</summary>
+    ICollection<System.Guid> ProjectTypeGuids { get; }
     IEnumerable<IProjectConfiguration> GetActiveConfigurations();
   }
 }

@@ -167,7 +167,7 @@ namespace JetBrains.Rd.Impl
         return true;
       }
 
-      protected static void CloseSocket(Socket socket)
+      public static void CloseSocket(Socket socket)
       {
         if (socket == null) return;
         try { socket.Shutdown(SocketShutdown.Both); } catch (Exception) { }
@@ -209,6 +209,8 @@ namespace JetBrains.Rd.Impl
     {
       private readonly Socket myListener;
 
+      // A server given a null end point listens on a free port, rather than sharing a null socket.
+      [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
       public Server(Lifetime lifetime, IScheduler scheduler, IPEndPoint endPoint = null, string optId = null)
         : base(optId ?? "ServerSocket", lifetime, scheduler)
       {
@@ -239,6 +241,37 @@ namespace JetBrains.Rd.Impl
 
       public Server(Lifetime lifetime, IScheduler scheduler, int port, string optId = null)
         : this(lifetime, scheduler, new IPEndPoint(IPAddress.Loopback, port), optId) { }
+
+      /// <summary>A server that accepts one connection on a listening socket that others share (and whose owner closes it).</summary>
+      public Server(Lifetime lifetime, IScheduler scheduler, Socket serverSocket, string optId = null)
+        : base(optId ?? "ServerSocket", lifetime, scheduler)
+      {
+        Port = ((IPEndPoint)serverSocket.LocalEndPoint!).Port;
+        new Thread(() =>
+        {
+          Socket socket;
+          try
+          {
+            socket = serverSocket.Accept();
+          }
+          catch (Exception e) when (e is SocketException or ObjectDisposedException)
+          {
+            return;
+          }
+          Log.Verbose($"Accepted a connection on port {Port}");
+          RunConnection(socket);
+        }) { Name = Id + " Server", IsBackground = true }.Start();
+      }
+
+      /// <summary>A socket listening on the end point (a free loopback port when none is given).</summary>
+      public static Socket CreateServerSocket(IPEndPoint endPoint = null)
+      {
+        endPoint ??= new IPEndPoint(IPAddress.Loopback, 0);
+        var socket = new Socket(endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+        socket.Bind(endPoint);
+        socket.Listen(16);
+        return socket;
+      }
 
       public int Port { get; }
     }

@@ -2,7 +2,7 @@
 // created.
 using System.Collections.Generic;
 
-namespace JetBrains.Util.Collections
+namespace JetBrains.Util
 {
   public interface IReadyImmutableList<out T> : IReadOnlyList<T>
   {

@@ -1,0 +1,58 @@
+// Stand-in for the vendor platform's FreeThreadedGroupingEvent: incoming events grouped into one
+// outgoing event that fires on a background task once the span has passed (from the first
+// incoming event, or from the last with ToLast prolongation).
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using JetBrains.Application.Threading.Tasks;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.DataFlow
+{
+  public sealed class FreeThreadedGroupingEvent
+  {
+    private readonly Lifetime myLifetime;
+    private readonly ITaskHost myTaskHost;
+    private readonly GroupingEventProlongation myProlongation;
+    private readonly TimeSpan mySpan;
+    private readonly SimpleSignal myIncoming = new SimpleSignal("FreeThreadedGroupingEvent.Incoming");
+    private readonly SimpleSignal myOutgoing = new SimpleSignal("FreeThreadedGroupingEvent.Outgoing");
+    private long myGeneration;
+    private bool myPending;
+
+    public FreeThreadedGroupingEvent(Lifetime lifetime, ITaskHost taskHost, GroupingEventProlongation prolongation, TimeSpan span)
+    {
+      myLifetime = lifetime;
+      myTaskHost = taskHost;
+      myProlongation = prolongation;
+      mySpan = span;
+      myIncoming.Advise(lifetime, OnIncoming);
+    }
+
+    public ISimpleSignal Incoming => myIncoming;
+    public ISimpleSignal Outgoing => myOutgoing;
+
+    public void FireIncoming() => myIncoming.Fire();
+
+    private void OnIncoming()
+    {
+      long generation;
+      lock (this)
+      {
+        if (myPending && myProlongation != GroupingEventProlongation.ToLast) return;
+        myPending = true;
+        generation = ++myGeneration;
+      }
+      Task.Delay(mySpan).ContinueWith(_ =>
+      {
+        lock (this)
+        {
+          if (generation != Interlocked.Read(ref myGeneration)) return;
+          myPending = false;
+        }
+        if (myLifetime.IsAlive) myOutgoing.Fire();
+      }, myTaskHost.Scheduler);
+    }
+  }
+}

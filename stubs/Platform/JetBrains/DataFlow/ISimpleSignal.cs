@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's data-flow ISimpleSignal: an event without a value.
+using System;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.DataFlow
+{
+  public interface ISimpleSignal
+  {
+    void Fire();
+    void Advise(Lifetime lifetime, Action handler);
+  }
+}

@@ -1,0 +1,33 @@
+// Stand-in for the vendor platform's NuGetNotification: what the IDE tells the user of a package
+// operation's outcome, with the buttons it offers.
+using System;
+
+namespace JetBrains.ProjectModel.NuGet.Operations
+{
+  public sealed class NuGetNotification
+  {
+    public static readonly NuGetNotificationButton[] EmptyButtonsArray = new NuGetNotificationButton[0];
+
+    public NuGetNotification(string title, string text, NuGetNotificationButton[] buttons)
+    {
+      Title = title;
+      Text = text;
+      Buttons = buttons;
+    }
+
+    public string Title { get; }
+    public string Text { get; }
+    public NuGetNotificationButton[] Buttons { get; }
+
+    public static NuGetNotification GenerateBindingRedirectsSuccess() =>
+      new NuGetNotification("Binding redirects generated", "", EmptyButtonsArray);
+
+    public static NuGetNotification GenerateBindingRedirectsFailed(string projectName, string text, NuGetNotificationButton[] buttons) =>
+      new NuGetNotification($"Binding redirects of {projectName} failed", text, buttons);
+
+    public static NuGetNotification GenerateBindingRedirectsFailed(string projectName, Exception exception, NuGetNotificationButton[] buttons) =>
+      GenerateBindingRedirectsFailed(projectName, exception.Message, buttons);
+
+    public override string ToString() => Text.Length == 0 ? Title : $"{Title}: {Text}";
+  }
+}

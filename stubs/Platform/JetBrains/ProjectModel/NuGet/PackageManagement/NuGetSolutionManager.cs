@@ -1,0 +1,50 @@
+// Stand-in for the vendor platform's NuGetSolutionManager: the NuGet projects of the open
+// solution, one for each project that a provider makes one for, kept while the project is.
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using JetBrains.Application.Threading;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.NuGet.ProjectManagement.ProjectSystems;
+using JetBrains.Util;
+using NuGet.PackageManagement;
+using NuGet.ProjectManagement;
+
+namespace JetBrains.ProjectModel.NuGet.PackageManagement
+{
+  [SolutionComponent]
+  public class NuGetSolutionManager : ISolutionManager
+  {
+    private readonly ISolution mySolution;
+    private readonly IReadyImmutableList<INuGetProjectSystemProvider> myProviders;
+    private readonly ConditionalWeakTable<IProject, NuGetProject> myProjects = new ConditionalWeakTable<IProject, NuGetProject>();
+
+    public NuGetSolutionManager(Lifetime lifetime, ShellLocks shellLocks, ISolution solution, IReadyImmutableList<INuGetProjectSystemProvider> providers)
+    {
+      mySolution = solution;
+      myProviders = providers;
+    }
+
+    /// <summary>The solution manager lives with its solution, so the solution is open.</summary>
+    public bool IsSolutionOpen => true;
+
+    /// <summary>The stand-in's projects are loaded with the solution, so there is nothing to wait for.</summary>
+    public void EnsureSolutionIsLoaded() { }
+
+    public NuGetProject GetNuGetProject(IProject project)
+    {
+      lock (myProjects)
+      {
+        if (myProjects.TryGetValue(project, out var found)) return found;
+        var created = myProviders.Select(p => p.TryCreateNuGetProject(project)).FirstOrDefault(p => p != null);
+        if (created != null) myProjects.Add(project, created);
+        return created;
+      }
+    }
+
+    public IEnumerable<NuGetProject> GetNuGetProjects() => mySolution.GetAllProjects().Select(GetNuGetProject).Where(p => p != null).ToList();
+
+    public Task<IEnumerable<NuGetProject>> GetNuGetProjectsAsync() => Task.FromResult(GetNuGetProjects());
+  }
+}
