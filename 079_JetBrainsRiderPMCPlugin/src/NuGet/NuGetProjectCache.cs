@@ -90,7 +90,10 @@ public class NuGetProjectCache
         lock (_lock) return _projects.Values.Where(e => e.Project.Equals(project)).Select(e => e.Names.UniqueName).FirstOrDefault();
     }
 
-    /// <summary>The project of a name: its short name where that is not ambiguous, else its unique or custom unique name.</summary>
+    /// <summary>
+    /// The project of a name: its short name where that is not ambiguous, else its unique or custom
+    /// unique name; or of its id, which the console's selected project carries.
+    /// </summary>
     public NuGetProject? GetNuGetProject(string safeName) => Find(safeName)?.Key;
 
     public IProject? GetRealProject(string safeName) => Find(safeName)?.Value.Project;
@@ -104,7 +107,8 @@ public class NuGetProjectCache
                 var names = entry.Value.Names;
                 if ((!_ambiguousNames.Contains(names.ShortName) && string.Equals(names.ShortName, name, StringComparison.OrdinalIgnoreCase))
                     || string.Equals(names.UniqueName, name, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(names.CustomUniqueName, name, StringComparison.OrdinalIgnoreCase))
+                    || string.Equals(names.CustomUniqueName, name, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(names.ProjectId, name, StringComparison.OrdinalIgnoreCase))
                     return entry;
             }
             return null;
