@@ -8,5 +8,8 @@ namespace JetBrains.DocumentModel
 
     /// <summary>The range of the whole text.</summary>
     JetBrains.Util.TextRange DocumentRange { get; }
+
+    /// <summary>Raised after the document's text changed.</summary>
+    event System.EventHandler DocumentChanged;
   }
 }

@@ -18,5 +18,8 @@ namespace JetBrains.ProjectModel
     IProjectProperties ProjectProperties { get; }
     /// <summary>The file that the project's build writes for a target framework, empty if it writes none.</summary>
     VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId);
+    IProjectFile ProjectFile { get; }
+    IEnumerable<IProjectFile> GetAllProjectFiles();
+    IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location);
   }
 }

@@ -3,7 +3,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
-  public interface IProjectItem : IProjectModelElement
+  public interface IProjectItem : IProjectModelElement, IProjectElement
   {
     VirtualFileSystemPath Location { get; }
     IProject GetProject();

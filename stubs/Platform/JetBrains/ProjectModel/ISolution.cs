@@ -10,7 +10,7 @@ namespace JetBrains.ProjectModel
   {
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();
-    IEnumerable<IProject> GetAllProjects();
+    ICollection<IProject> GetAllProjects();
     IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location);
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;

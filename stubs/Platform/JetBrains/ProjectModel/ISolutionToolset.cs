@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's ISolutionToolset: the .NET toolset that the solution is built
-// and run with.
+// and run with, and the build tool the solution builds with.
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 using JetBrains.ProjectModel.BuildTools;
@@ -10,5 +10,6 @@ namespace JetBrains.ProjectModel
   {
     DotNetCoreToolset GetDotNetCoreToolset();
     ISignal<Unit> Changed { get; }
+    IBuildTool GetBuildTool();
   }
 }

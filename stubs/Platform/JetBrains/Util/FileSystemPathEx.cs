@@ -52,6 +52,9 @@ namespace JetBrains.Util
       return (text, reader.CurrentEncoding);
     }
 
+    /// <summary>The file of the assembly.</summary>
+    public static VirtualFileSystemPath GetPath(System.Reflection.Assembly assembly) => VirtualFileSystemPath.Parse(assembly.Location, InteractionContext.Local);
+
     public static FileSystemPath ToFileSystemPath(this Environment.SpecialFolder folder) => FileSystemPath.Parse(Environment.GetFolderPath(folder));
 
     public static FileSystemPath Combine(this FileSystemPath path, string relativePath, FileSystemPathInternStrategy internStrategy) => path.Combine(relativePath);

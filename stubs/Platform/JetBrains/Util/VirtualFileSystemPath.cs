@@ -32,6 +32,7 @@ namespace JetBrains.Util
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
+    public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
@@ -58,5 +59,8 @@ namespace JetBrains.Util
     public static bool operator ==(VirtualFileSystemPath a, VirtualFileSystemPath b) => a?.Equals(b) ?? b is null;
     public static bool operator !=(VirtualFileSystemPath a, VirtualFileSystemPath b) => !(a == b);
     public override string ToString() => FullPath;
+
+    /// <summary>Whether the other path is this one or below it.</summary>
+    public bool IsPrefixOf(VirtualFileSystemPath other) => other != null && other.StartsWith(this);
   }
 }

@@ -4,7 +4,11 @@ namespace JetBrains.Util
   public static class VirtualFileSystemPathEx
   {
     /// <summary>The path of the text, an empty path when it is none.</summary>
-    public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
+    public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
+
+    /// <summary>The path relative to the base folder (the path itself where it has no relative form).</summary>
+    public static RelativePath TryMakeRelativeTo(this VirtualFileSystemPath path, VirtualFileSystemPath basePath) =>
+      RelativePath.Parse(System.IO.Path.GetRelativePath(basePath.FullPath, path.FullPath));
 
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
 

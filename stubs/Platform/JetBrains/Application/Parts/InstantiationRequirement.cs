@@ -7,6 +7,8 @@ namespace JetBrains.Application.Parts
     Instant,
     NotRequired,
     StaticResolve,
-    DemandAtLeastOne
+    DemandAtLeastOne,
+    /// <summary>Created once the IDE's protocol host has started.</summary>
+    START_RDPROTOCOL_FSHOST
   }
 }

@@ -20,7 +20,14 @@ namespace JetBrains.Application.Threading
     {
       ReentrancyGuard = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
       GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
+      MainThreadScheduler = GuardedMainThreadScheduler;
+      GroupingEvents = new GroupingEventHost(this);
     }
+
+    /// <summary>The scheduler of the main thread of the shell that started last.</summary>
+    public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
+
+    public GroupingEventHost GroupingEvents { get; }
 
     public ReentrancyGuard ReentrancyGuard { get; }
     public GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
@@ -62,6 +69,13 @@ namespace JetBrains.Application.Threading
 
     public void QueueAt(Lifetime lifetime, string name, TimeSpan delay, Action action) =>
       Task.Delay(delay).ContinueWith(_ => ReentrancyGuard.Queue(lifetime, name, action), TaskScheduler.Default);
+
+    /// <summary>Takes the shell's write lock until the cookie is disposed.</summary>
+    public IDisposable UsingWriteLock()
+    {
+      ourReadWriteLock.EnterWriteLock();
+      return new Disposable(ourReadWriteLock.ExitWriteLock);
+    }
 
     internal static IDisposable EnterReadLock()
     {

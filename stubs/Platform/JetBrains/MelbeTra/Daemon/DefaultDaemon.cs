@@ -10,5 +10,7 @@ namespace JetBrains.MelbeTra.Daemon
     public ISignal<string> Invalidated { get; } = new Signal<string>();
 
     public virtual void Invalidate(string reason) => Invalidated.Fire(reason);
+
+    public virtual void Invalidate(string reason, JetBrains.DocumentModel.IDocument document) => Invalidate(reason);
   }
 }

@@ -1,14 +1,21 @@
-// Stand-in for the vendor platform's project: a project of the solution, read from its project file
-// through MSBuild's evaluation, with one configuration per target framework (each evaluated for
-// that framework when the project targets several).
+// Stand-in for the vendor platform's project: a project of the solution, read from its project
+// file. Its files (file items, wildcards expanded; an SDK-style SQL project builds every .sql file
+// below it but those in bin and obj, as its SDK does), project references and SQLCMD variables
+// are read from the file as written; the properties of a .NET project come from MSBuild's
+// evaluation, with one configuration per target framework (each evaluated for that framework when
+// the project targets several), while a SQL project keeps the last value of each property it
+// writes (its SDK may be missing here). Reading it anew tells what changed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using JetBrains.ProjectModel.Properties;
 using JetBrains.ProjectModel.Properties.CSharp;
 using JetBrains.ProjectModel.Properties.Managed;
+using JetBrains.ProjectModel.Properties.Sqlproj;
 using JetBrains.ProjectModel.Properties.VB;
+using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.Util;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
@@ -19,78 +26,262 @@ namespace JetBrains.ProjectModel.Impl
   {
     /// <summary>The properties that the project model itself reads, besides those the shell's components request.</summary>
     private static readonly string[] OurProperties =
-      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI" };
+      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids" };
 
+    private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource" };
+    private static readonly string[] ourNotMetadata = { "Include", "Exclude", "Remove", "Update", "Condition" };
     private readonly ISolution mySolution;
-    private readonly bool mySdkStyle;
-    private readonly Dictionary<TargetFrameworkId, IManagedProjectConfiguration> myConfigurations = new Dictionary<TargetFrameworkId, IManagedProjectConfiguration>();
+    private readonly List<string> myRequestedProperties;
+    private readonly Dictionary<VirtualFileSystemPath, ProjectFileImpl> myFiles = new Dictionary<VirtualFileSystemPath, ProjectFileImpl>();
+
+    public ProjectImpl(ISolution solution, IProjectMark projectMark) : this(solution, projectMark, Array.Empty<string>()) { }
 
     public ProjectImpl(ISolution solution, VirtualFileSystemPath projectFile, Guid guid, IEnumerable<string> requestedProperties)
+      : this(solution, new ProjectsHost.Impl.ProjectMark(projectFile.ToNativeFileSystemPath().NameWithoutExtension, projectFile, guid), requestedProperties) { }
+
+    public ProjectImpl(ISolution solution, IProjectMark projectMark, IEnumerable<string> requestedProperties)
     {
       mySolution = solution;
-      ProjectFileLocation = projectFile;
-      Guid = guid;
-      var file = projectFile.ToNativeFileSystemPath();
-      Name = file.NameWithoutExtension;
-      Mark = new ProjectsHost.Impl.ProjectMark(Name, projectFile, guid);
-      var root = XDocument.Load(file.FullPath).Root!;
-      mySdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
-
-      var properties = OurProperties.Concat(requestedProperties).ToList();
-      var evaluation = MsBuildEvaluation.Evaluate(file, properties, new[] { "PackageReference", "ProjectReference", "ProjectCapability" }, new Dictionary<string, string>());
-      PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
-      ProjectReferences = evaluation.Items.TryGetValue("ProjectReference", out var references) ? references : new List<string>();
-      var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-      if (frameworks.Length == 0)
-      {
-        var framework = evaluation.Properties.GetValueOrDefault("TargetFramework");
-        if (!string.IsNullOrEmpty(framework)) Add(TargetFrameworkId.Create(framework), evaluation);
-      }
-      else
-        foreach (var framework in frameworks)
-          Add(TargetFrameworkId.Create(framework), MsBuildEvaluation.Evaluate(file, properties, new[] { "ProjectCapability" }, new Dictionary<string, string> { ["TargetFramework"] = framework }));
-
-      TargetFrameworkIds = myConfigurations.Keys.ToList();
-      var kind = mySdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT;
-      ProjectProperties = file.ExtensionNoDot.ToLowerInvariant() switch
-      {
-        "csproj" => new CSharpProjectProperties(kind, myConfigurations.Values),
-        "vbproj" => new VBProjectProperties(kind, myConfigurations.Values),
-        _ => new UnknownProjectProperties(kind, myConfigurations.Values)
-      };
+      ProjectMark = projectMark;
+      myRequestedProperties = OurProperties.Concat(requestedProperties).Distinct().ToList();
+      ProjectFile = new ProjectFileImpl(this, projectMark.Location, BuildAction.NONE, new Dictionary<string, string>());
+      Load();
     }
 
-    private void Add(TargetFrameworkId framework, MsBuildEvaluation evaluation) =>
-      myConfigurations[framework] = new ManagedProjectConfiguration(framework, new PropertiesCollection(evaluation.Properties.ToDictionary(p => p.Key, p => p.Value)),
-        new HashSet<string>(evaluation.Items.GetValueOrDefault("ProjectCapability") ?? new List<string>(), StringComparer.OrdinalIgnoreCase));
-
-    public string Name { get; }
+    public IProjectMark ProjectMark { get; }
     /// <summary>The project's mark in the solution's structure.</summary>
-    public IProjectMark Mark { get; }
-    public Guid Guid { get; }
-    /// <summary>A shared project (.shproj) is not loaded by the stand-in, so none is.</summary>
-    public bool IsSharedProject() => false;
-    public VirtualFileSystemPath ProjectFileLocation { get; }
-    public VirtualFileSystemPath Location => ProjectFileLocation.Parent;
-    public IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; }
-    public IProjectProperties ProjectProperties { get; }
+    public IProjectMark Mark => ProjectMark;
+    public string Name => ProjectMark.Name;
+    public Guid Guid => ProjectMark.Guid;
+    public VirtualFileSystemPath ProjectFileLocation => ProjectMark.Location;
+    public VirtualFileSystemPath Location => ProjectMark.Location.Parent;
+    public IProjectFile ProjectFile { get; }
+    public IProjectProperties ProjectProperties { get; private set; }
+    public IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; private set; }
+    public bool IsSdkStyle { get; private set; }
     /// <summary>The packages that the project references.</summary>
-    public IReadOnlyList<string> PackageReferences { get; }
-    /// <summary>The project files that the project references, as its project file writes them.</summary>
-    public IReadOnlyList<string> ProjectReferences { get; }
+    public IReadOnlyList<string> PackageReferences { get; private set; } = Array.Empty<string>();
+    /// <summary>The project files that the project's ProjectReference items name.</summary>
+    public IReadOnlyList<VirtualFileSystemPath> ProjectReferences { get; private set; } = Array.Empty<VirtualFileSystemPath>();
 
-    public bool IsDotNetCoreProject() => mySdkStyle;
     public ISolution GetSolution() => mySolution;
     public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;
     public IProject GetProject() => this;
     public bool IsValid() => !mySolution.GetSolutionLifetimes().UntilSolutionCloseLifetime.IsNotAlive;
+    public bool IsDotNetCoreProject() => IsSdkStyle;
+    /// <summary>A shared project (.shproj) is not loaded by the stand-in, so none is.</summary>
+    public bool IsSharedProject() => false;
 
     public VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId)
     {
-      var path = myConfigurations.GetValueOrDefault(targetFrameworkId)?.PropertiesCollection.GetReadOnlyValueSafe("TargetPath");
+      var path = ProjectProperties.ActiveConfigurations.TryGetConfiguration(targetFrameworkId)?.PropertiesCollection.GetReadOnlyValueSafe("TargetPath");
       return path == null ? VirtualFileSystemPath.GetEmptyPathFor(ProjectFileLocation.InteractionContext) : VirtualFileSystemPath.Parse(path, ProjectFileLocation.InteractionContext);
     }
 
+    public IEnumerable<IProjectFile> GetAllProjectFiles()
+    {
+      lock (myFiles) return myFiles.Values.ToList();
+    }
+
+    public IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location)
+    {
+      lock (myFiles) return myFiles.TryGetValue(location, out var file) ? new IProjectItem[] { file } : Array.Empty<IProjectItem>();
+    }
+
+    /// <summary>Adds a file of the project with the build action; null if the project has it already.</summary>
+    public ProjectFileImpl AddFile(VirtualFileSystemPath location, BuildAction buildAction)
+    {
+      lock (myFiles)
+      {
+        if (myFiles.ContainsKey(location)) return null;
+        return myFiles[location] = new ProjectFileImpl(this, location, buildAction, new Dictionary<string, string>());
+      }
+    }
+
+    public bool RemoveFile(IProjectFile file)
+    {
+      lock (myFiles) return myFiles.Remove(file.Location);
+    }
+
+    /// <summary>Reads the project file; the change names what differs from what was read before.</summary>
+    public ProjectModelChange Load()
+    {
+      var root = XDocument.Load(ProjectFileLocation.FileAccessPath).Root ?? throw new InvalidDataException("The project file is empty");
+      IsSdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
+      var written = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+      foreach (var property in root.Elements().Where(e => e.Name.LocalName == "PropertyGroup").SelectMany(g => g.Elements()))
+        written[property.Name.LocalName] = property.Value;
+      var items = root.Elements().Where(e => e.Name.LocalName == "ItemGroup").SelectMany(g => g.Elements()).ToList();
+      var isSql = ProjectMark.TypeGuid == ProjectTypesGuid.SqlServerDatabaseProject;
+      ProjectReferences = items.Where(i => i.Name.LocalName == "ProjectReference").SelectMany(i => Expand(Location.FullPath, i.Attribute("Include")?.Value)).ToList();
+
+      // The project's type GUIDs are those its ProjectTypeGuids property names, else that of its file's type.
+      var typeGuids = (written.GetValueOrDefault("ProjectTypeGuids") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+        .Select(g => Guid.TryParse(g, out var guid) ? guid : Guid.Empty).Where(g => g != Guid.Empty).DefaultIfEmpty(ProjectMark.TypeGuid).ToList();
+      var oldProperties = ProjectProperties;
+      ProjectProperties = isSql ? ReadSqlProperties(written, items, typeGuids) : EvaluateProperties(typeGuids);
+      TargetFrameworkIds = ProjectProperties.GetActiveConfigurations().Select(c => c.TargetFrameworkId).ToList();
+      var changeType = oldProperties == null || !PropertiesEqual(oldProperties, ProjectProperties) ? ProjectModelChangeType.PROPERTIES : ProjectModelChangeType.NONE;
+      return UpdateFiles(ReadFiles(items, isSql && IsSdkStyle), new ProjectModelChange(this, changeType));
+    }
+
+    private IProjectProperties EvaluateProperties(List<Guid> typeGuids)
+    {
+      var file = ProjectFileLocation.ToNativeFileSystemPath();
+      var configurations = new List<IProjectConfiguration>();
+      var evaluation = MsBuildEvaluation.Evaluate(file, myRequestedProperties, new[] { "PackageReference", "ProjectCapability" }, new Dictionary<string, string>());
+      PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
+      var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+      if (frameworks.Length == 0)
+      {
+        var framework = evaluation.Properties.GetValueOrDefault("TargetFramework");
+        if (!string.IsNullOrEmpty(framework)) configurations.Add(Configuration(TargetFrameworkId.Create(framework), evaluation));
+      }
+      else
+        foreach (var framework in frameworks)
+          configurations.Add(Configuration(TargetFrameworkId.Create(framework),
+            MsBuildEvaluation.Evaluate(file, myRequestedProperties, new[] { "ProjectCapability" }, new Dictionary<string, string> { ["TargetFramework"] = framework })));
+
+      var kind = IsSdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT;
+      return file.ExtensionNoDot.ToLowerInvariant() switch
+      {
+        "csproj" => new CSharpProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids },
+        "vbproj" => new VBProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids },
+        "fsproj" => new UnknownProjectProperties(kind, configurations, ProjectLanguage.FSHARP) { ProjectTypeGuids = typeGuids },
+        _ => new UnknownProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids }
+      };
+    }
+
+    private static IProjectConfiguration Configuration(TargetFrameworkId framework, MsBuildEvaluation evaluation) =>
+      new ManagedProjectConfiguration(framework, new PropertiesCollection(evaluation.Properties),
+        new HashSet<string>(evaluation.Items.GetValueOrDefault("ProjectCapability") ?? new List<string>(), StringComparer.OrdinalIgnoreCase));
+
+    private IProjectProperties ReadSqlProperties(Dictionary<string, string> written, List<XElement> items, List<Guid> typeGuids)
+    {
+      var frameworks = (written.GetValueOrDefault("TargetFramework") ?? written.GetValueOrDefault("TargetFrameworks") ?? "")
+        .Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+      if (frameworks.Count == 0 && written.TryGetValue("TargetFrameworkVersion", out var version))
+        frameworks.Add(".NETFramework,Version=" + version);
+      // The SQL project SDK builds for netstandard2.1 unless the project names a framework.
+      if (frameworks.Count == 0 && IsSdkStyle)
+        frameworks.Add("netstandard2.1");
+      var configuration = new SqlConfiguration(frameworks.Select(TargetFrameworkId.Create).FirstOrDefault() ?? TargetFrameworkId.Create(""), new PropertiesCollection(written),
+        items.Where(i => i.Name.LocalName == "SqlCmdVariable" && i.Attribute("Include") != null)
+          .Select(i => new SqlCmdVariable(i.Attribute("Include")!.Value, Metadata(i).GetValueOrDefault("DefaultValue"))).ToList());
+      return new SqlProperties(IsSdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT, configuration) { ProjectTypeGuids = typeGuids };
+    }
+
+    private Dictionary<VirtualFileSystemPath, (BuildAction action, Dictionary<string, string> metadata)> ReadFiles(List<XElement> items, bool sqlSdkItems)
+    {
+      var folder = Location.FullPath;
+      var files = new Dictionary<VirtualFileSystemPath, (BuildAction, Dictionary<string, string>)>();
+      if (sqlSdkItems)
+        foreach (var path in Expand(folder, "**/*.sql"))
+          files[path] = (BuildAction.BUILD, new Dictionary<string, string>());
+      foreach (var item in items.Where(i => ourFileItemTypes.Contains(i.Name.LocalName)))
+      {
+        var action = BuildAction.GetOrCreate(item.Name.LocalName);
+        foreach (var path in Expand(folder, item.Attribute("Remove")?.Value))
+          if (files.TryGetValue(path, out var existing) && existing.Item1 == action) files.Remove(path);
+        foreach (var path in Expand(folder, item.Attribute("Include")?.Value))
+          files[path] = (action, Metadata(item));
+      }
+      return files;
+    }
+
+    private ProjectModelChange UpdateFiles(Dictionary<VirtualFileSystemPath, (BuildAction action, Dictionary<string, string> metadata)> files, ProjectModelChange change)
+    {
+      lock (myFiles)
+      {
+        foreach (var removed in myFiles.Keys.Where(path => !files.ContainsKey(path)).ToList())
+        {
+          change.AddChild(new ProjectItemChange(myFiles[removed], ProjectModelChangeType.REMOVED));
+          myFiles.Remove(removed);
+        }
+        foreach (var (path, (action, metadata)) in files)
+        {
+          if (!myFiles.TryGetValue(path, out var file))
+          {
+            myFiles[path] = file = new ProjectFileImpl(this, path, action, metadata);
+            change.AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED));
+          }
+          else if (file.Update(action, metadata))
+            change.AddChild(new ProjectItemChange(file, ProjectModelChangeType.PROPERTIES));
+        }
+      }
+      return change;
+    }
+
+    private IEnumerable<VirtualFileSystemPath> Expand(string folder, string includes)
+    {
+      foreach (var include in (includes ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+      {
+        var relative = include.Replace('\\', '/');
+        if (!relative.Contains('*'))
+        {
+          yield return VirtualFileSystemPath.Parse(Path.GetFullPath(Path.Combine(folder, relative)), ProjectFileLocation.InteractionContext);
+          continue;
+        }
+        var slash = relative.IndexOf('*') is var star and > 0 ? relative.LastIndexOf('/', star) : -1;
+        var baseFolder = Path.GetFullPath(Path.Combine(folder, slash < 0 ? "" : relative.Substring(0, slash)));
+        var pattern = relative.Substring(slash + 1);
+        var recursive = pattern.StartsWith("**/");
+        if (!Directory.Exists(baseFolder)) continue;
+        foreach (var file in Directory.EnumerateFiles(baseFolder, recursive ? pattern.Substring(3) : pattern, recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly))
+        {
+          var below = Path.GetRelativePath(folder, file).Replace('\\', '/');
+          if (below.StartsWith("bin/") || below.StartsWith("obj/")) continue;
+          yield return VirtualFileSystemPath.Parse(file, ProjectFileLocation.InteractionContext);
+        }
+      }
+    }
+
+    private static Dictionary<string, string> Metadata(XElement item)
+    {
+      var metadata = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+      foreach (var attribute in item.Attributes().Where(a => !ourNotMetadata.Contains(a.Name.LocalName)))
+        metadata[attribute.Name.LocalName] = attribute.Value;
+      foreach (var element in item.Elements())
+        metadata[element.Name.LocalName] = element.Value;
+      return metadata;
+    }
+
+    private static bool PropertiesEqual(IProjectProperties a, IProjectProperties b)
+    {
+      var first = a.GetActiveConfigurations().ToList();
+      var second = b.GetActiveConfigurations().ToList();
+      return first.Count == second.Count && first.Zip(second).All(pair =>
+        Equals(pair.First.TargetFrameworkId, pair.Second.TargetFrameworkId) && ProjectFileImpl.SameEntries(pair.First.PropertiesCollection, pair.Second.PropertiesCollection)
+        && (pair.First as ISqlProjectConfiguration)?.Variables.Select(v => (v.Name, v.DefaultValue)).SequenceEqual(((ISqlProjectConfiguration)pair.Second).Variables.Select(v => (v.Name, v.DefaultValue))) != false);
+    }
+
     public override string ToString() => $"Project {Name} ({ProjectFileLocation})";
+
+    private sealed class SqlConfiguration : ISqlProjectConfiguration
+    {
+      public SqlConfiguration(TargetFrameworkId targetFrameworkId, IPropertiesCollection properties, IReadOnlyCollection<SqlCmdVariable> variables)
+      {
+        TargetFrameworkId = targetFrameworkId;
+        PropertiesCollection = properties;
+        Variables = variables;
+      }
+
+      public TargetFrameworkId TargetFrameworkId { get; }
+      public IPropertiesCollection PropertiesCollection { get; }
+      public IReadOnlyCollection<SqlCmdVariable> Variables { get; }
+    }
+
+    private sealed class SqlProperties : ProjectPropertiesBase, ISqlProjectProperties
+    {
+      private readonly SqlConfiguration myConfiguration;
+
+      public SqlProperties(ProjectKind kind, SqlConfiguration configuration) : base(kind, new[] { configuration }, ProjectLanguage.UNKNOWN)
+      {
+        myConfiguration = configuration;
+      }
+
+      public ISqlProjectConfiguration GetSingleSqlProjectConfiguration() => myConfiguration;
+      public DatabaseSchemaProvider GetSchemaProvider() => DatabaseSchemaProvider.Parse(myConfiguration.PropertiesCollection.GetReadOnlyValueSafe("DSP"));
+    }
   }
 }

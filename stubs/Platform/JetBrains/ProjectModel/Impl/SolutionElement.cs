@@ -17,7 +17,8 @@ namespace JetBrains.ProjectModel.Impl
     private readonly List<IProject> myProjects = new List<IProject>();
 
     /// <summary>The project files of the solution that could not be loaded.</summary>
-    public List<string> UnloadedProjectFiles { get; } = new List<string>();
+    /// <summary>The projects that could not be loaded, with why.</summary>
+    public List<ProjectsHost.SolutionHost.Impl.UnloadedProject> UnloadedProjects { get; } = new List<ProjectsHost.SolutionHost.Impl.UnloadedProject>();
 
     public SolutionElement(ComponentContainer shell, Lifetime lifetime, VirtualFileSystemPath directory)
     {
@@ -34,7 +35,7 @@ namespace JetBrains.ProjectModel.Impl
     public SolutionLifetimes GetSolutionLifetimes() => myLifetimes;
     public ISolution GetSolution() => this;
     public bool IsValid() => myLifetimes.UntilSolutionCloseLifetime.IsAlive;
-    public IEnumerable<IProject> GetAllProjects() => myProjects;
+    public ICollection<IProject> GetAllProjects() => myProjects;
 
     /// <summary>Reads the projects of the solution folder (those of its .sln, or the project files in it); a project that
     /// MSBuild cannot evaluate is logged and left out.</summary>
@@ -43,14 +44,16 @@ namespace JetBrains.ProjectModel.Impl
       var properties = requestedProperties.ToList();
       foreach (var (path, guid) in ProjectsHost.SolutionHost.SolutionFileReader.ReadProjectFiles(SolutionDirectory.FullPath))
       {
+        var location = VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext);
+        var mark = new ProjectsHost.Impl.ProjectMark(location.ToNativeFileSystemPath().NameWithoutExtension, location, guid);
         try
         {
-          myProjects.Add(new ProjectImpl(this, VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext), guid, properties));
+          myProjects.Add(new ProjectImpl(this, mark, properties));
         }
         catch (Exception e)
         {
           logger.Warn($"Project {path} is not loaded: {e.Message}");
-          UnloadedProjectFiles.Add(path);
+          UnloadedProjects.Add(new ProjectsHost.SolutionHost.Impl.UnloadedProject(mark, e.Message));
         }
       }
     }

@@ -1,9 +1,16 @@
-// Stand-in for the vendor platform's IProjectProperties: the properties of a project.
+// Stand-in for the vendor platform's IProjectProperties: the properties of a project: its kind and
+// language, its types, and its configurations (one per target framework).
+using System.Collections.Generic;
+
 namespace JetBrains.ProjectModel.Properties
 {
   public interface IProjectProperties
   {
     ProjectKind ProjectKind { get; }
+    ProjectLanguage DefaultLanguage { get; }
+    /// <summary>The GUIDs of the project's types.</summary>
+    ICollection<System.Guid> ProjectTypeGuids { get; }
     IProjectConfigurations ActiveConfigurations { get; }
+    IEnumerable<IProjectConfiguration> GetActiveConfigurations();
   }
 }

@@ -10,13 +10,17 @@ namespace JetBrains.ProjectModel.Properties
   {
     private readonly List<IProjectConfiguration> myConfigurations;
 
-    protected ProjectPropertiesBase(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations)
+    protected ProjectPropertiesBase(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations, ProjectLanguage language = ProjectLanguage.UNKNOWN)
     {
       ProjectKind = kind;
       myConfigurations = configurations.ToList();
+      DefaultLanguage = language;
     }
 
     public ProjectKind ProjectKind { get; }
+    public ProjectLanguage DefaultLanguage { get; }
+    public ICollection<System.Guid> ProjectTypeGuids { get; init; } = new List<System.Guid>();
+    public IEnumerable<IProjectConfiguration> GetActiveConfigurations() => myConfigurations;
     public IProjectConfigurations ActiveConfigurations => this;
     public IEnumerable<IProjectConfiguration> Configurations => myConfigurations;
     public IProjectConfiguration TryGetConfiguration(TargetFrameworkId targetFrameworkId) =>

@@ -5,6 +5,6 @@ namespace JetBrains.ProjectModel.Properties
 {
   public sealed class UnknownProjectProperties : ProjectPropertiesBase
   {
-    public UnknownProjectProperties(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations) : base(kind, configurations) { }
+    public UnknownProjectProperties(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations, ProjectLanguage language = ProjectLanguage.UNKNOWN) : base(kind, configurations, language) { }
   }
 }

@@ -16,5 +16,7 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     void ExecuteBuildRequest(SolutionBuilderRequest request);
     /// <summary>The running request, else a new build of the whole solution, started.</summary>
     SolutionBuilderRequest GetOrCreateBuildRequest();
+    /// <summary>Starts the build and hands the started request to the callback.</summary>
+    void StartBuildAndGetResult(SolutionBuilderRequest request, System.Action<SolutionBuilderRequest> started);
   }
 }

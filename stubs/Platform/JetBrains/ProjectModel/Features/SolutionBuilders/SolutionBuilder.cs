@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's SolutionBuilder: creates build requests and runs each, one at a
 // time, on a background task: the solution's documents are saved first, then the first runner
-// that takes the request builds it, and the request is finished.
+// that takes the request builds it, and the request is finished and tells of its end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using JetBrains.Application.Threading;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.Features.SolutionBuilders.Prototype.Services.Execution;
 using JetBrains.Util;
 
@@ -51,6 +52,15 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
       return request;
     }
 
+    public void StartBuildAndGetResult(SolutionBuilderRequest request, Action<SolutionBuilderRequest> started)
+    {
+      if (request.BuildOnlyProjectMarks != null)
+        request.Projects = request.BuildOnlyProjectMarks.Select(mySolution.GetProjectByMark).Where(p => p != null)
+          .Select(p => new SolutionBuilderRequestProject(p)).ToList();
+      started(request);
+      ExecuteBuildRequest(request);
+    }
+
     public virtual void ExecuteBuildRequest(SolutionBuilderRequest request)
     {
       lock (myLock)
@@ -84,6 +94,7 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
       finally
       {
         request.State.Value = BuildRunState.FINISHED;
+        request.Complete();
       }
     }
   }

@@ -1,31 +1,54 @@
 // Stand-in for the vendor platform's SolutionBuilderRequest: a build of some projects of the
-// solution with a target, its run state, its result and the output its build wrote.
+// solution with a target, its run state, its result and the output its build wrote; a request
+// made with no target builds the projects of its marks in its build mode, and tells of its end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.BuildEvents;
+using JetBrains.ProjectModel.ProjectsHost;
 
 namespace JetBrains.ProjectModel.Features.SolutionBuilders
 {
   public sealed class SolutionBuilderRequest
   {
     private readonly List<(OutputKind Kind, string Message, IProject Project)> myOutput = new List<(OutputKind, string, IProject)>();
+    private readonly List<Action<SolutionBuilderRequest>> myCompleted = new List<Action<SolutionBuilderRequest>>();
+    private bool myIsCompleted;
+    private readonly IBuildSessionTarget myTarget;
 
     public SolutionBuilderRequest(Lifetime lifetime, IBuildSessionTarget target, IEnumerable<IProject> projects, SolutionBuilderRequestSilentMode silentMode)
     {
       Lifetime = lifetime;
-      Target = target;
+      myTarget = target;
       SilentMode = silentMode;
       Projects = projects.Select(p => new SolutionBuilderRequestProject(p)).ToList();
     }
 
+    public SolutionBuilderRequest()
+    {
+      Lifetime = Lifetime.Eternal;
+      Projects = new List<SolutionBuilderRequestProject>();
+    }
+
+    public BuildMode BuildMode { get; set; }
+    public IProjectMark[] BuildOnlyProjectMarks { get; set; }
+    public CompilationOrder CompilationOrder { get; set; }
+
+    /// <summary>Each message of the build's output, and whether it tells of an error.</summary>
+    public Action<string, bool> OutputEvent { get; set; }
+
     public Guid RequestId { get; } = Guid.NewGuid();
     public Lifetime Lifetime { get; }
-    public IBuildSessionTarget Target { get; }
+    public IBuildSessionTarget Target => myTarget ?? BuildMode switch
+    {
+      BuildMode.REBUILD => BuildSessionTarget.Rebuild,
+      BuildMode.CLEAN => BuildSessionTarget.Clean,
+      _ => BuildSessionTarget.Build
+    };
     public SolutionBuilderRequestSilentMode SilentMode { get; }
-    public IReadOnlyList<SolutionBuilderRequestProject> Projects { get; }
+    public IReadOnlyList<SolutionBuilderRequestProject> Projects { get; internal set; }
     public IProperty<BuildRunState> State { get; } = new Property<BuildRunState>("SolutionBuilderRequest.State", BuildRunState.NOT_STARTED);
     public IProperty<bool> HasErrors { get; } = new Property<bool>("SolutionBuilderRequest.HasErrors", false);
     public IProperty<bool> HasWarnings { get; } = new Property<bool>("SolutionBuilderRequest.HasWarnings", false);
@@ -37,6 +60,32 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     public void AddOutputBuildMessage(OutputKind kind, string message, IProject project)
     {
       lock (myOutput) myOutput.Add((kind, message, project));
+      OutputEvent?.Invoke(message, kind == OutputKind.Error);
+    }
+
+    /// <summary>Runs the handler when the build ends (now if it has).</summary>
+    public void OnCompleted(Action<SolutionBuilderRequest> handler)
+    {
+      lock (myCompleted)
+      {
+        if (!myIsCompleted)
+        {
+          myCompleted.Add(handler);
+          return;
+        }
+      }
+      handler(this);
+    }
+
+    internal void Complete()
+    {
+      List<Action<SolutionBuilderRequest>> handlers;
+      lock (myCompleted)
+      {
+        myIsCompleted = true;
+        handlers = new List<Action<SolutionBuilderRequest>>(myCompleted);
+      }
+      foreach (var handler in handlers) handler(this);
     }
 
     public override string ToString() => $"{Target} of {Projects.Count} project(s), {State.Value}";

@@ -16,6 +16,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.Impl
     public string Name { get; }
     public VirtualFileSystemPath Location { get; }
     public Guid Guid { get; }
+    /// <summary>The project's type, told by its file's extension as the IDE tells it.</summary>
+    public Guid TypeGuid => System.IO.Path.GetExtension(Location.FullPath).ToLowerInvariant() == ".sqlproj" ? ProjectTypesGuid.SqlServerDatabaseProject : ProjectTypesGuid.CSharpProject;
     public override string ToString() => $"{Name} ({Location})";
   }
 }

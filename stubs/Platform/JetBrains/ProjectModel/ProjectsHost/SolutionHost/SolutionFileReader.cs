@@ -12,7 +12,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
   {
     // Project("{type guid}") = "Name", "relative\path.csproj", "{project guid}"
     private static readonly Regex ProjectLine = new Regex("^Project\\(\"\\{[^}]*\\}\"\\)\\s*=\\s*\"[^\"]*\"\\s*,\\s*\"(?<path>[^\"]*)\"\\s*,\\s*\"\\{(?<guid>[^}]*)\\}\"", RegexOptions.Multiline);
-    private static readonly string[] ProjectExtensions = { ".csproj", ".vbproj", ".fsproj" };
+    private static readonly string[] ProjectExtensions = { ".csproj", ".vbproj", ".fsproj", ".sqlproj" };
 
     /// <summary>The project files of the folder, each with its project's guid.</summary>
     public static IReadOnlyList<(string Path, Guid Guid)> ReadProjectFiles(string folder)

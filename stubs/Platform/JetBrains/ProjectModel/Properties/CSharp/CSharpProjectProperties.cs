@@ -5,6 +5,6 @@ namespace JetBrains.ProjectModel.Properties.CSharp
 {
   public sealed class CSharpProjectProperties : ProjectPropertiesBase
   {
-    public CSharpProjectProperties(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations) : base(kind, configurations) { }
+    public CSharpProjectProperties(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations) : base(kind, configurations, ProjectLanguage.CSHARP) { }
   }
 }

@@ -5,6 +5,6 @@ namespace JetBrains.ProjectModel.Properties.VB
 {
   public sealed class VBProjectProperties : ProjectPropertiesBase
   {
-    public VBProjectProperties(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations) : base(kind, configurations) { }
+    public VBProjectProperties(ProjectKind kind, IEnumerable<IProjectConfiguration> configurations) : base(kind, configurations, ProjectLanguage.VBASIC) { }
   }
 }

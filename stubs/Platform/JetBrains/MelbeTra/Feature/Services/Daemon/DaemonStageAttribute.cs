@@ -14,5 +14,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     public Type[] StagesBefore { get; set; } = Type.EmptyTypes;
     public Type[] StagesAfter { get; set; } = Type.EmptyTypes;
     public Type[] HighlightingTypes { get; set; } = Type.EmptyTypes;
+    public bool LongRunningStage { get; set; }
   }
 }

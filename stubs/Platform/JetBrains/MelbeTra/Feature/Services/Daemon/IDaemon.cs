@@ -5,5 +5,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     /// <summary>Drops the results of the analysis, so that the documents are analysed again.</summary>
     void Invalidate(string reason);
+
+    /// <summary>Drops the results of the analysis of the document, so that it is analysed again.</summary>
+    void Invalidate(string reason, JetBrains.DocumentModel.IDocument document);
   }
 }

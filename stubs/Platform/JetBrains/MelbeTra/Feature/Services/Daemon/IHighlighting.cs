@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     string ToolTip { get; }
     string ErrorStripeToolTip { get; }
-    bool IsValid();
+    bool IsValid() => true;
     DocumentRange CalculateRange();
   }
 }

@@ -9,7 +9,6 @@ namespace JetBrains.ProjectModel.Model2.Assemblies.Interfaces
   public static class ProjectReferencesEx
   {
     public static bool IsReferences(this IProject project, IProject referenced) =>
-      project is ProjectImpl impl && impl.ProjectReferences.Any(path =>
-        string.Equals(Path.GetFullPath(path, impl.Location.FullPath), referenced.ProjectFileLocation.FullPath, System.StringComparison.Ordinal));
+      project is ProjectImpl impl && impl.ProjectReferences.Any(path => string.Equals(path.FullPath, referenced.ProjectFileLocation.FullPath, System.StringComparison.Ordinal));
   }
 }

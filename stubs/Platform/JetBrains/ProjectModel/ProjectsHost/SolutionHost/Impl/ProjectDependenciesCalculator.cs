@@ -15,8 +15,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     public ProjectDependenciesCalculator(ISolution solution) { mySolution = solution; }
 
     public ProjectDependenciesCalculatorDescriptor GetDependenciesDescriptor(IProject project) =>
-      new ProjectDependenciesCalculatorDescriptor(((project as ProjectImpl)?.ProjectReferences ?? Array.Empty<string>())
-        .Select(path => Path.GetFullPath(path.Replace('\\', Path.DirectorySeparatorChar), project.Location.FullPath))
+      new ProjectDependenciesCalculatorDescriptor(((project as ProjectImpl)?.ProjectReferences ?? Array.Empty<JetBrains.Util.VirtualFileSystemPath>())
+        .Select(path => path.FullPath)
         .Select(path => new ProjectToProjectReference(path, mySolution.GetAllProjects().FirstOrDefault(p => p.ProjectFileLocation.FullPath == path)))
         .ToList());
   }

@@ -1,15 +1,12 @@
-// Stand-in for the vendor platform's SolutionHostSync: the solution host's state of its projects,
-// with the project files that it could not load.
-using System.Collections.Generic;
-using JetBrains.ProjectModel.Impl;
+// Stand-in for the vendor platform's SolutionHostSync: the state of the solution's projects, here
+// the projects that could not be loaded.
+using JetBrains.Collections.Viewable;
 
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 {
   [SolutionComponent]
   public class SolutionHostSync
   {
-    public SolutionHostSync(ISolution solution) { UnloadedProjects = (solution as SolutionElement)?.UnloadedProjectFiles ?? new List<string>(); }
-
-    public IReadOnlyCollection<string> UnloadedProjects { get; }
+    public IViewableSet<UnloadedProject> UnloadedProjects { get; } = new ViewableSet<UnloadedProject>();
   }
 }

@@ -1,7 +1,11 @@
 // Stand-in for the vendor platform's RiderSolutionToolset: the solution's .NET toolset: the first
 // .NET installation found on this machine, with its newest SDK (the IDE's choice of another toolset
-// is not made here).
+// is not made here), and the MSBuild of the newest .NET SDK beside the runtime that runs the
+// backend as the solution's build tool.
+using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using JetBrains.Application.platforms;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
@@ -25,5 +29,17 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
     public ISignal<Unit> Changed { get; } = new Signal<Unit>();
 
     public DotNetCoreToolset GetDotNetCoreToolset() => myToolset;
+
+    public IBuildTool GetBuildTool()
+    {
+      // The runtime lives in <dotnet>/shared/Microsoft.NETCore.App/<version>.
+      var sdks = new DirectoryInfo(Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), "..", "..", "..", "sdk"));
+      if (!sdks.Exists) return null;
+      var newest = sdks.GetDirectories().Where(d => File.Exists(Path.Combine(d.FullName, "MSBuild.dll")))
+        .Select(d => (folder: d, version: Version.TryParse(d.Name.Split('-')[0], out var v) ? v : null))
+        .Where(s => s.version != null).OrderBy(s => s.version).LastOrDefault();
+      return newest.folder == null ? null
+        : new BuildTool(VirtualFileSystemPath.Parse(Path.Combine(newest.folder.FullName, "MSBuild.dll"), InteractionContext.Local), newest.version);
+    }
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
 // (a project under the solution), with the values that the view's extensions add to a project.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Lifetimes;
@@ -49,6 +50,11 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
 
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
+
+    public T GetItemById<T>(int id) where T : class => GetItemById(id) as T;
+
+    public T GetItemOrThrow<T>(int id) where T : class =>
+      GetItemById<T>(id) ?? throw new InvalidOperationException($"No {typeof(T).Name} has the id {id}");
 
     public IEnumerable<IProject> Projects => myItems.Values.OfType<IProject>();
   }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelViewPresenterExtension: a shell component that adds
 // a named value to a project's item of the IDE's project view.
+using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
