@@ -25,6 +25,7 @@ namespace JetBrains.DPA.Protocol.Core
     RdList<FileSystemPath> LogFiles { get; }
     RdList<FilesByMask> LogFilesByMask { get; }
     RdSignal<string> BackendException { get; }
+    RdProperty<MonitoringProtocolStatistics> MonitoringStatistics { get; }
   }
 
   [RdExt]
@@ -35,6 +36,7 @@ namespace JetBrains.DPA.Protocol.Core
     public RdList<FileSystemPath> LogFiles { get; }
     public RdList<FilesByMask> LogFilesByMask { get; }
     public RdSignal<string> BackendException { get; }
+    public RdProperty<MonitoringProtocolStatistics> MonitoringStatistics { get; }
   }
 
   /// <summary>The analysis of one build configuration, as the IDE shows it: its issues by kind, its sessions and its state.</summary>

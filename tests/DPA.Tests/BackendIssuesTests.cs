@@ -92,7 +92,7 @@ namespace DPA.Tests
     public void AnIssueFoundReachesTheProtocolOnceWithItsLargestOccurrence()
     {
       var scope = StartProcessingScope();
-      var matcher = scope.Builder.Build<SuspicionMatcher>();
+      var matcher = OnScheduler(scope, () => scope.Builder.Build<SuspicionMatcher>());
       var session = new SessionInfo(SessionId.Empty, "App", "/bin/App", new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc));
 
       var first = OnScheduler(scope, () => matcher.Match(ClosureSuspicion(4000), session));
@@ -158,7 +158,7 @@ namespace DPA.Tests
         typeof(BackendIssuesTests).GetField(nameof(myFolder), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.SetValue(myTests, folder);
         var scope = myTests.StartProcessingScope();
         ProcessingScope = scope;
-        Matcher = scope.Builder.Build<SuspicionMatcher>();
+        Matcher = OnScheduler(scope, () => scope.Builder.Build<SuspicionMatcher>());
         Scope = myTests.myScope;
         WaitFor(() => Scope.ActualClosureAllocationIssues.Count == 1);
       }

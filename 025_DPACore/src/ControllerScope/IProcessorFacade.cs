@@ -13,7 +13,11 @@ namespace DPA.Core.ControllerScope
   {
     Task<CollectorParameters> SessionStarting(SessionStartingArgs sessionStartingArgs, IDataSession dataSession, ProcessLifetime processLifetime);
 
-    /// <summary>The session that starts: its build configuration and how it was started.</summary>
-    public sealed record SessionStartingArgs(BuildConfigurationInfo BuildConfigurationInfo, bool UnderDebug, bool IsChild, bool IsNative, bool IsAttach);
+    /// <summary>The session that starts: its build configuration, how it was started, and its process (when known).</summary>
+    public sealed record SessionStartingArgs(BuildConfigurationInfo BuildConfigurationInfo, bool UnderDebug, bool IsChild, bool IsNative, bool IsAttach,
+      SessionProcessInfo ProcessInfo = null);
+
+    /// <summary>The process of a session: its id (when known) and its executable.</summary>
+    public sealed record SessionProcessInfo(int? ProcessId, string ExePath);
   }
 }

@@ -12,7 +12,7 @@ public interface IHostController
   /// Gets whether the ETW host is currently running
   /// </summary>
   [NotNull]
-  IReadonlyProperty<bool> IsHostRunning { get; }
+  IViewableProperty<bool> IsHostRunning { get; }
 
   /// <summary>
   /// Starts the ETW host process.

@@ -27,6 +27,9 @@ namespace DPA.Core.Model
     /// <summary>The name with the signature, which tells overloads apart.</summary>
     public string Fqn => NamespaceAndTypeAndName + EtwSignature;
 
+    /// <summary>The type without its namespace, the name and the signature.</summary>
+    public string TypeAndNameAndSignature => NamespaceAndType.Substring(NamespaceAndType.LastIndexOf('.') + 1) + "." + Name + EtwSignature;
+
     public override string ToString() => Fqn;
   }
 
@@ -37,6 +40,11 @@ namespace DPA.Core.Model
   public class Method
   {
     public static readonly IEqualityComparer<Method> ByMethodIdComparer = new IdComparer();
+
+    /// <summary>A method of the module that is not stored: its id is empty.</summary>
+    public Method(Module module, MethodNameParts nameParts) : this(MethodId.Empty, nameParts, null, module)
+    {
+    }
 
     public Method(MethodId id, MethodNameParts nameParts, Method ownerMethod, Module module)
     {
@@ -115,12 +123,20 @@ namespace DPA.Core.Model
     public int IlOffset { get; }
     public bool IsUserCode => SequencePoint != null;
 
+    /// <summary>The method as the user wrote it: the one that declared it, for an async method's state machine.</summary>
+    public Method UserMethod => Method?.AsyncDeclarationMethod ?? Method;
+
     public override string ToString() => $"{Method}+{IlOffset}";
   }
 
   /// <summary>A stack trace, innermost frame first; a frame that could not be resolved is null.</summary>
   public class StackTrace
   {
+    /// <summary>A stack trace that is not stored: its id is empty.</summary>
+    public StackTrace(StackFrame[] stackFrames) : this(StackTraceId.Empty, stackFrames)
+    {
+    }
+
     public StackTrace(StackTraceId id, StackFrame[] stackFrames)
     {
       Id = id;

@@ -31,5 +31,18 @@ namespace DPA.Core.Resources
     public static string Suppress_AttributeMessageId_Connection => Get(nameof(Suppress_AttributeMessageId_Connection));
     public static string Suppress_AttributeMessageId_Count => Get(nameof(Suppress_AttributeMessageId_Count));
     public static string Suppress_AttributeMessageId_Duration => Get(nameof(Suppress_AttributeMessageId_Duration));
+      public static string IssueNode_Details_Above => Get(nameof(IssueNode_Details_Above));
+    public static string IssueNode_Details_AvgExecutionTime => Get(nameof(IssueNode_Details_AvgExecutionTime));
+    public static string IssueNode_Details_ConnectionsCount => Get(nameof(IssueNode_Details_ConnectionsCount));
+    public static string IssueNode_Details_ExecutionsCount => Get(nameof(IssueNode_Details_ExecutionsCount));
+    public static string IssueNode_Details_MaxExecutionTime => Get(nameof(IssueNode_Details_MaxExecutionTime));
+    public static string IssueNode_Details_Process => Get(nameof(IssueNode_Details_Process));
+    public static string IssueNode_Details_TheSqlCommandWasExecuted => Get(nameof(IssueNode_Details_TheSqlCommandWasExecuted));
+    public static string IssueNode_Details_Threshold => Get(nameof(IssueNode_Details_Threshold));
+    public static string IssueNode_Details_TotalExecutionTime => Get(nameof(IssueNode_Details_TotalExecutionTime));
+
+    /// <summary>The name of the kind of issue, and what it means.</summary>
+    public static string IssueTypeFullName(DPA.Core.Model.IssueType type) => Get($"IssueType_{type}_FullName");
+    public static string IssueTypeDescription(DPA.Core.Model.IssueType type) => Get($"IssueType_{type}_Description");
   }
 }

@@ -10,6 +10,9 @@ namespace DPA.Core.Session
   {
     void Fire(ulong timestamp, T @event);
     void AdviseWithTimestamp(Lifetime lifetime, Action<EventWithTimestamp<T>> handler);
+
+    /// <summary>The events alone, without their ticks.</summary>
+    void Advise(Lifetime lifetime, Action<T> handler);
   }
 
   public class SignalWithTimestamp<T> : ISignalWithTimestamp<T>
@@ -19,5 +22,7 @@ namespace DPA.Core.Session
     public void Fire(ulong timestamp, T @event) => mySignal.Fire(new EventWithTimestamp<T>(@event, timestamp));
 
     public void AdviseWithTimestamp(Lifetime lifetime, Action<EventWithTimestamp<T>> handler) => mySignal.Advise(lifetime, handler);
+
+    public void Advise(Lifetime lifetime, Action<T> handler) => mySignal.Advise(lifetime, e => handler(e.Event));
   }
 }

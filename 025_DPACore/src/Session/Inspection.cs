@@ -1,3 +1,5 @@
+using DPA.Core.DataCollector.Dal;
+using DPA.Core.DataCollector.Dal.Sql;
 using DPA.Core.Model;
 using DPA.Core.Model.Session;
 using JetBrains.Common.Util.DataPipes;
@@ -41,5 +43,14 @@ namespace DPA.Core.Session
 
     /// <summary>All events of the session were handed on.</summary>
     ISimpleSignal StreamingFinished { get; }
+
+    /// <summary>A database command starts, with the call stack it starts on.</summary>
+    ISignalWithTimestamp<EventWithCallstack<CommandExecuting>> OnCommandExecuting { get; }
+    ISignalWithTimestamp<CommandExecuted> OnCommandExecuted { get; }
+    /// <summary>A command's reader is done, with the number of records read.</summary>
+    ISignalWithTimestamp<CommandDataReaderDisposing> OnCommandDataReaderDisposing { get; }
+    /// <summary>A database connection is opened, with the call stack it is opened on.</summary>
+    ISignalWithTimestamp<EventWithCallstack<ConnectionOpened>> OnConnectionOpened { get; }
+    ISignalWithTimestamp<ConnectionClosed> OnConnectionClosed { get; }
   }
 }

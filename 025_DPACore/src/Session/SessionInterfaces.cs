@@ -1,6 +1,14 @@
 using System;
 using DPA.Core.DataCollector;
 using DPA.Core.DataCollector.Dal;
+using DPA.Core.DataCollector.Dal.Asp;
+using DPA.Core.DataCollector.Dal.Clr;
+using DPA.Core.DataCollector.Dal.Debugger;
+using DPA.Core.DataCollector.Dal.EventCounters;
+using DPA.Core.DataCollector.Dal.Metrics;
+using DPA.Core.DataCollector.Dal.Sampling;
+using DPA.Core.DataCollector.Dal.Sql;
+using DPA.Core.DataCollector.Dal.Win32k;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
@@ -26,6 +34,9 @@ namespace DPA.Core.Session
 
     /// <summary>Keeps the file from being deleted while the lifetime lasts.</summary>
     void LockSession(Lifetime lifetime);
+
+    /// <summary>The file is kept when the session ends, instead of being deleted with it.</summary>
+    void TakeSnapshotFileOwnership();
   }
 
   /// <summary>What the collector reports about a session besides its events.</summary>
@@ -44,5 +55,29 @@ namespace DPA.Core.Session
 
     /// <summary>All events of the session were read.</summary>
     ISignal<JetBrains.Core.Unit> EventsFinished { get; }
+
+    ISignalWithTimestamp<EventWithCallstack<AllocationTick>> OnAllocationTickWithCallstack { get; }
+    ISignalWithTimestamp<GcStart> OnGcStart { get; }
+    ISignalWithTimestamp<GcStop> OnGcStop { get; }
+    ISignalWithTimestamp<GcHeapStat> OnGcHeapStat { get; }
+    ISignalWithTimestamp<SumEventCounter> OnSumEventCounter { get; }
+    ISignalWithTimestamp<MeanEventCounter> OnMeanEventCounter { get; }
+    ISignalWithTimestamp<CounterRateValuePublished> OnCounterRateValuePublished { get; }
+    ISignalWithTimestamp<GaugeValuePublished> OnGaugeValuePublished { get; }
+    ISignalWithTimestamp<HistogramValuePublished> OnHistogramValuePublished { get; }
+    ISignalWithTimestamp<UpDownCounterRateValuePublished> OnUpDownCounterRateValuePublished { get; }
+    ISignalWithTimestamp<EventWithCallstack<ConnectionOpened>> OnConnectionOpenedWithCallstack { get; }
+    ISignalWithTimestamp<ConnectionClosed> OnConnectionClosed { get; }
+    ISignalWithTimestamp<EventWithCallstack<CommandExecuting>> OnCommandExecutingWithCallstack { get; }
+    ISignalWithTimestamp<CommandExecuted> OnCommandExecuted { get; }
+    ISignalWithTimestamp<CommandDataReaderDisposing> OnCommandDataReaderDisposing { get; }
+    ISignalWithTimestamp<AspBeforeEvent> OnAspBeforeEvent { get; }
+    ISignalWithTimestamp<AfterControllerActionMethod> OnAfterControllerActionMethod { get; }
+    ISignalWithTimestamp<AfterHandlerMethod> OnAfterHandlerMethod { get; }
+    ISignalWithTimestamp<AfterViewComponent> OnAfterViewComponent { get; }
+    ISignalWithTimestamp<DebuggerBreak> OnDebuggerBreak { get; }
+    ISignalWithTimestamp<DebuggerContinue> OnDebuggerContinue { get; }
+    ISignalWithTimestamp<MessageCheckDelay> OnMessageCheckDelay { get; }
+    ISignalWithTimestamp<SortedSample> OnSortedSampling { get; }
   }
 }

@@ -29,7 +29,7 @@ namespace DPA.Core.Util
       return $"{recordsCount:N0} {recordString}";
     }
 
-    public static string Commands(long commandCount, bool withUnits = true)
+    public static string Commands(this long commandCount, bool withUnits = true)
     {
       if (!withUnits)
         return commandCount.ToString("N0");
@@ -38,7 +38,7 @@ namespace DPA.Core.Util
       return $"{commandCount:N0} {commandString}";
     }
     
-    public static string Times(long times, bool withUnits = true)
+    public static string Times(this long times, bool withUnits = true)
     {
       if (!withUnits)
         return times.ToString("N0");

@@ -74,7 +74,7 @@ namespace DPA.Monitoring.Services
       if (sessionStartingArgs.IsChild)
       {
         ourLogger.Verbose($"Don't monitor childs sessionId: {sessionId}");
-        dataSession.SessionStatistics.MonitoringProcessFiltered(MonitoringFilterReason.Child);
+        dataSession.SessionStatistics.MonitoringProcessFiltered(MonitoringFilterReason.ChildProcess);
         return new CollectorParameters();
       }
 
@@ -84,7 +84,7 @@ namespace DPA.Monitoring.Services
         ourLogger.Verbose($"Monitoring disabled sessionId: {sessionId}");
         // The filter reason tells apart a debugged session rejected by mode from monitoring being
         // switched off.
-        dataSession.SessionStatistics.MonitoringProcessFiltered(sessionStartingArgs.UnderDebug ? MonitoringFilterReason.ExternalSessionUnderDebugger : MonitoringFilterReason.Disabled);
+        dataSession.SessionStatistics.MonitoringProcessFiltered(sessionStartingArgs.UnderDebug ? MonitoringFilterReason.NoDebugMonitoring : MonitoringFilterReason.NoRunMonitoring);
         return new CollectorParameters();
       }
 

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using DPA.Core.Model;
 using DPA.Core.Presentation.Impl.Highlightings;
 using DPA.Core.Processing.Impl;
+using CodebaseFilterService = DPA.Core.Processing.Impl.CodebaseFilterService;
 using DPA.Monitoring.Protocol;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
@@ -63,7 +64,7 @@ namespace DPA.Monitoring.Services
             // CollectAttributes dereferences this set without a null check, so the first prefetch
             // result must arrive before enumerating. If the prefetch never succeeds, this waits
             // until a value is set or the lifetime ends.
-            if (!myMemberNamesWithIgnoreAttribute.HasValue())
+            if (!myMemberNamesWithIgnoreAttribute.Maybe.HasValue)
                 await myMemberNamesWithIgnoreAttribute.NextNotNullValueAsync(myLifetime);
 
             var enumerator = attributes.WithCancellation(myLifetime).GetAsyncEnumerator();
@@ -161,7 +162,7 @@ namespace DPA.Monitoring.Services
                     // register the name so stack frames of this method are no longer skipped. Both
                     // happen before the signal fires, so listeners that re-check see the new
                     // state.
-                    myAttributesCache.Remove(methodNameParts.Fqn, out _);
+                    myAttributesCache.Remove(methodNameParts.Fqn, out var _);
                     myMemberNamesWithIgnoreAttribute.Value?.Add(methodNameParts.NamespaceAndTypeAndName);
 
                     IssueSuppressed.Fire(new ISuppressService.SuppressArgs(method, type, messageId));

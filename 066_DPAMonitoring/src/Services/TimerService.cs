@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using JetBrains.DataFlow;
+using JetBrains.Collections.Viewable;
 using JetBrains.Common.Util;
 using JetBrains.Lifetimes;
 using JetBrains.Util.Logging;

@@ -11,8 +11,6 @@ using JetBrains.Annotations;
 using JetBrains.Application;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
-using JetBrains.DPA.Ide.Core.Utlis;
-using JetBrains.DPA.Monitoring.Avalonia;
 using JetBrains.DPA.Protocol.Backend.Assembler;
 using JetBrains.DPA.Protocol.Core;
 using JetBrains.Lifetimes;
@@ -73,14 +71,14 @@ namespace JetBrains.DPA.Protocol.Backend.ShellScope
                                    Lifetime anyLifetime,
                                    DpaProtocolSolution dpaProtocolSolution)
       {
-        ControllerScope? controllerScope = await scheduler.CreateScopeAsync(
+        global::DPA.Core.Assembler.ControllerScope? controllerScope = await scheduler.CreateScopeAsync(
           "ControllerScope",
           anyLifetime,
           ourLogger,
           scopeLifetime =>
           {
             var configurator = new BackendControllerScopeConfigurator(dpaProtocolSolution);
-            var result = Task.FromResult(new ControllerScope(scopeLifetime, scheduler, configurator, backendShellScope.Builder));
+            var result = Task.FromResult(new global::DPA.Core.Assembler.ControllerScope(scopeLifetime, scheduler, configurator, backendShellScope.Builder));
             return result;
           });
 

@@ -2,7 +2,6 @@ using System;
 using DPA.Core.Util;
 using JetBrains.Annotations;
 using JetBrains.Application.Logging.Scenarios;
-using JetBrains.Application.StdApplicationDescriptors;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.DPA.Protocol.Core;

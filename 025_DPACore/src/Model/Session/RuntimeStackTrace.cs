@@ -23,6 +23,7 @@ namespace DPA.Core.Model.Session
 
     public MetadataModule MetadataModule { get; }
     public Method Method { get; set; }
+    public MethodNameParts MethodNameParts => Method.NameParts;
   }
 
   /// <summary>A frame of a stack seen in a session: its method, where in it, and whether that is user code.</summary>
@@ -40,6 +41,9 @@ namespace DPA.Core.Model.Session
     public int IlOffset { get; }
     public SequencePoint SequencePoint { get; }
     public bool IsUserCode { get; }
+
+    /// <summary>The session's index of the frame's method.</summary>
+    public int ManagedMethodIndex { get; init; }
   }
 
   /// <summary>A stack seen in a session, innermost frame first.</summary>

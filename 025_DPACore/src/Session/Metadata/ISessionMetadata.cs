@@ -3,7 +3,7 @@ using DPA.Core.Model;
 using DPA.Core.Storage.Dal;
 using DPA.Core.Model.Id;
 using StackTrace = DPA.Core.Storage.Dal.StackTrace;
-using StackFrame = DPA.Core.Storage.Dal.StackFrame;
+using StackFrame = DPA.Core.Model.StackFrame;
 using SequencePoint = DPA.Core.Model.SequencePoint;
 using Method = DPA.Core.Model.Method;
 

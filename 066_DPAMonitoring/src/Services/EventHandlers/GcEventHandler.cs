@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DPA.Core.Configuration;
 using DPA.Core.DataCollector.Dal;
 using DPA.Core.DataCollector.Dal.Clr;
-using DPA.Core.Helpers;
 using DPA.Core.Session;
 using DPA.Core.Settings;
 using DPA.Monitoring.Services.EventHandlers.GcPressure;
@@ -15,7 +13,6 @@ using JetBrains.Common.Util.Analysis;
 using JetBrains.Common.Util.Metadata;
 using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
-using JetBrains.RdBackend.Models.DpaModel;
 using Pressure = JetBrains.Common.Util.Analysis.Pressure;
 
 namespace DPA.Monitoring.Services.EventHandlers

@@ -26,6 +26,18 @@ namespace DPA.Monitoring.Services.EventHandlers
     private IMonitoringSessionStatistics myMonitoringSessionStatistics;
     private readonly long myInitialThreshold;
 
+        public SqlConnectionCountIssuesHandler(IMonitoringSessionDataContainer sessionDataContainer, ISuppressService suppressService,
+            global::DPA.Core.Session.Metadata.ICallTree callTree, global::DPA.Core.Session.Metadata.ISessionMetadata sessionMetadata,
+            IAsyncResolver asyncResolver, global::DPA.Core.Settings.IMonitoringSharedSettings settings, ILicenseService licenseService,
+            global::DPA.Core.ControllerScope.IProcessorFacade.SessionStartingArgs sessionStartingArgs,
+            ICodebaseAccessService codebaseAccessService, IMonitoringSessionStatistics sessionStatistics, JetBrains.Lifetimes.Lifetime lifetime)
+            : base(sessionDataContainer, suppressService, callTree, sessionMetadata, asyncResolver, settings.FilterState,
+                settings.SqlConnectionCountInspectionThreshold, licenseService.IsLicensed, sessionStartingArgs, codebaseAccessService, IssueType.SqlConnectionCount, lifetime)
+        {
+            myMonitoringSessionStatistics = sessionStatistics;
+            myInitialThreshold = settings.SqlConnectionCountInspectionThreshold.Value;
+        }
+
     /// <summary>
     /// Suppression matches on the connection string plus parameters parsed from the message id.
     /// </summary>
@@ -47,9 +59,9 @@ namespace DPA.Monitoring.Services.EventHandlers
       var payload = new IssuePayload(
         kind: MonitoringDataKind.SqlConnectionCount,
         true,
-        key: key.ConnectionString,
-        metric: issueStatisticsProperty.Value.MaxConnectionCount,
-        detailsConsumer: () =>
+        configurationText: key.ConnectionString,
+        counterMetric: issueStatisticsProperty.Value.MaxConnectionCount,
+        ideDetailsFactory: () =>
         {
           var stackFrames = new StringBuilder()
             .AppendIssueStackFrames(stacktrace.StackFrames.WhereNotNull(), null, false, true)
@@ -62,14 +74,14 @@ namespace DPA.Monitoring.Services.EventHandlers
             IssueType.SqlConnectionCount.ToMonitoringDataKind().HelpKeyword().ToString(),
             detailsInfo.CustomInfo,
             detailsInfo.Highlightings,
-            typeName: (method.AsyncDeclarationMethod ?? method).NameParts.Fqn,
+            tabId: (method.AsyncDeclarationMethod ?? method).NameParts.Fqn,
             key.ConnectionString,
             string.Empty,
             stackFrames, 
             new IssueStatisticsArgs(myMonitoringSessionStatistics.Id.ActivityId, 2048));
         },
-        method: method,
-        stacktrace: stacktrace);
+        methodDetails: method,
+        stackTrace: stacktrace);
         
       var presentationIssue = mySessionDataContainer.StartExpandableIssue(
         MonitoringDataKind.SqlConnectionCount,

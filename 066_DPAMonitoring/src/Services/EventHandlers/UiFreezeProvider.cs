@@ -59,7 +59,7 @@ public class UiFreezeProvider
             new IssuePayload(
               MonitoringDataKind.UiFreeze,
               false,
-              functionDuration: TimeSpan.FromMilliseconds(delayTimeMsWithoutBreakTime)));
+              durationMetric: TimeSpan.FromMilliseconds(delayTimeMsWithoutBreakTime)));
           return;
         }
 
@@ -76,7 +76,7 @@ public class UiFreezeProvider
           new IssuePayload(
             MonitoringDataKind.UiFreeze,
             false,
-            functionDuration: TimeSpan.FromMilliseconds(delayTimeMsWithoutBreakTime)));
+            durationMetric: TimeSpan.FromMilliseconds(delayTimeMsWithoutBreakTime)));
         // A weaker freeze was evicted to make room, so its shown issue is withdrawn.
         if (existing.HasValue)
           sessionDataContainer.RemoveIssue(existing.Value.Issue);

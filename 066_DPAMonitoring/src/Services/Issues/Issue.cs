@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DPA.Monitoring.Core.Utils;
 using JetBrains.Annotations;
 using JetBrains.Application;
 using JetBrains.Collections;
 using JetBrains.Collections.Viewable;
 using JetBrains.Common.Util.DataPipes;
-using JetBrains.DPA.Proto.Agent.Sdk;
-using JetBrains.DPA.Proto.Agent.Sdk.Common;
-using JetBrains.DPA.Proto.Common;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
-using JetBrains.Util.Reflection;
 
 namespace DPA.Monitoring.Services.Issues {
   /// <summary>

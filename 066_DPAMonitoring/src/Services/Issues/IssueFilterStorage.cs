@@ -5,12 +5,9 @@ using JetBrains.Application.PersistentMap;
 using DPA.Core.Storage;
 using DPA.Core.Model.Id;
 using JetBrains.Application.Settings;
-using JetBrains.DPA.Proto.Agent.Sdk;
-using JetBrains.DPA.Proto.Agent.Sdk.Common;
 using Newtonsoft.Json;
 using JetBrains.Serialization;
 using JetBrains.Lifetimes;
-using JetBrains.DPA.Core;
 using JetBrains.Rd.Base;
 using JetBrains.Util.PersistentMap;
 

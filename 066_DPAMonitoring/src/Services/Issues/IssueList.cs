@@ -1,10 +1,7 @@
-using JetBrains.DPA.Proto.Agent.Sdk;
-using JetBrains.DPA.Proto.Agent.Sdk.Common;
 using JetBrains.Lifetimes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DPA.Monitoring.Core.Utils;
 using JetBrains.Collections.Viewable;
 using JetBrains.Common.Util.DataPipes;
 
@@ -33,7 +30,7 @@ namespace DPA.Monitoring.Services.Issues {
     /// <summary>
     /// Lists kinds whose "hidden" setting is unset or false.
     /// </summary>
-    public IEnumerable<MonitoringDataKind> VisibleIssueKinds => myVisibleIssueKinds.Where(x => !x.Value.HasValue() || !x.Value.Value).Select(x => x.Key);
+    public IEnumerable<MonitoringDataKind> VisibleIssueKinds => myVisibleIssueKinds.Where(x => !x.Value.Maybe.HasValue || !x.Value.Value).Select(x => x.Key);
 
     private int myMutedIssueCount;
 
@@ -170,7 +167,7 @@ namespace DPA.Monitoring.Services.Issues {
     /// muting, and issues not ready for matching are always shown.
     /// </summary>
     private bool GetIssueVisibility(IIssue issue) {
-      if ((myVisibleIssueKinds[issue.Kind].HasValue() && myVisibleIssueKinds[issue.Kind].Value)) {
+      if ((myVisibleIssueKinds[issue.Kind].Maybe.HasValue && myVisibleIssueKinds[issue.Kind].Value)) {
         return false;
       }
 

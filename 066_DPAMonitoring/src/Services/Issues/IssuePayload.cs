@@ -85,7 +85,7 @@ public class IssuePayload
     // If neither metric is given, the provider keeps its initial empty value.
     if (counterMetric is not null || durationMetric is not null)
     {
-      myMetricDataController.Value = myMetricData = new MetricData(counterMetric, durationMetric);
+      myMetricData = myMetricDataController.Value = new MetricData(counterMetric, durationMetric);
     }
 
     // Stricter than ReadyForMatching: it needs both the name and the source and ignores
@@ -113,7 +113,7 @@ public class IssuePayload
   public void WithCounterMetric(long count)
   {
     // Replaces any stored duration. The last count wins.
-    myMetricDataController.Value = myMetricData = new MetricData(Count: count, null);
+    myMetricData = myMetricDataController.Value = new MetricData(Count: count, null);
   }
 
   public void WithDurationMetric(TimeSpan value)
@@ -122,7 +122,7 @@ public class IssuePayload
     // dropped, because the new value carries only the timespan.
     if (myMetricData is null || myMetricData.Value.Timespan is null || value > myMetricData.Value.Timespan)
     {
-      myMetricDataController.Value = myMetricData = new MetricData(null, Timespan: value);
+      myMetricData = myMetricDataController.Value = new MetricData(null, Timespan: value);
     }
   }
 }

@@ -7,6 +7,13 @@ namespace JetBrains.DataFlow
 {
   public static class PropertyChangeEx
   {
+    /// <summary>Calls the handler for each change whose new value is not null.</summary>
+    public static void Advise_NewNotNull<T>(this ISource<PropertyChangedEventArgs<T>> change, Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler) =>
+      change.Advise(lifetime, args =>
+      {
+        if (args.HasNew && args.New != null) handler(args);
+      });
+
     /// <summary>Calls the handler for each change that carries a new value.</summary>
     public static void Advise_HasNew<T>(this ISource<PropertyChangedEventArgs<T>> change, Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler) =>
       change.Advise(lifetime, args =>

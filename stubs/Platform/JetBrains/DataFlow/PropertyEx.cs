@@ -6,6 +6,10 @@ namespace JetBrains.DataFlow
 {
   public static class PropertyEx
   {
+    /// <summary>Handles the values (the current one first) until the handler returns true.</summary>
+    public static void AdviseUntil<T>(this JetBrains.Collections.Viewable.IReadonlyProperty<T> property, Lifetime lifetime, Func<T, bool> handler) =>
+      JetBrains.Collections.Viewable.ReactiveEx.AdviseUntil(property, lifetime, handler);
+
     /// <summary>A property that follows the source through the function while the lifetime lasts.</summary>
     public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime, string id, Func<TSource, TResult> func)
     {

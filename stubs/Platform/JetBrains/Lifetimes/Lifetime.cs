@@ -74,6 +74,7 @@ namespace JetBrains.Lifetimes
     public bool TryOnTermination(Action action) => Definition.TryAdd(action);
     public bool TryOnTermination(IDisposable disposable) => Definition.TryAdd(disposable);
     public void AddAction(Action action) => OnTermination(action);
+    public void AddDispose(IDisposable disposable) => OnTermination(disposable);
 
     public void Bracket(Action opening, Action closing)
     {

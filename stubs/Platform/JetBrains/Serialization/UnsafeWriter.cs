@@ -76,6 +76,7 @@ namespace JetBrains.Serialization
     }
 
     public void WriteNullable(string value) => Write(value);
+    public void WriteString(string value) => Write(value);
 
     public void Write(byte[] value)
     {

@@ -61,6 +61,16 @@ namespace JetBrains.Util
     public static TValue TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
       dictionary.TryGetValue(key, out var value) ? value : default;
 
+    /// <summary>The items as a set.</summary>
+    public static ISet<T> AsSet<T>(this IEnumerable<T> source) => source as ISet<T> ?? new HashSet<T>(source);
+
+    public static bool Remove<TKey, TValue>(this System.Collections.Concurrent.ConcurrentDictionary<TKey, TValue> dictionary, TKey key, out TValue value) =>
+      dictionary.TryRemove(key, out value);
+
+    /// <summary>The key's value, or the given default when the dictionary has none.</summary>
+    public static TValue TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
+      dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
     /// <summary>The items' texts joined with the separator.</summary>
     public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
 

@@ -128,6 +128,18 @@ namespace DPA.Monitoring.Services.EventHandlers.Sql
         private IMonitoringSessionStatistics mySessionStatistics;
         private readonly long myInitialThreshold;
 
+        public SqlCommandCountIssuesHandler(IMonitoringSessionDataContainer sessionDataContainer, ISuppressService suppressService,
+            global::DPA.Core.Session.Metadata.ICallTree callTree, global::DPA.Core.Session.Metadata.ISessionMetadata sessionMetadata,
+            IAsyncResolver asyncResolver, global::DPA.Core.Settings.IMonitoringSharedSettings settings, ILicenseService licenseService,
+            global::DPA.Core.ControllerScope.IProcessorFacade.SessionStartingArgs sessionStartingArgs,
+            ICodebaseAccessService codebaseAccessService, IMonitoringSessionStatistics sessionStatistics, JetBrains.Lifetimes.Lifetime lifetime)
+            : base(sessionDataContainer, suppressService, callTree, sessionMetadata, asyncResolver, settings.FilterState,
+                settings.SqlCommandCountInspectionThreshold, licenseService.IsLicensed, sessionStartingArgs, codebaseAccessService, IssueType.SqlCommandCount, lifetime)
+        {
+            mySessionStatistics = sessionStatistics;
+            myInitialThreshold = settings.SqlCommandCountInspectionThreshold.Value;
+        }
+
         protected override SuppressState<long> GetSuppressState(SqlCommandCountEventHandler.IssueKey issueKey, string messageId)
             => SuppressionUtils.GetSqlCountSuppressState(
                 issueKey.CommandText,
@@ -139,11 +151,11 @@ namespace DPA.Monitoring.Services.EventHandlers.Sql
         {
             var issuePayload = new IssuePayload(
                 MonitoringDataKind.SqlCommandCount,
-                isExpandable: true,
+                canBeAggregated: true,
                 stackTrace: stacktrace,
-                headerId: key.CommandText,
-                counter:  issueStatisticsProperty.Value.Count,
-                tryToOpenDetailsPopup: () =>
+                resolvedSource: key.CommandText,
+                counterMetric:  issueStatisticsProperty.Value.Count,
+                ideDetailsFactory: () =>
                 {
                     var selectedFrames = new StringBuilder()
                         .AppendIssueStackFrames(stacktrace.StackFrames.WhereNotNull(), null, false, true)
@@ -155,9 +167,9 @@ namespace DPA.Monitoring.Services.EventHandlers.Sql
                     // match the method the user wrote.
                     return new OpenDetailsArgs(
                         tabTitle: (method.AsyncDeclarationMethod ?? method).NameParts.Name,
-                        issueName: IssueType.SQLBadSmell.PresentFullName(),
-                        issueDescription: IssueType.SQLBadSmell.PresentDescription(),
-                        issueKind: IssueType.SQLBadSmell.ToMonitoringDataKind().HelpKeyword().ToString(),
+                        issueName: IssueType.SqlCommandCount.PresentFullName(),
+                        issueDescription: IssueType.SqlCommandCount.PresentDescription(),
+                        issueKind: IssueType.SqlCommandCount.ToMonitoringDataKind().HelpKeyword().ToString(),
                         customInfo: detailsInfo.CustomInfo,
                         highlightings: detailsInfo.Highlightings,
                         tabId: (method.AsyncDeclarationMethod ?? method).NameParts.Fqn,
@@ -167,7 +179,7 @@ namespace DPA.Monitoring.Services.EventHandlers.Sql
                         issueStatisticsArgs: new IssueStatisticsArgs(mySessionStatistics.Id.ActivityId, 512)
                     );
                 },
-                method: method);
+                methodDetails: method);
 
             // The issue opens at the group's first execution time.
             var presentationIssue = mySessionDataContainer.StartExpandableIssue(MonitoringDataKind.SqlCommandCount, issueStatisticsProperty.Value.Start, issuePayload);

@@ -4,7 +4,6 @@ using DPA.Core.Model;
 using DPA.Core.Model.Session;
 using DPA.Core.Settings;
 using DPA.Monitoring.Services.Issues;
-using DPA.Monitoring.Utils;
 using JetBrains.Annotations;
 using JetBrains.Collections.Viewable;
 using JetBrains.Diagnostics;

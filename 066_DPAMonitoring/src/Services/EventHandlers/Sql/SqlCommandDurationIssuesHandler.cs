@@ -30,6 +30,18 @@ namespace DPA.Monitoring.Services.EventHandlers.Sql
     private IMonitoringSessionStatistics myMonitoringStatistics;
     private readonly TimeSpan myInitialThreshold;
 
+        public SqlCommandDurationIssuesHandler(IMonitoringSessionDataContainer sessionDataContainer, ISuppressService suppressService,
+            global::DPA.Core.Session.Metadata.ICallTree callTree, global::DPA.Core.Session.Metadata.ISessionMetadata sessionMetadata,
+            IAsyncResolver asyncResolver, global::DPA.Core.Settings.IMonitoringSharedSettings settings, ILicenseService licenseService,
+            global::DPA.Core.ControllerScope.IProcessorFacade.SessionStartingArgs sessionStartingArgs,
+            ICodebaseAccessService codebaseAccessService, IMonitoringSessionStatistics sessionStatistics, JetBrains.Lifetimes.Lifetime lifetime)
+            : base(sessionDataContainer, suppressService, callTree, sessionMetadata, asyncResolver, settings.FilterState,
+                settings.SqlCommandDurationInspectionThreshold, licenseService.IsLicensed, sessionStartingArgs, codebaseAccessService, IssueType.SqlCommandDuration, lifetime)
+        {
+            myMonitoringStatistics = sessionStatistics;
+            myInitialThreshold = settings.SqlCommandDurationInspectionThreshold.Value;
+        }
+
     protected override SuppressState<TimeSpan> GetSuppressState(IssueKey issueKey, string? messageId)
     {
       return SuppressionUtils.GetSqlCommandDurationSuppressState(

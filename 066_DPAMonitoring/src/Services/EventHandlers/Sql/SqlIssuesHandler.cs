@@ -7,6 +7,7 @@ using DPA.Core.Model;
 using DPA.Core.Model.Session;
 using DPA.Core.Presentation.Impl.Highlightings;
 using DPA.Core.Processing.Impl;
+using CodebaseFilterService = DPA.Core.Processing.Impl.CodebaseFilterService;
 using DPA.Core.Session.Metadata;
 using DPA.Monitoring.Services.Issues;
 using JetBrains.Annotations;

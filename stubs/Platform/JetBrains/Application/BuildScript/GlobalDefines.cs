@@ -10,5 +10,7 @@ namespace JetBrains.Application.BuildScript
       (Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "0.0").Replace(" ", "");
 
     public static string SemanticVersion => FullMarketingVersionStringWithoutSpaces;
+
+    public static JetMarketingVersion FullMarketingVersion => new JetMarketingVersion(FullMarketingVersionStringWithoutSpaces);
   }
 }

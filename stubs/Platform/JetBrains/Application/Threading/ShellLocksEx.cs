@@ -6,6 +6,13 @@ namespace JetBrains.Application.Threading
 {
   public static class ShellLocksEx
   {
+    /// <summary>Runs the action now on the main thread, else queues it there.</summary>
+    public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
+
+    /// <summary>Runs the action on the main thread, outside the reentrancy guard, while the lifetime is alive.</summary>
+    public static System.Threading.Tasks.Task StartMainUnguarded(this IShellLocks locks, Lifetime lifetime, Action action) =>
+      locks.Tasks.StartNew(lifetime, JetBrains.Application.Threading.Tasks.Scheduling.MainGuard, action);
+
     public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
 
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();

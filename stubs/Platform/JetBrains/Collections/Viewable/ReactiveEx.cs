@@ -171,5 +171,65 @@ namespace JetBrains.Collections.Viewable
     {
       set.Advise(lifetime, e => handler(e.Kind, e.Value));
     }
+
+    /// <summary>Keeps the target at the source's value, now and on each change, while the lifetime lasts.</summary>
+    public static void FlowInto<T>(this IReadonlyProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
+      source.Advise(lifetime, value => target.Value = value);
+
+    /// <summary>Keeps the target at the converted value of the source, now and on each change, while the lifetime lasts.</summary>
+    public static void FlowInto<T, TTarget>(this IReadonlyProperty<T> source, Lifetime lifetime, IViewableProperty<TTarget> target, Func<T, TTarget> convert) =>
+      source.Advise(lifetime, value => target.Value = convert(value));
+
+    /// <summary>A read-only view of the property through the function: its value is the function of the source's, and it changes when the source does.</summary>
+    public static IReadonlyProperty<TResult> Select<T, TResult>(this IReadonlyProperty<T> source, Func<T, TResult> select) => new SelectedProperty<T, TResult>(source, select);
+
+    private sealed class SelectedProperty<T, TResult> : IReadonlyProperty<TResult>
+    {
+      private readonly IReadonlyProperty<T> mySource;
+      private readonly Func<T, TResult> mySelect;
+
+      public SelectedProperty(IReadonlyProperty<T> source, Func<T, TResult> select)
+      {
+        mySource = source;
+        mySelect = select;
+        Change = new SelectedSource(source.Change, select);
+      }
+
+      public TResult Value => mySelect(mySource.Value);
+      public bool HasValue => mySource.HasValue;
+      public ISource<TResult> Change { get; }
+      public void Advise(Lifetime lifetime, Action<TResult> handler) => mySource.Advise(lifetime, value => handler(mySelect(value)));
+
+      private sealed class SelectedSource : ISource<TResult>
+      {
+        private readonly ISource<T> mySource;
+        private readonly Func<T, TResult> mySelect;
+        public SelectedSource(ISource<T> source, Func<T, TResult> select) { mySource = source; mySelect = select; }
+        public void Advise(Lifetime lifetime, Action<TResult> handler) => mySource.Advise(lifetime, value => handler(mySelect(value)));
+      }
+    }
+
+    /// <summary>The first value (the current one included) that is not null; cancelled when the lifetime ends first.</summary>
+    public static System.Threading.Tasks.Task<T> NextNotNullValueAsync<T>(this ISource<T> source, Lifetime lifetime) where T : class =>
+      source.NextValueAsync(lifetime, value => value != null);
+
+    /// <summary>The first time (now included) the value is true; cancelled when the lifetime ends first.</summary>
+    public static System.Threading.Tasks.Task<bool> NextTrueValueAsync(this ISource<bool> source, Lifetime lifetime) =>
+      source.NextValueAsync(lifetime, value => value);
+
+    /// <summary>A property that holds the function of both properties' values once both have one, while the lifetime lasts.</summary>
+    public static IReadonlyProperty<TResult> Compose<T1, T2, TResult>(this IReadonlyProperty<T1> first, Lifetime lifetime,
+      IReadonlyProperty<T2> second, Func<T1, T2, TResult> compose)
+    {
+      var result = new ViewableProperty<TResult>();
+      void Update()
+      {
+        if (first.HasValue && second.HasValue) result.Value = compose(first.Value, second.Value);
+      }
+      first.Change.Advise(lifetime, _ => Update());
+      second.Change.Advise(lifetime, _ => Update());
+      Update();
+      return result;
+    }
   }
 }

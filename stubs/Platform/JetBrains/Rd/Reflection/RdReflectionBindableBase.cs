@@ -48,7 +48,7 @@ namespace JetBrains.Rd.Reflection
       type.IsGenericType && ourEntityTypes.ContainsKey(type.GetGenericTypeDefinition())
       || typeof(RdReflectionBindableBase).IsAssignableFrom(type) && !type.IsAbstract;
 
-    private static object CreateMember(Type type)
+    internal static object CreateMember(Type type)
     {
       if (!type.IsGenericType) return Activator.CreateInstance(type);
       var delegates = type.GetGenericArguments().SelectMany(argument => new[] { ReflectionSerializers.GetReader(argument), ReflectionSerializers.GetWriter(argument) }).ToArray();

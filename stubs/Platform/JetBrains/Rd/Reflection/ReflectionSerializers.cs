@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ReflectionSerializers: the read and write delegates of any
 // value type of a reflection-based model, made from the type itself. Primitives, strings, enums,
-// nullables, arrays, lists, dictionaries and paths are written as such; a nested model as its id (the other side makes
+// nullables, arrays, lists, dictionaries and paths are written as such; a nested model as its id and its plain fields (the other side makes
 // its own instance under that id); any other class or struct as its fields, one after another in
 // declaration order, a class with a leading flag for null. A value declared by an abstract type,
 // an interface or a class that is not sealed carries the name of its own type before it.
@@ -122,15 +122,26 @@ namespace JetBrains.Rd.Reflection
       if (type.IsGenericType && ListTypes.Contains(type.GetGenericTypeDefinition()))
         return BuildList(type.GetGenericArguments()[0]);
       if (typeof(IRdBindable).IsAssignableFrom(type))
+      {
+        // A reflection model's own plain fields (those given to its constructor) follow its id.
+        var plain = typeof(RdReflectionBindableBase).IsAssignableFrom(type) ? PlainModelFields(type) : Array.Empty<FieldInfo>();
+        var plainSerializers = plain.Select(field => Get(field.FieldType)).ToArray();
         return ((c, r) =>
           {
             var id = RdId.Read(r);
             if (id.IsNil) return null;
             var model = (IRdBindable)Activator.CreateInstance(type);
+            for (var i = 0; i < plain.Length; i++) plain[i].SetValue(model, plainSerializers[i].Read(c, r));
             model.Identify(c.Identities, id);
             return model;
           },
-          (c, w, v) => (((IRdBindable)v)?.RdId ?? RdId.Nil).Write(w));
+          (c, w, v) =>
+          {
+            (((IRdBindable)v)?.RdId ?? RdId.Nil).Write(w);
+            if (v == null) return;
+            for (var i = 0; i < plain.Length; i++) plainSerializers[i].Write(c, w, plain[i].GetValue(v));
+          });
+      }
       if (type.IsInterface || type.IsAbstract || type.IsClass && !type.IsSealed && type != typeof(object) || type == typeof(object))
         return (ReadPolymorphic, WritePolymorphic);
       return BuildFields(type);
@@ -241,6 +252,12 @@ namespace JetBrains.Rd.Reflection
           for (var i = 0; i < fields.Length; i++) serializers[i].Write(c, w, fields[i].GetValue(v));
         });
     }
+
+    private static FieldInfo[] PlainModelFields(Type type) =>
+      Enumerable.Reverse(Ancestors(type).TakeWhile(t => t != typeof(RdReflectionBindableBase))).SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+          .Where(field => !typeof(IRdBindable).IsAssignableFrom(field.FieldType))
+          .OrderBy(field => field.MetadataToken))
+        .ToArray();
 
     private static FieldInfo[] AllFields(Type type)
     {

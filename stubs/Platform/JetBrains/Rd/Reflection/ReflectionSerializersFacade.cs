@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's ReflectionSerializersFacade: the serializers of a protocol,
 // and the binding of a reflection model: each of its get-only members that is a protocol entity
-// (a call, a signal) is made with polymorphic serializers, set, and bound under its name.
+// (a call, a signal) is made with the serializers ReflectionSerializers builds for its value types,
+// set, and bound under its name.
 using System.Linq;
 using System.Reflection;
 using JetBrains.Lifetimes;
@@ -21,7 +22,7 @@ namespace JetBrains.Rd.Reflection
         var value = property.GetValue(model);
         if (value == null)
         {
-          value = System.Activator.CreateInstance(property.PropertyType);
+          value = RdReflectionBindableBase.CreateMember(property.PropertyType);
           var backingField = type.GetField($"<{property.Name}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic);
           if (backingField != null) backingField.SetValue(model, value);
           else property.SetValue(model, value);

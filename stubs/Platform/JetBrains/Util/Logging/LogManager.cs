@@ -37,6 +37,9 @@ namespace JetBrains.Util.Logging
     public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener, LoggingLevel level) =>
       Logger.AttachRootListener(lifetime, listener, level);
 
+    /// <summary>A listener that gets the events of every category at their configured levels, for the lifetime.</summary>
+    public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener) => AddOmnipresentLogger(lifetime, listener, RootLevel);
+
     /// <summary>The level configured for the root category (every category).</summary>
     public LoggingLevel RootLevel => myConfig.Root.Level;
 

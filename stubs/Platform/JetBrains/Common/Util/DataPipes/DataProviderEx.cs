@@ -23,6 +23,10 @@ namespace JetBrains.Common.Util.DataPipes
         second.Subscribe(lifetime, value => { if (first.HasValue) h(combine(first.Value, value)); });
       }, () => first.HasValue && second.HasValue, () => combine(first.Value, second.Value));
 
+    /// <summary>The last values of both sources as a pair; it has a value once both have.</summary>
+    public static IDataProvider<(T1 First, T2 Second)> Combine<T1, T2>(this IDataProvider<T1> first, IDataProvider<T2> second) =>
+      first.Combine(second, (a, b) => (a, b));
+
     /// <summary>The values are handed on on the thread they come on: this stand-in has no UI thread to move them to.</summary>
     public static IDataProvider<T> SwitchToMainThread<T>(this IDataProvider<T> source) => source;
 
