@@ -19,8 +19,8 @@ namespace JetBrains.DPA.Protocol.Backend
   /// "JetBrains.DPA.Protocol.Backend &lt;port&gt; [parentPid]": it connects to the IDE on the loopback
   /// port, binds the analysis' protocol root and the IDE's model of the backend, makes its shell
   /// scope on the main thread and starts its entry point, which follows the solution the IDE opens.
-  /// It ends when the IDE closes the connection or its parent process exits, after the scopes that
-  /// were still running have ended.
+  /// It ends when the IDE closes the connection or its parent process exits: its scopes end, and it
+  /// waits for them to have ended.
   /// </summary>
   public static class Program
   {
@@ -69,9 +69,11 @@ namespace JetBrains.DPA.Protocol.Backend
 
       JetDispatcher.Run();
 
-      var stopped = shell?.Builder.Build<BeforeShutdownTasks>().WaitAll(ourShutdownTimeout) ?? true;
-      ourLogger.Verbose($"Shutting down, the scopes {(stopped ? "have ended" : "are ended now")}");
+      // Ending the shell's lifetime ends the scopes; the backend exits once they have ended.
+      var shutdownTasks = shell?.Builder.Build<BeforeShutdownTasks>();
       lifetimeDefinition.Terminate();
+      var stopped = shutdownTasks?.WaitAll(ourShutdownTimeout) ?? true;
+      ourLogger.Verbose($"Shut down, the scopes {(stopped ? "have ended" : "did not end in time")}");
       return IsConnectedOnce ? 0 : 1;
     }
 
