@@ -19,7 +19,7 @@ using Xunit;
 namespace DPA.Tests
 {
   /// <summary>The backend as its Main starts it, with the test playing the IDE over the loopback protocol.</summary>
-  public class BackendStartTests
+  public class BackendStartTests : IDisposable
   {
     private static bool WaitFor(Func<bool> condition) => SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(30));
 
@@ -34,69 +34,121 @@ namespace DPA.Tests
       done.Wait();
     }
 
-    [Fact]
-    public void TheBackendFollowsTheSolutionAndGivesAStartedProcessAMonitoringSession()
+    private readonly string myFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    private readonly LifetimeDefinition myLifetime = Lifetime.Define();
+    private readonly DpaProtocolSolution mySolution = new DpaProtocolSolution();
+    private readonly MonitoringProtocolModel myMonitoring = new MonitoringProtocolModel();
+    private IScheduler myScheduler;
+    private DpaRiderModel myRider;
+    private Task<int> myBackend;
+
+    public void Dispose()
     {
-      var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-      var lifetimeDefinition = Lifetime.Define();
-      var lifetime = lifetimeDefinition.Lifetime;
-      var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "IDE");
-      var wire = new SocketWire.Server(lifetime, scheduler, null, "IDE");
-      var protocol = new Protocol("IDE", new Serializers(), new Identities(IdKind.Server), scheduler, wire, lifetime);
+      myLifetime.Terminate();
+      myBackend?.Wait(TimeSpan.FromSeconds(60));
+      if (Directory.Exists(myFolder)) Directory.Delete(myFolder, true);
+    }
+
+    /// <summary>Starts the backend by its Main and opens a solution with the analysis and the monitoring on.</summary>
+    private void StartBackend(bool inThisProcess = true)
+    {
+      var lifetime = myLifetime.Lifetime;
+      myScheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "IDE");
+      var wire = new SocketWire.Server(lifetime, myScheduler, null, "IDE");
+      var protocol = new Protocol("IDE", new Serializers(), new Identities(IdKind.Server), myScheduler, wire, lifetime);
       DpaProtocolRoot root = null;
-      DpaRiderModel rider = null;
-      OnScheduler(scheduler, () =>
+      OnScheduler(myScheduler, () =>
       {
         var facade = new ReflectionSerializersFacade();
         root = facade.InitBind(new DpaProtocolRoot(), lifetime, protocol);
-        rider = facade.InitBind(new DpaRiderModel(), lifetime, protocol);
+        myRider = facade.InitBind(new DpaRiderModel(), lifetime, protocol);
       });
-      var backend = Task.Factory.StartNew(() => JetBrains.DPA.Protocol.Backend.Program.Main(new[] { wire.Port.ToString() }), TaskCreationOptions.LongRunning);
+      var backendDll = typeof(JetBrains.DPA.Protocol.Backend.Program).Assembly.Location;
+      myBackend = inThisProcess
+        ? Task.Factory.StartNew(() => JetBrains.DPA.Protocol.Backend.Program.Main(new[] { wire.Port.ToString() }), TaskCreationOptions.LongRunning)
+        : Task.Run(() =>
+        {
+          using var backend = Process.Start("dotnet", new[] { backendDll, wire.Port.ToString() });
+          backend.WaitForExit();
+          return backend.ExitCode;
+        });
       Assert.True(WaitFor(() => wire.Connected.Value));
 
       var configuration = new BuildConfigurationInfo { Identity = new BuildConfigurationId("Debug"), Name = "Debug" };
-      var solution = new DpaProtocolSolution();
-      var monitoring = new MonitoringProtocolModel();
-      OnScheduler(scheduler, () =>
+      OnScheduler(myScheduler, () =>
       {
         root.MonitoringStatistics.Value = new MonitoringProtocolStatistics();
-        root.DpaSolution.Value = solution;
-        solution.GetMethodsWithDpaAttribute.Set((_, _) => RdTask.Successful(Array.Empty<string>()));
-        solution.CollectorControllerMode.Value = CollectorControllerMode.EventPipe;
-        solution.CounterProtocolSessionSettings.Value = new DPA.Monitoring.Counters.CounterProtocolSessionSettings(500, Array.Empty<string>(),
+        root.DpaSolution.Value = mySolution;
+        mySolution.GetMethodsWithDpaAttribute.Set((_, _) => RdTask.Successful(Array.Empty<string>()));
+        mySolution.CollectorControllerMode.Value = CollectorControllerMode.EventPipe;
+        mySolution.CounterProtocolSessionSettings.Value = new DPA.Monitoring.Counters.CounterProtocolSessionSettings(500, Array.Empty<string>(),
           new System.Collections.Generic.Dictionary<string, Guid>(), Array.Empty<string>(), 10, 10);
-        solution.RefreshInterval.Value = 500;
-        solution.DatabasePath.Value = FileSystemPath.Parse(folder).Combine("Analysis");
-        solution.MonitoringDatabasePath.Value = FileSystemPath.Parse(folder).Combine("Monitoring");
-        solution.ProcessingScopes[configuration] = new DpaProtocolProcessingScope();
-        solution.DpaEnabled.Value = true;
-        rider.Monitoring.Value = monitoring;
-        solution.StartMode.Value = ProtocolMonitoringStartMode.RunAndKeepMonitoring;
+        mySolution.RefreshInterval.Value = 500;
+        mySolution.DatabasePath.Value = FileSystemPath.Parse(myFolder).Combine("Analysis");
+        mySolution.MonitoringDatabasePath.Value = FileSystemPath.Parse(myFolder).Combine("Monitoring");
+        mySolution.ProcessingScopes[configuration] = new DpaProtocolProcessingScope();
+        mySolution.DpaEnabled.Value = true;
+        myRider.Monitoring.Value = myMonitoring;
+        mySolution.StartMode.Value = ProtocolMonitoringStartMode.RunAndKeepMonitoring;
       });
-      Assert.True(WaitFor(() => rider.DpaReady.Value && rider.MonitoringReady.Value));
+      Assert.True(WaitFor(() => myRider.DpaReady.Value && myRider.MonitoringReady.Value));
+    }
 
-      // The IDE starts a process: the monitoring keeps a session of it until the IDE discards it.
-      var result = ((IRdCall<RiderProcessStart, RiderProcessResult>)rider.ProcessStarting).Sync(
-        new RiderProcessStart("Debug", "Debug", false, false, "/bin/app", 4242, null, null, null, null));
+    /// <summary>The IDE starts a process: the backend answers its session, which the monitoring shows.</summary>
+    private RiderProcessResult StartProcess(int pid)
+    {
+      var result = ((IRdCall<RiderProcessStart, RiderProcessResult>)myRider.ProcessStarting).Sync(
+        new RiderProcessStart("Debug", "Debug", false, false, "/bin/app", pid, null, null, null, null));
+      Assert.True(WaitFor(() => myMonitoring.Sessions.ContainsKey(result.SessionId)));
+      return result;
+    }
+
+    [Fact]
+    public void TheBackendFollowsTheSolutionAndGivesAStartedProcessAMonitoringSession()
+    {
+      StartBackend();
+      var result = StartProcess(4242);
       Assert.False(result.IgnoreProfiling);
       Assert.True(((CollectFlags)result.CollectFlags).HasFlag(CollectFlags.ProcessorEventsProvider));
-      Assert.True(WaitFor(() => monitoring.Sessions.ContainsKey(result.SessionId)));
-      Assert.Equal(4242, monitoring.Sessions[result.SessionId].Pid.Value);
+      Assert.Equal(4242, myMonitoring.Sessions[result.SessionId].Pid.Value);
+
+      // The session lasts until the IDE discards it, its process ending first.
       var finished = false;
-      OnScheduler(scheduler, () => monitoring.SessionFinished.Advise(lifetime, id => finished |= id == result.SessionId));
-      OnScheduler(scheduler, () => rider.ProcessEvent.Fire(new RiderProcessEvent(result.SessionId, RiderProcessEventKind.Terminated, 0)));
+      OnScheduler(myScheduler, () => myMonitoring.SessionFinished.Advise(myLifetime.Lifetime, id => finished |= id == result.SessionId));
+      OnScheduler(myScheduler, () => myRider.ProcessEvent.Fire(new RiderProcessEvent(result.SessionId, RiderProcessEventKind.Terminated, 0)));
       Assert.True(WaitFor(() => finished));
-      Assert.True(WaitFor(() => monitoring.Sessions[result.SessionId].IsFinished.Value));
-      OnScheduler(scheduler, () => monitoring.DiscardSession.Fire(result.SessionId));
-      Assert.True(WaitFor(() => !monitoring.Sessions.ContainsKey(result.SessionId)));
+      Assert.True(WaitFor(() => myMonitoring.Sessions[result.SessionId].IsFinished.Value));
+      OnScheduler(myScheduler, () => myMonitoring.DiscardSession.Fire(result.SessionId));
+      Assert.True(WaitFor(() => !myMonitoring.Sessions.ContainsKey(result.SessionId)));
 
       // Turning the analysis off ends its scope; the IDE closing the connection ends the backend.
-      OnScheduler(scheduler, () => solution.DpaEnabled.Value = false);
-      Assert.True(WaitFor(() => !rider.DpaReady.Value));
-      lifetimeDefinition.Terminate();
-      Assert.True(backend.Wait(TimeSpan.FromSeconds(60)));
-      Assert.Equal(0, backend.Result);
-      Directory.Delete(folder, true);
+      OnScheduler(myScheduler, () => mySolution.DpaEnabled.Value = false);
+      Assert.True(WaitFor(() => !myRider.DpaReady.Value));
+      myLifetime.Terminate();
+      Assert.True(myBackend.Wait(TimeSpan.FromSeconds(60)));
+      Assert.Equal(0, myBackend.Result);
+    }
+
+    [Fact]
+    public void TheIdeGetsTheCallStacksOfAMonitoredProcess()
+    {
+      // The backend attaches to the process with the runtime's own debugging library, which is
+      // loaded into the backend: it runs as its own process, as the IDE starts it.
+      StartBackend(inThisProcess: false);
+      // A .NET process that waits: the backend itself, waiting for an IDE that is not there.
+      var backendDll = typeof(JetBrains.DPA.Protocol.Backend.Program).Assembly.Location;
+      using var process = Process.Start(new ProcessStartInfo("dotnet", new[] { backendDll, "1" }) { RedirectStandardError = true });
+      try
+      {
+        var result = StartProcess(process.Id);
+        var stacks = ((IRdCall<long, string>)myMonitoring.CollectStackTraces).Sync(result.SessionId, new RpcTimeouts(TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1)));
+        Assert.Contains("Thread ", stacks);
+        Assert.Contains("JetBrains.Threading.JetDispatcher.Run", stacks);
+      }
+      finally
+      {
+        process.Kill();
+      }
     }
   }
 }
