@@ -3,7 +3,8 @@
 // nullables, arrays, lists, dictionaries and paths are written as such; a nested model as its id and its plain fields (the other side makes
 // its own instance under that id); any other class or struct as its fields, one after another in
 // declaration order, a class with a leading flag for null. A value declared by an abstract type,
-// an interface or a class that is not sealed carries the name of its own type before it.
+// an interface or a class that is not sealed carries the name of its own type before it. A generated
+// type (one with its own static Read and Write) is read and written by them.
 using JetBrains.Metadata.Access;
 using System;
 using System.Collections.Concurrent;
@@ -121,6 +122,10 @@ namespace JetBrains.Rd.Reflection
         return BuildDictionary(type.GetGenericArguments()[0], type.GetGenericArguments()[1]);
       if (type.IsGenericType && ListTypes.Contains(type.GetGenericTypeDefinition()))
         return BuildList(type.GetGenericArguments()[0]);
+      // A generated type reads and writes itself.
+      if (type.GetField("Read", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) is Delegate ownRead && ownRead.GetType() == typeof(CtxReadDelegate<>).MakeGenericType(type)
+          && type.GetField("Write", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) is Delegate ownWrite && ownWrite.GetType() == typeof(CtxWriteDelegate<>).MakeGenericType(type))
+        return ((c, r) => ownRead.DynamicInvoke(c, r), (c, w, v) => ownWrite.DynamicInvoke(c, w, v));
       if (typeof(IRdBindable).IsAssignableFrom(type))
       {
         // A reflection model's own plain fields (those given to its constructor) follow its id.
