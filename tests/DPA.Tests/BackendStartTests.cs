@@ -141,9 +141,12 @@ namespace DPA.Tests
       try
       {
         var result = StartProcess(process.Id);
-        var stacks = ((IRdCall<long, string>)myMonitoring.CollectStackTraces).Sync(result.SessionId, new RpcTimeouts(TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1)));
-        Assert.Contains("Thread ", stacks);
-        Assert.Contains("JetBrains.Threading.JetDispatcher.Run", stacks);
+        // The process is asked until its main thread waits in its dispatcher (it may still be starting).
+        var collect = (IRdCall<long, string>)myMonitoring.CollectStackTraces;
+        var stacks = string.Empty;
+        Assert.True(WaitFor(() => (stacks = collect.Sync(result.SessionId, new RpcTimeouts(TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1))))
+          .Contains("JetBrains.Threading.JetDispatcher.Run")));
+        Assert.StartsWith("Thread ", stacks);
       }
       finally
       {
