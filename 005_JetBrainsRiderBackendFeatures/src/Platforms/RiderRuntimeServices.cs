@@ -16,6 +16,8 @@ namespace JetBrains.Rider.Backend.Features.Platforms
   {
     [NotNull] private readonly DotNetCoreToolsetSettingsTracker myDotNetCoreToolsetSettingsTracker;
 
+    public RiderDotNetCoreRuntimeService(DotNetCoreToolsetSettingsTracker tracker) => myDotNetCoreToolsetSettingsTracker = tracker;
+
     public override IDotNetCoreCli GetCurrentDotNetCoreCli(PlatformsContext context)
     {
       // A solution toolset selects the per-solution settings; otherwise the global ones are used.

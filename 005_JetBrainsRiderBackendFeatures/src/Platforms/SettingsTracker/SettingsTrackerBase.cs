@@ -17,6 +17,17 @@ namespace JetBrains.Rider.Backend.Features.Platforms.SettingsTracker
     [NotNull] private readonly ISettingsStore mySettingsStore;
     [NotNull] private readonly SolutionInstanceSettingsTracker mySolutionInstanceSettingsTracker;
 
+    protected SettingsTrackerBase(Lifetime lifetime, [NotNull] ISettingsStore settingsStore,
+      [NotNull] SolutionInstanceSettingsTracker solutionInstanceSettingsTracker, System.Type settingsKey, string entryName)
+    {
+      Lifetime = lifetime;
+      mySettingsStore = settingsStore;
+      mySolutionInstanceSettingsTracker = solutionInstanceSettingsTracker;
+      HasChanged = new SimpleSignal(settingsKey.Name + "." + entryName + "::HasChanged");
+      settingsStore.AdviseChange(lifetime, new SettingsKey(settingsKey), HasChanged.Fire);
+      solutionInstanceSettingsTracker.HasChanged.Advise(lifetime, HasChanged.Fire);
+    }
+
     public Lifetime Lifetime { get; }
 
     [NotNull] public ISimpleSignal HasChanged { get; }

@@ -6,7 +6,7 @@ using JetBrains.Application.Parts;
 
 namespace JetBrains.Application
 {
-  public sealed class ShellComponentAttribute : ComponentAttribute
+  public class ShellComponentAttribute : ComponentAttribute
   {
     public ShellComponentAttribute(Instantiation instantiation = Instantiation.LegacyDefault) : base(instantiation) { }
   }

@@ -7,7 +7,8 @@ using JetBrains.Util;
 
 namespace JetBrains.Application.Platform
 {
-  public static class MonoRuntimeDetector
+  [ShellComponent]
+  public class MonoRuntimeDetector
   {
     public static List<MonoRuntime> DetectWellKnownMonoRuntimes()
     {

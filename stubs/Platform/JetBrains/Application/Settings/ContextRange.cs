@@ -8,6 +8,13 @@ namespace JetBrains.Application.Settings
 
     public static readonly ContextRange ApplicationWide = new ContextRange("ApplicationWide");
 
+    // The stand-in store keeps one layer of values, the application's: a range of given contexts
+    // (a solution's, or none) reads and writes that layer.
+    public static ContextRange Custom(System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> read,
+      System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> write) => ApplicationWide;
+
+    public static ContextRange Smart(JetBrains.Application.DataContext.IDataContext context) => ApplicationWide;
+
     public string Name { get; }
     public override string ToString() => Name;
   }

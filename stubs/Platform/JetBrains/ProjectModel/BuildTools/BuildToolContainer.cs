@@ -8,6 +8,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.BuildTools
 {
+  [JetBrains.Application.ShellComponent]
   public sealed class BuildToolContainer
   {
     private static readonly BuildToolContainer ourInstance = new BuildToolContainer();

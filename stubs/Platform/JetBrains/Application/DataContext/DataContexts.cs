@@ -1,0 +1,22 @@
+// Stand-in for the vendor platform's DataContexts: makes data contexts, from given data or empty.
+using System.Collections.Generic;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Application.DataContext
+{
+  public sealed class DataContexts
+  {
+    public static readonly DataContexts Instance = new DataContexts();
+
+    public IDataContext Empty { get; } = new DictionaryDataContext(new Dictionary<string, object>());
+
+    public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
+
+    private sealed class DictionaryDataContext : IDataContext
+    {
+      private readonly IDictionary<string, object> myData;
+      public DictionaryDataContext(IDictionary<string, object> data) { myData = data; }
+      public T GetData<T>(DataConstant<T> constant) where T : class => myData.TryGetValue(constant.Name, out var value) ? value as T : null;
+    }
+  }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the vendor platform's BuildToolUtils: the .NET toolset and the Mono runtime that the
+// build-tool settings choose: the installation of the chosen executable, or the first one found,
+// with its newest SDK.
+using System.Linq;
+using JetBrains.Application.Platform;
+using JetBrains.Application.platforms;
+using JetBrains.Application.Settings;
+using JetBrains.Lifetimes;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel.BuildTools
+{
+  public static class BuildToolUtils
+  {
+    public static DotNetCoreToolset GetDotNetCoreToolsetFromSettings(Lifetime lifetime, IContextBoundSettingsStore store, VirtualFileSystemPath solutionDirectory)
+    {
+      var chosen = store.GetValue((BuildToolSettings s) => s.DotNetCliExePath);
+      var installations = DotNetCoreInstallationsDetector.DetectSdkInstallations(InteractionContext.Local);
+      var cli = installations.FirstOrDefault(i => !string.IsNullOrEmpty(chosen) && i.ExePath.FullPath == chosen) ?? installations.FirstOrDefault();
+      return cli == null ? null : new DotNetCoreToolset(cli, cli.Sdks.LastOrDefault());
+    }
+
+    public static MonoRuntime GetMonoRuntimeFromSettings(Lifetime lifetime, IContextBoundSettingsStore store, MonoRuntimeDetector detector)
+    {
+      var chosen = store.GetValue((BuildToolSettings s) => s.MonoExePath);
+      var runtimes = MonoRuntimeDetector.DetectWellKnownMonoRuntimes();
+      return runtimes.FirstOrDefault(r => !string.IsNullOrEmpty(chosen) && r.ExePath.FullPath == chosen) ?? runtimes.FirstOrDefault();
+    }
+  }
+}

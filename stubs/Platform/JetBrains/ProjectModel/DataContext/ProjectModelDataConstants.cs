@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's ProjectModelDataConstants: the project model's data of a data
+// context.
+using JetBrains.Application.DataContext;
+
+namespace JetBrains.ProjectModel.DataContext
+{
+  public static class ProjectModelDataConstants
+  {
+    public static readonly DataConstant<ISolution> SOLUTION = new DataConstant<ISolution>("SOLUTION");
+  }
+}

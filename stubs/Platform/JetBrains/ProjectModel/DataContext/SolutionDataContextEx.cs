@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's data context of a solution: a context that holds the solution.
+using System.Collections.Generic;
+using JetBrains.Application.DataContext;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.ProjectModel.DataContext
+{
+  public static class SolutionDataContextEx
+  {
+    public static IDataContext ToDataContext(this ISolution solution) =>
+      DataContexts.Instance.CreateWithDataRules(Lifetime.Eternal, new Dictionary<string, object> { [ProjectModelDataConstants.SOLUTION.Name] = solution });
+  }
+}
