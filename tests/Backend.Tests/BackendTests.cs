@@ -240,7 +240,7 @@ public class BackendTests
   }
 
   // Composes the shell as the host does and opens the folder as its solution.
-  private static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1)
+  internal static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1)
   {
     var container = new ComponentContainer(lifetime, "Test shell");
     container.Register(new ProductCommandLine(new[] { "/Port=" + port }));

@@ -163,7 +163,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.TargetFrameworks
       rdProjectTargetFramework.TargetFrameworkIds.SetValue(targetFrameworks);
       // The current framework is written only when it differs, so subscribers on either side are
       // not notified again about an unchanged value.
-      if (!rdProjectTargetFramework.CurrentTargetFrameworkId.HasValue() || !rdProjectTargetFramework.CurrentTargetFrameworkId.Value.Equals(currentTargetFramework))
+      if (!rdProjectTargetFramework.CurrentTargetFrameworkId.HasValue || !rdProjectTargetFramework.CurrentTargetFrameworkId.Value.Equals(currentTargetFramework))
       {
         rdProjectTargetFramework.CurrentTargetFrameworkId.SetValue(currentTargetFramework);
       }

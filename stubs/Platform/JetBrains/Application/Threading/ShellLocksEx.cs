@@ -8,6 +8,9 @@ namespace JetBrains.Application.Threading
   {
     public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
 
+    /// <summary>Runs the action now on the main thread, else queues it there, for as long as the shell lives.</summary>
+    public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
+
     public static T ExecuteWithReadLock<T>(this IShellLocks locks, Func<T> action)
     {
       using (locks.UsingReadLock()) return action();

@@ -5,5 +5,12 @@ namespace JetBrains.Application.changes
   [ShellComponent]
   public class ChangeManager
   {
+    /// <summary>Fires with each change that a provider tells of.</summary>
+    public JetBrains.Collections.Viewable.ISignal<ChangeEventArgs> Changed2 { get; } = new JetBrains.Collections.Viewable.Signal<ChangeEventArgs>();
+
+    public void RegisterChangeProvider(JetBrains.Lifetimes.Lifetime lifetime, object provider) { }
+
+    /// <summary>Tells the listeners of Changed2 of one provider's change.</summary>
+    public void OnProviderChanged(object provider, object change) => Changed2.Fire(new ChangeEventArgs(new ChangeMap(provider, change)));
   }
 }

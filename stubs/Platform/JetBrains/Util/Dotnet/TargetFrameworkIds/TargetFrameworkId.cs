@@ -9,7 +9,16 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
   {
     private readonly NuGetFramework myFramework;
 
-    private TargetFrameworkId(NuGetFramework framework) { myFramework = framework; }
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<TargetFrameworkId, byte> ourKnownIds = new System.Collections.Concurrent.ConcurrentDictionary<TargetFrameworkId, byte>();
+
+    private TargetFrameworkId(NuGetFramework framework)
+    {
+      myFramework = framework;
+      ourKnownIds.TryAdd(this, 0);
+    }
+
+    /// <summary>Every framework that an id was made for in this process.</summary>
+    public static System.Collections.Generic.ICollection<TargetFrameworkId> AllKnownIds => ourKnownIds.Keys;
 
     public TargetFrameworkId(string name) : this(NuGetFramework.Parse(name)) { }
 
