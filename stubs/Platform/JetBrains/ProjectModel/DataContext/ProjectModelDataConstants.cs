@@ -6,6 +6,7 @@ namespace JetBrains.ProjectModel.DataContext
 {
   public static class ProjectModelDataConstants
   {
+    public static readonly DataConstant<IProject> PROJECT = new DataConstant<IProject>("PROJECT");
     public static readonly DataConstant<ISolution> SOLUTION = new DataConstant<ISolution>("SOLUTION");
   }
 }

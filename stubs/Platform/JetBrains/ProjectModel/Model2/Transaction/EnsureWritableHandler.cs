@@ -7,7 +7,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Model2.Transaction
 {
-  public class EnsureWritableHandler
+  public class EnsureWritableHandler : IEnsureWritableHandler
   {
     protected EnsureWritableHandler(ISolution solution, IShellLocks locks)
     {
@@ -24,6 +24,16 @@ namespace JetBrains.ProjectModel.Model2.Transaction
     }
 
     protected virtual QueryIsWritableResult QueryIsWritable(IProjectFile projectFile) => QueryIsWritableResult.WRITABLE;
+
+    public EnsureWritableCollection CreateCollection() => new EnsureWritableCollection(this);
+
+    /// <summary>Asks for the files and paths to be made writable; the answer of the handler.</summary>
+    internal EnsureWritableResult MakeWritable(IReadOnlyList<IProjectFile> files, IReadOnlyList<VirtualFileSystemPath> paths)
+    {
+      var args = new MakingWritableEventArgs(files, paths);
+      OnMakingWritable(args);
+      return args.Result;
+    }
 
     protected virtual bool IsProjectFileIgnored(IProjectFile projectFile) => IgnoredLocations.Contains(projectFile.Location);
   }

@@ -4,6 +4,7 @@ namespace JetBrains.ProjectModel.Model2.Transaction
   public enum EnsureWritableResult
   {
     SUCCESS,
-    FAILURE
+    FAILURE,
+    OK = SUCCESS
   }
 }

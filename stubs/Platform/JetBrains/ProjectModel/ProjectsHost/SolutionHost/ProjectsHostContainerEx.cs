@@ -6,6 +6,6 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
 {
   public static class ProjectsHostContainerEx
   {
-    public static IComponentContainer ProjectsHostContainer(this ISolution solution) => solution;
+    public static ISolution ProjectsHostContainer(this ISolution solution) => solution;
   }
 }

@@ -2,7 +2,6 @@
 // in a data context, and what it does there.
 using JetBrains.Application.DataContext;
 using JetBrains.Application.UI.Actions;
-using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 
 namespace JetBrains.Application.UI.ActionsRevised.Menu
 {

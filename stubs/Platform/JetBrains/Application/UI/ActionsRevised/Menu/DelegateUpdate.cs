@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's DelegateUpdate: the next handler's update of an action.
-namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu
+namespace JetBrains.Application.UI.ActionsRevised.Menu
 {
   public delegate bool DelegateUpdate();
 }

@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's transactions of the project model of a solution.
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.Transaction;
+
+namespace JetBrains.DocumentManagers.Transactions
+{
+  public static class ProjectModelTransactionEx
+  {
+    public static IProjectModelTransactionCookie CreateTransactionCookie(this ISolution solution, DefaultAction defaultAction, string title) =>
+      new FileTransactionCookie(solution, defaultAction, title);
+  }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the vendor platform's search of a project's items: the files of an SDK-style
+// project are those under its folder (but its build's bin and obj folders).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JetBrains.ProjectModel.Impl;
+
+namespace JetBrains.ProjectModel
+{
+  public static class ProjectItemsEx
+  {
+    public static IEnumerable<IProjectItem> GetSubItemsRecursively(this IProjectFolder folder, string name)
+    {
+      if (!Directory.Exists(folder.Location.FullPath)) return Enumerable.Empty<IProjectItem>();
+      return Directory.EnumerateFiles(folder.Location.FullPath, name, SearchOption.AllDirectories)
+        .Where(file => !Path.GetRelativePath(folder.Location.FullPath, file).Split(Path.DirectorySeparatorChar).Any(part => part == "bin" || part == "obj"))
+        .Select(file => (IProjectItem)new ProjectFileImpl(folder.GetSolution(), JetBrains.Util.VirtualFileSystemPath.Parse(file, folder.Location.InteractionContext)))
+        .ToList();
+    }
+  }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's IProjectHost: what loads and edits projects of one kind.
+namespace JetBrains.ProjectModel.ProjectsHost
+{
+  public interface IProjectHost
+  {
+  }
+}
