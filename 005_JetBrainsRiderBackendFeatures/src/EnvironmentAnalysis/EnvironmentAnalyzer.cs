@@ -61,7 +61,7 @@ namespace JetBrains.Rider.Backend.Features.EnvironmentAnalysis
 
       var dotNetCoreRuntimesNode = new XElement("dotNetCoreRuntimes");
       root.Add(dotNetCoreRuntimesNode);
-      var dotNetCoreRuntimes = DotNetCoreInstallationsDetector.DetectSdkInstallations(InteractionContext.SolutionContext);
+      var dotNetCoreRuntimes = new DotNetCoreInstallationsDetector().DetectSdkInstallations(InteractionContext.SolutionContext);
       foreach (var runtime in dotNetCoreRuntimes)
       {
         var dotNetCoreNode = new XElement("dotNetCoreRuntime",

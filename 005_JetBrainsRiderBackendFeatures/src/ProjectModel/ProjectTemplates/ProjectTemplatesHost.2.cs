@@ -48,7 +48,7 @@ public class ProjectTemplatesHost
   private readonly UITaskExecutor myTaskExecutor;
   private readonly MsBuildProjectReader myProjectReader;
   private readonly IReadOnlyCollection<IProjectTemplateAutoParameter> myAutoParameters;
-  private readonly UsageStatistics myUsageStatistics;
+  private readonly Application.ActivityTrackingNew.UsageStatistics myUsageStatistics;
   private readonly ProjectTemplatesUsagesCollector myUsagesCollector;
   private readonly DotNetTemplatesSdkCache myTemplatesSdkCache;
 
@@ -59,7 +59,7 @@ public class ProjectTemplatesHost
     ProjectTemplatesModel projectTemplatesModel,
     MsBuildProjectReader projectReader,
     IEnumerable<IProjectTemplateAutoParameter> autoParameters,
-    UsageStatistics usageStatistics,
+    Application.ActivityTrackingNew.UsageStatistics usageStatistics,
     ProjectTemplatesUsagesCollector usagesCollector,
     DotNetTemplatesIntegration integration,
     DotNetTemplateSource dotNetTemplateSource,

@@ -46,5 +46,17 @@ namespace JetBrains.Reflection
       }
       return null;
     }
+
+    /// <summary>Calls the target's parameterless method of that name; a missing or failing method is what onError says.</summary>
+    public static object InvokeDynamicMethodInfo(this object target, string name, JetBrains.Util.OnError onError)
+    {
+      var method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+      if (method == null)
+      {
+        if (onError == JetBrains.Util.OnError.Ignore) return null;
+        throw new MissingMethodException(target.GetType().FullName, name);
+      }
+      return method.Invoke(target, null);
+    }
   }
 }

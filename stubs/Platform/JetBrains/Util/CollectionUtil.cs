@@ -91,5 +91,28 @@ namespace JetBrains.Util
       foreach (var item in items)
         set.Add(item);
     }
+
+    /// <summary>The item whose key is greatest and not below the given least key; the default of T when there is none.</summary>
+    public static T TakeMax<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector, TKey leastKey) where TKey : IComparable
+    {
+      var result = default(T);
+      var best = leastKey;
+      foreach (var item in source)
+      {
+        var key = selector(item);
+        if (key != null && key.CompareTo(best) >= 0)
+        {
+          result = item;
+          best = key;
+        }
+      }
+      return result;
+    }
+
+    public static void Deconstruct<TKey, T>(this IGrouping<TKey, T> grouping, out TKey key, out IEnumerable<T> items)
+    {
+      key = grouping.Key;
+      items = grouping;
+    }
   }
 }

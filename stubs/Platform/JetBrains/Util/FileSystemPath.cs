@@ -51,6 +51,11 @@ namespace JetBrains.Util
     public FileSystemPath Parent => TryParse(Path.GetDirectoryName(FullPath));
     public FileSystemPath Directory => Parent;
     public bool ExistsFile => !IsEmpty && File.Exists(FullPath);
+    public void AssertAbsolute()
+    {
+      if (!IsAbsolute) throw new System.ArgumentException($"The path '{FullPath}' is not absolute");
+    }
+
     public bool ExistsDirectory => !IsEmpty && System.IO.Directory.Exists(FullPath);
 
     public System.IO.Stream OpenStream(System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share) =>

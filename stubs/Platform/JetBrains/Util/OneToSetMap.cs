@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace JetBrains.Util
 {
-  public class OneToSetMap<TKey, TValue>
+  public class OneToSetMap<TKey, TValue> : IEnumerable<KeyValuePair<TKey, ISet<TValue>>>
   {
     private readonly Dictionary<TKey, HashSet<TValue>> myMap = new();
 
@@ -24,6 +24,20 @@ namespace JetBrains.Util
         myMap.Remove(key);
       return true;
     }
+
+    public void AddRange(TKey key, IEnumerable<TValue> values)
+    {
+      foreach (var value in values) Add(key, value);
+    }
+
+    public ICollection<TKey> Keys => myMap.Keys;
+
+    public IEnumerator<KeyValuePair<TKey, ISet<TValue>>> GetEnumerator()
+    {
+      foreach (var pair in myMap) yield return new KeyValuePair<TKey, ISet<TValue>>(pair.Key, pair.Value);
+    }
+
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
     /// <summary>The key's values; an empty set when it has none.</summary>
     public ISet<TValue> GetValuesSafe(TKey key) =>

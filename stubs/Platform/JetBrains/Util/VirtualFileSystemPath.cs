@@ -25,6 +25,7 @@ namespace JetBrains.Util
     public string FileAccessPath => myPath.FileAccessPath;
     public string Name => myPath.Name;
     public bool IsEmpty => myPath.IsEmpty;
+    public bool IsNotEmpty => !myPath.IsEmpty;
     public bool ExistsFile => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.File;
     public bool ExistsDirectory => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.Directory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);

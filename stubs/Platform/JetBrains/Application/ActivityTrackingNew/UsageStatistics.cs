@@ -9,6 +9,8 @@ namespace JetBrains.Application.ActivityTrackingNew
   {
     private readonly ConcurrentDictionary<(string Group, string Activity), long> myCounts = new ConcurrentDictionary<(string, string), long>();
 
+    public void TrackActivity(string groupId, string activityId) => TrackActivity(groupId, activityId, 1);
+
     public void TrackActivity(string groupId, string activityId, int count) =>
       myCounts.AddOrUpdate((groupId, activityId), count, (_, old) => old + count);
   }

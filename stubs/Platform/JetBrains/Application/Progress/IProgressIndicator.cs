@@ -5,5 +5,11 @@ namespace JetBrains.Application.Progress
   public interface IProgressIndicator
   {
     bool IsCanceled { get; }
+    /// <summary>What the operation does now, and the item it works on.</summary>
+    string TaskName { get; set; }
+    string CurrentItemText { get; set; }
+    /// <summary>Starts the progress with the number of units of work it has.</summary>
+    void Start(int units);
+    void Advance(double units = 1);
   }
 }

@@ -7,5 +7,9 @@ namespace JetBrains.Application.Progress
     public static IProgressIndicator Create() => new NullProgressIndicator();
 
     public bool IsCanceled => false;
+    public string TaskName { get; set; }
+    public string CurrentItemText { get; set; }
+    public void Start(int units) { }
+    public void Advance(double units = 1) { }
   }
 }

@@ -14,5 +14,7 @@ namespace JetBrains.Application.platforms
 
     public VirtualFileSystemPath ExePath { get; }
     public IReadOnlyList<DotNetCoreSdk> Sdks { get; }
+    public VirtualFileSystemPath InstallationFolder => ExePath.Parent;
+    public VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk) => sdk.Directory;
   }
 }

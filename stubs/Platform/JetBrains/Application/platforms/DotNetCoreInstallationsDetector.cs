@@ -10,9 +10,13 @@ using NuGet.Versioning;
 
 namespace JetBrains.Application.platforms
 {
-  public static class DotNetCoreInstallationsDetector
+  [ShellComponent]
+  public class DotNetCoreInstallationsDetector
   {
-    public static List<IDotNetCoreCli> DetectSdkInstallations(InteractionContext context)
+    public List<IDotNetCoreCli> DetectSdkInstallations(InteractionContext context) => DetectInstallations(context);
+
+    /// <summary>The .NET installations of this machine, each with the SDKs installed beside it.</summary>
+    public static List<IDotNetCoreCli> DetectInstallations(InteractionContext context)
     {
       var exeName = OperatingSystem.IsWindows() ? "dotnet.exe" : "dotnet";
       var result = new List<IDotNetCoreCli>();

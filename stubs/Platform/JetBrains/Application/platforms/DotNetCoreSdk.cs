@@ -14,5 +14,7 @@ namespace JetBrains.Application.platforms
 
     public NuGetVersion Version { get; }
     public VirtualFileSystemPath Directory { get; }
+    /// <summary>The name of the SDK's folder, its version as written there.</summary>
+    public string FolderName => Directory.Name;
   }
 }

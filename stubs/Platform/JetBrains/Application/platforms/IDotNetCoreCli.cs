@@ -9,5 +9,8 @@ namespace JetBrains.Application.platforms
   {
     VirtualFileSystemPath ExePath { get; }
     IReadOnlyList<DotNetCoreSdk> Sdks { get; }
+    /// <summary>The folder of the executable, with the SDKs' folder beside it.</summary>
+    VirtualFileSystemPath InstallationFolder { get; }
+    VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk);
   }
 }

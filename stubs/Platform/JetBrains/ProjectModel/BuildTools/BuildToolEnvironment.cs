@@ -21,6 +21,9 @@ namespace JetBrains.ProjectModel.BuildTools
       IEnumerable<DotNetCoreToolset> dotNetCoreToolsets, IEnumerable<VirtualFileSystemPath> monoRoots) =>
       new BuildToolEnvironment(solutionPath, customDirectories.ToList(), dotNetCoreToolsets.ToList(), monoRoots.ToList());
 
+    /// <summary>The environment of no solution and no toolsets, where only the build tools on their well-known paths are found.</summary>
+    public static readonly BuildToolEnvironment EmptyEnvironment = Create(VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local), new VirtualFileSystemPath[0], new DotNetCoreToolset[0], new VirtualFileSystemPath[0]);
+
     public VirtualFileSystemPath SolutionPath { get; }
     public IReadOnlyList<VirtualFileSystemPath> CustomDirectories { get; }
     public IReadOnlyList<DotNetCoreToolset> DotNetCoreToolsets { get; }

@@ -15,10 +15,13 @@ namespace JetBrains.ProjectModel.BuildTools
     public static DotNetCoreToolset GetDotNetCoreToolsetFromSettings(Lifetime lifetime, IContextBoundSettingsStore store, VirtualFileSystemPath solutionDirectory)
     {
       var chosen = store.GetValue((BuildToolSettings s) => s.DotNetCliExePath);
-      var installations = DotNetCoreInstallationsDetector.DetectSdkInstallations(InteractionContext.Local);
+      var installations = DotNetCoreInstallationsDetector.DetectInstallations(InteractionContext.Local);
       var cli = installations.FirstOrDefault(i => !string.IsNullOrEmpty(chosen) && i.ExePath.FullPath == chosen) ?? installations.FirstOrDefault();
       return cli == null ? null : new DotNetCoreToolset(cli, cli.Sdks.LastOrDefault());
     }
+
+    public static DotNetCoreToolset GetDotNetCoreToolsetFromSettings(Lifetime lifetime, IContextBoundSettingsStore store, DotNetCoreInstallationsDetector detector) =>
+      GetDotNetCoreToolsetFromSettings(lifetime, store, VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local));
 
     public static MonoRuntime GetMonoRuntimeFromSettings(Lifetime lifetime, IContextBoundSettingsStore store, MonoRuntimeDetector detector)
     {

@@ -27,7 +27,7 @@ namespace JetBrains.ProjectModel.Platforms
 
     public IReadOnlyList<CompilePlatform> GetPlatforms()
     {
-      var toolsets = DotNetCoreInstallationsDetector.DetectSdkInstallations(InteractionContext.Local)
+      var toolsets = DotNetCoreInstallationsDetector.DetectInstallations(InteractionContext.Local)
         .SelectMany(cli => cli.Sdks.Select(sdk => new DotNetCoreToolset(cli, sdk)));
       var monoRoots = MonoRuntimeDetector.DetectWellKnownMonoRuntimes().Select(mono => mono.RootPath);
       var environment = BuildToolEnvironment.Create(VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local), new VirtualFileSystemPath[0], toolsets, monoRoots);

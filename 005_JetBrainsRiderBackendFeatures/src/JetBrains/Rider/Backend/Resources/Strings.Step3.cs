@@ -13,5 +13,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string RiderWasUnableToLocateTheXSPServerThat_Macos_Text => ResourceManager.GetString("RiderWasUnableToLocateTheXSPServerThat_Macos_Text", null);
     public static string Unknown___Text => ResourceManager.GetString("Unknown___Text", null);
     public static string InitializeDockerSupport_Text => ResourceManager.GetString("InitializeDockerSupport_Text", null);
+    public static string _NUnlockDirectoryAndRestartRiderToFix_Text => ResourceManager.GetString("_NUnlockDirectoryAndRestartRiderToFix_Text", null);
   }
 }

@@ -12,10 +12,16 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel
   [ShellComponent]
   public class RiderSolutionManager
   {
+    private readonly SolutionsManager mySolutionsManager;
+
     public RiderSolutionManager(Lifetime lifetime, SolutionsManager solutionsManager)
     {
+      mySolutionsManager = solutionsManager;
       solutionsManager.Solution.Advise(lifetime, solution => SolutionContainerComposed.Value = (solution as SolutionElement)?.Container);
     }
+
+    /// <summary>The open solution, null while none is open.</summary>
+    public ISolution CurrentSolution => mySolutionsManager.Solution.Value;
 
     public IProperty<ComponentContainer> SolutionContainerComposed { get; } = new Property<ComponentContainer>("SolutionContainerComposed");
   }

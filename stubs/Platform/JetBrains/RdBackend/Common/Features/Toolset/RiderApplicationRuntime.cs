@@ -28,7 +28,7 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
 
     private void Detect()
     {
-      var cli = DotNetCoreInstallationsDetector.DetectSdkInstallations(InteractionContext.Local).FirstOrDefault();
+      var cli = DotNetCoreInstallationsDetector.DetectInstallations(InteractionContext.Local).FirstOrDefault();
       myToolset = cli == null ? null : new DotNetCoreToolset(cli, cli.Sdks.LastOrDefault());
       myMonoRuntime = MonoRuntimeDetector.DetectWellKnownMonoRuntimes().FirstOrDefault();
     }

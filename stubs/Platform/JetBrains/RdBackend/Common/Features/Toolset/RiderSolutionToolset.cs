@@ -14,11 +14,20 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
   [SolutionComponent]
   public class RiderSolutionToolset : ISolutionToolset
   {
-    private readonly DotNetCoreToolset myToolset;
+    private DotNetCoreToolset myToolset;
 
-    public RiderSolutionToolset()
+    public RiderSolutionToolset() => Detect();
+
+    /// <summary>Looks for the toolset again and tells of it.</summary>
+    public void Refresh()
     {
-      var cli = DotNetCoreInstallationsDetector.DetectSdkInstallations(InteractionContext.Local).FirstOrDefault();
+      Detect();
+      Changed.Fire(Unit.Instance);
+    }
+
+    private void Detect()
+    {
+      var cli = DotNetCoreInstallationsDetector.DetectInstallations(InteractionContext.Local).FirstOrDefault();
       if (cli != null) myToolset = new DotNetCoreToolset(cli, cli.Sdks.LastOrDefault());
     }
 

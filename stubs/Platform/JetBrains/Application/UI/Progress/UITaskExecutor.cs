@@ -1,0 +1,24 @@
+// Stand-in for the vendor platform's UITaskExecutor: runs a task with a progress indicator (the
+// IDE's progress window is not here: the task runs on the calling thread).
+using System;
+using JetBrains.Application.Progress;
+
+namespace JetBrains.Application.UI.Progress
+{
+  [ShellComponent]
+  public class UITaskExecutor
+  {
+    public Executor SingleThreaded { get; } = new Executor();
+
+    public sealed class Executor
+    {
+      /// <summary>Runs the task; false when it was canceled.</summary>
+      public bool ExecuteTask(string title, TaskCancelable cancelable, Action<IProgressIndicator> task)
+      {
+        var indicator = new NullProgressIndicator { TaskName = title };
+        task(indicator);
+        return !indicator.IsCanceled;
+      }
+    }
+  }
+}

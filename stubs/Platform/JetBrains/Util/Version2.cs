@@ -1,0 +1,21 @@
+// Stand-in for the vendor platform's Version2: a version of up to four parts, which converts to the
+// framework's Version.
+using System;
+
+namespace JetBrains.Util
+{
+  public sealed class Version2 : IComparable<Version2>
+  {
+    private readonly Version myVersion;
+
+    public Version2(int major, int minor) { myVersion = new Version(major, minor); }
+    public Version2(Version version) { myVersion = version; }
+
+    public int Major => myVersion.Major;
+    public int Minor => myVersion.Minor;
+
+    public int CompareTo(Version2 other) => myVersion.CompareTo(other?.myVersion);
+    public static implicit operator Version(Version2 version) => version?.myVersion;
+    public override string ToString() => myVersion.ToString();
+  }
+}
