@@ -14,7 +14,7 @@ using Xunit;
 public class ProjectTemplatesTests
 {
   // Runs the IDE's call, with the backend's work (its main thread is this test's) done meanwhile.
-  private static TRes Call<TReq, TRes>(IScheduler scheduler, IRdCall<TReq, TRes> call, TReq request)
+  internal static TRes Call<TReq, TRes>(IScheduler scheduler, IRdCall<TReq, TRes> call, TReq request)
   {
     IRdTask<TRes> task = null;
     scheduler.Queue(() => task = call.Start(request));

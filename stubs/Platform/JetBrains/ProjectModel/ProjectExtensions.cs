@@ -21,5 +21,9 @@ namespace JetBrains.ProjectModel
 
     /// <summary>A component of the solution that the element belongs to.</summary>
     public static T GetComponent<T>(this IProjectModelElement element) where T : class => element.GetSolution().GetComponent<T>();
+
+    /// <summary>The project of the solution whose project file is at the path; null for none.</summary>
+    public static IProject FindProjectByProjectFilePath(this ISolution solution, JetBrains.Util.VirtualFileSystemPath projectFilePath) =>
+      System.Linq.Enumerable.FirstOrDefault(solution.GetAllProjects(), project => project.ProjectFileLocation == projectFilePath);
   }
 }

@@ -9,6 +9,9 @@ namespace JetBrains.Util
   {
     public static VirtualFileSystemPath FromRd(this RdPath path) => VirtualFileSystemPath.TryParse(path.Value, InteractionContext.SolutionContext);
 
+    /// <summary>The path of the model's path; the empty path for none.</summary>
+    public static VirtualFileSystemPath FromRdSafe(this RdPath path) => path == null ? VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.SolutionContext) : path.FromRd();
+
     public static RdPath ToRd(this VirtualFileSystemPath path) => new RdPath(path.FullPath);
 
     public static RdPath ToRd(this FileSystemPath path) => new RdPath(path.FullPath);
