@@ -59,3 +59,32 @@ public class DockerTests
     Assert.False(presentation.Visible);
   }
 }
+
+public class DockerRunnableProjectTests
+{
+  // A project with a Dockerfile and a Docker launch profile is a runnable Docker project: the IDE's
+  // model lists it with its Dockerfile, container name and the ports of its profile.
+  [Fact]
+  public void ListsAProjectOfADockerLaunchProfileAsRunnable()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App", "Properties"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "App", "Dockerfile"), "FROM mcr.microsoft.com/dotnet/runtime:10.0");
+    File.WriteAllText(Path.Combine(folder, "App", "Properties", "launchSettings.json"),
+      "{ \"profiles\": { \"Container\": { \"commandName\": \"Docker\", \"httpPort\": 8080, \"publishAllPorts\": true } } }");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var runnable = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetRunnableProjectsModel().Projects;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !runnable.HasValue || runnable.Value == null, System.TimeSpan.FromSeconds(30));
+
+    var docker = Assert.Single(runnable.Value, project => project.Kind == JetBrains.MelbeTra.Features.Running.CommonRunnableProjectKinds.Docker);
+    var attributes = docker.CustomAttributes.ToDictionary(attribute => attribute.Key, attribute => attribute.Value);
+    Assert.Equal(Path.Combine(folder, "App", "Dockerfile"), attributes[Key.DockerfilePath]);
+    Assert.Equal(folder, attributes[Key.DockerfileContext]);
+    Assert.Equal("8080", attributes[Key.DockerHttpPort]);
+    Assert.Equal("true", attributes[Key.DockerPublishAllPorts]);
+    Assert.Equal("true", attributes[Key.DockerNet8OrHigher]);
+  }
+}

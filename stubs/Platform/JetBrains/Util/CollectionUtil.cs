@@ -20,6 +20,13 @@ namespace JetBrains.Util
     }
 
     /// <summary>The only item that matches, or default when none or more than one does.</summary>
+    /// <summary>The only item, else the given value (for none or several).</summary>
+    public static T SingleItem<T>(this IEnumerable<T> source, T defaultValue)
+    {
+      var items = source.Take(2).ToList();
+      return items.Count == 1 ? items[0] : defaultValue;
+    }
+
     public static T SingleItem<T>(this IEnumerable<T> source, Func<T, bool> predicate) => source.Where(predicate).SingleItem();
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();

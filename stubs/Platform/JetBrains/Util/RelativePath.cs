@@ -8,6 +8,10 @@ namespace JetBrains.Util
     private RelativePath(string path) { FullPath = path; }
 
     public static RelativePath Parse(string path) => new RelativePath(path.Replace('\\', '/'));
+    /// <summary>The relative path of the text; the empty path for none, or for a rooted path.</summary>
+    public static RelativePath TryParse(string path) =>
+      string.IsNullOrWhiteSpace(path) || System.IO.Path.IsPathRooted(path) ? new RelativePath("") : Parse(path.Trim());
+    public bool IsEmpty => FullPath.Length == 0;
     public static explicit operator RelativePath(string path) => Parse(path);
 
     public string FullPath { get; }

@@ -52,6 +52,7 @@ namespace JetBrains.Util
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, string relativePath) => path.Combine(relativePath);
+    public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, RelativePath relativePath) => path.Combine(relativePath);
 
     public bool Equals(VirtualFileSystemPath other) => other is not null && myPath.Equals(other.myPath);
     public override bool Equals(object obj) => Equals(obj as VirtualFileSystemPath);

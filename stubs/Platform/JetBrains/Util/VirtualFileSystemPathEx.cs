@@ -6,6 +6,11 @@ namespace JetBrains.Util
     /// <summary>The path of the text, an empty path when it is none.</summary>
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 
+    public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context, FileSystemPathInternStrategy internStrategy) => VirtualFileSystemPath.TryParse(path, context);
+
+    /// <summary>The relative path that a path not rooted anywhere stands for.</summary>
+    public static RelativePath AsRelative(this VirtualFileSystemPath path) => RelativePath.Parse(path.FullPath);
+
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
 
     public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
