@@ -58,7 +58,7 @@ public class BackendPluginsTests
     var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }.Concat(PlugInZones), container.CreateInstance);
     container.Register(configurations);
-    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute)).ToList();
+    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(JetBrains.UsageStatistics.FUS.Collectors.CounterUsagesCollectorAttribute)).ToList();
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
     container.Compose();
