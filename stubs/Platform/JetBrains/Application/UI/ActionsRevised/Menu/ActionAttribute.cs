@@ -1,16 +1,29 @@
-// Stand-in for the vendor platform's ActionAttribute: marks an action of the IDE with its id or the
-// resource of its text (the IDE's menus and shortcuts that show it are the IDE's).
+// Stand-in for the vendor platform's ActionAttribute: marks an action of the IDE's menus, with its
+// id and text (given, or the name of a text of a resource class), and its icon.
 using System;
 
 namespace JetBrains.Application.UI.ActionsRevised.Menu
 {
-  [AttributeUsage(AttributeTargets.Class)]
-  public class ActionAttribute : Attribute
+  [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+  public sealed class ActionAttribute : Attribute
   {
-    public ActionAttribute(string id) { Id = id; }
-    public ActionAttribute(Type resourceType, string textResourceName) { ResourceType = resourceType; Id = textResourceName; }
+    public ActionAttribute(string actionId, string text)
+    {
+      ActionId = actionId;
+      Text = text;
+    }
 
-    public string Id { get; }
+    public ActionAttribute(Type resourceType, string textResourceName)
+    {
+      ResourceType = resourceType;
+      Text = textResourceName;
+    }
+
+    public string ActionId { get; }
+    public string Text { get; }
     public Type ResourceType { get; }
+
+    /// <summary>The class of the action's icon.</summary>
+    public Type Icon { get; set; }
   }
 }
