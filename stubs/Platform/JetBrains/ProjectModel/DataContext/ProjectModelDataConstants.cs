@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's ProjectModelDataConstants: the project model's data of a data
+// Stand-in for the vendor platform's ProjectModelDataConstants: the project-model data of a data
 // context.
 using JetBrains.Application.DataContext;
 
