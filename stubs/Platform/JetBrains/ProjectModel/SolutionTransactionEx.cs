@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's helper that runs a change of the project model in a
 // transaction that commits when it ends.
 using System;
+using JetBrains.DocumentManagers.Transactions;
 using JetBrains.ProjectModel.Transaction;
 
 namespace JetBrains.ProjectModel

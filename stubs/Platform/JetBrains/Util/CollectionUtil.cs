@@ -20,6 +20,13 @@ namespace JetBrains.Util
     }
 
     /// <summary>The only item that matches, or default when none or more than one does.</summary>
+    /// <summary>The only item, else the given value (for none or several).</summary>
+    public static T SingleItem<T>(this IEnumerable<T> source, T defaultValue)
+    {
+      var items = source.Take(2).ToList();
+      return items.Count == 1 ? items[0] : defaultValue;
+    }
+
     public static T SingleItem<T>(this IEnumerable<T> source, Func<T, bool> predicate) => source.Where(predicate).SingleItem();
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
@@ -112,6 +119,29 @@ namespace JetBrains.Util
     {
       foreach (var item in items)
         set.Add(item);
+    }
+
+    /// <summary>The item whose key is greatest and not below the given least key; the default of T when there is none.</summary>
+    public static T TakeMax<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector, TKey leastKey) where TKey : IComparable
+    {
+      var result = default(T);
+      var best = leastKey;
+      foreach (var item in source)
+      {
+        var key = selector(item);
+        if (key != null && key.CompareTo(best) >= 0)
+        {
+          result = item;
+          best = key;
+        }
+      }
+      return result;
+    }
+
+    public static void Deconstruct<TKey, T>(this IGrouping<TKey, T> grouping, out TKey key, out IEnumerable<T> items)
+    {
+      key = grouping.Key;
+      items = grouping;
     }
   }
 }

@@ -25,6 +25,7 @@ namespace JetBrains.Util
     public string FileAccessPath => myPath.FileAccessPath;
     public string Name => myPath.Name;
     public bool IsEmpty => myPath.IsEmpty;
+    public bool IsNotEmpty => !myPath.IsEmpty;
     public bool ExistsFile => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.File;
     public bool ExistsDirectory => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.Directory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
@@ -52,6 +53,7 @@ namespace JetBrains.Util
     public FileSystemPath ToNativeFileSystemPath() => myPath;
 
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, string relativePath) => path.Combine(relativePath);
+    public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, RelativePath relativePath) => path.Combine(relativePath);
 
     public bool Equals(VirtualFileSystemPath other) => other is not null && myPath.Equals(other.myPath);
     public override bool Equals(object obj) => Equals(obj as VirtualFileSystemPath);

@@ -10,6 +10,11 @@ namespace JetBrains.Util
     public static RelativePath TryMakeRelativeTo(this VirtualFileSystemPath path, VirtualFileSystemPath basePath) =>
       RelativePath.Parse(System.IO.Path.GetRelativePath(basePath.FullPath, path.FullPath));
 
+    public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, InteractionContext context, FileSystemPathInternStrategy internStrategy) => VirtualFileSystemPath.TryParse(path, context);
+
+    /// <summary>The relative path that a path not rooted anywhere stands for.</summary>
+    public static RelativePath AsRelative(this VirtualFileSystemPath path) => RelativePath.Parse(path.FullPath);
+
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
 
     public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);

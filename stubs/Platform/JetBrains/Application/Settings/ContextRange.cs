@@ -8,6 +8,11 @@ namespace JetBrains.Application.Settings
 
     public static readonly ContextRange ApplicationWide = new ContextRange("ApplicationWide");
 
+    // The stand-in store keeps one layer of values, the application's: a range of given contexts
+    // (a solution's, or none) reads and writes that layer.
+    public static ContextRange Custom(System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> read,
+      System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> write) => ApplicationWide;
+
     /// <summary>The range that the context reads from (the stand-in store has the application-wide layer only).</summary>
     public static ContextRange Smart(JetBrains.Application.DataContext.IDataContext context) => ApplicationWide;
 

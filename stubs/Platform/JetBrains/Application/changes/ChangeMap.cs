@@ -1,18 +1,19 @@
-// Stand-in for the vendor platform's ChangeMap: the change that each model made.
+// Stand-in for the vendor platform's ChangeMap: each change with the provider that told of it.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace JetBrains.Application.changes
 {
   public sealed class ChangeMap
   {
-    private readonly object mySource;
-    private readonly object myChange;
+    private readonly List<(object Provider, object Change)> myChanges = new List<(object, object)>();
 
-    public ChangeMap(object source, object change)
-    {
-      mySource = source;
-      myChange = change;
-    }
+    public ChangeMap(object provider, object change) { myChanges.Add((provider, change)); }
 
-    /// <summary>The change of the type that the source made; null if it made none.</summary>
-    public T GetChange<T>(object changeSource) where T : class => Equals(changeSource, mySource) ? myChange as T : null;
+    public object GetChange(object provider) => myChanges.Where(c => Equals(c.Provider, provider)).Select(c => c.Change).FirstOrDefault();
+
+    public T GetChange<T>(object provider) where T : class => GetChange(provider) as T;
+
+    public IEnumerable<T> GetChanges<T>() where T : class => myChanges.Select(c => c.Change).OfType<T>();
   }
 }

@@ -1,9 +1,13 @@
 // Stand-in for the vendor platform's project model transaction: it collects the files to add to
 // and remove from projects; committing makes the changes (a removed file also leaves the disk where
-// asked) and tells the change manager of them.
+// asked) and tells the change manager of them. A file under the project's folder is an item of an
+// SDK-style project already (the SDK's globs include it); a file outside is linked to the project
+// by a None item in its project file.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using JetBrains.Application.changes;
 using JetBrains.Application.Components;
 using JetBrains.ProjectModel.Impl;
@@ -29,6 +33,11 @@ namespace JetBrains.ProjectModel.Transaction
 
     public void Remove(IProjectItem item, bool removeFromDisk) => myChanges.Add(root =>
     {
+      if (item.GetProject() is { } itemProject && !item.Location.StartsWith(itemProject.Location))
+      {
+        var include = Path.GetRelativePath(itemProject.Location.FullPath, item.Location.FullPath).Replace('/', '\\');
+        EditProjectFile(itemProject, element => element.Descendants().Where(e => (string)e.Attribute("Include") == include).Remove());
+      }
       if (item is IProjectFile file && item.GetProject() is ProjectImpl project && project.RemoveFile(file))
       {
         if (removeFromDisk && file.Location.ExistsFile) File.Delete(file.Location.FileAccessPath);
@@ -38,10 +47,26 @@ namespace JetBrains.ProjectModel.Transaction
 
     public void AddFile(IProject project, VirtualFileSystemPath location) => myChanges.Add(root =>
     {
+      if (!location.StartsWith(project.Location))
+      {
+        var include = Path.GetRelativePath(project.Location.FullPath, location.FullPath).Replace('/', '\\');
+        EditProjectFile(project, element =>
+        {
+          if (element.Descendants().Any(e => (string)e.Attribute("Include") == include)) return;
+          element.Add(new XElement("ItemGroup", new XElement("None", new XAttribute("Include", include))));
+        });
+      }
       var buildAction = project.IsSqlProject() && location.FullPath.EndsWith(".sql", StringComparison.OrdinalIgnoreCase) ? BuildAction.BUILD : BuildAction.NONE;
       if ((project as ProjectImpl)?.AddFile(location, buildAction) is { } file)
         root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED)));
     });
+
+    private static void EditProjectFile(IProject project, Action<XElement> edit)
+    {
+      var document = XDocument.Load(project.ProjectFileLocation.FileAccessPath, LoadOptions.PreserveWhitespace);
+      edit(document.Root!);
+      document.Save(project.ProjectFileLocation.FileAccessPath);
+    }
 
     public void Commit()
     {

@@ -14,6 +14,7 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
 
     /// <summary>The field of a duration in milliseconds.</summary>
     public static readonly LongEventField DurationMs = new LongEventField("duration_ms", "Duration in milliseconds");
+    public static StringEventField StringValidatedByInlineRegexp(string name, string description, string regexp) => new StringEventField(name, description, Array.Empty<string>());
     public static EventField<IList<long>> LongList(string name, string description) => new EventField<IList<long>>(name, description);
   }
 }

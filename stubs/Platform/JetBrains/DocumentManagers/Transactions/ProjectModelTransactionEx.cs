@@ -1,9 +1,10 @@
 // Stand-in for the vendor platform's transactions of the project model of a solution.
-using System;
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.Transaction;
 
-namespace JetBrains.ProjectModel.Transaction
+namespace JetBrains.DocumentManagers.Transactions
 {
-  public static class SolutionTransactionEx
+  public static class ProjectModelTransactionEx
   {
     public static IProjectModelTransactionCookie CreateTransactionCookie(this ISolution solution, DefaultAction defaultAction, string title) =>
       new ProjectModelTransactionCookie(solution, defaultAction, title);
