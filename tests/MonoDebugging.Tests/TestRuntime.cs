@@ -41,7 +41,6 @@ public sealed class TestSession : DebuggerSession<TestValue>
     : base(new DebuggerSessionOptions(new EvaluationOptions()), null, new AssembliesProvider(), builder =>
     {
       builder.Register(_ => TestFramesClassifier.Create()).As<IAsyncFramesClassifier>().SingleInstance();
-      builder.RegisterType<NoGlobalCancellable>().As<IGlobalCancellable>().SingleInstance();
       builder.RegisterType<TestFrameAdapterFactory>().As<IFramePhysicalAdapterFactory<IMetadataMethodLite>>().SingleInstance();
       builder.RegisterType<TestThreadShimsFactory>().As<IThreadShimsFactory<TestThread>>().SingleInstance();
       builder.RegisterType<TestThreadsManager>().AsSelf().As<IThreadsManager<TestThread>>().SingleInstance();
@@ -102,13 +101,6 @@ public class TestFramesClassifier : DispatchProxy
     }
 
     return false;
-  }
-}
-
-public sealed class NoGlobalCancellable : IGlobalCancellable
-{
-  public void Cancel(IEnumerable<ICancellationCookie> cookies, bool needToCompleteImmediateEvaluations)
-  {
   }
 }
 
