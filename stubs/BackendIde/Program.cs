@@ -1,16 +1,21 @@
 // Example that plays the IDE's frontend for its backend (part 005): it listens on a loopback port,
 // starts the backend's host program (the dll given on the command line) with that port, the
 // solution folder, if one is given, and a log folder, waits for the backend to connect, prints the solutions it opens,
-// asks it to shut down, and prints its exit code.
+// with the project view's projects, the runnable projects and each project's target frameworks, asks
+// the solution's builder for a build and prints its result, asks the backend to shut down, and
+// prints its exit code.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using JetBrains.Collections.Viewable;
+using JetBrains.Core;
 using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 
 internal static class Program
@@ -31,11 +36,18 @@ internal static class Program
     var shellModel = new RdShellModel(lifetime, protocol);
     var solutionModel = new SolutionModel(lifetime, protocol);
     var solutionOpened = new ManualResetEventSlim();
-    solutionModel.Solutions.View(lifetime, (solutionLifetime, id, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ =>
+    Solution openSolution = null;
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, id, solution) =>
     {
-      Console.WriteLine($"The backend opened solution {id}; its documents are ready");
-      solutionOpened.Set();
-    }));
+      // The IDE saves its editors (it has none open) when the solution's builder asks before a build.
+      ((RdCall<bool, Unit>)solution.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => Unit.Instance);
+      solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ =>
+      {
+        Console.WriteLine($"The backend opened solution {id}; its documents are ready");
+        openSolution = solution;
+        solutionOpened.Set();
+      });
+    });
 
     Console.WriteLine($"Listening on port {wire.Port}");
     var start = new ProcessStartInfo("dotnet", new[] { args[0], "/Port=" + wire.Port }.Concat(args.Skip(1)));
@@ -49,6 +61,7 @@ internal static class Program
     }
     Console.WriteLine("The backend connected");
     if (args.Length > 1 && !solutionOpened.Wait(TimeSpan.FromMinutes(1))) Console.Error.WriteLine("The backend did not open the solution");
+    else if (openSolution != null) ShowAndBuild(openSolution, scheduler);
     Console.WriteLine("Asking the backend to shut down");
     scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
     if (!backend.WaitForExit(60_000))
@@ -59,5 +72,50 @@ internal static class Program
     }
     Console.WriteLine($"The backend exited with code {backend.ExitCode}");
     return backend.ExitCode;
+  }
+
+  // Prints the solution's projects as the IDE's project view, run configurations and target framework
+  // choosers get them, then asks for a build of the solution and prints its result.
+  private static void ShowAndBuild(Solution solution, IScheduler scheduler)
+  {
+    var view = solution.GetProjectModelView().Items;
+    var runnable = solution.GetRunnableProjectsModel().Projects;
+    var frameworks = solution.GetProjectModelTasks().TargetFrameworks;
+    bool IsLoadedProject(RdProjectModelItem item) => item.ParentId != 0 && item.UnloadReason == null;
+    SpinWait.SpinUntil(() => runnable.HasValue && runnable.Value != null && view.Count > 0 &&
+      view.Where(item => IsLoadedProject(item.Value)).All(item => frameworks.ContainsKey(item.Key)), TimeSpan.FromMinutes(1));
+    using (var shown = new ManualResetEventSlim())
+    {
+      scheduler.Queue(() =>
+      {
+        foreach (var (id, item) in view.OrderBy(item => item.Key))
+        {
+          var userData = string.Concat(item.UserData.Select(data => $", {data.Name} = {data.Value}"));
+          Console.WriteLine(item.ParentId == 0 ? $"Solution {item.Name} ({item.Location})"
+            : item.UnloadReason != null ? $"  Project {item.Name} ({item.Location}), not loaded: {item.UnloadReason}"
+            : $"  Project {item.Name} ({item.Location}){userData}");
+          if (frameworks.TryGetValue(id, out var projectFrameworks))
+            Console.WriteLine($"    target frameworks: {string.Join(", ", projectFrameworks.TargetFrameworkIds.Value.Select(f => f.PresentableName))}");
+        }
+        foreach (var project in runnable.Value ?? new List<RunnableProject>())
+        {
+          Console.WriteLine($"Runnable project {project.Name} ({project.Kind.Name})");
+          foreach (var output in project.ProjectOutputs)
+            Console.WriteLine($"  {output.Tfm?.PresentableName}: {output.ExePath} [{string.Join(" ", output.DefaultArguments)}] in {output.WorkingDirectory}");
+        }
+        shown.Set();
+      });
+      shown.Wait();
+    }
+
+    Console.WriteLine("Asking the solution's builder for a build");
+    IRdTask<BuildResultKind> build = null;
+    scheduler.Queue(() => build = solution.GetSolutionBuilderModel().Build.Start(new BuildArgs(new BuildTarget())));
+    if (!SpinWait.SpinUntil(() => build != null && build.Result.HasValue, TimeSpan.FromMinutes(5)))
+      Console.Error.WriteLine("The build did not finish");
+    else if (build.Result.Value.Status == RdTaskStatus.Success)
+      Console.WriteLine($"The build finished: {build.Result.Value.Result}");
+    else
+      Console.Error.WriteLine($"The build was not run: {build.Result.Value}");
   }
 }

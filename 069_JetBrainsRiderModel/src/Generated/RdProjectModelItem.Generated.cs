@@ -17,7 +17,7 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// An item of the solution's project view (the solution or a project), under its parent (0 for none).
+	/// An item of the solution's project view (the solution or a project), under its parent (0 for none); a project that could not be loaded has the reason.
 	/// </summary>
 	public sealed class RdProjectModelItem : IPrintable, IEquatable<RdProjectModelItem>
 	{
@@ -26,9 +26,10 @@ namespace JetBrains.Rider.Model
 		public string Location { get; private set; }
 		public int ParentId { get; private set; }
 		public System.Collections.Generic.List<RdProjectUserData> UserData { get; private set; }
+		[JetBrains.Annotations.CanBeNull] public string UnloadReason { get; private set; }
 		
 		//initializer
-		public RdProjectModelItem(string name, string location, int parentId, System.Collections.Generic.List<RdProjectUserData> userData)
+		public RdProjectModelItem(string name, string location, int parentId, System.Collections.Generic.List<RdProjectUserData> userData, [JetBrains.Annotations.CanBeNull] string unloadReason)
 		{
 			if (name == null) throw new ArgumentNullException("name");
 			if (location == null) throw new ArgumentNullException("location");
@@ -37,6 +38,7 @@ namespace JetBrains.Rider.Model
 			Location = location;
 			ParentId = parentId;
 			UserData = userData;
+			UnloadReason = unloadReason;
 		}
 		
 		//statics
@@ -46,7 +48,8 @@ namespace JetBrains.Rider.Model
 			var location = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var parentId = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var userData = RdProjectModelItem.ReadRdProjectUserDataList(ctx, reader);
-			var _result = new RdProjectModelItem(name, location, parentId, userData);
+			var unloadReason = ReadStringNullable(ctx, reader);
+			var _result = new RdProjectModelItem(name, location, parentId, userData, unloadReason);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdProjectModelItem> Write = (ctx, writer, value) =>
@@ -55,9 +58,12 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Location);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.ParentId);
 			RdProjectModelItem.WriteRdProjectUserDataList(ctx, writer, value.UserData);
+			WriteStringNullable(ctx, writer, value.UnloadReason);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<RdProjectUserData>> ReadRdProjectUserDataList = RdProjectUserData.Read.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<RdProjectUserData>> WriteRdProjectUserDataList = RdProjectUserData.Write.List();
+		public static JetBrains.Rd.CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
 		
 		//equals trait
 		public override bool Equals(object obj)
@@ -71,7 +77,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Name, other.Name) && Equals(Location, other.Location) && Equals(ParentId, other.ParentId) && System.Linq.Enumerable.SequenceEqual(UserData, other.UserData);
+			return Equals(Name, other.Name) && Equals(Location, other.Location) && Equals(ParentId, other.ParentId) && System.Linq.Enumerable.SequenceEqual(UserData, other.UserData) && Equals(UnloadReason, other.UnloadReason);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -82,6 +88,7 @@ namespace JetBrains.Rider.Model
 				hash = hash * 31 + (Location != null ? Location.GetHashCode() : 0);
 				hash = hash * 31 + ParentId.GetHashCode();
 				hash = hash * 31 + (UserData == null ? 0 : System.Linq.Enumerable.Aggregate(UserData, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e)));
+				hash = hash * 31 + (UnloadReason != null ? UnloadReason.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -94,6 +101,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("location = "); Location.PrintEx(printer); printer.Println();
 				printer.Print("parentId = "); ParentId.PrintEx(printer); printer.Println();
 				printer.Print("userData = "); UserData.PrintEx(printer); printer.Println();
+				printer.Print("unloadReason = "); UnloadReason.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

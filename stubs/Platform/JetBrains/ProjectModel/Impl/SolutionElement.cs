@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's solution: a solution folder opened by the shell, with the
-// container of its components, which lives until the solution closes.
+// container of its components, which lives until the solution closes. It is named after its
+// solution file, or after the folder where it has none.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,14 +17,14 @@ namespace JetBrains.ProjectModel.Impl
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
     private readonly List<IProject> myProjects = new List<IProject>();
 
-    /// <summary>The project files of the solution that could not be loaded.</summary>
     /// <summary>The projects that could not be loaded, with why.</summary>
     public List<ProjectsHost.SolutionHost.Impl.UnloadedProject> UnloadedProjects { get; } = new List<ProjectsHost.SolutionHost.Impl.UnloadedProject>();
 
     public SolutionElement(ComponentContainer shell, Lifetime lifetime, VirtualFileSystemPath directory)
     {
       SolutionDirectory = directory;
-      Name = directory.Name;
+      var solutionFile = ProjectsHost.SolutionHost.SolutionFileReader.FindSolutionFile(directory.FullPath);
+      Name = solutionFile == null ? directory.Name : System.IO.Path.GetFileNameWithoutExtension(solutionFile);
       myLifetimes = new SolutionLifetimes(lifetime);
       Container = new ComponentContainer(shell, lifetime, "Solution " + Name).Register(this);
     }

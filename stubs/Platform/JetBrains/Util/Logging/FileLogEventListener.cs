@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's FileLogEventListener: appends each event as a line to a
-// file. "{pdate}" in the path becomes the process start time, so each run has its own file.
+// file. "{pdate}" (or "{pcdate}") in the path becomes the process start time, so each run has its own file.
 // Unless told to append, a file left by an earlier run is begun anew; with rolling, a file that
 // has grown past its size is moved to "<file>.1" and a new one begun.
 using System;
@@ -15,7 +15,8 @@ namespace JetBrains.Util.Logging
     public FileLogEventListener(string path)
     {
       var start = Process.GetCurrentProcess().StartTime;
-      Path = FileSystemPath.Parse(path.Replace("{pdate}", start.ToString("yyyy-MM-dd_HH-mm-ss") + "." + Environment.ProcessId));
+      var date = start.ToString("yyyy-MM-dd_HH-mm-ss") + "." + Environment.ProcessId;
+      Path = FileSystemPath.Parse(path.Replace("{pdate}", date).Replace("{pcdate}", date));
     }
 
     public FileLogEventListener(FileSystemPath path) : this(path.FullPath) { }

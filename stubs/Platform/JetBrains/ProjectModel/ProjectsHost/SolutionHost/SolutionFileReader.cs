@@ -1,10 +1,11 @@
 // Stand-in for the vendor platform's reader of the solution structure: the project files of a
-// solution folder, those that its solution file (.sln) lists or, without one, those found in it.
+// solution folder, those that its solution file (.sln, or the XML .slnx) lists or, without one, those found in it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
 {
@@ -14,15 +15,24 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
     private static readonly Regex ProjectLine = new Regex("^Project\\(\"\\{[^}]*\\}\"\\)\\s*=\\s*\"[^\"]*\"\\s*,\\s*\"(?<path>[^\"]*)\"\\s*,\\s*\"\\{(?<guid>[^}]*)\\}\"", RegexOptions.Multiline);
     private static readonly string[] ProjectExtensions = { ".csproj", ".vbproj", ".fsproj", ".sqlproj" };
 
-    /// <summary>The project files of the folder, each with its project's guid.</summary>
+    /// <summary>The solution file of the folder (.sln or .slnx), null when it has none.</summary>
+    public static string FindSolutionFile(string folder) => Directory.EnumerateFiles(folder, "*.sln*")
+      .Where(f => Path.GetExtension(f) is ".sln" or ".slnx").OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
+
+    /// <summary>The project files of the folder, each with its project's guid (a new one where a .slnx gives none).</summary>
     public static IReadOnlyList<(string Path, Guid Guid)> ReadProjectFiles(string folder)
     {
-      var solutionFile = Directory.GetFiles(folder, "*.sln").OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
+      var solutionFile = FindSolutionFile(folder);
       if (solutionFile != null)
-        return ProjectLine.Matches(File.ReadAllText(solutionFile))
-          .Select(m => (Path: Path.GetFullPath(Path.Combine(folder, m.Groups["path"].Value.Replace('\\', Path.DirectorySeparatorChar))), Guid: Guid.Parse(m.Groups["guid"].Value)))
+      {
+        var projects = Path.GetExtension(solutionFile) == ".slnx"
+          ? XDocument.Load(solutionFile).Descendants("Project").Select(p => (Path: (string)p.Attribute("Path") ?? "", Guid: Guid.TryParse((string)p.Attribute("Id"), out var id) ? id : Guid.NewGuid()))
+          : ProjectLine.Matches(File.ReadAllText(solutionFile)).Select(m => (Path: m.Groups["path"].Value, Guid: Guid.Parse(m.Groups["guid"].Value)));
+        return projects
+          .Select(p => (Path: Path.GetFullPath(Path.Combine(folder, p.Path.Replace('\\', Path.DirectorySeparatorChar))), p.Guid))
           .Where(p => ProjectExtensions.Contains(Path.GetExtension(p.Path), StringComparer.OrdinalIgnoreCase) && File.Exists(p.Path))
           .ToList();
+      }
 
       return Directory.EnumerateFiles(folder, "*.*proj", SearchOption.AllDirectories)
         .Where(f => ProjectExtensions.Contains(Path.GetExtension(f), StringComparer.OrdinalIgnoreCase))

@@ -1,13 +1,16 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
-// (a project under the solution), with the values that the view's extensions add to a project.
+// (a project under the solution), with the values that the view's extensions add to a project; a
+// project that the solution host could not load is shown with the reason.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Protocol;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.ProjectsHost;
+using JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
 
@@ -18,12 +21,14 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
   {
     private readonly Dictionary<IProjectModelElement, int> myIds = new Dictionary<IProjectModelElement, int>();
     private readonly Dictionary<int, IProjectModelElement> myItems = new Dictionary<int, IProjectModelElement>();
+    private int myLastId;
 
-    public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger)
+    public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger,
+      SolutionHostSync solutionHostSync)
     {
       var view = solution.GetProtocolSolution().GetProjectModelView();
       var solutionId = Add(solution);
-      view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>());
+      view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>(), null);
       foreach (var project in solution.GetAllProjects())
       {
         var userData = new List<RdProjectUserData>();
@@ -32,14 +37,20 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
           var added = logger.Catch(() => extension.TryAddUserData(project.GetProjectMark(), project, out var name, out var value) ? new RdProjectUserData(name, value) : null);
           if (added != null) userData.Add(added);
         }
-        view.Items[Add(project)] = new RdProjectModelItem(project.Name, project.ProjectFileLocation.FullPath, solutionId, userData);
+        view.Items[Add(project)] = new RdProjectModelItem(project.Name, project.ProjectFileLocation.FullPath, solutionId, userData, null);
       }
+      solutionHostSync.UnloadedProjects.View(lifetime, (projectLifetime, unloaded) =>
+      {
+        var id = ++myLastId;
+        view.Items[id] = new RdProjectModelItem(unloaded.ProjectMark.Name, unloaded.ProjectMark.Location.FullPath, solutionId, new List<RdProjectUserData>(), unloaded.Reason);
+        projectLifetime.OnTermination(() => view.Items.Remove(id));
+      });
       lifetime.OnTermination(() => view.Items.Clear());
     }
 
     private int Add(IProjectModelElement element)
     {
-      var id = myItems.Count + 1;
+      var id = ++myLastId;
       myIds[element] = id;
       myItems[id] = element;
       return id;
