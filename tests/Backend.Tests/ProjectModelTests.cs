@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.Search;
@@ -60,6 +61,43 @@ public class ProjectModelTests
 
     var other = new Lib(Path.Combine(folder, "Other.csproj"));
     Assert.False(provider.TrySetCurrentTargetFrameworkId(other, net10));
+  }
+
+  // A project whose file is not well-formed XML is not loaded: the IDE's project view shows it under
+  // the solution with the reason.
+  [Fact]
+  public void ShowsAMalformedProjectAsNotLoaded()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Bad.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup>");
+    var items = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var view = solution.GetProjectModelView().Items;
+      SpinWait.SpinUntil(() => view.Count == 2, System.TimeSpan.FromSeconds(30));
+      return view.Values.ToList();
+    });
+    var project = Assert.Single(items, item => item.ParentId != 0);
+    Assert.Equal("Bad", project.Name);
+    Assert.NotNull(project.UnloadReason);
+  }
+
+  // A .slnx solution file names the solution and lists its projects, those in its folders too; a
+  // project file that it does not list is not read.
+  [Fact]
+  public void ReadsTheProjectsOfASlnxSolution()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    foreach (var name in new[] { "App", "Other" })
+    {
+      Directory.CreateDirectory(Path.Combine(folder, name));
+      File.WriteAllText(Path.Combine(folder, name, name + ".csproj"),
+        "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    }
+    File.WriteAllText(Path.Combine(folder, "Sol.slnx"), "<Solution><Folder Name=\"/src/\"><Project Path=\"App/App.csproj\" /></Folder></Solution>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    Assert.Equal("Sol", solution.Name);
+    Assert.Equal("App", Assert.Single(solution.GetAllProjects()).Name);
   }
 
   private sealed record Lib(string Path) : IProjectSearchDescriptor
