@@ -5,7 +5,7 @@
 // IEnumerable<T>, T[] or a read-only list of every component of a type), and on the termination
 // of its lifetime disposes the components it created, the last created first. A nested container
 // (a solution's) also hands out the components of its parent (the shell's). It keeps how long each
-// component's constructor took.
+// component's constructor took, and logs each component it creates.
 // A container chained to a parent looks up there what it does not hold itself.
 using System;
 using System.Collections;
@@ -135,6 +135,7 @@ namespace JetBrains.Application.Components
           myCreationDurations.Add(new KeyValuePair<Type, TimeSpan>(type, stopwatch.Elapsed));
           myCreated[type] = component;
           myCreationOrder.Add(component);
+          Logger.GetLogger<ComponentContainer>().Info($"{Id}: created {type.FullName}");
           return component;
         }
         finally

@@ -1,4 +1,5 @@
 using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.NuGet.Searching;
 using JetBrains.RdBackend.Common.Env;
 
@@ -6,9 +7,9 @@ namespace JetBrains.Rider.Backend.Env
 {
   /// <summary>
   /// The zone of the IDE backend's features that its plug-ins build on; it comes with the host's
-  /// core features and the IDE's NuGet search.
+  /// core features, the project model and the IDE's NuGet search.
   /// </summary>
-  public interface IRiderBackendFeatureZone : IZone, IRequire<IMelbeTraHostCoreFeatureZone>, IRequire<INuGetSearchZone>
+  public interface IRiderBackendFeatureZone : IZone, IRequire<IMelbeTraHostCoreFeatureZone>, IRequire<IProjectModelZone>, IRequire<INuGetSearchZone>
   {
   }
 }

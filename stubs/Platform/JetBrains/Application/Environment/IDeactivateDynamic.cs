@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's IDeactivateDynamic: on a zone activator, a zone it keeps
 // inactive when IsDeactivateActive answers true.
-namespace JetBrains.Application.BuildScript.Application.Zones
+namespace JetBrains.Application.Environment
 {
   public interface IDeactivateDynamic<out TZone>
   {

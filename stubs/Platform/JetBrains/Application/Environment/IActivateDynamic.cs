@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's IActivateDynamic: on a zone activator, a zone it activates
 // when ActivatorEnabled answers true.
-namespace JetBrains.Application.BuildScript.Application.Zones
+namespace JetBrains.Application.Environment
 {
   public interface IActivateDynamic<out TZone>
   {

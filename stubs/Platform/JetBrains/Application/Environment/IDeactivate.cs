@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's IDeactivate: on a zone activator, a zone it keeps inactive.
-namespace JetBrains.Application.BuildScript.Application.Zones
+namespace JetBrains.Application.Environment
 {
   public interface IDeactivate<out TZone>
   {

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's IActivate: on a zone activator, a zone it activates.
-namespace JetBrains.Application.BuildScript.Application.Zones
+namespace JetBrains.Application.Environment
 {
   public interface IActivate<out TZone>
   {

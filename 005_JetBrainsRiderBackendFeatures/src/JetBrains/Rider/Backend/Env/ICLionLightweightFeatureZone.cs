@@ -1,0 +1,11 @@
+using JetBrains.Application.BuildScript.Application.Zones;
+
+namespace JetBrains.Rider.Backend.Env
+{
+  /// <summary>
+  /// The zone of the backend's features in Radler mode, lightweight mode.
+  /// </summary>
+  public interface ICLionLightweightFeatureZone : IZone
+  {
+  }
+}
