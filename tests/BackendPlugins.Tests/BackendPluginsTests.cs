@@ -1,32 +1,24 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using JetBrains.Application;
 using JetBrains.Application.Components;
-using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
-using JetBrains.Application.Hosting;
 using JetBrains.Application.Interaction;
-using JetBrains.Application.Interaction.Deploy;
 using JetBrains.Collections.Viewable;
 using JetBrains.Ijent;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Daemon.Syntax;
-using JetBrains.MelbeTra.Feature.Services.Daemon;
-using JetBrains.MelbeTra.Resources.Shell;
+using JetBrains.MelbeTra.Features.Xaml.Previewer.Host;
 using JetBrains.MelbeTra.Plugins.Json.Psi;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
-using JetBrains.RdBackend.Common.Env;
-using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
-using JetBrains.RiderFlow.Env;
-using JetBrains.RiderFlow.Product;
+using JetBrains.RiderFlow.BackendHost;
 using JetBrains.Threading;
 using JetBrains.Util;
 using Xunit;
@@ -39,31 +31,9 @@ public class BackendPluginsTests
     "JetBrains.Rider.Roslyn.Host", "JetBrains.RiderFlow.BackendHost"
   };
 
-  // The zones these plug-ins need: those that the backend's (not yet built) feature activator turns
-  // on for a remote environment with the JSON language and the code analysis, and those of the
-  // game-engine plug-in's backend, which runs as a product of its own.
-  private static readonly Type[] PlugInZones =
-  {
-    typeof(IIjentZone), typeof(ILanguageJsonNewZone), typeof(IMelbeTraHostNetFeatureZone), typeof(PsiFeaturesImplZone), typeof(DaemonEngineZone),
-    typeof(IRiderFlowFeatureZone), typeof(IRiderFlowProductEnvironmentZone)
-  };
-
-  // Composes the shell as the backend's host does, from the assemblies beside it, connected to
-  // the IDE's port.
-  private static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, int port, params object[] instances)
-  {
-    var container = new ComponentContainer(lifetime, "Test shell");
-    container.Register(new ProductCommandLine(new[] { "/Port=" + port }));
-    foreach (var instance in instances) container.Register(instance);
-    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
-    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }.Concat(PlugInZones), container.CreateInstance);
-    container.Register(configurations);
-    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(JetBrains.UsageStatistics.FUS.Collectors.CounterUsagesCollectorAttribute)).ToList();
-    container.RegisterTypes(components);
-    container.RegisterTypes(configurations.ProtocolModelTypes(components));
-    container.Compose();
-    return (container, configurations);
-  }
+  // Composes the shell as the backend's host does, connected to the IDE's port.
+  internal static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, int port) =>
+    Program.ComposeShell(lifetime, new[] { "/Port=" + port });
 
   private static (SocketWire.Server wire, Protocol protocol, IScheduler scheduler) Ide(Lifetime lifetime)
   {
@@ -72,8 +42,10 @@ public class BackendPluginsTests
     return (wire, new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime), scheduler);
   }
 
-  // Each plug-in is loaded by the backend's host, and each of its shell components that its zones
-  // allow is created once when the shell starts (the remote-environment plug-in's among them).
+  // The host's normal start turns on the zones that the backend's activators choose (the remote
+  // environment's among them; the Windows-only ones only on Windows), and each shell and language
+  // component of the plug-ins is created once; the game-engine plug-in's backend is a product of
+  // its own, so its components are not.
   [Fact]
   public void CreatesTheShellComponentsOfThePlugIns()
   {
@@ -81,14 +53,14 @@ public class BackendPluginsTests
     var (wire, _, _) = Ide(definition.Lifetime);
     var (container, configurations) = ComposeShell(definition.Lifetime, wire.Port);
 
-    var shellComponents = configurations.Types
-      .Where(t => PlugIns.Contains(t.Assembly.GetName().Name) && t.IsDefined(typeof(ShellComponentAttribute), false)).ToList();
-    Assert.Equal(new[] { "JetBrains.Ijent", "JetBrains.Rider.Roslyn.Host", "JetBrains.RiderFlow.BackendHost" }, shellComponents.Select(t => t.Assembly.GetName().Name).Distinct().OrderBy(n => n));
-    foreach (var type in shellComponents)
-    {
-      Assert.True(configurations.IsAllowed(type), type.FullName);
-      Assert.Single(container.GetComponents(type));
-    }
+    Assert.True(configurations.IsActive(typeof(IIjentZone)));
+    Assert.Equal(OperatingSystem.IsWindows(), configurations.IsActive(typeof(XamlPreviewerZone)));
+    var components = configurations.Types.Where(t => PlugIns.Contains(t.Assembly.GetName().Name) &&
+      (t.IsDefined(typeof(ShellComponentAttribute), false) || t.IsDefined(typeof(LanguageAttribute), false))).ToList();
+    Assert.Equal(new[] { "JetBrains.Ijent", "JetBrains.MelbeTra.Plugins.Json.Rider", "JetBrains.Rider.Roslyn.Host", "JetBrains.RiderFlow.BackendHost" },
+      components.Select(t => t.Assembly.GetName().Name).Distinct().OrderBy(n => n));
+    foreach (var type in components.Where(t => t.Assembly != typeof(LogComponent).Assembly)) Assert.Single(container.GetComponents(type));
+    Assert.Empty(container.GetComponents(typeof(LogComponent)));
   }
 
   // The remote-environment plug-in: the backend makes the context of a remote machine and reads
@@ -110,7 +82,7 @@ public class BackendPluginsTests
         ? new RdVfsOperationFailure(new RdException(RdExceptionType.FileNotFound, "bad path"))
         : new RdGetExistsSuccess(remoteFiles.GetValueOrDefault(path.Value, RdFileSystemPathExistence.Missing)));
     });
-    var (container, _) = ComposeShell(lifetime, wire.Port, new SideCar());
+    var (container, _) = ComposeShell(lifetime, wire.Port);
     Assert.True(SpinWait.SpinUntil(() => ide?.Connected.Value == true, TimeSpan.FromSeconds(30)), "the backend's model did not connect");
 
     var context = ((IInteractionContextCreator)container.GetComponent(typeof(IInteractionContextCreator))).Create("wsl");
@@ -127,18 +99,20 @@ public class BackendPluginsTests
       JetDispatcher.PumpMessagesOnce();
       return resources?.Result.Value != null;
     }, TimeSpan.FromSeconds(30)), "the backend did not list its deployment resources");
-    Assert.Equal(new RdDeploymentResource("sidecar", "Sidecar", "1.0"), resources.Result.Value.Unwrap().Single());
+    Assert.Equal(new[] { new RdDeploymentResource("ijent-sidecar", "Ijent Sidecar", null), new RdDeploymentResource("rider.msbuild", "Rider MSBuild Parts", null) },
+      resources.Result.Value.Unwrap().OrderBy(r => r.Id));
   }
 
-  // The JSON plug-in's syntax-highlighting service of the JSON language gives a small JSON file
-  // no processor of its own.
+  // The JSON plug-in's syntax-highlighting service of the JSON language, as the shell creates it,
+  // gives a small JSON file no processor of its own.
   [Fact]
   public void GivesJsonFilesNoHighlightingProcessor()
   {
-    var manager = typeof(JetBrains.MelbeTra.Plugins.Json.Rider.ZoneMarker).Assembly.GetTypes()
-      .Single(t => t.GetCustomAttribute<LanguageAttribute>()?.LanguageType == typeof(JsonNewLanguage) && typeof(SyntaxHighlightingManager).IsAssignableFrom(t));
-    var instance = (SyntaxHighlightingManager)Activator.CreateInstance(manager, nonPublic: true);
-    Assert.Null(instance.CreateProcessor(new JsonFile("{ \"a\": [1, 2] }"), null));
+    using var definition = Lifetime.Define();
+    var (container, _) = ComposeShell(definition.Lifetime, 1);
+    var manager = container.GetComponents(typeof(SyntaxHighlightingManager)).Cast<SyntaxHighlightingManager>()
+      .Single(m => m.GetType().GetCustomAttribute<LanguageAttribute>()?.LanguageType == typeof(JsonNewLanguage));
+    Assert.Null(manager.CreateProcessor(new JsonFile("{ \"a\": [1, 2] }"), null));
   }
 
   private sealed class JsonFile : IPsiSourceFile
@@ -150,15 +124,5 @@ public class BackendPluginsTests
     public IPsiSourceFileProperties Properties => null;
     public bool IsValid() => true;
     public JetBrains.ProjectModel.IProjectFile ToProjectFile() => null;
-  }
-
-  private sealed class SideCar : IRemoteEnvironmentDeploymentResource
-  {
-    public string Id => "sidecar";
-    public string Name => "Sidecar";
-    public string Version => "1.0";
-    public IEnumerable<EntryForDeploy> GetEntries(Lifetime lifetime, JetRuntimeId runtimeId, RiderRemoteEnvironmentFolders commonFolders) => Array.Empty<EntryForDeploy>();
-    public IEnumerable<EntryForDeploy> GetEntriesWhenRunningFromSources(Lifetime lifetime, JetRuntimeId runtimeId, RiderRemoteEnvironmentFolders commonFolders) => Array.Empty<EntryForDeploy>();
-    public void PostProcessDeployedFiles(VirtualFileSystemPath baseFolder) { }
   }
 }

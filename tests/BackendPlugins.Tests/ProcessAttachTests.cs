@@ -1,24 +1,30 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using JetBrains.Common.ProcessAttach;
 using JetBrains.Debugger.Tools.MsClrProcessEnumerator.Core;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Host;
+using JetBrains.ProjectModel;
 using JetBrains.Rider.Backend.MsClrProcessEnumerator.Worker;
+using JetBrains.Util;
 using Xunit;
 using Model = JetBrains.Platform.DebuggerAgent.Model;
 
 public class ProcessAttachTests
 {
-  // The process-attach component lists the processes of this machine a debugger could attach to:
-  // this test's own .NET process is among them, with its runtime; a process that does not exist
-  // has none.
+  // The process-attach component, created in a solution that the backend's host opens, lists the
+  // processes of this machine a debugger could attach to: this test's own .NET process is among
+  // them, with its runtime; a process that does not exist has none.
   [Fact]
   public void ListsThisProcessWithItsRuntime()
   {
     using var definition = Lifetime.Define();
-    var component = new ProcessHelperComponent(definition.Lifetime);
+    var (container, _) = BackendPluginsTests.ComposeShell(definition.Lifetime, 1);
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(
+      VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local));
+    var component = solution.GetComponent<ProcessHelperComponent>();
 
     Assert.Contains(component.GetProcesses(false, false), p => p.ProcessId == Environment.ProcessId);
     Assert.Equal(RuntimeType.CoreCLR, component.GetProcessRuntime(Environment.ProcessId));

@@ -116,8 +116,8 @@ public class IjentSideCarDeploymentResource : IRemoteEnvironmentDeploymentResour
     // Dependencies without a resolved path cannot be copied, so they are dropped rather than
     // failing the whole deployment.
     return onlyActuallyRequiredAssemblies
-      .Where(x => x.Path != null)
-      .Select(x => CreateEntryFromAssembly(x.Path, binDir, commonFolders));
+      .Where(x => x.path != null)
+      .Select(x => CreateEntryFromAssembly(x.path, binDir, commonFolders));
   }
 
 

@@ -49,13 +49,13 @@ public class MsBuildRemoteEnvironmentDeploymentResource : IRemoteEnvironmentDepl
   }
 
   [NotNull]
-  private static string[] GetRoots() => [
+  private static string[] GetRoots() => new[] {
     MsBuildAssemblies.MsBuildTaskV17, 
     MsBuildAssemblies.MsBuildTaskV15,
     MsBuildAssemblies.MsBuildTaskV4,
     MsBuildAssemblies.MsBuildEventLogger,
     MsBuildAssemblies.MsBuildAutoDetectTask
-  ].Select(x => FileSystemPath.Parse(x, FileSystemPathInternStrategy.Default).NameWithoutExtension).ToArray()!;
+  }.Select(x => FileSystemPath.Parse(x, FileSystemPathInternStrategy.Default).NameWithoutExtension).ToArray()!;
 
   [NotNull]
   private static EntryForDeploy CreateEntryFromAssembly([NotNull] VirtualFileSystemPath assemblyPath,

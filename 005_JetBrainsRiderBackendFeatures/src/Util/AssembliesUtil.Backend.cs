@@ -19,6 +19,14 @@ namespace JetBrains.Rider.Backend.Features.Util
     /// </summary>
     public static List<string> GetAllAssemblyDependencies(
       Lifetime lifetime, Assembly thisAssembly, Func<VirtualFileSystemPath, bool> isFrameworkAssembly,
+      params string[] rootAssemblies) =>
+      GetAllAssemblyDependenciesWithPaths(lifetime, thisAssembly, isFrameworkAssembly, rootAssemblies).Select(x => x.name).ToList();
+
+    /// <summary>
+    /// The same walk, with the file each assembly was read from.
+    /// </summary>
+    public static List<(string name, VirtualFileSystemPath path)> GetAllAssemblyDependenciesWithPaths(
+      Lifetime lifetime, Assembly thisAssembly, Func<VirtualFileSystemPath, bool> isFrameworkAssembly,
       params string[] rootAssemblies)
     {
       var referencingAssembly = thisAssembly.GetPath().Parent;
@@ -29,6 +37,7 @@ namespace JetBrains.Rider.Backend.Features.Util
         referenceResolver, hasRuntimePack: false, hasRuntimeIndependentPack: true);
 
       var processedAssemblies = new HashSet<string>();
+      var result = new List<(string name, VirtualFileSystemPath path)>();
       var assembliesToProcess = rootAssemblies.Select(AssemblyNameInfo.Parse).ToList();
 
       while (!assembliesToProcess.IsEmpty())
@@ -54,10 +63,11 @@ namespace JetBrains.Rider.Backend.Features.Util
           continue;
 
         processedAssemblies.Add(assemblyNameInfo.Name);
+        result.Add((assemblyNameInfo.Name, psi));
         assembliesToProcess.AddRange(assembly.ReferencedAssembliesNames);
       }
 
-      return processedAssemblies.ToList();
+      return result;
     }
   }
 }

@@ -14,7 +14,7 @@ namespace Debugger.Common.MetadataAndPdb
     {
       MetadataAssembly = metadataAssembly;
       IsFullAssembly = isFullAssembly;
-      AssemblyLocation = assemblyLocation ?? metadataAssembly.Location?.ToAssemblyLocation();
+      AssemblyLocation = assemblyLocation ?? metadataAssembly.Location;
     }
 
     [NotNull] public IMetadataAssembly MetadataAssembly { get; }

@@ -30,7 +30,6 @@ namespace JetBrains.Rider.Model
     {
       if (id == null) throw new ArgumentNullException("id");
       if (name == null) throw new ArgumentNullException("name");
-      if (version == null) throw new ArgumentNullException("version");
       Id = id;
       Name = name;
       Version = version;
@@ -39,15 +38,17 @@ namespace JetBrains.Rider.Model
     {
       var id = Serializers.ReadString(ctx, reader);
       var name = Serializers.ReadString(ctx, reader);
-      var version = Serializers.ReadString(ctx, reader);
+      var version = ReadStringNullable(ctx, reader);
       return new RdDeploymentResource(id, name, version);
     };
     public static CtxWriteDelegate<RdDeploymentResource> Write = (ctx, writer, value) =>
     {
       Serializers.WriteString(ctx, writer, value.Id);
       Serializers.WriteString(ctx, writer, value.Name);
-      Serializers.WriteString(ctx, writer, value.Version);
+      WriteStringNullable(ctx, writer, value.Version);
     };
+    public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+    public static CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
     public override bool Equals(object obj) => obj is RdDeploymentResource other && other.GetType() == GetType() && Equals(other);
     public bool Equals(RdDeploymentResource other) => other != null && Equals(Id, other.Id) && Equals(Name, other.Name) && Equals(Version, other.Version);
     public override int GetHashCode()

@@ -31,6 +31,14 @@ namespace JetBrains.Util
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    /// <summary>Removes the list's last item and returns it.</summary>
+    public static T Pop<T>(this IList<T> list)
+    {
+      var item = list[list.Count - 1];
+      list.RemoveAt(list.Count - 1);
+      return item;
+    }
+
     public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) => source.Select(selector).ToList();
 
     public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> source) where T : class => source.Where(item => item != null);

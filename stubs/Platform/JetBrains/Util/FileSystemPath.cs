@@ -28,6 +28,7 @@ namespace JetBrains.Util
     }
 
     public static FileSystemPath TryParse(string path, FileSystemPathInternStrategy internStrategy) => TryParse(path);
+    public static FileSystemPath Parse(string path, FileSystemPathInternStrategy internStrategy) => Parse(path);
 
     public static FileSystemPath TryParse(string path)
     {
@@ -86,6 +87,9 @@ namespace JetBrains.Util
       else if (!IsEmpty) File.Delete(FullPath);
     }
     public string ReadAllText() => File.ReadAllText(FullPath);
+    /// <summary>The path relative to the folder; empty for the folder itself.</summary>
+    public RelativePath MakeRelativeTo(FileSystemPath folder) =>
+      RelativePath.Parse(Path.GetRelativePath(folder.FullPath, FullPath) is var relative && relative == "." ? "" : relative);
     /// <summary>This path relative to the prefix, which it starts with (or the whole path when it does not).</summary>
     public RelativePath RemovePrefix(FileSystemPath prefix)
     {

@@ -7,6 +7,8 @@ namespace JetBrains.Util
     INTERN,
     TRY_GET_INTERNED_BUT_DO_NOT_INTERN,
     DO_NOT_INTERN,
+    Neighbour,
+    Default = INTERN,
     Intern = INTERN
   }
 }

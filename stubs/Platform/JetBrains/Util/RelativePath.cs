@@ -20,6 +20,9 @@ namespace JetBrains.Util
     public string ExtensionNoDot => System.IO.Path.GetExtension(FullPath).TrimStart('.');
     public override string ToString() => FullPath;
 
+    /// <summary>The path with the other appended.</summary>
+    public RelativePath Combine(RelativePath other) => IsEmpty ? other : other.IsEmpty ? this : Parse(FullPath + "/" + other.FullPath);
+
     /// <summary>The folder that holds the path, empty for a path of one name.</summary>
     public RelativePath Parent => Parse(System.IO.Path.GetDirectoryName(FullPath) ?? "");
 

@@ -26,6 +26,7 @@ namespace JetBrains.Util
     public string Name => myPath.Name;
     public bool IsEmpty => myPath.IsEmpty;
     public bool IsNotEmpty => !myPath.IsEmpty;
+    public FileSystemPath.Existence Exists => IsEmpty ? FileSystemPath.Existence.Missing : InteractionContext.VirtualFileSystemInteraction.GetExists(this);
     public bool ExistsFile => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.File;
     public bool ExistsDirectory => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.Directory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);

@@ -31,6 +31,9 @@ namespace JetBrains.Metadata.Utils
       return name;
     }
 
+    /// <summary>Parses a display name such as "Foo, Version=1.0.0.0"; an error when it is not one.</summary>
+    public static AssemblyNameInfo Parse(string displayName) => TryParse(displayName) ?? throw new ArgumentException($"Not an assembly name: '{displayName}'");
+
     /// <summary>Parses a display name such as "Foo, Version=1.0.0.0, Culture=neutral"; null when it is not one.</summary>
     public static AssemblyNameInfo TryParse(string displayName)
     {

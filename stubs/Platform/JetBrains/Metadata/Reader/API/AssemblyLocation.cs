@@ -3,13 +3,13 @@ using JetBrains.Util;
 
 namespace JetBrains.Metadata.Reader.API
 {
-  public sealed record AssemblyLocation(FileSystemPath AssemblyPhysicalPath)
+  public sealed record AssemblyLocation(VirtualFileSystemPath AssemblyPhysicalPath)
   {
     public override string ToString() => AssemblyPhysicalPath?.FullPath ?? "";
   }
 
   public static class AssemblyLocationEx
   {
-    public static AssemblyLocation ToAssemblyLocation(this FileSystemPath path) => new(path);
+    public static AssemblyLocation ToAssemblyLocation(this FileSystemPath path) => new(path.ToVirtualFileSystemPath());
   }
 }

@@ -10,7 +10,10 @@ namespace JetBrains.Metadata.Reader.API
   {
     AssemblyNameInfo AssemblyName { get; }
 
-    FileSystemPath Location { get; }
+    AssemblyLocation Location { get; }
+
+    /// <summary>The names of the assemblies it references.</summary>
+    AssemblyNameInfo[] ReferencedAssembliesNames { get; }
 
     Guid Mvid { get; }
 

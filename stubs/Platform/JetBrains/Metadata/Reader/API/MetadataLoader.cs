@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using JetBrains.Metadata.Access;
 using JetBrains.Metadata.Reader.Impl;
 using JetBrains.Metadata.Utils;
 using JetBrains.Util;
@@ -18,10 +19,24 @@ namespace JetBrains.Metadata.Reader.API
     private readonly List<string> mySearchFolders = new();
     private readonly object myLock = new();
 
-    public MetadataLoader(params FileSystemPath[] searchFolders)
+    public MetadataLoader(params FileSystemPath[] searchFolders) : this(searchFolders, true)
+    {
+    }
+
+    /// <summary>
+    /// A loader that resolves references from the resolver's folders, and from the running
+    /// framework's folder only where it has the runtime pack. The runtime-independent pack (the
+    /// reference assemblies) is not held apart from the folders here.
+    /// </summary>
+    public MetadataLoader(IMetadataProvider provider, AssemblyResolverOnFolders resolver, bool hasRuntimePack, bool hasRuntimeIndependentPack)
+      : this(resolver.Folders.Select(folder => folder.ToNativeFileSystemPath()).ToArray(), hasRuntimePack)
+    {
+    }
+
+    private MetadataLoader(FileSystemPath[] searchFolders, bool searchRuntime)
     {
       foreach (var folder in searchFolders) AddSearchFolder(folder.FullPath);
-      AddSearchFolder(Path.GetDirectoryName(typeof(object).Assembly.Location));
+      if (searchRuntime) AddSearchFolder(Path.GetDirectoryName(typeof(object).Assembly.Location));
     }
 
     private void AddSearchFolder(string folder)
@@ -58,7 +73,19 @@ namespace JetBrains.Metadata.Reader.API
     }
 
     /// <summary>Null when the file is missing or is not an assembly.</summary>
-    public IMetadataAssembly TryLoadFrom(AssemblyLocation location) => TryLoadFrom(location?.AssemblyPhysicalPath);
+    public IMetadataAssembly TryLoadFrom(AssemblyLocation location) => TryLoadFrom(location?.AssemblyPhysicalPath?.ToNativeFileSystemPath());
+
+    /// <summary>
+    /// A loaded assembly with the name, or (where it may search) one found in the search folders;
+    /// null if none, or if the found assembly's name is not accepted.
+    /// </summary>
+    public IMetadataAssembly TryLoad(AssemblyNameInfo name, Func<AssemblyNameInfo, bool> accept, bool searchFolders)
+    {
+      IMetadataAssembly loaded;
+      lock (myLock) myByName.TryGetValue(name.Name, out loaded);
+      var assembly = loaded ?? (searchFolders ? TryResolve(name) : null);
+      return assembly != null && accept(assembly.AssemblyName) ? assembly : null;
+    }
 
     /// <summary>A loaded assembly with the name, or one found in the search folders; null if none.</summary>
     public IMetadataAssembly TryResolve(AssemblyNameInfo name)

@@ -30,7 +30,7 @@ namespace JetBrains.Metadata.Reader.Impl
     public MetadataAssembly(MetadataLoader loader, FileSystemPath location, byte[] image)
     {
       Loader = loader;
-      Location = location;
+      Location = location.ToAssemblyLocation();
       myPeReader = new PEReader(ImmutableArray.Create(image));
       Reader = myPeReader.GetMetadataReader();
       var definition = Reader.GetAssemblyDefinition();
@@ -45,7 +45,13 @@ namespace JetBrains.Metadata.Reader.Impl
 
     public MetadataLoader Loader { get; }
     public AssemblyNameInfo AssemblyName { get; }
-    public FileSystemPath Location { get; }
+    public AssemblyLocation Location { get; }
+
+    public AssemblyNameInfo[] ReferencedAssembliesNames => Reader.AssemblyReferences.Select(handle =>
+    {
+      var reference = Reader.GetAssemblyReference(handle).GetAssemblyName();
+      return new AssemblyNameInfo(reference.Name, reference.Version, reference.CultureName, reference.GetPublicKeyToken());
+    }).ToArray();
     public Guid Mvid { get; }
 
     internal bool IsCorLib => TypesByName.ContainsKey("System.Object");
