@@ -55,8 +55,9 @@ public class BackendTests
   }
 
   // Starts the backend on a solution folder, with the IDE's models, and waits until the solution
-  // is open and its documents are ready; the IDE's action then runs on its protocol thread.
-  internal static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide)
+  // is open and its documents are ready; the IDE's action then runs on its protocol thread. Options
+  // are more arguments of the backend's command line.
+  internal static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide, params string[] options)
   {
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
@@ -67,7 +68,7 @@ public class BackendTests
     var solutionModel = new SolutionModel(lifetime, protocol);
     Solution ready = null;
     solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = solution));
-    using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port, folder })!;
+    using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port, folder }.Concat(options))!;
     try
     {
       Assert.True(SpinWait.SpinUntil(() => ready != null, TimeSpan.FromSeconds(60)), "the backend did not open the solution");

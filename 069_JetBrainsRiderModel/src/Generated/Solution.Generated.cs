@@ -25,27 +25,31 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
 		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
+		[JetBrains.Annotations.NotNull] public SolutionOpenStrategy SolutionOpenStrategy { get; private set; }
 		
 		//initializer
-		private Solution(DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
+		private Solution(DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle, SolutionOpenStrategy solutionOpenStrategy)
 		{
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
 			if (daemon == null) throw new ArgumentNullException("daemon");
 			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
+			if (solutionOpenStrategy == null) throw new ArgumentNullException("solutionOpenStrategy");
 			
 			DocumentsOperationModel = documentsOperationModel;
 			Daemon = daemon;
 			SolutionLifecycle = solutionLifecycle;
+			SolutionOpenStrategy = solutionOpenStrategy;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
 		}
 		//primary constructor
-		public Solution() : this(
+		public Solution(SolutionOpenStrategy solutionOpenStrategy) : this(
 			new DocumentsOperationModel(),
 			new DaemonModel(),
-			new SolutionLifecycleModel()
+			new SolutionLifecycleModel(),
+			solutionOpenStrategy
 		) {}
 		//statics
 		public static CtxReadDelegate<Solution> Read = (ctx, reader) =>
@@ -54,7 +58,8 @@ namespace JetBrains.Rider.Model
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
-			var _result = new Solution(documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
+			var solutionOpenStrategy = SolutionOpenStrategy.Read(ctx, reader);
+			var _result = new Solution(documentsOperationModel, daemon, solutionLifecycle, solutionOpenStrategy).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
@@ -63,6 +68,7 @@ namespace JetBrains.Rider.Model
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
 			DaemonModel.Write(ctx, writer, value.Daemon);
 			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
+			SolutionOpenStrategy.Write(ctx, writer, value.SolutionOpenStrategy);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -72,6 +78,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
 				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
 				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();
+				printer.Print("solutionOpenStrategy = "); SolutionOpenStrategy.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -29,6 +29,8 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdFileDocumentId.Read, RdFileDocumentId.Write);
+			serializers.Register(RdExistingSolution.Read, RdExistingSolution.Write);
+			serializers.Register(RdTemporarySolution.Read, RdTemporarySolution.Write);
 			serializers.Register(RdDocumentModel.Read, RdDocumentModel.Write);
 			serializers.Register(RiderTextBufferDocumentModel.Read, RiderTextBufferDocumentModel.Write);
 			serializers.Register(PatchEngineDocumentModel.Read, PatchEngineDocumentModel.Write);

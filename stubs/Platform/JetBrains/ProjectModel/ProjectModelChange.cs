@@ -32,6 +32,8 @@ namespace JetBrains.ProjectModel
 
     public IEnumerable<ProjectModelChange> GetChildren() => myChildren;
 
+    public virtual void Accept(RecursiveProjectModelChangeDeltaVisitor visitor) => visitor.VisitDelta(this);
+
     public override string ToString() => $"{ChangeType} {ProjectModelElement?.Name}";
   }
 }

@@ -10,6 +10,12 @@ namespace JetBrains.Util
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
+    /// <summary>Adds the item, and removes it when the lifetime ends.</summary>
+    public static void Add<T>(this ICollection<T> collection, JetBrains.Lifetimes.Lifetime lifetime, T item)
+    {
+      lifetime.Bracket(() => collection.Add(item), () => collection.Remove(item));
+    }
+
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
     public static T SingleItem<T>(this IEnumerable<T> source)
     {

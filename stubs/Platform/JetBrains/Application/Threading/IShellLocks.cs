@@ -9,6 +9,7 @@ namespace JetBrains.Application.Threading
     bool IsOnMainThread();
     void AssertMainThread();
     ReentrancyGuard ReentrancyGuard { get; }
+    GroupingEventHost GroupingEvents { get; }
 
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
     void ExecuteOrQueue(Lifetime lifetime, string name, Action action);

@@ -47,6 +47,9 @@ namespace JetBrains.Application.Threading
     public Task<T> StartNew<T>(Lifetime lifetime, Scheduling scheduling, Func<Task<T>> function) =>
       Task.Factory.StartNew(function, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling)).Unwrap();
 
+    public Task<T> StartNew<T>(Lifetime lifetime, Scheduling scheduling, Func<T> function) =>
+      Task.Factory.StartNew(function, lifetime, TaskCreationOptions.None, SchedulerOf(scheduling));
+
     public void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval)
     {
       var timer = new Timer(_ => lifetime.TryExecute(action), null, (start - DateTime.Now).Duration(), interval);

@@ -20,6 +20,9 @@ namespace JetBrains.Application.Threading.Tasks
     /// <summary>Runs the function as a task of the scheduling; the task completes with the task the function returns.</summary>
     Task<T> StartNew<T>(Lifetime lifetime, Scheduling scheduling, Func<Task<T>> function);
 
+    /// <summary>Runs the function as a task of the scheduling; the task completes with its result.</summary>
+    Task<T> StartNew<T>(Lifetime lifetime, Scheduling scheduling, Func<T> function);
+
     /// <summary>Runs the action first at the start time, then at each interval, while the lifetime is alive.</summary>
     void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval);
 

@@ -3,7 +3,7 @@ using JetBrains.Util;
 
 namespace JetBrains.Metadata.Reader.API
 {
-  public sealed record AssemblyLocation(VirtualFileSystemPath AssemblyPhysicalPath)
+  public sealed record AssemblyLocation(VirtualFileSystemPath AssemblyPhysicalPath) : IAssemblyLocation
   {
     public override string ToString() => AssemblyPhysicalPath?.FullPath ?? "";
   }
