@@ -29,24 +29,53 @@ namespace Mono.Debugging.Client
   /// </summary>
   public abstract class DebuggerSession<TValue> : IDebuggerSessionInternal, IDisposable where TValue : class
   {
-    private readonly IContainer myContainer;
-    private readonly LifetimeDefinition myLifetimeDefinition = new();
+    private IContainer myContainer;
+    private readonly LifetimeDefinition myLifetimeDefinition;
+    [CanBeNull] private LifetimeDefinition myContainerLifetime;
     private int myDebuggeeTimestamp;
     private volatile bool myCustomNotificationsEnabled = true;
 
     protected DebuggerSession([NotNull] DebuggerSessionOptions options, [CanBeNull] Type debuggerType,
       [NotNull] IInjectableAssembliesProvider assembliesProvider, [CanBeNull] Action<ContainerBuilder> registerRuntimeParts = null)
     {
+      myLifetimeDefinition = new LifetimeDefinition();
       Options = options;
       Logger = JetBrains.Util.Logging.Logger.GetLogger(GetType());
       var builder = new ContainerBuilder();
       builder.RegisterInstance(this).As(GetType()).As<DebuggerSession<TValue>>().As<IDebuggerSession>().As<IDebuggerSessionInternal>().ExternallyOwned();
       builder.RegisterInstance(Logger).As<ILogger>();
       builder.Register(_ => myLifetimeDefinition.Lifetime).As<Lifetime>();
-      foreach (var type in assembliesProvider.GetAssemblies().SelectMany(GetLoadableTypes))
+      RegisterComponents(builder, debuggerType, assembliesProvider.GetAssemblies());
+      registerRuntimeParts?.Invoke(builder);
+      myContainer = builder.Build();
+    }
+
+    /// <summary>
+    /// A session that is itself a component of its debugger type: <see cref="DebuggerSessionFactory"/>
+    /// creates it in the container it built, then hands it the container and the options.
+    /// </summary>
+    protected DebuggerSession(Lifetime lifetime, [NotNull] ILogger logger)
+    {
+      myLifetimeDefinition = lifetime.CreateNested();
+      Logger = logger;
+    }
+
+    internal void Attach([NotNull] IContainer container, [NotNull] DebuggerSessionOptions options, [NotNull] LifetimeDefinition containerLifetime)
+    {
+      myContainer = container;
+      Options = options;
+      myContainerLifetime = containerLifetime;
+    }
+
+    /// <summary>
+    /// Registers every class marked [DebuggerSessionComponent] in the assemblies (for no debugger
+    /// type, or for the given one or a base of it), but the sessions themselves.
+    /// </summary>
+    internal static void RegisterComponents([NotNull] ContainerBuilder builder, [CanBeNull] Type debuggerType, [NotNull] IEnumerable<Assembly> assemblies)
+    {
+      foreach (var type in assemblies.SelectMany(GetLoadableTypes))
       {
-        var attribute = type.GetCustomAttribute<DebuggerSessionComponentAttribute>();
-        if (attribute == null || type.IsAbstract || attribute.DebuggerType != null && (debuggerType == null || !attribute.DebuggerType.IsAssignableFrom(debuggerType))) continue;
+        if (!IsComponentFor(type, debuggerType) || IsSession(type)) continue;
         // Injected properties are set once the whole resolution is done, so dependencies may form
         // cycles; a component is initialized after its own properties are set.
         // An open generic component is registered as the open generic interfaces it implements
@@ -60,18 +89,24 @@ namespace Mono.Debugging.Client
             .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
             .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
       }
-
-      registerRuntimeParts?.Invoke(builder);
-      myContainer = builder.Build();
     }
 
-    private static Type[] GetOpenGenericServices(Type type) =>
-      type.GetInterfaces()
-        .Where(x => x.IsGenericType && x.GetGenericArguments().All(argument => argument.IsGenericParameter && argument.DeclaringType == type))
-        .Select(x => x.GetGenericTypeDefinition())
-        .ToArray();
+    internal static bool IsComponentFor([NotNull] Type type, [CanBeNull] Type debuggerType)
+    {
+      var attribute = type.GetCustomAttribute<DebuggerSessionComponentAttribute>();
+      return attribute != null && !type.IsAbstract &&
+             (attribute.DebuggerType == null || debuggerType != null && attribute.DebuggerType.IsAssignableFrom(debuggerType));
+    }
 
-    private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+    internal static bool IsSession([NotNull] Type type)
+    {
+      for (var current = type; current != null; current = current.BaseType)
+        if (current.IsGenericType && current.GetGenericTypeDefinition() == typeof(DebuggerSession<>))
+          return true;
+      return false;
+    }
+
+    internal static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
     {
       try
       {
@@ -83,8 +118,14 @@ namespace Mono.Debugging.Client
       }
     }
 
+    private static Type[] GetOpenGenericServices(Type type) =>
+      type.GetInterfaces()
+        .Where(x => x.IsGenericType && x.GetGenericArguments().All(argument => argument.IsGenericParameter && argument.DeclaringType == type))
+        .Select(x => x.GetGenericTypeDefinition())
+        .ToArray();
+
     /// <summary>Selects the properties marked [Injected], whatever their setter's access.</summary>
-    private sealed class InjectedPropertySelector : global::Autofac.Core.IPropertySelector
+    internal sealed class InjectedPropertySelector : global::Autofac.Core.IPropertySelector
     {
       public bool InjectProperty(PropertyInfo propertyInfo, object instance) => propertyInfo.GetCustomAttribute<InjectedAttribute>() != null;
     }
@@ -95,7 +136,7 @@ namespace Mono.Debugging.Client
     [NotNull]
     public T GetComponent<T>() where T : class => myContainer.Resolve<T>();
 
-    public DebuggerSessionOptions Options { get; }
+    public DebuggerSessionOptions Options { get; private set; }
 
     public IEvaluationOptions EvaluationOptions => Options.EvaluationOptions;
 
@@ -129,6 +170,7 @@ namespace Mono.Debugging.Client
     public virtual void Dispose()
     {
       myLifetimeDefinition.Terminate();
+      myContainerLifetime?.Terminate();
       myContainer.Dispose();
     }
   }

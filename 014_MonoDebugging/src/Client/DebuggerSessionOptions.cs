@@ -6,7 +6,7 @@ using Mono.Debugging.HotReload;
 namespace Mono.Debugging.Client
 {
   /// <summary>The options a session is started with.</summary>
-  public class DebuggerSessionOptions
+  public class DebuggerSessionOptions : IDebuggerSessionOptions
   {
     public DebuggerSessionOptions([NotNull] EvaluationOptions evaluationOptions) => EvaluationOptions = evaluationOptions;
 
@@ -17,5 +17,29 @@ namespace Mono.Debugging.Client
 
     /// <summary>The hot reload agent to inject into the debuggee, and where; null when hot reload is off.</summary>
     [CanBeNull] public HotReloadInfo HotReload { get; set; }
+
+    /// <summary>How much the debugger asks of the runtime.</summary>
+    public DebugKind DebugKind { get; set; }
+
+    /// <summary>Whether a step stops only on the thread it started on.</summary>
+    public bool EnableSingleThreadStepper { get; set; }
+
+    /// <summary>Whether stepping into a property or an operator steps out of it again.</summary>
+    public bool StepOverPropertiesAndOperators { get; set; }
+
+    /// <summary>Whether the debugger steps into code whose sources are not on the disk (decompiled or from a symbol server).</summary>
+    public bool EnableExternalSourceDebug { get; set; }
+
+    /// <summary>Whether the values methods return are shown after a step.</summary>
+    public bool ShowReturnValues { get; set; }
+
+    public bool BreakOnUnhandledExceptions { get; set; } = true;
+
+    public bool BreakOnUserUnhandledExceptions { get; set; }
+
+    /// <summary>The exception types (full names) the debugger does not stop on as user-unhandled.</summary>
+    [NotNull] public string[] UserUnhandledExceptionsIgnoreList { get; set; } = System.Array.Empty<string>();
+
+    public bool? SupportForDebuggerBreakWhenUserUnhandledExceptionEnabled { get; set; }
   }
 }

@@ -13,14 +13,14 @@ using JetBrains.Metadata.Reader.API;
 
 namespace JetBrains.Metadata.Reader.Impl
 {
-  internal sealed class MethodBody : IMethodBody
+  public sealed class MethodBody : IMethodBody
   {
     private static readonly Dictionary<short, OpCode> ourOpCodes = typeof(OpCodes)
       .GetFields(BindingFlags.Public | BindingFlags.Static)
       .Select(field => (OpCode)field.GetValue(null))
       .ToDictionary(code => code.Value);
 
-    public MethodBody(MetadataAssembly assembly, MethodBodyBlock block, IMetadataType[] locals)
+    internal MethodBody(MetadataAssembly assembly, MethodBodyBlock block, IMetadataType[] locals)
     {
       LocalVariables = locals;
       InitLocals = block.LocalVariablesInitialized;

@@ -1,0 +1,29 @@
+// Stand-in for the vendor's ICorDebug wrappers (ResultEx): the CLR debugging API is the runtime's native
+// library, which this machine cannot drive through COM interop; this stand-in only lets the code compile.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace JetBrains.Debugger.CorApi.ComInterop
+{
+  /// <summary>Checks of the result codes the wrappers' methods return.</summary>
+  public static class ResultEx
+  {
+    public static bool FAILED(this int hr) => hr < 0;
+
+    public static bool SUCCEEDED(this int hr) => hr >= 0;
+
+    /// <summary>Throws when the code is a failure (negative), with the message before the code.</summary>
+    public static void AssertSucceeded(this int hr, string message = null)
+    {
+      if (hr < 0) throw new COMException($"{message ?? "The call failed"} 0x{hr:X8}", hr);
+    }
+
+    internal static T Get<T>(int hr, T value, string call)
+    {
+      hr.AssertSucceeded(call);
+      return value;
+    }
+  }
+}
