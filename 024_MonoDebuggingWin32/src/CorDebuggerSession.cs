@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.Debugger.CorApi.ComInterop;
+using JetBrains.DataFlow;
+using JetBrains.Debugger.CorApi.ComInterop.Eventing;
 using JetBrains.Lifetimes;
+using JetBrains.Metadata.Access;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Util;
 using Mono.Debugging.Autofac;
@@ -10,9 +15,13 @@ using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Threads;
 using Mono.Debugging.ModuleSymbols;
+using Mono.Debugging.Win32.Breakpoints;
 using Mono.Debugging.Win32.CorAppDomainsInfo;
 using Mono.Debugging.Win32.CorDebugThreadTools;
 using Mono.Debugging.Win32.RazorPathResolution;
+using Mono.Debugging.Win32.RuntimeEventProcessing;
+using Mono.Debugging.Win32.Steppers;
+using Mono.Debugging.Win32.Threads;
 using TypeSystem;
 
 namespace Mono.Debugging.Win32
@@ -65,6 +74,25 @@ namespace Mono.Debugging.Win32
 
     public new CorAppDomainsManager AppDomainsManager => GetComponent<CorAppDomainsManager>();
 
+    public CorThreadsManager ThreadsManager => GetComponent<CorThreadsManager>();
+
+    public CorExceptionEventsProcessor CorExceptionEventsProcessor => GetComponent<CorExceptionEventsProcessor>();
+
+    public CorRuntimeEventProcessor EventProcessor => GetComponent<CorRuntimeEventProcessor>();
+
+    public CorStepper Stepper => GetComponent<CorStepper>();
+
+    public CorBreakpointsManager BreakpointsManager => GetComponent<CorBreakpointsManager>();
+
+    /// <summary>The thread the user looks at; null while the debuggee runs.</summary>
+    [CanBeNull] public IThread ActiveThread => ThreadsManager.ActiveThread;
+
+    /// <summary>The evaluations running in the debuggee.</summary>
+    [NotNull] public List<EvaluationInfo> EvaluationInfos { get; } = new();
+
+    /// <summary>An evaluation stopped at a breakpoint.</summary>
+    [NotNull] public ISimpleSignal OnBreakOnEvaluation { get; } = new SimpleSignal("OnBreakOnEvaluation");
+
     public QueuedTasks QueuedTasks => GetComponent<QueuedTasks>();
 
     public IDebuggingHelper<ICorValue> DebuggingHelper => GetComponent<IDebuggingHelper<ICorValue>>();
@@ -108,6 +136,51 @@ namespace Mono.Debugging.Win32
 
     /// <summary>The debuggee has run: the values of the stop before are stale, the threads may have changed.</summary>
     public void ResetTimeStampHandlesAndThreads() => IncrementDebuggeeTimestamp();
+
+    /// <summary>The exception the event's thread throws; null when it throws none.</summary>
+    [CanBeNull]
+    public ICorValue GetCurrentException([NotNull] CorEventArgs e) =>
+      e.Thread.GetCurrentException() is { } exception ? SimpleCorValue.Create(exception) : null;
+
+    /// <summary>The full names of the type of the exception the event's thread throws and of its base types, the type first.</summary>
+    [NotNull]
+    public IEnumerable<string> GetCurrentExceptionWithBaseTypes([NotNull] CorEventArgs e)
+    {
+      var exception = e.Thread.GetCurrentException();
+      if (exception is ICorDebugReferenceValue reference && reference.Dereference(out var target) >= 0)
+        exception = target;
+      if (exception is not ICorDebugValue2 value || value.GetExactType(out var type) < 0)
+        yield break;
+      for (; type != null; type = type.GetBase(out var baseType) >= 0 ? baseType : null)
+      {
+        var name = GetTypeName(type);
+        if (name == null)
+          yield break;
+        yield return name;
+      }
+    }
+
+    /// <summary>The full name of the type (of its class, without generic arguments); null when its metadata cannot be read.</summary>
+    [CanBeNull]
+    public string GetTypeName([NotNull] ICorDebugType type)
+    {
+      if (type.GetClass(out var @class) < 0 || @class == null || @class.GetModule(out var module) < 0 || @class.GetToken(out var token) < 0)
+        return null;
+      return AppDomainsManager.GetOrCreateModuleInfo(module).Metadata?.MetadataAssembly.GetTypeInfoFromToken(new MetadataToken(token))?.FullyQualifiedName;
+    }
+
+    /// <summary>
+    /// The catchpoint the exception of the event stops at: one for its type, or one for a base type
+    /// that includes subclasses; null when there is none.
+    /// </summary>
+    [CanBeNull]
+    public Catchpoint GetCatchpoint([NotNull] CorException2EventArgs e, bool exceptionOccursInUserCode)
+    {
+      var typeNames = GetCurrentExceptionWithBaseTypes(e).ToList();
+      var catchpoints = BreakpointsManager.GetBreakEvents().Select(x => x.BreakEvent).OfType<Catchpoint>().ToList();
+      return catchpoints.FirstOrDefault(x => typeNames.Count > 0 && x.ExceptionName == typeNames[0]) ??
+             catchpoints.FirstOrDefault(x => x.IncludeSubclasses && typeNames.Skip(1).Contains(x.ExceptionName));
+    }
 
     public event EventHandler<TargetEventArgs> TargetEvent;
 

@@ -11,5 +11,8 @@ namespace Debugger.Common.ManagedSymbols
 
     /// <summary>Where the document's debug data was read from.</summary>
     DebugDataOrigin Origin { get; }
+
+    /// <summary>The methods that have sequence points in the document.</summary>
+    [NotNull] System.Collections.Generic.IReadOnlyList<IManagedSymbolMethod> Methods { get; }
   }
 }

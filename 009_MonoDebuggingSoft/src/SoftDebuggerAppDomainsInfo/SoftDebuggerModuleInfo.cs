@@ -43,6 +43,8 @@ namespace Mono.Debugging.Soft.SoftDebuggerAppDomainsInfo
 
     public DebuggerModuleMetadata Metadata => null;
 
+    public IManagedSymbolReader Reader => null;
+
     public IManagedSymbolDocument GetDocument(ISymbolUrl symbolUrl) => null;
 
     public IManagedSymbolDocument GetDocument(IUserDebugPath userPath) => null;

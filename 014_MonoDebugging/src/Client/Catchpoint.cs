@@ -16,6 +16,22 @@ namespace Mono.Debugging.Client
 
     public bool IncludeSubclasses { get; }
 
+    /// <summary>Whether the debuggee stops on the exception; a disabled catchpoint stays bound.</summary>
+    public bool Enabled { get; set; } = true;
+
+    /// <summary>Whether it stops only on exceptions thrown in user code.</summary>
+    public bool JustMyCode { get; set; }
+
+    public bool BreakIfThrownInUserCode { get; set; } = true;
+
+    public bool BreakIfThrownInExternalCode { get; set; } = true;
+
+    public bool BreakIfHandledByUserCode { get; set; } = true;
+
+    public bool BreakIfHandledByOtherCode { get; set; } = true;
+
+    public bool BreakIfUnhandled { get; set; } = true;
+
     public override string ToString() => $"ExceptionName: {ExceptionName}";
   }
 

@@ -21,6 +21,7 @@ using Mono.Debugging.Client.Assemblies;
 using Mono.Debugging.Client.Breakpoints;
 using Mono.Debugging.Evaluation;
 using Mono.Debugging.Utils;
+using Mono.Debugging.Win32.Threads;
 using CollectionUtil = Debugger.Common.Utils.CollectionUtil;
 
 namespace Mono.Debugging.Win32.Breakpoints
@@ -58,7 +59,7 @@ namespace Mono.Debugging.Win32.Breakpoints
       if (breakEventInfo == null)
         return true;
 
-      return BreakEventsUtil.ShouldContinueOnBreakpoint(breakpoint, Session.ThreadsManager.GetThread(thread), breakEventInfo, Session, Logger);
+      return BreakEventsUtil.ShouldContinueOnBreakpoint(breakpoint, Session.ThreadsManager.GetThread(CorThread.Create(thread)), breakEventInfo, Session, Logger);
     }
 
     protected override InsertionResult<ICorDebugModule>[] InsertBreakpoint(LineBreakpoint breakpoint, [NotNull] IManagedSymbolMethod method, [NotNull] IManagedSequencePoint sequencePoint,
@@ -108,10 +109,10 @@ namespace Mono.Debugging.Win32.Breakpoints
         Logger,
         moduleInfo.Module,
         corDebugFunctionBreakpoint,
-        targetToken: method.Token,
-        ilOffset: sequencePoint.Offset,
-        isInternal: moduleInfo.Reader?.GetDocument(breakpoint.FileName)?.IsInternal() == true,
-        toString: breakpoint.ToString());
+        methodToken: new MetadataToken(method.Token),
+        offset: sequencePoint.Offset,
+        isInternalBreakEvent: moduleInfo.Reader?.GetDocument(breakpoint.FileName)?.IsInternal() == true,
+        id: breakpoint.ToString());
       return CollectionUtil.WrapInArray(
         new InsertionResult<ICorDebugModule>(
           corBindingLineBreakpoint));
@@ -209,7 +210,7 @@ namespace Mono.Debugging.Win32.Breakpoints
 
         base.LogBreakpointInserted(breakpoint);
 
-        var corBp2 = new CorBindingMethodBreakpoint(breakpoint.Lifetime.Intersect(moduleInfo.Lifetime), Logger, moduleInfo.Module, corBp, method.Token, toString: breakpoint.ToString());
+        var corBp2 = new CorBindingMethodBreakpoint(breakpoint.Lifetime.Intersect(moduleInfo.Lifetime), Logger, moduleInfo.Module, corBp, method.Token, id: breakpoint.ToString());
         results.Add(new InsertionResult<ICorDebugModule>(corBp2));
       }
 

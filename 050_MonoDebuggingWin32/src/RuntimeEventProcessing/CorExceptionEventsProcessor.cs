@@ -21,6 +21,7 @@ using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Client.Events;
 using Mono.Debugging.Evaluation;
 using Mono.Debugging.Utils;
+using Mono.Debugging.Win32.Threads;
 using Mono.Debugging.Win32.Utils;
 using System;
 using System.Collections.Generic;
@@ -309,9 +310,9 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
       e.Continue = false;
       mySession.ResetTimeStampHandlesAndThreads();
       mySession.Stepper.DeactivateAll();
-      mySession.ThreadsManager.SetActiveThread(e.Thread);
+      mySession.ThreadsManager.SetActiveThread(mySession.ThreadsManager.GetThread(CorThread.Create(e.Thread)));
       args.Process = mySession.GetProcessInfo();
-      args.Thread = mySession.ThreadsManager.GetThread(e.Thread);
+      args.Thread = mySession.ThreadsManager.GetThread(CorThread.Create(e.Thread));
       mySession.OnTargetEvent(args);
     }
 
@@ -380,7 +381,7 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
 
       bool CatchpointIsMissingOrNotValid()
       {
-        var topFrame = mySession.ThreadsManager.GetThread(e.Thread).CallStack.TopFrame;
+        var topFrame = mySession.ThreadsManager.GetThread(CorThread.Create(e.Thread)).CallStack.TopFrame;
         if (topFrame == null)
         {
           return true;
@@ -468,7 +469,7 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
       if (catchpoint != null)
       {
         myLogger.Trace()?.Log("Found catchpoint, treat this exception as handled");
-        var topFrame = mySession.ThreadsManager.GetThread(e.Thread).CallStack.TopFrame;
+        var topFrame = mySession.ThreadsManager.GetThread(CorThread.Create(e.Thread)).CallStack.TopFrame;
         if (topFrame == null)
         {
           myLogger.Warn($"Unable to get top frame while processing user-unhandled exception with catchpoint, continue");

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.Diagnostics;
 using JetBrains.Util.Logging;
+using Mono.Debugging.Backend.CallStacks;
 using Mono.Debugging.Backend.Threads;
 using Mono.Debugging.Backend.Values.ValueReferences;
 using Mono.Debugging.Backend.Values.ValueRoles;
@@ -9,6 +11,7 @@ using Mono.Debugging.Client;
 using Mono.Debugging.Client.Threads;
 using Mono.Debugging.Evaluation;
 using Mono.Debugging.Win32.CorDebugThreadTools;
+using Mono.Debugging.Win32.Frames;
 using Mono.Debugging.Win32.RuntimeEventProcessing;
 using Mono.Debugging.Win32.Utils;
 using TypeSystem;
@@ -19,9 +22,9 @@ namespace Mono.Debugging.Win32.Threads
   /// Adapts one debuggee thread to the backend's thread and frame interfaces. Each query reads the
   /// live ICorDebugThread, so results reflect the thread's state at call time.
   /// </summary>
-  public class CorThreadPhysicalAdapter : IThreadPhysicalAdapter<ICorValue>, IFrameEnumerator<ICorDebugFrame>
+  public class CorThreadPhysicalAdapter : IThreadPhysicalAdapter<ICorValue>, IFrameEnumerator<ICorFrame>
   {
-    private readonly IThread<ICorDebugThread> myThread;
+    private readonly IThread<ICorThread> myThread;
     private readonly CorDebuggerSession mySession;
     private readonly ITypeUniverse myTypeUniverse;
     private readonly IValueRoleFactory<ICorValue> myRoleFactory;
@@ -29,7 +32,7 @@ namespace Mono.Debugging.Win32.Threads
     private readonly CorExceptionEventsProcessor myExceptionEventsProcessor;
 
     public CorThreadPhysicalAdapter(
-      IThread<ICorDebugThread> thread,
+      IThread<ICorThread> thread,
       CorDebuggerSession session,
       ITypeUniverse typeUniverse,
       IValueRoleFactory<ICorValue> roleFactory,
@@ -48,7 +51,7 @@ namespace Mono.Debugging.Win32.Threads
     {
       // An exception recorded by the exception-event processor for this thread takes priority; the
       // thread's own current exception is the fallback when none is recorded.
-      var exception = myExceptionEventsProcessor.GetExceptionForThread(myThread.Thread) ?? myThread.Thread.GetCurrentException();
+      var exception = myExceptionEventsProcessor.GetExceptionForThread(myThread.Thread.CorDebugThread) ?? myThread.Thread.CorDebugThread.GetCurrentException();
       // Null means the thread has no pending exception, and callers treat null as "nothing to
       // show".
       if (exception == null)
@@ -56,25 +59,30 @@ namespace Mono.Debugging.Win32.Threads
       return SimpleCorValue.Create(exception);
     }
 
-    public IReadOnlyList<ICorDebugFrame> EnumerateFrames()
+    public IReadOnlyList<ICorFrame> EnumerateFrames()
     {
       // The session's debug kind picks the stack walker type, so frames listed here follow the
       // same walking rules as step-time call stacks.
       var kind = mySession.Options.DebugKind;
       var frameWalker = myStackWalkerFactory.CreateStackWalker(kind.ToWalkerType());
-      return frameWalker.Walk(myThread.Thread);
+      return frameWalker.Walk(myThread.Thread.CorDebugThread).Select(x => CorFrameBase.Create(kind, x)).Where(x => x != null).ToList();
     }
 
-    public ICorDebugFrame GetTopFrame() => myThread.Thread.GetActiveFrame();
+    public ICorFrame GetTopFrame() => CorFrameBase.Create(mySession.Options.DebugKind, myThread.Thread.CorDebugThread.GetActiveFrame());
 
     public long GetId()
     {
-      return myThread.Thread.GetThreadId();
+      return myThread.Thread.ThreadId;
     }
 
     public string GetName()
     {
-      return myThread.Thread.GetFriendlyThreadName(mySession);
+      return myThread.Thread.CorDebugThread.GetFriendlyThreadName(mySession);
+    }
+
+    public System.Threading.ThreadState GetState()
+    {
+      return myThread.Thread.CorDebugThread.GetUserState(out var state) >= 0 ? (System.Threading.ThreadState)state : System.Threading.ThreadState.Unstarted;
     }
 
     /// <summary>

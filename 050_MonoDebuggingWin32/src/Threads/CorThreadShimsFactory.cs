@@ -6,6 +6,7 @@ using Mono.Debugging.Backend.Values.ValueRoles;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Client.Threads;
 using Mono.Debugging.Win32.CorDebugThreadTools;
+using Mono.Debugging.Win32.Frames;
 using Mono.Debugging.Win32.RuntimeEventProcessing;
 using TypeSystem;
 
@@ -16,7 +17,7 @@ namespace Mono.Debugging.Win32.Threads
   /// container before any factory method runs.
   /// </summary>
   [DebuggerSessionComponent(typeof(CorDebuggerType))]
-  public class CorThreadShimsFactory : IThreadShimsFactory<ICorDebugThread>
+  public class CorThreadShimsFactory : IThreadShimsFactory<ICorThread>
   {
     [Injected]
     public CorDebuggerSession Session { get; protected internal set; }
@@ -31,7 +32,7 @@ namespace Mono.Debugging.Win32.Threads
     public IStackWalkerFactory StackWalkerFactory { get; protected internal set; }
 
     [Injected]
-    public IStackFrameServicesFacade<ICorDebugFrame> FrameServicesFacade { get; protected internal set; }
+    public IStackFrameServicesFacade<ICorFrame> FrameServicesFacade { get; protected internal set; }
 
     [Injected]
     public CorExceptionEventsProcessor ExceptionEventsProcessor { get; protected internal set; }
@@ -40,14 +41,14 @@ namespace Mono.Debugging.Win32.Threads
     /// Each call builds a new adapter over the same injected session services, so adapters hold no
     /// state of their own.
     /// </summary>
-    public IThreadPhysicalAdapter CreatePhysicalAdapter(IThread<ICorDebugThread> thread)
+    public IThreadPhysicalAdapter CreatePhysicalAdapter(IThread<ICorThread> thread)
     {
       return new CorThreadPhysicalAdapter(thread, Session, TypeUniverse, RoleFactory, StackWalkerFactory, ExceptionEventsProcessor);
     }
 
-    public ICallStack CreateCallStack(IThread<ICorDebugThread> thread)
+    public ICallStack CreateCallStack(IThread<ICorThread> thread)
     {
-      return new CallStack<ICorDebugThread, ICorDebugFrame>(thread, Session, FrameServicesFacade);
+      return new CallStack<ICorThread, ICorFrame>(thread, Session, FrameServicesFacade);
     }
   }
 }

@@ -17,7 +17,7 @@ namespace Mono.Debugging.Win32.Threads
   /// ends in DoContinue.
   /// </summary>
   [DebuggerSessionComponent(typeof(CorDebuggerType))]
-  public class CorThreadsManager : ThreadsManager<ICorDebugThread>
+  public class CorThreadsManager : ThreadsManager<ICorThread>
   {
     private static readonly ILogger ourLogger = Logger.GetLogger<CorThreadsManager>();
     private readonly CorDebuggerSession mySession;
@@ -25,24 +25,24 @@ namespace Mono.Debugging.Win32.Threads
     [Injected]
     public IEnumerable<IContinueHandler> ContinueHandlers { get; protected internal set; }
 
-    public CorThreadsManager(IThreadShimsFactory<ICorDebugThread> threadShimsFactory, CorDebuggerSession session)
+    public CorThreadsManager(IThreadShimsFactory<ICorThread> threadShimsFactory, CorDebuggerSession session)
       : base(threadShimsFactory, session)
     {
       mySession = session;
     }
 
-    protected override IReadOnlyList<ICorDebugThread> GetEngineThreads()
+    protected override IReadOnlyList<ICorThread> GetEngineThreads()
     {
       // Copies the enumeration into a list so the base class sees a fixed snapshot.
-      return mySession.CorProcess.GetThreads().ToList();
+      return mySession.CorProcess.GetThreads().Select(CorThread.Create).ToList();
     }
 
-    protected override void ContinueSingleThread(IThread<ICorDebugThread> threadToResume)
+    protected override void ContinueSingleThread(IThread<ICorThread> threadToResume)
     {
       ourLogger.Trace()?.Log($"Continue single thread: {threadToResume.Id}");
       // Suspends every thread except threadToResume, so only that thread runs after the continue.
       HResultsEx.AssertSucceeded(
-        mySession.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_SUSPEND, threadToResume.Thread),
+        mySession.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_SUSPEND, threadToResume.Thread.CorDebugThread),
         "process.SetAllThreadsDebugState (CorDebugThreadState.THREAD_RUN)");
       DoContinue();
     }
@@ -92,19 +92,19 @@ namespace Mono.Debugging.Win32.Threads
       HResultsEx.AssertSucceeded(mySession.CorProcess.Continue(0), "process.Continue ()");
     }
 
-    public override void SetOtherThreadsToRunState(ICorDebugThread thread)
+    public override void SetOtherThreadsToRunState(ICorThread thread)
     {
-      ourLogger.Trace()?.Log($"Set threads to run state except: {thread.GetThreadId()}");
+      ourLogger.Trace()?.Log($"Set threads to run state except: {thread.ThreadId}");
       // Sets every thread except the given one to run; the given thread keeps its current debug
       // state.
       HResultsEx.AssertSucceeded(
-        mySession.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_RUN, thread),
+        mySession.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_RUN, thread.CorDebugThread),
         "_context.Session.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_RUN, thread)");
     }
 
-    public override bool IsThreadSuspended(ICorDebugThread thread)
+    public override bool IsThreadSuspended(ICorThread thread)
     {
-      return thread.GetDebugState() == CorDebugThreadState.THREAD_SUSPEND;
+      return thread.CorDebugThread.GetDebugState() == CorDebugThreadState.THREAD_SUSPEND;
     }
   }
 }

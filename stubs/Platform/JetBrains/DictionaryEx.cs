@@ -9,6 +9,10 @@ namespace JetBrains
     public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;
 
+    /// <summary>The value for the key, or the default when there is none (the dictionary class itself, so where the collections' helper is imported too this one is chosen).</summary>
+    public static TValue GetValueSafe<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key) =>
+      key != null && dictionary.TryGetValue(key, out var value) ? value : default;
+
     /// <summary>The value for the key, or the default when there is none.</summary>
     public static TValue GetReadOnlyValueSafe<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;

@@ -23,6 +23,12 @@ namespace Mono.Debugging.Client.AppDomainsInfo
     /// <summary>The module's metadata, or null when it could not be read.</summary>
     [CanBeNull] DebuggerModuleMetadata Metadata { get; }
 
+    /// <summary>Ends when the module is unloaded or the session ends.</summary>
+    JetBrains.Lifetimes.Lifetime Lifetime { get; }
+
+    /// <summary>The reader of the module's symbols; null when they are not loaded.</summary>
+    [CanBeNull] IManagedSymbolReader Reader { get; }
+
     /// <summary>The document of the module's symbols with the URL; null when it has none.</summary>
     [CanBeNull] IManagedSymbolDocument GetDocument([NotNull] ISymbolUrl symbolUrl);
 

@@ -14,6 +14,8 @@ namespace JetBrains.Diagnostics
 
     public LoggingLevel Level { get; }
 
+    public void Trace(string message) => Log(message);
+
     public void Log(string message)
     {
       if (Logger.IsEnabled(Level))

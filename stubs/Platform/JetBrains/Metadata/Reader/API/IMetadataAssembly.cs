@@ -20,7 +20,7 @@ namespace JetBrains.Metadata.Reader.API
     IMetadataTypeInfo GetTypeInfoFromQualifiedName(string qualifiedName, bool caseSensitive);
 
     /// <summary>A class type for the name; unresolved when this assembly does not define it.</summary>
-    IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool caseSensitive);
+    IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool resolveForwarders = true);
 
     IMetadataTypeInfo GetTypeInfoFromToken(MetadataToken token);
 

@@ -9,7 +9,5 @@ namespace JetBrains.Metadata.Reader.API
     /// <summary>Generic arguments, the declaring types' ones first; empty for a non-generic type.</summary>
     IMetadataType[] Arguments { get; }
 
-    /// <summary>Whether the type's definition was found in an assembly.</summary>
-    bool IsResolved => Type.IsResolved;
   }
 }

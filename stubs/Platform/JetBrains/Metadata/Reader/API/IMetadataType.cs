@@ -8,5 +8,8 @@ namespace JetBrains.Metadata.Reader.API
 
     /// <summary>The name as C# shows it, with aliases for the built-in types.</summary>
     string PresentableName { get; }
+
+    /// <summary>Whether the type's definition was found in an assembly (a type that is not a class type always is).</summary>
+    bool IsResolved => this is not IMetadataClassType classType || classType.Type.IsResolved;
   }
 }

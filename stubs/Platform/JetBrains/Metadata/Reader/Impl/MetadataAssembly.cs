@@ -117,9 +117,9 @@ namespace JetBrains.Metadata.Reader.Impl
       return null;
     }
 
-    public IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool caseSensitive)
+    public IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool resolveForwarders = true)
     {
-      var typeInfo = GetTypeInfoFromQualifiedName(qualifiedName, caseSensitive) ?? new UnresolvedTypeInfo(qualifiedName, this);
+      var typeInfo = GetTypeInfoFromQualifiedName(qualifiedName, true) ?? new UnresolvedTypeInfo(qualifiedName, this);
       return new MetadataClassType(typeInfo, Array.Empty<IMetadataType>());
     }
 

@@ -15,5 +15,6 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     int IsDynamic(out bool dynamic);
     int IsInMemory(out bool inMemory);
     int GetMetaDataInterface(Guid riid, out object metadata);
+    int GetJMCStatus(out bool isJustMyCode);
   }
 }

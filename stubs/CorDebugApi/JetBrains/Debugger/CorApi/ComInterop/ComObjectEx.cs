@@ -10,9 +10,7 @@ namespace JetBrains.Debugger.CorApi.ComInterop
   /// <summary>Another interface of the same runtime object (QueryInterface).</summary>
   public static class ComObjectEx
   {
-    public static T QI<T>(object obj) where T : class => obj as T;
-
-    public static T QI<T>(this ICorDebugValue obj, bool _ = false) where T : class => obj as T;
+    public static T QI<T>(this object obj) where T : class => obj as T;
 
     public static T QueryInterfaceOrNull<T>(this object obj) where T : class => obj as T;
 

@@ -27,6 +27,8 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 
     public static ICorDebugProcess GetProcess(this ICorDebugModule module) => ResultEx.Get(module.GetProcess(out var process), process, "GetProcess");
 
+    public static bool IsJustMyCode(this ICorDebugModule module) => module.GetJMCStatus(out var isJustMyCode) >= 0 && isJustMyCode;
+
     public static bool IsDynamic(this ICorDebugModule module) => ResultEx.Get(module.IsDynamic(out var dynamic), dynamic, "IsDynamic");
 
     public static bool IsInMemory(this ICorDebugModule module) => ResultEx.Get(module.IsInMemory(out var inMemory), inMemory, "IsInMemory");

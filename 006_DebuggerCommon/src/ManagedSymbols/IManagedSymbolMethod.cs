@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using JetBrains.Annotations;
+
+namespace Debugger.Common.ManagedSymbols
+{
+  /// <summary>A method as a module's symbols know it: its token, its documents and its sequence points (by IL offset).</summary>
+  public interface IManagedSymbolMethod
+  {
+    uint Token { get; }
+
+    [NotNull] IReadOnlyList<IManagedSymbolDocument> Documents { get; }
+
+    [NotNull] IReadOnlyList<IManagedSequencePoint> SequencePoints { get; }
+  }
+}

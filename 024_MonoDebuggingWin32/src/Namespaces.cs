@@ -1,0 +1,2 @@
+// Namespaces that files of these parts import but use no type of.
+namespace Mono.Debugging.Client.Assemblies { }

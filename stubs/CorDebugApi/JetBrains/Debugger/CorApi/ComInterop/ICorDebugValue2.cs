@@ -1,0 +1,11 @@
+// Stand-in for the vendor's ICorDebug wrappers (ICorDebugValue2): the CLR debugging API is the runtime's native
+// library, which this machine cannot drive through COM interop; this stand-in only lets the code compile.
+using System;
+
+namespace JetBrains.Debugger.CorApi.ComInterop
+{
+  public interface ICorDebugValue2
+  {
+    int GetExactType(out ICorDebugType type);
+  }
+}
