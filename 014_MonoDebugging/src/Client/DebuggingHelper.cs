@@ -56,6 +56,14 @@ namespace Mono.Debugging.Client
         assemblyValue, symbolsValue);
     }
 
+    public TValue LoadAssemblyFromLocation(IStackFrame frame, string assemblyLocation)
+    {
+      var options = InvokeOptions(frame);
+      var path = KnownTypes.ValueFactory.CreateString(frame, options, assemblyLocation);
+      return KnownTypes.ForDomain(frame.GetAppDomainId()).Assembly.ReifiedType.CallStaticMethod(frame, options,
+        method => method.Name == "LoadFrom" && method.Parameters.Length == 1 && method.Parameters[0].Type.IsString(), path);
+    }
+
     public abstract IReifiedType<TValue> GetHelperType(IStackFrame frame, IValueFetchOptions options);
 
     /// <summary>The session's evaluation options, with calls into the debuggee allowed.</summary>

@@ -21,6 +21,9 @@ namespace Mono.Debugging.Client
     /// <summary>Loads the assembly (with its symbols, when given) into the frame's app domain; the debuggee's Assembly object of it.</summary>
     [NotNull] TValue LoadAssembly([NotNull] IStackFrame frame, [NotNull] byte[] assembly, [CanBeNull] byte[] symbols);
 
+    /// <summary>Loads the assembly of the debuggee's machine at the path into the frame's app domain (Assembly.LoadFrom).</summary>
+    [NotNull] TValue LoadAssemblyFromLocation([NotNull] IStackFrame frame, [NotNull] string assemblyLocation);
+
     /// <summary>The debugger's helper type, loaded into the frame's app domain when it is not yet.</summary>
     [NotNull] IReifiedType<TValue> GetHelperType([NotNull] IStackFrame frame, [NotNull] IValueFetchOptions options);
   }

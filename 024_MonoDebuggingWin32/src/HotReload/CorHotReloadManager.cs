@@ -6,8 +6,10 @@ using JetBrains.Debugger.CorApi;
 using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.Lifetimes;
 using JetBrains.Metadata.Access;
+using JetBrains.Metadata.Reader.API;
 using JetBrains.Util;
 using Mono.Debugging.Autofac;
+using Mono.Debugging.Client;
 using Mono.Debugging.Backend.Utils.CommandHandling;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Client.Events;
@@ -18,6 +20,7 @@ using Mono.Debugging.MetadataLite.API;
 using Mono.Debugging.TypeSystem;
 using Mono.Debugging.Utils;
 using Mono.Debugging.Win32.CorAppDomainsInfo;
+using Mono.Debugging.Win32.RuntimeEventProcessing;
 using Mono.Debugging.Win32.Steppers;
 using Mono.Debugging.Win32.Threads;
 
@@ -43,6 +46,34 @@ public class CorHotReloadManager : HotReloadManagerBase<ICorValue>, IBreakpointH
   [CanBeNull]
   private Func<IStackFrame, bool> myOnBreakpoint;
   private bool myAlreadyProcessed;
+
+  public CorHotReloadManager(Lifetime lifetime, ILogger logger, CorDebuggerSession session, HotReloadOperations operations,
+    CorAppDomainsManager corAppDomainsManager, CorRuntimeEventProcessor runtimeEventProcessor,
+    IDebuggingHelper<ICorValue> debuggingHelper, IValueFactory<ICorValue> valueFactory)
+    : base(lifetime, logger, session, runtimeEventProcessor, debuggingHelper)
+  {
+    myLifetime = lifetime;
+    mySession = session;
+    myOperations = operations;
+    myCorAppDomainsManager = corAppDomainsManager;
+    myRuntimeEventProcessor = runtimeEventProcessor;
+    myValueFactory = valueFactory;
+    myBreakpoints = new HashSet<ICorDebugFunctionBreakpoint>();
+  }
+
+  private readonly CorRuntimeEventProcessor myRuntimeEventProcessor;
+
+  /// <summary>Sets the entry points in the modules loaded so far and in each module loaded later, until one is set.</summary>
+  protected override void SetEntryPoint(List<EntryPoint> entryPoints, Func<IStackFrame, bool> onBreakpoint)
+  {
+    foreach (var moduleInfo in myCorAppDomainsManager.GetAllModules())
+      TrySetEntryPoint(moduleInfo, entryPoints, onBreakpoint);
+    myRuntimeEventProcessor.OnModuleLoaded.Advise(myLifetime, module =>
+    {
+      if (myBreakpoints.Count == 0 && !myAlreadyProcessed)
+        TrySetEntryPoint(myCorAppDomainsManager.GetOrCreateModuleInfo(module), entryPoints, onBreakpoint);
+    });
+  }
 
   /// <summary>
   /// Only the first entry-point hit that completes setup is handled; after that every breakpoint is

@@ -8,6 +8,11 @@ namespace JetBrains.Util
   public static class CollectionUtil
   {
     /// <summary>The items of the list from the start index on.</summary>
+    public static JetHashSet<T> ToJetHashSet<T>(this IEnumerable<T> source) => new(source);
+
+    /// <summary>The items' texts joined by the separator.</summary>
+    public static string Join<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>

@@ -8,6 +8,6 @@ namespace Mono.Debugging.Client.Values.Render
     bool AllowTargetInvoke { get; }
     bool FullInvokesAllowed { get; }
     bool AllowInvokeWithCrossThreadDependency { get; }
-    TimeSpan EvaluationTimeout { get; }
+    int EvaluationTimeout { get; }
   }
 }

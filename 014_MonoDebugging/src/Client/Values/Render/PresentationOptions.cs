@@ -14,7 +14,7 @@ namespace Mono.Debugging.Client.Values.Render
     public bool AllowTargetInvoke { get; set; } = true;
     public bool FullInvokesAllowed { get; set; } = true;
     public bool AllowInvokeWithCrossThreadDependency { get; set; }
-    public TimeSpan EvaluationTimeout { get; set; } = TimeSpan.FromSeconds(5);
+    public int EvaluationTimeout { get; set; } = 5000;
     public bool EllipsizeStrings { get; set; }
     public bool StaticMembers { get; set; } = true;
     public bool NonPublicMembers { get; set; } = true;

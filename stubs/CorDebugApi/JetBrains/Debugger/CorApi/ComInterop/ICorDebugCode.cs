@@ -1,6 +1,7 @@
 // Stand-in for the vendor's ICorDebug wrappers (ICorDebugCode): the CLR debugging API is the runtime's native
 // library, which this machine cannot drive through COM interop; this stand-in only lets the code compile.
 using System;
+using JetBrains.Debugger.CorApi;
 
 namespace JetBrains.Debugger.CorApi.ComInterop
 {
@@ -10,7 +11,7 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     int GetFunction(out ICorDebugFunction function);
     int GetAddress(out ulong start);
     int GetSize(out uint size);
-    int CreateBreakpoint(uint offset, out ICorDebugFunctionBreakpoint breakpoint);
+    HResult CreateBreakpoint(uint offset, out ICorDebugFunctionBreakpoint breakpoint);
     int GetILToNativeMapping(out COR_DEBUG_IL_TO_NATIVE_MAP[] map);
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor's ICorDebug wrappers (ResultEx): the CLR debugging API is the runtime's native
 // library, which this machine cannot drive through COM interop; this stand-in only lets the code compile.
 using System;
+using JetBrains.Debugger.CorApi;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -19,6 +20,12 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     {
       if (hr < 0) throw new COMException($"{message ?? "The call failed"} 0x{hr:X8}", hr);
     }
+
+    public static bool FAILED(this HResult hr) => (int)hr < 0;
+
+    public static bool SUCCEEDED(this HResult hr) => (int)hr >= 0;
+
+    public static void AssertSucceeded(this HResult hr, string message = null) => ((int)hr).AssertSucceeded(message);
 
     internal static T Get<T>(int hr, T value, string call)
     {
