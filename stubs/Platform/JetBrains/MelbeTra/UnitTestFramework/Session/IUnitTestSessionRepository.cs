@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's IUnitTestSessionRepository: the unit-test sessions of the
+// solution.
+using System;
+using System.Collections.Generic;
+using JetBrains.Collections.Viewable;
+using JetBrains.MelbeTra.UnitTestFramework.Criteria;
+
+namespace JetBrains.MelbeTra.UnitTestFramework.Session
+{
+  public interface IUnitTestSessionRepository
+  {
+    IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name);
+    IUnitTestSession GetById(Guid id);
+    IEnumerable<IUnitTestSession> GetAll();
+    void DestroySession(IUnitTestSession session);
+    ISignal<IUnitTestSession> SessionDestroyed { get; }
+  }
+}
