@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's helpers over the projects of a solution: which are the
-// user's own projects, the files at a location, a project's target framework, and the projects a
+// user's own projects, those of a guid or name, the files at a location, a project's target framework, and the projects a
 // project references or is referenced by (through ProjectReference items, the whole chain if
 // asked).
 using System;
@@ -32,6 +32,9 @@ namespace JetBrains.ProjectModel
     /// <summary>A program of one C# file that is its own project.</summary>
     public static bool IsFileBasedProgramProject(this IProject project) =>
       string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".cs", StringComparison.OrdinalIgnoreCase);
+
+    public static IEnumerable<IProject> GetProjectsByGuid(this ISolution solution, Guid guid) =>
+      solution.GetAllProjects().Where(p => p.Guid == guid).ToList();
 
     public static IEnumerable<IProject> GetProjectsByName(this ISolution solution, string name) =>
       solution.GetAllProjects().Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();

@@ -11,6 +11,8 @@ namespace JetBrains.Util
     public static string QuoteIfNeeded(string argument) =>
       string.IsNullOrEmpty(argument) || argument.IndexOfAny(new[] { ' ', '\t' }) >= 0 ? "\"" + argument + "\"" : argument;
 
+    public static IEnumerable<string> Enumerate(string commandLine) => ToArray(commandLine);
+
     public static string[] ToArray(string commandLine)
     {
       var arguments = new List<string>();

@@ -11,10 +11,10 @@ namespace JetBrains.Rider.Backend.Features.Interactive.Csi.Options
     /// A null default leaves the path unset, and the options page then falls back to the first
     /// detected tool.
     /// </summary>
-    [SettingsEntry(null as string, typeof(Strings), nameof(Strings.PathToCInteractiveToolSettingDescription))]
+    [SettingsEntry((string)null, typeof(Strings), nameof(Strings.PathToCInteractiveToolSettingDescription))]
     public string ToolPath;
 
-    [SettingsEntry(null as string, typeof(Strings), nameof(Strings.ToolArgumentsSettingDescription))]
+    [SettingsEntry((string)null, typeof(Strings), nameof(Strings.ToolArgumentsSettingDescription))]
     public string ToolArguments;
 
     /// <summary>

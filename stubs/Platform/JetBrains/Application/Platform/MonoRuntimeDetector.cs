@@ -10,6 +10,8 @@ namespace JetBrains.Application.Platform
   [ShellComponent]
   public class MonoRuntimeDetector
   {
+    public IReadOnlyList<MonoRuntime> DetectMonoRuntimes() => DetectWellKnownMonoRuntimes();
+
     public static List<MonoRuntime> DetectWellKnownMonoRuntimes()
     {
       var exeName = OperatingSystem.IsWindows() ? "mono.exe" : "mono";

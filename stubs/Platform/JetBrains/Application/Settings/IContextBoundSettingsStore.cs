@@ -11,6 +11,8 @@ namespace JetBrains.Application.Settings
   public interface IContextBoundSettingsStore
   {
     SettingsSchema Schema { get; }
+    /// <summary>The store that this one is bound from.</summary>
+    ISettingsStore SettingsStore { get; }
     TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry);
     void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value);
     object GetValue(SettingsScalarEntry entry);

@@ -86,6 +86,7 @@ namespace JetBrains.Application.Settings
       }
 
       public SettingsSchema Schema => SettingsSchema.Instance;
+      public ISettingsStore SettingsStore => myStore;
 
       public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry) =>
         (TValue)myStore.Read(myRange, Schema.GetScalarEntry(entry), typeof(TValue));

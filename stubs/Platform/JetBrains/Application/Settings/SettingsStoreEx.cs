@@ -28,6 +28,7 @@ namespace JetBrains.Application.Settings
       private readonly IContextBoundSettingsStore myStore;
       public Live(IContextBoundSettingsStore store) { myStore = store; }
       public SettingsSchema Schema => myStore.Schema;
+      public ISettingsStore SettingsStore => myStore.SettingsStore;
       public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry) => myStore.GetValue(entry);
       public object GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);

@@ -8,5 +8,9 @@ namespace JetBrains.ProjectModel.BuildTools
   {
     VirtualFileSystemPath ExePath { get; }
     Version Version { get; }
+    /// <summary>The folder of the MSBuild program.</summary>
+    VirtualFileSystemPath Directory => ExePath.Parent;
+    /// <summary>Orders installations of one version: the lower, the earlier; all are equal here.</summary>
+    int Priority => 0;
   }
 }
