@@ -9,6 +9,8 @@ namespace JetBrains.Application.Parts
     StaticResolve,
     DemandAtLeastOne,
     /// <summary>Created once the IDE's protocol host has started.</summary>
-    START_RDPROTOCOL_FSHOST
+    START_RDPROTOCOL_FSHOST,
+    /// <summary>Created only when a component asks for it by name.</summary>
+    EXPLICIT
   }
 }

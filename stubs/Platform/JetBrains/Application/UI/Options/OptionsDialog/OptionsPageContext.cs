@@ -4,5 +4,7 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
 {
   public class OptionsPageContext
   {
+    /// <summary>Whether the pages are shown by this product's IDE.</summary>
+    public virtual bool IsRider => false;
   }
 }

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's UnitTestingSettings: the unit-test runner's settings.
+using JetBrains.Application.Settings;
+using JetBrains.ProjectModel.Settings.Schema;
+
+namespace JetBrains.MelbeTra.UnitTestFramework.Settings
+{
+  [SettingsKey(typeof(HierarchySettings), "Unit testing")]
+  public class UnitTestingSettings
+  {
+    [SettingsEntry(false, "Wrap long lines in a session's output")] public bool WrapLongLinesInUnitTestSessionOutput { get; set; }
+    [SettingsEntry(true, "Notify when a run finishes")] public bool ShowNotificationOnFinish { get; set; }
+  }
+}
