@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.Rd;
@@ -21,32 +24,75 @@ public class DebuggerTests
   [Fact]
   public void ASessionOfAConnectedWorkerFindsTheSymbolsOfItsModules()
   {
-    var folder = Directory.CreateTempSubdirectory("solution").FullName;
-    var port = FreePort();
     var assembly = typeof(DebuggerTests).Assembly;
-    var (found, unknown) = BackendTests.WithOpenSolution(folder, (_, _) =>
+    var mvid = assembly.ManifestModule.ModuleVersionId;
+    var (found, unknown) = WithWorker((model, scheduler) =>
+    {
+      scheduler.Queue(() => model.Modules["Backend.Tests"] = new ModuleInfo(assembly.FullName!, assembly.Location, mvid));
+      var loadSymbols = (IRdCall<LoadSymbolsArg, LoadSymbolsResult>)model.LoadSymbolsForModule;
+      LoadSymbolsResult result = null;
+      Assert.True(SpinWait.SpinUntil(() => (result = Answer(() => loadSymbols.Sync(new LoadSymbolsArg(mvid)))) is LoadSymbolsSuccess,
+        TimeSpan.FromSeconds(30)), "the backend did not answer the worker: " + result);
+      return (result, loadSymbols.Sync(new LoadSymbolsArg(Guid.NewGuid())));
+    });
+    var pdb = ((LoadSymbolsSuccess)found).PdbPath;
+    Assert.Equal("Backend.Tests.pdb", Path.GetFileName(pdb));
+    Assert.True(File.Exists(pdb));
+    Assert.Equal(LoadSymbolsFailureReason.AssemblyNotFound, ((LoadSymbolsFailure)unknown).Reason);
+  }
+
+  // A module's symbols name a source file by URL (source link): the worker asks the backend for it,
+  // which fetches it to a local file when its checksum is the symbols' one, and refuses it otherwise.
+  [Fact]
+  public void FetchesTheSourceFileThatTheSymbolsNameByUrl()
+  {
+    var port = FreePort();
+    var content = Encoding.UTF8.GetBytes("class A {}");
+    using var server = new HttpListener();
+    server.Prefixes.Add($"http://127.0.0.1:{port}/");
+    server.Start();
+    _ = Task.Run(async () =>
+    {
+      while (server.IsListening)
+      {
+        var context = await server.GetContextAsync();
+        await context.Response.OutputStream.WriteAsync(content);
+        context.Response.Close();
+      }
+    });
+    var sha256 = new Guid("8829d00f-11b8-4213-878b-770e8597ac16");
+    var url = $"http://127.0.0.1:{port}/src/A.cs";
+    var (resolved, refused) = WithWorker((model, _) =>
+    {
+      var resolveUrl = (IRdCall<ResolveUrlArg, ResolveUrlResult>)model.ResolveUrl;
+      ResolveUrlResult result = null;
+      Assert.True(SpinWait.SpinUntil(() => (result = Answer(() => resolveUrl.Sync(new ResolveUrlArg(sha256, SHA256.HashData(content), url, null)))) != null,
+        TimeSpan.FromSeconds(30)), "the backend did not fetch the source");
+      return (result, resolveUrl.Sync(new ResolveUrlArg(sha256, new byte[32], url, null)));
+    });
+    Assert.Equal("class A {}", File.ReadAllText(resolved.LocalPath));
+    Assert.Null(refused);
+  }
+
+  // Opens a solution with the backend waiting for workers, and connects to it as a worker.
+  private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker)
+  {
+    var port = FreePort();
+    return BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (_, _) =>
     {
       using var definition = Lifetime.Define();
       var scheduler = SingleThreadScheduler.RunOnSeparateThread(definition.Lifetime, "Test worker");
       var wire = new SocketWire.Client(definition.Lifetime, scheduler, port, "Test worker");
       var protocol = new Protocol("Test worker", new Serializers(), new Identities(IdKind.Client), scheduler, wire, definition.Lifetime);
-      var model = new DebuggerWorkerToHostModel(definition.Lifetime, protocol);
-      var mvid = assembly.ManifestModule.ModuleVersionId;
-      scheduler.Queue(() => model.Modules["Backend.Tests"] = new ModuleInfo(assembly.FullName!, assembly.Location, mvid));
-      var loadSymbols = (IRdCall<LoadSymbolsArg, LoadSymbolsResult>)model.LoadSymbolsForModule;
-      LoadSymbolsResult result = null;
-      Assert.True(SpinWait.SpinUntil(() =>
-      {
-        try { result = loadSymbols.Sync(new LoadSymbolsArg(mvid)); }
-        catch (Exception) { Thread.Sleep(200); }
-        return result is LoadSymbolsSuccess;
-      }, TimeSpan.FromSeconds(30)), "the backend did not answer the worker: " + result);
-      return (result, loadSymbols.Sync(new LoadSymbolsArg(Guid.NewGuid())));
+      return worker(new DebuggerWorkerToHostModel(definition.Lifetime, protocol), scheduler);
     }, "/DebuggerWorkerPort=" + port);
-    var pdb = ((LoadSymbolsSuccess)found).PdbPath;
-    Assert.Equal("Backend.Tests.pdb", Path.GetFileName(pdb));
-    Assert.True(File.Exists(pdb));
-    Assert.Equal(LoadSymbolsFailureReason.AssemblyNotFound, ((LoadSymbolsFailure)unknown).Reason);
+  }
+
+  // The answer of a call, or null while the backend has not registered the session yet.
+  private static TResult Answer<TResult>(Func<TResult> call) where TResult : class
+  {
+    try { return call(); }
+    catch (Exception) { Thread.Sleep(200); return null; }
   }
 
   private static int FreePort()

@@ -97,8 +97,14 @@ namespace JetBrains.Rider.Model
 		[NotNull] private readonly RdCall<CollectBackendDumpArgs, string> _CollectBackendDump;
 		[NotNull] public IRdCall<CollectBackendDumpArgs, string> CollectBackendDump => _CollectBackendDump;
 		
+		[NotNull] private readonly RdCall<CredentialsKey, CredentialsValue> _GetCredentials;
+		[NotNull] public IRdCall<CredentialsKey, CredentialsValue> GetCredentials => _GetCredentials;
+		
+		[NotNull] private readonly RdCall<RdCredentials, Unit> _SetCredentials;
+		[NotNull] public IRdCall<RdCredentials, Unit> SetCredentials => _SetCredentials;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -114,6 +120,8 @@ namespace JetBrains.Rider.Model
 			if (logException == null) throw new ArgumentNullException("logException");
 			if (analyzeEnvironment == null) throw new ArgumentNullException("analyzeEnvironment");
 			if (collectBackendDump == null) throw new ArgumentNullException("collectBackendDump");
+			if (getCredentials == null) throw new ArgumentNullException("getCredentials");
+			if (setCredentials == null) throw new ArgumentNullException("setCredentials");
 			
 			_ShutdownRequest = shutdownRequest;
 			_SetClrStackWorkerPid = setClrStackWorkerPid;
@@ -129,6 +137,8 @@ namespace JetBrains.Rider.Model
 			_LogException = logException;
 			_AnalyzeEnvironment = analyzeEnvironment;
 			_CollectBackendDump = collectBackendDump;
+			_GetCredentials = getCredentials;
+			_SetCredentials = setCredentials;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -152,6 +162,8 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("logException", _LogException));
 			BindableChildren.Add(new KeyValuePair<string, object>("analyzeEnvironment", _AnalyzeEnvironment));
 			BindableChildren.Add(new KeyValuePair<string, object>("collectBackendDump", _CollectBackendDump));
+			BindableChildren.Add(new KeyValuePair<string, object>("getCredentials", _GetCredentials));
+			BindableChildren.Add(new KeyValuePair<string, object>("setCredentials", _SetCredentials));
 		}
 		
 		//primary ctor
@@ -169,11 +181,15 @@ namespace JetBrains.Rider.Model
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid),
-			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable)
+			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable),
+			new RdCall<CredentialsKey, CredentialsValue>(CredentialsKey.Read, CredentialsKey.Write, ReadCredentialsValueNullable, WriteCredentialsValueNullable),
+			new RdCall<RdCredentials, Unit>(RdCredentials.Read, RdCredentials.Write, Serializers.ReadVoid, Serializers.WriteVoid)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
 		public static CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.WriteString);
+		public static CtxReadDelegate<CredentialsValue> ReadCredentialsValueNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(CredentialsValue.Read);
+		public static CtxWriteDelegate<CredentialsValue> WriteCredentialsValueNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(CredentialsValue.Write);
 		
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -195,6 +211,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("logException = "); _LogException.PrintEx(printer); printer.Println();
 				printer.Print("analyzeEnvironment = "); _AnalyzeEnvironment.PrintEx(printer); printer.Println();
 				printer.Print("collectBackendDump = "); _CollectBackendDump.PrintEx(printer); printer.Println();
+				printer.Print("getCredentials = "); _GetCredentials.PrintEx(printer); printer.Println();
+				printer.Print("setCredentials = "); _SetCredentials.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -39,30 +39,37 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<string, ModuleSymbols> Symbols => _Symbols;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> _LoadSymbolsForModule;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<LoadSymbolsArg, LoadSymbolsResult> LoadSymbolsForModule => _LoadSymbolsForModule;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> _ResolveUrl;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<ResolveUrlArg, ResolveUrlResult> ResolveUrl => _ResolveUrl;
 		
 		//initializer
-		private DebuggerWorkerToHostModel(JetBrains.Rd.Impl.RdMap<string, ModuleInfo> modules, JetBrains.Rd.Impl.RdMap<string, ModuleSymbols> symbols, JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> loadSymbolsForModule)
+		private DebuggerWorkerToHostModel(JetBrains.Rd.Impl.RdMap<string, ModuleInfo> modules, JetBrains.Rd.Impl.RdMap<string, ModuleSymbols> symbols, JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> loadSymbolsForModule, JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> resolveUrl)
 		{
 			if (modules == null) throw new ArgumentNullException("modules");
 			if (symbols == null) throw new ArgumentNullException("symbols");
 			if (loadSymbolsForModule == null) throw new ArgumentNullException("loadSymbolsForModule");
+			if (resolveUrl == null) throw new ArgumentNullException("resolveUrl");
 			
 			_Modules = modules;
 			_Symbols = symbols;
 			_LoadSymbolsForModule = loadSymbolsForModule;
+			_ResolveUrl = resolveUrl;
 			_Modules.OptimizeNested = true;
 			_Symbols.OptimizeNested = true;
 			_LoadSymbolsForModule.Async = true;
+			_ResolveUrl.Async = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("modules", _Modules));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("symbols", _Symbols));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("loadSymbolsForModule", _LoadSymbolsForModule));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("resolveUrl", _ResolveUrl));
 		}
 		//primary constructor
 		internal DebuggerWorkerToHostModel() : this(
 			new JetBrains.Rd.Impl.RdMap<string, ModuleInfo>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, ModuleInfo.Read, ModuleInfo.Write),
 			new JetBrains.Rd.Impl.RdMap<string, ModuleSymbols>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, ModuleSymbols.Read, ModuleSymbols.Write),
-			new JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult>(LoadSymbolsArg.Read, LoadSymbolsArg.Write, DebuggerWorkerToHostModel.ReadLoadSymbolsResultNullable, DebuggerWorkerToHostModel.WriteLoadSymbolsResultNullable)
+			new JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult>(LoadSymbolsArg.Read, LoadSymbolsArg.Write, DebuggerWorkerToHostModel.ReadLoadSymbolsResultNullable, DebuggerWorkerToHostModel.WriteLoadSymbolsResultNullable),
+			new JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult>(ResolveUrlArg.Read, ResolveUrlArg.Write, DebuggerWorkerToHostModel.ReadResolveUrlResultNullable, DebuggerWorkerToHostModel.WriteResolveUrlResultNullable)
 		) {}
 		public DebuggerWorkerToHostModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
@@ -71,6 +78,8 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 		}
 		public static JetBrains.Rd.CtxReadDelegate<LoadSymbolsResult> ReadLoadSymbolsResultNullable = LoadSymbolsResult.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<LoadSymbolsResult> WriteLoadSymbolsResultNullable = LoadSymbolsResult.Write.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<ResolveUrlResult> ReadResolveUrlResultNullable = ResolveUrlResult.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<ResolveUrlResult> WriteResolveUrlResultNullable = ResolveUrlResult.Write.NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -79,6 +88,7 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 				printer.Print("modules = "); _Modules.PrintEx(printer); printer.Println();
 				printer.Print("symbols = "); _Symbols.PrintEx(printer); printer.Println();
 				printer.Print("loadSymbolsForModule = "); _LoadSymbolsForModule.PrintEx(printer); printer.Println();
+				printer.Print("resolveUrl = "); _ResolveUrl.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
