@@ -57,7 +57,11 @@ public class BackendTests
   // Starts the backend on a solution folder, with the IDE's models, and waits until the solution
   // is open and its documents are ready; the IDE's action then runs on its protocol thread. Options
   // are more arguments of the backend's command line.
-  internal static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide, params string[] options)
+  internal static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide, params string[] options) =>
+    WithOpenSolution(folder, (_, solution, scheduler) => ide(solution, scheduler), options);
+
+  // The same, with the IDE's shell model for the IDE's action.
+  internal static T WithOpenSolution<T>(string folder, Func<RdShellModel, Solution, IScheduler, T> ide, params string[] options)
   {
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
@@ -72,7 +76,7 @@ public class BackendTests
     try
     {
       Assert.True(SpinWait.SpinUntil(() => ready != null, TimeSpan.FromSeconds(60)), "the backend did not open the solution");
-      return ide(ready, scheduler);
+      return ide(shellModel, ready, scheduler);
     }
     finally
     {

@@ -11,6 +11,7 @@ using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.DebuggerHostToWorker;
 using Xunit;
 
@@ -43,11 +44,13 @@ public class DebuggerTests
 
   // A module's symbols name a source file by URL (source link): the worker asks the backend for it,
   // which fetches it to a local file when its checksum is the symbols' one, and refuses it otherwise.
+  // The server asks for credentials, which the backend asks of the IDE's password safe.
   [Fact]
   public void FetchesTheSourceFileThatTheSymbolsNameByUrl()
   {
     var port = FreePort();
     var content = Encoding.UTF8.GetBytes("class A {}");
+    var authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:token"));
     using var server = new HttpListener();
     server.Prefixes.Add($"http://127.0.0.1:{port}/");
     server.Start();
@@ -56,7 +59,8 @@ public class DebuggerTests
       while (server.IsListening)
       {
         var context = await server.GetContextAsync();
-        await context.Response.OutputStream.WriteAsync(content);
+        if (context.Request.Headers["Authorization"] == authorization) await context.Response.OutputStream.WriteAsync(content);
+        else context.Response.StatusCode = 401;
         context.Response.Close();
       }
     });
@@ -69,17 +73,20 @@ public class DebuggerTests
       Assert.True(SpinWait.SpinUntil(() => (result = Answer(() => resolveUrl.Sync(new ResolveUrlArg(sha256, SHA256.HashData(content), url, null)))) != null,
         TimeSpan.FromSeconds(30)), "the backend did not fetch the source");
       return (result, resolveUrl.Sync(new ResolveUrlArg(sha256, new byte[32], url, null)));
-    });
+    }, shell => ((IRdEndpoint<CredentialsKey, CredentialsValue>)shell.GetCredentials).SetSync(key =>
+      key.ServiceName == "Symbols_SourceLink" ? new CredentialsValue("user", new RdSecureString("token")) : null));
     Assert.Equal("class A {}", File.ReadAllText(resolved.LocalPath));
     Assert.Null(refused);
   }
 
-  // Opens a solution with the backend waiting for workers, and connects to it as a worker.
-  private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker)
+  // Opens a solution with the backend waiting for workers, and connects to it as a worker; the IDE
+  // answers the backend as the action given says.
+  private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
   {
     var port = FreePort();
-    return BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (_, _) =>
+    return BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (shell, _, _) =>
     {
+      ide?.Invoke(shell);
       using var definition = Lifetime.Define();
       var scheduler = SingleThreadScheduler.RunOnSeparateThread(definition.Lifetime, "Test worker");
       var wire = new SocketWire.Client(definition.Lifetime, scheduler, port, "Test worker");
