@@ -19,26 +19,30 @@ public class DebuggerTests
 {
   // The test plays a debugger worker (a process of the product that is not here): it connects to
   // the port where the backend's debugger host waits for workers, reports a module that the
-  // debugged process loaded, and asks for the module's symbols. The session reaches the sessions
-  // manager, which registers the module's assembly and answers with the symbols file that the
-  // assembly names; a module the worker never reported has no assembly.
+  // debugged process loaded with the symbols it loaded for it, and asks for the module's symbols.
+  // The session reaches the sessions manager, which registers the module's assembly and answers with
+  // the symbols that the worker reported; a module the worker never reported has no assembly.
   [Fact]
   public void ASessionOfAConnectedWorkerFindsTheSymbolsOfItsModules()
   {
     var assembly = typeof(DebuggerTests).Assembly;
     var mvid = assembly.ManifestModule.ModuleVersionId;
+    var symbols = Path.Combine(Directory.CreateTempSubdirectory("symbols").FullName, "Backend.Tests.pdb");
+    File.Copy(Path.ChangeExtension(assembly.Location, ".pdb"), symbols);
     var (found, unknown) = WithWorker((model, scheduler) =>
     {
-      scheduler.Queue(() => model.Modules["Backend.Tests"] = new ModuleInfo(assembly.FullName!, assembly.Location, mvid));
+      scheduler.Queue(() =>
+      {
+        model.Modules["Backend.Tests"] = new ModuleInfo(assembly.FullName!, assembly.Location, mvid);
+        model.Symbols["Backend.Tests"] = new ModuleSymbols(mvid, symbols);
+      });
       var loadSymbols = (IRdCall<LoadSymbolsArg, LoadSymbolsResult>)model.LoadSymbolsForModule;
       LoadSymbolsResult result = null;
       Assert.True(SpinWait.SpinUntil(() => (result = Answer(() => loadSymbols.Sync(new LoadSymbolsArg(mvid)))) is LoadSymbolsSuccess,
         TimeSpan.FromSeconds(30)), "the backend did not answer the worker: " + result);
       return (result, loadSymbols.Sync(new LoadSymbolsArg(Guid.NewGuid())));
     });
-    var pdb = ((LoadSymbolsSuccess)found).PdbPath;
-    Assert.Equal("Backend.Tests.pdb", Path.GetFileName(pdb));
-    Assert.True(File.Exists(pdb));
+    Assert.Equal(symbols, ((LoadSymbolsSuccess)found).PdbPath);
     Assert.Equal(LoadSymbolsFailureReason.AssemblyNotFound, ((LoadSymbolsFailure)unknown).Reason);
   }
 
