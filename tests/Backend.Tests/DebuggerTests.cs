@@ -13,6 +13,7 @@ using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.DebuggerHostToWorker;
+using JetBrains.Rider.Model.debuggerHelper;
 using Xunit;
 
 public class DebuggerTests
@@ -81,6 +82,27 @@ public class DebuggerTests
       key.ServiceName == "Symbols_SourceLink" ? new CredentialsValue("user", new RdSecureString("token")) : null));
     Assert.Equal("class A {}", File.ReadAllText(resolved.LocalPath));
     Assert.Null(refused);
+  }
+
+  // The debugger of a container asks what a project's assembly is built for: its platform target
+  // and its runtime, from the project's evaluation.
+  [Fact]
+  public void TellsTheDebuggerOfAContainerWhatAProjectBuilds()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework><PlatformTarget>x64</PlatformTarget></PropertyGroup></Project>");
+    var (assembly, tfm) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var view = solution.GetProjectModelView().Items;
+      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+      var host = solution.GetDebuggerDockerHelperHost();
+      var project = new DotnetProjectProperties("App", null);
+      return (((IRdCall<DotnetProjectProperties, DotnetAssemblyInfo>)host.GetDotnetAssemblyInfo).Sync(project),
+        ((IRdCall<DotnetProjectProperties, TfmInfo>)host.GetTfm).Sync(project));
+    });
+    Assert.Equal(new DotnetAssemblyInfo(AssemblyPEPlatform.X64, FullFrameworkOrCoreClr.Core), assembly);
+    Assert.Equal(new TfmInfo("net10.0", true), tfm);
   }
 
   // Opens a solution with the backend waiting for workers, and connects to it as a worker; the IDE

@@ -13,5 +13,10 @@ namespace JetBrains.ProjectModel.Properties
         .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Distinct().ToList();
       return values.Count == 1 ? values[0] : null;
     }
+
+    /// <summary>The property's value in the project's configuration of the target framework, or null.</summary>
+    public static string GetRequestedProjectProperty(this IProject project, JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId, string name) =>
+      project.ProjectProperties.ActiveConfigurations.Configurations.FirstOrDefault(c => Equals(c.TargetFrameworkId, targetFrameworkId))
+        ?.PropertiesCollection.GetReadOnlyValueSafe(name);
   }
 }
