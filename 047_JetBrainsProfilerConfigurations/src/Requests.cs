@@ -75,13 +75,13 @@ namespace JetBrains.Profiler.Configurations
       switch (PlatformUtil.RuntimePlatform)
       {
         case HabitatDetector.JetPlatform.Linux:
-          return Model.Os.Linux;
+          return Rider.Model.Os.Linux;
         case HabitatDetector.JetPlatform.MacOsX:
-          return Model.Os.MacOs;
+          return Rider.Model.Os.MacOs;
         case HabitatDetector.JetPlatform.Windows:
-          return Model.Os.Windows;
+          return Rider.Model.Os.Windows;
         default:
-          return Model.Os.Unknown;
+          return Rider.Model.Os.Unknown;
       }
     }
 

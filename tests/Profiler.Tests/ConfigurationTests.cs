@@ -12,6 +12,7 @@ using JetBrains.Profiler.Windows.Info;
 using JetBrains.Profiler.Windows.Options;
 using JetBrains.Rider.Model;
 using Xunit;
+using ControlKind = JetBrains.Profiler.Windows.Options.ControlKind;
 
 public class ConfigurationTests
 {

@@ -13,6 +13,18 @@ namespace JetBrains.Rider.Model
 	public enum Runtime {
 		NetFramework,
 		Mono,
-		Unity
+		Unity,
+		NotSupported,
+		Any,
+		Managed,
+		NetFx,
+		Core,
+		DotNetCore,
+		Net,
+		UnityMono,
+		MonoTimeline,
+		Native,
+		NodeJs,
+		Mixed
 	}
 }

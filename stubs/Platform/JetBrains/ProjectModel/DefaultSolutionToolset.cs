@@ -32,6 +32,7 @@ namespace JetBrains.ProjectModel
 
     public ISignal<Unit> Changed { get; } = new Signal<Unit>();
     public DotNetCoreToolset GetDotNetCoreToolset() => myToolset;
+    public MonoRuntime GetMonoRuntime() => MonoRuntime;
     public IBuildTool GetBuildTool() => BuildTool;
   }
 }

@@ -7,6 +7,15 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The root and all nodes below it, depth first; a node whose children are null is a leaf.</summary>
+    public static IEnumerable<T> TraverseTree<T>(this T root, Func<T, IEnumerable<T>> children)
+    {
+      yield return root;
+      foreach (var child in children(root) ?? Enumerable.Empty<T>())
+        foreach (var node in child.TraverseTree(children))
+          yield return node;
+    }
+
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 

@@ -2,18 +2,22 @@
 // and reads it back. The engine's own schema is not here; this form keeps each part of the
 // configuration (info, argument, core options, host parameters) as an element named after its
 // class, with the part's public properties as attributes, and reads it back through the
-// resurrector, which makes the empty part for an element's name.
+// resurrector, which makes the empty part for an element's name. Properties that have no text form
+// (lists of items) are not kept.
 using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using JetBrains.Profiler.Configuration.Argument;
 
 namespace JetBrains.Profiler.Configuration
 {
   public static class HostXmlUtil
   {
-    public static string ToXmlString(ProfileConfiguration configuration) =>
+    public static string ToXmlString(this IArgument argument) => Part(nameof(ProfileConfiguration.Argument), argument).ToString(SaveOptions.DisableFormatting);
+
+    public static string ToXmlString(this ProfileConfiguration configuration) =>
       new XElement(nameof(ProfileConfiguration),
         Part(nameof(configuration.Info), configuration.Info),
         Part(nameof(configuration.Argument), configuration.Argument),
@@ -47,7 +51,7 @@ namespace JetBrains.Profiler.Configuration
 
     private static XElement Part(string slot, object part) =>
       new XElement(slot, part == null ? null : new XElement(part.GetType().Name,
-        part.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.CanWrite)
+        part.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.CanWrite && TypeDescriptor.GetConverter(p.PropertyType).CanConvertFrom(typeof(string)))
           .Select(p => new XAttribute(p.Name, TypeDescriptor.GetConverter(p.PropertyType).ConvertToInvariantString(p.GetValue(part)) ?? ""))));
   }
 }

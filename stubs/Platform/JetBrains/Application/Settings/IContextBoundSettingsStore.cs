@@ -2,6 +2,7 @@
 // named by a lambda over their key class, such as (VcxFilterSettings s) => s.UseFilters, and binds
 // data-flow properties to entries.
 using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
@@ -17,5 +18,10 @@ namespace JetBrains.Application.Settings
 
     /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
     void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property);
+
+    /// <summary>The values of an indexed entry, by index.</summary>
+    IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry);
+    void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value);
+    void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index);
   }
 }

@@ -2,6 +2,7 @@
 // key class names, such as (VcxFilterSettings s) => s.UseFilters.
 using System;
 using System.Linq.Expressions;
+using System.Reflection;
 
 namespace JetBrains.Application.Settings
 {
@@ -14,6 +15,12 @@ namespace JetBrains.Application.Settings
       entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsEntryAttribute), false)
         ? new SettingsScalarEntry(member.Member)
         : throw new ArgumentException($"'{entry}' does not name a settings entry");
+
+    /// <summary>The member of an indexed entry that a lambda names, such as (ConfigurationsStore s) => s.Configurations.</summary>
+    public MemberInfo GetIndexedEntryMember(LambdaExpression entry) =>
+      entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsIndexedEntryAttribute), false)
+        ? member.Member
+        : throw new ArgumentException($"'{entry}' does not name an indexed settings entry");
 
     public SettingsScalarEntry GetScalarEntry<TKey, TEntry>(Expression<Func<TKey, TEntry>> entry) => GetScalarEntry((LambdaExpression)entry);
 

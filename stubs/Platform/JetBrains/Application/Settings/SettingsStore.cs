@@ -1,7 +1,8 @@
 // Stand-in for the vendor platform's settings store: keeps the values written to it for each
 // range and entry; an entry never written reads as the default of its SettingsEntry. Properties
 // bound to an entry follow it both ways. The application-wide values are kept in a file of the
-// settings folder (GlobalSettings.xml), read when the store is created and written at each change.
+// settings folder (GlobalSettings.xml), read when the store is created and written at each change;
+// an indexed entry keeps one value for each index, stored as `Key[index]`.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ namespace JetBrains.Application.Settings
   {
     private readonly ConcurrentDictionary<(ContextRange, MemberInfo), object> myValues = new ConcurrentDictionary<(ContextRange, MemberInfo), object>();
     private readonly Signal<(ContextRange range, MemberInfo member)> myChanged = new Signal<(ContextRange, MemberInfo)>();
+    private readonly ConcurrentDictionary<(ContextRange, MemberInfo), ConcurrentDictionary<object, object>> myIndexed = new ConcurrentDictionary<(ContextRange, MemberInfo), ConcurrentDictionary<object, object>>();
     private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
     private readonly string myFile;
 
@@ -50,9 +52,38 @@ namespace JetBrains.Application.Settings
       if (myValues.TryGetValue((range, entry.Member), out var value)) return value;
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
-          return type.IsEnum ? Enum.Parse(type, stored) : Convert.ChangeType(stored, type, CultureInfo.InvariantCulture);
+          return FromString(stored, type);
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
+    }
+
+    private static object FromString(string text, Type type) =>
+      type.IsEnum ? Enum.Parse(type, text) : type == typeof(Guid) ? Guid.Parse(text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+
+    private static string KeyOf(MemberInfo member) => member.DeclaringType?.FullName + "." + member.Name;
+
+    private ConcurrentDictionary<object, object> Indexed(ContextRange range, MemberInfo member) =>
+      myIndexed.GetOrAdd((range, member), _ =>
+      {
+        var values = new ConcurrentDictionary<object, object>();
+        if (range != ContextRange.ApplicationWide) return values;
+        var types = (member is FieldInfo field ? field.FieldType : ((PropertyInfo)member).PropertyType).GetGenericArguments();
+        var prefix = KeyOf(member) + "[";
+        lock (myStored)
+          foreach (var (key, value) in myStored)
+            if (key.StartsWith(prefix, StringComparison.Ordinal) && key.EndsWith("]", StringComparison.Ordinal))
+              values[FromString(key.Substring(prefix.Length, key.Length - prefix.Length - 1), types[0])] = FromString(value, types[1]);
+        return values;
+      });
+
+    private void WriteIndexed(ContextRange range, MemberInfo member, object index, object value, bool remove)
+    {
+      var values = Indexed(range, member);
+      if (remove ? !values.TryRemove(index, out _) : values.TryGetValue(index, out var old) && Equals(old, value)) return;
+      if (!remove) values[index] = value;
+      if (range == ContextRange.ApplicationWide && myFile != null)
+        Save(KeyOf(member) + "[" + Convert.ToString(index, CultureInfo.InvariantCulture) + "]", remove ? null : Convert.ToString(value, CultureInfo.InvariantCulture));
+      myChanged.Fire((range, member));
     }
 
     private void Write(ContextRange range, SettingsScalarEntry entry, object value)
@@ -67,7 +98,8 @@ namespace JetBrains.Application.Settings
     {
       lock (myStored)
       {
-        myStored[key] = value;
+        if (value == null) myStored.Remove(key);
+        else myStored[key] = value;
         Directory.CreateDirectory(Path.GetDirectoryName(myFile)!);
         new XDocument(new XElement("Settings", myStored.OrderBy(e => e.Key, StringComparer.Ordinal)
           .Select(e => new XElement("Entry", new XAttribute("Key", e.Key), e.Value)))).Save(myFile);
@@ -92,6 +124,15 @@ namespace JetBrains.Application.Settings
 
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) =>
         myStore.Write(myRange, Schema.GetScalarEntry(entry), value);
+
+      public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>
+        myStore.Indexed(myRange, Schema.GetIndexedEntryMember(entry)).ToDictionary(pair => (TIndex)pair.Key, pair => (TValue)pair.Value);
+
+      public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
+        myStore.WriteIndexed(myRange, Schema.GetIndexedEntryMember(entry), index, value, false);
+
+      public void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
+        myStore.WriteIndexed(myRange, Schema.GetIndexedEntryMember(entry), index, null, true);
 
       public object GetValue(SettingsScalarEntry entry) =>
         myStore.Read(myRange, entry, entry.Member is System.Reflection.FieldInfo field ? field.FieldType : ((System.Reflection.PropertyInfo)entry.Member).PropertyType);

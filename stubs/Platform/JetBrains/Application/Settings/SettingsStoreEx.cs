@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's settings helpers: a store bound to a context while a lifetime
 // lasts, and a property that follows a settings entry both ways.
 using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
@@ -32,6 +33,9 @@ namespace JetBrains.Application.Settings
       public object GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
+      public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) => myStore.EnumIndexedValues(entry);
+      public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) => myStore.SetIndexedValue(entry, index, value);
+      public void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) => myStore.RemoveIndexedValue(entry, index);
     }
   }
 }

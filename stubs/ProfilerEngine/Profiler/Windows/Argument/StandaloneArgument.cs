@@ -7,5 +7,9 @@ namespace JetBrains.Profiler.Windows.Argument
   public class StandaloneArgument : IArgument
   {
     public bool ProfileChildProcesses { get; set; }
+    public string FileName { get; set; }
+    public string Arguments { get; set; }
+    public string WorkingDirectory { get; set; }
+    public bool UseExternalConsole { get; set; }
   }
 }

@@ -6,5 +6,6 @@ namespace JetBrains.Profiler.Windows.Options
   public class CoreOptions : ICoreOptions
   {
     public ControlKind ControlKind { get; set; }
+    public KeyValueItem[] AdditionalEnvironmentVariables { get; set; }
   }
 }

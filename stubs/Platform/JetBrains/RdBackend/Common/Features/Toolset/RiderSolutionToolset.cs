@@ -1,8 +1,9 @@
 // Stand-in for the vendor platform's RiderSolutionToolset: the solution's .NET toolset: the first
 // .NET installation found on this machine, with its newest SDK (the IDE's choice of another toolset
 // is not made here), and the MSBuild of the newest .NET SDK beside the runtime that runs the
-// backend as the solution's build tool.
+// backend as the solution's build tool; the first well-known Mono installation as its Mono runtime.
 using System;
+using JetBrains.Application.Platform;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -38,6 +39,9 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
     public ISignal<Unit> Changed { get; } = new Signal<Unit>();
 
     public DotNetCoreToolset GetDotNetCoreToolset() => myToolset;
+
+    /// <summary>The first well-known Mono installation of this machine.</summary>
+    public MonoRuntime GetMonoRuntime() => MonoRuntimeDetector.DetectWellKnownMonoRuntimes().FirstOrDefault();
 
     public IBuildTool GetBuildTool()
     {

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using JetBrains.Rider.Model;
+
+namespace JetBrains.Profiler.Configurations.Unix
+{
+  /// <summary>
+  /// Profiling a started program on Linux and macOS, by runtime.
+  /// </summary>
+  internal class Profile : DictNode<Runtime>
+  {
+    public override Dictionary<Runtime, Node> ChildrenDict => new Dictionary<Runtime, Node>
+    {
+      [Runtime.Core] = new AttachTypes(new Sampling(), new SamplingExperimental(), new Tracing(), new Timeline(), new MemorySampled(), new MemoryFull()),
+      [Runtime.Mono] = new AttachTypes(new MonoTimeline()),
+      [Runtime.UnityMono] = new AttachTypes(new UnityTimeline())
+    };
+  }
+
+  internal class ProfileTests : DictNode<Runtime>
+  {
+    public override Dictionary<Runtime, Node> ChildrenDict => new Dictionary<Runtime, Node>
+    {
+      [Runtime.Mixed] = new AttachTypes(new Sampling(), new SamplingExperimental(), new Tracing())
+    };
+  }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the profiler's HostUtil: the host of a session's host parameters. This machine's
+// host lists its processes; the profiling engine itself is native and not here, so profiling
+// refuses with that reason.
+using System;
+using System.Collections.Generic;
+using JetBrains.Lifetimes;
+using JetBrains.Profiler.Configuration;
+using JetBrains.Profiler.Configuration.HostParameters;
+using JetBrains.Util;
+
+namespace JetBrains.Profiler.Host
+{
+  public static class HostUtil
+  {
+    public static IHost CreateHost(IHostParameters parameters, Lifetime lifetime, IHostManager hostManager) => new LocalHost();
+
+    private sealed class LocalHost : IHost
+    {
+      public IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeNative) =>
+        AttachHelper.GetProcessesToAttach(new Windows.SysTools.SysTools(), includeNative, true);
+
+      public void Profile(ProfileConfiguration configuration, FileSystemPath sessionFolder) =>
+        throw new NotSupportedException($"The profiling engine is not here: cannot profile {configuration.Argument?.GetType().Name} into {sessionFolder}");
+    }
+  }
+}
