@@ -1,4 +1,5 @@
 using JetBrains.Application.BuildScript.Application.Zones;
+using JetBrains.Application.Environment;
 using JetBrains.Common.SubsystemsManagement;
 using JetBrains.Common.Timeline.Framework.Interface;
 using JetBrains.Common.Util.Shell.Remoting.Zones;
