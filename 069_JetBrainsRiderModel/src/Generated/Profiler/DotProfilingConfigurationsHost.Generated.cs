@@ -35,18 +35,22 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> CanStartProfiling => _CanStartProfiling;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> _ProfileRequestCall;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> ProfileRequestCall => _ProfileRequestCall;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> _UnityProfileRequestCall;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> UnityProfileRequestCall => _UnityProfileRequestCall;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ProfileType?> _CurrentExecutorType;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ProfileType?> CurrentExecutorType => _CurrentExecutorType;
 		
 		//initializer
-		private DotProfilingConfigurationsHost(JetBrains.Rd.Impl.RdProperty<bool> canStartProfiling, JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> profileRequestCall, JetBrains.Rd.Impl.RdProperty<ProfileType?> currentExecutorType)
+		private DotProfilingConfigurationsHost(JetBrains.Rd.Impl.RdProperty<bool> canStartProfiling, JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> profileRequestCall, JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> unityProfileRequestCall, JetBrains.Rd.Impl.RdProperty<ProfileType?> currentExecutorType)
 		{
 			if (canStartProfiling == null) throw new ArgumentNullException("canStartProfiling");
 			if (profileRequestCall == null) throw new ArgumentNullException("profileRequestCall");
+			if (unityProfileRequestCall == null) throw new ArgumentNullException("unityProfileRequestCall");
 			if (currentExecutorType == null) throw new ArgumentNullException("currentExecutorType");
 			
 			_CanStartProfiling = canStartProfiling;
 			_ProfileRequestCall = profileRequestCall;
+			_UnityProfileRequestCall = unityProfileRequestCall;
 			_CurrentExecutorType = currentExecutorType;
 			_CanStartProfiling.OptimizeNested = true;
 			_CurrentExecutorType.OptimizeNested = true;
@@ -54,12 +58,14 @@ namespace JetBrains.Rider.Model
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("canStartProfiling", _CanStartProfiling));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("profileRequestCall", _ProfileRequestCall));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("unityProfileRequestCall", _UnityProfileRequestCall));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("currentExecutorType", _CurrentExecutorType));
 		}
 		//primary constructor
 		internal DotProfilingConfigurationsHost() : this(
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
 			new JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit>(DotProfileRequest.Read, DotProfileRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit>(DotUnityProfileRequest.Read, DotUnityProfileRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdProperty<ProfileType?>(DotProfilingConfigurationsHost.ReadProfileTypeNullable, DotProfilingConfigurationsHost.WriteProfileTypeNullable)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<ProfileType> ReadProfileType = JetBrains.Rd.Impl.Serializers.ReadEnum<ProfileType>;
@@ -73,6 +79,7 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("canStartProfiling = "); _CanStartProfiling.PrintEx(printer); printer.Println();
 				printer.Print("profileRequestCall = "); _ProfileRequestCall.PrintEx(printer); printer.Println();
+				printer.Print("unityProfileRequestCall = "); _UnityProfileRequestCall.PrintEx(printer); printer.Println();
 				printer.Print("currentExecutorType = "); _CurrentExecutorType.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

@@ -10,12 +10,15 @@ namespace JetBrains.Util
 
     public Version2(int major, int minor) { myVersion = new Version(major, minor); }
     public Version2(Version version) { myVersion = version; }
+    public Version2(uint major, uint minor) : this((int)major, (int)minor) { }
 
     public int Major => myVersion.Major;
     public int Minor => myVersion.Minor;
 
     public int CompareTo(Version2 other) => myVersion.CompareTo(other?.myVersion);
     public static implicit operator Version(Version2 version) => version?.myVersion;
+    public static bool operator <(Version2 left, Version2 right) => left.CompareTo(right) < 0;
+    public static bool operator >(Version2 left, Version2 right) => left.CompareTo(right) > 0;
     public override string ToString() => myVersion.ToString();
   }
 }

@@ -7,6 +7,7 @@ namespace JetBrains.Profiler.Host
     CoreCLR,
     Mono,
     Java,
-    Python3
+    Python3,
+    UnityEditor
   }
 }

@@ -15,5 +15,8 @@ namespace JetBrains.Application.BuildScript.DepsJson
 
     public RuntimeConfigJsonArtifact GetRuntimeConfigArtifact(ConfigProperties properties) =>
       RuntimeConfigJsonProcessor.GetRuntimeConfigArtifact(this, properties, null, null);
+
+    public RuntimeConfigJsonArtifact GetRuntimeConfigArtifact(ConfigProperties properties, JetBrains.HabitatDetector.JetPlatform platform, string suffix) =>
+      RuntimeConfigJsonProcessor.GetRuntimeConfigArtifact(this, properties, platform, suffix);
   }
 }

@@ -14,6 +14,14 @@ namespace JetBrains.Application.BuildScript.Solution
 
     public DepsJsonFile GetDepsJsonFile<TMarker>() => new DepsJsonFile(typeof(TMarker).Assembly.GetName().Name);
 
+    /// <summary>The dependency file of the marker's program, with the subplatform that holds it.</summary>
+    public DepsJsonFile GetDepsJsonFile<TMarker>(out Subplatform subplatform)
+    {
+      var assembly = typeof(TMarker).Assembly;
+      subplatform = new Subplatform(Subplatforms.FirstOrDefault(), new[] { assembly });
+      return new DepsJsonFile(assembly.GetName().Name);
+    }
+
     public bool Has(SubplatformName name) => Subplatforms.Contains(name);
   }
 }

@@ -13,7 +13,11 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
       DotNetCoreVersion,
       StartBackgroundThread,
       TransferArgsToManagedMain,
-      BindingRedirects
+      BindingRedirects,
+      FrameworkVersion,
+      PlatformArch,
+      AppHostLauncherTypeNoCopy,
+      RedirectsArg
     }
   }
 }

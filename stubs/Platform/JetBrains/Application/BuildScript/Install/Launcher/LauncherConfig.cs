@@ -18,5 +18,6 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
 
     public static LauncherConfig CreateMsil() => new LauncherConfig(null, false);
     public static LauncherConfig CreateNative(JetRuntimeId runtimeId, bool console = false) => new LauncherConfig(runtimeId, console);
+    public static LauncherConfig CreateNative(JetRuntimeId runtimeId, LauncherSubsystem subsystem) => new LauncherConfig(runtimeId, subsystem == LauncherSubsystem.Console);
   }
 }

@@ -2,6 +2,7 @@
 // program and embeds them in a subplatform's package. The build system itself is not here (its
 // steps compile, they are not run): the parameters are collected, making launchers throws.
 using System;
+using System.Collections.Immutable;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using JetBrains.Application.BuildScript.Application;
@@ -14,7 +15,7 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
 {
   public class LauncherInstallHelper
   {
-    public Task<IReadOnlyCollection<SubplatformFileForPackagingFast>> EmbedInSubplatformAsync(Lifetime lifetime, StuffingParams @params, ILogger logger) =>
+    public Task<ImmutableArray<SubplatformFileForPackagingFast>> EmbedInSubplatformAsync(Lifetime lifetime, StuffingParams @params, ILogger logger) =>
       throw new NotSupportedException("The build system's launcher generator is not here.");
 
     public sealed class StuffingParams
@@ -24,6 +25,10 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
       public CoreImages AppIcon { get; private set; }
       public LauncherCommandLineBuilder CommandLine { get; private set; }
       public ProductNameAndVersionArtifact Product { get; private set; }
+      /// <summary>The subplatform whose CoreCLR program the launchers execute.</summary>
+      public Subplatform ExecuteProject { get; private set; }
+      public LauncherNamingScheme NamingScheme { get; private set; }
+      public IReadOnlyList<LauncherConfig> LauncherConfigurations => Configurations;
 
       public StuffingParams WithSubplatform(SubplatformName subplatform) => With(p => p.Subplatform = subplatform);
       public StuffingParams WithConfigurations(params LauncherConfig[] configurations) => With(p => p.Configurations = configurations);
@@ -32,6 +37,8 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
       public StuffingParams WithAppIcon(CoreImages icon) => With(p => p.AppIcon = icon);
       public StuffingParams WithCommandLine(LauncherCommandLineBuilder commandLine) => With(p => p.CommandLine = commandLine);
       public StuffingParams WithProduct(ProductNameAndVersionArtifact product) => With(p => p.Product = product);
+      public StuffingParams WithCoreClrExecuteProject(Subplatform subplatform, ILogger logger) => With(p => p.ExecuteProject = subplatform);
+      public StuffingParams WithNamingScheme(LauncherNamingScheme namingScheme) => With(p => p.NamingScheme = namingScheme);
 
       private StuffingParams With(Action<StuffingParams> change)
       {
