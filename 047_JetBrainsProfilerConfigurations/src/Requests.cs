@@ -38,7 +38,7 @@ namespace JetBrains.Profiler.Configurations
     }
     
     [CanBeNull]
-    public static Node FirstNodeOfType(Type type)
+    public static Node FirstNodeOfType(this Type type)
     {
       return FirstNodeOfType(Root.Instance, type);
     }
@@ -114,7 +114,7 @@ namespace JetBrains.Profiler.Configurations
       return keys.Contains(Runtime.Mixed) || keys.Contains(runtime);
     }
     
-    public static bool AvailableInOsAndAction(ConfigurationEntry configuration, [CanBeNull] Os? os, ProfilingAction action)
+    public static bool AvailableInOsAndAction(this ConfigurationEntry configuration, [CanBeNull] Os? os, ProfilingAction action)
     {
       if (os == null)
       {
@@ -132,7 +132,7 @@ namespace JetBrains.Profiler.Configurations
       return FirstNodeOfType(actionRoot, template.NodeType) != null;
     }
     
-    public static bool AvailableInOs(ConfigurationEntry configuration, [CanBeNull] Os? os)
+    public static bool AvailableInOs(this ConfigurationEntry configuration, [CanBeNull] Os? os)
     {
       if (os == null)
       {
@@ -148,7 +148,7 @@ namespace JetBrains.Profiler.Configurations
       return FirstNodeOfType(osRoot, template.NodeType) != null;
     }
     
-    public static bool AvailableInOsAndRuntimeAndAction(ConfigurationEntry configuration, Os os, Runtime? runtime, ProfilingAction action)
+    public static bool AvailableInOsAndRuntimeAndAction(this ConfigurationEntry configuration, Os os, Runtime? runtime, ProfilingAction action)
     {
       // A null runtime means no restriction on runtime.
       if (runtime == null)

@@ -38,7 +38,7 @@ namespace JetBrains.Profiler.Configurations
     public static IEnumerable<TemplateEntry> All = ConfigurationsStore.Templates;
     
     
-    public static TemplateEntry FirstOrDefault(TemplateId templateId)
+    public static TemplateEntry FirstOrDefault(this TemplateId templateId)
     {
       // No match returns default(TemplateEntry), with a null NodeType and InfoBuilder.
       return All.FirstOrDefault(template => template.Id.Equals(templateId));

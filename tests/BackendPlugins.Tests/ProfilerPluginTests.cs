@@ -14,10 +14,8 @@ using Xunit;
 
 public class ProfilerPluginTests
 {
-  private static readonly Guid Sampling = Guid.Parse("770F9402-ABB1-4DDD-A7B6-85FC4C0F4E9E");
-
-  // The IDE asks the backend to profile a run configuration with the sampling configuration: the
-  // plug-in builds the profiling configuration and starts a session, which reaches the profiling
+  // The backend lists the profiling configurations of each runtime to the IDE, which asks it to
+  // profile a run configuration with the sampling one: the plug-in builds the profiling configuration and starts a session, which reaches the profiling
   // engine; the engine is not here, so the IDE gets its refusal.
   [Fact]
   public void ProfilingARunConfigurationReachesTheEngine()
@@ -36,9 +34,12 @@ public class ProfilerPluginTests
     try
     {
       Assert.True(SpinWait.SpinUntil(() => host != null && host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "profiling cannot start");
+      ConfigurationView sampling = null;
+      Assert.True(SpinWait.SpinUntil(() => host.RuntimeToAllProfileConfigurations.TryGetValue(Runtime.Core, out var views) &&
+        (sampling = views.Find(v => v.Name == "Configurations_Templates_Sampling")) != null, TimeSpan.FromSeconds(30)), "the configurations of .NET are not listed");
       var program = Path.Combine(folder, "App.dll");
       var request = new DotProfileRequest(program, "--verbose", folder, false, new List<EnvironmentVariable> { new EnvironmentVariable("MODE", "test") },
-        Runtime.Core, null, new ConfigurationView(new ConfigurationId(Sampling), "Sampling", ProfileType.Performance, null, true));
+        Runtime.Core, null, sampling);
       RdTaskResult<Unit> result = null;
       scheduler.Queue(() => host.ProfileRequestCall.Start(lifetime, request).Result.Advise(lifetime, r => result = r));
 

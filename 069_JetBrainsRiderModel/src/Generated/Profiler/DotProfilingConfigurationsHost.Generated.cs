@@ -39,39 +39,112 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> UnityProfileRequestCall => _UnityProfileRequestCall;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ProfileType?> _CurrentExecutorType;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ProfileType?> CurrentExecutorType => _CurrentExecutorType;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<Runtime, System.Collections.Generic.List<ConfigurationView>> _RuntimeToAllProfileConfigurations;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<Runtime, System.Collections.Generic.List<ConfigurationView>> RuntimeToAllProfileConfigurations => _RuntimeToAllProfileConfigurations;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<Runtime, NullableConfigurationId> _RuntimeToActiveProfileConfiguration;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<Runtime, NullableConfigurationId> RuntimeToActiveProfileConfiguration => _RuntimeToActiveProfileConfiguration;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> _AllAttachConfigurations;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<ConfigurationView>> AllAttachConfigurations => _AllAttachConfigurations;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> _AllMemoryAttachConfigurations;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<ConfigurationView>> AllMemoryAttachConfigurations => _AllMemoryAttachConfigurations;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> _AllProfileTestsConfigurations;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<ConfigurationView>> AllProfileTestsConfigurations => _AllProfileTestsConfigurations;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<TemplateView>> _AllTemplates;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<TemplateView>> AllTemplates => _AllTemplates;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsShowNativeProcessesCheckboxVisible;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsShowNativeProcessesCheckboxVisible => _IsShowNativeProcessesCheckboxVisible;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ConfigurationId> _ActiveProfileTestsConfiguration;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ConfigurationId> ActiveProfileTestsConfiguration => _ActiveProfileTestsConfiguration;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog> _EditConfigurationsDialog;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<EditConfigurationsDialog> EditConfigurationsDialog => _EditConfigurationsDialog;
 		
 		//initializer
-		private DotProfilingConfigurationsHost(JetBrains.Rd.Impl.RdProperty<bool> canStartProfiling, JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> profileRequestCall, JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> unityProfileRequestCall, JetBrains.Rd.Impl.RdProperty<ProfileType?> currentExecutorType)
+		private DotProfilingConfigurationsHost(JetBrains.Rd.Impl.RdProperty<bool> canStartProfiling, JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> profileRequestCall, JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> unityProfileRequestCall, JetBrains.Rd.Impl.RdProperty<ProfileType?> currentExecutorType, JetBrains.Rd.Impl.RdMap<Runtime, System.Collections.Generic.List<ConfigurationView>> runtimeToAllProfileConfigurations, JetBrains.Rd.Impl.RdMap<Runtime, NullableConfigurationId> runtimeToActiveProfileConfiguration, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allAttachConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allMemoryAttachConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allProfileTestsConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<TemplateView>> allTemplates, JetBrains.Rd.Impl.RdProperty<bool> isShowNativeProcessesCheckboxVisible, JetBrains.Rd.Impl.RdProperty<ConfigurationId> activeProfileTestsConfiguration, JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog> editConfigurationsDialog)
 		{
 			if (canStartProfiling == null) throw new ArgumentNullException("canStartProfiling");
 			if (profileRequestCall == null) throw new ArgumentNullException("profileRequestCall");
 			if (unityProfileRequestCall == null) throw new ArgumentNullException("unityProfileRequestCall");
 			if (currentExecutorType == null) throw new ArgumentNullException("currentExecutorType");
+			if (runtimeToAllProfileConfigurations == null) throw new ArgumentNullException("runtimeToAllProfileConfigurations");
+			if (runtimeToActiveProfileConfiguration == null) throw new ArgumentNullException("runtimeToActiveProfileConfiguration");
+			if (allAttachConfigurations == null) throw new ArgumentNullException("allAttachConfigurations");
+			if (allMemoryAttachConfigurations == null) throw new ArgumentNullException("allMemoryAttachConfigurations");
+			if (allProfileTestsConfigurations == null) throw new ArgumentNullException("allProfileTestsConfigurations");
+			if (allTemplates == null) throw new ArgumentNullException("allTemplates");
+			if (isShowNativeProcessesCheckboxVisible == null) throw new ArgumentNullException("isShowNativeProcessesCheckboxVisible");
+			if (activeProfileTestsConfiguration == null) throw new ArgumentNullException("activeProfileTestsConfiguration");
+			if (editConfigurationsDialog == null) throw new ArgumentNullException("editConfigurationsDialog");
 			
 			_CanStartProfiling = canStartProfiling;
 			_ProfileRequestCall = profileRequestCall;
 			_UnityProfileRequestCall = unityProfileRequestCall;
 			_CurrentExecutorType = currentExecutorType;
+			_RuntimeToAllProfileConfigurations = runtimeToAllProfileConfigurations;
+			_RuntimeToActiveProfileConfiguration = runtimeToActiveProfileConfiguration;
+			_AllAttachConfigurations = allAttachConfigurations;
+			_AllMemoryAttachConfigurations = allMemoryAttachConfigurations;
+			_AllProfileTestsConfigurations = allProfileTestsConfigurations;
+			_AllTemplates = allTemplates;
+			_IsShowNativeProcessesCheckboxVisible = isShowNativeProcessesCheckboxVisible;
+			_ActiveProfileTestsConfiguration = activeProfileTestsConfiguration;
+			_EditConfigurationsDialog = editConfigurationsDialog;
 			_CanStartProfiling.OptimizeNested = true;
 			_CurrentExecutorType.OptimizeNested = true;
+			_AllAttachConfigurations.OptimizeNested = true;
+			_AllMemoryAttachConfigurations.OptimizeNested = true;
+			_AllProfileTestsConfigurations.OptimizeNested = true;
+			_AllTemplates.OptimizeNested = true;
+			_IsShowNativeProcessesCheckboxVisible.OptimizeNested = true;
+			_ActiveProfileTestsConfiguration.OptimizeNested = true;
+			_EditConfigurationsDialog.OptimizeNested = true;
 			_CurrentExecutorType.ValueCanBeNull = true;
+			_ActiveProfileTestsConfiguration.ValueCanBeNull = true;
+			_EditConfigurationsDialog.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("canStartProfiling", _CanStartProfiling));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("profileRequestCall", _ProfileRequestCall));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("unityProfileRequestCall", _UnityProfileRequestCall));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("currentExecutorType", _CurrentExecutorType));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runtimeToAllProfileConfigurations", _RuntimeToAllProfileConfigurations));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runtimeToActiveProfileConfiguration", _RuntimeToActiveProfileConfiguration));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("allAttachConfigurations", _AllAttachConfigurations));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("allMemoryAttachConfigurations", _AllMemoryAttachConfigurations));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("allProfileTestsConfigurations", _AllProfileTestsConfigurations));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("allTemplates", _AllTemplates));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isShowNativeProcessesCheckboxVisible", _IsShowNativeProcessesCheckboxVisible));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("activeProfileTestsConfiguration", _ActiveProfileTestsConfiguration));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("editConfigurationsDialog", _EditConfigurationsDialog));
 		}
 		//primary constructor
 		internal DotProfilingConfigurationsHost() : this(
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
 			new JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit>(DotProfileRequest.Read, DotProfileRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit>(DotUnityProfileRequest.Read, DotUnityProfileRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Impl.RdProperty<ProfileType?>(DotProfilingConfigurationsHost.ReadProfileTypeNullable, DotProfilingConfigurationsHost.WriteProfileTypeNullable)
+			new JetBrains.Rd.Impl.RdProperty<ProfileType?>(DotProfilingConfigurationsHost.ReadProfileTypeNullable, DotProfilingConfigurationsHost.WriteProfileTypeNullable),
+			new JetBrains.Rd.Impl.RdMap<Runtime, System.Collections.Generic.List<ConfigurationView>>(DotProfilingConfigurationsHost.ReadRuntime, DotProfilingConfigurationsHost.WriteRuntime, DotProfilingConfigurationsHost.ReadConfigurationViewList, DotProfilingConfigurationsHost.WriteConfigurationViewList),
+			new JetBrains.Rd.Impl.RdMap<Runtime, NullableConfigurationId>(DotProfilingConfigurationsHost.ReadRuntime, DotProfilingConfigurationsHost.WriteRuntime, NullableConfigurationId.Read, NullableConfigurationId.Write),
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>>(DotProfilingConfigurationsHost.ReadConfigurationViewList, DotProfilingConfigurationsHost.WriteConfigurationViewList),
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>>(DotProfilingConfigurationsHost.ReadConfigurationViewList, DotProfilingConfigurationsHost.WriteConfigurationViewList),
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>>(DotProfilingConfigurationsHost.ReadConfigurationViewList, DotProfilingConfigurationsHost.WriteConfigurationViewList),
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<TemplateView>>(DotProfilingConfigurationsHost.ReadTemplateViewList, DotProfilingConfigurationsHost.WriteTemplateViewList),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdProperty<ConfigurationId>(DotProfilingConfigurationsHost.ReadConfigurationIdNullable, DotProfilingConfigurationsHost.WriteConfigurationIdNullable),
+			new JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog>(DotProfilingConfigurationsHost.ReadEditConfigurationsDialogNullable, DotProfilingConfigurationsHost.WriteEditConfigurationsDialogNullable)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<ProfileType> ReadProfileType = JetBrains.Rd.Impl.Serializers.ReadEnum<ProfileType>;
 		public static JetBrains.Rd.CtxWriteDelegate<ProfileType> WriteProfileType = JetBrains.Rd.Impl.Serializers.WriteEnum<ProfileType>;
 		public static JetBrains.Rd.CtxReadDelegate<ProfileType?> ReadProfileTypeNullable = DotProfilingConfigurationsHost.ReadProfileType.NullableStruct();
 		public static JetBrains.Rd.CtxWriteDelegate<ProfileType?> WriteProfileTypeNullable = DotProfilingConfigurationsHost.WriteProfileType.NullableStruct();
+		public static JetBrains.Rd.CtxReadDelegate<Runtime> ReadRuntime = JetBrains.Rd.Impl.Serializers.ReadEnum<Runtime>;
+		public static JetBrains.Rd.CtxWriteDelegate<Runtime> WriteRuntime = JetBrains.Rd.Impl.Serializers.WriteEnum<Runtime>;
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<ConfigurationView>> ReadConfigurationViewList = ConfigurationView.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<ConfigurationView>> WriteConfigurationViewList = ConfigurationView.Write.List();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<TemplateView>> ReadTemplateViewList = TemplateView.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<TemplateView>> WriteTemplateViewList = TemplateView.Write.List();
+		public static JetBrains.Rd.CtxReadDelegate<ConfigurationId> ReadConfigurationIdNullable = ConfigurationId.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<ConfigurationId> WriteConfigurationIdNullable = ConfigurationId.Write.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<EditConfigurationsDialog> ReadEditConfigurationsDialogNullable = JetBrains.Rider.Model.EditConfigurationsDialog.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<EditConfigurationsDialog> WriteEditConfigurationsDialogNullable = JetBrains.Rider.Model.EditConfigurationsDialog.Write.NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -81,6 +154,15 @@ namespace JetBrains.Rider.Model
 				printer.Print("profileRequestCall = "); _ProfileRequestCall.PrintEx(printer); printer.Println();
 				printer.Print("unityProfileRequestCall = "); _UnityProfileRequestCall.PrintEx(printer); printer.Println();
 				printer.Print("currentExecutorType = "); _CurrentExecutorType.PrintEx(printer); printer.Println();
+				printer.Print("runtimeToAllProfileConfigurations = "); _RuntimeToAllProfileConfigurations.PrintEx(printer); printer.Println();
+				printer.Print("runtimeToActiveProfileConfiguration = "); _RuntimeToActiveProfileConfiguration.PrintEx(printer); printer.Println();
+				printer.Print("allAttachConfigurations = "); _AllAttachConfigurations.PrintEx(printer); printer.Println();
+				printer.Print("allMemoryAttachConfigurations = "); _AllMemoryAttachConfigurations.PrintEx(printer); printer.Println();
+				printer.Print("allProfileTestsConfigurations = "); _AllProfileTestsConfigurations.PrintEx(printer); printer.Println();
+				printer.Print("allTemplates = "); _AllTemplates.PrintEx(printer); printer.Println();
+				printer.Print("isShowNativeProcessesCheckboxVisible = "); _IsShowNativeProcessesCheckboxVisible.PrintEx(printer); printer.Println();
+				printer.Print("activeProfileTestsConfiguration = "); _ActiveProfileTestsConfiguration.PrintEx(printer); printer.Println();
+				printer.Print("editConfigurationsDialog = "); _EditConfigurationsDialog.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

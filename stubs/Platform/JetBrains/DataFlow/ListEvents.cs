@@ -12,7 +12,14 @@ namespace JetBrains.DataFlow
 
     public ListEvents(string id, bool isReadonly = false) : base(id) { }
 
+    public ListEvents(JetBrains.Lifetimes.Lifetime lifetime, string id) : base(id) { }
+
     public static ListEvents<T> Create(string id) => new ListEvents<T>(id);
+
+    public void AddRange(IEnumerable<T> items)
+    {
+      foreach (var item in items) Add(item);
+    }
 
     public ISource<AddRemoveEventArgs<T>> AddRemove => this;
 

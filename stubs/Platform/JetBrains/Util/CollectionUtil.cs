@@ -16,6 +16,14 @@ namespace JetBrains.Util
           yield return node;
     }
 
+    /// <summary>The index of the first item that matches, or -1.</summary>
+    public static int IndexWhere<T>(this IList<T> list, Func<T, bool> predicate)
+    {
+      for (var i = 0; i < list.Count; i++)
+        if (predicate(list[i])) return i;
+      return -1;
+    }
+
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 

@@ -7,7 +7,7 @@ namespace JetBrains.Util.Logging
   public static class LoggerStructuredEx
   {
     /// <summary>Logs the time from now until the cookie is disposed, under the name (with the message).</summary>
-    public static IDisposable StopwatchCookie(ILogger logger, string name, string message = null)
+    public static IDisposable StopwatchCookie(this ILogger logger, string name, string message = null)
     {
       var stopwatch = Stopwatch.StartNew();
       return new Cookie(() => logger.Info($"{name}{(message == null ? "" : " (" + message + ")")}: {stopwatch.ElapsedMilliseconds} ms"));

@@ -9,6 +9,10 @@ namespace JetBrains.Common.Util.DataPipes
   {
     public static IDataProvider<T> AsDataProvider<T>(this T value) => DataProviders.Create(value);
 
+    /// <summary>Keeps the protocol's property equal to the provider's value while the lifetime lasts.</summary>
+    public static void BindToRd<T>(this IDataProvider<T> source, Lifetime lifetime, JetBrains.Collections.Viewable.IViewableProperty<T> target) =>
+      source.Subscribe(lifetime, value => target.Value = value);
+
     public static IDataProvider<TResult> Transform<T, TResult>(this IDataProvider<T> source, Func<T, TResult> transform) =>
       Derive<T, TResult>(source, (state, result) => result.Set(state.HasValue ? new ValueWithConsistencyState<TResult>(transform(state.Value)) : default));
 

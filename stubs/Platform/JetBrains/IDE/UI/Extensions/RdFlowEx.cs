@@ -8,6 +8,13 @@ namespace JetBrains.IDE.UI.Extensions
 {
   public static class RdFlowEx
   {
+    /// <summary>The protocol's property takes the data-flow property's value and each change of it.</summary>
+    public static void FlowIntoRd<T>(this JetBrains.DataFlow.IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target)
+    {
+      target.Value = source.Value;
+      source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = args.New; });
+    }
+
     public static void FlowIntoRd<T>(this IReadonlyProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
       source.FlowIntoRd(lifetime, value => value, target);
 

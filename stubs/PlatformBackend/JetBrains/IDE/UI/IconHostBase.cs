@@ -5,7 +5,7 @@ using JetBrains.Rd;
 using JetBrains.Rider.Model;
 using JetBrains.UI.Icons;
 
-namespace JetBrains.RdBackend.Common.Features.Icons
+namespace JetBrains.IDE.UI
 {
   public abstract class IconHostBase
   {

@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's FrontendIconId: an icon of the IDE, by its path.
 using JetBrains.UI.Icons;
 
-namespace JetBrains.IDE.UI
+namespace JetBrains.RdBackend.Common.Features.Icons
 {
   public sealed class FrontendIconId : IconId
   {
