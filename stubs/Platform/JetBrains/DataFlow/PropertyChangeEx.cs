@@ -46,5 +46,22 @@ namespace JetBrains.DataFlow
         }
       });
     }
+
+    /// <summary>Calls the handler with the value (now, when it has one, and after each change), with a lifetime that ends at the next change.</summary>
+    public static void ForEachValue<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)
+    {
+      var values = new SequentialLifetimes(lifetime);
+      property.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) values.Next(valueLifetime => handler(valueLifetime, args.New));
+      });
+    }
+
+    /// <summary>As ForEachValue, for the values that are not null.</summary>
+    public static void ForEachValue_NotNull<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
+      property.ForEachValue(lifetime, (valueLifetime, value) =>
+      {
+        if (value != null) handler(valueLifetime, value);
+      });
   }
 }

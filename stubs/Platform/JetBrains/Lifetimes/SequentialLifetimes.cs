@@ -23,5 +23,8 @@ namespace JetBrains.Lifetimes
       previous?.Terminate();
       return next.Lifetime;
     }
+
+    /// <summary>Runs the action under the next lifetime.</summary>
+    public void Next(System.Action<Lifetime> action) => action(Next());
   }
 }

@@ -53,7 +53,12 @@ namespace JetBrains.Platform.MsBuildHost.Build
       var kind = line.Contains(": error ", StringComparison.Ordinal) ? OutputKind.Error
         : line.Contains(": warning ", StringComparison.Ordinal) ? OutputKind.Warning
         : OutputKind.Information;
-      if (kind == OutputKind.Error) { requestProject.HasErrors.Value = true; request.HasErrors.Value = true; }
+      if (kind == OutputKind.Error)
+      {
+        requestProject.HasErrors.Value = true;
+        request.HasErrors.Value = true;
+        requestProject.BuildErrorSignal.Fire(new JetBrains.Platform.BuildEvents.BuildEventReference(line, requestProject.Project));
+      }
       if (kind == OutputKind.Warning) request.HasWarnings.Value = true;
       request.AddOutputBuildMessage(kind, line, requestProject.Project);
     }

@@ -1,10 +1,19 @@
-// Stand-in for the vendor platform's BuildRunState: where a build request is in its run.
+// Stand-in for the vendor platform's BuildRunState: where a build request is in its run. The
+// request goes from not started (idle) to running to finished (completed); a finished build that
+// had no errors is also successful.
+using System;
+
 namespace JetBrains.ProjectModel.Features.SolutionBuilders
 {
+  [Flags]
   public enum BuildRunState
   {
-    NOT_STARTED,
-    RUNNING,
-    FINISHED
+    NOT_STARTED = 0,
+    RUNNING = 1,
+    FINISHED = 2,
+    Idle = NOT_STARTED,
+    Running = RUNNING,
+    Completed = FINISHED,
+    Successful = FINISHED | 4
   }
 }

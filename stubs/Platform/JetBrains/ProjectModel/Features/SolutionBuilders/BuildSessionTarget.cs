@@ -6,5 +6,8 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     public static readonly IBuildSessionTarget Build = new BuildTarget();
     public static readonly IBuildSessionTarget Rebuild = new RebuildTarget();
     public static readonly IBuildSessionTarget Clean = new CleanTarget();
+
+    /// <summary>Whether the session builds its projects (a build or a rebuild, not a clean).</summary>
+    public static bool IsBuilding(this IBuildSessionTarget target) => target is BuildTarget or RebuildTarget;
   }
 }

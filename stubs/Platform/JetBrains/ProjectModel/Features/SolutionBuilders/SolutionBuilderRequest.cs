@@ -43,10 +43,11 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     public Lifetime Lifetime { get; }
     public IBuildSessionTarget Target => myTarget ?? BuildMode switch
     {
-      BuildMode.REBUILD => BuildSessionTarget.Rebuild,
-      BuildMode.CLEAN => BuildSessionTarget.Clean,
-      _ => BuildSessionTarget.Build
+      BuildMode.REBUILD => SolutionBuilders.BuildSessionTarget.Rebuild,
+      BuildMode.CLEAN => SolutionBuilders.BuildSessionTarget.Clean,
+      _ => SolutionBuilders.BuildSessionTarget.Build
     };
+    public IBuildSessionTarget BuildSessionTarget => Target;
     public SolutionBuilderRequestSilentMode SilentMode { get; }
     public IReadOnlyList<SolutionBuilderRequestProject> Projects { get; internal set; }
     public IProperty<BuildRunState> State { get; } = new Property<BuildRunState>("SolutionBuilderRequest.State", BuildRunState.NOT_STARTED);

@@ -9,6 +9,8 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
 
     public IProject Project { get; }
     public IProperty<bool> HasErrors { get; } = new Property<bool>("SolutionBuilderRequestProject.HasErrors", false);
+    /// <summary>Tells of each error of the project's build, as the build's event that navigation shows.</summary>
+    public JetBrains.Collections.Viewable.ISignal<JetBrains.Platform.BuildEvents.BuildEventReference> BuildErrorSignal { get; } = new JetBrains.Collections.Viewable.Signal<JetBrains.Platform.BuildEvents.BuildEventReference>();
     public override string ToString() => Project.ToString();
   }
 }
