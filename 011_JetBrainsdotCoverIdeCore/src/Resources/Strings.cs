@@ -6,6 +6,7 @@ namespace JetBrains.dotCover.Ide.Core.Resources
   public static class Strings
   {
     public static string ContinuousTestingTurnOff => nameof(ContinuousTestingTurnOff);
+    public static string CoveragePercent => nameof(CoveragePercent);
     public static string ContinuousTestingTurnOn => nameof(ContinuousTestingTurnOn);
     public static string DotCoverToggleContinuousTestingActionText => nameof(DotCoverToggleContinuousTestingActionText);
     public static string SolutionCoveragePresentationSettingsDescription => nameof(SolutionCoveragePresentationSettingsDescription);

@@ -208,6 +208,9 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLabel.Read, JetBrains.Rider.Model.UIAutomation.BeLabel.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpacer.Read, JetBrains.Rider.Model.UIAutomation.BeSpacer.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Read, JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeGrid.Read, JetBrains.Rider.Model.UIAutomation.BeGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);

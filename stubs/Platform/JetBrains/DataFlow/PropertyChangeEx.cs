@@ -21,6 +21,9 @@ namespace JetBrains.DataFlow
         if (args.HasNew) handler(args);
       });
 
+    /// <summary>Calls the handler for each value of the source, which it does not take.</summary>
+    public static void Advise<T>(this ISource<T> source, Lifetime lifetime, Action handler) => source.Advise(lifetime, _ => handler());
+
     /// <summary>The old value, or null when the change has none.</summary>
     public static object GetOldOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasOld ? args.Old : null;
 

@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's IThreading: the shell's threading services.
+// Stand-in for the vendor platform's IThreading: the shell's threading services (tasks, grouping
+// events).
 using JetBrains.Application.Threading.Tasks;
 
 namespace JetBrains.Application.Threading
@@ -6,5 +7,6 @@ namespace JetBrains.Application.Threading
   public interface IThreading
   {
     ITaskHost Tasks { get; }
+    GroupingEventHost GroupingEvents { get; }
   }
 }

@@ -6,6 +6,10 @@ namespace JetBrains.UI.RichText
 {
   public class RichTextBlock
   {
+    public RichTextBlock() { }
+    public RichTextBlock(string text) { Lines.Add(text); }
+    public RichTextBlock(RichText text) : this(text.Text) { }
+
     public List<string> Lines { get; } = new List<string>();
 
     public override string ToString() => string.Join("\n", Lines);

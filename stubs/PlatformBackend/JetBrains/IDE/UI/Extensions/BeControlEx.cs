@@ -10,7 +10,12 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static IEnumerable<T> Descendants<T>(this BeControl control) where T : BeControl
     {
-      var children = control is BeVerticalGrid grid ? grid.Items.ToList() : new List<BeControl>();
+      var children = control switch
+      {
+        BeVerticalGrid grid => grid.Items.ToList(),
+        BeGrid grid => grid.Items.ToList(),
+        _ => new List<BeControl>()
+      };
       foreach (var child in children)
       {
         if (child is T found) yield return found;

@@ -86,7 +86,7 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.CoverageIndicator.ViewModel
         // signals Updated.
         buildMaintainer.State.ForEachValue_NotNull(enableLifetime, (stateLifetime, state) =>
         {
-          ((ISignal<bool>) state.Updated).Advise(stateLifetime, () => updateIndicatorEvent.FireIncoming());
+          ((JetBrains.Collections.Viewable.ISignal<bool>) state.Updated).Advise(stateLifetime, () => updateIndicatorEvent.FireIncoming());
           updateIndicatorEvent.FireIncoming();
         });
 
