@@ -24,6 +24,12 @@ namespace JetBrains.Application.Threading
 
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
 
+    /// <summary>Fails on the main thread.</summary>
+    public static void AssertNonMainThread(this IThreading threading)
+    {
+      if (((IShellLocks)threading).IsOnMainThread()) throw new System.InvalidOperationException("Must not run on the main thread");
+    }
+
     public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
       locks.ReentrancyGuard.Queue(lifetime, name, action);
   }

@@ -11,5 +11,7 @@ namespace JetBrains.MelbeTra.Psi
     IPsiSourceFileProperties Properties { get; }
     bool IsValid();
     IProjectFile ToProjectFile();
+    JetBrains.MelbeTra.Psi.Modules.IPsiModule PsiModule => null;
+    PsiLanguageType PrimaryPsiLanguage => null;
   }
 }

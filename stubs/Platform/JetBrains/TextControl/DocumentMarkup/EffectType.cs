@@ -7,7 +7,7 @@ namespace JetBrains.TextControl.DocumentMarkup
     TEXT,
     FRAME,
     BORDER,
-    GUTTER_MARK,
+    GUTTERMARK,
     LINE_UNDERSCORE,
     BOLD_LINE_UNDERSCORE,
     BOLD_DOTTED_LINE,

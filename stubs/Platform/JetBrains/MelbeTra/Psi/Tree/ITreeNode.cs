@@ -16,5 +16,7 @@ namespace JetBrains.MelbeTra.Psi.Tree
     bool IsValid();
     DocumentRange GetDocumentRange();
     IPsiSourceFile GetSourceFile();
+    NodeType NodeType { get; }
+    IFile GetContainingFile();
   }
 }

@@ -16,5 +16,19 @@ namespace JetBrains.MelbeTra.Psi.Tree
         foreach (var childToken in child.Tokens())
           yield return childToken;
     }
+
+    /// <summary>The topmost ancestor of the node (the node itself when it has no parent).</summary>
+    public static ITreeNode Root(this ITreeNode node)
+    {
+      while (node.Parent != null) node = node.Parent;
+      return node;
+    }
+
+    /// <summary>The node's children in order.</summary>
+    public static IEnumerable<ITreeNode> Children(this ITreeNode node)
+    {
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        yield return child;
+    }
   }
 }

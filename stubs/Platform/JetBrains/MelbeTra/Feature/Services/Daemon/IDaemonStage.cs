@@ -8,6 +8,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   public interface IDaemonStage
   {
-    IEnumerable<IDaemonStageProcess> CreateProcess(IDaemonProcess process, IContextBoundSettingsStore settings, DaemonProcessKind processKind);
+    /// <summary>The stage's processes for a document (none for a stage that only orders others).</summary>
+    IEnumerable<IDaemonStageProcess> CreateProcess(IDaemonProcess process, IContextBoundSettingsStore settings, DaemonProcessKind processKind) =>
+      System.Linq.Enumerable.Empty<IDaemonStageProcess>();
   }
 }

@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's helpers of the code model's files: a read of the trees after the documents are committed, off the main thread (the stand-in commits at once).
+using System;
+using System.Threading.Tasks;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.MelbeTra.Psi.Files
+{
+  public static class PsiFilesEx
+  {
+    public static Task<T> CommitWithRetryBackgroundRead<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
+      Task.Run(read, lifetime);
+
+    /// <summary>Fails when a document has changes that its syntax trees do not reflect (never, in the stand-in).</summary>
+    public static void AssertAllDocumentAreCommitted(this IPsiFiles psiFiles)
+    {
+    }
+  }
+}

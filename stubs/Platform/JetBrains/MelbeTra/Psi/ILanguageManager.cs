@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's ILanguageManager: the services of each language, and the language of a file.
+using System;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public interface ILanguageManager
+  {
+    /// <summary>The service of type T registered for the language (a [Language] component), or null.</summary>
+    T TryGetService<T>(PsiLanguageType language) where T : class;
+
+    /// <summary>The language of a file of the given name, by its extension; null when none is known.</summary>
+    PsiLanguageType GetLanguageByFileName(string fileName);
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IPsiModule: a set of the code model's source files that compile together.
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi.Modules
+{
+  public interface IPsiModule
+  {
+    string Name { get; }
+    ISolution GetSolution();
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IPsiModules: the modules of a solution and their source files.
+using JetBrains.DocumentModel;
+
+namespace JetBrains.MelbeTra.Psi.Modules
+{
+  public interface IPsiModules
+  {
+    /// <summary>The source file of a document of the solution.</summary>
+    IPsiSourceFile GetPsiSourceFile(IDocument document);
+  }
+}

@@ -1,0 +1,27 @@
+// Stand-in for the vendor platform's modules of a solution: one module, the solution's, whose source files are the documents that the backend holds (each with its text and its language by extension; no module references, no assemblies).
+using System.Runtime.CompilerServices;
+using JetBrains.DocumentModel;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi.Modules
+{
+  [SolutionComponent]
+  public class PsiModules : IPsiModules, IPsiModule
+  {
+    private readonly ISolution mySolution;
+    private readonly ILanguageManager myLanguageManager;
+    private readonly ConditionalWeakTable<IDocument, IPsiSourceFile> mySourceFiles = new ConditionalWeakTable<IDocument, IPsiSourceFile>();
+
+    public PsiModules(ISolution solution, ILanguageManager languageManager)
+    {
+      mySolution = solution;
+      myLanguageManager = languageManager;
+    }
+
+    public string Name => mySolution.Name;
+    public ISolution GetSolution() => mySolution;
+
+    public IPsiSourceFile GetPsiSourceFile(IDocument document) =>
+      document == null ? null : mySourceFiles.GetValue(document, d => new DocumentPsiSourceFile(this, d, myLanguageManager.GetLanguageByFileName(d.Moniker)));
+  }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's helpers from a document to the code model: its source file in a solution.
+using JetBrains.DocumentModel;
+using JetBrains.MelbeTra.Psi.Modules;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public static class PsiSourceFileDocumentEx
+  {
+    public static IPsiSourceFile GetPsiSourceFile(this IDocument document, ISolution solution) =>
+      solution.GetComponent<IPsiModules>().GetPsiSourceFile(document);
+  }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Model;
+using Xunit;
+
+// The editor features of the backend (build step 2): each request of the IDE runs through the
+// feature's own code to the code model and back.
+public class EditorFeaturesTests
+{
+  // Opens a document of the solution in the IDE and waits until the backend holds it.
+  internal static RdDocumentId OpenDocument(Solution solution, JetBrains.Collections.Viewable.IScheduler scheduler, string path, string text)
+  {
+    var documentId = new RdFileDocumentId(path);
+    var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+    scheduler.Queue(() =>
+    {
+      solution.DocumentsOperationModel.Documents.Add(documentId, document);
+      document.Text.Reset(text);
+    });
+    Assert.True(SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10)));
+    return documentId;
+  }
+
+  // The IDE asks whether a piece of code is C# of a document: the backend answers through the C#
+  // language's checker; for a document it does not hold, it answers with an error.
+  [Fact]
+  public void ChecksTheSyntaxOfCodeInTheLanguageOfADocument()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    var (known, unknown) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var documentId = OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A {}");
+      var call = solution.GetRiderPsiFeaturesModel().CheckCodeSyntax;
+      CheckCodeResult Ask(RdDocumentId id)
+      {
+        CheckCodeResult result = null;
+        SpinWait.SpinUntil(() => { try { result = call.Sync(new CheckCodeSyntaxParams(id, "var a = 1;")); return true; } catch (Exception) { return false; } }, TimeSpan.FromSeconds(10));
+        return result;
+      }
+      return (Ask(documentId), Ask(new RdFileDocumentId(Path.Combine(folder, "B.cs"))));
+    });
+    Assert.Equal(new CheckCodeSuccess(true), known);
+    Assert.Equal(new CheckCodeError("Psi file not found"), unknown);
+  }
+}
