@@ -15,6 +15,7 @@ namespace JetBrains.DocumentModel
     }
 
     public DocumentRange(DocumentOffset start, DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
+    public DocumentRange(ref DocumentOffset start, ref DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
 
     public IDocument Document { get; }
     public TextRange TextRange { get; }

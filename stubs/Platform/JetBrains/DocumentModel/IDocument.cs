@@ -5,6 +5,7 @@ namespace JetBrains.DocumentModel
   {
     string Moniker { get; }
     string GetText();
+    int GetTextLength() => GetText().Length;
 
     /// <summary>The range of the whole text.</summary>
     JetBrains.Util.TextRange DocumentRange { get; }

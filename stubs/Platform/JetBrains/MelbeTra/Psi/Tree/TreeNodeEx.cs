@@ -24,6 +24,20 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return node;
     }
 
+    /// <summary>The nodes of type T below the node (the node itself included), in order.</summary>
+    public static IEnumerable<T> Descendants<T>(this ITreeNode node) where T : class, ITreeNode
+    {
+      if (node is T self) yield return self;
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        foreach (var descendant in child.Descendants<T>())
+          yield return descendant;
+    }
+
+    public static IEnumerable<T> ToEnumerable<T>(this IEnumerable<T> nodes) => nodes;
+
+    public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;
+    public static JetBrains.DocumentModel.DocumentOffset GetDocumentEndOffset(this ITreeNode node) => node.GetDocumentRange().EndOffset;
+
     /// <summary>The node's children in order.</summary>
     public static IEnumerable<ITreeNode> Children(this ITreeNode node)
     {

@@ -14,6 +14,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 
     public IPsiSourceFile SourceFile { get; }
     public IReadOnlyList<HighlightingInfo> Highlightings => myHighlightings;
+    public IReadOnlyList<HighlightingInfo> CollectHighlightings() => myHighlightings;
 
     public void AddHighlighting(IHighlighting highlighting) => AddHighlighting(highlighting, highlighting.CalculateRange());
 

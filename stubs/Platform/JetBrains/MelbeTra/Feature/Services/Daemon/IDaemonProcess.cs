@@ -10,5 +10,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     IDocument Document { get; }
     IPsiSourceFile SourceFile { get; }
     ISolution Solution { get; }
+    bool InterruptFlag => false;
   }
 }

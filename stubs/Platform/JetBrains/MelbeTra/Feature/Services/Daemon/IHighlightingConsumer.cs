@@ -8,5 +8,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     void AddHighlighting(IHighlighting highlighting);
     void AddHighlighting(IHighlighting highlighting, DocumentRange range);
+    void ConsumeHighlighting(HighlightingInfo info) => AddHighlighting(info.Highlighting, info.Range);
+
+    /// <summary>The highlightings consumed so far.</summary>
+    System.Collections.Generic.IReadOnlyList<HighlightingInfo> CollectHighlightings();
   }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's HighlightingSettingsAccessor: the entries of the highlighting settings.
+using System;
+using System.Linq.Expressions;
+
+namespace JetBrains.MelbeTra.Feature.Services.Daemon
+{
+  public static class HighlightingSettingsAccessor
+  {
+    public static readonly Expression<Func<HighlightingSettings, bool>> HighlightUsages = key => key.HighlightUsages;
+  }
+}

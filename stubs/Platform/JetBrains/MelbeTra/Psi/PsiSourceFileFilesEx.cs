@@ -1,0 +1,20 @@
+// Stand-in for the vendor platform's helpers from a source file to its code-model services and syntax trees.
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public static class PsiSourceFileFilesEx
+  {
+    public static IPsiServices GetPsiServices(this IPsiSourceFile sourceFile) => sourceFile.GetSolution().GetPsiServices();
+
+    /// <summary>The syntax trees of the file in languages of type TLanguage.</summary>
+    public static IEnumerable<IFile> GetPsiFiles<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
+      sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).Where(f => f.Language is TLanguage);
+
+    /// <summary>The tree of the file's primary language, if it is of type TLanguage.</summary>
+    public static IFile GetDominantPsiFile<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
+      sourceFile.GetPsiFiles<TLanguage>().FirstOrDefault();
+  }
+}
