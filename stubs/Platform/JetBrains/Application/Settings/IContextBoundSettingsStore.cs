@@ -17,5 +17,11 @@ namespace JetBrains.Application.Settings
 
     /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
     void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property);
+
+    /// <summary>The indices of an indexed key that stand, each with the key's values under it.</summary>
+    System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TKey>> EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key);
+    void CreateIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices);
+    void DeleteIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices);
+    void SetKey<TKey>(SettingsIndexedKey key, TKey value, System.Collections.Generic.IDictionary<SettingsKey, object> indices);
   }
 }

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace JetBrains.Application.Settings
 {
-  public sealed class SettingsKey
+  public class SettingsKey
   {
     public SettingsKey(Type keyClass) { KeyClass = keyClass; }
 

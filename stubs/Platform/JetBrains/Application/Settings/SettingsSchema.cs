@@ -19,5 +19,9 @@ namespace JetBrains.Application.Settings
 
     public SettingsKey GetKey<TKey>() =>
       typeof(TKey).IsDefined(typeof(SettingsKeyAttribute), false) ? new SettingsKey(typeof(TKey)) : throw new ArgumentException($"{typeof(TKey).Name} is not a settings key");
+
+    /// <summary>The key of settings that stand once for each index (SettingsIndexedKeyAttribute).</summary>
+    public SettingsIndexedKey GetIndexedKey<TKey>() =>
+      typeof(TKey).IsDefined(typeof(SettingsIndexedKeyAttribute), false) ? new SettingsIndexedKey(typeof(TKey)) : throw new ArgumentException($"{typeof(TKey).Name} is not an indexed settings key");
   }
 }

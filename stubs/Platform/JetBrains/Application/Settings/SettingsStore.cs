@@ -17,6 +17,7 @@ using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.Application.Parts;
+using JetBrains.Util;
 
 namespace JetBrains.Application.Settings
 {
@@ -26,6 +27,7 @@ namespace JetBrains.Application.Settings
     private readonly ConcurrentDictionary<(ContextRange, MemberInfo), object> myValues = new ConcurrentDictionary<(ContextRange, MemberInfo), object>();
     private readonly Signal<(ContextRange range, MemberInfo member)> myChanged = new Signal<(ContextRange, MemberInfo)>();
     private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
+    private readonly List<(ContextRange range, SettingsIndexedKey key, object index, object value)> myIndexed = new List<(ContextRange, SettingsIndexedKey, object, object)>();
     private readonly string myFile;
 
     public SettingsStore(Optional<AnyProductSettingsLocation> location)
@@ -43,7 +45,10 @@ namespace JetBrains.Application.Settings
     public SettingsSchema Schema => SettingsSchema.Instance;
 
     public void AdviseChange(Lifetime lifetime, SettingsKey key, Action action) =>
-      myChanged.Advise(lifetime, changed => { if (changed.member.DeclaringType == key.KeyType) action(); });
+      myChanged.Advise(lifetime, changed => { if (changed.member.DeclaringType == key.KeyType || ParentOf(changed.member.DeclaringType) == key.KeyType) action(); });
+
+    /// <summary>The parent key of an indexed key class (its changes are changes of the parent too).</summary>
+    private static Type ParentOf(Type keyClass) => keyClass?.GetCustomAttribute<SettingsIndexedKeyAttribute>()?.Parent;
 
     private object Read(ContextRange range, SettingsScalarEntry entry, Type type)
     {
@@ -74,6 +79,17 @@ namespace JetBrains.Application.Settings
       }
     }
 
+    private void ChangeIndexed(ContextRange range, SettingsIndexedKey key, object index, object value, bool remove)
+    {
+      lock (myIndexed)
+      {
+        myIndexed.RemoveAll(e => e.range == range && e.key.Equals(key) && Equals(e.index, index));
+        if (!remove) myIndexed.Add((range, key, index, value));
+      }
+      var member = key.KeyClass.GetMembers().FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+      if (member != null) myChanged.Fire((range, member));
+    }
+
     private sealed class Bound : IContextBoundSettingsStoreImplementation
     {
       private readonly SettingsStore myStore;
@@ -95,6 +111,21 @@ namespace JetBrains.Application.Settings
 
       public object GetValue(SettingsScalarEntry entry) =>
         myStore.Read(myRange, entry, entry.Member is System.Reflection.FieldInfo field ? field.FieldType : ((System.Reflection.PropertyInfo)entry.Member).PropertyType);
+
+      public IEnumerable<Pair<TIndex, TKey>> EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key)
+      {
+        lock (myStore.myIndexed)
+          return myStore.myIndexed.Where(e => e.range == myRange && e.key.Equals(key)).Select(e => Pair.Of((TIndex)e.index, (TKey)e.value)).ToList();
+      }
+
+      public void CreateIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices) =>
+        myStore.ChangeIndexed(myRange, key, indices[key], Activator.CreateInstance(key.KeyClass), false);
+
+      public void DeleteIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices) =>
+        myStore.ChangeIndexed(myRange, key, indices[key], null, true);
+
+      public void SetKey<TKey>(SettingsIndexedKey key, TKey value, IDictionary<SettingsKey, object> indices) =>
+        myStore.ChangeIndexed(myRange, key, indices[key], value, false);
 
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property)
       {

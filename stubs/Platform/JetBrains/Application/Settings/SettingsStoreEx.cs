@@ -32,6 +32,10 @@ namespace JetBrains.Application.Settings
       public object GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
+      public System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TKey>> EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key) => myStore.EnumIndexedKeys<TIndex, TKey>(key);
+      public void CreateIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.CreateIndexedKey(key, indices);
+      public void DeleteIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.DeleteIndexedKey(key, indices);
+      public void SetKey<TKey>(SettingsIndexedKey key, TKey value, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.SetKey(key, value, indices);
     }
   }
 }

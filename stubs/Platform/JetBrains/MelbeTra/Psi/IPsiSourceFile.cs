@@ -13,5 +13,6 @@ namespace JetBrains.MelbeTra.Psi
     IProjectFile ToProjectFile();
     JetBrains.MelbeTra.Psi.Modules.IPsiModule PsiModule => null;
     PsiLanguageType PrimaryPsiLanguage => null;
+    string DisplayName => Name;
   }
 }

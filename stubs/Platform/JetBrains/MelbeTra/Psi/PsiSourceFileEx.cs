@@ -1,11 +1,16 @@
 // Stand-in for the vendor platform's helpers of source files: their solution, their settings.
 using JetBrains.Application.Settings;
 using JetBrains.ProjectModel;
+using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Psi
 {
   public static class PsiSourceFileEx
   {
     public static ISolution GetSolution(this IPsiSourceFile sourceFile) => sourceFile.PsiModule?.GetSolution();
+
+  /// <summary>The path of the file's document (empty for a document of no file).</summary>
+  public static VirtualFileSystemPath GetLocation(this IPsiSourceFile sourceFile) =>
+    System.IO.Path.IsPathRooted(sourceFile.Document?.Moniker ?? "") ? VirtualFileSystemPath.Parse(sourceFile.Document.Moniker, InteractionContext.Local) : VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local);
   }
 }

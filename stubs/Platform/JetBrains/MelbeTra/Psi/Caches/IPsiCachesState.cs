@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.Caches
   public interface IPsiCachesState
   {
     IViewableProperty<bool> IsIdle { get; }
+    IViewableProperty<bool> IsInitialUpdateFinished { get; }
   }
 }

@@ -9,5 +9,6 @@ namespace JetBrains.MelbeTra.Psi.Caches
   public class PsiCachesState : IPsiCachesState
   {
     public IViewableProperty<bool> IsIdle { get; } = new ViewableProperty<bool>(true);
+    public IViewableProperty<bool> IsInitialUpdateFinished { get; } = new ViewableProperty<bool>(true);
   }
 }

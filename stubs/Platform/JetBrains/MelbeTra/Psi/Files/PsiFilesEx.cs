@@ -10,7 +10,13 @@ namespace JetBrains.MelbeTra.Psi.Files
     public static Task<T> CommitWithRetryBackgroundRead<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
       Task.Run(read, lifetime);
 
-    /// <summary>Fails when a document has changes that its syntax trees do not reflect (never, in the stand-in).</summary>
+    /// <summary>Runs the action once the documents are committed (at once, in the stand-in).</summary>
+  public static void DoOnCommitedPsi(this IPsiFiles psiFiles, Lifetime lifetime, Action action)
+  {
+    if (lifetime.IsAlive) action();
+  }
+
+  /// <summary>Fails when a document has changes that its syntax trees do not reflect (never, in the stand-in).</summary>
     public static void AssertAllDocumentAreCommitted(this IPsiFiles psiFiles)
     {
     }

@@ -1,0 +1,39 @@
+// Stand-in for the vendor platform's interruptible read activity: runs its work off the main thread under the read lock, then its completion on the main thread (the stand-in's writers do not interrupt it; a failed or ended run counts as cancelled).
+using System;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Application.Threading
+{
+  public class InterruptableReadActivityThe
+  {
+    private readonly Lifetime myLifetime;
+    private readonly IShellLocks myLocks;
+
+    public InterruptableReadActivityThe(Lifetime lifetime, IShellLocks locks)
+    {
+      myLifetime = lifetime;
+      myLocks = locks;
+    }
+
+    public Action FuncRun { get; set; }
+    public Action FuncCompleted { get; set; }
+    public Action FuncCancelled { get; set; }
+
+    public void DoStart()
+    {
+      System.Threading.Tasks.Task.Run(() =>
+      {
+        var completed = false;
+        try
+        {
+          using (myLocks.UsingReadLock()) FuncRun?.Invoke();
+          completed = myLifetime.IsAlive;
+        }
+        catch (OperationCanceledException)
+        {
+        }
+        myLocks.ExecuteOrQueue(Lifetime.Eternal, "Interruptible read activity", () => (completed ? FuncCompleted : FuncCancelled)?.Invoke());
+      });
+    }
+  }
+}
