@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// Saves and transactions of the solution's documents.
+	/// Saves and transactions of the solution's documents, and the typing sessions of its editors.
 	/// </summary>
 	public class RiderProjectDocumentOperationModel : RdExtBase
 	{
@@ -39,39 +39,48 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> CommittingTransaction => _CommittingTransaction;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> _SaveAllEditorsAfterBackendSync;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdCall<bool, JetBrains.Core.Unit> SaveAllEditorsAfterBackendSync => _SaveAllEditorsAfterBackendSync;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<RdTypingSession> _TypingSession;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<RdTypingSession> TypingSession => _TypingSession;
 		
 		//initializer
-		private RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync)
+		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession)
 		{
 			if (saveFiles == null) throw new ArgumentNullException("saveFiles");
 			if (isReady == null) throw new ArgumentNullException("isReady");
 			if (committingTransaction == null) throw new ArgumentNullException("committingTransaction");
 			if (saveAllEditorsAfterBackendSync == null) throw new ArgumentNullException("saveAllEditorsAfterBackendSync");
+			if (typingSession == null) throw new ArgumentNullException("typingSession");
 			
 			_SaveFiles = saveFiles;
 			_IsReady = isReady;
 			_CommittingTransaction = committingTransaction;
 			_SaveAllEditorsAfterBackendSync = saveAllEditorsAfterBackendSync;
+			_TypingSession = typingSession;
 			_IsReady.OptimizeNested = true;
 			_CommittingTransaction.OptimizeNested = true;
 			_CommittingTransaction.ValueCanBeNull = true;
+			_TypingSession.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("saveFiles", _SaveFiles));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isReady", _IsReady));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("committingTransaction", _CommittingTransaction));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("saveAllEditorsAfterBackendSync", _SaveAllEditorsAfterBackendSync));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("typingSession", _TypingSession));
 		}
 		//primary constructor
 		internal RiderProjectDocumentOperationModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit>(RiderProjectDocumentOperationModel.ReadStringList, RiderProjectDocumentOperationModel.WriteStringList, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<string>(RiderProjectDocumentOperationModel.ReadStringNullable, RiderProjectDocumentOperationModel.WriteStringNullable),
-			new JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+			new JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdProperty<RdTypingSession>(RiderProjectDocumentOperationModel.ReadRdTypingSessionNullable, RiderProjectDocumentOperationModel.WriteRdTypingSessionNullable)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		public static JetBrains.Rd.CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<RdTypingSession> ReadRdTypingSessionNullable = JetBrains.Rider.Model.RdTypingSession.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<RdTypingSession> WriteRdTypingSessionNullable = JetBrains.Rider.Model.RdTypingSession.Write.NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -81,6 +90,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("isReady = "); _IsReady.PrintEx(printer); printer.Println();
 				printer.Print("committingTransaction = "); _CommittingTransaction.PrintEx(printer); printer.Println();
 				printer.Print("saveAllEditorsAfterBackendSync = "); _SaveAllEditorsAfterBackendSync.PrintEx(printer); printer.Println();
+				printer.Print("typingSession = "); _TypingSession.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

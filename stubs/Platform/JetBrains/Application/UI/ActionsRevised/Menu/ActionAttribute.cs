@@ -25,5 +25,13 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
 
     /// <summary>The class of the action's icon.</summary>
     public Type Icon { get; set; }
+
+    /// <summary>Where the action's shortcuts work, and its shortcuts in each keymap.</summary>
+    public JetBrains.Application.Shortcuts.ShortcutManager.ShortcutScope ShortcutScope { get; set; }
+    public string[] VsShortcuts { get; set; }
+    public string[] IdeaShortcuts { get; set; }
+
+    /// <summary>The action's number, for its statistics.</summary>
+    public int Id { get; set; }
   }
 }

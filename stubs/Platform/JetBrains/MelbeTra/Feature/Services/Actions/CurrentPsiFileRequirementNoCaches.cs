@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's requirement of an action on the syntax tree of the current file, without the caches (the stand-in's trees need nothing).
+using JetBrains.Application.DataContext;
+using JetBrains.Application.UI.ActionsRevised.Menu;
+
+namespace JetBrains.MelbeTra.Feature.Services.Actions
+{
+  public sealed class CurrentPsiFileRequirementNoCaches : IActionRequirement
+  {
+    private CurrentPsiFileRequirementNoCaches() { }
+
+    public static IActionRequirement FromDataContext(IDataContext context) => new CurrentPsiFileRequirementNoCaches();
+  }
+}
