@@ -7,6 +7,7 @@ namespace JetBrains.Rider.Backend.Resources
   public static partial class Strings
   {
     public static string InlineDocHighlightingGroup_Text => ResourceManager.GetString("InlineDocHighlightingGroup_Text", null);
+    public static string InjectionMarksHighlightingGroup_Text => ResourceManager.GetString("InjectionMarksHighlightingGroup_Text", null);
     public static string CommentSettingsKeyName => ResourceManager.GetString("CommentSettingsKeyName", null);
     public static string ShouldMoveCaretToNextLineOnLineCommentActionName => ResourceManager.GetString("ShouldMoveCaretToNextLineOnLineCommentActionName", null);
   }

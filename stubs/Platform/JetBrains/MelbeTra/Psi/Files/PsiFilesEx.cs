@@ -1,5 +1,8 @@
 // Stand-in for the vendor platform's helpers of the code model's files: a read of the trees after the documents are committed, off the main thread (the stand-in commits at once).
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.MelbeTra.Psi.Tree;
 using System.Threading.Tasks;
 using JetBrains.Lifetimes;
 
@@ -7,6 +10,12 @@ namespace JetBrains.MelbeTra.Psi.Files
 {
   public static class PsiFilesEx
   {
+    /// <summary>The trees of the file in languages of type TLanguage and of the given categories (the stand-in's trees are all primary).</summary>
+    public static IEnumerable<IFile> GetPsiFiles<TLanguage>(this IPsiFiles psiFiles, IPsiSourceFile sourceFile, PsiLanguageCategories categories) where TLanguage : PsiLanguageType =>
+      (categories & (PsiLanguageCategories.Primary | PsiLanguageCategories.Dominant)) == 0
+        ? Enumerable.Empty<IFile>()
+        : psiFiles.GetPsiFiles(sourceFile).Where(f => f.Language is TLanguage);
+
     public static Task<T> CommitWithRetryBackgroundRead<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
       Task.Run(read, lifetime);
 

@@ -38,6 +38,14 @@ namespace JetBrains.MelbeTra.Psi.Tree
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentEndOffset(this ITreeNode node) => node.GetDocumentRange().EndOffset;
 
+    /// <summary>The nearest ancestor of type T (the node itself not counted), or null.</summary>
+    public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode
+    {
+      for (var parent = node.Parent; parent != null; parent = parent.Parent)
+        if (parent is T found) return found;
+      return null;
+    }
+
     /// <summary>The node's children in order.</summary>
     public static IEnumerable<ITreeNode> Children(this ITreeNode node)
     {

@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's LocalList: a list built locally and handed on.
+using System.Collections.Generic;
+
+namespace JetBrains.Util
+{
+  public struct LocalList<T>
+  {
+    private List<T> myList;
+
+    public void Add(T item) => (myList ??= new List<T>()).Add(item);
+    public int Count => myList?.Count ?? 0;
+    public IList<T> ResultingList() => myList ?? new List<T>();
+  }
+}
