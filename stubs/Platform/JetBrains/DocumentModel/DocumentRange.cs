@@ -24,6 +24,7 @@ namespace JetBrains.DocumentModel
     public int Length => TextRange.Length;
     public bool IsValid() => Document != null && TextRange.IsValid;
     public bool IsEmpty => TextRange.IsEmpty;
+    public string GetText() => Document.GetText().Substring(TextRange.StartOffset, TextRange.Length);
     public bool Contains(DocumentRange range) => Document == range.Document && TextRange.Contains(range.TextRange);
     public bool Equals(DocumentRange other) => Document == other.Document && TextRange.Equals(other.TextRange);
     public override bool Equals(object obj) => obj is DocumentRange other && Equals(other);

@@ -6,7 +6,7 @@ using JetBrains.Application.Components;
 
 namespace JetBrains.ProjectModel
 {
-  public sealed class SolutionComponentAttribute : ComponentAttribute
+  public class SolutionComponentAttribute : ComponentAttribute
   {
     public SolutionComponentAttribute(Instantiation instantiation = Instantiation.LegacyDefault) : base(instantiation) { }
   }

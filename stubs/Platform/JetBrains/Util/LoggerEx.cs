@@ -8,6 +8,7 @@ namespace JetBrains.Util
   public static class LoggerEx
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
+    public static bool IsVerboseEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.VERBOSE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);

@@ -4,6 +4,7 @@ using JetBrains.Lifetimes;
 
 namespace JetBrains.Application.DataContext
 {
+  [ShellComponent]
   public sealed class DataContexts
   {
     public static readonly DataContexts Instance = new DataContexts();
@@ -11,6 +12,14 @@ namespace JetBrains.Application.DataContext
     public IDataContext Empty { get; } = new DictionaryDataContext(new Dictionary<string, object>());
 
     public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
+
+    /// <summary>A data context of the given rules over the application's state.</summary>
+    public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules)
+    {
+      var data = new Dictionary<string, object>();
+      foreach (var rule in rules) data[rule.ConstantName] = rule.Value;
+      return new DictionaryDataContext(data);
+    }
 
     private sealed class DictionaryDataContext : IDataContext
     {

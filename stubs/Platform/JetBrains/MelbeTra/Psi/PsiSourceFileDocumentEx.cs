@@ -9,5 +9,8 @@ namespace JetBrains.MelbeTra.Psi
   {
     public static IPsiSourceFile GetPsiSourceFile(this IDocument document, ISolution solution) =>
       solution.GetComponent<IPsiModules>().GetPsiSourceFile(document);
+
+  /// <summary>The resolve context of the document's module (the stand-in resolves no references: none).</summary>
+  public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this IDocument document, ISolution solution) => null;
   }
 }

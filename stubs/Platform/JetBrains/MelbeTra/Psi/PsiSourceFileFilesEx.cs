@@ -13,7 +13,10 @@ namespace JetBrains.MelbeTra.Psi
     public static IEnumerable<IFile> GetPsiFiles<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
       sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).Where(f => f.Language is TLanguage);
 
-    /// <summary>The tree of the file's primary language, if it is of type TLanguage.</summary>
+    /// <summary>The tree of the file's primary language.</summary>
+  public static IFile GetPrimaryPsiFile(this IPsiSourceFile sourceFile) => sourceFile.GetPsiServices().Files.GetPrimaryPsiFile(sourceFile);
+
+  /// <summary>The tree of the file's primary language, if it is of type TLanguage.</summary>
     public static IFile GetDominantPsiFile<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
       sourceFile.GetPsiFiles<TLanguage>().FirstOrDefault();
   }

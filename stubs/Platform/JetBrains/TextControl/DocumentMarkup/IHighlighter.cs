@@ -11,5 +11,6 @@ namespace JetBrains.TextControl.DocumentMarkup
     string AttributeId { get; }
     int Layer { get; }
     object UserData { get; }
+    AreaType AreaType => AreaType.EXACT_RANGE;
   }
 }

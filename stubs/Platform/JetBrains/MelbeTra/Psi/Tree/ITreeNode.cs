@@ -18,5 +18,6 @@ namespace JetBrains.MelbeTra.Psi.Tree
     IPsiSourceFile GetSourceFile();
     NodeType NodeType { get; }
     IFile GetContainingFile();
+    int GetTextLength() => GetText().Length;
   }
 }

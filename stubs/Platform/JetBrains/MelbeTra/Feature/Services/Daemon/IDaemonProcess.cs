@@ -11,5 +11,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     IPsiSourceFile SourceFile { get; }
     ISolution Solution { get; }
     bool InterruptFlag => false;
+    JetBrains.Application.Settings.IContextBoundSettingsStore ContextBoundSettingsStore => Solution.GetSettingsStore();
   }
 }

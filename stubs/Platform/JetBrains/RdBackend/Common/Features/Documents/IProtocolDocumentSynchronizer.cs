@@ -4,5 +4,12 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 {
   public interface IProtocolDocumentSynchronizer : IDocumentSynchronizer
   {
+    /// <summary>Moves ranges between the document and the IDE's copy (which are the same, for a document of no sandbox).</summary>
+    IDocumentSynchronizerRangeAdjuster RangeAdjuster => SameRanges.Instance;
+
+    private sealed class SameRanges : IDocumentSynchronizerRangeAdjuster
+    {
+      public static readonly SameRanges Instance = new SameRanges();
+    }
   }
 }

@@ -22,7 +22,7 @@ using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.TextControls
 {
-  public abstract class TextControlHostBase : ITextControlIdHost
+  public abstract class TextControlHostBase : ITextControlIdHost, ITextControlHost
   {
     public static readonly Key<TextControlId> TextControlModelIdKey = new Key<TextControlId>("TextControlModelId");
 
