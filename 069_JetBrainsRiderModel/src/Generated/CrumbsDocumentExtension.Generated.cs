@@ -19,32 +19,47 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// The breadcrumbs of a document.
 	/// </summary>
-	public sealed class CrumbsDocumentExtension : DocumentExtension
+	public class CrumbsDocumentExtension : DocumentExtension
 	{
 		//fields
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<CrumbSession> _CrumbSession;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<CrumbSession> CrumbSession => _CrumbSession;
 		
 		//initializer
-		public CrumbsDocumentExtension()
+		private CrumbsDocumentExtension(JetBrains.Rd.Impl.RdProperty<CrumbSession> crumbSession)
 		{
+			if (crumbSession == null) throw new ArgumentNullException("crumbSession");
 			
+			_CrumbSession = crumbSession;
+			_CrumbSession.ValueCanBeNull = true;
 			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("crumbSession", _CrumbSession));
 		}
+		//primary constructor
+		public CrumbsDocumentExtension() : this(
+			new JetBrains.Rd.Impl.RdProperty<CrumbSession>(CrumbsDocumentExtension.ReadCrumbSessionNullable, CrumbsDocumentExtension.WriteCrumbSessionNullable)
+		) {}
 		//statics
-		public static new CtxReadDelegate<CrumbsDocumentExtension> Read = (ctx, reader) =>
+		public static new CtxReadDelegate<CrumbsDocumentExtension> Read = (ctx, reader) => 
 		{
 			var _id = RdId.Read(reader);
-			var _result = new CrumbsDocumentExtension().WithId(_id);
+			var crumbSession = JetBrains.Rd.Impl.RdProperty<CrumbSession>.Read(ctx, reader, CrumbsDocumentExtension.ReadCrumbSessionNullable, CrumbsDocumentExtension.WriteCrumbSessionNullable);
+			var _result = new CrumbsDocumentExtension(crumbSession).WithId(_id);
 			return _result;
 		};
-		public static new CtxWriteDelegate<CrumbsDocumentExtension> Write = (ctx, writer, value) =>
+		public static new CtxWriteDelegate<CrumbsDocumentExtension> Write = (ctx, writer, value) => 
 		{
 			value.RdId.Write(writer);
+			JetBrains.Rd.Impl.RdProperty<CrumbSession>.Write(ctx, writer, value._CrumbSession);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<CrumbSession> ReadCrumbSessionNullable = JetBrains.Rider.Model.CrumbSession.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<CrumbSession> WriteCrumbSessionNullable = JetBrains.Rider.Model.CrumbSession.Write.NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("CrumbsDocumentExtension (");
 			using (printer.IndentCookie()) {
+				printer.Print("crumbSession = "); _CrumbSession.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

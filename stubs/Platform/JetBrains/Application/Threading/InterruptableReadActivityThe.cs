@@ -18,6 +18,7 @@ namespace JetBrains.Application.Threading
     public Action FuncRun { get; set; }
     public Action FuncCompleted { get; set; }
     public Action FuncCancelled { get; set; }
+  public Action<bool> FuncCompletedOrCancelled { get; set; }
 
     public void DoStart()
     {
@@ -32,7 +33,11 @@ namespace JetBrains.Application.Threading
         catch (OperationCanceledException)
         {
         }
-        myLocks.ExecuteOrQueue(Lifetime.Eternal, "Interruptible read activity", () => (completed ? FuncCompleted : FuncCancelled)?.Invoke());
+        myLocks.ExecuteOrQueue(Lifetime.Eternal, "Interruptible read activity", () =>
+      {
+        (completed ? FuncCompleted : FuncCancelled)?.Invoke();
+        FuncCompletedOrCancelled?.Invoke(completed);
+      });
       });
     }
   }

@@ -9,6 +9,9 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 {
   public static class DocumentHostProjectFileUtil
   {
+    public static IProjectFile GetOrCreateProjectFile(ISolution solution, VirtualFileSystemPath location, RdDocumentId documentId) =>
+      GetOrCreateProjectFile(solution, location, documentId, out _);
+
     public static IProjectFile GetOrCreateProjectFile(ISolution solution, VirtualFileSystemPath location, RdDocumentId documentId, out bool projectFileCreated) =>
       ((SolutionElement)solution).GetOrCreateMiscFile(location, out projectFileCreated);
   }

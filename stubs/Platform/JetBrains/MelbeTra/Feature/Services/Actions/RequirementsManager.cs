@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's RequirementsManager: runs an action once its requirement is met (the stand-in's requirements are met at once).
+using System;
+using JetBrains.Application.UI.ActionsRevised.Menu;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.Actions
+{
+  [SolutionComponent]
+  public class RequirementsManager
+  {
+    public void ExecuteActionAsync(IActionRequirement requirement, Action action, Action onInterrupted) => action();
+  }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's KnownProjectFileType: the base of the types of a project's files.
+
+namespace JetBrains.ProjectModel
+{
+  public class KnownProjectFileType
+  {
+  }
+}
