@@ -22,9 +22,9 @@ internal static class Program
 {
   public static int Main(string[] args)
   {
-    if (args.Length is < 1 or > 2)
+    if (args.Length is < 1 or > 4 or 3)
     {
-      Console.Error.WriteLine("Usage: BackendIde <path to BackendHost.dll> [<solution folder>]");
+      Console.Error.WriteLine("Usage: BackendIde <path to BackendHost.dll> [<solution folder> [<file of the solution> <code>]]");
       return 2;
     }
 
@@ -50,7 +50,7 @@ internal static class Program
     });
 
     Console.WriteLine($"Listening on port {wire.Port}");
-    var start = new ProcessStartInfo("dotnet", new[] { args[0], "/Port=" + wire.Port }.Concat(args.Skip(1)));
+    var start = new ProcessStartInfo("dotnet", new[] { args[0], "/Port=" + wire.Port }.Concat(args.Skip(1).Take(1)));
     start.Environment["JETLOGS"] = Path.Combine(Path.GetTempPath(), "BackendIdeLogs");
     using var backend = Process.Start(start);
     if (!SpinWait.SpinUntil(() => shellModel.Connected.Value || backend.HasExited, TimeSpan.FromMinutes(1)) || !shellModel.Connected.Value)
@@ -61,6 +61,7 @@ internal static class Program
     }
     Console.WriteLine("The backend connected");
     if (args.Length > 1 && !solutionOpened.Wait(TimeSpan.FromMinutes(1))) Console.Error.WriteLine("The backend did not open the solution");
+    else if (args.Length == 4) CheckSyntax(solutionModel.Solutions.Values.Single(), scheduler, Path.GetFullPath(args[2]), args[3]);
     else if (openSolution != null) ShowAndBuild(openSolution, scheduler);
     Console.WriteLine("Asking the backend to shut down");
     scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
@@ -72,6 +73,21 @@ internal static class Program
     }
     Console.WriteLine($"The backend exited with code {backend.ExitCode}");
     return backend.ExitCode;
+  }
+
+  // Opens the file in an editor, as the IDE does, and asks the backend to check the code's syntax in the file's language.
+  private static void CheckSyntax(Solution solution, IScheduler scheduler, string file, string code)
+  {
+    var documentId = new RdFileDocumentId(file);
+    var document = new RdDocumentModel(CreationSide.Frontend, new System.Collections.Generic.List<DocumentExtension>(), false);
+    scheduler.Queue(() =>
+    {
+      solution.DocumentsOperationModel.Documents.Add(documentId, document);
+      document.Text.Reset(File.ReadAllText(file));
+    });
+    SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
+    var result = solution.GetRiderPsiFeaturesModel().CheckCodeSyntax.Sync(new CheckCodeSyntaxParams(documentId, code));
+    Console.WriteLine($"Syntax check of `{code}` in {Path.GetFileName(file)}: {result}");
   }
 
   // Prints the solution's projects as the IDE's project view, run configurations and target framework
