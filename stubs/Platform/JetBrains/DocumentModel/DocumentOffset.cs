@@ -18,6 +18,8 @@ namespace JetBrains.DocumentModel
     public override bool Equals(object obj) => obj is DocumentOffset other && Equals(other);
     public override int GetHashCode() => Offset;
     public static DocumentOffset operator +(DocumentOffset offset, int delta) => new DocumentOffset(offset.Document, offset.Offset + delta);
+    public static bool operator <(DocumentOffset left, DocumentOffset right) => left.Offset < right.Offset;
+    public static bool operator >(DocumentOffset left, DocumentOffset right) => left.Offset > right.Offset;
     public override string ToString() => $"{Offset} in {Document?.Moniker}";
   }
 }

@@ -24,6 +24,8 @@ namespace JetBrains.DocumentModel
     public int Length => TextRange.Length;
     public bool IsValid() => Document != null && TextRange.IsValid;
     public bool IsEmpty => TextRange.IsEmpty;
+    public DocumentRange SetStartTo(DocumentOffset start) => new DocumentRange(Document, new TextRange(start.Offset, TextRange.EndOffset));
+    public DocumentRange SetStartTo(int start) => new DocumentRange(Document, new TextRange(start, TextRange.EndOffset));
     public string GetText() => Document.GetText().Substring(TextRange.StartOffset, TextRange.Length);
     public bool Contains(DocumentRange range) => Document == range.Document && TextRange.Contains(range.TextRange);
     public bool Equals(DocumentRange other) => Document == other.Document && TextRange.Equals(other.TextRange);

@@ -46,6 +46,41 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>
+    /// The first node after this one, in document order, that the function accepts; IGNORE skips a
+    /// node with its subtree, CONTINUE goes on into it.
+    /// </summary>
+    public static ITreeNode FindNextNode(this ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      var current = node;
+      while (current != null)
+      {
+        var next = current.NextSibling;
+        while (next == null && current.Parent != null)
+        {
+          current = current.Parent;
+          next = current.NextSibling;
+        }
+        if (next == null) return null;
+        var found = FindIn(next, accept);
+        if (found != null) return found;
+        current = next;
+      }
+      return null;
+    }
+
+    private static ITreeNode FindIn(ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      switch (accept(node))
+      {
+        case TreeNodeActionType.ACCEPT: return node;
+        case TreeNodeActionType.IGNORE: return null;
+      }
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        if (FindIn(child, accept) is { } found) return found;
+      return null;
+    }
+
     /// <summary>The node's children in order.</summary>
     public static IEnumerable<ITreeNode> Children(this ITreeNode node)
     {

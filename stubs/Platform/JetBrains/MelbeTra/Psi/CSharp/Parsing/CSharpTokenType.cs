@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Parsing
   public static class CSharpTokenType
   {
     public static readonly TokenNodeType WHITE_SPACE = new TokenNodeType("WHITE_SPACE");
+    public static readonly TokenNodeType RPARENTH = new TokenNodeType("RPARENTH");
     public static readonly TokenNodeType LBRACE = new TokenNodeType("LBRACE");
     public static readonly TokenNodeType RBRACE = new TokenNodeType("RBRACE");
     public static readonly TokenNodeType MULTI_LINE_RAW_STRING_LITERAL = new TokenNodeType("MULTI_LINE_RAW_STRING_LITERAL");

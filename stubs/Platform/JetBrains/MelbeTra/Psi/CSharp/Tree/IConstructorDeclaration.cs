@@ -3,7 +3,9 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IConstructorDeclaration : IDeclaration
+  public interface IConstructorDeclaration : ICSharpDeclaration
   {
+    IBlock Body { get; }
+    ITreeNode TypeName { get; }
   }
 }

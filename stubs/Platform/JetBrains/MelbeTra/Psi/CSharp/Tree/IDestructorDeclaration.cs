@@ -3,7 +3,9 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IDestructorDeclaration : IDeclaration
+  public interface IDestructorDeclaration : ICSharpDeclaration
   {
+    IBlock Body { get; }
+    ITokenNode Tilde { get; }
   }
 }

@@ -3,7 +3,8 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IEventDeclaration : IDeclaration
+  public interface IEventDeclaration : IAccessorOwnerDeclaration
   {
+    TreeNodeEnumerable<IAccessorDeclaration> AccessorDeclarationsEnumerable { get; }
   }
 }

@@ -3,7 +3,10 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IIndexerDeclaration : IDeclaration
+  public interface IIndexerDeclaration : IAccessorOwnerDeclaration
   {
+    ITokenNode LBracket { get; }
+    ITokenNode RBracket { get; }
+    ITokenNode ThisKeyword { get; }
   }
 }

@@ -3,7 +3,9 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IMethodDeclaration : IDeclaration
+  public interface IMethodDeclaration : ICSharpDeclaration
   {
+    IBlock Body { get; }
+    IArrowExpressionClause ArrowClause { get; }
   }
 }

@@ -3,7 +3,9 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IOperatorDeclaration : IDeclaration
+  public interface IOperatorDeclaration : ICSharpDeclaration
   {
+    IBlock Body { get; }
+    ITokenNode OperatorKeyword { get; }
   }
 }

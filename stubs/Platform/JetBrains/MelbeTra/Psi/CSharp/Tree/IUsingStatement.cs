@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IUsingStatement (a node of the code model: no file is parsed here, so no such node is made).
+using System.Collections.Generic;
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.CSharp.Tree
+{
+  public interface IUsingStatement : ICSharpStatement, ICSharpTreeNode
+  {
+    ICSharpStatement Body { get; }
+  }
+}

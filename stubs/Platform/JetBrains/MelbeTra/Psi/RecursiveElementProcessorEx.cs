@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's walk of a tree with a recursive element processor.
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public static class RecursiveElementProcessorEx
+  {
+    /// <summary>Walks the node and its subtree in document order until the processor is finished.</summary>
+    public static void ProcessDescendants<TContext>(this ITreeNode node, IRecursiveElementProcessor<TContext> processor, TContext context)
+    {
+      if (processor.IsProcessingFinished(context)) return;
+      processor.ProcessBeforeInterior(node, context);
+      if (processor.InteriorShouldBeProcessed(node, context))
+        for (var child = node.FirstChild; child != null && !processor.IsProcessingFinished(context); child = child.NextSibling)
+          child.ProcessDescendants(processor, context);
+      processor.ProcessAfterInterior(node, context);
+    }
+  }
+}
