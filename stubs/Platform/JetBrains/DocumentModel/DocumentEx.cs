@@ -6,6 +6,14 @@ namespace JetBrains.DocumentModel
 {
   public static class DocumentEx
   {
+    /// <summary>The text of a line of the document, without its line break.</summary>
+    public static string GetLineText(this IDocument document, JetBrains.Util.dataStructures.TypedIntrinsics.Int32<DocLine> line)
+    {
+      var lines = document.GetText().Split('\n');
+      var index = line.Value;
+      return index >= 0 && index < lines.Length ? lines[index].TrimEnd('\r') : "";
+    }
+
     public static DocumentCoords GetCoordsByOffset(this IDocument document, int offset)
     {
       var text = document.GetText();

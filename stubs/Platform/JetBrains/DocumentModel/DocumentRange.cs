@@ -25,6 +25,9 @@ namespace JetBrains.DocumentModel
     public bool IsValid() => Document != null && TextRange.IsValid;
     public bool IsEmpty => TextRange.IsEmpty;
     public DocumentRange SetStartTo(DocumentOffset start) => new DocumentRange(Document, new TextRange(start.Offset, TextRange.EndOffset));
+    /// <summary>The range with its start moved left by the delta (right, for a negative one).</summary>
+    public DocumentRange ExtendLeft(int delta) => new DocumentRange(Document, new TextRange(TextRange.StartOffset - delta, TextRange.EndOffset));
+    public DocumentRange TrimLeft(int delta) => ExtendLeft(-delta);
     public DocumentRange SetStartTo(int start) => new DocumentRange(Document, new TextRange(start, TextRange.EndOffset));
     public string GetText() => Document.GetText().Substring(TextRange.StartOffset, TextRange.Length);
     public bool Contains(DocumentRange range) => Document == range.Document && TextRange.Contains(range.TextRange);

@@ -7,7 +7,7 @@ namespace JetBrains.TextControl.DocumentMarkup
   [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
   public sealed class RegisterHighlighterAttribute : Attribute
   {
-    public RegisterHighlighterAttribute(string attributeId) { AttributeId = attributeId; }
+    public RegisterHighlighterAttribute(string id) { AttributeId = id; }
 
     public string AttributeId { get; }
     public EffectType EffectType { get; set; }

@@ -69,6 +69,38 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>The first node before this one, going back in document order, that the function accepts.</summary>
+    public static ITreeNode FindPreviousNode(this ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      var current = node;
+      while (current != null)
+      {
+        var previous = current.PrevSibling;
+        while (previous == null && current.Parent != null)
+        {
+          current = current.Parent;
+          previous = current.PrevSibling;
+        }
+        if (previous == null) return null;
+        var found = FindInBackwards(previous, accept);
+        if (found != null) return found;
+        current = previous;
+      }
+      return null;
+    }
+
+    private static ITreeNode FindInBackwards(ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      switch (accept(node))
+      {
+        case TreeNodeActionType.ACCEPT: return node;
+        case TreeNodeActionType.IGNORE: return null;
+      }
+      for (var child = node.LastChild; child != null; child = child.PrevSibling)
+        if (FindInBackwards(child, accept) is { } found) return found;
+      return null;
+    }
+
     private static ITreeNode FindIn(ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
     {
       switch (accept(node))

@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.VB.Tree
 {
-  public interface IConstructorDeclaration : IDeclaration
+  public interface IConstructorDeclaration : IDeclaration, IVBTreeNode
   {
   }
 }

@@ -3,7 +3,10 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.VB.Tree
 {
-  public interface IMethodDeclaration : IDeclaration
+  public interface IMethodDeclaration : IDeclaration, IVBTreeNode
   {
+    ITreeNode EndDeclaration { get; }
+    ITreeNode Block { get; }
+    ITreeNode Name { get; }
   }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IXmlTag (a node of the code model: no file is parsed here, so no such node is made).
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.Xml.Tree
+{
+  public interface IXmlTag : IXmlTreeNode
+  {
+    IXmlTagHeader Header { get; }
+    IXmlTagFooter Footer { get; }
+  }
+}
