@@ -113,6 +113,14 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>The next sibling after the whitespace that follows the node, or null.</summary>
+    public static ITreeNode SkipRightWhitespaceTokens(this ITreeNode node)
+    {
+      var next = node.NextSibling;
+      while (next is ITokenNode && next.GetText().Trim().Length == 0) next = next.NextSibling;
+      return next;
+    }
+
     /// <summary>The node's children in order.</summary>
     public static IEnumerable<ITreeNode> Children(this ITreeNode node)
     {

@@ -8,7 +8,7 @@ namespace JetBrains.RdBackend.Common.Features.StickyLines.Processor
   {
     private readonly List<(DocumentRange range, string kind)> myRegions = new List<(DocumentRange, string)>();
 
-    public void AddStickyScrollRegion(DocumentRange range, string kind) => myRegions.Add((range, kind));
+    public void AddStickyScrollRegion(DocumentRange range, string kind = null) => myRegions.Add((range, kind));
 
     public IReadOnlyList<(DocumentRange range, string kind)> Regions => myRegions;
   }
