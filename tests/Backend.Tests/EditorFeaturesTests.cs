@@ -10,11 +10,11 @@ using Xunit;
 // feature's own code to the code model and back.
 public class EditorFeaturesTests
 {
-  // Opens a document of the solution in the IDE and waits until the backend holds it.
-  internal static RdDocumentId OpenDocument(Solution solution, JetBrains.Collections.Viewable.IScheduler scheduler, string path, string text)
+  // Opens a document of the solution in the IDE, with the extensions given, and waits until the backend holds it.
+  internal static RdDocumentId OpenDocument(Solution solution, JetBrains.Collections.Viewable.IScheduler scheduler, string path, string text, params DocumentExtension[] extensions)
   {
     var documentId = new RdFileDocumentId(path);
-    var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+    var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(extensions), false);
     scheduler.Queue(() =>
     {
       solution.DocumentsOperationModel.Documents.Add(documentId, document);
@@ -45,5 +45,25 @@ public class EditorFeaturesTests
     });
     Assert.Equal(new CheckCodeSuccess(true), known);
     Assert.Equal(new CheckCodeError("Psi file not found"), unknown);
+  }
+
+  // The IDE asks the breadcrumbs at an offset of an open document: the backend answers them from
+  // the declarations around the offset (none, as the code model's stand-in parses nothing).
+  [Fact]
+  public void AnswersTheBreadcrumbsThatTheIdeAsksAtAnOffset()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { void M() {} }");
+    var crumbs = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var extension = new CrumbsDocumentExtension();
+      OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A { void M() {} }", extension);
+      var session = new CrumbSession(1, 15);
+      scheduler.Queue(() => extension.CrumbSession.Value = session);
+      SpinWait.SpinUntil(() => session.Crumbs.HasValue, TimeSpan.FromSeconds(10));
+      return session.Crumbs.HasValue ? session.Crumbs.Value : null;
+    });
+    Assert.NotNull(crumbs);
+    Assert.Empty(crumbs);
   }
 }

@@ -46,6 +46,7 @@ namespace JetBrains.Rider.Model
 			_CompareAllTextTask = compareAllTextTask;
 			_TextControls = textControls;
 			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("extensions", Extensions));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", Text));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("compareAllTextTask", _CompareAllTextTask));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("textControls", _TextControls));

@@ -50,6 +50,11 @@ namespace JetBrains.Rd.Base
       foreach (var child in BindableChildren)
       {
         if (child.Value is IRdBindable bindable) bindable.Identify(identities, id.Mix("." + child.Key));
+        else if (child.Value is System.Collections.Generic.IEnumerable<IRdBindable> list)
+        {
+          var index = 0;
+          foreach (var item in list) item?.Identify(identities, id.Mix("." + child.Key + "[" + index++ + "]"));
+        }
       }
       lock (myExtensions)
         foreach (var extension in myExtensions)
@@ -78,6 +83,11 @@ namespace JetBrains.Rd.Base
       foreach (var child in BindableChildren)
       {
         if (child.Value is IRdBindable bindable) bindable.Bind(lifetime, this, child.Key);
+        else if (child.Value is System.Collections.Generic.IEnumerable<IRdBindable> list)
+        {
+          var index = 0;
+          foreach (var item in list) item?.Bind(lifetime, this, child.Key + "[" + index++ + "]");
+        }
       }
       lock (myExtensions)
         foreach (var extension in myExtensions)
