@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's helpers from a document to the code model: its source file in a solution.
+using JetBrains.DocumentModel;
+using JetBrains.MelbeTra.Psi.Modules;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public static class PsiSourceFileDocumentEx
+  {
+    public static IPsiSourceFile GetPsiSourceFile(this IDocument document, ISolution solution) =>
+      solution.GetComponent<IPsiModules>().GetPsiSourceFile(document);
+
+  /// <summary>The resolve context of the document's module (the stand-in resolves no references: none).</summary>
+  public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this IDocument document, ISolution solution) => null;
+  }
+}
