@@ -35,7 +35,7 @@ public class RoslynHostTests
   {
     var failure = new RoslynCompilationFailureDiagnostic("App", "boom");
     Assert.Equal((DiagnosticAttentionKind.Error, "boom"), (failure.AttentionKind, failure.PresentableText));
-    Assert.Equal("RoslynRebootAction", Assert.Single(failure.Actions).Id);
+    Assert.Equal("RoslynRebootAction", Assert.IsType<JetBrains.Rider.Model.RdProblemsViewAction>(Assert.IsType<JetBrains.RdBackend.Common.Features.ProjectModel.Diagnostic.RiderDiagnosticAction>(Assert.Single(failure.Actions)).Action).Id);
 
     var loading = new RoslynThirdPartyDiagnostic(new RdThirdPartyError(RdThirdPartyErrorCause.AssemblyLoadingError, "Analyzer.dll", "not found", "at ..."));
     Assert.Equal("not found" + Environment.NewLine + Environment.NewLine + "at ...", loading.PresentableText);

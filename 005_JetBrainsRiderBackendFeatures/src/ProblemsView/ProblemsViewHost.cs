@@ -21,7 +21,7 @@ namespace JetBrains.Rider.Backend.Features.ProblemsView
   public class ProblemsViewHost
   {
     private readonly object myInitialSetLock = new object();
-    private readonly JetHashSet<ProjectModel.Features.Diagnostics.IDiagnostic> myInitialSet = new JetHashSet<ProjectModel.Features.Diagnostics.IDiagnostic>();
+    private readonly JetHashSet<JetBrains.ProjectModel.Features.Diagnostics.IDiagnostic> myInitialSet = new JetHashSet<JetBrains.ProjectModel.Features.Diagnostics.IDiagnostic>();
     private readonly object myAccumulatorLock = new object();
     private readonly JetHashSet<RdProblemsViewOrderedDiff> myDiffAccumulator = new JetHashSet<RdProblemsViewOrderedDiff>();
 
@@ -84,7 +84,7 @@ namespace JetBrains.Rider.Backend.Features.ProblemsView
 
       myProblemsViewModel.RemovePackageRefDuplicates.Set((lt, id) =>
       {
-        var pmi = projectModelViewHost.GetItemById<ProjectModel.ProjectsHost.IProjectMark>(id);
+        var pmi = projectModelViewHost.GetItemById<JetBrains.ProjectModel.ProjectsHost.IProjectMark>(id);
         removeDuplicates.Execute(pmi);
 
         return RdTask.Successful(Unit.Instance);
@@ -96,7 +96,7 @@ namespace JetBrains.Rider.Backend.Features.ProblemsView
     /// Diagnostics are added now and removed when the lifetime ends; before initialization both
     /// steps only edit the initial set, so nothing is sent for diagnostics that come and go early.
     /// </summary>
-    public void StoreDiagnostic(Lifetime lifetime, IEnumerable<ProjectModel.Features.Diagnostics.IDiagnostic> diagnostics)
+    public void StoreDiagnostic(Lifetime lifetime, IEnumerable<JetBrains.ProjectModel.Features.Diagnostics.IDiagnostic> diagnostics)
     {
       lifetime.Bracket(() =>
                   {
@@ -129,8 +129,8 @@ namespace JetBrains.Rider.Backend.Features.ProblemsView
     /// <summary>
     /// A null argument becomes an empty list, so a diff may carry only additions or only removals.
     /// </summary>
-    private void SendDiffToProtocol(IEnumerable<ProjectModel.Features.Diagnostics.IDiagnostic> toAdd = null,
-                                    IEnumerable<ProjectModel.Features.Diagnostics.IDiagnostic> toDelete = null)
+    private void SendDiffToProtocol(IEnumerable<JetBrains.ProjectModel.Features.Diagnostics.IDiagnostic> toAdd = null,
+                                    IEnumerable<JetBrains.ProjectModel.Features.Diagnostics.IDiagnostic> toDelete = null)
     {
       var toAddConverted = toAdd?.ToProtocolDiagnostics(myProjectModelViewHost) ?? new List<RdProblemsViewItemBase>();
       var toDeleteConverted = toDelete?.ToProtocolDiagnostics(myProjectModelViewHost) ?? new List<RdProblemsViewItemBase>();

@@ -38,30 +38,37 @@ namespace JetBrains.Rider.Model
 		public void NotifyAboutUnsupportedNetSdk(RdNotifyAboutUnsupportedNetSdkArgs value) => _NotifyAboutUnsupportedNetSdk.Fire(value);
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _BackendDocumentAssertEnabled;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> BackendDocumentAssertEnabled => _BackendDocumentAssertEnabled;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Recording;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Recording => _Recording;
 		
 		//initializer
-		private SolutionDiagnosticsModel(RdMemoryUsageIndicator memoryUsageIndicator, JetBrains.Rd.Impl.RdMap<string, RdSpecialPath> specialPaths, JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> notifyAboutUnsupportedNetSdk, JetBrains.Rd.Impl.RdProperty<bool> backendDocumentAssertEnabled)
+		private SolutionDiagnosticsModel(RdMemoryUsageIndicator memoryUsageIndicator, JetBrains.Rd.Impl.RdMap<string, RdSpecialPath> specialPaths, JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> notifyAboutUnsupportedNetSdk, JetBrains.Rd.Impl.RdProperty<bool> backendDocumentAssertEnabled, JetBrains.Rd.Impl.RdProperty<bool> recording)
 		{
 			if (memoryUsageIndicator == null) throw new ArgumentNullException("memoryUsageIndicator");
 			if (specialPaths == null) throw new ArgumentNullException("specialPaths");
 			if (notifyAboutUnsupportedNetSdk == null) throw new ArgumentNullException("notifyAboutUnsupportedNetSdk");
 			if (backendDocumentAssertEnabled == null) throw new ArgumentNullException("backendDocumentAssertEnabled");
+			if (recording == null) throw new ArgumentNullException("recording");
 			
 			MemoryUsageIndicator = memoryUsageIndicator;
 			_SpecialPaths = specialPaths;
 			_NotifyAboutUnsupportedNetSdk = notifyAboutUnsupportedNetSdk;
 			_BackendDocumentAssertEnabled = backendDocumentAssertEnabled;
+			_Recording = recording;
+			_Recording.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("memoryUsageIndicator", MemoryUsageIndicator));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("specialPaths", _SpecialPaths));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("notifyAboutUnsupportedNetSdk", _NotifyAboutUnsupportedNetSdk));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("backendDocumentAssertEnabled", _BackendDocumentAssertEnabled));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("recording", _Recording));
 		}
 		//primary constructor
 		internal SolutionDiagnosticsModel() : this(
 			new RdMemoryUsageIndicator(),
 			new JetBrains.Rd.Impl.RdMap<string, RdSpecialPath>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdSpecialPath.Read, RdSpecialPath.Write),
 			new JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs>(RdNotifyAboutUnsupportedNetSdkArgs.Read, RdNotifyAboutUnsupportedNetSdkArgs.Write),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
 		) {}
 		//pretty print
@@ -73,6 +80,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("specialPaths = "); _SpecialPaths.PrintEx(printer); printer.Println();
 				printer.Print("notifyAboutUnsupportedNetSdk = "); _NotifyAboutUnsupportedNetSdk.PrintEx(printer); printer.Println();
 				printer.Print("backendDocumentAssertEnabled = "); _BackendDocumentAssertEnabled.PrintEx(printer); printer.Println();
+				printer.Print("recording = "); _Recording.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -6,7 +6,7 @@ using NuGet.Versioning;
 namespace JetBrains.Rider.Backend.Features.NuGet.Common
 {
     [SolutionComponent]
-    public class RiderNuGetSupportStatus : ProjectModel.NuGet.Common.NuGetSupportStatus
+    public class RiderNuGetSupportStatus : JetBrains.ProjectModel.NuGet.Common.NuGetSupportStatus
     {
         public const int MaxSupportedNetCoreSdkMajorVersion = 6;
         public const string UnsupportedNetSdkLink = @"https://links.example/netsdk70-issues";

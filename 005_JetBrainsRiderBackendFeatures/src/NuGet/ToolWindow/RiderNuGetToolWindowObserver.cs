@@ -11,7 +11,7 @@ namespace JetBrains.Rider.Backend.Features.NuGet.ToolWindow
     /// lives.
     /// </summary>
     [SolutionComponent]
-    public class RiderNuGetToolWindowObserver : ProjectModel.NuGet.ToolWindow.NuGetToolWindowObserver
+    public class RiderNuGetToolWindowObserver : JetBrains.ProjectModel.NuGet.ToolWindow.NuGetToolWindowObserver
     {
         private readonly SolutionModel mySolutionModel;
 

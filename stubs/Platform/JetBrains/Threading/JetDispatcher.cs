@@ -22,6 +22,13 @@ namespace JetBrains.Threading
 
     public void BeginInvoke(Action action) => myQueue.Add(action);
 
+    /// <summary>Runs the action now on the dispatcher's thread, else queues it there; the name tells what it is.</summary>
+    public void Invoke(string name, Action action)
+    {
+      if (CheckAccess()) action();
+      else BeginInvoke(action);
+    }
+
     /// <summary>A scheduler that queues its work to this dispatcher's thread.</summary>
     public JetBrains.Collections.Viewable.IScheduler AsTaskScheduler => new DispatcherScheduler(this);
 

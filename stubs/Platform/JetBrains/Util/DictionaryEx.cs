@@ -16,6 +16,9 @@ namespace JetBrains.Util
       return value;
     }
 
+    public static TV GetOrCreateValue<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, Func<TV> create) =>
+      dictionary.GetOrCreateValue(key, _ => create());
+
     public static TV GetOrCreate<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, Func<TK, TV> create) => dictionary.GetOrCreateValue(key, create);
 
     /// <summary>Adds the entry, and removes it when the lifetime ends.</summary>

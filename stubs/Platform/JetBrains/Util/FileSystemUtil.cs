@@ -6,5 +6,13 @@ namespace JetBrains.Util
   public static class FileSystemUtil
   {
     public static string GetCurrentDirectory() => Directory.GetCurrentDirectory();
+
+    /// <summary>The path with its symbolic links resolved (the final target of each link).</summary>
+    public static FileSystemPath GetFinalPathName(FileSystemPath path, bool throwOnError)
+    {
+      FileSystemInfo info = Directory.Exists(path.FullPath) ? new DirectoryInfo(path.FullPath) : new FileInfo(path.FullPath);
+      var target = info.ResolveLinkTarget(true);
+      return target == null ? path : FileSystemPath.Parse(target.FullName);
+    }
   }
 }

@@ -58,7 +58,9 @@ namespace JetBrains.Application.Settings
     private void Write(ContextRange range, SettingsScalarEntry entry, object value)
     {
       if (myValues.TryGetValue((range, entry.Member), out var old) && Equals(old, value)) return;
+      var unchanged = value != null && Equals(Read(range, entry, value.GetType()), value);
       myValues[(range, entry.Member)] = value;
+      if (unchanged) return;
       if (range == ContextRange.ApplicationWide && myFile != null) Save(KeyOf(entry), Convert.ToString(value, CultureInfo.InvariantCulture));
       myChanged.Fire((range, entry.Member));
     }

@@ -21,5 +21,8 @@ namespace JetBrains.Application.Threading
 
     /// <summary>Runs the action on the main thread after the delay, while the lifetime is alive.</summary>
     void QueueAt(Lifetime lifetime, string name, TimeSpan delay, Action action);
+
+    /// <summary>The shell's events whose firings within a span run their action once.</summary>
+    GroupingEventHost GroupingEvents { get; }
   }
 }

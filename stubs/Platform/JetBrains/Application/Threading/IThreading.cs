@@ -6,5 +6,7 @@ namespace JetBrains.Application.Threading
   public interface IThreading
   {
     ITaskHost Tasks { get; }
+    /// <summary>The dispatcher of the shell's main thread.</summary>
+    JetBrains.Threading.JetDispatcher Dispatcher { get; }
   }
 }

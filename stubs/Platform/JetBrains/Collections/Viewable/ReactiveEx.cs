@@ -14,6 +14,7 @@ namespace JetBrains.Collections.Viewable
     }
 
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
+    public static void SetValue<T>(this JetBrains.DataFlow.IProperty<T> property, T value) => property.Value = value;
 
     /// <summary>Handles the values on the scheduler given.</summary>
     public static void AdviseOn<T>(this ISource<T> source, Lifetime lifetime, IScheduler scheduler, Action<T> handler) =>

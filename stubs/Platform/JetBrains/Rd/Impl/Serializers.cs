@@ -32,6 +32,9 @@ namespace JetBrains.Rd.Impl
     public static readonly CtxReadDelegate<int[]> ReadIntArray = SerializersEx.Array(ReadInt);
     public static readonly CtxReadDelegate<long[]> ReadLongArray = SerializersEx.Array(ReadLong);
 
+    public static readonly CtxReadDelegate<RdSecureString> ReadSecureString = (ctx, reader) => new RdSecureString(reader.ReadString());
+    public static readonly CtxWriteDelegate<RdSecureString> WriteSecureString = (ctx, writer, value) => writer.Write(value.Contents);
+
     public static readonly CtxWriteDelegate<byte> WriteByte = (ctx, writer, value) => writer.Write(value);
     public static readonly CtxWriteDelegate<short> WriteShort = (ctx, writer, value) => writer.Write(value);
     public static readonly CtxWriteDelegate<int> WriteInt = (ctx, writer, value) => writer.Write(value);

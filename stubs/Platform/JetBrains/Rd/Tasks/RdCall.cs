@@ -39,6 +39,9 @@ namespace JetBrains.Rd.Tasks
       myHandler = handler;
     }
 
+    public void Set(Func<TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      SetSync(handler, cancellationScheduler, handlerScheduler);
+
     public void SetSync(Func<TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)
     {
       Set((lifetime, request) => RdTask<TRes>.Successful(handler(request)));

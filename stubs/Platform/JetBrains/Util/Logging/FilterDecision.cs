@@ -5,6 +5,8 @@ namespace JetBrains.Util.Logging
   {
     Neutral,
     Accept,
-    Deny
+    Deny,
+    /// <summary>Denies the event to this and every later filter and listener.</summary>
+    DenyAll
   }
 }

@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 // Stand-in for the vendor platform's NuGetNotificationContext: what kind of operation a
 // notification tells of.
 namespace JetBrains.ProjectModel.NuGet.Operations
@@ -12,5 +13,21 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     public string Name { get; }
 
     public override string ToString() => Name;
+=======
+// Stand-in for the vendor platform's NuGetNotificationContext: where a NuGet notification shows.
+namespace JetBrains.ProjectModel.NuGet.Operations
+{
+  public enum NuGetNotificationContext
+  {
+    Both,
+    NuGetDialogOnly,
+    NuGetDialogOrSolutionExplorer,
+    NotSpecified,
+    SolutionExplorerOnly,
+    Reopened,
+    Resurfaced,
+    DefaultPackageSourceWasDowngraded,
+    OnlyNuGetConfig
+>>>>>>> task-005d
   }
 }

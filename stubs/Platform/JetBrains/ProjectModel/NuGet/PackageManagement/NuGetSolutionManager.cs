@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 // Stand-in for the vendor platform's NuGetSolutionManager: the NuGet projects of the open
 // solution, one for each project that a provider makes one for, kept while the project is.
 using System.Collections.Generic;
@@ -10,10 +11,16 @@ using JetBrains.ProjectModel.NuGet.ProjectManagement.ProjectSystems;
 using JetBrains.Util;
 using NuGet.PackageManagement;
 using NuGet.ProjectManagement;
+=======
+// Stand-in for the vendor platform's NuGetSolutionManager: the projects of the solution that the NuGet
+// support manages. The stand-in project model loads no solution from caches.
+using System.Collections.Generic;
+>>>>>>> task-005d
 
 namespace JetBrains.ProjectModel.NuGet.PackageManagement
 {
   [SolutionComponent]
+<<<<<<< HEAD
   public class NuGetSolutionManager : ISolutionManager
   {
     private readonly ISolution mySolution;
@@ -46,5 +53,16 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
     public IEnumerable<NuGetProject> GetNuGetProjects() => mySolution.GetAllProjects().Select(GetNuGetProject).Where(p => p != null).ToList();
 
     public Task<IEnumerable<NuGetProject>> GetNuGetProjectsAsync() => Task.FromResult(GetNuGetProjects());
+=======
+  public class NuGetSolutionManager : INuGetSolutionManager
+  {
+    private readonly ISolution mySolution;
+
+    public NuGetSolutionManager(ISolution solution) { mySolution = solution; }
+
+    public bool IsSolutionBeingLoadedFromCache => false;
+
+    public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects();
+>>>>>>> task-005d
   }
 }

@@ -22,6 +22,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
     public IReadOnlyDictionary<string, string> Properties { get; }
     /// <summary>The identities of the evaluated items asked for, by item type.</summary>
     public IReadOnlyDictionary<string, List<string>> Items { get; }
+    /// <summary>The metadata of each evaluated item asked for, by item type, in the items' order.</summary>
+    public IReadOnlyDictionary<string, List<IReadOnlyDictionary<string, string>>> ItemMetadata { get; private set; }
 
     public static MsBuildEvaluation Evaluate(FileSystemPath projectFile, IEnumerable<string> properties, IEnumerable<string> itemTypes, IDictionary<string, string> globalProperties)
     {
@@ -48,7 +50,12 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
       if (json.TryGetProperty("Items", out var itemsElement))
         foreach (var itemType in itemsElement.EnumerateObject())
           items[itemType.Name] = itemType.Value.EnumerateArray().Select(item => item.GetProperty("Identity").GetString()).ToList();
-      return new MsBuildEvaluation(values, items);
+      var metadata = new Dictionary<string, List<IReadOnlyDictionary<string, string>>>(StringComparer.OrdinalIgnoreCase);
+      if (json.TryGetProperty("Items", out var metadataElement))
+        foreach (var itemType in metadataElement.EnumerateObject())
+          metadata[itemType.Name] = itemType.Value.EnumerateArray().Select(item => (IReadOnlyDictionary<string, string>)item.EnumerateObject()
+            .Where(m => m.Value.ValueKind == JsonValueKind.String).ToDictionary(m => m.Name, m => m.Value.GetString(), StringComparer.OrdinalIgnoreCase)).ToList();
+      return new MsBuildEvaluation(values, items) { ItemMetadata = metadata };
     }
   }
 }

@@ -23,6 +23,19 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
     public TargetFrameworkId(string name) : this(NuGetFramework.Parse(name)) { }
 
     public static TargetFrameworkId Create(string name) => new TargetFrameworkId(NuGetFramework.Parse(name));
+    public static TargetFrameworkId Create(NuGetFramework framework) => new TargetFrameworkId(framework);
+    public NuGetFramework NuGetFramework => myFramework;
+
+    /// <summary>The parts of the framework's name as the IDE shows them; with <paramref name="withPlatform"/>, its platform too.</summary>
+    public TargetFrameworkUIPresentationSections GetUIPresentationSections(bool withPlatform)
+    {
+      var name = IsNetCoreApp ? Version.Major >= 5 ? ".NET" : ".NET Core" : IsNetFramework ? ".NET Framework" : IsNetStandard ? ".NET Standard" : myFramework.Framework;
+      var version = myFramework.Version.Major == 0 && myFramework.Version.Minor == 0 ? "" : $"{myFramework.Version.Major}.{myFramework.Version.Minor}";
+      var platformVersion = myFramework.PlatformVersion == null || myFramework.PlatformVersion.Major == 0 ? "" : myFramework.PlatformVersion.ToString();
+      return withPlatform
+        ? new TargetFrameworkUIPresentationSections(name, version, myFramework.Profile, myFramework.Platform, platformVersion)
+        : new TargetFrameworkUIPresentationSections(name, version, myFramework.Profile, "", "");
+    }
 
     /// <summary>The long name, which tells one framework from another.</summary>
     public string UniqueString => myFramework.DotNetFrameworkName;

@@ -17,5 +17,8 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
     }
 
     public void Log(T value) => myGroup.Log(myId, new Dictionary<string, object> { [myField.Name] = value });
+
+    /// <summary>The event with the value as a metric (a state that a collector reports), not logged.</summary>
+    public MetricEvent Metric(T value) => new MetricEvent(myId, new Dictionary<string, object> { [myField.Name] = value });
   }
 }

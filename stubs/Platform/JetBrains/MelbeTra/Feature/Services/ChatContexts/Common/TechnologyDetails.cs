@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 // Stand-in for the vendor platform's TechnologyDetails: a technology of a project and its kind.
 namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
 {
@@ -19,4 +20,10 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
       Library
     }
   }
+=======
+// Stand-in for the vendor platform's TechnologyDetails: a technology that a project uses, by name.
+namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
+{
+  public sealed record TechnologyDetails(string Name);
+>>>>>>> task-005d
 }

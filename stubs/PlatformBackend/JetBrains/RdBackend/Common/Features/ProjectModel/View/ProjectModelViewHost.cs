@@ -1,7 +1,12 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
+<<<<<<< HEAD
 // (a project under the solution), with the values that the view's extensions add to a project.
 using System;
+=======
+// (a project under the solution), with the values that the view's extensions add to a project; the
+// projects that could not be loaded are shown by their marks.
+>>>>>>> task-005d
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Lifetimes;
@@ -34,8 +39,18 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
         }
         view.Items[Add(project)] = new RdProjectModelItem(project.Name, project.ProjectFileLocation.FullPath, solutionId, userData);
       }
+      foreach (var (mark, _) in (solution as JetBrains.ProjectModel.Impl.SolutionElement)?.UnloadedProjects ?? new List<(IProjectMark, string)>())
+      {
+        var id = myItems.Count + myUnloaded.Count + 1;
+        myUnloaded[id] = mark;
+        view.Items[id] = new RdProjectModelItem(mark.Name, mark.Location.FullPath, solutionId, new List<RdProjectUserData>());
+      }
+      mySolution = solution;
       lifetime.OnTermination(() => view.Items.Clear());
     }
+
+    private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
+    private readonly ISolution mySolution;
 
     private int Add(IProjectModelElement element)
     {
@@ -57,5 +72,26 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       GetItemById<T>(id) ?? throw new InvalidOperationException($"No {typeof(T).Name} has the id {id}");
 
     public IEnumerable<IProject> Projects => myItems.Values.OfType<IProject>();
+
+    /// <summary>The id of the project of the mark (loaded or not), 0 for a mark that the view does not show.</summary>
+    public int GetIdByItem(IProjectMark mark)
+    {
+      if (mark == null) return 0;
+      foreach (var (id, unloaded) in myUnloaded)
+        if (Equals(unloaded, mark)) return id;
+      return GetIdByItem(mySolution.GetProjectByMark(mark));
+    }
+
+    /// <summary>The id of the solution's item (the view shows one solution), 0 without a mark.</summary>
+    public int GetIdByItem(ISolutionMark mark) => mark == null ? 0 : GetIdByItem(mySolution);
+
+    /// <summary>The item of the id as the type asked for (a project's mark for a project), null if it is none.</summary>
+    public T GetItemById<T>(int id) where T : class
+    {
+      var item = GetItemById(id);
+      if (item is T found) return found;
+      if (item is IProject project && project.GetProjectMark() is T mark) return mark;
+      return myUnloaded.TryGetValue(id, out var unloaded) ? unloaded as T : null;
+    }
   }
 }

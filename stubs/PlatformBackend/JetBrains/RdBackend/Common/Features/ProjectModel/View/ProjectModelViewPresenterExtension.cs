@@ -2,6 +2,7 @@
 // a named value to a project's item of the IDE's project view.
 using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.ProjectsHost;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
 {

@@ -5,6 +5,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.Diagnostic
 {
   public static class DiagnosticEx
   {
-    public static void AddAction(this JetBrains.ProjectModel.Features.Diagnostics.Diagnostic diagnostic, RdProblemsViewAction action) => diagnostic.Actions.Add(action);
+    public static void AddAction(this JetBrains.ProjectModel.Features.Diagnostics.Diagnostic diagnostic, RdProblemsViewActionBase action) =>
+      diagnostic.Actions.Add(new RiderDiagnosticAction(action));
   }
 }
