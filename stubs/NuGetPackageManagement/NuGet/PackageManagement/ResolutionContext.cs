@@ -1,9 +1,5 @@
-<<<<<<< HEAD
-// Stand-in for NuGet's ResolutionContext: how the dependencies of packages are resolved.
-=======
 // Stand-in for NuGet.PackageManagement's ResolutionContext: how an install resolves the versions of a
 // package and its dependencies.
->>>>>>> task-005d
 using NuGet.Resolver;
 
 namespace NuGet.PackageManagement

@@ -1,9 +1,5 @@
-<<<<<<< HEAD
-// Stand-in for NuGet's VersionConstraints: which parts of a package's version an update keeps.
-=======
 // Stand-in for NuGet.PackageManagement's VersionConstraints: which parts of a package's version an
 // update may not change.
->>>>>>> task-005d
 using System;
 
 namespace NuGet.PackageManagement

@@ -4,13 +4,10 @@ namespace JetBrains.Application.I18n
   public static class NonLocalizableEx
   {
     public static string NON_LOCALIZABLE(this string text) => text;
-<<<<<<< HEAD
 
     /// <summary>Marks a string that is still to be translated.</summary>
     public static string TODO(this string text) => text;
-=======
     /// <summary>Marks a text that is still to be localized.</summary>
     public static string IMPORTANT_TODO(this string text) => text;
->>>>>>> task-005d
   }
 }

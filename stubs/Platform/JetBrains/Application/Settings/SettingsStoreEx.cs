@@ -19,23 +19,17 @@ namespace JetBrains.Application.Settings
       return property;
     }
 
-<<<<<<< HEAD
     /// <summary>A property that follows a settings entry; its changes are told on the apartment given.</summary>
     public static IProperty<TValue> GetValueProperty2<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry, ApartmentForNotifications apartment) =>
       store.GetValueProperty(lifetime, entry);
 
-=======
->>>>>>> task-005d
     private sealed class Live : IContextBoundSettingsStoreLive
     {
       private readonly IContextBoundSettingsStore myStore;
       public Live(IContextBoundSettingsStore store) { myStore = store; }
       public SettingsSchema Schema => myStore.Schema;
       public TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry) => myStore.GetValue(entry);
-<<<<<<< HEAD
       public object GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
-=======
->>>>>>> task-005d
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
     }

@@ -14,14 +14,11 @@ namespace JetBrains.Application.Threading
 
     public GroupingEvent CreateEvent(Lifetime lifetime, string name, TimeSpan span, Rgc guard, Action action) =>
       new GroupingEvent(lifetime, name, span, myLocks, action);
-<<<<<<< HEAD
-=======
 
     /// <summary>The events of one guard: their actions wait for the reentrancy guard as the guard says.</summary>
     public GroupingEventHost this[Rgc guard] => this;
 
     public GroupingEvent CreateEvent(Lifetime lifetime, string name, TimeSpan span, Action action) =>
       new GroupingEvent(lifetime, name, span, myLocks, action);
->>>>>>> task-005d
   }
 }

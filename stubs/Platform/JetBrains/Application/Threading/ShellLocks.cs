@@ -20,20 +20,15 @@ namespace JetBrains.Application.Threading
     {
       ReentrancyGuard = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
       GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
-<<<<<<< HEAD
       MainThreadScheduler = GuardedMainThreadScheduler;
-      GroupingEvents = new GroupingEventHost(this);
-    }
-
-    /// <summary>The scheduler of the main thread of the shell that started last.</summary>
-    public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
-=======
       GroupingEvents = new GroupingEventHost(this);
       Dispatcher = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
     }
 
+    /// <summary>The scheduler of the main thread of the shell that started last.</summary>
+    public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
+
     public JetBrains.Threading.JetDispatcher Dispatcher { get; }
->>>>>>> task-005d
 
     public GroupingEventHost GroupingEvents { get; }
 

@@ -15,15 +15,7 @@ namespace JetBrains.Application.Threading
 
     public static void ExecuteOrQueueEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueue(lifetime, name, action);
 
-<<<<<<< HEAD
     public static void ExecuteOrQueueEx(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
-=======
-    /// <summary>Runs the action now on the main thread, else queues it there, for as long as the shell lives.</summary>
-    public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
-
-    /// <summary>Takes the write lock, which the stand-in's locks hold as one lock with the read lock.</summary>
-    public static IDisposable UsingWriteLock(this IShellLocks locks) => locks.UsingReadLock();
->>>>>>> task-005d
 
     public static T ExecuteWithReadLock<T>(this IShellLocks locks, Func<T> action)
     {

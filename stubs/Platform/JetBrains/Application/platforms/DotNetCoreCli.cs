@@ -14,11 +14,8 @@ namespace JetBrains.Application.platforms
 
     public VirtualFileSystemPath ExePath { get; }
     public IReadOnlyList<DotNetCoreSdk> Sdks { get; }
-<<<<<<< HEAD
     public VirtualFileSystemPath InstallationFolder => ExePath.Parent;
     public VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk) => sdk.Directory;
-=======
     public VirtualFileSystemPath SdkRootFolder => ExePath.Parent / "sdk";
->>>>>>> task-005d
   }
 }

@@ -9,13 +9,10 @@ namespace JetBrains.Application.platforms
   {
     VirtualFileSystemPath ExePath { get; }
     IReadOnlyList<DotNetCoreSdk> Sdks { get; }
-<<<<<<< HEAD
     /// <summary>The folder of the executable, with the SDKs' folder beside it.</summary>
     VirtualFileSystemPath InstallationFolder { get; }
     VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk);
-=======
     /// <summary>The folder of the installation's SDKs (`sdk` beside the executable).</summary>
     VirtualFileSystemPath SdkRootFolder { get; }
->>>>>>> task-005d
   }
 }

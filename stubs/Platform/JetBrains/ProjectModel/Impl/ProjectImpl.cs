@@ -42,46 +42,10 @@ namespace JetBrains.ProjectModel.Impl
     public ProjectImpl(ISolution solution, IProjectMark projectMark, IEnumerable<string> requestedProperties)
     {
       mySolution = solution;
-<<<<<<< HEAD
       ProjectMark = projectMark;
       myRequestedProperties = OurProperties.Concat(requestedProperties).Distinct().ToList();
       ProjectFile = new ProjectFileImpl(this, projectMark.Location, BuildAction.NONE, new Dictionary<string, string>());
       Load();
-=======
-      ProjectFileLocation = projectFile;
-      Guid = guid;
-      var file = projectFile.ToNativeFileSystemPath();
-      Name = file.NameWithoutExtension;
-      Mark = new ProjectsHost.Impl.ProjectMark(Name, projectFile, guid);
-      var root = XDocument.Load(file.FullPath).Root!;
-      mySdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
-
-      var properties = OurProperties.Concat(requestedProperties).ToList();
-      var evaluation = MsBuildEvaluation.Evaluate(file, properties, new[] { "PackageReference", "ProjectReference", "ProjectCapability" }, new Dictionary<string, string>());
-      PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
-      PackageReferenceVersions = (evaluation.ItemMetadata.GetValueOrDefault("PackageReference") ?? new List<IReadOnlyDictionary<string, string>>())
-        .GroupBy(item => item.GetValueOrDefault("Identity") ?? "", StringComparer.OrdinalIgnoreCase)
-        .ToDictionary(group => group.Key, group => group.Last().GetValueOrDefault("Version"), StringComparer.OrdinalIgnoreCase);
-      ProjectReferences = evaluation.Items.TryGetValue("ProjectReference", out var references) ? references : new List<string>();
-      var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-      if (frameworks.Length == 0)
-      {
-        var framework = evaluation.Properties.GetValueOrDefault("TargetFramework");
-        if (!string.IsNullOrEmpty(framework)) Add(TargetFrameworkId.Create(framework), evaluation);
-      }
-      else
-        foreach (var framework in frameworks)
-          Add(TargetFrameworkId.Create(framework), MsBuildEvaluation.Evaluate(file, properties, new[] { "ProjectCapability" }, new Dictionary<string, string> { ["TargetFramework"] = framework }));
-
-      TargetFrameworkIds = myConfigurations.Keys.ToList();
-      var kind = mySdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT;
-      ProjectProperties = file.ExtensionNoDot.ToLowerInvariant() switch
-      {
-        "csproj" => new CSharpProjectProperties(kind, myConfigurations.Values),
-        "vbproj" => new VBProjectProperties(kind, myConfigurations.Values),
-        _ => new UnknownProjectProperties(kind, myConfigurations.Values)
-      };
->>>>>>> task-005d
     }
 
     public IProjectMark ProjectMark { get; }
@@ -96,17 +60,11 @@ namespace JetBrains.ProjectModel.Impl
     public IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; private set; }
     public bool IsSdkStyle { get; private set; }
     /// <summary>The packages that the project references.</summary>
-<<<<<<< HEAD
     public IReadOnlyList<string> PackageReferences { get; private set; } = Array.Empty<string>();
     /// <summary>The project files that the project's ProjectReference items name.</summary>
     public IReadOnlyList<VirtualFileSystemPath> ProjectReferences { get; private set; } = Array.Empty<VirtualFileSystemPath>();
-=======
-    public IReadOnlyList<string> PackageReferences { get; }
     /// <summary>The version (or range) that the project asks for of each package it references, null where it names none.</summary>
-    public IReadOnlyDictionary<string, string> PackageReferenceVersions { get; }
-    /// <summary>The project files that the project references, as its project file writes them.</summary>
-    public IReadOnlyList<string> ProjectReferences { get; }
->>>>>>> task-005d
+    public IReadOnlyDictionary<string, string> PackageReferenceVersions { get; private set; } = new Dictionary<string, string>();
 
     public ISolution GetSolution() => mySolution;
     public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;
@@ -175,6 +133,9 @@ namespace JetBrains.ProjectModel.Impl
       var configurations = new List<IProjectConfiguration>();
       var evaluation = MsBuildEvaluation.Evaluate(file, myRequestedProperties, new[] { "PackageReference", "ProjectCapability" }, new Dictionary<string, string>());
       PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
+      PackageReferenceVersions = (evaluation.ItemMetadata.GetValueOrDefault("PackageReference") ?? new List<IReadOnlyDictionary<string, string>>())
+        .GroupBy(item => item.GetValueOrDefault("Identity") ?? "", StringComparer.OrdinalIgnoreCase)
+        .ToDictionary(group => group.Key, group => group.Last().GetValueOrDefault("Version"), StringComparer.OrdinalIgnoreCase);
       var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
       if (frameworks.Length == 0)
       {

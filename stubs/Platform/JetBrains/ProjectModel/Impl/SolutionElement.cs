@@ -20,9 +20,6 @@ namespace JetBrains.ProjectModel.Impl
     /// <summary>The projects that could not be loaded, with why.</summary>
     public List<ProjectsHost.SolutionHost.Impl.UnloadedProject> UnloadedProjects { get; } = new List<ProjectsHost.SolutionHost.Impl.UnloadedProject>();
 
-    /// <summary>The marks of the projects that could not be loaded, with the reason of each.</summary>
-    public List<(ProjectsHost.IProjectMark Mark, string Reason)> UnloadedProjects { get; } = new List<(ProjectsHost.IProjectMark, string)>();
-
     public SolutionElement(ComponentContainer shell, Lifetime lifetime, VirtualFileSystemPath directory)
     {
       SolutionDirectory = directory;
@@ -44,7 +41,7 @@ namespace JetBrains.ProjectModel.Impl
     /// MSBuild cannot evaluate is logged and left out.</summary>
     public void LoadProjects(IEnumerable<string> requestedProperties, ILogger logger)
     {
-      var properties = myRequestedProperties = requestedProperties.ToList();
+      var properties = requestedProperties.ToList();
       foreach (var (path, guid) in ProjectsHost.SolutionHost.SolutionFileReader.ReadProjectFiles(SolutionDirectory.FullPath))
       {
         var location = VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext);
@@ -56,27 +53,8 @@ namespace JetBrains.ProjectModel.Impl
         catch (Exception e)
         {
           logger.Warn($"Project {path} is not loaded: {e.Message}");
-<<<<<<< HEAD
           UnloadedProjects.Add(new ProjectsHost.SolutionHost.Impl.UnloadedProject(mark, e.Message));
-=======
-          UnloadedProjectFiles.Add(path);
-          var location = VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext);
-          UnloadedProjects.Add((new ProjectsHost.Impl.ProjectMark(location.ToNativeFileSystemPath().NameWithoutExtension, location, guid), e.Message));
->>>>>>> task-005d
         }
-      }
-    }
-
-    private List<string> myRequestedProperties = new List<string>();
-
-    /// <summary>Reads the project of the mark again from its project file, in place of the loaded one.</summary>
-    public void ReloadProject(ProjectsHost.IProjectMark mark)
-    {
-      var project = new ProjectImpl(this, mark.Location, mark.Guid, myRequestedProperties);
-      lock (myProjects)
-      {
-        var index = myProjects.FindIndex(p => p.ProjectFileLocation == mark.Location);
-        if (index >= 0) myProjects[index] = project;
       }
     }
 

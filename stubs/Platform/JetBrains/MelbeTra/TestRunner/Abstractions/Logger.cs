@@ -1,28 +1,30 @@
-<<<<<<< HEAD
-// Stand-in for the vendor platform's test runner's logging helpers: write to a logger that may be
-// missing.
-=======
-// Stand-in for the vendor platform's Logger of the test runner's abstractions: its loggers and their
-// levels, over the platform's logging.
+// Stand-in for the vendor platform's test runner's logging helpers: its loggers (over the
+// platform's logging), and writes to a logger that may be missing.
 using System;
 using JetBrains.Util;
 
->>>>>>> task-005d
 namespace JetBrains.MelbeTra.TestRunner.Abstractions
 {
   public static class Logger
   {
-<<<<<<< HEAD
     public static bool IsTraceEnabled(ILogger logger) => logger != null && logger.IsTraceEnabled;
 
     public static void Trace(ILogger logger, string message)
     {
       if (IsTraceEnabled(logger)) logger.Trace(message);
     }
-=======
-    public static ILogger GetLogger(Type type) => JetBrains.Util.Logging.Logger.GetLogger(type);
 
-    public static void Verbose(ILogger logger, Exception exception) => logger.Verbose(exception.ToString());
->>>>>>> task-005d
+    public static ILogger GetLogger(Type type) => new PlatformLogger(JetBrains.Util.Logging.Logger.GetLogger(type));
+
+    /// <summary>Writes the exception at the verbose level of the platform's logger.</summary>
+    public static void Verbose(ILogger logger, Exception exception) => (logger as PlatformLogger)?.Logger.Verbose(exception.ToString());
+
+    private sealed class PlatformLogger : ILogger
+    {
+      public PlatformLogger(JetBrains.Util.ILogger logger) { Logger = logger; }
+      public JetBrains.Util.ILogger Logger { get; }
+      public bool IsTraceEnabled => Logger.IsTraceEnabled();
+      public void Trace(string message) => Logger.Trace(message);
+    }
   }
 }

@@ -1,14 +1,10 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's MSBuild project operations: items of a project file read,
-// added (each in an item group of its own, with its condition) and updated.
+// added (each in an item group of its own, with its condition), updated, and removed from a file
+// that the project imports by its name (found in the project's folder or above it).
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-=======
-// Stand-in for the vendor platform's MSBuild project operations: an item removed from a project file,
-// or from a file that the project imports by its name (found in the project's folder or above it).
-using System.IO;
->>>>>>> task-005d
 using JetBrains.Platform.MsBuildHost.Models;
 using JetBrains.ProjectModel.ProjectsHost;
 
@@ -16,7 +12,6 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
 {
   public static class MsBuildProjectModelOperations
   {
-<<<<<<< HEAD
     public static void AddItem(MsBuildProjectModelSession session, IProjectMark mark, string itemType, string include,
       IEnumerable<RdItemMetadata> metadata, string condition, object before, object after, object options)
     {
@@ -51,13 +46,12 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
     private static IEnumerable<XElement> Items(MsBuildProjectModelSession session, IProjectMark mark, string itemType) =>
       session.GetDocument(mark).Root!.Elements().Where(e => e.Name.LocalName == "ItemGroup").SelectMany(g => g.Elements())
         .Where(e => e.Name.LocalName == itemType && e.Attribute("Include") != null);
-=======
+
     public static void RemoveItem(MsBuildProjectModelSession session, IProjectMark mark, RdProjectItemIdentity identity, bool removeEmptyGroup, string importedFileName)
     {
       var folder = new DirectoryInfo(mark.Location.Parent.FullPath);
       while (folder != null && !File.Exists(Path.Combine(folder.FullName, importedFileName))) folder = folder.Parent;
       if (folder != null) session.RemoveItem(Path.Combine(folder.FullName, importedFileName), identity);
     }
->>>>>>> task-005d
   }
 }

@@ -1,9 +1,6 @@
 // Stand-in for the vendor platform's MsBuildProjectModelSession: an edit of project files, each
 // read once and written back when the edit ends.
-<<<<<<< HEAD
-=======
 using System;
->>>>>>> task-005d
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -14,26 +11,6 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
 {
   public sealed class MsBuildProjectModelSession
   {
-<<<<<<< HEAD
-    private readonly Dictionary<IProjectMark, XDocument> myDocuments = new Dictionary<IProjectMark, XDocument>();
-
-    public XDocument GetDocument(IProjectMark mark)
-    {
-      if (!myDocuments.TryGetValue(mark, out var document))
-        myDocuments[mark] = document = XDocument.Load(mark.Location.FileAccessPath, LoadOptions.PreserveWhitespace);
-      return document;
-    }
-
-    public void AddItem(IProjectMark mark, string itemType, string include, List<RdItemMetadata> metadata, string condition = null) =>
-      MsBuildProjectModelOperations.AddItem(this, mark, itemType, include, metadata, condition, null, null, null);
-
-    /// <summary>Writes the project files that the edit changed.</summary>
-    public void Save()
-    {
-      foreach (var (mark, document) in myDocuments.ToList())
-        document.Save(mark.Location.FileAccessPath);
-    }
-=======
     private readonly Dictionary<string, XDocument> myDocuments = new Dictionary<string, XDocument>();
 
     public XDocument GetDocument(IProjectMark mark) => GetDocument(mark.Location.FullPath);
@@ -45,6 +22,9 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
         myDocuments[path] = document = XDocument.Load(path, LoadOptions.PreserveWhitespace);
       return document;
     }
+
+    public void AddItem(IProjectMark mark, string itemType, string include, List<RdItemMetadata> metadata, string condition = null) =>
+      MsBuildProjectModelOperations.AddItem(this, mark, itemType, include, metadata, condition, null, null, null);
 
     /// <summary>The items of the project file, as written, with their metadata (attributes and child elements).</summary>
     public IEnumerable<RdProjectItem> GetProjectItems(IProjectMark mark) =>
@@ -60,7 +40,7 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
         item.Remove();
     }
 
-    /// <summary>Writes the project files that the edit read.</summary>
+    /// <summary>Writes the project files that the edit read or changed.</summary>
     public void Save()
     {
       foreach (var (path, document) in myDocuments)
@@ -75,6 +55,5 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
     private static IEnumerable<RdItemMetadata> Metadata(XElement item) =>
       item.Attributes().Where(a => a.Name.LocalName is not ("Include" or "Condition" or "Update" or "Remove")).Select(a => new RdItemMetadata(a.Name.LocalName, a.Value))
         .Concat(item.Elements().Select(e => new RdItemMetadata(e.Name.LocalName, e.Value)));
->>>>>>> task-005d
   }
 }

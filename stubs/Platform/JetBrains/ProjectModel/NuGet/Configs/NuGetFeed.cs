@@ -1,20 +1,14 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's NuGetFeed: a package source of the NuGet configuration, by its
 // id (its address), name and whether it is enabled.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using NuGet.Configuration;
-=======
-// Stand-in for the vendor platform's NuGetFeed: a package source as the NuGet support shows it.
-using System;
->>>>>>> task-005d
 
 namespace JetBrains.ProjectModel.NuGet.Configs
 {
   public sealed class NuGetFeed
   {
-<<<<<<< HEAD
     public NuGetFeed(PackageSource source)
     {
       NativeSource = source;
@@ -25,29 +19,16 @@ namespace JetBrains.ProjectModel.NuGet.Configs
     public string Name => NativeSource.Name;
     public string Url => NativeSource.Source;
     public bool IsEnabled => NativeSource.IsEnabled;
-
-    /// <summary>Drops the credentials kept for the source, so that they are asked for again.</summary>
-    public void InvalidateCredentials(NuGetFeedManager feedManager) => feedManager.InvalidateCredentials(this);
-
-    public override string ToString() => $"{Name} ({Url})";
-=======
-    public NuGetFeed(string name, string url, bool isEnabled)
-    {
-      Name = name;
-      Url = url;
-      IsEnabled = isEnabled;
-    }
-
-    public string FeedId => Url;
-    public string Name { get; }
-    public string Url { get; }
-    public bool IsEnabled { get; }
     public string Alias => Name;
     public string Description => Url;
     public string DetailedInfo => Url;
     public string Warning { get; set; }
 
     public bool IsNuGetOrg() => Uri.TryCreate(Url, UriKind.Absolute, out var uri) && uri.Host.EndsWith("nuget.org", StringComparison.OrdinalIgnoreCase);
->>>>>>> task-005d
+
+    /// <summary>Drops the credentials kept for the source, so that they are asked for again.</summary>
+    public void InvalidateCredentials(NuGetFeedManager feedManager) => feedManager.InvalidateCredentials(this);
+
+    public override string ToString() => $"{Name} ({Url})";
   }
 }

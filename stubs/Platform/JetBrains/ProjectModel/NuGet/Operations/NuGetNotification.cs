@@ -1,38 +1,34 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's NuGetNotification: what the IDE tells the user of a package
-// operation's outcome, with the buttons it offers.
+// operation's outcome, with the buttons it offers, how it stands and where it shows.
 using System;
-=======
-// Stand-in for the vendor platform's NuGetNotification: a notification of the NuGet support.
 using System.Collections.Generic;
->>>>>>> task-005d
+using System.Linq;
 
 namespace JetBrains.ProjectModel.NuGet.Operations
 {
   public sealed class NuGetNotification
   {
-<<<<<<< HEAD
     public static readonly NuGetNotificationButton[] EmptyButtonsArray = new NuGetNotificationButton[0];
 
     public NuGetNotification(string title, string text, NuGetNotificationButton[] buttons)
-    {
-      Title = title;
-      Text = text;
-=======
+      : this(title, text, NuGetNotificationStatus.HasNotBeenHandled, NuGetNotificationLevel.Informational, NuGetNotificationContext.NotSpecified, buttons) { }
+
     public NuGetNotification(string title, string message, NuGetNotificationStatus status, NuGetNotificationLevel level, NuGetNotificationContext context, IReadOnlyList<NuGetNotificationButton> buttons)
     {
       Title = title;
-      Message = message;
+      Text = message;
       Status = status;
       Level = level;
       Context = context;
->>>>>>> task-005d
-      Buttons = buttons;
+      Buttons = buttons.ToArray();
     }
 
     public string Title { get; }
-<<<<<<< HEAD
     public string Text { get; }
+    public string Message => Text;
+    public NuGetNotificationStatus Status { get; }
+    public NuGetNotificationLevel Level { get; }
+    public NuGetNotificationContext Context { get; }
     public NuGetNotificationButton[] Buttons { get; }
 
     public static NuGetNotification GenerateBindingRedirectsSuccess() =>
@@ -45,12 +41,5 @@ namespace JetBrains.ProjectModel.NuGet.Operations
       GenerateBindingRedirectsFailed(projectName, exception.Message, buttons);
 
     public override string ToString() => Text.Length == 0 ? Title : $"{Title}: {Text}";
-=======
-    public string Message { get; }
-    public NuGetNotificationStatus Status { get; }
-    public NuGetNotificationLevel Level { get; }
-    public NuGetNotificationContext Context { get; }
-    public IReadOnlyList<NuGetNotificationButton> Buttons { get; }
->>>>>>> task-005d
   }
 }

@@ -1,21 +1,14 @@
-<<<<<<< HEAD
-// Stand-in for the vendor platform's NuGetNotificationMode: whether an operation's outcome is told
-// in full or only as an automatic operation's is.
-=======
-// Stand-in for the vendor platform's NuGetNotificationMode: how the notifications of an operation are shown.
->>>>>>> task-005d
+// Stand-in for the vendor platform's NuGetNotificationMode: how the outcome of an operation is
+// told (in full, as an automatic operation's, or as data, text or console output).
 namespace JetBrains.ProjectModel.NuGet.Operations
 {
   public enum NuGetNotificationMode
   {
-<<<<<<< HEAD
     Full,
-    Automatic
-=======
+    Automatic,
     Always,
     Data,
     Text,
     Console
->>>>>>> task-005d
   }
 }

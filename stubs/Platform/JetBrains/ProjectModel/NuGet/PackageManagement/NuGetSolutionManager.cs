@@ -1,6 +1,6 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's NuGetSolutionManager: the NuGet projects of the open
-// solution, one for each project that a provider makes one for, kept while the project is.
+// solution, one for each project that a provider makes one for, kept while the project is; the
+// stand-in project model loads no solution from caches.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -11,17 +11,11 @@ using JetBrains.ProjectModel.NuGet.ProjectManagement.ProjectSystems;
 using JetBrains.Util;
 using NuGet.PackageManagement;
 using NuGet.ProjectManagement;
-=======
-// Stand-in for the vendor platform's NuGetSolutionManager: the projects of the solution that the NuGet
-// support manages. The stand-in project model loads no solution from caches.
-using System.Collections.Generic;
->>>>>>> task-005d
 
 namespace JetBrains.ProjectModel.NuGet.PackageManagement
 {
   [SolutionComponent]
-<<<<<<< HEAD
-  public class NuGetSolutionManager : ISolutionManager
+  public class NuGetSolutionManager : ISolutionManager, INuGetSolutionManager
   {
     private readonly ISolution mySolution;
     private readonly IReadyImmutableList<INuGetProjectSystemProvider> myProviders;
@@ -39,6 +33,11 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
     /// <summary>The stand-in's projects are loaded with the solution, so there is nothing to wait for.</summary>
     public void EnsureSolutionIsLoaded() { }
 
+    /// <summary>The stand-in project model loads no solution from caches.</summary>
+    public bool IsSolutionBeingLoadedFromCache => false;
+
+    public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects();
+
     public NuGetProject GetNuGetProject(IProject project)
     {
       lock (myProjects)
@@ -53,16 +52,5 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
     public IEnumerable<NuGetProject> GetNuGetProjects() => mySolution.GetAllProjects().Select(GetNuGetProject).Where(p => p != null).ToList();
 
     public Task<IEnumerable<NuGetProject>> GetNuGetProjectsAsync() => Task.FromResult(GetNuGetProjects());
-=======
-  public class NuGetSolutionManager : INuGetSolutionManager
-  {
-    private readonly ISolution mySolution;
-
-    public NuGetSolutionManager(ISolution solution) { mySolution = solution; }
-
-    public bool IsSolutionBeingLoadedFromCache => false;
-
-    public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects();
->>>>>>> task-005d
   }
 }

@@ -1,35 +1,29 @@
-<<<<<<< HEAD
-// Stand-in for the vendor platform's NuGetLockFileTracker, which follows the assets files that the
-// restores of the solution's projects write; it is idle while no restore writes one, and the
-// stand-in runs no restores of its own.
-using JetBrains.DataFlow;
-using JetBrains.Lifetimes;
-=======
-// Stand-in for the vendor platform's NuGetLockFileTracker: reads a project's assets file (the restore's
-// obj/project.assets.json) with NuGet's lock file reader.
+// Stand-in for the vendor platform's NuGetLockFileTracker: reads a project's assets file (the
+// restore's obj/project.assets.json) with NuGet's lock file reader. It stays idle: the operator
+// runs each restore to its end before the file is read.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
 using NuGet.Common;
 using NuGet.Packaging.Core;
 using NuGet.ProjectModel;
 using NuGet.Versioning;
->>>>>>> task-005d
 
 namespace JetBrains.ProjectModel.NuGet.ProjectModel
 {
   [SolutionComponent]
   public class NuGetLockFileTracker
   {
-<<<<<<< HEAD
     public NuGetLockFileTracker(Lifetime lifetime)
     {
       IsIdle = new Property<bool>(lifetime, "NuGetLockFileTracker.IsIdle") { Value = true };
     }
 
     public IProperty<bool> IsIdle { get; }
-=======
+
     /// <summary>What the project's restore wrote, null for a project that is not restored.</summary>
     public NuGetLockFileInfo GetLockFileInfoForProject(IProject project)
     {
@@ -53,8 +47,7 @@ namespace JetBrains.ProjectModel.NuGet.ProjectModel
           }
         targets.Add(new NuGetTargetReverseDependencies(target.TargetFramework, reverse));
       }
-      return new NuGetLockFileInfo(resolved, targets);
+      return new NuGetLockFileInfo(lockFile.PackageFolders.Select(folder => folder.Path).ToList(), resolved, targets);
     }
->>>>>>> task-005d
   }
 }

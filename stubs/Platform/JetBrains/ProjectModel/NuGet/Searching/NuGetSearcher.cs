@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.ProjectModel.NuGet.Configs;
+using JetBrains.ProjectModel.NuGet.Operations;
 using NuGet.Common;
 using NuGet.Protocol;
 using NuGet.Protocol.Core.Types;
@@ -18,16 +19,21 @@ namespace JetBrains.ProjectModel.NuGet.Searching
 
     public NuGetSearcher(NuGetConfigManager configManager) { myConfigManager = configManager; }
 
-    public NuGetFeedContext GetFeedContext() => new NuGetFeedContext(myConfigManager.GetEnabledPackageSources());
+    /// <summary>The enabled feeds of the effective configuration, searched first and fallen back to.</summary>
+    public NuGetFeedContext GetFeedContext()
+    {
+      var config = myConfigManager.EffectiveConfig.Value.Valid;
+      return new NuGetFeedContext(config.RepositoryProvider, config.EnabledFeeds, config.EnabledFeeds);
+    }
 
-    /// <summary>The packages of the context's sources that match the query, the first <paramref name="take"/> of each source in its order.</summary>
+    /// <summary>The packages of the context's primary feeds that match the query, the first <paramref name="take"/> of each feed in its order.</summary>
     public async Task<IReadOnlyList<IPackageSearchMetadata>> SearchAsync(string query, NuGetFeedContext feedContext, bool includePrerelease, int take, CancellationToken cancellationToken)
     {
       var found = new List<IPackageSearchMetadata>();
       using var cache = new SourceCacheContext();
-      foreach (var source in feedContext.Sources)
+      foreach (var feed in feedContext.PrimaryFeeds)
       {
-        var search = await Repository.Factory.GetCoreV3(source).GetResourceAsync<PackageSearchResource>(cancellationToken);
+        var search = await feedContext.RepositoryProvider.CreateRepository(feed.NativeSource).GetResourceAsync<PackageSearchResource>(cancellationToken);
         if (search == null) continue;
         found.AddRange(await search.SearchAsync(query, new SearchFilter(includePrerelease), 0, take, NullLogger.Instance, cancellationToken));
       }

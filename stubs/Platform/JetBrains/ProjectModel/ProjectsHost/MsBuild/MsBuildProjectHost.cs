@@ -1,4 +1,3 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's MSBuild project host: it loads a project from its project
 // file and edits project files; the edit is written when it ends. Properties are written into the
 // project's first property group without a condition.
@@ -9,34 +8,24 @@ using System.Xml.Linq;
 using JetBrains.Platform.MsBuildHost.Models;
 using JetBrains.Platform.MsBuildHost.ProjectModel;
 using JetBrains.ProjectModel.Impl;
-=======
-// Stand-in for the vendor platform's MSBuild project host: it edits project files; the edit is
-// written when it ends.
-using System;
-using JetBrains.Platform.MsBuildHost.ProjectModel;
->>>>>>> task-005d
 
 namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
 {
   [SolutionComponent]
   public class MsBuildProjectHost : IProjectHost
   {
-<<<<<<< HEAD
     private readonly ISolution mySolution;
 
     public MsBuildProjectHost(ISolution solution) { mySolution = solution; }
 
     public IProject LoadProject(IProjectMark mark) => new ProjectImpl(mySolution, mark);
 
-=======
->>>>>>> task-005d
     public void EditProject(IProjectMark mark, Action<MsBuildProjectModelSession> edit)
     {
       var session = new MsBuildProjectModelSession();
       edit(session);
       session.Save();
     }
-<<<<<<< HEAD
 
     public void SaveProperties(IProjectMark projectMark, List<RdSaveProperty> properties)
     {
@@ -54,7 +43,5 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
       }
       document.Save(file);
     }
-=======
->>>>>>> task-005d
   }
 }

@@ -15,8 +15,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild.Diagnostic
   {
     public MsBuildProjectLoadDiagnostics(Lifetime lifetime, ISolution solution, IEnumerable<IDiagnosticCollector> collectors)
     {
-      var unloaded = (solution as SolutionElement)?.UnloadedProjects ?? new List<(IProjectMark, string)>();
-      var diagnostics = unloaded.Select(project => (IDiagnostic)new ProjectLoadError(project.Mark, project.Reason)).ToList();
+      var unloaded = (solution as SolutionElement)?.UnloadedProjects ?? new List<SolutionHost.Impl.UnloadedProject>();
+      var diagnostics = unloaded.Select(project => (IDiagnostic)new ProjectLoadError(project.ProjectMark, project.Reason)).ToList();
       if (diagnostics.Count == 0) return;
       foreach (var collector in collectors)
         collector.Collect(lifetime, diagnostics);

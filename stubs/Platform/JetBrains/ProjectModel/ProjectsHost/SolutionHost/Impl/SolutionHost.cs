@@ -1,4 +1,3 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's solution host: it keeps the structure of the solution's
 // projects (those the solution loaded from its folder, and those it could not load, among the
 // unloaded projects); reloading a project tells the change manager what changed in it.
@@ -13,18 +12,10 @@ using JetBrains.ProjectModel.Impl;
 using JetBrains.ProjectModel.ProjectsHost.Impl;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.Util;
-=======
-// Stand-in for the vendor platform's solution host: the host of each project of the solution (the
-// MSBuild project host), and the reload of a project, which reads its project file again.
-using System.Threading.Tasks;
-using JetBrains.ProjectModel.Impl;
-using JetBrains.ProjectModel.ProjectsHost.MsBuild;
->>>>>>> task-005d
 
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 {
   [SolutionComponent]
-<<<<<<< HEAD
   public class SolutionHost : ISolutionHost
   {
     private static readonly string[] ourProjectExtensions = { ".sqlproj", ".csproj", ".vbproj", ".fsproj" };
@@ -45,30 +36,15 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
         structure.Add(unloaded.ProjectMark);
         sync.UnloadedProjects.Add(unloaded);
       }
-=======
-  public class SolutionHost
-  {
-    private readonly ISolution mySolution;
-    private readonly MsBuildProjectHost myMsBuildHost;
-
-    public SolutionHost(ISolution solution, MsBuildProjectHost msBuildHost)
-    {
-      mySolution = solution;
-      myMsBuildHost = msBuildHost;
->>>>>>> task-005d
     }
 
     public IProjectHost GetProjectHost(IProjectMark projectMark) => myMsBuildHost;
 
-<<<<<<< HEAD
-    public Task ReloadProjectAsync(IProjectMark projectMark, string reason)
+    public Task ReloadProjectAsync(IProjectMark projectMark, string reason = null)
     {
       if (mySolution.GetProjectByMark(projectMark) is ProjectImpl project)
         myChangeManager.OnProviderChanged(mySolution, new ProjectModelChange(null, ProjectModelChangeType.NONE).AddChild(project.Load()));
       return Task.CompletedTask;
     }
-=======
-    public Task ReloadProjectAsync(IProjectMark projectMark) => Task.Run(() => (mySolution as SolutionElement)?.ReloadProject(projectMark));
->>>>>>> task-005d
   }
 }

@@ -1,9 +1,11 @@
-<<<<<<< HEAD
 // Stand-in for the vendor platform's TechnologyDetails: a technology of a project and its kind.
 namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
 {
   public sealed class TechnologyDetails
   {
+    /// <summary>A technology known by its name alone.</summary>
+    public TechnologyDetails(string name) { Name = name; }
+
     public TechnologyDetails(string name, TechnologyType type)
     {
       Name = name;
@@ -20,10 +22,4 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
       Library
     }
   }
-=======
-// Stand-in for the vendor platform's TechnologyDetails: a technology that a project uses, by name.
-namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
-{
-  public sealed record TechnologyDetails(string Name);
->>>>>>> task-005d
 }

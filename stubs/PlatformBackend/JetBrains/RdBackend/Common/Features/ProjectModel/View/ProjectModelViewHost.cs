@@ -1,12 +1,8 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
-<<<<<<< HEAD
-// (a project under the solution), with the values that the view's extensions add to a project.
-using System;
-=======
 // (a project under the solution), with the values that the view's extensions add to a project; the
 // projects that could not be loaded are shown by their marks.
->>>>>>> task-005d
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Lifetimes;
@@ -39,7 +35,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
         }
         view.Items[Add(project)] = new RdProjectModelItem(project.Name, project.ProjectFileLocation.FullPath, solutionId, userData);
       }
-      foreach (var (mark, _) in (solution as JetBrains.ProjectModel.Impl.SolutionElement)?.UnloadedProjects ?? new List<(IProjectMark, string)>())
+      foreach (var mark in ((solution as JetBrains.ProjectModel.Impl.SolutionElement)?.UnloadedProjects ?? new List<JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl.UnloadedProject>()).Select(u => u.ProjectMark))
       {
         var id = myItems.Count + myUnloaded.Count + 1;
         myUnloaded[id] = mark;
@@ -65,8 +61,6 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
 
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
-
-    public T GetItemById<T>(int id) where T : class => GetItemById(id) as T;
 
     public T GetItemOrThrow<T>(int id) where T : class =>
       GetItemById<T>(id) ?? throw new InvalidOperationException($"No {typeof(T).Name} has the id {id}");
