@@ -9,10 +9,6 @@ using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.NuGet.Operations;
-using JetBrains.ProjectModel.NuGet.Searching;
-using JetBrains.ProjectModel.NuGet.Searching.Fetching;
-using JetBrains.Rider.Backend.Features.NuGet;
-using JetBrains.Util;
 using NuGet.Frameworks;
 using NuGet.Packaging;
 using NuGet.Packaging.Core;
@@ -44,42 +40,70 @@ public class NuGetTests
     return folder;
   }
 
+  // Opens the folder in a backend composed in this process, with a test IDE on the protocol, and
+  // hands the IDE's side of the opened solution and the backend's solution to the call.
+  private static void WithIde(string folder, System.Action<Lifetime, Solution, ISolution> call)
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    Solution ideSolution = null;
+    new SolutionModel(lifetime, protocol).Solutions.View(lifetime, (_, _, opened) => ideSolution = opened);
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    Assert.True(SpinWait.SpinUntil(() => ideSolution != null, System.TimeSpan.FromSeconds(30)));
+    call(lifetime, ideSolution, solution);
+  }
+
+  // The backend answers on its main thread, which is the test's thread: it runs while the answer is awaited.
+  private static TRes Ask<TReq, TRes>(Lifetime lifetime, IRdEndpoint<TReq, TRes> call, TReq request, int seconds = 30)
+  {
+    var answer = ((IRdCall<TReq, TRes>)call).Start(lifetime, request).AsTask();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !answer.IsCompleted, System.TimeSpan.FromSeconds(seconds));
+    return answer.Result;
+  }
+
+  private const string AppReferencingDemoLib = "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+    "<ItemGroup><PackageReference Include=\"Demo.Lib\" Version=\"1.2.3\" /></ItemGroup></Project>";
+
   // The NuGet tool window's search of the solution's package sources, here a folder of packages:
   // what it finds is what the tool window shows of a package.
   [Fact]
   public void SearchesALocalPackageFolder()
   {
-    var folder = CreateSolution();
-    using var definition = Lifetime.Define();
-    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
-    var searcher = solution.GetComponent<NuGetSearcher>();
-    var found = searcher.SearchAsync("Lib", searcher.GetFeedContext(), false, 10, CancellationToken.None).Result;
-    var package = Assert.Single(found).ToRd(false, new(), FileSystemPath.Empty, Enumerable.Empty<VulnerabilityInfo>());
-    Assert.Equal("Demo.Lib", package.Identity.Id);
-    Assert.Equal("1.2.3", package.Identity.Version);
-    Assert.Equal("A library to find.", package.Description);
-    var dependency = Assert.Single(Assert.Single(package.DependencySets).Packages);
-    Assert.Equal("Demo.Dep", dependency.Id);
-    Assert.Equal("2.0.0", dependency.VersionRange!.Min);
+    WithIde(CreateSolution(), (lifetime, ide, _) =>
+    {
+      var package = Assert.Single(Ask(lifetime, ide.GetNuGetHost().Search, new RdNuGetSearchRequest("Lib", false, 10)));
+      Assert.Equal("Demo.Lib", package.Identity.Id);
+      Assert.Equal("1.2.3", package.Identity.Version);
+      Assert.Equal("A library to find.", package.Description);
+      var dependency = Assert.Single(Assert.Single(package.DependencySets).Packages);
+      Assert.Equal("Demo.Dep", dependency.Id);
+      Assert.Equal("2.0.0", dependency.VersionRange!.Min);
+    });
   }
 
-  // The packages of the opened folder's project once restored: the one it references, and the one
-  // it gets through it, each with the folder it is installed in.
+  // The tool window restores the opened folder's project and asks for its packages: the one it
+  // references, and the one it gets through it, each with the folder it is installed in.
   [Fact]
   public void ListsTheInstalledPackagesOfAProject()
   {
-    var folder = CreateSolution("<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
-      "<ItemGroup><PackageReference Include=\"Demo.Lib\" Version=\"1.2.3\" /></ItemGroup></Project>");
-    using var definition = Lifetime.Define();
-    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
-    solution.GetComponent<NuGetOperator>().RestoreAsync(NuGetNotificationMode.Always, NuGetRestoreStrategy.All, "test").Wait();
-    var metadata = solution.GetComponent<NuGetFrontendMetadataProvider>().GetMetadata(solution.GetAllProjects().Single());
-    var direct = Assert.Single(metadata.Direct);
-    Assert.Equal(new JetBrains.Rider.Model.RdPackageIdentity("Demo.Lib", "1.2.3"), direct.Identity);
-    Assert.Equal(new[] { Path.Combine(folder, "packages", "demo.lib", "1.2.3") }, direct.InstallationPaths);
-    var transitive = Assert.Single(metadata.Transitive);
-    Assert.Equal(new JetBrains.Rider.Model.RdPackageIdentity("Demo.Dep", "2.0.0"), transitive.Identity);
-    Assert.Equal(new JetBrains.Rider.Model.RdPackageIdentity("Demo.Lib", "1.2.3"), Assert.Single(transitive.Origins));
+    var folder = CreateSolution(AppReferencingDemoLib);
+    WithIde(folder, (lifetime, ide, _) =>
+    {
+      var host = ide.GetNuGetHost();
+      var view = ide.GetProjectModelView().Items;
+      Assert.True(Ask(lifetime, host.Restore, new RdNuGetRestoreRequest(RdNuGetNotificationMode.Data, RdNuGetRestoreStrategy.FromDotNet7), 120));
+      Assert.True(SpinWait.SpinUntil(() => view.Count == 2, System.TimeSpan.FromSeconds(30)));
+      var metadata = Ask(lifetime, host.InstalledPackages, view.Single(item => item.Value.Name == "App").Key);
+      var direct = Assert.Single(metadata.Direct);
+      Assert.Equal(new RdPackageIdentity("Demo.Lib", "1.2.3"), direct.Identity);
+      Assert.Equal(new[] { Path.Combine(folder, "packages", "demo.lib", "1.2.3") }, direct.InstallationPaths);
+      var transitive = Assert.Single(metadata.Transitive);
+      Assert.Equal(new RdPackageIdentity("Demo.Dep", "2.0.0"), transitive.Identity);
+      Assert.Equal(new RdPackageIdentity("Demo.Lib", "1.2.3"), Assert.Single(transitive.Origins));
+    });
   }
 
   // The IDE asks whether the opened folder's project has a package installed: at its exact version
@@ -87,30 +111,18 @@ public class NuGetTests
   [Fact]
   public void AnswersWhetherAProjectHasAPackageInstalled()
   {
-    var folder = CreateSolution("<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
-      "<ItemGroup><PackageReference Include=\"Demo.Lib\" Version=\"1.2.3\" /></ItemGroup></Project>");
-    using var definition = Lifetime.Define();
-    var lifetime = definition.Lifetime;
-    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
-    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
-    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
-    RiderNuGetInstalledPackageCheckerHostModel checker = null;
-    new SolutionModel(lifetime, protocol).Solutions.View(lifetime, (_, _, ideSolution) => checker = ideSolution.GetRiderNuGetInstalledPackageCheckerHostModel());
-    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
-    Assert.True(SpinWait.SpinUntil(() => checker != null, System.TimeSpan.FromSeconds(30)));
-    // The backend answers on its main thread, which is this test's thread: it runs while the answer is awaited.
-    bool Ask(IRdEndpoint<RdNuGetIsPackageInstalledArgs, bool> call, string id, string version, string framework)
+    var folder = CreateSolution(AppReferencingDemoLib);
+    WithIde(folder, (lifetime, ide, _) =>
     {
-      var answer = ((IRdCall<RdNuGetIsPackageInstalledArgs, bool>)call)
-        .Start(lifetime, new RdNuGetIsPackageInstalledArgs(Path.Combine(folder, "App.csproj"), id, version, new RdTargetFrameworkInfo(framework, framework))).AsTask();
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !answer.IsCompleted, System.TimeSpan.FromSeconds(30));
-      return answer.Result;
-    }
-    Assert.True(Ask(checker.IsExactPackageInstalled, "demo.lib", "1.2.3", "net10.0"));
-    Assert.False(Ask(checker.IsExactPackageInstalled, "Demo.Lib", "1.2.4", "net10.0"));
-    Assert.False(Ask(checker.IsExactPackageInstalled, "Demo.Lib", "1.2.3", "net8.0"));
-    Assert.True(Ask(checker.IsAnyUntilPackageInstalled, "Demo.Lib", "2.0.0", "net10.0"));
-    Assert.False(Ask(checker.IsAnyUntilPackageInstalled, "Demo.Lib", "1.0.0", "net10.0"));
+      var checker = ide.GetRiderNuGetInstalledPackageCheckerHostModel();
+      bool Installed(IRdEndpoint<RdNuGetIsPackageInstalledArgs, bool> call, string id, string version, string framework) =>
+        Ask(lifetime, call, new RdNuGetIsPackageInstalledArgs(Path.Combine(folder, "App.csproj"), id, version, new RdTargetFrameworkInfo(framework, framework)));
+      Assert.True(Installed(checker.IsExactPackageInstalled, "demo.lib", "1.2.3", "net10.0"));
+      Assert.False(Installed(checker.IsExactPackageInstalled, "Demo.Lib", "1.2.4", "net10.0"));
+      Assert.False(Installed(checker.IsExactPackageInstalled, "Demo.Lib", "1.2.3", "net8.0"));
+      Assert.True(Installed(checker.IsAnyUntilPackageInstalled, "Demo.Lib", "2.0.0", "net10.0"));
+      Assert.False(Installed(checker.IsAnyUntilPackageInstalled, "Demo.Lib", "1.0.0", "net10.0"));
+    });
   }
 
   // The last project whose central package version a package uninstall leaves unused: the backend
@@ -124,23 +136,17 @@ public class NuGetTests
     var props = Path.Combine(folder, "Directory.Packages.props");
     File.WriteAllText(props, "<Project><PropertyGroup><ManagePackageVersionsCentrally>true</ManagePackageVersionsCentrally></PropertyGroup>" +
       "<ItemGroup><PackageVersion Include=\"Demo.Lib\" Version=\"1.2.3\" /></ItemGroup></Project>");
-    using var definition = Lifetime.Define();
-    var lifetime = definition.Lifetime;
-    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
-    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
-    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
-    RdNuGetRemovePackageVersionRequest asked = null;
-    new SolutionModel(lifetime, protocol).Solutions.View(lifetime, (_, _, ideSolution) =>
+    WithIde(folder, (lifetime, ide, solution) =>
     {
-      var nuGetOperator = ideSolution.GetNuGetHost().NuGetOperator;
+      RdNuGetRemovePackageVersionRequest asked = null;
+      var nuGetOperator = ide.GetNuGetHost().NuGetOperator;
       nuGetOperator.RequestRemovePackageVersion.Advise(lifetime, request => nuGetOperator.RequestRemovePackageVersionAccept.Fire(asked = request));
+      var uninstall = solution.GetComponent<NuGetOperator>().UninstallAsync(solution.GetAllProjects().Single(), "Demo.Lib");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !uninstall.IsCompleted || File.ReadAllText(props).Contains("<PackageVersion"), System.TimeSpan.FromSeconds(60));
+      uninstall.Wait();
+      Assert.Equal("Demo.Lib", asked!.PackageId);
+      Assert.DoesNotContain("Demo.Lib", File.ReadAllText(Path.Combine(folder, "App.csproj")));
+      Assert.DoesNotContain("<PackageVersion", File.ReadAllText(props));
     });
-    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
-    var uninstall = solution.GetComponent<NuGetOperator>().UninstallAsync(solution.GetAllProjects().Single(), "Demo.Lib");
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !uninstall.IsCompleted || File.ReadAllText(props).Contains("<PackageVersion"), System.TimeSpan.FromSeconds(60));
-    uninstall.Wait();
-    Assert.Equal("Demo.Lib", asked!.PackageId);
-    Assert.DoesNotContain("Demo.Lib", File.ReadAllText(Path.Combine(folder, "App.csproj")));
-    Assert.DoesNotContain("<PackageVersion", File.ReadAllText(props));
   }
 }

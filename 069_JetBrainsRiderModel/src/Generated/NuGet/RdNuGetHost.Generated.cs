@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The NuGet support of the solution as the IDE's NuGet tool window uses it.
+	/// The NuGet support of the solution as the IDE's NuGet tool window uses it: its search of the package sources, the packages of a project (by its id in the project view) and restore.
 	/// </summary>
 	public class RdNuGetHost : RdExtBase
 	{
@@ -30,34 +30,55 @@ namespace JetBrains.Rider.Model
 		{
 		}
 		
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<RdNuGetPackageMetadata>> ReadRdNuGetPackageMetadataList = RdNuGetPackageMetadata.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<RdNuGetPackageMetadata>> WriteRdNuGetPackageMetadataList = RdNuGetPackageMetadata.Write.List();
+		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdNuGetFindViaToolWindowArgs> _FindViaToolWindow;
 		public void FindViaToolWindow(RdNuGetFindViaToolWindowArgs value) => _FindViaToolWindow.Fire(value);
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _FolderTabIsActive;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> FolderTabIsActive => _FolderTabIsActive;
 		[JetBrains.Annotations.NotNull] public RdNuGetOperatorModel NuGetOperator { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>> _Search;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>> Search => _Search;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<int, RdNuGetLightMetadataCollection> _InstalledPackages;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<int, RdNuGetLightMetadataCollection> InstalledPackages => _InstalledPackages;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool> _Restore;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<RdNuGetRestoreRequest, bool> Restore => _Restore;
 		
 		//initializer
-		protected RdNuGetHost(JetBrains.Rd.Impl.RdSignal<RdNuGetFindViaToolWindowArgs> findViaToolWindow, JetBrains.Rd.Impl.RdProperty<bool> folderTabIsActive, RdNuGetOperatorModel nuGetOperator)
+		protected RdNuGetHost(JetBrains.Rd.Impl.RdSignal<RdNuGetFindViaToolWindowArgs> findViaToolWindow, JetBrains.Rd.Impl.RdProperty<bool> folderTabIsActive, RdNuGetOperatorModel nuGetOperator, JetBrains.Rd.Tasks.RdCall<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>> search, JetBrains.Rd.Tasks.RdCall<int, RdNuGetLightMetadataCollection> installedPackages, JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool> restore)
 		{
 			if (findViaToolWindow == null) throw new ArgumentNullException("findViaToolWindow");
 			if (folderTabIsActive == null) throw new ArgumentNullException("folderTabIsActive");
 			if (nuGetOperator == null) throw new ArgumentNullException("nuGetOperator");
+			if (search == null) throw new ArgumentNullException("search");
+			if (installedPackages == null) throw new ArgumentNullException("installedPackages");
+			if (restore == null) throw new ArgumentNullException("restore");
 			
 			_FindViaToolWindow = findViaToolWindow;
 			_FolderTabIsActive = folderTabIsActive;
 			NuGetOperator = nuGetOperator;
+			_Search = search;
+			_InstalledPackages = installedPackages;
+			_Restore = restore;
 			_FolderTabIsActive.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findViaToolWindow", _FindViaToolWindow));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("folderTabIsActive", _FolderTabIsActive));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("nuGetOperator", NuGetOperator));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("search", _Search));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("installedPackages", _InstalledPackages));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("restore", _Restore));
 		}
 		//primary constructor
 		internal RdNuGetHost() : this(
 			new JetBrains.Rd.Impl.RdSignal<RdNuGetFindViaToolWindowArgs>(RdNuGetFindViaToolWindowArgs.Read, RdNuGetFindViaToolWindowArgs.Write),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
-			new RdNuGetOperatorModel()
+			new RdNuGetOperatorModel(),
+			new JetBrains.Rd.Tasks.RdCall<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>>(RdNuGetSearchRequest.Read, RdNuGetSearchRequest.Write, ReadRdNuGetPackageMetadataList, WriteRdNuGetPackageMetadataList),
+			new JetBrains.Rd.Tasks.RdCall<int, RdNuGetLightMetadataCollection>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdNuGetLightMetadataCollection.Read, RdNuGetLightMetadataCollection.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool>(RdNuGetRestoreRequest.Read, RdNuGetRestoreRequest.Write, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -67,6 +88,9 @@ namespace JetBrains.Rider.Model
 				printer.Print("findViaToolWindow = "); _FindViaToolWindow.PrintEx(printer); printer.Println();
 				printer.Print("folderTabIsActive = "); _FolderTabIsActive.PrintEx(printer); printer.Println();
 				printer.Print("nuGetOperator = "); NuGetOperator.PrintEx(printer); printer.Println();
+				printer.Print("search = "); _Search.PrintEx(printer); printer.Println();
+				printer.Print("installedPackages = "); _InstalledPackages.PrintEx(printer); printer.Println();
+				printer.Print("restore = "); _Restore.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

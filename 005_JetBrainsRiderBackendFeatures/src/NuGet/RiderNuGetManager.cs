@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.NuGet.Operations;
+using JetBrains.ProjectModel.NuGet.Packaging;
+using JetBrains.ProjectModel.NuGet.Searching;
+using JetBrains.ProjectModel.NuGet.Searching.Fetching;
+using JetBrains.RdBackend.Common.Features.ProjectModel.View;
+using JetBrains.Rider.Model;
+using JetBrains.Util;
+
+namespace JetBrains.Rider.Backend.Features.NuGet
+{
+  /// <summary>
+  /// Answers the NuGet tool window of the IDE: searches of the solution's package sources, the
+  /// packages of a project (by its id in the project view) and restores of the solution's packages.
+  /// </summary>
+  [SolutionComponent]
+  public class RiderNuGetManager
+  {
+    public RiderNuGetManager(Lifetime lifetime, ISolution solution, SolutionModel solutionModel, NuGetSearcher searcher, NuGetOperator nuGetOperator,
+      NuGetNupkgStorage nupkgStorage, NuGetFrontendMetadataProvider metadataProvider, ProjectModelViewHost projectModelViewHost)
+    {
+      var host = solutionModel.GetCurrentSolution().GetNuGetHost();
+      host.Search.SetAsync(async (requestLifetime, request) =>
+      {
+        var found = await searcher.SearchAsync(request.Query, searcher.GetFeedContext(), request.IncludePrerelease, request.Take, requestLifetime);
+        return found.Select(metadata => metadata.ToRd(false, nupkgStorage.GetAllNupkgsByName(metadata.Identity.Id).Select(nupkg => nupkg.InstallationDirectory.FullPath).ToList(),
+          FileSystemPath.Empty, Enumerable.Empty<VulnerabilityInfo>())).ToList();
+      });
+      host.InstalledPackages.Set(projectId => metadataProvider.GetMetadata(projectModelViewHost.GetItemOrThrow<IProject>(projectId)));
+      host.Restore.SetAsync(async (_, request) =>
+      {
+        await nuGetOperator.RestoreAsync(request.Mode.FromRd(), request.Strategy.FromRd(), "Restore asked by the NuGet tool window");
+        ApplyFinished.Fire(solution.GetAllProjects().ToList());
+        return true;
+      });
+    }
+
+    /// <summary>Fires with the projects whose packages an operation of the tool window restored.</summary>
+    public ISignal<ICollection<IProject>> ApplyFinished { get; } = new Signal<ICollection<IProject>>();
+  }
+}
