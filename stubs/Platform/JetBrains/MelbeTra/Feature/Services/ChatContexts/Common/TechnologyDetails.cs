@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's TechnologyDetails: a technology of a project and its kind.
+// Stand-in for the vendor platform's TechnologyDetails: a technology of a project, its kind and
+// version.
 namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
 {
   public sealed class TechnologyDetails
@@ -12,12 +13,17 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
       Type = type;
     }
 
+    public TechnologyDetails(string name, TechnologyType type, string version) : this(name, type) { Version = version; }
+
     public string Name { get; }
     public TechnologyType Type { get; }
+    /// <summary>The version of the technology, null where the provider names none.</summary>
+    public string Version { get; }
 
     public enum TechnologyType
     {
       ProgramFramework,
+      Framework,
       Language,
       Library
     }
