@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's ProjectExtensions: what a project's properties say of it.
+// Stand-in for the vendor platform's ProjectExtensions: what a project's properties say of it (its
+// namespace, its current target framework).
 using System;
 using System.Linq;
 using JetBrains.ProjectModel.Properties;
@@ -18,6 +19,14 @@ namespace JetBrains.ProjectModel
 
     /// <summary>A web site: a folder of the solution that is a project without a project file.</summary>
     public static bool IsWebProject(this IProject project) => project.ProjectProperties.ProjectKind == ProjectKind.WEB_SITE;
+
+    /// <summary>The namespace of the project's code: its RootNamespace property, else its name.</summary>
+    public static string GetDefaultNamespace(this IProject project) =>
+      project.ProjectProperties.ActiveConfigurations.Configurations.Select(c => c.PropertiesCollection.GetReadOnlyValueSafe("RootNamespace")).FirstOrDefault(n => !string.IsNullOrEmpty(n)) ?? project.Name;
+
+    /// <summary>The target framework that the IDE shows the project's files for.</summary>
+    public static JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId GetCurrentTargetFrameworkId(this IProject project) =>
+      project.GetComponent<ProjectContext>().GetCurrentTargetFrameworkId(project, out _);
 
     /// <summary>A component of the solution that the element belongs to.</summary>
     public static T GetComponent<T>(this IProjectModelElement element) where T : class => element.GetSolution().GetComponent<T>();

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's search of a project's items: the files of an SDK-style
-// project are those under its folder (but its build's bin and obj folders).
+// project are those under its folder (but its build's bin and obj folders), and so are its folders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +17,13 @@ namespace JetBrains.ProjectModel
         .Where(file => !Path.GetRelativePath(folder.Location.FullPath, file).Split(Path.DirectorySeparatorChar).Any(part => part == "bin" || part == "obj"))
         .Select(file => (IProjectItem)new ProjectFileImpl(folder.GetSolution(), JetBrains.Util.VirtualFileSystemPath.Parse(file, folder.Location.InteractionContext)))
         .ToList();
+    }
+
+    /// <summary>The folder of the name in the folder, where it is on disk; null where it is not.</summary>
+    public static IProjectFolder GetNotLinkedSubFolder(this IProjectFolder folder, string name)
+    {
+      var location = folder.Location / name;
+      return location.ExistsDirectory ? new ProjectFolderImpl(folder.GetProject(), location) : null;
     }
   }
 }

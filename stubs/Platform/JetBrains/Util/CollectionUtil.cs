@@ -7,6 +7,15 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The items as an array (the sequence itself where it is one).</summary>
+    public static T[] AsArray<T>(this IEnumerable<T> items) => items as T[] ?? items.ToArray();
+
+    /// <summary>Adds the items to the collection, in their order.</summary>
+    public static void AddItems<T>(this ICollection<T> collection, params T[] items)
+    {
+      foreach (var item in items) collection.Add(item);
+    }
+
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 

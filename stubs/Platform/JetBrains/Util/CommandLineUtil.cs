@@ -8,7 +8,7 @@ namespace JetBrains.Util
   public static class CommandLineUtil
   {
     /// <summary>The argument, in double quotes where it holds blanks or is empty.</summary>
-    public static string QuoteIfNeeded(string argument) =>
+    public static string QuoteIfNeeded(this string argument) =>
       string.IsNullOrEmpty(argument) || argument.IndexOfAny(new[] { ' ', '\t' }) >= 0 ? "\"" + argument + "\"" : argument;
 
     public static string[] ToArray(string commandLine)

@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>The separator of paths on the machine of the context (this one).</summary>
+    public static string GetPathSeparator(IInteractionContext context) => System.IO.Path.DirectorySeparatorChar.ToString();
+
     /// <summary>Creates an empty file of a new name (the prefix, a unique part, the extension) in the folder.</summary>
     public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension, string prefix)
     {

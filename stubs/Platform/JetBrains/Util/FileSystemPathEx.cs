@@ -33,6 +33,9 @@ namespace JetBrains.Util
     }
 
     /// <summary>The full path, in quotes where it holds a space.</summary>
+    /// <summary>The path with the separators of the platform this runs on.</summary>
+    public static string PathWithCurrentPlatformSeparators(this FileSystemPath path) => path.NormalizeSeparators(SeparatorStyle.Platform);
+
     public static string QuoteIfNeeded(this FileSystemPath path) => path.FullPath.Contains(' ') ? $"\"{path.FullPath}\"" : path.FullPath;
 
     /// <summary>The root folder of the path (a drive, or "/").</summary>

@@ -10,8 +10,9 @@ namespace JetBrains.Util
     public static RelativePath Parse(string path) => new RelativePath(path.Replace('\\', '/'));
     /// <summary>The relative path of the text; the empty path for none, or for a rooted path.</summary>
     public static RelativePath TryParse(string path) =>
-      string.IsNullOrWhiteSpace(path) || System.IO.Path.IsPathRooted(path) ? new RelativePath("") : Parse(path.Trim());
+      string.IsNullOrWhiteSpace(path) || System.IO.Path.IsPathRooted(path) ? Empty : Parse(path.Trim());
     public bool IsEmpty => FullPath.Length == 0;
+    public static readonly RelativePath Empty = new RelativePath("");
     public static explicit operator RelativePath(string path) => Parse(path);
 
     public string FullPath { get; }
@@ -19,6 +20,8 @@ namespace JetBrains.Util
     public string Name => System.IO.Path.GetFileName(FullPath);
     public string ExtensionNoDot => System.IO.Path.GetExtension(FullPath).TrimStart('.');
     public override string ToString() => FullPath;
+    public override bool Equals(object obj) => obj is RelativePath other && other.FullPath == FullPath;
+    public override int GetHashCode() => FullPath.GetHashCode();
 
     /// <summary>The folder that holds the path, empty for a path of one name.</summary>
     public RelativePath Parent => Parse(System.IO.Path.GetDirectoryName(FullPath) ?? "");

@@ -25,7 +25,7 @@ namespace JetBrains.Util
       text == null ? null : System.Text.RegularExpressions.Regex.Replace(text, "\r\n|\r|\n", newLine);
 
     /// <summary>The items joined with the separator.</summary>
-    public static string Join<T>(System.Collections.Generic.IEnumerable<T> items, string separator) => string.Join(separator, items);
+    public static string Join<T>(this System.Collections.Generic.IEnumerable<T> items, string separator) => string.Join(separator, items);
 
     /// <summary>Ordinal, case-sensitive equality.</summary>
     public static bool EqualTo(this string text, string other) => string.Equals(text, other, System.StringComparison.Ordinal);

@@ -29,6 +29,8 @@ namespace JetBrains.Util
     public bool ExistsFile => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.File;
     public bool ExistsDirectory => !IsEmpty && InteractionContext.VirtualFileSystemInteraction.GetExists(this) == FileSystemPath.Existence.Directory;
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
+    public System.Collections.Generic.IList<VirtualFileSystemPath> GetChildDirectories() =>
+      System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(myPath.GetChildDirectories(), child => new VirtualFileSystemPath(child, InteractionContext)));
     public VirtualFileSystemPath Directory => Parent;
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));

@@ -224,6 +224,10 @@ namespace JetBrains.Collections.Viewable
     public static System.Threading.Tasks.Task<T> NextNotNullValueAsync<T>(this ISource<T> source, Lifetime lifetime) where T : class =>
       source.NextValueAsync(lifetime, value => value != null);
 
+    /// <summary>The first value (the current one included) that is not null; cancelled when the lifetime ends first.</summary>
+    public static async System.Threading.Tasks.Task<T> NextNotNullValueAsync<T>(this ISource<T?> source, Lifetime lifetime) where T : struct =>
+      (await source.NextValueAsync(lifetime, value => value != null)).Value;
+
     /// <summary>The first time (now included) the value is true; cancelled when the lifetime ends first.</summary>
     public static System.Threading.Tasks.Task<bool> NextTrueValueAsync(this ISource<bool> source, Lifetime lifetime) =>
       source.NextValueAsync(lifetime, value => value);

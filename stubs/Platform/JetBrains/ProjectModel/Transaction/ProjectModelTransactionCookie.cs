@@ -2,7 +2,7 @@
 // and remove from projects; committing makes the changes (a removed file also leaves the disk where
 // asked) and tells the change manager of them. A file under the project's folder is an item of an
 // SDK-style project already (the SDK's globs include it); a file outside is linked to the project
-// by a None item in its project file.
+// by a None item in its project file. A folder added is created on disk.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +60,22 @@ namespace JetBrains.ProjectModel.Transaction
       if ((project as ProjectImpl)?.AddFile(location, buildAction) is { } file)
         root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED)));
     });
+
+    /// <summary>An SDK-style project has each folder below its own already, so only a folder outside it can be added.</summary>
+    public bool CanAddFolder(IProjectFolder parent, string name, VirtualFileSystemPath location, out string reason)
+    {
+      var project = parent.GetProject();
+      reason = project.IsDotNetCoreProject() && location.StartsWith(project.Location) ? "The project's SDK includes the folder already" : null;
+      return reason == null;
+    }
+
+    /// <summary>Creates the folder on disk, where the project's SDK finds it.</summary>
+    public IProjectFolder AddFolder(IProjectFolder parent, string name)
+    {
+      var location = parent.Location / name;
+      Directory.CreateDirectory(location.FileAccessPath);
+      return new ProjectFolderImpl(parent.GetProject(), location);
+    }
 
     private static void EditProjectFile(IProject project, Action<XElement> edit)
     {

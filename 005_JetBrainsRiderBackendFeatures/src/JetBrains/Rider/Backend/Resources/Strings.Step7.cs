@@ -10,5 +10,15 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Advisory_1 => ResourceManager.GetString("Advisory_1", null);
     public static string Checkmarx_advisory => ResourceManager.GetString("Checkmarx_advisory", null);
     public static string Checkmarx_advisory_1 => ResourceManager.GetString("Checkmarx_advisory_1", null);
+    public static string EmptyWithoutModel_DescriptionText => ResourceManager.GetString("EmptyWithoutModel_DescriptionText", null);
+    public static string Create_DescriptionText => ResourceManager.GetString("Create_DescriptionText", null);
+    public static string Edit_DescriptionText => ResourceManager.GetString("Edit_DescriptionText", null);
+    public static string Delete_DescriptionText => ResourceManager.GetString("Delete_DescriptionText", null);
+    public static string Details_DescriptionText => ResourceManager.GetString("Details_DescriptionText", null);
+    public static string CheckAndInstallNuGetPackages_Text => ResourceManager.GetString("CheckAndInstallNuGetPackages_Text", null);
+    public static string BuildingProject__Text => ResourceManager.GetString("BuildingProject__Text", null);
+    public static string CheckAndInstallCodeGenerationTool_Text => ResourceManager.GetString("CheckAndInstallCodeGenerationTool_Text", null);
+    public static string StartScaffolding__Text => ResourceManager.GetString("StartScaffolding__Text", null);
+    public static string List_DescriptionText => ResourceManager.GetString("List_DescriptionText", null);
   }
 }

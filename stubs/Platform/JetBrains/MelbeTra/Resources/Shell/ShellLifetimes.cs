@@ -15,6 +15,14 @@ namespace JetBrains.MelbeTra.Resources.Shell
 
     public static Task StartMainRead(this Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
 
+    /// <summary>Runs the action on the main thread, under the read lock.</summary>
+    public static Task StartMainRead(this Lifetime lifetime, Action action) => lifetime.Start(ShellLocks.MainThreadScheduler, () =>
+    {
+      using (ReadLockCookie.Create()) action();
+    });
+
+    public static Task<T> StartBackgroundAsync<T>(this Lifetime lifetime, Func<Task<T>> action) => Task.Run(action, lifetime);
+
     public static Task<T> StartBackground<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, action);
 
     public static Task StartBackgroundRead(Lifetime lifetime, Action action) => lifetime.Start(TaskScheduler.Default, () =>

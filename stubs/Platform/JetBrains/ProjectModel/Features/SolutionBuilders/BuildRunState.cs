@@ -5,6 +5,8 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
   {
     NOT_STARTED,
     RUNNING,
-    FINISHED
+    FINISHED,
+    /// <summary>The run has ended, as the IDE's builder names it.</summary>
+    Finished = FINISHED
   }
 }

@@ -4,6 +4,8 @@ namespace JetBrains.ProjectModel.Properties.Managed
   public interface IManagedProjectConfiguration : IProjectConfiguration
   {
     ProjectOutputType OutputType { get; }
+    /// <summary>The configuration's name (its Configuration property, as Debug).</summary>
+    string Name { get; }
     string StartupObject { get; }
     /// <summary>Whether MSBuild says how to run the project (its RunCommand property).</summary>
     bool HasRunCommand { get; }

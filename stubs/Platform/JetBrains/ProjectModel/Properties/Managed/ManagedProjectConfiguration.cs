@@ -18,6 +18,7 @@ namespace JetBrains.ProjectModel.Properties.Managed
 
     public TargetFrameworkId TargetFrameworkId { get; }
     public IPropertiesCollection PropertiesCollection { get; }
+    public string Name => PropertiesCollection.GetReadOnlyValueSafe("Configuration");
     public string StartupObject => PropertiesCollection.GetReadOnlyValueSafe("StartupObject", string.Empty);
     public bool HasRunCommand => !string.IsNullOrEmpty(PropertiesCollection.GetReadOnlyValueSafe("RunCommand"));
 

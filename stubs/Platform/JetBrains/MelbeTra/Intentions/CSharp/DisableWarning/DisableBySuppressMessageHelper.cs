@@ -1,6 +1,7 @@
 // Stand-in for the vendor IDE's quick-fix helper that suppresses a warning with SuppressMessage:
 // the attribute's name.
 using JetBrains.Metadata.Reader.API;
+using JetBrains.Metadata.Reader.Impl;
 
 namespace JetBrains.MelbeTra.Intentions.CSharp.DisableWarning
 {

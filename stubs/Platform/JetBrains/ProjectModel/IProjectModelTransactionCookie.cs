@@ -3,12 +3,15 @@
 using System;
 using JetBrains.Util;
 
-namespace JetBrains.ProjectModel.Transaction
+namespace JetBrains.ProjectModel
 {
   public interface IProjectModelTransactionCookie : IDisposable
   {
     void Remove(IProjectItem item, bool removeFromDisk);
     void AddFile(IProject project, VirtualFileSystemPath location);
+    /// <summary>Whether a folder of the name can be added to the parent; the reason where not.</summary>
+    bool CanAddFolder(IProjectFolder parent, string name, VirtualFileSystemPath location, out string reason);
+    IProjectFolder AddFolder(IProjectFolder parent, string name);
     void Commit();
     void Rollback();
   }

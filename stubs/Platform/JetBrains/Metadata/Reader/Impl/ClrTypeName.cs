@@ -1,5 +1,7 @@
 // Stand-in for the vendor platform's ClrTypeName: a type named by its full CLR name.
-namespace JetBrains.Metadata.Reader.API
+using JetBrains.Metadata.Reader.API;
+
+namespace JetBrains.Metadata.Reader.Impl
 {
   public sealed class ClrTypeName : IClrTypeName
   {

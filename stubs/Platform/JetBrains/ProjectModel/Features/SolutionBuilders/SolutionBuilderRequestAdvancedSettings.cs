@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's advanced settings of a build request. The stand-in's build
+// host builds every request out of the IDE's process with the SDK and asks no questions, so it keeps
+// the settings without acting on them.
+namespace JetBrains.ProjectModel.Features.SolutionBuilders
+{
+  public sealed class SolutionBuilderRequestAdvancedSettings
+  {
+    public SolutionBuilderRequestAdvancedSettings(ISolutionToolset toolset, bool showToolsetOutput, bool rebuildDependencies, string customArguments,
+      bool unquoteMetaCharsFilenames, LoggerVerbosityLevel outputVerbosityLevel, bool promptForErrors, bool useVisualShellService, bool runOutOfProcess)
+    {
+      OutputVerbosityLevel = outputVerbosityLevel;
+      RunOutOfProcess = runOutOfProcess;
+    }
+
+    public LoggerVerbosityLevel OutputVerbosityLevel { get; }
+    public bool RunOutOfProcess { get; }
+  }
+}
