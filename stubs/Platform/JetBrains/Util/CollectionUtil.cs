@@ -17,9 +17,12 @@ namespace JetBrains.Util
     }
 
     /// <summary>The items of the list from the start index on.</summary>
-    public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
+    public static JetHashSet<T> ToJetHashSet<T>(this IEnumerable<T> source) => new(source);
 
-    public static JetHashSet<T> ToJetHashSet<T>(this IEnumerable<T> items) => new JetHashSet<T>(items);
+    /// <summary>The items' texts joined by the separator.</summary>
+    public static string Join<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+
+    public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
     public static T SingleItem<T>(this IEnumerable<T> source)
@@ -41,6 +44,14 @@ namespace JetBrains.Util
     public static T SingleItem<T>(this IEnumerable<T> source, Func<T, bool> predicate) => source.Where(predicate).SingleItem();
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
+
+    /// <summary>Removes the list's last item and returns it.</summary>
+    public static T Pop<T>(this IList<T> list)
+    {
+      var item = list[list.Count - 1];
+      list.RemoveAt(list.Count - 1);
+      return item;
+    }
 
     public static List<TResult> ToList<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) => source.Select(selector).ToList();
 

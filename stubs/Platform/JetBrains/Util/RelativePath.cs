@@ -23,6 +23,9 @@ namespace JetBrains.Util
     public override bool Equals(object obj) => obj is RelativePath other && other.FullPath == FullPath;
     public override int GetHashCode() => FullPath.GetHashCode();
 
+    /// <summary>The path with the other appended.</summary>
+    public RelativePath Combine(RelativePath other) => IsEmpty ? other : other.IsEmpty ? this : Parse(FullPath + "/" + other.FullPath);
+
     /// <summary>The folder that holds the path, empty for a path of one name.</summary>
     public RelativePath Parent => Parse(System.IO.Path.GetDirectoryName(FullPath) ?? "");
 
