@@ -19,6 +19,14 @@ namespace JetBrains.Rider.Backend.Resources
     public static string BuildingProject__Text => ResourceManager.GetString("BuildingProject__Text", null);
     public static string CheckAndInstallCodeGenerationTool_Text => ResourceManager.GetString("CheckAndInstallCodeGenerationTool_Text", null);
     public static string StartScaffolding__Text => ResourceManager.GetString("StartScaffolding__Text", null);
+    public static string SafeCode_PackageLicense_IssueType => ResourceManager.GetString("SafeCode_PackageLicense_IssueType", null);
+    public static string SafeCode_PackageLicense_IssueSubType_SPDXLicenseExpression => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_SPDXLicenseExpression", null);
+    public static string SafeCode_PackageLicense_Title_DisallowedSPDXLicenseExpression => ResourceManager.GetString("SafeCode_PackageLicense_Title_DisallowedSPDXLicenseExpression", null);
+    public static string SafeCode_PackageLicense_IssueSubType_NonSPDX => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_NonSPDX", null);
+    public static string SafeCode_PackageLicense_Title_NonSPDX => ResourceManager.GetString("SafeCode_PackageLicense_Title_NonSPDX", null);
+    public static string SafeCode_PackageLicense_IssueSubType_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_Unlicensed", null);
+    public static string SafeCode_PackageLicense_Title_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_Title_Unlicensed", null);
+    public static string Security => ResourceManager.GetString("Security", null);
     public static string List_DescriptionText => ResourceManager.GetString("List_DescriptionText", null);
   }
 }

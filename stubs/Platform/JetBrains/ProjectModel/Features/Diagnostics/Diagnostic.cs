@@ -10,7 +10,7 @@ namespace JetBrains.ProjectModel.Features.Diagnostics
     public string PresentableText { get; set; }
     public string Subsystem { get; set; }
     public DiagnosticAttentionKind AttentionKind { get; set; }
-    public List<IDiagnosticAction> Actions { get; } = new List<IDiagnosticAction>();
+    public List<IDiagnosticAction> Actions { get; set; } = new List<IDiagnosticAction>();
     IEnumerable<IDiagnosticAction> IDiagnostic.Actions => Actions;
     public virtual string Class => GetType().Name;
   }

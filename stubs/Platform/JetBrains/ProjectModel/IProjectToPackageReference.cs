@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's IProjectToPackageReference: a project's reference to a NuGet
+// package, as a data context hands it on.
+namespace JetBrains.ProjectModel
+{
+  public interface IProjectToPackageReference
+  {
+  }
+}
