@@ -1,4 +1,5 @@
-// Stand-in for NuGet's VersionConstraints: which parts of a package's version an update keeps.
+// Stand-in for NuGet.PackageManagement's VersionConstraints: which parts of a package's version an
+// update may not change.
 using System;
 
 namespace NuGet.PackageManagement

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 {
@@ -19,6 +20,11 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     public IEnumerable<IProjectMark> GetProjectsByGuid(Guid guid)
     {
       lock (myMarks) return myMarks.Where(m => m.Guid == guid).ToList();
+    }
+
+    public IEnumerable<IProjectMark> GetProjectsByLocation(VirtualFileSystemPath location)
+    {
+      lock (myMarks) return myMarks.Where(m => m.Location == location).ToList();
     }
   }
 }

@@ -42,11 +42,20 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       solutionHostSync.UnloadedProjects.View(lifetime, (projectLifetime, unloaded) =>
       {
         var id = ++myLastId;
+        myUnloaded[id] = unloaded.ProjectMark;
         view.Items[id] = new RdProjectModelItem(unloaded.ProjectMark.Name, unloaded.ProjectMark.Location.FullPath, solutionId, new List<RdProjectUserData>(), unloaded.Reason);
-        projectLifetime.OnTermination(() => view.Items.Remove(id));
+        projectLifetime.OnTermination(() =>
+        {
+          view.Items.Remove(id);
+          myUnloaded.Remove(id);
+        });
       });
+      mySolution = solution;
       lifetime.OnTermination(() => view.Items.Clear());
     }
+
+    private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
+    private readonly ISolution mySolution;
 
     private int Add(IProjectModelElement element)
     {
@@ -62,11 +71,30 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
 
-    public T GetItemById<T>(int id) where T : class => GetItemById(id) as T;
+    /// <summary>The item of the id as the type asked for (a project's mark for a project), null if it is none.</summary>
+    public T GetItemById<T>(int id) where T : class
+    {
+      var item = GetItemById(id);
+      if (item is T found) return found;
+      if (item is IProject project && project.GetProjectMark() is T mark) return mark;
+      return myUnloaded.TryGetValue(id, out var unloaded) ? unloaded as T : null;
+    }
 
     public T GetItemOrThrow<T>(int id) where T : class =>
       GetItemById<T>(id) ?? throw new InvalidOperationException($"No {typeof(T).Name} has the id {id}");
 
     public IEnumerable<IProject> Projects => myItems.Values.OfType<IProject>();
+
+    /// <summary>The id of the project of the mark (loaded or not), 0 for a mark that the view does not show.</summary>
+    public int GetIdByItem(IProjectMark mark)
+    {
+      if (mark == null) return 0;
+      foreach (var (id, unloaded) in myUnloaded)
+        if (Equals(unloaded, mark)) return id;
+      return GetIdByItem(mySolution.GetProjectByMark(mark));
+    }
+
+    /// <summary>The id of the solution's item (the view shows one solution), 0 without a mark.</summary>
+    public int GetIdByItem(ISolutionMark mark) => mark == null ? 0 : GetIdByItem(mySolution);
   }
 }
