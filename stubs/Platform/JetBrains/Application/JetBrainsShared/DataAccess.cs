@@ -1,10 +1,13 @@
-// Stand-in for the vendor platform's DataAccess: a kind of data that a product shares with its
-// vendor, whose privacy policy the user accepts.
+// Stand-in for the vendor platform's DataAccess: the data that the vendor's products share on this
+// machine (a folder below the user's local application data).
+using JetBrains.Util;
+
 namespace JetBrains.Application.JetBrainsShared
 {
-  public sealed class DataAccess
+  [ShellComponent]
+  public class DataAccess
   {
-    public DataAccess(string id) { Id = id; }
-    public string Id { get; }
+    public FileSystemPath SharedDataFolder =>
+      FileSystemPath.Parse(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData)).Combine("Shared");
   }
 }

@@ -36,6 +36,10 @@ namespace JetBrains.Application.Settings
       public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) => myStore.EnumIndexedValues(entry);
       public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) => myStore.SetIndexedValue(entry, index, value);
       public void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) => myStore.RemoveIndexedValue(entry, index);
+      public System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TKey>> EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key) => myStore.EnumIndexedKeys<TIndex, TKey>(key);
+      public void CreateIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.CreateIndexedKey(key, indices);
+      public void DeleteIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.DeleteIndexedKey(key, indices);
+      public void SetKey<TKey>(SettingsIndexedKey key, TKey value, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.SetKey(key, value, indices);
     }
   }
 }

@@ -8,5 +8,7 @@ namespace JetBrains.Application.Threading
   {
     ITaskHost Tasks { get; }
     GroupingEventHost GroupingEvents { get; }
+    /// <summary>The dispatcher of the shell's main thread.</summary>
+    JetBrains.Threading.JetDispatcher Dispatcher { get; }
   }
 }

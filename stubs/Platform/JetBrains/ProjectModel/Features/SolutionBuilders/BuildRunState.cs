@@ -14,6 +14,8 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     Idle = NOT_STARTED,
     Running = RUNNING,
     Completed = FINISHED,
+    /// <summary>The run has ended, as the IDE's builder names it.</summary>
+    Finished = FINISHED,
     Successful = FINISHED | 4
   }
 }

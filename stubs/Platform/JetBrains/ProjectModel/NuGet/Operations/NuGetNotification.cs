@@ -1,6 +1,8 @@
 // Stand-in for the vendor platform's NuGetNotification: what the IDE tells the user of a package
-// operation's outcome, with the buttons it offers.
+// operation's outcome, with the buttons it offers, how it stands and where it shows.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace JetBrains.ProjectModel.NuGet.Operations
 {
@@ -9,14 +11,24 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     public static readonly NuGetNotificationButton[] EmptyButtonsArray = new NuGetNotificationButton[0];
 
     public NuGetNotification(string title, string text, NuGetNotificationButton[] buttons)
+      : this(title, text, NuGetNotificationStatus.HasNotBeenHandled, NuGetNotificationLevel.Informational, NuGetNotificationContext.NotSpecified, buttons) { }
+
+    public NuGetNotification(string title, string message, NuGetNotificationStatus status, NuGetNotificationLevel level, NuGetNotificationContext context, IReadOnlyList<NuGetNotificationButton> buttons)
     {
       Title = title;
-      Text = text;
-      Buttons = buttons;
+      Text = message;
+      Status = status;
+      Level = level;
+      Context = context;
+      Buttons = buttons.ToArray();
     }
 
     public string Title { get; }
     public string Text { get; }
+    public string Message => Text;
+    public NuGetNotificationStatus Status { get; }
+    public NuGetNotificationLevel Level { get; }
+    public NuGetNotificationContext Context { get; }
     public NuGetNotificationButton[] Buttons { get; }
 
     public static NuGetNotification GenerateBindingRedirectsSuccess() =>

@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's IProjectModelTransactionCookie: a change of the project model
+// that takes effect when it ends (committed), and tells of what changed then.
+using System;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel
+{
+  public interface IProjectModelTransactionCookie : IDisposable
+  {
+    void Remove(IProjectItem item, bool removeFromDisk);
+    void AddFile(IProject project, VirtualFileSystemPath location);
+    /// <summary>Whether a folder of the name can be added to the parent; the reason where not.</summary>
+    bool CanAddFolder(IProjectFolder parent, string name, VirtualFileSystemPath location, out string reason);
+    IProjectFolder AddFolder(IProjectFolder parent, string name);
+    void Commit();
+    void Rollback();
+  }
+}
