@@ -59,12 +59,5 @@ namespace JetBrains.DataFlow
         if (args.HasNew) values.Next(valueLifetime => handler(valueLifetime, args.New));
       });
     }
-
-    /// <summary>As ForEachValue, for the values that are not null.</summary>
-    public static void ForEachValue_NotNull<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
-      property.ForEachValue(lifetime, (valueLifetime, value) =>
-      {
-        if (value != null) handler(valueLifetime, value);
-      });
   }
 }

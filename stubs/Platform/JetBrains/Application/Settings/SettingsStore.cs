@@ -27,7 +27,7 @@ namespace JetBrains.Application.Settings
   {
     private readonly ConcurrentDictionary<(ContextRange, MemberInfo), object> myValues = new ConcurrentDictionary<(ContextRange, MemberInfo), object>();
     private readonly Signal<(ContextRange range, MemberInfo member)> myChanged = new Signal<(ContextRange, MemberInfo)>();
-    private readonly ConcurrentDictionary<(ContextRange, MemberInfo), ConcurrentDictionary<object, object>> myIndexed = new ConcurrentDictionary<(ContextRange, MemberInfo), ConcurrentDictionary<object, object>>();
+    private readonly ConcurrentDictionary<(ContextRange, MemberInfo), ConcurrentDictionary<object, object>> myIndexedEntries = new ConcurrentDictionary<(ContextRange, MemberInfo), ConcurrentDictionary<object, object>>();
     private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
     private readonly List<(ContextRange range, SettingsIndexedKey key, object index, object value)> myIndexed = new List<(ContextRange, SettingsIndexedKey, object, object)>();
     private readonly string myFile;
@@ -68,7 +68,7 @@ namespace JetBrains.Application.Settings
     private static string KeyOf(MemberInfo member) => member.DeclaringType?.FullName + "." + member.Name;
 
     private ConcurrentDictionary<object, object> Indexed(ContextRange range, MemberInfo member) =>
-      myIndexed.GetOrAdd((range, member), _ =>
+      myIndexedEntries.GetOrAdd((range, member), _ =>
       {
         var values = new ConcurrentDictionary<object, object>();
         if (range != ContextRange.ApplicationWide) return values;
