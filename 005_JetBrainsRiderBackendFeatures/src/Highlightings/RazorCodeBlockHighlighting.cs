@@ -1,5 +1,5 @@
 using JetBrains.DocumentModel;
-using JetBrains.MelbeTra.Daemon.SyntaxHighlighting.MelbeTraSyntaxHighlighting;
+using JetBrains.MelbeTra.Daemon.SyntaxHighlighting;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
 
 #nullable disable

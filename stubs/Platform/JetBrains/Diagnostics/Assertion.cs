@@ -29,6 +29,11 @@ namespace JetBrains.Diagnostics
 
     public static void AssertNotNull<T>(T value, string message = null) where T : class => NotNull(value, message);
 
+    public static T NotNull<T>(T? value, string message = null) where T : struct =>
+      value ?? throw new AssertionException(message ?? "Value is null");
+
+    public static void AssertNotNull<T>(T? value, string message = null) where T : struct => NotNull(value, message);
+
     public sealed class AssertionException : Exception
     {
       public AssertionException(string message) : base(message) { }

@@ -202,6 +202,8 @@ namespace JetBrains.Rider.Backend.Features.SyntaxHighlighting.Web.Razor
 
     private static IEnumerable<char> GetTokenChars(TokenBuffer buffer, Token token) => Enumerable.Range(token.Start, token.End - token.Start).Select(it => buffer.Buffer[it]);
 
+    private static bool HasNewLine(TokenBuffer buffer, Token token) => GetTokenChars(buffer, token).Any(c => c == '\n' || c == '\r');
+
     private bool IsCodeBlockPart(Token token) => token.Type is ICSharpTokenNodeType || AdditionalCodeTokenTypes.Contains(token.Type);
 
     /// <summary>

@@ -9,6 +9,8 @@ namespace JetBrains.MelbeTra.Psi
   {
     public static ISolution GetSolution(this IPsiSourceFile sourceFile) => sourceFile.PsiModule?.GetSolution();
 
+  public static ISolution GetSolution(this JetBrains.MelbeTra.Psi.Tree.ITreeNode node) => node.GetSourceFile()?.GetSolution();
+
   /// <summary>The path of the file's document (empty for a document of no file).</summary>
   public static VirtualFileSystemPath GetLocation(this IPsiSourceFile sourceFile) =>
     System.IO.Path.IsPathRooted(sourceFile.Document?.Moniker ?? "") ? VirtualFileSystemPath.Parse(sourceFile.Document.Moniker, InteractionContext.Local) : VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local);

@@ -15,5 +15,16 @@ namespace JetBrains.TextControl.DocumentMarkup
     public int Layer { get; set; }
     public bool TransmitUpdates { get; set; }
     public string FallbackAttributeId { get; set; }
+
+    /// <summary>The highlighter's colors (#RRGGBB, for the light and the dark theme) and font style.</summary>
+    public string ForegroundColor { get; set; }
+    public string BackgroundColor { get; set; }
+    public string DarkForegroundColor { get; set; }
+    public string DarkBackgroundColor { get; set; }
+    public FontStyle FontStyle { get; set; }
+
+    /// <summary>The name the IDE shows for the highlighter: a text of a resource class.</summary>
+    public Type RiderPresentableNameResourceType { get; set; }
+    public string RiderPresentableNameResourceName { get; set; }
   }
 }

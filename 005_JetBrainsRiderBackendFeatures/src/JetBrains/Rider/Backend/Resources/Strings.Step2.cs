@@ -8,6 +8,12 @@ namespace JetBrains.Rider.Backend.Resources
   {
     public static string InlineDocHighlightingGroup_Text => ResourceManager.GetString("InlineDocHighlightingGroup_Text", null);
     public static string InjectionMarksHighlightingGroup_Text => ResourceManager.GetString("InjectionMarksHighlightingGroup_Text", null);
+    public static string CodeBlockTag_Highlighter_Display_Name => ResourceManager.GetString("CodeBlockTag_Highlighter_Display_Name", null);
+    public static string CodeBlock_Highlighter_Display_Name => ResourceManager.GetString("CodeBlock_Highlighter_Display_Name", null);
+    public static string InactivePreprocessorBranch_ToolTip => ResourceManager.GetString("InactivePreprocessorBranch_ToolTip", null);
+    public static string Keyword_Highlighter_Display_Name => ResourceManager.GetString("Keyword_Highlighter_Display_Name", null);
+    public static string TagHelperAttribute_Highlighter_Display_Name => ResourceManager.GetString("TagHelperAttribute_Highlighter_Display_Name", null);
+    public static string TagHelperElement_Highlighter_Display_Name => ResourceManager.GetString("TagHelperElement_Highlighter_Display_Name", null);
     public static string CommentSettingsKeyName => ResourceManager.GetString("CommentSettingsKeyName", null);
     public static string ShouldMoveCaretToNextLineOnLineCommentActionName => ResourceManager.GetString("ShouldMoveCaretToNextLineOnLineCommentActionName", null);
   }

@@ -121,6 +121,17 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return next;
     }
 
+    /// <summary>The node's range without the whitespace at its ends.</summary>
+    public static JetBrains.DocumentModel.DocumentRange GetDocumentRangeTrimWhiteSpaces(this ITreeNode node)
+    {
+      var range = node.GetDocumentRange();
+      if (!range.IsValid()) return range;
+      var text = node.GetText();
+      var start = text.Length - text.TrimStart().Length;
+      var end = text.TrimEnd().Length;
+      return end <= start ? range : new JetBrains.DocumentModel.DocumentRange(range.Document, new JetBrains.Util.TextRange(range.TextRange.StartOffset + start, range.TextRange.StartOffset + end));
+    }
+
     /// <summary>The node's children in order.</summary>
     public static IEnumerable<ITreeNode> Children(this ITreeNode node)
     {

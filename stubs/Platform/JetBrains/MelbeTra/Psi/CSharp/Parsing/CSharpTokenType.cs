@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's CSharpTokenType: the token types of C#'s syntax trees.
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Parsing
 {

@@ -5,5 +5,6 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
 {
   public interface IFileImpl : IFile
   {
+    JetBrains.MelbeTra.Psi.Resolve.IReferenceProvider ReferenceProvider => null;
   }
 }

@@ -5,5 +5,8 @@ namespace JetBrains.MelbeTra.Psi.Html.Tree
 {
   public interface IHtmlTag : IHtmlTreeNode
   {
+    IHtmlTagHeader Header { get; }
+    IHtmlTagFooter Footer { get; }
+    System.Collections.Generic.IEnumerable<IHtmlAttribute> Attributes { get; }
   }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's token types of Protocol Buffers.
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.Protobuf.Parsing
 {

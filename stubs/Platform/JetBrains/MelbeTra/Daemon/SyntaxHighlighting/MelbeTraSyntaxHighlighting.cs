@@ -1,8 +1,9 @@
-// Stand-in for the vendor platform's syntax highlighting: a range of a document shown with the attributes of an id, with its tooltip.
+// Stand-in for the vendor platform's syntax highlighting: a range of a document shown with the attributes of an id, with its
+// tooltip; its group is the syntax highlightings' group.
 using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
 
-namespace JetBrains.MelbeTra.Daemon.SyntaxHighlighting.MelbeTraSyntaxHighlighting
+namespace JetBrains.MelbeTra.Daemon.SyntaxHighlighting
 {
   public class MelbeTraSyntaxHighlighting : ICustomAttributeIdHighlighting
   {
@@ -20,5 +21,10 @@ namespace JetBrains.MelbeTra.Daemon.SyntaxHighlighting.MelbeTraSyntaxHighlightin
     public string ErrorStripeToolTip => ToolTip;
     public bool IsValid() => myRange.IsValid();
     public DocumentRange CalculateRange() => myRange;
+
+    /// <summary>The group of the syntax highlightings.</summary>
+    public static class MelbeTraSyntaxHighlightings
+    {
+    }
   }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the vendor platform's JetBrains.MelbeTra.Psi.Web namespace, which files import
+// Stand-in for the vendor platform's JetBrains.MelbeTra.Psi.RegExp namespace, which files import
 // without using a type of it so far: this internal type only makes the namespace exist.
-namespace JetBrains.MelbeTra.Psi.Web
+namespace JetBrains.MelbeTra.Psi.RegExp
 {
   internal static class NamespaceMarker
   {

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IReferenceProvider (a node of the code model: no file is parsed here, so no such node is made).
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.Resolve
+{
+  public interface IReferenceProvider
+  {
+  }
+}

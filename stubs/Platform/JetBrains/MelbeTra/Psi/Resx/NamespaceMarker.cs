@@ -1,8 +1,0 @@
-// Stand-in for the vendor platform's JetBrains.MelbeTra.Psi.Resx namespace, which files import
-// without using a type of it so far: this internal type only makes the namespace exist.
-namespace JetBrains.MelbeTra.Psi.Resx
-{
-  internal static class NamespaceMarker
-  {
-  }
-}
