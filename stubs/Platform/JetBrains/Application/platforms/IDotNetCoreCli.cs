@@ -12,5 +12,7 @@ namespace JetBrains.Application.platforms
     /// <summary>The folder of the executable, with the SDKs' folder beside it.</summary>
     VirtualFileSystemPath InstallationFolder { get; }
     VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk);
+    /// <summary>The folder of the installation's SDKs (`sdk` beside the executable).</summary>
+    VirtualFileSystemPath SdkRootFolder { get; }
   }
 }

@@ -14,6 +14,7 @@ namespace JetBrains.Collections.Viewable
     }
 
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
+    public static void SetValue<T>(this JetBrains.DataFlow.IProperty<T> property, T value) => property.Value = value;
 
     /// <summary>Handles the values on the scheduler given.</summary>
     public static void AdviseOn<T>(this ISource<T> source, Lifetime lifetime, IScheduler scheduler, Action<T> handler) =>
@@ -222,6 +223,10 @@ namespace JetBrains.Collections.Viewable
     /// <summary>The first value (the current one included) that is not null; cancelled when the lifetime ends first.</summary>
     public static System.Threading.Tasks.Task<T> NextNotNullValueAsync<T>(this ISource<T> source, Lifetime lifetime) where T : class =>
       source.NextValueAsync(lifetime, value => value != null);
+
+    /// <summary>The first value (the current one included) that is not null; cancelled when the lifetime ends first.</summary>
+    public static async System.Threading.Tasks.Task<T> NextNotNullValueAsync<T>(this ISource<T?> source, Lifetime lifetime) where T : struct =>
+      (await source.NextValueAsync(lifetime, value => value != null)).Value;
 
     /// <summary>The first time (now included) the value is true; cancelled when the lifetime ends first.</summary>
     public static System.Threading.Tasks.Task<bool> NextTrueValueAsync(this ISource<bool> source, Lifetime lifetime) =>
