@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi
   {
     string ShortName { get; }
     bool IsValid();
+    PsiLanguageType PresentationLanguage => null;
   }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's IOptionsDialogViewOwner: opens the IDE's options dialog at a page.
+
+namespace JetBrains.Application.UI.Options.OptionsDialog
+{
+  public interface IOptionsDialogViewOwner
+  {
+    void Show(WindowModality modality, string pageId);
+  }
+}

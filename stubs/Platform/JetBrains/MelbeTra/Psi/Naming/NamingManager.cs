@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's NamingManager: the solution's naming rules (the code model's checks of names are not here).
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi.Naming
+{
+  [SolutionComponent]
+  public class NamingManager
+  {
+  }
+}
