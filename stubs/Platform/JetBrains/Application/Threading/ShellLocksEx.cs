@@ -24,9 +24,10 @@ namespace JetBrains.Application.Threading
 
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
 
-    public static void AssertNonMainThread(this IShellLocks locks)
+    /// <summary>Fails on the main thread.</summary>
+    public static void AssertNonMainThread(this IThreading threading)
     {
-      if (locks.IsOnMainThread()) throw new InvalidOperationException("Must not run on the main thread");
+      if (((IShellLocks)threading).IsOnMainThread()) throw new System.InvalidOperationException("Must not run on the main thread");
     }
 
     public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>

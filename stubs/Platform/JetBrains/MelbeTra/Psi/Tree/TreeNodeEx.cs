@@ -16,5 +16,116 @@ namespace JetBrains.MelbeTra.Psi.Tree
         foreach (var childToken in child.Tokens())
           yield return childToken;
     }
+
+    /// <summary>The topmost ancestor of the node (the node itself when it has no parent).</summary>
+    public static ITreeNode Root(this ITreeNode node)
+    {
+      while (node.Parent != null) node = node.Parent;
+      return node;
+    }
+
+    /// <summary>The nodes of type T below the node (the node itself included), in order.</summary>
+    public static IEnumerable<T> Descendants<T>(this ITreeNode node) where T : class, ITreeNode
+    {
+      if (node is T self) yield return self;
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        foreach (var descendant in child.Descendants<T>())
+          yield return descendant;
+    }
+
+    public static IEnumerable<T> ToEnumerable<T>(this IEnumerable<T> nodes) => nodes;
+
+    public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;
+    public static JetBrains.DocumentModel.DocumentOffset GetDocumentEndOffset(this ITreeNode node) => node.GetDocumentRange().EndOffset;
+
+    /// <summary>The nearest ancestor of type T (the node itself not counted), or null.</summary>
+    public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode
+    {
+      for (var parent = node.Parent; parent != null; parent = parent.Parent)
+        if (parent is T found) return found;
+      return null;
+    }
+
+    /// <summary>
+    /// The first node after this one, in document order, that the function accepts; IGNORE skips a
+    /// node with its subtree, CONTINUE goes on into it.
+    /// </summary>
+    public static ITreeNode FindNextNode(this ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      var current = node;
+      while (current != null)
+      {
+        var next = current.NextSibling;
+        while (next == null && current.Parent != null)
+        {
+          current = current.Parent;
+          next = current.NextSibling;
+        }
+        if (next == null) return null;
+        var found = FindIn(next, accept);
+        if (found != null) return found;
+        current = next;
+      }
+      return null;
+    }
+
+    /// <summary>The first node before this one, going back in document order, that the function accepts.</summary>
+    public static ITreeNode FindPreviousNode(this ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      var current = node;
+      while (current != null)
+      {
+        var previous = current.PrevSibling;
+        while (previous == null && current.Parent != null)
+        {
+          current = current.Parent;
+          previous = current.PrevSibling;
+        }
+        if (previous == null) return null;
+        var found = FindInBackwards(previous, accept);
+        if (found != null) return found;
+        current = previous;
+      }
+      return null;
+    }
+
+    private static ITreeNode FindInBackwards(ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      switch (accept(node))
+      {
+        case TreeNodeActionType.ACCEPT: return node;
+        case TreeNodeActionType.IGNORE: return null;
+      }
+      for (var child = node.LastChild; child != null; child = child.PrevSibling)
+        if (FindInBackwards(child, accept) is { } found) return found;
+      return null;
+    }
+
+    private static ITreeNode FindIn(ITreeNode node, System.Func<ITreeNode, TreeNodeActionType> accept)
+    {
+      switch (accept(node))
+      {
+        case TreeNodeActionType.ACCEPT: return node;
+        case TreeNodeActionType.IGNORE: return null;
+      }
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        if (FindIn(child, accept) is { } found) return found;
+      return null;
+    }
+
+    /// <summary>The next sibling after the whitespace that follows the node, or null.</summary>
+    public static ITreeNode SkipRightWhitespaceTokens(this ITreeNode node)
+    {
+      var next = node.NextSibling;
+      while (next is ITokenNode && next.GetText().Trim().Length == 0) next = next.NextSibling;
+      return next;
+    }
+
+    /// <summary>The node's children in order.</summary>
+    public static IEnumerable<ITreeNode> Children(this ITreeNode node)
+    {
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        yield return child;
+    }
   }
 }
