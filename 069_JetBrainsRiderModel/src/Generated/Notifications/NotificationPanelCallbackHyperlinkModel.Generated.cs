@@ -15,10 +15,9 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A hyperlink whose click the backend handles.
+	/// A link of a notification panel that tells the backend when it is clicked.
 	/// </summary>
 	public sealed class NotificationPanelCallbackHyperlinkModel : NotificationPanelHyperlinkModel
 	{
@@ -27,7 +26,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Clicked => _Clicked;
 		
 		//initializer
-		private NotificationPanelCallbackHyperlinkModel(string text, bool isHidden, bool showInIntentionMenu, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> clicked) : base(text, isHidden, showInIntentionMenu)
+		private NotificationPanelCallbackHyperlinkModel(JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> clicked, string text, bool isBold, bool showInIntentionMenu) : base(text, isBold, showInIntentionMenu)
 		{
 			if (clicked == null) throw new ArgumentNullException("clicked");
 			
@@ -36,40 +35,40 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("clicked", _Clicked));
 		}
 		//primary constructor
-		public NotificationPanelCallbackHyperlinkModel(string text, bool isHidden, bool showInIntentionMenu) : this(
+		public NotificationPanelCallbackHyperlinkModel(string text, bool isBold, bool showInIntentionMenu) : this(
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			text,
-			isHidden,
-			showInIntentionMenu,
-			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+			isBold,
+			showInIntentionMenu
 		) {}
 		//statics
 		public static new CtxReadDelegate<NotificationPanelCallbackHyperlinkModel> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
-			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var isHidden = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			var showInIntentionMenu = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var clicked = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
-			var _result = new NotificationPanelCallbackHyperlinkModel(text, isHidden, showInIntentionMenu, clicked).WithId(_id);
+			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var isBold = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
+			var showInIntentionMenu = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
+			var _result = new NotificationPanelCallbackHyperlinkModel(clicked, text, isBold, showInIntentionMenu).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<NotificationPanelCallbackHyperlinkModel> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
-			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsHidden);
-			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.ShowInIntentionMenu);
 			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Clicked);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
+			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsBold);
+			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.ShowInIntentionMenu);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("NotificationPanelCallbackHyperlinkModel (");
 			using (printer.IndentCookie()) {
-				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
-				printer.Print("isHidden = "); IsHidden.PrintEx(printer); printer.Println();
-				printer.Print("showInIntentionMenu = "); ShowInIntentionMenu.PrintEx(printer); printer.Println();
 				printer.Print("clicked = "); _Clicked.PrintEx(printer); printer.Println();
+				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
+				printer.Print("isBold = "); IsBold.PrintEx(printer); printer.Println();
+				printer.Print("showInIntentionMenu = "); ShowInIntentionMenu.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

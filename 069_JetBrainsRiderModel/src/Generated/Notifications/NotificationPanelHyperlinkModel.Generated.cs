@@ -15,29 +15,44 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A hyperlink of a notification panel of the editor.
+	/// A link of a notification panel above an editor.
 	/// </summary>
 	public abstract class NotificationPanelHyperlinkModel : RdBindableBase
 	{
 		//fields
-		public string Text { get; private set; }
-		public bool IsHidden { get; private set; }
-		public bool ShowInIntentionMenu { get; private set; }
+		[JetBrains.Annotations.NotNull] public string Text { get; private set; }
+		[JetBrains.Annotations.NotNull] public bool IsBold { get; private set; }
+		[JetBrains.Annotations.NotNull] public bool ShowInIntentionMenu { get; private set; }
 		
 		//initializer
-		protected NotificationPanelHyperlinkModel(string text, bool isHidden, bool showInIntentionMenu)
+		protected NotificationPanelHyperlinkModel(string text, bool isBold, bool showInIntentionMenu)
 		{
 			if (text == null) throw new ArgumentNullException("text");
+			
 			Text = text;
-			IsHidden = isHidden;
+			IsBold = isBold;
 			ShowInIntentionMenu = showInIntentionMenu;
+			
 		}
-		
-		//statics
-		public static CtxReadDelegate<NotificationPanelHyperlinkModel> Read = Polymorphic<NotificationPanelHyperlinkModel>.Read;
-		public static CtxWriteDelegate<NotificationPanelHyperlinkModel> Write = Polymorphic<NotificationPanelHyperlinkModel>.Write;
+		//pretty print
+		public override void Print(PrettyPrinter printer)
+		{
+			printer.Println("NotificationPanelHyperlinkModel (");
+			using (printer.IndentCookie()) {
+				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
+				printer.Print("isBold = "); IsBold.PrintEx(printer); printer.Println();
+				printer.Print("showInIntentionMenu = "); ShowInIntentionMenu.PrintEx(printer); printer.Println();
+			}
+			printer.Print(")");
+		}
+		//toString
+		public override string ToString()
+		{
+			var printer = new SingleLinePrettyPrinter();
+			Print(printer);
+			return printer.ToString();
+		}
 	}
 }

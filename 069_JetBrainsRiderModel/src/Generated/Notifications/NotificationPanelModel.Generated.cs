@@ -15,17 +15,16 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A notification panel that the IDE shows above an editor, with its hyperlinks.
+	/// A notification panel above an editor, with its message and links.
 	/// </summary>
 	public sealed class NotificationPanelModel : RdBindableBase
 	{
 		//fields
-		public string PanelId { get; private set; }
-		public string Message { get; private set; }
-		public NotificationPanelHyperlinkModel[] Hyperlinks { get; private set; }
+		[JetBrains.Annotations.NotNull] public string PanelId { get; private set; }
+		[JetBrains.Annotations.NotNull] public string Message { get; private set; }
+		[JetBrains.Annotations.NotNull] public NotificationPanelHyperlinkModel[] Hyperlinks { get; private set; }
 		
 		//initializer
 		public NotificationPanelModel(string panelId, string message, NotificationPanelHyperlinkModel[] hyperlinks)
@@ -39,6 +38,8 @@ namespace JetBrains.Rider.Model
 			Hyperlinks = hyperlinks;
 			
 		}
+		public static JetBrains.Rd.CtxReadDelegate<NotificationPanelHyperlinkModel[]> ReadNotificationPanelHyperlinkModelArray = JetBrains.Rd.Impl.Polymorphic<NotificationPanelHyperlinkModel>.Read.Array();
+		public static JetBrains.Rd.CtxWriteDelegate<NotificationPanelHyperlinkModel[]> WriteNotificationPanelHyperlinkModelArray = JetBrains.Rd.Impl.Polymorphic<NotificationPanelHyperlinkModel>.Write.Array();
 		//statics
 		public static CtxReadDelegate<NotificationPanelModel> Read = (ctx, reader) =>
 		{
@@ -56,8 +57,6 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Message);
 			NotificationPanelModel.WriteNotificationPanelHyperlinkModelArray(ctx, writer, value.Hyperlinks);
 		};
-		public static JetBrains.Rd.CtxReadDelegate<NotificationPanelHyperlinkModel[]> ReadNotificationPanelHyperlinkModelArray = NotificationPanelHyperlinkModel.Read.Array();
-		public static JetBrains.Rd.CtxWriteDelegate<NotificationPanelHyperlinkModel[]> WriteNotificationPanelHyperlinkModelArray = NotificationPanelHyperlinkModel.Write.Array();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{

@@ -15,41 +15,40 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A hyperlink that opens a page of the IDE's settings.
+	/// A link of a notification panel that opens a page of the IDE's settings.
 	/// </summary>
 	public sealed class NotificationPanelOpenSettingsHyperlinkModel : NotificationPanelHyperlinkModel
 	{
 		//fields
-		public string SettingsId { get; private set; }
+		[JetBrains.Annotations.NotNull] public string SettingsHyperlink { get; private set; }
 		
 		//initializer
-		public NotificationPanelOpenSettingsHyperlinkModel(string settingsId, string text, bool isHidden, bool showInIntentionMenu) : base(text, isHidden, showInIntentionMenu)
+		public NotificationPanelOpenSettingsHyperlinkModel(string settingsHyperlink, string text, bool isBold, bool showInIntentionMenu) : base(text, isBold, showInIntentionMenu)
 		{
-			if (settingsId == null) throw new ArgumentNullException("settingsId");
+			if (settingsHyperlink == null) throw new ArgumentNullException("settingsHyperlink");
 			
-			SettingsId = settingsId;
+			SettingsHyperlink = settingsHyperlink;
 			
 		}
 		//statics
 		public static new CtxReadDelegate<NotificationPanelOpenSettingsHyperlinkModel> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
-			var settingsId = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var settingsHyperlink = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var isHidden = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
+			var isBold = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var showInIntentionMenu = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			var _result = new NotificationPanelOpenSettingsHyperlinkModel(settingsId, text, isHidden, showInIntentionMenu).WithId(_id);
+			var _result = new NotificationPanelOpenSettingsHyperlinkModel(settingsHyperlink, text, isBold, showInIntentionMenu).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<NotificationPanelOpenSettingsHyperlinkModel> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.SettingsId);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.SettingsHyperlink);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
-			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsHidden);
+			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsBold);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.ShowInIntentionMenu);
 		};
 		//pretty print
@@ -57,9 +56,9 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("NotificationPanelOpenSettingsHyperlinkModel (");
 			using (printer.IndentCookie()) {
-				printer.Print("settingsId = "); SettingsId.PrintEx(printer); printer.Println();
+				printer.Print("settingsHyperlink = "); SettingsHyperlink.PrintEx(printer); printer.Println();
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
-				printer.Print("isHidden = "); IsHidden.PrintEx(printer); printer.Println();
+				printer.Print("isBold = "); IsBold.PrintEx(printer); printer.Println();
 				printer.Print("showInIntentionMenu = "); ShowInIntentionMenu.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

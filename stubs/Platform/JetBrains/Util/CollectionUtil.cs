@@ -7,6 +7,32 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The root and all nodes below it, depth first; a node whose children are null is a leaf.</summary>
+    public static IEnumerable<T> TraverseTree<T>(this T root, Func<T, IEnumerable<T>> children)
+    {
+      yield return root;
+      foreach (var child in children(root) ?? Enumerable.Empty<T>())
+        foreach (var node in child.TraverseTree(children))
+          yield return node;
+    }
+
+    /// <summary>The index of the first item that matches, or -1.</summary>
+    public static int IndexWhere<T>(this IList<T> list, Func<T, bool> predicate)
+    {
+      for (var i = 0; i < list.Count; i++)
+        if (predicate(list[i])) return i;
+      return -1;
+    }
+
+    /// <summary>The items as an array (the sequence itself where it is one).</summary>
+    public static T[] AsArray<T>(this IEnumerable<T> items) => items as T[] ?? items.ToArray();
+
+    /// <summary>Adds the items to the collection, in their order.</summary>
+    public static void AddItems<T>(this ICollection<T> collection, params T[] items)
+    {
+      foreach (var item in items) collection.Add(item);
+    }
+
     /// <summary>The items of the list from the start index on.</summary>
     public static JetHashSet<T> ToJetHashSet<T>(this IEnumerable<T> source) => new(source);
 

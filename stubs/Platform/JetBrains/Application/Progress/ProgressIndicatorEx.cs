@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's progress helpers: a part of an operation's progress, which is
-// done when the cookie is disposed.
+// Stand-in for the vendor platform's helpers of a progress indicator: its cancellation as an
+// exception and as a check, its end, and a part of it that is done when its cookie is disposed.
 using System;
 using JetBrains.DataFlow;
 
@@ -7,6 +7,17 @@ namespace JetBrains.Application.Progress
 {
   public static class ProgressIndicatorEx
   {
+    /// <summary>Throws when the operation has been cancelled.</summary>
+    public static void CheckForInterrupt(this IProgressIndicator indicator)
+    {
+      if (indicator.IsCanceled) throw new OperationCanceledException();
+    }
+
+    public static Func<bool> ToCheckForInterruptFunc(this IProgressIndicator indicator) => () => indicator.IsCanceled;
+
+    /// <summary>Ends the progress: the operation has no work left.</summary>
+    public static void Stop(this IProgressIndicator indicator) => indicator.CurrentItemText = "";
+
     /// <summary>Starts the progress as one unit of work with the name; disposing the cookie advances it.</summary>
     public static IDisposable Total(this IProgressIndicator progress, string name)
     {

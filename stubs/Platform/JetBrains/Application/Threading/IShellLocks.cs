@@ -9,7 +9,6 @@ namespace JetBrains.Application.Threading
     bool IsOnMainThread();
     void AssertMainThread();
     ReentrancyGuard ReentrancyGuard { get; }
-    GroupingEventHost GroupingEvents { get; }
 
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
     void ExecuteOrQueue(Lifetime lifetime, string name, Action action);
@@ -22,5 +21,8 @@ namespace JetBrains.Application.Threading
 
     /// <summary>Runs the action on the main thread after the delay, while the lifetime is alive.</summary>
     void QueueAt(Lifetime lifetime, string name, TimeSpan delay, Action action);
+
+    /// <summary>The shell's events whose firings within a span run their action once.</summary>
+    GroupingEventHost GroupingEvents { get; }
   }
 }

@@ -22,10 +22,13 @@ namespace JetBrains.Application.Threading
       GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
       MainThreadScheduler = GuardedMainThreadScheduler;
       GroupingEvents = new GroupingEventHost(this);
+      Dispatcher = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
     }
 
     /// <summary>The scheduler of the main thread of the shell that started last.</summary>
     public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
+
+    public JetBrains.Threading.JetDispatcher Dispatcher { get; }
 
     public GroupingEventHost GroupingEvents { get; }
 

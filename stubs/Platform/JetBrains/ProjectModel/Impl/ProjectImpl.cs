@@ -26,7 +26,7 @@ namespace JetBrains.ProjectModel.Impl
   {
     /// <summary>The properties that the project model itself reads, besides those the shell's components request.</summary>
     private static readonly string[] OurProperties =
-      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids" };
+      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration" };
 
     private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource" };
     private static readonly string[] ourNotMetadata = { "Include", "Exclude", "Remove", "Update", "Condition" };
@@ -63,6 +63,8 @@ namespace JetBrains.ProjectModel.Impl
     public IReadOnlyList<string> PackageReferences { get; private set; } = Array.Empty<string>();
     /// <summary>The project files that the project's ProjectReference items name.</summary>
     public IReadOnlyList<VirtualFileSystemPath> ProjectReferences { get; private set; } = Array.Empty<VirtualFileSystemPath>();
+    /// <summary>The version (or range) that the project asks for of each package it references, null where it names none.</summary>
+    public IReadOnlyDictionary<string, string> PackageReferenceVersions { get; private set; } = new Dictionary<string, string>();
 
     public ISolution GetSolution() => mySolution;
     public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;
@@ -131,6 +133,9 @@ namespace JetBrains.ProjectModel.Impl
       var configurations = new List<IProjectConfiguration>();
       var evaluation = MsBuildEvaluation.Evaluate(file, myRequestedProperties, new[] { "PackageReference", "ProjectCapability" }, new Dictionary<string, string>());
       PackageReferences = evaluation.Items.TryGetValue("PackageReference", out var packages) ? packages : new List<string>();
+      PackageReferenceVersions = (evaluation.ItemMetadata.GetValueOrDefault("PackageReference") ?? new List<IReadOnlyDictionary<string, string>>())
+        .GroupBy(item => item.GetValueOrDefault("Identity") ?? "", StringComparer.OrdinalIgnoreCase)
+        .ToDictionary(group => group.Key, group => group.Last().GetValueOrDefault("Version"), StringComparer.OrdinalIgnoreCase);
       var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
       if (frameworks.Length == 0)
       {

@@ -1,10 +1,10 @@
-// Stand-in for the vendor platform's RdSecureString: a secret (a password or token) that the
-// protocol carries as a string; it prints as asterisks.
+// Stand-in for the rd framework's RdSecureString: a secret (a password) that the protocol carries as
+// it is (as a string), compares by its contents, and prints without them.
 namespace JetBrains.Rd.Impl
 {
   public readonly struct RdSecureString : System.IEquatable<RdSecureString>
   {
-    public RdSecureString(string contents) => Contents = contents;
+    public RdSecureString(string contents) { Contents = contents; }
 
     public string Contents { get; }
 
@@ -17,6 +17,6 @@ namespace JetBrains.Rd.Impl
     public static bool operator ==(RdSecureString left, RdSecureString right) => left.Equals(right);
     public static bool operator !=(RdSecureString left, RdSecureString right) => !left.Equals(right);
 
-    public override string ToString() => "*****";
+    public override string ToString() => "RdSecureString";
   }
 }

@@ -19,6 +19,12 @@ namespace JetBrains.ProjectModel.NuGet.Configs
     public string Name => NativeSource.Name;
     public string Url => NativeSource.Source;
     public bool IsEnabled => NativeSource.IsEnabled;
+    public string Alias => Name;
+    public string Description => Url;
+    public string DetailedInfo => Url;
+    public string Warning { get; set; }
+
+    public bool IsNuGetOrg() => Uri.TryCreate(Url, UriKind.Absolute, out var uri) && uri.Host.EndsWith("nuget.org", StringComparison.OrdinalIgnoreCase);
 
     /// <summary>Drops the credentials kept for the source, so that they are asked for again.</summary>
     public void InvalidateCredentials(NuGetFeedManager feedManager) => feedManager.InvalidateCredentials(this);

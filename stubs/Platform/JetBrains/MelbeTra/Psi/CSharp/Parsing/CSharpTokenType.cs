@@ -1,10 +1,12 @@
 // Stand-in for the vendor platform's CSharpTokenType: the token types of C#'s syntax trees.
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Parsing
 {
   public static class CSharpTokenType
   {
+    public static readonly TokenNodeType WHITE_SPACE = new TokenNodeType("WHITE_SPACE");
+    public static readonly TokenNodeType RPARENTH = new TokenNodeType("RPARENTH");
     public static readonly TokenNodeType LBRACE = new TokenNodeType("LBRACE");
     public static readonly TokenNodeType RBRACE = new TokenNodeType("RBRACE");
     public static readonly TokenNodeType MULTI_LINE_RAW_STRING_LITERAL = new TokenNodeType("MULTI_LINE_RAW_STRING_LITERAL");
