@@ -12,7 +12,7 @@ namespace JetBrains.Rider.Backend.EnvironmentAnalyzer
     public static void Main([NotNull] string[] args)
     {
       if (args.Any(x => x.Equals("/AttachDebugger::True", StringComparison.OrdinalIgnoreCase)))
-        Debugger.Launch();
+        System.Diagnostics.Debugger.Launch();
 
       // Single throws if /Path:: is missing or given twice; the prefix matches in any case and is
       // cut by length, keeping the path's casing.
