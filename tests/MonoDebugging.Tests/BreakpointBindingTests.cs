@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Debugger.Common.ManagedSymbols;
+using Debugger.Common.PathResolution;
 using JetBrains.Lifetimes;
 using JetBrains.Metadata.Debug;
 using JetBrains.Util;
@@ -12,7 +13,7 @@ public sealed class BreakpointBindingTests
 {
   private sealed class Document : IManagedSymbolDocument
   {
-    public string Url => "/src/Program.cs";
+    public IManagedSymbolUrl Url { get; } = new SymbolUrl("/src/Program.cs");
     public DebugDataOrigin Origin => DebugDataOrigin.ManagedPdb;
     public List<IManagedSymbolMethod> MethodList { get; } = new();
     public IReadOnlyList<IManagedSymbolMethod> Methods => MethodList;

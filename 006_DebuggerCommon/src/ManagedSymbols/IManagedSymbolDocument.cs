@@ -7,7 +7,7 @@ namespace Debugger.Common.ManagedSymbols
   public interface IManagedSymbolDocument
   {
     /// <summary>The document's path or URL as the symbols record it.</summary>
-    [NotNull] string Url { get; }
+    [NotNull] IManagedSymbolUrl Url { get; }
 
     /// <summary>Where the document's debug data was read from.</summary>
     DebugDataOrigin Origin { get; }

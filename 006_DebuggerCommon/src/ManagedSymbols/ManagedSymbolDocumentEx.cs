@@ -19,7 +19,7 @@ namespace Debugger.Common.ManagedSymbols
       [NotNull] this IManagedSymbolDocument document, int line, int column, bool isMultiMethodBreakpoint)
     {
       var points = document.Methods
-        .SelectMany(method => method.SequencePoints.Where(x => !x.IsHidden && x.Document.Url == document.Url).Select(x => (method, point: x)))
+        .SelectMany(method => method.SequencePoints.Where(x => !x.IsHidden && x.Document.Url.OriginUrl == document.Url.OriginUrl).Select(x => (method, point: x)))
         .ToList();
       var onLine = points.Where(x => x.point.StartLine <= line && line <= x.point.EndLine).ToList();
       if (onLine.Count == 0)

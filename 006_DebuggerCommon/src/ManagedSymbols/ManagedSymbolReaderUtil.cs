@@ -4,15 +4,21 @@ using System.IO;
 using System.Linq;
 using System.Reflection.Metadata;
 using System.Threading.Tasks;
+using Debugger.Common.ManagedSymbols;
 using Debugger.Common.PathResolution;
 using JetBrains.Annotations;
 using JetBrains.Util;
 
-namespace Debugger.Common.ManagedSymbols
+namespace Debugger.Common.Utils
 {
   /// <summary>Reads the documents that symbol files (portable pdbs) record.</summary>
   public static class ManagedSymbolReaderUtil
   {
+    /// <summary>Whether the symbols were read from a pdb (Windows or portable), not an mdb.</summary>
+    public static bool IsPdb([NotNull] IManagedSymbolReader reader) => reader.SymbolsType is SymbolsType.Windows or SymbolsType.Portable;
+
+    public static bool IsPortable([NotNull] IManagedSymbolReader reader) => reader.SymbolsType == SymbolsType.Portable;
+
     /// <summary>The document paths of all portable pdbs of the folder (not its subfolders); other files are skipped.</summary>
     [NotNull]
     public static IEnumerable<ISymbolUrl> GetAllSymbolUrlsForDirectory([NotNull] FileSystemPath directory) =>

@@ -45,6 +45,25 @@ namespace Debugger.Common.PathResolution
       return (Prefix(symbolPath, symbolSegments.Length - common), Prefix(userPath, userSegments.Length - common));
     }
 
+    /// <summary>Whether one of the symbols' paths is the user's file (ends with its name and the most of its folders of any).</summary>
+    public static bool ContainsMatched([NotNull] this IEnumerable<ISymbolUrl> urls, [NotNull] IUserDebugPath path) =>
+      GetNearestPath(path.Path, urls.Select(x => x.OriginUrl)) != null;
+
+    /// <summary>The user's file as the symbols may know it: by its path on the user's machine (it names no symbols' URL).</summary>
+    [NotNull]
+    public static IVirtualPathSymbolManager GetPathSymbolManager([NotNull] IUserDebugPath path) => new UserPathSymbolManager(path);
+
+    private sealed class UserPathSymbolManager : IVirtualPathSymbolManager
+    {
+      private readonly IUserDebugPath myPath;
+
+      public UserPathSymbolManager(IUserDebugPath path) => myPath = path;
+
+      public ISymbolUrl TryGetSymbolUrl() => null;
+
+      public IUserDebugPath ResolveBestUserPath() => myPath;
+    }
+
     private static string[] Split(string path) => path.Split(['/', '\\'], StringSplitOptions.RemoveEmptyEntries);
 
     private static int CommonSuffixLength(string[] left, string[] right)

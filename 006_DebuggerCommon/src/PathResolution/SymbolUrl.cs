@@ -1,9 +1,10 @@
+using Debugger.Common.ManagedSymbols;
 using JetBrains.Annotations;
 
 namespace Debugger.Common.PathResolution
 {
   /// <summary>A document path read from symbols.</summary>
-  public sealed class SymbolUrl : ISymbolUrl
+  public sealed class SymbolUrl : IManagedSymbolUrl
   {
     public SymbolUrl([NotNull] string originUrl)
     {

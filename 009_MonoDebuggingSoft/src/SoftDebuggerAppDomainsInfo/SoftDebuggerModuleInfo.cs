@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Debugger.Common.ManagedSymbols;
+using Debugger.Common.ManagedSymbols.PdbSymbols;
 using Debugger.Common.MetadataAndPdb;
 using Debugger.Common.PathResolution;
 using JetBrains.Annotations;
@@ -14,7 +15,7 @@ namespace Mono.Debugging.Soft.SoftDebuggerAppDomainsInfo
 {
   /// <summary>
   /// A module of the virtual machine, with the types of it that the runtime has reported loaded.
-  /// Its symbols are not read here: it knows no documents.
+  /// Its symbols are its portable pdb's, read when they are first asked for.
   /// </summary>
   public class SoftDebuggerModuleInfo : IModuleInfo<ModuleMirror>
   {
@@ -25,7 +26,10 @@ namespace Mono.Debugging.Soft.SoftDebuggerAppDomainsInfo
     {
       Lifetime = lifetime;
       Module = module;
+      myReader = new Lazy<IManagedSymbolReader>(() => ManagedPdbSymbolReader.TryRead(Location));
     }
+
+    private readonly Lazy<IManagedSymbolReader> myReader;
 
     public Lifetime Lifetime { get; }
 
@@ -43,11 +47,11 @@ namespace Mono.Debugging.Soft.SoftDebuggerAppDomainsInfo
 
     public DebuggerModuleMetadata Metadata => null;
 
-    public IManagedSymbolReader Reader => null;
+    public IManagedSymbolReader Reader => myReader.Value;
 
-    public IManagedSymbolDocument GetDocument(ISymbolUrl symbolUrl) => null;
+    public IManagedSymbolDocument GetDocument(ISymbolUrl symbolUrl) => Reader?.GetDocument(symbolUrl);
 
-    public IManagedSymbolDocument GetDocument(IUserDebugPath userPath) => null;
+    public IManagedSymbolDocument GetDocument(IUserDebugPath userPath) => Reader?.GetDocument(userPath);
 
     /// <summary>Records a type of the module that the runtime reported loaded.</summary>
     public void ProcessType([NotNull] TypeMirror type)
@@ -59,6 +63,14 @@ namespace Mono.Debugging.Soft.SoftDebuggerAppDomainsInfo
         if (types.All(x => x.Id != type.Id))
           types.Add(type);
       }
+    }
+
+    /// <summary>The types of the module the runtime has reported loaded.</summary>
+    [NotNull]
+    public IReadOnlyList<TypeMirror> GetAllTypes()
+    {
+      lock (myLock)
+        return myTypes.Values.SelectMany(x => x).ToList();
     }
 
     /// <summary>The loaded types of the module with the full name.</summary>

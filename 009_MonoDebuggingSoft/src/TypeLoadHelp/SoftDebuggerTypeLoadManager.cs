@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Mono.Debugger.Soft;
+using JetBrains.Util;
 using Mono.Debugging.Autofac;
+using Mono.Debugging.Soft.Utils;
 
 namespace Mono.Debugging.Soft.TypeLoadHelp
 {
@@ -39,15 +41,35 @@ namespace Mono.Debugging.Soft.TypeLoadHelp
       get { lock (myLock) return myTypeNames.ToList(); }
     }
 
+    /// <summary>The types the runtime had loaded already when a filter came to name them: their loads are not reported again.</summary>
+    [NotNull]
+    public IReadOnlyCollection<TypeMirror> AlreadyLoadedTypes
+    {
+      get { lock (myLock) return myAlreadyLoadedTypes.ToList(); }
+    }
+
+    private readonly HashSet<TypeMirror> myAlreadyLoadedTypes = new(MirrorEqualityComparer<TypeMirror>.Instance);
+
     public void UpdateTypeLoadFilters([NotNull] TypeLoadFilter filter)
     {
       lock (myLock)
       {
         var changed = false;
+        var vm = mySession.VirtualMachine;
         foreach (var sourceFile in filter.SourceFiles)
-          changed |= mySourceFiles.Add(sourceFile);
+          if (mySourceFiles.Add(sourceFile))
+          {
+            changed = true;
+            if (vm != null && vm.Version.AtLeast(2, 7))
+              myAlreadyLoadedTypes.AddRange(vm.GetTypesForSourceFile(sourceFile, true));
+          }
         foreach (var typeName in filter.TypeNames)
-          changed |= myTypeNames.Add(typeName);
+          if (myTypeNames.Add(typeName))
+          {
+            changed = true;
+            if (vm != null && vm.Version.AtLeast(2, 9))
+              myAlreadyLoadedTypes.AddRange(vm.GetTypes(typeName, false));
+          }
         if (changed || myRequest == null)
           UpdateRequest();
       }

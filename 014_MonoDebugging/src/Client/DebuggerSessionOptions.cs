@@ -30,6 +30,9 @@ namespace Mono.Debugging.Client
     /// <summary>Whether the debugger steps into code whose sources are not on the disk (decompiled or from a symbol server).</summary>
     public bool EnableExternalSourceDebug { get; set; }
 
+    /// <summary>Whether a breakpoint's method is looked up in the runtime by its token (else by its type's name).</summary>
+    public bool ForceLoadMethodByToken { get; set; }
+
     /// <summary>Whether the values methods return are shown after a step.</summary>
     public bool ShowReturnValues { get; set; }
 

@@ -1,3 +1,5 @@
+using JetBrains.Annotations;
+using Debugger.Common.ManagedSymbols;
 using System;
 
 namespace Mono.Debugging.Client
@@ -9,7 +11,7 @@ namespace Mono.Debugging.Client
   [Serializable]
   public class SourceLocation
   {
-    public SourceLocation(string methodName, string fileName, int line, int column, int endLine, int endColumn, byte[] fileHash = null)
+    public SourceLocation(string methodName, IManagedSymbolUrl fileName, int line, int column, int endLine, int endColumn, byte[] fileHash = null)
     {
       MethodName = methodName;
       FileName = fileName;
@@ -21,7 +23,7 @@ namespace Mono.Debugging.Client
     }
 
     public string MethodName { get; }
-    public string FileName { get; }
+    [CanBeNull] public IManagedSymbolUrl FileName { get; }
     public int Line { get; }
     public int Column { get; }
     public int EndLine { get; }

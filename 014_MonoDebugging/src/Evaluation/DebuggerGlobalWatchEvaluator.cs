@@ -46,7 +46,7 @@ namespace Mono.Debugging.Evaluation
             var moduleInfo = args.ModuleInfo;
             // Only project output assemblies that expose metadata are scanned. Library and
             // framework modules never contribute watches.
-            if (!(moduleInfo.IsProjectOutputAssembly && moduleInfo.Metadata is { } moduleMetadata))
+            if (!(moduleInfo is { IsProjectOutputAssembly: true, Metadata: { } moduleMetadata }))
                 return;
             // Times the metadata scan, which walks every property of every type in the assembly.
             using (PerfStatCookie.MeasureScope(nameof(DebuggerGlobalWatchEvaluator<TValue>) + '.' + nameof(OnModuleLoaded)))

@@ -44,7 +44,7 @@ namespace Mono.Debugging.Soft.Breakpoints
 
     public void BindBreakEventsForType(TypeMirror type)
     {
-      ISymbolUrl[] sources = type.GetSourceFiles(true).ToArray();
+      ISymbolUrl[] sources = type.GetSourceFiles(true).Select(x => (ISymbolUrl)new SymbolUrl(x)).ToArray();
       this.BindBreakEventsForType(type, type.Module, (Func<BreakEvent, bool>) (breakEvent =>
       {
         switch (breakEvent)

@@ -30,7 +30,7 @@ namespace Mono.Debugging.Soft.RuntimeEvents
     [Injected]
     public SoftDebuggerSession Session { get; protected internal set; }
     [Injected]
-    public Evaluation.RuntimeInvocation.IDebuggerMethodResolver MethodResolver { get; protected internal set; }
+    public Mono.Debugging.Evaluation.RuntimeInvocation.IDebuggerMethodResolver MethodResolver { get; protected internal set; }
 
 
     public void HandleAssemblyLoadEvents(AssemblyLoadEvent @event)

@@ -5,5 +5,6 @@ namespace Mono.Debugging.Client.Breakpoints
   {
     Default,
     TypeIsNotLoaded,
+    TypeNotLoaded = TypeIsNotLoaded,
   }
 }

@@ -84,6 +84,9 @@ namespace Mono.Debugging.Client.Breakpoints
         return myBreakEvents.Values.ToList();
     }
 
+    [NotNull]
+    public IEnumerable<BreakEvent> BreakEvents => GetBreakEvents().Select(x => x.BreakEvent);
+
     [CanBeNull]
     public BreakEventInfo<TModule> GetBreakEventInfo([NotNull] BreakEvent breakEvent)
     {

@@ -151,6 +151,25 @@ namespace JetBrains.Util
       return result;
     }
 
+    /// <summary>The item whose key is least; the default of T when there is none.</summary>
+    public static T TakeMin<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector) where TKey : IComparable
+    {
+      var result = default(T);
+      var found = false;
+      var best = default(TKey);
+      foreach (var item in source)
+      {
+        var key = selector(item);
+        if (!found || key.CompareTo(best) < 0)
+        {
+          result = item;
+          best = key;
+          found = true;
+        }
+      }
+      return result;
+    }
+
     public static void Deconstruct<TKey, T>(this IGrouping<TKey, T> grouping, out TKey key, out IEnumerable<T> items)
     {
       key = grouping.Key;

@@ -8,6 +8,9 @@ namespace JetBrains.Util
   {
     public static void Trace(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.TRACE, string.Format(format, args));
 
+    /// <summary>The logger at trace level, or null when trace is off (so that no message is built).</summary>
+    public static LogWithLevel? WhenTrace(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE) ? new LogWithLevel(logger, LoggingLevel.TRACE) : null;
+
     public static TraceWriter Trace(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE) ? new TraceWriter(logger) : null;
 
     public sealed class TraceWriter

@@ -8,7 +8,12 @@ namespace JetBrains.Collections.Synchronized
 {
   public class SynchronizedSet<T> : IEnumerable<T>
   {
-    private readonly HashSet<T> mySet = new HashSet<T>();
+    private readonly HashSet<T> mySet;
+
+    public SynchronizedSet() => mySet = new HashSet<T>();
+
+    /// <summary>A set of the items (none when null), whose items are compared by the comparer.</summary>
+    public SynchronizedSet(IEnumerable<T> items, IEqualityComparer<T> comparer) => mySet = new HashSet<T>(items ?? new T[0], comparer);
 
     public bool Add(T item)
     {

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
+using System.Reflection.PortableExecutable;
+using Debugger.Common.PathResolution;
+using JetBrains.Annotations;
+using JetBrains.Metadata.Debug;
+using JetBrains.Util;
+
+namespace Debugger.Common.ManagedSymbols.PdbSymbols
+{
+  /// <summary>
+  /// The managed reader of a module's portable pdb (beside the module, or embedded in it): its
+  /// documents, and the methods with their sequence points, read with System.Reflection.Metadata.
+  /// </summary>
+  public sealed class ManagedPdbSymbolReader : IManagedSymbolReader
+  {
+    private readonly IReadOnlyList<Document> myDocuments;
+    private readonly Dictionary<uint, Method> myMethods = new();
+
+    private ManagedPdbSymbolReader([NotNull] MetadataReader reader)
+    {
+      var documents = reader.Documents.ToDictionary(x => x, x => new Document(new SymbolUrl(reader.GetString(reader.GetDocument(x).Name))));
+      foreach (var handle in reader.MethodDebugInformation)
+      {
+        var information = reader.GetMethodDebugInformation(handle);
+        if (information.SequencePointsBlob.IsNil)
+          continue;
+        var token = (uint)MetadataTokens.GetToken(handle.ToDefinitionHandle());
+        var method = new Method(token);
+        foreach (var point in information.GetSequencePoints())
+          method.Points.Add(new SequencePoint(point, documents[point.Document]));
+        foreach (var document in method.Points.Select(x => x.OwnDocument).Distinct())
+        {
+          method.DocumentList.Add(document);
+          document.MethodList.Add(method);
+        }
+        myMethods[token] = method;
+      }
+      myDocuments = documents.Values.ToList();
+    }
+
+    /// <summary>The reader of the module's portable pdb; null when it has none (or a Windows pdb).</summary>
+    [CanBeNull]
+    public static ManagedPdbSymbolReader TryRead([CanBeNull] FileSystemPath assemblyPath)
+    {
+      if (assemblyPath == null || assemblyPath.IsEmpty || !assemblyPath.ExistsFile)
+        return null;
+      try
+      {
+        using var peReader = new PEReader(File.OpenRead(assemblyPath.FullPath));
+        var embedded = peReader.ReadDebugDirectory().FirstOrDefault(x => x.Type == DebugDirectoryEntryType.EmbeddedPortablePdb);
+        if (embedded.DataSize > 0)
+          return new ManagedPdbSymbolReader(peReader.ReadEmbeddedPortablePdbDebugDirectoryData(embedded).GetMetadataReader());
+        var pdb = Path.ChangeExtension(assemblyPath.FullPath, ".pdb");
+        if (!File.Exists(pdb))
+          return null;
+        using var provider = MetadataReaderProvider.FromPortablePdbStream(File.OpenRead(pdb));
+        return new ManagedPdbSymbolReader(provider.GetMetadataReader());
+      }
+      catch (Exception e) when (e is BadImageFormatException or IOException or UnauthorizedAccessException)
+      {
+        return null;
+      }
+    }
+
+    public SymbolsType SymbolsType => SymbolsType.Portable;
+
+    public IManagedSymbolMethod GetMethod(uint token) => myMethods.TryGetValue(token, out var method) ? method : null;
+
+    public IManagedSymbolDocument GetDocument(ISymbolUrl symbolUrl) =>
+      myDocuments.FirstOrDefault(x => string.Equals(x.Url.OriginUrl, symbolUrl.OriginUrl, StringComparison.OrdinalIgnoreCase));
+
+    /// <summary>The document whose path ends with the most of the user's path's folders.</summary>
+    public IManagedSymbolDocument GetDocument(IUserDebugPath userPath)
+    {
+      var nearest = DebugPathsUtils.GetNearestPath(userPath.Path, myDocuments.Select(x => x.Url.OriginUrl));
+      return nearest == null ? null : myDocuments.First(x => x.Url.OriginUrl == nearest);
+    }
+
+    private sealed class Document : IManagedSymbolDocument
+    {
+      public Document(IManagedSymbolUrl url) => Url = url;
+      public IManagedSymbolUrl Url { get; }
+      public DebugDataOrigin Origin => DebugDataOrigin.ManagedPdb;
+      public readonly List<IManagedSymbolMethod> MethodList = new();
+      public IReadOnlyList<IManagedSymbolMethod> Methods => MethodList;
+      public override string ToString() => Url.OriginUrl;
+    }
+
+    private sealed class Method : IManagedSymbolMethod
+    {
+      public Method(uint token) => Token = token;
+      public uint Token { get; }
+      public readonly List<IManagedSymbolDocument> DocumentList = new();
+      public readonly List<SequencePoint> Points = new();
+      public IReadOnlyList<IManagedSymbolDocument> Documents => DocumentList;
+      public IReadOnlyList<IManagedSequencePoint> SequencePoints => Points;
+      public override string ToString() => $"0x{Token:X8}";
+    }
+
+    private sealed class SequencePoint : IManagedSequencePoint
+    {
+      private readonly System.Reflection.Metadata.SequencePoint myPoint;
+
+      public SequencePoint(System.Reflection.Metadata.SequencePoint point, Document document)
+      {
+        myPoint = point;
+        OwnDocument = document;
+      }
+
+      public Document OwnDocument { get; }
+
+      public int StartLine => myPoint.StartLine;
+      public int EndLine => myPoint.EndLine;
+      public int StartColumn => myPoint.StartColumn;
+      public int EndColumn => myPoint.EndColumn;
+      public int Offset => myPoint.Offset;
+      public bool IsHidden => myPoint.IsHidden;
+      public IManagedSymbolDocument Document => OwnDocument;
+      public override string ToString() => $"{Document}:{StartLine}:{StartColumn} IL_{Offset:X4}";
+    }
+  }
+}
