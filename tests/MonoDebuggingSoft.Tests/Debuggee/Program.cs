@@ -10,7 +10,17 @@ namespace SoftDebuggee
       var worker = new Thread(() => Debugger.Log(2, "worker", "hello from the worker")) { Name = "worker" };
       worker.Start();
       worker.Join();
-      return 3;
+      var numbers = new[] { 1, 2 };
+      var total = Sum(numbers);
+      return total;
+    }
+
+    private static int Sum(int[] numbers)
+    {
+      var sum = 0;
+      foreach (var number in numbers)
+        sum += number;
+      return sum;
     }
   }
 }

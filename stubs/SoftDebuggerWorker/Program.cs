@@ -1,0 +1,74 @@
+// Example that plays the debugger worker for the soft debugger (parts 009 and 035): it starts the
+// program under Debian's Mono with the debugger agent connecting to it on a loopback port, makes a
+// soft-debugger session of the virtual machine, sets a line breakpoint, runs to it and shows the
+// stop, then runs the program to its end.
+// Usage: SoftDebuggerWorker <program.exe> <source file>:<line> <expression>
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Debugger.Common.PathResolution;
+using Mono.Debugger.Soft;
+using Mono.Debugging.Autofac.AssembliesProviders;
+using Mono.Debugging.Client;
+using Mono.Debugging.Client.DebuggerOptions;
+using Mono.Debugging.Soft;
+using Threading;
+
+if (args.Length < 3)
+{
+  Console.Error.WriteLine("Usage: SoftDebuggerWorker <program.exe> <source file>:<line> <expression>");
+  return 2;
+}
+
+var separator = args[1].LastIndexOf(':');
+var file = Path.GetFullPath(args[1].Substring(0, separator));
+var line = int.Parse(args[1].Substring(separator + 1));
+
+var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+listener.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+listener.Listen(1);
+var port = ((IPEndPoint)listener.LocalEndPoint).Port;
+var startInfo = new ProcessStartInfo("mono", $"--debug --debugger-agent=transport=dt_socket,address=127.0.0.1:{port} \"{Path.GetFullPath(args[0])}\"") { UseShellExecute = false };
+var process = Process.Start(startInfo);
+var vm = VirtualMachineManager.LaunchInternal(process, startInfo, listener);
+
+using var session = new SoftDebuggerSession(new DebuggerSessionOptions(new EvaluationOptions()), new SessionAssemblies());
+TargetEventArgs stop = null;
+int? exitCode = null;
+session.TargetEvent += (_, e) =>
+{
+  if (e.Type == TargetEventType.TargetStopped) stop = e;
+  if (e is TargetExitedEventArgs exited) exitCode = exited.ExitCode;
+};
+session.DebuggerOutput += (isError, text) => { if (isError) Console.Error.Write(text); };
+session.Attach(vm);
+var breakpoint = session.BreakpointsManager.Add(new LineBreakpoint(session.Lifetime, new UserDebugPath(file), line, 0, true, false));
+session.SoftRuntimeEventsManager.RegisterEventsProcessing();
+var mainThread = session.GetComponent<IQueuedTasks>();
+
+mainThread.Pump(() => stop != null || exitCode != null);
+if (stop == null)
+{
+  Console.WriteLine($"Breakpoint {file}:{line} is not bound{string.Concat(breakpoint.Failures.Select(x => ": " + x.ErrorMessage))}");
+}
+else
+{
+  Console.WriteLine($"Stopped at breakpoint {file}:{line} (hit {breakpoint.HitCount}) on thread {(string.IsNullOrEmpty(stop.Thread.Name) ? stop.Thread.Id.ToString() : stop.Thread.Name)}");
+  stop = null;
+  session.Continue();
+  mainThread.Pump(() => exitCode != null);
+}
+process.WaitForExit();
+Console.WriteLine($"The program exited with code {exitCode}");
+return 0;
+
+// The assemblies whose [DebuggerSessionComponent] classes make up the session, as the worker hands them in.
+internal sealed class SessionAssemblies : IInjectableAssembliesProvider
+{
+  public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly, typeof(SoftDebuggerSession).Assembly };
+}
