@@ -1,8 +1,9 @@
 // Example that plays the debugger worker for the soft debugger (parts 009 and 035): it starts the
 // program under Debian's Mono with the debugger agent connecting to it on a loopback port, makes a
-// soft-debugger session of the virtual machine, sets a line breakpoint, runs to it and shows the
-// stop, then runs the program to its end.
-// Usage: SoftDebuggerWorker <program.exe> <source file>:<line> <expression>
+// soft-debugger session of the virtual machine, sets a line breakpoint, runs to it and prints the
+// call stack, steps over one line and prints the new position, then runs the program to its end
+// (going on from the breakpoint's later hits).
+// Usage: SoftDebuggerWorker <program.exe> <source file>:<line>
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,15 +14,17 @@ using System.Net.Sockets;
 using System.Reflection;
 using Debugger.Common.PathResolution;
 using Mono.Debugger.Soft;
+using Mono.Debugging.Backend.Threads;
 using Mono.Debugging.Autofac.AssembliesProviders;
 using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Soft;
+using Mono.Debugging.Soft.Steppers;
 using Threading;
 
-if (args.Length < 3)
+if (args.Length < 2)
 {
-  Console.Error.WriteLine("Usage: SoftDebuggerWorker <program.exe> <source file>:<line> <expression>");
+  Console.Error.WriteLine("Usage: SoftDebuggerWorker <program.exe> <source file>:<line>");
   return 2;
 }
 
@@ -59,13 +62,28 @@ if (stop == null)
 else
 {
   Console.WriteLine($"Stopped at breakpoint {file}:{line} (hit {breakpoint.HitCount}) on thread {(string.IsNullOrEmpty(stop.Thread.Name) ? stop.Thread.Id.ToString() : stop.Thread.Name)}");
+  var thread = (IThread<ThreadMirror>)stop.Thread;
+  foreach (var frame in thread.Thread.GetFrames())
+    Console.WriteLine($"  {Position(frame)}");
   stop = null;
-  session.Continue();
-  mainThread.Pump(() => exitCode != null);
+  session.GetComponent<SoftStepper>().StepOver(thread);
+  mainThread.Pump(() => stop != null || exitCode != null);
+  if (stop != null)
+    Console.WriteLine($"Stepped over to {Position(thread.Thread.GetFrames()[0])}");
+  while (exitCode == null)
+  {
+    stop = null;
+    session.Continue();
+    mainThread.Pump(() => stop != null || exitCode != null);
+    if (stop != null)
+      Console.WriteLine($"Stopped at breakpoint {file}:{line} (hit {breakpoint.HitCount})");
+  }
 }
 process.WaitForExit();
 Console.WriteLine($"The program exited with code {exitCode}");
 return 0;
+
+static string Position(Mono.Debugger.Soft.StackFrame frame) => $"{frame.Method.DeclaringType.FullName}.{frame.Method.Name} at {frame.FileName}:{frame.LineNumber}";
 
 // The assemblies whose [DebuggerSessionComponent] classes make up the session, as the worker hands them in.
 internal sealed class SessionAssemblies : IInjectableAssembliesProvider

@@ -25,7 +25,7 @@ public sealed class SoftSessionTests : IDisposable
   private readonly SoftDebuggerSession mySession = new(new DebuggerSessionOptions(new EvaluationOptions()), new Assemblies());
   private Process myDebuggee;
 
-  private sealed class Assemblies : IInjectableAssembliesProvider
+  internal sealed class Assemblies : IInjectableAssembliesProvider
   {
     public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly, typeof(SoftDebuggerSession).Assembly };
   }
