@@ -6,6 +6,8 @@ namespace JetBrains.ProjectModel.NuGet.Logging
   {
     Common,
     NativeLog,
-    Restore
+    Restore,
+    Nuget,
+    PackageConsole
   }
 }
