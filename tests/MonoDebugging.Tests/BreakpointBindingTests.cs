@@ -31,6 +31,8 @@ public sealed class BreakpointBindingTests
       SequencePoints = points;
     }
 
+    public JetBrains.Metadata.Reader.Impl.CustomDebugInformation.StateMachineHoistedLocalScopes StateMachineHoistedLocalScopes => null;
+
     public uint Token { get; }
     public IReadOnlyList<IManagedSymbolDocument> Documents { get; }
     public IReadOnlyList<IManagedSequencePoint> SequencePoints { get; }

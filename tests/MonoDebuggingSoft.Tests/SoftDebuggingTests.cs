@@ -1,11 +1,14 @@
 using System;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using Debugger.Common.PathResolution;
 using Mono.Debugger.Soft;
+using Mono.Debugging.Backend.CallStacks;
 using Mono.Debugging.Backend.Threads;
+using Mono.Debugging.Backend.Values.ValueRoles;
 using Mono.Debugging.Client;
 using Mono.Debugging.Client.Breakpoints;
 using Mono.Debugging.Client.DebuggerOptions;
@@ -89,6 +92,37 @@ public sealed class SoftDebuggingTests : IDisposable
     Assert.Equal(1, breakpoint.HitCount);
     RunToEnd();
     Assert.Equal(2, breakpoint.HitCount);
+  }
+
+  [Fact]
+  public void ShowsTheStackWithTheFramesLocals()
+  {
+    Start(22);
+    RunToStop();
+    var frames = myStop.Thread.CallStack.Frames;
+    Assert.Equal(new[] { "Sum", "Main" }, frames.Select(x => ((IStackFrame<StackFrame>)x).Frame.Method.Name));
+    var locals = frames[0].GetLocalVariables2(mySession.EvaluationOptions).ToDictionary(x => x.SimpleName, x => x.GetPrimaryRole(mySession.EvaluationOptions));
+    Assert.Equal(1, ((IPrimitiveValueRole)locals["number"]).GetPrimitive());
+    Assert.Equal("System.Int32[]", frames[1].GetLocalVariables2(mySession.EvaluationOptions).Single(x => x.SimpleName == "numbers")
+      .GetPrimaryRole(mySession.EvaluationOptions).ReifiedType.MetadataType.FullName);
+    RunToEnd();
+  }
+
+  [Fact]
+  public void EvaluatesAnExpressionInTheFrame()
+  {
+    Start(22);
+    RunToStop();
+    var frame = myStop.Thread.CallStack.TopFrame;
+    object Evaluate(string expression) => frame.EvaluateExpression(expression, mySession.EvaluationOptions).GetPrimaryRole(mySession.EvaluationOptions) switch
+    {
+      IPrimitiveValueRole primitive => primitive.GetPrimitive(),
+      IStringValueRole text => text.GetString(),
+      var role => role
+    };
+    Assert.Equal(12, Evaluate("numbers.Length * 5 + sum + number * 2"));
+    Assert.Equal("1!", Evaluate("number.ToString() + \"!\""));
+    RunToEnd();
   }
 
   [Fact]

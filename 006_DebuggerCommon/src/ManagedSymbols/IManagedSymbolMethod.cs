@@ -11,5 +11,8 @@ namespace Debugger.Common.ManagedSymbols
     [NotNull] IReadOnlyList<IManagedSymbolDocument> Documents { get; }
 
     [NotNull] IReadOnlyList<IManagedSequencePoint> SequencePoints { get; }
+
+    /// <summary>The IL ranges the locals hoisted into the method's state machine live in; null when it has none recorded.</summary>
+    [CanBeNull] JetBrains.Metadata.Reader.Impl.CustomDebugInformation.StateMachineHoistedLocalScopes StateMachineHoistedLocalScopes { get; }
   }
 }

@@ -81,6 +81,11 @@ namespace Mono.Debugging.Soft.Utils
       return types.SelectMany(x => x.GetMethods()).Where(x => (uint)x.MetadataToken == token).ToList();
     }
 
+    /// <summary>The type's generic arguments; none for a type that is not generic, or on a runtime too old to tell.</summary>
+    [NotNull]
+    public static IReadOnlyList<TypeMirror> GetGenericArgumentsSafe([NotNull] this TypeMirror type) =>
+      type.VirtualMachine.Version.AtLeast(2, 15) && type.IsGenericType ? type.GetGenericArguments() : Array.Empty<TypeMirror>();
+
     /// <summary>The generic definition of a constructed type; the type itself when it is none.</summary>
     [NotNull]
     public static TypeMirror TryGetGenericTypeDefinition([NotNull] this TypeMirror type) =>

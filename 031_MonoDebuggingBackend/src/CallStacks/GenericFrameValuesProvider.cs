@@ -20,10 +20,13 @@ namespace Mono.Debugging.Backend.CallStacks
     /// closure and state-machine classes and hides generated temporaries, unless the options ask to
     /// show compiler-generated members.
     /// </summary>
-    public abstract class GenericFrameValuesProvider<TFrame, TContext, TValue> : StackFrameValuesProviderBase<TFrame, TContext, TValue> where TContext : global::Mono.Debugging.Evaluation.EvaluationContext where TValue : class
+    public abstract class GenericFrameValuesProvider<TFrame, TValue> : StackFrameValuesProviderBase<TFrame, TValue> where TValue : class
     {
 
         protected GenericFrameValuesProvider(ILogger logger) : base(logger) { }
+
+        /// <summary>After the native and async providers, which take the frames they know first.</summary>
+        public override int Priority => 10;
 
         /// <summary>
         /// Applies to any StackFrame&lt;TFrame&gt;, native ones included, so the native provider
@@ -84,7 +87,7 @@ namespace Mono.Debugging.Backend.CallStacks
                     typesToIgnore ??= new HashSet<IMetadataTypeLite>();
                     typesToIgnore.Add(variable.DeclaredType);
 
-                    foreach (var hoistedVariable in variable.GetHoistedVariables2(options, typesToIgnore))
+                    foreach (var hoistedVariable in variable.GetHoistedVariables(options, typesToIgnore))
                         yield return hoistedVariable;
                 }
                 else if (variable.IsGeneratedTemporaryLocal())
@@ -127,7 +130,7 @@ namespace Mono.Debugging.Backend.CallStacks
                     {
                         if (local.IsReferenceLocalOfGeneratedClosureType(options))
                         {
-                            foreach (var hoistedMemberName in local.GetHoistedMemberNamesOf(options))
+                            foreach (var hoistedMemberName in HoistedValuesExtractor.GetHoistedMemberNamesOf(local, options))
                                 hoistedVariableNames.Add(hoistedMemberName);
                         }
                     }

@@ -12,13 +12,14 @@ namespace Mono.Debugging.Backend.CallStacks
   /// <summary>
   /// Values provider for frames with no managed code: it reports no `this`, locals or arguments.
   /// </summary>
-  public abstract class NativeFrameValuesProvider<TFrame, TContext, TValue> : StackFrameValuesProviderBase<TFrame, TContext, TValue>
-    where TContext : global::Mono.Debugging.Evaluation.EvaluationContext
+  public abstract class NativeFrameValuesProvider<TFrame, TValue> : StackFrameValuesProviderBase<TFrame, TValue>
     where TValue : class
   {
     protected NativeFrameValuesProvider(ILogger logger) : base(logger)
     {
     }
+
+    public override int Priority => 1;
 
     /// <summary>
     /// Matches only frames whose adapter reports IsManaged false, so it must be checked before

@@ -10,6 +10,7 @@ using Mono.Debugging.Autofac;
 using Mono.Debugging.Backend.CallStacks;
 using Mono.Debugging.Backend.Values;
 using Mono.Debugging.Backend.Values.ValueReferences;
+using Mono.Debugging.Client.AppDomainsInfo;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Soft.CallStacks;
 using Mono.Debugging.Soft.MetadataLite;
@@ -56,6 +57,8 @@ namespace Mono.Debugging.Soft.Values
     public AppDomainMirror AppDomain => myAppDomain ??= myFrame.Frame.Domain;
 
     public int IP => myFrame.Frame.ILOffset;
+
+    public IModuleInfo ModuleInfo => ((SoftDebuggerSession)myFrame.DebuggerSession).AppDomainsManager.GetOrCreateModuleInfo(myFrame.Frame.Method.DeclaringType.Module);
 
     /// <summary>
     /// Counts only the variables visible at the current IL offset, so it matches what

@@ -8,6 +8,7 @@ using System.Reflection.PortableExecutable;
 using Debugger.Common.PathResolution;
 using JetBrains.Annotations;
 using JetBrains.Metadata.Debug;
+using JetBrains.Metadata.Reader.Impl.CustomDebugInformation;
 using JetBrains.Util;
 
 namespace Debugger.Common.ManagedSymbols.PdbSymbols
@@ -30,7 +31,7 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
         if (information.SequencePointsBlob.IsNil)
           continue;
         var token = (uint)MetadataTokens.GetToken(handle.ToDefinitionHandle());
-        var method = new Method(token);
+        var method = new Method(token, ReadHoistedLocalScopes(reader, handle.ToDefinitionHandle()));
         foreach (var point in information.GetSequencePoints())
           method.Points.Add(new SequencePoint(point, documents[point.Document]));
         foreach (var document in method.Points.Select(x => x.OwnDocument).Distinct())
@@ -41,6 +42,20 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
         myMethods[token] = method;
       }
       myDocuments = documents.Values.ToList();
+    }
+
+    private static readonly Guid ourStateMachineHoistedLocalScopes = new("6DA9A61E-F8C7-4874-BE62-68BC5630DF71");
+
+    /// <summary>The method's record of the hoisted locals' scopes (its state machine's MoveNext has one); null when none.</summary>
+    private static StateMachineHoistedLocalScopes ReadHoistedLocalScopes(MetadataReader reader, MethodDefinitionHandle method)
+    {
+      foreach (var handle in reader.GetCustomDebugInformation(method))
+      {
+        var information = reader.GetCustomDebugInformation(handle);
+        if (reader.GetGuid(information.Kind) == ourStateMachineHoistedLocalScopes)
+          return StateMachineHoistedLocalScopes.Read(reader.GetBlobBytes(information.Value));
+      }
+      return null;
     }
 
     /// <summary>The reader of the module's portable pdb; null when it has none (or a Windows pdb).</summary>
@@ -93,8 +108,14 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
 
     private sealed class Method : IManagedSymbolMethod
     {
-      public Method(uint token) => Token = token;
+      public Method(uint token, StateMachineHoistedLocalScopes scopes)
+      {
+        Token = token;
+        StateMachineHoistedLocalScopes = scopes;
+      }
+
       public uint Token { get; }
+      public StateMachineHoistedLocalScopes StateMachineHoistedLocalScopes { get; }
       public readonly List<IManagedSymbolDocument> DocumentList = new();
       public readonly List<SequencePoint> Points = new();
       public IReadOnlyList<IManagedSymbolDocument> Documents => DocumentList;
