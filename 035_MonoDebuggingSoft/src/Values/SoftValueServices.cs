@@ -18,6 +18,7 @@ using Mono.Debugging.Commons.Values.ValueRoles;
 using Mono.Debugging.Soft.CallStacks;
 using Mono.Debugging.Soft.MetadataLite.SoftMetadataLite;
 using Mono.Debugging.Soft.TypeSystem;
+using Mono.Debugging.Soft.Values.ValueRoles;
 using TypeSystem;
 using TypeSystem.KnownTypes;
 
@@ -58,12 +59,12 @@ namespace Mono.Debugging.Soft.Values
           myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)reference.DeclaredType)?.Mirror ?? Corlib(reference.OriginatingFrame).GetType("System.Object"))),
         StringMirror stringMirror => new StringRole(reference, myTypeUniverse.GetReifiedType(stringMirror.Type)),
         PrimitiveValue primitive => new PrimitiveRole(reference, myTypeUniverse.GetReifiedType(GetPrimitiveType(primitive, reference.OriginatingFrame))),
-        _ => new ObjectRole(reference, myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)GetValueType(value)).Mirror), options, this)
+        _ => new SoftObjectValueRole(reference, myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)GetValueType(value)).Mirror), options, this, this)
       };
     }
 
     public IObjectValueRole<Value> CreateObjectRole(IValueReference<Value> reference, IReifiedType<Value> type, IValueFetchOptions creationOptions, bool boxing) =>
-      new ObjectRole(reference, type, creationOptions, this);
+      new SoftObjectValueRole(reference, type, creationOptions, this, this);
 
     public bool IsValid(Value value) => value is not ObjectMirror { IsCollected: true };
 
@@ -175,51 +176,6 @@ namespace Mono.Debugging.Soft.Values
     {
       public PrimitiveRole(IValueReference<Value> reference, IReifiedType type) : base(reference, type) { }
       public object GetPrimitive() => ((PrimitiveValue)Value).Value;
-    }
-
-    /// <summary>An object or a struct: its fields are read and written through its mirror.</summary>
-    private sealed class ObjectRole : ObjectValueRoleBase<Value>
-    {
-      public ObjectRole(IValueReference<Value> reference, IReifiedType type, IValueFetchOptions options, SoftValueServices services)
-        : base(reference, type, options, services, services)
-      {
-      }
-
-      private Value Object => ValueReference.GetValue(CreationOptions);
-
-      public override IObjectValueRole<Value> Base =>
-        ReifiedType.Base is { } baseType ? new ObjectRole(ValueReference, baseType, CreationOptions, (SoftValueServices)RoleFactory) : null;
-
-      public override long UniqueId => Object is ObjectMirror objectMirror ? objectMirror.Address : 0;
-
-      public override Value GetFieldValue(IMetadataFieldLite metadataField)
-      {
-        var field = ((SoftMetadataFieldLite)metadataField).Mirror;
-        return Object switch
-        {
-          _ when field.IsStatic => field.DeclaringType.GetValue(field),
-          ObjectMirror objectMirror => objectMirror.GetValue(field),
-          StructMirror structMirror => structMirror[field.Name],
-          var other => throw new InvalidOperationException($"{other} has no field {field.Name}")
-        };
-      }
-
-      public override void SetFieldValue(IMetadataFieldLite metadataField, Value newValue)
-      {
-        var field = ((SoftMetadataFieldLite)metadataField).Mirror;
-        switch (Object)
-        {
-          case var _ when field.IsStatic:
-            field.DeclaringType.SetValue(field, newValue);
-            break;
-          case ObjectMirror objectMirror:
-            objectMirror.SetValue(field, newValue);
-            break;
-          case StructMirror structMirror:
-            structMirror[field.Name] = newValue;
-            break;
-        }
-      }
     }
   }
 }
