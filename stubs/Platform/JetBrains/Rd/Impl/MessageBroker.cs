@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's MessageBroker: hands each incoming message to the entity
 // with its id, on that entity's scheduler, in the order received. Messages for an entity that
-// is not bound yet wait until it is.
+// is not bound yet wait until it is; those that waited are handed on in the order they came in,
+// also across the entities bound together (the members of a value that was received).
 using System.Collections.Generic;
 using JetBrains.Lifetimes;
 using JetBrains.Serialization;
@@ -11,7 +12,7 @@ namespace JetBrains.Rd.Impl
   {
     private readonly object myLock = new object();
     private readonly Dictionary<RdId, IRdWireable> mySubscriptions = new Dictionary<RdId, IRdWireable>();
-    private readonly Dictionary<RdId, List<byte[]>> myUnprocessed = new Dictionary<RdId, List<byte[]>>();
+    private readonly List<KeyValuePair<RdId, byte[]>> myUnprocessed = new List<KeyValuePair<RdId, byte[]>>();
 
     public void Dispatch(RdId id, byte[] message)
     {
@@ -22,8 +23,7 @@ namespace JetBrains.Rd.Impl
           Deliver(entity, message);
           return;
         }
-        if (!myUnprocessed.TryGetValue(id, out var list)) myUnprocessed[id] = list = new List<byte[]>();
-        list.Add(message);
+        myUnprocessed.Add(new KeyValuePair<RdId, byte[]>(id, message));
       }
     }
 
@@ -33,11 +33,9 @@ namespace JetBrains.Rd.Impl
       lock (myLock)
       {
         mySubscriptions[id] = entity;
-        if (myUnprocessed.TryGetValue(id, out var pending))
-        {
-          myUnprocessed.Remove(id);
-          foreach (var message in pending) Deliver(entity, message);
-        }
+        // The messages that waited are handed on once the entities bound with this one are bound
+        // too, all in the order received.
+        if (myUnprocessed.Exists(pair => pair.Key == id)) entity.WireScheduler.Queue(DeliverUnprocessed);
       }
       lifetime.OnTermination(() =>
       {
@@ -48,16 +46,34 @@ namespace JetBrains.Rd.Impl
       });
     }
 
-    private void Deliver(IRdWireable entity, byte[] message)
+    private void DeliverUnprocessed()
     {
-      entity.WireScheduler.Queue(() =>
+      var ready = new List<KeyValuePair<IRdWireable, byte[]>>();
+      lock (myLock)
       {
-        lock (myLock)
+        myUnprocessed.RemoveAll(pair =>
         {
-          if (!mySubscriptions.TryGetValue(entity.RdId, out var current) || !ReferenceEquals(current, entity)) return;
-        }
-        entity.OnWireReceived(new UnsafeReader(message));
-      });
+          if (!mySubscriptions.TryGetValue(pair.Key, out var entity)) return false;
+          ready.Add(new KeyValuePair<IRdWireable, byte[]>(entity, pair.Value));
+          return true;
+        });
+      }
+      foreach (var pair in ready)
+      {
+        if (pair.Key.WireScheduler.IsActive) Receive(pair.Key, pair.Value);
+        else Deliver(pair.Key, pair.Value);
+      }
+    }
+
+    private void Deliver(IRdWireable entity, byte[] message) => entity.WireScheduler.Queue(() => Receive(entity, message));
+
+    private void Receive(IRdWireable entity, byte[] message)
+    {
+      lock (myLock)
+      {
+        if (!mySubscriptions.TryGetValue(entity.RdId, out var current) || !ReferenceEquals(current, entity)) return;
+      }
+      entity.OnWireReceived(new UnsafeReader(message));
     }
   }
 }
