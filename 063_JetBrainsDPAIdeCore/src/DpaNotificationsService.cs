@@ -8,6 +8,7 @@ using JetBrains.Lifetimes;
 using JetBrains.Util;
 using DPA.Core.Processing;
 using DPA.Core.Settings;
+using DPA.Core.Model;
 
 namespace JetBrains.DPA.Ide.Core
 {

@@ -11,5 +11,6 @@ namespace JetBrains.DPA.Ide.Core
     /// Each flag says whether at least one issue of that kind was found.
     /// </summary>
     void ShowIssuesNotification(bool hasAllocationIssues, bool hasSqlIssues, bool hasAspIssues);
+    void ShowMessageBox(string title, string message);
   }
 }

@@ -42,5 +42,10 @@ namespace JetBrains.DPA.Ide.Rider
     {
       myModel.ShowIssuesNotification.Fire(new IssueNotificationData(hasAllocationIssues, hasSqlIssues, hasAspIssues));
     }
+
+    public void ShowMessageBox(string title, string message)
+    {
+      myModel.ShowMessageBox.Fire(new MessageBoxData(title, message));
+    }
   }
 }

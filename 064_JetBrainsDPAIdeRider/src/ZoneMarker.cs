@@ -5,6 +5,7 @@ using JetBrains.Rider.Backend.Env;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.ProjectModel;
 using DPA.Core;
+using DPA.Core.Debugger.Launchers;
 
 namespace JetBrains.DPA.Ide.Rider
 {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using JetBrains.Rd.Tasks;
 using DPA.Core.Model;
 using DPA.Core.Model.Id;
 using DPA.Core.Processing.Impl.ProcessTree;
@@ -26,6 +28,15 @@ namespace JetBrains.DPA.Protocol.Core
     RdList<FilesByMask> LogFilesByMask { get; }
     RdSignal<string> BackendException { get; }
     RdProperty<MonitoringProtocolStatistics> MonitoringStatistics { get; }
+    RdProperty<DpaProtocolStatistics> DpaStatistics { get; }
+    RdSignal<DotTraceParameters> OpenDotTrace { get; }
+    RdProperty<bool> CanOpenDotTrace { get; }
+    RdCall<Unit, List<IssueAgentOption>> ListAI { get; }
+    RdSignal<string> CallAI { get; }
+    RdSignal<string> RequestSnapshotAnalysis { get; }
+    RdSignal<string> CancelSnapshotAnalysis { get; }
+    RdSignal<Unit> RunEtwService { get; }
+    RdProperty<bool> EtwHostIsRunning { get; }
   }
 
   [RdExt]
@@ -37,6 +48,21 @@ namespace JetBrains.DPA.Protocol.Core
     public RdList<FilesByMask> LogFilesByMask { get; }
     public RdSignal<string> BackendException { get; }
     public RdProperty<MonitoringProtocolStatistics> MonitoringStatistics { get; }
+    public RdProperty<DpaProtocolStatistics> DpaStatistics { get; }
+    public RdSignal<DotTraceParameters> OpenDotTrace { get; }
+    public RdProperty<bool> CanOpenDotTrace { get; }
+    public RdCall<Unit, List<IssueAgentOption>> ListAI { get; }
+    public RdSignal<string> CallAI { get; }
+    public RdSignal<string> RequestSnapshotAnalysis { get; }
+    public RdSignal<string> CancelSnapshotAnalysis { get; }
+    public RdSignal<Unit> RunEtwService { get; }
+    public RdProperty<bool> EtwHostIsRunning { get; }
+  }
+
+  /// <summary>The usage statistics of the analysis' sessions that the backend reports to the IDE.</summary>
+  [RdModel]
+  public class DpaProtocolStatistics : RdReflectionBindableBase
+  {
   }
 
   /// <summary>The analysis of one build configuration, as the IDE shows it: its issues by kind, its sessions and its state.</summary>
@@ -94,7 +120,10 @@ namespace JetBrains.DPA.Protocol.Core
   [Flags]
   public enum DotTraceFilterFlags
   {
-    None = 0
+    None = 0,
+    SqlFilter = 1,
+    UiFreezeFilter = 2,
+    RunningFilter = 4
   }
 
   /// <summary>A process started by the other IDE's debugger, with its build configuration.</summary>

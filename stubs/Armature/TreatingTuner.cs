@@ -18,7 +18,7 @@ namespace BeatyBit.Armature
     /// <summary>T itself is created by its constructor.</summary>
     public FinalTuner AsIs() => AsCreated(typeof(T));
 
-    public FinalTuner AsCreated<TImplementation>() where TImplementation : T => AsCreated(typeof(TImplementation));
+    public FinalTuner AsCreated<TImplementation>() => AsCreated(typeof(TImplementation));
 
     /// <summary>T is whatever the builder builds for <typeparamref name="TImplementation"/>, following its registration.</summary>
     public FinalTuner As<TImplementation>() where TImplementation : T =>

@@ -21,12 +21,13 @@ namespace DPA.Core.DataCollector
     AllocationSampling = 1 << 11
   }
 
-  /// <summary>How the collector gets the events: through ETW, through EventPipe, or both.</summary>
+  /// <summary>How the collector gets the events: through ETW, through EventPipe, or both. ETW stands for Etw.</summary>
   public enum CollectorControllerMode
   {
     Full,
     Etw,
-    EventPipe
+    EventPipe,
+    ETW = Etw
   }
 
   /// <summary>The collector mode in force.</summary>

@@ -40,6 +40,8 @@ namespace DPA.Core.Resources
     public static string IssueNode_Details_TheSqlCommandWasExecuted => Get(nameof(IssueNode_Details_TheSqlCommandWasExecuted));
     public static string IssueNode_Details_Threshold => Get(nameof(IssueNode_Details_Threshold));
     public static string IssueNode_Details_TotalExecutionTime => Get(nameof(IssueNode_Details_TotalExecutionTime));
+    public static string DotTraceApi_UnavailableTitle => Get(nameof(DotTraceApi_UnavailableTitle));
+    public static string DotTraceApi_UnavailableMessage => Get(nameof(DotTraceApi_UnavailableMessage));
 
     /// <summary>The name of the kind of issue, and what it means.</summary>
     public static string IssueTypeFullName(DPA.Core.Model.IssueType type) => Get($"IssueType_{type}_FullName");

@@ -25,4 +25,6 @@ public enum DpaCancelReason
 	NoVsRunConfigurationFound = 2,
 	DpaMode = 3,
 	RdCallFault = 4,
+	Userrequest = 5,
+	Other = 6,
 }

@@ -32,6 +32,7 @@ using JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations;
 using JetBrains.Rd.Base;
 using JetBrains.Rd.Reflection;
 using JetBrains.Util.Concurrency.Threading;
+using JetBrains.DPA.Ide.Rider.DpaSolutionScope;
 
 namespace JetBrains.DPA.Ide.Core.Assembler
 {

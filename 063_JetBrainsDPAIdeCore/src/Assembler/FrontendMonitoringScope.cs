@@ -21,6 +21,9 @@ using JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
+using DPA.Core.Util;
+using JetBrains.DPA.Ide.Rider.Monitoring;
+using JetBrains.DPA.Ide.Rider.DpaSolutionScope;
 
 namespace JetBrains.DPA.Ide.Core.Assembler
 {

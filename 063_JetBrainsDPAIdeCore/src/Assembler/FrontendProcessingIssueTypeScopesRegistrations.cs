@@ -17,16 +17,16 @@ namespace JetBrains.DPA.Ide.Core.Assembler
         {
             // The closure allocation loader is bound to the general allocations issue type, not a
             // closure-specific one.
-            RegisterIssueTypeServices<ClosureAllocationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.allocations);
-            RegisterIssueTypeServices<LohAllocationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.loh_allocations);
-            RegisterIssueTypeServices<TopSohAllocationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.top_soh_allocations);
-            RegisterIssueTypeServices<SqlCommandCountIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.sql_command);
-            RegisterIssueTypeServices<SqlRecordCountIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.sql_record);
-            RegisterIssueTypeServices<SqlConnectionCountIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.sql_connection);
-            RegisterIssueTypeServices<SqlCommandDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.sql_command_duration);
-            RegisterIssueTypeServices<AspControllerActionDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.asp_controller_action);
-            RegisterIssueTypeServices<AspHandlerDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.asp_middleware_handle);
-            RegisterIssueTypeServices<AspViewComponentDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.asp_view_component_process);
+            RegisterIssueTypeServices<ClosureAllocationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.Closure);
+            RegisterIssueTypeServices<LohAllocationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.Loh);
+            RegisterIssueTypeServices<TopSohAllocationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.TopSoh);
+            RegisterIssueTypeServices<SqlCommandCountIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.SqlCommandCount);
+            RegisterIssueTypeServices<SqlRecordCountIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.SqlRecordCount);
+            RegisterIssueTypeServices<SqlConnectionCountIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.SqlConnectionCount);
+            RegisterIssueTypeServices<SqlCommandDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.SqlCommandDuration);
+            RegisterIssueTypeServices<AspControllerActionDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.AspControllerActionDuration);
+            RegisterIssueTypeServices<AspHandlerDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.AspHandlerDuration);
+            RegisterIssueTypeServices<AspViewComponentDurationIssueLoader>(processingScope, lifetime, global::DPA.Core.Model.IssueType.AspViewComponentDuration);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using JetBrains.Annotations;
 using JetBrains.Common.Util.DataPipes;
 using JetBrains.Lifetimes;
 using JetBrains.Rider.Model;
+using DPA.Core.Model;
 
 namespace JetBrains.DPA.Ide.Core.IdeEvents
 {

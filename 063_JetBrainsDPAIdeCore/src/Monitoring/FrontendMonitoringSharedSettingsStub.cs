@@ -46,7 +46,7 @@ namespace JetBrains.DPA.Ide.Core.Monitoring
                 scheduler.Queue(() =>
                 {
                     ourLogger.Verbose($"Apply StartMode: {startMode}");
-                    solution.StartMode.Value = startMode;
+                    solution.StartMode.Value = (ProtocolMonitoringStartMode)startMode;
                 });
             });
 

@@ -3,11 +3,11 @@ using DPA.Core.DataCollector;
 using DPA.Core.Settings;
 using JetBrains.Annotations;
 using JetBrains.Application.Settings;
-using JetBrains.DPA.CollectorModel;
 using JetBrains.DPA.Ide.Core.FrontendControllerScope;
 using JetBrains.DPA.Protocol.Core;
 using JetBrains.Lifetimes;
 using JetBrains.Rider.Model;
+using JetBrains.DPA.Ide.Core;
 
 namespace JetBrains.DPA.Ide.Rider.ControllerScope
 {

@@ -1,5 +1,4 @@
 using DPA.Core;
-using DPA.Core.Controller;
 using DPA.Core.DataCollector;
 using JetBrains.Annotations;
 using JetBrains.Application.Environment;
@@ -13,8 +12,6 @@ using JetBrains.Rider.Model;
 using JetBrains.Application.Threading;
 using JetBrains.Application.UI.Help;
 using JetBrains.DPA.Ide.Core;
-using JetBrains.DPA.CollectorModel;
-using JetBrains.DPA.Ide.Core.DataCollector;
 using JetBrains.Util.Extension;
 
 namespace JetBrains.DPA.Ide.Rider.ControllerScope

@@ -4,16 +4,14 @@ using DPA.Core.Model;
 using DPA.Core.Processing.Impl;
 using DPA.Monitoring.Services;
 using JetBrains.Annotations;
-using JetBrains.ComponentModel.FeaturesPresentation;
 using JetBrains.DPA.Protocol.Core;
 using JetBrains.Lifetimes;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Rd.Tasks;
-using JetBrains.MelbeTra.Feature.Services.Bulbs;
-using JetBrains.MelbeTra.Intentions.CSharp.Bulbs;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Resources.Shell;
+using DPA.Core.Util;
 
 namespace JetBrains.DPA.Ide.Rider.DpaSolutionScope;
 

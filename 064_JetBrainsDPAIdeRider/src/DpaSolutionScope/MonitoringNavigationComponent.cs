@@ -8,7 +8,6 @@ using DPA.Core.SolutionComponents;
 using JetBrains.Annotations;
 using JetBrains.Application.Settings;
 using JetBrains.Application.Threading;
-using JetBrains.ActionManagement;
 using JetBrains.Common.Util.Metadata;
 using JetBrains.Core;
 using JetBrains.DataFlow;
@@ -58,7 +57,7 @@ namespace JetBrains.DPA.Ide.Rider.DpaSolutionScope
       protocolRoot.CanOpenDotTrace.Value = !(dotTraceViewerApi is DotTraceViewerApiStub);
       protocolRoot.ListAI.SetAsync(async (lt, _) =>
         (await aiaModel.ListAgents.Start(lt, Unit.Instance))
-          .Select(y => new IssueAgentOption(y.ResourceBundleKey, y.IconId, y.ActionId)).ToList());
+          .Select(y => new IssueAgentOption(y.ActionId, y.ResourceBundleKey, null)).ToList());
       protocolRoot.CallAI.Advise(lifetime, description =>
       {
         aiaModel.HandleIssue.Fire(description);

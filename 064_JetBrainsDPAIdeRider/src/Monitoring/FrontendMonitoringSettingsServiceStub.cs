@@ -1,10 +1,8 @@
 using DPA.Monitoring.Counters;
 using DPA.Monitoring.Services;
-using DPA.Monitoring.TextAnalysis.Counters;
 using JetBrains.Annotations;
 using JetBrains.Collections.Viewable;
 using JetBrains.DPA.Protocol.Core;
-using JetBrains.DPA.Protocol.Core.TextAnalysis.Counters;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.RdFramework.Util;
 

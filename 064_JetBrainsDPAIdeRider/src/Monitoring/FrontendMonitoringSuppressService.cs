@@ -22,6 +22,9 @@ using JetBrains.MelbeTra.Psi.Modules;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.Util;
+using CodebaseFilterService = DPA.Core.Processing.Impl.CodebaseFilterService;
+using DPA.Core.Util;
+using JetBrains.Rd.Tasks;
 
 namespace JetBrains.DPA.Ide.Rider.Monitoring
 {

@@ -3,7 +3,6 @@ using DPA.Core.Assembler;
 using DPA.Core.SolutionComponents;
 using DPA.Core.Util;
 using DPA.Monitoring.Counters;
-using DPA.Monitoring.TextAnalysis.Counters;
 using JetBrains.Annotations;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Parts;
@@ -18,10 +17,7 @@ using JetBrains.DPA.Ide.Core.SolutionComponents;
 using JetBrains.DPA.Ide.Core.Utlis;
 using JetBrains.DPA.Ide.Rider.Assembler;
 using JetBrains.DPA.Ide.Rider.Monitoring;
-using JetBrains.DPA.Monitoring.Settings;
 using JetBrains.DPA.Protocol.Core;
-using JetBrains.DPA.Protocol.Core.TextAnalysis.Counters;
-using JetBrains.DPA.TextAnalysis.Counters;
 using JetBrains.DotTrace.Api.Viewer;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.RdFramework.Base;
@@ -172,6 +168,7 @@ namespace JetBrains.DPA.Ide.Rider.SolutionComponents
                                     frontendControllerComponents,
                                     new RiderFrontendControllerScopeConfigurator(dpaRiderProcessControlFlowModelExtContainer.ProcessControlFlow, enabledTraceCategories, fqnNavigator),
                                     dotTraceViewerApi,
+                                    null,
                                     myProductConfigurations
                                 );
                             }
@@ -268,6 +265,7 @@ namespace JetBrains.DPA.Ide.Rider.SolutionComponents
                                         await mySolution.GetComponentAsync<FrontendMonitoringComponents>();
                                     return new FrontendMonitoringScope(
                                         monitoringScopeLifetime,
+                                        new RiderFrontendMonitoringScopeConfigurator(),
                                         frontendMonitoringComponents,
                                         new[] { controllerScope.Builder }
                                     );

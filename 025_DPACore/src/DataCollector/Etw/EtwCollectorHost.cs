@@ -9,6 +9,7 @@ using JetBrains.Etw.Param;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
+using JetBrains.Application.Logging.Scenarios;
 
 namespace DPA.Core.DataCollector.Etw
 {

@@ -7,6 +7,7 @@ using JetBrains.Etw;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 using Microsoft.Win32.SafeHandles;
+using JetBrains.Application.Logging.Scenarios;
 
 // MelbeTra disable once CheckNamespace
 namespace DPA.Core.DataCollector.EventPipe

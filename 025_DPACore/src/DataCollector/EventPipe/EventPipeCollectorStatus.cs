@@ -36,7 +36,7 @@ namespace DPA.Core.DataCollector.EventPipe
       // The controller is created once, here, and the provider is never reassigned; the log
       // directory comes from the shared logger settings.
       myCollectorController = DataProviders.Create<ICollectorController>(
-        new EventPipeCollectorController(lifetime, LoggerEx.GetLogDirectory(), logsCollector));
+        new EventPipeCollectorController(lifetime, DPA.Core.Util.LoggerEx.GetLogDirectory(), logsCollector));
       ourLogger.Verbose("Collector eventpipe controller created");
     }
 

@@ -24,6 +24,7 @@ using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.DataContext;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
+using JetBrains.DPA.Ide.Rider.Monitoring.Settings;
 
 namespace JetBrains.DPA.Ide.Core.Monitoring.Settings
 {
@@ -248,12 +249,12 @@ namespace JetBrains.DPA.Ide.Core.Monitoring.Settings
             // stored 5000000 becomes 0.5 seconds and writing 0.5 seconds stores 5000000.
             contextBoundSettingsStore
                 .GetIndexedValueProperty2(calculatedSettingsSchema, lifetime, ApartmentForNotifications.Primary(locks), DpaSettings.ThresholdsExpr,
-                    IssueType.SqlQueryDuration)
+                    IssueType.SqlCommandDuration)
                 .BindTwoWay(lifetime, SqlCommandDurationInspectionThreshold, TimeSpan.FromTicks, threshold => threshold.Ticks);
 
             var isEnabledSqlCommandDurationInspection = contextBoundSettingsStore
                 .GetIndexedValueProperty2(calculatedSettingsSchema, lifetime, ApartmentForNotifications.Primary(locks), DpaSettings.EnableInspectionsExpr,
-                    IssueType.SqlQueryDuration)
+                    IssueType.SqlCommandDuration)
                 .AsReadOnly(lifetime);
 
             // Setting that allows the driver monitor to switch off the SQL inspections
@@ -278,12 +279,12 @@ namespace JetBrains.DPA.Ide.Core.Monitoring.Settings
             // direction.
             contextBoundSettingsStore
                 .GetIndexedValueProperty2(calculatedSettingsSchema, lifetime, ApartmentForNotifications.Primary(locks), DpaSettings.ThresholdsExpr,
-                    IssueType.SqlQueryCount)
+                    IssueType.SqlCommandCount)
                 .BindTwoWay(lifetime, SqlCommandCountInspectionThreshold);
 
             var isEnabledSqlCommandCountInspection = contextBoundSettingsStore
                 .GetIndexedValueProperty2(calculatedSettingsSchema, lifetime, ApartmentForNotifications.Primary(locks), DpaSettings.EnableInspectionsExpr,
-                    IssueType.SqlQueryCount)
+                    IssueType.SqlCommandCount)
                 .AsReadOnly(lifetime);
 
             isEnabledSqlCommandCountInspection.Compose(
@@ -292,12 +293,12 @@ namespace JetBrains.DPA.Ide.Core.Monitoring.Settings
 
             contextBoundSettingsStore
                 .GetIndexedValueProperty2(calculatedSettingsSchema, lifetime, ApartmentForNotifications.Primary(locks), DpaSettings.ThresholdsExpr,
-                    IssueType.RecordCount)
+                    IssueType.SqlRecordCount)
                 .BindTwoWay(lifetime, SqlRecordCountInspectionThreshold);
 
             var isEnabledSqlRecordCountInspection = contextBoundSettingsStore
                 .GetIndexedValueProperty2(calculatedSettingsSchema, lifetime, ApartmentForNotifications.Primary(locks), DpaSettings.EnableInspectionsExpr,
-                    IssueType.RecordCount)
+                    IssueType.SqlRecordCount)
                 .AsReadOnly(lifetime);
             
             isEnabledSqlRecordCountInspection.Compose(

@@ -42,12 +42,19 @@ namespace JetBrains.Rider.Model
     public RdProperty<bool> IsFinished { get; }
   }
 
-  /// <summary>When the monitoring starts: never, under the debugger, always, or when the user starts it.</summary>
+  /// <summary>
+  /// When the monitoring starts: never, under the debugger, always, or when the user starts it. The
+  /// IDE's settings and options name the first three otherwise: those names stand for the same values.
+  /// </summary>
   public enum MonitoringStartMode
   {
     Off,
     OnlyFromDebugger,
     RunAndKeepMonitoring,
-    Manual
+    Manual,
+    OFF = Off,
+    AlwaysOff = Off,
+    DuringDebugging = OnlyFromDebugger,
+    AlwaysOn = RunAndKeepMonitoring
   }
 }

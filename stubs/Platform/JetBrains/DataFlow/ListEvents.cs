@@ -6,7 +6,7 @@ using JetBrains.Collections.Viewable;
 
 namespace JetBrains.DataFlow
 {
-  public class ListEvents<T> : CollectionEventsBase<T>, ICollectionEvents<T>, IList<T>
+  public class ListEvents<T> : CollectionEventsBase<T>, IListEvents<T>
   {
     private readonly List<T> myList = new List<T>();
 
@@ -15,6 +15,8 @@ namespace JetBrains.DataFlow
     public static ListEvents<T> Create(string id) => new ListEvents<T>(id);
 
     public ISource<AddRemoveEventArgs<T>> AddRemove => this;
+
+    ISource<AddRemoveIndexEventArgs<T>> IListEvents<T>.AddRemove => new IndexedSource(this);
 
     public int Count { get { lock (SyncRoot) return myList.Count; } }
     public bool IsReadOnly => false;
@@ -70,5 +72,14 @@ namespace JetBrains.DataFlow
     public IEnumerator<T> GetEnumerator() { lock (SyncRoot) return new List<T>(myList).GetEnumerator(); }
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     protected override IEnumerable<T> Snapshot() => myList;
+
+    private sealed class IndexedSource : ISource<AddRemoveIndexEventArgs<T>>
+    {
+      private readonly ListEvents<T> myList;
+      public IndexedSource(ListEvents<T> list) => myList = list;
+
+      public void Advise(JetBrains.Lifetimes.Lifetime lifetime, System.Action<AddRemoveIndexEventArgs<T>> handler) =>
+        myList.Advise(lifetime, args => handler(new AddRemoveIndexEventArgs<T>(args.Action, args.Value, myList.IndexOf(args.Value))));
+    }
   }
 }

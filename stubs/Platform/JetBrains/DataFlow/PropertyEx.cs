@@ -26,6 +26,28 @@ namespace JetBrains.DataFlow
       JetBrains.Collections.Viewable.ReactiveEx.AdviseUntil(property, lifetime, handler);
 
     /// <summary>A property that follows the source through the function while the lifetime lasts.</summary>
+    /// <summary>A property of the source's values mapped through the function, from its current value on.</summary>
+    public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, string id, Func<TSource, TResult> func)
+    {
+      var result = source.HasValue ? new Property<TResult>(id, func(source.Value)) : new Property<TResult>(id);
+      source.Change.Advise(Lifetime.Eternal, args =>
+      {
+        if (args.HasNew) result.Value = func(args.New);
+      });
+      return result;
+    }
+
+    /// <summary>Listens to the changes that come after now (not to the value there is).</summary>
+    public static void Advise_NoAcknowledgement<T>(this JetBrains.Collections.Viewable.ISource<PropertyChangedEventArgs<T>> source, Lifetime lifetime, Action<PropertyChangedEventArgs<T>> handler)
+    {
+      var acknowledging = true;
+      source.Advise(lifetime, args =>
+      {
+        if (!acknowledging) handler(args);
+      });
+      acknowledging = false;
+    }
+
     public static IProperty<TResult> Select<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime, string id, Func<TSource, TResult> func)
     {
       var result = new Property<TResult>(lifetime, id);

@@ -20,6 +20,9 @@ namespace JetBrains.Diagnostics
     public static void Error(this ILog log, string message, Exception exception) => log.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILog log, Exception exception, string message = null) => log.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
 
+    /// <summary>Runs the action; an exception it throws is logged as a warning.</summary>
+    public static void CatchWarn(JetBrains.Util.ILogger logger, Action action) => JetBrains.Util.LoggerEx.CatchWarn(logger, action);
+
     /// <summary>Logs an error when the condition does not hold.</summary>
     public static void Assert(this ILog log, bool condition, string message)
     {

@@ -47,7 +47,11 @@ namespace JetBrains.Lifetimes
     public bool IsAlive => Definition.Status == LifetimeStatus.Alive;
     public bool IsNotAlive => !IsAlive;
     public bool IsEternal => Definition.IsEternal;
-    public string Id => Definition.Id;
+    public string Id
+    {
+      get => Definition.Id;
+      set => Definition.Id = value;
+    }
     public CancellationToken ToCancellationToken() => Definition.Token;
     public static implicit operator CancellationToken(Lifetime lifetime) => lifetime.Definition.Token;
 
@@ -160,13 +164,16 @@ namespace JetBrains.Lifetimes
       public bool Succeed { get; }
 
       public void Dispose() { }
+
+      public static implicit operator bool(ExecuteIfAliveCookie cookie) => cookie.Succeed;
     }
 
-    public bool TryExecute(Action action)
+    /// <summary>Runs the action when the lifetime is alive; the result tells whether it ran.</summary>
+    public ExecuteIfAliveCookie TryExecute(Action action)
     {
-      if (!IsAlive) return false;
+      if (!IsAlive) return new ExecuteIfAliveCookie(false);
       action();
-      return true;
+      return new ExecuteIfAliveCookie(true);
     }
 
     public static void Using(Action<Lifetime> action)

@@ -7,5 +7,13 @@ namespace JetBrains.ProjectModel
   public static class SolutionComponentsEx
   {
     public static IEnumerable<T> GetComponents2<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>();
+
+    /// <summary>The component, as a task (the stand-in's components are all made when the solution opens).</summary>
+    public static System.Threading.Tasks.Task<T> GetComponentAsync<T>(this ISolution solution) where T : class =>
+      System.Threading.Tasks.Task.FromResult(solution.GetComponent<T>());
+
+    /// <summary>The component, or null where the solution has none, as a task.</summary>
+    public static System.Threading.Tasks.Task<T> TryGetComponentAsync<T>(this ISolution solution) where T : class =>
+      System.Threading.Tasks.Task.FromResult(solution.TryGetComponent<T>());
   }
 }

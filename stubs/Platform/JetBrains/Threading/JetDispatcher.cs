@@ -22,6 +22,26 @@ namespace JetBrains.Threading
 
     public void BeginInvoke(Action action) => myQueue.Add(action);
 
+    /// <summary>Runs the action on this dispatcher's thread and waits for it (at once, when on that thread).</summary>
+    public void Invoke(string name, Action action)
+    {
+      if (CheckAccess())
+      {
+        action();
+        return;
+      }
+      Exception error = null;
+      using var done = new ManualResetEventSlim();
+      BeginInvoke(() =>
+      {
+        try { action(); }
+        catch (Exception e) { error = e; }
+        finally { done.Set(); }
+      });
+      done.Wait();
+      if (error != null) throw new InvalidOperationException(name + " failed", error);
+    }
+
     /// <summary>A scheduler that queues its work to this dispatcher's thread.</summary>
     public JetBrains.Collections.Viewable.IScheduler AsTaskScheduler => new DispatcherScheduler(this);
 

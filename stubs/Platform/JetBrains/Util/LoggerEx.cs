@@ -9,6 +9,10 @@ namespace JetBrains.Util
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
+    public static void Trace<T1, T2>(this ILogger logger, string format, T1 arg1, T2 arg2)
+    {
+      if (logger.IsEnabled(LoggingLevel.TRACE)) logger.Log(LoggingLevel.TRACE, string.Format(format, arg1, arg2));
+    }
     public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
@@ -35,6 +39,13 @@ namespace JetBrains.Util
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
+    /// <summary>Runs the action; an exception it throws is logged as a warning.</summary>
+    public static void CatchWarn(this ILogger logger, Action action) => logger.CatchWarn(() =>
+    {
+      action();
+      return true;
+    });
+
     /// <summary>Runs the action; an exception it throws is logged as a warning and gives the default value.</summary>
     public static T CatchWarn<T>(this ILogger logger, Func<T> action)
     {

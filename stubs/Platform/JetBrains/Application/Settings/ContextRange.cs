@@ -10,6 +10,8 @@ namespace JetBrains.Application.Settings
 
     // The stand-in store keeps one layer of values, the application's: a range of given contexts
     // (a solution's, or none) reads and writes that layer.
+    public static ContextRange Custom(JetBrains.Application.DataContext.IDataContext read, JetBrains.Application.DataContext.IDataContext write) => ApplicationWide;
+
     public static ContextRange Custom(System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> read,
       System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> write) => ApplicationWide;
 

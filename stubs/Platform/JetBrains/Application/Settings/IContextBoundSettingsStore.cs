@@ -14,6 +14,14 @@ namespace JetBrains.Application.Settings
     TValue GetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry);
     void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value);
     object GetValue(SettingsScalarEntry entry);
+    TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index);
+    void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value);
+
+    /// <summary>The indexes of the entry that have a value, with their values.</summary>
+    System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry);
+
+    /// <summary>Fires with the entries of each change of the store.</summary>
+    JetBrains.Collections.Viewable.ISource<SettingsStoreChangeArgs> Changed { get; }
 
     /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
     void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property);

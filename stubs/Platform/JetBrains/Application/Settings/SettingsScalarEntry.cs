@@ -8,6 +8,8 @@ namespace JetBrains.Application.Settings
     public SettingsScalarEntry(MemberInfo member) { Member = member; }
     public MemberInfo Member { get; }
     public object DefaultValue => Member.GetCustomAttribute<SettingsEntryAttribute>().DefaultValue;
+    public override bool Equals(object obj) => obj is SettingsScalarEntry other && other.Member == Member;
+    public override int GetHashCode() => Member.GetHashCode();
     public override string ToString() => Member.DeclaringType?.Name + "." + Member.Name;
   }
 }

@@ -17,6 +17,13 @@ namespace JetBrains.Application.Settings
 
     public SettingsScalarEntry GetScalarEntry<TKey, TEntry>(Expression<Func<TKey, TEntry>> entry) => GetScalarEntry((LambdaExpression)entry);
 
+    public SettingsIndexedEntry GetIndexedEntry(LambdaExpression entry) =>
+      entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsIndexedEntryAttribute), false)
+        ? new SettingsIndexedEntry(member.Member)
+        : throw new ArgumentException($"'{entry}' does not name an indexed settings entry");
+
+    public SettingsIndexedEntry GetIndexedEntry<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) => GetIndexedEntry((LambdaExpression)entry);
+
     public SettingsKey GetKey<TKey>() =>
       typeof(TKey).IsDefined(typeof(SettingsKeyAttribute), false) ? new SettingsKey(typeof(TKey)) : throw new ArgumentException($"{typeof(TKey).Name} is not a settings key");
   }

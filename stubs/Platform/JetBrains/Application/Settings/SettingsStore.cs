@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using JetBrains.Application.Settings.Implementation;
 using System.Xml.Linq;
 using JetBrains.Application.Components;
 using JetBrains.Application.Environment.Components;
@@ -24,6 +25,7 @@ namespace JetBrains.Application.Settings
   public class SettingsStore : ISettingsStore
   {
     private readonly ConcurrentDictionary<(ContextRange, MemberInfo), object> myValues = new ConcurrentDictionary<(ContextRange, MemberInfo), object>();
+    private readonly ConcurrentDictionary<(ContextRange, MemberInfo, object), object> myIndexed = new ConcurrentDictionary<(ContextRange, MemberInfo, object), object>();
     private readonly Signal<(ContextRange range, MemberInfo member)> myChanged = new Signal<(ContextRange, MemberInfo)>();
     private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
     private readonly string myFile;
@@ -51,6 +53,7 @@ namespace JetBrains.Application.Settings
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
           return type.IsEnum ? Enum.Parse(type, stored) : Convert.ChangeType(stored, type, CultureInfo.InvariantCulture);
+      if (DefaultSettingsLayer.Instance.TryGetValue(entry, null, out var layered)) return layered;
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
     }
@@ -74,6 +77,27 @@ namespace JetBrains.Application.Settings
       }
     }
 
+    private object ReadIndexed(ContextRange range, SettingsIndexedEntry entry, object index) =>
+      myIndexed.TryGetValue((range, entry.Member, index), out var value) ? value
+      : DefaultSettingsLayer.Instance.TryGetValue(entry, index, out var layered) ? layered : null;
+
+    private void WriteIndexed(ContextRange range, SettingsIndexedEntry entry, object index, object value)
+    {
+      if (myIndexed.TryGetValue((range, entry.Member, index), out var old) && Equals(old, value)) return;
+      myIndexed[(range, entry.Member, index)] = value;
+      myChanged.Fire((range, entry.Member));
+    }
+
+    private IEnumerable<KeyValuePair<object, object>> EnumIndexed(ContextRange range, SettingsIndexedEntry entry)
+    {
+      var values = DefaultSettingsLayer.Instance.GetIndexedValues(entry).ToDictionary(pair => pair.Key, pair => pair.Value);
+      foreach (var pair in myIndexed.Where(pair => pair.Key.Item1 == range && pair.Key.Item2 == entry.Member)) values[pair.Key.Item3] = pair.Value;
+      return values.ToList();
+    }
+
+    private static SettingsEntry EntryOf(MemberInfo member) =>
+      member.IsDefined(typeof(SettingsIndexedEntryAttribute), false) ? new SettingsIndexedEntry(member) : new SettingsScalarEntry(member);
+
     private sealed class Bound : IContextBoundSettingsStoreImplementation
     {
       private readonly SettingsStore myStore;
@@ -93,6 +117,16 @@ namespace JetBrains.Application.Settings
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) =>
         myStore.Write(myRange, Schema.GetScalarEntry(entry), value);
 
+      public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
+        myStore.ReadIndexed(myRange, Schema.GetIndexedEntry(entry), index) is TValue value ? value : default;
+
+      public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
+        myStore.WriteIndexed(myRange, Schema.GetIndexedEntry(entry), index, value);
+
+      public IEnumerable<KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexed(myRange, entry);
+
+      public ISource<SettingsStoreChangeArgs> Changed => new ChangedSource(myStore, myRange);
+
       public object GetValue(SettingsScalarEntry entry) =>
         myStore.Read(myRange, entry, entry.Member is System.Reflection.FieldInfo field ? field.FieldType : ((System.Reflection.PropertyInfo)entry.Member).PropertyType);
 
@@ -108,6 +142,24 @@ namespace JetBrains.Application.Settings
           if (changed.range == myRange && changed.member == entry.Member) property.Value = (T)myStore.Read(myRange, entry, typeof(T));
         });
       }
+    }
+  
+    private sealed class ChangedSource : ISource<SettingsStoreChangeArgs>
+    {
+      private readonly SettingsStore myStore;
+      private readonly ContextRange myRange;
+
+      public ChangedSource(SettingsStore store, ContextRange range)
+      {
+        myStore = store;
+        myRange = range;
+      }
+
+      public void Advise(Lifetime lifetime, Action<SettingsStoreChangeArgs> handler) =>
+        myStore.myChanged.Advise(lifetime, changed =>
+        {
+          if (changed.range == myRange) handler(new SettingsStoreChangeArgs(new[] { EntryOf(changed.member) }));
+        });
     }
   }
 }

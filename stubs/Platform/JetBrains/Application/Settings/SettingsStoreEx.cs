@@ -32,6 +32,10 @@ namespace JetBrains.Application.Settings
       public object GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
+      public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) => myStore.GetIndexedValue(entry, index);
+      public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) => myStore.SetIndexedValue(entry, index, value);
+      public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexedValues(entry);
+      public JetBrains.Collections.Viewable.ISource<SettingsStoreChangeArgs> Changed => myStore.Changed;
     }
   }
 }

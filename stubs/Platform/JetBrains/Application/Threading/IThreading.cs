@@ -6,5 +6,8 @@ namespace JetBrains.Application.Threading
   public interface IThreading
   {
     ITaskHost Tasks { get; }
+
+    /// <summary>The main thread's dispatcher.</summary>
+    JetBrains.Threading.JetDispatcher Dispatcher { get; }
   }
 }

@@ -18,7 +18,8 @@ namespace JetBrains.Application.Threading
 
     public ShellLocks()
     {
-      ReentrancyGuard = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
+      Dispatcher = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
+      ReentrancyGuard = new ReentrancyGuard(Dispatcher);
       GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
       MainThreadScheduler = GuardedMainThreadScheduler;
       GroupingEvents = new GroupingEventHost(this);
@@ -33,6 +34,7 @@ namespace JetBrains.Application.Threading
     public GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
 
     public ITaskHost Tasks => this;
+    public JetBrains.Threading.JetDispatcher Dispatcher { get; }
     public TaskScheduler Scheduler => TaskScheduler.Default;
 
     private TaskScheduler SchedulerOf(Scheduling scheduling) =>

@@ -8,6 +8,15 @@ namespace JetBrains.Application.Threading
   {
     /// <summary>Runs the action now on the main thread, else queues it there.</summary>
     public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
+    public static void ExecuteOrQueue(this IThreading threading, Lifetime lifetime, string name, Action action) => ((IShellLocks)threading).ExecuteOrQueue(lifetime, name, action);
+
+    /// <summary>Runs the action on the main thread, under the read lock, while the lifetime lasts.</summary>
+    public static System.Threading.Tasks.Task StartMainRead(this IShellLocks locks, Lifetime lifetime, Action action) =>
+      JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, action);
+
+    /// <summary>Goes on on the main thread (at once, when already there), while the lifetime lasts.</summary>
+    public static System.Threading.Tasks.Task YieldToIfNeeded(this JetBrains.Application.Threading.Tasks.ITaskHost tasks, Lifetime lifetime) =>
+      JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, () => { });
 
     /// <summary>Runs the action on the main thread, outside the reentrancy guard, while the lifetime is alive.</summary>
     public static System.Threading.Tasks.Task StartMainUnguarded(this IShellLocks locks, Lifetime lifetime, Action action) =>

@@ -18,6 +18,9 @@ namespace JetBrains.MelbeTra.Psi
 
     public static IDisposable GetOrCreate(IModuleReferenceResolveContext context) => new CompilationContextCookie(context);
 
+    /// <summary>Sets the context even where one is set already, until the cookie is disposed.</summary>
+    public static IDisposable OverrideOrCreate(IModuleReferenceResolveContext context) => new CompilationContextCookie(context);
+
     public void Dispose() => ourContext = myPrevious;
   }
 }

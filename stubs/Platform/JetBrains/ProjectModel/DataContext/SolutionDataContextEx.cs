@@ -7,6 +7,9 @@ namespace JetBrains.ProjectModel.DataContext
 {
   public static class SolutionDataContextEx
   {
+    /// <summary>The settings range a data context reads from (the stand-in store has the application-wide layer only).</summary>
+    public static JetBrains.Application.Settings.ContextRange ToContextRange(this IDataContext context) => JetBrains.Application.Settings.ContextRange.Smart(context);
+
     public static IDataContext ToDataContext(this ISolution solution) =>
       DataContexts.Instance.CreateWithDataRules(Lifetime.Eternal, new Dictionary<string, object> { [ProjectModelDataConstants.SOLUTION.Name] = solution });
   }

@@ -17,6 +17,15 @@ namespace JetBrains.Rd.Reflection
     public T InitBind<T>(T model, Lifetime lifetime, IProtocol protocol) where T : RdExtReflectionBindableBase
     {
       var type = model.GetType();
+      InitMembers(model);
+      model.Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, type.Name));
+      return model.BindTopLevel(lifetime, protocol, type.Name);
+    }
+
+    /// <summary>Makes the model's members as InitBind does, for a model that is bound otherwise (as an extension of another entity).</summary>
+    public static T InitMembers<T>(T model) where T : RdExtReflectionBindableBase
+    {
+      var type = model.GetType();
       foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => typeof(IRdBindable).IsAssignableFrom(p.PropertyType)).OrderBy(p => p.Name))
       {
         var value = property.GetValue(model);
@@ -29,8 +38,7 @@ namespace JetBrains.Rd.Reflection
         }
         model.AddBindableChild(property.Name, value);
       }
-      model.Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, type.Name));
-      return model.BindTopLevel(lifetime, protocol, type.Name);
+      return model;
     }
   }
 }

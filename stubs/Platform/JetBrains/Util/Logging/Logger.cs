@@ -71,6 +71,19 @@ namespace JetBrains.Util.Logging
 
     /// <summary>Runs the action; an exception it throws is logged and not rethrown.</summary>
     public static void Catch(Action action) => Log.Root.Catch(action);
+
+    /// <summary>Runs the action; an exception it throws is logged at verbose level only.</summary>
+    public static void CatchSilent(Action action)
+    {
+      try
+      {
+        action();
+      }
+      catch (Exception e)
+      {
+        Log.Root.Verbose(e.ToString());
+      }
+    }
     public static void LogError(string message) => Log.Root.Error(message);
   }
 }

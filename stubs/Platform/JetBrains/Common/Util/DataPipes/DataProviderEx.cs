@@ -30,6 +30,28 @@ namespace JetBrains.Common.Util.DataPipes
     /// <summary>The values are handed on on the thread they come on: this stand-in has no UI thread to move them to.</summary>
     public static IDataProvider<T> SwitchToMainThread<T>(this IDataProvider<T> source) => source;
 
+    /// <summary>As SwitchToMainThread; whether the value is handed on at once when already there makes no difference here.</summary>
+    public static IDataProvider<T> SwitchToMainThread<T>(this IDataProvider<T> source, bool synchronous) => source;
+
+    /// <summary>Subscribes to the values; without acknowledgement the current value is not handed on, only the later ones.</summary>
+    public static void Subscribe<T>(this IDataNotifier<T> source, Lifetime lifetime, Action<T> handler, bool acknowledge)
+    {
+      if (acknowledge) source.Subscribe(lifetime, handler);
+      else
+      {
+        var skip = source is IDataProvider<T> { HasValue: true };
+        source.Subscribe(lifetime, value =>
+        {
+          if (skip) skip = false;
+          else handler(value);
+        });
+      }
+    }
+
+    /// <summary>Calls the handler once, with the first value that passes the predicate.</summary>
+    public static void SubscribeOnce<T>(this IDataNotifier<T> source, Lifetime lifetime, Func<T, bool> predicate, Action<T> handler) =>
+      SubscribeFirst(new Derived<T>((lt, h) => source.Subscribe(lt, value => { if (predicate(value)) h(value); }), () => false, () => default), lifetime, handler);
+
     /// <summary>The values are handed on at once: subscribers here see each change, not only the settled one.</summary>
     public static IDataProvider<T> DeferUpdate<T>(this IDataProvider<T> source, TimeSpan delay) => source;
 

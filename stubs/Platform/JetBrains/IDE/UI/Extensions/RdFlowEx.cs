@@ -16,5 +16,21 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static void FlowIntoRd<TSource, TTarget>(this IReadonlyProperty<TSource> source, Lifetime lifetime, Func<TSource, TTarget> convert, IViewableProperty<TTarget> target) =>
       source.Advise(lifetime, value => target.Value = convert(value));
+
+    public static void FlowIntoRd<T>(this JetBrains.DataFlow.IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
+      JetBrains.Platform.RdFramework.Util.RdPropertyUtil.FlowInto(source, lifetime, target);
+
+    /// <summary>Keeps the two properties equal both ways while the lifetime lasts; the protocol's property starts from the source.</summary>
+    public static void BindRd<T>(this IViewableProperty<T> source, Lifetime lifetime, IViewableProperty<T> rdProperty)
+    {
+      source.Advise(lifetime, value =>
+      {
+        if (!rdProperty.Maybe.HasValue || !Equals(rdProperty.Value, value)) rdProperty.Value = value;
+      });
+      rdProperty.Advise(lifetime, value =>
+      {
+        if (!Equals(source.Value, value)) source.Value = value;
+      });
+    }
   }
 }

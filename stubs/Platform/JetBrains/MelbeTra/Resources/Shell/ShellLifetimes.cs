@@ -14,6 +14,7 @@ namespace JetBrains.MelbeTra.Resources.Shell
     public static Task StartBackgroundAsync(Lifetime lifetime, Func<Task> action) => Task.Run(action, lifetime);
 
     public static Task StartMainRead(this Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
+    public static Task StartMainRead(this Lifetime lifetime, Action action) => lifetime.Start(ShellLocks.MainThreadScheduler, action);
 
     public static Task<T> StartBackground<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, action);
 
@@ -28,5 +29,13 @@ namespace JetBrains.MelbeTra.Resources.Shell
     });
 
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
+
+    /// <summary>
+    /// Reads the code under the read lock, then carries out on the main thread the write action the
+    /// read chose (if any), while the lifetime lasts.
+    /// </summary>
+    public static Task StartReadAndMainThreadActionAsync(Lifetime lifetime, Func<ReadAndMainThreadActionScope, ReadAndMainThreadActionScope.Next> read) =>
+      StartReadActionAsync(lifetime, () => read(new ReadAndMainThreadActionScope()))
+        .ContinueWith(task => task.Result.Action == null ? Task.CompletedTask : lifetime.StartMainRead(task.Result.Action), TaskScheduler.Default).Unwrap();
   }
 }

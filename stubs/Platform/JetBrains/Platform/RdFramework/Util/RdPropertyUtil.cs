@@ -19,6 +19,13 @@ namespace JetBrains.Platform.RdFramework.Util
       return result;
     }
 
+    /// <summary>Lets the property's value flow into the viewable property while the lifetime lasts.</summary>
+    public static void FlowInto<T>(this IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
+      source.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) target.Value = args.New;
+      });
+
     /// <summary>A read-only view of the property that follows it while the lifetime lasts.</summary>
     public static IReadonlyProperty<T> AsReadOnly<T>(this IProperty<T> property, Lifetime lifetime)
     {

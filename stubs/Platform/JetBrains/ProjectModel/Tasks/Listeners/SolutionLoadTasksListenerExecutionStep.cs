@@ -9,6 +9,14 @@ namespace JetBrains.ProjectModel.Tasks.Listeners
   {
     public abstract void Execute();
 
+    /// <summary>A step that goes on on the main thread, under the guard (the listeners run there already).</summary>
+    public static readonly SolutionLoadTasksListenerExecutionStep YieldToMainThreadGuarded = new MainThreadGuarded();
+
+    private sealed class MainThreadGuarded : SolutionLoadTasksListenerExecutionStep
+    {
+      public override void Execute() => JetBrains.Threading.JetDispatcher.CurrentDispatcher.CheckAccess();
+    }
+
     /// <summary>A step that gets the lazy component's value, which is then its Result.</summary>
     public static LazyValueRequest<T> GetILazyValueRequest<T>(ILazy<T> lazy) => new LazyValueRequest<T>(lazy);
 

@@ -1,0 +1,15 @@
+// Stand-in for the vendor platform's SettingsIndexedEntryAttribute: marks an indexed entry of a
+// settings key class.
+using System;
+
+namespace JetBrains.Application.Settings
+{
+  [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+  public sealed class SettingsIndexedEntryAttribute : Attribute
+  {
+    public SettingsIndexedEntryAttribute(string description) { Description = description; }
+    public SettingsIndexedEntryAttribute(Type resourceType, string descriptionResourceName) { Description = descriptionResourceName; }
+
+    public string Description { get; }
+  }
+}
