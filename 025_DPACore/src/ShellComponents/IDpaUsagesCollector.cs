@@ -1,4 +1,5 @@
 using DPA.Core.Session;
+using JetBrains.Application;
 
 namespace DPA.Core.ShellComponents
 {
@@ -12,6 +13,7 @@ namespace DPA.Core.ShellComponents
   }
 
   /// <summary>Counts the usage events of the analysis in its usage statistics.</summary>
+  [ShellComponent]
   public class DpaUsagesCollector : IDpaUsagesCollector
   {
     private readonly IDpaStatistics myStatistics;

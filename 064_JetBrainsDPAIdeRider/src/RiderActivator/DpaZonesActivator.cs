@@ -3,6 +3,7 @@ using DPA.Core.Debugger.Launchers;
 using JetBrains.Application.BuildScript.Application.Zones;
 using JetBrains.Common.Ide.Core.SolutionComponents;
 using JetBrains.Rider.Backend.Product;
+using JetBrains.Application.Environment;
 
 namespace JetBrains.DPA.Ide.RiderActivator
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using DPA.Core.Util;
-using JetBrains.Rd.Reflection;
 using JetBrains.Rider.Model;
 
 namespace JetBrains.DPA.Ide.Rider.SolutionComponents
@@ -14,8 +13,7 @@ namespace JetBrains.DPA.Ide.Rider.SolutionComponents
   {
     public DpaRiderProcessControlFlowModelExtContainer(SolutionModel solutionModel, MainThreadLifetime lifetime)
     {
-      var solution = solutionModel.Solutions.Values.Last();
-      ProcessControlFlow = solution.GetOrCreateExtension("dpaRiderProcessControlFlow", () => ReflectionSerializersFacade.InitMembers(new DpaRiderModel()));
+      ProcessControlFlow = solutionModel.Solutions.Values.Last().GetDpaRiderProcessControlFlow();
     }
 
     public DpaRiderModel ProcessControlFlow { get; }

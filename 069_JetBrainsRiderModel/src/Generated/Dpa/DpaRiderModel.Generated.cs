@@ -25,6 +25,13 @@ namespace JetBrains.Rider.Model
     public RdSignal<RiderProcessEvent> ProcessEvent { get; }
   }
 
+  public static class DpaRiderModelEx
+  {
+    /// <summary>The IDE's flow of the processes it starts under the analysis, as an extension of the solution's model.</summary>
+    public static DpaRiderModel GetDpaRiderProcessControlFlow(this Solution parent) =>
+      parent.GetOrCreateExtension("dpaRiderProcessControlFlow", () => ReflectionSerializersFacade.InitMembers(new DpaRiderModel()));
+  }
+
   /// <summary>A process the IDE starts: its build configuration, whether it is debugged, its executable and its id when known.</summary>
   public sealed record RiderProcessStart(string ConfigurationId, string ConfigurationName, bool Debug, bool WithDebuggerChildAttach,
     string ExePath, int? Pid, string DpaMode, string DpaAgentEnable, string ClrEnableProfiling, string EnableProfiling);

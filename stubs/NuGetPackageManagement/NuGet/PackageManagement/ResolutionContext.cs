@@ -1,4 +1,5 @@
-// Stand-in for NuGet's ResolutionContext: how the dependencies of packages are resolved.
+// Stand-in for NuGet.PackageManagement's ResolutionContext: how an install resolves the versions of a
+// package and its dependencies.
 using NuGet.Resolver;
 
 namespace NuGet.PackageManagement

@@ -6,8 +6,7 @@ namespace JetBrains.Application.Threading
   public interface IThreading
   {
     ITaskHost Tasks { get; }
-
-    /// <summary>The main thread's dispatcher.</summary>
+    /// <summary>The dispatcher of the shell's main thread.</summary>
     JetBrains.Threading.JetDispatcher Dispatcher { get; }
   }
 }

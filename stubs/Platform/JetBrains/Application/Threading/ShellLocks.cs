@@ -18,15 +18,17 @@ namespace JetBrains.Application.Threading
 
     public ShellLocks()
     {
-      Dispatcher = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
-      ReentrancyGuard = new ReentrancyGuard(Dispatcher);
+      ReentrancyGuard = new ReentrancyGuard(JetBrains.Threading.JetDispatcher.CurrentDispatcher);
       GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
       MainThreadScheduler = GuardedMainThreadScheduler;
       GroupingEvents = new GroupingEventHost(this);
+      Dispatcher = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
     }
 
     /// <summary>The scheduler of the main thread of the shell that started last.</summary>
     public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
+
+    public JetBrains.Threading.JetDispatcher Dispatcher { get; }
 
     public GroupingEventHost GroupingEvents { get; }
 
@@ -34,7 +36,6 @@ namespace JetBrains.Application.Threading
     public GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
 
     public ITaskHost Tasks => this;
-    public JetBrains.Threading.JetDispatcher Dispatcher { get; }
     public TaskScheduler Scheduler => TaskScheduler.Default;
 
     private TaskScheduler SchedulerOf(Scheduling scheduling) =>

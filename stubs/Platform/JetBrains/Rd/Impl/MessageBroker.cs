@@ -1,8 +1,10 @@
 // Stand-in for the vendor platform's MessageBroker: hands each incoming message to the entity
 // with its id, on that entity's scheduler, in the order received. Messages for an entity that
 // is not bound yet wait until it is; those that waited are handed on in the order they came in,
-// also across the entities bound together (the members of a value that was received).
+// also across the entities bound together (the members of a value that was received), and before
+// the entity's later messages.
 using System.Collections.Generic;
+using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
 using JetBrains.Serialization;
 
@@ -16,27 +18,30 @@ namespace JetBrains.Rd.Impl
 
     public void Dispatch(RdId id, byte[] message)
     {
+      IRdWireable entity;
       lock (myLock)
       {
-        if (mySubscriptions.TryGetValue(id, out var entity))
+        if (!mySubscriptions.TryGetValue(id, out entity) || myUnprocessed.Exists(pair => pair.Key == id))
         {
-          Deliver(entity, message);
+          myUnprocessed.Add(new KeyValuePair<RdId, byte[]>(id, message));
           return;
         }
-        myUnprocessed.Add(new KeyValuePair<RdId, byte[]>(id, message));
       }
+      Deliver(entity, message);
     }
 
     public void AdviseOn(Lifetime lifetime, IRdWireable entity)
     {
       var id = entity.RdId;
+      bool waiting;
       lock (myLock)
       {
         mySubscriptions[id] = entity;
-        // The messages that waited are handed on once the entities bound with this one are bound
-        // too, all in the order received.
-        if (myUnprocessed.Exists(pair => pair.Key == id)) entity.WireScheduler.Queue(DeliverUnprocessed);
+        waiting = myUnprocessed.Exists(pair => pair.Key == id);
       }
+      // The messages that waited are handed on once the entities bound with this one are bound
+      // too, all in the order received.
+      if (waiting) entity.WireScheduler.Queue(DeliverUnprocessed);
       lifetime.OnTermination(() =>
       {
         lock (myLock)
@@ -60,8 +65,21 @@ namespace JetBrains.Rd.Impl
       }
       foreach (var pair in ready)
       {
-        if (pair.Key.WireScheduler.IsActive) Receive(pair.Key, pair.Value);
-        else Deliver(pair.Key, pair.Value);
+        if (!pair.Key.WireScheduler.IsActive)
+        {
+          Deliver(pair.Key, pair.Value);
+          continue;
+        }
+        // Each message is received on its own, as when it is queued: one that fails does not keep
+        // the others from their entities.
+        try
+        {
+          Receive(pair.Key, pair.Value);
+        }
+        catch (System.Exception e)
+        {
+          Log.Root.Error(e);
+        }
       }
     }
 

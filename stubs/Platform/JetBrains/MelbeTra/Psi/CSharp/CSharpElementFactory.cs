@@ -1,17 +1,24 @@
-// Stand-in for the vendor platform's CSharpElementFactory: makes C# syntax for a context, here an
-// attribute of a type with its arguments (as source text; the stand-in has no C# parser).
+// Stand-in for the vendor platform's CSharpElementFactory: makes C# nodes from code. The C# parser is not here: a statement, or an attribute, is one node of its text, with no error elements.
 using System.Linq;
-using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Psi.CSharp.Tree;
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+using JetBrains.MelbeTra.Psi.Modules;
 using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp
 {
-  public sealed class CSharpElementFactory
+  public class CSharpElementFactory
   {
-    private CSharpElementFactory() { }
+    private CSharpElementFactory(IPsiModule module) { Module = module; }
 
-    public static CSharpElementFactory GetInstance(ITreeNode context) => new CSharpElementFactory();
+    public IPsiModule Module { get; }
+
+    public static CSharpElementFactory GetInstance(IPsiModule module) => new CSharpElementFactory(module);
+
+    /// <summary>The factory of the module of the node's file.</summary>
+    public static CSharpElementFactory GetInstance(ITreeNode context) => new CSharpElementFactory(context.GetPsiModule());
+
+    public ICSharpStatement CreateStatement(string format) => new Statement(format);
 
     /// <summary>An attribute of the type with the string arguments given, positional then named.</summary>
     public IAttribute CreateAttribute(ITypeElement type, string[] positionalArguments, (string Name, string Value)[] namedArguments) =>
@@ -19,27 +26,27 @@ namespace JetBrains.MelbeTra.Psi.CSharp
 
     private static string Quote(string value) => value == null ? "null" : "\"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 
-    private sealed class Attribute : IAttribute
+    private sealed class Attribute : TreeElement, IAttribute
     {
-      private readonly string myText;
-
-      public Attribute(ITypeElement type, string text)
-      {
-        Type = type;
-        myText = text;
-      }
-
+      public Attribute(ITypeElement type, string text) : base(AttributeNodeType.Instance, CSharpLanguage.Instance, text) { Type = type; }
       public ITypeElement Type { get; }
-      public ITreeNode Parent => null;
-      public ITreeNode FirstChild => null;
-      public ITreeNode LastChild => null;
-      public ITreeNode NextSibling => null;
-      public ITreeNode PrevSibling => null;
-      public PsiLanguageType Language => CSharpLanguage.Instance;
-      public string GetText() => myText;
-      public bool IsValid() => true;
-      public DocumentRange GetDocumentRange() => DocumentRange.InvalidRange;
-      public IPsiSourceFile GetSourceFile() => null;
+    }
+
+    private sealed class AttributeNodeType : NodeType
+    {
+      public static readonly AttributeNodeType Instance = new AttributeNodeType();
+      private AttributeNodeType() : base("ATTRIBUTE") { }
+    }
+
+    private sealed class Statement : TreeElement, ICSharpStatement
+    {
+      public Statement(string text) : base(StatementNodeType.Instance, CSharpLanguage.Instance, text) { }
+    }
+
+    private sealed class StatementNodeType : NodeType
+    {
+      public static readonly StatementNodeType Instance = new StatementNodeType();
+      private StatementNodeType() : base("STATEMENT") { }
     }
   }
 }

@@ -14,6 +14,7 @@ namespace JetBrains.MelbeTra.Psi.Tree
     private sealed record ProjectPsiModule(IProject Project) : IPsiModule
     {
       public string Name => Project.Name;
+      public ISolution GetSolution() => Project.GetSolution();
     }
   }
 }

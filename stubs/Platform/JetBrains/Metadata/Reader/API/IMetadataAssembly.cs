@@ -10,7 +10,10 @@ namespace JetBrains.Metadata.Reader.API
   {
     AssemblyNameInfo AssemblyName { get; }
 
-    FileSystemPath Location { get; }
+    AssemblyLocation Location { get; }
+
+    /// <summary>The names of the assemblies it references.</summary>
+    AssemblyNameInfo[] ReferencedAssembliesNames { get; }
 
     Guid Mvid { get; }
 
@@ -20,7 +23,7 @@ namespace JetBrains.Metadata.Reader.API
     IMetadataTypeInfo GetTypeInfoFromQualifiedName(string qualifiedName, bool caseSensitive);
 
     /// <summary>A class type for the name; unresolved when this assembly does not define it.</summary>
-    IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool caseSensitive);
+    IMetadataClassType GetTypeFromQualifiedName(string qualifiedName, bool resolveForwarders = true);
 
     IMetadataTypeInfo GetTypeInfoFromToken(MetadataToken token);
 

@@ -6,6 +6,9 @@ namespace JetBrains.ProjectModel.NuGet.Operations
   {
     ShowLog,
     Retry,
-    Cancel
+    Cancel,
+    Yes,
+    No,
+    Close
   }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's NuGetSolutionManager: the NuGet projects of the open
-// solution, one for each project that a provider makes one for, kept while the project is.
+// solution, one for each project that a provider makes one for, kept while the project is; the
+// stand-in project model loads no solution from caches.
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -14,7 +15,7 @@ using NuGet.ProjectManagement;
 namespace JetBrains.ProjectModel.NuGet.PackageManagement
 {
   [SolutionComponent]
-  public class NuGetSolutionManager : ISolutionManager
+  public class NuGetSolutionManager : ISolutionManager, INuGetSolutionManager
   {
     private readonly ISolution mySolution;
     private readonly IReadyImmutableList<INuGetProjectSystemProvider> myProviders;
@@ -31,6 +32,11 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
 
     /// <summary>The stand-in's projects are loaded with the solution, so there is nothing to wait for.</summary>
     public void EnsureSolutionIsLoaded() { }
+
+    /// <summary>The stand-in project model loads no solution from caches.</summary>
+    public bool IsSolutionBeingLoadedFromCache => false;
+
+    public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects();
 
     public NuGetProject GetNuGetProject(IProject project)
     {

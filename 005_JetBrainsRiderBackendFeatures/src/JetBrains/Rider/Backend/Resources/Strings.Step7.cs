@@ -1,0 +1,32 @@
+namespace JetBrains.Rider.Backend.Resources
+{
+  /// <summary>
+  /// The keys of Strings that the files of NuGet, the problems view, the database and scaffolding
+  /// support and the other folders of the seventh build step read and that no other piece of the
+  /// class holds.
+  /// </summary>
+  public static partial class Strings
+  {
+    public static string Advisory_1 => ResourceManager.GetString("Advisory_1", null);
+    public static string Checkmarx_advisory => ResourceManager.GetString("Checkmarx_advisory", null);
+    public static string Checkmarx_advisory_1 => ResourceManager.GetString("Checkmarx_advisory_1", null);
+    public static string EmptyWithoutModel_DescriptionText => ResourceManager.GetString("EmptyWithoutModel_DescriptionText", null);
+    public static string Create_DescriptionText => ResourceManager.GetString("Create_DescriptionText", null);
+    public static string Edit_DescriptionText => ResourceManager.GetString("Edit_DescriptionText", null);
+    public static string Delete_DescriptionText => ResourceManager.GetString("Delete_DescriptionText", null);
+    public static string Details_DescriptionText => ResourceManager.GetString("Details_DescriptionText", null);
+    public static string CheckAndInstallNuGetPackages_Text => ResourceManager.GetString("CheckAndInstallNuGetPackages_Text", null);
+    public static string BuildingProject__Text => ResourceManager.GetString("BuildingProject__Text", null);
+    public static string CheckAndInstallCodeGenerationTool_Text => ResourceManager.GetString("CheckAndInstallCodeGenerationTool_Text", null);
+    public static string StartScaffolding__Text => ResourceManager.GetString("StartScaffolding__Text", null);
+    public static string SafeCode_PackageLicense_IssueType => ResourceManager.GetString("SafeCode_PackageLicense_IssueType", null);
+    public static string SafeCode_PackageLicense_IssueSubType_SPDXLicenseExpression => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_SPDXLicenseExpression", null);
+    public static string SafeCode_PackageLicense_Title_DisallowedSPDXLicenseExpression => ResourceManager.GetString("SafeCode_PackageLicense_Title_DisallowedSPDXLicenseExpression", null);
+    public static string SafeCode_PackageLicense_IssueSubType_NonSPDX => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_NonSPDX", null);
+    public static string SafeCode_PackageLicense_Title_NonSPDX => ResourceManager.GetString("SafeCode_PackageLicense_Title_NonSPDX", null);
+    public static string SafeCode_PackageLicense_IssueSubType_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_Unlicensed", null);
+    public static string SafeCode_PackageLicense_Title_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_Title_Unlicensed", null);
+    public static string Security => ResourceManager.GetString("Security", null);
+    public static string List_DescriptionText => ResourceManager.GetString("List_DescriptionText", null);
+  }
+}
