@@ -2,6 +2,7 @@
 // named by a lambda over their key class, such as (VcxFilterSettings s) => s.UseFilters, and binds
 // data-flow properties to entries.
 using System;
+using System.Collections.Generic;
 using System.Linq.Expressions;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
@@ -15,7 +16,6 @@ namespace JetBrains.Application.Settings
     void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value);
     object GetValue(SettingsScalarEntry entry);
     TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index);
-    void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value);
 
     /// <summary>The indexes of the entry that have a value, with their values.</summary>
     System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry);
@@ -26,6 +26,10 @@ namespace JetBrains.Application.Settings
     /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
     void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property);
 
+    /// <summary>The values of an indexed entry, by index.</summary>
+    IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry);
+    void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value);
+    void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index);
     /// <summary>The indices of an indexed key that stand, each with the key's values under it.</summary>
     System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TKey>> EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key);
     void CreateIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices);

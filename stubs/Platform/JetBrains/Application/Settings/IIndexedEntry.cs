@@ -1,8 +1,9 @@
-// Stand-in for the vendor platform's IIndexedEntry: the type of an indexed settings entry's field,
-// a map from keys to values kept by the settings store.
+// Stand-in for the vendor platform's IIndexedEntry: the type of an indexed settings entry of a key
+// class, and the values it holds for each index.
 namespace JetBrains.Application.Settings
 {
-  public interface IIndexedEntry<TKey, TValue>
+  public interface IIndexedEntry<TIndex, TValue>
   {
+    bool TryGet(TIndex index, out TValue value);
   }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's SettingsIndexedEntryAttribute: marks an indexed entry of a
-// settings key class.
+// Stand-in for the vendor platform's SettingsIndexedEntryAttribute: a settings entry that keeps a
+// value for each index (an IIndexedEntry field of a settings key class).
 using System;
 
 namespace JetBrains.Application.Settings

@@ -17,8 +17,12 @@ namespace JetBrains.IDE.UI.Extensions
     public static void FlowIntoRd<TSource, TTarget>(this IReadonlyProperty<TSource> source, Lifetime lifetime, Func<TSource, TTarget> convert, IViewableProperty<TTarget> target) =>
       source.Advise(lifetime, value => target.Value = convert(value));
 
-    public static void FlowIntoRd<T>(this JetBrains.DataFlow.IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
-      JetBrains.Platform.RdFramework.Util.RdPropertyUtil.FlowInto(source, lifetime, target);
+    /// <summary>The protocol's property takes the data-flow property's value and each change of it.</summary>
+    public static void FlowIntoRd<T>(this JetBrains.DataFlow.IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target)
+    {
+      target.Value = source.Value;
+      source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = args.New; });
+    }
 
     /// <summary>Keeps the two properties equal both ways while the lifetime lasts; the protocol's property starts from the source.</summary>
     public static void BindRd<T>(this IViewableProperty<T> source, Lifetime lifetime, IViewableProperty<T> rdProperty)
