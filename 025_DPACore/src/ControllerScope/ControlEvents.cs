@@ -9,7 +9,7 @@ using JetBrains.Diagnostics;
 using JetBrains.Diagnostics.StringInterpolation;
 using JetBrains.Lifetimes;
 using JetBrains.Threading;
-using JetBrains.Timeline.EventLog.Converter.Events.ManifestBased;
+using ProfilerSessionDataProvider = JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.ProfilerSessionDataProvider;
 using JetBrains.Util;
 using JetBrains.Util.Concurrency.Threading;
 using JetBrains.Util.Logging;

@@ -1,6 +1,7 @@
 #nullable enable
 using System;
 using System.Threading;
+using BeatyBit.Armature;
 using DPA.Core.ControllerScope;
 using DPA.Core.DataCollector.Dal.Clr;
 using DPA.Core.DataCollector.Dal.V2;

@@ -42,6 +42,9 @@ namespace DPA.Core.Session
     public ISignalWithTimestamp<AfterViewComponent> OnAfterViewComponent { get; } = new SignalWithTimestamp<AfterViewComponent>();
     public ISignalWithTimestamp<DebuggerBreak> OnDebuggerBreak { get; } = new SignalWithTimestamp<DebuggerBreak>();
     public ISignalWithTimestamp<DebuggerContinue> OnDebuggerContinue { get; } = new SignalWithTimestamp<DebuggerContinue>();
+    public ISignalWithTimestamp<DebugIpcStart> OnDebugIpcStart { get; } = new SignalWithTimestamp<DebugIpcStart>();
+    public ISignalWithTimestamp<DebugIpcStop> OnDebugIpcStop { get; } = new SignalWithTimestamp<DebugIpcStop>();
+    public ISignal<MethodOffsets> OnMethodOffsets { get; } = new Signal<MethodOffsets>();
     public ISignalWithTimestamp<MessageCheckDelay> OnMessageCheckDelay { get; } = new SignalWithTimestamp<MessageCheckDelay>();
     public ISignalWithTimestamp<SortedSample> OnSortedSampling { get; } = new SignalWithTimestamp<SortedSample>();
 

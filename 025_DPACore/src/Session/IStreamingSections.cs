@@ -6,6 +6,7 @@ using JetBrains.Common.Util.MemoryMappedStorage;
 using JetBrains.DotTrace.Dal.Timeline.NewMetadata.Readers.ETW.Managed.Function;
 using JetBrains.DotTrace.Dal.Timeline.NewMetadata.Readers.ETW.Managed.Module;
 using JetBrains.Lifetimes;
+using ProfilerSessionDataProvider = DPA.Core.DataCollector.Dal.V2.ProfilerSessionDataProvider;
 
 namespace DPA.Core.Session;
 

@@ -77,6 +77,11 @@ namespace DPA.Core.Session
     ISignalWithTimestamp<AfterViewComponent> OnAfterViewComponent { get; }
     ISignalWithTimestamp<DebuggerBreak> OnDebuggerBreak { get; }
     ISignalWithTimestamp<DebuggerContinue> OnDebuggerContinue { get; }
+    ISignalWithTimestamp<DebugIpcStart> OnDebugIpcStart { get; }
+    ISignalWithTimestamp<DebugIpcStop> OnDebugIpcStop { get; }
+
+    /// <summary>The map of a method's IL offsets to its native code's offsets.</summary>
+    ISignal<MethodOffsets> OnMethodOffsets { get; }
     ISignalWithTimestamp<MessageCheckDelay> OnMessageCheckDelay { get; }
     ISignalWithTimestamp<SortedSample> OnSortedSampling { get; }
   }

@@ -31,6 +31,20 @@ namespace DPA.Core.DataCollector.Dal
       Address = reader.ReadUInt64();
     }
 
+    public AllocationTick(ushort clrInstanceId, long allocationAmount, uint allocationKind, ulong typeId, string typeName)
+    {
+      ClrInstanceId = clrInstanceId;
+      AllocationAmount = allocationAmount;
+      AllocationKind = allocationKind;
+      TypeID = typeId;
+      TypeName = typeName;
+      HeapIndex = 0;
+      Address = 0;
+    }
+
+    /// <summary>The runtime instance of the process that allocated.</summary>
+    public ushort ClrInstanceId { get; }
+
     public long AllocationAmount { get; }
 
     public uint AllocationKind { get; }

@@ -1,4 +1,4 @@
-using static JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.ProfilerSessionDataProvider;
+using JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.ProfilerSessionDataProvider;
 
 namespace DPA.Core.DataCollector.Dal
 {

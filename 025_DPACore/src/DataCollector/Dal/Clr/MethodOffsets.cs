@@ -26,6 +26,13 @@ public readonly struct MethodOffsets : ICloneable<MethodOffsets>
     }
   }
 
+  public MethodOffsets(int managedMethodIndex, int[] ilOffsets, int[] nativeOffsets)
+  {
+    ManagedMethodIndex = managedMethodIndex;
+    IlOffsets = ilOffsets;
+    NativeOffsets = nativeOffsets;
+  }
+
   private MethodOffsets(ulong methodId, int[] ilOffsets, int[] nativeOffsets)
   {
     MethodId = methodId;
@@ -34,6 +41,8 @@ public readonly struct MethodOffsets : ICloneable<MethodOffsets>
   }
 
   public ulong MethodId { get; }
+  /// <summary>The method's index among the session's managed methods.</summary>
+  public int ManagedMethodIndex { get; init; }
   public int[] IlOffsets { get; }
   public int[] NativeOffsets { get; }
 

@@ -6,6 +6,8 @@ namespace JetBrains.Common.Util.Metadata
     private FunctionUID(ulong value) { Value = value; }
     public ulong Value { get; }
     public static FunctionUID Create(ulong value) => new FunctionUID(value);
+    /// <summary>The function's index among its kind's, the value's low 32 bits.</summary>
+    public uint Index => (uint)Value;
     public override string ToString() => Value.ToString();
   }
 }

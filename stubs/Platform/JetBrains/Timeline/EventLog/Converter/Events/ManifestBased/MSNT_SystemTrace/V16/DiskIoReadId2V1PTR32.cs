@@ -1,0 +1,12 @@
+// Stand-in for the profiler's event-log format (not here), the Windows kernel's events: DiskIoReadId2V1PTR32, as the collector writes it.
+using System.Runtime.InteropServices;
+
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.MSNT_SystemTrace.V16
+{
+  [StructLayout(LayoutKind.Sequential, Pack = 1)]
+  public struct DiskIoReadId2V1PTR32
+  {
+    /// <summary>The 64-bit shape of a record that a 32-bit process wrote.</summary>
+    public static DiskIoReadId2V1 ToPTR64(DiskIoReadId2V1PTR32 value) => new DiskIoReadId2V1();
+  }
+}

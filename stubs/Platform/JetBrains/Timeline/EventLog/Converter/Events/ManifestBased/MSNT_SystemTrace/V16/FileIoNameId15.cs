@@ -1,0 +1,9 @@
+// Stand-in for the profiler's event-log format (not here), the Windows kernel's events: FileIoNameId15, as the parser decodes it.
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.MSNT_SystemTrace.V16
+{
+  public struct FileIoNameId15
+  {
+    public ulong FileObject;
+    public string FileName;
+  }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the profiler's event-log format (not here), the Windows kernel's events: FileIoWriteId38V2PTR32, as the collector writes it.
+using System.Runtime.InteropServices;
+
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.MSNT_SystemTrace.V16
+{
+  [StructLayout(LayoutKind.Sequential, Pack = 1)]
+  public struct FileIoWriteId38V2PTR32
+  {
+    /// <summary>The 64-bit shape of a record that a 32-bit process wrote.</summary>
+    public static FileIoWriteId38V2 ToPTR64(FileIoWriteId38V2PTR32 value) => new FileIoWriteId38V2();
+  }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the profiler's event-log format (not here), the Windows kernel's events: ProcessDCStartId53V3, as the parser decodes it.
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.MSNT_SystemTrace.V16
+{
+  public struct ProcessDCStartId53V3
+  {
+    public uint ProcessId;
+    public uint ParentId;
+    public int ExitStatus;
+    public string ImageFileName;
+    public string CommandLine;
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the profiler's event-log format (not here), the parsed diagnostic-source events (SQL, ASP.NET Core): EfCoreSqlCommandExecutingId6V1, as the parser decodes it.
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.Microsoft_Diagnostics_DiagnosticSource_Parsed.V16
+{
+  public struct EfCoreSqlCommandExecutingId6V1
+  {
+    public string CommandId;
+    public string CommandText;
+    public string ConnectionId;
+  }
+}

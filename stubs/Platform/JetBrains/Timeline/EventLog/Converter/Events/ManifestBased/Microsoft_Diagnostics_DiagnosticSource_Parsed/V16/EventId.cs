@@ -1,0 +1,47 @@
+// Stand-in for the profiler's event-log format (not here), the parsed diagnostic-source events (SQL, ASP.NET Core): the ids of its events. Names that carry a number stand for the event of that id
+// (two versions of the converter name some ids differently).
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.Microsoft_Diagnostics_DiagnosticSource_Parsed.V16
+{
+  public enum EventId : byte
+  {
+    StackWalk = 0,
+    EfCoreSqlConnectionOpeningId1V1 = 1,
+    EfCoreSqlConnectionOpenedId2 = 2,
+    EfCoreSqlConnectionClosingId3V1 = 3,
+    EfCoreSqlConnectionClosedId4 = 4,
+    EfCoreSqlConnectionErrorId5V1 = 5,
+    EfCoreSqlCommandExecutingId6V1 = 6,
+    EfCoreSqlCommandExecutedId7 = 7,
+    EfCoreSqlCommandErrorId8V1 = 8,
+    EfCoreSqlCommandDataReaderDisposingId9 = 9,
+    SqlClientSqlConnectionOpeningId10V1 = 10,
+    SqlClientSqlConnectionOpenedId11 = 11,
+    SqlClientSqlConnectionOpenErrorId12V1 = 12,
+    SqlClientSqlConnectionCloseErrorId13V1 = 13,
+    SqlClientSqlConnectionClosingId14V1 = 14,
+    SqlClientSqlConnectionClosedId15 = 15,
+    SqlClientSqlCommandExecutingId16V1 = 16,
+    SqlClientSqlCommandExecutedId17 = 17,
+    SqlClientSqlCommandErrorId18V1 = 18,
+    MicrosoftSqlClientSqlConnectionOpenedId19 = 19,
+    MicrosoftSqlClientSqlCommandExecutingId20V1 = 20,
+    MicrosoftSqlClientSqlCommandExecutedId21 = 21,
+    MicrosoftSqlClientSqlConnectionOpeningId22V1 = 22,
+    MicrosoftSqlClientSqlConnectionOpenErrorId23V1 = 23,
+    MicrosoftSqlClientSqlConnectionCloseErrorId24V1 = 24,
+    MicrosoftSqlClientSqlConnectionClosingId25V1 = 25,
+    MicrosoftSqlClientSqlConnectionClosedId26 = 26,
+    MicrosoftSqlClientSqlCommandErrorId27V1 = 27,
+    DpaSqlConnectionOpenedId28 = 28,
+    DpaSqlConnectionClosedId29 = 29,
+    DpaSqlCommandExecutingId30 = 30,
+    DpaSqlCommandExecutedId31 = 31,
+    DpaSqlCommandDataReaderDisposingId32 = 32,
+    AspNetCoreAfterControllerActionMethodId33 = 33,
+    AspNetCoreBeforeControllerActionMethodId34 = 34,
+    AspNetCoreAfterHandlerMethodId35 = 35,
+    AspNetCoreBeforeHandlerMethodId36 = 36,
+    AspNetCoreAfterViewComponentId37 = 37,
+    AspNetCoreBeforeViewComponentId38 = 38,
+  }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the profiler's event-log format (not here), the .NET runtime's events: GarbageCollectionGCAllocationTickId22V2, as the parser decodes it.
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.Microsoft_Windows_DotNETRuntime.V16
+{
+  public struct GarbageCollectionGCAllocationTickId22V2
+  {
+    public uint AllocationAmount;
+    public uint AllocationKind;
+    public ushort ClrInstanceID;
+    public ulong TypeID;
+    public string TypeName;
+  }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the profiler's event-log format (not here), the .NET runtime's events: GarbageCollectionGCHeapStatsId19V1, as the collector writes it.
+using System.Runtime.InteropServices;
+
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.Microsoft_Windows_DotNETRuntime.V16
+{
+  [StructLayout(LayoutKind.Sequential, Pack = 1)]
+  public struct GarbageCollectionGCHeapStatsId19V1
+  {
+    public ulong GenerationSize0;
+    public ulong GenerationSize1;
+    public ulong GenerationSize2;
+    public ulong GenerationSize3;
+    public ushort ClrInstanceID;
+  }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the profiler's event-log format (not here), the .NET runtime's events: GarbageCollectionStartId1V1, as the collector writes it.
+using System.Runtime.InteropServices;
+
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.Microsoft_Windows_DotNETRuntime.V16
+{
+  [StructLayout(LayoutKind.Sequential, Pack = 1)]
+  public struct GarbageCollectionStartId1V1
+  {
+    public uint Count;
+    public uint Depth;
+    public uint Reason;
+    public uint Type;
+    public ushort ClrInstanceID;
+  }
+}

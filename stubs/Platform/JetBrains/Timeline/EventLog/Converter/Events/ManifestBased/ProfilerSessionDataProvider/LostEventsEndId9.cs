@@ -1,0 +1,10 @@
+// Stand-in for the profiler's event-log format (not here), the collector's session events: LostEventsEndId9, as the parser decodes it.
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.ProfilerSessionDataProvider
+{
+  public struct LostEventsEndId9
+  {
+    public ulong Number;
+    public string SessionName;
+    public ulong Tick;
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the profiler's event-log format (not here), the collector's session events: SessionInterruptedId2, as the parser decodes it.
+namespace JetBrains.Timeline.EventLog.Converter.Events.ManifestBased.ProfilerSessionDataProvider
+{
+  public struct SessionInterruptedId2
+  {
+    public string SessionName;
+    public uint ProcessId;
+    public string ProcessName;
+  }
+}
