@@ -46,8 +46,8 @@ namespace DPA.Tests
       if (Directory.Exists(myFolder)) Directory.Delete(myFolder, true);
     }
 
-    /// <summary>The monitoring scope as the backend makes it, and a session of this process started in it.</summary>
-    private IMonitoringSessionDataContainer StartSession()
+    /// <summary>The backend's shell and its monitoring scope as the backend makes them.</summary>
+    private (DpaBackendShellScope Shell, BackendMonitoringScope Scope) MonitoringScope()
     {
       var lifetime = myLifetime.Lifetime;
       var protocol = new Protocol("Backend", new Serializers(), new Identities(IdKind.Client), SynchronousScheduler.Instance,
@@ -67,8 +67,14 @@ namespace DPA.Tests
       mySolution.IsEnabledUiFreezeInspection.Value = true;
       mySolution.UiFreezeInspectionThreshold.Value = TimeSpan.FromMilliseconds(300);
       mySolution.UiFreezeIssuesCount.Value = int.MaxValue;
-      var scope = new BackendMonitoringScope(lifetime, mySolution, monitoringModel, shell.Builder);
+      return (shell, new BackendMonitoringScope(lifetime, mySolution, monitoringModel, shell.Builder));
+    }
 
+    /// <summary>The monitoring scope as the backend makes it, and a session of this process started in it.</summary>
+    private IMonitoringSessionDataContainer StartSession()
+    {
+      var lifetime = myLifetime.Lifetime;
+      var (shell, scope) = MonitoringScope();
       myDataSession = new DataSession(lifetime, new MediatorSessionId(7), FileSystemPath.Parse(myFolder));
       var process = new ProcessStartInfo(Environment.ProcessId, DateTime.Now, 0, "App");
       var parameters = scope.SessionStarting(new IProcessorFacade.SessionStartingArgs(new BuildConfigurationInfo(), false, false, false, false,
@@ -119,6 +125,54 @@ namespace DPA.Tests
 
       var counter = Assert.Single(container.Counters);
       Assert.Equal(new Counter("System.Runtime", "Exception Count", 5), counter);
+    }
+
+    // A .NET process (this one) that collects its garbage most of the time, started under the
+    // monitoring: the backend's mediator gives its session a streaming file, the IDE side's event-pipe
+    // collector writes the process's events into it, the session reads them, and the monitoring
+    // finds the pressure.
+    [Fact]
+    public void TheEventPipeCollectorsEventsOfAProcessUnderGcPressureMakeAnIssue()
+    {
+      var lifetime = myLifetime.Lifetime;
+      mySolution.IsEnabledGcPressureInspection.Value = true;
+      mySolution.GcPressureTimeThreshold.Value = TimeSpan.FromMilliseconds(500);
+      mySolution.GcPressureRatioThreshold.Value = 0.2;
+      mySolution.GcPressureIssuesCount.Value = int.MaxValue;
+      var (shell, scope) = MonitoringScope();
+      var provider = new MonitoringProcessorFacadeProvider();
+      provider.SetFacade(lifetime, scope);
+      var mediator = new JetBrains.DPA.Protocol.Backend.ControllerScope.RiderMediator(new IProcessorFacadeProvider[] { provider },
+        () => new MediatorSessionId(8), new DPA.Core.Processing.SessionSignals(), lifetime);
+      var events = new ProcessListenerEvents();
+      var result = mediator.OnProcessStarting(new BuildConfigurationInfo(), false, false, "App", new StartingEnvironmentVars(null, null, null, null),
+        events, Environment.ProcessId).Result;
+      var file = result.StreamingFileHandle.Value;
+
+      var collector = new DPA.Core.DataCollector.EventPipe.EventPipeCollectorControllerProvider(lifetime, new DPA.Core.Util.DefaultLogsCollector())
+        .CollectorController.Value;
+      var processTerminating = new ViewableProperty<bool>(false);
+      collector.CreateClrSessionAsync(lifetime, processTerminating, new ViewableProperty<DPA.Core.DataCollector.CollectorSessionStopReason>(),
+        result.CollectorParameters, Environment.ProcessId, file.OwnerPid, file.Handle, null, false).Wait();
+
+      var sessions = shell.Builder.Build<MonitoringDataContainer>().SessionContainers;
+      Assert.True(SpinWait.SpinUntil(() =>
+      {
+        JetDispatcher.PumpMessagesOnce();
+        return sessions.Count == 1;
+      }, TimeSpan.FromSeconds(10)));
+      var container = sessions.Single();
+      var garbage = Enumerable.Range(0, 2_000_000).Select(i => new object[] { i }).ToArray();
+      var pressure = Stopwatch.StartNew();
+      while (pressure.Elapsed < TimeSpan.FromSeconds(30) && container.GetIssueCount().Count == 0)
+      {
+        GC.Collect(2, GCCollectionMode.Forced, true, true);
+        Thread.Sleep(20);
+      }
+      GC.KeepAlive(garbage);
+
+      Assert.True(container.GetIssueCount().Count > 0);
+      Assert.Equal(MonitoringDataKind.GcPressure, container.GetIssue(0, true).Kind);
     }
   }
 }

@@ -90,18 +90,23 @@ namespace DPA.Core.DataSessionScope
   public class StreamingStorage : IStreamingStorage
   {
     private bool myOwned;
+    private readonly Lazy<FileStream> myFile;
 
     public StreamingStorage(Lifetime lifetime, FileSystemPath file)
     {
       StorageFilePath = file;
       Directory.CreateDirectory(file.Parent.FullPath);
+      myFile = new Lazy<FileStream>(() => new FileStream(file.FullPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete));
       lifetime.OnTermination(() =>
       {
+        if (myFile.IsValueCreated) myFile.Value.Dispose();
         if (!myOwned && File.Exists(file.FullPath)) File.Delete(file.FullPath);
       });
     }
 
     public FileSystemPath StorageFilePath { get; }
+
+    public Microsoft.Win32.SafeHandles.SafeFileHandle StorageFileHandle => myFile.Value.SafeFileHandle;
 
     /// <summary>Keeps the file open for reading while the lifetime lasts, so no one can delete it meanwhile.</summary>
     public void LockSession(Lifetime lifetime)

@@ -32,6 +32,9 @@ namespace DPA.Core.Session
   {
     FileSystemPath StorageFilePath { get; }
 
+    /// <summary>The file, open for the collector to write the session's events into.</summary>
+    Microsoft.Win32.SafeHandles.SafeFileHandle StorageFileHandle { get; }
+
     /// <summary>Keeps the file from being deleted while the lifetime lasts.</summary>
     void LockSession(Lifetime lifetime);
 

@@ -6,6 +6,7 @@ using DPA.Core.DataCollector;
 using DPA.Core.DataSessionScope;
 using DPA.Core.Processing;
 using DPA.Core.Model;
+using DPA.Core.Assembler;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
@@ -59,10 +60,18 @@ namespace JetBrains.DPA.Protocol.Backend.ControllerScope
         }
       }
 
-      // The collector's stream of the session's events ends when its process does.
-      processLifetime.Lifetime.OnTermination(() => dataSession.ClrEventsController.EventsFinished.Fire(JetBrains.Core.Unit.Instance));
-      if (!parameters.IsEmpty) dataSession.StartSession();
-      return new ProcessResult(sessionId, parameters, IgnoreProfiling: parameters.IsEmpty);
+      if (parameters.IsEmpty)
+      {
+        processLifetime.Lifetime.OnTermination(() => dataSession.ClrEventsController.EventsFinished.Fire(JetBrains.Core.Unit.Instance));
+        return new ProcessResult(sessionId, parameters);
+      }
+
+      // The collector writes the session's events into its streaming file through this process's
+      // handle; they are read as they come, until the collector's session stops.
+      var streamingFile = new InterProcessHandle(Environment.ProcessId, (int)dataSession.StreamingStorage.StorageFileHandle.DangerousGetHandle());
+      dataSession.StartSession();
+      new SessionEventsReader(dataSession, processLifetime.Lifetime).Start(Lifetime);
+      return new ProcessResult(sessionId, parameters, streamingFile, IgnoreProfiling: false);
     }
 
     /// <summary>What several processors want collected: all their providers, the shortest refresh interval, all counters and metrics.</summary>

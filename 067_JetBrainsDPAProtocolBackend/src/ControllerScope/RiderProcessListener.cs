@@ -68,7 +68,7 @@ namespace JetBrains.DPA.Protocol.Backend.ControllerScope
     {
       myEvents[(long)result.MediatorSessionId] = events;
       return new RiderProcessResult((long)result.MediatorSessionId, result.IgnoreProfiling, (long)result.CollectorParameters.Flags,
-        result.CollectorParameters.RefreshInterval);
+        result.CollectorParameters.RefreshInterval, result.StreamingFileHandle?.Handle ?? 0, result.StreamingFileHandle?.OwnerPid ?? 0);
     }
 
     private static BuildConfigurationInfo Configuration(string id, string name) =>

@@ -40,8 +40,12 @@ namespace JetBrains.Rider.Model
   public sealed record RiderProcessAttach(string ConfigurationId, string ConfigurationName, bool Debug, bool IsAutoAttach, int Pid,
     string ExePath, bool MonitoringOnly, bool Native);
 
-  /// <summary>The session of a process: its id, whether it is left unprofiled, and what the collector collects of it.</summary>
-  public sealed record RiderProcessResult(long SessionId, bool IgnoreProfiling, long CollectFlags, int RefreshInterval);
+  /// <summary>
+  /// The session of a process: its id, whether it is left unprofiled, what the collector collects of
+  /// it, and the streaming file the collector writes into (a handle of the process that owns it).
+  /// </summary>
+  public sealed record RiderProcessResult(long SessionId, bool IgnoreProfiling, long CollectFlags, int RefreshInterval,
+    int StreamingFileHandle, int StreamingFileOwnerPid);
 
   /// <summary>An event of a process of a session: it started (the value is its id), did not start, will end (the value is 1 when it is killed) or ended (the value is its exit code).</summary>
   public sealed record RiderProcessEvent(long SessionId, RiderProcessEventKind Kind, int Value);

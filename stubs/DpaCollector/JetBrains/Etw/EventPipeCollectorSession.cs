@@ -29,10 +29,21 @@ namespace JetBrains.Etw
 
     public void Start()
     {
-      mySession = new DiagnosticsClient(TargetPid).StartEventPipeSession(Providers(), requestRundown: false);
-      var source = new EventPipeEventSource(mySession.EventStream);
       var writer = new CollectorStreamWriter(myStream, TargetPid);
-      source.Dynamic.All += writer.Write;
+      try
+      {
+        mySession = new DiagnosticsClient(TargetPid).StartEventPipeSession(Providers(), requestRundown: false);
+      }
+      catch (Exception)
+      {
+        // Not a .NET process, or gone: the session is interrupted before it starts.
+        writer.WriteCancel(ProcessNotFound);
+        writer.Finish();
+        return;
+      }
+      writer.Start();
+      var source = new EventPipeEventSource(mySession.EventStream);
+      source.Clr.All += writer.Write;
       myReader = new Thread(() =>
       {
         try { source.Process(); }
@@ -57,14 +68,26 @@ namespace JetBrains.Etw
     public void DebuggerBreak(DateTime timestamp) { }
     public void DebuggerContinue(DateTime timestamp) { }
 
-    public static void WriteCancelHeader(Stream stream, int targetPid, int errorCode) => new CollectorStreamWriter(stream, targetPid).WriteCancel(errorCode);
+    public static void WriteCancelHeader(Stream stream, int targetPid, int errorCode)
+    {
+      var writer = new CollectorStreamWriter(stream, targetPid);
+      writer.WriteCancel(errorCode);
+      writer.Finish();
+    }
+
+    /// <summary>The error of a session whose process has no event pipe to open (the collector's code for no process of the requested id).</summary>
+    private const int ProcessNotFound = 16010;
 
     private IEnumerable<EventPipeProvider> Providers()
     {
-      // The runtime's GC, exception and contention events, and its counters every second.
-      yield return new EventPipeProvider("Microsoft-Windows-DotNETRuntime", EventLevel.Informational, 0x1 | 0x8000 | 0x4000);
-      yield return new EventPipeProvider("System.Runtime", EventLevel.Informational, 0,
-        new Dictionary<string, string> { ["EventCounterIntervalSec"] = "1" });
+      // The runtime's garbage collections (its GC keyword) when the flags ask for them; else the
+      // runtime's provider with none of its events, as an event pipe needs one.
+      yield return (myFlags & GarbageCollectorSampleProvider) != 0
+        ? new EventPipeProvider("Microsoft-Windows-DotNETRuntime", EventLevel.Informational, 0x1)
+        : new EventPipeProvider("Microsoft-Windows-DotNETRuntime", EventLevel.Critical, 0);
     }
+
+    /// <summary>The flag of the collector's garbage-collection events (the analysis' CollectFlags).</summary>
+    private const uint GarbageCollectorSampleProvider = 1 << 4;
   }
 }

@@ -16,8 +16,13 @@ namespace JetBrains.Common.MemoryMappedStorage
       if (myStream.Length == 0) Write(BitConverter.GetBytes(MemoryMappedStorageFactory.Magic));
     }
 
-    /// <summary>The section exists from now on, even before it has data.</summary>
-    public void AddSection(int type) => Append(type, ReadOnlySpan<byte>.Empty);
+    /// <summary>The sections exist from now on, even before they have data; a reader sees them all or none.</summary>
+    public void AddSections(params int[] types)
+    {
+      var chunks = new byte[8 * types.Length];
+      for (var i = 0; i < types.Length; i++) BitConverter.TryWriteBytes(chunks.AsSpan(8 * i, 4), types[i]);
+      Write(chunks);
+    }
 
     public void Append(int type, ReadOnlySpan<byte> records)
     {
