@@ -1,4 +1,6 @@
+using System.Collections.Concurrent;
 using System.Threading.Tasks;
+using DPA.Core.Processing;
 using DPA.Core.DataCollector;
 using JetBrains.Collections.Viewable;
 using JetBrains.Common.ArmatureExtension;
@@ -58,16 +60,26 @@ namespace JetBrains.DPA.Ide.Rider.Assembler
         process.ProtocolSolution.EnabledTraceCategories.Value = categories;
       }));
       process.Scheduler.Queue(() => process.RiderModel.Monitoring.Value = new MonitoringProtocolModel());
-      HandOn(lifetime, myProcessControlFlow, process);
+      HandOn(lifetime, myProcessControlFlow, process, new Collecting(lifetime, builder.Build<ICollectorControllerProvider>()));
     }
 
-    /// <summary>The IDE's starts and attaches go to the backend, and its answers, readiness and monitoring sessions come back.</summary>
-    private static void HandOn(Lifetime lifetime, DpaRiderModel ide, DpaExternalProcess process)
+    /// <summary>
+    /// The IDE's starts and attaches go to the backend, and its answers, readiness and monitoring
+    /// sessions come back. The collector collects each process whose session asks for it, from its
+    /// start (or attach) to its end, into the session's streaming file.
+    /// </summary>
+    private static void HandOn(Lifetime lifetime, DpaRiderModel ide, DpaExternalProcess process, Collecting collecting)
     {
       var backend = process.RiderModel;
-      ide.ProcessStarting.SetAsync((requestLifetime, start) => Call(process, () => backend.ProcessStarting.Start(requestLifetime, start)));
-      ide.ProcessAttach.SetAsync((requestLifetime, attach) => Call(process, () => backend.ProcessAttach.Start(requestLifetime, attach)));
-      ide.ProcessEvent.Advise(lifetime, processEvent => process.Scheduler.Queue(() => backend.ProcessEvent.Fire(processEvent)));
+      ide.ProcessStarting.SetAsync(async (requestLifetime, start) =>
+        collecting.Expect(await Call(process, () => backend.ProcessStarting.Start(requestLifetime, start))));
+      ide.ProcessAttach.SetAsync(async (requestLifetime, attach) =>
+        collecting.Start(collecting.Expect(await Call(process, () => backend.ProcessAttach.Start(requestLifetime, attach))), attach.Pid));
+      ide.ProcessEvent.Advise(lifetime, processEvent =>
+      {
+        collecting.OnProcessEvent(processEvent);
+        process.Scheduler.Queue(() => backend.ProcessEvent.Fire(processEvent));
+      });
       backend.DpaReady.Advise(lifetime, ready => ide.DpaReady.Value = ready);
       backend.MonitoringReady.Advise(lifetime, ready => ide.MonitoringReady.Value = ready);
       lifetime.OnTermination(() =>
@@ -75,6 +87,58 @@ namespace JetBrains.DPA.Ide.Rider.Assembler
         ide.DpaReady.Value = false;
         ide.MonitoringReady.Value = false;
       });
+    }
+
+    /// <summary>The collector's sessions of the processes the IDE started or attached to.</summary>
+    private sealed class Collecting
+    {
+      private readonly Lifetime myLifetime;
+      private readonly ICollectorControllerProvider myCollectors;
+      private readonly ConcurrentDictionary<long, (RiderProcessResult Result, LifetimeDefinition Process, ViewableProperty<bool> Terminating)> mySessions = new();
+
+      public Collecting(Lifetime lifetime, ICollectorControllerProvider collectors)
+      {
+        myLifetime = lifetime;
+        myCollectors = collectors;
+      }
+
+      /// <summary>A session whose collector writes into a streaming file waits for its process.</summary>
+      public RiderProcessResult Expect(RiderProcessResult result)
+      {
+        if (result.CollectFlags != 0 && result.StreamingFileOwnerPid != 0)
+          mySessions[result.SessionId] = (result, Lifetime.Define(myLifetime), new ViewableProperty<bool>(false));
+        return result;
+      }
+
+      public RiderProcessResult Start(RiderProcessResult result, int pid)
+      {
+        if (!mySessions.TryGetValue(result.SessionId, out var session)) return result;
+        var controller = myCollectors.CollectorController.Value;
+        controller?.CreateClrSessionAsync(session.Process.Lifetime, session.Terminating, new ViewableProperty<CollectorSessionStopReason>(),
+          new CollectorParameters((CollectFlags)result.CollectFlags, result.RefreshInterval, null, null), pid,
+          result.StreamingFileOwnerPid, result.StreamingFileHandle, null, false);
+        return result;
+      }
+
+      /// <summary>The collector starts with its process and stops with it (waiting for its last events when it exits).</summary>
+      public void OnProcessEvent(RiderProcessEvent processEvent)
+      {
+        if (!mySessions.TryGetValue(processEvent.SessionId, out var session)) return;
+        switch (processEvent.Kind)
+        {
+          case RiderProcessEventKind.Started:
+            Start(session.Result, processEvent.Value);
+            break;
+          case RiderProcessEventKind.WillTerminate:
+            session.Terminating.Value = true;
+            break;
+          default:
+            session.Terminating.Value = true;
+            // The collector's session waits for the process's last events, away from the IDE's thread.
+            if (mySessions.TryRemove(processEvent.SessionId, out _)) Task.Run(session.Process.Terminate);
+            break;
+        }
+      }
     }
 
     private static Task<TRes> Call<TRes>(DpaExternalProcess process, System.Func<IRdTask<TRes>> start)
