@@ -6,6 +6,7 @@ using System.Reflection;
 
 namespace JetBrains.Application.Settings
 {
+  [ShellComponent]
   public sealed class SettingsSchema : ISettingsSchema
   {
     public static readonly SettingsSchema Instance = new SettingsSchema();
@@ -23,6 +24,13 @@ namespace JetBrains.Application.Settings
         : throw new ArgumentException($"'{entry}' does not name an indexed settings entry");
 
     public SettingsScalarEntry GetScalarEntry<TKey, TEntry>(Expression<Func<TKey, TEntry>> entry) => GetScalarEntry((LambdaExpression)entry);
+
+    public SettingsIndexedEntry GetIndexedEntry(LambdaExpression entry) =>
+      entry.Body is MemberExpression member && member.Member.IsDefined(typeof(SettingsIndexedEntryAttribute), false)
+        ? new SettingsIndexedEntry(member.Member)
+        : throw new ArgumentException($"'{entry}' does not name an indexed settings entry");
+
+    public SettingsIndexedEntry GetIndexedEntry<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) => GetIndexedEntry((LambdaExpression)entry);
 
     public SettingsKey GetKey<TKey>() =>
       typeof(TKey).IsDefined(typeof(SettingsKeyAttribute), false) ? new SettingsKey(typeof(TKey)) : throw new ArgumentException($"{typeof(TKey).Name} is not a settings key");

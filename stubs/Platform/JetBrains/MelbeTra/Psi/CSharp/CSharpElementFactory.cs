@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's CSharpElementFactory: makes C# nodes from code. The C# parser is not here: a statement is one node of its text, with no error elements.
+// Stand-in for the vendor platform's CSharpElementFactory: makes C# nodes from code. The C# parser is not here: a statement, or an attribute, is one node of its text, with no error elements.
+using System.Linq;
 using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Modules;
@@ -14,7 +15,28 @@ namespace JetBrains.MelbeTra.Psi.CSharp
 
     public static CSharpElementFactory GetInstance(IPsiModule module) => new CSharpElementFactory(module);
 
+    /// <summary>The factory of the module of the node's file.</summary>
+    public static CSharpElementFactory GetInstance(ITreeNode context) => new CSharpElementFactory(context.GetPsiModule());
+
     public ICSharpStatement CreateStatement(string format) => new Statement(format);
+
+    /// <summary>An attribute of the type with the string arguments given, positional then named.</summary>
+    public IAttribute CreateAttribute(ITypeElement type, string[] positionalArguments, (string Name, string Value)[] namedArguments) =>
+      new Attribute(type, $"[{type.ShortName}({string.Join(", ", positionalArguments.Select(Quote).Concat(namedArguments.Select(a => a.Name + " = " + Quote(a.Value))))})]");
+
+    private static string Quote(string value) => value == null ? "null" : "\"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+
+    private sealed class Attribute : TreeElement, IAttribute
+    {
+      public Attribute(ITypeElement type, string text) : base(AttributeNodeType.Instance, CSharpLanguage.Instance, text) { Type = type; }
+      public ITypeElement Type { get; }
+    }
+
+    private sealed class AttributeNodeType : NodeType
+    {
+      public static readonly AttributeNodeType Instance = new AttributeNodeType();
+      private AttributeNodeType() : base("ATTRIBUTE") { }
+    }
 
     private sealed class Statement : TreeElement, ICSharpStatement
     {
