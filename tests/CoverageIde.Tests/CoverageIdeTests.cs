@@ -35,7 +35,8 @@ public class CoverageIdeTests
   {
     var shell = new ComponentContainer(lifetime, "Test shell");
     shell.Register(new ProductCommandLine(new[] { "/Port=1" }));
-    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
+    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
+      .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, shell.CreateInstance);
     shell.Register(configurations);
     var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
