@@ -349,7 +349,7 @@ public class RiderMemoryUsageTracker : ISolutionLoadTasksAfterDoneListener2
 
     // With a debugger attached, paused flushes would inflate the elapsed time and stretch the
     // interval, so only the 5 second floor applies.
-    if (!Debugger.IsAttached)
+    if (!System.Diagnostics.Debugger.IsAttached)
     {
       minimum = minimum.AtLeast(stopwatchElapsed.Mul(100));
     }

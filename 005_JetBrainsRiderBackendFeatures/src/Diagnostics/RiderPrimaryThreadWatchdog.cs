@@ -229,7 +229,7 @@ public class RiderPrimaryThreadWatchdog : PrimaryThreadWatchdog
         $"Primary thread didn't respond for {Print(timeSpan)} " +
         $"(CurrentTask: '{PrintCurrentPrimaryTask()}'){PrintQueue()}");
 
-      if (myAdditionalDiagnosticsSuppressReasons.AreEmpty.Value && !Debugger.IsAttached)
+      if (myAdditionalDiagnosticsSuppressReasons.AreEmpty.Value && !System.Diagnostics.Debugger.IsAttached)
       {
         foreach (var listener in myListeners)
           try

@@ -18,6 +18,10 @@ namespace JetBrains.MelbeTra.Psi
 
     public static IDisposable GetOrCreate(IModuleReferenceResolveContext context) => new CompilationContextCookie(context);
 
+    /// <summary>Sets the universal context, unless a context is already set.</summary>
+    public static IDisposable GetExplicitUniversalContextIfNotSet() =>
+      ourContext == null ? new CompilationContextCookie(UniversalModuleReferenceContext.Instance) : new CompilationContextCookie(ourContext);
+
     public void Dispose() => ourContext = myPrevious;
   }
 }

@@ -3,8 +3,11 @@ using System.Collections.Generic;
 
 namespace JetBrains.MelbeTra.Psi
 {
-  public interface ITypeElement : IDeclaredElement
+  public interface ITypeElement : IClrDeclaredElement
   {
     IEnumerable<IDeclaredElement> GetMembers();
+    JetBrains.Metadata.Reader.API.IClrTypeName GetClrName();
+    INamespace GetContainingNamespace();
+    bool IsDescendantOf(ITypeElement other);
   }
 }

@@ -30,6 +30,8 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public ComponentContainer Container { get; }
+    /// <summary>Whether the solution is being loaded from its caches (never, here: the stand-in keeps none).</summary>
+    public JetBrains.DataFlow.IProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.DataFlow.Property<bool>("SolutionElement.IsBeingLoadedFromCache", false);
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }

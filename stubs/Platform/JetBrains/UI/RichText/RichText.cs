@@ -6,6 +6,9 @@ namespace JetBrains.UI.RichText
   {
     public RichText(string text = "") { Text = text ?? ""; }
 
+    /// <summary>A new empty text (texts are appended to, so each is its own).</summary>
+    public static RichText Empty => new RichText();
+
     public string Text { get; private set; }
 
     public RichText Append(string text)

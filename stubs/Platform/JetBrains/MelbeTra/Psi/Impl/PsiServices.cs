@@ -12,6 +12,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
   public class PsiServices : IPsiServices, IPsiFiles
   {
     public IPsiFiles Files => this;
+    public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
   }

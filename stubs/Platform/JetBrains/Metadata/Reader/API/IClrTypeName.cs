@@ -5,5 +5,6 @@ namespace JetBrains.Metadata.Reader.API
   {
     string FullName { get; }
     string ShortName { get; }
+    string GetNamespaceName() => FullName.LastIndexOf('.') is var dot and > 0 ? FullName.Substring(0, dot) : "";
   }
 }

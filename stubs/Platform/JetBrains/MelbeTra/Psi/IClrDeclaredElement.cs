@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's IClrDeclaredElement: an element of the code of a .NET language.
+namespace JetBrains.MelbeTra.Psi
+{
+  public interface IClrDeclaredElement : IDeclaredElement
+  {
+  }
+}
