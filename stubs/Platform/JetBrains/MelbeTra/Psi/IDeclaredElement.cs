@@ -8,5 +8,6 @@ namespace JetBrains.MelbeTra.Psi
     bool IsValid();
     System.Collections.Generic.IList<JetBrains.MelbeTra.Psi.Tree.IDeclaration> GetDeclarations();
     System.Collections.Generic.IList<IPsiSourceFile> GetSourceFiles();
+    PsiLanguageType PresentationLanguage => null;
   }
 }
