@@ -8,6 +8,7 @@ using JetBrains.Application.UI.Actions.ActionManager;
 using JetBrains.Application.UI.Progress;
 using JetBrains.Application.UI.TreeModels;
 using JetBrains.Application.changes;
+using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;

@@ -2,6 +2,7 @@ using JetBrains.Diagnostics;
 using JetBrains.MelbeTra.ExternalSources.ILViewer;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
+using JetBrains.Util.Logging;
 
 namespace JetBrains.Rider.Backend.Features.IlViewer;
 

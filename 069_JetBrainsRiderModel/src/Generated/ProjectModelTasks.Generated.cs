@@ -33,26 +33,36 @@ namespace JetBrains.Rider.Model
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> _TargetFrameworks;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, RdProjectTargetFramework> TargetFrameworks => _TargetFrameworks;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> _ExternalSourceDirectories;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<string>> ExternalSourceDirectories => _ExternalSourceDirectories;
 		
 		//initializer
-		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks)
+		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories)
 		{
 			if (targetFrameworks == null) throw new ArgumentNullException("targetFrameworks");
+			if (externalSourceDirectories == null) throw new ArgumentNullException("externalSourceDirectories");
 			
 			_TargetFrameworks = targetFrameworks;
+			_ExternalSourceDirectories = externalSourceDirectories;
+			_ExternalSourceDirectories.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("targetFrameworks", _TargetFrameworks));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("externalSourceDirectories", _ExternalSourceDirectories));
 		}
 		//primary constructor
 		internal ProjectModelTasks() : this(
-			new JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdProjectTargetFramework.Read, RdProjectTargetFramework.Write)
+			new JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdProjectTargetFramework.Read, RdProjectTargetFramework.Write),
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(ProjectModelTasks.ReadStringList, ProjectModelTasks.WriteStringList)
 		) {}
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("ProjectModelTasks (");
 			using (printer.IndentCookie()) {
 				printer.Print("targetFrameworks = "); _TargetFrameworks.PrintEx(printer); printer.Println();
+				printer.Print("externalSourceDirectories = "); _ExternalSourceDirectories.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

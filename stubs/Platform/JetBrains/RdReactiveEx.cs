@@ -4,6 +4,12 @@ namespace JetBrains
 {
   public static class RdReactiveEx
   {
+    /// <summary>Sets the property's value, unless it already holds an equal one.</summary>
+    public static void SetValue<T>(Collections.Viewable.IViewableProperty<T> property, T value)
+    {
+      if (!property.Maybe.HasValue || !Equals(property.Value, value)) property.Value = value;
+    }
+
     public static T WithId<T>(this T entity, Rd.RdId id) where T : Rd.Base.IRdBindable => Rd.Base.RdReactiveEx.WithId(entity, id);
   }
 }

@@ -24,7 +24,7 @@ namespace JetBrains.Rider.Model
 	public class StackTraceFilterProvider : RdExtBase
 	{
 		//constants
-		protected override long SerializationHash => 32521885572035911L;
+		protected override long SerializationHash => 82972353017338L;
 		
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)

@@ -8,6 +8,9 @@ namespace JetBrains.IDE
   {
     Default = 0,
     PreviewTab = 1,
-    SetCurrentTargetFrameworkId = 2
+    SetCurrentTargetFrameworkId = 2,
+    NewTab = 4,
+    PinnedTabAndPinsIt = 8,
+    Unknown = 16
   }
 }

@@ -76,6 +76,8 @@ namespace JetBrains.Lifetimes
     public void AddAction(Action action) => OnTermination(action);
     public void AddDispose(IDisposable disposable) => OnTermination(disposable);
 
+    public void AddBracket(Action opening, Action closing) => Bracket(opening, closing);
+
     public void Bracket(Action opening, Action closing)
     {
       ThrowIfNotAlive();

@@ -15,5 +15,7 @@ namespace JetBrains.ProjectModel
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
     IShellLocks Locks { get; }
+    /// <summary>The files of no project of the solution.</summary>
+    IMiscFilesProject MiscFilesProject { get; }
   }
 }

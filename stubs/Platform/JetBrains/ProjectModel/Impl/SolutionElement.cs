@@ -11,7 +11,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : ISolution
+  public sealed class SolutionElement : ISolution, IMiscFilesProject
   {
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
@@ -30,6 +30,7 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public ComponentContainer Container { get; }
+    public IMiscFilesProject MiscFilesProject => this;
     /// <summary>Whether the solution is being loaded from its caches (never, here: the stand-in keeps none).</summary>
     public JetBrains.DataFlow.IProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.DataFlow.Property<bool>("SolutionElement.IsBeingLoadedFromCache", false);
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();

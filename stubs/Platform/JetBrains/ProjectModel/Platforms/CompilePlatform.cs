@@ -15,6 +15,9 @@ namespace JetBrains.ProjectModel.Platforms
 
     public TargetFrameworkId TargetFrameworkId { get; }
     public VirtualFileSystemPath Directory { get; }
+
+    /// <summary>The folders of the platform's reference assemblies.</summary>
+    public System.Collections.Generic.IReadOnlyList<VirtualFileSystemPath> ReferenceAssembliesFolders => new[] { Directory };
     public override string ToString() => TargetFrameworkId + " at " + Directory;
   }
 }

@@ -16,6 +16,7 @@ namespace JetBrains.ProjectModel.Platforms
     public PlatformManager(IEnumerable<IPlatformsProvider> providers) { myProviders = providers.OrderBy(p => p.Priority).ToList(); }
 
     public IReadOnlyList<CompilePlatform> AllPlatforms => myPlatforms ??= myProviders.SelectMany(p => p.GetPlatforms()).ToList();
+    public IReadOnlyList<CompilePlatform> GetAllCompilePlatforms() => AllPlatforms;
     public ISimpleSignal Changed { get; } = new SimpleSignal("PlatformManager.Changed");
   }
 }

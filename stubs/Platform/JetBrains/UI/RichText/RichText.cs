@@ -1,21 +1,45 @@
-// Stand-in for the vendor platform's RichText: a text with parts in their own styles (the plain
-// text here).
+// Stand-in for the vendor platform's RichText: a text with parts in their own styles.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace JetBrains.UI.RichText
 {
   public class RichText
   {
-    public RichText(string text = "") { Text = text ?? ""; }
+    private readonly List<(string Text, TextStyle Style)> myParts = new List<(string, TextStyle)>();
+
+    public RichText(string text = "") : this(text, TextStyle.Default) { }
+
+    public RichText(string text, TextStyle style)
+    {
+      Text = text ?? "";
+      if (Text.Length > 0) myParts.Add((Text, style));
+    }
+
+    /// <summary>The parts of the text, each with its style.</summary>
+    public IReadOnlyList<(string Text, TextStyle Style)> Parts => myParts;
+
+    public RichText Append(string text, TextStyle style)
+    {
+      Text += text;
+      myParts.Add((text, style));
+      return this;
+    }
+
+    /// <summary>Gives the whole text the style.</summary>
+    public void SetStyle(TextStyle style)
+    {
+      var parts = myParts.Select(part => (part.Text, style)).ToList();
+      myParts.Clear();
+      myParts.AddRange(parts);
+    }
 
     /// <summary>A new empty text (texts are appended to, so each is its own).</summary>
     public static RichText Empty => new RichText();
 
     public string Text { get; private set; }
 
-    public RichText Append(string text)
-    {
-      Text += text;
-      return this;
-    }
+    public RichText Append(string text) => Append(text, TextStyle.Default);
 
     public static implicit operator RichText(string text) => new RichText(text);
     public override string ToString() => Text;

@@ -6,6 +6,9 @@ namespace JetBrains.MelbeTra.ExternalSources.ILViewer
     Auto,
     IL,
     LowLevelCSharp,
-    HighLevelCSharp
+    HighLevelCSharp,
+    Ansi,
+    Native,
+    Throw
   }
 }

@@ -8,5 +8,8 @@ namespace JetBrains.MelbeTra.Psi.Files
   {
     IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile);
     IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile);
+
+    /// <summary>Commits the documents' changes to the code model, then runs the action (or, if a write interrupts it, the other).</summary>
+    void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted);
   }
 }

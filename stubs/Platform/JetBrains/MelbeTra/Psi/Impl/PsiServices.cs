@@ -15,5 +15,6 @@ namespace JetBrains.MelbeTra.Psi.Impl
     public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
+    public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();
   }
 }

@@ -71,6 +71,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
 
+    /// <summary>The items of the view under the id (one here).</summary>
+    public IEnumerable<IProjectModelElement> GetItemsById(int id) => GetItemById(id) is { } item ? new[] { item } : new IProjectModelElement[0];
+
     /// <summary>The item of the id as the type asked for (a project's mark for a project), null if it is none.</summary>
     public T GetItemById<T>(int id) where T : class
     {

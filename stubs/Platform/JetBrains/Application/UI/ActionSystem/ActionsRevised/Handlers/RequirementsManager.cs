@@ -3,7 +3,7 @@ using System;
 using JetBrains.Application.UI.ActionsRevised.Menu;
 using JetBrains.ProjectModel;
 
-namespace JetBrains.MelbeTra.Feature.Services.Actions
+namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Handlers
 {
   [SolutionComponent]
   public class RequirementsManager

@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's helpers of rich texts: TODO marks a text that is not localized yet.
+namespace JetBrains.UI.RichText
+{
+  public static class RichTextEx
+  {
+    public static RichText TODO(this RichText text) => text;
+  }
+}
