@@ -26,6 +26,7 @@ using JetBrains.ProjectModel.Properties;
 using JetBrains.RdBackend.Common.Env;
 using FqnNavigator = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.FqnNavigator;
 using Element = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.Element;
+using Feature = JetBrains.MelbeTra.Feature;
 
 namespace JetBrains.Rider.Backend.Features.NavigationHandling
 {

@@ -3,7 +3,6 @@ using JetBrains.Application;
 using JetBrains.Application.ContextNotifications;
 using JetBrains.Application.Settings;
 using JetBrains.Lifetimes;
-using JetBrains.MelbeTra.Feature.Services.Navigation.NavigationOptions;
 using JetBrains.MelbeTra.Feature.Services.Navigation.Options;
 using JetBrains.MelbeTra.Features.Navigation.Features.GoToDeclarationUsages;
 

@@ -121,21 +121,21 @@ namespace JetBrains.Rider.Model
 		}
 		//primary constructor
 		internal AssemblyExplorerModel() : this(
-			new JetBrains.Rd.Impl.RdMap<int, RdAssemblyExplorerItem>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdAssemblyExplorerItem.Read, RdAssemblyExplorerItem.Write),
+			new JetBrains.Rd.Impl.RdMap<int, RdAssemblyExplorerItem>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rider.Model.RdAssemblyExplorerItem.Read, JetBrains.Rider.Model.RdAssemblyExplorerItem.Write),
 		new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 		new JetBrains.Rd.Impl.RdSignal<int?>(AssemblyExplorerModel.ReadIntNullable, AssemblyExplorerModel.WriteIntNullable),
-		new JetBrains.Rd.Impl.RdSignal<RdSelectRequest>(RdSelectRequest.Read, RdSelectRequest.Write),
+		new JetBrains.Rd.Impl.RdSignal<RdSelectRequest>(JetBrains.Rider.Model.RdSelectRequest.Read, JetBrains.Rider.Model.RdSelectRequest.Write),
 		new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<int, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit>(AssemblyExplorerModel.ReadStringList, AssemblyExplorerModel.WriteStringList, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<int, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<int, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-		new JetBrains.Rd.Tasks.RdCall<RdNavigateRequest, JetBrains.Core.Unit>(RdNavigateRequest.Read, RdNavigateRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-		new JetBrains.Rd.Tasks.RdCall<RdNavigateToFileRequest, JetBrains.Core.Unit>(RdNavigateToFileRequest.Read, RdNavigateToFileRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+		new JetBrains.Rd.Tasks.RdCall<RdNavigateRequest, JetBrains.Core.Unit>(JetBrains.Rider.Model.RdNavigateRequest.Read, JetBrains.Rider.Model.RdNavigateRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+		new JetBrains.Rd.Tasks.RdCall<RdNavigateToFileRequest, JetBrains.Core.Unit>(JetBrains.Rider.Model.RdNavigateToFileRequest.Read, JetBrains.Rider.Model.RdNavigateToFileRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 		new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-		new JetBrains.Rd.Impl.RdMap<int, RdAddLibrarySession>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdAddLibrarySession.Read, RdAddLibrarySession.Write)
+		new JetBrains.Rd.Impl.RdMap<int, RdAddLibrarySession>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rider.Model.RdAddLibrarySession.Read, JetBrains.Rider.Model.RdAddLibrarySession.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<int?> ReadIntNullable = JetBrains.Rd.Impl.Serializers.ReadInt.NullableStruct();
 		public static JetBrains.Rd.CtxWriteDelegate<int?> WriteIntNullable = JetBrains.Rd.Impl.Serializers.WriteInt.NullableStruct();

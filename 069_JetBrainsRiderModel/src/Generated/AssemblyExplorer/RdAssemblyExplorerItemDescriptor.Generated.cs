@@ -50,7 +50,7 @@ namespace JetBrains.Rider.Model
 		//statics
 		public static new CtxReadDelegate<RdAssemblyExplorerItemDescriptor> Read = (ctx, reader) => 
 		{
-			var text = RichTextModel.Read(ctx, reader);
+			var text = JetBrains.Rider.Model.RichTextModel.Read(ctx, reader);
 			var icon = RdAssemblyExplorerItemDescriptor.ReadIconModelNullable(ctx, reader);
 			var path = RdAssemblyExplorerItemDescriptor.ReadStringNullable(ctx, reader);
 			var position = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
@@ -63,7 +63,7 @@ namespace JetBrains.Rider.Model
 		};
 		public static new CtxWriteDelegate<RdAssemblyExplorerItemDescriptor> Write = (ctx, writer, value) => 
 		{
-			RichTextModel.Write(ctx, writer, value.Text);
+			JetBrains.Rider.Model.RichTextModel.Write(ctx, writer, value.Text);
 			RdAssemblyExplorerItemDescriptor.WriteIconModelNullable(ctx, writer, value.Icon);
 			RdAssemblyExplorerItemDescriptor.WriteStringNullable(ctx, writer, value.Path);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Position);

@@ -43,8 +43,8 @@ namespace JetBrains.Rider.Model
 		{
 			RichTextModel.WriteRichTextPartModelList(ctx, writer, value.Parts);
 		};
-		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<RichTextPartModel>> ReadRichTextPartModelList = RichTextPartModel.Read.List();
-		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<RichTextPartModel>> WriteRichTextPartModelList = RichTextPartModel.Write.List();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<RichTextPartModel>> ReadRichTextPartModelList = JetBrains.Rider.Model.RichTextPartModel.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<RichTextPartModel>> WriteRichTextPartModelList = JetBrains.Rider.Model.RichTextPartModel.Write.List();
 		
 		//equals trait
 		public override bool Equals(object obj)

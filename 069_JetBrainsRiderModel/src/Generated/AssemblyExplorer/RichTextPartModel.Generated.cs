@@ -39,14 +39,14 @@ namespace JetBrains.Rider.Model
 		public static CtxReadDelegate<RichTextPartModel> Read = (ctx, reader) => 
 		{
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var attributes = TextAttributesKeyModel.Read(ctx, reader);
+			var attributes = JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Read(ctx, reader);
 			var _result = new RichTextPartModel(text, attributes);
 			return _result;
 		};
 		public static CtxWriteDelegate<RichTextPartModel> Write = (ctx, writer, value) => 
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
-			TextAttributesKeyModel.Write(ctx, writer, value.Attributes);
+			JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Write(ctx, writer, value.Attributes);
 		};
 		
 		//equals trait

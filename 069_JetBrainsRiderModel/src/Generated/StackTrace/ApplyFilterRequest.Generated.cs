@@ -39,14 +39,14 @@ namespace JetBrains.Rider.Model
 		public static CtxReadDelegate<ApplyFilterRequest> Read = (ctx, reader) => 
 		{
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var settings = ApplyFilterRequestSettings.Read(ctx, reader);
+			var settings = JetBrains.Rider.Model.ApplyFilterRequestSettings.Read(ctx, reader);
 			var _result = new ApplyFilterRequest(text, settings);
 			return _result;
 		};
 		public static CtxWriteDelegate<ApplyFilterRequest> Write = (ctx, writer, value) => 
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
-			ApplyFilterRequestSettings.Write(ctx, writer, value.Settings);
+			JetBrains.Rider.Model.ApplyFilterRequestSettings.Write(ctx, writer, value.Settings);
 		};
 		
 		//equals trait

@@ -35,10 +35,10 @@ namespace JetBrains.Rider.Model
 		//statics
 		public static new CtxReadDelegate<StackTraceExceptionBreakpointInsertionPointHighlighter> Read = (ctx, reader) => 
 		{
-			var exception = ProjectExceptionModel.Read(ctx, reader);
-			var textAttributesKeyModel = TextAttributesKeyModel.Read(ctx, reader);
+			var exception = JetBrains.Rider.Model.ProjectExceptionModel.Read(ctx, reader);
+			var textAttributesKeyModel = JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Read(ctx, reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var properties = HighlighterProperties.Read(ctx, reader);
+			var properties = JetBrains.Rider.Model.HighlighterRegistration.HighlighterProperties.Read(ctx, reader);
 			var start = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var end = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var _result = new StackTraceExceptionBreakpointInsertionPointHighlighter(exception, textAttributesKeyModel, id, properties, start, end);
@@ -46,10 +46,10 @@ namespace JetBrains.Rider.Model
 		};
 		public static new CtxWriteDelegate<StackTraceExceptionBreakpointInsertionPointHighlighter> Write = (ctx, writer, value) => 
 		{
-			ProjectExceptionModel.Write(ctx, writer, value.Exception);
-			TextAttributesKeyModel.Write(ctx, writer, value.TextAttributesKeyModel);
+			JetBrains.Rider.Model.ProjectExceptionModel.Write(ctx, writer, value.Exception);
+			JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Write(ctx, writer, value.TextAttributesKeyModel);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Id);
-			HighlighterProperties.Write(ctx, writer, value.Properties);
+			JetBrains.Rider.Model.HighlighterRegistration.HighlighterProperties.Write(ctx, writer, value.Properties);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Start);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.End);
 		};

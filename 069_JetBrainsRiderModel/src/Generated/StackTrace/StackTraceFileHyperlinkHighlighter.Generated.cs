@@ -43,9 +43,9 @@ namespace JetBrains.Rider.Model
 			var line = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var column = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var navigatable = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			var textAttributesKeyModel = TextAttributesKeyModel.Read(ctx, reader);
+			var textAttributesKeyModel = JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Read(ctx, reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var properties = HighlighterProperties.Read(ctx, reader);
+			var properties = JetBrains.Rider.Model.HighlighterRegistration.HighlighterProperties.Read(ctx, reader);
 			var start = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var end = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var _result = new StackTraceFileHyperlinkHighlighter(path, line, column, navigatable, textAttributesKeyModel, id, properties, start, end);
@@ -57,9 +57,9 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Line);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Column);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.Navigatable);
-			TextAttributesKeyModel.Write(ctx, writer, value.TextAttributesKeyModel);
+			JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Write(ctx, writer, value.TextAttributesKeyModel);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Id);
-			HighlighterProperties.Write(ctx, writer, value.Properties);
+			JetBrains.Rider.Model.HighlighterRegistration.HighlighterProperties.Write(ctx, writer, value.Properties);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Start);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.End);
 		};

@@ -55,8 +55,8 @@ namespace JetBrains.Rider.Model
 		}
 		//primary constructor
 		internal StackTraceFilterProvider() : this(
-			new JetBrains.Rd.Tasks.RdCall<ApplyFilterRequest, System.Collections.Generic.List<StackTraceHighlighter>>(ApplyFilterRequest.Read, ApplyFilterRequest.Write, StackTraceFilterProvider.ReadStackTraceHighlighterList, StackTraceFilterProvider.WriteStackTraceHighlighterList),
-		new JetBrains.Rd.Impl.RdSignal<StackTraceNavigationPoint>(StackTraceNavigationPoint.Read, StackTraceNavigationPoint.Write)
+			new JetBrains.Rd.Tasks.RdCall<ApplyFilterRequest, System.Collections.Generic.List<StackTraceHighlighter>>(JetBrains.Rider.Model.ApplyFilterRequest.Read, JetBrains.Rider.Model.ApplyFilterRequest.Write, StackTraceFilterProvider.ReadStackTraceHighlighterList, StackTraceFilterProvider.WriteStackTraceHighlighterList),
+		new JetBrains.Rd.Impl.RdSignal<StackTraceNavigationPoint>(JetBrains.Rider.Model.StackTraceNavigationPoint.Read, JetBrains.Rider.Model.StackTraceNavigationPoint.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<StackTraceHighlighter>> ReadStackTraceHighlighterList = JetBrains.Rd.Impl.Polymorphic<StackTraceHighlighter>.Read.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<StackTraceHighlighter>> WriteStackTraceHighlighterList = JetBrains.Rd.Impl.Polymorphic<StackTraceHighlighter>.Write.List();

@@ -32,9 +32,9 @@ namespace JetBrains.Rider.Model
 		//statics
 		public static new CtxReadDelegate<StackTraceIdentifierHighlighter> Read = (ctx, reader) => 
 		{
-			var textAttributesKeyModel = TextAttributesKeyModel.Read(ctx, reader);
+			var textAttributesKeyModel = JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Read(ctx, reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var properties = HighlighterProperties.Read(ctx, reader);
+			var properties = JetBrains.Rider.Model.HighlighterRegistration.HighlighterProperties.Read(ctx, reader);
 			var start = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var end = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var _result = new StackTraceIdentifierHighlighter(textAttributesKeyModel, id, properties, start, end);
@@ -42,9 +42,9 @@ namespace JetBrains.Rider.Model
 		};
 		public static new CtxWriteDelegate<StackTraceIdentifierHighlighter> Write = (ctx, writer, value) => 
 		{
-			TextAttributesKeyModel.Write(ctx, writer, value.TextAttributesKeyModel);
+			JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Write(ctx, writer, value.TextAttributesKeyModel);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Id);
-			HighlighterProperties.Write(ctx, writer, value.Properties);
+			JetBrains.Rider.Model.HighlighterRegistration.HighlighterProperties.Write(ctx, writer, value.Properties);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Start);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.End);
 		};

@@ -17,5 +17,7 @@ namespace JetBrains.ProjectModel
     IShellLocks Locks { get; }
     /// <summary>The files of no project of the solution.</summary>
     IMiscFilesProject MiscFilesProject { get; }
+    /// <summary>The solution's file (.sln, .slnx), null for a folder without one.</summary>
+    IProjectFile SolutionFile { get; }
   }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's component container: holds given instances and component
 // types, creates each component type once with its constructor's arguments (other components,
 // the container's lifetime, a logger named after the component, the container itself,
-// Optional<T> or IOptional<T>, ILazy<T> that creates the component when first asked, and
+// Optional<T> or IOptional<T>, ILazy<T> or Lazy<T> that creates the component when first asked, and
 // IEnumerable<T>, T[] or a read-only list of every component of a type), and on the termination
 // of its lifetime disposes the components it created, the last created first. A nested container
 // (a solution's) also hands out the components of its parent (the shell's). It keeps how long each
@@ -165,8 +165,16 @@ namespace JetBrains.Application.Components
         var itemType = type.GetGenericArguments()[0];
         return Activator.CreateInstance(typeof(LazyComponent<>).MakeGenericType(itemType), new Func<object>(() => Argument(itemType, parameter, owner)));
       }
+      if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Lazy<>))
+      {
+        var itemType = type.GetGenericArguments()[0];
+        return typeof(ComponentContainer).GetMethod(nameof(MakeLazy), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(itemType)
+          .Invoke(null, new object[] { new Func<object>(() => Argument(itemType, parameter, owner)) });
+      }
       return Argument(type, parameter, owner);
     }
+
+    private static Lazy<T> MakeLazy<T>(Func<object> create) => new Lazy<T>(() => (T)create());
 
     private object Argument(Type type, ParameterInfo parameter, Type owner)
     {

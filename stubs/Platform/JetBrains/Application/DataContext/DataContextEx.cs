@@ -7,6 +7,9 @@ namespace JetBrains.Application.DataContext
   public static class DataContextEx
   {
     /// <summary>The component of the context's container, or null where there is no container or no such component.</summary>
+    /// <summary>The context, kept for the lifetime (the stand-in's contexts hold their data anyway).</summary>
+    public static IDataContext Prolongate(this IDataContext context, JetBrains.Lifetimes.Lifetime lifetime) => context;
+
     public static T TryGetComponent<T>(this IDataContext context) where T : class =>
       context.GetData(DataConstants.COMPONENT_CONTAINER)?.TryGetComponent<T>();
   }

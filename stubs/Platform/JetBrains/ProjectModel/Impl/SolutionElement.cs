@@ -25,12 +25,14 @@ namespace JetBrains.ProjectModel.Impl
       SolutionDirectory = directory;
       var solutionFile = ProjectsHost.SolutionHost.SolutionFileReader.FindSolutionFile(directory.FullPath);
       Name = solutionFile == null ? directory.Name : System.IO.Path.GetFileNameWithoutExtension(solutionFile);
+      if (solutionFile != null) SolutionFile = new ProjectFileImpl(this, VirtualFileSystemPath.Parse(solutionFile, directory.InteractionContext));
       myLifetimes = new SolutionLifetimes(lifetime);
       Container = new ComponentContainer(shell, lifetime, "Solution " + Name).Register(this);
     }
 
     public ComponentContainer Container { get; }
     public IMiscFilesProject MiscFilesProject => this;
+    public IProjectFile SolutionFile { get; }
     /// <summary>Whether the solution is being loaded from its caches (never, here: the stand-in keeps none).</summary>
     public JetBrains.DataFlow.IProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.DataFlow.Property<bool>("SolutionElement.IsBeingLoadedFromCache", false);
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();

@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Feature.Services
   [SolutionComponent]
   public class SolutionFeaturePartsContainer
   {
+    public SolutionFeaturePartsContainer(ISolution solution) { Solution = solution; }
+
+    public ISolution Solution { get; }
   }
 }

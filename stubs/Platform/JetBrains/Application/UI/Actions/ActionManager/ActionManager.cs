@@ -4,5 +4,11 @@ namespace JetBrains.Application.UI.Actions.ActionManager
   [ShellComponent]
   public class ActionManager : IActionManager
   {
+    /// <summary>Carries out the action of the type on the data context, if it is one that executes.</summary>
+    public void ExecuteAction<T>(JetBrains.Application.DataContext.IDataContext context) where T : class
+    {
+      if (System.Activator.CreateInstance(typeof(T)) is JetBrains.Application.UI.ActionsRevised.Menu.IExecutableAction action)
+        action.Execute(context, () => { });
+    }
   }
 }

@@ -1,16 +1,14 @@
 // Stand-in for the vendor platform's NavigationManager: navigates to navigation points (the IDE's
 // host decides how: PerformNavigate) and asks the navigation providers of a target for its points.
+using JetBrains.ProjectModel;
 using System.Collections.Generic;
 using System.Linq;
-using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Feature.Services.Navigation
 {
   public abstract class NavigationManager
   {
-    protected NavigationManager(ISolution solution) { Solution = solution; }
-
-    public ISolution Solution { get; }
+    public abstract ISolution Solution { get; }
 
     public static NavigationManager GetInstance(ISolution solution) => solution.GetComponent<NavigationManager>();
 

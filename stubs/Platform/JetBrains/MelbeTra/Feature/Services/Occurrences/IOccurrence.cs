@@ -5,5 +5,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
   public interface IOccurrence
   {
     string DumpToString();
+
+    /// <summary>Navigates to the occurrence; false when it cannot.</summary>
+    bool Navigate(JetBrains.ProjectModel.ISolution solution, JetBrains.Application.UI.PopupLayout.PopupWindowContextSource windowContext, bool transferFocus, JetBrains.IDE.TabOptions tabOptions = JetBrains.IDE.TabOptions.Default);
   }
 }

@@ -10,6 +10,8 @@ namespace JetBrains.RdBackend.Common.Features.Settings
   {
     public bool IsInitialized => true;
 
+    public bool GetBoolean(string key) => GetBoolean(key, false);
+
     public bool GetBoolean(string key, bool defaultValue) =>
       bool.TryParse(Environment.GetEnvironmentVariable(key), out var value) ? value : defaultValue;
 

@@ -69,6 +69,8 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     public int GetIdByItem(IProjectModelElement item) => item != null && myIds.TryGetValue(item, out var id) ? id : 0;
 
     /// <summary>The element of the view's item, null for an unknown id.</summary>
+    public int GetIdByProjectModelElement(IProjectModelElement element) => GetIdByItem(element);
+
     public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
 
     /// <summary>The items of the view under the id (one here).</summary>

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's ElementKind: what a fully qualified name names.
+
+namespace JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation
+{
+  public enum ElementKind
+  {
+    Undefined,
+    Type,
+    Member
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's ProjectModelElementPointerManager: the pointers of the solution's project-model elements.
+
+namespace JetBrains.ProjectModel
+{
+  [SolutionComponent]
+  public class ProjectModelElementPointerManager
+  {
+    public IProjectModelElementPointer CreateElementPointer(IProjectModelElement element) => element.CreatePointer();
+  }
+}
