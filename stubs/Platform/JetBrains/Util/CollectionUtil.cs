@@ -133,7 +133,7 @@ namespace JetBrains.Util
       dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
     /// <summary>The items' texts joined with the separator.</summary>
-    public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator = ", ") => string.Join(separator, source);
 
     /// <summary>The items appended to a text one after another by the appender, with the separator between them.</summary>
     public static string AggregateString<T>(this IEnumerable<T> source, string separator, Func<System.Text.StringBuilder, T, System.Text.StringBuilder> appender)

@@ -26,6 +26,9 @@ namespace JetBrains.MelbeTra.Psi
       { ".vb", VBLanguage.Instance }
     };
 
+    /// <summary>The shell's language manager.</summary>
+    public static LanguageManager Instance => JetBrains.MelbeTra.Resources.Shell.Shell.Instance.GetComponent<LanguageManager>();
+
     public LanguageManager(ProductConfigurations configurations, ComponentContainer container)
     {
       myConfigurations = configurations;

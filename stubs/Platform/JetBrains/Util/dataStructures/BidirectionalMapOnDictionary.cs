@@ -16,6 +16,8 @@ namespace JetBrains.Util.dataStructures
     }
 
     public bool TryGetRightByLeft(TLeft left, out TRight right) => myLeftToRight.TryGetValue(left, out right);
+    public bool TryGetLeftByRight(TRight right, out TLeft left) => myRightToLeft.TryGetValue(right, out left);
+    public TRight this[TLeft left] => myLeftToRight[left];
 
     public bool RemoveRight(TRight right)
     {

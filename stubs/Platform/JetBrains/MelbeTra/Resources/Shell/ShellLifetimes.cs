@@ -35,6 +35,13 @@ namespace JetBrains.MelbeTra.Resources.Shell
       using (ReadLockCookie.Create()) return action();
     });
 
+    /// <summary>Runs the function in the background under the read lock; the lifetime's end interrupts it.</summary>
+    public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
+    {
+      using (ReadLockCookie.Create())
+      using (JetBrains.Application.Interruption.Use(() => !lifetime.IsAlive)) return action();
+    });
+
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
   }
 }

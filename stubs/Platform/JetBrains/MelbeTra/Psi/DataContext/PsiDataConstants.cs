@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's PsiDataConstants: the code model's data of a data context.
+using JetBrains.Application.DataContext;
+using System.Collections.Generic;
+
+namespace JetBrains.MelbeTra.Psi.DataContext
+{
+  public static class PsiDataConstants
+  {
+    /// <summary>The elements of the code that the context is about (at an editor's caret, ...).</summary>
+    public static readonly DataConstant<ICollection<IDeclaredElement>> DECLARED_ELEMENTS = new DataConstant<ICollection<IDeclaredElement>>("DECLARED_ELEMENTS");
+  }
+}
