@@ -41,6 +41,12 @@ namespace JetBrains.Util
 
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
+    /// <summary>Adds the item, and removes it when the lifetime ends.</summary>
+    public static void Add<T>(this ICollection<T> collection, JetBrains.Lifetimes.Lifetime lifetime, T item)
+    {
+      lifetime.Bracket(() => collection.Add(item), () => collection.Remove(item));
+    }
+
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
     public static T SingleItem<T>(this IEnumerable<T> source)
     {
@@ -172,6 +178,25 @@ namespace JetBrains.Util
         {
           result = item;
           best = key;
+        }
+      }
+      return result;
+    }
+
+    /// <summary>The item whose key is least; the default of T when there is none.</summary>
+    public static T TakeMin<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector) where TKey : IComparable
+    {
+      var result = default(T);
+      var found = false;
+      var best = default(TKey);
+      foreach (var item in source)
+      {
+        var key = selector(item);
+        if (!found || key.CompareTo(best) < 0)
+        {
+          result = item;
+          best = key;
+          found = true;
         }
       }
       return result;

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's helpers of a progress indicator: its cancellation as an
-// exception and as a check, and its end.
+// exception and as a check, its end, and a part of it that is done when its cookie is disposed.
 using System;
+using JetBrains.DataFlow;
 
 namespace JetBrains.Application.Progress
 {
@@ -16,5 +17,13 @@ namespace JetBrains.Application.Progress
 
     /// <summary>Ends the progress: the operation has no work left.</summary>
     public static void Stop(this IProgressIndicator indicator) => indicator.CurrentItemText = "";
+
+    /// <summary>Starts the progress as one unit of work with the name; disposing the cookie advances it.</summary>
+    public static IDisposable Total(this IProgressIndicator progress, string name)
+    {
+      progress.TaskName = name;
+      progress.Start(1);
+      return Disposable.CreateAction(() => progress.Advance());
+    }
   }
 }
