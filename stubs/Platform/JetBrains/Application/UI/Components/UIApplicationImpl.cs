@@ -3,7 +3,7 @@
 namespace JetBrains.Application.UI.Components
 {
   [ShellComponent]
-  public class UIApplication : IUIApplication
+  public class UIApplicationImpl : IUIApplication
   {
   }
 }
