@@ -7,5 +7,8 @@ namespace JetBrains.RdBackend.Common.Features.TextControls
   public interface ITextControlHost
   {
     ITextControl TryGetTextControl(TextControlId textControlId);
+
+    /// <summary>The ids of the editors that show the document.</summary>
+    System.Collections.Generic.IReadOnlyList<TextControlId> GetTextControlIds(JetBrains.DocumentModel.IDocument document);
   }
 }
