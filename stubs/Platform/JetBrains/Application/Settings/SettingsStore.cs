@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using JetBrains.Application.Settings.Implementation;
 using System.Xml.Linq;
 using JetBrains.Application.Components;
 using JetBrains.Application.Environment.Components;
@@ -58,6 +59,7 @@ namespace JetBrains.Application.Settings
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
           return FromString(stored, type);
+      if (DefaultSettingsLayer.Instance.TryGetValue(entry, null, out var layered)) return layered;
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
     }
@@ -113,6 +115,20 @@ namespace JetBrains.Application.Settings
       }
     }
 
+    private object ReadIndexed(ContextRange range, SettingsIndexedEntry entry, object index) =>
+      Indexed(range, entry.Member).TryGetValue(index, out var value) ? value
+      : DefaultSettingsLayer.Instance.TryGetValue(entry, index, out var layered) ? layered : null;
+
+    private IEnumerable<KeyValuePair<object, object>> EnumIndexed(ContextRange range, SettingsIndexedEntry entry)
+    {
+      var values = DefaultSettingsLayer.Instance.GetIndexedValues(entry).ToDictionary(pair => pair.Key, pair => pair.Value);
+      foreach (var pair in Indexed(range, entry.Member)) values[pair.Key] = pair.Value;
+      return values.ToList();
+    }
+
+    private static SettingsEntry EntryOf(MemberInfo member) =>
+      member.IsDefined(typeof(SettingsIndexedEntryAttribute), false) ? new SettingsIndexedEntry(member) : new SettingsScalarEntry(member);
+
     private void ChangeIndexed(ContextRange range, SettingsIndexedKey key, object index, object value, bool remove)
     {
       lock (myIndexed)
@@ -143,6 +159,13 @@ namespace JetBrains.Application.Settings
 
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) =>
         myStore.Write(myRange, Schema.GetScalarEntry(entry), value);
+
+      public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
+        myStore.ReadIndexed(myRange, Schema.GetIndexedEntry(entry), index) is TValue value ? value : default;
+
+      public IEnumerable<KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexed(myRange, entry);
+
+      public ISource<SettingsStoreChangeArgs> Changed => new ChangedSource(myStore, myRange);
 
       public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>
         myStore.Indexed(myRange, Schema.GetIndexedEntryMember(entry)).ToDictionary(pair => (TIndex)pair.Key, pair => (TValue)pair.Value);
@@ -183,6 +206,24 @@ namespace JetBrains.Application.Settings
           if (changed.range == myRange && changed.member == entry.Member) property.Value = (T)myStore.Read(myRange, entry, typeof(T));
         });
       }
+    }
+  
+    private sealed class ChangedSource : ISource<SettingsStoreChangeArgs>
+    {
+      private readonly SettingsStore myStore;
+      private readonly ContextRange myRange;
+
+      public ChangedSource(SettingsStore store, ContextRange range)
+      {
+        myStore = store;
+        myRange = range;
+      }
+
+      public void Advise(Lifetime lifetime, Action<SettingsStoreChangeArgs> handler) =>
+        myStore.myChanged.Advise(lifetime, changed =>
+        {
+          if (changed.range == myRange) handler(new SettingsStoreChangeArgs(new[] { EntryOf(changed.member) }));
+        });
     }
   }
 }

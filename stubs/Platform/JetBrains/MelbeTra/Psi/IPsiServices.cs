@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Psi
   {
     IPsiFiles Files { get; }
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
+    IPsiTransactions Transactions { get; }
   }
 }
