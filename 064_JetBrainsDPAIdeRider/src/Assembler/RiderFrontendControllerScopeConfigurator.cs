@@ -14,6 +14,7 @@ using JetBrains.MelbeTra.Feature.Services.Protocol;
 using JetBrains.ProjectModel;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
+using FqnNavigator = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.FqnNavigator;
 using BeatyBit.Armature;
 
 namespace JetBrains.DPA.Ide.Rider.Assembler

@@ -4,6 +4,9 @@ using JetBrains.DPA.Protocol.Core;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation;
 using JetBrains.Rider.Model;
+using FqnNavigator = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.FqnNavigator;
+using Element = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.Element;
+using ElementKind = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.ElementKind;
 using JetBrains.Util.Logging;
 
 namespace JetBrains.DPA.Ide.Rider.Monitoring {

@@ -12,9 +12,6 @@ namespace JetBrains.Platform.RdFramework.Util
     public static void FlowInto<T>(this IViewableProperty<T> source, Lifetime lifetime, IProperty<T> target) =>
       source.Advise(lifetime, value => target.Value = value);
 
-    public static void FlowInto<T>(this IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
-      source.FlowInto(lifetime, target, value => value);
-
     public static void FlowInto<T, TRd>(this IProperty<T> source, Lifetime lifetime, IViewableProperty<TRd> target, Func<T, TRd> convert) =>
       source.Change.Advise(lifetime, args =>
       {
