@@ -17,19 +17,26 @@ namespace JetBrains.Rider.Backend.Features.NuGet
   /// <summary>
   /// Answers the NuGet tool window of the IDE: searches of the solution's package sources, the
   /// packages of a project (by its id in the project view) and restores of the solution's packages.
+  /// The packages found go to the package checker, and each comes with the vulnerabilities it knows.
   /// </summary>
   [SolutionComponent]
   public class RiderNuGetManager
   {
     public RiderNuGetManager(Lifetime lifetime, ISolution solution, SolutionModel solutionModel, NuGetSearcher searcher, NuGetOperator nuGetOperator,
-      NuGetNupkgStorage nupkgStorage, NuGetFrontendMetadataProvider metadataProvider, ProjectModelViewHost projectModelViewHost)
+      NuGetNupkgStorage nupkgStorage, NuGetFrontendMetadataProvider metadataProvider, ProjectModelViewHost projectModelViewHost,
+      NuGetPackageCheckerProvider packageCheckerProvider, NuGetVulnerablePackagesProvider vulnerablePackagesProvider)
     {
       var host = solutionModel.GetCurrentSolution().GetNuGetHost();
       host.Search.SetAsync(async (requestLifetime, request) =>
       {
         var found = await searcher.SearchAsync(request.Query, searcher.GetFeedContext(), request.IncludePrerelease, request.Take, requestLifetime);
-        return found.Select(metadata => metadata.ToRd(false, nupkgStorage.GetAllNupkgsByName(metadata.Identity.Id).Select(nupkg => nupkg.InstallationDirectory.FullPath).ToList(),
-          FileSystemPath.Empty, Enumerable.Empty<VulnerabilityInfo>())).ToList();
+        return found.Select(metadata =>
+        {
+          var (id, version) = (metadata.Identity.Id, metadata.Identity.Version.OriginalVersion);
+          packageCheckerProvider.FetchPackageCheck(id, version);
+          return metadata.ToRd(false, nupkgStorage.GetAllNupkgsByName(id).Select(nupkg => nupkg.InstallationDirectory.FullPath).ToList(),
+            FileSystemPath.Empty, vulnerablePackagesProvider.GetVulnerabilityInfo(id, version));
+        }).ToList();
       });
       host.InstalledPackages.Set(projectId => metadataProvider.GetMetadata(projectModelViewHost.GetItemOrThrow<IProject>(projectId)));
       host.Restore.SetAsync(async (_, request) =>
@@ -42,5 +49,12 @@ namespace JetBrains.Rider.Backend.Features.NuGet
 
     /// <summary>Fires with the projects whose packages an operation of the tool window restored.</summary>
     public ISignal<ICollection<IProject>> ApplyFinished { get; } = new Signal<ICollection<IProject>>();
+
+    /// <summary>Whether the credentials of the feeds are being set up again (the credential service then retries the providers that succeeded).</summary>
+    public bool InitializedFeedCredentials { get; set; }
+
+    /// <summary>What the credential service does when the feeds' credentials are set up again, and when a feed's canceled prompt is to be shown again.</summary>
+    public Action InitializedFeedCredentialsAction { get; set; }
+    public Action<string> RemoveFromCredentialPromptCancelCacheAction { get; set; }
   }
 }

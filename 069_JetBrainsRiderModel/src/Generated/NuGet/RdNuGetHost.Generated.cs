@@ -45,9 +45,16 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<int, RdNuGetLightMetadataCollection> InstalledPackages => _InstalledPackages;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool> _Restore;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<RdNuGetRestoreRequest, bool> Restore => _Restore;
+		[JetBrains.Annotations.NotNull] public RdNuGetCredentialProviderModel CredentialProvider { get; private set; }
+		[JetBrains.Annotations.NotNull] public RdNuGetConfigManagerModel ConfigManager { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<int> _VerifyPackageSpecs;
+		public JetBrains.Collections.Viewable.ISource<int> VerifyPackageSpecs => _VerifyPackageSpecs;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdNuGetVerifyPackageSpecsResult> _VerifyPackageSpecsFinish;
+		public void VerifyPackageSpecsFinish(RdNuGetVerifyPackageSpecsResult value) => _VerifyPackageSpecsFinish.Fire(value);
+		[JetBrains.Annotations.NotNull] public RdNuGetProjectModel NuGetProjectModel { get; private set; }
 		
 		//initializer
-		protected RdNuGetHost(JetBrains.Rd.Impl.RdSignal<RdNuGetFindViaToolWindowArgs> findViaToolWindow, JetBrains.Rd.Impl.RdProperty<bool> folderTabIsActive, RdNuGetOperatorModel nuGetOperator, JetBrains.Rd.Tasks.RdCall<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>> search, JetBrains.Rd.Tasks.RdCall<int, RdNuGetLightMetadataCollection> installedPackages, JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool> restore)
+		protected RdNuGetHost(JetBrains.Rd.Impl.RdSignal<RdNuGetFindViaToolWindowArgs> findViaToolWindow, JetBrains.Rd.Impl.RdProperty<bool> folderTabIsActive, RdNuGetOperatorModel nuGetOperator, JetBrains.Rd.Tasks.RdCall<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>> search, JetBrains.Rd.Tasks.RdCall<int, RdNuGetLightMetadataCollection> installedPackages, JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool> restore, RdNuGetCredentialProviderModel credentialProvider, RdNuGetConfigManagerModel configManager, JetBrains.Rd.Impl.RdSignal<int> verifyPackageSpecs, JetBrains.Rd.Impl.RdSignal<RdNuGetVerifyPackageSpecsResult> verifyPackageSpecsFinish, RdNuGetProjectModel nuGetProjectModel)
 		{
 			if (findViaToolWindow == null) throw new ArgumentNullException("findViaToolWindow");
 			if (folderTabIsActive == null) throw new ArgumentNullException("folderTabIsActive");
@@ -55,6 +62,11 @@ namespace JetBrains.Rider.Model
 			if (search == null) throw new ArgumentNullException("search");
 			if (installedPackages == null) throw new ArgumentNullException("installedPackages");
 			if (restore == null) throw new ArgumentNullException("restore");
+			if (credentialProvider == null) throw new ArgumentNullException("credentialProvider");
+			if (configManager == null) throw new ArgumentNullException("configManager");
+			if (verifyPackageSpecs == null) throw new ArgumentNullException("verifyPackageSpecs");
+			if (verifyPackageSpecsFinish == null) throw new ArgumentNullException("verifyPackageSpecsFinish");
+			if (nuGetProjectModel == null) throw new ArgumentNullException("nuGetProjectModel");
 			
 			_FindViaToolWindow = findViaToolWindow;
 			_FolderTabIsActive = folderTabIsActive;
@@ -62,6 +74,11 @@ namespace JetBrains.Rider.Model
 			_Search = search;
 			_InstalledPackages = installedPackages;
 			_Restore = restore;
+			CredentialProvider = credentialProvider;
+			ConfigManager = configManager;
+			_VerifyPackageSpecs = verifyPackageSpecs;
+			_VerifyPackageSpecsFinish = verifyPackageSpecsFinish;
+			NuGetProjectModel = nuGetProjectModel;
 			_FolderTabIsActive.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findViaToolWindow", _FindViaToolWindow));
@@ -70,6 +87,11 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("search", _Search));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("installedPackages", _InstalledPackages));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("restore", _Restore));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("credentialProvider", CredentialProvider));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("configManager", ConfigManager));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("verifyPackageSpecs", _VerifyPackageSpecs));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("verifyPackageSpecsFinish", _VerifyPackageSpecsFinish));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("nuGetProjectModel", NuGetProjectModel));
 		}
 		//primary constructor
 		internal RdNuGetHost() : this(
@@ -78,7 +100,12 @@ namespace JetBrains.Rider.Model
 			new RdNuGetOperatorModel(),
 			new JetBrains.Rd.Tasks.RdCall<RdNuGetSearchRequest, System.Collections.Generic.List<RdNuGetPackageMetadata>>(RdNuGetSearchRequest.Read, RdNuGetSearchRequest.Write, ReadRdNuGetPackageMetadataList, WriteRdNuGetPackageMetadataList),
 			new JetBrains.Rd.Tasks.RdCall<int, RdNuGetLightMetadataCollection>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdNuGetLightMetadataCollection.Read, RdNuGetLightMetadataCollection.Write),
-			new JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool>(RdNuGetRestoreRequest.Read, RdNuGetRestoreRequest.Write, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
+			new JetBrains.Rd.Tasks.RdCall<RdNuGetRestoreRequest, bool>(RdNuGetRestoreRequest.Read, RdNuGetRestoreRequest.Write, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new RdNuGetCredentialProviderModel(),
+			new RdNuGetConfigManagerModel(),
+			new JetBrains.Rd.Impl.RdSignal<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt),
+			new JetBrains.Rd.Impl.RdSignal<RdNuGetVerifyPackageSpecsResult>(RdNuGetVerifyPackageSpecsResult.Read, RdNuGetVerifyPackageSpecsResult.Write),
+			new RdNuGetProjectModel()
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -91,6 +118,11 @@ namespace JetBrains.Rider.Model
 				printer.Print("search = "); _Search.PrintEx(printer); printer.Println();
 				printer.Print("installedPackages = "); _InstalledPackages.PrintEx(printer); printer.Println();
 				printer.Print("restore = "); _Restore.PrintEx(printer); printer.Println();
+				printer.Print("credentialProvider = "); CredentialProvider.PrintEx(printer); printer.Println();
+				printer.Print("configManager = "); ConfigManager.PrintEx(printer); printer.Println();
+				printer.Print("verifyPackageSpecs = "); _VerifyPackageSpecs.PrintEx(printer); printer.Println();
+				printer.Print("verifyPackageSpecsFinish = "); _VerifyPackageSpecsFinish.PrintEx(printer); printer.Println();
+				printer.Print("nuGetProjectModel = "); NuGetProjectModel.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -30,6 +30,18 @@ namespace JetBrains.DataFlow
     /// <summary>The new value, or null when the change has none.</summary>
     public static object GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : null;
 
+    /// <summary>Calls the handler once, when the value is first true (at once if it already is).</summary>
+    public static void WhenTrueOnce(this IProperty<bool> property, Lifetime lifetime, Action handler)
+    {
+      var once = lifetime.CreateNested();
+      property.Change.Advise(once.Lifetime, args =>
+      {
+        if (!args.HasNew || !args.New || !once.Lifetime.IsAlive) return;
+        once.Terminate();
+        handler();
+      });
+    }
+
     /// <summary>Calls the handler each time the value becomes true, with a lifetime that ends when it stops being true.</summary>
     public static void WhenTrue(this IProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
     {

@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's NuGetConfigManager: NuGet's settings for the solution (the
 // NuGet.Config files from the solution's folder up, the user's and the machine's), the effective
-// configuration read from them and the package sources they name.
+// configuration read from them, the package sources they name and the credentials they store.
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Collections.Viewable;
@@ -30,5 +30,14 @@ namespace JetBrains.ProjectModel.NuGet.Configs
     /// <summary>The package sources that the settings enable, in their order.</summary>
     public IReadOnlyList<PackageSource> GetEnabledPackageSources() =>
       new PackageSourceProvider(Settings).LoadPackageSources().Where(source => source.IsEnabled).ToList();
+
+    /// <summary>The credentials that the settings store for the package source at the address, as written (no variables expanded); null when none.</summary>
+    public PackageSourceCredential GetPackageSourceCredentialsRaw(System.Uri uri)
+    {
+      var source = new PackageSourceProvider(Settings).LoadPackageSources().FirstOrDefault(x => x.TrySourceAsUri is { } sourceUri && sourceUri == uri);
+      var item = source == null ? null : Settings.GetSection(ConfigurationConstants.CredentialsSectionName)?.Items.OfType<CredentialsItem>()
+        .FirstOrDefault(x => string.Equals(x.ElementName, source.Name, System.StringComparison.OrdinalIgnoreCase));
+      return item == null ? null : new PackageSourceCredential(source.Source, item.Username, item.Password, item.IsPasswordClearText, item.ValidAuthenticationTypes);
+    }
   }
 }

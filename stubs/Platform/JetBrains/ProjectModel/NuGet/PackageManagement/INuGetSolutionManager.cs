@@ -5,5 +5,9 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
   {
     /// <summary>Whether the solution is being loaded from the project model's caches (its packages not yet known).</summary>
     bool IsSolutionBeingLoadedFromCache { get; }
+
+    global::NuGet.ProjectManagement.NuGetProject GetNuGetProject(IProject project);
+    System.Collections.Generic.IEnumerable<IProject> GetAllValidNuGetProjects();
+    bool IsNuGetProject(IProject project);
   }
 }

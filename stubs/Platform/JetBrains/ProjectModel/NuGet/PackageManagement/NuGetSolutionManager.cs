@@ -38,6 +38,8 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
 
     public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects();
 
+    public bool IsNuGetProject(IProject project) => GetNuGetProject(project) != null;
+
     public NuGetProject GetNuGetProject(IProject project)
     {
       lock (myProjects)

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's NuGetHost: runs NuGet's protocol resources of a package
-// source (through NuGet's own client) and keeps the IDE's NuGet log.
+// source (through NuGet's own client), keeps the IDE's NuGet log and makes a credential service
+// NuGet's.
 using System;
 using System.Threading.Tasks;
 using JetBrains.Collections.Viewable;
@@ -16,9 +17,9 @@ namespace JetBrains.ProjectModel.NuGet.Shell
   {
     private readonly Signal<NuGetLogMessage> myLog = new Signal<NuGetLogMessage>();
 
-    public NuGetHost() { InternalNuGetLoggerAdapter = new LoggerAdapter(myLog); }
+    public NuGetHost() { InternalNuGetLoggerAdapter = new NuGetNativeLogger(this); }
 
-    public ISource<NuGetLogMessage> Log => myLog;
+    public ISignal<NuGetLogMessage> Log => myLog;
     public ILogger InternalNuGetLoggerAdapter { get; }
 
     /// <summary>Runs the function with the resource of the source; the default when the source has no such resource.</summary>
@@ -29,26 +30,11 @@ namespace JetBrains.ProjectModel.NuGet.Shell
       return resource == null ? default : await function(resource);
     }
 
-    private sealed class LoggerAdapter : LoggerBase
+    /// <summary>Makes the service NuGet's credential service (for its HTTP sources) while the lifetime lasts.</summary>
+    public void RegisterNuGetCredentialService(JetBrains.Lifetimes.Lifetime lifetime, global::NuGet.Configuration.ICredentialService service)
     {
-      private readonly Signal<NuGetLogMessage> myLog;
-      public LoggerAdapter(Signal<NuGetLogMessage> log) { myLog = log; }
-
-      public override void Log(ILogMessage message) => myLog.Fire(new NuGetLogMessage(message.Level switch
-      {
-        LogLevel.Debug => NuGetLogLevel.Debug,
-        LogLevel.Verbose => NuGetLogLevel.Verbose,
-        LogLevel.Minimal => NuGetLogLevel.Minimal,
-        LogLevel.Warning => NuGetLogLevel.Warning,
-        LogLevel.Error => NuGetLogLevel.Error,
-        _ => NuGetLogLevel.Information
-      }, NuGetLogContext.Common, message.Message));
-
-      public override Task LogAsync(ILogMessage message)
-      {
-        Log(message);
-        return Task.CompletedTask;
-      }
+      HttpHandlerResourceV3.CredentialService = new Lazy<global::NuGet.Configuration.ICredentialService>(() => service);
+      lifetime.OnTermination(() => HttpHandlerResourceV3.CredentialService = null);
     }
   }
 }

@@ -8,7 +8,7 @@ using JetBrains.Application.Threading.Tasks;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 
-namespace JetBrains.DataFlow
+namespace JetBrains.Application.Threading.Tasks
 {
   public sealed class FreeThreadedGroupingEvent
   {
@@ -28,6 +28,13 @@ namespace JetBrains.DataFlow
       myProlongation = prolongation;
       mySpan = span;
       myIncoming.Advise(lifetime, OnIncoming);
+    }
+
+    /// <summary>A grouping event whose outgoing event runs the action.</summary>
+    public FreeThreadedGroupingEvent(Lifetime lifetime, ITaskHost taskHost, GroupingEventProlongation prolongation, TimeSpan span, Func<Task> action)
+      : this(lifetime, taskHost, prolongation, span)
+    {
+      myOutgoing.Advise(lifetime, () => action());
     }
 
     public ISimpleSignal Incoming => myIncoming;
