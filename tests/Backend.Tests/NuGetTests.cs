@@ -106,6 +106,24 @@ public class NuGetTests
     });
   }
 
+  // After a restore, the project view's NuGet model of the project holds the package it references
+  // and, through it, the one it gets.
+  [Fact]
+  public void ShowsThePackagesOfAProjectInTheProjectView()
+  {
+    WithIde(CreateSolution(AppReferencingDemoLib), (lifetime, ide, _) =>
+    {
+      var projects = ide.GetNuGetHost().NuGetProjectModel.Projects;
+      Assert.True(Ask(lifetime, ide.GetNuGetHost().Restore, new RdNuGetRestoreRequest(RdNuGetNotificationMode.Data, RdNuGetRestoreStrategy.FromDotNet7), 120));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !projects.Values.Any(p => p.ImplicitReferences.Count > 0), System.TimeSpan.FromSeconds(30));
+      var project = Assert.Single(projects.Values);
+      Assert.True(project.IsIntegrated);
+      Assert.Equal("Demo.Lib", Assert.Single(project.References).Id);
+      var implicitReference = Assert.Single(project.ImplicitReferences);
+      Assert.Equal(("Demo.Dep", "Demo.Lib"), (implicitReference.Identity.Id, Assert.Single(implicitReference.Origins).Id));
+    });
+  }
+
   // The IDE asks whether the opened folder's project has a package installed: at its exact version
   // for the project's framework, and at any version up to another.
   [Fact]

@@ -48,6 +48,8 @@ namespace JetBrains.Util
       FileSystemPath.Parse(Environment.GetFolderPath(folder)).Combine(relativePath.Path);
 
     /// <summary>The file's text, with the encoding its byte order mark names (UTF-8 without one).</summary>
+    public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this VirtualFileSystemPath path) => FileSystemPath.Parse(path.FullPath).ReadAllText2();
+
     public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this FileSystemPath path)
     {
       using var reader = new System.IO.StreamReader(path.FullPath, System.Text.Encoding.UTF8, true);

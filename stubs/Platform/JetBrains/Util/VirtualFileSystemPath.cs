@@ -39,6 +39,7 @@ namespace JetBrains.Util
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
+    public void DeleteFile() => System.IO.File.Delete(FullPath);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public VirtualFileSystemPath Combine(RelativePath relativePath) => Combine(relativePath.FullPath);
     public VirtualFileSystemPath CombineWithShortName(string name) => Combine(name);

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace JetBrains.Application.changes
 {
-  public sealed class ChangeMap
+  public sealed class ChangeMap : IChangeMap
   {
     private readonly List<(object Provider, object Change)> myChanges = new List<(object, object)>();
 

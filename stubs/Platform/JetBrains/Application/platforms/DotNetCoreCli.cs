@@ -17,5 +17,17 @@ namespace JetBrains.Application.platforms
     public VirtualFileSystemPath InstallationFolder => ExePath.Parent;
     public VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk) => sdk.Directory;
     public VirtualFileSystemPath SdkRootFolder => ExePath.Parent / "sdk";
+
+    public System.Diagnostics.Process CreateProcess(string command, IEnumerable<string> arguments, VirtualFileSystemPath workingDirectory, bool redirectOutput) =>
+      new System.Diagnostics.Process
+      {
+        StartInfo = new System.Diagnostics.ProcessStartInfo(ExePath.FullPath, command + " " + string.Join(" ", arguments))
+        {
+          WorkingDirectory = workingDirectory.FullPath,
+          UseShellExecute = false,
+          RedirectStandardOutput = redirectOutput,
+          RedirectStandardError = redirectOutput
+        }
+      };
   }
 }

@@ -14,5 +14,8 @@ namespace JetBrains.Application.platforms
     VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk);
     /// <summary>The folder of the installation's SDKs (`sdk` beside the executable).</summary>
     VirtualFileSystemPath SdkRootFolder { get; }
+
+    /// <summary>A process (not started) that runs the command of the executable with the arguments in the folder; its output redirected when asked.</summary>
+    System.Diagnostics.Process CreateProcess(string command, IEnumerable<string> arguments, VirtualFileSystemPath workingDirectory, bool redirectOutput);
   }
 }

@@ -14,6 +14,9 @@ namespace JetBrains.Collections.Viewable
 
     public ViewableSet() : this(new HashSet<T>()) { }
 
+    /// <summary>Calls the handler for each element while it is in the set, with a lifetime that ends when it leaves.</summary>
+    public void View(JetBrains.Lifetimes.Lifetime lifetime, System.Action<JetBrains.Lifetimes.Lifetime, T> handler) => ReactiveEx.View(this, lifetime, handler);
+
     public ViewableSet(ISet<T> storage)
     {
       myStorage = storage;

@@ -9,6 +9,7 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     Always,
     Data,
     Text,
-    Console
+    Console,
+    Silent
   }
 }

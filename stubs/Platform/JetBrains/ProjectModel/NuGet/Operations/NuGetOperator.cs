@@ -3,7 +3,8 @@
 // and uninstall run with the SDK's `dotnet` (restore, add and remove package; after a removal the
 // post-uninstall operations run with the packages each project had before it); the reason of an
 // operation is logged, and its reporter is current while it runs (cancelling it stops the
-// operations that wait). Updating all packages of a project needs NuGet's package-management
+// operations that wait); after each, the assets files that were read may have changed. A custom
+// action waits for the operations before it. Updating all packages of a project needs NuGet's package-management
 // engine, which no registry serves, so it refuses.
 using System;
 using System.Collections.Generic;
@@ -29,11 +30,13 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     private readonly Signal<NuGetOperationAggregatedResult> myFinished = new Signal<NuGetOperationAggregatedResult>();
     private readonly IEnumerable<INuGetPostUninstallOperation> myPostUninstallOperations;
     private readonly Packaging.NuGetPackageReferenceTracker myTracker;
+    private readonly ProjectModel.NuGetLockFileTracker myLockFileTracker;
     private CancellationTokenSource myCancellation = new CancellationTokenSource();
 
     public NuGetOperator(Lifetime lifetime, ISolution solution, ILogger logger, IEnumerable<INuGetPostUninstallOperation> postUninstallOperations,
-      Packaging.NuGetPackageReferenceTracker tracker)
+      Packaging.NuGetPackageReferenceTracker tracker, ProjectModel.NuGetLockFileTracker lockFileTracker)
     {
+      myLockFileTracker = lockFileTracker;
       myLifetime = lifetime;
       mySolution = solution;
       myLogger = logger;
@@ -97,6 +100,8 @@ namespace JetBrains.ProjectModel.NuGet.Operations
           operation.Run(project, packageId, before).Wait();
       });
 
+    public void EnqueueCustom(Action action) => _ = RunAsync("Custom action", action);
+
     internal static NotSupportedException NoEngine(string what) =>
       new NotSupportedException($"Cannot {what}: NuGet's package-management engine is not part of this build.");
 
@@ -112,6 +117,7 @@ namespace JetBrains.ProjectModel.NuGet.Operations
         myLogger.Info($"NuGet operation: {reason}");
         CurrentReporter.Value = new NuGetOperationReporter(reason, "NuGet", reason, () => Interlocked.Exchange(ref myCancellation, new CancellationTokenSource()).Cancel());
         await Task.Run(operation, cancellation.Token);
+        myLockFileTracker.Invalidated.Fire();
         var result = new NuGetOperationAggregatedResult(NuGetNotificationContext.NotSpecified);
         myFinished.Fire(result);
         return result;

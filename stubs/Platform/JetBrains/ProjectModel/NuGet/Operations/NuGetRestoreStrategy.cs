@@ -5,6 +5,7 @@ namespace JetBrains.ProjectModel.NuGet.Operations
   {
     All,
     FromDotNet6,
-    FromDotNet7
+    FromDotNet7,
+    CreateEvenIfSpecFileAlreadyExists
   }
 }

@@ -24,6 +24,9 @@ namespace JetBrains.ProjectModel.NuGet.ProjectModel
 
     public IProperty<bool> IsIdle { get; }
 
+    /// <summary>Fires when the assets files that it read may have changed.</summary>
+    public ISimpleSignal Invalidated { get; } = new SimpleSignal("NuGetLockFileTracker.Invalidated");
+
     /// <summary>What the project's restore wrote, null for a project that is not restored.</summary>
     public NuGetLockFileInfo GetLockFileInfoForProject(IProject project)
     {
