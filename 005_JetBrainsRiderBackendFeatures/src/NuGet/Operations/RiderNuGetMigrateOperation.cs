@@ -17,6 +17,7 @@ using JetBrains.ProjectModel.NuGet.ProjectModel;
 using JetBrains.ProjectModel.NuGet.ProjectSystems;
 using JetBrains.Rider.Backend.Resources;
 using JetBrains.RdBackend.Common.Features.ProjectModel.NuGet;
+using JetBrains.Rider.Backend.Features.NuGet.ProjectSystems;
 using JetBrains.Util;
 using NuGet.PackageManagement;
 

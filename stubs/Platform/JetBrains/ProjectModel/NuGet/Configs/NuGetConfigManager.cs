@@ -14,13 +14,23 @@ namespace JetBrains.ProjectModel.NuGet.Configs
   [SolutionComponent]
   public class NuGetConfigManager
   {
+    private readonly string mySolutionDirectory;
+
     public NuGetConfigManager(Lifetime lifetime, ISolution solution)
     {
-      Settings = global::NuGet.Configuration.Settings.LoadDefaultSettings(solution.SolutionDirectory.FullPath);
+      mySolutionDirectory = solution.SolutionDirectory.FullPath;
+      Settings = global::NuGet.Configuration.Settings.LoadDefaultSettings(mySolutionDirectory);
       EffectiveConfig = new Property<NuGetSmartConfig>(lifetime, "NuGetConfigManager.EffectiveConfig") { Value = new NuGetSmartConfig(new NuGetConfig(Settings)) };
     }
 
-    public ISettings Settings { get; }
+    public ISettings Settings { get; private set; }
+
+    /// <summary>Reads the settings again (from the NuGet.Config files as they are now).</summary>
+    public void EnqueueReload(string reason)
+    {
+      Settings = global::NuGet.Configuration.Settings.LoadDefaultSettings(mySolutionDirectory);
+      EffectiveConfig.Value = new NuGetSmartConfig(new NuGetConfig(Settings));
+    }
 
     public IProperty<NuGetSmartConfig> EffectiveConfig { get; }
 

@@ -40,6 +40,15 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     public static NuGetNotification GenerateBindingRedirectsFailed(string projectName, Exception exception, NuGetNotificationButton[] buttons) =>
       GenerateBindingRedirectsFailed(projectName, exception.Message, buttons);
 
+    public static NuGetNotification MigrateSuccess() =>
+      new NuGetNotification("Migrated to PackageReference", "", EmptyButtonsArray);
+
+    public static NuGetNotification MigrateFailed(string projectName, string text, NuGetNotificationButton[] buttons) =>
+      new NuGetNotification($"Migration of {projectName} failed", text, buttons);
+
+    public static NuGetNotification MigrateFailed(string projectName, Exception exception, NuGetNotificationButton[] buttons) =>
+      MigrateFailed(projectName, exception.Message, buttons);
+
     public override string ToString() => Text.Length == 0 ? Title : $"{Title}: {Text}";
   }
 }

@@ -14,6 +14,7 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     DefaultPackageSourceWasDowngraded,
     OnlyNuGetConfig,
     Generate,
-    BindingRedirectsResult
+    BindingRedirectsResult,
+    MigrationResult
   }
 }

@@ -50,6 +50,16 @@ namespace JetBrains.ProjectModel.NuGet.Operations
 
       public Messenger Started(NuGetOperationReporter reporter) => this;
 
+      /// <summary>Logs the package sources of the step.</summary>
+      public void LogContext(NuGetFeedContext feedContext) =>
+        Verbose("Package sources: {0}", string.Join(", ", System.Linq.Enumerable.Select(System.Linq.Enumerable.Concat(feedContext.PrimaryFeeds, feedContext.SecondaryFeeds), x => x.Url)));
+
+      /// <summary>Logs that the step goes on after the nested one.</summary>
+      public void ContinueAfter(string nestedStep) => Verbose("{0} continues after {1}", Name, nestedStep);
+
+      public void Verbose(string format, params object[] args) =>
+        JetBrains.Util.LoggerEx.Verbose(JetBrains.Util.Logging.Logger.GetLogger<NuGetOperation>(), Name + ": " + string.Format(format, args));
+
       public NuGetOperationAggregatedResult Finished(NuGetOperationResult result)
       {
         if (result == NuGetOperationResult.Fail) myResult.Result = NuGetOperationResult.Fail;

@@ -6,6 +6,7 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     All,
     FromDotNet6,
     FromDotNet7,
-    CreateEvenIfSpecFileAlreadyExists
+    CreateEvenIfSpecFileAlreadyExists,
+    AllSolution
   }
 }

@@ -35,6 +35,10 @@ namespace JetBrains.ProjectModel.ProjectsHost.NuGet
       return CreateNuGetProject(project, project.GetSolution().GetComponent<MsBuildProjectHost>(), myNuGetHost, myRestoreOutputPathResolver, myLogger);
     }
 
+    /// <summary>The NuGet project of a project that is not SDK-style; forced, also of one that names no package yet (to migrate it).</summary>
+    public NuGetProject Create(IProject project, bool force) =>
+      force ? CreateNuGetProject(project, project.GetSolution().GetComponent<MsBuildProjectHost>(), myNuGetHost, myRestoreOutputPathResolver, myLogger) : TryCreateNuGetProject(project);
+
     protected abstract NuGetProject CreateNuGetProject(IProject project, MsBuildProjectHost projectHost, NuGetHost nugetHost, NuGetRestoreOutputPathResolver nugetRestoreOutputPathResolver, ILogger logger);
   }
 }

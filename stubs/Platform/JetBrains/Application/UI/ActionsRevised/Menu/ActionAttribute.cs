@@ -13,6 +13,11 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
       Text = text;
     }
 
+    public ActionAttribute(string id, Type resourceType, string textResourceName) : this(resourceType, textResourceName)
+    {
+      ActionId = id;
+    }
+
     public ActionAttribute(Type resourceType, string textResourceName)
     {
       ResourceType = resourceType;
