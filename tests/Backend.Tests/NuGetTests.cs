@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -122,6 +123,54 @@ public class NuGetTests
       var implicitReference = Assert.Single(project.ImplicitReferences);
       Assert.Equal(("Demo.Dep", "Demo.Lib"), (implicitReference.Identity.Id, Assert.Single(implicitReference.Origins).Id));
     });
+  }
+
+  // A package source whose vulnerability data names the version of Demo.Lib that the project
+  // references: the package checker finds it and the problems view tells the IDE of it.
+  [Fact]
+  public void NotifiesOfAVulnerableInstalledPackage()
+  {
+    var folder = CreateSolution(AppReferencingDemoLib);
+    using var feed = new System.Net.HttpListener();
+    var root = $"http://127.0.0.1:{FreePort()}/";
+    feed.Prefixes.Add(root);
+    feed.Start();
+    var documents = new Dictionary<string, string>
+    {
+      ["/index.json"] = $"{{\"version\":\"3.0.0\",\"resources\":[{{\"@id\":\"{root}vulnerabilities/index.json\",\"@type\":\"VulnerabilityInfo/6.7.0\"}}]}}",
+      ["/vulnerabilities/index.json"] = $"[{{\"@name\":\"base\",\"@id\":\"{root}vulnerabilities/base.json\",\"@updated\":\"2024-01-01T00:00:00Z\"}}]",
+      ["/vulnerabilities/base.json"] = "{\"demo.lib\":[{\"url\":\"https://advisories.invalid/demo-lib\",\"severity\":2,\"versions\":\"[1.0.0, 2.0.0)\"}]}"
+    };
+    System.Threading.Tasks.Task.Run(() =>
+    {
+      while (feed.IsListening)
+      {
+        var context = feed.GetContext();
+        var body = System.Text.Encoding.UTF8.GetBytes(documents.GetValueOrDefault(context.Request.Url!.AbsolutePath, ""));
+        context.Response.StatusCode = body.Length > 0 ? 200 : 404;
+        context.Response.OutputStream.Write(body);
+        context.Response.Close();
+      }
+    });
+    var config = Path.Combine(folder, "NuGet.Config");
+    File.WriteAllText(config, File.ReadAllText(config).Replace("</packageSources>", $"<add key=\"advisories\" value=\"{root}index.json\" allowInsecureConnections=\"true\" /></packageSources>"));
+    WithIde(folder, (lifetime, ide, _) =>
+    {
+      RdProblemsViewNotificationModel notification = null;
+      ide.GetProblemsViewModel().SendNotification.Advise(lifetime, sent => notification = sent);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => notification == null, System.TimeSpan.FromSeconds(60));
+      Assert.Equal(RdProblemsViewToolWindowId.Nuget, notification!.TabId);
+      Assert.Equal(RdProblemsViewNotificationSeverity.critical, notification.Severity);
+    });
+  }
+
+  private static int FreePort()
+  {
+    var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+    listener.Start();
+    var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+    listener.Stop();
+    return port;
   }
 
   // The IDE asks whether the opened folder's project has a package installed: at its exact version
