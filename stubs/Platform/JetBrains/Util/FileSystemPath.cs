@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace JetBrains.Util
 {
-  public sealed class FileSystemPath : IEquatable<FileSystemPath>, IComparable<FileSystemPath>
+  public sealed class FileSystemPath : IEquatable<FileSystemPath>, IComparable<FileSystemPath>, IPath
   {
     public static readonly FileSystemPath Empty = new FileSystemPath("");
 

@@ -40,6 +40,14 @@ namespace JetBrains.Util
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public void DeleteFile() => System.IO.File.Delete(FullPath);
+    public byte[] ReadAllBytes() => System.IO.File.ReadAllBytes(FullPath);
+    public void WriteAllBytes(byte[] bytes) => System.IO.File.WriteAllBytes(FullPath, bytes);
+    public void CreateDirectory() => System.IO.Directory.CreateDirectory(FullPath);
+    /// <summary>The files and folders in the folder.</summary>
+    public System.Collections.Generic.IReadOnlyList<VirtualFileSystemPath> GetDirectoryEntries() =>
+      System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.IO.Directory.EnumerateFileSystemEntries(FullPath), entry => Parse(entry, InteractionContext)));
+    /// <summary>Deletes the folder, which must be empty.</summary>
+    public void DeleteDirectoryNonRecursive() => System.IO.Directory.Delete(FullPath, false);
     public VirtualFileSystemPath Combine(string relativePath) => new VirtualFileSystemPath(myPath.Combine(relativePath), InteractionContext);
     public VirtualFileSystemPath Combine(RelativePath relativePath) => Combine(relativePath.FullPath);
     public VirtualFileSystemPath CombineWithShortName(string name) => Combine(name);

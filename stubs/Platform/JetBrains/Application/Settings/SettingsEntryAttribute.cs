@@ -14,5 +14,7 @@ namespace JetBrains.Application.Settings
     public string Description { get; }
     /// <summary>The name the entry is stored under, where it differs from its member name.</summary>
     public string EntryNameOverride { get; set; }
+    /// <summary>How the value is written to a settings file (a structured value as XML).</summary>
+    public SettingsStoreSerializerType ValueSerializer { get; set; }
   }
 }

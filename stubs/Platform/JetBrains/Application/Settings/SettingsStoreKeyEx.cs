@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's reading of a whole settings key: an instance of the key's
-// class whose entries hold the values the store has for them.
+// class whose entries (properties or fields) hold the values the store has for them.
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -19,7 +19,16 @@ namespace JetBrains.Application.Settings
         var entry = Expression.Lambda(typeof(Func<,>).MakeGenericType(typeof(TKey), property.PropertyType), Expression.Property(parameter, property), parameter);
         property.SetValue(key, getValue.MakeGenericMethod(typeof(TKey), property.PropertyType).Invoke(store, new object[] { entry }));
       }
+      foreach (var field in typeof(TKey).GetFields().Where(f => !f.IsInitOnly && f.IsDefined(typeof(SettingsEntryAttribute))))
+      {
+        var parameter = Expression.Parameter(typeof(TKey));
+        var entry = Expression.Lambda(typeof(Func<,>).MakeGenericType(typeof(TKey), field.FieldType), Expression.Field(parameter, field), parameter);
+        field.SetValue(key, getValue.MakeGenericMethod(typeof(TKey), field.FieldType).Invoke(store, new object[] { entry }));
+      }
       return key;
     }
+
+    /// <summary>The key's values; the store reads each of them at once whatever the optimization asked.</summary>
+    public static TKey GetKey<TKey>(this IContextBoundSettingsStore store, SettingsOptimization optimization) where TKey : class, new() => store.GetKey<TKey>();
   }
 }

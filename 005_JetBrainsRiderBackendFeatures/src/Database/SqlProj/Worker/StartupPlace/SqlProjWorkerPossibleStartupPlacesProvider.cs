@@ -5,7 +5,8 @@ using JetBrains.Application;
 using JetBrains.Rider.Backend.Features.Database.SqlProj.Worker.StartupPlace.Models;
 using JetBrains.Rider.Backend.Features.Database.SqlProj.Worker.StartupPlace.Vs;
 using JetBrains.Util;
-using JetBrains.Util.DevEnv.DevenvHostDiscovery;
+using JetBrains.Util.DevEnv;
+using static JetBrains.Util.DevEnv.DevenvHostDiscovery;
 using JetBrains.Util.Special;
 
 namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Worker.StartupPlace

@@ -30,5 +30,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string List_DescriptionText => ResourceManager.GetString("List_DescriptionText", null);
     public static string Vulnerable_Installed_Packages_Detected => ResourceManager.GetString("Vulnerable_Installed_Packages_Detected", null);
     public static string Solution_contains_vulnerable_packages_installed => ResourceManager.GetString("Solution_contains_vulnerable_packages_installed", null);
+    public static string SqlProjectsSettingsSettingDescription => ResourceManager.GetString("SqlProjectsSettingsSettingDescription", null);
+    public static string SsdtLocationSetting_Description => ResourceManager.GetString("SsdtLocationSetting_Description", null);
   }
 }

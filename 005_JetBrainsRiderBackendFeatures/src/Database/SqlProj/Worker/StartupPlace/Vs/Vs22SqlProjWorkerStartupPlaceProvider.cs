@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using JetBrains.Application;
 using JetBrains.Util;
-using JetBrains.Util.DevEnv.DevenvHostDiscovery;
+using static JetBrains.Util.DevEnv.DevenvHostDiscovery;
 
 namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Worker.StartupPlace.Vs;
 

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Feature.Services.ExternalSources;
 using JetBrains.MelbeTra.SolutionAnalysis.SqlProject;
 using JetBrains.Rider.Backend.Features.Database.SqlProj.Worker.StartupPlace.Models;
 using JetBrains.Util;
-using JetBrains.Util.DevEnv.DevenvHostDiscovery;
+using static JetBrains.Util.DevEnv.DevenvHostDiscovery;
 
 namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Worker.StartupPlace.Vs;
 

@@ -1,0 +1,6 @@
+// Stand-in for the vendor platform's TransactionCommitResult: the outcome of committing a project
+// model transaction: why it failed, and what could not be made writable.
+namespace JetBrains.Util
+{
+  public sealed record TransactionCommitResult(bool Succeeded, string FailReason, string EnsureWritableMessage);
+}
