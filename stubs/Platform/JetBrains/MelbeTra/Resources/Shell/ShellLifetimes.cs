@@ -36,5 +36,13 @@ namespace JetBrains.MelbeTra.Resources.Shell
     });
 
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
+
+    /// <summary>
+    /// Reads the code under the read lock, then carries out on the main thread the write action the
+    /// read chose (if any), while the lifetime lasts.
+    /// </summary>
+    public static Task StartReadAndMainThreadActionAsync(Lifetime lifetime, Func<ReadAndMainThreadActionScope, ReadAndMainThreadActionScope.Next> read) =>
+      StartReadActionAsync(lifetime, () => read(new ReadAndMainThreadActionScope()))
+        .ContinueWith(task => task.Result.Action == null ? Task.CompletedTask : lifetime.StartMainRead(task.Result.Action), TaskScheduler.Default).Unwrap();
   }
 }
