@@ -7,10 +7,6 @@ namespace JetBrains.ProjectModel
     AssemblyReferenceTarget ReferenceTarget { get; }
   }
 
-  public interface IProjectToModuleReference
-  {
-  }
-
   /// <summary>A project-view item that holds references (a project's references folder).</summary>
   public interface IProjectToModuleReferenceHolder
   {
