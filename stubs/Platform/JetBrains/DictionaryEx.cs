@@ -16,5 +16,9 @@ namespace JetBrains
     /// <summary>The value for the key, or the default when there is none.</summary>
     public static TValue GetReadOnlyValueSafe<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;
+
+    /// <summary>The value for the key, or the given default when there is none.</summary>
+    public static TValue GetReadOnlyValueSafe<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
+      key != null && dictionary.TryGetValue(key, out var value) ? value : defaultValue;
   }
 }

@@ -6,6 +6,30 @@ namespace JetBrains.DocumentModel
 {
   public static class DocumentEx
   {
+    /// <summary>The number of lines of the document (one more than its line breaks).</summary>
+    public static Int32<DocLine> GetLineCount(this IDocument document) => new Int32<DocLine>(document.GetText().Split('\n').Length);
+
+    /// <summary>The offset where a line starts; the text's length past its last line.</summary>
+    public static int GetLineStartOffset(this IDocument document, Int32<DocLine> line)
+    {
+      var text = document.GetText();
+      var offset = 0;
+      for (var current = 0; current < line.Value; current++)
+      {
+        var lineBreak = text.IndexOf('\n', offset);
+        if (lineBreak < 0) return text.Length;
+        offset = lineBreak + 1;
+      }
+      return offset;
+    }
+
+    /// <summary>The offset where a line's text ends, before its line break.</summary>
+    public static int GetLineEndOffsetNoLineBreak(this IDocument document, Int32<DocLine> line) =>
+      document.GetLineStartOffset(line) + document.GetLineText(line).Length;
+
+    /// <summary>The length of a line's text, without its line break.</summary>
+    public static Int32<DocColumn> GetLineLength(this IDocument document, Int32<DocLine> line) => new Int32<DocColumn>(document.GetLineText(line).Length);
+
     /// <summary>The text of a line of the document, without its line break.</summary>
     public static string GetLineText(this IDocument document, JetBrains.Util.dataStructures.TypedIntrinsics.Int32<DocLine> line)
     {

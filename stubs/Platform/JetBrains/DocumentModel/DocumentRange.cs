@@ -23,6 +23,7 @@ namespace JetBrains.DocumentModel
     public DocumentOffset EndOffset => new DocumentOffset(Document, TextRange.EndOffset);
     public int Length => TextRange.Length;
     public bool IsValid() => Document != null && TextRange.IsValid;
+    public void AssertValid() => JetBrains.Diagnostics.Assertion.Assert(IsValid(), "The document range is not valid");
     public bool IsEmpty => TextRange.IsEmpty;
     public DocumentRange SetStartTo(DocumentOffset start) => new DocumentRange(Document, new TextRange(start.Offset, TextRange.EndOffset));
     /// <summary>The range with its start moved left by the delta (right, for a negative one).</summary>

@@ -10,6 +10,10 @@ namespace JetBrains.ProjectModel
 {
   public static class ProjectItemsEx
   {
+    /// <summary>The project's files that the filter accepts.</summary>
+    public static IEnumerable<IProjectFile> GetAllProjectFiles(this IProject project, Func<IProjectFile, bool> filter) =>
+      project.GetAllProjectFiles().Where(filter);
+
     public static IEnumerable<IProjectItem> GetSubItemsRecursively(this IProjectFolder folder, string name)
     {
       if (!Directory.Exists(folder.Location.FullPath)) return Enumerable.Empty<IProjectItem>();

@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>How paths of this machine's file system compare: without case on Windows only.</summary>
+    public static StringComparison PathStringComparison => OperatingSystem.IsWindows() ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+
     /// <summary>The separator of paths on the machine of the context (this one).</summary>
     public static string GetPathSeparator(IInteractionContext context) => System.IO.Path.DirectorySeparatorChar.ToString();
 

@@ -3,6 +3,9 @@ namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>The characters that break a line.</summary>
+    public const string NEW_LINE_CHARACTERS = "\r\n\u0085\u2028\u2029";
+
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);

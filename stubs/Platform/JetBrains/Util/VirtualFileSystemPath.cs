@@ -37,6 +37,7 @@ namespace JetBrains.Util
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
+    public string ExtensionNoDot => myPath.ExtensionNoDot;
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public void DeleteFile() => System.IO.File.Delete(FullPath);

@@ -33,6 +33,11 @@ namespace JetBrains.DocumentManagers
       lock (myMapping) return myMapping.FirstOrDefault(e => e.Value.file == projectFile).Key;
     }
 
+    public IDocument TryGetDocumentByPath(VirtualFileSystemPath path)
+    {
+      lock (myMapping) return myMapping.FirstOrDefault(e => e.Value.path == path).Key;
+    }
+
     public void CleanMapping(VirtualFileSystemPath path, IDocument document)
     {
       lock (myMapping)

@@ -27,6 +27,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SafeCode_PackageLicense_IssueSubType_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_Unlicensed", null);
     public static string SafeCode_PackageLicense_Title_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_Title_Unlicensed", null);
     public static string Security => ResourceManager.GetString("Security", null);
+    public static string SqlProjOptionPageTitle => ResourceManager.GetString("SqlProjOptionPageTitle", null);
     public static string List_DescriptionText => ResourceManager.GetString("List_DescriptionText", null);
     public static string Vulnerable_Installed_Packages_Detected => ResourceManager.GetString("Vulnerable_Installed_Packages_Detected", null);
     public static string Solution_contains_vulnerable_packages_installed => ResourceManager.GetString("Solution_contains_vulnerable_packages_installed", null);

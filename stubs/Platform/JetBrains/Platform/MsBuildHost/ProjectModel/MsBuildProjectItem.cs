@@ -18,6 +18,16 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
     public string GetMetadataValueOrNull(string name) =>
       myItem.Metadata.FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase))?.UnevaluatedValue;
 
+    /// <summary>The item's metadata of that name; null when the item does not set it.</summary>
+    public Metadata GetMetadata(string name) => GetMetadataValueOrNull(name) is { } value ? new Metadata(name, value) : null;
+
+    /// <summary>The metadata's value; empty when the item does not set it, as MSBuild reads it.</summary>
+    public string GetMetadataValue(string name) => GetMetadataValueOrNull(name) ?? string.Empty;
+
+    public bool GetMetadataBoolValue(string name) => string.Equals(GetMetadataValueOrNull(name)?.Trim(), "true", StringComparison.OrdinalIgnoreCase);
+
+    public sealed record Metadata(string Name, string EvaluatedValue);
+
     public override string ToString() => myItem.ToString();
   }
 }

@@ -20,13 +20,14 @@ namespace JetBrains.ProjectModel.Model2.Transaction
     public void AddProject(IProject project) => myPaths.Add(project.ProjectFileLocation);
     public void AddSolution(ISolution solution) => myPaths.AddRange(solution.GetAllProjects().Select(p => p.ProjectFileLocation));
 
-    public Cookie CreateCookie() => new Cookie(myHandler.MakeWritable(new List<IProjectFile>(), myPaths.Distinct().ToList()));
+    public ModificationCookie CreateCookie() => new ModificationCookie(myHandler.MakeWritable(new List<IProjectFile>(), myPaths.Distinct().ToList()));
+  }
 
-    public sealed class Cookie : IDisposable
-    {
-      public Cookie(EnsureWritableResult result) { EnsureWritableResult = result; }
-      public EnsureWritableResult EnsureWritableResult { get; }
-      public void Dispose() { }
-    }
+  /// <summary>The result of making the collection's files writable, for the time of a modification.</summary>
+  public sealed class ModificationCookie : IDisposable
+  {
+    public ModificationCookie(EnsureWritableResult result) { EnsureWritableResult = result; }
+    public EnsureWritableResult EnsureWritableResult { get; }
+    public void Dispose() { }
   }
 }

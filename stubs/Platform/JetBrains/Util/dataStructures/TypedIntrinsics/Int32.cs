@@ -21,6 +21,7 @@ namespace JetBrains.Util.dataStructures.TypedIntrinsics
     public static bool operator ==(Int32<T> left, Int32<T> right) => left.Value == right.Value;
     public static bool operator !=(Int32<T> left, Int32<T> right) => left.Value != right.Value;
     public static explicit operator int(Int32<T> value) => value.Value;
+    public static explicit operator Int32<T>(int value) => new Int32<T>(value);
     public int CompareTo(Int32<T> other) => Value.CompareTo(other.Value);
     public bool Equals(Int32<T> other) => Value == other.Value;
     public override bool Equals(object obj) => obj is Int32<T> other && Equals(other);

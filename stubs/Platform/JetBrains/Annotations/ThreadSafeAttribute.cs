@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's ThreadSafeAttribute: marks a member that any thread may call.
 using System;
 
-namespace JetBrains.Application.Threading
+namespace JetBrains.Annotations
 {
   [AttributeUsage(AttributeTargets.All)]
   public sealed class ThreadSafeAttribute : Attribute

@@ -2,8 +2,9 @@
 using System.Collections.Generic;
 using JetBrains.Application.DataContext;
 using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.DataContext;
 
-namespace JetBrains.ProjectModel.DataContext
+namespace JetBrains.ProjectModel
 {
   public static class SolutionDataContextEx
   {

@@ -1,0 +1,7 @@
+namespace JetBrains.Rider.Model.BackendToSqlProjWorkerModel;
+
+public enum RdSqlProjectFileType
+{
+  SqlScript,
+  XmlSchemaCollection 
+}

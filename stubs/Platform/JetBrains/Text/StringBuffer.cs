@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's StringBuffer: a buffer over a string.
+namespace JetBrains.Text
+{
+  public sealed class StringBuffer : IBuffer
+  {
+    private readonly string myText;
+
+    public StringBuffer(string text) { myText = text ?? ""; }
+
+    public int Length => myText.Length;
+    public char this[int index] => myText[index];
+    public string GetText() => myText;
+  }
+}
