@@ -229,6 +229,8 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeGrid.Read, JetBrains.Rider.Model.UIAutomation.BeGrid.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeButton.Read, JetBrains.Rider.Model.UIAutomation.BeButton.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeDialog.Read, JetBrains.Rider.Model.UIAutomation.BeDialog.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);

@@ -9,5 +9,8 @@ namespace JetBrains.IDE.UI
   public interface IDialogHost
   {
     void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime, Action onClose);
+
+    /// <summary>Shows the dialog for as long as the parent lifetime lasts; the callback runs when it closes.</summary>
+    void Show(BeDialog dialog, Lifetime dialogParentLifetime, Action closeCallback);
   }
 }

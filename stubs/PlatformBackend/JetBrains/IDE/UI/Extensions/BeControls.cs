@@ -8,6 +8,8 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static BeGrid GetEmptyGrid() => new BeGrid();
 
+    public static BeGrid GetGrid() => new BeGrid();
+
     public static BeText GetLabel() => new BeText();
   }
 }
