@@ -231,6 +231,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeButton.Read, JetBrains.Rider.Model.UIAutomation.BeButton.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeDialog.Read, JetBrains.Rider.Model.UIAutomation.BeDialog.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeIcon.Read, JetBrains.Rider.Model.UIAutomation.BeIcon.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);

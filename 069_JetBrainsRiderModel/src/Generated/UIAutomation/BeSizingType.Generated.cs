@@ -14,6 +14,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// How an element of a grid takes its space.
 	/// </summary>
 	public enum BeSizingType {
-		Flex
+		Flex,
+		Fixed
 	}
 }

@@ -27,6 +27,9 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SafeCode_PackageLicense_IssueSubType_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_IssueSubType_Unlicensed", null);
     public static string SafeCode_PackageLicense_Title_Unlicensed => ResourceManager.GetString("SafeCode_PackageLicense_Title_Unlicensed", null);
     public static string Security => ResourceManager.GetString("Security", null);
+    public static string SsdtIsNotInstalled_Text => ResourceManager.GetString("SsdtIsNotInstalled_Text", null);
+    public static string SqlProjects_Tools_Header_Text => ResourceManager.GetString("SqlProjects_Tools_Header_Text", null);
+    public static string SqlProjectsSsdtFolder_Text_Text => ResourceManager.GetString("SqlProjectsSsdtFolder_Text_Text", null);
     public static string SqlProjOptionPageTitle => ResourceManager.GetString("SqlProjOptionPageTitle", null);
     public static string List_DescriptionText => ResourceManager.GetString("List_DescriptionText", null);
     public static string Vulnerable_Installed_Packages_Detected => ResourceManager.GetString("Vulnerable_Installed_Packages_Detected", null);

@@ -10,6 +10,9 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static BeGrid GetGrid() => new BeGrid();
 
+    /// <summary>An icon of the IDE's icon packs, as the icon host gives it to the IDE.</summary>
+    public static BeIcon GetBeIcon(JetBrains.UI.Icons.IconId iconId, IconHostBase iconHost) => new BeIcon(iconHost.Transform(iconId));
+
     public static BeText GetLabel() => new BeText();
   }
 }

@@ -9,7 +9,7 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static BeControl GetBeLabel(this string text) => new BeLabel(text, false);
 
-    public static BeGrid AddElement(this BeGrid grid, BeControl element, BeSizingType sizing, BeAlignment alignment)
+    public static BeGrid AddElement(this BeGrid grid, BeControl element, BeSizingType sizing = BeSizingType.Flex, BeAlignment alignment = BeAlignment.Center)
     {
       grid.Items.Add(element);
       return grid;

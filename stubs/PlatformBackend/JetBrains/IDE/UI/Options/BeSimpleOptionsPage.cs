@@ -2,6 +2,7 @@
 // draws from the backend's model: the controls that the page adds, one below the other, each bound
 // to its settings entry (a change in the IDE is written to the entry).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using JetBrains.Application.UI.Options;
@@ -30,11 +31,32 @@ namespace JetBrains.IDE.UI.Options
 
     public void AddControl(BeControl control) => Content.Items.Add(control);
 
+    /// <summary>The same; the IDE lays out whether the control may shrink.</summary>
+    public void AddControl(BeControl control, bool allowShrink) => AddControl(control);
+
     public void AddSpacer() => AddControl(new BeSpacer());
 
     public void AddHeader(string text) => AddControl(new BeLabel(text, true));
 
     public void AddText(string text) => AddControl(new BeLabel(text, false));
+
+    /// <summary>A text of that font size (a title reads as a header).</summary>
+    public void AddText(string text, BeFontSize fontSize) => AddControl(new BeLabel(text, fontSize == BeFontSize.title));
+
+    /// <summary>A choice of the given values, each shown as the presentation makes it; the entry's
+    /// value is shown as the normalization maps it onto them, and takes the chosen one.</summary>
+    public BeComboBox AddComboOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, IList<TValue> values,
+      Func<TValue, JetBrains.UI.RichText.RichText> presentation, Func<TValue, TValue> normalization)
+    {
+      var comboBox = new BeComboBox("", values.Select(value => presentation(value).ToString()).ToList());
+      comboBox.SelectedIndex.Value = values.IndexOf(normalization(OptionsSettingsSmartContext.GetValue(entry)));
+      comboBox.SelectedIndex.Change.Advise(Lifetime, index =>
+      {
+        if (index >= 0 && index < values.Count) OptionsSettingsSmartContext.SetValue(entry, values[index]);
+      });
+      AddControl(comboBox);
+      return comboBox;
+    }
 
     public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, string text)
     {

@@ -7,5 +7,10 @@ namespace JetBrains.Application.UI.Icons.CommonThemedIcons
     public sealed class Abort
     {
     }
+
+    public sealed class Warning
+    {
+      public static JetBrains.UI.Icons.IconId Id { get; } = new JetBrains.UI.Icons.IconId("Warning");
+    }
   }
 }
