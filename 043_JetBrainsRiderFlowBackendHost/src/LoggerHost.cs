@@ -14,7 +14,6 @@ using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.RdFramework.Tasks.Impl;
 using JetBrains.Platform.RdFramework.Util;
-using JetBrains.Protocol;
 using JetBrains.ProjectModel.Platforms;
 using JetBrains.Rd;
 using JetBrains.Rd.Tasks;
@@ -25,7 +24,6 @@ using JetBrains.Threading;
 using JetBrains.Util;
 using JetBrains.Util.Console;
 using JetBrains.Util.Logging;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 
 namespace JetBrains.RiderFlow.BackendHost

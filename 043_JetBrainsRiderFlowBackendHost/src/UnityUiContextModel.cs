@@ -13,7 +13,7 @@ namespace JetBrains.RiderFlow.BackendHost
         public List<ContextPair> BuildStamps(ICollection<ContextKey> keys)
         {
             // Valid only while connected; the contributor clears the value on disconnect.
-            Assertion.Assert(ProtocolUiContextModel.HasValue(), "ProtocolUiContextModel.HasValue()");
+            Assertion.Assert(ProtocolUiContextModel.HasValue, "ProtocolUiContextModel.HasValue()");
             return ProtocolUiContextModel.Value.BuildStamps(keys);
         }
 

@@ -21,6 +21,7 @@ namespace JetBrains.Rider.Model
 	/// </summary>
 	public enum CreationSide {
 		IDE,
-		Frontend
+		Frontend,
+		Backend
 	}
 }

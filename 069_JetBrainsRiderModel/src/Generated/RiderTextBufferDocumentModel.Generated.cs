@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// A document synchronized through the text buffer protocol.
 	/// </summary>
-	public sealed class RiderTextBufferDocumentModel : RdDocumentModel
+	public sealed class RiderTextBufferDocumentModel : RdTextBufferDocumentModel
 	{
 		//fields
 		

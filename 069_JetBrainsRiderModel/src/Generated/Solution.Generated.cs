@@ -22,27 +22,51 @@ namespace JetBrains.Rider.Model
 	public sealed class Solution : RdBindableBase
 	{
 		//fields
+		[JetBrains.Annotations.NotNull] public RdProjectId Id { get; private set; }
+		[JetBrains.Annotations.NotNull] public RdSolutionOpenStrategy OpenStrategy { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoaded;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoaded => _IsLoaded;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoading;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoading => _IsLoading;
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
 		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
 		
 		//initializer
-		private Solution(DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
+		private Solution(RdProjectId id, RdSolutionOpenStrategy openStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
 		{
+			if (id == null) throw new ArgumentNullException("id");
+			if (openStrategy == null) throw new ArgumentNullException("openStrategy");
+			if (isLoaded == null) throw new ArgumentNullException("isLoaded");
+			if (isLoading == null) throw new ArgumentNullException("isLoading");
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
 			if (daemon == null) throw new ArgumentNullException("daemon");
 			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
 			
+			Id = id;
+			OpenStrategy = openStrategy;
+			_IsLoaded = isLoaded;
+			_IsLoading = isLoading;
 			DocumentsOperationModel = documentsOperationModel;
 			Daemon = daemon;
 			SolutionLifecycle = solutionLifecycle;
 			
+			_IsLoaded.OptimizeNested = true;
+			_IsLoading.OptimizeNested = true;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("openStrategy", OpenStrategy));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoaded", _IsLoaded));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoading", _IsLoading));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
 		}
 		//primary constructor
-		public Solution() : this(
+		public Solution(RdProjectId id, RdSolutionOpenStrategy openStrategy) : this(
+			id,
+			openStrategy,
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new DocumentsOperationModel(),
 			new DaemonModel(),
 			new SolutionLifecycleModel()
@@ -51,15 +75,23 @@ namespace JetBrains.Rider.Model
 		public static CtxReadDelegate<Solution> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
+			var id = RdProjectId.Read(ctx, reader);
+			var openStrategy = RdSolutionOpenStrategy.Read(ctx, reader);
+			var isLoaded = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var isLoading = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
-			var _result = new Solution(documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
+			var _result = new Solution(id, openStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
+			RdProjectId.Write(ctx, writer, value.Id);
+			RdSolutionOpenStrategy.Write(ctx, writer, value.OpenStrategy);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoaded);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoading);
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
 			DaemonModel.Write(ctx, writer, value.Daemon);
 			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
@@ -69,6 +101,10 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("Solution (");
 			using (printer.IndentCookie()) {
+				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
+				printer.Print("openStrategy = "); OpenStrategy.PrintEx(printer); printer.Println();
+				printer.Print("isLoaded = "); _IsLoaded.PrintEx(printer); printer.Println();
+				printer.Print("isLoading = "); _IsLoading.PrintEx(printer); printer.Println();
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
 				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
 				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();

@@ -36,6 +36,11 @@ namespace JetBrains.Rider.Model
 			serializers.Register(CrumbsDocumentExtension.Read, CrumbsDocumentExtension.Write);
 			serializers.Register(SandboxInfo.Read, SandboxInfo.Write);
 			serializers.Register(StringTooltipModel.Read, StringTooltipModel.Write);
+			serializers.Register(RdExistingSolution.Read, RdExistingSolution.Write);
+			serializers.Register(RdVirtualSolution.Read, RdVirtualSolution.Write);
+			serializers.Register(RdOpenSolution.Read, RdOpenSolution.Write);
+			serializers.Register(RdOpenSolutionAndPostprocess.Read, RdOpenSolutionAndPostprocess.Write);
+			serializers.Register(RdOpenSolutionAndCollectProjectModelChanges.Read, RdOpenSolutionAndCollectProjectModelChanges.Write);
 		}
 		
 		//fields

@@ -15,6 +15,8 @@ namespace JetBrains.Diagnostics
     Framework,
     OuterWorld,
     Protocol,
-    RD
+    RD,
+    /// <summary>The protocol framework itself.</summary>
+    RD_Protocol
   }
 }

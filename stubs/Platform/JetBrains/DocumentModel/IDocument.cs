@@ -1,7 +1,8 @@
-// Stand-in for the vendor platform's IDocument: the text of a file that the backend holds.
+// Stand-in for the vendor platform's IDocument: the text of a file that the backend holds, with the
+// data that features put on it.
 namespace JetBrains.DocumentModel
 {
-  public interface IDocument
+  public interface IDocument : JetBrains.Util.IUserDataHolder
   {
     string Moniker { get; }
     string GetText();

@@ -39,14 +39,16 @@ namespace JetBrains.ProjectModel
     /// <summary>Fires with a solution that is opening, before its components are created.</summary>
     public ISignal<SolutionElement> SolutionContainerCreated { get; } = new Signal<SolutionElement>();
 
-    /// <summary>Closes the open solution, then opens the folder and creates the solution's components (its daemon's stages too).</summary>
-    public ISolution OpenSolution(VirtualFileSystemPath directory)
+    /// <summary>Closes the open solution, then opens the folder and creates the solution's components (its daemon's stages too);
+    /// the solution is prepared as given before its container is announced.</summary>
+    public ISolution OpenSolution(VirtualFileSystemPath directory, System.Action<SolutionElement> prepare = null)
     {
       CloseSolution();
       myLogger.Info($"Opening solution {directory}");
       mySolutionLifetime = myLifetime.CreateNested();
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
+      prepare?.Invoke(solution);
       SolutionContainerCreated.Fire(solution);
       solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
       solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());

@@ -7,6 +7,16 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The sequence as a list: itself when it is one, else a copy.</summary>
+    public static List<T> AsList<T>(this IEnumerable<T> source) => source as List<T> ?? source.ToList();
+
+    /// <summary>The items' texts, with the separator between them.</summary>
+    public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+
+    /// <summary>The value of the key, or default when the dictionary has none.</summary>
+    public static TValue ValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      dictionary.TryGetValue(key, out var value) ? value : default;
+
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 

@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>The separator of the paths of the context's file system.</summary>
+    public static string GetPathSeparator(IInteractionContext context) => context.IsWindowsContext ? "\\" : "/";
+
     /// <summary>Creates an empty file of a new name (the prefix, a unique part, the extension) in the folder.</summary>
     public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension, string prefix)
     {

@@ -25,6 +25,9 @@ namespace JetBrains.Util
 
     public string FullMessage => Exception == null ? Message : Message + Environment.NewLine + Exception;
 
+    /// <summary>The message with the exception's full text (its stack trace and the data it carries).</summary>
+    public string FullExceptionTextWithSensitiveData => Exception == null ? Message : Message + Environment.NewLine + Exception;
+
     public override string ToString() => $"{Time:HH:mm:ss.fff} |{Level.ToString()[0]}| {Category} | {FullMessage}";
   }
 }

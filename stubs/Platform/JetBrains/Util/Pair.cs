@@ -11,6 +11,13 @@ namespace JetBrains.Util
 
     public TFirst First { get; }
     public TSecond Second { get; }
+
+    public void Deconstruct(out TFirst first, out TSecond second)
+    {
+      first = First;
+      second = Second;
+    }
+
     public override string ToString() => $"({First}, {Second})";
   }
 

@@ -9,6 +9,15 @@ namespace JetBrains.Util
   {
     public static void WriteAllText(this VirtualFileSystemPath path, string text) => path.ToNativeFileSystemPath().WriteAllText(text);
 
+    /// <summary>The file's text, with the encoding its byte order mark names (UTF-8 without one).</summary>
+    public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this VirtualFileSystemPath path) => path.ToNativeFileSystemPath().ReadAllText2();
+
+    /// <summary>When the file was last written (UTC).</summary>
+    extension(VirtualFileSystemPath path)
+    {
+      public System.DateTime FileModificationTimeUtc => File.GetLastWriteTimeUtc(path.FileAccessPath);
+    }
+
     public static void ReadTextStream(this VirtualFileSystemPath path, System.Action<TextReader> read)
     {
       using var reader = new StreamReader(path.FileAccessPath);

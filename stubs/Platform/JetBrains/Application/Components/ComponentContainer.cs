@@ -82,7 +82,7 @@ namespace JetBrains.Application.Components
     public T GetComponent<T>() => (T)GetComponent(typeof(T));
 
     /// <summary>Registers the component types of the catalog that carry the attribute and that the running zones allow.</summary>
-    public ComponentContainer RegisterCatalog<TAttribute>(JetBrains.Application.Extensibility.ShellPartCatalogSet catalogSet,
+    public ComponentContainer RegisterCatalog<TAttribute>(JetBrains.Application.Environment.ShellPartCatalogSet catalogSet,
       JetBrains.Application.Catalogs.Filtering.PartSelector selector) where TAttribute : ComponentAttribute =>
       RegisterTypes(catalogSet.Configurations.ComponentTypes(typeof(TAttribute)).Where(selector.Accepts));
 

@@ -4,7 +4,7 @@ namespace JetBrains.Application.Icons
 {
   public class IconThemeAspect
   {
-    public IconThemeAspect(string name, int weight, string variant)
+    public IconThemeAspect(string name, double weight, string variant)
     {
       Name = name;
       Weight = weight;
@@ -12,7 +12,7 @@ namespace JetBrains.Application.Icons
     }
 
     public string Name { get; }
-    public int Weight { get; }
+    public double Weight { get; }
     public string Variant { get; }
     public override string ToString() => $"{Name}:{Variant}";
   }

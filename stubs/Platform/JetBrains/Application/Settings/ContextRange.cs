@@ -8,6 +8,9 @@ namespace JetBrains.Application.Settings
 
     public static readonly ContextRange ApplicationWide = new ContextRange("ApplicationWide");
 
+    /// <summary>The defaults that the product puts over the entries' own: read where no value was written.</summary>
+    public static readonly ContextRange ProductDefaults = new ContextRange("ProductDefaults");
+
     // The stand-in store keeps one layer of values, the application's: a range of given contexts
     // (a solution's, or none) reads and writes that layer.
     public static ContextRange Custom(System.Func<JetBrains.Lifetimes.Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> read,

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's settings store: keeps the values written to it for each
-// range and entry; an entry never written reads as the default of its SettingsEntry. Properties
+// range and entry; an entry never written reads as the product's default (ContextRange.ProductDefaults)
+// or else the default of its SettingsEntry. Properties
 // bound to an entry follow it both ways. The application-wide values are kept in a file of the
 // settings folder (GlobalSettings.xml), read when the store is created and written at each change.
 using System;
@@ -51,6 +52,7 @@ namespace JetBrains.Application.Settings
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
           return type.IsEnum ? Enum.Parse(type, stored) : Convert.ChangeType(stored, type, CultureInfo.InvariantCulture);
+      if (range != ContextRange.ProductDefaults && myValues.TryGetValue((ContextRange.ProductDefaults, entry.Member), out var productDefault)) return productDefault;
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
     }

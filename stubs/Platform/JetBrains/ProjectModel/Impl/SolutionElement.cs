@@ -11,8 +11,9 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : ISolution
+  public sealed class SolutionElement : ISolution, IUserDataHolder
   {
+    private readonly UserDataHolder myData = new UserDataHolder();
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
     private readonly List<IProject> myProjects = new List<IProject>();
@@ -77,6 +78,9 @@ namespace JetBrains.ProjectModel.Impl
         return file;
       }
     }
+
+    public T GetData<T>(Key<T> key) where T : class => myData.GetData(key);
+    public void PutData<T>(Key<T> key, T value) where T : class => myData.PutData(key, value);
 
     public override string ToString() => "Solution " + SolutionDirectory;
   }

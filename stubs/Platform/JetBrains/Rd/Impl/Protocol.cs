@@ -19,6 +19,12 @@ namespace JetBrains.Rd.Impl
     }
 
     public string Name { get; }
+
+    /// <summary>Whether models whose serialization hashes differ on the two sides fail; the stand-in protocol compares no hashes.</summary>
+    public bool ThrowErrorOnOutOfSyncModels { get; set; } = true;
+
+    /// <summary>Fires with the models found out of step with the other side's (never, as no hashes are compared).</summary>
+    public JetBrains.Collections.Viewable.ISignal<JetBrains.Rd.Base.RdExtBase> OutOfSyncModels { get; } = new JetBrains.Collections.Viewable.Signal<JetBrains.Rd.Base.RdExtBase>();
     public ISerializers Serializers { get; }
     public IIdentities Identities { get; }
     public IScheduler Scheduler { get; }

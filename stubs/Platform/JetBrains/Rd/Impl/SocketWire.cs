@@ -54,6 +54,12 @@ namespace JetBrains.Rd.Impl
       public MessageBroker MessageBroker { get; } = new MessageBroker();
       public IViewableProperty<bool> Connected { get; } = new ViewableProperty<bool>(false);
 
+      /// <summary>Whether the other side answers; the stand-in wire sends no heartbeat, so it counts the other side alive while the connection is.</summary>
+      public IViewableProperty<bool> HeartbeatAlive { get; } = new ViewableProperty<bool>(false);
+
+      /// <summary>The framing of older protocol versions; the stand-in wire has one framing, which both sides use.</summary>
+      public bool BackwardsCompatibleWireFormat { get; set; }
+
       private long myWrittenBytesCount, myReadBytesCount;
 
       /// <summary>The bytes sent and received over the wire so far.</summary>
@@ -131,6 +137,7 @@ namespace JetBrains.Rd.Impl
           mySocket = socket;
           Monitor.PulseAll(myLock);
         }
+        HeartbeatAlive.Value = true;
         Connected.Value = true;
         try
         {
@@ -160,6 +167,7 @@ namespace JetBrains.Rd.Impl
           }
           CloseSocket(socket);
           Connected.Value = false;
+          HeartbeatAlive.Value = false;
         }
       }
 

@@ -2,6 +2,7 @@
 // with its suppressor, and keeps it while the document lives.
 using System.Runtime.CompilerServices;
 using JetBrains.DocumentModel;
+using JetBrains.Lifetimes;
 
 namespace JetBrains.TextControl.DocumentMarkup
 {
@@ -17,5 +18,15 @@ namespace JetBrains.TextControl.DocumentMarkup
     });
 
     public IDocumentMarkup TryGetMarkupModel(IDocument document) => myMarkups.TryGetValue(document, out var markup) ? markup : null;
+
+    /// <summary>The markup lives as long as its document, so it outlives the lifetime given.</summary>
+    public IDocumentMarkup GetMarkupModelAndKeepAlive(Lifetime lifetime, IDocument document) => GetMarkupModel(document);
+
+    public void AdviseMarkupEvents(Lifetime lifetime, IDocument document, IDocumentMarkupListener listener)
+    {
+      var markup = GetMarkupModel(document);
+      markup.HighlighterAdded.Advise(lifetime, listener.OnAdded);
+      markup.HighlighterRemoved.Advise(lifetime, listener.OnRemoved);
+    }
   }
 }

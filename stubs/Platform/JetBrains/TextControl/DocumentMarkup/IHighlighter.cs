@@ -11,5 +11,8 @@ namespace JetBrains.TextControl.DocumentMarkup
     string AttributeId { get; }
     int Layer { get; }
     object UserData { get; }
+
+    /// <summary>What the highlighter shows in the gutter; null for none.</summary>
+    GutterMarkInfo GutterMarkType => null;
   }
 }

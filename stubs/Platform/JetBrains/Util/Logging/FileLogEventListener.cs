@@ -8,7 +8,7 @@ using System.IO;
 
 namespace JetBrains.Util.Logging
 {
-  public class FileLogEventListener : ILogEventListener
+  public class FileLogEventListener : IConfigurableLogEventListener
   {
     private readonly object myLock = new object();
 
@@ -31,8 +31,14 @@ namespace JetBrains.Util.Logging
 
     public FileSystemPath Path { get; }
 
+    public string Layout { get; set; }
+
+    /// <summary>The filters an event must pass to be written: none denies it.</summary>
+    public System.Collections.Generic.IReadOnlyList<IFilter> Filters { get; set; }
+
     public void OnLogEvent(LogEvent logEvent)
     {
+      if (Filters != null && System.Linq.Enumerable.Any(Filters, filter => filter.Filter(logEvent) == FilterDecision.Deny)) return;
       lock (myLock)
       {
         Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path.FullPath)!);

@@ -1,6 +1,8 @@
 // Stand-in for the vendor platform's LogManager: the log factory of a process, whose configuration
-// can be raised per category for a lifetime. Events go to the root listeners (see Logger).
+// can be raised per category for a lifetime. Events go to the root listeners (see Logger), and to
+// the listeners of the configuration's nodes that cover their category.
 using System;
+using System.Linq;
 using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
 
@@ -25,6 +27,9 @@ namespace JetBrains.Util.Logging
       {
         previous = myConfig;
         myConfig = transformation(myConfig);
+        foreach (var node in myConfig.Nodes)
+        foreach (var appender in node.HierarchyAppenders.Where(a => !previous.Nodes.Any(n => n.Category == node.Category && n.HierarchyAppenders.Contains(a))))
+          Logger.AttachRootListener(lifetime, new NodeListener(node, appender), node.Level);
         Logger.Init();
       }, () =>
       {
@@ -44,6 +49,23 @@ namespace JetBrains.Util.Logging
     public LoggingLevel RootLevel => myConfig.Root.Level;
 
     public ILog GetLog(string category) => new ConfiguredLog(this, category);
+
+    private sealed class NodeListener : ILogEventListener
+    {
+      private readonly LogConfigNode myNode;
+      private readonly ILogEventListener myAppender;
+
+      public NodeListener(LogConfigNode node, ILogEventListener appender)
+      {
+        myNode = node;
+        myAppender = appender;
+      }
+
+      public void OnLogEvent(LogEvent logEvent)
+      {
+        if (myNode.Covers(logEvent.Category ?? "")) myAppender.OnLogEvent(logEvent);
+      }
+    }
 
     private sealed class ConfiguredLog : ILogger
     {

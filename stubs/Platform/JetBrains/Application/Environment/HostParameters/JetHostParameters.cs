@@ -13,7 +13,6 @@ using System.Linq;
 using System.Reflection;
 using JetBrains.Application.Components;
 using JetBrains.Application.Environment.RunsProducts;
-using JetBrains.Application.Extensibility;
 using JetBrains.Application.Hosting;
 using JetBrains.Common.Util.Shell.ConsoleHelpers;
 using JetBrains.Diagnostics;

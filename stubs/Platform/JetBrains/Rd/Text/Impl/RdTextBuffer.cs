@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's RdTextBuffer: a text that both sides edit. Each change is
 // applied here, sent to the other side, which applies it to its copy, and told to the
-// subscribers; Reset replaces the whole text.
+// subscribers; Reset replaces the whole text. Its version counts the changes made on either side.
 using System;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
@@ -17,11 +17,18 @@ namespace JetBrains.Rd.Text.Impl
 
     public string Text { get; private set; } = "";
 
+    /// <summary>How many changes the text has had.</summary>
+    public long Version { get; private set; }
+
     public void Reset(string text) => Fire(new RdTextChange(RdTextChangeKind.Reset, 0, Text, text, text.Length));
 
     public void Fire(RdTextChange change)
     {
-      lock (myLock) Text = change.ApplyTo(Text);
+      lock (myLock)
+      {
+        Text = change.ApplyTo(Text);
+        Version++;
+      }
       if (IsBound)
         SendMessage(writer =>
         {
@@ -39,7 +46,11 @@ namespace JetBrains.Rd.Text.Impl
     public override void OnWireReceived(UnsafeReader reader)
     {
       var change = new RdTextChange((RdTextChangeKind)reader.ReadInt(), reader.ReadInt(), reader.ReadString(), reader.ReadString(), reader.ReadInt());
-      lock (myLock) Text = change.ApplyTo(Text);
+      lock (myLock)
+      {
+        Text = change.ApplyTo(Text);
+        Version++;
+      }
       myChanges.Fire(change);
     }
 

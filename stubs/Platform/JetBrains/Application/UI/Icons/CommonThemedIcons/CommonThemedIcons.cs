@@ -7,5 +7,10 @@ namespace JetBrains.Application.UI.Icons.CommonThemedIcons
     public sealed class Abort
     {
     }
+
+    public sealed class Error : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Error));
+    }
   }
 }

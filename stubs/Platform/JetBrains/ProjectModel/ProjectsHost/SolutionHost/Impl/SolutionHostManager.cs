@@ -6,7 +6,7 @@ using JetBrains.ProjectModel.Tasks;
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 {
   [ShellComponent]
-  public class SolutionHostManager
+  public class SolutionHostManager : ISolutionLoadTasksSchedulerProvider
   {
     private readonly SolutionsManager mySolutionsManager;
 
@@ -14,5 +14,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 
     /// <summary>The load task scheduler of the open solution, null while none is open.</summary>
     public SolutionLoadTasksScheduler TaskScheduler => mySolutionsManager.Solution.Value?.TryGetComponent<SolutionLoadTasksScheduler>();
+
+    ISolutionLoadTasksScheduler ISolutionLoadTasksSchedulerProvider.TaskScheduler => TaskScheduler;
   }
 }

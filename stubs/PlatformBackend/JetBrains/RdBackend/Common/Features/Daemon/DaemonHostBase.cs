@@ -1,7 +1,11 @@
 // Stand-in for the vendor platform's DaemonHostBase: the backend side of the IDE's daemon model, over
-// the solution's daemon.
+// the solution's daemon: the daemon model of a document that an editor shows, bound while the editor
+// shows it.
 using JetBrains.Application.Threading;
 using JetBrains.DocumentManagers;
+using JetBrains.DocumentModel;
+using JetBrains.Lifetimes;
+using JetBrains.Rider.Model;
 using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
 using JetBrains.MelbeTra.Psi.Caches;
@@ -21,6 +25,13 @@ namespace JetBrains.RdBackend.Common.Features.Daemon
     }
 
     protected DaemonImpl Daemon { get; }
+
+    /// <summary>Binds the daemon model of a document for as long as its editor shows it (the state it would carry is the code model's, not here).</summary>
+    public void BindDaemonModel(Lifetime lifetime, IDocument document, RdDaemonModel daemonModel)
+    {
+      Logger.Verbose($"Daemon model of {document} bound");
+      lifetime.OnTermination(() => Logger.Verbose($"Daemon model of {document} unbound"));
+    }
     protected ISolution Solution { get; }
     protected ILogger Logger { get; }
   }

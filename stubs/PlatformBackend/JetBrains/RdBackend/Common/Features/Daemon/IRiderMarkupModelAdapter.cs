@@ -10,6 +10,7 @@ namespace JetBrains.RdBackend.Common.Features.Daemon
   public interface IRiderMarkupModelAdapter
   {
     IDocument Document { get; }
+    IDocumentMarkup DocumentMarkup { get; }
     T GetExtension<T>(Key<T> key) where T : RdBindableBase, new();
     IHighlighter GetHighlighter(long id);
   }

@@ -19,6 +19,9 @@ namespace JetBrains.RdBackend.Common.Features.Daemon
   {
     public static readonly Key<StrongBox<Lifetime>> MarkupLifetimeKey = new Key<StrongBox<Lifetime>>("MarkupLifetime");
 
+    /// <summary>The markup adapter of a document, put on the document while the adapter lives.</summary>
+    public static readonly Key<IRiderMarkupModelAdapter> HighlighterAdapterKey = new Key<IRiderMarkupModelAdapter>("HighlighterAdapter");
+
     public RiderMarkupHost(Lifetime lifetime, ISolution solution, DocumentHostBase documentHost, IDocumentMarkupManager markupManager)
     {
       var documents = solution.GetProtocolSolution().DocumentsOperationModel.Documents;
@@ -31,7 +34,12 @@ namespace JetBrains.RdBackend.Common.Features.Daemon
         markup.PutData(MarkupLifetimeKey, new StrongBox<Lifetime>(documentLifetime));
         var adapter = new RiderMarkupModelContributor(documentLifetime, markup, markupModel);
         MarkupAdapters.Add(adapter);
-        documentLifetime.OnTermination(() => MarkupAdapters.Remove(adapter));
+        document.PutData(HighlighterAdapterKey, adapter);
+        documentLifetime.OnTermination(() =>
+        {
+          document.PutData<IRiderMarkupModelAdapter>(HighlighterAdapterKey, null);
+          MarkupAdapters.Remove(adapter);
+        });
       });
     }
 

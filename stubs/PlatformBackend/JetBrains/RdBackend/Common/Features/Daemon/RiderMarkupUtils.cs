@@ -12,5 +12,8 @@ namespace JetBrains.RdBackend.Common.Features.Daemon
     public static void AllowLongSuppression(IDocumentMarkup markup) => markup.PutData(ourLongSuppressionKey, true);
     public static void DisallowLongSuppression(IDocumentMarkup markup) => markup.PutData(ourLongSuppressionKey, null);
     public static bool IsLongSuppressionAllowed(IDocumentMarkup markup) => markup.GetData(ourLongSuppressionKey) != null;
+
+    /// <summary>A highlighter for a message: its id, attribute id and range.</summary>
+    public static string PrettyPrint(IHighlighter highlighter) => $"#{highlighter.Id} {highlighter.AttributeId} {highlighter.Range}";
   }
 }

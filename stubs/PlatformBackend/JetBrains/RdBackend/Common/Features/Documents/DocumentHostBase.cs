@@ -1,6 +1,9 @@
 // Stand-in for the vendor platform's DocumentHostBase: the backend side of the documents that the
 // IDE has open. It holds a view of each document model, the backend document of each opened one
 // (whose text follows the IDE's changes), and closes the documents that stand for the same file.
+// As a component of its own (where the product has no document host of its own to replace it), it
+// opens the documents through the product's document host engine: the engine's document models,
+// their project files and synchronizers.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,7 +21,8 @@ using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.Documents
 {
-  public abstract class DocumentHostBase : IDocumentHost
+  [SolutionComponent]
+  public class DocumentHostBase : IDocumentHost
   {
     public static readonly Key<IDocumentViewModel> DocumentModelKey = new Key<IDocumentViewModel>("DocumentModel");
     public static readonly Key<RdDocumentId> DocumentIdKey = new Key<RdDocumentId>("DocumentId");
@@ -33,6 +37,34 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       DocumentManager = documentManager;
       Logger = logger;
       Locks = locks;
+    }
+
+    public DocumentHostBase(Lifetime componentLifetime, ISolution solution, DocumentManager documentManager, ILogger logger, IShellLocks locks,
+      Lifetime lifetime, RiderSolutionDocumentTransactionManager transactionManager, IRiderAssertion riderAssertion,
+      SandboxDocumentsHelper sandboxDocumentsHelper, RiderDocumentOperationsImplCore documentOperations, IDocumentHostEngineProvider engineProvider)
+      : this(componentLifetime, solution, documentManager, logger, locks, lifetime, transactionManager, riderAssertion, sandboxDocumentsHelper, documentOperations)
+    {
+      myEngine = engineProvider.GetEngine();
+      myEngine.SubscribeOnDocumentsModel(OpenThroughEngine);
+      IsReady = true;
+    }
+
+    private readonly IDocumentHostEngine myEngine;
+
+    private void OpenThroughEngine(Lifetime documentLifetime, RdDocumentId documentId, RdDocumentModel model)
+    {
+      var viewModel = new RiderDocumentViewModel(model);
+      DocumentModels.Add(documentLifetime, documentId, viewModel);
+      var location = DocumentUtil.GetDocumentPath(Solution, documentId);
+      IProjectFile projectFile = null;
+      var projectFileCreated = false;
+      if (!location.IsEmpty) projectFile = myEngine.GetOrCreateProjectFile(documentLifetime, location, documentId, model, out projectFileCreated);
+      var document = projectFile == null ? new RiderDocument(documentId.ToDebugString(), model.Text.Text) : (RiderDocument)DocumentManager.GetOrCreateDocument(projectFile);
+      myEngine.CreateSynchronizer(documentLifetime, documentId, model, document, null, projectFile, projectFileCreated);
+      document.PutData(DocumentModelKey, (IDocumentViewModel)viewModel);
+      document.PutData(DocumentIdKey, documentId);
+      OpenedDocuments.Add(documentLifetime, documentId, document);
+      documentLifetime.OnTermination(() => OnClosed(documentId, document));
     }
 
     protected Lifetime ComponentLifetime { get; }
@@ -54,7 +86,9 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       OpenedDocuments.View(lifetime, (documentLifetime, documentId, document) =>
         handler(documentLifetime, documentId, document, DocumentModels.TryGetValue(documentId, out var model) ? model : null));
 
-    public abstract IDocumentViewModel RegisterDocument(RdDocumentId documentId, IProjectFile projectFile);
+    /// <summary>The model of a document that the backend opens (through the engine, as its own host has none).</summary>
+    public virtual IDocumentViewModel RegisterDocument(RdDocumentId documentId, IProjectFile projectFile) =>
+      new RiderDocumentViewModel(myEngine.GetOrCreateDocumentModel(documentId, DocumentManager.GetOrCreateDocument(projectFile).GetText()));
 
     /// <summary>The project file of a document that the backend opens.</summary>
     public IProjectFile GetOrCreateProjectFile(ISolution solution, VirtualFileSystemPath location, RdDocumentId documentId) =>
@@ -62,7 +96,15 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 
     public virtual void RequestForRecoverDocument(RdDocumentId documentId) => WarnToLoggerDocumentNeedsRecover(documentId);
 
-    public virtual void Unbind(RdDocumentId id) => DocumentModels.Remove(id);
+    /// <summary>The backend document of an open document, or null.</summary>
+    public IDocument TryGetDocument(RdDocumentId documentId) =>
+      documentId != null && OpenedDocuments.TryGetValue(documentId, out var document) ? document : null;
+
+    public virtual void Unbind(RdDocumentId id)
+    {
+      if (myEngine != null) myEngine.Unbind(id);
+      else DocumentModels.Remove(id);
+    }
 
     /// <summary>Closes the other documents that stand for the same file.</summary>
     protected void CloseAssociatedDocuments(IProjectFile projectFile, VirtualFileSystemPath path, RdDocumentId documentId)

@@ -11,5 +11,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
   {
     /// <summary>Views each open document (its id, backend document and model) for as long as it stays open.</summary>
     void ViewDocuments(Lifetime lifetime, Action<Lifetime, RdDocumentId, IDocument, IDocumentViewModel> handler);
+
+    /// <summary>The backend document of an open document, or null.</summary>
+    IDocument TryGetDocument(RdDocumentId documentId);
   }
 }

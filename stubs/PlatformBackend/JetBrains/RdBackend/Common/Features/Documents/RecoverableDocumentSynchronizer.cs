@@ -12,13 +12,15 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 {
   public sealed class RecoverableDocumentSynchronizer : IProtocolDocumentSynchronizer
   {
-    private RecoverableDocumentSynchronizer() { }
+    private RecoverableDocumentSynchronizer(RdDocumentModel documentModel) { DocumentModel = documentModel; }
+
+    public RdDocumentModel DocumentModel { get; }
 
     public static IDocumentSynchronizer Create(Lifetime lifetime, RdDocumentId documentId, RiderTextBufferDocumentModel documentModel, RiderDocument document,
       bool projectFileCreated, RiderProjectDocumentOperationModel operationModel, IShellLocks locks, IRiderAssertion assertion,
       IDocumentSynchronizerRangeAdjuster rangeAdjuster)
     {
-      var synchronizer = new RecoverableDocumentSynchronizer();
+      var synchronizer = new RecoverableDocumentSynchronizer(documentModel);
       document.DocumentSynchronizer = synchronizer;
       documentModel.Text.Advise(lifetime, change => document.SetText(change.ApplyTo(document.GetText())));
       operationModel.IsReady.WhenTrue(lifetime, _ => document.SetText(documentModel.Text.Text));

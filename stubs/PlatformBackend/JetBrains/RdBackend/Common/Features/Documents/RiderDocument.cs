@@ -46,6 +46,11 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       lock (myData) myData[key] = value;
     }
 
+    public T GetData<T>(Key<T> key) where T : class
+    {
+      lock (myData) return myData.TryGetValue(key, out var value) ? (T)value : null;
+    }
+
     public override string ToString() => Moniker;
   }
 }

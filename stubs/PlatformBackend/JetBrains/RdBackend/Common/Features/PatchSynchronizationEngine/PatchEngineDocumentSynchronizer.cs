@@ -27,6 +27,8 @@ namespace JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine
       });
     }
 
+    public RdDocumentModel DocumentModel => myDocumentModel;
+
     /// <summary>Sends the backend document's text to the IDE's copy, as its first change.</summary>
     public void SendInitialTextChange() => myDocumentModel.Text.Reset(myDocument.GetText());
   }

@@ -5,7 +5,7 @@ using JetBrains.Rd;
 using JetBrains.Rider.Model;
 using JetBrains.UI.Icons;
 
-namespace JetBrains.RdBackend.Common.Features.Icons
+namespace JetBrains.IDE.UI
 {
   public abstract class IconHostBase
   {
@@ -19,5 +19,8 @@ namespace JetBrains.RdBackend.Common.Features.Icons
     protected IProtocol Protocol { get; }
 
     public abstract IconModel Transform(IconId iconId);
+
+    /// <summary>The backend's icon id of an icon model, null for a model that no id was turned into.</summary>
+    public virtual IconId UnTransform(IconModel icon) => null;
   }
 }

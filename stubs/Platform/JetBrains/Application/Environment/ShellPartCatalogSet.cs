@@ -2,7 +2,7 @@
 // the assemblies the shell has loaded, with the zones that decide which of them may run.
 using JetBrains.Application.Environment.RunsProducts;
 
-namespace JetBrains.Application.Extensibility
+namespace JetBrains.Application.Environment
 {
   public sealed class ShellPartCatalogSet
   {

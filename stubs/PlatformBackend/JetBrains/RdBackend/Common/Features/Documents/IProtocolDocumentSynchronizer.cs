@@ -1,8 +1,11 @@
 // Stand-in for the vendor platform's IProtocolDocumentSynchronizer: a synchronizer whose document
-// takes its content from the IDE over the protocol.
+// takes its content from the IDE over the protocol, through the document's model.
+using JetBrains.Rider.Model;
+
 namespace JetBrains.RdBackend.Common.Features.Documents
 {
   public interface IProtocolDocumentSynchronizer : IDocumentSynchronizer
   {
+    RdDocumentModel DocumentModel { get; }
   }
 }

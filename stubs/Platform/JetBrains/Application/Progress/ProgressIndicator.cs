@@ -1,0 +1,35 @@
+// Stand-in for the vendor platform's ProgressIndicator: the progress of a long operation, its done
+// fraction of the units of work it started with; cancelled when its lifetime ends.
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.Application.Progress
+{
+  public class ProgressIndicator : IProgressIndicator
+  {
+    private readonly Lifetime myLifetime;
+    private double myUnits, myDone;
+
+    public ProgressIndicator(Lifetime lifetime) { myLifetime = lifetime; }
+
+    /// <summary>The fraction of the work done, from 0 to 1.</summary>
+    public IProperty<double> Fraction { get; } = new Property<double>("ProgressIndicator.Fraction", 0.0);
+
+    public bool IsCanceled => !myLifetime.IsAlive;
+    public string TaskName { get; set; }
+    public string CurrentItemText { get; set; }
+
+    public void Start(int units)
+    {
+      myUnits = units;
+      myDone = 0;
+      Fraction.Value = 0;
+    }
+
+    public void Advance(double units = 1)
+    {
+      myDone += units;
+      Fraction.Value = myUnits > 0 ? System.Math.Min(1, myDone / myUnits) : 1;
+    }
+  }
+}

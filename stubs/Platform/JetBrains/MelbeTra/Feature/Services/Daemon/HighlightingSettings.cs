@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's HighlightingSettings: the settings of the editor's highlightings.
+using JetBrains.Application.Settings;
+using JetBrains.Application.Settings;
+
+namespace JetBrains.MelbeTra.Feature.Services.Daemon
+{
+  [SettingsKey(typeof(WellKnownRootKeys.EnvironmentSettings), "Highlighting settings")]
+  public class HighlightingSettings
+  {
+    [SettingsEntry(true, "Highlight usages of the element under the caret")]
+    public bool HighlightUsages;
+  }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the vendor platform's BackgroundProgress: a task that the IDE shows in its background
+// tasks while it runs, with its title, header and description and its progress, which the user may
+// cancel.
+using System;
+
+namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
+{
+  public sealed class BackgroundProgress
+  {
+    public BackgroundProgress(string id, string title, string header, string description, bool isIndeterminate, Action cancel,
+      JetBrains.DataFlow.IProperty<double> progress = null)
+    {
+      Progress = progress;
+      Id = id;
+      Title = title;
+      Header = header;
+      Description = description;
+      IsIndeterminate = isIndeterminate;
+      Cancel = cancel;
+    }
+
+    public string Id { get; }
+    public string Title { get; }
+    public string Header { get; }
+    public string Description { get; }
+    public bool IsIndeterminate { get; }
+    /// <summary>Cancels the task; null for a task that cannot be cancelled.</summary>
+    public Action Cancel { get; }
+    /// <summary>The fraction of the task done; null for a task that does not tell it.</summary>
+    public JetBrains.DataFlow.IProperty<double> Progress { get; }
+  }
+}

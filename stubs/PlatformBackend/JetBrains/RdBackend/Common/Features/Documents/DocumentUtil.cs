@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's helpers of the documents that the IDE opens: the path of a document's file.
+using JetBrains.ProjectModel;
+using JetBrains.Rider.Model;
+using JetBrains.Util;
+
+namespace JetBrains.RdBackend.Common.Features.Documents
+{
+  public static class DocumentUtil
+  {
+    /// <summary>The path of the document's file; empty for a document of no file.</summary>
+    public static VirtualFileSystemPath GetDocumentPath(ISolution solution, RdDocumentId documentId, VirtualFileSystemPath defaultPath = null) =>
+      documentId is RdFileDocumentId fileId && VirtualFileSystemPath.TryParse(fileId.FilePath, InteractionContext.Local) is { IsEmpty: false } path
+        ? path
+        : defaultPath ?? VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local);
+  }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's JetBrains.RdBackend.Common.Features.ProjectModel.ProjectTemplates
+// namespace, which files import without using a type of it so far: this internal type only makes
+// the namespace exist.
+namespace JetBrains.RdBackend.Common.Features.ProjectModel.ProjectTemplates
+{
+  internal static class NamespaceMarker
+  {
+  }
+}
