@@ -1,5 +1,6 @@
 // Host program that plays the vendor platform's start of the IDE backend: it loads the backend
-// assemblies beside it, works out the running zones for the backend product's environment zone,
+// assemblies beside it, works out the running zones for the backend product's environment zone
+// (with `/Product=RiderFlow`, that of the game-engine plug-in's backend, a product of its own),
 // has the component container create the environment, shell and language components, and calls
 // the [PublicStaticIntMain] method with its arguments from the container. The protocol's top-level
 // models are created as components too. A solution folder given on the command line is opened as
@@ -21,6 +22,7 @@ using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Backend.Product;
+using JetBrains.RiderFlow.Product;
 using JetBrains.Threading;
 using JetBrains.UsageStatistics.FUS.Collectors;
 using JetBrains.Util;
@@ -58,9 +60,11 @@ public static class Program
   {
     var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
     var container = new ComponentContainer(lifetime, "Shell");
-    container.Register(new ProductCommandLine(args));
-    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
-    container.Register(configurations);
+    var commandLine = new ProductCommandLine(args);
+    container.Register(commandLine);
+    var product = commandLine.GetValue("Product") == "RiderFlow" ? typeof(IRiderFlowProductEnvironmentZone) : typeof(IRiderProductEnvironmentZone);
+    var configurations = new ProductConfigurations(assemblies, new[] { product }, container.CreateInstance);
+    container.Register(configurations).Register(new ShellPartCatalogSet(configurations));
     var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(LanguageAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
