@@ -16,5 +16,6 @@ namespace JetBrains.Application.platforms
     public IReadOnlyList<DotNetCoreSdk> Sdks { get; }
     public VirtualFileSystemPath InstallationFolder => ExePath.Parent;
     public VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk) => sdk.Directory;
+    public VirtualFileSystemPath SdkRootFolder => ExePath.Parent / "sdk";
   }
 }

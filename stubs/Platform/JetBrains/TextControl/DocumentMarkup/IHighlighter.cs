@@ -14,5 +14,6 @@ namespace JetBrains.TextControl.DocumentMarkup
 
     /// <summary>What the highlighter shows in the gutter; null for none.</summary>
     GutterMarkInfo GutterMarkType => null;
+    AreaType AreaType => AreaType.EXACT_RANGE;
   }
 }

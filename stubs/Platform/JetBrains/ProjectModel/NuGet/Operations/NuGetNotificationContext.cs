@@ -1,16 +1,19 @@
 // Stand-in for the vendor platform's NuGetNotificationContext: what kind of operation a
-// notification tells of.
+// notification tells of, and where it shows.
 namespace JetBrains.ProjectModel.NuGet.Operations
 {
-  public sealed class NuGetNotificationContext
+  public enum NuGetNotificationContext
   {
-    public static readonly NuGetNotificationContext Generate = new NuGetNotificationContext(nameof(Generate));
-    public static readonly NuGetNotificationContext BindingRedirectsResult = new NuGetNotificationContext(nameof(BindingRedirectsResult));
-
-    private NuGetNotificationContext(string name) { Name = name; }
-
-    public string Name { get; }
-
-    public override string ToString() => Name;
+    Both,
+    NuGetDialogOnly,
+    NuGetDialogOrSolutionExplorer,
+    NotSpecified,
+    SolutionExplorerOnly,
+    Reopened,
+    Resurfaced,
+    DefaultPackageSourceWasDowngraded,
+    OnlyNuGetConfig,
+    Generate,
+    BindingRedirectsResult
   }
 }

@@ -40,7 +40,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 
     public IProjectHost GetProjectHost(IProjectMark projectMark) => myMsBuildHost;
 
-    public Task ReloadProjectAsync(IProjectMark projectMark, string reason)
+    public Task ReloadProjectAsync(IProjectMark projectMark, string reason = null)
     {
       if (mySolution.GetProjectByMark(projectMark) is ProjectImpl project)
         myChangeManager.OnProviderChanged(mySolution, new ProjectModelChange(null, ProjectModelChangeType.NONE).AddChild(project.Load()));

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using JetBrains.Debugger.CorApi.ComInterop;
+using JetBrains.DataFlow;
+using JetBrains.Debugger.CorApi.ComInterop.Eventing;
+using JetBrains.Lifetimes;
+using JetBrains.Metadata.Access;
+using JetBrains.Metadata.Reader.API;
+using JetBrains.Util;
+using Mono.Debugging.Autofac;
+using Mono.Debugging.Backend;
+using Mono.Debugging.Client;
+using Mono.Debugging.Client.DebuggerOptions;
+using Mono.Debugging.Client.Threads;
+using Mono.Debugging.ModuleSymbols;
+using Mono.Debugging.Win32.Breakpoints;
+using Mono.Debugging.Win32.CorAppDomainsInfo;
+using Mono.Debugging.Win32.CorDebugThreadTools;
+using Mono.Debugging.Win32.RazorPathResolution;
+using Mono.Debugging.Win32.RuntimeEventProcessing;
+using Mono.Debugging.Win32.Steppers;
+using Mono.Debugging.Win32.Threads;
+using TypeSystem;
+
+namespace Mono.Debugging.Win32
+{
+  /// <summary>
+  /// A session of the debugger over the CLR debugging API, of one debuggee process. It is itself a
+  /// component of its debugger type (<see cref="DebuggerSessionFactory"/> creates it with the
+  /// services the host hands in); its other components reach the process and each other through it.
+  /// </summary>
+  [DebuggerSessionComponent(typeof(CorDebuggerType))]
+  public class CorDebuggerSession : DebuggerSession<ICorValue>, IDebuggerSessionInternal<ICorValue>
+  {
+    public CorDebuggerSession(Lifetime lifetime,
+                              [NotNull] ILogger logger,
+                              [NotNull] IExpressionRangeProvider expressionRangeProvider,
+                              [NotNull] ISourceHashCheckerProvider hashCheckerProvider,
+                              [NotNull] IRazorFilePathResolverManager razorPathResolverManager,
+                              [NotNull] IStackWalkerFactory stackWalkerFactory)
+      : base(lifetime, logger)
+    {
+      ExpressionRangeProvider = expressionRangeProvider;
+      HashChecker = hashCheckerProvider;
+      RazorPathResolverManager = razorPathResolverManager;
+      StackWalkerFactory = stackWalkerFactory;
+    }
+
+    public new ILogger Logger => base.Logger;
+
+    [NotNull] public IExpressionRangeProvider ExpressionRangeProvider { get; }
+
+    [NotNull] public ISourceHashCheckerProvider HashChecker { get; }
+
+    [NotNull] public IRazorFilePathResolverManager RazorPathResolverManager { get; }
+
+    [NotNull] public IStackWalkerFactory StackWalkerFactory { get; }
+
+    /// <summary>The debuggee process; null until the session is attached to it.</summary>
+    [CanBeNull] public ICorDebugProcess CorProcess { get; private set; }
+
+    /// <summary>Attaches the session to the debuggee's process (started or attached to by the host).</summary>
+    public void Attach([NotNull] ICorDebugProcess process)
+    {
+      CorProcess = process;
+      IsRunning = true;
+    }
+
+    public DebugKind DebugKind => Options.DebugKind;
+
+    public override ITypeUniverse TypeUniverse => GetComponent<ITypeUniverse>();
+
+    public new CorAppDomainsManager AppDomainsManager => GetComponent<CorAppDomainsManager>();
+
+    public CorThreadsManager ThreadsManager => GetComponent<CorThreadsManager>();
+
+    public CorExceptionEventsProcessor CorExceptionEventsProcessor => GetComponent<CorExceptionEventsProcessor>();
+
+    public CorRuntimeEventProcessor EventProcessor => GetComponent<CorRuntimeEventProcessor>();
+
+    public CorStepper Stepper => GetComponent<CorStepper>();
+
+    public CorBreakpointsManager BreakpointsManager => GetComponent<CorBreakpointsManager>();
+
+    /// <summary>The thread the user looks at; null while the debuggee runs.</summary>
+    [CanBeNull] public IThread ActiveThread => ThreadsManager.ActiveThread;
+
+    /// <summary>The evaluations running in the debuggee.</summary>
+    [NotNull] public List<EvaluationInfo> EvaluationInfos { get; } = new();
+
+    /// <summary>An evaluation stopped at a breakpoint.</summary>
+    [NotNull] public ISimpleSignal OnBreakOnEvaluation { get; } = new SimpleSignal("OnBreakOnEvaluation");
+
+    public QueuedTasks QueuedTasks => GetComponent<QueuedTasks>();
+
+    public IDebuggingHelper<ICorValue> DebuggingHelper => GetComponent<IDebuggingHelper<ICorValue>>();
+
+    /// <summary>Whether the debuggee runs (not stopped by the debugger).</summary>
+    public bool IsRunning { get; set; }
+
+    /// <summary>Whether the debugger is evaluating an expression in the debuggee.</summary>
+    public bool IsEvaluating { get; set; }
+
+    /// <summary>Whether an evaluation stops at the breakpoints it hits.</summary>
+    public bool NeedStopOnBreakpoint { get; set; }
+
+    /// <summary>Whether an evaluation has stopped at a breakpoint.</summary>
+    public bool IsEvalOnBreak { get; set; }
+
+    /// <summary>Whether the debuggee is a memory dump, not a live process.</summary>
+    public bool IsDumpDebug { get; set; }
+
+    /// <summary>Whether the debuggee's managed runtime is loaded (a mixed-mode session starts before it).</summary>
+    public bool IsManagedRuntimeLoaded => CorProcess != null;
+
+    /// <summary>Why the debuggee stopped last, as far as exceptions go.</summary>
+    public ExceptionKind StoppedOnException { get; set; }
+
+    /// <summary>The debuggee's module symbols; null when the module is not known or has none.</summary>
+    [CanBeNull]
+    public IModuleSymbols GetModuleSymbols([NotNull] ICorDebugModule module) => AppDomainsManager.TryGetModuleInfo(module)?.Symbols;
+
+    /// <summary>The module's metadata, read by raw tokens; null when it cannot be read.</summary>
+    [CanBeNull]
+    public IMetadataAssemblyInternals GetMetadataForModule([NotNull] ICorDebugModule module) =>
+      AppDomainsManager.GetOrCreateModuleInfo(module).Metadata?.MetadataAssembly?.Internals;
+
+    [NotNull]
+    public ProcessInfo GetProcessInfo()
+    {
+      var process = CorProcess;
+      return process != null && process.GetID(out var id) >= 0 ? new ProcessInfo(id, null) : new ProcessInfo(null, null);
+    }
+
+    /// <summary>The debuggee has run: the values of the stop before are stale, the threads may have changed.</summary>
+    public void ResetTimeStampHandlesAndThreads() => IncrementDebuggeeTimestamp();
+
+    /// <summary>The exception the event's thread throws; null when it throws none.</summary>
+    [CanBeNull]
+    public ICorValue GetCurrentException([NotNull] CorEventArgs e) =>
+      e.Thread.GetCurrentException() is { } exception ? SimpleCorValue.Create(exception) : null;
+
+    /// <summary>The full names of the type of the exception the event's thread throws and of its base types, the type first.</summary>
+    [NotNull]
+    public IEnumerable<string> GetCurrentExceptionWithBaseTypes([NotNull] CorEventArgs e)
+    {
+      var exception = e.Thread.GetCurrentException();
+      if (exception is ICorDebugReferenceValue reference && reference.Dereference(out var target) >= 0)
+        exception = target;
+      if (exception is not ICorDebugValue2 value || value.GetExactType(out var type) < 0)
+        yield break;
+      for (; type != null; type = type.GetBase(out var baseType) >= 0 ? baseType : null)
+      {
+        var name = GetTypeName(type);
+        if (name == null)
+          yield break;
+        yield return name;
+      }
+    }
+
+    /// <summary>The full name of the type (of its class, without generic arguments); null when its metadata cannot be read.</summary>
+    [CanBeNull]
+    public string GetTypeName([NotNull] ICorDebugType type)
+    {
+      if (type.GetClass(out var @class) < 0 || @class == null || @class.GetModule(out var module) < 0 || @class.GetToken(out var token) < 0)
+        return null;
+      return AppDomainsManager.GetOrCreateModuleInfo(module).Metadata?.MetadataAssembly.GetTypeInfoFromToken(new MetadataToken(token))?.FullyQualifiedName;
+    }
+
+    /// <summary>
+    /// The catchpoint the exception of the event stops at: one for its type, or one for a base type
+    /// that includes subclasses; null when there is none.
+    /// </summary>
+    [CanBeNull]
+    public Catchpoint GetCatchpoint([NotNull] CorException2EventArgs e, bool exceptionOccursInUserCode)
+    {
+      var typeNames = GetCurrentExceptionWithBaseTypes(e).ToList();
+      var catchpoints = BreakpointsManager.GetBreakEvents().Select(x => x.BreakEvent).OfType<Catchpoint>().ToList();
+      return catchpoints.FirstOrDefault(x => typeNames.Count > 0 && x.ExceptionName == typeNames[0]) ??
+             catchpoints.FirstOrDefault(x => x.IncludeSubclasses && typeNames.Skip(1).Contains(x.ExceptionName));
+    }
+
+    public event EventHandler<TargetEventArgs> TargetEvent;
+
+    /// <summary>What the debugger has to say to the user (errors on stderr, the rest on stdout).</summary>
+    public event Action<bool, string> DebuggerOutput;
+
+    public void OnTargetEvent([NotNull] TargetEventArgs args)
+    {
+      IsRunning = args.Type != TargetEventType.TargetStopped;
+      TargetEvent?.Invoke(this, args);
+    }
+
+    public void OnDebuggerOutput(bool isStdErr, string text) => DebuggerOutput?.Invoke(isStdErr, text);
+  }
+}
