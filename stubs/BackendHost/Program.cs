@@ -61,7 +61,7 @@ public static class Program
     var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
     var container = new ComponentContainer(lifetime, "Shell");
     var commandLine = new ProductCommandLine(args);
-    container.Register(commandLine);
+    container.Register(commandLine).Register(new HostCommandLine(Directory.GetCurrentDirectory(), args));
     var product = commandLine.GetValue("Product") == "RiderFlow" ? typeof(IRiderFlowProductEnvironmentZone) : typeof(IRiderProductEnvironmentZone);
     var configurations = new ProductConfigurations(assemblies, new[] { product }, container.CreateInstance);
     container.Register(configurations).Register(new ShellPartCatalogSet(configurations));

@@ -1,7 +1,9 @@
 // Stand-in for the vendor platform's ShellRdDispatcher: the protocol's scheduler of the shell; it
-// runs the protocol's actions on the dispatcher of the thread that created it (the main thread).
+// runs the protocol's actions on the dispatcher of the thread that created it (the main thread). It
+// is the shell's RdDispatcher, which it replaces.
 using System;
 using JetBrains.Application;
+using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Threading;
 using JetBrains.Application.Parts;
@@ -9,12 +11,13 @@ using JetBrains.Application.Parts;
 namespace JetBrains.Platform.RdFramework.Impl
 {
   [ShellComponent]
-  public class ShellRdDispatcher : IScheduler
+  public class ShellRdDispatcher : RdDispatcher, IScheduler
   {
     private readonly JetDispatcher myDispatcher = JetDispatcher.CurrentDispatcher;
 
-    public void Queue(Action action) => myDispatcher.BeginInvoke(action);
-    public bool IsActive => myDispatcher.CheckAccess();
-    public bool OutOfOrderExecution => false;
+    public ShellRdDispatcher(IShellLocks shellLocks) : base(shellLocks) { }
+
+    public new void Queue(Action action) => myDispatcher.BeginInvoke(action);
+    public new bool IsActive => myDispatcher.CheckAccess();
   }
 }

@@ -1,6 +1,9 @@
 // Stand-in for the vendor platform's DaemonImpl: the daemon of a solution. It keeps an analysis
 // process for each document that an editor shows on the screen, with the document's markup, and
 // drops a document's process (and the highlighters of its markup) when no editor shows it.
+// A product's own daemon (derived) replaces it. It takes the solution's services that its analysis
+// would use where they are there.
+using JetBrains.Annotations;
 using JetBrains.TextControl;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +31,7 @@ using JetBrains.Util.Collections;
 
 namespace JetBrains.MelbeTra.Daemon.Impl
 {
+  [SolutionComponent]
   public class DaemonImpl : DefaultDaemon
   {
     protected readonly Lifetime myLifetime;
@@ -38,18 +42,18 @@ namespace JetBrains.MelbeTra.Daemon.Impl
     private readonly ISolution mySolution;
     private readonly ITextControlManager myTextControlManager;
 
-    public DaemonImpl(ISolution solution, IPsiServices psiServices, DocumentManager documentManager, IShellLocks locks,
-      ITextControlManager textControlManager, InvisibleTextControlsTracker textControlsTracker, ChangeManager changeManager,
-      HighlightingSettingsManager highlightingSettingsManager, DaemonExcludedFilesManager excludedFilesManager,
-      SolutionAnalysisService solutionAnalysisService, IDocumentMarkupManager documentMarkupManager, AsyncCommitService asyncCommitService,
-      ISolutionAnalysisIndicator solutionAnalysisIndicator, ISettingsStore settingsStore, IDaemonThread daemonThread,
-      DaemonEnablePolicy daemonEnablePolicy, SolutionDocumentTransactionManager solutionDocumentTransactionManager,
-      SolutionAnalysisConfiguration solutionAnalysisConfiguration, DocumentToProjectFileMappingStorage documentStorage,
-      ProjectContext projectContext, ProjectModelUpdateStates projectModelUpdateStates, IHighlightingAttributeRegistry registry,
-      PencilsManager pencilsManager, IHighlightingsCommitterEventsManager highlightingsCommitterEventsManager,
-      ModifiedFilesCacheForDaemon modifiedFilesCache, IEditorManager editorManager,
-      HighlighterCountsByKindsTrackerComponent highlighterCountsByKindsTrackerComponent, IActionManager actionManager,
-      JetPopupMenus jpms, ChunkedMarkAsDirty chunkedMarkAsDirty, IReadyImmutableList<IDaemonResetOnCodeStyleChangeOverrider> resetOverriders)
+    public DaemonImpl(ISolution solution, [CanBeNull] IPsiServices psiServices, [CanBeNull] DocumentManager documentManager, IShellLocks locks,
+      ITextControlManager textControlManager, [CanBeNull] InvisibleTextControlsTracker textControlsTracker, [CanBeNull] ChangeManager changeManager,
+      [CanBeNull] HighlightingSettingsManager highlightingSettingsManager, [CanBeNull] DaemonExcludedFilesManager excludedFilesManager,
+      [CanBeNull] SolutionAnalysisService solutionAnalysisService, IDocumentMarkupManager documentMarkupManager, [CanBeNull] AsyncCommitService asyncCommitService,
+      [CanBeNull] ISolutionAnalysisIndicator solutionAnalysisIndicator, [CanBeNull] ISettingsStore settingsStore, [CanBeNull] IDaemonThread daemonThread,
+      [CanBeNull] DaemonEnablePolicy daemonEnablePolicy, [CanBeNull] SolutionDocumentTransactionManager solutionDocumentTransactionManager,
+      [CanBeNull] SolutionAnalysisConfiguration solutionAnalysisConfiguration, [CanBeNull] DocumentToProjectFileMappingStorage documentStorage,
+      [CanBeNull] ProjectContext projectContext, [CanBeNull] ProjectModelUpdateStates projectModelUpdateStates, [CanBeNull] IHighlightingAttributeRegistry registry,
+      [CanBeNull] PencilsManager pencilsManager, [CanBeNull] IHighlightingsCommitterEventsManager highlightingsCommitterEventsManager,
+      [CanBeNull] ModifiedFilesCacheForDaemon modifiedFilesCache, [CanBeNull] IEditorManager editorManager,
+      [CanBeNull] HighlighterCountsByKindsTrackerComponent highlighterCountsByKindsTrackerComponent, [CanBeNull] IActionManager actionManager,
+      [CanBeNull] JetPopupMenus jpms, [CanBeNull] ChunkedMarkAsDirty chunkedMarkAsDirty, [CanBeNull] IReadyImmutableList<IDaemonResetOnCodeStyleChangeOverrider> resetOverriders)
     {
       myLifetime = solution.GetSolutionLifetimes().UntilSolutionCloseLifetime;
       mySolution = solution;
