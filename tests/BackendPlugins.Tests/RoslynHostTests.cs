@@ -1,5 +1,18 @@
 using System;
+using System.IO;
+using System.Linq;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
+using JetBrains.ProjectModel;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Model;
+using JetBrains.Rider.Roslyn.Model;
+using JetBrains.Roslyn.Host;
+using JetBrains.Threading;
+using JetBrains.Util;
 using JetBrains.ProjectModel.Features.Diagnostics;
 using JetBrains.Rider.Roslyn.Host.Analyzers;
 using JetBrains.Rider.Roslyn.Host.ErrorsReporting;
@@ -41,5 +54,31 @@ public class RoslynHostTests
     Assert.Equal("not found" + Environment.NewLine + Environment.NewLine + "at ...", loading.PresentableText);
     Assert.Empty(loading.Actions);
     Assert.Throws<ArgumentOutOfRangeException>(() => new RoslynThirdPartyDiagnostic(new RdThirdPartyError((RdThirdPartyErrorCause)7, "x", "y", "z")));
+  }
+
+  // The IDE asks the backend of an open solution to restart the analyzer worker: the worker's host
+  // begins a new session of the worker, which ends the one before.
+  [Fact]
+  public void RestartsTheWorkerWhenTheIdeAsks()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SolutionModel ide = null;
+    scheduler.Queue(() => ide = new SolutionModel(lifetime, protocol));
+    var (container, _) = BackendPluginsTests.ComposeShell(lifetime, wire.Port);
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(
+      VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local));
+    var host = solution.GetComponent<RoslynWorkerHost>();
+    host.StartProcess();
+    var first = host.WorkerLifetime;
+
+    JetDispatcher.RunOrSleep(() => ide?.Solutions.Count != 1, TimeSpan.FromSeconds(30));
+    scheduler.Queue(() => ((ISignal<Unit>)ide.Solutions.Values.Single().GetRoslynHostModel().RestartRoslynWorker).Fire(Unit.Instance));
+    JetDispatcher.RunOrSleep(() => first.IsAlive, TimeSpan.FromSeconds(30));
+    Assert.False(first.IsAlive);
+    Assert.True(host.WorkerLifetime.IsAlive);
   }
 }

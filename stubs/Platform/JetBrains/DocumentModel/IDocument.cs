@@ -11,6 +11,12 @@ namespace JetBrains.DocumentModel
     /// <summary>The data put on the document under the key, or null.</summary>
     T GetData<T>(JetBrains.Util.Key<T> key) where T : class => null;
 
+    /// <summary>The path of the document's file; empty for a document of no file.</summary>
+    JetBrains.Util.VirtualFileSystemPath Location => JetBrains.Util.VirtualFileSystemPath.TryParse(Moniker, JetBrains.Util.InteractionContext.SolutionContext);
+
+    /// <summary>The document's text as a buffer.</summary>
+    JetBrains.Text.IBuffer Buffer => new JetBrains.Text.StringBuffer(GetText());
+
     /// <summary>The range of the whole text.</summary>
     JetBrains.Util.TextRange DocumentRange { get; }
 

@@ -24,6 +24,10 @@ namespace JetBrains.ProjectModel
     public static string GetDefaultNamespace(this IProject project) =>
       project.ProjectProperties.ActiveConfigurations.Configurations.Select(c => c.PropertiesCollection.GetReadOnlyValueSafe("RootNamespace")).FirstOrDefault(n => !string.IsNullOrEmpty(n)) ?? project.Name;
 
+    /// <summary>The project's target frameworks.</summary>
+    public static System.Collections.Generic.IEnumerable<TargetFrameworkScope> GetAllTargetFrameworks(this IProject project) =>
+      project.TargetFrameworkIds.Select(id => new TargetFrameworkScope(id));
+
     /// <summary>The target framework that the IDE shows the project's files for.</summary>
     public static JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId GetCurrentTargetFrameworkId(this IProject project) =>
       project.GetComponent<ProjectContext>().GetCurrentTargetFrameworkId(project, out _);

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's ProjectModelChange: a change of an element of the project
-// model, with the changes of the elements below it.
+// model, with the changes of the elements below it; a visitor walks them.
 using System.Collections.Generic;
 
 namespace JetBrains.ProjectModel
@@ -31,6 +31,12 @@ namespace JetBrains.ProjectModel
     }
 
     public IEnumerable<ProjectModelChange> GetChildren() => myChildren;
+
+    /// <summary>Whether the change is the opening or the closing of the solution (whose elements are all added or removed).</summary>
+    public bool IsOpeningSolution => ProjectModelElement is ISolution && IsAdded;
+    public bool IsClosingSolution => ProjectModelElement is ISolution && IsRemoved;
+
+    public void Accept(ProjectModelChangeVisitor visitor) => visitor.VisitDelta(this);
 
     public override string ToString() => $"{ChangeType} {ProjectModelElement?.Name}";
   }

@@ -32,6 +32,11 @@ namespace JetBrains.Util
 
     public ICollection<TKey> Keys => myMap.Keys;
 
+    /// <summary>The key's values; an empty set when it has none.</summary>
+    public ISet<TValue> this[TKey key] => GetValuesSafe(key);
+
+    public void Clear() => myMap.Clear();
+
     public IEnumerator<KeyValuePair<TKey, ISet<TValue>>> GetEnumerator()
     {
       foreach (var pair in myMap) yield return new KeyValuePair<TKey, ISet<TValue>>(pair.Key, pair.Value);

@@ -32,5 +32,19 @@ namespace JetBrains.Application.Threading
 
     public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
       locks.ReentrancyGuard.Queue(lifetime, name, action);
+
+    /// <summary>Queues the action to the main thread, where it runs under the read lock while the lifetime is alive.</summary>
+    public static void QueueReadLock(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
+      locks.Queue(lifetime, name, () =>
+      {
+        using (locks.UsingReadLock()) action();
+      });
+
+    /// <summary>Runs the action under the read lock now on the main thread, else queues it there.</summary>
+    public static void ExecuteOrQueueReadLock(this IShellLocks locks, string name, Action action) =>
+      locks.ExecuteOrQueue(name, () =>
+      {
+        using (locks.UsingReadLock()) action();
+      });
   }
 }

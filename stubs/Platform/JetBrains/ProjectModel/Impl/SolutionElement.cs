@@ -31,6 +31,9 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public ComponentContainer Container { get; }
+
+    /// <summary>Whether the solution is being loaded from the caches of an earlier session (never here: it is read anew).</summary>
+    public JetBrains.Collections.Viewable.IViewableProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.Collections.Viewable.ViewableProperty<bool>(false);
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }

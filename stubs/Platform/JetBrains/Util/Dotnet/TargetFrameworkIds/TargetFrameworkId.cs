@@ -41,6 +41,9 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
     public string UniqueString => myFramework.DotNetFrameworkName;
     /// <summary>The short name, as a project file writes it.</summary>
     public string PresentableString => myFramework.GetShortFolderName();
+
+    /// <summary>The framework's short name (its folder name).</summary>
+    public string Name => PresentableString;
     /// <summary>The framework's short name, as NuGet writes it in folder names (net10.0).</summary>
     public string GetShortFolderName() => myFramework.GetShortFolderName();
     public Version Version => myFramework.Version;

@@ -42,6 +42,9 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     /// <summary>Whether documents are being saved.</summary>
     public Property<bool> IsSavingDocuments { get; } = new Property<bool>("IsSavingDocuments");
 
+    /// <summary>The line breaks that the document's text had when it was read.</summary>
+    public JetBrains.Util.Text.LineEnding GetOriginalLineEndings(IDocument document) => JetBrains.Util.Text.LineEndings.Detect(document.GetText());
+
     public virtual void SaveDocument(IDocument document)
     {
       var path = DocumentToProjectFileMappingStorage.TryGetProjectFile(document)?.Location ?? DocumentToProjectFileMappingStorage.TryGetDocumentFilePath(document);

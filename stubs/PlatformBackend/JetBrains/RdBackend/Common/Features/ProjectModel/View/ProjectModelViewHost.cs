@@ -26,7 +26,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger,
       SolutionHostSync solutionHostSync)
     {
-      var view = solution.GetProtocolSolution().GetProjectModelView();
+      var view = myView = solution.GetProtocolSolution().GetProjectModelView();
       var solutionId = Add(solution);
       view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>(), null);
       foreach (var project in solution.GetAllProjects())
@@ -55,6 +55,10 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     }
 
     private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
+    private readonly ProjectModelView myView;
+    private readonly Dictionary<object, int> myAppendedIds = new Dictionary<object, int>();
+    private readonly Dictionary<object, List<object>> myChildren = new Dictionary<object, List<object>>();
+    private readonly Dictionary<Type, Delegate> myExpandProviders = new Dictionary<Type, Delegate>();
     private readonly ISolution mySolution;
 
     private int Add(IProjectModelElement element)
@@ -96,5 +100,53 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
 
     /// <summary>The id of the solution's item (the view shows one solution), 0 without a mark.</summary>
     public int GetIdByItem(ISolutionMark mark) => mark == null ? 0 : GetIdByItem(mySolution);
+
+    private int IdOf(object item) => item is IProjectModelElement element ? GetIdByItem(element) : item != null && myAppendedIds.TryGetValue(item, out var id) ? id : 0;
+
+    /// <summary>Whether the view shows the item (an element of the project model, or one that an appender added).</summary>
+    public bool HasItem(object item) => IdOf(item) != 0;
+
+    /// <summary>Adds an item of an appender under a parent that the view shows.</summary>
+    public void AddItem(object item, object parent)
+    {
+      var parentId = IdOf(parent);
+      if (parentId == 0 || myAppendedIds.ContainsKey(item)) return;
+      var id = ++myLastId;
+      myAppendedIds[item] = id;
+      if (!myChildren.TryGetValue(parent, out var children)) myChildren[parent] = children = new List<object>();
+      children.Add(item);
+      myView.Items[id] = new RdProjectModelItem(item.ToString(), "", parentId, new List<RdProjectUserData>(), null);
+    }
+
+    /// <summary>Removes an appender's item, with the items under it.</summary>
+    public void RemoveItemIfExists(object item)
+    {
+      if (!myAppendedIds.Remove(item, out var id)) return;
+      foreach (var child in GetChildrenItems(item).ToList()) RemoveItemIfExists(child);
+      myChildren.Remove(item);
+      foreach (var children in myChildren.Values) children.Remove(item);
+      myView.Items.Remove(id);
+    }
+
+    /// <summary>Shows an appender's item anew, as it is now.</summary>
+    public void UpdateItemIfExists(object item)
+    {
+      if (!myAppendedIds.TryGetValue(item, out var id) || !myView.Items.TryGetValue(id, out var old)) return;
+      myView.Items[id] = new RdProjectModelItem(item.ToString(), old.Location, old.ParentId, old.UserData, old.UnloadReason);
+    }
+
+    /// <summary>The items that appenders added under the item.</summary>
+    public IEnumerable<object> GetChildrenItems(object item) => myChildren.TryGetValue(item, out var children) ? children : Enumerable.Empty<object>();
+
+    /// <summary>The provider that fills an item of the type when the IDE expands it.</summary>
+    public void RegisterExpandProvider<T>(Action<T> provider) => myExpandProviders[typeof(T)] = provider;
+
+    /// <summary>Tells that the items under an expanded item are there.</summary>
+    public void ExpandCompleted(object item)
+    {
+    }
+
+    /// <summary>Groups the changes of the view until the cookie is disposed (each change is published as it is made).</summary>
+    public IDisposable CreateBatchCookie() => JetBrains.DataFlow.Disposable.CreateAction(() => { });
   }
 }
