@@ -208,6 +208,14 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLabel.Read, JetBrains.Rider.Model.UIAutomation.BeLabel.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpacer.Read, JetBrains.Rider.Model.UIAutomation.BeSpacer.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Read, JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeGrid.Read, JetBrains.Rider.Model.UIAutomation.BeGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpanGrid.Read, JetBrains.Rider.Model.UIAutomation.BeSpanGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRichText.Read, JetBrains.Rider.Model.UIAutomation.BeRichText.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeNotification.Read, JetBrains.Rider.Model.UIAutomation.BeNotification.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLinkButton.Read, JetBrains.Rider.Model.UIAutomation.BeLinkButton.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRadioGroup.Read, JetBrains.Rider.Model.UIAutomation.BeRadioGroup.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeDialog.Read, JetBrains.Rider.Model.UIAutomation.BeDialog.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);

@@ -26,9 +26,13 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public System.Collections.Generic.List<string> Items { get; private set; }
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<int> _SelectedIndex;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<int> SelectedIndex => _SelectedIndex;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ValidationResult> _ValidationResult;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ValidationResult> ValidationResult => _ValidationResult;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Revalidate;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Revalidate => _Revalidate;
 		
 		//initializer
-		private BeComboBox(string text, System.Collections.Generic.List<string> items, JetBrains.Rd.Impl.RdProperty<int> selectedIndex)
+		private BeComboBox(string text, System.Collections.Generic.List<string> items, JetBrains.Rd.Impl.RdProperty<int> selectedIndex, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> revalidate)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			if (items == null) throw new ArgumentNullException("items");
@@ -37,15 +41,22 @@ namespace JetBrains.Rider.Model.UIAutomation
 			Text = text;
 			Items = items;
 			_SelectedIndex = selectedIndex;
+			_ValidationResult = validationResult ?? throw new ArgumentNullException("validationResult");
+			_Revalidate = revalidate ?? throw new ArgumentNullException("revalidate");
 			_SelectedIndex.OptimizeNested = true;
+			_ValidationResult.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("selectedIndex", _SelectedIndex));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("validationResult", _ValidationResult));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("revalidate", _Revalidate));
 		}
 		//primary constructor
 		public BeComboBox(string text, System.Collections.Generic.List<string> items) : this(
 			text,
 			items,
-			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, 0)
+			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, 0),
+			new JetBrains.Rd.Impl.RdProperty<ValidationResult>(JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass()),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
@@ -56,7 +67,9 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var items = BeComboBox.ReadStringList(ctx, reader);
 			var selectedIndex = JetBrains.Rd.Impl.RdProperty<int>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt);
-			var _result = new BeComboBox(text, items, selectedIndex).WithId(_id);
+			var validationResult = JetBrains.Rd.Impl.RdProperty<ValidationResult>.Read(ctx, reader, JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass());
+			var revalidate = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var _result = new BeComboBox(text, items, selectedIndex, validationResult, revalidate).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeComboBox> Write = (ctx, writer, value) =>
@@ -65,6 +78,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 			BeComboBox.WriteStringList(ctx, writer, value.Items);
 			JetBrains.Rd.Impl.RdProperty<int>.Write(ctx, writer, value._SelectedIndex);
+			JetBrains.Rd.Impl.RdProperty<ValidationResult>.Write(ctx, writer, value._ValidationResult);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Revalidate);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)

@@ -22,18 +22,29 @@ namespace JetBrains.Rider.Model.UIAutomation
 	public abstract class BeControl : RdBindableBase
 	{
 		//fields
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ControlVisibility> _Visible;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ControlVisibility> Visible => _Visible;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Enabled;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Enabled => _Enabled;
 		
 		//initializer
 		protected BeControl()
 		{
+			_Visible = new JetBrains.Rd.Impl.RdProperty<ControlVisibility>(JetBrains.Rd.Impl.Serializers.ReadEnum<ControlVisibility>, JetBrains.Rd.Impl.Serializers.WriteEnum<ControlVisibility>, ControlVisibility.Visible);
+			_Enabled = new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, true);
+			_Visible.OptimizeNested = true;
+			_Enabled.OptimizeNested = true;
 			
-			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("visible", _Visible));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("enabled", _Enabled));
 		}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("BeControl (");
 			using (printer.IndentCookie()) {
+				printer.Print("visible = "); _Visible.PrintEx(printer); printer.Println();
+				printer.Print("enabled = "); _Enabled.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -23,28 +23,28 @@ namespace JetBrains.Rider.Model.UIAutomation
 	{
 		//fields
 		public ValidationStates State { get; private set; }
-		public string Message { get; private set; }
+		public string ResultMessage { get; private set; }
 		
 		//initializer
-		public ValidationResult(ValidationStates state, string message)
+		public ValidationResult(ValidationStates state, string resultMessage)
 		{
-			if (message == null) throw new ArgumentNullException("message");
+			if (resultMessage == null) throw new ArgumentNullException("resultMessage");
 			State = state;
-			Message = message;
+			ResultMessage = resultMessage;
 		}
 		
 		//statics
 		public static CtxReadDelegate<ValidationResult> Read = (ctx, reader) =>
 		{
 			var state = (ValidationStates)reader.ReadInt();
-			var message = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new ValidationResult(state, message);
+			var resultMessage = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var _result = new ValidationResult(state, resultMessage);
 			return _result;
 		};
 		public static CtxWriteDelegate<ValidationResult> Write = (ctx, writer, value) =>
 		{
 			writer.Write((int)value.State);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Message);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.ResultMessage);
 		};
 		
 		//equals trait
@@ -59,7 +59,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return State == other.State && Equals(Message, other.Message);
+			return State == other.State && Equals(ResultMessage, other.ResultMessage);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -67,7 +67,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			unchecked {
 				var hash = 0;
 				hash = hash * 31 + (int) State;
-				hash = hash * 31 + (Message != null ? Message.GetHashCode() : 0);
+				hash = hash * 31 + (ResultMessage != null ? ResultMessage.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -77,7 +77,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			printer.Println("ValidationResult (");
 			using (printer.IndentCookie()) {
 				printer.Print("state = "); State.PrintEx(printer); printer.Println();
-				printer.Print("message = "); Message.PrintEx(printer); printer.Println();
+				printer.Print("resultMessage = "); ResultMessage.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -15,6 +15,20 @@ namespace JetBrains.Util
       _ => IsOperationCanceled(exception.InnerException)
     };
 
+    /// <summary>Attaches the data the function gives (or what failed to give it), never failing itself.</summary>
+    public static TException WithDataSafe<TException>(this TException exception, string key, Func<object> value) where TException : Exception
+    {
+      try
+      {
+        exception.Data[key] = value()?.ToString();
+      }
+      catch (Exception e)
+      {
+        exception.Data[key] = "(failed: " + e.Message + ")";
+      }
+      return exception;
+    }
+
     /// <summary>Attaches data that logs and reports are to treat as sensitive.</summary>
     public static TException WithSensitiveData<TException>(this TException exception, string key, object value) where TException : Exception
     {
