@@ -17,31 +17,42 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// Controls laid out one after the other, in the grid's direction.
+	/// A grid of controls, in the order they are added, laid out one after the other in the grid's
+	/// direction.
 	/// </summary>
 	public sealed class BeGrid : BeControl
 	{
-		public GridOrientation Orientation { get; private set; }
+		//fields
+		public GridOrientation Orientation {get; private set;}
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Items;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Items => _Items;
 		
+		//initializer
 		private BeGrid(GridOrientation orientation, JetBrains.Rd.Impl.RdList<BeControl> items)
 		{
-			if (orientation == null) throw new ArgumentNullException("orientation");
+			if (items == null) throw new ArgumentNullException("items");
+			
 			Orientation = orientation;
 			_Items = items;
+			_Items.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("items", _Items));
 		}
+		//primary constructor
 		public BeGrid(GridOrientation orientation) : this(
 			orientation,
-			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write)
+			new JetBrains.Rd.Impl.RdList<BeControl>(Polymorphic<BeControl>.Read, Polymorphic<BeControl>.Write)
 		) {}
+		//secondary constructor
+		public BeGrid() : this(
+			GridOrientation.Vertical
+		) {}
+		//statics
 		public static new CtxReadDelegate<BeGrid> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
 			var orientation = JetBrains.Rd.Impl.Serializers.ReadEnum<GridOrientation>(ctx, reader);
-			var items = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
+			var items = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, Polymorphic<BeControl>.Read, Polymorphic<BeControl>.Write);
 			var _result = new BeGrid(orientation, items).WithId(_id);
 			return _result;
 		};
@@ -51,6 +62,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			JetBrains.Rd.Impl.Serializers.WriteEnum<GridOrientation>(ctx, writer, value.Orientation);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Items);
 		};
+		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("BeGrid (");
@@ -60,6 +72,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			}
 			printer.Print(")");
 		}
+		//toString
 		public override string ToString()
 		{
 			var printer = new SingleLinePrettyPrinter();

@@ -10,16 +10,11 @@
 //------------------------------------------------------------------------------
 namespace JetBrains.Rider.Model.UIAutomation
 {
-	using JetBrains.Rd;
-	using JetBrains.Rd.Base;
-	using JetBrains.Rd.Impl;
-	using JetBrains.Rd.Util;
-	using System;
-	
 	/// <summary>
-	/// How the cells of a row of a span grid are sized.
+	/// How an element of a grid, or the cells of a row of a span grid, take their space.
 	/// </summary>
 	public enum BeSizingType {
+		Flex,
 		Fit,
 		Fill
 	}

@@ -17,49 +17,60 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A text that the user edits, with a tooltip.
+	/// A text box with its text, which the backend can focus.
 	/// </summary>
 	public sealed class BeTextBox : BeControl
 	{
-		public string Tooltip { get; private set; }
+		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Text;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> Text => _Text;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Focus;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Focus => _Focus;
 		
-		private BeTextBox(string tooltip, JetBrains.Rd.Impl.RdProperty<string> text)
+		//initializer
+		private BeTextBox(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> focus)
 		{
-			if (tooltip == null) throw new ArgumentNullException("tooltip");
-			Tooltip = tooltip;
+			if (text == null) throw new ArgumentNullException("text");
+			if (focus == null) throw new ArgumentNullException("focus");
+			
 			_Text = text;
+			_Focus = focus;
+			_Text.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", _Text));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("focus", _Focus));
 		}
-		public BeTextBox(string tooltip) : this(
-			tooltip,
-			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, "")
+		//primary constructor
+		public BeTextBox() : this(
+			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
+		//statics
 		public static new CtxReadDelegate<BeTextBox> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
-			var tooltip = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var text = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
-			var _result = new BeTextBox(tooltip, text).WithId(_id);
+			var focus = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var _result = new BeTextBox(text, focus).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeTextBox> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Tooltip);
 			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Text);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Focus);
 		};
+		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("BeTextBox (");
 			using (printer.IndentCookie()) {
-				printer.Print("tooltip = "); Tooltip.PrintEx(printer); printer.Println();
 				printer.Print("text = "); _Text.PrintEx(printer); printer.Println();
+				printer.Print("focus = "); _Focus.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
+		//toString
 		public override string ToString()
 		{
 			var printer = new SingleLinePrettyPrinter();

@@ -10,14 +10,8 @@
 //------------------------------------------------------------------------------
 namespace JetBrains.Rider.Model.UIAutomation
 {
-	using JetBrains.Rd;
-	using JetBrains.Rd.Base;
-	using JetBrains.Rd.Impl;
-	using JetBrains.Rd.Util;
-	using System;
-	
 	/// <summary>
-	/// Whether a control shows.
+	/// Whether a control is shown, hidden in its space, or takes no space.
 	/// </summary>
 	public enum ControlVisibility {
 		Visible,

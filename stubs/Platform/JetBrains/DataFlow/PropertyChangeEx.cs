@@ -21,6 +21,9 @@ namespace JetBrains.DataFlow
         if (args.HasNew) handler(args);
       });
 
+    /// <summary>Calls the handler for each value of the source, which it does not take.</summary>
+    public static void Advise<T>(this ISource<T> source, Lifetime lifetime, Action handler) => source.Advise(lifetime, _ => handler());
+
     /// <summary>The old value, or null when the change has none.</summary>
     public static object GetOldOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasOld ? args.Old : null;
 
@@ -44,6 +47,16 @@ namespace JetBrains.DataFlow
           current.Terminate();
           current = null;
         }
+      });
+    }
+
+    /// <summary>Calls the handler with the value (now, when it has one, and after each change), with a lifetime that ends at the next change.</summary>
+    public static void ForEachValue<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)
+    {
+      var values = new SequentialLifetimes(lifetime);
+      property.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) values.Next(valueLifetime => handler(valueLifetime, args.New));
       });
     }
   }
