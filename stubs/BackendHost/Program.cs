@@ -1,6 +1,8 @@
 // Host program that plays the vendor platform's start of the IDE backend: it loads the backend
 // assemblies beside it, works out the running zones for the backend product's environment zone
-// (with `/Product=RiderFlow`, that of the game-engine plug-in's backend, a product of its own),
+// (with `/Product=RiderFlow`, that of the game-engine plug-in's backend, a product of its own, made
+// of the plug-in's assembly and those it references: the IDE backend's features and plug-ins are not
+// part of it),
 // has the component container create the environment, shell and language components, and calls
 // the [PublicStaticIntMain] method with its arguments from the container. The protocol's top-level
 // models are created as components too. A solution folder given on the command line is opened as
@@ -63,6 +65,7 @@ public static class Program
     var commandLine = new ProductCommandLine(args);
     container.Register(commandLine).Register(new HostCommandLine(Directory.GetCurrentDirectory(), args));
     var product = commandLine.GetValue("Product") == "RiderFlow" ? typeof(IRiderFlowProductEnvironmentZone) : typeof(IRiderProductEnvironmentZone);
+    if (product == typeof(IRiderFlowProductEnvironmentZone)) assemblies = ReferenceClosure(product.Assembly, assemblies);
     var configurations = new ProductConfigurations(assemblies, new[] { product }, container.CreateInstance);
     container.Register(configurations).Register(new ShellPartCatalogSet(configurations));
     var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(LanguageAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
@@ -70,5 +73,16 @@ public static class Program
     container.RegisterTypes(configurations.ProtocolModelTypes(components));
     container.Compose();
     return (container, configurations);
+  }
+
+  /// <summary>The assembly and those of the loaded ones that it references, directly or not.</summary>
+  private static System.Collections.Generic.List<Assembly> ReferenceClosure(Assembly root, System.Collections.Generic.List<Assembly> loaded)
+  {
+    var byName = loaded.GroupBy(a => a.GetName().Name).ToDictionary(g => g.Key, g => g.First());
+    var closure = new System.Collections.Generic.List<Assembly> { root };
+    for (var i = 0; i < closure.Count; i++)
+      foreach (var reference in closure[i].GetReferencedAssemblies())
+        if (byName.TryGetValue(reference.Name, out var assembly) && !closure.Contains(assembly)) closure.Add(assembly);
+    return closure;
   }
 }

@@ -17,7 +17,6 @@ namespace JetBrains.Rider.Model.UIAutomation
 	{
 		//fields
 		public abstract JetBrains.Collections.Viewable.IViewableProperty<string> Text { get; }
-		public abstract JetBrains.Collections.Viewable.IViewableProperty<ControlVisibility> Visible { get; }
 		public abstract BeTextSettings Settings { get; }
 	}
 }

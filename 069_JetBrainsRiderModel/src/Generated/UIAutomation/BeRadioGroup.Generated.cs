@@ -17,10 +17,11 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A choice of one of its buttons, each with a label and the controls under it.
+	/// A choice of one of its buttons, under its header where it has one, each button with a label and the controls under it.
 	/// </summary>
 	public sealed class BeRadioGroup : BeControl
 	{
+		[JetBrains.Annotations.CanBeNull] public string Header { get; private set; }
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Labels;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Labels => _Labels;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Contents;
@@ -28,8 +29,9 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<int> _SelectedIndex;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<int> SelectedIndex => _SelectedIndex;
 		
-		private BeRadioGroup(JetBrains.Rd.Impl.RdList<BeControl> labels, JetBrains.Rd.Impl.RdList<BeControl> contents, JetBrains.Rd.Impl.RdProperty<int> selectedIndex)
+		private BeRadioGroup(string header, JetBrains.Rd.Impl.RdList<BeControl> labels, JetBrains.Rd.Impl.RdList<BeControl> contents, JetBrains.Rd.Impl.RdProperty<int> selectedIndex)
 		{
+			Header = header;
 			_Labels = labels;
 			_Contents = contents;
 			_SelectedIndex = selectedIndex;
@@ -38,7 +40,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("contents", _Contents));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("selectedIndex", _SelectedIndex));
 		}
-		public BeRadioGroup() : this(
+		public BeRadioGroup(string header) : this(
+			header,
 			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
 			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
 			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, -1)
@@ -46,15 +49,17 @@ namespace JetBrains.Rider.Model.UIAutomation
 		public static new CtxReadDelegate<BeRadioGroup> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
+			var header = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass()(ctx, reader);
 			var labels = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var contents = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var selectedIndex = JetBrains.Rd.Impl.RdProperty<int>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt);
-			var _result = new BeRadioGroup(labels, contents, selectedIndex).WithId(_id);
+			var _result = new BeRadioGroup(header, labels, contents, selectedIndex).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeRadioGroup> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
+			JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()(ctx, writer, value.Header);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Labels);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Contents);
 			JetBrains.Rd.Impl.RdProperty<int>.Write(ctx, writer, value._SelectedIndex);
@@ -63,6 +68,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		{
 			printer.Println("BeRadioGroup (");
 			using (printer.IndentCookie()) {
+				printer.Print("header = "); Header.PrintEx(printer); printer.Println();
 				printer.Print("labels = "); _Labels.PrintEx(printer); printer.Println();
 				printer.Print("contents = "); _Contents.PrintEx(printer); printer.Println();
 				printer.Print("selectedIndex = "); _SelectedIndex.PrintEx(printer); printer.Println();

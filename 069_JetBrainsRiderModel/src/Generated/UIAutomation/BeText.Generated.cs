@@ -17,39 +17,32 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A text that the backend changes, with its font settings and visibility.
+	/// A text that the backend changes, with its font settings (its visibility is that of every control).
 	/// </summary>
 	public sealed class BeText : BeAbstractText
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Text;
 		[JetBrains.Annotations.NotNull] public override JetBrains.Collections.Viewable.IViewableProperty<string> Text => _Text;
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ControlVisibility> _Visible;
-		[JetBrains.Annotations.NotNull] public override JetBrains.Collections.Viewable.IViewableProperty<ControlVisibility> Visible => _Visible;
 		[JetBrains.Annotations.NotNull] private readonly BeTextSettings _Settings;
 		[JetBrains.Annotations.NotNull] public override BeTextSettings Settings => _Settings;
 		
 		//initializer
-		private BeText(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdProperty<ControlVisibility> visible, BeTextSettings settings)
+		private BeText(JetBrains.Rd.Impl.RdProperty<string> text, BeTextSettings settings)
 		{
 			if (text == null) throw new ArgumentNullException("text");
-			if (visible == null) throw new ArgumentNullException("visible");
 			if (settings == null) throw new ArgumentNullException("settings");
 			
 			_Text = text;
-			_Visible = visible;
 			_Settings = settings;
 			_Text.OptimizeNested = true;
-			_Visible.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", _Text));
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("visible", _Visible));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("settings", _Settings));
 		}
 		//primary constructor
 		public BeText() : this(
 			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
-			new JetBrains.Rd.Impl.RdProperty<ControlVisibility>(BeText.ReadControlVisibility, BeText.WriteControlVisibility),
 			new BeTextSettings()
 		) {}
 		//statics
@@ -57,16 +50,14 @@ namespace JetBrains.Rider.Model.UIAutomation
 		{
 			var _id = RdId.Read(reader);
 			var text = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
-			var visible = JetBrains.Rd.Impl.RdProperty<ControlVisibility>.Read(ctx, reader, BeText.ReadControlVisibility, BeText.WriteControlVisibility);
 			var settings = BeTextSettings.Read(ctx, reader);
-			var _result = new BeText(text, visible, settings).WithId(_id);
+			var _result = new BeText(text, settings).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeText> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Text);
-			JetBrains.Rd.Impl.RdProperty<ControlVisibility>.Write(ctx, writer, value._Visible);
 			BeTextSettings.Write(ctx, writer, value._Settings);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<ControlVisibility> ReadControlVisibility = JetBrains.Rd.Impl.Serializers.ReadEnum<ControlVisibility>;
@@ -77,7 +68,6 @@ namespace JetBrains.Rider.Model.UIAutomation
 			printer.Println("BeText (");
 			using (printer.IndentCookie()) {
 				printer.Print("text = "); _Text.PrintEx(printer); printer.Println();
-				printer.Print("visible = "); _Visible.PrintEx(printer); printer.Println();
 				printer.Print("settings = "); _Settings.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

@@ -36,6 +36,27 @@ namespace JetBrains.DataFlow
       return result;
     }
 
+    /// <summary>
+    /// A property that follows the source through the one function, and that the source follows
+    /// through the other, while the lifetime lasts.
+    /// </summary>
+    public static IProperty<TResult> SelectTwoWay<TSource, TResult>(this IProperty<TSource> source, Lifetime lifetime,
+      Func<TSource, TResult> forward, Func<TResult, TSource> backward)
+    {
+      var result = new Property<TResult>(lifetime, "SelectTwoWay");
+      source.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) result.Value = forward(args.New);
+      });
+      result.Change.Advise(lifetime, args =>
+      {
+        if (!args.HasNew) return;
+        var value = backward(args.New);
+        if (!System.Collections.Generic.EqualityComparer<TSource>.Default.Equals(source.Value, value)) source.Value = value;
+      });
+      return result;
+    }
+
     /// <summary>Calls the handler for each non-null value, with a lifetime that ends when the value changes.</summary>
     public static void WhenNotNull<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class
     {

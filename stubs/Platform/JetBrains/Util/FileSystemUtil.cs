@@ -14,5 +14,9 @@ namespace JetBrains.Util
       var target = info.ResolveLinkTarget(true);
       return target == null ? path : FileSystemPath.Parse(target.FullName);
     }
+
+    /// <summary>The path with its symbolic links resolved, in the same context.</summary>
+    public static VirtualFileSystemPath GetFinalPathName(VirtualFileSystemPath path, bool throwOnError) =>
+      VirtualFileSystemPath.Parse(GetFinalPathName(path.ToNativeFileSystemPath(), throwOnError).FullPath, path.InteractionContext);
   }
 }

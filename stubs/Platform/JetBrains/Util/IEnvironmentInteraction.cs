@@ -3,5 +3,7 @@ namespace JetBrains.Util
 {
   public interface IEnvironmentInteraction
   {
+    /// <summary>The variable's value in the context, null where it is not set.</summary>
+    string GetEnvironmentVariable(string variable);
   }
 }

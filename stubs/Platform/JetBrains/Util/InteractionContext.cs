@@ -15,7 +15,13 @@ namespace JetBrains.Util
     public bool IsWindowsContext => OperatingSystem.IsWindows();
     public IVirtualFileSystemInteraction VirtualFileSystemInteraction { get; } = new LocalFileSystemInteraction();
     public RegistryInteraction RegistryInteraction { get; } = new RegistryInteraction();
+    public IEnvironmentInteraction EnvironmentInteraction { get; } = new LocalEnvironmentInteraction();
     public override string ToString() => Name;
+
+    private sealed class LocalEnvironmentInteraction : IEnvironmentInteraction
+    {
+      public string GetEnvironmentVariable(string variable) => Environment.GetEnvironmentVariable(variable);
+    }
 
     private sealed class LocalFileSystemInteraction : IVirtualFileSystemInteraction
     {

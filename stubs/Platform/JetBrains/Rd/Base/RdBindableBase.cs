@@ -1,7 +1,9 @@
 // Stand-in for the vendor platform's RdBindableBase: an entity with named bindable children and
 // extensions. Identifying it gives each child the id mixed from this id and the child's name;
-// binding it binds the children. An extension, created on first request by its name, is bound
-// with the entity as its children are.
+// binding it binds the children. A child that the entity makes itself rather than reads with it (as
+// a base class's properties) gets at binding the id mixed from its name, the one that identifying
+// gives it on the other side. An extension, created on first request by its name, is bound with the
+// entity as its children are.
 using System;
 using System.Collections.Generic;
 using JetBrains.Lifetimes;
@@ -82,7 +84,11 @@ namespace JetBrains.Rd.Base
     {
       foreach (var child in BindableChildren)
       {
-        if (child.Value is IRdBindable bindable) bindable.Bind(lifetime, this, child.Key);
+        if (child.Value is IRdBindable bindable)
+        {
+          if (bindable.RdId.IsNil && Proto != null) bindable.Identify(Proto.Identities, RdId.Mix("." + child.Key));
+          bindable.Bind(lifetime, this, child.Key);
+        }
         else if (child.Value is System.Collections.Generic.IEnumerable<IRdBindable> list)
         {
           var index = 0;

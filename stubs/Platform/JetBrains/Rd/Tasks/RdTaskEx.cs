@@ -9,6 +9,18 @@ namespace JetBrains.Rd.Tasks
 {
   public static class RdTaskEx
   {
+    /// <summary>Handles the task's result once it comes (not the empty value before it), while the lifetime lasts.</summary>
+    public static void AdviseOnce<T>(this IReadonlyProperty<RdTaskResult<T>> result, Lifetime lifetime, Action<RdTaskResult<T>> handler)
+    {
+      var once = lifetime.CreateNested();
+      result.Advise(once.Lifetime, value =>
+      {
+        if (value == null || !once.Lifetime.IsAlive) return;
+        once.Terminate();
+        handler(value);
+      });
+    }
+
     public static Task<T> AsTask<T>(this IRdTask<T> task)
     {
       var source = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);

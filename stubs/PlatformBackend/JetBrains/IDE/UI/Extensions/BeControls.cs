@@ -1,6 +1,14 @@
 // Stand-in for the vendor platform's BeControls: makes the IDE's UI controls that the backend
-// fills (grids and texts).
+// fills (grids, texts, links, notifications, file choosers).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Application.UI.Controls.FileSystem;
+using JetBrains.Core;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
 using JetBrains.Rider.Model.UIAutomation;
+using JetBrains.Util;
 
 namespace JetBrains.IDE.UI.Extensions
 {
@@ -8,6 +16,50 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static BeGrid GetEmptyGrid() => new BeGrid();
 
+    /// <summary>An empty grid that lays out its items in the direction given.</summary>
+    public static BeGrid GetGrid(GridOrientation orientation = GridOrientation.Vertical) => new BeGrid(orientation);
+
     public static BeText GetLabel() => new BeText();
+
+    /// <summary>An empty grid of rows, in the columns whose widths the definition names (as "auto, *").</summary>
+    public static BeSpanGrid GetSpanGrid(string columnsDefinition) => new BeSpanGrid(columnsDefinition);
+
+    public static BeSpacer GetSpacer() => new BeSpacer();
+
+    /// <summary>A link of the text that runs the action each time it is clicked, while the lifetime lasts.</summary>
+    public static BeLinkButton GetLinkButton(string text, Lifetime lifetime, Action action)
+    {
+      var link = new BeLinkButton();
+      link.Text.Value = text;
+      link.Click.Advise(lifetime, _ => action());
+      return link;
+    }
+
+    /// <summary>A notification of the kind whose text follows the property while the lifetime lasts.</summary>
+    public static BeNotification GetNotification(Lifetime lifetime, IProperty<string> text, BeNotificationType type)
+    {
+      var notification = new BeNotification(type);
+      text.FlowIntoRd(lifetime, notification.Text);
+      return notification;
+    }
+
+    /// <summary>
+    /// A chooser of a path that follows the property both ways while the lifetime lasts: the IDE's
+    /// dialog of files (which the IDE shows) starts at the initial folder and the chooser offers the
+    /// descriptions as paths to pick; an empty path stands for the default one where there is one.
+    /// </summary>
+    public static BeFileChooser GetFileChooser(Lifetime lifetime, IProperty<FileSystemPath> property, string tooltip,
+      FileSystemPath initialFolder, IconHostBase iconHost, ICommonFileDialogs commonFileDialogs,
+      FileSystemPath defaultPath = null, IEnumerable<string> descriptions = null)
+    {
+      var chooser = new BeFileChooser(tooltip ?? "", initialFolder?.FullPath ?? "", descriptions?.ToList() ?? new List<string>());
+      property.Change.Advise_HasNew(lifetime, args => chooser.Path.Value = args.New?.FullPath ?? "");
+      chooser.Path.Change.Advise(lifetime, path =>
+      {
+        var chosen = string.IsNullOrEmpty(path) && defaultPath != null ? defaultPath : FileSystemPath.TryParse(path);
+        if (!Equals(property.Value, chosen)) property.Value = chosen;
+      });
+      return chooser;
+    }
   }
 }

@@ -1,6 +1,12 @@
 // Stand-in for the vendor platform's BeCreationExtensions: controls made from values, and the
-// grids' and texts' helpers. The IDE lays out a grid's elements; their sizing and alignment are
-// not kept here.
+// grids' and texts' helpers. The IDE lays out a grid's elements; their sizing and alignment, and the
+// columns that a cell of a span grid spans, are not kept here.
+using System;
+using System.Linq;
+using JetBrains.Core;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
+using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.UIAutomation;
 
 namespace JetBrains.IDE.UI.Extensions
@@ -15,11 +21,56 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    public static BeGrid AddElement(this BeGrid grid, BeControl element)
+    {
+      grid.Items.Add(element);
+      return grid;
+    }
+
     public static BeGrid AddElements(this BeGrid grid, params BeControl[] elements)
     {
       foreach (var element in elements) grid.Items.Add(element);
       return grid;
     }
+
+    /// <summary>A grid of the controls in the direction given.</summary>
+    public static BeGrid GetGrid(this BeControl[] controls, GridOrientation orientation = GridOrientation.Vertical) =>
+      BeControls.GetGrid(orientation).AddElements(controls);
+
+    /// <summary>The grid with the text above its elements, as their description.</summary>
+    public static BeGrid WithDescription(this BeGrid grid, string description, Lifetime lifetime)
+    {
+      grid.Items.Insert(0, new BeLabel(description ?? "", false));
+      return grid;
+    }
+
+    /// <summary>The span grid with a new row of the controls, one a cell.</summary>
+    public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, BeSizingType sizing, bool fillRow, params BeControl[] cells)
+    {
+      grid.Items.Add(cells.GetGrid(GridOrientation.Horizontal));
+      return grid;
+    }
+
+    /// <summary>The span grid with a new row of the controls, each with the number of columns it spans.</summary>
+    public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, BeSizingType sizing, bool fillRow, params (BeControl Control, int ColumnSpan)[] cells) =>
+      grid.AddColumnElementsToNewRow(sizing, fillRow, cells.Select(cell => cell.Control).ToArray());
+
+    /// <summary>A link whose text follows the property and that runs the action each time it is clicked, while the lifetime lasts.</summary>
+    public static BeLinkButton GetLinkButton(this IProperty<string> text, Lifetime lifetime, Action action)
+    {
+      var link = BeControls.GetLinkButton(text.Value ?? "", lifetime, action);
+      text.FlowIntoRd(lifetime, link.Text);
+      return link;
+    }
+
+    /// <summary>A control of the rich text, wrapped where asked; the IDE draws it.</summary>
+    public static BeRichText GetBeRichText(this RichTextModel text, object tooltip = null, bool wrap = false) => new BeRichText(text, wrap);
+
+    /// <summary>The control, its least size asked of the IDE; the sizes are not kept here.</summary>
+    public static T WithMinSize<T>(this T control, BeControlSizeFixed size, Lifetime lifetime) where T : BeControl => control;
+
+    /// <summary>The control, its largest size asked of the IDE; the sizes are not kept here.</summary>
+    public static T WithMaxSize<T>(this T control, BeControlSizeFixed size, Lifetime lifetime) where T : BeControl => control;
 
     public static void SetText(this BeAbstractText text, string value) => text.Text.Value = value;
   }

@@ -1,11 +1,14 @@
 // Stand-in for the vendor platform's BeSimpleOptionsPage: an options page whose controls the IDE
-// draws from the backend's model: the controls that the page adds, one below the other, each bound
-// to its settings entry (a change in the IDE is written to the entry).
+// draws from the backend's model: the controls that the page adds, one below the other (those added
+// while indented in a grid of their own), each bound to its settings entry (a change in the IDE is
+// written to the entry). A page of naming rules is drawn the same way here.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using JetBrains.Application.UI.Options;
 using JetBrains.Application.UI.Options.OptionsDialog;
+using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.Rider.Model.UIAutomation;
 
@@ -14,11 +17,15 @@ namespace JetBrains.IDE.UI.Options
   public class BeSimpleOptionsPage : IOptionsPage
   {
     public BeSimpleOptionsPage(Lifetime lifetime, OptionsPageContext optionsPageContext, OptionsSettingsSmartContext optionsSettingsSmartContext,
-      bool wrapInVerticalStackPanel = false)
+      bool wrapInVerticalStackPanel = false, bool isNaming = false)
     {
       Lifetime = lifetime;
       OptionsSettingsSmartContext = optionsSettingsSmartContext;
+      myTargets.Push(Content.Items);
     }
+
+    private readonly Stack<JetBrains.Collections.Viewable.IViewableList<BeControl>> myTargets = new();
+    private readonly Dictionary<string, object> myProperties = new();
 
     public Lifetime Lifetime { get; }
     public OptionsSettingsSmartContext OptionsSettingsSmartContext { get; }
@@ -28,11 +35,54 @@ namespace JetBrains.IDE.UI.Options
 
     public virtual bool OnOk() => true;
 
-    public void AddControl(BeControl control) => Content.Items.Add(control);
+    public void AddControl(BeControl control) => myTargets.Peek().Add(control);
+
+    /// <summary>
+    /// The property of the settings entry, one for each entry of the page: it starts from the entry
+    /// and each change of it is written to the entry, while the page lasts.
+    /// </summary>
+    public IProperty<TValue> GetProperty<TKey, TValue>(Expression<Func<TKey, TValue>> entry)
+    {
+      var key = typeof(TKey).FullName + "." + ((MemberExpression)entry.Body).Member.Name;
+      if (myProperties.TryGetValue(key, out var existing)) return (IProperty<TValue>)existing;
+      var property = new Property<TValue>(key, OptionsSettingsSmartContext.GetValue(entry));
+      property.Change.Advise_HasNew(Lifetime, args => OptionsSettingsSmartContext.SetValue(entry, args.New));
+      myProperties[key] = property;
+      return property;
+    }
+
+    /// <summary>The control's state (as the style names) follows the settings entry through the function.</summary>
+    public void AddBinding<TKey, TValue>(BeControl control, BindingStyle style, Expression<Func<TKey, TValue>> entry, Func<TValue, bool> convert)
+    {
+      GetProperty(entry).Change.Advise_HasNew(Lifetime, args =>
+      {
+        if (style == BindingStyle.IsEnabledProperty) control.Enabled.Value = convert(args.New);
+        else control.Visible.Value = convert(args.New) ? ControlVisibility.Visible : ControlVisibility.Collapsed;
+      });
+    }
+
+    /// <summary>The controls added until the cookie is disposed go in an indented grid of their own.</summary>
+    public IDisposable Indent()
+    {
+      var grid = new BeGrid(GridOrientation.Vertical);
+      AddControl(grid);
+      myTargets.Push(grid.Items);
+      return new Unindent(myTargets);
+    }
+
+    private sealed class Unindent : IDisposable
+    {
+      private readonly Stack<JetBrains.Collections.Viewable.IViewableList<BeControl>> myTargets;
+      public Unindent(Stack<JetBrains.Collections.Viewable.IViewableList<BeControl>> targets) { myTargets = targets; }
+      public void Dispose() { if (myTargets.Count > 1) myTargets.Pop(); }
+    }
 
     public void AddSpacer() => AddControl(new BeSpacer());
 
     public void AddHeader(string text) => AddControl(new BeLabel(text, true));
+
+    /// <summary>A header of the text as it is written (the IDE capitalizes the other headers).</summary>
+    public void AddHeaderWithoutCapitalization(string text) => AddHeader(text);
 
     public void AddText(string text) => AddControl(new BeLabel(text, false));
 

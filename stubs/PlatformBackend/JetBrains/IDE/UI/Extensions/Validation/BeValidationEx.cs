@@ -1,0 +1,21 @@
+// Stand-in for the vendor platform's validation of the IDE's controls: a rule whose message and
+// state the control shows, computed again each time the control is asked to revalidate.
+using System;
+using JetBrains.Lifetimes;
+using JetBrains.Rider.Model.UIAutomation;
+
+namespace JetBrains.IDE.UI.Extensions.Validation
+{
+  public static class BeValidationEx
+  {
+    public static BeComboBox WithValidationRule(this BeComboBox comboBox, Lifetime lifetime, Func<(string Message, ValidationStates State)> rule)
+    {
+      comboBox.Revalidate.Advise(lifetime, _ =>
+      {
+        var (message, state) = rule();
+        comboBox.ValidationResult.Value = new ValidationResult(state, message ?? "");
+      });
+      return comboBox;
+    }
+  }
+}
