@@ -217,6 +217,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeDialog.Read, JetBrains.Rider.Model.UIAutomation.BeDialog.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeFileChooser.Read, JetBrains.Rider.Model.UIAutomation.BeFileChooser.Write);
+			serializers.Register(RdEditPropertyItemComboBox.Read, RdEditPropertyItemComboBox.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);

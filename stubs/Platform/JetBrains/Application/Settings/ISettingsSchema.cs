@@ -7,6 +7,7 @@ namespace JetBrains.Application.Settings
   public interface ISettingsSchema
   {
     SettingsKey GetKey<TKey>();
+    SettingsIndexedKey GetIndexedKey<TKey>();
     SettingsScalarEntry GetScalarEntry(LambdaExpression entry);
     SettingsScalarEntry GetScalarEntry<TKey, TEntry>(System.Linq.Expressions.Expression<System.Func<TKey, TEntry>> entry);
   }

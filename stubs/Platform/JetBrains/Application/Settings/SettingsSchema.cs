@@ -6,6 +6,7 @@ using System.Reflection;
 
 namespace JetBrains.Application.Settings
 {
+  [ShellComponent]
   public sealed class SettingsSchema : ISettingsSchema
   {
     public static readonly SettingsSchema Instance = new SettingsSchema();

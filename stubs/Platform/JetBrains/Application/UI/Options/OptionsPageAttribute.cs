@@ -15,7 +15,7 @@ namespace JetBrains.Application.UI.Options
     }
 
     public string Id { get; }
-    public string Name { get; }
+    public string Name { get; set; }
     public Type Icon { get; }
     public double Sequence { get; set; }
     public string HelpKeyword { get; set; }

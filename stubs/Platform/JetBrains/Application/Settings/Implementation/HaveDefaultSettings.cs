@@ -1,0 +1,54 @@
+// Stand-in for the vendor platform's HaveDefaultSettings: a part's default settings under a key,
+// written into the layer that is mounted for them: entries by their key class's member, indexed keys
+// by their indices.
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using System.Reflection;
+using JetBrains.Util;
+
+namespace JetBrains.Application.Settings.Implementation
+{
+  public abstract class HaveDefaultSettings<TRootKey> : IHaveDefaultSettings
+  {
+    protected HaveDefaultSettings(ISettingsSchema settingsSchema, ILogger logger)
+    {
+      SettingsSchema = settingsSchema;
+      Logger = logger;
+    }
+
+    protected ISettingsSchema SettingsSchema { get; }
+    protected ILogger Logger { get; }
+
+    public abstract string Name { get; }
+    public abstract void InitDefaultSettings(ISettingsStorageMountPoint mountPoint);
+
+    /// <summary>The indexed key's object at its index, with its own index only.</summary>
+    protected void SetIndexedKey<TKey>(ISettingsStorageMountPoint mountPoint, TKey value, object index)
+    {
+      var key = SettingsSchema.GetIndexedKey<TKey>();
+      mountPoint.SetIndexedKey(key, new Dictionary<SettingsKey, object> { { key, index } }, value);
+    }
+
+    /// <summary>
+    /// The entry's value: of the indexed key at the indices where they are given (the key is created
+    /// there if it does not stand yet), else of the key's one entry.
+    /// </summary>
+    protected void SetValue<TKey, TValue>(ISettingsStorageMountPoint mountPoint, Expression<Func<TKey, TValue>> entry, TValue value,
+      IDictionary<SettingsKey, object> indices = null)
+    {
+      var member = ((MemberExpression)entry.Body).Member;
+      if (indices == null)
+      {
+        mountPoint.SetEntry("/Default/" + typeof(TKey).Name + "/" + member.Name + "/@EntryValue", Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+        return;
+      }
+      var key = SettingsSchema.GetIndexedKey<TKey>();
+      if (!mountPoint.IsIndexedKeyDefined(key, indices)) mountPoint.CreateIndexedKey(key, indices);
+      var target = mountPoint.GetIndexedKey(key, indices);
+      if (member is FieldInfo field) field.SetValue(target, value);
+      else ((PropertyInfo)member).SetValue(target, value);
+      mountPoint.SetIndexedKey(key, indices, target);
+    }
+  }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the vendor platform's settings storage layers: one kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace JetBrains.Application.Settings.Implementation
+{
+  public sealed class SettingsStorageMountPoint : ISettingsStorageMountPoint
+  {
+    private readonly Dictionary<string, string> myEntries = new Dictionary<string, string>();
+    private readonly Dictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object> Indices, object Value)> myIndexed =
+      new Dictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object>, object)>();
+
+    public SettingsStorageMountPoint(string name) { Name = name; }
+
+    public string Name { get; }
+
+    public IReadOnlyDictionary<string, string> Entries => myEntries;
+
+    public void SetEntry(string path, string value) => myEntries[path] = value;
+
+    private static string Of(IDictionary<SettingsKey, object> indices) =>
+      string.Join(";", indices.OrderBy(pair => pair.Key.KeyClass.FullName, StringComparer.Ordinal).Select(pair => pair.Key.KeyClass.FullName + "=" + pair.Value));
+
+    public bool IsIndexedKeyDefined(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices) => myIndexed.ContainsKey((key, Of(indices)));
+
+    public void CreateIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices)
+    {
+      if (!IsIndexedKeyDefined(key, indices)) SetIndexedKey(key, indices, Activator.CreateInstance(key.KeyClass));
+    }
+
+    public object GetIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices) =>
+      myIndexed.TryGetValue((key, Of(indices)), out var found) ? found.Value : null;
+
+    public void SetIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices, object value) =>
+      myIndexed[(key, Of(indices))] = (new Dictionary<SettingsKey, object>(indices), value);
+
+    public IEnumerable<(IReadOnlyDictionary<SettingsKey, object> Indices, object Value)> EnumIndexedKeys(SettingsIndexedKey key) =>
+      myIndexed.Where(pair => pair.Key.Item1.Equals(key)).Select(pair => pair.Value).ToList();
+  }
+}
