@@ -22,7 +22,7 @@ namespace JetBrains.Rider.Model
 	public sealed class RdOpenSolutionAndCollectProjectModelChanges : RdSolutionOpenStrategy
 	{
 		//fields
-		[JetBrains.Annotations.NotNull] public RdSolutionDescription Solution { get; private set; }
+		[JetBrains.Annotations.NotNull] public override RdSolutionDescription Description { get; }
 		public bool IsBackendOnly { get; private set; }
 		
 		//initializer
@@ -30,10 +30,10 @@ namespace JetBrains.Rider.Model
 		{
 			if (solution == null) throw new ArgumentNullException("solution");
 			
-			Solution = solution;
+			Description = solution;
 			IsBackendOnly = isBackendOnly;
 			
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solution", Solution));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solution", Description));
 		}
 		//statics
 		public static new CtxReadDelegate<RdOpenSolutionAndCollectProjectModelChanges> Read = (ctx, reader) => 
@@ -47,7 +47,7 @@ namespace JetBrains.Rider.Model
 		public static new CtxWriteDelegate<RdOpenSolutionAndCollectProjectModelChanges> Write = (ctx, writer, value) => 
 		{
 			value.RdId.Write(writer);
-			JetBrains.Rd.Impl.Polymorphic<RdSolutionDescription>.Write(ctx, writer, value.Solution);
+			JetBrains.Rd.Impl.Polymorphic<RdSolutionDescription>.Write(ctx, writer, value.Description);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsBackendOnly);
 		};
 		//pretty print
@@ -55,7 +55,7 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("RdOpenSolutionAndCollectProjectModelChanges (");
 			using (printer.IndentCookie()) {
-				printer.Print("solution = "); Solution.PrintEx(printer); printer.Println();
+				printer.Print("solution = "); Description.PrintEx(printer); printer.Println();
 				printer.Print("isBackendOnly = "); IsBackendOnly.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

@@ -15,10 +15,11 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	
 	/// <summary>
-	/// How the backend opens a solution.
+	/// How the backend opens a solution, and the solution it opens.
 	/// </summary>
 	public abstract class RdSolutionOpenStrategy : RdBindableBase
 	{
+		[JetBrains.Annotations.NotNull] public abstract RdSolutionDescription Description { get; }
 		public static CtxReadDelegate<RdSolutionOpenStrategy> Read = Polymorphic<RdSolutionOpenStrategy>.Read;
 		public static CtxWriteDelegate<RdSolutionOpenStrategy> Write = Polymorphic<RdSolutionOpenStrategy>.Write;
 	}

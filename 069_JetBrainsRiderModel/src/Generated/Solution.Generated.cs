@@ -23,7 +23,7 @@ namespace JetBrains.Rider.Model
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] public RdProjectId Id { get; private set; }
-		[JetBrains.Annotations.NotNull] public RdSolutionOpenStrategy OpenStrategy { get; private set; }
+		[JetBrains.Annotations.NotNull] public RdSolutionOpenStrategy SolutionOpenStrategy { get; private set; }
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoaded;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoaded => _IsLoaded;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoading;
@@ -33,10 +33,10 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
 		
 		//initializer
-		private Solution(RdProjectId id, RdSolutionOpenStrategy openStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
+		private Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
 		{
 			if (id == null) throw new ArgumentNullException("id");
-			if (openStrategy == null) throw new ArgumentNullException("openStrategy");
+			if (solutionOpenStrategy == null) throw new ArgumentNullException("solutionOpenStrategy");
 			if (isLoaded == null) throw new ArgumentNullException("isLoaded");
 			if (isLoading == null) throw new ArgumentNullException("isLoading");
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
@@ -44,7 +44,7 @@ namespace JetBrains.Rider.Model
 			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
 			
 			Id = id;
-			OpenStrategy = openStrategy;
+			SolutionOpenStrategy = solutionOpenStrategy;
 			_IsLoaded = isLoaded;
 			_IsLoading = isLoading;
 			DocumentsOperationModel = documentsOperationModel;
@@ -54,7 +54,7 @@ namespace JetBrains.Rider.Model
 			_IsLoaded.OptimizeNested = true;
 			_IsLoading.OptimizeNested = true;
 			
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("openStrategy", OpenStrategy));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionOpenStrategy", SolutionOpenStrategy));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoaded", _IsLoaded));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoading", _IsLoading));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
@@ -62,9 +62,9 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
 		}
 		//primary constructor
-		public Solution(RdProjectId id, RdSolutionOpenStrategy openStrategy) : this(
+		public Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy) : this(
 			id,
-			openStrategy,
+			solutionOpenStrategy,
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new DocumentsOperationModel(),
@@ -76,20 +76,20 @@ namespace JetBrains.Rider.Model
 		{
 			var _id = RdId.Read(reader);
 			var id = RdProjectId.Read(ctx, reader);
-			var openStrategy = RdSolutionOpenStrategy.Read(ctx, reader);
+			var solutionOpenStrategy = RdSolutionOpenStrategy.Read(ctx, reader);
 			var isLoaded = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var isLoading = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
-			var _result = new Solution(id, openStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
+			var _result = new Solution(id, solutionOpenStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			RdProjectId.Write(ctx, writer, value.Id);
-			RdSolutionOpenStrategy.Write(ctx, writer, value.OpenStrategy);
+			RdSolutionOpenStrategy.Write(ctx, writer, value.SolutionOpenStrategy);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoaded);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoading);
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
@@ -102,7 +102,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("Solution (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("openStrategy = "); OpenStrategy.PrintEx(printer); printer.Println();
+				printer.Print("solutionOpenStrategy = "); SolutionOpenStrategy.PrintEx(printer); printer.Println();
 				printer.Print("isLoaded = "); _IsLoaded.PrintEx(printer); printer.Println();
 				printer.Print("isLoading = "); _IsLoading.PrintEx(printer); printer.Println();
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();

@@ -36,7 +36,7 @@ namespace JetBrains.ProjectModel
     public bool IsOpeningSolution => ProjectModelElement is ISolution && IsAdded;
     public bool IsClosingSolution => ProjectModelElement is ISolution && IsRemoved;
 
-    public void Accept(ProjectModelChangeVisitor visitor) => visitor.VisitDelta(this);
+    public virtual void Accept(RecursiveProjectModelChangeDeltaVisitor visitor) => visitor.VisitDelta(this);
 
     public override string ToString() => $"{ChangeType} {ProjectModelElement?.Name}";
   }

@@ -1,22 +1,27 @@
-// Stand-in for the vendor platform's RecursiveProjectModelChangeDeltaVisitor: calls its action with
-// a change of the project model and with each change below it.
+// Stand-in for the vendor platform's RecursiveProjectModelChangeDeltaVisitor: walks a project model
+// change and the changes below it, calling its action (where it is given one) with each.
 using System;
+using JetBrains.ProjectModel.model2.Assemblies.Interfaces;
 
 namespace JetBrains.ProjectModel
 {
-  public class RecursiveProjectModelChangeDeltaVisitor : ProjectModelChangeVisitor
+  public class RecursiveProjectModelChangeDeltaVisitor
   {
     private readonly Action<ProjectModelChange> myAction;
+
+    public RecursiveProjectModelChangeDeltaVisitor() { }
 
     public RecursiveProjectModelChangeDeltaVisitor(Action<ProjectModelChange> action, Action<ProjectModelChange> projectModelDelta)
     {
       myAction = action;
     }
 
-    public override void VisitDelta(ProjectModelChange change)
+    public virtual void VisitDelta(ProjectModelChange change)
     {
       myAction?.Invoke(change);
-      foreach (var child in change.GetChildren()) VisitDelta(child);
+      foreach (var child in change.GetChildren()) child.Accept(this);
     }
+
+    public virtual void VisitAssemblyFileDelta(AssemblyFileChange change) => VisitDelta(change);
   }
 }

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Model;
+using JetBrains.Rider.Model.DebuggerHostToWorker;
+using JetBrains.Rider.Model.debuggerHelper;
+using Xunit;
+
+public class DebuggerTests
+{
+  // The test plays a debugger worker (a process of the product that is not here): it connects to
+  // the port where the backend's debugger host waits for workers, reports a module that the
+  // debugged process loaded with the symbols it loaded for it, and asks for the module's symbols.
+  // The session reaches the sessions manager, which registers the module's assembly and answers with
+  // the symbols that the worker reported; a module the worker never reported has no assembly.
+  [Fact]
+  public void ASessionOfAConnectedWorkerFindsTheSymbolsOfItsModules()
+  {
+    var assembly = typeof(DebuggerTests).Assembly;
+    var mvid = assembly.ManifestModule.ModuleVersionId;
+    var symbols = Path.Combine(Directory.CreateTempSubdirectory("symbols").FullName, "Backend.Tests.pdb");
+    File.Copy(Path.ChangeExtension(assembly.Location, ".pdb"), symbols);
+    var (found, unknown) = WithWorker((model, scheduler) =>
+    {
+      scheduler.Queue(() =>
+      {
+        model.Modules["Backend.Tests"] = new ModuleInfo(assembly.FullName!, assembly.Location, mvid);
+        model.Symbols["Backend.Tests"] = new ModuleSymbols(mvid, symbols);
+      });
+      var loadSymbols = (IRdCall<LoadSymbolsArg, LoadSymbolsResult>)model.LoadSymbolsForModule;
+      LoadSymbolsResult result = null;
+      Assert.True(SpinWait.SpinUntil(() => (result = Answer(() => loadSymbols.Sync(new LoadSymbolsArg(mvid)))) is LoadSymbolsSuccess,
+        TimeSpan.FromSeconds(30)), "the backend did not answer the worker: " + result);
+      return (result, loadSymbols.Sync(new LoadSymbolsArg(Guid.NewGuid())));
+    });
+    Assert.Equal(symbols, ((LoadSymbolsSuccess)found).PdbPath);
+    Assert.Equal(LoadSymbolsFailureReason.AssemblyNotFound, ((LoadSymbolsFailure)unknown).Reason);
+  }
+
+  // A module's symbols name a source file by URL (source link): the worker asks the backend for it,
+  // which fetches it to a local file when its checksum is the symbols' one, and refuses it otherwise.
+  // The server asks for credentials, which the backend asks of the IDE's password safe.
+  [Fact]
+  public void FetchesTheSourceFileThatTheSymbolsNameByUrl()
+  {
+    var port = FreePort();
+    var content = Encoding.UTF8.GetBytes("class A {}");
+    var authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:token"));
+    using var server = new HttpListener();
+    server.Prefixes.Add($"http://127.0.0.1:{port}/");
+    server.Start();
+    _ = Task.Run(async () =>
+    {
+      while (server.IsListening)
+      {
+        var context = await server.GetContextAsync();
+        if (context.Request.Headers["Authorization"] == authorization) await context.Response.OutputStream.WriteAsync(content);
+        else context.Response.StatusCode = 401;
+        context.Response.Close();
+      }
+    });
+    var sha256 = new Guid("8829d00f-11b8-4213-878b-770e8597ac16");
+    var url = $"http://127.0.0.1:{port}/src/A.cs";
+    var (resolved, refused) = WithWorker((model, _) =>
+    {
+      var resolveUrl = (IRdCall<ResolveUrlArg, ResolveUrlResult>)model.ResolveUrl;
+      ResolveUrlResult result = null;
+      Assert.True(SpinWait.SpinUntil(() => (result = Answer(() => resolveUrl.Sync(new ResolveUrlArg(sha256, SHA256.HashData(content), url, null)))) != null,
+        TimeSpan.FromSeconds(30)), "the backend did not fetch the source");
+      return (result, resolveUrl.Sync(new ResolveUrlArg(sha256, new byte[32], url, null)));
+    }, shell => ((IRdEndpoint<CredentialsKey, CredentialsValue>)shell.GetCredentials).SetSync(key =>
+      key.ServiceName == "Symbols_SourceLink" ? new CredentialsValue("user", new RdSecureString("token")) : null));
+    Assert.Equal("class A {}", File.ReadAllText(resolved.LocalPath));
+    Assert.Null(refused);
+  }
+
+  // The debugger of a container asks what a project's assembly is built for: its platform target
+  // and its runtime, from the project's evaluation.
+  [Fact]
+  public void TellsTheDebuggerOfAContainerWhatAProjectBuilds()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework><PlatformTarget>x64</PlatformTarget></PropertyGroup></Project>");
+    var (assembly, tfm) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var view = solution.GetProjectModelView().Items;
+      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+      var host = solution.GetDebuggerDockerHelperHost();
+      var project = new DotnetProjectProperties("App", null);
+      return (((IRdCall<DotnetProjectProperties, DotnetAssemblyInfo>)host.GetDotnetAssemblyInfo).Sync(project),
+        ((IRdCall<DotnetProjectProperties, TfmInfo>)host.GetTfm).Sync(project));
+    });
+    Assert.Equal(new DotnetAssemblyInfo(AssemblyPEPlatform.X64, FullFrameworkOrCoreClr.Core), assembly);
+    Assert.Equal(new TfmInfo("net10.0", true), tfm);
+  }
+
+  // Opens a solution with the backend waiting for workers, and connects to it as a worker; the IDE
+  // answers the backend as the action given says.
+  private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
+  {
+    var port = FreePort();
+    return BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (shell, _, _) =>
+    {
+      ide?.Invoke(shell);
+      using var definition = Lifetime.Define();
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(definition.Lifetime, "Test worker");
+      var wire = new SocketWire.Client(definition.Lifetime, scheduler, port, "Test worker");
+      var protocol = new Protocol("Test worker", new Serializers(), new Identities(IdKind.Client), scheduler, wire, definition.Lifetime);
+      return worker(new DebuggerWorkerToHostModel(definition.Lifetime, protocol), scheduler);
+    }, "/DebuggerWorkerPort=" + port);
+  }
+
+  // The answer of a call, or null while the backend has not registered the session yet.
+  private static TResult Answer<TResult>(Func<TResult> call) where TResult : class
+  {
+    try { return call(); }
+    catch (Exception) { Thread.Sleep(200); return null; }
+  }
+
+  private static int FreePort()
+  {
+    var listener = new TcpListener(IPAddress.Loopback, 0);
+    listener.Start();
+    var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+    listener.Stop();
+    return port;
+  }
+}
