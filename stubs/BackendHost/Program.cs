@@ -1,8 +1,8 @@
 // Host program that plays the vendor platform's start of the IDE backend: it loads the backend
-// assemblies beside it, works out the running zones for the backend product's environment zone
-// (with `/Product=RiderFlow`, that of the game-engine plug-in's backend, a product of its own, made
-// of the plug-in's assembly and those it references: the IDE backend's features and plug-ins are not
-// part of it),
+// assemblies beside it (and the runtime analysis' core, DPA.*), works out the running zones for the
+// backend product's environment zone (with `/Product=RiderFlow`, that of the game-engine plug-in's
+// backend, a product of its own, made of the plug-in's assembly and those it references: the IDE
+// backend's features and plug-ins are not part of it),
 // has the component container create the environment, shell and language components, and calls
 // the [PublicStaticIntMain] method with its arguments from the container. The protocol's top-level
 // models are created as components too. A solution folder given on the command line is opened as
@@ -60,7 +60,8 @@ public static class Program
   /// <summary>Composes the shell of the backend product for its command line, from the assemblies beside the host.</summary>
   public static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, string[] args)
   {
-    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
+    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
+      .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
     var container = new ComponentContainer(lifetime, "Shell");
     var commandLine = new ProductCommandLine(args);
     container.Register(commandLine).Register(new HostCommandLine(Directory.GetCurrentDirectory(), args));

@@ -29,7 +29,7 @@ public class HostTests
     var plugIn = typeof(Rider.Sqlproj.Host.ZoneMarker).Assembly;
     var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly, plugIn };
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
-    container.Register(configurations);
+    container.Register(configurations).Register(new JetBrains.Application.Environment.ShellPartCatalogSet(configurations));
     var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute), typeof(JetBrains.UsageStatistics.FUS.Collectors.CounterUsagesCollectorAttribute)).ToList();
     container.RegisterTypes(components);
     container.RegisterTypes(configurations.ProtocolModelTypes(components));

@@ -17,39 +17,44 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// A piece of a rich text, in its colour (the default one where it names none).
+	/// A piece of a rich text, in its colour (the default one where it names none), drawn with the IDE's text attributes where it names them.
 	/// </summary>
 	public sealed class RichStringModel : IPrintable, IEquatable<RichStringModel>
 	{
 		public string Text { get; private set; }
 		[JetBrains.Annotations.CanBeNull] public ThemeColorId Color { get; private set; }
+		[JetBrains.Annotations.CanBeNull] public JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel Attributes { get; private set; }
 		
-		public RichStringModel(string text, ThemeColorId color = null)
+		public RichStringModel(string text, ThemeColorId color = null, JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel attributes = null)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			Text = text;
 			Color = color;
+			Attributes = attributes;
 		}
 		public static CtxReadDelegate<RichStringModel> Read = (ctx, reader) =>
 		{
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var color = ThemeColorId.Read.NullableClass()(ctx, reader);
-			return new RichStringModel(text, color);
+			var attributes = JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Read.NullableClass()(ctx, reader);
+			return new RichStringModel(text, color, attributes);
 		};
 		public static CtxWriteDelegate<RichStringModel> Write = (ctx, writer, value) =>
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 			ThemeColorId.Write.NullableClass()(ctx, writer, value.Color);
+			JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Write.NullableClass()(ctx, writer, value.Attributes);
 		};
 		public override bool Equals(object obj) => obj is RichStringModel other && Equals(other);
-		public bool Equals(RichStringModel other) => other != null && Equals(Text, other.Text) && Equals(Color, other.Color);
-		public override int GetHashCode() => (Text?.GetHashCode() ?? 0) ^ (Color?.GetHashCode() ?? 0);
+		public bool Equals(RichStringModel other) => other != null && Equals(Text, other.Text) && Equals(Color, other.Color) && Equals(Attributes, other.Attributes);
+		public override int GetHashCode() => (Text?.GetHashCode() ?? 0) ^ (Color?.GetHashCode() ?? 0) ^ (Attributes?.GetHashCode() ?? 0);
 		public void Print(PrettyPrinter printer)
 		{
 			printer.Println("RichStringModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("color = "); Color.PrintEx(printer); printer.Println();
+				printer.Print("attributes = "); Attributes.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

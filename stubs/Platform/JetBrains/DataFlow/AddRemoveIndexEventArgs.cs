@@ -16,12 +16,16 @@ namespace JetBrains.DataFlow
       Cookie = cookie;
     }
 
+    public AddRemoveIndexEventArgs(AddRemove action, T value, int index) : this(null, action, value, index, null) { }
+
     public object Collection { get; }
     public AddRemove Action { get; }
     public T Value { get; private set; }
     public int Index { get; private set; }
     public object Cookie { get; }
     public bool IsAcknowledging { get; private set; }
+    public bool IsAdding => Action == AddRemove.Add;
+    public bool IsRemoving => Action == AddRemove.Remove;
 
     /// <summary>Arguments that tell a new listener of the items already there; the setter moves them from item to item.</summary>
     public static AddRemoveIndexEventArgs<T> CreateAcknowledgementArgs(object collection, AddRemove action, object cookie, out Action<T, int> valueAndIndexSetter)

@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's CollectionEvents: a collection over a storage that tells its
 // listeners of each item added or removed (a new listener first hears of the items already there),
-// and raises the property and collection change events of the framework. A subclass decides how an
-// item is added to or removed from the storage.
+// and raises the property and collection change events of the framework. The storage takes each
+// item added or removed; a subclass may decide otherwise.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ using JetBrains.Util;
 
 namespace JetBrains.DataFlow
 {
-  public abstract class CollectionEvents<T> : ICollectionEvents<T>, INotifyPropertyChanged, INotifyCollectionChanged
+  public class CollectionEvents<T> : ICollectionEvents<T>, INotifyPropertyChanged, INotifyCollectionChanged
   {
     protected readonly ICollection<T> myStorage;
     protected readonly ILogger myLogger;
@@ -27,6 +27,11 @@ namespace JetBrains.DataFlow
       myStorage = storage;
       IsUniqueItems = bUniqueItems;
       myLogger = logger ?? JetBrains.Util.Logging.Logger.GetLogger(GetType());
+    }
+
+    public CollectionEvents(Lifetime lifetime, string id, ICollection<T> storage, bool isReadonly, ILogger logger = null)
+      : this(new PropertyId<T>(id), storage, false, logger)
+    {
     }
 
     public PropertyId<T> Id { get; }
@@ -88,8 +93,24 @@ namespace JetBrains.DataFlow
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-    protected abstract bool CollectionAddCore(T value, object cookie);
-    protected abstract bool CollectionRemoveCore(T value, object cookie);
+    protected virtual bool CollectionAddCore(T value, object cookie)
+    {
+      myLock.Enter();
+      try { myStorage.Add(value); }
+      finally { myLock.Exit(); }
+      FireAddRemove(AddRemove.Add, value, cookie);
+      return true;
+    }
+
+    protected virtual bool CollectionRemoveCore(T value, object cookie)
+    {
+      bool removed;
+      myLock.Enter();
+      try { removed = myStorage.Remove(value); }
+      finally { myLock.Exit(); }
+      if (removed) FireAddRemove(AddRemove.Remove, value, cookie);
+      return removed;
+    }
 
     protected void FireAddRemove(AddRemove action, T value, object cookie) => myAddRemove.Fire(new AddRemoveEventArgs<T>(action, value));
 

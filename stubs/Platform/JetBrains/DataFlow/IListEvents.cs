@@ -7,6 +7,7 @@ namespace JetBrains.DataFlow
 {
   public interface IListEvents<T> : ICollectionEvents<T>, IList<T>
   {
+    new int Count { get; }
     new ISignal<AddRemoveIndexEventArgs<T>> AddRemove { get; }
     ISignal<BeforeAddRemoveIndexEventArgs<T>> BeforeAddRemove { get; }
     bool Insert(int index, T item, object cookie);

@@ -2,8 +2,14 @@
 // assembly, with where the assembly is.
 namespace JetBrains.ProjectModel
 {
-  public interface IProjectToAssemblyReference
+  public interface IProjectToAssemblyReference : IProjectToModuleReference
   {
     AssemblyReferenceTarget ReferenceTarget { get; }
+  }
+
+  /// <summary>A project-view item that holds references (a project's references folder).</summary>
+  public interface IProjectToModuleReferenceHolder
+  {
+    System.Collections.Generic.IEnumerable<IProjectToModuleReference> GetReferences();
   }
 }

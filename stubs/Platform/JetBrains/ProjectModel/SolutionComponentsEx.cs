@@ -12,5 +12,13 @@ namespace JetBrains.ProjectModel
 
     /// <summary>Whether the solution is open and not closing.</summary>
     public static bool IsValidAndAlive(this ISolution solution) => solution != null && solution.IsValid() && solution.GetSolutionLifetimes().UntilSolutionCloseLifetime.IsAlive;
+
+    /// <summary>The component, as a task (the stand-in's components are all made when the solution opens).</summary>
+    public static System.Threading.Tasks.Task<T> GetComponentAsync<T>(this ISolution solution) where T : class =>
+      System.Threading.Tasks.Task.FromResult(solution.GetComponent<T>());
+
+    /// <summary>The component, or null where the solution has none, as a task.</summary>
+    public static System.Threading.Tasks.Task<T> TryGetComponentAsync<T>(this ISolution solution) where T : class =>
+      System.Threading.Tasks.Task.FromResult(solution.TryGetComponent<T>());
   }
 }

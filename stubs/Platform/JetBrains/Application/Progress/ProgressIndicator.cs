@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's ProgressIndicator: the progress of a long operation, its done
-// fraction of the units of work it started with; cancelled when its lifetime ends.
+// fraction of the units of work it started with; cancelled when its lifetime ends, or by its caller.
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 
@@ -7,15 +7,15 @@ namespace JetBrains.Application.Progress
 {
   public class ProgressIndicator : IProgressIndicator
   {
-    private readonly Lifetime myLifetime;
     private double myUnits, myDone;
 
-    public ProgressIndicator(Lifetime lifetime) { myLifetime = lifetime; }
+    public ProgressIndicator(Lifetime lifetime) { lifetime.OnTermination(() => IsCanceled.Value = true); }
 
     /// <summary>The fraction of the work done, from 0 to 1.</summary>
     public IProperty<double> Fraction { get; } = new Property<double>("ProgressIndicator.Fraction", 0.0);
 
-    public bool IsCanceled => !myLifetime.IsAlive;
+    public IProperty<bool> IsCanceled { get; } = new Property<bool>("ProgressIndicator.IsCanceled", false);
+    bool IProgressIndicator.IsCanceled => IsCanceled.Value;
     public string TaskName { get; set; }
     public string CurrentItemText { get; set; }
 

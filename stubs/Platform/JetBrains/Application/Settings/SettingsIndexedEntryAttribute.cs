@@ -7,6 +7,7 @@ namespace JetBrains.Application.Settings
   [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
   public sealed class SettingsIndexedEntryAttribute : Attribute
   {
+    public SettingsIndexedEntryAttribute(string description) { Description = description; }
     public SettingsIndexedEntryAttribute(Type resourceType, string descriptionResourceName) { Description = descriptionResourceName; }
 
     public string Description { get; }

@@ -1,10 +1,21 @@
 // Stand-in for the vendor platform's helpers of declared elements. The compiled assemblies' documentation files are not read here, so elements have no XML documentation but that of their declarations.
+// An element's declarations are those of an element that knows them (the stand-in's code model has no source declarations otherwise).
+using System.Collections.Generic;
 using System.Xml;
+using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi
 {
+  public interface IDeclarationsOwner
+  {
+    IList<IDeclaration> GetDeclarations();
+  }
+
   public static class DeclaredElementEx
   {
     public static XmlNode GetXMLDoc(this IDeclaredElement element, bool inherit) => null;
+
+    public static IList<IDeclaration> GetDeclarations(this IDeclaredElement element) =>
+      element is IDeclarationsOwner owner ? owner.GetDeclarations() : new IDeclaration[0];
   }
 }

@@ -11,7 +11,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : ISolution, IUserDataHolder
+  public sealed class SolutionElement : ISolution, IUserDataHolder, IMiscFilesProject
   {
     private readonly UserDataHolder myData = new UserDataHolder();
     private readonly SolutionLifetimes myLifetimes;
@@ -26,14 +26,17 @@ namespace JetBrains.ProjectModel.Impl
       SolutionDirectory = directory;
       var solutionFile = ProjectsHost.SolutionHost.SolutionFileReader.FindSolutionFile(directory.FullPath);
       Name = solutionFile == null ? directory.Name : System.IO.Path.GetFileNameWithoutExtension(solutionFile);
+      if (solutionFile != null) SolutionFile = new ProjectFileImpl(this, VirtualFileSystemPath.Parse(solutionFile, directory.InteractionContext));
       myLifetimes = new SolutionLifetimes(lifetime);
       Container = new ComponentContainer(shell, lifetime, "Solution " + Name).Register(this);
     }
 
     public ComponentContainer Container { get; }
 
-    /// <summary>Whether the solution is being loaded from the caches of an earlier session (never here: it is read anew).</summary>
-    public JetBrains.Collections.Viewable.IViewableProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.Collections.Viewable.ViewableProperty<bool>(false);
+    public IMiscFilesProject MiscFilesProject => this;
+    public IProjectFile SolutionFile { get; }
+    /// <summary>Whether the solution is being loaded from its caches (never, here: the stand-in keeps none).</summary>
+    public JetBrains.DataFlow.IProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.DataFlow.Property<bool>("SolutionElement.IsBeingLoadedFromCache", false);
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }

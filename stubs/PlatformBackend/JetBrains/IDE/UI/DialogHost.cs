@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's DialogHost: the dialogs that the backend shows in the IDE, each
-// until it closes (its result is set, by a button).
+// until it closes (its result is set, by a button, or the lifetime it is made in ends).
 using System;
 using System.Collections.Generic;
 using JetBrains.Application;
@@ -28,6 +28,12 @@ namespace JetBrains.IDE.UI
         shown.Terminate();
         closeCallback?.Invoke();
       });
+    }
+
+    public void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime, Action onClose)
+    {
+      if (createDialog(lifetime) is BeDialog dialog) Dialogs.Add(lifetime, dialog);
+      lifetime.OnTermination(onClose);
     }
   }
 }

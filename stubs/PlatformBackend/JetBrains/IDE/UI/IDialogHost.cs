@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's IDialogHost: shows the backend's dialogs in the IDE.
+// Stand-in for the vendor platform's IDialogHost: shows the backend's dialogs (of the IDE's UI
+// model) in the IDE, and calls back when they close.
 using System;
 using JetBrains.Lifetimes;
 using JetBrains.Rider.Model.UIAutomation;
@@ -9,5 +10,7 @@ namespace JetBrains.IDE.UI
   {
     /// <summary>Shows the dialog; the callback runs when the dialog closes.</summary>
     void Show(BeDialog dialog, Lifetime dialogParentLifetime = default, Action closeCallback = null);
+
+    void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime, Action onClose);
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's layers of default settings: when the shell starts, a layer for
-// each part's settings file (its entries as the file names them) and for each part that writes its
-// defaults itself. A part whose defaults cannot be read is logged and left out.
+// each part's settings file (its entries as the file names them), and the default layer that the
+// parts that write their defaults themselves fill (the store reads it). A part whose defaults
+// cannot be read is logged and left out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,12 +34,11 @@ namespace JetBrains.Application.Settings.Implementation
         {
           logger.Error(e, $"The default settings of {part.GetType().FullName} cannot be read");
         }
+      layers.Add(DefaultSettingsLayer.Instance);
       foreach (var part in defaults)
         try
         {
-          var layer = new SettingsStorageMountPoint(part.Name);
-          part.InitDefaultSettings(layer);
-          layers.Add(layer);
+          part.InitDefaultSettings(DefaultSettingsLayer.Instance);
         }
         catch (Exception e)
         {

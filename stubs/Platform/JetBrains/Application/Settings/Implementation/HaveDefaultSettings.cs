@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's HaveDefaultSettings: a part's default settings under a key,
-// written into the layer that is mounted for them: entries by their key class's member, indexed keys
-// by their indices.
+// written into the layer that is mounted for them: entries by their key class's member (indexed
+// entries by their index), indexed keys by their indices. Defaults that the entries' attributes
+// cannot give (by platform, or indexed values) are read by the store under the values written to it.
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
@@ -37,12 +38,12 @@ namespace JetBrains.Application.Settings.Implementation
     protected void SetValue<TKey, TValue>(ISettingsStorageMountPoint mountPoint, Expression<Func<TKey, TValue>> entry, TValue value,
       IDictionary<SettingsKey, object> indices = null)
     {
-      var member = ((MemberExpression)entry.Body).Member;
       if (indices == null)
       {
-        mountPoint.SetEntry("/Default/" + typeof(TKey).Name + "/" + member.Name + "/@EntryValue", Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+        mountPoint.SetValue(global::JetBrains.Application.Settings.SettingsSchema.Instance.GetScalarEntry(entry), null, value);
         return;
       }
+      var member = ((MemberExpression)entry.Body).Member;
       var key = SettingsSchema.GetIndexedKey<TKey>();
       if (!mountPoint.IsIndexedKeyDefined(key, indices)) mountPoint.CreateIndexedKey(key, indices);
       var target = mountPoint.GetIndexedKey(key, indices);
@@ -50,5 +51,9 @@ namespace JetBrains.Application.Settings.Implementation
       else ((PropertyInfo)member).SetValue(target, value);
       mountPoint.SetIndexedKey(key, indices, target);
     }
+
+    protected void SetIndexedValue<TIndex, TValue>(ISettingsStorageMountPoint mountPoint, Expression<Func<TRootKey, IIndexedEntry<TIndex, TValue>>> entry,
+      TIndex index, TValue value) =>
+      mountPoint.SetValue(global::JetBrains.Application.Settings.SettingsSchema.Instance.GetIndexedEntry(entry), index, value);
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's ISettingsStorageMountPoint: a layer of settings storage, such
 // as the default settings of a part: its entries by their path in the storage (as a settings file
-// names them), and the indexed keys that stand in it, each by its indices.
+// names them), the values of its settings entries (by index, null for a scalar entry), and the
+// indexed keys that stand in it, each by its indices.
 using System.Collections.Generic;
 
 namespace JetBrains.Application.Settings.Implementation
@@ -11,6 +12,10 @@ namespace JetBrains.Application.Settings.Implementation
 
     IReadOnlyDictionary<string, string> Entries { get; }
     void SetEntry(string path, string value);
+
+    void SetValue(SettingsEntry entry, object index, object value);
+    bool TryGetValue(SettingsEntry entry, object index, out object value);
+    IEnumerable<KeyValuePair<object, object>> GetIndexedValues(SettingsIndexedEntry entry);
 
     bool IsIndexedKeyDefined(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices);
     void CreateIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices);

@@ -35,6 +35,21 @@ namespace JetBrains.MelbeTra.Resources.Shell
       using (ReadLockCookie.Create()) return action();
     });
 
+    /// <summary>Runs the function in the background under the read lock; the lifetime's end interrupts it.</summary>
+    public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
+    {
+      using (ReadLockCookie.Create())
+      using (JetBrains.Application.Interruption.Use(() => !lifetime.IsAlive)) return action();
+    });
+
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
+
+    /// <summary>
+    /// Reads the code under the read lock, then carries out on the main thread the write action the
+    /// read chose (if any), while the lifetime lasts.
+    /// </summary>
+    public static Task StartReadAndMainThreadActionAsync(Lifetime lifetime, Func<ReadAndMainThreadActionScope, ReadAndMainThreadActionScope.Next> read) =>
+      StartReadActionAsync(lifetime, () => read(new ReadAndMainThreadActionScope()))
+        .ContinueWith(task => task.Result.Action == null ? Task.CompletedTask : lifetime.StartMainRead(task.Result.Action), TaskScheduler.Default).Unwrap();
   }
 }
