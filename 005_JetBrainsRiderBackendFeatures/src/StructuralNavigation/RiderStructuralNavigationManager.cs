@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Backend.Features.StructuralNavigation{
     private readonly IProjectFileTypeServices myProjectFileTypeServices;
     
     public RiderStructuralNavigationManager(Lifetime lifetime, [NotNull] IShellLocks shellLocks,
-      [NotNull] IActionManager actionManager, [NotNull] UsageStatistics usageStatistics,
+      [NotNull] IActionManager actionManager, [NotNull] Application.ActivityTrackingNew.UsageStatistics usageStatistics,
       [NotNull] ITextControlManager textControlManager, [NotNull] StructuralNavigationUsagesCollector usagesCollector, IProjectFileTypeServices projectFileTypeServices)
       : base(lifetime, shellLocks, actionManager, usageStatistics, textControlManager, usagesCollector)
     {

@@ -2,7 +2,8 @@
 
 namespace JetBrains.ProjectModel
 {
-  public class KnownProjectFileType
+  public class KnownProjectFileType : ProjectFileType
   {
+    protected KnownProjectFileType(string name, params string[] extensions) : base(name, extensions) { }
   }
 }

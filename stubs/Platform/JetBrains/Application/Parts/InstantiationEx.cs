@@ -6,6 +6,7 @@ namespace JetBrains.Application.Parts
     public const Instantiation LegacyDefault = Instantiation.LegacyDefault;
     public const Instantiation DemandAnyThreadSafe = Instantiation.DemandAnyThreadSafe;
     public const Instantiation WorkspaceApp = Instantiation.DemandAnyThreadSafe;
+    public const Instantiation PrimaryComponent = Instantiation.ContainerAsyncPrimaryThread;
     public const Instantiation LegacySolutionComponent = Instantiation.DemandAnySolutionComponent;
   }
 }

@@ -14,5 +14,6 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.MelbeTra.Psi.Modules.IPsiModule PsiModule => null;
     PsiLanguageType PrimaryPsiLanguage => null;
     string DisplayName => Name;
+    ProjectFileType LanguageType => ProjectFileType.ByFileName(Name);
   }
 }

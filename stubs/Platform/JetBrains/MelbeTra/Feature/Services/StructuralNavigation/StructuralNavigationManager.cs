@@ -1,0 +1,22 @@
+// Stand-in for the vendor platform's StructuralNavigationManager: whether Tab in an editor selects
+// the next code element (on until changed), and whether an editor has the navigation turned off.
+using JetBrains.Application.Threading;
+using JetBrains.Application.UI.Actions.ActionManager;
+using JetBrains.DataFlow;
+using JetBrains.Lifetimes;
+using JetBrains.TextControl;
+
+namespace JetBrains.MelbeTra.Feature.Services.StructuralNavigation
+{
+  public class StructuralNavigationManager
+  {
+    public StructuralNavigationManager(Lifetime lifetime, IShellLocks shellLocks, IActionManager actionManager, Application.ActivityTrackingNew.UsageStatistics usageStatistics,
+      ITextControlManager textControlManager, StructuralNavigationUsagesCollector usagesCollector)
+    {
+    }
+
+    public IProperty<bool> IsSelectedByTabNavigationLive { get; } = new Property<bool>("StructuralNavigationManager.IsSelectedByTabNavigationLive", true);
+
+    public virtual bool IsDisabled(ITextControl textControl) => false;
+  }
+}
