@@ -53,10 +53,12 @@ namespace JetBrains.IDE.UI.Options
       return spinner;
     }
 
-    /// <summary>A choice of the values of the entry's enum, by name.</summary>
-    public BeComboBox AddComboEnum<TKey, TEnum>(Expression<Func<TKey, TEnum>> entry, string text) where TEnum : struct, Enum
+    public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, JetBrains.UI.RichText.RichText text) => AddBoolOption(entry, text.Text);
+
+    /// <summary>A choice of the values of the entry's enum but the excluded ones, by name.</summary>
+    public BeComboBox AddComboEnum<TKey, TEnum>(Expression<Func<TKey, TEnum>> entry, string text, params TEnum[] excluded) where TEnum : struct, Enum
     {
-      var values = Enum.GetValues<TEnum>();
+      var values = Enum.GetValues<TEnum>().Except(excluded).ToArray();
       var comboBox = new BeComboBox(text, values.Select(value => value.ToString()).ToList());
       comboBox.SelectedIndex.Value = Array.IndexOf(values, OptionsSettingsSmartContext.GetValue(entry));
       comboBox.SelectedIndex.Change.Advise(Lifetime, index =>

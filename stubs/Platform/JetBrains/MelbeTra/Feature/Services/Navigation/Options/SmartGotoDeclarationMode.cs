@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation.Options
   {
     NavigateToUsages,
     ShowNavigationModal,
-    ShowUsagesPopup
+    ShowUsagesPopup,
+    SilentlyOnlyOneDeclaration
   }
 }
