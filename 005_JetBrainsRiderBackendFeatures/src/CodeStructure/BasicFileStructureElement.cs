@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using JetBrains.Application.UI.TreeModels;
+using JetBrains.MelbeTra.Feature.Services.Navigation;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.Util;
 
@@ -22,5 +23,17 @@ namespace JetBrains.Rider.Backend.Features.CodeStructure
     }
 
     public TreeModelNode Node { get; }
+
+    /// <summary>
+    /// Opens the file at the start of the range; the synthetic root, with no file or a range that is
+    /// not valid, does nothing.
+    /// </summary>
+    public void Navigate(bool shouldFocus)
+    {
+      if (myFile == null || !myFile.IsValid() || !myRange.IsValid)
+        return;
+
+      new TextNavigationPoint(myFile, myRange).Navigate(NavigationOptions.FromWindowContext(null, "", shouldFocus));
+    }
   }
 }
