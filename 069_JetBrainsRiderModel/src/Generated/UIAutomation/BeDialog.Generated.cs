@@ -17,83 +17,74 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A dialog of the IDE around a control, with its title, id and buttons; the IDE sets its result
-	/// when it closes.
+	/// A dialog of the backend: its content, caption, buttons and how it was closed.
 	/// </summary>
 	public sealed class BeDialog : BeControl
 	{
-		//fields
-		[JetBrains.Annotations.NotNull] public BeControl Content { get; private set; }
-		[JetBrains.Annotations.NotNull] public string Title { get; private set; }
-		[JetBrains.Annotations.NotNull] public string Id { get; private set; }
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeButton> _Buttons;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeButton> Buttons => _Buttons;
+		public string Caption { get; private set; }
+		public string Id { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<BeControl> _Content;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeControl> Content => _Content;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Buttons;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Buttons => _Buttons;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<BeDialogResult> _Result;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeDialogResult> Result => _Result;
 		
-		//initializer
-		private BeDialog(BeControl content, string title, string id, JetBrains.Rd.Impl.RdList<BeButton> buttons, JetBrains.Rd.Impl.RdProperty<BeDialogResult> result)
+		private BeDialog(string caption, string id, JetBrains.Rd.Impl.RdProperty<BeControl> content, JetBrains.Rd.Impl.RdList<BeControl> buttons, JetBrains.Rd.Impl.RdProperty<BeDialogResult> result)
 		{
-			if (content == null) throw new ArgumentNullException("content");
-			if (title == null) throw new ArgumentNullException("title");
+			if (caption == null) throw new ArgumentNullException("caption");
 			if (id == null) throw new ArgumentNullException("id");
-			if (buttons == null) throw new ArgumentNullException("buttons");
-			if (result == null) throw new ArgumentNullException("result");
-			
-			Content = content;
-			Title = title;
+			Caption = caption;
 			Id = id;
+			_Content = content;
 			_Buttons = buttons;
 			_Result = result;
-			_Buttons.OptimizeNested = true;
+			_Content.ValueCanBeNull = true;
+			_Result.ValueCanBeNull = true;
 			
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("content", Content));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("content", _Content));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("buttons", _Buttons));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("result", _Result));
 		}
-		//primary constructor
-		public BeDialog(BeControl content, string title, string id) : this(
-			content,
-			title,
+		public BeDialog(string caption, string id) : this(
+			caption,
 			id,
-			new JetBrains.Rd.Impl.RdList<BeButton>(BeButton.Read, BeButton.Write),
-			new JetBrains.Rd.Impl.RdProperty<BeDialogResult>(ReadBeDialogResult, WriteBeDialogResult, BeDialogResult.None)
+			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
+			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
+			new JetBrains.Rd.Impl.RdProperty<BeDialogResult>(JetBrains.Rd.Impl.Serializers.ReadEnum<BeDialogResult>, JetBrains.Rd.Impl.Serializers.WriteEnum<BeDialogResult>)
 		) {}
-		//statics
-		public static CtxReadDelegate<BeDialogResult> ReadBeDialogResult = new CtxReadDelegate<BeDialogResult>(JetBrains.Rd.Impl.Serializers.ReadEnum<BeDialogResult>);
-		public static CtxWriteDelegate<BeDialogResult> WriteBeDialogResult = new CtxWriteDelegate<BeDialogResult>(JetBrains.Rd.Impl.Serializers.WriteEnum<BeDialogResult>);
 		public static new CtxReadDelegate<BeDialog> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
-			var content = Polymorphic<BeControl>.Read(ctx, reader);
-			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var caption = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var buttons = JetBrains.Rd.Impl.RdList<BeButton>.Read(ctx, reader, BeButton.Read, BeButton.Write);
-			var result = JetBrains.Rd.Impl.RdProperty<BeDialogResult>.Read(ctx, reader, ReadBeDialogResult, WriteBeDialogResult);
-			var _result = new BeDialog(content, title, id, buttons, result).WithId(_id);
+			var content = JetBrains.Rd.Impl.RdProperty<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
+			var buttons = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
+			var result = JetBrains.Rd.Impl.RdProperty<BeDialogResult>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadEnum<BeDialogResult>, JetBrains.Rd.Impl.Serializers.WriteEnum<BeDialogResult>);
+			var _result = new BeDialog(caption, id, content, buttons, result).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeDialog> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
-			Polymorphic<BeControl>.Write(ctx, writer, value.Content);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Caption);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.RdList<BeButton>.Write(ctx, writer, value._Buttons);
+			JetBrains.Rd.Impl.RdProperty<BeControl>.Write(ctx, writer, value._Content);
+			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Buttons);
 			JetBrains.Rd.Impl.RdProperty<BeDialogResult>.Write(ctx, writer, value._Result);
 		};
-		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("BeDialog (");
 			using (printer.IndentCookie()) {
-				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
+				printer.Print("caption = "); Caption.PrintEx(printer); printer.Println();
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
+				printer.Print("content = "); _Content.PrintEx(printer); printer.Println();
+				printer.Print("buttons = "); _Buttons.PrintEx(printer); printer.Println();
 				printer.Print("result = "); _Result.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
-		//toString
 		public override string ToString()
 		{
 			var printer = new SingleLinePrettyPrinter();

@@ -19,10 +19,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// <summary>
 	/// How a dialog was closed.
 	/// </summary>
-	public enum BeDialogResult
-	{
-		None,
-		OK,
+	public enum BeDialogResult {
+		Ok,
 		Cancel
 	}
 }

@@ -11,10 +11,11 @@
 namespace JetBrains.Rider.Model.UIAutomation
 {
 	/// <summary>
-	/// Whether a control is shown or takes no space.
+	/// Whether a control is shown, hidden in its space, or takes no space.
 	/// </summary>
 	public enum ControlVisibility {
 		Visible,
+		Hidden,
 		Collapsed
 	}
 }

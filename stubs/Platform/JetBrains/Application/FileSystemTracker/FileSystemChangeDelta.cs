@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's FileSystemChangeDelta: the change of one path of the file
-// system, with the changes below it (of a folder).
+// Stand-in for the vendor platform's FileSystemChangeDelta: a change of a file or folder (its path
+// before and after), with the changes below it.
 using System.Collections.Generic;
 using JetBrains.Util;
 
@@ -9,7 +9,7 @@ namespace JetBrains.Application.FileSystemTracker
   {
     public FileSystemChangeDelta(IList<FileSystemChangeDelta> children, FileSystemChangeType changeType, VirtualFileSystemPath oldPath, VirtualFileSystemPath newPath)
     {
-      Children = children ?? new List<FileSystemChangeDelta>();
+      Children = children;
       ChangeType = changeType;
       OldPath = oldPath;
       NewPath = newPath;
@@ -19,16 +19,6 @@ namespace JetBrains.Application.FileSystemTracker
     public FileSystemChangeType ChangeType { get; }
     public VirtualFileSystemPath OldPath { get; }
     public VirtualFileSystemPath NewPath { get; }
-
-    /// <summary>This delta and those below it, depth first.</summary>
-    public IEnumerable<FileSystemChangeDelta> GetFlattenedDeltas()
-    {
-      yield return this;
-      foreach (var child in Children)
-        foreach (var delta in child.GetFlattenedDeltas())
-          yield return delta;
-    }
-
-    public override string ToString() => ChangeType + " " + NewPath;
+    public override string ToString() => $"{ChangeType} {NewPath}";
   }
 }

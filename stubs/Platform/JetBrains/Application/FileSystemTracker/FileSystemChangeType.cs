@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's FileSystemChangeType: how a path of the file system changed.
+// Stand-in for the vendor platform's FileSystemChangeType: how a file or folder changed.
 namespace JetBrains.Application.FileSystemTracker
 {
   public enum FileSystemChangeType
@@ -6,8 +6,6 @@ namespace JetBrains.Application.FileSystemTracker
     ADDED,
     DELETED,
     CHANGED,
-    RENAMED,
-    SUBTREE_CHANGED,
-    UNKNOWN
+    RENAMED
   }
 }

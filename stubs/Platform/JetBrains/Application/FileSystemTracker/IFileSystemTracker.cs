@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's IFileSystemTracker: tells of changes of the files the shell
-// watches.
+// works with.
 using System;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
@@ -10,7 +10,7 @@ namespace JetBrains.Application.FileSystemTracker
   {
     void DispatchChange(FileSystemEventPathTrie changes);
 
-    /// <summary>Watches the file while the lifetime lasts: the handler gets each change of it.</summary>
+    /// <summary>Calls the handler with each change of the file, while the lifetime lasts.</summary>
     void AdviseFileChanges(Lifetime lifetime, VirtualFileSystemPath path, Action<FileSystemChangeDelta> handler);
   }
 }

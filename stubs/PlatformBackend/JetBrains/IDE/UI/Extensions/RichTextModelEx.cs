@@ -8,6 +8,6 @@ namespace JetBrains.IDE.UI.Extensions
   public static class RichTextModelEx
   {
     public static RichTextModel ToRichAttributedTextModel(this RichText text, ITextAttributesKeyProvider provider) =>
-      new RichTextModel(text.Parts.Select(part => new RichTextPartModel(part.Text, provider.GetKey(part.Style))).ToList());
+      new RichTextModel(text.Parts.Select(part => new RichStringModel(part.Text, attributes: provider.GetKey(part.Style))).ToList());
   }
 }

@@ -8,9 +8,14 @@ namespace JetBrains.Application.UI.Icons.CommonThemedIcons
     {
     }
 
-    public sealed class Warning
+    public sealed class Error : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
     {
-      public static JetBrains.UI.Icons.IconId Id { get; } = new JetBrains.UI.Icons.IconId("Warning");
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Error));
+    }
+
+    public sealed class Warning : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Warning));
     }
   }
 }
