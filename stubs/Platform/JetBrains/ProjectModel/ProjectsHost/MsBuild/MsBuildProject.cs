@@ -1,19 +1,21 @@
 // Stand-in for the vendor platform's MsBuildProject: a project as the MSBuild host evaluated it, one
 // part per evaluation (target framework) of its project file.
 using System.Collections.Generic;
+using JetBrains.Platform.MsBuildHost.ProjectModel;
 using JetBrains.Util;
 
-namespace JetBrains.Platform.MsBuildHost.ProjectModel
+namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
 {
   public sealed class MsBuildProject
   {
-    public MsBuildProject(VirtualFileSystemPath projectFilePath, IReadOnlyList<MsBuildProjectPart> parts)
+    public MsBuildProject(IProjectMark projectMark, IReadOnlyList<MsBuildProjectPart> parts)
     {
-      ProjectFilePath = projectFilePath;
+      ProjectMark = projectMark;
       Parts = parts;
     }
 
-    public VirtualFileSystemPath ProjectFilePath { get; }
+    public IProjectMark ProjectMark { get; }
+    public VirtualFileSystemPath ProjectFilePath => ProjectMark.Location;
     public IReadOnlyList<MsBuildProjectPart> Parts { get; }
   }
 }
