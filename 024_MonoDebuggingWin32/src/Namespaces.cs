@@ -2,3 +2,4 @@
 namespace Mono.Debugging.Client.Assemblies { }
 namespace Mono.Debugging.Backend.Utils.CommandHandling { }
 namespace Mono.Debugging.TypeSystem { }
+namespace Mono.Debugging.Win32.MethodSemantics.Factories { }

@@ -14,5 +14,14 @@ namespace Debugger.Common.ManagedSymbols
 
     /// <summary>The IL ranges the locals hoisted into the method's state machine live in; null when it has none recorded.</summary>
     [CanBeNull] JetBrains.Metadata.Reader.Impl.CustomDebugInformation.StateMachineHoistedLocalScopes StateMachineHoistedLocalScopes { get; }
+
+    /// <summary>The token of the method that starts this state machine's MoveNext; null for other methods.</summary>
+    uint? KickoffMethod { get; }
+
+    /// <summary>Where an async MoveNext yields at its awaits and resumes after them; null for other methods.</summary>
+    [CanBeNull] JetBrains.Metadata.Reader.Impl.CustomDebugInformation.AsyncMethodSteppingInformationData AsyncMethodSteppingInformation { get; }
+
+    /// <summary>The imports (namespaces, aliases, types) of the method's scopes and of the scopes around them.</summary>
+    [NotNull] ISet<IManagedImport> GetImports();
   }
 }

@@ -19,7 +19,7 @@ namespace Mono.Debugging.Win32.CorAppDomainsInfo
   /// </summary>
   [DebuggerSessionComponent(typeof(CorDebuggerType))]
   public class CorAppDomainsManager : ObjectInfoHolder<ICorDebugAppDomain, ICorDebugAppDomain, CorAppDomainInfo>,
-    IAppDomainsManager<ICorDebugAppDomain, ICorDebugAssembly, ICorDebugModule>
+    IAppDomainsManager<ICorDebugAppDomain, ICorDebugAssembly, ICorDebugModule>, Metadata.IModuleMetadataStorage
   {
     private readonly MetadataLoader myMetadataLoader = new();
 
@@ -27,6 +27,13 @@ namespace Mono.Debugging.Win32.CorAppDomainsInfo
     {
       lifetime.OnTermination(myMetadataLoader);
     }
+
+    public MetadataLoader MetadataLoader => myMetadataLoader;
+
+    public Debugger.Common.MetadataAndPdb.DebuggerModuleMetadata GetModuleMetadata(ICorDebugModule module) => GetOrCreateModuleInfo(module).Metadata;
+
+    /// <summary>The module's metadata is read anew when it is next asked for (its module info is dropped).</summary>
+    public void ClearMetadataForModule(ICorDebugModule module) => RemoveModuleInfo(module);
 
     protected override ICorDebugAppDomain GetKey(ICorDebugAppDomain obj) => obj;
 

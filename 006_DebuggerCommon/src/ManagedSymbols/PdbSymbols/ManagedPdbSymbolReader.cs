@@ -31,7 +31,14 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
         if (information.SequencePointsBlob.IsNil)
           continue;
         var token = (uint)MetadataTokens.GetToken(handle.ToDefinitionHandle());
-        var method = new Method(token, ReadHoistedLocalScopes(reader, handle.ToDefinitionHandle()));
+        var method = new Method(token, ReadHoistedLocalScopes(reader, handle.ToDefinitionHandle()))
+        {
+          KickoffMethod = information.GetStateMachineKickoffMethod() is { IsNil: false } kickoff ? (uint)MetadataTokens.GetToken(kickoff) : null,
+          AsyncMethodSteppingInformation = ReadCustomDebugInformation(reader, handle.ToDefinitionHandle(), ourAsyncMethodSteppingInformation) is { } blob
+            ? AsyncMethodSteppingInformationData.Read(blob)
+            : null,
+          Imports = ReadImports(reader, handle.ToDefinitionHandle())
+        };
         foreach (var point in information.GetSequencePoints())
           method.Points.Add(new SequencePoint(point, documents[point.Document]));
         foreach (var document in method.Points.Select(x => x.OwnDocument).Distinct())
@@ -45,6 +52,37 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
     }
 
     private static readonly Guid ourStateMachineHoistedLocalScopes = new("6DA9A61E-F8C7-4874-BE62-68BC5630DF71");
+    private static readonly Guid ourAsyncMethodSteppingInformation = new("54FD2AC5-E925-401A-9C2A-F94F171072F8");
+
+    [CanBeNull]
+    private static byte[] ReadCustomDebugInformation(MetadataReader reader, MethodDefinitionHandle method, Guid kind) =>
+      reader.GetCustomDebugInformation(method).Select(reader.GetCustomDebugInformation)
+        .Where(x => reader.GetGuid(x.Kind) == kind).Select(x => reader.GetBlobBytes(x.Value)).FirstOrDefault();
+
+    /// <summary>The imports of the import scope of the method's outermost local scope and of the scopes it is nested in.</summary>
+    private static HashSet<IManagedImport> ReadImports(MetadataReader reader, MethodDefinitionHandle method)
+    {
+      var imports = new HashSet<IManagedImport>();
+      var localScope = reader.GetLocalScopes(method).Select(reader.GetLocalScope).FirstOrDefault();
+      for (var handle = localScope.ImportScope; !handle.IsNil; )
+      {
+        var scope = reader.GetImportScope(handle);
+        foreach (var import in scope.GetImports())
+          imports.Add(new ManagedImport(import.Kind.ToString(),
+            ReadUtf8(reader, import.Alias),
+            ReadUtf8(reader, import.TargetNamespace),
+            import.TargetType.IsNil ? 0 : (uint)MetadataTokens.GetToken(import.TargetType)));
+        handle = scope.Parent;
+      }
+      return imports;
+    }
+
+    private static string ReadUtf8(MetadataReader reader, BlobHandle handle)
+    {
+      if (handle.IsNil) return null;
+      var blob = reader.GetBlobReader(handle);
+      return blob.ReadUTF8(blob.Length);
+    }
 
     /// <summary>The method's record of the hoisted locals' scopes (its state machine's MoveNext has one); null when none.</summary>
     private static StateMachineHoistedLocalScopes ReadHoistedLocalScopes(MetadataReader reader, MethodDefinitionHandle method)
@@ -116,6 +154,10 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
 
       public uint Token { get; }
       public StateMachineHoistedLocalScopes StateMachineHoistedLocalScopes { get; }
+      public uint? KickoffMethod { get; init; }
+      public AsyncMethodSteppingInformationData AsyncMethodSteppingInformation { get; init; }
+      public ISet<IManagedImport> Imports { get; init; }
+      public ISet<IManagedImport> GetImports() => Imports;
       public readonly List<IManagedSymbolDocument> DocumentList = new();
       public readonly List<SequencePoint> Points = new();
       public IReadOnlyList<IManagedSymbolDocument> Documents => DocumentList;

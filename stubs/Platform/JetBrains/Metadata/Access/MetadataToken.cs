@@ -15,7 +15,7 @@ namespace JetBrains.Metadata.Access
     public bool IsNil => Rid == 0;
 
     public static explicit operator MetadataToken(int value) => new((uint)value);
-    public static explicit operator MetadataToken(uint value) => new(value);
+    public static implicit operator MetadataToken(uint value) => new(value);
 
     public bool Equals(MetadataToken other) => Value == other.Value;
     public override bool Equals(object obj) => obj is MetadataToken other && Equals(other);

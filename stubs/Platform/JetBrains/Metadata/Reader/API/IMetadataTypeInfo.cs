@@ -18,6 +18,9 @@ namespace JetBrains.Metadata.Reader.API
 
     IMetadataClassType[] Interfaces { get; }
 
+    /// <summary>The interfaces the type itself declares it implements.</summary>
+    IMetadataInterfaceImplementation[] InterfaceImplementations => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Interfaces, x => (IMetadataInterfaceImplementation)new IMetadataInterfaceImplementation.Of(x)));
+
     IMetadataTypeParameter[] TypeParameters { get; }
 
     bool IsInterface { get; }

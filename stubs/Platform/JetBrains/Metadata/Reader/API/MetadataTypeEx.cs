@@ -7,6 +7,9 @@ namespace JetBrains.Metadata.Reader.API
     public static bool IsEqualTo(this IMetadataType type, IMetadataType other) =>
       ReferenceEquals(type, other) || type != null && other != null && type.GetType() == other.GetType() && type.FullName == other.FullName;
 
+    /// <summary>The generic definition of the class type (its type with its own parameters as arguments).</summary>
+    public static IMetadataType GetGenericTypeDefinition(this IMetadataClassType type) => type.Type.ToClassType();
+
     /// <summary>The base class of a class type, with the type's generic arguments put in; null for other types and at System.Object.</summary>
     public static IMetadataType GetBaseType(this IMetadataType type) =>
       type is IMetadataClassType { Type.Base: { } baseType } classType

@@ -10,5 +10,13 @@ namespace JetBrains.Metadata.Reader.API
     /// <summary>The type as a signature names it; a generic definition gets its own parameters as arguments.</summary>
     public static IMetadataClassType ToClassType(this IMetadataTypeInfo typeInfo) =>
       new MetadataClassType(typeInfo, typeInfo.TypeParameters.Select(x => (IMetadataType)new MetadataTypeParameterReferenceType(x)).ToArray());
+
+    /// <summary>The methods of the name of the type and of its base types, the type's first.</summary>
+    public static System.Collections.Generic.IEnumerable<IMetadataMethod> FindMethodsByNameInHierarchy(this IMetadataTypeInfo typeInfo, string name)
+    {
+      for (var current = typeInfo; current != null; current = current.Base?.Type)
+        foreach (var method in current.GetMethods().Where(x => x.Name == name))
+          yield return method;
+    }
   }
 }
