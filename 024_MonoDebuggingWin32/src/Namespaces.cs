@@ -3,3 +3,5 @@ namespace Mono.Debugging.Client.Assemblies { }
 namespace Mono.Debugging.Backend.Utils.CommandHandling { }
 namespace Mono.Debugging.TypeSystem { }
 namespace Mono.Debugging.Win32.MethodSemantics.Factories { }
+namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Async { }
+namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Closure { }

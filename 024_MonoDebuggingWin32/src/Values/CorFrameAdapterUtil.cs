@@ -61,7 +61,7 @@ namespace Mono.Debugging.Win32.Values {
         /// <summary>
         /// Recursively substitutes type parameters for this type and all it's declaring types
         /// </summary>
-        public static void SubstituteTypeParametersRecursively([NotNull] IMetadataTypeInfo typeInfo,
+        public static void SubstituteTypeParametersRecursively([NotNull] this IMetadataTypeInfo typeInfo,
                                                                [NotNull] Func<int, IMetadataType> typeParameterSubstitutor, 
                                                                [NotNull] Dictionary<IMetadataTypeParameter, IMetadataType> map) {
             // Walks outward from the innermost type, so parameters of enclosing types are added

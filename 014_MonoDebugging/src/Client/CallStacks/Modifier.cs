@@ -17,6 +17,9 @@ namespace Mono.Debugging.Client.CallStacks
     public static readonly Modifier Virtual = new("virtual");
     public static readonly Modifier Abstract = new("abstract");
     public static readonly Modifier Async = new("async");
+    public static readonly Modifier New = new("new");
+    /// <summary>An async method whose state machine has run to its end.</summary>
+    public static readonly Modifier Returned = new("returned");
 
     public override string ToString() => myKeyword;
   }

@@ -19,6 +19,9 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
       new JetMetadataMethodLite(method, new JetMetadataTypeLite(ownerType ?? method.DeclaringType.ToClassType()));
 
     [NotNull]
+    [CanBeNull]
+    public static JetMetadataMethodLite AsJetMetadataLite([CanBeNull] this IMetadataMethodLite method) => method as JetMetadataMethodLite;
+
     public static IMetadataCustomAttributeLite ToLite([NotNull] this IMetadataCustomAttribute attribute) => new JetMetadataCustomAttributeLite(attribute);
 
     [CanBeNull]

@@ -5,6 +5,8 @@ namespace JetBrains.Util
   {
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
 
+    public static string FormatWith(this string format, params object[] args) => string.Format(format, args);
+
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 
     public static bool IsNotEmpty(this string text) => !string.IsNullOrEmpty(text);

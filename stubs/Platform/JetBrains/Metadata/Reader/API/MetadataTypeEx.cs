@@ -7,6 +7,8 @@ namespace JetBrains.Metadata.Reader.API
     public static bool IsEqualTo(this IMetadataType type, IMetadataType other) =>
       ReferenceEquals(type, other) || type != null && other != null && type.GetType() == other.GetType() && type.FullName == other.FullName;
 
+    public static IMetadataType Transform(this IMetadataType type, CopyingMetadataTypeTransformer transformer) => transformer.Transform(type);
+
     /// <summary>The generic definition of the class type (its type with its own parameters as arguments).</summary>
     public static IMetadataType GetGenericTypeDefinition(this IMetadataClassType type) => type.Type.ToClassType();
 

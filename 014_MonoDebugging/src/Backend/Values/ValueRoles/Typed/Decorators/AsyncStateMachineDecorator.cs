@@ -39,6 +39,10 @@ namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators
 
     public bool IsFinished() => GetState() == FinishedState;
 
+    /// <summary>The state machine's MoveNext, the method the async method's body runs in; null when its type has none.</summary>
+    [CanBeNull]
+    public IMetadataMethodLite GetMoveNextMethod() => Type.GetMethods().FirstOrDefault(x => x.Name == "MoveNext");
+
     /// <summary>The method builder; null when the state machine has none (a hand-written one).</summary>
     [CanBeNull]
     public AsyncMethodBuilderDecorator<TValue> GetBuilder() =>

@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's metadata helpers on methods and types that the compiler makes.
+namespace JetBrains.Metadata.Reader.API
+{
+  public static class MetadataMethodEx
+  {
+    private const string CompilerGeneratedAttribute = "System.Runtime.CompilerServices.CompilerGeneratedAttribute";
+
+    public static bool IsCompilerGenerated(this IMetadataEntity entity) => entity.HasCustomAttribute(CompilerGeneratedAttribute);
+
+    /// <summary>The entry point the compiler makes of a file's top-level statements ("&lt;Main&gt;$").</summary>
+    public static bool IsTopLevelEntryPoint(this IMetadataMethod method) => method.IsStatic && method.Name == "<Main>$";
+
+    /// <summary>The entry point the compiler makes to run an async Main ("&lt;Main&gt;").</summary>
+    public static bool IsCompilerGeneratedMain(this IMetadataMethod method) => method.IsStatic && method.Name == "<Main>";
+  }
+}
