@@ -51,6 +51,8 @@ namespace Mono.Debugging.Soft.SoftDebuggerAppDomainsInfo
     public IEnumerable<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>> GetSymbolDocumentsWithModules(IUserDebugPath userPath) =>
       GetModules().Select(x => Tuple.Create(x.GetDocument(userPath), (IModuleInfo<ModuleMirror>)x)).Where(x => x.Item1 != null);
 
+    IEnumerable<IModuleInfo> IAppDomainsManager.GetAllModules() => GetModules();
+
     private IEnumerable<SoftDebuggerModuleInfo> GetModules() =>
       GetAllAppDomains().SelectMany(x => x.GetAllAssemblies()).SelectMany(x => x.GetAllModules());
 

@@ -11,15 +11,15 @@ namespace Mono.Debugging.Client
   [Serializable]
   public class SourceLocation
   {
-    public SourceLocation(string methodName, IManagedSymbolUrl fileName, int line, int column, int endLine, int endColumn, byte[] fileHash = null)
+    public SourceLocation(string method, IManagedSymbolUrl fileName = null, int line = 0, int column = 0, int endLine = 0, int endColumn = 0, byte[] content = null)
     {
-      MethodName = methodName;
+      MethodName = method;
       FileName = fileName;
       Line = line;
       Column = column;
       EndLine = endLine;
       EndColumn = endColumn;
-      FileHash = fileHash;
+      FileHash = content;
     }
 
     public string MethodName { get; }

@@ -69,6 +69,8 @@ namespace Mono.Debugging.Win32.CorAppDomainsInfo
     public IEnumerable<CorModuleInfo> GetAllModules() =>
       GetAllAppDomains().SelectMany(x => x.GetAllAssemblies()).SelectMany(x => x.GetAllModules()).ToList();
 
+    IEnumerable<IModuleInfo> IAppDomainsManager.GetAllModules() => GetAllModules();
+
     public IAppDomainInfo GetAppDomainInfoById(ulong appDomainId) => GetAllAppDomains().FirstOrDefault(x => x.Id == appDomainId);
 
     public IEnumerable<Tuple<IManagedSymbolDocument, IModuleInfo<ICorDebugModule>>> GetSymbolDocumentsWithModules(ISymbolUrl symbolUrl) =>

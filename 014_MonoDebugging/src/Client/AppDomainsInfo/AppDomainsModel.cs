@@ -10,6 +10,9 @@ namespace Mono.Debugging.Client.AppDomainsInfo
   /// <summary>The app domains of the debuggee (one in .NET Core), and what is loaded into them.</summary>
   public interface IAppDomainsManager
   {
+    /// <summary>The modules of all app domains.</summary>
+    [NotNull] IEnumerable<IModuleInfo> GetAllModules();
+
     /// <summary>The app domain of the id; null when the debuggee has none such (any more).</summary>
     [CanBeNull] IAppDomainInfo GetAppDomainInfoById(ulong appDomainId);
   }

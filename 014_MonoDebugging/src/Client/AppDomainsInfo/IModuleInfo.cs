@@ -16,6 +16,9 @@ namespace Mono.Debugging.Client.AppDomainsInfo
 
     [CanBeNull] FileSystemPath Location { get; }
 
+    /// <summary>The path of the module's assembly (its location).</summary>
+    [CanBeNull] FileSystemPath AssemblyPath => Location;
+
     bool IsCorLib { get; }
 
     bool IsProjectOutputAssembly { get; }

@@ -142,26 +142,26 @@ namespace Mono.Debugging.Win32.CallStacks.Async
 			);
 
 			return new StackFrameProperties(
-				origin: frameOrigin,
-				location: loc,
-				address: sequencePointAtAwait?.Offset ?? 0,
-				addressSpace: "",
-				isExternalCode: true,
-				hasDebugInformation: false,
-				isDebuggerHidden: false,
-				isTraceException: asyncStackFrame.Frame.IsExceptionTrace,
-				isHiddenWithParameters: false,
-				isExpandedInCallStack: true,
-				inspectionIdentity: new StackFrameIdentity(
-					moduleName: asyncMethodInfo.FullModuleName,
-					namespaceName: presentation.NamespaceName,
-					typeName: presentation.TypeName,
-					methodName: presentation.MethodNameWithGenericParameters
+				frameOrigin,
+				loc,
+				sequencePointAtAwait?.Offset ?? 0,
+				"",
+				true,
+				false,
+				false,
+				asyncStackFrame.Frame.IsExceptionTrace,
+				false,
+				true,
+				new StackFrameIdentity(
+					asyncMethodInfo.FullModuleName,
+					presentation.NamespaceName,
+					presentation.TypeName,
+					presentation.MethodNameWithGenericParameters
 				),
-				presentations: presentations,
-				kind: StackFrameKind.Normal,
-				isClosureFrame: false,
-				preferredMethodToken: asyncMethodInfo.MethodToken ?? asyncStackFrame.Frame.GetFunctionTokenSafe()
+				presentations,
+				StackFrameKind.Normal,
+				false,
+				asyncMethodInfo.MethodToken ?? asyncStackFrame.Frame.GetFunctionTokenSafe()
 			);
 		}
 

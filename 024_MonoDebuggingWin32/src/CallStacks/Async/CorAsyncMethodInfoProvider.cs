@@ -185,7 +185,7 @@ namespace Mono.Debugging.Win32.CallStacks.Async
 				fullModuleName: moduleName,
 				presentations: presentations,
 				methodToken: kickoffMethodMetadata.Token.Value,
-				metadataToken: GetMvid(kickoffMethodMetadata),
+				mvid: GetMvid(kickoffMethodMetadata),
 				isDebuggerHidden: FrameUtil.IsDebuggerHidden(kickoffMethodMetadata, mySession)
 			);
 		}
@@ -200,7 +200,7 @@ namespace Mono.Debugging.Win32.CallStacks.Async
 			// Two presentations are built from the same state machine: Raw and Enhanced, the
 			// latter used for the frame's location and identity.
 			var rawPresentation = myPresenter.CreatePresentation(
-				type: asyncStateMachine,
+				decorator: asyncStateMachine,
 				options: new FramePrintOptions
 				{
 					SymbolsSourceType = symbolsSourceType,
@@ -209,7 +209,7 @@ namespace Mono.Debugging.Win32.CallStacks.Async
 			);
 
 			var enhancedPresentation = myPresenter.CreatePresentation(
-				type: asyncStateMachine,
+				decorator: asyncStateMachine,
 				options: new FramePrintOptions
 				{
 					SymbolsSourceType = symbolsSourceType,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mono.Debugging.Autofac;
+using Mono.Debugging.Backend;
 using Mono.Debugging.Client;
 using Mono.Debugging.Client.AppDomainsInfo;
 using Mono.Debugging.Utils;

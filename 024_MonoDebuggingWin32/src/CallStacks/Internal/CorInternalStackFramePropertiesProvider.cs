@@ -6,6 +6,7 @@ using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.Metadata.Utils;
 using Mono.Debugging.Autofac;
 using Mono.Debugging.Backend.CallStacks;
+using Mono.Debugging.Client;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Win32.CallStacks.Native;
 using Mono.Debugging.Win32.CallStacks.Presenting;

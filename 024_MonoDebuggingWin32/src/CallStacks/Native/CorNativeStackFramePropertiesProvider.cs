@@ -5,6 +5,7 @@ using JetBrains.Annotations;
 using JetBrains.Debugger.CorApi.ComInterop;
 using Mono.Debugging.Autofac;
 using Mono.Debugging.Backend.CallStacks;
+using Mono.Debugging.Client;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Win32.CallStacks.Presenting;
 using Mono.Debugging.Win32.Frames;

@@ -8,7 +8,14 @@ namespace JetBrains.Util
 {
   public class OneToListMap<TKey, TValue>
   {
-    private readonly Dictionary<TKey, List<TValue>> myMap = new();
+    private readonly Dictionary<TKey, List<TValue>> myMap;
+
+    public OneToListMap() => myMap = new Dictionary<TKey, List<TValue>>();
+
+    public OneToListMap(IEqualityComparer<TKey> comparer) => myMap = new Dictionary<TKey, List<TValue>>(comparer);
+
+    /// <summary>The key's values; empty when it has none.</summary>
+    public IList<TValue> this[TKey key] => GetValuesSafe(key);
 
     /// <summary>The number of keys.</summary>
     public int Count => myMap.Count;

@@ -17,6 +17,9 @@ namespace JetBrains.Metadata.Reader.API
 
     Guid Mvid { get; }
 
+    /// <summary>The assembly's identity in the debuggee (its module version id).</summary>
+    MetadataAssemblyId Id => new(Mvid);
+
     IMetadataTypeInfo[] GetTypes();
 
     /// <summary>The type definition of this assembly with the given full name, or null.</summary>

@@ -22,5 +22,8 @@ namespace JetBrains.Metadata.Reader.API
 
     /// <summary>Relative virtual address of the body; 0 for a method without one.</summary>
     int CodeRva { get; }
+
+    /// <summary>The assembly the method is defined in.</summary>
+    IMetadataAssembly Assembly => DeclaringType?.Assembly;
   }
 }

@@ -8,6 +8,9 @@ namespace JetBrains.Metadata.Reader.API
 
     string NamespaceName { get; }
 
+    /// <summary>The name without the namespace (nested types joined with "+").</summary>
+    string TypeName => string.IsNullOrEmpty(NamespaceName) ? FullyQualifiedName : FullyQualifiedName.Substring(NamespaceName.Length + 1);
+
     IMetadataAssembly Assembly { get; }
 
     /// <summary>The name of the assembly the type is in: its assembly's, or for a type known only by name, the one the name gives (null when it gives none).</summary>

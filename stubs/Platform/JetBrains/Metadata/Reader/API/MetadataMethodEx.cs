@@ -7,6 +7,10 @@ namespace JetBrains.Metadata.Reader.API
 
     public static bool IsCompilerGenerated(this IMetadataEntity entity) => entity.HasCustomAttribute(CompilerGeneratedAttribute);
 
+    /// <summary>Whether the entity has an attribute of one of the types.</summary>
+    public static bool HasAttributeOfTypes(this IMetadataEntity entity, params System.Type[] attributeTypes) =>
+      System.Linq.Enumerable.Any(attributeTypes, x => entity.HasCustomAttribute(x.FullName));
+
     /// <summary>The entry point the compiler makes of a file's top-level statements ("&lt;Main&gt;$").</summary>
     public static bool IsTopLevelEntryPoint(this IMetadataMethod method) => method.IsStatic && method.Name == "<Main>$";
 
