@@ -16,12 +16,12 @@ namespace Debugger.Common.ManagedSymbols
     [CanBeNull] JetBrains.Metadata.Reader.Impl.CustomDebugInformation.StateMachineHoistedLocalScopes StateMachineHoistedLocalScopes { get; }
 
     /// <summary>The token of the method that starts this state machine's MoveNext; null for other methods.</summary>
-    uint? KickoffMethod { get; }
+    uint? KickoffMethod => null;
 
     /// <summary>Where an async MoveNext yields at its awaits and resumes after them; null for other methods.</summary>
-    [CanBeNull] JetBrains.Metadata.Reader.Impl.CustomDebugInformation.AsyncMethodSteppingInformationData AsyncMethodSteppingInformation { get; }
+    [CanBeNull] JetBrains.Metadata.Reader.Impl.CustomDebugInformation.AsyncMethodSteppingInformationData AsyncMethodSteppingInformation => null;
 
     /// <summary>The imports (namespaces, aliases, types) of the method's scopes and of the scopes around them.</summary>
-    [NotNull] ISet<IManagedImport> GetImports();
+    [NotNull] ISet<IManagedImport> GetImports() => new HashSet<IManagedImport>();
   }
 }

@@ -63,15 +63,22 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
     private static HashSet<IManagedImport> ReadImports(MetadataReader reader, MethodDefinitionHandle method)
     {
       var imports = new HashSet<IManagedImport>();
-      var localScope = reader.GetLocalScopes(method).Select(reader.GetLocalScope).FirstOrDefault();
-      for (var handle = localScope.ImportScope; !handle.IsNil; )
+      var localScopes = reader.GetLocalScopes(method);
+      if (localScopes.Count == 0)
+        return imports;
+      for (var handle = reader.GetLocalScope(localScopes.First()).ImportScope; !handle.IsNil; )
       {
         var scope = reader.GetImportScope(handle);
         foreach (var import in scope.GetImports())
-          imports.Add(new ManagedImport(import.Kind.ToString(),
-            ReadUtf8(reader, import.Alias),
-            ReadUtf8(reader, import.TargetNamespace),
-            import.TargetType.IsNil ? 0 : (uint)MetadataTokens.GetToken(import.TargetType)));
+        {
+          // An import names a type or a namespace by its kind; the other target is not there to read.
+          var namesType = import.Kind is ImportDefinitionKind.ImportType or ImportDefinitionKind.AliasType;
+          var namesNamespace = import.Kind is ImportDefinitionKind.ImportNamespace or ImportDefinitionKind.AliasNamespace
+            or ImportDefinitionKind.ImportAssemblyNamespace or ImportDefinitionKind.AliasAssemblyNamespace;
+          imports.Add(new ManagedImport(import.Kind.ToString(), ReadUtf8(reader, import.Alias),
+            namesNamespace ? ReadUtf8(reader, import.TargetNamespace) : null,
+            namesType ? (uint)MetadataTokens.GetToken(import.TargetType) : 0));
+        }
         handle = scope.Parent;
       }
       return imports;
