@@ -7,5 +7,7 @@ namespace Mono.Debugging.Client
     Unsure,
     UserCode,
     ExternalCode,
+    /// <summary>The name the newer callers give external code.</summary>
+    Excluded = ExternalCode,
   }
 }

@@ -65,7 +65,7 @@ namespace Mono.Debugging.MetadataLite.API
       new[] { type }.Concat(type.GetBaseTypesAndInterfacesRecursively());
 
     /// <summary>True when the type is the named type or derives from it or implements it.</summary>
-    public static bool IsInstanceOfType([CanBeNull] IMetadataTypeLite type, [NotNull] string fullName) =>
+    public static bool IsInstanceOfType([CanBeNull] this IMetadataTypeLite type, [NotNull] string fullName) =>
       type != null && type.GetBaseTypesAndInterfacesRecursivelyAndSelf().Any(x => x.Is(fullName));
   }
 }
