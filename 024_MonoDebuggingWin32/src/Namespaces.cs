@@ -5,3 +5,4 @@ namespace Mono.Debugging.TypeSystem { }
 namespace Mono.Debugging.Win32.MethodSemantics.Factories { }
 namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Async { }
 namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Closure { }
+namespace JetBrains.Debugger.CorApi.Cache { }

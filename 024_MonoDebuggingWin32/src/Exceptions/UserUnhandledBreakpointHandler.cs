@@ -1,3 +1,4 @@
+using Debugger.Common;
 using JetBrains.Annotations;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Util;

@@ -11,6 +11,7 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     int GetBase(out ICorDebugType @base);
     int GetFirstTypeParameter(out ICorDebugType type);
     int EnumerateTypeParameters(out ICorDebugType[] types);
+    int GetRank(out uint rank);
     int GetStaticFieldValue(uint fieldDef, ICorDebugFrame frame, out ICorDebugValue value);
   }
 }

@@ -10,8 +10,11 @@ using Mono.Debugging.Win32.Frames;
 namespace Mono.Debugging.Win32
 {
   /// <summary>The runtime's objects under a frame of a call stack of the CLR debugger; each throws InvalidCastException for another debugger's frame.</summary>
-  public static class CorStackFrameEx
+  public static class StackFrameEx
   {
+    [NotNull]
+    public static ICorFrame CorFrame([NotNull] IStackFrame frame) => frame.GetCorFrame();
+
     [NotNull]
     public static ICorFrame GetCorFrame([NotNull] this IStackFrame frame) => ((IStackFrame<ICorFrame>)frame).Frame;
 
