@@ -13,27 +13,13 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd;
 	using JetBrains.Rd.Base;
 	using JetBrains.Rd.Impl;
-	using JetBrains.Rd.Util;
-	using System;
-	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// What the IDE opened as a solution.
+	/// A solution that the backend opens: its folder and what makes up the solution.
 	/// </summary>
-	public abstract class RdSolutionDescription : IPrintable
+	public abstract class RdSolutionDescription : RdBindableBase
 	{
-		//fields
-		
-		//initializer
-		protected RdSolutionDescription()
-		{
-		}
-		
-		//statics
 		public static CtxReadDelegate<RdSolutionDescription> Read = Polymorphic<RdSolutionDescription>.Read;
 		public static CtxWriteDelegate<RdSolutionDescription> Write = Polymorphic<RdSolutionDescription>.Write;
-		
-		//pretty print
-		public abstract void Print(PrettyPrinter printer);
 	}
 }

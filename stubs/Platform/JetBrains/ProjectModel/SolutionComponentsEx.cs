@@ -8,6 +8,11 @@ namespace JetBrains.ProjectModel
   {
     public static IEnumerable<T> GetComponents2<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>();
 
+    public static IEnumerable<T> GetComponents<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>();
+
+    /// <summary>Whether the solution is open and not closing.</summary>
+    public static bool IsValidAndAlive(this ISolution solution) => solution != null && solution.IsValid() && solution.GetSolutionLifetimes().UntilSolutionCloseLifetime.IsAlive;
+
     /// <summary>The component, as a task (the stand-in's components are all made when the solution opens).</summary>
     public static System.Threading.Tasks.Task<T> GetComponentAsync<T>(this ISolution solution) where T : class =>
       System.Threading.Tasks.Task.FromResult(solution.GetComponent<T>());

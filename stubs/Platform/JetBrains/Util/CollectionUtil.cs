@@ -7,6 +7,12 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The sequence as a list: itself when it is one, else a copy.</summary>
+    public static List<T> AsList<T>(this IEnumerable<T> source) => source as List<T> ?? source.ToList();
+
+    /// <summary>The value of the key, or default when the dictionary has none.</summary>
+    public static TValue ValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      dictionary.TryGetValue(key, out var value) ? value : default;
     /// <summary>The root and all nodes below it, depth first; a node whose children are null is a leaf.</summary>
     public static IEnumerable<T> TraverseTree<T>(this T root, Func<T, IEnumerable<T>> children)
     {
@@ -139,7 +145,7 @@ namespace JetBrains.Util
       dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
     /// <summary>The items' texts joined with the separator.</summary>
-    public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator = ", ") => string.Join(separator, source);
 
     /// <summary>The items appended to a text one after another by the appender, with the separator between them.</summary>
     public static string AggregateString<T>(this IEnumerable<T> source, string separator, Func<System.Text.StringBuilder, T, System.Text.StringBuilder> appender)

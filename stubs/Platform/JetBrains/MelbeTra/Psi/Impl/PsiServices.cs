@@ -12,8 +12,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
   public class PsiServices : IPsiServices, IPsiFiles
   {
     public IPsiFiles Files => this;
+    public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IPsiTransactions Transactions { get; } = new PsiTransactions();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
+    public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();
   }
 }

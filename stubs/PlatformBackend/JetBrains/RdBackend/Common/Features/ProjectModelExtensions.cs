@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelExtensions of the backend: the IDE's protocol entry
-// of a solution.
+// of the solution of a project-model element, as the services' helper of the same name finds it
+// (for a solution itself, that overload of JetBrains.MelbeTra.Feature.Services.Protocol is the closer one).
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Model;
 
@@ -7,6 +8,7 @@ namespace JetBrains.RdBackend.Common.Features
 {
   public static class ProjectModelExtensions
   {
-    public static Solution GetProtocolSolution(this ISolution solution) => solution.GetComponent<Solution>();
+    public static Solution GetProtocolSolution(this IProjectModelElement element) =>
+      JetBrains.MelbeTra.Feature.Services.Protocol.ProjectModelExtensions.GetProtocolSolution(element.GetSolution());
   }
 }

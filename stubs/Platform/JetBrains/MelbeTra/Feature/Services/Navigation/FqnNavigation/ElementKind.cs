@@ -1,8 +1,10 @@
-// Stand-in for the vendor platform's FqnNavigator element kinds.
+// Stand-in for the vendor platform's ElementKind: what a fully qualified name names.
+
 namespace JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation
 {
   public enum ElementKind
   {
+    Undefined,
     Type,
     Member
   }
