@@ -12,6 +12,11 @@ namespace Mono.Debugging.Win32
     public static MethodSpecification GetMethodInfo([NotNull] ICorDebugFunction function, [NotNull] CorDebuggerSession session) =>
       session.GetMetadataForModule(function.GetModule())?.GetMethodFromToken(function.GetToken());
 
+    /// <summary>The method of the frame's function; null for no frame, a frame of no function, or a module whose metadata cannot be read.</summary>
+    [CanBeNull]
+    public static IMetadataMethod GetMetadataMethod([NotNull] CorDebuggerSession session, [CanBeNull] Frames.ICorFrame frame) =>
+      frame?.GetFunctionSafe() is { } function ? GetMethodInfo(function, session)?.Method : null;
+
     /// <summary>
     /// The metadata type of the runtime's type: a class or struct with its generic arguments, an
     /// array, a pointer or byref of its element type, a primitive as its core library type; null when

@@ -9,8 +9,6 @@ namespace JetBrains
     public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;
 
-    public static TValue ValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) => dictionary.GetValueSafe(key);
-
     /// <summary>The value for the key, or the default when there is none (the dictionary class itself, so where the collections' helper is imported too this one is chosen).</summary>
     public static TValue GetValueSafe<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;
