@@ -9,5 +9,7 @@ namespace Mono.Debugging.Client
     ExternalCode,
     /// <summary>The name the newer callers give external code.</summary>
     Excluded = ExternalCode,
+    /// <summary>The name the stepper gives the answer of no external code (the providers' Unsure).</summary>
+    None = Unsure,
   }
 }

@@ -8,6 +8,11 @@ namespace Mono.Debugging.Win32.CorDebugThreadTools
     Full,
     ManagedOnly
   }
+}
+
+namespace Mono.Debugging.Win32.Utils
+{
+  using Mono.Debugging.Win32.CorDebugThreadTools;
 
   public static class StackWalkerTypeEx
   {

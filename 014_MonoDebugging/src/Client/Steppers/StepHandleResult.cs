@@ -5,6 +5,8 @@ namespace Mono.Debugging.Client.Steppers
   {
     /// <summary>Stop here (unless a later handler decides otherwise).</summary>
     ContinueBreaking,
+    /// <summary>The name the handlers give "no decision of their own": the stop stands.</summary>
+    None = ContinueBreaking,
     /// <summary>Resume the debuggee instead of stopping.</summary>
     ContinueExecution,
     /// <summary>Step out of the current frame.</summary>

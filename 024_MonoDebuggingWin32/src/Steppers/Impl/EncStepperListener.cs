@@ -1,4 +1,5 @@
 using Mono.Debugging.Autofac;
+using Mono.Debugging.Client;
 using Mono.Debugging.Backend.Threads;
 using Mono.Debugging.Client.Events;
 using Mono.Debugging.Client.Steppers;
