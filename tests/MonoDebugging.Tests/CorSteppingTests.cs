@@ -1,0 +1,26 @@
+using System.Linq;
+using JetBrains.Metadata.Reader.API;
+using JetBrains.Util;
+using Mono.Debugging.Win32.Steppers.Impl;
+using Xunit;
+
+// Which methods the CLR debugger's stepping treats as hidden beside the debugger attributes.
+public sealed class CorSteppingTests
+{
+  private static IMetadataMethod Method(IMetadataAssembly corLib, string typeName, string methodName) =>
+    corLib.GetTypeInfoFromQualifiedName(typeName, true).GetMethods().First(x => x.Name == methodName);
+
+  [Fact]
+  public void TuplesAndIntrinsicsAreHiddenFromStepping()
+  {
+    using var loader = new MetadataLoader();
+    var corLib = loader.LoadFrom(FileSystemPath.Parse(typeof(object).Assembly.Location));
+    var tuples = new TupleDebuggerHiddenProvider();
+    var intrinsics = new IntrinsicDebuggerHiddenProvider();
+
+    Assert.True(tuples.IsHidden(Method(corLib, "System.ValueTuple`2", "Equals")));
+    Assert.False(tuples.IsHidden(Method(corLib, "System.String", "Concat")));
+    Assert.True(intrinsics.IsHidden(Method(corLib, "System.Runtime.Intrinsics.Vector128", "Create")));
+    Assert.False(intrinsics.IsHidden(Method(corLib, "System.String", "Concat")));
+  }
+}
