@@ -15,5 +15,8 @@ namespace Mono.Debugging.ModuleSymbols
     /// The additional sequence points are those the debugger adds (of the method's closing brace).
     /// </summary>
     [CanBeNull] IManagedSymbolMethod GetMethod(uint methodToken, SymbolsSourceType symbolsSourceType, bool readAdditionalSequencePoints = true);
+
+    /// <summary>Whether the module's methods without a pdb get documents decompiled from its image and metadata.</summary>
+    bool DecompiledSourcesEnabled();
   }
 }

@@ -13,12 +13,13 @@ namespace Mono.Debugging.Win32.Utils
   {
     /// <summary>The sequence point of the frame's IL offset in the module's symbols; null for a frame that runs no IL or has none.</summary>
     [CanBeNull]
-    public static IManagedSequencePoint GetSequencePoint([NotNull] this ICorFrame frame, [CanBeNull] IModuleSymbols symbols, SymbolsSourceType symbolsSourceType)
+    public static IManagedSequencePoint GetSequencePoint([NotNull] this ICorFrame frame, [CanBeNull] IModuleSymbols symbols, SymbolsSourceType symbolsSourceType,
+      bool skipHidden = true)
     {
       if (frame is not ICorIlFrame ilFrame || ilFrame.GetIPAndMappingResultSafe() is not { } ip)
         return null;
       var method = symbols?.GetMethod(frame.GetFunctionTokenSafe(), symbolsSourceType);
-      return method == null ? null : ManagedSymbolsUtil.GetSequencePoint(method, ip.IP, true);
+      return method == null ? null : ManagedSymbolsUtil.GetSequencePoint(method, ip.IP, skipHidden);
     }
 
     /// <summary>Where the frame's code comes from: its document tells first; a hidden frame's or one the document does not tell of is the external code rules'.</summary>

@@ -12,6 +12,15 @@ namespace Mono.Debugging.Win32.Utils
       method.Method.HasAttributeOfTypes(typeof(DebuggerStepThroughAttribute), typeof(DebuggerNonUserCodeAttribute)) ||
       method.Method.DeclaringType.HasAttributeOfTypes(typeof(DebuggerStepThroughAttribute), typeof(DebuggerNonUserCodeAttribute));
 
+    /// <summary>Whether the compiler made the method, or the type it is in.</summary>
+    public static bool IsCompilerGenerated([NotNull] this MethodSpecification method) =>
+      method.Method.HasAttributeOfTypes(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute)) ||
+      method.Method.DeclaringType.HasAttributeOfTypes(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute));
+
+    /// <summary>Whether the method is a property's accessor or an operator.</summary>
+    public static bool IsPropertyOrOperatorMethod([NotNull] this MethodSpecification method) =>
+      method.Method.IsSpecialName && (method.Method.Name.StartsWith("get_") || method.Method.Name.StartsWith("set_") || method.Method.Name.StartsWith("op_"));
+
     /// <summary>Whether the method is marked hidden from the debugger.</summary>
     public static bool IsDebuggerHidden([NotNull] this MethodSpecification method) =>
       method.Method.HasAttributeOfTypes(typeof(DebuggerHiddenAttribute));

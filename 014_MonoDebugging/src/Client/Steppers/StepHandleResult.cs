@@ -13,5 +13,9 @@ namespace Mono.Debugging.Client.Steppers
     StepOut,
     /// <summary>Step into again over the current sequence point's range.</summary>
     StepRangeInto,
+    /// <summary>Step into again.</summary>
+    StepInto,
+    /// <summary>Step over again.</summary>
+    StepOver,
   }
 }

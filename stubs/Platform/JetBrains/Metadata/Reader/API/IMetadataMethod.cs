@@ -25,5 +25,12 @@ namespace JetBrains.Metadata.Reader.API
 
     /// <summary>The assembly the method is defined in.</summary>
     IMetadataAssembly Assembly => DeclaringType?.Assembly;
+
+    /// <summary>The methods of the declaring type's interfaces that this virtual method implements, by name (or explicit "Interface.Name") and parameter count.</summary>
+    System.Collections.Generic.IList<IMetadataMethod> ImplementedMethods => !IsVirtual || DeclaringType == null
+      ? System.Array.Empty<IMetadataMethod>()
+      : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(
+          System.Linq.Enumerable.SelectMany(DeclaringType.Interfaces, x => x.Type?.GetMethods() ?? System.Array.Empty<IMetadataMethod>()),
+          x => (x.Name == Name || Name.EndsWith("." + x.Name)) && x.Parameters.Length == Parameters.Length));
   }
 }
