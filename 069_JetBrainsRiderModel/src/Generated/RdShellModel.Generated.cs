@@ -96,9 +96,13 @@ namespace JetBrains.Rider.Model
 		
 		[NotNull] private readonly RdCall<CollectBackendDumpArgs, string> _CollectBackendDump;
 		[NotNull] public IRdCall<CollectBackendDumpArgs, string> CollectBackendDump => _CollectBackendDump;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _AfterCloseSolution;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> AfterCloseSolution => _AfterCloseSolution;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> _RiderInternalProcesses;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<RiderInternalProcessesInfo> RiderInternalProcesses => _RiderInternalProcesses;
 		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> afterCloseSolution, JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> riderInternalProcesses)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -114,6 +118,8 @@ namespace JetBrains.Rider.Model
 			if (logException == null) throw new ArgumentNullException("logException");
 			if (analyzeEnvironment == null) throw new ArgumentNullException("analyzeEnvironment");
 			if (collectBackendDump == null) throw new ArgumentNullException("collectBackendDump");
+			if (afterCloseSolution == null) throw new ArgumentNullException("afterCloseSolution");
+			if (riderInternalProcesses == null) throw new ArgumentNullException("riderInternalProcesses");
 			
 			_ShutdownRequest = shutdownRequest;
 			_SetClrStackWorkerPid = setClrStackWorkerPid;
@@ -129,6 +135,8 @@ namespace JetBrains.Rider.Model
 			_LogException = logException;
 			_AnalyzeEnvironment = analyzeEnvironment;
 			_CollectBackendDump = collectBackendDump;
+			_AfterCloseSolution = afterCloseSolution;
+			_RiderInternalProcesses = riderInternalProcesses;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -152,6 +160,8 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("logException", _LogException));
 			BindableChildren.Add(new KeyValuePair<string, object>("analyzeEnvironment", _AnalyzeEnvironment));
 			BindableChildren.Add(new KeyValuePair<string, object>("collectBackendDump", _CollectBackendDump));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("afterCloseSolution", _AfterCloseSolution));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("riderInternalProcesses", _RiderInternalProcesses));
 		}
 		
 		//primary ctor
@@ -169,7 +179,9 @@ namespace JetBrains.Rider.Model
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid),
-			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable)
+			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo>(RiderInternalProcessesInfo.Read, RiderInternalProcessesInfo.Write)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
@@ -195,6 +207,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("logException = "); _LogException.PrintEx(printer); printer.Println();
 				printer.Print("analyzeEnvironment = "); _AnalyzeEnvironment.PrintEx(printer); printer.Println();
 				printer.Print("collectBackendDump = "); _CollectBackendDump.PrintEx(printer); printer.Println();
+				printer.Print("afterCloseSolution = "); _AfterCloseSolution.PrintEx(printer); printer.Println();
+				printer.Print("riderInternalProcesses = "); _RiderInternalProcesses.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

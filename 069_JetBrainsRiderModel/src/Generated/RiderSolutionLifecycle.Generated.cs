@@ -33,20 +33,34 @@ namespace JetBrains.Rider.Model
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _SolutionBuilderReady;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> SolutionBuilderReady => _SolutionBuilderReady;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsProjectModelReady;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsProjectModelReady => _IsProjectModelReady;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _ReadyForWork;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> ReadyForWork => _ReadyForWork;
 		
 		//initializer
-		private RiderSolutionLifecycle(JetBrains.Rd.Impl.RdProperty<bool> solutionBuilderReady)
+		private RiderSolutionLifecycle(JetBrains.Rd.Impl.RdProperty<bool> solutionBuilderReady, JetBrains.Rd.Impl.RdProperty<bool> isProjectModelReady, JetBrains.Rd.Impl.RdProperty<bool> readyForWork)
 		{
 			if (solutionBuilderReady == null) throw new ArgumentNullException("solutionBuilderReady");
+			if (isProjectModelReady == null) throw new ArgumentNullException("isProjectModelReady");
+			if (readyForWork == null) throw new ArgumentNullException("readyForWork");
 			
 			_SolutionBuilderReady = solutionBuilderReady;
+			_IsProjectModelReady = isProjectModelReady;
+			_ReadyForWork = readyForWork;
+			_ReadyForWork.OptimizeNested = true;
+			_IsProjectModelReady.OptimizeNested = true;
 			_SolutionBuilderReady.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionBuilderReady", _SolutionBuilderReady));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isProjectModelReady", _IsProjectModelReady));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("readyForWork", _ReadyForWork));
 		}
 		//primary constructor
 		internal RiderSolutionLifecycle() : this(
-			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -54,6 +68,8 @@ namespace JetBrains.Rider.Model
 			printer.Println("RiderSolutionLifecycle (");
 			using (printer.IndentCookie()) {
 				printer.Print("solutionBuilderReady = "); _SolutionBuilderReady.PrintEx(printer); printer.Println();
+				printer.Print("isProjectModelReady = "); _IsProjectModelReady.PrintEx(printer); printer.Println();
+				printer.Print("readyForWork = "); _ReadyForWork.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -35,15 +35,24 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<RunnableProject>> Projects => _Projects;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<RunnableProjectsSettings> _Settings;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<RunnableProjectsSettings> Settings => _Settings;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<string> _RunConfigurationFolders;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<string> RunConfigurationFolders => _RunConfigurationFolders;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> _RunConfigurationFiles;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<string>> RunConfigurationFiles => _RunConfigurationFiles;
 		
 		//initializer
-		private RunnableProjectsModel(JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<RunnableProject>> projects, JetBrains.Rd.Impl.RdProperty<RunnableProjectsSettings> settings)
+		private RunnableProjectsModel(JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<RunnableProject>> projects, JetBrains.Rd.Impl.RdProperty<RunnableProjectsSettings> settings, JetBrains.Rd.Impl.RdList<string> runConfigurationFolders, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> runConfigurationFiles)
 		{
 			if (projects == null) throw new ArgumentNullException("projects");
 			if (settings == null) throw new ArgumentNullException("settings");
+			if (runConfigurationFolders == null) throw new ArgumentNullException("runConfigurationFolders");
+			if (runConfigurationFiles == null) throw new ArgumentNullException("runConfigurationFiles");
 			
 			_Projects = projects;
 			_Settings = settings;
+			_RunConfigurationFolders = runConfigurationFolders;
+			_RunConfigurationFiles = runConfigurationFiles;
+			_RunConfigurationFiles.OptimizeNested = true;
 			_Projects.OptimizeNested = true;
 			_Settings.OptimizeNested = true;
 			_Projects.ValueCanBeNull = true;
@@ -51,11 +60,15 @@ namespace JetBrains.Rider.Model
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("projects", _Projects));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("settings", _Settings));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runConfigurationFolders", _RunConfigurationFolders));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runConfigurationFiles", _RunConfigurationFiles));
 		}
 		//primary constructor
 		internal RunnableProjectsModel() : this(
 			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<RunnableProject>>(RunnableProjectsModel.ReadListRunnableProjectNullable, RunnableProjectsModel.WriteListRunnableProjectNullable),
-			new JetBrains.Rd.Impl.RdProperty<RunnableProjectsSettings>(RunnableProjectsModel.ReadRunnableProjectsSettingsNullable, RunnableProjectsModel.WriteRunnableProjectsSettingsNullable)
+			new JetBrains.Rd.Impl.RdProperty<RunnableProjectsSettings>(RunnableProjectsModel.ReadRunnableProjectsSettingsNullable, RunnableProjectsModel.WriteRunnableProjectsSettingsNullable),
+			new JetBrains.Rd.Impl.RdList<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(RunnableProjectsModel.ReadStringList, RunnableProjectsModel.WriteStringList)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<RunnableProject>> ReadRunnableProjectList = RunnableProject.Read.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<RunnableProject>> WriteRunnableProjectList = RunnableProject.Write.List();
@@ -63,6 +76,8 @@ namespace JetBrains.Rider.Model
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<RunnableProject>> WriteListRunnableProjectNullable = RunnableProjectsModel.WriteRunnableProjectList.NullableClass();
 		public static JetBrains.Rd.CtxReadDelegate<RunnableProjectsSettings> ReadRunnableProjectsSettingsNullable = RunnableProjectsSettings.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<RunnableProjectsSettings> WriteRunnableProjectsSettingsNullable = RunnableProjectsSettings.Write.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -70,6 +85,8 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("projects = "); _Projects.PrintEx(printer); printer.Println();
 				printer.Print("settings = "); _Settings.PrintEx(printer); printer.Println();
+				printer.Print("runConfigurationFolders = "); _RunConfigurationFolders.PrintEx(printer); printer.Println();
+				printer.Print("runConfigurationFiles = "); _RunConfigurationFiles.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

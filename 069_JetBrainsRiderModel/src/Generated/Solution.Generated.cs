@@ -22,56 +22,93 @@ namespace JetBrains.Rider.Model
 	public sealed class Solution : RdBindableBase
 	{
 		//fields
+		public RdOpenSolution SolutionOpenStrategy { get; private set; }
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
 		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
+		[JetBrains.Annotations.NotNull] public SolutionProperties SolutionProperties { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoading;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoading => _IsLoading;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Close;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> Close => _Close;
 		
 		//initializer
-		private Solution(DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
+		private Solution(RdOpenSolution solutionOpenStrategy, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle, SolutionProperties solutionProperties, JetBrains.Rd.Impl.RdProperty<bool> isLoading, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> close)
 		{
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
 			if (daemon == null) throw new ArgumentNullException("daemon");
 			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
+			if (solutionProperties == null) throw new ArgumentNullException("solutionProperties");
+			if (isLoading == null) throw new ArgumentNullException("isLoading");
+			if (close == null) throw new ArgumentNullException("close");
 			
+			SolutionOpenStrategy = solutionOpenStrategy;
 			DocumentsOperationModel = documentsOperationModel;
 			Daemon = daemon;
 			SolutionLifecycle = solutionLifecycle;
+			SolutionProperties = solutionProperties;
+			_IsLoading = isLoading;
+			_Close = close;
+			_IsLoading.OptimizeNested = true;
 			
+			if (SolutionOpenStrategy != null) BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionOpenStrategy", SolutionOpenStrategy));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionProperties", SolutionProperties));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoading", _IsLoading));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("close", _Close));
 		}
 		//primary constructor
-		public Solution() : this(
+		public Solution() : this((RdOpenSolution) null) {}
+		public Solution(RdOpenSolution solutionOpenStrategy) : this(
+			solutionOpenStrategy,
 			new DocumentsOperationModel(),
 			new DaemonModel(),
-			new SolutionLifecycleModel()
+			new SolutionLifecycleModel(),
+			new SolutionProperties(),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//statics
 		public static CtxReadDelegate<Solution> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
+			var solutionOpenStrategy = Solution.ReadRdOpenSolutionNullable(ctx, reader);
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
-			var _result = new Solution(documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
+			var solutionProperties = SolutionProperties.Read(ctx, reader);
+			var isLoading = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var close = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var _result = new Solution(solutionOpenStrategy, documentsOperationModel, daemon, solutionLifecycle, solutionProperties, isLoading, close).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
+			Solution.WriteRdOpenSolutionNullable(ctx, writer, value.SolutionOpenStrategy);
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
 			DaemonModel.Write(ctx, writer, value.Daemon);
 			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
+			SolutionProperties.Write(ctx, writer, value.SolutionProperties);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoading);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Close);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<RdOpenSolution> ReadRdOpenSolutionNullable = RdOpenSolution.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<RdOpenSolution> WriteRdOpenSolutionNullable = RdOpenSolution.Write.NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("Solution (");
 			using (printer.IndentCookie()) {
+				printer.Print("solutionOpenStrategy = "); SolutionOpenStrategy.PrintEx(printer); printer.Println();
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
 				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
 				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();
+				printer.Print("solutionProperties = "); SolutionProperties.PrintEx(printer); printer.Println();
+				printer.Print("isLoading = "); _IsLoading.PrintEx(printer); printer.Println();
+				printer.Print("close = "); _Close.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -29,6 +29,9 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdFileDocumentId.Read, RdFileDocumentId.Write);
+			serializers.Register(RdExistingSolution.Read, RdExistingSolution.Write);
+			serializers.Register(RdVirtualSolution.Read, RdVirtualSolution.Write);
+			serializers.Register(RdTemporarySolution.Read, RdTemporarySolution.Write);
 			serializers.Register(RdDocumentModel.Read, RdDocumentModel.Write);
 			serializers.Register(RiderTextBufferDocumentModel.Read, RiderTextBufferDocumentModel.Write);
 			serializers.Register(PatchEngineDocumentModel.Read, PatchEngineDocumentModel.Write);
@@ -41,19 +44,26 @@ namespace JetBrains.Rider.Model
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, Solution> _Solutions;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, Solution> Solutions => _Solutions;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _HasBackedSolution;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> HasBackedSolution => _HasBackedSolution;
 		
 		//initializer
-		private SolutionModel(JetBrains.Rd.Impl.RdMap<int, Solution> solutions)
+		private SolutionModel(JetBrains.Rd.Impl.RdMap<int, Solution> solutions, JetBrains.Rd.Impl.RdProperty<bool> hasBackedSolution)
 		{
 			if (solutions == null) throw new ArgumentNullException("solutions");
+			if (hasBackedSolution == null) throw new ArgumentNullException("hasBackedSolution");
 			
 			_Solutions = solutions;
+			_HasBackedSolution = hasBackedSolution;
+			_HasBackedSolution.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutions", _Solutions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("hasBackedSolution", _HasBackedSolution));
 		}
 		//primary constructor
 		private SolutionModel() : this(
-			new JetBrains.Rd.Impl.RdMap<int, Solution>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, Solution.Read, Solution.Write)
+			new JetBrains.Rd.Impl.RdMap<int, Solution>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, Solution.Read, Solution.Write),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -61,6 +71,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("SolutionModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("solutions = "); _Solutions.PrintEx(printer); printer.Println();
+				printer.Print("hasBackedSolution = "); _HasBackedSolution.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

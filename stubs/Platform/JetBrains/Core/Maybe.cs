@@ -14,5 +14,8 @@ namespace JetBrains.Core
     public bool HasValue { get; }
     public T Value { get; }
     public T ValueOrDefault => HasValue ? Value : default;
+
+    /// <summary>The value; throws the exception the function makes when there is none.</summary>
+    public T OrElseThrow(System.Func<System.Exception> exception) => HasValue ? Value : throw exception();
   }
 }

@@ -6,7 +6,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel
 {
-  public interface ISolution : IComponentContainer, IProjectModelElement
+  public interface ISolution : IComponentContainer, IProjectModelElement, IUserDataHolder
   {
     VirtualFileSystemPath SolutionDirectory { get; }
     SolutionLifetimes GetSolutionLifetimes();

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's SolutionsManager: opens a solution folder, which the shell's
-// container then holds with the components of the solution (those marked [SolutionComponent] that
+// container then holds with the components of the solution (those marked [SolutionComponent], and
+// its projects host's [ProjectsHostComponent], that
 // the running zones allow) and the projects that the project model reads from the folder, and closes
 // it again.
 using System.Linq;
@@ -39,18 +40,33 @@ namespace JetBrains.ProjectModel
     /// <summary>Fires with a solution that is opening, before its components are created.</summary>
     public ISignal<SolutionElement> SolutionContainerCreated { get; } = new Signal<SolutionElement>();
 
-    /// <summary>Closes the open solution, then opens the folder and creates the solution's components (its daemon's stages too).</summary>
-    public ISolution OpenSolution(VirtualFileSystemPath directory)
+    /// <summary>The solution that is opening (its components being created), null at other times.</summary>
+    public SolutionElement OpeningSolution { get; private set; }
+
+    /// <summary>
+    /// Closes the open solution, then opens the folder and creates the solution's components (its
+    /// daemon's stages too); the given objects are components of the solution from its start.
+    /// </summary>
+    public ISolution OpenSolution(VirtualFileSystemPath directory, params object[] components)
     {
       CloseSolution();
       myLogger.Info($"Opening solution {directory}");
       mySolutionLifetime = myLifetime.CreateNested();
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
-      SolutionContainerCreated.Fire(solution);
-      solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
-      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
-      solution.Container.Compose();
+      foreach (var component in components) solution.Container.Register(component);
+      OpeningSolution = solution;
+      try
+      {
+        SolutionContainerCreated.Fire(solution);
+        solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
+        solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(ProjectsHost.ProjectsHostComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
+        solution.Container.Compose();
+      }
+      finally
+      {
+        OpeningSolution = null;
+      }
       Solution.Value = solution;
       return solution;
     }

@@ -20,6 +20,11 @@ namespace JetBrains.Threading
     public static JetDispatcher CurrentDispatcher => ourDispatchers.GetOrAdd(Thread.CurrentThread, t => new JetDispatcher(t));
     public bool CheckAccess() => Thread.CurrentThread == Thread;
 
+    public void AssertAccess()
+    {
+      if (!CheckAccess()) throw new InvalidOperationException($"Must run on the thread of the dispatcher '{Thread.Name}'");
+    }
+
     public void BeginInvoke(Action action) => myQueue.Add(action);
 
     /// <summary>A scheduler that queues its work to this dispatcher's thread.</summary>

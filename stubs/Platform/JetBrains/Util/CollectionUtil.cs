@@ -10,6 +10,9 @@ namespace JetBrains.Util
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
+    /// <summary>The items as a read-only list (the collection itself where it is one).</summary>
+    public static IReadOnlyList<T> AsIReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();
+
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
     public static T SingleItem<T>(this IEnumerable<T> source)
     {

@@ -11,6 +11,8 @@ namespace JetBrains.Util
 
     public static readonly IReadOnlyList<T> Collection = Instance;
 
+    public static readonly IReadOnlyList<T> ReadOnly = Instance;
+
     private EmptyList()
     {
     }

@@ -21,6 +21,14 @@ namespace JetBrains.Util
     public static VirtualFileSystemPath TryParse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.TryParse(path), context);
     public static VirtualFileSystemPath Parse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Parse(path), context);
 
+    /// <summary>The path, relative to the folder unless it is absolute (separators of either kind).</summary>
+    public static VirtualFileSystemPath ParseRelativelyTo(string path, VirtualFileSystemPath folder)
+    {
+      var native = path.Replace('\\', System.IO.Path.DirectorySeparatorChar).Replace('/', System.IO.Path.DirectorySeparatorChar);
+      return System.IO.Path.IsPathRooted(native) ? Parse(native, folder.InteractionContext)
+        : Parse(System.IO.Path.GetFullPath(System.IO.Path.Combine(folder.FullPath, native)), folder.InteractionContext);
+    }
+
     public string FullPath => myPath.FullPath;
     public string FileAccessPath => myPath.FileAccessPath;
     public string Name => myPath.Name;

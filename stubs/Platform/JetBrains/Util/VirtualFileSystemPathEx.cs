@@ -6,6 +6,8 @@ namespace JetBrains.Util
     /// <summary>The path of the text, an empty path when it is none.</summary>
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 
+    public static VirtualFileSystemPath ParseVirtualPath(this string path, IInteractionContext context) => VirtualFileSystemPath.Parse(path, context);
+
     /// <summary>The path relative to the base folder (the path itself where it has no relative form).</summary>
     public static RelativePath TryMakeRelativeTo(this VirtualFileSystemPath path, VirtualFileSystemPath basePath) =>
       RelativePath.Parse(System.IO.Path.GetRelativePath(basePath.FullPath, path.FullPath));

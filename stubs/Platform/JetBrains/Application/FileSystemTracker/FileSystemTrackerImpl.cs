@@ -1,6 +1,8 @@
 // Stand-in for the vendor platform's file system tracker: whether it watches the file system, and
 // the changes dispatched to the shell's listeners (also while it does not watch: those are the
-// changes that the shell makes itself).
+// changes that the shell makes itself). A folder that a component asks to follow is watched on disk
+// (through the runtime's file system watcher) for as long as it asks; each change is told as a change
+// of the folder's subtree, with the file's change below it.
 using JetBrains.Application.SynchronizationPoint;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
@@ -21,6 +23,23 @@ namespace JetBrains.Application.FileSystemTracker
     public void DispatchChange(FileSystemEventPathTrie changes)
     {
       Changes.Fire(changes);
+    }
+
+    public void AdviseDirectoryChanges(Lifetime lifetime, JetBrains.Util.VirtualFileSystemPath directory, bool includeSubTree, System.Action<FileSystemChangeDelta> handler)
+    {
+      if (!System.IO.Directory.Exists(directory.FullPath)) return;
+      var watcher = new System.IO.FileSystemWatcher(directory.FullPath) { IncludeSubdirectories = includeSubTree };
+      // The folder's delta holds the change of its file.
+      void Fire(JetBrains.Util.FileSystemChangeType type, string oldPath, string newPath) => lifetime.TryExecute(() => handler(new FileSystemChangeDelta(
+        new System.Collections.Generic.List<FileSystemChangeDelta> { new FileSystemChangeDelta(null, type,
+          JetBrains.Util.VirtualFileSystemPath.Parse(oldPath, directory.InteractionContext), JetBrains.Util.VirtualFileSystemPath.Parse(newPath, directory.InteractionContext)) },
+        JetBrains.Util.FileSystemChangeType.SUBTREE_CHANGED, directory, directory)));
+      watcher.Created += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.ADDED, e.FullPath, e.FullPath);
+      watcher.Deleted += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.DELETED, e.FullPath, e.FullPath);
+      watcher.Changed += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.CHANGED, e.FullPath, e.FullPath);
+      watcher.Renamed += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.RENAMED, e.OldFullPath, e.FullPath);
+      watcher.EnableRaisingEvents = true;
+      lifetime.OnTermination(watcher.Dispose);
     }
   }
 }

@@ -1,9 +1,16 @@
 // Stand-in for the vendor platform's IFileSystemTracker: tells of changes of the files the shell
 // watches.
+using System;
+using JetBrains.Lifetimes;
+using JetBrains.Util;
+
 namespace JetBrains.Application.FileSystemTracker
 {
   public interface IFileSystemTracker
   {
     void DispatchChange(FileSystemEventPathTrie changes);
+
+    /// <summary>Tells the handler of each change of the folder's files (and of those below it, with the subtree) while the lifetime lasts.</summary>
+    void AdviseDirectoryChanges(Lifetime lifetime, VirtualFileSystemPath directory, bool includeSubTree, Action<FileSystemChangeDelta> handler);
   }
 }

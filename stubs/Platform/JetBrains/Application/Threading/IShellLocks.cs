@@ -10,6 +10,9 @@ namespace JetBrains.Application.Threading
     void AssertMainThread();
     ReentrancyGuard ReentrancyGuard { get; }
 
+    /// <summary>The dispatcher of the main thread.</summary>
+    JetBrains.Threading.JetDispatcher Dispatcher { get; }
+
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
     void ExecuteOrQueue(Lifetime lifetime, string name, Action action);
 

@@ -30,6 +30,7 @@ namespace JetBrains.Application.Threading
     public GroupingEventHost GroupingEvents { get; }
 
     public ReentrancyGuard ReentrancyGuard { get; }
+    public JetBrains.Threading.JetDispatcher Dispatcher { get; } = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
     public GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
 
     public ITaskHost Tasks => this;

@@ -9,6 +9,15 @@ namespace JetBrains.Application.Threading
     /// <summary>Runs the action now on the main thread, else queues it there.</summary>
     public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
 
+    /// <summary>Runs the action under the read lock now on the main thread, else queues it there.</summary>
+    public static void ExecuteOrQueueReadLock(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
+      locks.ExecuteOrQueue(lifetime, name, () =>
+      {
+        using (locks.UsingReadLock()) action();
+      });
+
+    public static void ExecuteOrQueueReadLock(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueueReadLock(Lifetime.Eternal, name, action);
+
     /// <summary>Runs the action on the main thread, outside the reentrancy guard, while the lifetime is alive.</summary>
     public static System.Threading.Tasks.Task StartMainUnguarded(this IShellLocks locks, Lifetime lifetime, Action action) =>
       locks.Tasks.StartNew(lifetime, JetBrains.Application.Threading.Tasks.Scheduling.MainGuard, action);

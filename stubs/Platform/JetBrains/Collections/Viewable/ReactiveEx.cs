@@ -122,6 +122,9 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    public static void View<TK, TV>(this IViewableMap<TK, TV> map, Lifetime lifetime, Action<Lifetime, System.Collections.Generic.KeyValuePair<TK, TV>> handler) =>
+      map.View(lifetime, (entryLifetime, key, value) => handler(entryLifetime, new System.Collections.Generic.KeyValuePair<TK, TV>(key, value)));
+
     public static void View<T>(this IViewableSet<T> set, Lifetime lifetime, Action<Lifetime, T> handler)
     {
       var entries = new System.Collections.Generic.Dictionary<T, LifetimeDefinition>();

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's solution: a solution folder opened by the shell, with the
 // container of its components, which lives until the solution closes. It is named after its
-// solution file, or after the folder where it has none.
+// solution file, or after the folder where it has none; its mark is the structure read from its
+// .sln file (a folder's mark where it has none), and the marks of its projects point at their entries there.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : ISolution
+  public sealed class SolutionElement : UserDataHolder, ISolution
   {
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
@@ -25,11 +26,13 @@ namespace JetBrains.ProjectModel.Impl
       SolutionDirectory = directory;
       var solutionFile = ProjectsHost.SolutionHost.SolutionFileReader.FindSolutionFile(directory.FullPath);
       Name = solutionFile == null ? directory.Name : System.IO.Path.GetFileNameWithoutExtension(solutionFile);
+      SolutionMark = new ProjectsHost.Impl.SolutionMarkFactory().Create(solutionFile == null ? directory : VirtualFileSystemPath.Parse(solutionFile, directory.InteractionContext));
       myLifetimes = new SolutionLifetimes(lifetime);
       Container = new ComponentContainer(shell, lifetime, "Solution " + Name).Register(this);
     }
 
     public ComponentContainer Container { get; }
+    public ProjectsHost.ISolutionMark SolutionMark { get; }
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }
@@ -46,7 +49,8 @@ namespace JetBrains.ProjectModel.Impl
       foreach (var (path, guid) in ProjectsHost.SolutionHost.SolutionFileReader.ReadProjectFiles(SolutionDirectory.FullPath))
       {
         var location = VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext);
-        var mark = new ProjectsHost.Impl.ProjectMark(location.ToNativeFileSystemPath().NameWithoutExtension, location, guid);
+        var mark = new ProjectsHost.Impl.ProjectMark(location.ToNativeFileSystemPath().NameWithoutExtension, location, guid)
+          { Definition = (SolutionMark as ProjectsHost.Impl.SolutionMark)?.Definition?.Projects.FirstOrDefault(p => p.Guid == guid) };
         try
         {
           myProjects.Add(new ProjectImpl(this, mark, properties));

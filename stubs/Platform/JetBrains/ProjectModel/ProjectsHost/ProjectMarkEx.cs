@@ -16,6 +16,9 @@ namespace JetBrains.ProjectModel.ProjectsHost
     public static IProjectMark GetProjectMark(this ISolution solution, string projectFile) =>
       string.IsNullOrEmpty(projectFile) ? null : solution.GetProjectMark(VirtualFileSystemPath.Parse(projectFile, InteractionContext.Local));
 
+    /// <summary>The mark of the solution's structure.</summary>
+    public static ISolutionMark GetSolutionMark(this ISolution solution) => (solution as SolutionElement)?.SolutionMark;
+
     /// <summary>The loaded project of the mark, null if it is not loaded.</summary>
     public static IProject GetProjectByMark(this ISolution solution, IProjectMark mark) =>
       solution.GetAllProjects().FirstOrDefault(project => Equals(project.GetProjectMark(), mark));

@@ -13,5 +13,10 @@ namespace JetBrains.ProjectModel.Properties
         .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Distinct().ToList();
       return values.Count == 1 ? values[0] : null;
     }
+
+    /// <summary>The property's values in the project's configurations that have it.</summary>
+    public static System.Collections.Generic.IEnumerable<string> GetRequestedProjectProperties(this IProject project, string name) =>
+      project.ProjectProperties.ActiveConfigurations.Configurations
+        .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Where(value => value != null).ToList();
   }
 }

@@ -8,5 +8,11 @@ namespace JetBrains.ProjectModel.Tasks
   {
     void EnqueueTask(SolutionLoadTask task);
     ISolutionLoadTasksBarrierCookie SetTasksBarrier(Type owner, SolutionLoadTaskKinds kind, string description);
+
+    /// <summary>The load task that runs now, null between tasks.</summary>
+    JetBrains.DataFlow.IProperty<SolutionLoadTask> CurrentTask { get; }
+
+    /// <summary>How long the load tasks of each stage took so far.</summary>
+    SolutionLoadTasksStatistics GetStatistics();
   }
 }

@@ -18,6 +18,7 @@ namespace JetBrains.ProjectModel.Tasks
     public Type Owner { get; }
     public string TaskName { get; }
     public SolutionLoadTaskKinds Kinds { get; }
+    public SolutionLoadTaskKinds Kind => Kinds;
     public Action Action { get; }
     public override string ToString() => $"{TaskName} ({Kinds})";
   }

@@ -2,7 +2,8 @@
 // created, it runs the queued load tasks on the main thread, one per turn of the main thread's
 // queue, stage by stage, then the solution's listeners for the end of loading (those after Done,
 // then those as late as possible). A task queued after loading runs on the next turn. A barrier
-// holds the tasks of its stage and later ones (and the end of loading) until it is disposed.
+// holds the tasks of its stage and later ones (and the end of loading) until it is disposed. It keeps
+// how long the tasks of each stage took.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,8 +37,15 @@ namespace JetBrains.ProjectModel.Tasks
       locks.ReentrancyGuard.Queue(lifetime, TaskName, RunNext);
     }
 
+    private readonly Dictionary<SolutionLoadTaskKinds, TimeSpan> myTimes = new Dictionary<SolutionLoadTaskKinds, TimeSpan>();
+
     /// <summary>The load task that runs now.</summary>
-    public IViewableProperty<SolutionLoadTask> CurrentTask { get; } = new ViewableProperty<SolutionLoadTask>(null);
+    public JetBrains.DataFlow.IProperty<SolutionLoadTask> CurrentTask { get; } = new JetBrains.DataFlow.Property<SolutionLoadTask>("CurrentTask", null);
+
+    public SolutionLoadTasksStatistics GetStatistics()
+    {
+      lock (myTimes) return new SolutionLoadTasksStatistics(new Dictionary<SolutionLoadTaskKinds, TimeSpan>(myTimes));
+    }
 
     public void EnqueueTask(SolutionLoadTask task)
     {
@@ -85,6 +93,7 @@ namespace JetBrains.ProjectModel.Tasks
       }
       myLogger.Verbose($"Running solution load task {next}");
       CurrentTask.Value = next;
+      var stopwatch = System.Diagnostics.Stopwatch.StartNew();
       try
       {
         next.Action();
@@ -96,6 +105,7 @@ namespace JetBrains.ProjectModel.Tasks
       finally
       {
         CurrentTask.Value = null;
+        lock (myTimes) myTimes[next.Kinds] = myTimes.GetValueOrDefault(next.Kinds) + stopwatch.Elapsed;
       }
       myLocks.ReentrancyGuard.Queue(myLifetime, TaskName, RunNext);
     }

@@ -13,7 +13,7 @@ namespace JetBrains.Util.Logging
       return new Cookie(() => logger.Info($"{name}{(message == null ? "" : " (" + message + ")")}: {stopwatch.ElapsedMilliseconds} ms"));
     }
 
-    public static void LogMeasuredTime(ILogger logger, string name, long milliseconds) => logger.Info($"{name}: {milliseconds} ms");
+    public static void LogMeasuredTime(this ILogger logger, string name, long milliseconds) => logger.Info($"{name}: {milliseconds} ms");
 
     private sealed class Cookie : IDisposable
     {

@@ -78,11 +78,16 @@ namespace JetBrains.Application.Environment.RunsProducts
 
     public bool IsAllowed(Type type) => RequiredZones(type).All(myActive.Contains);
 
-    /// <summary>The allowed types marked with one of the attributes, but those that another of them hides (IHideImplementation).</summary>
+    /// <summary>
+    /// The allowed types marked with one of the attributes, but those that another of them hides
+    /// (IHideImplementation) and those that another of them derives from (the product's component
+    /// replaces the platform's).
+    /// </summary>
     public IEnumerable<Type> ComponentTypes(params Type[] attributeTypes)
     {
       var components = Types.Where(t => !t.IsAbstract && attributeTypes.Any(a => t.IsDefined(a, false)) && IsAllowed(t)).ToList();
       var hidden = new HashSet<Type>(components.SelectMany(c => GenericArguments(c, typeof(IHideImplementation<>))));
+      hidden.UnionWith(components.Select(c => c.BaseType).Where(components.Contains));
       return components.Where(c => !hidden.Contains(c));
     }
 

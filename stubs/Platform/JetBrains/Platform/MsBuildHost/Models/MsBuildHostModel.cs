@@ -10,5 +10,8 @@ namespace JetBrains.Platform.MsBuildHost.Models
   {
     public IRdCall<Unit, MemoryConsumptionInfo> CollectMemoryConsumptionInfo { get; } =
       new RdCall<Unit, MemoryConsumptionInfo>(Serializers.ReadVoid, Serializers.WriteVoid, MemoryConsumptionInfo.Read, MemoryConsumptionInfo.Write);
+
+    /// <summary>How much the worker logs.</summary>
+    public JetBrains.Collections.Viewable.IViewableProperty<RdLoggingLevel> LoggingLevel { get; } = new JetBrains.Collections.Viewable.ViewableProperty<RdLoggingLevel>(RdLoggingLevel.Info);
   }
 }

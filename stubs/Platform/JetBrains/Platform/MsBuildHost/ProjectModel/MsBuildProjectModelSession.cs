@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's MsBuildProjectModelSession: an edit of project files, each
-// read once and written back when the edit ends.
+// read once and written back when the edit ends; a session of the projects host has the connection
+// to MSBuild and lives as long as its lifetime.
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -11,6 +12,17 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
   public sealed class MsBuildProjectModelSession
   {
     private readonly Dictionary<IProjectMark, XDocument> myDocuments = new Dictionary<IProjectMark, XDocument>();
+
+    public MsBuildProjectModelSession() { }
+
+    public MsBuildProjectModelSession(JetBrains.Lifetimes.Lifetime sessionLifetime, MsBuildConnection connection)
+    {
+      SessionLifetime = sessionLifetime;
+      Connection = connection;
+    }
+
+    public JetBrains.Lifetimes.Lifetime SessionLifetime { get; }
+    public MsBuildConnection Connection { get; }
 
     public XDocument GetDocument(IProjectMark mark)
     {

@@ -16,5 +16,8 @@ namespace JetBrains.Platform.RdFramework.Impl
     public void Queue(Action action) => myDispatcher.BeginInvoke(action);
     public bool IsActive => myDispatcher.CheckAccess();
     public bool OutOfOrderExecution => false;
+
+    /// <summary>The scheduler of the protocol's work that goes before other queued work; the same dispatcher here.</summary>
+    public IScheduler PriorityGuardedScheduler => this;
   }
 }

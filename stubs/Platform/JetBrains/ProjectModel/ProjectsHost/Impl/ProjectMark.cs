@@ -1,10 +1,11 @@
-// Stand-in for the vendor platform's ProjectMark: the mark of a project of the solution's structure.
+// Stand-in for the vendor platform's ProjectMark: the mark of a project of the solution's structure,
+// with its entry in the solution file where it has one.
 using System;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.ProjectsHost.Impl
 {
-  public sealed class ProjectMark : IProjectMark
+  public sealed class ProjectMark : IProjectMarkWithDefinition
   {
     public ProjectMark(string name, VirtualFileSystemPath location, Guid guid)
     {
@@ -16,6 +17,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.Impl
     public string Name { get; }
     public VirtualFileSystemPath Location { get; }
     public Guid Guid { get; }
+    public SolutionStructure.SolutionDefinitions.ProjectDefinition Definition { get; init; }
     /// <summary>The project's type, told by its file's extension as the IDE tells it.</summary>
     public Guid TypeGuid => System.IO.Path.GetExtension(Location.FullPath).ToLowerInvariant() == ".sqlproj" ? ProjectTypesGuid.SqlServerDatabaseProject : ProjectTypesGuid.CSharpProject;
     public override string ToString() => $"{Name} ({Location})";

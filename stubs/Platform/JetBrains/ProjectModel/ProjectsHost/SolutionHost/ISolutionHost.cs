@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's ISolutionHost: the loading of the solution's projects.
 using System.Threading.Tasks;
 
+
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
 {
   public interface ISolutionHost
@@ -8,6 +9,17 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
     IProjectHost GetProjectHost(IProjectMark projectMark);
 
     /// <summary>Reads the project anew; the project model tells of what changed.</summary>
-    Task ReloadProjectAsync(IProjectMark projectMark, string reason);
+    Task ReloadProjectAsync(IProjectMark projectMark, string reason = null);
+
+    /// <summary>Reads the projects anew; the project model tells of what changed.</summary>
+    Task ReloadProjectsAsync(System.Collections.Generic.IReadOnlyList<IProjectMark> projectMarks);
+
+    /// <summary>Reads the solution's projects anew.</summary>
+    Task ReloadSolution();
+
+    Task ReloadSolutionAndAllProjects();
+
+    /// <summary>How long the reloads of projects took so far.</summary>
+    System.TimeSpan GetTotalReloadsTime();
   }
 }

@@ -1,6 +1,10 @@
 // Stand-in for the vendor platform's solution host: it keeps the structure of the solution's
 // projects (those the solution loaded from its folder, and those it could not load, among the
-// unloaded projects); reloading a project tells the change manager what changed in it.
+// unloaded projects); reloading projects reads their files anew through the reload executor (on the
+// main thread, as the product's executor asks) and tells the change manager what changed in them. It
+// keeps how long its reloads took. It hands the solution's configurations to the IDE and keeps the
+// active one that the IDE chooses in the solution's mark; it writes the solution's structure back
+// into its solution file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +15,9 @@ using JetBrains.Application.Components;
 using JetBrains.ProjectModel.Impl;
 using JetBrains.ProjectModel.ProjectsHost.Impl;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations;
+using JetBrains.RiderFramework.BuildSystem;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
@@ -22,13 +29,17 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     private readonly ISolution mySolution;
     private readonly MsBuildProjectHost myMsBuildHost;
     private readonly ChangeManager myChangeManager;
+    private readonly ProjectHostReloadTaskExecutor myReloadExecutor;
+    private TimeSpan myTotalReloadsTime;
 
     public SolutionHost(ISolution solution, SolutionStructureContainer structure, SolutionHostSync sync, MsBuildProjectHost msBuildHost,
-      ChangeManager changeManager)
+      ChangeManager changeManager, ProjectHostReloadTaskExecutor reloadExecutor, Lifetime lifetime,
+      IEnumerable<DefaultActiveConfigurationManager> activeConfigurationManagers, IEnumerable<IRemoteConfigurationManager> remoteConfigurationManagers)
     {
       mySolution = solution;
       myMsBuildHost = msBuildHost;
       myChangeManager = changeManager;
+      myReloadExecutor = reloadExecutor;
       // The solution loaded its projects before its components were created.
       foreach (var project in solution.GetAllProjects().OfType<ProjectImpl>()) structure.Add(project.ProjectMark);
       foreach (var unloaded in (solution as SolutionElement)?.UnloadedProjects ?? new List<UnloadedProject>())
@@ -36,15 +47,71 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
         structure.Add(unloaded.ProjectMark);
         sync.UnloadedProjects.Add(unloaded);
       }
+
+      var mark = solution.GetSolutionMark();
+      if (mark == null) return;
+      foreach (var manager in activeConfigurationManagers)
+      {
+        manager.ActiveConfigurationAndPlatform.Value = mark.ActiveConfigurationAndPlatform;
+        manager.ActiveConfigurationAndPlatform.Change.Advise(lifetime, args => mark.ActiveConfigurationAndPlatform = args.New);
+      }
+      foreach (var manager in remoteConfigurationManagers)
+        manager.UpdateRemoteActiveConfiguration(mark.ConfigurationAndPlatformStore, mark.ActiveConfigurationAndPlatform);
     }
 
     public IProjectHost GetProjectHost(IProjectMark projectMark) => myMsBuildHost;
 
-    public Task ReloadProjectAsync(IProjectMark projectMark, string reason)
+    public Task ReloadProjectAsync(IProjectMark projectMark, string reason = null) =>
+      Reload(mySolution.GetProjectByMark(projectMark) is ProjectImpl project ? new[] { project } : Array.Empty<ProjectImpl>());
+
+    public Task ReloadProjectsAsync(IReadOnlyList<IProjectMark> projectMarks) =>
+      Reload(projectMarks.Select(mark => mySolution.GetProjectByMark(mark)).OfType<ProjectImpl>().ToList());
+
+    /// <summary>Reads the solution's projects anew.</summary>
+    public Task ReloadSolution() => Reload(mySolution.GetAllProjects().OfType<ProjectImpl>().ToList());
+
+    public Task ReloadSolutionAndAllProjects() => Reload(mySolution.GetAllProjects().OfType<ProjectImpl>().ToList());
+
+    /// <summary>How long the reloads of projects took so far.</summary>
+    public TimeSpan GetTotalReloadsTime() => myTotalReloadsTime;
+
+    /// <summary>Writes the solution's structure into its solution file.</summary>
+    public void Persist() => (mySolution.GetSolutionMark() as SolutionMark)?.Save();
+
+    private Task Reload(IReadOnlyCollection<ProjectImpl> projects)
     {
-      if (mySolution.GetProjectByMark(projectMark) is ProjectImpl project)
-        myChangeManager.OnProviderChanged(mySolution, new ProjectModelChange(null, ProjectModelChangeType.NONE).AddChild(project.Load()));
-      return Task.CompletedTask;
+      var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+      var lifetime = mySolution.GetSolutionLifetimes().UntilSolutionCloseLifetime;
+      mySolution.Locks.ExecuteOrQueue(lifetime, "Reload projects", () =>
+      {
+        try
+        {
+          myReloadExecutor.Execute(() =>
+          {
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+            var change = new ProjectModelChange(null, ProjectModelChangeType.NONE);
+            try
+            {
+              foreach (var project in projects) change.AddChild(project.Load());
+            }
+            catch (Exception e)
+            {
+              done.TrySetException(e);
+            }
+            myTotalReloadsTime += stopwatch.Elapsed;
+            return new ProjectStructureChange(change);
+          }, structureChange =>
+          {
+            myChangeManager.OnProviderChanged(mySolution, structureChange.Change);
+            done.TrySetResult(true);
+          }, async: true);
+        }
+        catch (Exception e)
+        {
+          done.TrySetException(e);
+        }
+      });
+      return done.Task;
     }
   }
 }

@@ -1,9 +1,13 @@
 // Stand-in for the vendor platform's host of the protocol solution: each solution that the shell
-// opens is published to the IDE as an entry of the solution model, for as long as it is open; the
-// solution's container holds that entry and its documents model as components.
+// opens of itself is published to the IDE as an entry of the solution model (described as the
+// backend's own, with its solution file or folder), for as long as it is open; a solution that the
+// IDE asked for has the IDE's entry already. The solution's container holds that entry and its
+// documents model as components.
 using JetBrains.Application;
 using JetBrains.Lifetimes;
+using System.Linq;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.ProjectsHost.Impl;
 using JetBrains.Rider.Model;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel
@@ -16,11 +20,21 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel
       var nextId = 0;
       solutionsManager.SolutionContainerCreated.Advise(lifetime, solution =>
       {
+        var idesSolution = solution.TryGetComponent<Solution>();
+        if (idesSolution != null)
+        {
+          solution.Container.Register(idesSolution.DocumentsOperationModel);
+          return;
+        }
         var id = nextId++;
-        var protocolSolution = new Solution();
+        var mark = solution.SolutionMark;
+        RdSolutionDescription description = mark is VirtualSolutionMark
+          ? new RdVirtualSolution(mark.Directory.FullPath, mark.GetProjectLocations().Select(p => p.FullPath).ToList())
+          : new RdExistingSolution(mark.Directory.FullPath) { SolutionName = { Value = mark.Location.Name } };
+        var protocolSolution = new Solution(new RdOpenSolution(description, isBackendOnly: true));
+        solution.Container.Register(protocolSolution).Register(protocolSolution.DocumentsOperationModel);
         solutionModel.Solutions[id] = protocolSolution;
         solution.GetSolutionLifetimes().UntilSolutionCloseLifetime.OnTermination(() => solutionModel.Solutions.Remove(id));
-        solution.Container.Register(protocolSolution).Register(protocolSolution.DocumentsOperationModel);
       });
     }
   }

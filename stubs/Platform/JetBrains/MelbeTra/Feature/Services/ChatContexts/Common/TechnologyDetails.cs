@@ -15,6 +15,7 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
     public enum TechnologyType
     {
       ProgramFramework,
+      BackendFramework,
       Language,
       Library
     }
