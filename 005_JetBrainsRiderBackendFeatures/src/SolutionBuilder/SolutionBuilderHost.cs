@@ -9,14 +9,18 @@ namespace JetBrains.Rider.Backend.Features.SolutionBuilder
 {
   /// <summary>
   /// The solution builder's side of the protocol: a build that the IDE asks for runs through the
-  /// solution's builder for every project, and the IDE gets the finished build's result.
+  /// solution's builder for every project, and the IDE gets the finished build's result; the IDE is
+  /// asked to show a build event of a build's events storage.
   /// </summary>
   [SolutionComponent]
   public class SolutionBuilderHost
   {
+    private readonly SolutionBuilderModel myModel;
+
     public SolutionBuilderHost(ISolution solution, ISolutionBuilder solutionBuilder)
     {
-      solution.GetProtocolSolution().GetSolutionBuilderModel().Build.SetAsync((_, args) =>
+      myModel = solution.GetProtocolSolution().GetSolutionBuilderModel();
+      myModel.Build.SetAsync((_, args) =>
       {
         var result = new TaskCompletionSource<BuildResultKind>();
         var request = solutionBuilder.CreateBuildRequest(args.Operation.FromRd(), null, SolutionBuilderRequestSilentMode.None);
@@ -25,5 +29,8 @@ namespace JetBrains.Rider.Backend.Features.SolutionBuilder
         return result.Task;
       });
     }
+
+    public void NavigateToEvent(string eventsStoragePath, long offset) =>
+      myModel.NavigateToBuildEvent(new RdBuildEventLocation(eventsStoragePath, offset));
   }
 }

@@ -17,31 +17,40 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// A build that the IDE asks of the solution's builder: the operation (build, rebuild, clean or a custom target).
+	/// A build that the IDE asks of the solution's builder: the operation (build, rebuild, clean or a custom target) and what the build is for.
 	/// </summary>
 	public sealed class BuildArgs : IPrintable, IEquatable<BuildArgs>
 	{
 		//fields
 		public BuildTargetBase Operation { get; private set; }
+		public BuildPurpose BuildPurpose { get; private set; }
 		
 		//initializer
-		public BuildArgs(BuildTargetBase operation)
+		public BuildArgs(BuildTargetBase operation, BuildPurpose buildPurpose)
 		{
 			if (operation == null) throw new ArgumentNullException("operation");
 			Operation = operation;
+			BuildPurpose = buildPurpose;
 		}
+		
+		//secondary constructor
+		public BuildArgs(BuildTargetBase operation) : this(operation, BuildPurpose.Default) {}
 		
 		//statics
 		public static CtxReadDelegate<BuildArgs> Read = (ctx, reader) =>
 		{
 			var operation = BuildTargetBase.Read(ctx, reader);
-			var _result = new BuildArgs(operation);
+			var buildPurpose = BuildArgs.ReadBuildPurpose(ctx, reader);
+			var _result = new BuildArgs(operation, buildPurpose);
 			return _result;
 		};
 		public static CtxWriteDelegate<BuildArgs> Write = (ctx, writer, value) =>
 		{
 			BuildTargetBase.Write(ctx, writer, value.Operation);
+			BuildArgs.WriteBuildPurpose(ctx, writer, value.BuildPurpose);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<BuildPurpose> ReadBuildPurpose = JetBrains.Rd.Impl.Serializers.ReadEnum<BuildPurpose>;
+		public static JetBrains.Rd.CtxWriteDelegate<BuildPurpose> WriteBuildPurpose = JetBrains.Rd.Impl.Serializers.WriteEnum<BuildPurpose>;
 		
 		//equals trait
 		public override bool Equals(object obj)
@@ -55,7 +64,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Operation, other.Operation);
+			return Equals(Operation, other.Operation) && BuildPurpose == other.BuildPurpose;
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -63,6 +72,7 @@ namespace JetBrains.Rider.Model
 			unchecked {
 				var hash = 0;
 				hash = hash * 31 + (Operation != null ? Operation.GetHashCode() : 0);
+				hash = hash * 31 + (int) BuildPurpose;
 				return hash;
 			}
 		}
@@ -72,6 +82,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("BuildArgs (");
 			using (printer.IndentCookie()) {
 				printer.Print("operation = "); Operation.PrintEx(printer); printer.Println();
+				printer.Print("buildPurpose = "); BuildPurpose.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

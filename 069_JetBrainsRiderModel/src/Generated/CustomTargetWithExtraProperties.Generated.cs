@@ -17,31 +17,41 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// Runs an MSBuild target of the projects by name, with properties of its own.
+	/// Runs an MSBuild target of the projects by name, with global properties of its own.
 	/// </summary>
 	public sealed class CustomTargetWithExtraProperties : BuildTargetBase, IEquatable<CustomTargetWithExtraProperties>
 	{
 		//fields
 		public string TargetName { get; private set; }
+		public System.Collections.Generic.List<CustomTargetExtraPropertyBase> ExtraProperties { get; private set; }
 		
 		//initializer
-		public CustomTargetWithExtraProperties(string targetName) : base()
+		public CustomTargetWithExtraProperties(string targetName, System.Collections.Generic.List<CustomTargetExtraPropertyBase> extraProperties) : base ()
 		{
 			if (targetName == null) throw new ArgumentNullException("targetName");
+			if (extraProperties == null) throw new ArgumentNullException("extraProperties");
 			TargetName = targetName;
+			ExtraProperties = extraProperties;
 		}
 		
+		//secondary constructor
+		public CustomTargetWithExtraProperties(string targetName) : this(targetName, new System.Collections.Generic.List<CustomTargetExtraPropertyBase>()) {}
+		
 		//statics
-		public static CtxReadDelegate<CustomTargetWithExtraProperties> Read = (ctx, reader) =>
+		public static new CtxReadDelegate<CustomTargetWithExtraProperties> Read = (ctx, reader) =>
 		{
 			var targetName = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new CustomTargetWithExtraProperties(targetName);
+			var extraProperties = CustomTargetWithExtraProperties.ReadCustomTargetExtraPropertyBaseList(ctx, reader);
+			var _result = new CustomTargetWithExtraProperties(targetName, extraProperties);
 			return _result;
 		};
-		public static CtxWriteDelegate<CustomTargetWithExtraProperties> Write = (ctx, writer, value) =>
+		public static new CtxWriteDelegate<CustomTargetWithExtraProperties> Write = (ctx, writer, value) =>
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.TargetName);
+			CustomTargetWithExtraProperties.WriteCustomTargetExtraPropertyBaseList(ctx, writer, value.ExtraProperties);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<CustomTargetExtraPropertyBase>> ReadCustomTargetExtraPropertyBaseList = CustomTargetExtraPropertyBase.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<CustomTargetExtraPropertyBase>> WriteCustomTargetExtraPropertyBaseList = CustomTargetExtraPropertyBase.Write.List();
 		
 		//equals trait
 		public override bool Equals(object obj)
@@ -55,7 +65,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(TargetName, other.TargetName);
+			return Equals(TargetName, other.TargetName) && System.Linq.Enumerable.SequenceEqual(ExtraProperties, other.ExtraProperties);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -63,6 +73,7 @@ namespace JetBrains.Rider.Model
 			unchecked {
 				var hash = 0;
 				hash = hash * 31 + (TargetName != null ? TargetName.GetHashCode() : 0);
+				hash = hash * 31 + System.Linq.Enumerable.Aggregate(ExtraProperties, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e));
 				return hash;
 			}
 		}
@@ -72,6 +83,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("CustomTargetWithExtraProperties (");
 			using (printer.IndentCookie()) {
 				printer.Print("targetName = "); TargetName.PrintEx(printer); printer.Println();
+				printer.Print("extraProperties = "); ExtraProperties.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

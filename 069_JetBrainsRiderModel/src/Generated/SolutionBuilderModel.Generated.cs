@@ -32,24 +32,33 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RebuildTarget.Read, RebuildTarget.Write);
 			serializers.Register(CleanTarget.Read, CleanTarget.Write);
 			serializers.Register(CustomTarget.Read, CustomTarget.Write);
+			serializers.Register(CustomTargetWithExtraProperties.Read, CustomTargetWithExtraProperties.Write);
+			serializers.Register(CustomTargetExtraProperty.Read, CustomTargetExtraProperty.Write);
+			serializers.Register(CustomTargetExtraPropertySecured.Read, CustomTargetExtraPropertySecured.Write);
 		}
 		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<BuildArgs, BuildResultKind> _Build;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<BuildArgs, BuildResultKind> Build => _Build;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdBuildEventLocation> _NavigateToBuildEvent;
+		public void NavigateToBuildEvent(RdBuildEventLocation value) => _NavigateToBuildEvent.Fire(value);
 		
 		//initializer
-		private SolutionBuilderModel(JetBrains.Rd.Tasks.RdCall<BuildArgs, BuildResultKind> build)
+		private SolutionBuilderModel(JetBrains.Rd.Tasks.RdCall<BuildArgs, BuildResultKind> build, JetBrains.Rd.Impl.RdSignal<RdBuildEventLocation> navigateToBuildEvent)
 		{
 			if (build == null) throw new ArgumentNullException("build");
+			if (navigateToBuildEvent == null) throw new ArgumentNullException("navigateToBuildEvent");
 			
 			_Build = build;
+			_NavigateToBuildEvent = navigateToBuildEvent;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("build", _Build));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("navigateToBuildEvent", _NavigateToBuildEvent));
 		}
 		//primary constructor
 		internal SolutionBuilderModel() : this(
-			new JetBrains.Rd.Tasks.RdCall<BuildArgs, BuildResultKind>(BuildArgs.Read, BuildArgs.Write, SolutionBuilderModel.ReadBuildResultKind, SolutionBuilderModel.WriteBuildResultKind)
+			new JetBrains.Rd.Tasks.RdCall<BuildArgs, BuildResultKind>(BuildArgs.Read, BuildArgs.Write, SolutionBuilderModel.ReadBuildResultKind, SolutionBuilderModel.WriteBuildResultKind),
+			new JetBrains.Rd.Impl.RdSignal<RdBuildEventLocation>(RdBuildEventLocation.Read, RdBuildEventLocation.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<BuildResultKind> ReadBuildResultKind = JetBrains.Rd.Impl.Serializers.ReadEnum<BuildResultKind>;
 		public static JetBrains.Rd.CtxWriteDelegate<BuildResultKind> WriteBuildResultKind = JetBrains.Rd.Impl.Serializers.WriteEnum<BuildResultKind>;
@@ -59,6 +68,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("SolutionBuilderModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("build = "); _Build.PrintEx(printer); printer.Println();
+				printer.Print("navigateToBuildEvent = "); _NavigateToBuildEvent.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -4,6 +4,8 @@ using JetBrains.Rider.Model;
 
 namespace JetBrains.Rider.Backend.Features.SolutionBuilder.Extensions
 {
+  using Platform = JetBrains.Platform;
+
   internal static class BuildEventKindExtensions
   {
     /// <summary>

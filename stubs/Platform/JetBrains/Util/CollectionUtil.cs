@@ -10,6 +10,9 @@ namespace JetBrains.Util
     /// <summary>The items of the list from the start index on.</summary>
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
+    /// <summary>The items, none for null.</summary>
+    public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> source) => source ?? Enumerable.Empty<T>();
+
     /// <summary>The items as a read-only list (the collection itself where it is one).</summary>
     public static IReadOnlyList<T> AsIReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();
 

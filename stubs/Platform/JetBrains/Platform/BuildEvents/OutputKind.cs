@@ -5,6 +5,11 @@ namespace JetBrains.Platform.BuildEvents
   {
     Information,
     Warning,
-    Error
+    Error,
+    MessageHighImportance,
+    MessageLowImportance,
+    MessageNormalImportance,
+    ErrorListErrorOnly,
+    ErrorListWarningOnly
   }
 }

@@ -31,6 +31,7 @@ namespace JetBrains.ProjectModel.Impl
     private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource" };
     private static readonly string[] ourNotMetadata = { "Include", "Exclude", "Remove", "Update", "Condition" };
     private readonly ISolution mySolution;
+    private string mySdk;
     private readonly List<string> myRequestedProperties;
     private readonly Dictionary<VirtualFileSystemPath, ProjectFileImpl> myFiles = new Dictionary<VirtualFileSystemPath, ProjectFileImpl>();
 
@@ -107,6 +108,7 @@ namespace JetBrains.ProjectModel.Impl
     public ProjectModelChange Load()
     {
       var root = XDocument.Load(ProjectFileLocation.FileAccessPath).Root ?? throw new InvalidDataException("The project file is empty");
+      mySdk = (string)root.Attribute("Sdk") ?? root.Elements().FirstOrDefault(e => e.Name.LocalName == "Sdk")?.Attribute("Name")?.Value;
       IsSdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
       var written = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       foreach (var property in root.Elements().Where(e => e.Name.LocalName == "PropertyGroup").SelectMany(g => g.Elements()))
@@ -143,12 +145,13 @@ namespace JetBrains.ProjectModel.Impl
             MsBuildEvaluation.Evaluate(file, myRequestedProperties, new[] { "ProjectCapability" }, new Dictionary<string, string> { ["TargetFramework"] = framework })));
 
       var kind = IsSdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT;
+      var platform = mySdk == null ? null : new DotNetCorePlatform(mySdk);
       return file.ExtensionNoDot.ToLowerInvariant() switch
       {
-        "csproj" => new CSharpProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids },
-        "vbproj" => new VBProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids },
-        "fsproj" => new UnknownProjectProperties(kind, configurations, ProjectLanguage.FSHARP) { ProjectTypeGuids = typeGuids },
-        _ => new UnknownProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids }
+        "csproj" => new CSharpProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform },
+        "vbproj" => new VBProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform },
+        "fsproj" => new UnknownProjectProperties(kind, configurations, ProjectLanguage.FSHARP) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform },
+        _ => new UnknownProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform }
       };
     }
 

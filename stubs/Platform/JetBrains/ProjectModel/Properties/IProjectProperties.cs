@@ -12,5 +12,7 @@ namespace JetBrains.ProjectModel.Properties
     ICollection<System.Guid> ProjectTypeGuids { get; }
     IProjectConfigurations ActiveConfigurations { get; }
     IEnumerable<IProjectConfiguration> GetActiveConfigurations();
+    /// <summary>The SDK of an SDK-style project, null for another project.</summary>
+    DotNetCorePlatform DotNetCorePlatform { get; }
   }
 }

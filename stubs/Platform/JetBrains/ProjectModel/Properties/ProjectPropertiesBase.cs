@@ -20,6 +20,7 @@ namespace JetBrains.ProjectModel.Properties
     public ProjectKind ProjectKind { get; }
     public ProjectLanguage DefaultLanguage { get; }
     public ICollection<System.Guid> ProjectTypeGuids { get; init; } = new List<System.Guid>();
+    public DotNetCorePlatform DotNetCorePlatform { get; init; }
     public IEnumerable<IProjectConfiguration> GetActiveConfigurations() => myConfigurations;
     public IProjectConfigurations ActiveConfigurations => this;
     public IEnumerable<IProjectConfiguration> Configurations => myConfigurations;

@@ -10,5 +10,8 @@ namespace JetBrains.Util.Special
       action(value);
       return value;
     }
+
+    /// <summary>The function of the value, or the default of its result where the value is null.</summary>
+    public static TResult IfNotNull<T, TResult>(this T value, Func<T, TResult> function) where T : class => value == null ? default : function(value);
   }
 }

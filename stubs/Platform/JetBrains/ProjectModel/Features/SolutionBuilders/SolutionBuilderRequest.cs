@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's SolutionBuilderRequest: a build of some projects of the
 // solution with a target, its run state, its result and the output its build wrote; a request
-// made with no target builds the projects of its marks in its build mode, and tells of its end.
+// made with no target builds the projects of its marks in its build mode, and tells of its end. Its
+// output messages are also kept in its events storage file, a line each.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,9 +58,22 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     /// <summary>The messages of the build's output, in order.</summary>
     public IReadOnlyList<(OutputKind Kind, string Message, IProject Project)> Output { get { lock (myOutput) return myOutput.ToList(); } }
 
+    /// <summary>The file of the build's events (its output messages, a line each), where a reference finds its event by offset.</summary>
+    public string EventsStoragePath => myEventsStoragePath ??= System.IO.Path.Combine(System.IO.Path.GetTempPath(), $"build-events-{RequestId:N}.log");
+
+    /// <summary>The offsets of the output's messages in the events storage, in order.</summary>
+    public IReadOnlyList<long> EventOffsets { get { lock (myOutput) return myOffsets.ToList(); } }
+
     public void AddOutputBuildMessage(OutputKind kind, string message, IProject project)
     {
-      lock (myOutput) myOutput.Add((kind, message, project));
+      lock (myOutput)
+      {
+        myOutput.Add((kind, message, project));
+        var line = System.Text.Encoding.UTF8.GetBytes($"{kind}\t{message?.Replace('\n', ' ')}\n");
+        using var storage = new System.IO.FileStream(EventsStoragePath, System.IO.FileMode.Append);
+        myOffsets.Add(storage.Position);
+        storage.Write(line);
+      }
       OutputEvent?.Invoke(message, kind == OutputKind.Error);
     }
 
@@ -87,6 +101,9 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
       }
       foreach (var handler in handlers) handler(this);
     }
+
+    private readonly List<long> myOffsets = new List<long>();
+    private string myEventsStoragePath;
 
     public override string ToString() => $"{Target} of {Projects.Count} project(s), {State.Value}";
   }

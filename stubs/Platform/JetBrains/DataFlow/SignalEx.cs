@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's data-flow helpers of signals that carry no value.
+using System;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Lifetimes;
+
+namespace JetBrains.DataFlow
+{
+  public static class SignalEx
+  {
+    public static void Advise(this ISignal<Unit> signal, Lifetime lifetime, Action handler) => signal.Advise(lifetime, _ => handler());
+  }
+}
