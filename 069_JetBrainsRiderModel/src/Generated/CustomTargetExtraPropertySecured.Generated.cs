@@ -29,7 +29,6 @@ namespace JetBrains.Rider.Model
 		public CustomTargetExtraPropertySecured(string key, RdSecureString value) : base ()
 		{
 			if (key == null) throw new ArgumentNullException("key");
-			if (value == null) throw new ArgumentNullException("value");
 			Key = key;
 			Value = value;
 		}
@@ -38,14 +37,14 @@ namespace JetBrains.Rider.Model
 		public static new CtxReadDelegate<CustomTargetExtraPropertySecured> Read = (ctx, reader) =>
 		{
 			var key = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var value = RdSecureString.Read(ctx, reader);
+			var value = JetBrains.Rd.Impl.Serializers.ReadSecureString(ctx, reader);
 			var _result = new CustomTargetExtraPropertySecured(key, value);
 			return _result;
 		};
 		public static new CtxWriteDelegate<CustomTargetExtraPropertySecured> Write = (ctx, writer, value) =>
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Key);
-			RdSecureString.Write(ctx, writer, value.Value);
+			JetBrains.Rd.Impl.Serializers.WriteSecureString(ctx, writer, value.Value);
 		};
 		
 		//equals trait
@@ -68,7 +67,7 @@ namespace JetBrains.Rider.Model
 			unchecked {
 				var hash = 0;
 				hash = hash * 31 + (Key != null ? Key.GetHashCode() : 0);
-				hash = hash * 31 + (Value != null ? Value.GetHashCode() : 0);
+				hash = hash * 31 + Value.GetHashCode();
 				return hash;
 			}
 		}

@@ -7,7 +7,21 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The items as an array (the sequence itself where it is one).</summary>
+    public static T[] AsArray<T>(this IEnumerable<T> items) => items as T[] ?? items.ToArray();
+
+    /// <summary>Adds the items to the collection, in their order.</summary>
+    public static void AddItems<T>(this ICollection<T> collection, params T[] items)
+    {
+      foreach (var item in items) collection.Add(item);
+    }
+
     /// <summary>The items of the list from the start index on.</summary>
+    public static JetHashSet<T> ToJetHashSet<T>(this IEnumerable<T> source) => new(source);
+
+    /// <summary>The items' texts joined by the separator.</summary>
+    public static string Join<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
     /// <summary>The items, none for null.</summary>

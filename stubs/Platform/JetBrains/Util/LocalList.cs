@@ -1,18 +1,16 @@
-// Stand-in for the vendor platform's LocalList: a list for collecting items locally.
+// Stand-in for the vendor platform's LocalList: a list built locally and handed on.
 using System.Collections.Generic;
 
 namespace JetBrains.Util
 {
   public struct LocalList<T>
   {
-    private List<T> myItems;
+    private List<T> myList;
 
-    public int Count => myItems?.Count ?? 0;
-
-    public void Add(T item) => (myItems ??= new List<T>()).Add(item);
-
-    public IReadOnlyList<T> ReadOnlyList() => myItems ?? (IReadOnlyList<T>)new List<T>();
-
-    public List<T>.Enumerator GetEnumerator() => (myItems ??= new List<T>()).GetEnumerator();
+    public void Add(T item) => (myList ??= new List<T>()).Add(item);
+    public int Count => myList?.Count ?? 0;
+    public IList<T> ResultingList() => myList ?? new List<T>();
+    public IReadOnlyList<T> ReadOnlyList() => myList ?? (IReadOnlyList<T>)new List<T>();
+    public List<T>.Enumerator GetEnumerator() => (myList ??= new List<T>()).GetEnumerator();
   }
 }

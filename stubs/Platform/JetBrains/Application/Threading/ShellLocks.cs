@@ -22,15 +22,17 @@ namespace JetBrains.Application.Threading
       GuardedMainThreadScheduler = new GuardedMainThreadScheduler(ReentrancyGuard);
       MainThreadScheduler = GuardedMainThreadScheduler;
       GroupingEvents = new GroupingEventHost(this);
+      Dispatcher = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
     }
 
     /// <summary>The scheduler of the main thread of the shell that started last.</summary>
     public static TaskScheduler MainThreadScheduler { get; private set; } = TaskScheduler.Default;
 
+    public JetBrains.Threading.JetDispatcher Dispatcher { get; }
+
     public GroupingEventHost GroupingEvents { get; }
 
     public ReentrancyGuard ReentrancyGuard { get; }
-    public JetBrains.Threading.JetDispatcher Dispatcher { get; } = JetBrains.Threading.JetDispatcher.CurrentDispatcher;
     public GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
 
     public ITaskHost Tasks => this;

@@ -80,14 +80,13 @@ namespace JetBrains.Application.Environment.RunsProducts
 
     /// <summary>
     /// The allowed types marked with one of the attributes, but those that another of them hides
-    /// (IHideImplementation) and those that another of them derives from (the product's component
-    /// replaces the platform's).
+    /// (IHideImplementation, or a component derived from it, which takes its place).
     /// </summary>
     public IEnumerable<Type> ComponentTypes(params Type[] attributeTypes)
     {
       var components = Types.Where(t => !t.IsAbstract && attributeTypes.Any(a => t.IsDefined(a, false)) && IsAllowed(t)).ToList();
       var hidden = new HashSet<Type>(components.SelectMany(c => GenericArguments(c, typeof(IHideImplementation<>))));
-      hidden.UnionWith(components.Select(c => c.BaseType).Where(components.Contains));
+      hidden.UnionWith(components.Where(c => components.Any(d => d != c && c.IsAssignableFrom(d))));
       return components.Where(c => !hidden.Contains(c));
     }
 

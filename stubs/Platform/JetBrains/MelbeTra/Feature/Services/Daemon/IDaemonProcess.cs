@@ -10,5 +10,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     IDocument Document { get; }
     IPsiSourceFile SourceFile { get; }
     ISolution Solution { get; }
+    bool InterruptFlag => false;
+    JetBrains.Application.Settings.IContextBoundSettingsStore ContextBoundSettingsStore => Solution.GetSettingsStore();
   }
 }
