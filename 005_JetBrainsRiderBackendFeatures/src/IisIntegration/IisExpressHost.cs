@@ -23,6 +23,7 @@ using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.ProjectInitializers;
 using JetBrains.Rider.Backend.Features.Web;
 using JetBrains.Rider.Backend.Features.Web.Options;
+using WebServerPathFinders = JetBrains.Rider.Backend.Features.Web.WebServerPathFinders;
 using JetBrains.Rider.Backend.Resources;
 using JetBrains.Rider.Model;
 using JetBrains.MelbeTra.Feature.Services.Protocol;
@@ -31,7 +32,7 @@ using JetBrains.Util;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
 using JetBrains.Util.Logging;
 using JetBrains.Util.Networking;
-using IisExpressUtils = JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.ProjectInitializers.IisExpressUtils;
+using IisExpressUtils = JetBrains.Rider.Backend.Features.IisIntegration.IisExpressUtils;
 
 namespace JetBrains.Rider.Backend.Features.IisIntegration
 {
@@ -99,7 +100,7 @@ namespace JetBrains.Rider.Backend.Features.IisIntegration
       var projectMark = IisExpressUtils.GetProjectMark(mySolution, projectFilePath).NotNull("Project mark {0} not found in the solution", projectFilePath);
       var project = mySolution.GetProjectByMark(projectMark).NotNull("Project {0} not found in the solution", projectFilePath);
 
-      var iisExpressKind = args.Parameters.Use64Bit || Is64BitIisForced(project) ? WebServerPathFinders.IisExpressKind.Is64Bit : WebServerPathFinders.IisExpressKind.Is32Bit;
+      var iisExpressKind = args.Parameters.Use64Bit || Is64BitIisForced(project) ? WebServerPathFinders.IisExpressKind.Only64Bit : WebServerPathFinders.IisExpressKind.Only32Bit;
 
       var iisExpressPath = args.Parameters.IisExpressExecutableOverride == null
         ? IisExpressSettingsEx.GetIisExpressBinaryPath(mySettings, iisExpressKind)
@@ -160,10 +161,10 @@ namespace JetBrains.Rider.Backend.Features.IisIntegration
       var appConfigIisExpressPath = myIisProjectInitializer.GenerateAspNetCoreConfig(
         iisExpressPath, aspNetCoreModulePathFullPath,
         project, appPoolName,
-        env_aspNetCoreModuleLauncherPath: string.Concat("%", env_aspNetCoreModuleLauncherPath, "%"),
-        env_aspNetCoreModuleLauncherArgs: string.Concat("%", env_aspNetCoreModuleLauncherArgs, "%"),
+        launcherPath: string.Concat("%", env_aspNetCoreModuleLauncherPath, "%"),
+        launcherArguments: string.Concat("%", env_aspNetCoreModuleLauncherArgs, "%"),
         args,
-        isForIisExpressUserWritableDir: !args.GenerateApplicationHostConfig);
+        skipGeneration: !args.GenerateApplicationHostConfig);
 
       if (appConfigIisExpressPath == null)
       {
@@ -340,7 +341,7 @@ namespace JetBrains.Rider.Backend.Features.IisIntegration
 
     private string GetIisExpressRootDirectory(RdGetIisExpressRootDirectoryArgs args)
     {
-      var iisExpressKind = args.Is64Bit ? WebServerPathFinders.IisExpressKind.Is64Bit : WebServerPathFinders.IisExpressKind.Is32Bit;
+      var iisExpressKind = args.Is64Bit ? WebServerPathFinders.IisExpressKind.Only64Bit : WebServerPathFinders.IisExpressKind.Only32Bit;
       var iisExpressRootPath = IisExpressSettingsEx.GetIisExpressRootPath(mySettings, iisExpressKind);
       // An unset root is reported to the front end as null, not as an empty string.
       return iisExpressRootPath.IsEmpty ? null : iisExpressRootPath.FullPath;

@@ -16,7 +16,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Util;
 	using System;
 	
-	public sealed class CustomAttribute : IPrintable, IEquatable<CustomAttribute>
+	public class CustomAttribute : IPrintable, IEquatable<CustomAttribute>
 	{
 		//fields
 		public Key Key { get; private set; }

@@ -46,6 +46,13 @@ namespace JetBrains.Rider.Model
 		DockerfileRunArguments,
 		DockerfileTag,
 		AddIISHeadersToDotnetWatchLaunchSettings,
-		IMPORTANT
+		IMPORTANT,
+		StartUrl,
+		PortSetAutomatically,
+		XamarinAndroidApiLevel,
+		XamarinAndroidAssetsPrefix,
+		XamarinAndroidResourcePrefix,
+		XamarinAndroidPackageId,
+		XamarinAndroidManifestRelativePath
 	}
 }

@@ -41,21 +41,25 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdCall<bool, JetBrains.Core.Unit> SaveAllEditorsAfterBackendSync => _SaveAllEditorsAfterBackendSync;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<RdTypingSession> _TypingSession;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<RdTypingSession> TypingSession => _TypingSession;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, string> _DoNotStripFiles;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, string> DoNotStripFiles => _DoNotStripFiles;
 		
 		//initializer
-		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession)
+		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession, JetBrains.Rd.Impl.RdMap<int, string> doNotStripFiles)
 		{
 			if (saveFiles == null) throw new ArgumentNullException("saveFiles");
 			if (isReady == null) throw new ArgumentNullException("isReady");
 			if (committingTransaction == null) throw new ArgumentNullException("committingTransaction");
 			if (saveAllEditorsAfterBackendSync == null) throw new ArgumentNullException("saveAllEditorsAfterBackendSync");
 			if (typingSession == null) throw new ArgumentNullException("typingSession");
+			if (doNotStripFiles == null) throw new ArgumentNullException("doNotStripFiles");
 			
 			_SaveFiles = saveFiles;
 			_IsReady = isReady;
 			_CommittingTransaction = committingTransaction;
 			_SaveAllEditorsAfterBackendSync = saveAllEditorsAfterBackendSync;
 			_TypingSession = typingSession;
+			_DoNotStripFiles = doNotStripFiles;
 			_IsReady.OptimizeNested = true;
 			_CommittingTransaction.OptimizeNested = true;
 			_CommittingTransaction.ValueCanBeNull = true;
@@ -66,6 +70,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("committingTransaction", _CommittingTransaction));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("saveAllEditorsAfterBackendSync", _SaveAllEditorsAfterBackendSync));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("typingSession", _TypingSession));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("doNotStripFiles", _DoNotStripFiles));
 		}
 		//primary constructor
 		internal RiderProjectDocumentOperationModel() : this(
@@ -73,7 +78,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<string>(RiderProjectDocumentOperationModel.ReadStringNullable, RiderProjectDocumentOperationModel.WriteStringNullable),
 			new JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Impl.RdProperty<RdTypingSession>(RiderProjectDocumentOperationModel.ReadRdTypingSessionNullable, RiderProjectDocumentOperationModel.WriteRdTypingSessionNullable)
+			new JetBrains.Rd.Impl.RdProperty<RdTypingSession>(RiderProjectDocumentOperationModel.ReadRdTypingSessionNullable, RiderProjectDocumentOperationModel.WriteRdTypingSessionNullable),
+			new JetBrains.Rd.Impl.RdMap<int, string>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
@@ -91,6 +97,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("committingTransaction = "); _CommittingTransaction.PrintEx(printer); printer.Println();
 				printer.Print("saveAllEditorsAfterBackendSync = "); _SaveAllEditorsAfterBackendSync.PrintEx(printer); printer.Println();
 				printer.Print("typingSession = "); _TypingSession.PrintEx(printer); printer.Println();
+				printer.Print("doNotStripFiles = "); _DoNotStripFiles.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -7,6 +7,7 @@ using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.MsBuildHost.ProjectModel;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.ProjectsHost.LiveTracking;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.Rider.Model;

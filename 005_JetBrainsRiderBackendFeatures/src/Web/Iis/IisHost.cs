@@ -11,6 +11,7 @@ using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Backend.Features.IisIntegration;
+using JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.RunnableProjectProviders;
 using JetBrains.Rider.Model;
 using JetBrains.MelbeTra.Feature.Services.Protocol;
 using JetBrains.MelbeTra.Features.Running;

@@ -27,6 +27,10 @@ namespace JetBrains.Diagnostics
       return value;
     }
 
+    /// <summary>The value; a null one fails with the message made of the format and its arguments.</summary>
+    public static T NotNull<T>(this T value, string format, params object[] args) where T : class =>
+      value ?? throw new AssertionException(string.Format(format, args));
+
     public static void AssertNotNull<T>(T value, string message = null) where T : class => NotNull(value, message);
 
     public sealed class AssertionException : Exception

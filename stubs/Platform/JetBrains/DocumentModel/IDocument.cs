@@ -7,6 +7,9 @@ namespace JetBrains.DocumentModel
     string GetText();
     int GetTextLength() => GetText().Length;
 
+    /// <summary>The document's text as a buffer.</summary>
+    JetBrains.Text.IBuffer Buffer => new JetBrains.Text.StringBuffer(GetText());
+
     /// <summary>The data put on the document under the key, or null.</summary>
     T GetData<T>(JetBrains.Util.Key<T> key) where T : class => null;
 

@@ -26,7 +26,7 @@ namespace JetBrains.Lifetimes
 
     public static LifetimeDefinition Define() => new LifetimeDefinition();
     public static LifetimeDefinition Define(string id) => new LifetimeDefinition { Id = id };
-    public static LifetimeDefinition Define(Lifetime parent, string id = null) => new LifetimeDefinition(parent) { Id = id };
+    public static LifetimeDefinition Define(Lifetime lifetime, string id = null) => new LifetimeDefinition(lifetime) { Id = id };
 
     public static LifetimeDefinition Define(Lifetime parent, string id, Action<LifetimeDefinition> atomicAction)
     {

@@ -17,6 +17,14 @@ namespace JetBrains.ProjectModel
       project.ProjectProperties.ActiveConfigurations.Configurations.Any(c =>
         string.Equals(c.PropertiesCollection.GetReadOnlyValueSafe("UsingMicrosoftNETSdkWeb"), "true", StringComparison.OrdinalIgnoreCase));
 
+    /// <summary>A JavaScript project of the JavaScript SDK (an .esproj file).</summary>
+    public static bool IsEcmaScriptProject(this IProject project) =>
+      string.Equals(project.ProjectFileLocation.ToNativeFileSystemPath().ExtensionNoDot, "esproj", StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>A Docker Compose project (a .dcproj file).</summary>
+    public static bool IsDockerComposeProject(this IProject project) =>
+      string.Equals(project.ProjectFileLocation.ToNativeFileSystemPath().ExtensionNoDot, "dcproj", StringComparison.OrdinalIgnoreCase);
+
     /// <summary>A web site: a folder of the solution that is a project without a project file.</summary>
     public static bool IsWebProject(this IProject project) => project.ProjectProperties.ProjectKind == ProjectKind.WEB_SITE;
 

@@ -5,6 +5,8 @@ namespace JetBrains.ProjectModel
   {
     CONSOLE_EXE,
     WIN_EXE,
+    /// <summary>The same as WIN_EXE, under the name some callers use.</summary>
+    WINEXE = WIN_EXE,
     LIBRARY,
     MODULE,
     APPCONTAINER_EXE,

@@ -33,6 +33,10 @@ namespace JetBrains.ProjectModel
     public static bool IsFileBasedProgramProject(this IProject project) =>
       string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".cs", StringComparison.OrdinalIgnoreCase);
 
+    /// <summary>Whether the project is a program of one C# file for the target framework (one of its own).</summary>
+    public static bool IsFileBasedProgramProject(this IProject project, TargetFrameworkId targetFrameworkId) =>
+      project.IsFileBasedProgramProject() && project.TargetFrameworkIds.Contains(targetFrameworkId);
+
     public static IEnumerable<IProject> GetProjectsByName(this ISolution solution, string name) =>
       solution.GetAllProjects().Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
 

@@ -28,6 +28,13 @@ namespace JetBrains.Util
     }
 
     public static FileSystemPath TryParse(string path, FileSystemPathInternStrategy internStrategy) => TryParse(path);
+
+    /// <summary>The path, relative to the folder unless it is absolute (separators of either kind).</summary>
+    public static FileSystemPath ParseRelativelyTo(string path, FileSystemPath folder)
+    {
+      var native = path.Replace('\\', System.IO.Path.DirectorySeparatorChar).Replace('/', System.IO.Path.DirectorySeparatorChar);
+      return Parse(System.IO.Path.IsPathRooted(native) ? native : System.IO.Path.GetFullPath(System.IO.Path.Combine(folder.FullPath, native)));
+    }
     public static FileSystemPath Parse(string path, FileSystemPathInternStrategy internStrategy) => Parse(path);
 
     public static FileSystemPath TryParse(string path)

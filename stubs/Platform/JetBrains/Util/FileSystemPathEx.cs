@@ -14,7 +14,7 @@ namespace JetBrains.Util
     public enum SeparatorStyle { Platform, Unix, Windows, Unchanged, Interim }
 
     /// <summary>The full path written with the separators of the style.</summary>
-    public static string NormalizeSeparators(this FileSystemPath path, SeparatorStyle style) => style switch
+    public static string NormalizeSeparators(this FileSystemPath path, SeparatorStyle style = SeparatorStyle.Platform) => style switch
     {
       SeparatorStyle.Unix => path.FullPath.Replace('\\', '/'),
       SeparatorStyle.Windows => path.FullPath.Replace('/', '\\'),
@@ -22,7 +22,7 @@ namespace JetBrains.Util
       _ => path.FullPath.Replace(System.IO.Path.DirectorySeparatorChar == '/' ? '\\' : '/', System.IO.Path.DirectorySeparatorChar)
     };
 
-    public static string NormalizeSeparators(VirtualFileSystemPath path, SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
+    public static string NormalizeSeparators(VirtualFileSystemPath path, SeparatorStyle style = SeparatorStyle.Platform) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
 
     /// <summary>Whether the path is the other path or one of its parent folders.</summary>
     public static bool IsPrefixOf(this FileSystemPath path, FileSystemPath other)

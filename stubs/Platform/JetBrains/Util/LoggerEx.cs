@@ -8,6 +8,20 @@ namespace JetBrains.Util
   public static class LoggerEx
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
+
+    /// <summary>The result of the asynchronous work; a failure of it is logged and gives the default.</summary>
+    public static async System.Threading.Tasks.Task<T> CatchAsync<T>(this ILogger logger, System.Func<System.Threading.Tasks.Task<T>> work)
+    {
+      try
+      {
+        return await work();
+      }
+      catch (System.Exception e)
+      {
+        logger.Error(e, e.Message);
+        return default;
+      }
+    }
     public static bool IsVerboseEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.VERBOSE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);

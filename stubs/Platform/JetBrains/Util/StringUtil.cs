@@ -9,6 +9,12 @@ namespace JetBrains.Util
 
     public static bool IsNotEmpty(this string text) => !string.IsNullOrEmpty(text);
 
+    public static bool EqIgnoreCase(this string text, string other) => string.Equals(text, other, System.StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>The text without the double quotes around it, where it has them.</summary>
+    public static string RemoveQuotes(this string text) =>
+      text != null && text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"' ? text.Substring(1, text.Length - 2) : text;
+
     /// <summary>The text with its first letter in upper case.</summary>
     public static string Capitalize(this string text) => string.IsNullOrEmpty(text) ? text : char.ToUpperInvariant(text[0]) + text.Substring(1);
 

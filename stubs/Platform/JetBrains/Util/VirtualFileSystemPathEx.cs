@@ -19,6 +19,16 @@ namespace JetBrains.Util
 
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
 
-    public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
+    /// <summary>The size of the file in bytes, 0 for a file that does not exist.</summary>
+    public static long GetFileLength(this VirtualFileSystemPath path) => System.IO.File.Exists(path.FullPath) ? new System.IO.FileInfo(path.FullPath).Length : 0;
+
+    /// <summary>Takes the read-only attribute off the file.</summary>
+    public static void EnsureWritable(this VirtualFileSystemPath path)
+    {
+      if (System.IO.File.Exists(path.FullPath))
+        System.IO.File.SetAttributes(path.FullPath, System.IO.File.GetAttributes(path.FullPath) & ~System.IO.FileAttributes.ReadOnly);
+    }
+
+    public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style = FileSystemPathEx.SeparatorStyle.Platform) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
   }
 }

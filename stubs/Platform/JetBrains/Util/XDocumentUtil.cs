@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's XDocumentUtil: loads XML files.
+// Stand-in for the vendor platform's XDocumentUtil: loads XML files (or tries to).
 using System.Xml.Linq;
 
 namespace JetBrains.Util
@@ -7,5 +7,18 @@ namespace JetBrains.Util
   {
     public static XDocument Load(VirtualFileSystemPath path, LoadOptions options = LoadOptions.None) =>
       XDocument.Load(path.FileAccessPath, options);
+
+    /// <summary>The XML of the file, null where it is missing or not well-formed.</summary>
+    public static XDocument TryLoad(VirtualFileSystemPath path, LoadOptions options = LoadOptions.None)
+    {
+      try
+      {
+        return System.IO.File.Exists(path.FullPath) ? XDocument.Load(path.FullPath, options) : null;
+      }
+      catch (System.Xml.XmlException)
+      {
+        return null;
+      }
+    }
   }
 }

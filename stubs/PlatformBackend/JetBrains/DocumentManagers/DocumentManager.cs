@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's DocumentManager: the backend document of each project file,
-// created once from the file's text on disk.
+// created once from the file's text on disk, and of files that are no project's.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,6 +23,28 @@ namespace JetBrains.DocumentManagers
     public IReadOnlyList<(IProjectFile file, IDocument document)> GetDocuments()
     {
       lock (myDocuments) return myDocuments.Select(e => (e.Key, e.Value)).ToList();
+    }
+
+    private readonly Dictionary<JetBrains.Util.VirtualFileSystemPath, IDocument> myPathDocuments = new Dictionary<JetBrains.Util.VirtualFileSystemPath, IDocument>();
+
+    /// <summary>The document of a file that is no project's (created once from its text on disk).</summary>
+    public IDocument GetOrCreateDocument(JetBrains.Util.VirtualFileSystemPath path)
+    {
+      lock (myDocuments)
+      {
+        var projectDocument = myDocuments.FirstOrDefault(e => e.Key.Location == path).Value;
+        if (projectDocument != null) return projectDocument;
+        if (myPathDocuments.TryGetValue(path, out var document)) return document;
+        return myPathDocuments[path] = new RiderDocument(path.FullPath, path.ExistsFile ? File.ReadAllText(path.FileAccessPath) : "");
+      }
+    }
+
+    /// <summary>The documents of the path created so far.</summary>
+    public IReadOnlyList<IDocument> GetDocuments(JetBrains.Util.VirtualFileSystemPath path)
+    {
+      lock (myDocuments)
+        return myDocuments.Where(e => e.Key.Location == path).Select(e => e.Value)
+          .Concat(myPathDocuments.TryGetValue(path, out var document) ? new[] { document } : new IDocument[0]).ToList();
     }
 
     public IDocument GetOrCreateDocument(IProjectFile projectFile)

@@ -7,6 +7,7 @@ using JetBrains.Lifetimes;
 using JetBrains.Platform.Lifecycle.OnHostStartupInitializers;
 using JetBrains.Rider.Backend.Features.Web;
 using JetBrains.Rider.Backend.Features.Web.Options;
+using WebServerPathFinders = JetBrains.Rider.Backend.Features.Web.WebServerPathFinders;
 using JetBrains.Rider.Backend.Features.Web.Projects;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.DataContext;

@@ -102,7 +102,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.Run
         // User start arguments from the active configuration come first, then "/service:" with the
         // built assembly path in platform separators.
         var startArguments = new List<string>(projectConfiguration.PropertiesCollection
-          .GetReadOnlyValueSafe("StartArguments", "").ToArray()) {"/service:" + project.GetOutputFilePath(targetFrameworkId).NormalizeSeparators(FileSystemPathEx.SeparatorStyle.Platform)};
+          .GetReadOnlyValueSafe("StartArguments", "").Split(' ', StringSplitOptions.RemoveEmptyEntries)) {"/service:" + project.GetOutputFilePath(targetFrameworkId).NormalizeSeparators(FileSystemPathEx.SeparatorStyle.Platform)};
         var defaultAppConfigPath = AppConfigUtil.GetDefaultAppConfigPath(project);
         // "/config:" is added only when the default app config file exists on disk.
         if (defaultAppConfigPath.ExistsFile)

@@ -231,7 +231,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.Run
           projectFile.NormalizeSeparators(FileSystemPathEx.SeparatorStyle.Unix),
           CommonRunnableProjectKinds.Web,
           projectOutputs, new List<EnvironmentVariable>(),
-          treatAsExternal: null,
+          null,
           customProperties);
     }
 

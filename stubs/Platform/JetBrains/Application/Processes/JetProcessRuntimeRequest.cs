@@ -14,6 +14,9 @@ namespace JetBrains.Application.Processes
     public static JetProcessRuntimeRequest CreateInternalRuntime(EnvironmentVariableMutator environment) =>
       new JetProcessRuntimeRequest(true, environment);
 
+    /// <summary>As the program is, on the runtime it starts by itself.</summary>
+    public static JetProcessRuntimeRequest CreateDirect() => new JetProcessRuntimeRequest(false, null);
+
     public bool IsInternalRuntime { get; }
     public EnvironmentVariableMutator Environment { get; }
   }

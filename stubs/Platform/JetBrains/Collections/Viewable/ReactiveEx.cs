@@ -123,6 +123,14 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    /// <summary>Puts the entry into the map for as long as the lifetime lasts.</summary>
+    public static void Add<TK, TV>(this IViewableMap<TK, TV> map, Lifetime lifetime, TK key, TV value)
+    {
+      if (!lifetime.IsAlive) return;
+      map[key] = value;
+      lifetime.OnTermination(() => map.Remove(key));
+    }
+
     public static void View<TK, TV>(this IViewableMap<TK, TV> map, Lifetime lifetime, Action<Lifetime, System.Collections.Generic.KeyValuePair<TK, TV>> handler) =>
       map.View(lifetime, (entryLifetime, key, value) => handler(entryLifetime, new System.Collections.Generic.KeyValuePair<TK, TV>(key, value)));
 

@@ -9,5 +9,6 @@ namespace JetBrains.ProjectModel.Properties
   {
     IEnumerable<IProjectConfiguration> Configurations { get; }
     IProjectConfiguration TryGetConfiguration(TargetFrameworkId targetFrameworkId);
+    IEnumerable<TargetFrameworkId> TargetFrameworkIds => System.Linq.Enumerable.Select(Configurations, c => c.TargetFrameworkId);
   }
 }

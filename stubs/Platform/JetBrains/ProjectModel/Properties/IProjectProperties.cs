@@ -14,5 +14,7 @@ namespace JetBrains.ProjectModel.Properties
     IEnumerable<IProjectConfiguration> GetActiveConfigurations();
     /// <summary>The SDK of an SDK-style project, null for another project.</summary>
     DotNetCorePlatform DotNetCorePlatform { get; }
+    /// <summary>The build settings of the project's language (managed ones for C# and VB), null for others.</summary>
+    IBuildSettings BuildSettings { get; }
   }
 }

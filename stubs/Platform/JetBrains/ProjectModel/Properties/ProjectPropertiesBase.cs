@@ -21,6 +21,7 @@ namespace JetBrains.ProjectModel.Properties
     public ProjectLanguage DefaultLanguage { get; }
     public ICollection<System.Guid> ProjectTypeGuids { get; init; } = new List<System.Guid>();
     public DotNetCorePlatform DotNetCorePlatform { get; init; }
+    public IBuildSettings BuildSettings => DefaultLanguage == ProjectLanguage.CSHARP || DefaultLanguage == ProjectLanguage.VBASIC ? new Managed.ManagedProjectBuildSettings() : null;
     public IEnumerable<IProjectConfiguration> GetActiveConfigurations() => myConfigurations;
     public IProjectConfigurations ActiveConfigurations => this;
     public IEnumerable<IProjectConfiguration> Configurations => myConfigurations;

@@ -14,5 +14,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Unknown___Text => ResourceManager.GetString("Unknown___Text", null);
     public static string InitializeDockerSupport_Text => ResourceManager.GetString("InitializeDockerSupport_Text", null);
     public static string _NUnlockDirectoryAndRestartRiderToFix_Text => ResourceManager.GetString("_NUnlockDirectoryAndRestartRiderToFix_Text", null);
+    public static string IISExpressExecutable_NotFound_Text => ResourceManager.GetString("IISExpressExecutable_NotFound_Text", null);
+    public static string ASPNETCoreIISModuleNotFound_Text => ResourceManager.GetString("ASPNETCoreIISModuleNotFound_Text", null);
+    public static string CannotGenerateTheConfigurationFile_Text => ResourceManager.GetString("CannotGenerateTheConfigurationFile_Text", null);
   }
 }

@@ -8,5 +8,6 @@ namespace JetBrains.MelbeTra.Psi.Files
   {
     IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile);
     IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile);
+    void CommitAllDocuments();
   }
 }

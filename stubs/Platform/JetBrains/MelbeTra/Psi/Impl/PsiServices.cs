@@ -12,6 +12,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
   public class PsiServices : IPsiServices, IPsiFiles
   {
     public IPsiFiles Files => this;
+
+    /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
+    public void CommitAllDocuments() { }
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
   }

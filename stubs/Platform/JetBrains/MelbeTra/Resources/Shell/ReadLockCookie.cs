@@ -7,5 +7,11 @@ namespace JetBrains.MelbeTra.Resources.Shell
   public static class ReadLockCookie
   {
     public static IDisposable Create() => ShellLocks.EnterReadLock();
+
+    /// <summary>The function's result, computed under the read lock.</summary>
+    public static T Execute<T>(Func<T> function)
+    {
+      using (Create()) return function();
+    }
   }
 }

@@ -23,6 +23,9 @@ namespace JetBrains.ProjectModel.SolutionStructure.SolutionDefinitions
     public IEnumerable<PropertyDefinition> GetProperties(string name) =>
       myProperties.Where(p => p.PropertyName == name).ToList();
 
+    /// <summary>The values of the section's lines of the name, in order.</summary>
+    public IEnumerable<string> GetPropertyValues(string name) => GetProperties(name).Select(p => p.PropertyValue).ToList();
+
     public PropertyDefinition AddProperty(string name, string value)
     {
       var property = new PropertyDefinition(name, value);

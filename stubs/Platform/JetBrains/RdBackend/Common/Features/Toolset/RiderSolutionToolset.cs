@@ -1,11 +1,12 @@
 // Stand-in for the vendor platform's RiderSolutionToolset: the solution's .NET toolset: the first
 // .NET installation found on this machine, with its newest SDK (the IDE's choice of another toolset
 // is not made here), and the MSBuild of the newest .NET SDK beside the runtime that runs the
-// backend as the solution's build tool.
+// backend as the solution's build tool; its Mono runtime is the first Mono installation found.
 using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using JetBrains.Application.Platform;
 using JetBrains.Application.platforms;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
@@ -33,7 +34,13 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
     {
       var cli = DotNetCoreInstallationsDetector.DetectInstallations(InteractionContext.Local).FirstOrDefault();
       if (cli != null) myToolset = new DotNetCoreToolset(cli, cli.Sdks.LastOrDefault());
+      myMonoRuntime = MonoRuntimeDetector.DetectWellKnownMonoRuntimes().FirstOrDefault();
     }
+
+    private MonoRuntime myMonoRuntime;
+
+    /// <summary>The solution's Mono runtime: the first Mono installation found, null without one.</summary>
+    public MonoRuntime GetMonoRuntime() => myMonoRuntime;
 
     public ISignal<Unit> Changed { get; } = new Signal<Unit>();
 

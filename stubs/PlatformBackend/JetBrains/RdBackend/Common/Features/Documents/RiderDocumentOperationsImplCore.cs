@@ -42,10 +42,25 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     /// <summary>Whether documents are being saved.</summary>
     public Property<bool> IsSavingDocuments { get; } = new Property<bool>("IsSavingDocuments");
 
+    private readonly System.Collections.Generic.Dictionary<VirtualFileSystemPath, JetBrains.Util.Text.LineEnding> myLineEndings =
+      new System.Collections.Generic.Dictionary<VirtualFileSystemPath, JetBrains.Util.Text.LineEnding>();
+
+    /// <summary>The line ending that the file of the path is saved with (its document holds "\n" breaks).</summary>
+    public void SetDetectedLineEndings(VirtualFileSystemPath path, JetBrains.Util.Text.LineEnding lineEnding)
+    {
+      lock (myLineEndings) myLineEndings[path] = lineEnding;
+    }
+
     public virtual void SaveDocument(IDocument document)
     {
       var path = DocumentToProjectFileMappingStorage.TryGetProjectFile(document)?.Location ?? DocumentToProjectFileMappingStorage.TryGetDocumentFilePath(document);
-      if (path != null) File.WriteAllText(path.FileAccessPath, document.GetText());
+      if (path == null) return;
+      JetBrains.Util.Text.LineEnding lineEnding;
+      lock (myLineEndings) myLineEndings.TryGetValue(path, out lineEnding);
+      var text = document.GetText();
+      if (lineEnding == JetBrains.Util.Text.LineEnding.CRLF) text = text.Replace("\r\n", "\n").Replace("\n", "\r\n");
+      else if (lineEnding == JetBrains.Util.Text.LineEnding.CR) text = text.Replace("\r\n", "\n").Replace("\n", "\r");
+      File.WriteAllText(path.FileAccessPath, text);
     }
 
     public virtual void SynchronizeDocumentContentsWithStorage(IDocument document, VirtualFileSystemPath documentPath)

@@ -1,9 +1,8 @@
-// Stand-in for the vendor platform's conversion of a target framework to the protocol's.
-using JetBrains.Rider.Model;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
 
-namespace JetBrains.RdBackend.Common.Features.ProjectModel.TargetFrameworks
+namespace JetBrains.Rider.Model
 {
+  /// <summary>The protocol's form of a target framework.</summary>
   public static class TargetFrameworkIdRdEx
   {
     public static RdTargetFrameworkInfo ToRdTargetFrameworkInfo(this TargetFrameworkId targetFrameworkId) =>

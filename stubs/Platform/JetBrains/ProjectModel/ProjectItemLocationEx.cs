@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace JetBrains.ProjectModel.Interfaces
+namespace JetBrains.ProjectModel
 {
   public static class ProjectItemLocationEx
   {

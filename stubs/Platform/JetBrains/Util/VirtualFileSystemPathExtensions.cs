@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's VirtualFileSystemPathExtensions: paths of texts.
+namespace JetBrains.Util
+{
+  public static class VirtualFileSystemPathExtensions
+  {
+    /// <summary>The path of the text, an empty path when it is none.</summary>
+    public static VirtualFileSystemPath ParseVirtualPathSafe(string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
+  }
+}
