@@ -17,5 +17,25 @@ namespace JetBrains.Rider.Backend.Resources
     public static string IISExpressExecutable_NotFound_Text => ResourceManager.GetString("IISExpressExecutable_NotFound_Text", null);
     public static string ASPNETCoreIISModuleNotFound_Text => ResourceManager.GetString("ASPNETCoreIISModuleNotFound_Text", null);
     public static string CannotGenerateTheConfigurationFile_Text => ResourceManager.GetString("CannotGenerateTheConfigurationFile_Text", null);
+    public static string AnonymousAuthentication_Caption => ResourceManager.GetString("AnonymousAuthentication_Caption", null);
+    public static string ApplicationRootURL_Caption => ResourceManager.GetString("ApplicationRootURL_Caption", null);
+    public static string CreateVirtualDirectory_Text => ResourceManager.GetString("CreateVirtualDirectory_Text", null);
+    public static string DevelopmentPort_Caption => ResourceManager.GetString("DevelopmentPort_Caption", null);
+    public static string GenerateApplicationhostConfig_Caption => ResourceManager.GetString("GenerateApplicationhostConfig_Caption", null);
+    public static string ManagedPipelineMode_Classic_Text => ResourceManager.GetString("ManagedPipelineMode_Classic_Text", null);
+    public static string ManagedPipelineMode_Integrated_Text => ResourceManager.GetString("ManagedPipelineMode_Integrated_Text", null);
+    public static string ManagedPipelineMode_Text => ResourceManager.GetString("ManagedPipelineMode_Text", null);
+    public static string NTLMAuthentication_Caption => ResourceManager.GetString("NTLMAuthentication_Caption", null);
+    public static string OpenApplicationhostConfigInTheEditor_Text => ResourceManager.GetString("OpenApplicationhostConfigInTheEditor_Text", null);
+    public static string OverrideApplicationRoot_Caption => ResourceManager.GetString("OverrideApplicationRoot_Caption", null);
+    public static string Properties_PropertyTabCaption => ResourceManager.GetString("Properties_PropertyTabCaption", null);
+    public static string SSLPort_Caption => ResourceManager.GetString("SSLPort_Caption", null);
+    public static string ServerType_ComboBoxTitle => ResourceManager.GetString("ServerType_ComboBoxTitle", null);
+    public static string ServerType_CustomServer_Text => ResourceManager.GetString("ServerType_CustomServer_Text", null);
+    public static string ServerType_NoneServer_Text => ResourceManager.GetString("ServerType_NoneServer_Text", null);
+    public static string Server_SectionTitle => ResourceManager.GetString("Server_SectionTitle", null);
+    public static string URL_Caption => ResourceManager.GetString("URL_Caption", null);
+    public static string Web_PropertyTabCaption => ResourceManager.GetString("Web_PropertyTabCaption", null);
+    public static string WindowsAuthentication_Caption => ResourceManager.GetString("WindowsAuthentication_Caption", null);
   }
 }

@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's IMsBuildPreserver: how the edited items of a project's properties
+// are written into its project file: an item's own property by default, or what its custom handler
+// says; it also keeps data of the tabs' builders for the edit.
+using System;
+using System.Collections.Generic;
+using JetBrains.Rider.Model;
+
+namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild
+{
+  public interface IMsBuildPreserver
+  {
+    void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler);
+    void RegisterCustomHandlerList(string itemId, Func<RdEditPropertyItem, IList<CustomHandlerResult>> handler);
+    T GetOrCreateDataNoLock<T>(string key, Func<T> create);
+  }
+}

@@ -1,0 +1,44 @@
+// Stand-in for the vendor platform's preserver of an edit of a project's properties: keeps the custom
+// handlers of its items and turns each changed item into the properties to write (its own property of
+// its id, else what its handlers say).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Utils;
+using JetBrains.Rider.Model;
+
+namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild
+{
+  public sealed class MsBuildPreserver : IMsBuildPreserver
+  {
+    private readonly Dictionary<string, Func<RdEditPropertyItem, IList<CustomHandlerResult>>> myHandlers = new Dictionary<string, Func<RdEditPropertyItem, IList<CustomHandlerResult>>>();
+    private readonly Dictionary<string, object> myData = new Dictionary<string, object>();
+
+    public void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler) =>
+      myHandlers[itemId] = item => handler(item) is { } result ? new[] { result } : Array.Empty<CustomHandlerResult>();
+
+    public void RegisterCustomHandlerList(string itemId, Func<RdEditPropertyItem, IList<CustomHandlerResult>> handler) => myHandlers[itemId] = handler;
+
+    public T GetOrCreateDataNoLock<T>(string key, Func<T> create)
+    {
+      if (!myData.TryGetValue(key, out var data)) myData[key] = data = create();
+      return (T)data;
+    }
+
+    /// <summary>The properties that the item writes: name and value, a null value removing the property.</summary>
+    public IEnumerable<(string Name, string Value)> GetChanges(RdEditPropertyItem item)
+    {
+      if (myHandlers.TryGetValue(item.Id, out var handler))
+      {
+        foreach (var result in handler(item))
+        {
+          yield return (result.PropertyName, result.Value);
+          if (result.PropertyToRemove != null) yield return (result.PropertyToRemove, null);
+        }
+        yield break;
+      }
+      var value = EditPropertyItemReader.GetNewPropertyValue(item);
+      if (value != null && !item.Id.Contains('#')) yield return (item.Id, value);
+    }
+  }
+}
