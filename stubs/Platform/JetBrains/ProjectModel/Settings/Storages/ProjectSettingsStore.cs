@@ -52,6 +52,14 @@ namespace JetBrains.ProjectModel.Settings.Storages
 
     public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => property.Value = (T)GetValue(entry);
 
+    public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>
+      new Dictionary<TIndex, TValue>();
+
+    public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
+      throw new NotSupportedException("A project's settings hold no indexed entries");
+
+    public void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) { }
+
     public IEnumerable<Pair<TIndex, TKey>> EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key) => Enumerable.Empty<Pair<TIndex, TKey>>();
 
     public void CreateIndexedKey(SettingsIndexedKey key, IDictionary<SettingsKey, object> indices) =>
