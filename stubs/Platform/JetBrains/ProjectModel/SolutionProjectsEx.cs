@@ -38,7 +38,8 @@ namespace JetBrains.ProjectModel
       project.IsFileBasedProgramProject() && project.TargetFrameworkIds.Contains(targetFrameworkId);
 
     public static IEnumerable<IProject> GetProjectsByName(this ISolution solution, string name) =>
-      solution.GetAllProjects().Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+      solution.GetAllProjects().Concat((solution as SolutionElement)?.SolutionFolders ?? Enumerable.Empty<IProject>())
+        .Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
 
     /// <summary>The item and the folders that hold it, the innermost first (the stand-in's projects and files hang under no folders).</summary>
     public static IEnumerable<IProjectItem> GetPathChain(this IProjectItem item)

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's helper that runs a change of the project model in a
-// transaction that commits when it ends.
+// transaction that commits when it ends, and a change of the solution's structure.
 using System;
 using JetBrains.DocumentManagers.Transactions;
 using JetBrains.ProjectModel.Transaction;
@@ -12,6 +12,12 @@ namespace JetBrains.ProjectModel
     {
       using var cookie = solution.CreateTransactionCookie(DefaultAction.Commit, "Project model change");
       action(cookie);
+    }
+
+    /// <summary>Runs a change of the solution's structure under the write lock.</summary>
+    public static void InvokeSolutionModification(this ISolution solution, Action action)
+    {
+      using (solution.Locks.UsingWriteLock()) action();
     }
   }
 }

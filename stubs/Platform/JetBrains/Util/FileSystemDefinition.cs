@@ -5,6 +5,10 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>How paths of this machine compare: without case on Windows and macOS, with case elsewhere.</summary>
+    public static StringComparison PathStringComparison =>
+      OperatingSystem.IsLinux() ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+
     /// <summary>The separator of paths on the machine of the context (this one).</summary>
     public static string GetPathSeparator(IInteractionContext context) => System.IO.Path.DirectorySeparatorChar.ToString();
 

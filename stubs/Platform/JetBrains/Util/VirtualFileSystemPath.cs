@@ -44,6 +44,9 @@ namespace JetBrains.Util
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
+    public string ExtensionNoDot => System.IO.Path.GetExtension(FullPath).TrimStart('.');
+    /// <summary>Opens the file to append to it (made if missing); others may read it meanwhile but not write.</summary>
+    public System.IO.Stream OpenFileForAppendDenyWrite() => new System.IO.FileStream(FullPath, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.Read);
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);

@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's shell locks: the main thread is the thread that created the
 // shell (the one that later runs the dispatcher), whose dispatcher runs the reentrancy guard's
 // queue; background tasks run on the default scheduler, main-thread tasks on the guard's queue. The
-// read lock is a reader-writer lock of the shell.
+// read lock is a reader-writer lock of the shell; its holder may take the write lock.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -73,11 +73,18 @@ namespace JetBrains.Application.Threading
     public void QueueAt(Lifetime lifetime, string name, TimeSpan delay, Action action) =>
       Task.Delay(delay).ContinueWith(_ => ReentrancyGuard.Queue(lifetime, name, action), TaskScheduler.Default);
 
-    /// <summary>Takes the shell's write lock until the cookie is disposed.</summary>
+    /// <summary>Takes the shell's write lock until the cookie is disposed. A thread that holds the read
+    /// lock may take the write lock as the platform allows: its reads are put aside until the write ends.</summary>
     public IDisposable UsingWriteLock()
     {
+      var reads = ourReadWriteLock.IsWriteLockHeld ? 0 : ourReadWriteLock.RecursiveReadCount;
+      for (var i = 0; i < reads; i++) ourReadWriteLock.ExitReadLock();
       ourReadWriteLock.EnterWriteLock();
-      return new Disposable(ourReadWriteLock.ExitWriteLock);
+      return new Disposable(() =>
+      {
+        ourReadWriteLock.ExitWriteLock();
+        for (var i = 0; i < reads; i++) ourReadWriteLock.EnterReadLock();
+      });
     }
 
     internal static IDisposable EnterReadLock()

@@ -1,7 +1,8 @@
 // Stand-in for the vendor platform's solution: a solution folder opened by the shell, with the
 // container of its components, which lives until the solution closes. It is named after its
 // solution file, or after the folder where it has none; its mark is the structure read from its
-// .sln file (a folder's mark where it has none), and the marks of its projects point at their entries there.
+// .sln file (a folder's mark where it has none), and the marks of its projects and solution folders
+// point at their entries there.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,11 +42,28 @@ namespace JetBrains.ProjectModel.Impl
     public bool IsValid() => myLifetimes.UntilSolutionCloseLifetime.IsAlive;
     public ICollection<IProject> GetAllProjects() => myProjects;
 
+    /// <summary>The solution folders of the solution file (apart from its projects, as MSBuild has nothing to read of them).</summary>
+    public List<SolutionFolderImpl> SolutionFolders { get; } = new List<SolutionFolderImpl>();
+
+    /// <summary>Adds a solution folder to the solution file and writes the file.</summary>
+    public SolutionFolderImpl AddSolutionFolder(string name, Guid guid)
+    {
+      var solutionMark = (ProjectsHost.Impl.SolutionMark)SolutionMark;
+      var definition = new SolutionStructure.SolutionDefinitions.ProjectDefinition(ProjectTypesGuid.SolutionFolder, name, name, guid);
+      solutionMark.Definition.Projects.Add(definition);
+      solutionMark.Save();
+      var folder = new SolutionFolderImpl(this, new ProjectsHost.Impl.ProjectMark(name, solutionMark.Location, guid) { Definition = definition });
+      SolutionFolders.Add(folder);
+      return folder;
+    }
+
     /// <summary>Reads the projects of the solution folder (those of its .sln, or the project files in it); a project that
     /// MSBuild cannot evaluate is logged and left out.</summary>
     public void LoadProjects(IEnumerable<string> requestedProperties, ILogger logger)
     {
       var properties = requestedProperties.ToList();
+      foreach (var folder in (SolutionMark as ProjectsHost.Impl.SolutionMark)?.Definition?.Projects.Where(d => d.TypeGuid == ProjectTypesGuid.SolutionFolder) ?? Enumerable.Empty<SolutionStructure.SolutionDefinitions.ProjectDefinition>())
+        SolutionFolders.Add(new SolutionFolderImpl(this, new ProjectsHost.Impl.ProjectMark(folder.Name, SolutionMark.Location, folder.Guid) { Definition = folder }));
       foreach (var (path, guid) in ProjectsHost.SolutionHost.SolutionFileReader.ReadProjectFiles(SolutionDirectory.FullPath))
       {
         var location = VirtualFileSystemPath.Parse(path, SolutionDirectory.InteractionContext);

@@ -7,7 +7,7 @@ namespace JetBrains.ProjectModel.ProjectsHost
 {
   public static class ProjectMarkEx
   {
-    public static IProjectMark GetProjectMark(this IProject project) => (project as ProjectImpl)?.Mark;
+    public static IProjectMark GetProjectMark(this IProject project) => (project as ProjectImpl)?.Mark ?? (project as SolutionFolderImpl)?.Mark;
 
     /// <summary>The mark of the solution's project with this project file, null if there is none.</summary>
     public static IProjectMark GetProjectMark(this ISolution solution, VirtualFileSystemPath projectFile) =>
@@ -19,8 +19,9 @@ namespace JetBrains.ProjectModel.ProjectsHost
     /// <summary>The mark of the solution's structure.</summary>
     public static ISolutionMark GetSolutionMark(this ISolution solution) => (solution as SolutionElement)?.SolutionMark;
 
-    /// <summary>The loaded project of the mark, null if it is not loaded.</summary>
+    /// <summary>The loaded project (or solution folder) of the mark, null if it is not loaded.</summary>
     public static IProject GetProjectByMark(this ISolution solution, IProjectMark mark) =>
-      solution.GetAllProjects().FirstOrDefault(project => Equals(project.GetProjectMark(), mark));
+      solution.GetAllProjects().Concat((solution as SolutionElement)?.SolutionFolders ?? Enumerable.Empty<IProject>())
+        .FirstOrDefault(project => Equals(project.GetProjectMark(), mark));
   }
 }

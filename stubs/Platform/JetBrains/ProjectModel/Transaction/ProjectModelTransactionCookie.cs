@@ -2,7 +2,9 @@
 // and remove from projects; committing makes the changes (a removed file also leaves the disk where
 // asked) and tells the change manager of them. A file under the project's folder is an item of an
 // SDK-style project already (the SDK's globs include it); a file outside is linked to the project
-// by a None item in its project file. A folder added is created on disk.
+// by a None item in its project file. A file added to a solution folder is listed in its section of
+// the solution file at once, as the platform's solution host does (only the telling of it waits for
+// the commit). A folder added is created on disk.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +47,18 @@ namespace JetBrains.ProjectModel.Transaction
       }
     });
 
-    public void AddFile(IProject project, VirtualFileSystemPath location) => myChanges.Add(root =>
+    public void AddFile(IProject project, VirtualFileSystemPath location)
+    {
+      if (project is SolutionFolderImpl folder)
+      {
+        if (folder.AddFile(location) is { } item)
+          myChanges.Add(root => root.AddChild(new ProjectModelChange(folder, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(item, ProjectModelChangeType.ADDED))));
+        return;
+      }
+      AddProjectFile(project, location);
+    }
+
+    private void AddProjectFile(IProject project, VirtualFileSystemPath location) => myChanges.Add(root =>
     {
       if (!location.StartsWith(project.Location))
       {

@@ -37,5 +37,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string URL_Caption => ResourceManager.GetString("URL_Caption", null);
     public static string Web_PropertyTabCaption => ResourceManager.GetString("Web_PropertyTabCaption", null);
     public static string WindowsAuthentication_Caption => ResourceManager.GetString("WindowsAuthentication_Caption", null);
+    public static string InitializeDockerComposeSupport_Text => ResourceManager.GetString("InitializeDockerComposeSupport_Text", null);
   }
 }

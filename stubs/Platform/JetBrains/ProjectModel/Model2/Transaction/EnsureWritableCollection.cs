@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Model2.Transaction
@@ -18,7 +19,11 @@ namespace JetBrains.ProjectModel.Model2.Transaction
     public void AddPaths(params VirtualFileSystemPath[] paths) => myPaths.AddRange(paths);
     public void AddPaths(IEnumerable<VirtualFileSystemPath> paths) => myPaths.AddRange(paths);
     public void AddProject(IProject project) => myPaths.Add(project.ProjectFileLocation);
-    public void AddSolution(ISolution solution) => myPaths.AddRange(solution.GetAllProjects().Select(p => p.ProjectFileLocation));
+    public void AddSolution(ISolution solution)
+    {
+      if (solution.GetSolutionMark() is { } mark && mark.Location.ExistsFile) myPaths.Add(mark.Location);
+      myPaths.AddRange(solution.GetAllProjects().Select(p => p.ProjectFileLocation));
+    }
 
     public Cookie CreateCookie() => new Cookie(myHandler.MakeWritable(new List<IProjectFile>(), myPaths.Distinct().ToList()));
 

@@ -18,8 +18,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.Impl
     public VirtualFileSystemPath Location { get; }
     public Guid Guid { get; }
     public SolutionStructure.SolutionDefinitions.ProjectDefinition Definition { get; init; }
-    /// <summary>The project's type, told by its file's extension as the IDE tells it.</summary>
-    public Guid TypeGuid => System.IO.Path.GetExtension(Location.FullPath).ToLowerInvariant() == ".sqlproj" ? ProjectTypesGuid.SqlServerDatabaseProject : ProjectTypesGuid.CSharpProject;
+    /// <summary>The project's type: a solution folder as its entry says, else told by its file's extension as the IDE tells it.</summary>
+    public Guid TypeGuid => Definition?.TypeGuid == ProjectTypesGuid.SolutionFolder ? ProjectTypesGuid.SolutionFolder : System.IO.Path.GetExtension(Location.FullPath).ToLowerInvariant() == ".sqlproj" ? ProjectTypesGuid.SqlServerDatabaseProject : ProjectTypesGuid.CSharpProject;
     public override string ToString() => $"{Name} ({Location})";
   }
 }

@@ -21,5 +21,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
 
     /// <summary>How long the reloads of projects took so far.</summary>
     System.TimeSpan GetTotalReloadsTime();
+
+    /// <summary>Adds the project (or solution folder) to the solution file, in the parent solution folder where one is named; its mark.</summary>
+    IProjectMark AddProject(SolutionStructure.SolutionDefinitions.ProjectDefinitionDescriptor descriptor, IProjectMark parent);
   }
 }

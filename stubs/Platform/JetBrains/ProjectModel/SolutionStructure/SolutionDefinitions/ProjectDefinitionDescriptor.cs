@@ -15,6 +15,11 @@ namespace JetBrains.ProjectModel.SolutionStructure.SolutionDefinitions
       TypeGuid = typeGuid;
     }
 
+    /// <summary>A project of the solution file's path (a solution folder's path is its name), with the solution configurations it builds in.</summary>
+    public ProjectDefinitionDescriptor(string name, string path, Guid projectGuid, Guid typeGuid,
+      System.Collections.Generic.IReadOnlyCollection<SolutionConfigurations.ProjectConfigurationAndPlatform> configurations)
+      : this(name, VirtualFileSystemPath.TryParse(path, InteractionContext.Local), projectGuid, typeGuid) { }
+
     public string Name { get; }
     public VirtualFileSystemPath Location { get; }
     public Guid ProjectGuid { get; }

@@ -17,6 +17,7 @@ using JetBrains.ProjectModel.ProjectsHost.Impl;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations;
+using JetBrains.ProjectModel.SolutionStructure.SolutionDefinitions;
 using JetBrains.RiderFramework.BuildSystem;
 using JetBrains.Util;
 
@@ -30,6 +31,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     private readonly MsBuildProjectHost myMsBuildHost;
     private readonly ChangeManager myChangeManager;
     private readonly ProjectHostReloadTaskExecutor myReloadExecutor;
+    private readonly SolutionStructureContainer myStructure;
     private TimeSpan myTotalReloadsTime;
 
     public SolutionHost(ISolution solution, SolutionStructureContainer structure, SolutionHostSync sync, MsBuildProjectHost msBuildHost,
@@ -40,6 +42,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       myMsBuildHost = msBuildHost;
       myChangeManager = changeManager;
       myReloadExecutor = reloadExecutor;
+      myStructure = structure;
       // The solution loaded its projects before its components were created.
       foreach (var project in solution.GetAllProjects().OfType<ProjectImpl>()) structure.Add(project.ProjectMark);
       foreach (var unloaded in (solution as SolutionElement)?.UnloadedProjects ?? new List<UnloadedProject>())
@@ -74,6 +77,31 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 
     /// <summary>How long the reloads of projects took so far.</summary>
     public TimeSpan GetTotalReloadsTime() => myTotalReloadsTime;
+
+    public IProjectMark AddProject(ProjectDefinitionDescriptor descriptor, IProjectMark parent)
+    {
+      var solution = (SolutionElement)mySolution;
+      var solutionMark = (SolutionMark)solution.SolutionMark;
+      IProject added;
+      if (descriptor.TypeGuid == ProjectTypesGuid.SolutionFolder)
+        added = solution.AddSolutionFolder(descriptor.Name, descriptor.ProjectGuid);
+      else
+      {
+        var relative = System.IO.Path.GetRelativePath(solutionMark.Directory.FullPath, descriptor.Location.FullPath).Replace('/', '\\');
+        var definition = new ProjectDefinition(descriptor.TypeGuid, descriptor.Name, relative, descriptor.ProjectGuid);
+        solutionMark.Definition.Projects.Add(definition);
+        var project = new ProjectImpl(mySolution, new ProjectMark(descriptor.Name, descriptor.Location, descriptor.ProjectGuid) { Definition = definition });
+        mySolution.GetAllProjects().Add(project);
+        myStructure.Add(project.ProjectMark);
+        added = project;
+      }
+      if (parent != null)
+        solutionMark.Definition.GetOrCreateGlobalSection("NestedProjects", "preSolution")
+          .AddProperty("{" + descriptor.ProjectGuid.ToString().ToUpperInvariant() + "}", "{" + parent.Guid.ToString().ToUpperInvariant() + "}");
+      solutionMark.Save();
+      myChangeManager.OnProviderChanged(mySolution, new ProjectModelChange(null, ProjectModelChangeType.NONE).AddChild(new ProjectModelChange(added, ProjectModelChangeType.ADDED)));
+      return added.GetProjectMark();
+    }
 
     /// <summary>Writes the solution's structure into its solution file.</summary>
     public void Persist() => (mySolution.GetSolutionMark() as SolutionMark)?.Save();

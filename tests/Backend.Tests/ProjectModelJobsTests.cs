@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Backend.Features.Docker.Generation;
+using JetBrains.Rider.Model;
+using Xunit;
+
+// The project model's jobs of issue 15, each through the backend composed as its host composes it,
+// on a solution folder the test writes.
+public class ProjectModelJobsTests
+{
+  private const string ConsoleProject =
+    "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>";
+
+  // The IDE's side of the protocol that the backend connects to, which makes every file writable
+  // when the backend asks.
+  private static Protocol Ide(Lifetime lifetime, out int port)
+  {
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var ensureWritable = new RdEnsureWritableHandlerModel(lifetime, protocol);
+    ((JetBrains.Rd.Tasks.RdCall<MakeWritableRequest, MakeWritableResponse>)ensureWritable.MakeWritable).SetSync(_ =>
+      new MakeWritableResponse(null, RdMakeWritableResultKind.SUCCESS));
+    port = wire.Port;
+    return protocol;
+  }
+
+  // A solution file of one project (App\App.csproj) in the folder.
+  private static string WriteSolution(string folder, string projectText)
+  {
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"), projectText);
+    var guid = Guid.NewGuid().ToString().ToUpperInvariant();
+    File.WriteAllText(Path.Combine(folder, "Folder.sln"),
+      "\r\nMicrosoft Visual Studio Solution File, Format Version 12.00\r\n" +
+      $"Project(\"{{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}}\") = \"App\", \"App\\App.csproj\", \"{{{guid}}}\"\r\nEndProject\r\n" +
+      "Global\r\n\tGlobalSection(SolutionConfigurationPlatforms) = preSolution\r\n\t\tDebug|Any CPU = Debug|Any CPU\r\n\tEndGlobalSection\r\n" +
+      $"\tGlobalSection(ProjectConfigurationPlatforms) = postSolution\r\n\t\t{{{guid}}}.Debug|Any CPU.ActiveCfg = Debug|Any CPU\r\n\t\t{{{guid}}}.Debug|Any CPU.Build.0 = Debug|Any CPU\r\n\tEndGlobalSection\r\nEndGlobal\r\n");
+    return Path.Combine(folder, "Folder.sln");
+  }
+
+  // Project structure: Docker Compose support enabled on a project writes its Dockerfile and the
+  // solution's docker-compose.yml, which joins a new "Solution Items" folder of the solution file;
+  // a second time, the compose file gets the service appended and the folder is not added again.
+  [Fact]
+  public void AddsTheComposeFileToTheSolutionItemsFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    using var definition = Lifetime.Define();
+    Ide(definition.Lifetime, out var port);
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder, port);
+    var app = solution.GetAllProjects().Single();
+    var manager = container.GetComponent<DockerComposeGenerationManager>();
+
+    manager.EnableDockerCompose(app, DockerTargetPlatform.Linux);
+    Assert.True(File.Exists(Path.Combine(folder, "App", "Dockerfile")));
+    var compose = File.ReadAllText(Path.Combine(folder, "docker-compose.yml"));
+    Assert.Contains("services:", compose);
+    Assert.Contains("App/Dockerfile", compose);
+    var sln = File.ReadAllText(solutionFile);
+    Assert.Contains("= \"Solution Items\", \"Solution Items\"", sln);
+    Assert.Contains("ProjectSection(SolutionItems) = preProject", sln);
+    Assert.Contains("docker-compose.yml = docker-compose.yml", sln);
+    var items = Assert.Single(solution.GetProjectsByName("Solution Items"));
+    Assert.True(items.IsSolutionFolder());
+
+    manager.EnableDockerCompose(app, DockerTargetPlatform.Linux);
+    Assert.True(File.ReadAllText(Path.Combine(folder, "docker-compose.yml")).Length > compose.Length);
+    Assert.Single(File.ReadAllLines(solutionFile), line => line.Contains("\"Solution Items\""));
+  }
+}
