@@ -20,9 +20,11 @@ public class ProjectModelJobsTests
 
   // The IDE's side of the protocol that the backend connects to, which makes every file writable
   // when the backend asks.
-  private static Protocol Ide(Lifetime lifetime, out int port)
+  private static Protocol Ide(Lifetime lifetime, out int port) => Ide(lifetime, out port, out _);
+
+  private static Protocol Ide(Lifetime lifetime, out int port, out IScheduler scheduler)
   {
-    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
     var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
     var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
     var ensureWritable = new RdEnsureWritableHandlerModel(lifetime, protocol);
@@ -75,5 +77,61 @@ public class ProjectModelJobsTests
     manager.EnableDockerCompose(app, DockerTargetPlatform.Linux);
     Assert.True(File.ReadAllText(Path.Combine(folder, "docker-compose.yml")).Length > compose.Length);
     Assert.Single(File.ReadAllLines(solutionFile), line => line.Contains("\"Solution Items\""));
+  }
+
+  // Run configurations: the gutter mark of a program's top-level code lists the IDE's saved
+  // configuration of the project, and offers the IDE's launch-settings templates once for each
+  // launch profile and executor that has no configuration yet; choosing one asks the IDE to create
+  // the configuration of that profile and run it.
+  [Fact]
+  public void OffersTheLaunchProfilesOfAProgramAsRunConfigurations()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.csproj");
+    File.WriteAllText(projectFile, ConsoleProject);
+    File.WriteAllText(Path.Combine(folder, "Program.cs"), "System.Console.WriteLine(\"Hi\");");
+    Directory.CreateDirectory(Path.Combine(folder, "Properties"));
+    File.WriteAllText(Path.Combine(folder, "Properties", "launchSettings.json"),
+      "{ \"profiles\": { \"App\": { \"commandName\": \"Project\" }, \"Https\": { \"commandName\": \"Project\", \"commandLineArgs\": \"--https\" } } }");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var protocol = Ide(lifetime, out var port, out var scheduler);
+    var run = new RunConfigurationExecutorDescriptor("Run", "Run");
+    var debug = new RunConfigurationExecutorDescriptor("Debug", "Debug");
+    var created = new List<RunConfigurationTemplate>();
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    solutionModel.Solutions.View(lifetime, (_, _, ideSolution) =>
+    {
+      var model = ideSolution.GetRunConfigurationModel();
+      model.CreateAndRun.SetSync(template => { lock (created) created.Add(template); return true; });
+      model.Templates.Value = new List<RunConfigurationTemplate>
+      {
+        new(run, "LaunchSettings", new List<string> { "Console" }, new List<RunConfigurationTemplateEntry>()),
+        new(debug, "LaunchSettings", new List<string> { "Console" }, new List<RunConfigurationTemplateEntry>())
+      };
+      model.Configurations.Value = new List<RunConfiguration>
+      {
+        new RunConfigurationExt("App", "LaunchSettings", run, projectFile,
+          new List<RunConfigurationEntry> { new(RunConfigurationEntryKey.CustomCommandLine, "App") })
+      };
+    });
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, port);
+    var host = solution.GetComponent<JetBrains.Rider.Backend.Features.RunConfiguration.RunConfigurationHost>();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => host.AvailableConfigurations.Count == 0 || host.AvailableTemplates.Count == 0, TimeSpan.FromSeconds(30));
+    var project = solution.GetAllProjects().Single();
+    var marker = new JetBrains.Rider.Backend.Features.RunMarkers.BasicRunMarkerHighlighting(project, "Program", null, "Run",
+      JetBrains.DocumentModel.DocumentRange.InvalidRange, project.TargetFrameworkIds.Single());
+    var highlighter = new JetBrains.TextControl.DocumentMarkup.DocumentMarkup(null).AddHighlighter(new JetBrains.Util.TextRange(0), "Run", 0, marker);
+
+    var items = new JetBrains.Rider.Backend.Features.RunMarkers.RunMarkerGutterMarkImpls.TopLevelCodeProgramRunMarkerGutterMark()
+      .GetBulbMenuItems(highlighter).ToList();
+    Assert.Equal(4, items.Count);
+    Assert.Equal("Run 'App'", items[0].Text.Text);
+    foreach (var item in items.Skip(1)) item.Executable.Execute();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (created) return created.Count < 3; }, TimeSpan.FromSeconds(30));
+    string Entry(RunConfigurationTemplate template, RunConfigurationTemplateKey key) => template.Entries.Single(e => e.Key == key).Value;
+    Assert.Equal(new[] { "Debug App", "Debug App: Https", "Run App: Https" },
+      created.Select(t => $"{t.Executor.Id} {Entry(t, RunConfigurationTemplateKey.Name)}").OrderBy(n => n));
+    Assert.All(created, t => Assert.Equal(projectFile, Entry(t, RunConfigurationTemplateKey.Project)));
   }
 }

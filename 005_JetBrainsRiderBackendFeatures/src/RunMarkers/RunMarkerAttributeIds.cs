@@ -1,3 +1,4 @@
+using JetBrains.Rider.Backend.Features.RunMarkers.RunMarkerGutterMarkImpls;
 using JetBrains.TextControl.DocumentMarkup;
 
 namespace JetBrains.Rider.Backend.Features.RunMarkers;

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Feature.Services.Protocol;
 using JetBrains.MelbeTra.Features.Running;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
+using JetBrains.Util.Dotnet.TargetFrameworkIds;
 
 namespace JetBrains.Rider.Backend.Features.RunMarkers.RunConfigurationTemplateProviders;
 
@@ -20,11 +21,11 @@ public interface IRunConfigurationTemplateProvider
     /// </summary>
     IEnumerable<GeneratedRunConfigurationTemplate> CreateRunConfigurationTemplates(
         IProject project,
-        IRunMarker runMarker,
+        IRunMarkerHighlighting runMarker,
         IEnumerable<RunConfigurationTemplate> templates,
         IList<RunnableProject> runnableProjects,
         TargetFrameworkId? targetFrameworkId,
-        IList<RunConfiguration> existingConfigurations);
+        IList<Rider.Model.RunConfiguration> existingConfigurations);
 }
 
 /// <summary>

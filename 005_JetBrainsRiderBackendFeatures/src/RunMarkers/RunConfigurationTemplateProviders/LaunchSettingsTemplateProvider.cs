@@ -29,7 +29,7 @@ public class LaunchSettingsTemplateProvider : IRunConfigurationTemplateProvider
   /// project that has an output for the requested target framework. It returns an empty result when
   /// no template or no such project applies.
   /// </summary>
-  public IEnumerable<GeneratedRunConfigurationTemplate> CreateRunConfigurationTemplates(IProject project, IRunMarkerHighlighting runMarkerHighlighting, IEnumerable<RunConfigurationTemplate> runAndDebugTemplate, IEnumerable<RunnableProject> runnableProjects, TargetFrameworkId? tfmId, IEnumerable<RunConfiguration> existingRunConfigurations)
+  public IEnumerable<GeneratedRunConfigurationTemplate> CreateRunConfigurationTemplates(IProject project, IRunMarkerHighlighting runMarkerHighlighting, IEnumerable<RunConfigurationTemplate> runAndDebugTemplate, IList<RunnableProject> runnableProjects, TargetFrameworkId? tfmId, IList<Rider.Model.RunConfiguration> existingRunConfigurations)
   {
     var launchSettingsTemplates = runAndDebugTemplate.Where(x =>
       x.CompatibleRunnableProjectKinds.Contains(CommonRunnableProjectKinds.LaunchSettings.Name)).ToList();

@@ -33,9 +33,9 @@ namespace JetBrains.ProjectModel
     }
 
     /// <summary>The open solution once its components are created; null while none is open.</summary>
-    public IViewableProperty<ISolution> Solution { get; } = new ViewableProperty<ISolution>(null);
+    public ISolution Solution => RealSolution.Value;
 
-    public IViewableProperty<ISolution> RealSolution => Solution;
+    public IViewableProperty<ISolution> RealSolution { get; } = new ViewableProperty<ISolution>(null);
 
     /// <summary>Fires with a solution that is opening, before its components are created.</summary>
     public ISignal<SolutionElement> SolutionContainerCreated { get; } = new Signal<SolutionElement>();
@@ -67,15 +67,15 @@ namespace JetBrains.ProjectModel
       {
         OpeningSolution = null;
       }
-      Solution.Value = solution;
+      RealSolution.Value = solution;
       return solution;
     }
 
     public void CloseSolution()
     {
       if (mySolutionLifetime == null) return;
-      myLogger.Info($"Closing {Solution.Value}");
-      Solution.Value = null;
+      myLogger.Info($"Closing {Solution}");
+      RealSolution.Value = null;
       mySolutionLifetime.Terminate();
       mySolutionLifetime = null;
     }

@@ -21,7 +21,7 @@ namespace JetBrains.UsageStatistics
 
     public void RestartSession()
     {
-      var projects = mySolutionsManager.Solution.Value?.GetAllProjects().ToList() ?? new List<IProject>();
+      var projects = mySolutionsManager.Solution?.GetAllProjects().ToList() ?? new List<IProject>();
       FrontStatisticsResultReady.Fire(new FrontStatisticsResult(Guid.NewGuid().ToString("N"), new List<string>(),
         projects.SelectMany(p => p.TargetFrameworkIds).Select(f => f.PresentableString).Distinct().OrderBy(f => f).ToList(), projects.Count));
     }

@@ -16,6 +16,14 @@ namespace JetBrains.Util
           yield return node;
     }
 
+    /// <summary>The only item, or the first of several (which is logged as an error); the default of none.</summary>
+    public static T SingleOrFirstOrDefaultErr<T>(this IEnumerable<T> items)
+    {
+      var list = items.Take(2).ToList();
+      if (list.Count > 1) Logging.Logger.GetLogger(typeof(CollectionUtil)).Error($"One item expected, several found; the first is taken: {list[0]}");
+      return list.FirstOrDefault();
+    }
+
     /// <summary>The index of the first item that matches, or -1.</summary>
     public static int IndexWhere<T>(this IList<T> list, Func<T, bool> predicate)
     {

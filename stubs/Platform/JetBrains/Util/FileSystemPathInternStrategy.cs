@@ -9,6 +9,7 @@ namespace JetBrains.Util
     DO_NOT_INTERN,
     Neighbour,
     Default = INTERN,
+    Unspecified = INTERN,
     Intern = INTERN
   }
 }

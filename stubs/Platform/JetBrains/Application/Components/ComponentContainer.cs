@@ -2,7 +2,8 @@
 // types, creates each component type once with its constructor's arguments (other components,
 // the container's lifetime, a logger named after the component, the container itself,
 // Optional<T> or IOptional<T>, ILazy<T> that creates the component when first asked, and
-// IEnumerable<T>, T[] or a read-only list of every component of a type), and on the termination
+// IEnumerable<T>, T[] or a read-only list of every component of a type, also asked as an
+// IImmutableEnumerable<T>), and on the termination
 // of its lifetime disposes the components it created, the last created first. A nested container
 // (a solution's) also hands out the components of its parent (the shell's). It keeps how long each
 // component's constructor took, and logs each component it creates.
@@ -72,6 +73,8 @@ namespace JetBrains.Application.Components
     public object GetComponent(Type type)
     {
       var candidates = Candidates(type).ToList();
+      if (candidates.Count == 0 && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IImmutableEnumerable<>))
+        return Argument(type, null, null);
       if (candidates.Count == 0 && type.IsInstanceOfType(this)) return this;
       if (candidates.Count == 0 && myParent != null) return myParent.GetComponent(type);
       if (candidates.Count == 0) throw new InvalidOperationException($"{Id}: no component of type {type.FullName}");
@@ -186,9 +189,9 @@ namespace JetBrains.Application.Components
     }
 
     private static readonly Type[] ourListTypes =
-      { typeof(IEnumerable<>), typeof(IReadOnlyList<>), typeof(JetBrains.Util.IJetReadonlyList<>), typeof(JetBrains.Util.IReadyImmutableList<>) };
+      { typeof(IEnumerable<>), typeof(IReadOnlyList<>), typeof(JetBrains.Util.IJetReadonlyList<>), typeof(JetBrains.Util.IReadyImmutableList<>), typeof(IImmutableEnumerable<>) };
 
-    private sealed class ComponentList<T> : List<T>, JetBrains.Util.IJetReadonlyList<T>, JetBrains.Util.IReadyImmutableList<T>
+    private sealed class ComponentList<T> : List<T>, JetBrains.Util.IJetReadonlyList<T>, JetBrains.Util.IReadyImmutableList<T>, IImmutableEnumerable<T>
     {
       public ComponentList(T[] items) : base(items) { }
     }

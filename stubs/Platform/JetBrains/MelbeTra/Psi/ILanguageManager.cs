@@ -8,6 +8,9 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>The service of type T registered for the language (a [Language] component), or null.</summary>
     T TryGetService<T>(PsiLanguageType language) where T : class;
 
+    /// <summary>Every service of type T registered for the language ([Language] components).</summary>
+    System.Collections.Generic.IEnumerable<T> GetServices<T>(PsiLanguageType language) where T : class;
+
     /// <summary>The language of a file of the given name, by its extension; null when none is known.</summary>
     PsiLanguageType GetLanguageByFileName(string fileName);
   }

@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi
   public interface IPsiServices
   {
     IPsiFiles Files { get; }
+    ILanguageManager LanguageManager { get; }
   }
 }

@@ -43,6 +43,15 @@ namespace JetBrains.MelbeTra.Psi
       });
     }
 
+    public IEnumerable<T> GetServices<T>(PsiLanguageType language) where T : class
+    {
+      if (language == null) return Enumerable.Empty<T>();
+      return (IEnumerable<T>)myServices.GetOrAdd((typeof(IEnumerable<T>), language), _ =>
+        myConfigurations.Types.Where(t => !t.IsAbstract && typeof(T).IsAssignableFrom(t) && myConfigurations.IsAllowed(t)
+            && t.GetCustomAttributes<LanguageAttribute>(false).Any(a => a.LanguageType.IsInstanceOfType(language)))
+          .Select(t => (T)myContainer.CreateInstance(t)).ToList());
+    }
+
     public PsiLanguageType GetLanguageByFileName(string fileName) =>
       ourExtensions.TryGetValue(Path.GetExtension(fileName ?? ""), out var language) ? language : null;
   }

@@ -15,7 +15,7 @@ namespace JetBrains.ProjectModel.SolutionWatchdog
     {
       myLogger = logger;
       ISolution previous = null;
-      solutionsManager.Solution.Advise(lifetime, solution =>
+      solutionsManager.RealSolution.Advise(lifetime, solution =>
       {
         if (previous != null) OnCloseSolution(previous);
         previous = solution;

@@ -8,6 +8,7 @@ namespace JetBrains.TextControl.DocumentMarkup
     FRAME,
     BORDER,
     GUTTERMARK,
+    GUTTER_MARK,
     LINE_UNDERSCORE,
     BOLD_LINE_UNDERSCORE,
     BOLD_DOTTED_LINE,

@@ -12,5 +12,7 @@ namespace JetBrains.TextControl.DocumentMarkup
     public const int CARET_ROW = 6000;
     public const int DIFF_PLUS_ONE = 7000;
     public const int SELECTION = 8000;
+    public const int ADDITIONAL_CODE = 2500;
+    public const int ADDITIONAL_DOCUMENT_MARKUP = 9000;
   }
 }

@@ -16,6 +16,9 @@ namespace JetBrains.TextControl.DocumentMarkup
     public bool TransmitUpdates { get; set; }
     public string FallbackAttributeId { get; set; }
 
+    /// <summary>The gutter mark that a highlighter of the id shows (an IconGutterMarkType).</summary>
+    public Type GutterMarkType { get; set; }
+
     /// <summary>The highlighter's colors (#RRGGBB, for the light and the dark theme) and font style.</summary>
     public string ForegroundColor { get; set; }
     public string BackgroundColor { get; set; }

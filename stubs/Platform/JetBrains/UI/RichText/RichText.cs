@@ -15,6 +15,9 @@ namespace JetBrains.UI.RichText
     }
 
     public static implicit operator RichText(string text) => new RichText(text);
+
+    /// <summary>The text of a format with its arguments put in.</summary>
+    public static RichText Format(string format, params object[] args) => new RichText(string.Format(format, args));
     public override string ToString() => Text;
   }
 }

@@ -38,5 +38,9 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Web_PropertyTabCaption => ResourceManager.GetString("Web_PropertyTabCaption", null);
     public static string WindowsAuthentication_Caption => ResourceManager.GetString("WindowsAuthentication_Caption", null);
     public static string InitializeDockerComposeSupport_Text => ResourceManager.GetString("InitializeDockerComposeSupport_Text", null);
+    public static string RunMarkersHighlightingGroup_Text => ResourceManager.GetString("RunMarkersHighlightingGroup_Text", null);
+    public static string AzureFunctionsGutterMark_Run_Text => ResourceManager.GetString("AzureFunctionsGutterMark_Run_Text", null);
+    public static string AzureFunctionsGutterMark_Debug_Text => ResourceManager.GetString("AzureFunctionsGutterMark_Debug_Text", null);
+    public static string RunGutterMark_BulbMenuItem_CreateAndRun => ResourceManager.GetString("RunGutterMark_BulbMenuItem_CreateAndRun", null);
   }
 }

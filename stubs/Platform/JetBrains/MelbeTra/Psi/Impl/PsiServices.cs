@@ -11,7 +11,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
+    public PsiServices(ILanguageManager languageManager) { LanguageManager = languageManager; }
+
     public IPsiFiles Files => this;
+    public ILanguageManager LanguageManager { get; }
 
     /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
     public void CommitAllDocuments() { }

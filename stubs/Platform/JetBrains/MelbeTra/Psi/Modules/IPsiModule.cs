@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Psi.Modules
   {
     string Name { get; }
     ISolution GetSolution();
+    JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFrameworkId => null;
   }
 }

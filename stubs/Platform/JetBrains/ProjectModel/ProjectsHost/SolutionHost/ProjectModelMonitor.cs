@@ -10,7 +10,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
   {
     public ProjectModelMonitor(Lifetime lifetime, ISolution solution, SolutionsManager solutionsManager)
     {
-      solutionsManager.Solution.Advise(lifetime, opened => { if (opened == solution) Ready.Value = true; });
+      solutionsManager.RealSolution.Advise(lifetime, opened => { if (opened == solution) Ready.Value = true; });
     }
 
     public IViewableProperty<bool> Ready { get; } = new ViewableProperty<bool>(false);

@@ -6,5 +6,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   public static class HighlighterHighlightingEx
   {
     public static IHighlighting GetHighlighting(this IHighlighter highlighter) => highlighter.UserData as IHighlighting;
+
+    /// <summary>The highlighting of the highlighter if it is a T, else null.</summary>
+    public static T GetHighlighting<T>(this IHighlighter highlighter) where T : class => highlighter.UserData as T;
   }
 }

@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IMethodDeclaration : ICSharpDeclaration
   {
+    new IMethod DeclaredElement { get; }
     IBlock Body { get; }
     IArrowExpressionClause ArrowClause { get; }
   }

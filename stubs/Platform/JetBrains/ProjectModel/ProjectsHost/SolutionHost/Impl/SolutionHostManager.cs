@@ -13,6 +13,6 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     public SolutionHostManager(SolutionsManager solutionsManager) { mySolutionsManager = solutionsManager; }
 
     /// <summary>The load task scheduler of the open solution, null while none is open.</summary>
-    public SolutionLoadTasksScheduler TaskScheduler => mySolutionsManager.Solution.Value?.TryGetComponent<SolutionLoadTasksScheduler>();
+    public SolutionLoadTasksScheduler TaskScheduler => mySolutionsManager.Solution?.TryGetComponent<SolutionLoadTasksScheduler>();
   }
 }

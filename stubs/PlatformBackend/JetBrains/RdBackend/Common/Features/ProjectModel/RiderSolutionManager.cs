@@ -25,11 +25,11 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel
     public RiderSolutionManager(Lifetime lifetime, SolutionsManager solutionsManager)
     {
       mySolutionsManager = solutionsManager;
-      solutionsManager.Solution.Advise(lifetime, solution => SolutionContainerComposed.Value = (solution as SolutionElement)?.Container);
+      solutionsManager.RealSolution.Advise(lifetime, solution => SolutionContainerComposed.Value = (solution as SolutionElement)?.Container);
     }
 
     /// <summary>The open solution, null while none is open.</summary>
-    public ISolution CurrentSolution => mySolutionsManager.Solution.Value;
+    public ISolution CurrentSolution => mySolutionsManager.Solution;
 
     public ISolution CurrentSolutionInstance => CurrentSolution;
 

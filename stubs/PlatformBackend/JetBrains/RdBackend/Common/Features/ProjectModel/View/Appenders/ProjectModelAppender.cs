@@ -14,7 +14,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.Appenders
   {
     public ProjectModelAppender(Lifetime lifetime, ISolution solution, ChangeManager changeManager, SolutionsManager solutionsManager, ProjectModelViewHost viewHost)
     {
-      solutionsManager.Solution.Advise(lifetime, opened =>
+      solutionsManager.RealSolution.Advise(lifetime, opened =>
       {
         if (opened == solution)
           changeManager.OnProviderChanged(this, new ProjectModelHostChange(viewHost.Projects.Cast<IProjectModelElement>().ToList(), new List<IProjectModelElement>(), new List<IProject>()));

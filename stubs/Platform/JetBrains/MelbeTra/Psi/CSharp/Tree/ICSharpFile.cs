@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's ICSharpFile: the syntax tree of a C# file.
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.CSharp.Tree
+{
+  public interface ICSharpFile : IFile
+  {
+  }
+}
