@@ -1,5 +1,5 @@
 // Host program that plays the vendor platform's start of the IDE backend: it loads the backend
-// assemblies beside it, works out the running zones for the backend product's environment zone,
+// assemblies beside it (and the runtime analysis' core, DPA.*), works out the running zones for the backend product's environment zone,
 // has the component container create the environment, shell and language components, and calls
 // the [PublicStaticIntMain] method with its arguments from the container. The protocol's top-level
 // models are created as components too. A solution folder given on the command line is opened as
@@ -56,7 +56,8 @@ public static class Program
   /// <summary>Composes the shell of the backend product for its command line, from the assemblies beside the host.</summary>
   public static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, string[] args)
   {
-    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
+    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
+      .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
     var container = new ComponentContainer(lifetime, "Shell");
     container.Register(new ProductCommandLine(args));
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);

@@ -101,8 +101,14 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> _RiderInternalProcesses;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<RiderInternalProcessesInfo> RiderInternalProcesses => _RiderInternalProcesses;
 		
+		[NotNull] private readonly RdCall<CredentialsKey, CredentialsValue> _GetCredentials;
+		[NotNull] public IRdCall<CredentialsKey, CredentialsValue> GetCredentials => _GetCredentials;
+		
+		[NotNull] private readonly RdCall<RdCredentials, Unit> _SetCredentials;
+		[NotNull] public IRdCall<RdCredentials, Unit> SetCredentials => _SetCredentials;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> afterCloseSolution, JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> riderInternalProcesses)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> afterCloseSolution, JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> riderInternalProcesses, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -120,6 +126,8 @@ namespace JetBrains.Rider.Model
 			if (collectBackendDump == null) throw new ArgumentNullException("collectBackendDump");
 			if (afterCloseSolution == null) throw new ArgumentNullException("afterCloseSolution");
 			if (riderInternalProcesses == null) throw new ArgumentNullException("riderInternalProcesses");
+			if (getCredentials == null) throw new ArgumentNullException("getCredentials");
+			if (setCredentials == null) throw new ArgumentNullException("setCredentials");
 			
 			_ShutdownRequest = shutdownRequest;
 			_SetClrStackWorkerPid = setClrStackWorkerPid;
@@ -137,6 +145,8 @@ namespace JetBrains.Rider.Model
 			_CollectBackendDump = collectBackendDump;
 			_AfterCloseSolution = afterCloseSolution;
 			_RiderInternalProcesses = riderInternalProcesses;
+			_GetCredentials = getCredentials;
+			_SetCredentials = setCredentials;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -162,6 +172,8 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("collectBackendDump", _CollectBackendDump));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("afterCloseSolution", _AfterCloseSolution));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("riderInternalProcesses", _RiderInternalProcesses));
+			BindableChildren.Add(new KeyValuePair<string, object>("getCredentials", _GetCredentials));
+			BindableChildren.Add(new KeyValuePair<string, object>("setCredentials", _SetCredentials));
 		}
 		
 		//primary ctor
@@ -181,11 +193,15 @@ namespace JetBrains.Rider.Model
 			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable),
 			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo>(RiderInternalProcessesInfo.Read, RiderInternalProcessesInfo.Write)
+			new JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo>(RiderInternalProcessesInfo.Read, RiderInternalProcessesInfo.Write),
+			new RdCall<CredentialsKey, CredentialsValue>(CredentialsKey.Read, CredentialsKey.Write, ReadCredentialsValueNullable, WriteCredentialsValueNullable),
+			new RdCall<RdCredentials, Unit>(RdCredentials.Read, RdCredentials.Write, Serializers.ReadVoid, Serializers.WriteVoid)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
 		public static CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.WriteString);
+		public static CtxReadDelegate<CredentialsValue> ReadCredentialsValueNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(CredentialsValue.Read);
+		public static CtxWriteDelegate<CredentialsValue> WriteCredentialsValueNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(CredentialsValue.Write);
 		
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -209,6 +225,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("collectBackendDump = "); _CollectBackendDump.PrintEx(printer); printer.Println();
 				printer.Print("afterCloseSolution = "); _AfterCloseSolution.PrintEx(printer); printer.Println();
 				printer.Print("riderInternalProcesses = "); _RiderInternalProcesses.PrintEx(printer); printer.Println();
+				printer.Print("getCredentials = "); _GetCredentials.PrintEx(printer); printer.Println();
+				printer.Print("setCredentials = "); _SetCredentials.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

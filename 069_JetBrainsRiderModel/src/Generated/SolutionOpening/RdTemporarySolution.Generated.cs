@@ -18,31 +18,36 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A temporary solution in a folder of its own, with no projects yet.
+	/// A temporary solution in a folder of its own, with no projects yet, made up for a purpose that its tag names.
 	/// </summary>
 	public sealed class RdTemporarySolution : RdSolutionDescription
 	{
 		//fields
 		public string SolutionTempDirectory { get; private set; }
+		public string Tag { get; private set; }
 		
 		//initializer
-		public RdTemporarySolution(string solutionTempDirectory)
+		public RdTemporarySolution(string solutionTempDirectory, string tag)
 		{
 			if (solutionTempDirectory == null) throw new ArgumentNullException("solutionTempDirectory");
+			if (tag == null) throw new ArgumentNullException("tag");
 			SolutionTempDirectory = solutionTempDirectory;
+			Tag = tag;
 		}
 		//statics
 		public static new CtxReadDelegate<RdTemporarySolution> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
 			var solutionTempDirectory = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new RdTemporarySolution(solutionTempDirectory).WithId(_id);
+			var tag = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var _result = new RdTemporarySolution(solutionTempDirectory, tag).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdTemporarySolution> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.SolutionTempDirectory);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Tag);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -50,6 +55,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdTemporarySolution (");
 			using (printer.IndentCookie()) {
 				printer.Print("solutionTempDirectory = "); SolutionTempDirectory.PrintEx(printer); printer.Println();
+				printer.Print("tag = "); Tag.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

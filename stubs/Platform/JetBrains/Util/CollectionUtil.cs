@@ -54,6 +54,11 @@ namespace JetBrains.Util
 
     /// <summary>The items as a read-only list (the collection itself where it is one).</summary>
     public static IReadOnlyList<T> AsIReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();
+    /// <summary>Adds the item, and removes it when the lifetime ends.</summary>
+    public static void Add<T>(this ICollection<T> collection, JetBrains.Lifetimes.Lifetime lifetime, T item)
+    {
+      lifetime.Bracket(() => collection.Add(item), () => collection.Remove(item));
+    }
 
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
     public static T SingleItem<T>(this IEnumerable<T> source)
@@ -147,7 +152,7 @@ namespace JetBrains.Util
       dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
     /// <summary>The items' texts joined with the separator.</summary>
-    public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator = ", ") => string.Join(separator, source);
 
     /// <summary>The items appended to a text one after another by the appender, with the separator between them.</summary>
     public static string AggregateString<T>(this IEnumerable<T> source, string separator, Func<System.Text.StringBuilder, T, System.Text.StringBuilder> appender)
@@ -186,6 +191,25 @@ namespace JetBrains.Util
         {
           result = item;
           best = key;
+        }
+      }
+      return result;
+    }
+
+    /// <summary>The item whose key is least; the default of T when there is none.</summary>
+    public static T TakeMin<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector) where TKey : IComparable
+    {
+      var result = default(T);
+      var found = false;
+      var best = default(TKey);
+      foreach (var item in source)
+      {
+        var key = selector(item);
+        if (!found || key.CompareTo(best) < 0)
+        {
+          result = item;
+          best = key;
+          found = true;
         }
       }
       return result;

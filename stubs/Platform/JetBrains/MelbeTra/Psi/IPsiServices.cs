@@ -7,5 +7,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     IPsiFiles Files { get; }
     ILanguageManager LanguageManager { get; }
+    JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
+    IPsiTransactions Transactions { get; }
   }
 }

@@ -13,7 +13,7 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : UserDataHolder, ISolution
+  public sealed class SolutionElement : UserDataHolder, ISolution, IMiscFilesProject
   {
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
@@ -28,12 +28,17 @@ namespace JetBrains.ProjectModel.Impl
       var solutionFile = ProjectsHost.SolutionHost.SolutionFileReader.FindSolutionFile(directory.FullPath);
       Name = solutionFile == null ? directory.Name : System.IO.Path.GetFileNameWithoutExtension(solutionFile);
       SolutionMark = new ProjectsHost.Impl.SolutionMarkFactory().Create(solutionFile == null ? directory : VirtualFileSystemPath.Parse(solutionFile, directory.InteractionContext));
+      if (solutionFile != null) SolutionFile = new ProjectFileImpl(this, VirtualFileSystemPath.Parse(solutionFile, directory.InteractionContext));
       myLifetimes = new SolutionLifetimes(lifetime);
       Container = new ComponentContainer(shell, lifetime, "Solution " + Name).Register(this);
     }
 
     public ComponentContainer Container { get; }
     public ProjectsHost.ISolutionMark SolutionMark { get; }
+    public IMiscFilesProject MiscFilesProject => this;
+    public IProjectFile SolutionFile { get; }
+    /// <summary>Whether the solution is being loaded from its caches (never, here: the stand-in keeps none).</summary>
+    public JetBrains.DataFlow.IProperty<bool> IsBeingLoadedFromCache { get; } = new JetBrains.DataFlow.Property<bool>("SolutionElement.IsBeingLoadedFromCache", false);
     public IShellLocks Locks => Container.GetComponent<IShellLocks>();
     public string Name { get; }
     public VirtualFileSystemPath SolutionDirectory { get; }

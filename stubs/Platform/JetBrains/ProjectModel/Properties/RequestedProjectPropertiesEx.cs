@@ -18,5 +18,9 @@ namespace JetBrains.ProjectModel.Properties
     public static System.Collections.Generic.IEnumerable<string> GetRequestedProjectProperties(this IProject project, string name) =>
       project.ProjectProperties.ActiveConfigurations.Configurations
         .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Where(value => value != null).ToList();
+    /// <summary>The property's value in the project's configuration of the target framework, or null.</summary>
+    public static string GetRequestedProjectProperty(this IProject project, JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId, string name) =>
+      project.ProjectProperties.ActiveConfigurations.Configurations.FirstOrDefault(c => Equals(c.TargetFrameworkId, targetFrameworkId))
+        ?.PropertiesCollection.GetReadOnlyValueSafe(name);
   }
 }

@@ -18,7 +18,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
     /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
     public void CommitAllDocuments() { }
+    public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
+    public IPsiTransactions Transactions { get; } = new PsiTransactions();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
+    public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();
   }
 }

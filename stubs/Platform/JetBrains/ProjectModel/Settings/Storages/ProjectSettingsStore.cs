@@ -24,6 +24,12 @@ namespace JetBrains.ProjectModel.Settings.Storages
 
     public SettingsSchema Schema => SettingsSchema.Instance;
 
+    /// <summary>None: the project's layer is bound from no store of the shell.</summary>
+    public ISettingsStore SettingsStore => null;
+
+    private readonly JetBrains.Collections.Viewable.Signal<SettingsStoreChangeArgs> myChanged = new JetBrains.Collections.Viewable.Signal<SettingsStoreChangeArgs>();
+    public JetBrains.Collections.Viewable.ISource<SettingsStoreChangeArgs> Changed => myChanged;
+
     private static string KeyOf(SettingsScalarEntry entry) => entry.Member.DeclaringType?.FullName + "." + entry.Member.Name;
 
     private static Type TypeOf(SettingsScalarEntry entry) => entry.Member is FieldInfo field ? field.FieldType : ((PropertyInfo)entry.Member).PropertyType;
@@ -48,12 +54,17 @@ namespace JetBrains.ProjectModel.Settings.Storages
       values[KeyOf(Schema.GetScalarEntry(entry))] = Convert.ToString(value, CultureInfo.InvariantCulture);
       new XDocument(new XElement("Settings", values.OrderBy(e => e.Key, StringComparer.Ordinal)
         .Select(e => new XElement("Entry", new XAttribute("Key", e.Key), e.Value)))).Save(myFile);
+      myChanged.Fire(new SettingsStoreChangeArgs(new SettingsEntry[] { Schema.GetScalarEntry(entry) }));
     }
 
     public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => property.Value = (T)GetValue(entry);
 
     public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>
       new Dictionary<TIndex, TValue>();
+
+    public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) => default;
+
+    public IEnumerable<KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => Enumerable.Empty<KeyValuePair<object, object>>();
 
     public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
       throw new NotSupportedException("A project's settings hold no indexed entries");

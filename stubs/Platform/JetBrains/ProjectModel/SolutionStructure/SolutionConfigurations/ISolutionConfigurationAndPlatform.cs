@@ -1,8 +1,10 @@
 // Stand-in for the vendor platform's ISolutionConfigurationAndPlatform: a configuration of the
-// solution (such as Debug|Any CPU), or the missing one.
+// solution with its platform (such as Debug|Any CPU), known by its uid ("Configuration|Platform"),
+// or the missing one.
 namespace JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations
 {
   public interface ISolutionConfigurationAndPlatform
   {
+    string Uid { get; }
   }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's MissingSolutionConfigurationAndPlatform: no configuration of the
-// solution is chosen.
+// solution is chosen, or the solution has none.
 namespace JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations
 {
   public sealed class MissingSolutionConfigurationAndPlatform : ISolutionConfigurationAndPlatform
@@ -8,6 +8,7 @@ namespace JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations
 
     private MissingSolutionConfigurationAndPlatform() { }
 
-    public override string ToString() => "<missing>";
+    public string Uid => "<missing>";
+    public override string ToString() => Uid;
   }
 }

@@ -26,6 +26,7 @@ namespace JetBrains.ProjectModel.SolutionStructure.SolutionConfigurations
       other != null && string.Equals(Configuration, other.Configuration, StringComparison.OrdinalIgnoreCase) && string.Equals(Platform, other.Platform, StringComparison.OrdinalIgnoreCase);
     public override bool Equals(object obj) => Equals(obj as SolutionConfigurationAndPlatform);
     public override int GetHashCode() => StringComparer.OrdinalIgnoreCase.GetHashCode(Configuration + "|" + Platform);
-    public override string ToString() => Configuration + "|" + Platform;
+    public string Uid => Configuration + "|" + Platform;
+    public override string ToString() => Uid;
   }
 }
