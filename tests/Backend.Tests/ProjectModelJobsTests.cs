@@ -134,4 +134,66 @@ public class ProjectModelJobsTests
       created.Select(t => $"{t.Executor.Id} {Entry(t, RunConfigurationTemplateKey.Name)}").OrderBy(n => n));
     Assert.All(created, t => Assert.Equal(projectFile, Entry(t, RunConfigurationTemplateKey.Project)));
   }
+
+  // The IDE's side of the protocol with the solution it is told of, once the backend opened the folder.
+  private static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
+  {
+    var protocol = Ide(lifetime, out var port, out var scheduler);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, opened) => ideSolution = opened);
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+    return (ideSolution, scheduler, solution);
+  }
+
+  // Restore and reload: a project file changed on disk (another target framework, a package added)
+  // is read anew when the project's properties are asked to be updated, and the project model has
+  // the new framework and package.
+  [Fact]
+  public void ReloadsAProjectWhoseFileChanged()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.csproj");
+    File.WriteAllText(projectFile, ConsoleProject.Replace("net10.0", "net8.0"));
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = (JetBrains.ProjectModel.Impl.ProjectImpl)solution.GetAllProjects().Single();
+    Assert.Equal("net8.0", project.TargetFrameworkIds.Single().PresentableString);
+
+    File.WriteAllText(projectFile, ConsoleProject.Replace("</Project>",
+      "<ItemGroup><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>"));
+    solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.Interop.RiderProjectPropertiesUpdater>().RequestProjectPropertiesUpdate(project);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => project.TargetFrameworkIds.Single().PresentableString != "net10.0", TimeSpan.FromSeconds(60));
+    Assert.Equal("net10.0", project.TargetFrameworkIds.Single().PresentableString);
+    Assert.Contains("Newtonsoft.Json", project.PackageReferences);
+  }
+
+  // Web and IIS settings: the IDE asks for the web.config of an ASP.NET Core site (the in-process
+  // module runs the project's program, by its path below the project, with the variables asked
+  // for) and for the IIS address of a classic web project (the IISUrl its project file keeps).
+  [Fact]
+  public void AnswersTheIdesIisSettingsOfWebProjects()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Site"));
+    var siteFile = Path.Combine(folder, "Site", "Site.csproj");
+    File.WriteAllText(siteFile, "<Project Sdk=\"Microsoft.NET.Sdk.Web\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    Directory.CreateDirectory(Path.Combine(folder, "Classic"));
+    var classicFile = Path.Combine(folder, "Classic", "Classic.csproj");
+    File.WriteAllText(classicFile, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
+      "<PropertyGroup><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup><ProjectExtensions><VisualStudio>" +
+      "<FlavorProperties GUID=\"{349c5851-65df-11da-9384-00065b846f21}\"><WebProjectProperties><IISUrl>http://localhost:5123/</IISUrl>" +
+      "</WebProjectProperties></FlavorProperties></VisualStudio></ProjectExtensions></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, _) = OpenWithIde(definition.Lifetime, folder);
+
+    ProjectTemplatesTests.Call(scheduler, ideSolution.GetIisModel().CreateAspNetCoreIisApplicationConfig, new RdCreateAspNetCoreIisApplicationConfigRequest(
+      siteFile, Path.Combine(folder, "Site"), new[] { new IisEnvironmentVariable("ASPNETCORE_ENVIRONMENT", "Development") }));
+    var webConfig = System.Xml.Linq.XDocument.Load(Path.Combine(folder, "Site", "Web.Config"));
+    var aspNetCore = webConfig.Descendants("aspNetCore").Single();
+    Assert.Equal(Path.Combine("bin", "Debug", "net10.0", "Site" + (OperatingSystem.IsWindows() ? ".exe" : "")), (string)aspNetCore.Attribute("processPath"));
+    Assert.Equal("Development", (string)aspNetCore.Descendants("environmentVariable").Single().Attribute("value"));
+    Assert.Equal("http://localhost:5123/", ProjectTemplatesTests.Call(scheduler, ideSolution.GetIisProjectModel().GetIisUrl, new RdIisUrlRequest(classicFile)));
+  }
 }

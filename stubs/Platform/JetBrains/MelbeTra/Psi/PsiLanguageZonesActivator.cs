@@ -13,7 +13,7 @@ using JetBrains.MelbeTra.Resources.Shell;
 namespace JetBrains.MelbeTra.Psi
 {
   [ZoneActivator]
-  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>, IActivate<ILanguageCSharpZone>, IActivate<ILanguageVBZone>,
+  public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>, IActivate<ILanguageCSharpZone>, IActivate<ILanguageVBZone>, IActivate<IWebPsiLanguageZone>,
     IActivate<ILanguageJsonNewZone>, IActivate<PsiFeaturesImplZone>, IActivate<DaemonEngineZone>
   {
   }

@@ -26,7 +26,7 @@ namespace JetBrains.ProjectModel.Impl
   {
     /// <summary>The properties that the project model itself reads, besides those the shell's components request.</summary>
     private static readonly string[] OurProperties =
-      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration" };
+      { "TargetFramework", "TargetFrameworks", "TargetFrameworkVersion", "TargetFrameworkIdentifier", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration" };
 
     private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource" };
     private static readonly string[] ourNotMetadata = { "Include", "Exclude", "Remove", "Update", "Condition" };
@@ -141,7 +141,11 @@ namespace JetBrains.ProjectModel.Impl
       var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
       if (frameworks.Length == 0)
       {
+        // A project of the classic format names its framework by its version (and identifier) alone.
         var framework = evaluation.Properties.GetValueOrDefault("TargetFramework");
+        var version = evaluation.Properties.GetValueOrDefault("TargetFrameworkVersion");
+        if (string.IsNullOrEmpty(framework) && !string.IsNullOrEmpty(version))
+          framework = (evaluation.Properties.GetValueOrDefault("TargetFrameworkIdentifier") is { Length: > 0 } identifier ? identifier : ".NETFramework") + ",Version=" + version;
         if (!string.IsNullOrEmpty(framework)) configurations.Add(Configuration(TargetFrameworkId.Create(framework), evaluation));
       }
       else
