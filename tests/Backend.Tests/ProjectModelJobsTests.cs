@@ -196,4 +196,34 @@ public class ProjectModelJobsTests
     Assert.Equal("Development", (string)aspNetCore.Descendants("environmentVariable").Single().Attribute("value"));
     Assert.Equal("http://localhost:5123/", ProjectTemplatesTests.Call(scheduler, ideSolution.GetIisProjectModel().GetIisUrl, new RdIisUrlRequest(classicFile)));
   }
+
+  // Web settings: the IDE adds a transformation file of the Release configuration beside a web
+  // project's Web.config (the project file nests it there), previews the configuration as the
+  // transformation makes it, then has the configuration file written so.
+  [Fact]
+  public void TransformsAWebConfigAsTheIdeAsks()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Site"));
+    var projectFile = Path.Combine(folder, "Site", "Site.csproj");
+    File.WriteAllText(projectFile, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
+      "<PropertyGroup><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup><ItemGroup><Content Include=\"Web.config\" /></ItemGroup></Project>");
+    var webConfig = Path.Combine(folder, "Site", "Web.config");
+    File.WriteAllText(webConfig, "<configuration><system.web><compilation debug=\"true\" targetFramework=\"4.8\" /></system.web></configuration>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var project = (JetBrains.ProjectModel.Impl.ProjectImpl)solution.GetAllProjects().Single();
+    var configItem = project.FindProjectItemsByLocation(JetBrains.Util.VirtualFileSystemPath.Parse(webConfig, JetBrains.Util.InteractionContext.Local)).Single();
+    var configId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(configItem);
+    var model = ideSolution.GetXdtModel();
+
+    var transformId = ProjectTemplatesTests.Call(scheduler, model.AddXdtTransformation, new AddXdtTransformationCommand(configId, "Web.Release.config", "Release"));
+    Assert.Contains("xdt:Transform=\"RemoveAttributes(debug)\"", File.ReadAllText(Path.Combine(folder, "Site", "Web.Release.config")));
+    Assert.Contains("<DependentUpon>Web.config</DependentUpon>", File.ReadAllText(projectFile));
+    var preview = ProjectTemplatesTests.Call(scheduler, model.PreviewXdtTransformation, new PreviewXdtTransformationCommand(configId, transformId)).Text;
+    Assert.DoesNotContain("debug=", preview);
+    Assert.Contains("targetFramework=\"4.8\"", preview);
+    ProjectTemplatesTests.Call(scheduler, model.PerformXdtTransformation, new PerformXdtTransformationCommand(configId, transformId));
+    Assert.Equal(preview, File.ReadAllText(webConfig).Trim());
+  }
 }

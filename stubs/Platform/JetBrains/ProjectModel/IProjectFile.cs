@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's IProjectFile: a file of the solution's project model (a host
-// of the IDE's project model).
+// of the IDE's project model), in the folder that holds it.
 using JetBrains.ProjectModel.Properties;
 
 namespace JetBrains.ProjectModel
@@ -12,5 +12,12 @@ namespace JetBrains.ProjectModel
     bool IsMissing { get; }
 
     IProjectFileProperties Properties { get; }
+
+    /// <summary>The folder of the project that holds the file (the project itself at its top).</summary>
+    IProjectFolder ParentFolder => GetProject() is { } project && !Equals(Location.Parent, project.Location)
+      ? new Impl.ProjectFolderImpl(project, Location.Parent) : GetProject();
+
+    /// <summary>A stream that writes the file anew on disk.</summary>
+    System.IO.Stream CreateWriteStream(JetBrains.Lifetimes.Lifetime lifetime) => System.IO.File.Create(Location.FileAccessPath);
   }
 }

@@ -3,6 +3,12 @@ namespace JetBrains.Util
 {
   public static class VirtualFileSystemPathEx
   {
+    /// <summary>Throws unless the path is absolute.</summary>
+    public static void AssertIsAbsolute(this VirtualFileSystemPath path)
+    {
+      if (!path.IsAbsolute) throw new System.InvalidOperationException($"The path '{path}' is not absolute");
+    }
+
     /// <summary>The path of the text, an empty path when it is none.</summary>
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 

@@ -20,6 +20,11 @@ namespace JetBrains.DocumentManagers.Transactions.ProjectHostActions.Modificatio
     protected IProject Project { get; }
     protected VirtualFileSystemPath Location { get; }
 
-    public virtual void Execute() => Cookie.AddFile(Project, Location);
+    /// <summary>Adds the file; the item is the project's once the transaction commits.</summary>
+    public virtual IProjectItem Execute()
+    {
+      Cookie.AddFile(Project, Location);
+      return new JetBrains.ProjectModel.Impl.ProjectFileImpl(Project, Location, BuildAction.NONE, new System.Collections.Generic.Dictionary<string, string>());
+    }
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
-// (a project under the solution), with the values that the view's extensions add to a project; a
+// (a project under the solution, a file or folder under its project once asked for), with the values that the view's extensions add to a project; a
 // project that the solution host could not load is shown with the reason.
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger,
       SolutionHostSync solutionHostSync)
     {
-      var view = solution.GetProtocolSolution().GetProjectModelView();
+      var view = myView = solution.GetProtocolSolution().GetProjectModelView();
       var solutionId = Add(solution);
       view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>(), null);
       foreach (var project in solution.GetAllProjects())
@@ -54,6 +54,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       lifetime.OnTermination(() => view.Items.Clear());
     }
 
+    private readonly ProjectModelView myView;
     private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
     private readonly ISolution mySolution;
 
@@ -65,8 +66,19 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       return id;
     }
 
-    /// <summary>The item's id in the view, 0 for an element that the view does not show.</summary>
-    public int GetIdByItem(IProjectModelElement item) => item != null && myIds.TryGetValue(item, out var id) ? id : 0;
+    /// <summary>The item's id in the view, 0 for an element that the view does not show. A file or folder
+    /// of a shown project is shown under it when first asked for (one id a location).</summary>
+    public int GetIdByItem(IProjectModelElement item)
+    {
+      if (item == null) return 0;
+      if (myIds.TryGetValue(item, out var id)) return id;
+      if (item is not IProjectItem projectItem || item is IProject || !myIds.TryGetValue(projectItem.GetProject(), out var projectId)) return 0;
+      var shown = myItems.Values.OfType<IProjectItem>().FirstOrDefault(i => i is not IProject && Equals(i.Location, projectItem.Location));
+      if (shown != null) return myIds[shown];
+      id = Add(item);
+      myView.Items[id] = new RdProjectModelItem(projectItem.Location.Name, projectItem.Location.FullPath, projectId, new List<RdProjectUserData>(), null);
+      return id;
+    }
 
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public int GetIdByProjectModelElement(IProjectModelElement element) => GetIdByItem(element);
