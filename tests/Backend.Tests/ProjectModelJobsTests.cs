@@ -226,4 +226,24 @@ public class ProjectModelJobsTests
     ProjectTemplatesTests.Call(scheduler, model.PerformXdtTransformation, new PerformXdtTransformationCommand(configId, transformId));
     Assert.Equal(preview, File.ReadAllText(webConfig).Trim());
   }
+
+  // A project's properties: the IDE opens the properties of a WiX project (by its id in the project
+  // view) and gets the WiX settings tab beside the General tab.
+  [Fact]
+  public void OpensTheWixSettingsOfAWixProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Setup.wixproj"),
+      "<Project><PropertyGroup><OutputType>Package</OutputType><IncludeSearchPaths>include</IncludeSearchPaths></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.ContainsKey(sessionId), TimeSpan.FromSeconds(30));
+    var tabs = model.Sessions[sessionId].TabGroups.First().Tabs;
+    Assert.Equal(new[] { "General", "WiXSettings_Text" }, tabs.Select(t => t.Title));
+
+  }
 }

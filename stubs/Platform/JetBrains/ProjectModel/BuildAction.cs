@@ -12,6 +12,7 @@ namespace JetBrains.ProjectModel
     public static readonly BuildAction BUILD = new BuildAction("Build");
     public static readonly BuildAction PRE_DEPLOY = new BuildAction("PreDeploy");
     public static readonly BuildAction POST_DEPLOY = new BuildAction("PostDeploy");
+    public static readonly BuildAction SCRIPT = new BuildAction("Script");
 
     private BuildAction(string name) { Name = name; }
 

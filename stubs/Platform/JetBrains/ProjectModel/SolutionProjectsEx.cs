@@ -49,6 +49,9 @@ namespace JetBrains.ProjectModel
       yield return item;
     }
 
+    /// <summary>The id that names the item from one session to the next: its project's and its own path.</summary>
+    public static string GetPersistentID(this IProjectItem item) => (item.GetProject()?.ProjectFileLocation?.FullPath ?? "") + "|" + item.Location.FullPath;
+
     public static IEnumerable<IProjectItem> FindProjectItemsByLocation(this ISolution solution, VirtualFileSystemPath location) =>
       solution.GetAllProjects().SelectMany(p => p.FindProjectItemsByLocation(location)).ToList();
 

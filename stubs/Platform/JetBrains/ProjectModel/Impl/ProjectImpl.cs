@@ -146,7 +146,8 @@ namespace JetBrains.ProjectModel.Impl
         var version = evaluation.Properties.GetValueOrDefault("TargetFrameworkVersion");
         if (string.IsNullOrEmpty(framework) && !string.IsNullOrEmpty(version))
           framework = (evaluation.Properties.GetValueOrDefault("TargetFrameworkIdentifier") is { Length: > 0 } identifier ? identifier : ".NETFramework") + ",Version=" + version;
-        if (!string.IsNullOrEmpty(framework)) configurations.Add(Configuration(TargetFrameworkId.Create(framework), evaluation));
+        // A project that names no framework (an installer's, say) builds for any.
+        configurations.Add(Configuration(string.IsNullOrEmpty(framework) ? TargetFrameworkId.Create(global::NuGet.Frameworks.NuGetFramework.AnyFramework) : TargetFrameworkId.Create(framework), evaluation));
       }
       else
         foreach (var framework in frameworks)

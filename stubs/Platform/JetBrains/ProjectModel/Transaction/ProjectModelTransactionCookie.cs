@@ -4,7 +4,8 @@
 // SDK-style project already (the SDK's globs include it); a file outside is linked to the project
 // by a None item in its project file. A file added to a solution folder is listed in its section of
 // the solution file at once, as the platform's solution host does (only the telling of it waits for
-// the commit). A folder added is created on disk.
+// the commit). A folder added is created on disk. A file added to a project gets the build action
+// of the first new-file build action provider that applies to the project.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,7 +70,10 @@ namespace JetBrains.ProjectModel.Transaction
           element.Add(new XElement("ItemGroup", new XElement("None", new XAttribute("Include", include))));
         });
       }
-      var buildAction = project.IsSqlProject() && location.FullPath.EndsWith(".sql", StringComparison.OrdinalIgnoreCase) ? BuildAction.BUILD : BuildAction.NONE;
+      var folder = Equals(location.Parent, project.Location) ? (IProjectFolder)project : new ProjectFolderImpl(project, location.Parent);
+      var buildAction = mySolution.GetComponents(typeof(JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider))
+        .Cast<JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider>()
+        .FirstOrDefault(provider => provider.IsApplicable(project))?.GetBuildAction(folder, location) ?? BuildAction.NONE;
       if ((project as ProjectImpl)?.AddFile(location, buildAction) is { } file)
         root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED)));
     });

@@ -42,5 +42,17 @@ namespace JetBrains.Rider.Backend.Resources
     public static string AzureFunctionsGutterMark_Run_Text => ResourceManager.GetString("AzureFunctionsGutterMark_Run_Text", null);
     public static string AzureFunctionsGutterMark_Debug_Text => ResourceManager.GetString("AzureFunctionsGutterMark_Debug_Text", null);
     public static string RunGutterMark_BulbMenuItem_CreateAndRun => ResourceManager.GetString("RunGutterMark_BulbMenuItem_CreateAndRun", null);
+    public static string OutputName_TextBox_Caption => ResourceManager.GetString("OutputName_TextBox_Caption", null);
+    public static string WindowsInstallerPackageMsi_ComboBoxValue => ResourceManager.GetString("WindowsInstallerPackageMsi_ComboBoxValue", null);
+    public static string MergeModuleMsm_ComboBoxValue => ResourceManager.GetString("MergeModuleMsm_ComboBoxValue", null);
+    public static string WiXLibraryWixlib_ComboBoxValue => ResourceManager.GetString("WiXLibraryWixlib_ComboBoxValue", null);
+    public static string ExecutablePackageExe_ComboBoxValue => ResourceManager.GetString("ExecutablePackageExe_ComboBoxValue", null);
+    public static string OutputType_ComboBox_Caption => ResourceManager.GetString("OutputType_ComboBox_Caption", null);
+    public static string WiXSettings_Text => ResourceManager.GetString("WiXSettings_Text", null);
+    public static string AdditionalToolOptions_Caption => ResourceManager.GetString("AdditionalToolOptions_Caption", null);
+    public static string Compiler_TextBox_Caption => ResourceManager.GetString("Compiler_TextBox_Caption", null);
+    public static string Linker_TextBox_Caption => ResourceManager.GetString("Linker_TextBox_Caption", null);
+    public static string Paths_SectionTitle => ResourceManager.GetString("Paths_SectionTitle", null);
+    public static string IncludePaths_TextBox_Caption => ResourceManager.GetString("IncludePaths_TextBox_Caption", null);
   }
 }

@@ -13,7 +13,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
   {
     // Project("{type guid}") = "Name", "relative\path.csproj", "{project guid}"
     private static readonly Regex ProjectLine = new Regex("^Project\\(\"\\{[^}]*\\}\"\\)\\s*=\\s*\"[^\"]*\"\\s*,\\s*\"(?<path>[^\"]*)\"\\s*,\\s*\"\\{(?<guid>[^}]*)\\}\"", RegexOptions.Multiline);
-    private static readonly string[] ProjectExtensions = { ".csproj", ".vbproj", ".fsproj", ".sqlproj" };
+    private static readonly string[] ProjectExtensions = { ".csproj", ".vbproj", ".fsproj", ".sqlproj", ".wixproj", ".esproj" };
 
     /// <summary>The solution file of the folder (.sln or .slnx), null when it has none.</summary>
     public static string FindSolutionFile(string folder) => Directory.EnumerateFiles(folder, "*.sln*")

@@ -27,6 +27,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       SolutionHostSync solutionHostSync)
     {
       var view = myView = solution.GetProtocolSolution().GetProjectModelView();
+      myExtensions = extensions.ToList();
       var solutionId = Add(solution);
       view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>(), null);
       foreach (var project in solution.GetAllProjects())
@@ -55,6 +56,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     }
 
     private readonly ProjectModelView myView;
+    private readonly List<ProjectModelViewPresenterExtension> myExtensions;
     private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
     private readonly ISolution mySolution;
 
@@ -76,7 +78,11 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       var shown = myItems.Values.OfType<IProjectItem>().FirstOrDefault(i => i is not IProject && Equals(i.Location, projectItem.Location));
       if (shown != null) return myIds[shown];
       id = Add(item);
-      myView.Items[id] = new RdProjectModelItem(projectItem.Location.Name, projectItem.Location.FullPath, projectId, new List<RdProjectUserData>(), null);
+      var userData = new List<RdProjectUserData>();
+      if (item is IProjectFile file)
+        foreach (var extension in myExtensions)
+          if (extension.TryAddUserData(file, out var name, out var value)) userData.Add(new RdProjectUserData(name, value));
+      myView.Items[id] = new RdProjectModelItem(projectItem.Location.Name, projectItem.Location.FullPath, projectId, userData, null);
       return id;
     }
 

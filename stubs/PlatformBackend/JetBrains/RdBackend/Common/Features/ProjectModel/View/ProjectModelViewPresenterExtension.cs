@@ -15,5 +15,13 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       value = null;
       return false;
     }
+
+    /// <summary>The value to add to a file's item, if this extension has one.</summary>
+    public virtual bool TryAddUserData(IProjectFile projectFile, out string name, out string value)
+    {
+      name = null;
+      value = null;
+      return false;
+    }
   }
 }
