@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model.Loggers
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The IDE's logging settings: the categories it traces.
+	/// The backend's log as the other side sees it: the categories to trace, the folder of a test's logs and the entries sent.
 	/// </summary>
 	public class LoggerModel : RdExtBase
 	{
@@ -33,21 +33,35 @@ namespace JetBrains.Rider.Model.Loggers
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> _TraceCategories;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<string>> TraceCategories => _TraceCategories;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _TestLogDir;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> TestLogDir => _TestLogDir;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<LogEntry> _Message;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<LogEntry> Message => _Message;
 		
 		//initializer
-		private LoggerModel(JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> traceCategories)
+		private LoggerModel(JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> traceCategories, JetBrains.Rd.Impl.RdProperty<string> testLogDir, JetBrains.Rd.Impl.RdSignal<LogEntry> message)
 		{
 			if (traceCategories == null) throw new ArgumentNullException("traceCategories");
+			if (testLogDir == null) throw new ArgumentNullException("testLogDir");
+			if (message == null) throw new ArgumentNullException("message");
 			
 			_TraceCategories = traceCategories;
-			_TraceCategories.OptimizeNested = true;
+			_TestLogDir = testLogDir;
+			_Message = message;
+			_TraceCategories.ValueCanBeNull = true;
+			_TestLogDir.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("traceCategories", _TraceCategories));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("testLogDir", _TestLogDir));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("message", _Message));
 		}
 		//primary constructor
-		private LoggerModel() : this(
-			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(LoggerModel.ReadStringList, LoggerModel.WriteStringList)
+		internal LoggerModel() : this(
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(LoggerModel.ReadStringList, LoggerModel.WriteStringList),
+			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Impl.RdSignal<LogEntry>(LogEntry.Read, LogEntry.Write)
 		) {}
+		//statics
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		//pretty print
@@ -56,10 +70,11 @@ namespace JetBrains.Rider.Model.Loggers
 			printer.Println("LoggerModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("traceCategories = "); _TraceCategories.PrintEx(printer); printer.Println();
+				printer.Print("testLogDir = "); _TestLogDir.PrintEx(printer); printer.Println();
+				printer.Print("message = "); _Message.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
-		
 		public LoggerModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
 			Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, "LoggerModel"));

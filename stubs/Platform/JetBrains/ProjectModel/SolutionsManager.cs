@@ -43,11 +43,14 @@ namespace JetBrains.ProjectModel
     /// <summary>The solution that is opening (its components being created), null at other times.</summary>
     public SolutionElement OpeningSolution { get; private set; }
 
+    public ISolution OpenSolution(VirtualFileSystemPath directory, params object[] components) => OpenSolution(directory, null, components);
+
     /// <summary>
     /// Closes the open solution, then opens the folder and creates the solution's components (its
-    /// daemon's stages too); the given objects are components of the solution from its start.
+    /// daemon's stages too); the given objects are components of the solution from its start, and
+    /// the solution is prepared as given before its container is announced.
     /// </summary>
-    public ISolution OpenSolution(VirtualFileSystemPath directory, params object[] components)
+    public ISolution OpenSolution(VirtualFileSystemPath directory, System.Action<SolutionElement> prepare, params object[] components)
     {
       CloseSolution();
       myLogger.Info($"Opening solution {directory}");
@@ -55,6 +58,7 @@ namespace JetBrains.ProjectModel
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
       foreach (var component in components) solution.Container.Register(component);
+      prepare?.Invoke(solution);
       OpeningSolution = solution;
       try
       {

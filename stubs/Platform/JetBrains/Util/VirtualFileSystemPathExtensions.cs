@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's VirtualFileSystemPathExtensions: paths of texts.
+// Stand-in for the vendor platform's VirtualFileSystemPathExtensions: paths of a context's file system
+// parsed from text.
 namespace JetBrains.Util
 {
   public static class VirtualFileSystemPathExtensions

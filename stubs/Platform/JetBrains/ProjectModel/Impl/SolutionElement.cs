@@ -13,8 +13,9 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : UserDataHolder, ISolution, IMiscFilesProject
+  public sealed class SolutionElement : ISolution, IUserDataHolder, IMiscFilesProject
   {
+    private readonly UserDataHolder myData = new UserDataHolder();
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
     private readonly List<IProject> myProjects = new List<IProject>();
@@ -104,6 +105,9 @@ namespace JetBrains.ProjectModel.Impl
         return file;
       }
     }
+
+    public T GetData<T>(Key<T> key) where T : class => myData.GetData(key);
+    public void PutData<T>(Key<T> key, T value) where T : class => myData.PutData(key, value);
 
     public override string ToString() => "Solution " + SolutionDirectory;
   }

@@ -11,5 +11,10 @@ namespace JetBrains.ProjectModel.Resources
     {
       public static readonly IconId Id = new CompiledIconCsId(typeof(Project));
     }
+
+    public sealed class DatabaseProject : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(DatabaseProject));
+    }
   }
 }

@@ -19,5 +19,8 @@ namespace JetBrains.IDE.UI
     protected IProtocol Protocol { get; }
 
     public abstract IconModel Transform(IconId iconId);
+
+    /// <summary>The backend's icon id of an icon model, null for a model that no id was turned into.</summary>
+    public virtual IconId UnTransform(IconModel icon) => null;
   }
 }

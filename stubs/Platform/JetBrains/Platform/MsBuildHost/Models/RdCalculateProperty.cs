@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's RdCalculateProperty of its MSBuild host: a property of a project
-// with its value in the active configuration.
+// with its value in the active configuration, as MSBuild evaluates it.
 namespace JetBrains.Platform.MsBuildHost.Models
 {
   public sealed class RdCalculateProperty

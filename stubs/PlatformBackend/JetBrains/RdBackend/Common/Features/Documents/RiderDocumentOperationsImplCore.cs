@@ -50,6 +50,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     {
       lock (myLineEndings) myLineEndings[path] = lineEnding;
     }
+    /// <summary>The line breaks that the document's text had when it was read.</summary>
+    public JetBrains.Util.Text.LineEnding GetOriginalLineEndings(IDocument document) => JetBrains.Util.Text.LineEndings.Detect(document.GetText());
 
     public virtual void SaveDocument(IDocument document)
     {

@@ -8,9 +8,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.ProjectTemplates.Help
 {
   public class SolutionOpenHelper
   {
-    public SolutionOpenHelper(RdOpenSolution openSolution) { OpenSolution = openSolution; }
+    public SolutionOpenHelper(RdSolutionOpenStrategy openSolution) { OpenSolution = openSolution; }
 
-    public RdOpenSolution OpenSolution { get; }
+    public RdSolutionOpenStrategy OpenSolution { get; }
 
     public virtual void BeforeSolutionOpen(TaskScheduler scheduler) { }
 

@@ -8,6 +8,6 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.ProjectTemplates.Help
   [ShellComponent]
   public class SolutionOpenHelperFactory
   {
-    public SolutionOpenHelper Create(Lifetime lifetime, RdOpenSolution openSolution) => new SolutionOpenHelper(openSolution);
+    public SolutionOpenHelper Create(Lifetime lifetime, RdSolutionOpenStrategy openSolution) => new SolutionOpenHelper(openSolution);
   }
 }

@@ -34,7 +34,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     }
 
     public static RdEditPropertySection AddComboBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name, string caption,
-      List<RdEditPropertyItemComboBoxValue> values, RdEditPropertyItemComboBoxValue defaultValue, RdEditPropertyBinding binding = null)
+      List<RdEditPropertyItemComboBoxValue> values, RdEditPropertyItemComboBoxValue defaultValue = null, RdEditPropertyBinding binding = null)
     {
       var value = ValueOf(properties, name);
       var selected = values.FirstOrDefault(v => string.Equals(v.Id, value, StringComparison.OrdinalIgnoreCase)) ?? defaultValue;
