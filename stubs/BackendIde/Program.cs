@@ -65,6 +65,7 @@ internal static class Program
     else if (openSolution != null)
     {
       ShowAndBuild(openSolution, scheduler);
+      ShowProperties(openSolution, scheduler);
       ShowRuntimeAnalysis(openSolution, scheduler);
     }
     Console.WriteLine("Asking the backend to shut down");
@@ -137,6 +138,44 @@ internal static class Program
       Console.WriteLine($"The build finished: {build.Result.Value.Result}");
     else
       Console.Error.WriteLine($"The build was not run: {build.Result.Value}");
+  }
+
+  // Opens the properties of each loaded project as the IDE does (by its id in the project view) and
+  // prints the tabs that the backend's providers give it.
+  private static void ShowProperties(Solution solution, IScheduler scheduler)
+  {
+    var model = solution.GetEditProjectPropertiesModel();
+    var projects = new List<(int Id, string Name)>();
+    using (var listed = new ManualResetEventSlim())
+    {
+      scheduler.Queue(() =>
+      {
+        projects.AddRange(solution.GetProjectModelView().Items.Where(item => item.Value.ParentId != 0 && item.Value.UnloadReason == null &&
+          item.Value.Location.EndsWith("proj", StringComparison.OrdinalIgnoreCase)).Select(item => (item.Key, item.Value.Name)));
+        listed.Set();
+      });
+      listed.Wait();
+    }
+    foreach (var (id, name) in projects)
+    {
+      IRdTask<int> open = null;
+      scheduler.Queue(() => open = model.Open.Start(id));
+      if (!SpinWait.SpinUntil(() => open != null && open.Result.HasValue, TimeSpan.FromMinutes(1)) || open.Result.Value.Status != RdTaskStatus.Success)
+      {
+        Console.Error.WriteLine($"The properties of {name} were not opened");
+        continue;
+      }
+      var sessionId = open.Result.Value.Result;
+      SpinWait.SpinUntil(() => model.Sessions.TryGetValue(sessionId, out var opened) && opened.TabGroups.Any(group => group.Tabs.Count > 0), TimeSpan.FromSeconds(30));
+      using var shown = new ManualResetEventSlim();
+      scheduler.Queue(() =>
+      {
+        var tabs = model.Sessions.TryGetValue(sessionId, out var session) ? session.TabGroups.SelectMany(group => group.Tabs).Select(tab => tab.Title) : new string[0];
+        Console.WriteLine($"Properties of {name}: {string.Join(", ", tabs)}");
+        shown.Set();
+      });
+      shown.Wait();
+    }
   }
 
   // Turns the runtime analysis on as the IDE does (its integration level, the collector it runs, the
