@@ -123,7 +123,7 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
-
+    /// <summary>The same, with the entry as a key and value pair.</summary>
     public static void View<TK, TV>(this IViewableMap<TK, TV> map, Lifetime lifetime, Action<Lifetime, System.Collections.Generic.KeyValuePair<TK, TV>> handler) =>
       map.View(lifetime, (entryLifetime, key, value) => handler(entryLifetime, new System.Collections.Generic.KeyValuePair<TK, TV>(key, value)));
 

@@ -1,0 +1,21 @@
+// Stand-in for the vendor platform's MsBuildProject: a project as the MSBuild host evaluated it, one
+// part per evaluation (target framework) of its project file.
+using System.Collections.Generic;
+using JetBrains.Platform.MsBuildHost.ProjectModel;
+using JetBrains.Util;
+
+namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
+{
+  public sealed class MsBuildProject
+  {
+    public MsBuildProject(IProjectMark projectMark, IReadOnlyList<MsBuildProjectPart> parts)
+    {
+      ProjectMark = projectMark;
+      Parts = parts;
+    }
+
+    public IProjectMark ProjectMark { get; }
+    public VirtualFileSystemPath ProjectFilePath => ProjectMark.Location;
+    public IReadOnlyList<MsBuildProjectPart> Parts { get; }
+  }
+}
