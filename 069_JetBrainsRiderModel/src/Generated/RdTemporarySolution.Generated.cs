@@ -18,33 +18,39 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A solution that the IDE made up for a purpose, which its tag names.
+	/// A solution that the IDE made up for a purpose, which its tag names, in a folder of its own with no projects yet.
 	/// </summary>
 	public sealed class RdTemporarySolution : RdSolutionDescription, IEquatable<RdTemporarySolution>
 	{
 		//fields
+		public string SolutionTempDirectory { get; private set; }
 		public string Tag { get; private set; }
 		
 		//initializer
-		public RdTemporarySolution(string tag) : base ()
+		public RdTemporarySolution(string solutionTempDirectory, string tag) : base ()
 		{
+			if (solutionTempDirectory == null) throw new ArgumentNullException("solutionTempDirectory");
 			if (tag == null) throw new ArgumentNullException("tag");
+			SolutionTempDirectory = solutionTempDirectory;
 			Tag = tag;
 		}
-		public void Deconstruct(out string tag)
+		public void Deconstruct(out string solutionTempDirectory, out string tag)
 		{
+			solutionTempDirectory = SolutionTempDirectory;
 			tag = Tag;
 		}
 		
 		//statics
 		public static new CtxReadDelegate<RdTemporarySolution> Read = (ctx, reader) =>
 		{
+			var solutionTempDirectory = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var tag = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new RdTemporarySolution(tag);
+			var _result = new RdTemporarySolution(solutionTempDirectory, tag);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdTemporarySolution> Write = (ctx, writer, value) =>
 		{
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.SolutionTempDirectory);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Tag);
 		};
 		
@@ -60,13 +66,14 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Tag, other.Tag);
+			return Equals(SolutionTempDirectory, other.SolutionTempDirectory) && Equals(Tag, other.Tag);
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
+				hash = hash * 31 + (SolutionTempDirectory != null ? SolutionTempDirectory.GetHashCode() : 0);
 				hash = hash * 31 + (Tag != null ? Tag.GetHashCode() : 0);
 				return hash;
 			}
@@ -76,6 +83,7 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("RdTemporarySolution (");
 			using (printer.IndentCookie()) {
+				printer.Print("solutionTempDirectory = "); SolutionTempDirectory.PrintEx(printer); printer.Println();
 				printer.Print("tag = "); Tag.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

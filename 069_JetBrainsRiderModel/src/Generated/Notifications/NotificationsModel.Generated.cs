@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model.Notifications
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The notifications that the backend shows through the other side.
+	/// The notifications that the backend shows in the IDE.
 	/// </summary>
 	public class NotificationsModel : RdExtBase
 	{
@@ -31,20 +31,32 @@ namespace JetBrains.Rider.Model.Notifications
 		}
 		
 		//fields
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<NotificationModel> _Notification;
+		public void Notification(NotificationModel value) => _Notification.Fire(value);
 		
-		//primary constructor
-		internal NotificationsModel()
+		//initializer
+		private NotificationsModel(JetBrains.Rd.Impl.RdSignal<NotificationModel> notification)
 		{
+			if (notification == null) throw new ArgumentNullException("notification");
+			
+			_Notification = notification;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("notification", _Notification));
 		}
-		//statics
+		//primary constructor
+		private NotificationsModel() : this(
+			new JetBrains.Rd.Impl.RdSignal<NotificationModel>(NotificationModel.Read, NotificationModel.Write)
+		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("NotificationsModel (");
 			using (printer.IndentCookie()) {
+				printer.Print("notification = "); _Notification.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
+		
 		public NotificationsModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
 			Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, "NotificationsModel"));

@@ -8,6 +8,6 @@ namespace JetBrains.ProjectModel
   {
     /// <summary>The open solution; null while none is open.</summary>
     public static ISolution TryGetSolution(this IDocument document) =>
-      document == null ? null : JetBrains.MelbeTra.Resources.Shell.Shell.Instance?.TryGetComponent<SolutionsManager>()?.Solution.Value;
+      document == null ? null : JetBrains.MelbeTra.Resources.Shell.Shell.Instance?.TryGetComponent<SolutionsManager>()?.Solution;
   }
 }

@@ -33,17 +33,24 @@ namespace JetBrains.ProjectModel
     public static bool IsFileBasedProgramProject(this IProject project) =>
       string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".cs", StringComparison.OrdinalIgnoreCase);
 
+    /// <summary>Whether the project is a program of one C# file for the target framework (one of its own).</summary>
+    public static bool IsFileBasedProgramProject(this IProject project, TargetFrameworkId targetFrameworkId) =>
+      project.IsFileBasedProgramProject() && project.TargetFrameworkIds.Contains(targetFrameworkId);
     public static IEnumerable<IProject> GetProjectsByGuid(this ISolution solution, Guid guid) =>
       solution.GetAllProjects().Where(p => p.Guid == guid).ToList();
 
     public static IEnumerable<IProject> GetProjectsByName(this ISolution solution, string name) =>
-      solution.GetAllProjects().Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+      solution.GetAllProjects().Concat((solution as SolutionElement)?.SolutionFolders ?? Enumerable.Empty<IProject>())
+        .Where(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
 
     /// <summary>The item and the folders that hold it, the innermost first (the stand-in's projects and files hang under no folders).</summary>
     public static IEnumerable<IProjectItem> GetPathChain(this IProjectItem item)
     {
       yield return item;
     }
+
+    /// <summary>The id that names the item from one session to the next: its project's and its own path.</summary>
+    public static string GetPersistentID(this IProjectItem item) => (item.GetProject()?.ProjectFileLocation?.FullPath ?? "") + "|" + item.Location.FullPath;
 
     public static IEnumerable<IProjectItem> FindProjectItemsByLocation(this ISolution solution, VirtualFileSystemPath location) =>
       solution.GetAllProjects().SelectMany(p => p.FindProjectItemsByLocation(location)).ToList();

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's SolutionsManager: opens a solution folder, which the shell's
-// container then holds with the components of the solution (those marked [SolutionComponent] that
+// container then holds with the components of the solution (those marked [SolutionComponent], and
+// its projects host's [ProjectsHostComponent], that
 // the running zones allow) and the projects that the project model reads from the folder, and closes
 // it again.
 using System.Linq;
@@ -32,36 +33,53 @@ namespace JetBrains.ProjectModel
     }
 
     /// <summary>The open solution once its components are created; null while none is open.</summary>
-    public IViewableProperty<ISolution> Solution { get; } = new ViewableProperty<ISolution>(null);
+    public ISolution Solution => RealSolution.Value;
 
-    public IViewableProperty<ISolution> RealSolution => Solution;
+    public IViewableProperty<ISolution> RealSolution { get; } = new ViewableProperty<ISolution>(null);
 
     /// <summary>Fires with a solution that is opening, before its components are created.</summary>
     public ISignal<SolutionElement> SolutionContainerCreated { get; } = new Signal<SolutionElement>();
 
-    /// <summary>Closes the open solution, then opens the folder and creates the solution's components (its daemon's stages too);
-    /// the solution is prepared as given before its container is announced.</summary>
-    public ISolution OpenSolution(VirtualFileSystemPath directory, System.Action<SolutionElement> prepare = null)
+    /// <summary>The solution that is opening (its components being created), null at other times.</summary>
+    public SolutionElement OpeningSolution { get; private set; }
+
+    public ISolution OpenSolution(VirtualFileSystemPath directory, params object[] components) => OpenSolution(directory, null, components);
+
+    /// <summary>
+    /// Closes the open solution, then opens the folder and creates the solution's components (its
+    /// daemon's stages too); the given objects are components of the solution from its start, and
+    /// the solution is prepared as given before its container is announced.
+    /// </summary>
+    public ISolution OpenSolution(VirtualFileSystemPath directory, System.Action<SolutionElement> prepare, params object[] components)
     {
       CloseSolution();
       myLogger.Info($"Opening solution {directory}");
       mySolutionLifetime = myLifetime.CreateNested();
       mySolutionLifetime.Id = "Solution " + directory.Name;
       var solution = new SolutionElement(myShell, mySolutionLifetime.Lifetime, directory);
+      foreach (var component in components) solution.Container.Register(component);
       prepare?.Invoke(solution);
-      SolutionContainerCreated.Fire(solution);
-      solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
-      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
-      solution.Container.Compose();
-      Solution.Value = solution;
+      OpeningSolution = solution;
+      try
+      {
+        SolutionContainerCreated.Fire(solution);
+        solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
+        solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(ProjectsHost.ProjectsHostComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
+        solution.Container.Compose();
+      }
+      finally
+      {
+        OpeningSolution = null;
+      }
+      RealSolution.Value = solution;
       return solution;
     }
 
     public void CloseSolution()
     {
       if (mySolutionLifetime == null) return;
-      myLogger.Info($"Closing {Solution.Value}");
-      Solution.Value = null;
+      myLogger.Info($"Closing {Solution}");
+      RealSolution.Value = null;
       mySolutionLifetime.Terminate();
       mySolutionLifetime = null;
     }

@@ -22,6 +22,14 @@ namespace JetBrains.Util
           yield return node;
     }
 
+    /// <summary>The only item, or the first of several (which is logged as an error); the default of none.</summary>
+    public static T SingleOrFirstOrDefaultErr<T>(this IEnumerable<T> items)
+    {
+      var list = items.Take(2).ToList();
+      if (list.Count > 1) Logging.Logger.GetLogger(typeof(CollectionUtil)).Error($"One item expected, several found; the first is taken: {list[0]}");
+      return list.FirstOrDefault();
+    }
+
     /// <summary>The index of the first item that matches, or -1.</summary>
     public static int IndexWhere<T>(this IList<T> list, Func<T, bool> predicate)
     {
@@ -47,6 +55,11 @@ namespace JetBrains.Util
 
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
 
+    /// <summary>The items, none for null.</summary>
+    public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> source) => source ?? Enumerable.Empty<T>();
+
+    /// <summary>The items as a read-only list (the collection itself where it is one).</summary>
+    public static IReadOnlyList<T> AsIReadOnlyList<T>(this IEnumerable<T> source) => source as IReadOnlyList<T> ?? source.ToList();
     /// <summary>Adds the item, and removes it when the lifetime ends.</summary>
     public static void Add<T>(this ICollection<T> collection, JetBrains.Lifetimes.Lifetime lifetime, T item)
     {

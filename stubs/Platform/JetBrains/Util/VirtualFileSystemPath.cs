@@ -21,6 +21,14 @@ namespace JetBrains.Util
     public static VirtualFileSystemPath TryParse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.TryParse(path), context);
     public static VirtualFileSystemPath Parse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Parse(path), context);
 
+    /// <summary>The path, relative to the folder unless it is absolute (separators of either kind).</summary>
+    public static VirtualFileSystemPath ParseRelativelyTo(string path, VirtualFileSystemPath folder)
+    {
+      var native = path.Replace('\\', System.IO.Path.DirectorySeparatorChar).Replace('/', System.IO.Path.DirectorySeparatorChar);
+      return System.IO.Path.IsPathRooted(native) ? Parse(native, folder.InteractionContext)
+        : Parse(System.IO.Path.GetFullPath(System.IO.Path.Combine(folder.FullPath, native)), folder.InteractionContext);
+    }
+
     public string FullPath => myPath.FullPath;
     public string FileAccessPath => myPath.FileAccessPath;
     public string Name => myPath.Name;
@@ -36,6 +44,8 @@ namespace JetBrains.Util
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
+    /// <summary>Opens the file to append to it (made if missing); others may read it meanwhile but not write.</summary>
+    public System.IO.Stream OpenFileForAppendDenyWrite() => new System.IO.FileStream(FullPath, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.Read);
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public string ExtensionNoDot => myPath.ExtensionNoDot;
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);

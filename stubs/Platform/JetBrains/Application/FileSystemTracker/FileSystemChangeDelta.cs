@@ -9,7 +9,7 @@ namespace JetBrains.Application.FileSystemTracker
   {
     public FileSystemChangeDelta(IList<FileSystemChangeDelta> children, FileSystemChangeType changeType, VirtualFileSystemPath oldPath, VirtualFileSystemPath newPath)
     {
-      Children = children;
+      Children = children ?? new List<FileSystemChangeDelta>();
       ChangeType = changeType;
       OldPath = oldPath;
       NewPath = newPath;
@@ -19,6 +19,7 @@ namespace JetBrains.Application.FileSystemTracker
     public FileSystemChangeType ChangeType { get; }
     public VirtualFileSystemPath OldPath { get; }
     public VirtualFileSystemPath NewPath { get; }
+
     public override string ToString() => $"{ChangeType} {NewPath}";
   }
 }

@@ -26,11 +26,12 @@ namespace JetBrains.ProjectModel.Impl
   {
     /// <summary>The properties that the project model itself reads, besides those the shell's components request.</summary>
     private static readonly string[] OurProperties =
-      { "TargetFramework", "TargetFrameworks", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration" };
+      { "TargetFramework", "TargetFrameworks", "TargetFrameworkVersion", "TargetFrameworkIdentifier", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration" };
 
     private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource" };
     private static readonly string[] ourNotMetadata = { "Include", "Exclude", "Remove", "Update", "Condition" };
     private readonly ISolution mySolution;
+    private string mySdk;
     private readonly List<string> myRequestedProperties;
     private readonly Dictionary<VirtualFileSystemPath, ProjectFileImpl> myFiles = new Dictionary<VirtualFileSystemPath, ProjectFileImpl>();
 
@@ -109,6 +110,7 @@ namespace JetBrains.ProjectModel.Impl
     public ProjectModelChange Load()
     {
       var root = XDocument.Load(ProjectFileLocation.FileAccessPath).Root ?? throw new InvalidDataException("The project file is empty");
+      mySdk = (string)root.Attribute("Sdk") ?? root.Elements().FirstOrDefault(e => e.Name.LocalName == "Sdk")?.Attribute("Name")?.Value;
       IsSdkStyle = root.Attribute("Sdk") != null || root.Elements().Any(e => e.Name.LocalName == "Sdk" || e.Name.LocalName == "Import" && e.Attribute("Sdk") != null);
       var written = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       foreach (var property in root.Elements().Where(e => e.Name.LocalName == "PropertyGroup").SelectMany(g => g.Elements()))
@@ -139,8 +141,13 @@ namespace JetBrains.ProjectModel.Impl
       var frameworks = (evaluation.Properties.GetValueOrDefault("TargetFrameworks") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
       if (frameworks.Length == 0)
       {
+        // A project of the classic format names its framework by its version (and identifier) alone.
         var framework = evaluation.Properties.GetValueOrDefault("TargetFramework");
-        if (!string.IsNullOrEmpty(framework)) configurations.Add(Configuration(TargetFrameworkId.Create(framework), evaluation));
+        var version = evaluation.Properties.GetValueOrDefault("TargetFrameworkVersion");
+        if (string.IsNullOrEmpty(framework) && !string.IsNullOrEmpty(version))
+          framework = (evaluation.Properties.GetValueOrDefault("TargetFrameworkIdentifier") is { Length: > 0 } identifier ? identifier : ".NETFramework") + ",Version=" + version;
+        // A project that names no framework (an installer's, say) builds for any.
+        configurations.Add(Configuration(string.IsNullOrEmpty(framework) ? TargetFrameworkId.Create(global::NuGet.Frameworks.NuGetFramework.AnyFramework) : TargetFrameworkId.Create(framework), evaluation));
       }
       else
         foreach (var framework in frameworks)
@@ -148,12 +155,13 @@ namespace JetBrains.ProjectModel.Impl
             MsBuildEvaluation.Evaluate(file, myRequestedProperties, new[] { "ProjectCapability" }, new Dictionary<string, string> { ["TargetFramework"] = framework })));
 
       var kind = IsSdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT;
+      var platform = mySdk == null ? null : new DotNetCorePlatform(mySdk);
       return file.ExtensionNoDot.ToLowerInvariant() switch
       {
-        "csproj" => new CSharpProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids },
-        "vbproj" => new VBProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids },
-        "fsproj" => new UnknownProjectProperties(kind, configurations, ProjectLanguage.FSHARP) { ProjectTypeGuids = typeGuids },
-        _ => new UnknownProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids }
+        "csproj" => new CSharpProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform },
+        "vbproj" => new VBProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform },
+        "fsproj" => new UnknownProjectProperties(kind, configurations, ProjectLanguage.FSHARP) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform },
+        _ => new UnknownProjectProperties(kind, configurations) { ProjectTypeGuids = typeGuids, DotNetCorePlatform = platform }
       };
     }
 

@@ -1,22 +1,24 @@
-// Stand-in for the vendor platform's VirtualSolutionMark: a solution of no solution file, the
-// project files of a folder.
+// Stand-in for the vendor platform's VirtualSolutionMark: a solution without a solution file: a folder
+// and the project files it holds.
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.ProjectsHost.Impl
 {
-  public sealed class VirtualSolutionMark : ISolutionMark
+  public sealed class VirtualSolutionMark : SolutionMark
   {
-    public VirtualSolutionMark(VirtualFileSystemPath solutionDirectory, IEnumerable<VirtualFileSystemPath> projectFiles)
+    private readonly List<VirtualFileSystemPath> myProjectFiles;
+
+    public VirtualSolutionMark(VirtualFileSystemPath solutionDirectory, IEnumerable<VirtualFileSystemPath> projectFiles) : base(solutionDirectory, null)
     {
-      Location = solutionDirectory;
-      ProjectFiles = projectFiles.ToList();
+      myProjectFiles = projectFiles.ToList();
     }
 
-    public string Name => Location.Name;
-    public VirtualFileSystemPath Location { get; }
-    public IReadOnlyList<VirtualFileSystemPath> ProjectFiles { get; }
-    public override string ToString() => Location.FullPath;
+    public override VirtualFileSystemPath Directory => Location;
+    public override IEnumerable<VirtualFileSystemPath> GetProjectLocations() => myProjectFiles;
+
+    /// <summary>The project files of the folder.</summary>
+    public IReadOnlyList<VirtualFileSystemPath> ProjectFiles => myProjectFiles;
   }
 }

@@ -39,7 +39,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     }
 
     /// <summary>The open solution, null while none is open.</summary>
-    public ISolution CurrentSolution => mySolutionsManager.Solution.Value;
+    public ISolution CurrentSolution => mySolutionsManager.Solution;
 
     /// <summary>The instance of the solution this manager opened, null while none is open.</summary>
     public SolutionInstance CurrentSolutionInstance { get; private set; }

@@ -23,6 +23,7 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
     public enum TechnologyType
     {
       ProgramFramework,
+      BackendFramework,
       Framework,
       Language,
       Library
