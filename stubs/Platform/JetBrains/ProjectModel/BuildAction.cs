@@ -16,6 +16,7 @@ namespace JetBrains.ProjectModel
     private BuildAction(string name) { Name = name; }
 
     public string Name { get; }
+    public string Value => Name;
 
     public static BuildAction GetOrCreate(string name) => new BuildAction(name);
 

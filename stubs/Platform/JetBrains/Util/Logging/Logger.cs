@@ -55,6 +55,14 @@ namespace JetBrains.Util.Logging
     }
 
     /// <summary>The function's result, or the fallback where it throws.</summary>
+    /// <summary>The function's result; an exception other than a cancellation is logged and gives default.</summary>
+    public static T CatchButOperationCanceledException<T>(Func<T> function)
+    {
+      try { return function(); }
+      catch (OperationCanceledException) { throw; }
+      catch (Exception exception) { LogException(exception); return default; }
+    }
+
     public static T CatchIgnore<T>(Func<T> function, T fallback = default)
     {
       try

@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
   {
     /// <summary>The source file of a document of the solution.</summary>
     IPsiSourceFile GetPsiSourceFile(IDocument document);
+
+    /// <summary>The source files of a project file.</summary>
+    System.Collections.Generic.IEnumerable<IPsiSourceFile> GetPsiSourceFilesFor(JetBrains.ProjectModel.IProjectFile projectFile);
   }
 }

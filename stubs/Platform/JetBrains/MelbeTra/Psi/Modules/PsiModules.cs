@@ -23,5 +23,9 @@ namespace JetBrains.MelbeTra.Psi.Modules
 
     public IPsiSourceFile GetPsiSourceFile(IDocument document) =>
       document == null ? null : mySourceFiles.GetValue(document, d => new DocumentPsiSourceFile(this, d, myLanguageManager.GetLanguageByFileName(d.Moniker)));
+
+    /// <summary>The source files of the documents held for the project file's path.</summary>
+    public System.Collections.Generic.IEnumerable<IPsiSourceFile> GetPsiSourceFilesFor(IProjectFile projectFile) =>
+      System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.Where(mySourceFiles, pair => pair.Key.Moniker == projectFile.Location.FullPath), pair => pair.Value));
   }
 }

@@ -7,5 +7,13 @@ namespace JetBrains.MelbeTra.Psi.Tree
   {
     IDeclaredElement DeclaredElement { get; }
     DocumentRange GetNameDocumentRange();
+    string DeclaredName => DeclaredElement?.ShortName;
+
+    /// <summary>The range of the declared name in its file's text.</summary>
+    TreeTextRange GetNameRange()
+    {
+      var range = GetNameDocumentRange().TextRange;
+      return new TreeTextRange(new TreeOffset(range.StartOffset), new TreeOffset(range.EndOffset));
+    }
   }
 }

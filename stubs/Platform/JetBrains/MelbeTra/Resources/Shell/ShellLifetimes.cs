@@ -42,6 +42,10 @@ namespace JetBrains.MelbeTra.Resources.Shell
       using (JetBrains.Application.Interruption.Use(() => !lifetime.IsAlive)) return action();
     });
 
+    /// <summary>Runs the action in the background under the read lock; the lifetime's end interrupts it.</summary>
+    public static Task StartBackgroundInterruptableRead(Lifetime lifetime, Action action) =>
+      StartBackgroundInterruptableRead(lifetime, () => { action(); return true; });
+
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
 
     /// <summary>

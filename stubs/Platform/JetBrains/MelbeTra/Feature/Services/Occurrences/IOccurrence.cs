@@ -6,6 +6,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
   {
     string DumpToString();
 
+    /// <summary>How the occurrence shows in a list; an occurrence that keeps none shows the default way.</summary>
+    OccurrencePresentationOptions PresentationOptions { get => new OccurrencePresentationOptions(); set { } }
+
     /// <summary>Navigates to the occurrence; false when it cannot.</summary>
     bool Navigate(JetBrains.ProjectModel.ISolution solution, JetBrains.Application.UI.PopupLayout.PopupWindowContextSource windowContext, bool transferFocus, JetBrains.IDE.TabOptions tabOptions = JetBrains.IDE.TabOptions.Default);
   }

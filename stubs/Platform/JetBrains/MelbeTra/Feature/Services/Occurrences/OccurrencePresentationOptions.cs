@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
   {
     public TextDisplayStyle TextDisplayStyle { get; set; }
     public GlobalLocationStyle LocationStyle { get; set; }
+    public ContainerDisplayStyle ContainerStyle { get; set; }
   }
 }

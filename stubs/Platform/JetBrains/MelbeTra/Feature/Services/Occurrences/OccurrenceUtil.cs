@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's OccurrenceUtil: the element of the code that an occurrence stands for.
+using JetBrains.MelbeTra.Feature.Services.Occurrences.OccurrenceInformation;
+using JetBrains.MelbeTra.Psi;
+
+namespace JetBrains.MelbeTra.Feature.Services.Occurrences
+{
+  public static class OccurrenceUtil
+  {
+    public static IDeclaredElement GetDeclaredElement(this IOccurrence occurrence) => occurrence switch
+    {
+      DeclaredElementOccurrence elementOccurrence => elementOccurrence.OccurrenceElement.GetValidDeclaredElement(),
+      DeclarationOccurrence declarationOccurrence => declarationOccurrence.Declaration.DeclaredElement,
+      _ => null
+    };
+  }
+}
