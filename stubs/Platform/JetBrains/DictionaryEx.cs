@@ -16,5 +16,9 @@ namespace JetBrains
     /// <summary>The value for the key, or the default when there is none.</summary>
     public static TValue GetReadOnlyValueSafe<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;
+
+    /// <summary>Adds the value under the key while the lifetime lasts.</summary>
+    public static void Add<TKey, TValue>(IDictionary<TKey, TValue> dictionary, JetBrains.Lifetimes.Lifetime lifetime, TKey key, TValue value) =>
+      lifetime.Bracket(() => dictionary.Add(key, value), () => dictionary.Remove(key));
   }
 }

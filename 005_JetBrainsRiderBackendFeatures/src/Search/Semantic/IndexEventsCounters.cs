@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using JetBrains.Application;
 using JetBrains.Application.Parts;
 using JetBrains.Application.Settings;
-using JetBrains.Application.Settings.WellKnownRootKeys;
+using static JetBrains.Application.Settings.WellKnownRootKeys;
 using JetBrains.Application.Threading;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;

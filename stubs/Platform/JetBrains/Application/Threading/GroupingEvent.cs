@@ -26,7 +26,13 @@ namespace JetBrains.Application.Threading
       mySpan = span;
       myLocks = locks;
       myAction = action;
+      var incoming = new JetBrains.DataFlow.SimpleSignal(name);
+      incoming.Advise(lifetime, FireIncoming);
+      Incoming = incoming;
     }
+
+    /// <summary>A firing of this signal is a firing of the event.</summary>
+    public JetBrains.DataFlow.ISimpleSignal Incoming { get; }
 
     public void FireIncoming()
     {

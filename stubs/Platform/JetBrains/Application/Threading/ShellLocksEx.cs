@@ -55,5 +55,9 @@ namespace JetBrains.Application.Threading
       {
         using (locks.UsingReadLock()) action();
       });
+
+    /// <summary>A grouping event of the shell's locks: its firings within the span run the action once.</summary>
+    public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, System.TimeSpan span, System.Action action) =>
+      locks.GroupingEvents.CreateEvent(lifetime, name, span, action);
   }
 }

@@ -9,5 +9,6 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.Metadata.Reader.API.IClrTypeName GetClrName();
     INamespace GetContainingNamespace();
     bool IsDescendantOf(ITypeElement other);
+    IEnumerable<IMethod> Methods => System.Linq.Enumerable.OfType<IMethod>(GetMembers());
   }
 }

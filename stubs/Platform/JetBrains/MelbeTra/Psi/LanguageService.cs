@@ -7,5 +7,18 @@ namespace JetBrains.MelbeTra.Psi
   public abstract class LanguageService
   {
     public abstract ICodeFormatter CodeFormatter { get; }
+
+    /// <summary>The type declarations of a file's syntax tree, outer before inner.</summary>
+    public System.Collections.Generic.IEnumerable<Tree.ITypeDeclaration> FindTypeDeclarations(Tree.IFile file)
+    {
+      var pending = new System.Collections.Generic.Stack<Tree.ITreeNode>();
+      pending.Push(file);
+      while (pending.Count > 0)
+      {
+        var node = pending.Pop();
+        if (node is Tree.ITypeDeclaration declaration) yield return declaration;
+        for (var child = node.LastChild; child != null; child = child.PrevSibling) pending.Push(child);
+      }
+    }
   }
 }

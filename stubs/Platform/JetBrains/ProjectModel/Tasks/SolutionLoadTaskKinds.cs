@@ -13,6 +13,7 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionProjectsLoaded = 1 << 3,
     AfterProjectsBackendLoaded = 1 << 4,
     Done = 1 << 5,
-    Activation = 1 << 6
+    Activation = 1 << 6,
+    AfterSolutionLoadedBackgroundLowPriority = 1 << 7
   }
 }

@@ -4,5 +4,9 @@ namespace JetBrains.MelbeTra.Psi.Caches
   public interface ISymbolScope
   {
     ITypeElement GetTypeElementByCLRName(string clrName);
+
+    /// <summary>The types of the CLR name (the code model's stand-in holds at most one a name).</summary>
+    System.Collections.Generic.IEnumerable<ITypeElement> GetTypeElementsByCLRName(string clrName) =>
+      GetTypeElementByCLRName(clrName) is { } element ? new[] { element } : System.Array.Empty<ITypeElement>();
   }
 }

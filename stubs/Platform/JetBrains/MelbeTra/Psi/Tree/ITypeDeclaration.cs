@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's ITypeDeclaration: the declaration of a type, with its members' declarations.
+using System.Collections.Generic;
+
+namespace JetBrains.MelbeTra.Psi.Tree
+{
+  public interface ITypeDeclaration : IDeclaration
+  {
+    string CLRName { get; }
+    IEnumerable<ITypeMemberDeclaration> MemberDeclarations { get; }
+  }
+}
