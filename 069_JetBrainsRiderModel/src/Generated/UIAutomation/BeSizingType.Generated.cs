@@ -16,6 +16,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	public enum BeSizingType {
 		Flex,
 		Fit,
-		Fill
+		Fill,
+		Star
 	}
 }

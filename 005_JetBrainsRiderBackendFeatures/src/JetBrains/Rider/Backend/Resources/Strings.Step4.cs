@@ -9,5 +9,12 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SafeCode_Options_Settings_DefaultValuesName => ResourceManager.GetString("SafeCode_Options_Settings_DefaultValuesName", null);
     public static string SafeCode_Options_Settings_Description => ResourceManager.GetString("SafeCode_Options_Settings_Description", null);
     public static string SafeCode_Options_Settings_LicenseEntriesDescription => ResourceManager.GetString("SafeCode_Options_Settings_LicenseEntriesDescription", null);
+    public static string SafeCode_Options_Name => ResourceManager.GetString("SafeCode_Options_Name", null);
+    public static string SafeCode_Options_PackageLicense_LicenseHeaderText => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseHeaderText", null);
+    public static string SafeCode_Options_PackageLicense_LicenseStatusList_Description => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_Description", null);
+    public static string SafeCode_Options_PackageLicense_LicenseStatusList_DiagnosticsStatusColumnName => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_DiagnosticsStatusColumnName", null);
+    public static string SafeCode_Options_PackageLicense_LicenseStatusList_LicenceIdColumnName => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_LicenceIdColumnName", null);
+    public static string SafeCode_Options_PackageLicense_LicenseStatusList_ReadMoreLink => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_ReadMoreLink", null);
+    public static string SafeCode_Options_RegistryFlagDisabledMessage => ResourceManager.GetString("SafeCode_Options_RegistryFlagDisabledMessage", null);
   }
 }

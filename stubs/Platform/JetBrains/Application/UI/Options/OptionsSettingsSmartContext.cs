@@ -19,6 +19,15 @@ namespace JetBrains.Application.UI.Options
 
     public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
 
+    public SettingsSchema Schema => SettingsSchema.Instance;
+
+    /// <summary>The index and value of each stored value of the indexed entry (the second argument, a key's indices, stands for none).</summary>
+    public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry, object keyIndices) =>
+      myStore.EnumIndexedValues(entry);
+
+    public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
+      myStore.SetIndexedValue(entry, index, value);
+
     /// <summary>Starts the property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
     public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, IViewableProperty<TValue> property)
     {

@@ -37,6 +37,19 @@ namespace JetBrains.IDE.UI.Options
 
     public void AddControl(BeControl control) => myTargets.Peek().Add(control);
 
+    /// <summary>Adds the control (the second argument, whether it stretches, is the IDE's layout).</summary>
+    public void AddControl(BeControl control, bool stretch) => AddControl(control);
+
+    public void AddRichText(JetBrains.UI.RichText.RichText text) =>
+      AddControl(new BeRichText(new JetBrains.Rider.Model.RichTextModel(new List<JetBrains.Rider.Model.RichStringModel> { new JetBrains.Rider.Model.RichStringModel(text.Text) }), true));
+
+    public BeLinkButton AddLinkButton(string id, string label, Action handler)
+    {
+      var button = JetBrains.IDE.UI.Extensions.BeControls.GetLinkButton(label, Lifetime, handler);
+      AddControl(button);
+      return button;
+    }
+
     /// <summary>
     /// The property of the settings entry, one for each entry of the page: it starts from the entry
     /// and each change of it is written to the entry, while the page lasts.

@@ -75,5 +75,19 @@ namespace JetBrains.IDE.UI.Extensions.Properties
       });
       return comboBox;
     }
+
+    /// <summary>A choice of the values of the property's enum, each shown as the presentation gives it (from the value and its index), following the property both ways.</summary>
+    public static BeComboBox GetBeComboBoxFromEnum<TEnum>(this IProperty<TEnum> property, Lifetime lifetime, Func<Lifetime, TEnum, int, string> presentation) where TEnum : struct, Enum
+    {
+      var values = Enum.GetValues<TEnum>();
+      var comboBox = new BeComboBox("", values.Select((value, index) => presentation(lifetime, value, index)).ToList());
+      comboBox.SelectedIndex.Value = Array.IndexOf(values, property.Value);
+      property.Change.Advise_HasNew(lifetime, args => comboBox.SelectedIndex.Value = Array.IndexOf(values, args.New));
+      comboBox.SelectedIndex.Change.Advise(lifetime, index =>
+      {
+        if (index >= 0 && index < values.Length) property.Value = values[index];
+      });
+      return comboBox;
+    }
   }
 }
