@@ -11,6 +11,7 @@ namespace JetBrains.IDE
     SetCurrentTargetFrameworkId = 2,
     NewTab = 4,
     PinnedTabAndPinsIt = 8,
-    Unknown = 16
+    Unknown = 16,
+    NoActivate = 32
   }
 }

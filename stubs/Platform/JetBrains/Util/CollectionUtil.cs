@@ -213,5 +213,8 @@ namespace JetBrains.Util
       key = grouping.Key;
       items = grouping;
     }
+
+    /// <summary>The first item that is not null; null when there is none.</summary>
+    public static T FirstNotNull<T>(this IEnumerable<T> source) where T : class => source.FirstOrDefault(item => item != null);
   }
 }

@@ -20,6 +20,21 @@ namespace JetBrains.Collections.Synchronized
       lock (mySet) return mySet.Add(item);
     }
 
+    public int Count
+    {
+      get { lock (mySet) return mySet.Count; }
+    }
+
+    public void Clear()
+    {
+      lock (mySet) mySet.Clear();
+    }
+
+    public void AddRange(IEnumerable<T> items)
+    {
+      lock (mySet) mySet.UnionWith(items);
+    }
+
     public bool Remove(T item)
     {
       lock (mySet) return mySet.Remove(item);

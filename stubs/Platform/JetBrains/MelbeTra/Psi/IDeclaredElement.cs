@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi
     string ShortName { get; }
     bool IsValid();
     System.Collections.Generic.IList<JetBrains.MelbeTra.Psi.Tree.IDeclaration> GetDeclarations();
-    System.Collections.Generic.IList<IPsiSourceFile> GetSourceFiles();
+    JetBrains.Util.HybridCollection<IPsiSourceFile> GetSourceFiles();
     PsiLanguageType PresentationLanguage => null;
   }
 }

@@ -16,5 +16,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SafeCode_Options_PackageLicense_LicenseStatusList_LicenceIdColumnName => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_LicenceIdColumnName", null);
     public static string SafeCode_Options_PackageLicense_LicenseStatusList_ReadMoreLink => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_ReadMoreLink", null);
     public static string SafeCode_Options_RegistryFlagDisabledMessage => ResourceManager.GetString("SafeCode_Options_RegistryFlagDisabledMessage", null);
+    public static string LoadingTypeHierarchy_Text => ResourceManager.GetString("LoadingTypeHierarchy_Text", null);
   }
 }

@@ -38,5 +38,10 @@ namespace JetBrains.MelbeTra.Psi.Files
     public static void CommitAllDocuments(this IPsiFiles psiFiles)
     {
     }
+
+    /// <summary>Calls the action after each commit of the documents while the lifetime lasts (the stand-in's documents are committed as they change, so it has no commits to tell of).</summary>
+    public static void ObserveAfterCommit(this IPsiFiles psiFiles, Lifetime lifetime, Action action)
+    {
+    }
   }
 }

@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
   {
     string Name { get; }
     ISolution GetSolution();
+
+    /// <summary>The project of the module; none for the modules of assemblies.</summary>
+    IProject ContainingProjectModule => null;
   }
 }

@@ -7,5 +7,11 @@ namespace JetBrains.MelbeTra.Resources.Shell
   public static class ReadLockCookie
   {
     public static IDisposable Create() => ShellLocks.EnterReadLock();
+
+    /// <summary>Runs the action under the read lock.</summary>
+    public static void Execute(Action action)
+    {
+      using (Create()) action();
+    }
   }
 }

@@ -3,7 +3,6 @@
 using System.Linq;
 using JetBrains.Application.UI.PopupLayout;
 using JetBrains.IDE;
-using JetBrains.MelbeTra.ExternalSources.AssemblyExplorer.ExplorerNodesModel.Nodes;
 using JetBrains.MelbeTra.Feature.Services.Occurrences.OccurrenceInformation;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.ProjectModel;

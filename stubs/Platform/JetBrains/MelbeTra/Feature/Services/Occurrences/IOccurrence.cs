@@ -6,6 +6,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
   {
     string DumpToString();
 
+    /// <summary>Whether the place is still there.</summary>
+    bool IsValid => true;
+
     /// <summary>How the occurrence shows in a list; an occurrence that keeps none shows the default way.</summary>
     OccurrencePresentationOptions PresentationOptions { get => new OccurrencePresentationOptions(); set { } }
 

@@ -4,6 +4,11 @@ namespace JetBrains.MelbeTra.Feature.Services.Resources
 {
   public static class ServicesThemedIcons
   {
+    public sealed class TypeHierarchyToolWindow : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(TypeHierarchyToolWindow));
+    }
+
     public sealed class ScopeGlobal : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
     {
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(ScopeGlobal));

@@ -9,9 +9,4 @@ namespace JetBrains.MelbeTra.ExternalSources.AssemblyExplorer.ExplorerNodesModel
   {
     public IDeclaredElementEnvoy Envoy { get; protected set; }
   }
-
-  public interface IDeclaredElementEnvoy
-  {
-    IDeclaredElement GetValidDeclaredElement();
-  }
 }

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.Features.Navigation.Features.ShowUsages
 {
   public class ShowUsagesProvider : ISearchResultPresenter
   {
-    public ShowUsagesProvider(JetBrains.MelbeTra.Feature.Services.IFeaturePartsContainer manager) { }
+    public ShowUsagesProvider(JetBrains.Application.IFeaturePartsContainer manager) { }
 
     protected virtual bool ProcessImmediateResults(IDataContext context, SearchRequest searchRequest, INavigationExecutionHost host, ICollection<IOccurrence> occurrences) =>
       host.ProcessImmediateResult(context, occurrences, this, searchRequest, null);

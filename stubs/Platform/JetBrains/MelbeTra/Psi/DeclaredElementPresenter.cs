@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's DeclaredElementPresenter: an element of the code as text, by its
+// short name or, with containers, by the qualified name of a type (the code model's stand-in knows
+// no parameters).
+using JetBrains.UI.RichText;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public static class DeclaredElementPresenter
+  {
+    public static RichText Format(PsiLanguageType language, DeclaredElementPresenterStyle style, IDeclaredElement element)
+    {
+      var qualified = style.ShowTypeContainer == TypeContainerStyle.QualifiedStyle || style.ShowName == NameStyle.QualifiedName;
+      return new RichText(qualified && element is ITypeElement typeElement ? typeElement.GetClrName().FullName : element.ShortName);
+    }
+  }
+}

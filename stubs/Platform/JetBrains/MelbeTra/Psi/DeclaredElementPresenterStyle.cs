@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's DeclaredElementPresenterStyle: what of an element its presentation shows.
+namespace JetBrains.MelbeTra.Psi
+{
+  public class DeclaredElementPresenterStyle
+  {
+    public NameStyle ShowName { get; set; } = NameStyle.ShortName;
+    public TypeContainerStyle ShowTypeContainer { get; set; }
+    public MemberContainerStyle ShowMemberContainer { get; set; }
+    public bool MemberContainerQualified { get; set; }
+    public bool ShowParameterTypes { get; set; }
+    public bool ShowParameterNames { get; set; }
+  }
+}

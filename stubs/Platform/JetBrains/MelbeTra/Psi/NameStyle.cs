@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's NameStyle: how an element's name is shown.
+namespace JetBrains.MelbeTra.Psi
+{
+  public enum NameStyle
+  {
+    ShortName,
+    QualifiedName
+  }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's PsiIconManager: the icon of an element of the code (a host: the
+// code model's stand-in has no icons for its elements).
+using JetBrains.ProjectModel;
+using JetBrains.UI.Icons;
+
+namespace JetBrains.MelbeTra.Psi
+{
+  [SolutionComponent]
+  public class PsiIconManager
+  {
+    public IconId GetImage(IDeclaredElement element, PsiLanguageType language, bool withExtensions) => null;
+  }
+}
