@@ -17,6 +17,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Flex,
 		Fit,
 		Fill,
+		Fixed,
 		Star
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for the vendor platform's IRdDataRuleProvider: the data rules that a piece of an action's data
-// from the IDE gives.
+// Stand-in for the vendor platform's IRdDataRuleProvider: gives the data rules of a value of the IDE's data context, for the actions that the IDE runs in the backend.
 using System.Collections.Generic;
 using JetBrains.Application.DataContext;
 using JetBrains.Rider.Model;

@@ -15,13 +15,15 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.MelbeTra.Features.Inspections.Hierarchies.Core.Hierarchies;
+	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A piece of the data of an action that the IDE sends with it.
+	/// A value of the data context of an action that the IDE runs in the backend.
 	/// </summary>
 	public abstract class RdDataConstant : IPrintable
 	{
+		//fields
+		
 		//initializer
 		protected RdDataConstant()
 		{
