@@ -1,14 +1,18 @@
-// Stand-in for the vendor platform's DeclaredElementPresenter: a declared element as text in a
-// style. The stand-in's elements know their short name only, which stands for the qualified name.
+// Stand-in for the vendor platform's DeclaredElementPresenter: an element of the code as text, by its
+// short name or, with containers, by the qualified name of a type (the code model's stand-in knows
+// no parameters).
 using JetBrains.UI.RichText;
 
 namespace JetBrains.MelbeTra.Psi
 {
   public static class DeclaredElementPresenter
   {
-    public static readonly DeclaredElementPresenterStyle QUALIFIED_NAME_PRESENTER = new DeclaredElementPresenterStyle(true);
+    public static readonly DeclaredElementPresenterStyle QUALIFIED_NAME_PRESENTER = new DeclaredElementPresenterStyle { ShowName = NameStyle.QualifiedName };
 
-    public static RichText Format(PsiLanguageType language, DeclaredElementPresenterStyle style, IDeclaredElement element) =>
-      new RichText(element.ShortName);
+    public static RichText Format(PsiLanguageType language, DeclaredElementPresenterStyle style, IDeclaredElement element)
+    {
+      var qualified = style.ShowTypeContainer == TypeContainerStyle.QualifiedStyle || style.ShowName == NameStyle.QualifiedName;
+      return new RichText(qualified && element is ITypeElement typeElement ? typeElement.GetClrName().FullName : element.ShortName);
+    }
   }
 }

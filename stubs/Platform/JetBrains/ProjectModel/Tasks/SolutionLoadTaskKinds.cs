@@ -32,6 +32,7 @@ namespace JetBrains.ProjectModel.Tasks
     Done = 1 << 22,
     Finished = 1 << 23,
     Idle = 1 << 24,
-    Activation = 1 << 25
+    Activation = 1 << 25,
+    AfterSolutionLoadedBackgroundLowPriority = 1 << 26
   }
 }

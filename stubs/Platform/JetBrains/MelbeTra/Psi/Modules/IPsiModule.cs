@@ -8,5 +8,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
     string Name { get; }
     ISolution GetSolution();
     JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFrameworkId => null;
+
+    /// <summary>The project of the module; none for the modules of assemblies.</summary>
+    IProject ContainingProjectModule => null;
   }
 }

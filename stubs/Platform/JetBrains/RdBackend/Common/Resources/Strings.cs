@@ -14,5 +14,11 @@ namespace JetBrains.RdBackend.Common.Resources
     public static string BuildCommandWorkingDirectory_Property => nameof(BuildCommandWorkingDirectory_Property);
     public static string StartupCommand_Property => nameof(StartupCommand_Property);
     public static string StartupCommandWorkingDirectory_Property => nameof(StartupCommandWorkingDirectory_Property);
+    public static string IndexEventsCountSettingsDescription => "IndexEventsCountSettingsDescription";
+    public static string IndexClassEventsNotPersistedCountDescription => "IndexClassEventsNotPersistedCountDescription";
+    public static string IndexSymbolEventsNotPersistedCountDescription => "IndexSymbolEventsNotPersistedCountDescription";
+    public static string SemanticCacheSettingsDescription => "SemanticCacheSettingsDescription";
+    public static string SemanticClassCacheEnabledDescription => "SemanticClassCacheEnabledDescription";
+    public static string SemanticSymbolCacheEnabledDescription => "SemanticSymbolCacheEnabledDescription";
   }
 }
