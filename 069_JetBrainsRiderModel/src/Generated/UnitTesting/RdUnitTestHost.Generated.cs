@@ -23,13 +23,15 @@ namespace JetBrains.Rider.Model
 	public class RdUnitTestHost : RdExtBase
 	{
 		//constants
-		protected override long SerializationHash => 2494634648320035343L;
+		protected override long SerializationHash => 258828657266916758L;
 		
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdProjectFileCriterion.Read, RdProjectFileCriterion.Write);
 			serializers.Register(RdProjectFolderCriterion.Read, RdProjectFolderCriterion.Write);
+			serializers.Register(RdUnitTestConstant.Read, RdUnitTestConstant.Write);
+			serializers.Register(UnitTestTimestampModel.Read, UnitTestTimestampModel.Write);
 		}
 		
 		//fields
@@ -37,23 +39,66 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<IsUnitTestProjectRequest, bool> IsUnitTestProject => _IsUnitTestProject;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid> _CreateSession;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<RdUnitTestCriterion, Guid> CreateSession => _CreateSession;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestSession> _Sessions;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<Guid, RdUnitTestSession> Sessions => _Sessions;
+		[JetBrains.Annotations.NotNull] private readonly RdUnitTestSessionManager _SessionManager;
+		[JetBrains.Annotations.NotNull] public RdUnitTestSessionManager SessionManager => _SessionManager;
+		[JetBrains.Annotations.NotNull] private readonly RdUnitTestGlobalOptions _GlobalOptions;
+		[JetBrains.Annotations.NotNull] public RdUnitTestGlobalOptions GlobalOptions => _GlobalOptions;
+		[JetBrains.Annotations.NotNull] private readonly RdUnitTestAdditionalLaunchOptions _AdditionalLaunchOptions;
+		[JetBrains.Annotations.NotNull] public RdUnitTestAdditionalLaunchOptions AdditionalLaunchOptions => _AdditionalLaunchOptions;
+		[JetBrains.Annotations.NotNull] private readonly RdUnitTestTreeDescriptor _ExplorerDescriptor;
+		[JetBrains.Annotations.NotNull] public RdUnitTestTreeDescriptor ExplorerDescriptor => _ExplorerDescriptor;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _ExplorationIsInProgress;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> ExplorationIsInProgress => _ExplorationIsInProgress;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> _WaitForDiscovering;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<JetBrains.Core.Unit, JetBrains.Core.Unit> WaitForDiscovering => _WaitForDiscovering;
 		
 		//initializer
-		private RdUnitTestHost(JetBrains.Rd.Tasks.RdCall<IsUnitTestProjectRequest, bool> isUnitTestProject, JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid> createSession)
+		private RdUnitTestHost(JetBrains.Rd.Tasks.RdCall<IsUnitTestProjectRequest, bool> isUnitTestProject, JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid> createSession, JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestSession> sessions, RdUnitTestSessionManager sessionManager, RdUnitTestGlobalOptions globalOptions, RdUnitTestAdditionalLaunchOptions additionalLaunchOptions, RdUnitTestTreeDescriptor explorerDescriptor, JetBrains.Rd.Impl.RdProperty<bool> explorationIsInProgress, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> waitForDiscovering)
 		{
 			if (isUnitTestProject == null) throw new ArgumentNullException("isUnitTestProject");
 			if (createSession == null) throw new ArgumentNullException("createSession");
+			if (sessions == null) throw new ArgumentNullException("sessions");
+			if (sessionManager == null) throw new ArgumentNullException("sessionManager");
+			if (globalOptions == null) throw new ArgumentNullException("globalOptions");
+			if (additionalLaunchOptions == null) throw new ArgumentNullException("additionalLaunchOptions");
+			if (explorerDescriptor == null) throw new ArgumentNullException("explorerDescriptor");
+			if (explorationIsInProgress == null) throw new ArgumentNullException("explorationIsInProgress");
+			if (waitForDiscovering == null) throw new ArgumentNullException("waitForDiscovering");
 			
 			_IsUnitTestProject = isUnitTestProject;
 			_CreateSession = createSession;
+			_Sessions = sessions;
+			_SessionManager = sessionManager;
+			_GlobalOptions = globalOptions;
+			_AdditionalLaunchOptions = additionalLaunchOptions;
+			_ExplorerDescriptor = explorerDescriptor;
+			_ExplorationIsInProgress = explorationIsInProgress;
+			_WaitForDiscovering = waitForDiscovering;
+			_ExplorationIsInProgress.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isUnitTestProject", _IsUnitTestProject));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("createSession", _CreateSession));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("sessions", _Sessions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("sessionManager", _SessionManager));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("globalOptions", _GlobalOptions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("additionalLaunchOptions", _AdditionalLaunchOptions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("explorerDescriptor", _ExplorerDescriptor));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("explorationIsInProgress", _ExplorationIsInProgress));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("waitForDiscovering", _WaitForDiscovering));
 		}
 		//primary constructor
 		internal RdUnitTestHost() : this(
 			new JetBrains.Rd.Tasks.RdCall<IsUnitTestProjectRequest, bool>(IsUnitTestProjectRequest.Read, IsUnitTestProjectRequest.Write, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
-			new JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid>(RdUnitTestCriterion.Read, RdUnitTestCriterion.Write, JetBrains.Rd.Impl.Serializers.ReadGuid, JetBrains.Rd.Impl.Serializers.WriteGuid)
+			new JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid>(Polymorphic<RdUnitTestCriterion>.Read, Polymorphic<RdUnitTestCriterion>.Write, JetBrains.Rd.Impl.Serializers.ReadGuid, JetBrains.Rd.Impl.Serializers.WriteGuid),
+			new JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestSession>(JetBrains.Rd.Impl.Serializers.ReadGuid, JetBrains.Rd.Impl.Serializers.WriteGuid, RdUnitTestSession.Read, RdUnitTestSession.Write),
+			new RdUnitTestSessionManager(),
+			new RdUnitTestGlobalOptions(),
+			new RdUnitTestAdditionalLaunchOptions(),
+			new RdUnitTestTreeDescriptor(),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -62,6 +107,13 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("isUnitTestProject = "); _IsUnitTestProject.PrintEx(printer); printer.Println();
 				printer.Print("createSession = "); _CreateSession.PrintEx(printer); printer.Println();
+				printer.Print("sessions = "); _Sessions.PrintEx(printer); printer.Println();
+				printer.Print("sessionManager = "); _SessionManager.PrintEx(printer); printer.Println();
+				printer.Print("globalOptions = "); _GlobalOptions.PrintEx(printer); printer.Println();
+				printer.Print("additionalLaunchOptions = "); _AdditionalLaunchOptions.PrintEx(printer); printer.Println();
+				printer.Print("explorerDescriptor = "); _ExplorerDescriptor.PrintEx(printer); printer.Println();
+				printer.Print("explorationIsInProgress = "); _ExplorationIsInProgress.PrintEx(printer); printer.Println();
+				printer.Print("waitForDiscovering = "); _WaitForDiscovering.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

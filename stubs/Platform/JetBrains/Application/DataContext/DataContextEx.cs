@@ -9,5 +9,9 @@ namespace JetBrains.Application.DataContext
     /// <summary>The component of the context's container, or null where there is no container or no such component.</summary>
     public static T TryGetComponent<T>(this IDataContext context) where T : class =>
       context.GetData(DataConstants.COMPONENT_CONTAINER)?.TryGetComponent<T>();
+
+    /// <summary>The component of the context's container; fails where there is none.</summary>
+    public static T GetComponent<T>(this IDataContext context) where T : class =>
+      context.TryGetComponent<T>() ?? throw new System.InvalidOperationException($"No component {typeof(T).Name} in the data context");
   }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's ProjectFolderCriterion: the tests declared under a project's
-// folder (a project, for the project itself).
+// Stand-in for the vendor platform's ProjectFolderCriterion: the tests declared under a project's folder (a project, for the project itself).
+using JetBrains.MelbeTra.UnitTestFramework.Elements;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.Criteria
@@ -10,6 +10,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Criteria
 
     public IProjectFolder ProjectFolder { get; }
 
-    public override string ToString() => $"Folder {ProjectFolder.Location}";
+    public bool Matches(IUnitTestElement element) => Equals(element.Project, ProjectFolder as IProject ?? ProjectFolder.GetProject());
+
+    public override string ToString() => ProjectFolder is IProject project ? project.Name : $"Folder {ProjectFolder.Location}";
   }
 }

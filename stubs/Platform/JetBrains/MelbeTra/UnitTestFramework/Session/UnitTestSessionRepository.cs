@@ -1,10 +1,13 @@
-// Stand-in for the vendor platform's UnitTestSessionRepository: keeps the solution's unit-test
-// sessions in memory, each named after its criterion unless a name is given.
+// Stand-in for the vendor platform's UnitTestSessionRepository: keeps the solution's unit-test sessions in memory, each named after its criterion unless a name is given; a session's tests are those of the element repository that its criterion takes.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.UnitTestFramework.Criteria;
+using JetBrains.MelbeTra.UnitTestFramework.Elements;
+using JetBrains.MelbeTra.UnitTestFramework.Execution.Launch;
+using JetBrains.MelbeTra.UnitTestFramework.Persistence;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.Session
@@ -12,13 +15,21 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
   [SolutionComponent]
   public class UnitTestSessionRepository : IUnitTestSessionRepository
   {
+    private readonly Lifetime myLifetime;
+    private readonly IUnitTestElementRepository myElements;
     private readonly ConcurrentDictionary<Guid, IUnitTestSession> mySessions = new ConcurrentDictionary<Guid, IUnitTestSession>();
+
+    public UnitTestSessionRepository(Lifetime lifetime, IUnitTestElementRepository elements)
+    {
+      myLifetime = lifetime;
+      myElements = elements;
+    }
 
     public ISignal<IUnitTestSession> SessionDestroyed { get; } = new Signal<IUnitTestSession>();
 
     public IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name)
     {
-      var session = new UnitTestSession(Guid.NewGuid(), name ?? criterion.ToString(), criterion);
+      var session = new UnitTestSession(Lifetime.Define(myLifetime), Guid.NewGuid(), name ?? criterion.ToString(), criterion, myElements);
       mySessions[session.Id] = session;
       return session;
     }
@@ -29,21 +40,32 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
 
     public void DestroySession(IUnitTestSession session)
     {
-      if (mySessions.TryRemove(session.Id, out _)) SessionDestroyed.Fire(session);
+      if (!mySessions.TryRemove(session.Id, out _)) return;
+      SessionDestroyed.Fire(session);
+      ((UnitTestSession)session).Definition.Terminate();
     }
 
     private sealed class UnitTestSession : IUnitTestSession
     {
-      public UnitTestSession(Guid id, string name, IUnitTestElementCriterion criterion)
+      private readonly IUnitTestElementRepository myElements;
+
+      public UnitTestSession(LifetimeDefinition definition, Guid id, string name, IUnitTestElementCriterion criterion, IUnitTestElementRepository elements)
       {
+        Definition = definition;
         Id = id;
+        myElements = elements;
         Name = new ViewableProperty<string>(name);
         Criterion = new ViewableProperty<IUnitTestElementCriterion>(criterion);
       }
 
+      public LifetimeDefinition Definition { get; }
       public Guid Id { get; }
+      public Lifetime Lifetime => Definition.Lifetime;
       public IViewableProperty<string> Name { get; }
       public IViewableProperty<IUnitTestElementCriterion> Criterion { get; }
+      public IEnumerable<IUnitTestElement> Elements => myElements.Query(Criterion.Value);
+      public IViewableProperty<IUnitTestLaunch> Launch { get; } = new ViewableProperty<IUnitTestLaunch>(null);
+      public IViewableProperty<bool> IsIdle { get; } = new ViewableProperty<bool>(true);
     }
   }
 }

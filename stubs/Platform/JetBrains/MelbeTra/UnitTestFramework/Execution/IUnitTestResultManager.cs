@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's IUnitTestResultManager: the results of the tests of each session.
+using JetBrains.Collections.Viewable;
+using JetBrains.MelbeTra.UnitTestFramework.Elements;
+using JetBrains.MelbeTra.UnitTestFramework.Session;
+
+namespace JetBrains.MelbeTra.UnitTestFramework.Execution
+{
+  public interface IUnitTestResultManager
+  {
+    UnitTestResult GetResult(IUnitTestElement element, IUnitTestSession session);
+    UnitTestResultData GetResultData(IUnitTestElement element, IUnitTestSession session);
+
+    /// <summary>Sets a test's result in a session; its groups take the statuses of their tests.</summary>
+    void SetResult(IUnitTestElement element, IUnitTestSession session, UnitTestResult result, UnitTestResultData data = null);
+
+    /// <summary>Fires with a session whose results changed.</summary>
+    ISignal<IUnitTestSession> ResultsChanged { get; }
+  }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the vendor platform's lazily evaluated values of tree nodes: computed when evaluated (or first read).
+using System;
+
+namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel
+{
+  public sealed class LazyNodeValue<T>
+  {
+    private readonly Func<T> myCompute;
+    private T myValue;
+    private bool myEvaluated;
+
+    public LazyNodeValue(Func<T> compute) => myCompute = compute;
+
+    public T Value
+    {
+      get
+      {
+        if (!myEvaluated) Evaluate();
+        return myValue;
+      }
+    }
+
+    public void Evaluate()
+    {
+      myValue = myCompute();
+      myEvaluated = true;
+    }
+  }
+}

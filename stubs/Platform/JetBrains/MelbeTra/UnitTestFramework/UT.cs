@@ -1,0 +1,42 @@
+// Stand-in for the vendor platform's UT: the unit-test runner's shared state: its lock, its events and the facade of the open solution.
+using System;
+using JetBrains.ProjectModel;
+using JetBrains.Util.Concurrency;
+
+namespace JetBrains.MelbeTra.UnitTestFramework
+{
+  public static class UT
+  {
+    public static UpgradableReadWriteLock Locks { get; } = new UpgradableReadWriteLock();
+
+    public static IDisposable ReadLock(bool upgradable = true) => Locks.ReadLock.Using();
+
+    public static IDisposable WriteLock() => Locks.WriteLock.Using();
+
+    /// <summary>The facade of the open solution.</summary>
+    public static IUnitTestingFacade Facade { get; internal set; }
+
+    public static Events Events { get; } = new Events();
+
+    public static void AssertReadLock(this UpgradableReadWriteLock locks)
+    {
+      if (!locks.IsReadLockHeld) throw new InvalidOperationException("The unit-test read lock is not held");
+    }
+  }
+
+  public sealed class Events
+  {
+    public ExplorationEvents Exploration { get; } = new ExplorationEvents();
+
+    public sealed class ExplorationEvents
+    {
+      public ProjectEvents Project { get; } = new ProjectEvents();
+    }
+
+    public sealed class ProjectEvents
+    {
+      public UnitTestEvent<IProject> Started { get; } = new UnitTestEvent<IProject>();
+      public UnitTestEvent<IProject> Finished { get; } = new UnitTestEvent<IProject>();
+    }
+  }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the vendor platform's UpgradableReadWriteLock: a reader-writer lock whose read side is taken with Using().
+using System;
+using System.Threading;
+
+namespace JetBrains.Util.Concurrency
+{
+  public sealed class UpgradableReadWriteLock
+  {
+    private readonly ReaderWriterLockSlim myLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+
+    public UpgradableReadWriteLock()
+    {
+      ReadLock = new Side(() => { myLock.EnterReadLock(); return new Release(myLock.ExitReadLock); });
+      WriteLock = new Side(() => { myLock.EnterWriteLock(); return new Release(myLock.ExitWriteLock); });
+    }
+
+    public Side ReadLock { get; }
+    public Side WriteLock { get; }
+    public bool IsReadLockHeld => myLock.IsReadLockHeld || myLock.IsWriteLockHeld;
+
+    public sealed class Side
+    {
+      private readonly Func<IDisposable> myEnter;
+      public Side(Func<IDisposable> enter) => myEnter = enter;
+      public IDisposable Using() => myEnter();
+    }
+
+    private sealed class Release : IDisposable
+    {
+      private Action myExit;
+      public Release(Action exit) => myExit = exit;
+      public void Dispose() { myExit?.Invoke(); myExit = null; }
+    }
+  }
+}
