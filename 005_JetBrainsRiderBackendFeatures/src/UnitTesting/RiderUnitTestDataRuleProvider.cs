@@ -20,7 +20,6 @@ using JetBrains.MelbeTra.UnitTestFramework.Session;
 using JetBrains.MelbeTra.UnitTestFramework.UI.Explorer.Common;
 using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels;
 using JetBrains.Util;
-using JetBrains.Util.Dotnet.TargetFrameworks;
 
 namespace JetBrains.Rider.Backend.Features.UnitTesting
 {

@@ -8,6 +8,7 @@ using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Backend.Features.UnitTesting.Filters;
+using JetBrains.Rider.Backend.Features.UnitTesting.Sessions;
 using JetBrains.Rider.Backend.Platform.Icons;
 using JetBrains.Rider.Model;
 using JetBrains.MelbeTra.Resources.Shell;

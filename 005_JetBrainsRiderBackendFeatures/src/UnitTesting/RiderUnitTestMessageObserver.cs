@@ -8,6 +8,7 @@ using JetBrains.Rider.Model;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
 using JetBrains.DataFlow;
+using JetBrains.Collections.Viewable;
 
 namespace JetBrains.Rider.Backend.Features.UnitTesting
 {

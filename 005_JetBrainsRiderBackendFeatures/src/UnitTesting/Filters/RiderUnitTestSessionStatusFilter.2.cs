@@ -1,8 +1,6 @@
 using JetBrains.Annotations;
 using JetBrains.IDE.UI;
-using JetBrains.IDE.UnitTesting.ViewModels.TreeModel.Filters;
 using JetBrains.Lifetimes;
-using JetBrains.MelbeTra.Feature.Services.Tests;
 using JetBrains.MelbeTra.TestRunner.Abstractions;
 using JetBrains.MelbeTra.TestRunner.Abstractions.Extensions;
 using JetBrains.MelbeTra.UnitTestFramework.Execution;

@@ -41,7 +41,6 @@ using JetBrains.MelbeTra.UnitTestFramework.UI.Session;
 using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel;
 using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.Nodes;
 using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestSessionTree;
-using JetBrains.MelbeTra.UnitTestFramework.Utils;
 using JetBrains.Rider.Backend.Features.UnitTesting.TreeModel;
 using JetBrains.Rider.Backend.Platform.Icons;
 using JetBrains.Rider.Model;

@@ -15,6 +15,7 @@ using JetBrains.Rider.Backend.Platform.Icons;
 using JetBrains.Rider.Model;
 using JetBrains.MelbeTra.UnitTestFramework;
 using JetBrains.MelbeTra.UnitTestFramework.Criteria;
+using JetBrains.MelbeTra.UnitTestFramework.Elements;
 using JetBrains.MelbeTra.UnitTestFramework.Exploration;
 using JetBrains.MelbeTra.UnitTestFramework.Execution;
 using JetBrains.MelbeTra.UnitTestFramework.Execution.Launch;
@@ -101,7 +102,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       this.myByTargetFrameworkCache = byTargetFrameworkCache;
       this.RdSession = new RdUnitTestSession(session.Id);
       IUnitTestSessionTreePresentation[] allGroupings = UnitTestSessionTreeGroupings.GetSessionProviders(solution, session);
-      IUnitTestTreePredefinedPresentation[] predefinedGroupings = UnitTestPredefinedGrouping.GetPredefinedGroupings();
+      UnitTestPredefinedGrouping[] predefinedGroupings = UnitTestPredefinedGrouping.GetPredefinedGroupings();
       RiderUnitTestGroupingController presentationController
         = new RiderUnitTestGroupingController(logger, this, allGroupings, predefinedGroupings);
       RiderUnitTestTreeHost riderUnitTestTreeHost = new RiderUnitTestTreeHost(lifetime, logger, locks, this.RdSession.TreeDescriptor, (IUnitTestSessionRunWindow) this, iconHost, windowPopupWindowContext, presentationController, explorationFacade, 1);
@@ -119,6 +120,30 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       this.myResultDataUpdater = new RiderUnitTestSessionResultDataUpdater(this.myLifetime, this.myLogger.GetSublogger("ResultDataUpdater"), this.myLocks, this.Session, resultDataConverter, this.TreeHost, this.RdSession);
       // The termination is logged, which helps trace late callbacks that run after disposal.
       this.myLifetime.OnTermination((Action) (() => this.LogDiagnostics("Lifetime is terminated")));
+    }
+
+    /// <summary>
+    /// Once the frontend has the session, its tree is sent and kept in step, and the session's state,
+    /// filter counts and detail pane follow its results, its tree, its launch and the selection.
+    /// </summary>
+    public override void Initialize()
+    {
+      base.Initialize();
+      var textFilter = new RiderUnitTestTextFilter(this.myLifetime, this.myLocks, this.TreeModel);
+      this.Filter.Value = textFilter;
+      this.myAllFilters = CreateFilters(this.myLifetime, this.TreeModel, this.ResultManager, textFilter);
+      this.TreeHost.Initialize();
+      this.RdSession.TreeDescriptor.TextFilter.Advise(this.myLifetime, query => textFilter.SearchQuery.Value = query);
+      this.ResultManager.ResultsChanged.Advise(this.myLifetime, session =>
+      {
+        if (session.Id != this.Session.Id) return;
+        this.QueueUpdateStatus();
+        this.myResultDataUpdater.QueueUpdate();
+      });
+      this.TreeModel.Changed.Advise(this.myLifetime, _ => this.QueueUpdateStatus());
+      this.Session.IsIdle.Change.Advise(this.myLifetime, _ => this.QueueUpdateStatus());
+      this.RdSession.TreeDescriptor.SelectedNodes.Change.Advise(this.myLifetime, _ => this.myResultDataUpdater.QueueUpdate());
+      this.QueueUpdateStatus();
     }
 
     /// <summary>

@@ -3,6 +3,8 @@ using JetBrains.Annotations;
 using JetBrains.ProjectModel;
 using JetBrains.MelbeTra.UnitTestFramework;
 using JetBrains.MelbeTra.UnitTestFramework.Session;
+using JetBrains.MelbeTra.UnitTestFramework.Elements;
+using JetBrains.MelbeTra.UnitTestFramework.UI.Session;
 
 namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
 {

@@ -23,15 +23,13 @@ namespace JetBrains.Rider.Model
 	public class RdUnitTestHost : RdExtBase
 	{
 		//constants
-		protected override long SerializationHash => 258828657266916758L;
+		protected override long SerializationHash => 933023471110665984L;
 		
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdProjectFileCriterion.Read, RdProjectFileCriterion.Write);
 			serializers.Register(RdProjectFolderCriterion.Read, RdProjectFolderCriterion.Write);
-			serializers.Register(RdUnitTestConstant.Read, RdUnitTestConstant.Write);
-			serializers.Register(UnitTestTimestampModel.Read, UnitTestTimestampModel.Write);
 		}
 		
 		//fields

@@ -8,7 +8,7 @@
 //     the code is regenerated.
 // </auto-generated>
 //------------------------------------------------------------------------------
-namespace JetBrains.Rider.Model
+namespace JetBrains.Rider.Model.UnitTesting
 {
 	using JetBrains.Rd;
 	using JetBrains.Rd.Base;

@@ -16,6 +16,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Util;
 	using System;
 	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model.UnitTesting;
 	
 	/// <summary>
 	/// The sessions window of the IDE.

@@ -16,6 +16,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Util;
 	using System;
 	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model.UnitTesting;
 	
 	/// <summary>
 	/// A unit-test tree (of the explorer or a session): its nodes, selection, filters and why it is empty.

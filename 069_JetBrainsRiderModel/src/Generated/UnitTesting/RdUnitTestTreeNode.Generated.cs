@@ -32,9 +32,10 @@ namespace JetBrains.Rider.Model
 		public string StatusMessage { get; private set; }
 		public IconModel StatusIcon { get; private set; }
 		public int TestsCount { get; private set; }
+		public bool Expanded { get; private set; }
 		
 		//initializer
-		public RdUnitTestTreeNode(int id, int parentId, int elementId, string text, IconModel icon, RdUnitTestStatus status, string statusMessage, IconModel statusIcon, int testsCount)
+		public RdUnitTestTreeNode(int id, int parentId, int elementId, string text, IconModel icon, RdUnitTestStatus status, string statusMessage, IconModel statusIcon, int testsCount, bool expanded)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			if (statusMessage == null) throw new ArgumentNullException("statusMessage");
@@ -47,8 +48,9 @@ namespace JetBrains.Rider.Model
 			StatusMessage = statusMessage;
 			StatusIcon = statusIcon;
 			TestsCount = testsCount;
+			Expanded = expanded;
 		}
-		public void Deconstruct(out int id, out int parentId, out int elementId, out string text, out IconModel icon, out RdUnitTestStatus status, out string statusMessage, out IconModel statusIcon, out int testsCount)
+		public void Deconstruct(out int id, out int parentId, out int elementId, out string text, out IconModel icon, out RdUnitTestStatus status, out string statusMessage, out IconModel statusIcon, out int testsCount, out bool expanded)
 		{
 			id = Id;
 			parentId = ParentId;
@@ -59,6 +61,7 @@ namespace JetBrains.Rider.Model
 			statusMessage = StatusMessage;
 			statusIcon = StatusIcon;
 			testsCount = TestsCount;
+			expanded = Expanded;
 		}
 		
 		//statics
@@ -73,7 +76,8 @@ namespace JetBrains.Rider.Model
 			var statusMessage = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var statusIcon = Polymorphic<IconModel>.Read.NullableClass()(ctx, reader);
 			var testsCount = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var _result = new RdUnitTestTreeNode(id, parentId, elementId, text, icon, status, statusMessage, statusIcon, testsCount);
+			var expanded = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
+			var _result = new RdUnitTestTreeNode(id, parentId, elementId, text, icon, status, statusMessage, statusIcon, testsCount, expanded);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdUnitTestTreeNode> Write = (ctx, writer, value) =>
@@ -87,6 +91,7 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.StatusMessage);
 			Polymorphic<IconModel>.Write.NullableClass()(ctx, writer, value.StatusIcon);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.TestsCount);
+			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.Expanded);
 		};
 		
 		//equals trait
@@ -101,7 +106,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Id, other.Id) && Equals(ParentId, other.ParentId) && Equals(ElementId, other.ElementId) && Equals(Text, other.Text) && Equals(Icon, other.Icon) && Equals(Status, other.Status) && Equals(StatusMessage, other.StatusMessage) && Equals(StatusIcon, other.StatusIcon) && Equals(TestsCount, other.TestsCount);
+			return Equals(Id, other.Id) && Equals(ParentId, other.ParentId) && Equals(ElementId, other.ElementId) && Equals(Text, other.Text) && Equals(Icon, other.Icon) && Equals(Status, other.Status) && Equals(StatusMessage, other.StatusMessage) && Equals(StatusIcon, other.StatusIcon) && Equals(TestsCount, other.TestsCount) && Equals(Expanded, other.Expanded);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -117,6 +122,7 @@ namespace JetBrains.Rider.Model
 				hash = hash * 31 + (StatusMessage != null ? StatusMessage.GetHashCode() : 0);
 				hash = hash * 31 + (StatusIcon != null ? StatusIcon.GetHashCode() : 0);
 				hash = hash * 31 + TestsCount.GetHashCode();
+				hash = hash * 31 + (Expanded ? 1 : 0);
 				return hash;
 			}
 		}
@@ -134,6 +140,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("statusMessage = "); StatusMessage.PrintEx(printer); printer.Println();
 				printer.Print("statusIcon = "); StatusIcon.PrintEx(printer); printer.Println();
 				printer.Print("testsCount = "); TestsCount.PrintEx(printer); printer.Println();
+				printer.Print("expanded = "); Expanded.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -15,7 +15,7 @@ namespace JetBrains.DataFlow
     private readonly Lifetime myLifetime;
     private readonly ITaskHost myTaskHost;
     private readonly GroupingEventProlongation myProlongation;
-    private readonly TimeSpan mySpan;
+    private TimeSpan mySpan;
     private readonly SimpleSignal myIncoming = new SimpleSignal("FreeThreadedGroupingEvent.Incoming");
     private readonly SimpleSignal myOutgoing = new SimpleSignal("FreeThreadedGroupingEvent.Outgoing");
     private long myGeneration;
@@ -28,6 +28,13 @@ namespace JetBrains.DataFlow
       myProlongation = prolongation;
       mySpan = span;
       myIncoming.Advise(lifetime, OnIncoming);
+    }
+
+    /// <summary>The span that incoming events are grouped over.</summary>
+    public TimeSpan WaitTime
+    {
+      get => mySpan;
+      set => mySpan = value;
     }
 
     public ISimpleSignal Incoming => myIncoming;

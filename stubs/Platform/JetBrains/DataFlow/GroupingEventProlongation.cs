@@ -5,6 +5,12 @@ namespace JetBrains.DataFlow
   public enum GroupingEventProlongation
   {
     None,
-    ToLast
+    ToLast,
+    /// <summary>Each incoming event starts the span again (as ToLast).</summary>
+    EachEvent = ToLast,
+    /// <summary>The span runs from the first incoming event.</summary>
+    Event = None,
+    /// <summary>Requests during the span wait for its end (as the span from the first event).</summary>
+    PostponeRequests = None
   }
 }

@@ -17,6 +17,11 @@ namespace JetBrains.DataFlow
 
     public Property(string id, T value) : this(id) { Value = value; }
 
+    public Property(Lifetime lifetime, string id, T value) : this(id, value) { }
+
+    /// <summary>Calls the handler with the value (now, when it has one, and after each change), with a lifetime that ends at the next change.</summary>
+    public void ForEachValue(Lifetime lifetime, Action<Lifetime, T> handler) => PropertyChangeEx.ForEachValue(this, lifetime, handler);
+
     public string Id { get; }
     public bool HasValue { get; private set; }
     public ISource<PropertyChangedEventArgs<T>> Change => this;

@@ -31,6 +31,30 @@ namespace JetBrains.DataFlow
     public static object GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : null;
 
     /// <summary>Calls the handler each time the value becomes true, with a lifetime that ends when it stops being true.</summary>
+    /// <summary>Calls the handler at each change, without its value.</summary>
+    public static void Advise_NoAcknowledgement<T>(this ISource<PropertyChangedEventArgs<T>> change, Lifetime lifetime, Action handler) =>
+      change.Advise(lifetime, _ => handler());
+
+    /// <summary>Calls the handler each time the property becomes false (now, if it is), with a lifetime that ends when it becomes true.</summary>
+    public static void WhenFalse(this IProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
+    {
+      LifetimeDefinition current = null;
+      property.Change.Advise(lifetime, args =>
+      {
+        if (!args.HasNew) return;
+        if (!args.New && current == null)
+        {
+          current = lifetime.CreateNested();
+          handler(current.Lifetime);
+        }
+        else if (args.New && current != null)
+        {
+          current.Terminate();
+          current = null;
+        }
+      });
+    }
+
     public static void WhenTrue(this IProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
     {
       LifetimeDefinition current = null;

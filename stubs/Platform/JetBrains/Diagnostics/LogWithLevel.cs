@@ -22,6 +22,12 @@ namespace JetBrains.Diagnostics
         Logger.Log(Level, message);
     }
 
+    /// <summary>Runs the activity, and logs its name with the time it took.</summary>
+    public void DoActivity(string name, System.Action activity)
+    {
+      using (StopwatchCookie(name)) activity();
+    }
+
     /// <summary>Logs the message with the time it took, when the returned cookie is disposed.</summary>
     public System.IDisposable StopwatchCookie(string message)
     {

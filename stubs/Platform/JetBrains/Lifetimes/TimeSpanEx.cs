@@ -6,6 +6,7 @@ namespace JetBrains.Lifetimes
   public static class TimeSpanEx
   {
     public static TimeSpan Milliseconds(this int value) => TimeSpan.FromMilliseconds(value);
+    public static TimeSpan Second(this int value) => TimeSpan.FromSeconds(value);
     public static TimeSpan Seconds(this int value) => TimeSpan.FromSeconds(value);
     public static TimeSpan Hour(this int value) => TimeSpan.FromHours(value);
     public static TimeSpan Minutes(this int value) => TimeSpan.FromMinutes(value);

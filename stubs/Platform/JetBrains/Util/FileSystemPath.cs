@@ -59,6 +59,10 @@ namespace JetBrains.Util
 
     public bool ExistsDirectory => !IsEmpty && System.IO.Directory.Exists(FullPath);
 
+    public System.IO.Stream OpenStream(System.IO.FileMode mode) => new System.IO.FileStream(FullPath, mode);
+
+    public System.DateTime FileCreationTimeUtc => System.IO.File.GetCreationTimeUtc(FullPath);
+
     public System.IO.Stream OpenStream(System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share) =>
       new System.IO.FileStream(FullPath, mode, access, share);
 
@@ -146,6 +150,8 @@ namespace JetBrains.Util
       if (name.IndexOfAny(new[] { '/', '\\' }) >= 0) throw new ArgumentException($"'{name}' is not a short name", nameof(name));
       return Combine(name);
     }
+
+    public IList<FileSystemPath> GetChildFiles(string mask, PathSearchFlags flags, FileSystemPathInternStrategy internStrategy) => GetChildFiles(mask);
 
     public IList<FileSystemPath> GetChildFiles(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetFiles(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();

@@ -8,8 +8,13 @@ namespace JetBrains.Util
   {
     private readonly Version myVersion;
 
+    /// <summary>The version 0.0.</summary>
+    public Version2() : this(0, 0) { }
+
     public Version2(int major, int minor) { myVersion = new Version(major, minor); }
     public Version2(Version version) { myVersion = version; }
+
+    public static implicit operator Version2(Version version) => version == null ? null : new Version2(version);
     public Version2(uint major, uint minor) : this((int)major, (int)minor) { }
 
     public int Major => myVersion.Major;

@@ -17,7 +17,7 @@ namespace JetBrains.Application.DataContext
     public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules)
     {
       var data = new Dictionary<string, object>();
-      foreach (var rule in rules) data[rule.ConstantName] = rule.Value;
+      foreach (var rule in rules) data[rule.ConstantName] = rule;
       return new DictionaryDataContext(data);
     }
 
@@ -25,7 +25,9 @@ namespace JetBrains.Application.DataContext
     {
       private readonly IDictionary<string, object> myData;
       public DictionaryDataContext(IDictionary<string, object> data) { myData = data; }
-      public T GetData<T>(DataConstant<T> constant) where T : class => myData.TryGetValue(constant.Name, out var value) ? value as T : null;
+      // A rule's value is worked out when the context is asked for it.
+      public T GetData<T>(DataConstant<T> constant) where T : class =>
+        myData.TryGetValue(constant.Name, out var value) ? (value is IDataRule rule ? rule.Value : value) as T : null;
     }
   }
 }

@@ -13,6 +13,7 @@ namespace JetBrains.Application.Threading
     private readonly TimeSpan mySpan;
     private readonly IShellLocks myLocks;
     private readonly Action myAction;
+    private readonly JetBrains.DataFlow.SimpleSignal myOutgoing = new JetBrains.DataFlow.SimpleSignal("GroupingEvent.Outgoing");
     private bool myPending;
 
     public GroupingEvent(Lifetime lifetime, string name, TimeSpan span, IShellLocks locks, Action action)
@@ -24,6 +25,12 @@ namespace JetBrains.Application.Threading
       myAction = action;
     }
 
+    /// <summary>Fires once the span has passed after the firings that it groups.</summary>
+    public JetBrains.DataFlow.ISimpleSignal Outgoing => myOutgoing;
+
+    /// <summary>As FireIncoming: a firing within the span does not move its end.</summary>
+    public void FireIncomingDontProlongate() => FireIncoming();
+
     public void FireIncoming()
     {
       lock (this)
@@ -34,7 +41,8 @@ namespace JetBrains.Application.Threading
       Task.Delay(mySpan).ContinueWith(_ => myLocks.ReentrancyGuard.Queue(myLifetime, myName, () =>
       {
         lock (this) myPending = false;
-        myAction();
+        myAction?.Invoke();
+        myOutgoing.Fire();
       }));
     }
   }

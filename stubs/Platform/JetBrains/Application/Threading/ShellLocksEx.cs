@@ -30,6 +30,10 @@ namespace JetBrains.Application.Threading
       if (((IShellLocks)threading).IsOnMainThread()) throw new System.InvalidOperationException("Must not run on the main thread");
     }
 
+    /// <summary>An event whose firings within the span fire its Outgoing once, on the main thread.</summary>
+    public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, TimeSpan span) =>
+      new GroupingEvent(lifetime, name, span, locks, null);
+
     public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
       locks.ReentrancyGuard.Queue(lifetime, name, action);
   }

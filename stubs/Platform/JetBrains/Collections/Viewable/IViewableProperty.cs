@@ -6,6 +6,8 @@ namespace JetBrains.Collections.Viewable
     new T Value { get; set; }
 
     /// <summary>The property's value, or none while it has none.</summary>
+    void Set(T value) => Value = value;
+
     JetBrains.Core.Maybe<T> Maybe => HasValue ? new JetBrains.Core.Maybe<T>(Value) : JetBrains.Core.Maybe<T>.None;
 
     /// <summary>Sets the value; false when it was that value already.</summary>

@@ -57,7 +57,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework
             if (strategy == null) continue;
             await strategy.Run(run, hostController, myResults);
           }
-          launch.Status.Value = UnitTestLaunchStatus.Finished;
+          launch.Status.Value = UnitTestLaunchStatus.Finished | UnitTestLaunchStatus.Terminated;
         }
         catch (Exception e)
         {

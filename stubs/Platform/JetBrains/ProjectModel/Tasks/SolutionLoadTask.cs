@@ -14,6 +14,8 @@ namespace JetBrains.ProjectModel.Tasks
 
     public SolutionLoadTask(Type owner, string taskName, SolutionLoadTaskKinds kinds, Action action) : this(taskName, kinds, action) { Owner = owner; }
 
+    public SolutionLoadTask(Type owner, SolutionLoadTaskKinds kinds, Action action) : this(owner, owner.Name, kinds, action) { }
+
     /// <summary>The type of the component that queued the task.</summary>
     public Type Owner { get; }
     public string TaskName { get; }

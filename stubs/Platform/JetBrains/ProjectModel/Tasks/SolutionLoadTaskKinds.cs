@@ -13,6 +13,12 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionProjectsLoaded = 1 << 3,
     AfterProjectsBackendLoaded = 1 << 4,
     Done = 1 << 5,
-    Activation = 1 << 6
+    Activation = 1 << 6,
+    /// <summary>When the solution's modules are ready for the code model.</summary>
+    PreparePsiModules = AfterProjectsBackendLoaded,
+    /// <summary>When the solution's components may serve the IDE.</summary>
+    AvailableForProvideService = AfterProjectsBackendLoaded,
+    /// <summary>When the editor's highlightings may update.</summary>
+    UpdateHighlightings = Done
   }
 }

@@ -9,6 +9,10 @@ namespace JetBrains.Rd.Tasks
 {
   public static class RdTaskEx
   {
+    /// <summary>An RdTask that completes (with Unit) when the task does.</summary>
+    public static RdTask<JetBrains.Core.Unit> ToRdTask(this System.Threading.Tasks.Task task) =>
+      task.ContinueWith(t => { t.GetAwaiter().GetResult(); return JetBrains.Core.Unit.Instance; }, System.Threading.Tasks.TaskScheduler.Default).ToRdTask();
+
     public static Task<T> AsTask<T>(this IRdTask<T> task)
     {
       var source = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);

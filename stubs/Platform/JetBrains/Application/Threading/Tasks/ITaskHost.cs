@@ -26,6 +26,9 @@ namespace JetBrains.Application.Threading.Tasks
     /// <summary>Runs the action first at the start time, then at each interval, while the lifetime is alive.</summary>
     void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval);
 
+    /// <summary>Runs the action on the thread pool, while the lifetime is alive.</summary>
+    void Queue(Lifetime lifetime, Action action) => StartNew(lifetime, Scheduling.FreeThreaded, action);
+
     /// <summary>Continues the awaiting code as a task of the scheduling.</summary>
     Task YieldTo(Lifetime lifetime, Scheduling scheduling);
   }

@@ -8,5 +8,15 @@ namespace JetBrains.Application.UI.Actions
     public string Text { get; set; }
     public bool Visible { get; set; } = true;
     public IconId Image { get; set; }
+    public DisplayStyles DisplayStyle { get; set; }
+
+    /// <summary>Whether a toolbar shows the action's text, its icon or both.</summary>
+    public enum DisplayStyles
+    {
+      Default,
+      Text,
+      Image,
+      ImageAndText
+    }
   }
 }

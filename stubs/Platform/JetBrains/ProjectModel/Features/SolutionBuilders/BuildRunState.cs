@@ -16,6 +16,8 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     Completed = FINISHED,
     /// <summary>The run has ended, as the IDE's builder names it.</summary>
     Finished = FINISHED,
-    Successful = FINISHED | 4
+    Successful = FINISHED | 4,
+    /// <summary>The run was stopped before its end, with no error.</summary>
+    InterruptedNoErrorsReported = 8
   }
 }

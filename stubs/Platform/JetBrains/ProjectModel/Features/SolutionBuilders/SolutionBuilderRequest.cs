@@ -26,6 +26,11 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
       Projects = projects.Select(p => new SolutionBuilderRequestProject(p)).ToList();
     }
 
+    private bool myAllProjects => Projects.Count == 0 || Projects.Count == SolutionProjectCount;
+
+    /// <summary>How many projects the solution had when the request was made (0 if unknown).</summary>
+    public int SolutionProjectCount { get; set; }
+
     public SolutionBuilderRequest()
     {
       Lifetime = Lifetime.Eternal;
@@ -33,6 +38,12 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     }
 
     public BuildMode BuildMode { get; set; }
+
+    /// <summary>Whether the request builds each project of the solution.</summary>
+    public bool BuildAllProjects => myAllProjects;
+
+    /// <summary>Whether the request builds the solution as a whole (no projects given).</summary>
+    public bool BuildWholeSolution => myAllProjects;
     public IProjectMark[] BuildOnlyProjectMarks { get; set; }
     public CompilationOrder CompilationOrder { get; set; }
 

@@ -12,6 +12,15 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
       RunOutOfProcess = runOutOfProcess;
     }
 
+    /// <summary>The settings of a build by the given version of the build tool, of the whole solution or of its projects.</summary>
+    public SolutionBuilderRequestAdvancedSettings(JetBrains.Util.Version2 buildToolVersion, bool showToolsetOutput, bool rebuildDependencies,
+      string customArguments, bool buildWholeSolution)
+    {
+      OutputVerbosityLevel = LoggerVerbosityLevel.Normal;
+      BuildWholeSolution = buildWholeSolution;
+    }
+
+    public bool BuildWholeSolution { get; }
     public LoggerVerbosityLevel OutputVerbosityLevel { get; }
     public bool RunOutOfProcess { get; }
   }

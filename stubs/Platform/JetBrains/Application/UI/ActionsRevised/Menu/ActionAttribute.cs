@@ -13,13 +13,19 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
       Text = text;
     }
 
+    /// <summary>An action of the given id, whose text is its id.</summary>
+    public ActionAttribute(string actionId) : this(actionId, actionId) { }
+
+    /// <summary>An action of the given id, whose text is the named text of a resource class.</summary>
+    public ActionAttribute(string actionId, Type resourceType, string textResourceName) : this(resourceType, textResourceName) => ActionId = actionId;
+
     public ActionAttribute(Type resourceType, string textResourceName)
     {
       ResourceType = resourceType;
       Text = textResourceName;
     }
 
-    public string ActionId { get; }
+    public string ActionId { get; private set; }
     public string Text { get; }
     public Type ResourceType { get; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the vendor platform's UnitTestSessionDescriptorSuperBase: the view model of a session's window: its tree of the session's tests (built again when the elements or the criterion change), its title (the session's name) and whether it shows the last launch's log.
 using JetBrains.DataFlow;
+using JetBrains.MelbeTra.UnitTestFramework.UI.Explorer.Common;
 using JetBrains.IDE.StackTrace;
 using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.Filters;
 using JetBrains.MelbeTra.UnitTestFramework.Execution;
 using JetBrains.MelbeTra.UnitTestFramework.Initialization;
 using JetBrains.MelbeTra.UnitTestFramework.Persistence;

@@ -19,7 +19,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.Filters
     }
 
     public IProperty<IUnitTestTreeFilterValueObject> Value { get; } = new Property<IUnitTestTreeFilterValueObject>("CompoundUnitTestTreeFilter.Value");
-    public IProperty<bool> IsBusy { get; } = new Property<bool>("CompoundUnitTestTreeFilter.IsBusy", false);
+    public Property<bool> IsBusy { get; } = new Property<bool>("CompoundUnitTestTreeFilter.IsBusy", false);
 
     private sealed class Criterion : IUnitTestElementCriterion
     {

@@ -39,5 +39,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.Filters
     public IProperty<TestCount> Count { get; }
 
     public abstract bool ResultMatches(UnitTestResult result);
+
+    /// <summary>Whether the element's result in the session has the filter's status.</summary>
+    public bool Matches(IUnitTestElement element) => ResultMatches(ResultManager.GetResult(element, Session));
   }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's lazily evaluated values of tree nodes: computed when evaluated (or first read).
+// Stand-in for the vendor platform's lazily evaluated values of tree nodes: computed when evaluated (or read after a change of what they are computed from).
 using System;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel
@@ -19,6 +19,9 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel
         return myValue;
       }
     }
+
+    /// <summary>The value is computed again when next read.</summary>
+    public void Invalidate() => myEvaluated = false;
 
     public void Evaluate()
     {

@@ -27,7 +27,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel
     {
       myElements = elements;
       myViewModels = viewModels;
-      Root = new UnitTestTreeNode(this, null, null, new UnitTestViewModel(null), "", null);
+      Root = CreateNode(null, null, new UnitTestViewModel(null), "");
       store.Changed.Advise(lifetime, _ => Rebuild());
       Rebuild();
     }
@@ -47,11 +47,11 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel
         foreach (var element in elements.OrderBy(e => e.Parent == null ? 0 : 1))
         {
           if (!myNodes.TryGetValue(element.Project, out var projectNode))
-            myNodes[element.Project] = projectNode = new UnitTestTreeNode(this, Root, element.Project, new UnitTestViewModel(element.Project), element.Project.Name, null);
+            myNodes[element.Project] = projectNode = CreateNode(Root, element.Project, new UnitTestViewModel(element.Project), element.Project.Name);
           kept.Add(projectNode);
           var parent = element.Parent != null && myNodes.TryGetValue(element.Parent.Id, out var parentNode) ? parentNode : projectNode;
           if (!myNodes.TryGetValue(element.Id, out var node))
-            myNodes[element.Id] = node = new UnitTestTreeNode(this, parent, element.Id, myViewModels.CreateViewModel(element), element.ShortName, null);
+            myNodes[element.Id] = node = CreateNode(parent, element.Id, myViewModels.CreateViewModel(element), element.ShortName);
           myByElement[element.Id] = node;
           kept.Add(node);
         }
@@ -62,12 +62,22 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel
           if (key is Int32<IUnitTestElement> id) myByElement.Remove(id);
         }
       }
+      Invalidate();
       Changed.Fire(Unit.Instance);
     }
 
-    /// <summary>A node's result: a test's in the tree's session, else its tests' together.</summary>
-    internal virtual UnitTestNodeResult GetResult(UnitTestTreeNode node) =>
-      new UnitTestNodeResult(new UnitTestStatusTuple(UnitTestStatus.None, UnitTestStatus.None), TimeSpan.Zero, "", 0, false);
+    /// <summary>The nodes' values are computed again when next read.</summary>
+    protected void Invalidate()
+    {
+      foreach (var node in new[] { Root }.Concat(Root.Descendants()).OfType<UnitTestTreeNode>())
+      {
+        node.TestsCount.Invalidate();
+        (node as UnitTestSessionTreeNode)?.Result.Invalidate();
+      }
+    }
+
+    protected virtual UnitTestTreeNode CreateNode(TreeModelNode parent, object dataValue, UnitTestViewModel viewModel, string text) =>
+      new UnitTestTreeNode(parent, dataValue, viewModel, text, null);
 
     public override IEnumerable<ITreeModelNode> GetNodes(Int32<IUnitTestElement> item)
     {

@@ -1,8 +1,9 @@
 // Stand-in for the vendor platform's TestElementViewModel: the view model of a test element, with its namespace and target framework.
 using JetBrains.DataFlow;
+using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels;
 using JetBrains.MelbeTra.UnitTestFramework.Elements;
 
-namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels
+namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.Nodes
 {
   public class TestElementViewModel : UnitTestViewModel
   {

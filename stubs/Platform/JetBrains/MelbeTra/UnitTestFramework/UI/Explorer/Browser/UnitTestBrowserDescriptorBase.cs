@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's UnitTestBrowserDescriptorBase: the view model of the unit-test explorer: the tree of all the solution's tests.
 using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.UnitTestFramework.UI.Explorer.Common;
 using JetBrains.MelbeTra.UnitTestFramework.Criteria;
 using JetBrains.MelbeTra.UnitTestFramework.Initialization;
 using JetBrains.MelbeTra.UnitTestFramework.Persistence;
@@ -9,7 +10,7 @@ using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel;
 using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.Nodes;
 using JetBrains.ProjectModel;
 
-namespace JetBrains.MelbeTra.UnitTestFramework.UI.Explorer
+namespace JetBrains.MelbeTra.UnitTestFramework.UI.Explorer.Browser
 {
   public abstract class UnitTestBrowserDescriptorBase : UnitTestDescriptorBase
   {

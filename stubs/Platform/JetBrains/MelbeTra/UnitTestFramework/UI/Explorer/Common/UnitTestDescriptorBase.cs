@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Application.UI.Controls.TreeView;
+using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.UnitTestFramework.Elements;
@@ -9,7 +10,7 @@ using JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel;
 using JetBrains.ProjectModel;
 using JetBrains.Util.dataStructures.TypedIntrinsics;
 
-namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels
+namespace JetBrains.MelbeTra.UnitTestFramework.UI.Explorer.Common
 {
   public abstract class UnitTestDescriptorBase : IUnitTestTreeViewModel, ITreeViewController
   {

@@ -1,0 +1,19 @@
+// Stand-in for the vendor platform's UnitTestSolutionBuilder: the stage of a launch that builds its projects, with the settings that a product gives (the test processes here build their projects themselves).
+using JetBrains.Application.Threading;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.Features.SolutionBuilders;
+
+namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch.Stages
+{
+  [SolutionComponent]
+  public class UnitTestSolutionBuilder
+  {
+    public UnitTestSolutionBuilder(Lifetime lifetime, ISolution solution, IShellLocks shellLocks, ISolutionBuilder solutionBuilder)
+    {
+    }
+
+    protected virtual SolutionBuilderRequestAdvancedSettings GetRequestAdvancedSettings(ProjectsToBuild targetProjects) =>
+      new SolutionBuilderRequestAdvancedSettings(null, false, false, null, targetProjects.WholeSolution);
+  }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the vendor platform's ProjectModelThemedIcons: the icons of the project model, one class each, with its id.
+using JetBrains.Application.Icons.CompiledIconsCs;
+using JetBrains.UI.Icons;
+
+namespace JetBrains.ProjectModel.Resources
+{
+  public static class ProjectModelThemedIcons
+  {
+    public sealed class TargetFramework : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(TargetFramework));
+    }
+  }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the vendor platform's IdentifierMatcher: whether a name matches what a user typed: it holds the text (ignoring case), or the typed capitals start the name's words in order (camel humps).
+using System;
+using System.Linq;
+
+namespace JetBrains.Text
+{
+  public sealed class IdentifierMatcher
+  {
+    private readonly string myPattern;
+    private readonly IdentifierMatchingStyle myStyle;
+
+    public IdentifierMatcher(string pattern) : this(pattern, IdentifierMatchingStyle.SUBSTRING, TypoCorrectionType.NONE) { }
+
+    public IdentifierMatcher(string pattern, IdentifierMatchingStyle style, TypoCorrectionType typoCorrection)
+    {
+      myPattern = pattern ?? "";
+      myStyle = style;
+    }
+
+    public bool Matches(string name)
+    {
+      name ??= "";
+      if (name.IndexOf(myPattern, StringComparison.OrdinalIgnoreCase) >= 0) return true;
+      if (myStyle != IdentifierMatchingStyle.CAMEL_HUMPS || myPattern.Length == 0) return false;
+      var humps = new string(name.Where((c, i) => char.IsUpper(c) || i == 0).ToArray());
+      return humps.IndexOf(myPattern, StringComparison.OrdinalIgnoreCase) >= 0;
+    }
+  }
+
+  public enum IdentifierMatchingStyle
+  {
+    SUBSTRING,
+    CAMEL_HUMPS
+  }
+
+  public enum TypoCorrectionType
+  {
+    NONE,
+    COMBINED
+  }
+}
