@@ -8,13 +8,6 @@ namespace JetBrains.IDE.UI.Extensions
 {
   public static class RdFlowEx
   {
-    /// <summary>The protocol's property takes the data-flow property's value and each change of it.</summary>
-    public static void FlowIntoRd<T>(this JetBrains.DataFlow.IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target)
-    {
-      target.Value = source.Value;
-      source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = args.New; });
-    }
-
     public static void FlowIntoRd<T>(this IReadonlyProperty<T> source, Lifetime lifetime, IViewableProperty<T> target) =>
       source.FlowIntoRd(lifetime, value => value, target);
 
@@ -23,5 +16,25 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static void FlowIntoRd<TSource, TTarget>(this IReadonlyProperty<TSource> source, Lifetime lifetime, Func<TSource, TTarget> convert, IViewableProperty<TTarget> target) =>
       source.Advise(lifetime, value => target.Value = convert(value));
+
+    /// <summary>The protocol's property takes the data-flow property's value and each change of it.</summary>
+    public static void FlowIntoRd<T>(this JetBrains.DataFlow.IProperty<T> source, Lifetime lifetime, IViewableProperty<T> target)
+    {
+      target.Value = source.Value;
+      source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = args.New; });
+    }
+
+    /// <summary>Keeps the two properties equal both ways while the lifetime lasts; the protocol's property starts from the source.</summary>
+    public static void BindRd<T>(this IViewableProperty<T> source, Lifetime lifetime, IViewableProperty<T> rdProperty)
+    {
+      source.Advise(lifetime, value =>
+      {
+        if (!rdProperty.Maybe.HasValue || !Equals(rdProperty.Value, value)) rdProperty.Value = value;
+      });
+      rdProperty.Advise(lifetime, value =>
+      {
+        if (!Equals(source.Value, value)) source.Value = value;
+      });
+    }
   }
 }

@@ -33,5 +33,10 @@ namespace JetBrains.MelbeTra.Psi.Files
     public static void AssertAllDocumentAreCommitted(this IPsiFiles psiFiles)
     {
     }
+
+    /// <summary>Commits the documents' changes to their syntax trees (they are committed at once, in the stand-in).</summary>
+    public static void CommitAllDocuments(this IPsiFiles psiFiles)
+    {
+    }
   }
 }
