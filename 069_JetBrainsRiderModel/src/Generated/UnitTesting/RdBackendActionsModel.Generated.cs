@@ -23,7 +23,7 @@ namespace JetBrains.Rider.Model
 	public class RdBackendActionsModel : RdExtBase
 	{
 		//constants
-		protected override long SerializationHash => 964700718597441622L;
+		protected override long SerializationHash => 438321970625816315L;
 		
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)

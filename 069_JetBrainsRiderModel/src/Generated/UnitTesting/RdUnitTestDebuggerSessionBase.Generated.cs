@@ -18,22 +18,110 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A debugger session that the IDE starts for a test process.
+	/// A debugger session that the IDE starts for a test process: the process's id once it runs, its
+	/// output (null at its end) and its termination; the backend can ask to terminate it.
 	/// </summary>
-	public abstract class RdUnitTestDebuggerSessionBase : IPrintable
+	public abstract class RdUnitTestDebuggerSessionBase : RdBindableBase
 	{
 		//fields
-		
-		//initializer
-		protected RdUnitTestDebuggerSessionBase()
+		public RdUnitTestDebuggerSessionStartDescriptor SessionStartDescriptor { get; private set; }
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdSignal<int> _Pid;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<int> Pid => _Pid;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdSignal<string> _Stdout;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<string> Stdout => _Stdout;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Terminated;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Terminated => _Terminated;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdSignal<bool> _Terminate;
+		public void Terminate(bool value)
 		{
+			_Terminate.Fire(value);
 		}
 		
+		//initializer
+		protected RdUnitTestDebuggerSessionBase(RdUnitTestDebuggerSessionStartDescriptor sessionStartDescriptor, JetBrains.Rd.Impl.RdSignal<int> pid, JetBrains.Rd.Impl.RdSignal<string> stdout, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> terminated, JetBrains.Rd.Impl.RdSignal<bool> terminate)
+		{
+			if (sessionStartDescriptor == null) throw new ArgumentNullException("sessionStartDescriptor");
+			if (pid == null) throw new ArgumentNullException("pid");
+			if (stdout == null) throw new ArgumentNullException("stdout");
+			if (terminated == null) throw new ArgumentNullException("terminated");
+			if (terminate == null) throw new ArgumentNullException("terminate");
+			
+			SessionStartDescriptor = sessionStartDescriptor;
+			_Pid = pid;
+			_Stdout = stdout;
+			_Terminated = terminated;
+			_Terminate = terminate;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("pid", _Pid));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("stdout", _Stdout));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("terminated", _Terminated));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("terminate", _Terminate));
+		}
 		//statics
 		public static CtxReadDelegate<RdUnitTestDebuggerSessionBase> Read = Polymorphic<RdUnitTestDebuggerSessionBase>.Read;
 		public static CtxWriteDelegate<RdUnitTestDebuggerSessionBase> Write = Polymorphic<RdUnitTestDebuggerSessionBase>.Write;
-		
+		public static readonly CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		public static readonly CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
+	}
+	
+	/// <summary>
+	/// The debugger session of a test process.
+	/// </summary>
+	public sealed class RdUnitTestDebuggerSession : RdUnitTestDebuggerSessionBase
+	{
+		//initializer
+		private RdUnitTestDebuggerSession(RdUnitTestDebuggerSessionStartDescriptor sessionStartDescriptor, JetBrains.Rd.Impl.RdSignal<int> pid, JetBrains.Rd.Impl.RdSignal<string> stdout, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> terminated, JetBrains.Rd.Impl.RdSignal<bool> terminate)
+			: base(sessionStartDescriptor, pid, stdout, terminated, terminate)
+		{
+		}
+		//primary constructor
+		public RdUnitTestDebuggerSession(RdUnitTestDebuggerSessionStartDescriptor sessionStartDescriptor) : this(
+			sessionStartDescriptor,
+			new JetBrains.Rd.Impl.RdSignal<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt),
+			new JetBrains.Rd.Impl.RdSignal<string>(ReadStringNullable, WriteStringNullable),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdSignal<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
+		) {}
+		//statics
+		public static new CtxReadDelegate<RdUnitTestDebuggerSession> Read = (ctx, reader) =>
+		{
+			var _id = RdId.Read(reader);
+			var sessionStartDescriptor = RdUnitTestDebuggerSessionStartDescriptor.Read(ctx, reader);
+			var pid = JetBrains.Rd.Impl.RdSignal<int>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt);
+			var stdout = JetBrains.Rd.Impl.RdSignal<string>.Read(ctx, reader, ReadStringNullable, WriteStringNullable);
+			var terminated = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var terminate = JetBrains.Rd.Impl.RdSignal<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var _result = new RdUnitTestDebuggerSession(sessionStartDescriptor, pid, stdout, terminated, terminate).WithId(_id);
+			return _result;
+		};
+		public static new CtxWriteDelegate<RdUnitTestDebuggerSession> Write = (ctx, writer, value) =>
+		{
+			value.RdId.Write(writer);
+			RdUnitTestDebuggerSessionStartDescriptor.Write(ctx, writer, value.SessionStartDescriptor);
+			JetBrains.Rd.Impl.RdSignal<int>.Write(ctx, writer, value._Pid);
+			JetBrains.Rd.Impl.RdSignal<string>.Write(ctx, writer, value._Stdout);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Terminated);
+			JetBrains.Rd.Impl.RdSignal<bool>.Write(ctx, writer, value._Terminate);
+		};
 		//pretty print
-		public abstract void Print(PrettyPrinter printer);
+		public override void Print(PrettyPrinter printer)
+		{
+			printer.Println("RdUnitTestDebuggerSession (");
+			using (printer.IndentCookie()) {
+				printer.Print("sessionStartDescriptor = "); SessionStartDescriptor.PrintEx(printer); printer.Println();
+				printer.Print("pid = "); _Pid.PrintEx(printer); printer.Println();
+				printer.Print("stdout = "); _Stdout.PrintEx(printer); printer.Println();
+				printer.Print("terminated = "); _Terminated.PrintEx(printer); printer.Println();
+				printer.Print("terminate = "); _Terminate.PrintEx(printer); printer.Println();
+			}
+			printer.Print(")");
+		}
+		//toString
+		public override string ToString()
+		{
+			var printer = new SingleLinePrettyPrinter();
+			Print(printer);
+			return printer.ToString();
+		}
 	}
 }

@@ -23,13 +23,14 @@ namespace JetBrains.Rider.Model
 	public class RdUnitTestHost : RdExtBase
 	{
 		//constants
-		protected override long SerializationHash => 933023471110665984L;
+		protected override long SerializationHash => 512062720575181394L;
 		
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdProjectFileCriterion.Read, RdProjectFileCriterion.Write);
 			serializers.Register(RdProjectFolderCriterion.Read, RdProjectFolderCriterion.Write);
+			serializers.Register(RdUnitTestDebuggerSession.Read, RdUnitTestDebuggerSession.Write);
 		}
 		
 		//fields
@@ -49,11 +50,13 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public RdUnitTestTreeDescriptor ExplorerDescriptor => _ExplorerDescriptor;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _ExplorationIsInProgress;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> ExplorationIsInProgress => _ExplorationIsInProgress;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestDebuggerSessionBase> _DebugSessions;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<Guid, RdUnitTestDebuggerSessionBase> DebugSessions => _DebugSessions;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> _WaitForDiscovering;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<JetBrains.Core.Unit, JetBrains.Core.Unit> WaitForDiscovering => _WaitForDiscovering;
 		
 		//initializer
-		private RdUnitTestHost(JetBrains.Rd.Tasks.RdCall<IsUnitTestProjectRequest, bool> isUnitTestProject, JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid> createSession, JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestSession> sessions, RdUnitTestSessionManager sessionManager, RdUnitTestGlobalOptions globalOptions, RdUnitTestAdditionalLaunchOptions additionalLaunchOptions, RdUnitTestTreeDescriptor explorerDescriptor, JetBrains.Rd.Impl.RdProperty<bool> explorationIsInProgress, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> waitForDiscovering)
+		private RdUnitTestHost(JetBrains.Rd.Tasks.RdCall<IsUnitTestProjectRequest, bool> isUnitTestProject, JetBrains.Rd.Tasks.RdCall<RdUnitTestCriterion, Guid> createSession, JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestSession> sessions, RdUnitTestSessionManager sessionManager, RdUnitTestGlobalOptions globalOptions, RdUnitTestAdditionalLaunchOptions additionalLaunchOptions, RdUnitTestTreeDescriptor explorerDescriptor, JetBrains.Rd.Impl.RdProperty<bool> explorationIsInProgress, JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestDebuggerSessionBase> debugSessions, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> waitForDiscovering)
 		{
 			if (isUnitTestProject == null) throw new ArgumentNullException("isUnitTestProject");
 			if (createSession == null) throw new ArgumentNullException("createSession");
@@ -63,6 +66,7 @@ namespace JetBrains.Rider.Model
 			if (additionalLaunchOptions == null) throw new ArgumentNullException("additionalLaunchOptions");
 			if (explorerDescriptor == null) throw new ArgumentNullException("explorerDescriptor");
 			if (explorationIsInProgress == null) throw new ArgumentNullException("explorationIsInProgress");
+			if (debugSessions == null) throw new ArgumentNullException("debugSessions");
 			if (waitForDiscovering == null) throw new ArgumentNullException("waitForDiscovering");
 			
 			_IsUnitTestProject = isUnitTestProject;
@@ -73,6 +77,7 @@ namespace JetBrains.Rider.Model
 			_AdditionalLaunchOptions = additionalLaunchOptions;
 			_ExplorerDescriptor = explorerDescriptor;
 			_ExplorationIsInProgress = explorationIsInProgress;
+			_DebugSessions = debugSessions;
 			_WaitForDiscovering = waitForDiscovering;
 			_ExplorationIsInProgress.OptimizeNested = true;
 			
@@ -84,6 +89,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("additionalLaunchOptions", _AdditionalLaunchOptions));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("explorerDescriptor", _ExplorerDescriptor));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("explorationIsInProgress", _ExplorationIsInProgress));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("debugSessions", _DebugSessions));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("waitForDiscovering", _WaitForDiscovering));
 		}
 		//primary constructor
@@ -96,6 +102,7 @@ namespace JetBrains.Rider.Model
 			new RdUnitTestAdditionalLaunchOptions(),
 			new RdUnitTestTreeDescriptor(),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdMap<Guid, RdUnitTestDebuggerSessionBase>(JetBrains.Rd.Impl.Serializers.ReadGuid, JetBrains.Rd.Impl.Serializers.WriteGuid, Polymorphic<RdUnitTestDebuggerSessionBase>.Read, Polymorphic<RdUnitTestDebuggerSessionBase>.Write),
 			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//pretty print
@@ -111,6 +118,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("additionalLaunchOptions = "); _AdditionalLaunchOptions.PrintEx(printer); printer.Println();
 				printer.Print("explorerDescriptor = "); _ExplorerDescriptor.PrintEx(printer); printer.Println();
 				printer.Print("explorationIsInProgress = "); _ExplorationIsInProgress.PrintEx(printer); printer.Println();
+				printer.Print("debugSessions = "); _DebugSessions.PrintEx(printer); printer.Println();
 				printer.Print("waitForDiscovering = "); _WaitForDiscovering.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

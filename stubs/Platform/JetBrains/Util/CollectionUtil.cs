@@ -92,6 +92,20 @@ namespace JetBrains.Util
       return items.Count == 0 ? "0 items" : $"{items.Count} items: {string.Join(", ", shown)}";
     }
 
+    /// <summary>The items in an order where an item comes before those the comparer puts after it (null: no order between the two).</summary>
+    public static List<T> TopoSort<T>(this IEnumerable<T> items, Func<T, T, int?> comparer)
+    {
+      var left = items.ToList();
+      var sorted = new List<T>();
+      while (left.Count > 0)
+      {
+        var first = left.First(a => left.All(b => ReferenceEquals(a, b) || !(comparer(a, b) > 0)));
+        sorted.Add(first);
+        left.Remove(first);
+      }
+      return sorted;
+    }
+
     /// <summary>
     /// The items ordered so that each comes after the item it depends on (null for none); items
     /// keep their order otherwise.

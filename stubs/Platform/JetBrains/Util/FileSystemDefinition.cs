@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>The folder of temporary files.</summary>
+    public static FileSystemPath GetTempPath() => FileSystemPath.Parse(System.IO.Path.GetTempPath());
+
     /// <summary>The separator of paths on the machine of the context (this one).</summary>
     public static string GetPathSeparator(IInteractionContext context) => System.IO.Path.DirectorySeparatorChar.ToString();
 

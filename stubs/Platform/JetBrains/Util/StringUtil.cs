@@ -3,6 +3,9 @@ namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>The text's lines (split at any kind of line break).</summary>
+    public static string[] SplitByNewLine(this string text) => text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None);
+
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
