@@ -128,7 +128,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting
     /// <summary>The id of the element's node (one is given to it when evaluate is set), 0 for none.</summary>
     public int TryGetId(Int32<IUnitTestElement> elementId, bool evaluate)
     {
-      var node = Descriptor.TreeModelBase.GetNodes(elementId).FirstOrDefault();
+      var node = Descriptor.TreeModelBase.GetNodes(elementId).OfType<IUnitTestTreeNode>().FirstOrDefault();
       if (node == null)
         return 0;
       return evaluate ? myIds.GetOrCreate(node) : myIds.TryGet(node);

@@ -138,7 +138,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Filters
         if (node == null)
           return false;
 
-        var text = RiderUnitTestTreeNodePresenter.GetTextForFilter(node);
+        var text = RiderUnitTestTreeNodePresenter.GetTextForFilter((IUnitTestTreeNode)node);
         lock (myMatcherLock)
         {
           if (myMatcher.Matches(text))

@@ -15,5 +15,9 @@ namespace JetBrains.ProjectModel
     T GetComponent<T>() where T : class;
     T TryGetComponent<T>() where T : class;
     IShellLocks Locks { get; }
+    /// <summary>The files of no project of the solution.</summary>
+    IMiscFilesProject MiscFilesProject { get; }
+    /// <summary>The solution's file (.sln, .slnx), null for a folder without one.</summary>
+    IProjectFile SolutionFile { get; }
   }
 }

@@ -1,4 +1,6 @@
-// Stand-in for the vendor platform's StackTracePathResolverCache: the files of the solution that stack traces name (resolved when asked).
+// Stand-in for the vendor platform's StackTracePathResolverCache: the files that the paths of stack
+// traces were resolved to, for the solution's lifetime.
+using System.Collections.Concurrent;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.IDE.StackTrace
@@ -6,5 +8,6 @@ namespace JetBrains.IDE.StackTrace
   [SolutionComponent]
   public class StackTracePathResolverCache
   {
+    internal ConcurrentDictionary<string, string> Paths { get; } = new ConcurrentDictionary<string, string>();
   }
 }

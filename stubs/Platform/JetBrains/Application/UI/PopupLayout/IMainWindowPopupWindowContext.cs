@@ -1,8 +1,8 @@
-// Stand-in for the vendor platform's IMainWindowPopupWindowContext: where the IDE's main window shows popups.
-
+// Stand-in for the vendor platform's IMainWindowPopupWindowContext: popups anchored at the main window.
 namespace JetBrains.Application.UI.PopupLayout
 {
   public interface IMainWindowPopupWindowContext
   {
+    PopupWindowContextSource Source { get; }
   }
 }

@@ -1,10 +1,9 @@
-// Stand-in for the vendor platform's MainWindowPopupWindowContext: where the IDE's main window shows popups (a plain host: the IDE draws it).
-using JetBrains.Application;
-
+// Stand-in for the vendor platform's popup context of the main window.
 namespace JetBrains.Application.UI.PopupLayout
 {
   [ShellComponent]
   public class MainWindowPopupWindowContext : IMainWindowPopupWindowContext
   {
+    public PopupWindowContextSource Source { get; } = new PopupWindowContextSource();
   }
 }

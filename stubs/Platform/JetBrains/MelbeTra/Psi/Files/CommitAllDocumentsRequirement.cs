@@ -1,6 +1,8 @@
-// Stand-in for the vendor platform's CommitAllDocumentsRequirement: an action's requirement that the documents are committed to the code model first (the code model of this stand-in follows the documents at once).
+// Stand-in for the vendor platform's CommitAllDocumentsRequirement: an action that needs the
+// documents' changes committed to the code model first (the stand-in's code model is always up to date).
 using JetBrains.Application.DataContext;
 using JetBrains.Application.UI.ActionsRevised.Menu;
+using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Psi.Files
 {
@@ -8,5 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Files
   {
     private static readonly CommitAllDocumentsRequirement ourInstance = new CommitAllDocumentsRequirement();
     public static IActionRequirement TryGetInstance(IDataContext dataContext) => ourInstance;
+
+    public static IActionRequirement GetInstance(ISolution solution) => ourInstance;
   }
 }

@@ -16,8 +16,10 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
     /// <summary>An action of the given id, whose text is its id.</summary>
     public ActionAttribute(string actionId) : this(actionId, actionId) { }
 
-    /// <summary>An action of the given id, whose text is the named text of a resource class.</summary>
-    public ActionAttribute(string actionId, Type resourceType, string textResourceName) : this(resourceType, textResourceName) => ActionId = actionId;
+    public ActionAttribute(string id, Type resourceType, string textResourceName) : this(resourceType, textResourceName)
+    {
+      ActionId = id;
+    }
 
     public ActionAttribute(Type resourceType, string textResourceName)
     {

@@ -39,7 +39,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.Explorer.Common
     /// <summary>Selects the first node of the element, which it gives (null where the tree does not show it).</summary>
     public IUnitTestTreeNode TrySelectElement(Int32<IUnitTestElement> elementId)
     {
-      var node = TreeModelBase.GetNodes(elementId).FirstOrDefault();
+      var node = TreeModelBase.GetNodes(elementId).OfType<IUnitTestTreeNode>().FirstOrDefault();
       if (node != null) SelectedNode.Value = node;
       return node;
     }

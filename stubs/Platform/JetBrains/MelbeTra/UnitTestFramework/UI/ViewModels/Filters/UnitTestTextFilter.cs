@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.Filters
       private readonly IUnitTestTree myTree;
       public TextCriterion(string text, IUnitTestTree tree) { myText = text; myTree = tree; }
 
-      public bool Matches(IUnitTestElement element) => myTree.GetNodes(element.Id).Any(Matches);
+      public bool Matches(IUnitTestElement element) => myTree.GetNodes(element.Id).OfType<IUnitTestTreeNode>().Any(Matches);
 
       private bool Matches(IUnitTestTreeNode node) =>
         node != null && ((node.RichText.Value?.Text ?? "").IndexOf(myText, System.StringComparison.OrdinalIgnoreCase) >= 0 || Matches(node.Parent));
