@@ -7,6 +7,12 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The sequence as a list: itself when it is one, else a copy.</summary>
+    public static List<T> AsList<T>(this IEnumerable<T> source) => source as List<T> ?? source.ToList();
+
+    /// <summary>The value of the key, or default when the dictionary has none.</summary>
+    public static TValue ValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+      dictionary.TryGetValue(key, out var value) ? value : default;
     /// <summary>The root and all nodes below it, depth first; a node whose children are null is a leaf.</summary>
     public static IEnumerable<T> TraverseTree<T>(this T root, Func<T, IEnumerable<T>> children)
     {

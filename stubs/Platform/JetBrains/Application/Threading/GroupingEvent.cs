@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's GroupingEvent: its firings within a span run its action once,
-// on the main thread, when the span has passed since the first of them.
+// on the main thread, when the span has passed since the first of them, and fire its outgoing
+// signal.
 using System;
 using System.Threading.Tasks;
 using JetBrains.Lifetimes;

@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's ProjectModelThemedIcons: the icons of the project model, one class each, with its id.
+// Stand-in for the vendor platform's ProjectModelThemedIcons: the ids of the project model's icons,
+// one class each.
 using JetBrains.Application.Icons.CompiledIconsCs;
 using JetBrains.UI.Icons;
 
@@ -9,6 +10,11 @@ namespace JetBrains.ProjectModel.Resources
     public sealed class TargetFramework : CompiledIconCsClass
     {
       public static readonly IconId Id = new CompiledIconCsId(typeof(TargetFramework));
+    }
+
+    public sealed class DatabaseProject : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(DatabaseProject));
     }
   }
 }

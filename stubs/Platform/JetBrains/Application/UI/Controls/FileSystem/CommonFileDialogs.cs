@@ -1,6 +1,5 @@
-// Stand-in for the vendor platform's CommonFileDialogs (a plain host: the IDE shows the dialogs).
-using JetBrains.Application;
-
+// Stand-in for the vendor platform's CommonFileDialogs: the IDE's dialogs that choose files and
+// folders (a host: the IDE shows them).
 namespace JetBrains.Application.UI.Controls.FileSystem
 {
   [ShellComponent]

@@ -8,6 +8,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
     private string myId, myTitle, myHeader, myDescription;
     private bool myIndeterminate;
     private Action myCancel;
+    private JetBrains.DataFlow.IProperty<double> myProgress;
 
     public static BackgroundProgressBuilder Create() => new BackgroundProgressBuilder();
 
@@ -17,7 +18,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
     public BackgroundProgressBuilder WithDescription(string description) { myDescription = description; return this; }
     public BackgroundProgressBuilder AsIndeterminate() { myIndeterminate = true; return this; }
     public BackgroundProgressBuilder AsCancelable(Action cancel) { myCancel = cancel; return this; }
+    public BackgroundProgressBuilder AsNonCancelable() { myCancel = null; return this; }
+    public BackgroundProgressBuilder WithProgress(JetBrains.DataFlow.IProperty<double> progress) { myProgress = progress; return this; }
 
-    public BackgroundProgress Build() => new BackgroundProgress(myId, myTitle, myHeader, myDescription, myIndeterminate, myCancel);
+    public BackgroundProgress Build() => new BackgroundProgress(myId, myTitle, myHeader, myDescription, myIndeterminate, myCancel, myProgress);
   }
 }
