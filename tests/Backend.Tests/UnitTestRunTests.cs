@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using JetBrains.Collections.Viewable;
 using JetBrains.Core;
+using JetBrains.Lifetimes;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using Xunit;
@@ -16,27 +20,11 @@ public class UnitTestRunTests
   [Fact]
   public void ListsTheTestsOfAProjectAndRunsThem()
   {
-    var folder = Directory.CreateTempSubdirectory("solution").FullName;
-    File.WriteAllText(Path.Combine(folder, "nuget.config"),
-      "<configuration><packageSources><clear /><add key=\"local\" value=\"/opt/nuget/packages\" /></packageSources></configuration>");
-    Directory.CreateDirectory(Path.Combine(folder, "Tests"));
-    File.WriteAllText(Path.Combine(folder, "Tests", "Tests.csproj"),
-      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup>" +
-      "<PackageReference Include=\"Microsoft.NET.Test.Sdk\" Version=\"18.0.1\" /><PackageReference Include=\"xunit\" Version=\"2.9.3\" />" +
-      "<PackageReference Include=\"xunit.runner.visualstudio\" Version=\"3.1.5\" /></ItemGroup></Project>");
-    File.WriteAllText(Path.Combine(folder, "Tests", "MathTests.cs"),
-      "namespace Calc { public class MathTests { [Xunit.Fact] public void Adds() => Xunit.Assert.Equal(2, 1 + 1); " +
-      "[Xunit.Fact] public void Fails() => Xunit.Assert.Equal(3, 1 + 1); } }");
-
+    var folder = TestProject();
     var (listed, results, state) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
-      var view = solution.GetProjectModelView().Items;
-      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
       var host = solution.GetRdUnitTestHost();
-      ((IRdCall<Unit, Unit>)host.WaitForDiscovering).Sync(Unit.Instance, new RpcTimeouts(TimeSpan.FromMinutes(2), TimeSpan.FromMinutes(2)));
-
-      var project = view.Single(item => item.Value.Name == "Tests").Key;
-      var sessionId = ((IRdCall<RdUnitTestCriterion, Guid>)host.CreateSession).Sync(new RdProjectFolderCriterion(project));
+      var sessionId = CreateSession(solution, host);
       RdUnitTestSession session = null;
       Dictionary<int, RdUnitTestTreeNode> Nodes() => session.TreeDescriptor.Nodes.ToDictionary(n => n.Key, n => n.Value);
       Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session) && Nodes().Count == 4, TimeSpan.FromSeconds(30)),
@@ -63,5 +51,76 @@ public class UnitTestRunTests
     Assert.Equal(RdUnitTestStatus.Failed, results["Fails"]);
     Assert.True(state.HasFailedTests);
     Assert.Equal(2, state.TotalCount);
+  }
+
+  // The IDE's debugger debugs the tests of a session (the action that debugs them until one fails):
+  // the backend hands it a debugger session of the test process, with how to start it; the test
+  // plays the IDE's debugger, starts the process as the session says (not under a debugger: that
+  // is the IDE's), reports its pid, output and end. The run's results reach the session's tree.
+  [Fact]
+  public void DebugsTheTestsOfASessionInTheIdesDebuggerSession()
+  {
+    var (descriptor, results) = BackendTests.WithOpenSolution(TestProject(), (solution, scheduler) =>
+    {
+      var host = solution.GetRdUnitTestHost();
+      var sessionId = CreateSession(solution, host);
+      RdUnitTestSession session = null;
+      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session), TimeSpan.FromSeconds(30)));
+      RdUnitTestDebuggerSessionStartDescriptor started = null;
+      scheduler.Queue(() => host.DebugSessions.View(Lifetime.Eternal, (lifetime, _, debugSession) =>
+      {
+        started = debugSession.SessionStartDescriptor;
+        var start = new ProcessStartInfo(started.ExePath, started.ProgramParameters)
+          { WorkingDirectory = started.WorkingDirectory, RedirectStandardOutput = true };
+        foreach (var variable in started.EnvironmentVariables) start.Environment[variable.Key] = variable.Value;
+        var process = Process.Start(start)!;
+        debugSession.Pid.Fire(process.Id);
+        Task.Run(() =>
+        {
+          string line;
+          while ((line = process.StandardOutput.ReadLine()) != null) scheduler.Queue(() => debugSession.Stdout.Fire(line + "\n"));
+          process.WaitForExit();
+          scheduler.Queue(() => { debugSession.Stdout.Fire(null); debugSession.Terminated.Fire(Unit.Instance); });
+        });
+      }));
+      scheduler.Queue(() => host.SessionManager.ActiveSessionId.Value = sessionId);
+      var debug = new RdExecuteActionArgs("RiderUnitTest.DebugFromContextUntilFail", new List<RdDataConstant> { new RdUnitTestConstant(sessionId) });
+      var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
+      Assert.True(SpinWait.SpinUntil(() => execute.Sync(debug), TimeSpan.FromSeconds(10)), "the debugging did not start");
+      Assert.True(SpinWait.SpinUntil(() => session.TreeDescriptor.Nodes.Values.Any(node => node.Text == "Fails" && node.Status == RdUnitTestStatus.Failed),
+        TimeSpan.FromMinutes(2)), "the run did not finish");
+      return (started, session.TreeDescriptor.Nodes.Values.ToDictionary(node => node.Text, node => node.Status));
+    });
+    Assert.Equal("Debug session for Tests (net10.0)", descriptor.Name);
+    Assert.True(descriptor.DotNetCoreDebug);
+    Assert.Equal(RdUnitTestStatus.Success, results["Adds"]);
+    Assert.Equal(RdUnitTestStatus.Failed, results["Fails"]);
+  }
+
+  // A folder with a small xunit project of a test that passes and one that fails.
+  private static string TestProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "nuget.config"),
+      "<configuration><packageSources><clear /><add key=\"local\" value=\"/opt/nuget/packages\" /></packageSources></configuration>");
+    Directory.CreateDirectory(Path.Combine(folder, "Tests"));
+    File.WriteAllText(Path.Combine(folder, "Tests", "Tests.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup>" +
+      "<PackageReference Include=\"Microsoft.NET.Test.Sdk\" Version=\"18.0.1\" /><PackageReference Include=\"xunit\" Version=\"2.9.3\" />" +
+      "<PackageReference Include=\"xunit.runner.visualstudio\" Version=\"3.1.5\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Tests", "MathTests.cs"),
+      "namespace Calc { public class MathTests { [Xunit.Fact] public void Adds() => Xunit.Assert.Equal(2, 1 + 1); " +
+      "[Xunit.Fact] public void Fails() => Xunit.Assert.Equal(3, 1 + 1); } }");
+    return folder;
+  }
+
+  // Once the backend has discovered the tests, a session of the project's tests.
+  private static Guid CreateSession(Solution solution, RdUnitTestHost host)
+  {
+    var view = solution.GetProjectModelView().Items;
+    SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+    ((IRdCall<Unit, Unit>)host.WaitForDiscovering).Sync(Unit.Instance, new RpcTimeouts(TimeSpan.FromMinutes(2), TimeSpan.FromMinutes(2)));
+    var project = view.Single(item => item.Value.Name == "Tests").Key;
+    return ((IRdCall<RdUnitTestCriterion, Guid>)host.CreateSession).Sync(new RdProjectFolderCriterion(project));
   }
 }

@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using JetBrains.Application;
-using JetBrains.Application.CommandLine;
 using JetBrains.Application.platforms;
 using JetBrains.Application.Processes;
 using JetBrains.DataFlow;

@@ -18,6 +18,11 @@ namespace JetBrains.Application.Processes
     public static EnvironmentVariableMutator Sequence(params EnvironmentVariableMutator[] mutators) =>
       new EnvironmentVariableMutator(mutators.SelectMany(m => m.myChanges));
 
+    /// <summary>Sets DOTNET_ROOT, the folder of the .NET installation that runs a process.</summary>
+    public static EnvironmentVariableMutator DotnetRoot(JetBrains.Util.FileSystemPath path) => Set("DOTNET_ROOT", path.FullPath);
+
+    public void Mutate(IDictionary<string, string> environment) => Apply(environment);
+
     public void Apply(IDictionary<string, string> environment)
     {
       foreach (var change in myChanges)

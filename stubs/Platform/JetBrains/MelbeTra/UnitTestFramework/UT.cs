@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework
   {
     public static UpgradableReadWriteLock Locks { get; } = new UpgradableReadWriteLock();
 
-    public static IDisposable ReadLock(bool upgradable = true) => Locks.ReadLock.Using();
+    public static IDisposable ReadLock(bool upgradable = true) => upgradable ? Locks.UpgradableReadLock.Using() : Locks.ReadLock.Using();
 
     public static IDisposable WriteLock() => Locks.WriteLock.Using();
 

@@ -48,6 +48,9 @@ namespace JetBrains.MelbeTra.UnitTestFramework
       startInfo.ArgumentList.Add(string.Join("|", tests.Select(t => "FullyQualifiedName=" + Escape(FullName(t)))));
       startInfo.ArgumentList.Add("--logger");
       startInfo.ArgumentList.Add("trx;LogFileName=" + results);
+      // The command line as one string, which a host controller hands on (to the IDE's debugger).
+      startInfo.Arguments = string.Join(" ", startInfo.ArgumentList.Select(a => a.Any(c => char.IsWhiteSpace(c) || c == '"') ? "\"" + a.Replace("\"", "\\\"") + "\"" : a));
+      startInfo.ArgumentList.Clear();
       var output = new StringBuilder();
       var exitCode = await hostController.RunProcess(run, startInfo, line => { lock (output) output.AppendLine(line); });
 

@@ -9,5 +9,8 @@ namespace JetBrains.ProjectModel.Platforms
   {
     IReadOnlyList<CompilePlatform> AllPlatforms { get; }
     ISimpleSignal Changed { get; }
+
+    /// <summary>The installed runtimes of the target framework (its identifier and version) that the project can run on.</summary>
+    IEnumerable<RuntimePlatform> GetRuntimePlatforms(JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId, IProject project, string runtimeIdentifier);
   }
 }

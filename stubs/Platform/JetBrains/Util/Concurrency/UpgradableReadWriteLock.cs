@@ -12,11 +12,15 @@ namespace JetBrains.Util.Concurrency
     {
       ReadLock = new Side(() => { myLock.EnterReadLock(); return new Release(myLock.ExitReadLock); });
       WriteLock = new Side(() => { myLock.EnterWriteLock(); return new Release(myLock.ExitWriteLock); });
+      UpgradableReadLock = new Side(() => { myLock.EnterUpgradeableReadLock(); return new Release(myLock.ExitUpgradeableReadLock); });
     }
 
     public Side ReadLock { get; }
     public Side WriteLock { get; }
-    public bool IsReadLockHeld => myLock.IsReadLockHeld || myLock.IsWriteLockHeld;
+
+    /// <summary>A read lock under which the same thread may take the write lock.</summary>
+    public Side UpgradableReadLock { get; }
+    public bool IsReadLockHeld => myLock.IsReadLockHeld || myLock.IsUpgradeableReadLockHeld || myLock.IsWriteLockHeld;
 
     public sealed class Side
     {

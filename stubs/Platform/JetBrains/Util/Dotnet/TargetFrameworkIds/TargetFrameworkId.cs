@@ -24,6 +24,7 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
 
     public static TargetFrameworkId Create(string name) => new TargetFrameworkId(NuGetFramework.Parse(name));
     public static TargetFrameworkId Create(NuGetFramework framework) => new TargetFrameworkId(framework);
+    public static TargetFrameworkId Create(string frameworkIdentifier, System.Version version) => new TargetFrameworkId(new NuGetFramework(frameworkIdentifier, version));
     public NuGetFramework NuGetFramework => myFramework;
 
     /// <summary>The parts of the framework's name as the IDE shows them; with <paramref name="withPlatform"/>, its platform too.</summary>

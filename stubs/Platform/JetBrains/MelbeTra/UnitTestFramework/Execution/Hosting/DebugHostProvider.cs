@@ -8,7 +8,7 @@ using JetBrains.Util.Logging;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Hosting
 {
-  [UnitTestHostProvider]
+  /// <summary>The IDE's own host provider of this kind (derived from this one) is the component.</summary>
   public class DebugHostProvider : IHostProvider
   {
     protected readonly IDebuggerFacade myDebuggerFacade;

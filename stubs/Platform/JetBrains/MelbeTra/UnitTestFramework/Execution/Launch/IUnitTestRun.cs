@@ -16,5 +16,6 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch
     TargetFrameworkId TargetFrameworkId { get; }
     IReadOnlyCollection<IUnitTestElement> Elements { get; }
     IRuntimeDescriptor RuntimeDescriptor { get; }
+    IRuntimeEnvironment RuntimeEnvironment { get; }
   }
 }
