@@ -1,14 +1,31 @@
-// Stand-in for the vendor platform's ProjectFileType: the type of a file of a project, named after
-// its extension.
+// Stand-in for the vendor platform's ProjectFileType: the type of a project's file, known by its
+// extensions.
+using System;
+using System.IO;
+using System.Linq;
+
 namespace JetBrains.ProjectModel
 {
-  public sealed class ProjectFileType
+  public class ProjectFileType
   {
-    public ProjectFileType(string name) { Name = name; }
+    protected ProjectFileType(string name, params string[] extensions)
+    {
+      Name = name;
+      Extensions = extensions;
+    }
 
     public string Name { get; }
+    public string PresentableName => Name;
+    public string[] Extensions { get; }
 
-    public static ProjectFileType OfFile(string fileName) => new ProjectFileType(System.IO.Path.GetExtension(fileName).TrimStart('.').ToUpperInvariant());
+    public bool Is<T>() where T : ProjectFileType => this is T;
+
+    /// <summary>The type of the file of this name by its extension; the unknown type for others.</summary>
+    public static ProjectFileType ByFileName(string fileName)
+    {
+      var extension = Path.GetExtension(fileName ?? "");
+      return new ProjectFileType[] { CSharpProjectFileType.Instance, VBProjectFileType.Instance, XamlProjectFileType.Instance }.FirstOrDefault(type => type.Extensions.Contains(extension, StringComparer.OrdinalIgnoreCase)) ?? UnknownProjectFileType.Instance;
+    }
 
     public override string ToString() => Name;
   }
