@@ -6,7 +6,7 @@ using JetBrains.ProjectModel.Features.SolutionBuilders;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch.Stages
 {
-  [SolutionComponent]
+  /// <summary>The product's own builder (derived from this one) is the component.</summary>
   public class UnitTestSolutionBuilder
   {
     public UnitTestSolutionBuilder(Lifetime lifetime, ISolution solution, IShellLocks shellLocks, ISolutionBuilder solutionBuilder)
