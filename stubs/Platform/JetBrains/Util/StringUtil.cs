@@ -6,7 +6,12 @@ namespace JetBrains.Util
     /// <summary>The text's lines (split at any kind of line break).</summary>
     public static string[] SplitByNewLine(this string text) => text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None);
 
+    /// <summary>The characters that break a line.</summary>
+    public const string NEW_LINE_CHARACTERS = "\r\n\u0085\u2028\u2029";
+
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
+
+    public static string FormatWith(this string format, params object[] args) => string.Format(format, args);
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 

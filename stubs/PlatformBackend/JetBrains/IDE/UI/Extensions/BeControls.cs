@@ -19,6 +19,9 @@ namespace JetBrains.IDE.UI.Extensions
     /// <summary>An empty grid that lays out its items in the direction given.</summary>
     public static BeGrid GetGrid(GridOrientation orientation = GridOrientation.Vertical) => new BeGrid(orientation);
 
+    /// <summary>An icon of the IDE's icon packs, as the icon host gives it to the IDE.</summary>
+    public static BeIcon GetBeIcon(JetBrains.UI.Icons.IconId iconId, IconHostBase iconHost) => new BeIcon(iconHost.Transform(iconId));
+
     public static BeText GetLabel() => new BeText();
 
     /// <summary>An empty grid of rows, in the columns whose widths the definition names (as "auto, *").</summary>
