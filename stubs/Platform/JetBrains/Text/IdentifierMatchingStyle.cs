@@ -5,6 +5,8 @@ namespace JetBrains.Text
   public enum IdentifierMatchingStyle
   {
     Case_insensitive,
-    Case_sensitive
+    Case_sensitive,
+    SUBSTRING,
+    CAMEL_HUMPS
   }
 }

@@ -5,6 +5,6 @@ namespace JetBrains.Text
   public static class MatcherFactory
   {
     public static IdentifierMatcher Create(string filter, IdentifierMatchingStyle style, TypoCorrectionType typoCorrection) =>
-      new IdentifierMatcher(filter, style);
+      new IdentifierMatcher(filter, style, typoCorrection);
   }
 }

@@ -5,6 +5,8 @@ namespace JetBrains.Text
   public enum TypoCorrectionType
   {
     None,
-    Default
+    Default,
+    NONE,
+    COMBINED
   }
 }

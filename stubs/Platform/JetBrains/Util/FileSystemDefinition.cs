@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>The folder of temporary files.</summary>
+    public static FileSystemPath GetTempPath() => FileSystemPath.Parse(System.IO.Path.GetTempPath());
+
     /// <summary>How paths of this machine's file system compare: without case on Windows only.</summary>
     public static StringComparison PathStringComparison => OperatingSystem.IsWindows() ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
 

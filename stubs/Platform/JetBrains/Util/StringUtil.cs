@@ -3,6 +3,9 @@ namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>The text's lines (split at any kind of line break).</summary>
+    public static string[] SplitByNewLine(this string text) => text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None);
+
     /// <summary>The characters that break a line.</summary>
     public const string NEW_LINE_CHARACTERS = "\r\n\u0085\u2028\u2029";
 

@@ -14,10 +14,8 @@ namespace JetBrains.Application.Threading
     private readonly TimeSpan mySpan;
     private readonly IShellLocks myLocks;
     private readonly Action myAction;
+    private readonly JetBrains.DataFlow.SimpleSignal myOutgoing = new JetBrains.DataFlow.SimpleSignal("GroupingEvent.Outgoing");
     private bool myPending;
-
-    /// <summary>Fires once for the firings of each span, after the action.</summary>
-    public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Outgoing { get; } = new JetBrains.Collections.Viewable.Signal<JetBrains.Core.Unit>();
 
     public GroupingEvent(Lifetime lifetime, string name, TimeSpan span, IShellLocks locks, Action action)
     {
@@ -34,6 +32,12 @@ namespace JetBrains.Application.Threading
     /// <summary>A firing of this signal is a firing of the event.</summary>
     public JetBrains.DataFlow.ISimpleSignal Incoming { get; }
 
+    /// <summary>Fires once the span has passed after the firings that it groups.</summary>
+    public JetBrains.DataFlow.ISimpleSignal Outgoing => myOutgoing;
+
+    /// <summary>As FireIncoming: a firing within the span does not move its end.</summary>
+    public void FireIncomingDontProlongate() => FireIncoming();
+
     public void FireIncoming()
     {
       lock (this)
@@ -45,7 +49,7 @@ namespace JetBrains.Application.Threading
       {
         lock (this) myPending = false;
         myAction?.Invoke();
-        Outgoing.Fire(JetBrains.Core.Unit.Instance);
+        myOutgoing.Fire();
       }));
     }
   }

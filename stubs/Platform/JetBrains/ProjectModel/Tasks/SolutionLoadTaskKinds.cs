@@ -33,6 +33,12 @@ namespace JetBrains.ProjectModel.Tasks
     Finished = 1 << 23,
     Idle = 1 << 24,
     Activation = 1 << 25,
-    AfterSolutionLoadedBackgroundLowPriority = 1 << 26
+    AfterSolutionLoadedBackgroundLowPriority = 1 << 26,
+    /// <summary>When the solution's modules are ready for the code model.</summary>
+    PreparePsiModules = AfterProjectsBackendLoaded,
+    /// <summary>When the solution's components may serve the IDE.</summary>
+    AvailableForProvideService = AfterProjectsBackendLoaded,
+    /// <summary>When the editor's highlightings may update.</summary>
+    UpdateHighlightings = Done
   }
 }

@@ -6,6 +6,12 @@ namespace JetBrains.Application.Threading.Tasks
   {
     None,
     ToLast,
+    /// <summary>Each incoming event starts the span again (as ToLast).</summary>
+    EachEvent = ToLast,
+    /// <summary>The span runs from the first incoming event.</summary>
+    Event = None,
+    /// <summary>Requests during the span wait for its end (as the span from the first event).</summary>
+    PostponeRequests = None,
     ProlongAfterEachEvent = ToLast
   }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's IPersistentIndexManager: the persistent caches of the solution's files.
+// Stand-in for the vendor platform's IPersistentIndexManager: the solution's persistent caches (not kept here).
 
 namespace JetBrains.MelbeTra.Psi.Caches
 {

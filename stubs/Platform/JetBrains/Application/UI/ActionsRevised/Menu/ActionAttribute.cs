@@ -13,6 +13,9 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
       Text = text;
     }
 
+    /// <summary>An action of the given id, whose text is its id.</summary>
+    public ActionAttribute(string actionId) : this(actionId, actionId) { }
+
     public ActionAttribute(string id, Type resourceType, string textResourceName) : this(resourceType, textResourceName)
     {
       ActionId = id;
@@ -24,7 +27,7 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
       Text = textResourceName;
     }
 
-    public string ActionId { get; }
+    public string ActionId { get; private set; }
     public string Text { get; }
     public Type ResourceType { get; }
 

@@ -3,7 +3,7 @@
 using System.Collections.Concurrent;
 using JetBrains.ProjectModel;
 
-namespace JetBrains.MelbeTra.Feature.Services.StackTraces.StackTrace
+namespace JetBrains.IDE.StackTrace
 {
   [SolutionComponent]
   public class StackTracePathResolverCache
