@@ -66,4 +66,44 @@ public class EditorFeaturesTests
     Assert.NotNull(crumbs);
     Assert.Empty(crumbs);
   }
+
+  // Asks a call of the backend until the backend's side of it is bound: the answer, or the message of
+  // the error that the backend answered with.
+  internal static string Answer<TReq, TRes>(IRdCall<TReq, TRes> call, TReq request)
+  {
+    string answer = null;
+    SpinWait.SpinUntil(() =>
+    {
+      try { answer = "answered: " + call.Sync(request, new JetBrains.Rd.Tasks.RpcTimeouts(TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(2))); }
+      catch (TimeoutException) { return false; }
+      catch (Exception e) { if (e.Message.Contains("not bound") || e.Message.Contains("No handler")) return false; answer = "error: " + e.Message; }
+      return true;
+    }, TimeSpan.FromSeconds(20));
+    return answer;
+  }
+
+  // The IDE asks the backend to format a range of an open document in a language: the formatter
+  // host formats its code-model file (which the stand-in leaves as it is) and answers; a document
+  // that is not open, or a language that the code model does not know, is answered with an error.
+  [Fact]
+  public void FormatsARangeOfAnOpenDocument()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    var answers = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var documentId = OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A {}");
+      var call = solution.GetFormatterModel().DoFormatDocument;
+      var range = new RdTextRange(0, 10);
+      return new[]
+      {
+        Answer(call, new RdDocumentRange(documentId, range, new RdLanguage("CSHARP"))),
+        Answer(call, new RdDocumentRange(new RdFileDocumentId(Path.Combine(folder, "B.cs")), range, new RdLanguage("CSHARP"))),
+        Answer(call, new RdDocumentRange(documentId, range, new RdLanguage("COBOL")))
+      };
+    });
+    Assert.StartsWith("answered", answers[0]);
+    Assert.Contains("psiSourceFile == null", answers[1]);
+    Assert.Contains("psiLanguageType == null", answers[2]);
+  }
 }

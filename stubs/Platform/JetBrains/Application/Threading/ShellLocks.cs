@@ -77,7 +77,9 @@ namespace JetBrains.Application.Threading
       Task.Delay(delay).ContinueWith(_ => ReentrancyGuard.Queue(lifetime, name, action), TaskScheduler.Default);
 
     /// <summary>Takes the shell's write lock until the cookie is disposed.</summary>
-    public IDisposable UsingWriteLock()
+    public IDisposable UsingWriteLock() => EnterWriteLock();
+
+    internal static IDisposable EnterWriteLock()
     {
       ourReadWriteLock.EnterWriteLock();
       return new Disposable(ourReadWriteLock.ExitWriteLock);

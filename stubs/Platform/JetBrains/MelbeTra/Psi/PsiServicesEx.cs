@@ -6,5 +6,8 @@ namespace JetBrains.MelbeTra.Psi
   public static class PsiServicesEx
   {
     public static IPsiServices GetPsiServices(this ISolution solution) => solution.GetComponent<IPsiServices>();
+
+    /// <summary>A cookie whose end commits the changes of the code and updates the caches (the stand-in's changes are committed at once, so it ends with nothing to do).</summary>
+    public static System.IDisposable CreateAutoCommitCookieWithCachesUpdate(this IPsiServices services, string name) => JetBrains.DataFlow.Disposable.CreateAction(() => { });
   }
 }

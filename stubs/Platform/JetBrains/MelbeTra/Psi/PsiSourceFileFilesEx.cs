@@ -19,5 +19,9 @@ namespace JetBrains.MelbeTra.Psi
   /// <summary>The tree of the file's primary language, if it is of type TLanguage.</summary>
     public static IFile GetDominantPsiFile<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
       sourceFile.GetPsiFiles<TLanguage>().FirstOrDefault();
+  
+    /// <summary>The tree of the file in the language that holds the range (the stand-in's trees each cover the whole file).</summary>
+    public static IFile GetPsiFile(this IPsiSourceFile sourceFile, PsiLanguageType language, JetBrains.DocumentModel.DocumentRange range) =>
+      sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).FirstOrDefault(file => Equals(file.Language, language));
   }
 }

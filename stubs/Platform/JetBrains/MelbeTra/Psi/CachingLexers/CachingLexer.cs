@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.CachingLexers
 {
-  public class CachingLexer
+  public class CachingLexer : ILexer
   {
     public CachingLexer(TokenBuffer tokenBuffer) { TokenBuffer = tokenBuffer; }
 

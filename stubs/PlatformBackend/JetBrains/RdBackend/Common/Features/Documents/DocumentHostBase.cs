@@ -66,6 +66,10 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     public IDocument TryGetDocument(RdDocumentId documentId) =>
       documentId != null && OpenedDocuments.TryGetValue(documentId, out var document) ? document : null;
 
+    /// <summary>The backend document of an open document, or null.</summary>
+    public RiderDocument TryGetHostDocument(RdDocumentId documentId) =>
+      documentId != null && OpenedDocuments.TryGetValue(documentId, out var document) ? document : null;
+
     public virtual void Unbind(RdDocumentId id) => DocumentModels.Remove(id);
 
     /// <summary>Closes the other documents that stand for the same file.</summary>

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's sandboxes of syntax trees: a tree parsed from loose text is put in a module for its references (the stand-in's trees resolve nothing, so nothing is kept).
+using JetBrains.MelbeTra.Psi.Modules;
+using JetBrains.MelbeTra.Psi.Tree;
+
+namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
+{
+  public static class SandBoxEx
+  {
+    public static void CreateSandBoxFor(this IFile file, IPsiModule module, PsiLanguageType language)
+    {
+    }
+  }
+}

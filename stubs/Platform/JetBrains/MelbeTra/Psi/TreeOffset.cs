@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's TreeOffset: an offset in the text of a syntax tree.
+namespace JetBrains.MelbeTra.Psi
+{
+  public readonly struct TreeOffset
+  {
+    public TreeOffset(int offset) { Offset = offset; }
+    public int Offset { get; }
+    public static TreeOffset operator +(TreeOffset offset, int delta) => new TreeOffset(offset.Offset + delta);
+  }
+}

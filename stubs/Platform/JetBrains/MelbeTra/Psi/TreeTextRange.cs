@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's TreeTextRange: a range of the text of a syntax tree.
+namespace JetBrains.MelbeTra.Psi
+{
+  public readonly struct TreeTextRange
+  {
+    public TreeTextRange(TreeOffset start, TreeOffset end) { StartOffset = start; EndOffset = end; }
+    public TreeOffset StartOffset { get; }
+    public TreeOffset EndOffset { get; }
+    public int Length => EndOffset.Offset - StartOffset.Offset;
+    public static TreeTextRange FromLength(TreeOffset start, int length) => new TreeTextRange(start, start + length);
+  }
+}
