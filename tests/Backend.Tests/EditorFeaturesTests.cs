@@ -106,4 +106,30 @@ public class EditorFeaturesTests
     Assert.Contains("psiSourceFile == null", answers[1]);
     Assert.Contains("psiLanguageType == null", answers[2]);
   }
+
+  // The IDE's hover asks the documentation at an offset of an editor: the quick documentation host
+  // makes the hover's context and answers without a popup, as no element is declared there in the
+  // code model's stand-in (it suppresses hovers on no element); a link of a popup cannot be fetched
+  // before a hover has shown one.
+  [Fact]
+  public void AnswersTheQuickDocumentationOfAHover()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    var answers = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var documentId = OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A {}");
+      var document = solution.DocumentsOperationModel.Documents[documentId];
+      var editorId = new TextControlId(documentId, TextControlLocation.Editor, 1);
+      scheduler.Queue(() => document.TextControls.Add(editorId, new TextControlModel()));
+      var quickDoc = solution.GetQuickDocHostModel();
+      return new[]
+      {
+        Answer(quickDoc.StartLightweightQuickDocSession, new LightweightQuickDocRequest(editorId, 6)),
+        Answer(quickDoc.FetchInfoByLinkLight, "psi_element://T:A")
+      };
+    });
+    Assert.Equal("answered: ", answers[0]);
+    Assert.Contains("myLastQuickDocNavigationContext", answers[1]);
+  }
 }

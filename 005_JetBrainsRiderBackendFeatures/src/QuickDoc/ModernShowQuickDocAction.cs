@@ -37,7 +37,7 @@ namespace JetBrains.Rider.Backend.Features.QuickDoc
       if (solution == null) return;
       var quickDocHost = solution.GetComponent<QuickDocHost>();
 
-      quickDocHost.ExecuteSession(context);
+      _ = quickDocHost.ExecuteSessionOnBackgroundAsync(solution.GetComponent<SolutionLifetimes>().UntilSolutionCloseLifetime, context);
     }
 
     public IActionRequirement GetRequirement(IDataContext dataContext) =>

@@ -21,10 +21,29 @@ namespace JetBrains.Application.DataContext
       return new DictionaryDataContext(data);
     }
 
+    /// <summary>The context with more rules, which it asks before its own data.</summary>
+    public IDataContext CloneWithAdditionalDataRules(Lifetime lifetime, IDataContext context, IEnumerable<IDataRule> rules) =>
+      new RulesDataContext(context, new List<IDataRule>(rules));
+
+    private sealed class RulesDataContext : IDataContext
+    {
+      private readonly IDataContext myInner;
+      private readonly List<IDataRule> myRules;
+      public RulesDataContext(IDataContext inner, List<IDataRule> rules) { myInner = inner; myRules = rules; }
+      public bool IsEmpty => myRules.Count == 0 && myInner.IsEmpty;
+      public T GetData<T>(DataConstant<T> constant) where T : class
+      {
+        foreach (var rule in myRules)
+          if (rule.ConstantName == constant.Name && rule.Evaluate(this) is T value) return value;
+        return myInner.GetData(constant);
+      }
+    }
+
     private sealed class DictionaryDataContext : IDataContext
     {
       private readonly IDictionary<string, object> myData;
       public DictionaryDataContext(IDictionary<string, object> data) { myData = data; }
+      public bool IsEmpty => myData.Count == 0;
       public T GetData<T>(DataConstant<T> constant) where T : class => myData.TryGetValue(constant.Name, out var value) ? value as T : null;
     }
   }

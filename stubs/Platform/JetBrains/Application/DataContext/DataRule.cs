@@ -11,10 +11,24 @@ namespace JetBrains.Application.DataContext
       Value = value;
     }
 
+    /// <summary>A rule that evaluates its value in the context that asks for it (null: it has none there).</summary>
+    public DataRule(string name, DataConstant<T> constant, System.Func<IDataContext, T> evaluate)
+    {
+      Name = name;
+      Constant = constant;
+      myEvaluate = evaluate;
+    }
+
+    private readonly System.Func<IDataContext, T> myEvaluate;
+    /// <summary>Rules of higher priority are asked first.</summary>
+    protected double myPriority;
+    public double Priority => myPriority;
+
     public string Name { get; }
     public DataConstant<T> Constant { get; }
     public T Value { get; }
     string IDataRule.ConstantName => Constant.Name;
     object IDataRule.Value => Value;
+    object IDataRule.Evaluate(IDataContext context) => myEvaluate != null ? myEvaluate(context) : Value;
   }
 }

@@ -5,5 +5,7 @@ namespace JetBrains.Application.DataContext
   public interface IDataContext
   {
     T GetData<T>(DataConstant<T> constant) where T : class;
+    /// <summary>Whether the context holds no data at all.</summary>
+    bool IsEmpty => false;
   }
 }

@@ -6,5 +6,7 @@ namespace JetBrains.Application.DataContext
   {
     string ConstantName { get; }
     object Value { get; }
+    /// <summary>The rule's value in a data context.</summary>
+    object Evaluate(IDataContext context) => Value;
   }
 }

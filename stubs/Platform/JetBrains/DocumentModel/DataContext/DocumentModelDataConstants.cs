@@ -6,5 +6,6 @@ namespace JetBrains.DocumentModel.DataContext
   public static class DocumentModelDataConstants
   {
     public static readonly DataConstant<DocumentEditorContext> EDITOR_CONTEXT = new DataConstant<DocumentEditorContext>("EDITOR_CONTEXT");
+    public static readonly DataConstant<IDocument> DOCUMENT = new DataConstant<IDocument>("DOCUMENT");
   }
 }

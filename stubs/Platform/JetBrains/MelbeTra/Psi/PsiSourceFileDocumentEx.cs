@@ -12,5 +12,10 @@ namespace JetBrains.MelbeTra.Psi
 
   /// <summary>The resolve context of the document's module (the stand-in resolves no references: none).</summary>
   public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this IDocument document, ISolution solution) => null;
+  
+  /// <summary>The resolve context of a data context's module (the stand-in resolves no references: none).</summary>
+  public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this JetBrains.Application.DataContext.IDataContext context) => null;
+  /// <summary>The resolve context of a source file's module (the stand-in resolves no references: none).</summary>
+  public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this JetBrains.MelbeTra.Psi.Files.IPsiFiles files, IPsiSourceFile sourceFile) => null;
   }
 }

@@ -42,6 +42,12 @@ namespace JetBrains.Rd.Tasks
     public void Set(Func<TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
       SetSync(handler, cancellationScheduler, handlerScheduler);
 
+    public void Set(Func<Lifetime, TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      SetSync(handler, cancellationScheduler, handlerScheduler);
+
+    public void Set(Func<Lifetime, TReq, Task<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
+      SetAsync(handler, cancellationScheduler, handlerScheduler);
+
     public void SetSync(Func<TReq, TRes> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)
     {
       Set((lifetime, request) => RdTask<TRes>.Successful(handler(request)));

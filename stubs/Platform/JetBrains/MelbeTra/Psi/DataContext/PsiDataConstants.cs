@@ -8,5 +8,7 @@ namespace JetBrains.MelbeTra.Psi.DataContext
   {
     /// <summary>The elements of the code that the context is about (at an editor's caret, ...).</summary>
     public static readonly DataConstant<ICollection<IDeclaredElement>> DECLARED_ELEMENTS = new DataConstant<ICollection<IDeclaredElement>>("DECLARED_ELEMENTS");
+    /// <summary>The code model's file that the context is in.</summary>
+    public static readonly DataConstant<IPsiSourceFile> SOURCE_FILE = new DataConstant<IPsiSourceFile>("SOURCE_FILE");
   }
 }

@@ -5,6 +5,9 @@ namespace JetBrains.MelbeTra.Psi.Tree
 {
   public static class TreeNodeEx
   {
+    /// <summary>The node's language, if the platform knows it.</summary>
+    public static KnownLanguage GetKnownLanguage(this ITreeNode node) => node.Language as KnownLanguage;
+
     public static IEnumerable<ITokenNode> Tokens(this ITreeNode node)
     {
       if (node is ITokenNode token)

@@ -42,6 +42,13 @@ namespace JetBrains.MelbeTra.Resources.Shell
       using (JetBrains.Application.Interruption.Use(() => !lifetime.IsAlive)) return action();
     });
 
+    /// <summary>The same; whether to try again after an interruption (the stand-in's reads are not interrupted by writes).</summary>
+    public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action, bool retryOnInterruption) =>
+      StartBackgroundInterruptableRead(lifetime, action);
+
+    public static Task StartBackgroundInterruptableRead(Lifetime lifetime, Action action, bool retryOnInterruption) =>
+      StartBackgroundInterruptableRead(lifetime, () => { action(); return true; });
+
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
 
     /// <summary>

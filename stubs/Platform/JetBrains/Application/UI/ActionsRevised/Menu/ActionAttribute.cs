@@ -36,6 +36,9 @@ namespace JetBrains.Application.UI.ActionsRevised.Menu
     public string[] VsShortcuts { get; set; }
     public string[] IdeaShortcuts { get; set; }
 
+    /// <summary>Whether the action works on the data context of the place it is called from.</summary>
+    public bool IsContextDependent { get; set; }
+
     /// <summary>The action's number, for its statistics.</summary>
     public int Id { get; set; }
   }

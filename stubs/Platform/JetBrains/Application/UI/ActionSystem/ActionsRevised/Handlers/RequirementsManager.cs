@@ -9,5 +9,8 @@ namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Handlers
   public class RequirementsManager
   {
     public void ExecuteActionAsync(IActionRequirement requirement, Action action, Action onInterrupted) => action();
+
+    /// <summary>Has the requirement met, then runs the action if any.</summary>
+    public void PushRequirement(IActionRequirement requirement, Action action) => action?.Invoke();
   }
 }

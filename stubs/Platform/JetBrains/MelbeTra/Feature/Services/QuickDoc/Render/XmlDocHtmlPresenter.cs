@@ -11,6 +11,13 @@ namespace JetBrains.MelbeTra.Feature.Services.QuickDoc.Render
   [ShellComponent]
   public class XmlDocHtmlPresenter
   {
+    /// <summary>The documentation id of the element that a link of a documentation page names (the part after the link's scheme, unescaped).</summary>
+    public static string UriToXmlDocId(string uri)
+    {
+      var start = uri.IndexOf("://", System.StringComparison.Ordinal);
+      return System.Uri.UnescapeDataString(start < 0 ? uri : uri.Substring(start + 3));
+    }
+
     public virtual RichTextBlock Run(XmlNode xmlDoc, IPsiModule module, DeclaredElementInstance element, PsiLanguageType language)
     {
       var html = new StringBuilder();
