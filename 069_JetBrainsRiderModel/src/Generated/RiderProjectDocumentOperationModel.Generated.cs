@@ -41,10 +41,13 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdCall<bool, JetBrains.Core.Unit> SaveAllEditorsAfterBackendSync => _SaveAllEditorsAfterBackendSync;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<RdTypingSession> _TypingSession;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<RdTypingSession> TypingSession => _TypingSession;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _ResetCompletionStatistics;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> ResetCompletionStatistics => _ResetCompletionStatistics;
 		
 		//initializer
-		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession)
+		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> resetCompletionStatistics)
 		{
+			if (resetCompletionStatistics == null) throw new ArgumentNullException("resetCompletionStatistics");
 			if (saveFiles == null) throw new ArgumentNullException("saveFiles");
 			if (isReady == null) throw new ArgumentNullException("isReady");
 			if (committingTransaction == null) throw new ArgumentNullException("committingTransaction");
@@ -56,6 +59,7 @@ namespace JetBrains.Rider.Model
 			_CommittingTransaction = committingTransaction;
 			_SaveAllEditorsAfterBackendSync = saveAllEditorsAfterBackendSync;
 			_TypingSession = typingSession;
+			_ResetCompletionStatistics = resetCompletionStatistics;
 			_IsReady.OptimizeNested = true;
 			_CommittingTransaction.OptimizeNested = true;
 			_CommittingTransaction.ValueCanBeNull = true;
@@ -66,6 +70,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("committingTransaction", _CommittingTransaction));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("saveAllEditorsAfterBackendSync", _SaveAllEditorsAfterBackendSync));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("typingSession", _TypingSession));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("resetCompletionStatistics", _ResetCompletionStatistics));
 		}
 		//primary constructor
 		internal RiderProjectDocumentOperationModel() : this(
@@ -73,7 +78,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<string>(RiderProjectDocumentOperationModel.ReadStringNullable, RiderProjectDocumentOperationModel.WriteStringNullable),
 			new JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Impl.RdProperty<RdTypingSession>(RiderProjectDocumentOperationModel.ReadRdTypingSessionNullable, RiderProjectDocumentOperationModel.WriteRdTypingSessionNullable)
+			new JetBrains.Rd.Impl.RdProperty<RdTypingSession>(RiderProjectDocumentOperationModel.ReadRdTypingSessionNullable, RiderProjectDocumentOperationModel.WriteRdTypingSessionNullable),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
@@ -91,6 +97,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("committingTransaction = "); _CommittingTransaction.PrintEx(printer); printer.Println();
 				printer.Print("saveAllEditorsAfterBackendSync = "); _SaveAllEditorsAfterBackendSync.PrintEx(printer); printer.Println();
 				printer.Print("typingSession = "); _TypingSession.PrintEx(printer); printer.Println();
+				printer.Print("resetCompletionStatistics = "); _ResetCompletionStatistics.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -3,5 +3,7 @@ namespace JetBrains.MelbeTra.Feature.Services.CodeCompletion.Infrastructure.Look
 {
   public interface ILookupItem
   {
+    /// <summary>Whether completing the item may run without holding the editor's updates.</summary>
+    bool AsyncBehaviorAllowed { get; }
   }
 }
