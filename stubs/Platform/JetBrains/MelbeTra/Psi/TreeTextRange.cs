@@ -3,6 +3,7 @@ namespace JetBrains.MelbeTra.Psi
 {
   public readonly struct TreeTextRange
   {
+    public static readonly TreeTextRange InvalidRange = new TreeTextRange(new TreeOffset(-1), new TreeOffset(-1));
     public TreeTextRange(TreeOffset start, TreeOffset end) { StartOffset = start; EndOffset = end; }
     public TreeOffset StartOffset { get; }
     public TreeOffset EndOffset { get; }

@@ -12,6 +12,14 @@ namespace JetBrains.Util.dataStructures
 
     public int Count => myItems?.Count ?? 0;
 
+    /// <summary>A list of the one item.</summary>
+    public static FrugalLocalList<T> Of(T item)
+    {
+      var list = new FrugalLocalList<T>();
+      list.Add(item);
+      return list;
+    }
+
     public void Add(T item) => (myItems ??= new List<T>()).Add(item);
 
     public void AddRange(ref FrugalLocalList<T> other)
