@@ -28,6 +28,9 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(RdIndentRegionOperation.Read, RdIndentRegionOperation.Write);
+			serializers.Register(RdLineBreakChangeInfo.Read, RdLineBreakChangeInfo.Write);
+			serializers.Register(RdWhitespaceChangeInfo.Read, RdWhitespaceChangeInfo.Write);
 		}
 		
 		//fields
@@ -35,23 +38,35 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdDocumentRange, JetBrains.Core.Unit> DoFormatDocument => _DoFormatDocument;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdStringRange, string> _DoFormatText;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdStringRange, string> DoFormatText => _DoFormatText;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdFormatTask, FormattingInstructions> _RequestFormattingInstructions;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdFormatTask, FormattingInstructions> RequestFormattingInstructions => _RequestFormattingInstructions;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<int, IndentSettings> _GetIndentSettings;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<int, IndentSettings> GetIndentSettings => _GetIndentSettings;
 		
 		//initializer
-		protected SolutionFormatterModel(JetBrains.Rd.Tasks.RdCall<RdDocumentRange, JetBrains.Core.Unit> doFormatDocument, JetBrains.Rd.Tasks.RdCall<RdStringRange, string> doFormatText)
+		protected SolutionFormatterModel(JetBrains.Rd.Tasks.RdCall<RdDocumentRange, JetBrains.Core.Unit> doFormatDocument, JetBrains.Rd.Tasks.RdCall<RdStringRange, string> doFormatText, JetBrains.Rd.Tasks.RdCall<RdFormatTask, FormattingInstructions> requestFormattingInstructions, JetBrains.Rd.Tasks.RdCall<int, IndentSettings> getIndentSettings)
 		{
+			if (requestFormattingInstructions == null) throw new ArgumentNullException("requestFormattingInstructions");
+			if (getIndentSettings == null) throw new ArgumentNullException("getIndentSettings");
 			if (doFormatDocument == null) throw new ArgumentNullException("doFormatDocument");
 			if (doFormatText == null) throw new ArgumentNullException("doFormatText");
 			
 			_DoFormatDocument = doFormatDocument;
 			_DoFormatText = doFormatText;
+			_RequestFormattingInstructions = requestFormattingInstructions;
+			_GetIndentSettings = getIndentSettings;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("doFormatDocument", _DoFormatDocument));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("doFormatText", _DoFormatText));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("requestFormattingInstructions", _RequestFormattingInstructions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getIndentSettings", _GetIndentSettings));
 		}
 		//primary constructor
 		internal SolutionFormatterModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<RdDocumentRange, JetBrains.Core.Unit>(RdDocumentRange.Read, RdDocumentRange.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Tasks.RdCall<RdStringRange, string>(RdStringRange.Read, RdStringRange.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+			new JetBrains.Rd.Tasks.RdCall<RdStringRange, string>(RdStringRange.Read, RdStringRange.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Tasks.RdCall<RdFormatTask, FormattingInstructions>(RdFormatTask.Read, RdFormatTask.Write, FormattingInstructions.Read, FormattingInstructions.Write),
+			new JetBrains.Rd.Tasks.RdCall<int, IndentSettings>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, IndentSettings.Read, IndentSettings.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -60,6 +75,8 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("doFormatDocument = "); _DoFormatDocument.PrintEx(printer); printer.Println();
 				printer.Print("doFormatText = "); _DoFormatText.PrintEx(printer); printer.Println();
+				printer.Print("requestFormattingInstructions = "); _RequestFormattingInstructions.PrintEx(printer); printer.Println();
+				printer.Print("getIndentSettings = "); _GetIndentSettings.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

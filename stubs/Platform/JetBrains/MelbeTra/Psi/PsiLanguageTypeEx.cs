@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Psi
     public static bool Is<TLanguage>(this PsiLanguageType language) where TLanguage : PsiLanguageType => language is TLanguage;
 
     public static LanguageService LanguageService(this PsiLanguageType language) => null;
+    /// <summary>The language's formatter (a [Language] service), or null.</summary>
+    public static JetBrains.MelbeTra.Psi.CodeStyle.ICodeFormatter Formatter(this PsiLanguageType language) =>
+      JetBrains.MelbeTra.Resources.Shell.Shell.Instance.GetComponent<ILanguageManager>().TryGetService<JetBrains.MelbeTra.Psi.CodeStyle.ICodeFormatter>(language);
   }
 }

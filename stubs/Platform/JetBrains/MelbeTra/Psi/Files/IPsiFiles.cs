@@ -11,5 +11,8 @@ namespace JetBrains.MelbeTra.Psi.Files
 
     /// <summary>Commits the documents' changes to the code model, then runs the action (or, if a write interrupts it, the other).</summary>
     void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted);
+    /// <summary>Reads the trees in the background once the documents are committed (see PsiFilesEx).</summary>
+    System.Threading.Tasks.Task<T> CommitWithRetryBackgroundRead<T>(JetBrains.Lifetimes.Lifetime lifetime, System.Func<T> read) =>
+      PsiFilesEx.CommitWithRetryBackgroundRead(this, lifetime, read);
   }
 }
