@@ -8,9 +8,9 @@ namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Handlers
   [SolutionComponent]
   public class RequirementsManager
   {
-    public void ExecuteActionAsync(IActionRequirement requirement, Action action, Action onInterrupted) => action();
+    public void ExecuteActionAsync(IActionRequirement requirement, System.Action action, System.Action onInterrupted) => action();
 
     /// <summary>Has the requirement met, then runs the action if any.</summary>
-    public void PushRequirement(IActionRequirement requirement, Action action) => action?.Invoke();
+    public void PushRequirement(IActionRequirement requirement, System.Action action) => action?.Invoke();
   }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's CodeCleanupService: the built-in profiles of the code cleanup.
+namespace JetBrains.MelbeTra.Feature.Services.CodeCleanup
+{
+  public static class CodeCleanupService
+  {
+    public enum DefaultProfileType
+    {
+      REFORMAT
+    }
+  }
+}
