@@ -38,7 +38,7 @@ public class CoverageIdeTests
     var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
       .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
     var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, shell.CreateInstance);
-    shell.Register(configurations);
+    shell.Register(configurations).Register(new JetBrains.Application.Environment.ShellPartCatalogSet(configurations));
     var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
     shell.RegisterTypes(components);
     shell.RegisterTypes(configurations.ProtocolModelTypes(components));

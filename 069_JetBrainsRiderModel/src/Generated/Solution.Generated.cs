@@ -22,63 +22,92 @@ namespace JetBrains.Rider.Model
 	public sealed class Solution : RdBindableBase
 	{
 		//fields
+		[JetBrains.Annotations.NotNull] public RdProjectId Id { get; private set; }
+		[JetBrains.Annotations.NotNull] public RdSolutionOpenStrategy SolutionOpenStrategy { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoaded;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoaded => _IsLoaded;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoading;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoading => _IsLoading;
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
 		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
-		[JetBrains.Annotations.NotNull] public SolutionOpenStrategy SolutionOpenStrategy { get; private set; }
 		
 		//initializer
-		private Solution(DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle, SolutionOpenStrategy solutionOpenStrategy)
+		private Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
 		{
+			if (id == null) throw new ArgumentNullException("id");
+			if (solutionOpenStrategy == null) throw new ArgumentNullException("solutionOpenStrategy");
+			if (isLoaded == null) throw new ArgumentNullException("isLoaded");
+			if (isLoading == null) throw new ArgumentNullException("isLoading");
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
 			if (daemon == null) throw new ArgumentNullException("daemon");
 			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
-			if (solutionOpenStrategy == null) throw new ArgumentNullException("solutionOpenStrategy");
 			
+			Id = id;
+			SolutionOpenStrategy = solutionOpenStrategy;
+			_IsLoaded = isLoaded;
+			_IsLoading = isLoading;
 			DocumentsOperationModel = documentsOperationModel;
 			Daemon = daemon;
 			SolutionLifecycle = solutionLifecycle;
-			SolutionOpenStrategy = solutionOpenStrategy;
 			
+			_IsLoaded.OptimizeNested = true;
+			_IsLoading.OptimizeNested = true;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionOpenStrategy", SolutionOpenStrategy));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoaded", _IsLoaded));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoading", _IsLoading));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
 		}
 		//primary constructor
-		public Solution(SolutionOpenStrategy solutionOpenStrategy) : this(
+		public Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy) : this(
+			id,
+			solutionOpenStrategy,
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new DocumentsOperationModel(),
 			new DaemonModel(),
-			new SolutionLifecycleModel(),
-			solutionOpenStrategy
+			new SolutionLifecycleModel()
 		) {}
 		//statics
 		public static CtxReadDelegate<Solution> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
+			var id = RdProjectId.Read(ctx, reader);
+			var solutionOpenStrategy = RdSolutionOpenStrategy.Read(ctx, reader);
+			var isLoaded = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var isLoading = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
-			var solutionOpenStrategy = SolutionOpenStrategy.Read(ctx, reader);
-			var _result = new Solution(documentsOperationModel, daemon, solutionLifecycle, solutionOpenStrategy).WithId(_id);
+			var _result = new Solution(id, solutionOpenStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
+			RdProjectId.Write(ctx, writer, value.Id);
+			RdSolutionOpenStrategy.Write(ctx, writer, value.SolutionOpenStrategy);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoaded);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoading);
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
 			DaemonModel.Write(ctx, writer, value.Daemon);
 			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
-			SolutionOpenStrategy.Write(ctx, writer, value.SolutionOpenStrategy);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("Solution (");
 			using (printer.IndentCookie()) {
+				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
+				printer.Print("solutionOpenStrategy = "); SolutionOpenStrategy.PrintEx(printer); printer.Println();
+				printer.Print("isLoaded = "); _IsLoaded.PrintEx(printer); printer.Println();
+				printer.Print("isLoading = "); _IsLoading.PrintEx(printer); printer.Println();
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
 				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
 				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();
-				printer.Print("solutionOpenStrategy = "); SolutionOpenStrategy.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's data-flow IListEvents: a list that tells its listeners of each
-// item added or removed, with the item's place in the list.
+// Stand-in for the vendor platform's IListEvents: a list that tells its listeners of each item added
+// or removed, at its index, and lets them cancel a change before it is made.
 using System.Collections.Generic;
 using JetBrains.Collections.Viewable;
 
@@ -8,6 +8,9 @@ namespace JetBrains.DataFlow
   public interface IListEvents<T> : ICollectionEvents<T>, IList<T>
   {
     new int Count { get; }
-    new ISource<AddRemoveIndexEventArgs<T>> AddRemove { get; }
+    new ISignal<AddRemoveIndexEventArgs<T>> AddRemove { get; }
+    ISignal<BeforeAddRemoveIndexEventArgs<T>> BeforeAddRemove { get; }
+    bool Insert(int index, T item, object cookie);
+    bool RemoveAt(int index, object cookie);
   }
 }

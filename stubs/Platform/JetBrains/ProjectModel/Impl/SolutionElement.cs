@@ -11,8 +11,9 @@ using JetBrains.Util;
 
 namespace JetBrains.ProjectModel.Impl
 {
-  public sealed class SolutionElement : ISolution, IMiscFilesProject
+  public sealed class SolutionElement : ISolution, IUserDataHolder, IMiscFilesProject
   {
+    private readonly UserDataHolder myData = new UserDataHolder();
     private readonly SolutionLifetimes myLifetimes;
     private readonly Dictionary<VirtualFileSystemPath, IProjectFile> myMiscFiles = new Dictionary<VirtualFileSystemPath, IProjectFile>();
     private readonly List<IProject> myProjects = new List<IProject>();
@@ -31,6 +32,7 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public ComponentContainer Container { get; }
+
     public IMiscFilesProject MiscFilesProject => this;
     public IProjectFile SolutionFile { get; }
     /// <summary>Whether the solution is being loaded from its caches (never, here: the stand-in keeps none).</summary>
@@ -82,6 +84,9 @@ namespace JetBrains.ProjectModel.Impl
         return file;
       }
     }
+
+    public T GetData<T>(Key<T> key) where T : class => myData.GetData(key);
+    public void PutData<T>(Key<T> key, T value) where T : class => myData.PutData(key, value);
 
     public override string ToString() => "Solution " + SolutionDirectory;
   }
