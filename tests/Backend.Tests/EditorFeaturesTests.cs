@@ -132,4 +132,27 @@ public class EditorFeaturesTests
     Assert.Equal("answered: ", answers[0]);
     Assert.Contains("myLastQuickDocNavigationContext", answers[1]);
   }
+
+  // The IDE asks for the popup of the actions at the caret (Alt+Enter): the solution's alt-enter
+  // controller (a component of the local client) takes the request and answers with no popup, as
+  // the code model's stand-in has no actions.
+  [Fact]
+  public void AnswersTheIdesRequestForTheActionsAtTheCaret()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var (taken, popup) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var altEnter = solution.GetRiderAltEnterModel();
+      var requested = false;
+      scheduler.Queue(() => altEnter.AltEnterPopupRequested.Advise(JetBrains.Lifetimes.Lifetime.Eternal, value => { if (value) requested = true; }));
+      SpinWait.SpinUntil(() =>
+      {
+        scheduler.Queue(() => altEnter.AltEnterPopupRequested.Value = true);
+        return SpinWait.SpinUntil(() => requested && !altEnter.AltEnterPopupRequested.Value, TimeSpan.FromSeconds(1));
+      }, TimeSpan.FromSeconds(20));
+      return (requested && !altEnter.AltEnterPopupRequested.Value, altEnter.AltEnterPopup.Value);
+    });
+    Assert.True(taken, "the backend did not take the request");
+    Assert.Null(popup);
+  }
 }

@@ -3,6 +3,7 @@
 // the running zones allow) and the projects that the project model reads from the folder, and closes
 // it again.
 using System.Linq;
+using System.Reflection;
 using JetBrains.Application;
 using JetBrains.Application.Components;
 using JetBrains.Application.Environment.RunsProducts;
@@ -52,6 +53,9 @@ namespace JetBrains.ProjectModel
       SolutionContainerCreated.Fire(solution);
       solution.LoadProjects(myShell.GetComponents(typeof(IProjectPropertiesRequest)).Cast<IProjectPropertiesRequest>().SelectMany(r => r.RequestedProperties), myLogger);
       solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(SolutionComponentAttribute), typeof(SolutionInstanceComponentAttribute), typeof(JetBrains.MelbeTra.Feature.Services.Daemon.DaemonStageAttribute)).ToList());
+      // The solution's one client is the local IDE: its per-client components are the solution's too.
+      solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(JetBrains.IDE.PerClientComponents.SolutionPerClientComponentAttribute))
+        .Where(type => type.GetCustomAttribute<JetBrains.IDE.PerClientComponents.SolutionPerClientComponentAttribute>().ClientKind == JetBrains.IDE.PerClientComponents.ClientKind.Local).ToList());
       solution.Container.Compose();
       Solution.Value = solution;
       return solution;

@@ -3,7 +3,6 @@
 using System;
 using JetBrains.Application.Components;
 using JetBrains.Application.Parts;
-using JetBrains.Application.platform.temp;
 
 namespace JetBrains.IDE.PerClientComponents
 {

@@ -16,5 +16,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string TagHelperElement_Highlighter_Display_Name => ResourceManager.GetString("TagHelperElement_Highlighter_Display_Name", null);
     public static string CommentSettingsKeyName => ResourceManager.GetString("CommentSettingsKeyName", null);
     public static string ShouldMoveCaretToNextLineOnLineCommentActionName => ResourceManager.GetString("ShouldMoveCaretToNextLineOnLineCommentActionName", null);
+    public static string ContextActions_Text => ResourceManager.GetString("ContextActions_Text", null);
   }
 }

@@ -4,5 +4,11 @@ namespace JetBrains.Application.UI.PopupLayout
 {
   public class PopupWindowContextSource
   {
+    public PopupWindowContextSource() { }
+
+    /// <summary>A source whose context is made when a popup opens, for the popup's lifetime.</summary>
+    public PopupWindowContextSource(System.Func<JetBrains.Lifetimes.Lifetime, PopupWindowContext> create) { Create = create; }
+
+    public System.Func<JetBrains.Lifetimes.Lifetime, PopupWindowContext> Create { get; }
   }
 }

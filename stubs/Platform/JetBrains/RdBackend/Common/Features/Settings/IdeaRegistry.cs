@@ -15,6 +15,9 @@ namespace JetBrains.RdBackend.Common.Features.Settings
     public bool GetBoolean(string key, bool defaultValue) =>
       bool.TryParse(Environment.GetEnvironmentVariable(key), out var value) ? value : defaultValue;
 
+    /// <summary>The same; the registry here is initialized from the start, so the last flag (the default before initialization) changes nothing.</summary>
+    public bool GetBoolean(string key, bool defaultValue, bool defaultIfNotInitialized) => GetBoolean(key, defaultValue);
+
     public int GetInt(string key, int defaultValue) =>
       int.TryParse(Environment.GetEnvironmentVariable(key), out var value) ? value : defaultValue;
   }
