@@ -10,7 +10,7 @@ namespace JetBrains.RdBackend.Common.Features.SyntaxHighlighting.CSharp
   public class RiderCSharpSyntaxHighlightingManager : SyntaxHighlightingManager
   {
     public override SyntaxHighlightingProcessor CreateProcessor(IPsiSourceFile sourceFile, IFile psiFile) =>
-      GetProcessor(ProjectFileType.OfFile(sourceFile.Name));
+      GetProcessor(ProjectFileType.ByFileName(sourceFile.Name));
 
     protected virtual SyntaxHighlightingProcessor GetProcessor(ProjectFileType projectFileType) => new SyntaxHighlightingProcessor();
   }
