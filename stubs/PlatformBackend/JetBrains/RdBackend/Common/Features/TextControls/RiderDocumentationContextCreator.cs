@@ -19,13 +19,11 @@ namespace JetBrains.RdBackend.Common.Features.TextControls
   public class RiderDocumentationContextCreator
   {
     private readonly ISolution mySolution;
-    private readonly ITextControlHost myTextControlHost;
     private readonly DataContexts myDataContexts;
 
-    public RiderDocumentationContextCreator(ISolution solution, ITextControlHost textControlHost, DataContexts dataContexts)
+    public RiderDocumentationContextCreator(ISolution solution, DataContexts dataContexts)
     {
       mySolution = solution;
-      myTextControlHost = textControlHost;
       myDataContexts = dataContexts;
     }
 
@@ -39,7 +37,7 @@ namespace JetBrains.RdBackend.Common.Features.TextControls
       var rules = new List<IDataRule> { new DataRule<ISolution>("Documentation solution", ProjectModelDataConstants.SOLUTION, mySolution) };
       if (request != null)
       {
-        var textControl = myTextControlHost.TryGetTextControl(request.TextControlId);
+        var textControl = mySolution.GetComponent<ITextControlHost>().TryGetTextControl(request.TextControlId);
         if (textControl == null) return null;
         var document = textControl.Document;
         rules.Add(new DataRule<JetBrains.TextControl.ITextControl>("Documentation editor", TextControlDataConstants.TEXT_CONTROL, textControl));
