@@ -4,19 +4,23 @@ namespace JetBrains.Application.DataContext
 {
   public class DataRule<T> : IDataRule where T : class
   {
+    private readonly System.Lazy<T> myValue;
+
     public DataRule(string name, DataConstant<T> constant, T value)
     {
       Name = name;
       Constant = constant;
-      Value = value;
+      myValue = new System.Lazy<T>(value);
     }
 
-    /// <summary>A rule that evaluates its value in the context that asks for it (null: it has none there).</summary>
-    public DataRule(string name, DataConstant<T> constant, System.Func<IDataContext, T> evaluate)
+    /// <summary>A rule whose value is worked out when a context is asked for it: in that context, or
+    /// (once, without one) where its value is read on its own.</summary>
+    public DataRule(string name, DataConstant<T> constant, System.Func<IDataContext, T> value)
     {
       Name = name;
       Constant = constant;
-      myEvaluate = evaluate;
+      myValue = new System.Lazy<T>(() => value(null));
+      myEvaluate = value;
     }
 
     private readonly System.Func<IDataContext, T> myEvaluate;
@@ -26,7 +30,7 @@ namespace JetBrains.Application.DataContext
 
     public string Name { get; }
     public DataConstant<T> Constant { get; }
-    public T Value { get; }
+    public T Value => myValue.Value;
     string IDataRule.ConstantName => Constant.Name;
     object IDataRule.Value => Value;
     object IDataRule.Evaluate(IDataContext context) => myEvaluate != null ? myEvaluate(context) : Value;
