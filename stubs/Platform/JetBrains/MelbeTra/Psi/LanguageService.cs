@@ -1,6 +1,8 @@
 // Stand-in for the vendor platform's LanguageService: the services of a language, among them its
-// code formatter.
+// code formatter, its lexer and its parser.
 using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Modules;
+using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi
 {
@@ -20,5 +22,8 @@ namespace JetBrains.MelbeTra.Psi
         for (var child = node.LastChild; child != null; child = child.PrevSibling) pending.Push(child);
       }
     }
+
+    public abstract ILexerFactory GetPrimaryLexerFactory();
+    public abstract IParser CreateParser(ILexer lexer, IPsiModule module, IPsiSourceFile sourceFile);
   }
 }

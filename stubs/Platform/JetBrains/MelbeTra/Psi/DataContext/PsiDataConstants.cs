@@ -11,5 +11,8 @@ namespace JetBrains.MelbeTra.Psi.DataContext
 
     /// <summary>The document that the context is about.</summary>
     public static readonly DataConstant<PsiDocumentView> PSI_DOCUMENT_VIEW = new DataConstant<PsiDocumentView>("PSI_DOCUMENT_VIEW");
+
+    /// <summary>The code model's file that the context is in.</summary>
+    public static readonly DataConstant<IPsiSourceFile> SOURCE_FILE = new DataConstant<IPsiSourceFile>("SOURCE_FILE");
   }
 }
