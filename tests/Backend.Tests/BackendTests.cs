@@ -118,7 +118,10 @@ public class BackendTests
         document.Text.Fire(new RdTextChange(RdTextChangeKind.Insert, 0, "", "// ", 13));
       });
       SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
-      return ((JetBrains.Rd.Tasks.IRdCall<string, string>)document.CompareAllTextTask).Sync("// class A {}");
+      // The backend applies the edits as they come through the protocol: ask until they are in.
+      var backendText = "";
+      SpinWait.SpinUntil(() => (backendText = ((JetBrains.Rd.Tasks.IRdCall<string, string>)document.CompareAllTextTask).Sync("// class A {}")) == "// class A {}", TimeSpan.FromSeconds(10));
+      return backendText;
     });
     Assert.Equal("// class A {}", text);
   }
