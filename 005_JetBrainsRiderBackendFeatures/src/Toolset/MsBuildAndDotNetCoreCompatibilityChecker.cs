@@ -20,6 +20,7 @@ namespace JetBrains.Rider.Backend.Features.Toolset
   /// Warns once when the MSBuild in use is older than the minimum the selected .NET SDK declares in
   /// its minimumMSBuildVersion file.
   /// </summary>
+  [SolutionComponent]
   public class MsBuildAndDotNetCoreCompatibilityChecker
   {
     private readonly RiderSolutionToolset mySolutionToolset;

@@ -97,8 +97,11 @@ namespace JetBrains.Rider.Model
 		[NotNull] private readonly RdCall<CollectBackendDumpArgs, string> _CollectBackendDump;
 		[NotNull] public IRdCall<CollectBackendDumpArgs, string> CollectBackendDump => _CollectBackendDump;
 		
+		[NotNull] private readonly RdCall<Unit, Unit> _RefreshToolsets;
+		[NotNull] public IRdEndpoint<Unit, Unit> RefreshToolsets => _RefreshToolsets;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<Unit, Unit> refreshToolsets)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -129,6 +132,7 @@ namespace JetBrains.Rider.Model
 			_LogException = logException;
 			_AnalyzeEnvironment = analyzeEnvironment;
 			_CollectBackendDump = collectBackendDump;
+			_RefreshToolsets = refreshToolsets;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -152,6 +156,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("logException", _LogException));
 			BindableChildren.Add(new KeyValuePair<string, object>("analyzeEnvironment", _AnalyzeEnvironment));
 			BindableChildren.Add(new KeyValuePair<string, object>("collectBackendDump", _CollectBackendDump));
+			BindableChildren.Add(new KeyValuePair<string, object>("refreshToolsets", _RefreshToolsets));
 		}
 		
 		//primary ctor
@@ -169,7 +174,8 @@ namespace JetBrains.Rider.Model
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid),
-			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable)
+			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable),
+			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
@@ -195,6 +201,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("logException = "); _LogException.PrintEx(printer); printer.Println();
 				printer.Print("analyzeEnvironment = "); _AnalyzeEnvironment.PrintEx(printer); printer.Println();
 				printer.Print("collectBackendDump = "); _CollectBackendDump.PrintEx(printer); printer.Println();
+				printer.Print("refreshToolsets = "); _RefreshToolsets.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -52,7 +52,10 @@ namespace JetBrains.DataFlow
       });
     }
 
-    /// <summary>Runs the handler under a nested lifetime for each non-null value, ending it when the value changes.</summary>
+    /// <summary>Calls the handler for each value, with a lifetime that ends when the value changes.</summary>
+    public static void ForEachValue<T>(this JetBrains.Collections.Viewable.IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) =>
+      JetBrains.Collections.Viewable.ReactiveEx.View(property, lifetime, handler);
+
     /// <summary>Calls the handler for each non-null value, with a lifetime that ends when the value changes.</summary>
     public static void ForEachValue_NotNull<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) where T : class =>
       property.WhenNotNull(lifetime, handler);

@@ -17,6 +17,10 @@ namespace JetBrains.DataFlow
 
     public void Fire() => mySignal.Fire(Unit.Instance);
 
+    public void Fire(Unit value) => mySignal.Fire(value);
+
     public void Advise(Lifetime lifetime, Action handler) => mySignal.Advise(lifetime, _ => handler());
+
+    public void Advise(Lifetime lifetime, Action<Unit> handler) => mySignal.Advise(lifetime, handler);
   }
 }

@@ -5,6 +5,6 @@ namespace JetBrains.DataFlow
 {
   public static class SimpleSignalEx
   {
-    public static void FlowInto(this ISimpleSignal source, Lifetime lifetime, ISimpleSignal target) => source.Advise(lifetime, target.Fire);
+    public static void FlowInto(this ISimpleSignal source, Lifetime lifetime, ISimpleSignal target) => source.Advise(lifetime, () => target.Fire());
   }
 }

@@ -30,8 +30,9 @@ namespace JetBrains.ProjectModel
       Changed.Fire(Unit.Instance);
     }
 
-    public ISignal<Unit> Changed { get; } = new Signal<Unit>();
+    public JetBrains.DataFlow.ISimpleSignal Changed { get; } = new JetBrains.DataFlow.SimpleSignal("DefaultSolutionToolset.Changed");
     public DotNetCoreToolset GetDotNetCoreToolset() => myToolset;
     public IBuildTool GetBuildTool() => BuildTool;
+    public void Refresh() => UpdateBuildTool(BuildTool, null, MonoRuntime);
   }
 }

@@ -3,6 +3,9 @@ namespace JetBrains.Util
 {
   public static class VirtualFileSystemPathEx
   {
+    /// <summary>The file's text, with the encoding its byte order mark names (UTF-8 without one).</summary>
+    public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this VirtualFileSystemPath path) => path.ToNativeFileSystemPath().ReadAllText2();
+
     /// <summary>The path of the text, an empty path when it is none.</summary>
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 

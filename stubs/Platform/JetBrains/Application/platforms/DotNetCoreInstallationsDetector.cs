@@ -27,19 +27,27 @@ namespace JetBrains.Application.platforms
         if (!File.Exists(exe)) continue;
         var realExe = new FileInfo(exe).ResolveLinkTarget(true)?.FullName ?? Path.GetFullPath(exe);
         if (!seen.Add(realExe)) continue;
-        var sdkFolder = Path.Combine(Path.GetDirectoryName(realExe)!, "sdk");
-        var sdks = Directory.Exists(sdkFolder)
-          ? Directory.GetDirectories(sdkFolder)
-            .Where(d => File.Exists(Path.Combine(d, "dotnet.dll")))
-            .Select(d => (dir: d, ok: NuGetVersion.TryParse(Path.GetFileName(d), out var version), version))
-            .Where(x => x.ok)
-            .OrderBy(x => x.version)
-            .Select(x => new DotNetCoreSdk(x.version, VirtualFileSystemPath.Parse(x.dir, context)))
-            .ToList()
-          : new List<DotNetCoreSdk>();
-        result.Add(new DotNetCoreCli(VirtualFileSystemPath.Parse(realExe, context), sdks));
+        result.Add(ReadInstallation(realExe, context));
       }
       return result;
+    }
+
+    /// <summary>The installation of the `dotnet` executable at the path, with its SDKs, or null where there is none.</summary>
+    public static IDotNetCoreCli ReadInstallation(string exe, IInteractionContext context)
+    {
+      if (!File.Exists(exe)) return null;
+      var realExe = new FileInfo(exe).ResolveLinkTarget(true)?.FullName ?? Path.GetFullPath(exe);
+      var sdkFolder = Path.Combine(Path.GetDirectoryName(realExe)!, "sdk");
+      var sdks = Directory.Exists(sdkFolder)
+        ? Directory.GetDirectories(sdkFolder)
+          .Where(d => File.Exists(Path.Combine(d, "dotnet.dll")))
+          .Select(d => (dir: d, ok: NuGetVersion.TryParse(Path.GetFileName(d), out var version), version))
+          .Where(x => x.ok)
+          .OrderBy(x => x.version)
+          .Select(x => new DotNetCoreSdk(x.version, VirtualFileSystemPath.Parse(x.dir, context)))
+          .ToList()
+        : new List<DotNetCoreSdk>();
+      return new DotNetCoreCli(VirtualFileSystemPath.Parse(realExe, context), sdks);
     }
 
     private static IEnumerable<string> CandidateRoots(string exeName)

@@ -14,5 +14,7 @@ namespace JetBrains.Application.platforms
     VirtualFileSystemPath GetSdkDirectory(DotNetCoreSdk sdk);
     /// <summary>The folder of the installation's SDKs (`sdk` beside the executable).</summary>
     VirtualFileSystemPath SdkRootFolder { get; }
+    /// <summary>The shared runtimes installed beside the executable, by name.</summary>
+    IReadOnlyList<DotNetCoreRuntimeGroup> Runtimes { get; }
   }
 }

@@ -12,6 +12,26 @@ namespace JetBrains.ProjectModel.BuildTools
 {
   public static class BuildToolUtils
   {
+    /// <summary>
+    /// The version of a build tool's assembly: the file version it carries (the assembly version of
+    /// MSBuild stays at its major version), or its assembly version where it has none.
+    /// </summary>
+    public static System.Version GetAssemblyVersion(JetBrains.Metadata.Reader.API.IMetadataAssembly assembly, ILogger logger)
+    {
+      var path = assembly.Location?.AssemblyPhysicalPath?.FullPath;
+      try
+      {
+        var fileVersion = path == null ? null : System.Diagnostics.FileVersionInfo.GetVersionInfo(path);
+        if (fileVersion != null && fileVersion.FileMajorPart != 0)
+          return new System.Version(fileVersion.FileMajorPart, fileVersion.FileMinorPart, fileVersion.FileBuildPart, fileVersion.FilePrivatePart);
+      }
+      catch (System.IO.IOException e)
+      {
+        logger.Warn(e);
+      }
+      return assembly.AssemblyName?.Version;
+    }
+
     public static DotNetCoreToolset GetDotNetCoreToolsetFromSettings(Lifetime lifetime, IContextBoundSettingsStore store, VirtualFileSystemPath solutionDirectory)
     {
       var chosen = store.GetValue((BuildToolSettings s) => s.DotNetCliExePath);

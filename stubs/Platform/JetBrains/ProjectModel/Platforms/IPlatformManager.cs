@@ -9,5 +9,7 @@ namespace JetBrains.ProjectModel.Platforms
   {
     IReadOnlyList<CompilePlatform> AllPlatforms { get; }
     ISimpleSignal Changed { get; }
+    /// <summary>Forgets the platforms found, so that the providers are asked again, and tells of it.</summary>
+    void Invalidate();
   }
 }

@@ -17,5 +17,11 @@ namespace JetBrains.ProjectModel.Platforms
 
     public IReadOnlyList<CompilePlatform> AllPlatforms => myPlatforms ??= myProviders.SelectMany(p => p.GetPlatforms()).ToList();
     public ISimpleSignal Changed { get; } = new SimpleSignal("PlatformManager.Changed");
+
+    public void Invalidate()
+    {
+      myPlatforms = null;
+      Changed.Fire();
+    }
   }
 }

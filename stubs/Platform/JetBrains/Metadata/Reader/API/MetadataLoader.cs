@@ -73,6 +73,9 @@ namespace JetBrains.Metadata.Reader.API
     }
 
     /// <summary>Null when the file is missing or is not an assembly.</summary>
+    /// <summary>The assembly of the file, or null; the predicate (which referenced assemblies to load too) is not needed here, as references load on demand.</summary>
+    public IMetadataAssembly TryLoadFrom(VirtualFileSystemPath path, System.Func<AssemblyNameInfo, bool> loadReferencePredicate) => TryLoadFrom(path.ToNativeFileSystemPath());
+
     public IMetadataAssembly TryLoadFrom(AssemblyLocation location) => TryLoadFrom(location?.AssemblyPhysicalPath?.ToNativeFileSystemPath());
 
     /// <summary>

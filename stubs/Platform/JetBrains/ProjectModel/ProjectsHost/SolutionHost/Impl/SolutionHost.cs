@@ -40,6 +40,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 
     public IProjectHost GetProjectHost(IProjectMark projectMark) => myMsBuildHost;
 
+    /// <summary>What the solution host is in the middle of changing (a rename of the solution's items).</summary>
+    public SolutionHostModificationEvents ModificationEvents { get; } = new SolutionHostModificationEvents();
+
     public Task ReloadProjectAsync(IProjectMark projectMark, string reason = null)
     {
       if (mySolution.GetProjectByMark(projectMark) is ProjectImpl project)

@@ -6,9 +6,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using JetBrains.Application.Platform;
 using JetBrains.Application.platforms;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
+using JetBrains.DataFlow;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.BuildTools;
 using JetBrains.Util;
@@ -19,6 +21,7 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
   public class RiderSolutionToolset : ISolutionToolset
   {
     private DotNetCoreToolset myToolset;
+    private MonoRuntime myMonoRuntime;
 
     public RiderSolutionToolset() => Detect();
 
@@ -33,11 +36,24 @@ namespace JetBrains.RdBackend.Common.Features.Toolset
     {
       var cli = DotNetCoreInstallationsDetector.DetectInstallations(InteractionContext.Local).FirstOrDefault();
       if (cli != null) myToolset = new DotNetCoreToolset(cli, cli.Sdks.LastOrDefault());
+      myMonoRuntime = MonoRuntimeDetector.DetectWellKnownMonoRuntimes().FirstOrDefault();
     }
 
-    public ISignal<Unit> Changed { get; } = new Signal<Unit>();
+    public ISimpleSignal Changed { get; } = new SimpleSignal("RiderSolutionToolset.Changed");
 
     public DotNetCoreToolset GetDotNetCoreToolset() => myToolset;
+    public MonoRuntime GetMonoRuntime() => myMonoRuntime;
+
+    /// <summary>
+    /// The x86 and x64 installations that the .NET installers put in the `x86` and `x64` folders of
+    /// an installation of another architecture (an Arm machine), or null.
+    /// </summary>
+    public DotNetCoreToolset GetNonNativeX86DotNetCoreToolset() => NonNative(Architecture.X86);
+    public DotNetCoreToolset GetNonNativeX64DotNetCoreToolset() => NonNative(Architecture.X64);
+
+    private DotNetCoreToolset NonNative(Architecture architecture) =>
+      myToolset == null || RuntimeInformation.OSArchitecture == architecture ? null
+        : DotNetCoreCli.Create(myToolset.Cli.InstallationFolder / architecture.ToString().ToLowerInvariant());
 
     public IBuildTool GetBuildTool()
     {
