@@ -5,6 +5,10 @@ namespace JetBrains.Collections
 {
   public static class CollectionEx
   {
+    /// <summary>Adds the entry while the lifetime lasts: it is removed when the lifetime ends.</summary>
+    public static void Add<TKey, TValue>(this System.Collections.Generic.IDictionary<TKey, TValue> dictionary, JetBrains.Lifetimes.Lifetime lifetime, TKey key, TValue value) =>
+      lifetime.Bracket(() => dictionary.Add(key, value), () => dictionary.Remove(key));
+
     /// <summary>The value of the key, or the type's default where the dictionary lacks the key.</summary>
     public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
       dictionary.TryGetValue(key, out var value) ? value : default;

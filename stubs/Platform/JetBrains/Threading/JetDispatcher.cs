@@ -20,6 +20,12 @@ namespace JetBrains.Threading
     public static JetDispatcher CurrentDispatcher => ourDispatchers.GetOrAdd(Thread.CurrentThread, t => new JetDispatcher(t));
     public bool CheckAccess() => Thread.CurrentThread == Thread;
 
+    /// <summary>Fails where the current thread is not the dispatcher's.</summary>
+    public void AssertAccess()
+    {
+      if (!CheckAccess()) throw new InvalidOperationException($"Must run on the thread '{Thread.Name}', runs on '{Thread.CurrentThread.Name}'");
+    }
+
     public void BeginInvoke(Action action) => myQueue.Add(action);
 
     /// <summary>Runs the action now on the dispatcher's thread, else queues it there; the name tells what it is.</summary>

@@ -45,6 +45,9 @@ namespace JetBrains.Util
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    /// <summary>Whether the sequence has an item (false for null).</summary>
+    public static bool Any<T>(IEnumerable<T> source) => source != null && Enumerable.Any(source);
+
     /// <summary>Removes the list's last item and returns it.</summary>
     public static T Pop<T>(this IList<T> list)
     {

@@ -36,6 +36,8 @@ namespace JetBrains.Util
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
+    /// <summary>Whether the path can stand on this machine's operating system (a path of another machine may not).</summary>
+    public bool IsValidOnCurrentOS => IsEmpty || (OperatingSystem.IsWindows() ? !FullPath.StartsWith("/") : !FullPath.Contains('\\') && !(FullPath.Length > 1 && FullPath[1] == ':'));
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);

@@ -14,6 +14,7 @@ namespace JetBrains.Application.Threading
     private readonly IShellLocks myLocks;
     private readonly Action myAction;
     private bool myPending;
+    private int myGeneration;
 
     public GroupingEvent(Lifetime lifetime, string name, TimeSpan span, IShellLocks locks, Action action)
     {
@@ -24,16 +25,32 @@ namespace JetBrains.Application.Threading
       myAction = action;
     }
 
+    /// <summary>Drops the firing that waits for its span, so that its action does not run for it.</summary>
+    public void CancelIncoming()
+    {
+      lock (this)
+      {
+        myPending = false;
+        myGeneration++;
+      }
+    }
+
     public void FireIncoming()
     {
+      int generation;
       lock (this)
       {
         if (myPending) return;
         myPending = true;
+        generation = myGeneration;
       }
       Task.Delay(mySpan).ContinueWith(_ => myLocks.ReentrancyGuard.Queue(myLifetime, myName, () =>
       {
-        lock (this) myPending = false;
+        lock (this)
+        {
+          if (generation != myGeneration) return;
+          myPending = false;
+        }
         myAction();
       }));
     }

@@ -6,6 +6,13 @@ namespace JetBrains.Application.Threading
 {
   public static class ShellLocksEx
   {
+    /// <summary>Logs an error where the current code does not run on the main thread (under its guard).</summary>
+    public static void LogAssertGuarded(this IShellLocks locks)
+    {
+      if (!locks.IsOnMainThread())
+        JetBrains.Util.LoggerEx.Error(JetBrains.Util.Logging.Logger.GetLogger(typeof(ShellLocksEx)), $"Must run guarded on the main thread, runs on '{System.Threading.Thread.CurrentThread.Name}'");
+    }
+
     /// <summary>Runs the action now on the main thread, else queues it there.</summary>
     public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
 

@@ -14,6 +14,10 @@ namespace JetBrains.Collections.Viewable
     }
 
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
+
+    /// <summary>Adds the entry while the lifetime lasts: it is removed when the lifetime ends.</summary>
+    public static void Add<TKey, TValue>(this IViewableMap<TKey, TValue> map, Lifetime lifetime, TKey key, TValue value) =>
+      lifetime.Bracket(() => map.Add(key, value), () => map.Remove(key));
     public static void SetValue<T>(this JetBrains.DataFlow.IProperty<T> property, T value) => property.Value = value;
 
     /// <summary>Handles the values on the scheduler given.</summary>

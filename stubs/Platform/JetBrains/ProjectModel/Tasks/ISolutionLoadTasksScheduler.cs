@@ -8,5 +8,8 @@ namespace JetBrains.ProjectModel.Tasks
   {
     void EnqueueTask(SolutionLoadTask task);
     ISolutionLoadTasksBarrierCookie SetTasksBarrier(Type owner, SolutionLoadTaskKinds kind, string description);
+
+    ISolutionLoadTasksBarrierCookie SetTasksBarrier(SolutionLoadTaskKinds kind, string description) =>
+      SetTasksBarrier(typeof(ISolutionLoadTasksScheduler), kind, description);
   }
 }

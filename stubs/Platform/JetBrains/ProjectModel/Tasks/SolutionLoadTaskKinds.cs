@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's SolutionLoadTaskKinds: the stages of loading a solution, in
 // the order they come; a task runs at the latest stage it names (Open alone: when the solution opens).
+// PowerSave is a mark of a task, no stage.
 using System;
 
 namespace JetBrains.ProjectModel.Tasks
@@ -13,6 +14,8 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionProjectsLoaded = 1 << 3,
     AfterProjectsBackendLoaded = 1 << 4,
     Done = 1 << 5,
-    Activation = 1 << 6
+    Activation = 1 << 6,
+    /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>
+    PowerSave = 1 << 8
   }
 }

@@ -2,7 +2,8 @@
 // created, it runs the queued load tasks on the main thread, one per turn of the main thread's
 // queue, stage by stage, then the solution's listeners for the end of loading (those after Done,
 // then those as late as possible). A task queued after loading runs on the next turn. A barrier
-// holds the tasks of its stage and later ones (and the end of loading) until it is disposed.
+// holds the tasks of its stage and later ones (those marked PowerSave only, where its kind has
+// PowerSave) and the end of loading until it is disposed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +48,7 @@ namespace JetBrains.ProjectModel.Tasks
 
     public ISolutionLoadTasksBarrierCookie SetTasksBarrier(Type owner, SolutionLoadTaskKinds kind, string description)
     {
-      var barrier = new Barrier(this, Stage(kind), description);
+      var barrier = new Barrier(this, Stage(kind), (kind & SolutionLoadTaskKinds.PowerSave) != 0, description);
       lock (myTasks) myBarriers.Add(barrier);
       myLogger.Verbose($"Solution load barrier set by {owner.Name}: {description}");
       return barrier;
@@ -64,7 +65,7 @@ namespace JetBrains.ProjectModel.Tasks
 
     private static int Stage(SolutionLoadTaskKinds kinds)
     {
-      var stages = (int)(kinds & ~SolutionLoadTaskKinds.Open);
+      var stages = (int)(kinds & ~(SolutionLoadTaskKinds.Open | SolutionLoadTaskKinds.PowerSave));
       return stages == 0 ? 0 : 32 - System.Numerics.BitOperations.LeadingZeroCount((uint)stages);
     }
 
@@ -73,8 +74,7 @@ namespace JetBrains.ProjectModel.Tasks
       SolutionLoadTask next;
       lock (myTasks)
       {
-        var held = myBarriers.Count == 0 ? int.MaxValue : myBarriers.Min(b => b.Stage);
-        next = myTasks.Where(t => Stage(t.Kinds) < held).OrderBy(t => Stage(t.Kinds)).FirstOrDefault();
+        next = myTasks.Where(t => !myBarriers.Any(b => b.Holds(t))).OrderBy(t => Stage(t.Kinds)).FirstOrDefault();
         if (next != null) myTasks.Remove(next);
         else if (myBarriers.Count > 0) return;
       }
@@ -127,14 +127,19 @@ namespace JetBrains.ProjectModel.Tasks
     {
       private readonly SolutionLoadTasksScheduler myScheduler;
 
-      public Barrier(SolutionLoadTasksScheduler scheduler, int stage, string description)
+      public Barrier(SolutionLoadTasksScheduler scheduler, int stage, bool powerSaveOnly, string description)
       {
         myScheduler = scheduler;
         Stage = stage;
+        PowerSaveOnly = powerSaveOnly;
         Description = description;
       }
 
       public int Stage { get; }
+      public bool PowerSaveOnly { get; }
+
+      public bool Holds(SolutionLoadTask task) =>
+        SolutionLoadTasksScheduler.Stage(task.Kinds) >= Stage && (!PowerSaveOnly || (task.Kinds & SolutionLoadTaskKinds.PowerSave) != 0);
       public string Description { get; }
 
       public void Dispose() => myScheduler.Release(this);

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's BackgroundProgressManager: the solution's background tasks that
-// the IDE shows, each while its lifetime lasts.
+// the IDE shows, each while its lifetime lasts (by the order they came in).
+using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 
@@ -8,9 +9,29 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
   [SolutionComponent]
   public class BackgroundProgressManager
   {
+    private int myLastId;
+
+    public BackgroundProgressManager(IShellLocks locks) => Locks = locks;
+
+    public IShellLocks Locks { get; }
+
     public IViewableSet<BackgroundProgress> Tasks { get; } = new ViewableSet<BackgroundProgress>();
 
-    public void AddNewTask(Lifetime lifetime, BackgroundProgress task) =>
-      lifetime.Bracket(() => Tasks.Add(task), () => Tasks.Remove(task));
+    /// <summary>The tasks running, by the number of their coming.</summary>
+    public IViewableMap<int, BackgroundProgress> BackgroundTasks { get; } = new ViewableMap<int, BackgroundProgress>();
+
+    public void AddNewTask(Lifetime lifetime, BackgroundProgress task)
+    {
+      var id = System.Threading.Interlocked.Increment(ref myLastId);
+      lifetime.Bracket(() =>
+      {
+        Tasks.Add(task);
+        BackgroundTasks[id] = task;
+      }, () =>
+      {
+        Tasks.Remove(task);
+        BackgroundTasks.Remove(id);
+      });
+    }
   }
 }
