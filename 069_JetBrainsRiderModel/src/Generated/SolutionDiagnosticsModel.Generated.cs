@@ -40,9 +40,13 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> BackendDocumentAssertEnabled => _BackendDocumentAssertEnabled;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Recording;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Recording => _Recording;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string> _GetGeneralInfo;
+		public JetBrains.Rd.Tasks.IRdEndpoint<JetBrains.Core.Unit, string> GetGeneralInfo => _GetGeneralInfo;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, bool> _CanRunRiderOnMachineWideNetCore;
+		public JetBrains.Rd.Tasks.IRdEndpoint<JetBrains.Core.Unit, bool> CanRunRiderOnMachineWideNetCore => _CanRunRiderOnMachineWideNetCore;
 		
 		//initializer
-		private SolutionDiagnosticsModel(RdMemoryUsageIndicator memoryUsageIndicator, JetBrains.Rd.Impl.RdMap<string, RdSpecialPath> specialPaths, JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> notifyAboutUnsupportedNetSdk, JetBrains.Rd.Impl.RdProperty<bool> backendDocumentAssertEnabled, JetBrains.Rd.Impl.RdProperty<bool> recording)
+		private SolutionDiagnosticsModel(RdMemoryUsageIndicator memoryUsageIndicator, JetBrains.Rd.Impl.RdMap<string, RdSpecialPath> specialPaths, JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs> notifyAboutUnsupportedNetSdk, JetBrains.Rd.Impl.RdProperty<bool> backendDocumentAssertEnabled, JetBrains.Rd.Impl.RdProperty<bool> recording, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string> getGeneralInfo, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, bool> canRunRiderOnMachineWideNetCore)
 		{
 			if (memoryUsageIndicator == null) throw new ArgumentNullException("memoryUsageIndicator");
 			if (specialPaths == null) throw new ArgumentNullException("specialPaths");
@@ -56,12 +60,20 @@ namespace JetBrains.Rider.Model
 			_BackendDocumentAssertEnabled = backendDocumentAssertEnabled;
 			_Recording = recording;
 			_Recording.OptimizeNested = true;
+			if (getGeneralInfo == null) throw new ArgumentNullException("getGeneralInfo");
+			_GetGeneralInfo = getGeneralInfo;
+			_GetGeneralInfo.Async = true;
+			if (canRunRiderOnMachineWideNetCore == null) throw new ArgumentNullException("canRunRiderOnMachineWideNetCore");
+			_CanRunRiderOnMachineWideNetCore = canRunRiderOnMachineWideNetCore;
+			_CanRunRiderOnMachineWideNetCore.Async = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("memoryUsageIndicator", MemoryUsageIndicator));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("specialPaths", _SpecialPaths));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("notifyAboutUnsupportedNetSdk", _NotifyAboutUnsupportedNetSdk));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("backendDocumentAssertEnabled", _BackendDocumentAssertEnabled));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("recording", _Recording));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getGeneralInfo", _GetGeneralInfo));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("canRunRiderOnMachineWideNetCore", _CanRunRiderOnMachineWideNetCore));
 		}
 		//primary constructor
 		internal SolutionDiagnosticsModel() : this(
@@ -69,7 +81,9 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdMap<string, RdSpecialPath>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdSpecialPath.Read, RdSpecialPath.Write),
 			new JetBrains.Rd.Impl.RdSignal<RdNotifyAboutUnsupportedNetSdkArgs>(RdNotifyAboutUnsupportedNetSdkArgs.Read, RdNotifyAboutUnsupportedNetSdkArgs.Write),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
-			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, bool>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -81,6 +95,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("notifyAboutUnsupportedNetSdk = "); _NotifyAboutUnsupportedNetSdk.PrintEx(printer); printer.Println();
 				printer.Print("backendDocumentAssertEnabled = "); _BackendDocumentAssertEnabled.PrintEx(printer); printer.Println();
 				printer.Print("recording = "); _Recording.PrintEx(printer); printer.Println();
+				printer.Print("getGeneralInfo = "); _GetGeneralInfo.PrintEx(printer); printer.Println();
+				printer.Print("canRunRiderOnMachineWideNetCore = "); _CanRunRiderOnMachineWideNetCore.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -59,6 +59,10 @@ namespace JetBrains.ProjectModel
       return result;
     }
 
+    /// <summary>The projects the project references, for any of its target frameworks.</summary>
+    public static ICollection<IProject> GetReferencedProjectsFromAllTargetFrameworks(this IProject project, bool transitive) =>
+      project.GetReferencedProjects(null, transitive);
+
     public static ICollection<IProject> GetReferencingProjects(this IProject project, IModuleReferencesResolveStore store, TargetFrameworkId targetFrameworkId, bool transitive) =>
       project.GetSolution().GetAllProjects().Where(p => p != project && p.GetReferencedProjects(targetFrameworkId, transitive).Contains(project)).ToList();
   }

@@ -36,7 +36,11 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
     /// <summary>The stand-in project model loads no solution from caches.</summary>
     public bool IsSolutionBeingLoadedFromCache => false;
 
-    public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects();
+    public IEnumerable<IProject> GetAllValidNuGetProjects() => mySolution.GetAllProjects().Where(IsValidNuGetProject);
+
+    /// <summary>Whether NuGet manages the packages of the project: a project of an MSBuild project file.</summary>
+    public static bool IsValidNuGetProject(IProject project) =>
+      project?.ProjectFileLocation is { IsEmpty: false } file && file.ExistsFile;
 
     public NuGetProject GetNuGetProject(IProject project)
     {
