@@ -32,6 +32,7 @@ namespace JetBrains.ProjectModel
 
     public JetBrains.DataFlow.ISimpleSignal Changed { get; } = new JetBrains.DataFlow.SimpleSignal("DefaultSolutionToolset.Changed");
     public DotNetCoreToolset GetDotNetCoreToolset() => myToolset;
+    public MonoRuntime GetMonoRuntime() => MonoRuntime;
     public IBuildTool GetBuildTool() => BuildTool;
     public void Refresh() => UpdateBuildTool(BuildTool, null, MonoRuntime);
   }

@@ -7,6 +7,23 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The root and all nodes below it, depth first; a node whose children are null is a leaf.</summary>
+    public static IEnumerable<T> TraverseTree<T>(this T root, Func<T, IEnumerable<T>> children)
+    {
+      yield return root;
+      foreach (var child in children(root) ?? Enumerable.Empty<T>())
+        foreach (var node in child.TraverseTree(children))
+          yield return node;
+    }
+
+    /// <summary>The index of the first item that matches, or -1.</summary>
+    public static int IndexWhere<T>(this IList<T> list, Func<T, bool> predicate)
+    {
+      for (var i = 0; i < list.Count; i++)
+        if (predicate(list[i])) return i;
+      return -1;
+    }
+
     /// <summary>The items as an array (the sequence itself where it is one).</summary>
     public static T[] AsArray<T>(this IEnumerable<T> items) => items as T[] ?? items.ToArray();
 
@@ -23,6 +40,12 @@ namespace JetBrains.Util
     public static string Join<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
 
     public static IEnumerable<T> Slice<T>(this IList<T> list, int start) => list.Skip(start);
+
+    /// <summary>Adds the item, and removes it when the lifetime ends.</summary>
+    public static void Add<T>(this ICollection<T> collection, JetBrains.Lifetimes.Lifetime lifetime, T item)
+    {
+      lifetime.Bracket(() => collection.Add(item), () => collection.Remove(item));
+    }
 
     /// <summary>The only item of the sequence, or default when it has none or more than one.</summary>
     public static T SingleItem<T>(this IEnumerable<T> source)

@@ -1,8 +1,9 @@
 // Stand-in for the vendor platform's RiderSolutionToolset: the solution's .NET toolset: the first
 // .NET installation found on this machine, with its newest SDK (the IDE's choice of another toolset
 // is not made here), and the MSBuild of the newest .NET SDK beside the runtime that runs the
-// backend as the solution's build tool.
+// backend as the solution's build tool; the first well-known Mono installation as its Mono runtime.
 using System;
+using JetBrains.Application.Platform;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class ProfilerPluginTests
+{
+  // The backend lists the profiling configurations of each runtime to the IDE, which asks it to
+  // profile a run configuration with the sampling one: the plug-in builds the profiling configuration and starts a session, which reaches the profiling
+  // engine; the engine is not here, so the IDE gets its refusal.
+  [Fact]
+  public void ProfilingARunConfigurationReachesTheEngine()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    DotProfilingConfigurationsHost host = null;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => host = solution.GetDotProfilingConfigurationsHost());
+    var folder = Directory.CreateTempSubdirectory("profiling-solution-").FullName;
+    using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port, folder })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => host != null && host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "profiling cannot start");
+      ConfigurationView sampling = null;
+      Assert.True(SpinWait.SpinUntil(() => host.RuntimeToAllProfileConfigurations.TryGetValue(Runtime.Core, out var views) &&
+        (sampling = views.Find(v => v.Name == "Configurations_Templates_Sampling")) != null, TimeSpan.FromSeconds(30)), "the configurations of .NET are not listed");
+      var program = Path.Combine(folder, "App.dll");
+      var request = new DotProfileRequest(program, "--verbose", folder, false, new List<EnvironmentVariable> { new EnvironmentVariable("MODE", "test") },
+        Runtime.Core, null, sampling);
+      RdTaskResult<Unit> result = null;
+      scheduler.Queue(() => host.ProfileRequestCall.Start(lifetime, request).Result.Advise(lifetime, r => result = r));
+
+      Assert.True(SpinWait.SpinUntil(() => result != null, TimeSpan.FromMinutes(1)), "no answer");
+      Assert.Equal(RdTaskStatus.Faulted, result.Status);
+      Assert.Contains("The profiling engine is not here: cannot profile CoreClrArgument", result.Error.ReasonMessage);
+      Assert.Equal(ProfileType.Performance, host.CurrentExecutorType.Value);
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(30_000)) backend.Kill(true);
+    }
+  }
+}
