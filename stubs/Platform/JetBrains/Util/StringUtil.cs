@@ -1,8 +1,18 @@
 // Stand-in for the vendor platform's StringUtil: string helpers.
+using System.Linq;
+
 namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>The words of the text: its parts between white space and punctuation.</summary>
+    public static string[] SplitByWords(this string text) =>
+      System.Text.RegularExpressions.Regex.Split(text, @"[^\p{L}\p{Nd}_]+").Where(w => w.Length > 0).ToArray();
+
+    /// <summary>Whether the character is a letter or a digit (fast for ASCII).</summary>
+    public static bool IsLetterOrDigitFast(this char c) =>
+      c < 128 ? (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') : char.IsLetterOrDigit(c);
+
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);

@@ -13,7 +13,14 @@ namespace JetBrains.Util.Logging
       return new Cookie(() => logger.Info($"{name}{(message == null ? "" : " (" + message + ")")}: {stopwatch.ElapsedMilliseconds} ms"));
     }
 
-    public static void LogMeasuredTime(ILogger logger, string name, long milliseconds) => logger.Info($"{name}: {milliseconds} ms");
+    /// <summary>Logs the measured time under the name, where it reaches the threshold (if one is given).</summary>
+    public static void LogMeasuredTime(this ILogger logger, string name, long milliseconds, TimeSpan dynamicThreshold = default)
+    {
+      if (milliseconds >= dynamicThreshold.TotalMilliseconds) logger.Info($"{name}: {milliseconds} ms");
+    }
+
+    /// <summary>Logs the measured count under the name.</summary>
+    public static void LogMeasuredCount(this ILogger logger, string name, long count) => logger.Info($"{name}: {count}");
 
     private sealed class Cookie : IDisposable
     {

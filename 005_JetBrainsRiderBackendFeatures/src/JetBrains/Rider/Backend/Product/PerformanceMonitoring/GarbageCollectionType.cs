@@ -6,6 +6,8 @@ namespace JetBrains.Rider.Backend.Product.PerformanceMonitoring
     public enum GarbageCollectionType
     {
         NonConcurrentGC = 0,
+        /// <summary>The runtime's non-concurrent (blocking) collection, under the name its callers give it.</summary>
+        BlockingEphemeral = NonConcurrentGC,
         BackgroundGC = 1,
         ForegroundGC = 2
     }

@@ -1,0 +1,66 @@
+// Stand-in for the vendor platform's start of a product's shell, which the product's program calls:
+// it loads the assemblies beside the program, works out the running zones for the product's
+// environment zone, has the component container create the environment, shell and language
+// components (and the protocol's top-level models), opens a solution folder given on the command
+// line as the main thread's first work (its solution components are created under the solution's
+// lifetime), and calls the [PublicStaticIntMain] method with its arguments from the container. Its
+// result is that method's; a start that fails gives 1. Arguments: the product's command line
+// (`/Port=N` and other `/Key[=Value]`) and, optionally, a solution folder.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using JetBrains.Application.Components;
+using JetBrains.Application.Environment;
+using JetBrains.Application.Environment.RunsProducts;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.ProjectModel;
+using JetBrains.Threading;
+using JetBrains.UsageStatistics.FUS.Collectors;
+using JetBrains.Util;
+
+namespace JetBrains.Application.Hosting
+{
+  public static class ProductHost
+  {
+    public static int Run(Lifetime lifetime, string[] args, Type productEnvironmentZone)
+    {
+      using var shell = Lifetime.Define(lifetime, "Shell");
+      try
+      {
+        var (container, configurations) = ComposeShell(shell.Lifetime, args, productEnvironmentZone);
+
+        var solutionFolder = args.FirstOrDefault(Directory.Exists);
+        if (solutionFolder != null)
+          JetDispatcher.CurrentDispatcher.BeginInvoke(() =>
+            container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(Path.GetFullPath(solutionFolder), InteractionContext.Local)));
+
+        var main = configurations.Types.Where(configurations.IsAllowed)
+          .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static))
+          .Single(m => m.IsDefined(typeof(PublicStaticIntMainAttribute)));
+        return (int)container.Invoke(main);
+      }
+      catch (Exception e)
+      {
+        Console.Error.WriteLine("The backend failed to start: " + e);
+        return 1;
+      }
+    }
+
+    /// <summary>Composes the shell of the product for its command line, from the assemblies beside the program.</summary>
+    public static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, string[] args, Type productEnvironmentZone)
+    {
+      var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
+      var container = new ComponentContainer(lifetime, "Shell");
+      container.Register(new ProductCommandLine(args));
+      var configurations = new ProductConfigurations(assemblies, new[] { productEnvironmentZone }, container.CreateInstance);
+      container.Register(configurations);
+      var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(LanguageAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
+      container.RegisterTypes(components);
+      container.RegisterTypes(configurations.ProtocolModelTypes(components));
+      container.Compose();
+      return (container, configurations);
+    }
+  }
+}
