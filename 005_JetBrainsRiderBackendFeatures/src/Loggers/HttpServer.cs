@@ -40,6 +40,69 @@ namespace JetBrains.Rider.Backend.Features.Loggers
       shellModel.StartMonitoring.Set(StartMonitoring);
     }
 
+    /// <summary>
+    /// Serves the page of the main thread's queue at a free port of this machine (once) and follows
+    /// the reentrancy guard's queue while the shell lives; answers the page's address.
+    /// </summary>
+    private string StartMonitoring(JetBrains.Core.Unit _)
+    {
+      lock (myEvents)
+      {
+        if (myListener != null)
+          return myUrl;
+
+        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+
+        myUrl = string.Format(HttpLocalhostIndex, port);
+        myListener = new HttpListener();
+        myListener.Prefixes.Add(myUrl);
+        myListener.Start();
+        var listener = myListener;
+        myLifetime.OnTermination(listener.Close);
+
+        var traces = myLocks.ReentrancyGuard.EnableDiagnosticTraces(myLifetime);
+        traces.WhenQueued.Advise(myLifetime, ReentrancyGuardOnQueue);
+        traces.WhenExecutedFromQueue.Advise(myLifetime, ReentrancyGuardOnExecute);
+
+        new System.Threading.Thread(() => Serve(listener)) { IsBackground = true, Name = "HostStatus HTTP server" }.Start();
+      }
+
+      myLogger.Info("Host status is served at " + myUrl);
+      return myUrl;
+    }
+
+    /// <summary>Answers each request of the page until the listener is closed.</summary>
+    private void Serve(HttpListener listener)
+    {
+      while (myLifetime.IsAlive && listener.IsListening)
+      {
+        HttpListenerContext context;
+        try
+        {
+          context = listener.GetContext();
+        }
+        catch (Exception) when (!listener.IsListening || myLifetime.IsNotAlive)
+        {
+          return;
+        }
+
+        try
+        {
+          var bytes = Encoding.UTF8.GetBytes(ProcessRequest(context.Request));
+          context.Response.ContentType = "text/html; charset=utf-8";
+          context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+          context.Response.Close();
+        }
+        catch (Exception e)
+        {
+          myLogger.Warn(e);
+        }
+      }
+    }
+
     private enum LastAction
     {
       None,

@@ -106,8 +106,11 @@ namespace JetBrains.Rider.Model
 		[NotNull] private readonly RdCall<Unit, Unit> _RefreshToolsets;
 		[NotNull] public IRdEndpoint<Unit, Unit> RefreshToolsets => _RefreshToolsets;
 		
+		[NotNull] private readonly RdCall<Unit, string> _StartMonitoring;
+		[NotNull] public IRdEndpoint<Unit, string> StartMonitoring => _StartMonitoring;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials, [NotNull] RdCall<Unit, Unit> refreshToolsets)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials, [NotNull] RdCall<Unit, Unit> refreshToolsets, [NotNull] RdCall<Unit, string> startMonitoring)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -143,6 +146,7 @@ namespace JetBrains.Rider.Model
 			_GetCredentials = getCredentials;
 			_SetCredentials = setCredentials;
 			_RefreshToolsets = refreshToolsets;
+			_StartMonitoring = startMonitoring;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -169,6 +173,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("getCredentials", _GetCredentials));
 			BindableChildren.Add(new KeyValuePair<string, object>("setCredentials", _SetCredentials));
 			BindableChildren.Add(new KeyValuePair<string, object>("refreshToolsets", _RefreshToolsets));
+			BindableChildren.Add(new KeyValuePair<string, object>("startMonitoring", _StartMonitoring));
 		}
 		
 		//primary ctor
@@ -189,7 +194,8 @@ namespace JetBrains.Rider.Model
 			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable),
 			new RdCall<CredentialsKey, CredentialsValue>(CredentialsKey.Read, CredentialsKey.Write, ReadCredentialsValueNullable, WriteCredentialsValueNullable),
 			new RdCall<RdCredentials, Unit>(RdCredentials.Read, RdCredentials.Write, Serializers.ReadVoid, Serializers.WriteVoid),
-			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid)
+			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
+			new RdCall<Unit, string>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadString, Serializers.WriteString)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
@@ -220,6 +226,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("getCredentials = "); _GetCredentials.PrintEx(printer); printer.Println();
 				printer.Print("setCredentials = "); _SetCredentials.PrintEx(printer); printer.Println();
 				printer.Print("refreshToolsets = "); _RefreshToolsets.PrintEx(printer); printer.Println();
+				printer.Print("startMonitoring = "); _StartMonitoring.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

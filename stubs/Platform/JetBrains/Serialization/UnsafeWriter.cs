@@ -76,6 +76,12 @@ namespace JetBrains.Serialization
     }
 
     public void WriteNullable(string value) => Write(value);
+
+    /// <summary>Writes the characters of the text (UTF-16), without its length.</summary>
+    public void WriteStringContent(string value)
+    {
+      foreach (var c in value ?? "") Write(c);
+    }
     public void WriteString(string value) => Write(value);
 
     public void Write(byte[] value)

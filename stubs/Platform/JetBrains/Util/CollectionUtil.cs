@@ -68,6 +68,10 @@ namespace JetBrains.Util
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    /// <summary>The value of the key, or the default given where the dictionary lacks the key.</summary>
+    public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
+      dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
     /// <summary>Whether the sequence has an item (false for null).</summary>
     public static bool Any<T>(IEnumerable<T> source) => source != null && Enumerable.Any(source);
 

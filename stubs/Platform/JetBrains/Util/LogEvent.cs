@@ -25,6 +25,12 @@ namespace JetBrains.Util
 
     public string FullMessage => Exception == null ? Message : Message + Environment.NewLine + Exception;
 
+    /// <summary>The exception's text with its stack trace (and the data it carries), or null without one.</summary>
+    public string FullExceptionTextWithSensitiveData => Exception?.ToString();
+
+    /// <summary>Whether the event was logged in the structured form of the platform (a measurement).</summary>
+    public bool IsStructured { get; init; }
+
     public override string ToString() => $"{Time:HH:mm:ss.fff} |{Level.ToString()[0]}| {Category} | {FullMessage}";
   }
 }

@@ -8,7 +8,7 @@ using System.IO;
 
 namespace JetBrains.Util.Logging
 {
-  public class FileLogEventListener : ILogEventListener
+  public class FileLogEventListener : IConfigurableLogEventListener
   {
     private readonly object myLock = new object();
 
@@ -27,19 +27,42 @@ namespace JetBrains.Util.Logging
       if (!append) File.Delete(Path.FullPath);
     }
 
+    public FileLogEventListener(string path, bool append) : this(FileSystemPath.Parse(path), append, null) { }
+
+    /// <summary>The listener as a configuration file names it: whether to append ("true"), and the size in bytes to roll the file at.</summary>
+    public FileLogEventListener(string path, string append, string rolling = null)
+      : this(FileSystemPath.Parse(path), bool.TryParse(append, out var a) && a, long.TryParse(rolling, out var size) ? new Rolling(size) : null) { }
+
     public Rolling RollingOptions { get; }
 
     public FileSystemPath Path { get; }
 
+    /// <summary>How each event is written as a line (the event's own text where null).</summary>
+    public Func<LogEvent, string> Layout { get; set; }
+
+    /// <summary>The filters an event must pass to be written.</summary>
+    public IFilter[] Filters { get; set; } = Array.Empty<IFilter>();
+
     public void OnLogEvent(LogEvent logEvent)
     {
+      foreach (var filter in Filters)
+        if (filter.Filter(logEvent) is FilterDecision.Deny or FilterDecision.DenyAll) return;
       lock (myLock)
       {
         Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path.FullPath)!);
         if (RollingOptions != null && File.Exists(Path.FullPath) && new FileInfo(Path.FullPath).Length >= RollingOptions.MaxFileSize)
           File.Move(Path.FullPath, Path.FullPath + ".1", true);
-        File.AppendAllText(Path.FullPath, logEvent + Environment.NewLine);
+        using var cookie = JetBrains.Serialization.UnsafeWriter.NewThreadLocalWriter();
+        WriteLogEvent(cookie.Writer, logEvent);
+        File.AppendAllText(Path.FullPath, System.Text.Encoding.Unicode.GetString(cookie.CloneData()));
       }
+    }
+
+    /// <summary>Writes the event's line (in the layout) to the writer, whose text is appended to the file.</summary>
+    protected virtual void WriteLogEvent(JetBrains.Serialization.UnsafeWriter writer, LogEvent logEvent)
+    {
+      writer.WriteStringContent(Layout?.Invoke(logEvent) ?? logEvent.ToString());
+      writer.WriteStringContent(Environment.NewLine);
     }
 
     public class Rolling

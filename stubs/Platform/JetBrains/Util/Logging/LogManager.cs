@@ -26,16 +26,70 @@ namespace JetBrains.Util.Logging
         previous = myConfig;
         myConfig = transformation(myConfig);
         Logger.Init();
+        AttachAppenders();
       }, () =>
       {
         myConfig = previous;
         Logger.Init();
+        AttachAppenders();
       });
+    }
+
+    private LifetimeDefinition myAppenders;
+
+    /// <summary>Has each appender of the configuration's nodes get the events of the node's category.</summary>
+    private void AttachAppenders()
+    {
+      myAppenders?.Terminate();
+      myAppenders = Lifetime.Define();
+      foreach (var node in myConfig.Nodes)
+        foreach (var appender in node.HierarchyAppenders)
+          Logger.AttachRootListener(myAppenders.Lifetime, new CategoryListener(node, appender), LoggingLevel.TRACE);
+    }
+
+    private sealed class CategoryListener : ILogEventListener
+    {
+      private readonly LogConfNode myNode;
+      private readonly ILogEventListener myAppender;
+
+      public CategoryListener(LogConfNode node, ILogEventListener appender)
+      {
+        myNode = node;
+        myAppender = appender;
+      }
+
+      public void OnLogEvent(LogEvent logEvent)
+      {
+        if (myNode.Covers(logEvent.Category)) myAppender.OnLogEvent(logEvent);
+      }
     }
 
     /// <summary>A listener that gets the events of every category at the level, for the lifetime.</summary>
     public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener, LoggingLevel level) =>
       Logger.AttachRootListener(lifetime, listener, level);
+
+    /// <summary>A listener that gets the events of every category at the level that the filters pass, for the lifetime.</summary>
+    public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener, LoggingLevel level, IFilter[] filters) =>
+      Logger.AttachRootListener(lifetime, filters.Length == 0 ? listener : new FilteredListener(listener, filters), level);
+
+    private sealed class FilteredListener : ILogEventListener
+    {
+      private readonly ILogEventListener myListener;
+      private readonly IFilter[] myFilters;
+
+      public FilteredListener(ILogEventListener listener, IFilter[] filters)
+      {
+        myListener = listener;
+        myFilters = filters;
+      }
+
+      public void OnLogEvent(LogEvent logEvent)
+      {
+        foreach (var filter in myFilters)
+          if (filter.Filter(logEvent) is FilterDecision.Deny or FilterDecision.DenyAll) return;
+        myListener.OnLogEvent(logEvent);
+      }
+    }
 
     /// <summary>A listener that gets the events of every category at their configured levels, for the lifetime.</summary>
     public void AddOmnipresentLogger(Lifetime lifetime, ILogEventListener listener) => AddOmnipresentLogger(lifetime, listener, RootLevel);
