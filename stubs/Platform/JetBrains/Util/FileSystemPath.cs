@@ -103,6 +103,10 @@ namespace JetBrains.Util
 
     public byte[] ReadAllBytes() => File.ReadAllBytes(FullPath);
 
+    public Stream OpenFileForReading() => File.OpenRead(FullPath);
+
+    public FileSystemPath Combine(RelativePath relativePath) => Combine(relativePath.FullPath);
+
     public void WriteAllText(string text)
     {
       Parent.CreateDirectory();

@@ -34,6 +34,8 @@ namespace JetBrains.Util
     public static void Warn(this ILogger logger, Exception exception, JetBrains.Diagnostics.ExceptionOrigin origin, string message) =>
       logger?.Log(LoggingLevel.WARN, $"[{origin}] {message}", exception);
     public static void Error(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, message);
+    /// <summary>Logs a failed assertion (an error of the code, not of the user).</summary>
+    public static void LogAssertion(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, "Assertion failed: " + message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
     /// <summary>Runs the action; an exception it throws is logged as a warning and gives the default value.</summary>

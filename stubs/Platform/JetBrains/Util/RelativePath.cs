@@ -5,7 +5,7 @@ namespace JetBrains.Util
 {
   public sealed class RelativePath
   {
-    private RelativePath(string path) { FullPath = path; }
+    public RelativePath(string path) { FullPath = (path ?? "").Replace('\\', '/'); }
 
     public static RelativePath Parse(string path) => new RelativePath(path.Replace('\\', '/'));
     /// <summary>The relative path of the text; the empty path for none, or for a rooted path.</summary>
@@ -13,7 +13,23 @@ namespace JetBrains.Util
       string.IsNullOrWhiteSpace(path) || System.IO.Path.IsPathRooted(path) ? Empty : Parse(path.Trim());
     public bool IsEmpty => FullPath.Length == 0;
     public static readonly RelativePath Empty = new RelativePath("");
-    public static explicit operator RelativePath(string path) => Parse(path);
+    public static implicit operator RelativePath(string path) => Parse(path);
+
+    /// <summary>The path as given, its separators made canonical.</summary>
+    public static RelativePath CreateByCanonicalPath(string path) => Parse(path);
+
+    public static RelativePath operator /(RelativePath path, string name) => path.Combine(Parse(name));
+    public static RelativePath operator /(RelativePath path, RelativePath other) => path.Combine(other);
+
+    /// <summary>The path with its extension replaced by the one given (without a dot).</summary>
+    public RelativePath ChangeExtension(string extension) => Parse(System.IO.Path.ChangeExtension(FullPath, extension));
+
+    /// <summary>The path without its first name (empty for a path of one name).</summary>
+    public RelativePath RemoveFirstComponent()
+    {
+      var slash = FullPath.IndexOf('/');
+      return slash < 0 ? Empty : Parse(FullPath.Substring(slash + 1));
+    }
 
     public string FullPath { get; }
     public string Path => FullPath;

@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>Whether the text is null or empty.</summary>
+    public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
+
     /// <summary>The words of the text: its parts between white space and punctuation.</summary>
     public static string[] SplitByWords(this string text) =>
       System.Text.RegularExpressions.Regex.Split(text, @"[^\p{L}\p{Nd}_]+").Where(w => w.Length > 0).ToArray();

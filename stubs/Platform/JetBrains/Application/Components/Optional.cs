@@ -9,5 +9,8 @@ namespace JetBrains.Application.Components
     public Optional(T value) { CanBeNull = value; }
     public T CanBeNull { get; }
     public bool HasValue => CanBeNull != null;
+    public bool IsNotNull => HasValue;
+    /// <summary>The value, which must be there.</summary>
+    public T NotNull => CanBeNull ?? throw new System.InvalidOperationException($"No {typeof(T).Name} is given.");
   }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's ImmutableFileItem: a file's relative name and its content,
-// read once.
+// read once; written into a folder, it replaces a file of other content there (moving the old one
+// aside) and leaves a file of the same content alone.
 using System;
 using System.IO;
 
@@ -13,8 +14,34 @@ namespace JetBrains.Util.Storage
       Content = content;
     }
 
+    public ImmutableFileItem(RelativePath relativePath, ImmutableByteStream content) : this(relativePath, content.ReadAllBytes())
+    {
+    }
+
     public RelativePath RelativePath { get; }
     public byte[] Content { get; }
+    public ImmutableByteStream FileContent => ImmutableByteStream.FromByteArray(System.Collections.Immutable.ImmutableArray.Create(Content));
+
+    public ImmutableFileItem WithRelativePath(RelativePath relativePath) => new ImmutableFileItem(relativePath, Content);
+
+    public ImmutableFileItem WithRelativePath(string relativePath) => WithRelativePath(RelativePath.Parse(relativePath));
+
+    /// <summary>
+    /// Writes the file under its relative path into the folder where a file there has other content
+    /// (or none); the file it replaces is kept beside it with ".bak" added to its name.
+    /// </summary>
+    public void WriteToDirectoryIfDirtyWithMoveAside(FileSystemPath directory, ILogger logger = null)
+    {
+      var target = directory.Combine(RelativePath.FullPath);
+      if (File.Exists(target.FullPath))
+      {
+        if (File.ReadAllBytes(target.FullPath).AsSpan().SequenceEqual(Content)) return;
+        File.Move(target.FullPath, target.FullPath + ".bak", true);
+      }
+      Directory.CreateDirectory(Path.GetDirectoryName(target.FullPath)!);
+      File.WriteAllBytes(target.FullPath, Content);
+      logger?.Info($"Written {target}");
+    }
 
     public static ImmutableFileItem CreateFromDisk(FileSystemPath path) =>
       new ImmutableFileItem(RelativePath.Parse(path.Name), path.ReadAllBytes());

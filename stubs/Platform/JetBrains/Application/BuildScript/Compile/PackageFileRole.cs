@@ -3,6 +3,9 @@ namespace JetBrains.Application.BuildScript.Compile
 {
   public enum PackageFileRole
   {
-    Generic
+    Generic,
+    Other,
+    /// <summary>A native executable file that is signed in its own way.</summary>
+    NativePeFileWithSpecialSigningNeeds
   }
 }

@@ -11,6 +11,10 @@ namespace JetBrains.Application.BuildScript.Compile
     {
     }
 
+    public SubplatformFileForPackagingFast(SubplatformName subplatformName, ImmutableFileItem file) : this(subplatformName, file, PackageFileRole.Generic)
+    {
+    }
+
     public SubplatformFileForPackagingFast(SubplatformName subplatformName, ImmutableFileItem file, PackageFileRole role)
     {
       SubplatformName = subplatformName;

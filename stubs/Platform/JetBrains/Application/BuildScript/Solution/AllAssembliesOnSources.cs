@@ -10,7 +10,7 @@ namespace JetBrains.Application.BuildScript.Solution
   public sealed class AllAssembliesOnSources
   {
     public FileSystemPath ProductHomeDir { get; set; } = FileSystemPath.Empty;
-    public IReadOnlyList<SubplatformName> Subplatforms { get; set; } = new SubplatformName[0];
+    public IReadOnlyList<SubplatformOnSources> Subplatforms { get; set; } = new SubplatformOnSources[0];
 
     public DepsJsonFile GetDepsJsonFile<TMarker>() => new DepsJsonFile(typeof(TMarker).Assembly.GetName().Name);
 
@@ -18,10 +18,10 @@ namespace JetBrains.Application.BuildScript.Solution
     public DepsJsonFile GetDepsJsonFile<TMarker>(out Subplatform subplatform)
     {
       var assembly = typeof(TMarker).Assembly;
-      subplatform = new Subplatform(Subplatforms.FirstOrDefault(), new[] { assembly });
+      subplatform = Subplatforms.FirstOrDefault(s => s.Assemblies.Contains(assembly)) ?? new Subplatform(Subplatforms.FirstOrDefault()?.Name, new[] { assembly });
       return new DepsJsonFile(assembly.GetName().Name);
     }
 
-    public bool Has(SubplatformName name) => Subplatforms.Contains(name);
+    public bool Has(SubplatformName name) => Subplatforms.Any(s => s.Name.Equals(name));
   }
 }

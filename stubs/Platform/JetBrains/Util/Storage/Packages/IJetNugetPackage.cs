@@ -3,5 +3,12 @@ namespace JetBrains.Util.Storage.Packages
 {
   public interface IJetNugetPackage
   {
+    JetPackageIdentity Identity { get; }
+
+    /// <summary>The entries of the package that the filter takes for the target framework (all of them where none is given).</summary>
+    System.Collections.Generic.IEnumerable<JetNugetPackageEntry> GetEntries(string pathPrefix, JetNugetFilterFlags flags, JetNugetTargetFramework targetFramework);
+
+    /// <summary>The content of the entry, under its path in the package.</summary>
+    JetBrains.Util.Storage.ImmutableFileItem ReadEntry(JetNugetPackageEntry entry);
   }
 }

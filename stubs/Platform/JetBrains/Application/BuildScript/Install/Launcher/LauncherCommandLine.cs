@@ -17,7 +17,11 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
       FrameworkVersion,
       PlatformArch,
       AppHostLauncherTypeNoCopy,
-      RedirectsArg
+      RedirectsArg,
+      MinDotNetFrameworkVersion,
+      MinCommandLineEncoding,
+      ReadAssemblyTable,
+      AppDomain_BindingRedirects
     }
   }
 }

@@ -31,6 +31,11 @@ namespace JetBrains.Application.BuildScript.Install.Launcher
       public IReadOnlyList<LauncherConfig> LauncherConfigurations => Configurations;
 
       public StuffingParams WithSubplatform(SubplatformName subplatform) => With(p => p.Subplatform = subplatform);
+      /// <summary>The launchers go in the subplatform that holds the class (named after its assembly).</summary>
+      public StuffingParams WithSubplatform<TClass>() => WithSubplatform(new SubplatformName(RelativePath.Parse(typeof(TClass).Assembly.GetName().Name)));
+      /// <summary>The program assembly that the launchers run through CoreCLR, relative to them.</summary>
+      public RelativePath ExecuteAssembly { get; private set; }
+      public StuffingParams WithCoreClrExecuteAssembly(RelativePath assembly) => With(p => p.ExecuteAssembly = assembly);
       public StuffingParams WithConfigurations(params LauncherConfig[] configurations) => With(p => p.Configurations = configurations);
       public StuffingParams WithConfigurationsWindowsNativeConsole() =>
         WithConfigurations(LauncherConfig.CreateNative(JetRuntimeId.WindowsX86, true), LauncherConfig.CreateNative(JetRuntimeId.WindowsX64, true), LauncherConfig.CreateNative(JetRuntimeId.WindowsArm64, true));

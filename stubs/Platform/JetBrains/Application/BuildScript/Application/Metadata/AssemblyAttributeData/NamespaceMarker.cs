@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's
+// JetBrains.Application.BuildScript.Application.Metadata.AssemblyAttributeData namespace, which
+// files import without using a type of it so far: this internal type only makes the namespace
+// exist.
+
+namespace JetBrains.Application.BuildScript.Application.Metadata.AssemblyAttributeData
+{
+  internal static class NamespaceMarker
+  {
+  }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's JetBrains.Application.BuildScript.ProductModel namespace,
+// which files import without using a type of it so far: this internal type only makes the namespace
+// exist.
+
+namespace JetBrains.Application.BuildScript.ProductModel
+{
+  internal static class NamespaceMarker
+  {
+  }
+}

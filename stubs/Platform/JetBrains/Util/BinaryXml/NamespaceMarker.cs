@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's JetBrains.Util.BinaryXml namespace, which files import without
+// using a type of it so far: this internal type only makes the namespace exist.
+
+namespace JetBrains.Util.BinaryXml
+{
+  internal static class NamespaceMarker
+  {
+  }
+}

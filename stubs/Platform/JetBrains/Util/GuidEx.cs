@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's Guid helpers.
+using System;
+
+namespace JetBrains.Util
+{
+  public static class GuidEx
+  {
+    /// <summary>The guid in upper case, with dashes ("D" format).</summary>
+    public static string ToUpperString(this Guid guid) => guid.ToString("D").ToUpperInvariant();
+  }
+}
