@@ -124,6 +124,12 @@ namespace JetBrains.Util
     /// <summary>Whether the sequence has exactly one item.</summary>
     public static bool IsSingle<T>(this IEnumerable<T> source) => source.Take(2).Count() == 1;
 
+    /// <summary>Whether the sequence has more than one item.</summary>
+    public static bool HasMultiple<T>(this IEnumerable<T> source) => source.Take(2).Count() == 2;
+
+    /// <summary>The items in their natural order.</summary>
+    public static IOrderedEnumerable<T> OrderBy<T>(this IEnumerable<T> source) => source.OrderBy(x => x);
+
     /// <summary>Removes each of the items from the collection.</summary>
     public static void RemoveRange<T>(this ICollection<T> collection, IEnumerable<T> items)
     {

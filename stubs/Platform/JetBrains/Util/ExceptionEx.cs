@@ -15,6 +15,21 @@ namespace JetBrains.Util
       _ => IsOperationCanceled(exception.InnerException)
     };
 
+    /// <summary>The exception's messages, its inner ones' after it, one a line.</summary>
+    public static string FullMessage(this Exception exception)
+    {
+      var messages = new System.Collections.Generic.List<string>();
+      for (var e = exception; e != null; e = e.InnerException) messages.Add(e.Message);
+      return string.Join(Environment.NewLine, messages);
+    }
+
+    /// <summary>Attaches a value to the exception, with the text that tells of it.</summary>
+    public static TException WithData<TException, TValue>(this TException exception, string key, TValue value, Func<TValue, string> present) where TException : Exception
+    {
+      exception.Data[key] = present(value);
+      return exception;
+    }
+
     /// <summary>Attaches data that logs and reports are to treat as sensitive.</summary>
     public static TException WithSensitiveData<TException>(this TException exception, string key, object value) where TException : Exception
     {

@@ -91,6 +91,11 @@ namespace JetBrains.Util
     public RelativePath MakeRelativeTo(FileSystemPath folder) =>
       RelativePath.Parse(Path.GetRelativePath(folder.FullPath, FullPath) is var relative && relative == "." ? "" : relative);
     /// <summary>This path relative to the prefix, which it starts with (or the whole path when it does not).</summary>
+    /// <summary>Whether the path is the prefix's or one below it.</summary>
+    public bool StartsWith(FileSystemPath prefix) =>
+      prefix != null && !prefix.IsEmpty && (string.Equals(FullPath, prefix.FullPath, StringComparison.OrdinalIgnoreCase) ||
+        FullPath.StartsWith(prefix.FullPath.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase));
+
     public RelativePath RemovePrefix(FileSystemPath prefix)
     {
       if (prefix == null || prefix.IsEmpty || !FullPath.StartsWith(prefix.FullPath, StringComparison.OrdinalIgnoreCase))
@@ -159,6 +164,8 @@ namespace JetBrains.Util
 
     // The entries under this folder that match the mask, relative to it; none when the folder
     // does not exist.
+    public IList<DirectoryEntryData> GetDirectoryEntries() => GetDirectoryEntries("*", 0);
+
     public IList<DirectoryEntryData> GetDirectoryEntries(string mask, PathSearchFlags flags)
     {
       if (!ExistsDirectory) return new List<DirectoryEntryData>();

@@ -8,7 +8,7 @@ using JetBrains.HabitatDetector;
 
 namespace JetBrains.Util
 {
-  public sealed class JetRuntimeId : IEquatable<JetRuntimeId>
+  public sealed class JetRuntimeId : IEquatable<JetRuntimeId>, IComparable<JetRuntimeId>
   {
     public static readonly JetRuntimeId WindowsX86 = new JetRuntimeId(JetPlatform.Windows, JetArchitecture.X86, "win-x86");
     public static readonly JetRuntimeId WindowsX64 = new JetRuntimeId(JetPlatform.Windows, JetArchitecture.X64, "win-x64");
@@ -59,5 +59,12 @@ namespace JetBrains.Util
     public override bool Equals(object obj) => Equals(obj as JetRuntimeId);
     public override int GetHashCode() => Name.GetHashCode();
     public override string ToString() => Name;
+
+    public int CompareTo(JetRuntimeId other) => string.CompareOrdinal(Name, other?.Name);
+
+    public static bool operator ==(JetRuntimeId a, JetRuntimeId b) => a?.Equals(b) ?? b is null;
+    public static bool operator !=(JetRuntimeId a, JetRuntimeId b) => !(a == b);
+
+    public static bool TryParse(string name, out JetRuntimeId runtimeId) => (runtimeId = TryParse(name)) != null;
   }
 }

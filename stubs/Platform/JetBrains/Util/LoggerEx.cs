@@ -38,6 +38,9 @@ namespace JetBrains.Util
     public static void LogAssertion(this ILogger logger, string message) => logger.Log(LoggingLevel.ERROR, "Assertion failed: " + message);
     public static void Error(this ILogger logger, string message, Exception exception) => logger.Log(LoggingLevel.ERROR, message, exception);
     public static void Error(this ILogger logger, Exception exception, string message = null) => logger.Log(LoggingLevel.ERROR, message ?? exception.Message, exception);
+    /// <summary>Runs the action; an exception it throws is logged as a warning.</summary>
+    public static void CatchWarn(this ILogger logger, Action action) => logger.CatchWarn(() => { action(); return 0; });
+
     /// <summary>Runs the action; an exception it throws is logged as a warning and gives the default value.</summary>
     public static T CatchWarn<T>(this ILogger logger, Func<T> action)
     {

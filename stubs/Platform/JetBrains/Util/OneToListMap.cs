@@ -6,8 +6,20 @@ using System.Linq;
 
 namespace JetBrains.Util
 {
-  public class OneToListMap<TKey, TValue>
+  public class OneToListMap<TKey, TValue> : IEnumerable<KeyValuePair<TKey, IList<TValue>>>
   {
+    /// <summary>The key's values; empty when it has none.</summary>
+    public IList<TValue> this[TKey key] => GetValuesSafe(key);
+
+    public ICollection<TKey> Keys => myMap.Keys;
+
+    public IEnumerator<KeyValuePair<TKey, IList<TValue>>> GetEnumerator()
+    {
+      foreach (var pair in myMap) yield return new KeyValuePair<TKey, IList<TValue>>(pair.Key, pair.Value);
+    }
+
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+
     private readonly Dictionary<TKey, List<TValue>> myMap = new();
 
     /// <summary>The number of keys.</summary>

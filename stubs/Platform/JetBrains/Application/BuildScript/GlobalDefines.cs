@@ -11,6 +11,9 @@ namespace JetBrains.Application.BuildScript
 
     public static string SemanticVersion => FullMarketingVersionStringWithoutSpaces;
 
+    public static string FullMarketingVersionString =>
+      Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "0.0";
+
     public static JetMarketingVersion FullMarketingVersion => new JetMarketingVersion(FullMarketingVersionStringWithoutSpaces);
   }
 }

@@ -7,5 +7,7 @@ namespace JetBrains.Application.BuildScript
   {
     public InputPackage(IJetNugetPackage package) { Package = package; }
     public IJetNugetPackage Package { get; }
+
+    public JetPackageIdentity GetPackageIdentity() => Package.Identity;
   }
 }
