@@ -10,6 +10,8 @@ namespace JetBrains.Application.Components
     public T CanBeNull { get; }
     public bool HasValue => CanBeNull != null;
     public bool IsNotNull => HasValue;
+    public bool IsNull => !HasValue;
+    public static readonly Optional<T> Null = new Optional<T>(null);
     /// <summary>The value, which must be there.</summary>
     public T NotNull => CanBeNull ?? throw new System.InvalidOperationException($"No {typeof(T).Name} is given.");
   }
