@@ -62,7 +62,11 @@ internal static class Program
     Console.WriteLine("The backend connected");
     if (args.Length > 1 && !solutionOpened.Wait(TimeSpan.FromMinutes(1))) Console.Error.WriteLine("The backend did not open the solution");
     else if (args.Length == 4) CheckSyntax(solutionModel.Solutions.Values.Single(), scheduler, Path.GetFullPath(args[2]), args[3]);
-    else if (openSolution != null) ShowAndBuild(openSolution, scheduler);
+    else if (openSolution != null)
+    {
+      ShowAndBuild(openSolution, scheduler);
+      ShowRuntimeAnalysis(openSolution, scheduler);
+    }
     Console.WriteLine("Asking the backend to shut down");
     scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
     if (!backend.WaitForExit(60_000))
@@ -133,5 +137,26 @@ internal static class Program
       Console.WriteLine($"The build finished: {build.Result.Value.Result}");
     else
       Console.Error.WriteLine($"The build was not run: {build.Result.Value}");
+  }
+
+  // Turns the runtime analysis on as the IDE does (its integration level, the collector it runs, the
+  // monitoring's start), waits for the backend's analysis process to be ready and prints the state
+  // of the solution's build configuration as the IDE's model shows it, then turns it off again.
+  private static void ShowRuntimeAnalysis(Solution solution, IScheduler scheduler)
+  {
+    var dpa = solution.GetDpaModel();
+    var flow = solution.GetDpaRiderProcessControlFlow();
+    scheduler.Queue(() =>
+    {
+      dpa.CollectorMode.Value = DpaCollectorMode.EventPipe;
+      dpa.MonitoringStartMode.Value = MonitoringStartMode.RunAndKeepMonitoring;
+      dpa.IntegrationLevel.Value = 10;
+    });
+    var ready = SpinWait.SpinUntil(() => flow.DpaReady.Value && flow.MonitoringReady.Value && dpa.IsHighlightingsReady.Value, TimeSpan.FromMinutes(1));
+    Console.WriteLine($"Runtime analysis: analysis ready {flow.DpaReady.Value}, monitoring ready {flow.MonitoringReady.Value}, " +
+                      $"the build configuration's issues {(dpa.IsHighlightingsReady.Value ? "ready" : "not ready")}{(ready ? "" : " (timed out)")}");
+    scheduler.Queue(() => dpa.IntegrationLevel.Value = 0);
+    SpinWait.SpinUntil(() => !flow.DpaReady.Value && !flow.MonitoringReady.Value, TimeSpan.FromMinutes(1));
+    Console.WriteLine($"Runtime analysis off: {!flow.DpaReady.Value && !flow.MonitoringReady.Value}");
   }
 }

@@ -71,7 +71,12 @@ public class BackendTests
     var shellModel = new RdShellModel(lifetime, protocol);
     var solutionModel = new SolutionModel(lifetime, protocol);
     Solution ready = null;
-    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) => solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = solution));
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) =>
+    {
+      solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ => ready = solution);
+      // The IDE answers the file system's sync, which the solution's later load tasks wait for.
+      solution.GetFileSystemModel().SyncRequest.Advise(solutionLifetime, request => ((ISignal<JetBrains.Core.Unit>)request?.Ready)?.Fire(JetBrains.Core.Unit.Instance));
+    });
     using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port, folder }.Concat(options))!;
     try
     {

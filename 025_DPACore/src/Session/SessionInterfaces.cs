@@ -32,6 +32,9 @@ namespace DPA.Core.Session
   {
     FileSystemPath StorageFilePath { get; }
 
+    /// <summary>The file, open for the collector to write the session's events into.</summary>
+    Microsoft.Win32.SafeHandles.SafeFileHandle StorageFileHandle { get; }
+
     /// <summary>Keeps the file from being deleted while the lifetime lasts.</summary>
     void LockSession(Lifetime lifetime);
 
@@ -77,6 +80,11 @@ namespace DPA.Core.Session
     ISignalWithTimestamp<AfterViewComponent> OnAfterViewComponent { get; }
     ISignalWithTimestamp<DebuggerBreak> OnDebuggerBreak { get; }
     ISignalWithTimestamp<DebuggerContinue> OnDebuggerContinue { get; }
+    ISignalWithTimestamp<DebugIpcStart> OnDebugIpcStart { get; }
+    ISignalWithTimestamp<DebugIpcStop> OnDebugIpcStop { get; }
+
+    /// <summary>The map of a method's IL offsets to its native code's offsets.</summary>
+    ISignal<MethodOffsets> OnMethodOffsets { get; }
     ISignalWithTimestamp<MessageCheckDelay> OnMessageCheckDelay { get; }
     ISignalWithTimestamp<SortedSample> OnSortedSampling { get; }
   }

@@ -152,7 +152,7 @@ namespace JetBrains.Util
       dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
     /// <summary>The items' texts joined with the separator.</summary>
-    public static string AggregateString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
+    public static string AggregateString<T>(this IEnumerable<T> source, string separator = ", ") => string.Join(separator, source);
 
     /// <summary>The items appended to a text one after another by the appender, with the separator between them.</summary>
     public static string AggregateString<T>(this IEnumerable<T> source, string separator, Func<System.Text.StringBuilder, T, System.Text.StringBuilder> appender)
@@ -191,6 +191,25 @@ namespace JetBrains.Util
         {
           result = item;
           best = key;
+        }
+      }
+      return result;
+    }
+
+    /// <summary>The item whose key is least; the default of T when there is none.</summary>
+    public static T TakeMin<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector) where TKey : IComparable
+    {
+      var result = default(T);
+      var found = false;
+      var best = default(TKey);
+      foreach (var item in source)
+      {
+        var key = selector(item);
+        if (!found || key.CompareTo(best) < 0)
+        {
+          result = item;
+          best = key;
+          found = true;
         }
       }
       return result;

@@ -10,6 +10,10 @@ namespace JetBrains.Util
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
     public static bool IsVerboseEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.VERBOSE);
     public static void Trace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
+    public static void Trace<T1, T2>(this ILogger logger, string format, T1 arg1, T2 arg2)
+    {
+      if (logger.IsEnabled(LoggingLevel.TRACE)) logger.Log(LoggingLevel.TRACE, string.Format(format, arg1, arg2));
+    }
     public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's start of a product's shell, which the product's program calls:
-// it loads the assemblies beside the program, works out the running zones for the product's
+// it loads the assemblies beside the program (and the runtime analysis' core, DPA.*), works out the running zones for the product's
 // environment zone, has the component container create the environment, shell and language
 // components (and the protocol's top-level models), opens a solution folder given on the command
 // line as the main thread's first work (its solution components are created under the solution's
@@ -51,7 +51,8 @@ namespace JetBrains.Application.Hosting
     /// <summary>Composes the shell of the product for its command line, from the assemblies beside the program.</summary>
     public static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, string[] args, Type productEnvironmentZone)
     {
-      var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll").Select(Assembly.LoadFrom).ToList();
+      var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
+        .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
       var container = new ComponentContainer(lifetime, "Shell");
       container.Register(new ProductCommandLine(args));
       var configurations = new ProductConfigurations(assemblies, new[] { productEnvironmentZone }, container.CreateInstance);

@@ -42,6 +42,8 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
     public static bool IsValidNuGetProject(IProject project) =>
       project?.ProjectFileLocation is { IsEmpty: false } file && file.ExistsFile;
 
+    public bool IsNuGetProject(IProject project) => GetNuGetProject(project) != null;
+
     public NuGetProject GetNuGetProject(IProject project)
     {
       lock (myProjects)

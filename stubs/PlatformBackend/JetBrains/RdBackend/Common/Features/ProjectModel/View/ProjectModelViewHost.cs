@@ -69,7 +69,12 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     public int GetIdByItem(IProjectModelElement item) => item != null && myIds.TryGetValue(item, out var id) ? id : 0;
 
     /// <summary>The element of the view's item, null for an unknown id.</summary>
+    public int GetIdByProjectModelElement(IProjectModelElement element) => GetIdByItem(element);
+
     public IProjectModelElement GetItemById(int id) => myItems.TryGetValue(id, out var item) ? item : null;
+
+    /// <summary>The items of the view under the id (one here).</summary>
+    public IEnumerable<IProjectModelElement> GetItemsById(int id) => GetItemById(id) is { } item ? new[] { item } : new IProjectModelElement[0];
 
     /// <summary>The item of the id as the type asked for (a project's mark for a project), null if it is none.</summary>
     public T GetItemById<T>(int id) where T : class
