@@ -142,6 +142,25 @@ namespace JetBrains.Util
       dictionary.TryGetValue(key, out var value) ? value : default;
 
     /// <summary>The items as a set.</summary>
+    /// <summary>The values, each in quotes where it has a blank, in braces.</summary>
+    public static string QuoteSetIfNeeded<T>(this IEnumerable<T> values) =>
+      "{" + string.Join(", ", values.Select(v => v?.ToString() ?? "<null>").Select(t => t.Contains(' ') ? "\"" + t + "\"" : t)) + "}";
+
+    /// <summary>Adds the items; gives the collection back.</summary>
+    public static TCollection AddRangeFluent<TCollection, T>(this TCollection collection, IEnumerable<T> items) where TCollection : ICollection<T>
+    {
+      foreach (var item in items) collection.Add(item);
+      return collection;
+    }
+
+    /// <summary>The single item; where there are none or several, the error is logged and the first (or default) comes back.</summary>
+    public static T SingleOrFirstErr<T>(this IEnumerable<T> source, string message)
+    {
+      var items = source.Take(2).ToList();
+      if (items.Count != 1) JetBrains.Util.Logging.Logger.GetLogger(typeof(CollectionUtil)).Error($"{message} Found {(items.Count == 0 ? "none" : "several")}.");
+      return items.FirstOrDefault();
+    }
+
     public static ISet<T> AsSet<T>(this IEnumerable<T> source) => source as ISet<T> ?? new HashSet<T>(source);
 
     public static bool Remove<TKey, TValue>(this System.Collections.Concurrent.ConcurrentDictionary<TKey, TValue> dictionary, TKey key, out TValue value) =>

@@ -12,8 +12,5 @@ namespace JetBrains.Util.Special
       var text = value?.ToString() ?? "<null>";
       return text.Contains(' ') ? "\"" + text + "\"" : text;
     }
-
-    /// <summary>The values, each quoted where needed, in braces.</summary>
-    public static string QuoteSetIfNeeded<T>(this IEnumerable<T> values) => "{" + string.Join(", ", values.Select(v => v.QuoteIfNeeded())) + "}";
   }
 }

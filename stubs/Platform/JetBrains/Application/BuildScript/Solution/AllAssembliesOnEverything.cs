@@ -11,6 +11,13 @@ namespace JetBrains.Application.BuildScript.Solution
 
     public IReadOnlyList<Subplatform> Subplatforms { get; }
 
+    /// <summary>The look-up of the subplatforms by name.</summary>
+    public AllAssembliesOnEverything CreateAccess() => this;
+
+    /// <summary>The subplatform of the name, which must be there.</summary>
+    public Subplatform Find(SubplatformName name) =>
+      Subplatforms.FirstOrDefault(s => s.Name.Equals(name)) ?? throw new KeyNotFoundException($"No subplatform {name}.");
+
     /// <summary>The subplatform whose assemblies hold the class, or null.</summary>
     public Subplatform FindSubplatformByClass<TClass>() =>
       Subplatforms.FirstOrDefault(s => s.Assemblies.Contains(typeof(TClass).Assembly));

@@ -10,5 +10,11 @@ namespace JetBrains.Util.Storage.Packages
 
     /// <summary>The content of the entry, under its path in the package.</summary>
     JetBrains.Util.Storage.ImmutableFileItem ReadEntry(JetNugetPackageEntry entry);
+
+    /// <summary>The package's manifest (its .nuspec).</summary>
+    NuGet.Packaging.Manifest Manifest { get; }
+
+    /// <summary>The package file itself, named as NuGet names it.</summary>
+    JetBrains.Util.Storage.ImmutableFileItem GetNupkgFileItem();
   }
 }

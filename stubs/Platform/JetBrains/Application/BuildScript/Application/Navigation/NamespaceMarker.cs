@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's JetBrains.Application.BuildScript.Application.Navigation namespace, which files import without using a type of
+// it: this internal type only makes the namespace exist.
+
+namespace JetBrains.Application.BuildScript.Application.Navigation
+{
+  internal static class NamespaceMarker
+  {
+  }
+}
