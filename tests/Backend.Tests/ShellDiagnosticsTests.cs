@@ -56,4 +56,28 @@ public class ShellDiagnosticsTests
     Assert.Matches(@"backend\.jit\.total: [1-9]\d* ms", log);
     Assert.Matches(@"backend\.gc\.gen2\.time: count=[1-9]", log);
   }
+
+  // The IDE asks the backend to clean up the compiled copies of its bin folders: under every build
+  // version, a copy whose compilation stopped partway goes, a valid copy of another build stays.
+  [Fact]
+  public void CleansUpTheCompiledCopiesOfOtherBuildsWhenTheIdeAsks()
+  {
+    var root = Directory.CreateTempSubdirectory("r2r").FullName;
+    var binDir = Directory.CreateTempSubdirectory("bin").FullName;
+    File.WriteAllText(Path.Combine(binDir, "Rider.Backend.Crossgen.Version.txt"), "1");
+    var interrupted = Directory.CreateDirectory(Path.Combine(root, "build1", "A")).FullName;
+    File.WriteAllText(Path.Combine(interrupted, "CrossgenStartedMarker.txt"), "");
+    var valid = Directory.CreateDirectory(Path.Combine(root, "build1", "B")).FullName;
+    File.WriteAllText(Path.Combine(valid, "CrossgenMarker.txt"), Path.Combine(binDir, "Rider.Backend.Crossgen.Version.txt"));
+    File.WriteAllText(Path.Combine(valid, "Rider.Backend.Crossgen.Version.txt"), "1");
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var answered = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var call = (IRdCall<string, Unit>)solution.GetSolutionCrossgenModel().RunCleanup;
+      return SpinWait.SpinUntil(() => { try { call.Sync(Path.Combine(root, "build2")); return true; } catch (Exception) { return false; } }, TimeSpan.FromSeconds(30));
+    });
+    Assert.True(answered);
+    Assert.False(Directory.Exists(interrupted));
+    Assert.True(Directory.Exists(valid));
+  }
 }

@@ -159,6 +159,10 @@ namespace JetBrains.Util
     public IList<FileSystemPath> GetChildFiles(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetFiles(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 
+    /// <summary>The files and folders in this folder; none when it does not exist.</summary>
+    public IList<FileSystemPath> GetChildren(string mask = "*") =>
+      ExistsDirectory ? System.IO.Directory.GetFileSystemEntries(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
+
     public IList<FileSystemPath> GetChildDirectories(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetDirectories(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 

@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>The bytes in hexadecimal, two lower-case digits each.</summary>
+    public static string ToHexString(this byte[] bytes) => System.Convert.ToHexStringLower(bytes);
+
     /// <summary>Whether the text is null or empty.</summary>
     public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
 

@@ -71,8 +71,8 @@ namespace JetBrains.Rd.Tasks
       endpoint.SetAsync((lifetime, request) => Task.Factory.StartNew(() => handler(request), lifetime, TaskCreationOptions.None, scheduler));
 
     /// <summary>Answers each request with the task of the handler, which starts on the task scheduler.</summary>
-    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, TaskScheduler scheduler) =>
-      endpoint.SetAsync((lifetime, request) => Task.Factory.StartNew(() => handler(lifetime, request), lifetime, TaskCreationOptions.None, scheduler).Unwrap());
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, TaskScheduler asyncScheduler) =>
+      endpoint.SetAsync((lifetime, request) => Task.Factory.StartNew(() => handler(lifetime, request), lifetime, TaskCreationOptions.None, asyncScheduler).Unwrap());
 
     public static void SetVoidAsync<TReq>(this IRdEndpoint<TReq, Unit> endpoint, Func<Lifetime, TReq, Task> handler)
     {
