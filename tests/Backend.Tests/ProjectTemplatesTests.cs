@@ -24,7 +24,7 @@ public class ProjectTemplatesTests
 
   // Writes a template of a console project to a folder of templates: its name comes from the
   // project's name, and a parameter replaces the greeting of its program.
-  private static string WriteTemplate()
+  internal static string WriteTemplate()
   {
     var templates = Directory.CreateTempSubdirectory("templates").FullName;
     var template = Path.Combine(templates, "Greeting");

@@ -80,4 +80,35 @@ public class ShellDiagnosticsTests
     Assert.False(Directory.Exists(interrupted));
     Assert.True(Directory.Exists(valid));
   }
+
+  // The IDE's window of the statistics event log asks for the backend's events: expanding a project
+  // template logs the templates' usage event, which reaches the window as a line of the backend.
+  [Fact]
+  public void SendsTheLoggedUsageEventsToTheIdesEventLogWindow()
+  {
+    var templates = ProjectTemplatesTests.WriteTemplate();
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var templatesModel = new ProjectTemplatesModel(lifetime, protocol);
+    var eventLog = new StatisticsEventLogToolWindowLogMessageModel(lifetime, protocol);
+    var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+    ((RdCall<StatisticsEventLogMessage, Unit>)eventLog.LogStatisticsMessage).Set(message => { lines.Enqueue(message.RecorderId + " " + message.Text); return Unit.Instance; });
+    BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    ProjectTemplatesTests.Call(scheduler, (IRdCall<Unit, Unit>)eventLog.Initialize, Unit.Instance);
+
+    var session = new RdProjectTemplateSession(new System.Collections.Generic.List<RdProjectTemplateSource> { new RdProjectTemplateSource(templates) }, true, false);
+    scheduler.Queue(() => templatesModel.Session.Value = session);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Templates.HasValue, TimeSpan.FromMinutes(2));
+    var template = session.Templates.Value.SelectMany(platform => platform.Categories).Select(category => category.Content)
+      .OfType<RdProjectTemplateList>().SelectMany(list => list.Templates).Single(t => t.Id == "Tests.Greeting.CSharp");
+    var output = Path.Combine(Directory.CreateTempSubdirectory("expanded").FullName, "Hi");
+    ProjectTemplatesTests.Call(scheduler, session.ExpandProjectTemplate, new RdExpandProjectTemplateCommand(template.Id, template.Sdk, "Hi", output,
+      new System.Collections.Generic.List<RdTemplateParameterValue>(), null));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => lines.IsEmpty, TimeSpan.FromSeconds(30));
+
+    Assert.Contains(lines, line => line.StartsWith("FUS Backend: ") && line.Contains("[\"rider.project.templates\", v1]: \"expanded\" {\"id\":\"third.party\""));
+  }
 }

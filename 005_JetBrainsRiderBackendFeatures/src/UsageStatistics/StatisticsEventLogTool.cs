@@ -54,7 +54,7 @@ namespace JetBrains.Rider.Backend.Features.UsageStatistics
     /// Builds one line such as Backend: 14:03:22 - ["group", v3]: "id" (count=2) {"k":"v"} and
     /// sends it to the client without waiting for a reply.
     /// </summary>
-    public void OnLogEvent(LogEvent validatedEvent, string rawEventId, IDictionary<string, object> rawData)
+    public void OnLogEvent(JetBrains.UsageStatistics.FUS.EventLog.LogEvent validatedEvent, string rawEventId, IDictionary<string, object> rawData)
     {
       var builder = new StringBuilder();
       builder.Append("Backend: ");
