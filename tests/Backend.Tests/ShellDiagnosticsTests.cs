@@ -111,4 +111,32 @@ public class ShellDiagnosticsTests
 
     Assert.Contains(lines, line => line.StartsWith("FUS Backend: ") && line.Contains("[\"rider.project.templates\", v1]: \"expanded\" {\"id\":\"third.party\""));
   }
+
+  // The IDE measures the backend's typing: stopped, the measurement sends the figures of the typing
+  // handlers' watchdog to the IDE's log of the measurement.
+  [Fact]
+  public void SendsTheTypingMeasurementToTheIdeWhenStopped()
+  {
+    using var definition = Lifetime.Define();
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(definition.Lifetime, "Test IDE");
+    var wire = new SocketWire.Server(definition.Lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, definition.Lifetime);
+    var shellModel = new RdShellModel(definition.Lifetime, protocol);
+    using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
+      var measurement = ((IRdCall<string, BindableMeasurePerformanceResult>)shellModel.MeasurePerformance).Sync("typing", new RpcTimeouts(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60)));
+      var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+      scheduler.Queue(() => measurement.Log.Advise(definition.Lifetime, lines.Enqueue));
+      ((IRdCall<Unit, Unit>)measurement.Stop).Sync(Unit.Instance, new RpcTimeouts(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60)));
+      SpinWait.SpinUntil(() => !lines.IsEmpty, TimeSpan.FromSeconds(10));
+      Assert.Contains("TypingHandlers: count=0", lines);
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(60_000)) backend.Kill();
+    }
+  }
 }

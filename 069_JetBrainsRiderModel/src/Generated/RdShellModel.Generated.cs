@@ -27,6 +27,7 @@
 // |  - RdCall:  12 : ClearStaticCaches (: rdcall Unit, Unit : : : RdShellModel.ClearStaticCaches)
 // |  - RdCall:  13 : LogException (: rdcall Unit, Unit : : : RdShellModel.LogException)
 // |  - RdCall:  14 : AnalyzeEnvironment (: rdcall string, Unit : : : RdShellModel.AnalyzeEnvironment)
+// |  - RdCall:  15 : MeasurePerformance (: rdcall string, BindableMeasurePerformanceResult : : : RdShellModel.MeasurePerformance)
 
 // ---------------------------------------------------------
 //    namespace decl block
@@ -109,8 +110,11 @@ namespace JetBrains.Rider.Model
 		[NotNull] private readonly RdCall<Unit, string> _StartMonitoring;
 		[NotNull] public IRdEndpoint<Unit, string> StartMonitoring => _StartMonitoring;
 		
+		[NotNull] private readonly RdCall<string, BindableMeasurePerformanceResult> _MeasurePerformance;
+		[NotNull] public IRdEndpoint<string, BindableMeasurePerformanceResult> MeasurePerformance => _MeasurePerformance;
+		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials, [NotNull] RdCall<Unit, Unit> refreshToolsets, [NotNull] RdCall<Unit, string> startMonitoring)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials, [NotNull] RdCall<Unit, Unit> refreshToolsets, [NotNull] RdCall<Unit, string> startMonitoring, [NotNull] RdCall<string, BindableMeasurePerformanceResult> measurePerformance)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -147,6 +151,7 @@ namespace JetBrains.Rider.Model
 			_SetCredentials = setCredentials;
 			_RefreshToolsets = refreshToolsets;
 			_StartMonitoring = startMonitoring;
+			_MeasurePerformance = measurePerformance;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -174,6 +179,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("setCredentials", _SetCredentials));
 			BindableChildren.Add(new KeyValuePair<string, object>("refreshToolsets", _RefreshToolsets));
 			BindableChildren.Add(new KeyValuePair<string, object>("startMonitoring", _StartMonitoring));
+			BindableChildren.Add(new KeyValuePair<string, object>("measurePerformance", _MeasurePerformance));
 		}
 		
 		//primary ctor
@@ -195,7 +201,8 @@ namespace JetBrains.Rider.Model
 			new RdCall<CredentialsKey, CredentialsValue>(CredentialsKey.Read, CredentialsKey.Write, ReadCredentialsValueNullable, WriteCredentialsValueNullable),
 			new RdCall<RdCredentials, Unit>(RdCredentials.Read, RdCredentials.Write, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
-			new RdCall<Unit, string>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadString, Serializers.WriteString)
+			new RdCall<Unit, string>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadString, Serializers.WriteString),
+			new RdCall<string, BindableMeasurePerformanceResult>(Serializers.ReadString, Serializers.WriteString, BindableMeasurePerformanceResult.Read, BindableMeasurePerformanceResult.Write)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
@@ -227,6 +234,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("setCredentials = "); _SetCredentials.PrintEx(printer); printer.Println();
 				printer.Print("refreshToolsets = "); _RefreshToolsets.PrintEx(printer); printer.Println();
 				printer.Print("startMonitoring = "); _StartMonitoring.PrintEx(printer); printer.Println();
+				printer.Print("measurePerformance = "); _MeasurePerformance.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

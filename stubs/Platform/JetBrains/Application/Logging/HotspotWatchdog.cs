@@ -10,5 +10,8 @@ namespace JetBrains.Application.Logging
     public HotspotWatchdog(Lifetime lifetime, ILogger logger, string name) : base(lifetime, logger, name) { }
 
     public void AddValue(double milliseconds) => Add(milliseconds);
+
+    /// <summary>Adds the value; what the sample was (its details) the stand-in does not keep.</summary>
+    public void AddValue(double milliseconds, object details) => Add(milliseconds);
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's performance aggregators: they collect the values of a
 // measurement while their lifetime lasts, and when it ends log the count, the mean, the maximum, the
-// chosen quantiles and, if asked, the total.
+// chosen quantiles and, if asked, the total, as a structured event.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +21,12 @@ namespace JetBrains.Application.Logging
     {
       myLogger = logger;
       myName = name;
-      lifetime.OnTermination(() => myLogger.Info(Summary()));
+      // The summary is a measurement: it is logged in the platform's structured form.
+      lifetime.OnTermination(() =>
+      {
+        if (myLogger.IsEnabled(JetBrains.Diagnostics.LoggingLevel.INFO))
+          JetBrains.Diagnostics.Log.Publish(new LogEvent(DateTime.Now, JetBrains.Diagnostics.LoggingLevel.INFO, myLogger.Category, Summary(), null) { IsStructured = true });
+      });
     }
 
     public TSelf WithQuantile(double quantile)

@@ -1,7 +1,8 @@
 // Stand-in for the vendor platform's RdCall: a remote call. A request message holds the id of the
 // request and its value; the answering side runs its handler on its protocol's scheduler and
 // sends the result to the request's id: its status, then the value or the fault. A result that is
-// a bindable entity is bound on both sides, under the call, for as long as the call is bound.
+// a bindable entity is bound on both sides, under the call, for as long as the call is bound, and
+// the lifetime that the handler got for its request lasts as long.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -92,7 +93,9 @@ namespace JetBrains.Rd.Tasks
             writer.Write(result.Error.ReasonAsText);
           }
         });
-        requestLifetime.Terminate();
+        // A bindable result lives on with the call, and so does the request's lifetime that the
+        // handler gave it; any other request ends with its answer.
+        if (!(result.Status == RdTaskStatus.Success && result.Result is IRdBindable)) requestLifetime.Terminate();
       });
     }
 
