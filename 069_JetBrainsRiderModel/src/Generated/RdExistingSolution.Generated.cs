@@ -15,68 +15,56 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// A solution file or folder on disk.
+	/// A solution of a folder, named after its solution file where it has one.
 	/// </summary>
-	public sealed class RdExistingSolution : RdSolutionDescription, IEquatable<RdExistingSolution>
+	public sealed class RdExistingSolution : RdSolutionDescription
 	{
 		//fields
-		public string Location { get; private set; }
+		[JetBrains.Annotations.NotNull] public string SolutionDirectory { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdOptionalProperty<string> _SolutionName;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdOptionalProperty<string> SolutionName => _SolutionName;
 		
 		//initializer
-		public RdExistingSolution(string location) : base ()
+		private RdExistingSolution(string solutionDirectory, JetBrains.Rd.Impl.RdOptionalProperty<string> solutionName)
 		{
-			if (location == null) throw new ArgumentNullException("location");
-			Location = location;
+			if (solutionDirectory == null) throw new ArgumentNullException("solutionDirectory");
+			if (solutionName == null) throw new ArgumentNullException("solutionName");
+			
+			SolutionDirectory = solutionDirectory;
+			_SolutionName = solutionName;
+			_SolutionName.ValueCanBeNull = true;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionName", _SolutionName));
 		}
-		public void Deconstruct(out string location)
-		{
-			location = Location;
-		}
-		
+		//primary constructor
+		public RdExistingSolution(string solutionDirectory) : this(
+			solutionDirectory,
+			new JetBrains.Rd.Impl.RdOptionalProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+		) {}
 		//statics
-		public static new CtxReadDelegate<RdExistingSolution> Read = (ctx, reader) =>
+		public static new CtxReadDelegate<RdExistingSolution> Read = (ctx, reader) => 
 		{
-			var location = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new RdExistingSolution(location);
+			var _id = RdId.Read(reader);
+			var solutionDirectory = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var solutionName = JetBrains.Rd.Impl.RdOptionalProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
+			var _result = new RdExistingSolution(solutionDirectory, solutionName).WithId(_id);
 			return _result;
 		};
-		public static new CtxWriteDelegate<RdExistingSolution> Write = (ctx, writer, value) =>
+		public static new CtxWriteDelegate<RdExistingSolution> Write = (ctx, writer, value) => 
 		{
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Location);
+			value.RdId.Write(writer);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.SolutionDirectory);
+			JetBrains.Rd.Impl.RdOptionalProperty<string>.Write(ctx, writer, value._SolutionName);
 		};
-		
-		//equals trait
-		public override bool Equals(object obj)
-		{
-			if (ReferenceEquals(null, obj)) return false;
-			if (ReferenceEquals(this, obj)) return true;
-			if (obj.GetType() != GetType()) return false;
-			return Equals((RdExistingSolution) obj);
-		}
-		public bool Equals(RdExistingSolution other)
-		{
-			if (ReferenceEquals(null, other)) return false;
-			if (ReferenceEquals(this, other)) return true;
-			return Equals(Location, other.Location);
-		}
-		//hash code trait
-		public override int GetHashCode()
-		{
-			unchecked {
-				var hash = 0;
-				hash = hash * 31 + (Location != null ? Location.GetHashCode() : 0);
-				return hash;
-			}
-		}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("RdExistingSolution (");
 			using (printer.IndentCookie()) {
-				printer.Print("location = "); Location.PrintEx(printer); printer.Println();
+				printer.Print("solutionDirectory = "); SolutionDirectory.PrintEx(printer); printer.Println();
+				printer.Print("solutionName = "); _SolutionName.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

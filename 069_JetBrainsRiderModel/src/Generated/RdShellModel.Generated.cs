@@ -249,8 +249,16 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpacer.Read, JetBrains.Rider.Model.UIAutomation.BeSpacer.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Read, JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeGrid.Read, JetBrains.Rider.Model.UIAutomation.BeGrid.Write);
-			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpanGrid.Read, JetBrains.Rider.Model.UIAutomation.BeSpanGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRichText.Read, JetBrains.Rider.Model.UIAutomation.BeRichText.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeNotification.Read, JetBrains.Rider.Model.UIAutomation.BeNotification.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLinkButton.Read, JetBrains.Rider.Model.UIAutomation.BeLinkButton.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRadioGroup.Read, JetBrains.Rider.Model.UIAutomation.BeRadioGroup.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeDialog.Read, JetBrains.Rider.Model.UIAutomation.BeDialog.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeFileChooser.Read, JetBrains.Rider.Model.UIAutomation.BeFileChooser.Write);
+			serializers.Register(RdEditPropertyItemComboBox.Read, RdEditPropertyItemComboBox.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);

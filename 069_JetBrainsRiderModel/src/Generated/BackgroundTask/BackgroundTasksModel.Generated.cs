@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model.BackgroundTask
 	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The background tasks of the solution, shown in the IDE's progress bar.
+	/// The background tasks of the solution, shown in the IDE's progress bar (or, bound on its own, the game editor's).
 	/// </summary>
 	public class BackgroundTasksModel : RdExtBase
 	{
@@ -56,6 +56,12 @@ namespace JetBrains.Rider.Model.BackgroundTask
 				printer.Print("tasks = "); _Tasks.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
+		}
+		
+		public BackgroundTasksModel(Lifetime lifetime, IProtocol protocol) : this()
+		{
+			Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, "BackgroundTasksModel"));
+			BindTopLevel(lifetime, protocol, "BackgroundTasksModel");
 		}
 		//toString
 		public override string ToString()

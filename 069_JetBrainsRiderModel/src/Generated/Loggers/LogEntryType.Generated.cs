@@ -19,11 +19,12 @@ namespace JetBrains.Rider.Model.Loggers
 	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// What a message of the backend's log is to the IDE.
+	/// What a message of the backend's log is to the IDE (to the game editor, a message).
 	/// </summary>
 	public enum LogEntryType {
 		Log,
 		Exception,
-		Info
+		Info,
+		Message
 	}
 }

@@ -17,39 +17,49 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A grid of controls, in the order they are added.
+	/// A grid of controls, in the order they are added, laid out one after the other in the grid's
+	/// direction.
 	/// </summary>
 	public sealed class BeGrid : BeControl
 	{
 		//fields
+		public GridOrientation Orientation {get; private set;}
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Items;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Items => _Items;
 		
 		//initializer
-		private BeGrid(JetBrains.Rd.Impl.RdList<BeControl> items)
+		private BeGrid(GridOrientation orientation, JetBrains.Rd.Impl.RdList<BeControl> items)
 		{
 			if (items == null) throw new ArgumentNullException("items");
 			
+			Orientation = orientation;
 			_Items = items;
 			_Items.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("items", _Items));
 		}
 		//primary constructor
-		public BeGrid() : this(
+		public BeGrid(GridOrientation orientation) : this(
+			orientation,
 			new JetBrains.Rd.Impl.RdList<BeControl>(Polymorphic<BeControl>.Read, Polymorphic<BeControl>.Write)
+		) {}
+		//secondary constructor
+		public BeGrid() : this(
+			GridOrientation.Vertical
 		) {}
 		//statics
 		public static new CtxReadDelegate<BeGrid> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
+			var orientation = JetBrains.Rd.Impl.Serializers.ReadEnum<GridOrientation>(ctx, reader);
 			var items = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, Polymorphic<BeControl>.Read, Polymorphic<BeControl>.Write);
-			var _result = new BeGrid(items).WithId(_id);
+			var _result = new BeGrid(orientation, items).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeGrid> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
+			JetBrains.Rd.Impl.Serializers.WriteEnum<GridOrientation>(ctx, writer, value.Orientation);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Items);
 		};
 		//pretty print
@@ -57,6 +67,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		{
 			printer.Println("BeGrid (");
 			using (printer.IndentCookie()) {
+				printer.Print("orientation = "); Orientation.PrintEx(printer); printer.Println();
 				printer.Print("items = "); _Items.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

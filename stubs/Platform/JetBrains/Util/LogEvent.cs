@@ -25,8 +25,8 @@ namespace JetBrains.Util
 
     public string FullMessage => Exception == null ? Message : Message + Environment.NewLine + Exception;
 
-    /// <summary>The exception's text with its stack trace (and the data it carries), or null without one.</summary>
-    public string FullExceptionTextWithSensitiveData => Exception?.ToString();
+    /// <summary>The message with the exception's full text (its stack trace and the data it carries).</summary>
+    public string FullExceptionTextWithSensitiveData => Exception == null ? Message : Message + Environment.NewLine + Exception;
 
     /// <summary>Whether the event was logged in the structured form of the platform (a measurement).</summary>
     public bool IsStructured { get; init; }

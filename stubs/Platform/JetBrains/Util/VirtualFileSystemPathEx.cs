@@ -3,11 +3,11 @@ namespace JetBrains.Util
 {
   public static class VirtualFileSystemPathEx
   {
-    /// <summary>The file's text, with the encoding its byte order mark names (UTF-8 without one).</summary>
-    public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this VirtualFileSystemPath path) => path.ToNativeFileSystemPath().ReadAllText2();
-
     /// <summary>The path of the text, an empty path when it is none.</summary>
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
+
+    /// <summary>The path of the context's file system that the text names; throws for a text that is no path.</summary>
+    public static VirtualFileSystemPath ParseVirtualPath(this string path, IInteractionContext context) => VirtualFileSystemPath.Parse(path, context);
 
     /// <summary>The path relative to the base folder (the path itself where it has no relative form).</summary>
     public static RelativePath TryMakeRelativeTo(this VirtualFileSystemPath path, VirtualFileSystemPath basePath) =>

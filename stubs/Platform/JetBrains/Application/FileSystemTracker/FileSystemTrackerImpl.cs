@@ -1,9 +1,13 @@
 // Stand-in for the vendor platform's file system tracker: whether it watches the file system, the
 // paths its listeners watch (which the IDE is asked to watch for it), and the changes dispatched to
 // them (also while it does not watch: those are the changes that the shell makes itself or that
-// the IDE reports).
+// the IDE reports). While it watches, a file that a listener follows is watched on disk (from its
+// nearest folder that exists, so a file whose folder is made later is seen too).
 using System;
+using System.IO;
 using System.Linq;
+using JetBrains.Annotations;
+using JetBrains.Application.Environment;
 using JetBrains.Application.SynchronizationPoint;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
@@ -12,11 +16,12 @@ using JetBrains.Util;
 
 namespace JetBrains.Application.FileSystemTracker
 {
+  [EnvironmentComponent]
   public class FileSystemTrackerImpl : IFileSystemTracker
   {
     private readonly ViewableSet<FileSystemTrackerRequestCookie> myRequests = new ViewableSet<FileSystemTrackerRequestCookie>();
 
-    public FileSystemTrackerImpl(Lifetime lifetime, SynchronizationPoints synchronizationPoints, IThreading threading)
+    public FileSystemTrackerImpl(Lifetime lifetime, [CanBeNull] SynchronizationPoints synchronizationPoints, [CanBeNull] IThreading threading)
     {
     }
 
@@ -41,6 +46,22 @@ namespace JetBrains.Application.FileSystemTracker
         foreach (var delta in change.GetFlattenedDeltas().Where(d => d.NewPath == path || d.OldPath == path).ToList())
           handler(delta);
       });
+      if (!Enabled) return;
+      var file = path.FullPath;
+      var folder = Path.GetDirectoryName(file);
+      while (folder != null && !Directory.Exists(folder)) folder = Path.GetDirectoryName(folder);
+      if (folder == null) return;
+      var watcher = new System.IO.FileSystemWatcher(folder, Path.GetFileName(file)) { IncludeSubdirectories = folder != Path.GetDirectoryName(file) };
+      void OnChange(FileSystemChangeType type, string changed)
+      {
+        if (changed == file) handler(new FileSystemChangeDelta(new FileSystemChangeDelta[0], type, path, path));
+      }
+      watcher.Created += (_, e) => OnChange(FileSystemChangeType.ADDED, e.FullPath);
+      watcher.Changed += (_, e) => OnChange(FileSystemChangeType.CHANGED, e.FullPath);
+      watcher.Deleted += (_, e) => OnChange(FileSystemChangeType.DELETED, e.FullPath);
+      watcher.Renamed += (_, e) => OnChange(FileSystemChangeType.RENAMED, e.FullPath);
+      watcher.EnableRaisingEvents = true;
+      lifetime.OnTermination(watcher.Dispose);
     }
 
     /// <summary>Calls the handler for each path that a listener watches, with a lifetime that lasts while it is watched.</summary>

@@ -5,7 +5,8 @@
 // line as the main thread's first work (its solution components are created under the solution's
 // lifetime), and calls the [PublicStaticIntMain] method with its arguments from the container. Its
 // result is that method's; a start that fails gives 1. Arguments: the product's command line
-// (`/Port=N` and other `/Key[=Value]`) and, optionally, a solution folder.
+// (`/Port=N` and other `/Key[=Value]`) and, optionally, a solution folder. A product of its own
+// assemblies is made of its zone's assembly and those it references, directly or not.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,12 +25,12 @@ namespace JetBrains.Application.Hosting
 {
   public static class ProductHost
   {
-    public static int Run(Lifetime lifetime, string[] args, Type productEnvironmentZone)
+    public static int Run(Lifetime lifetime, string[] args, Type productEnvironmentZone, bool ownAssembliesOnly = false)
     {
       using var shell = Lifetime.Define(lifetime, "Shell");
       try
       {
-        var (container, configurations) = ComposeShell(shell.Lifetime, args, productEnvironmentZone);
+        var (container, configurations) = ComposeShell(shell.Lifetime, args, productEnvironmentZone, ownAssembliesOnly);
 
         var solutionFolder = args.FirstOrDefault(Directory.Exists);
         if (solutionFolder != null)
@@ -49,19 +50,32 @@ namespace JetBrains.Application.Hosting
     }
 
     /// <summary>Composes the shell of the product for its command line, from the assemblies beside the program.</summary>
-    public static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, string[] args, Type productEnvironmentZone)
+    public static (ComponentContainer container, ProductConfigurations configurations) ComposeShell(Lifetime lifetime, string[] args, Type productEnvironmentZone,
+      bool ownAssembliesOnly = false)
     {
       var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
         .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
+      if (ownAssembliesOnly) assemblies = ReferenceClosure(productEnvironmentZone.Assembly, assemblies);
       var container = new ComponentContainer(lifetime, "Shell");
-      container.Register(new ProductCommandLine(args));
+      container.Register(new ProductCommandLine(args)).Register(new HostCommandLine(Directory.GetCurrentDirectory(), args));
       var configurations = new ProductConfigurations(assemblies, new[] { productEnvironmentZone }, container.CreateInstance);
-      container.Register(configurations);
+      container.Register(configurations).Register(new ShellPartCatalogSet(configurations));
       var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(LanguageAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
       container.RegisterTypes(components);
       container.RegisterTypes(configurations.ProtocolModelTypes(components));
       container.Compose();
       return (container, configurations);
+    }
+
+    /// <summary>The assembly and those of the loaded ones that it references, directly or not.</summary>
+    private static System.Collections.Generic.List<Assembly> ReferenceClosure(Assembly root, System.Collections.Generic.List<Assembly> loaded)
+    {
+      var byName = loaded.GroupBy(a => a.GetName().Name).ToDictionary(g => g.Key, g => g.First());
+      var closure = new System.Collections.Generic.List<Assembly> { root };
+      for (var i = 0; i < closure.Count; i++)
+        foreach (var reference in closure[i].GetReferencedAssemblies())
+          if (byName.TryGetValue(reference.Name, out var assembly) && !closure.Contains(assembly)) closure.Add(assembly);
+      return closure;
     }
   }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's ConsoleLoggerMixin: attaches a console listener to every
-// category of the log, at a level and through a filter, while the shell lives.
+// category of the log, at a level and through its filters, while the shell lives.
 using JetBrains.Application;
 using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
@@ -16,5 +16,8 @@ namespace JetBrains.Util.Console
 
     public void PushToLogger(ILogEventListener listener, LoggingLevel level, IFilter filter) =>
       LogManager.Instance.AddOmnipresentLogger(myLifetime, listener, level, new[] { filter });
+
+    public void PushToLogger(ILogEventListener listener, LoggingLevel level, IFilter[] filters) =>
+      LogManager.Instance.AddOmnipresentLogger(myLifetime, listener, level, filters);
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelExtensions of the backend: the IDE's protocol entry
-// of the solution of a project-model element (for a solution itself, the overload of
-// JetBrains.MelbeTra.Feature.Services.Protocol is the closer one).
+// of the solution of a project-model element, as the services' helper of the same name finds it
+// (for a solution itself, that overload of JetBrains.MelbeTra.Feature.Services.Protocol is the closer one).
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Model;
 
@@ -8,6 +8,7 @@ namespace JetBrains.RdBackend.Common.Features
 {
   public static class ProjectModelExtensions
   {
-    public static Solution GetProtocolSolution(this IProjectModelElement element) => element.GetSolution().GetComponent<Solution>();
+    public static Solution GetProtocolSolution(this IProjectModelElement element) =>
+      JetBrains.MelbeTra.Feature.Services.Protocol.ProjectModelExtensions.GetProtocolSolution(element.GetSolution());
   }
 }
