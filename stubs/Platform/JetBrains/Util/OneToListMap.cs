@@ -8,6 +8,12 @@ namespace JetBrains.Util
 {
   public class OneToListMap<TKey, TValue> : IEnumerable<KeyValuePair<TKey, IList<TValue>>>
   {
+    private readonly Dictionary<TKey, List<TValue>> myMap;
+
+    public OneToListMap() => myMap = new Dictionary<TKey, List<TValue>>();
+
+    public OneToListMap(IEqualityComparer<TKey> comparer) => myMap = new Dictionary<TKey, List<TValue>>(comparer);
+
     /// <summary>The key's values; empty when it has none.</summary>
     public IList<TValue> this[TKey key] => GetValuesSafe(key);
 
@@ -19,8 +25,6 @@ namespace JetBrains.Util
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
-
-    private readonly Dictionary<TKey, List<TValue>> myMap = new();
 
     /// <summary>The number of keys.</summary>
     public int Count => myMap.Count;

@@ -19,7 +19,12 @@ namespace JetBrains.Util
     public static bool IsLetterOrDigitFast(this char c) =>
       c < 128 ? (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') : char.IsLetterOrDigit(c);
 
+    /// <summary>The characters that break a line.</summary>
+    public const string NEW_LINE_CHARACTERS = "\r\n\u0085\u2028\u2029";
+
     public static bool IsNullOrWhitespace(this string text) => string.IsNullOrWhiteSpace(text);
+
+    public static string FormatWith(this string format, params object[] args) => string.Format(format, args);
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 

@@ -39,6 +39,7 @@ namespace JetBrains.Util
     /// <summary>Whether the path can stand on this machine's operating system (a path of another machine may not).</summary>
     public bool IsValidOnCurrentOS => IsEmpty || (OperatingSystem.IsWindows() ? !FullPath.StartsWith("/") : !FullPath.Contains('\\') && !(FullPath.Length > 1 && FullPath[1] == ':'));
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
+    public string ExtensionNoDot => myPath.ExtensionNoDot;
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public void DeleteFile() => System.IO.File.Delete(FullPath);
