@@ -31,9 +31,12 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
 		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
+		[JetBrains.Annotations.NotNull] public SolutionProperties SolutionProperties { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Close;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> Close => _Close;
 		
 		//initializer
-		private Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle)
+		private Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle, SolutionProperties solutionProperties, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> close)
 		{
 			if (id == null) throw new ArgumentNullException("id");
 			if (solutionOpenStrategy == null) throw new ArgumentNullException("solutionOpenStrategy");
@@ -42,6 +45,8 @@ namespace JetBrains.Rider.Model
 			if (documentsOperationModel == null) throw new ArgumentNullException("documentsOperationModel");
 			if (daemon == null) throw new ArgumentNullException("daemon");
 			if (solutionLifecycle == null) throw new ArgumentNullException("solutionLifecycle");
+			if (solutionProperties == null) throw new ArgumentNullException("solutionProperties");
+			if (close == null) throw new ArgumentNullException("close");
 			
 			Id = id;
 			SolutionOpenStrategy = solutionOpenStrategy;
@@ -50,6 +55,8 @@ namespace JetBrains.Rider.Model
 			DocumentsOperationModel = documentsOperationModel;
 			Daemon = daemon;
 			SolutionLifecycle = solutionLifecycle;
+			SolutionProperties = solutionProperties;
+			_Close = close;
 			
 			_IsLoaded.OptimizeNested = true;
 			_IsLoading.OptimizeNested = true;
@@ -60,6 +67,8 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionProperties", SolutionProperties));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("close", _Close));
 		}
 		//primary constructor
 		public Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy) : this(
@@ -69,7 +78,9 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new DocumentsOperationModel(),
 			new DaemonModel(),
-			new SolutionLifecycleModel()
+			new SolutionLifecycleModel(),
+			new SolutionProperties(),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//statics
 		public static CtxReadDelegate<Solution> Read = (ctx, reader) =>
@@ -82,7 +93,9 @@ namespace JetBrains.Rider.Model
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
-			var _result = new Solution(id, solutionOpenStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle).WithId(_id);
+			var solutionProperties = SolutionProperties.Read(ctx, reader);
+			var close = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var _result = new Solution(id, solutionOpenStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle, solutionProperties, close).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
@@ -95,6 +108,8 @@ namespace JetBrains.Rider.Model
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
 			DaemonModel.Write(ctx, writer, value.Daemon);
 			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
+			SolutionProperties.Write(ctx, writer, value.SolutionProperties);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Close);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -108,6 +123,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
 				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
 				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();
+				printer.Print("solutionProperties = "); SolutionProperties.PrintEx(printer); printer.Println();
+				printer.Print("close = "); _Close.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The file system of the solution's machine, which the IDE watches for the backend.
+	/// The file system of the solution's machine, which the IDE watches for the backend (and is told of the files the backend changed).
 	/// </summary>
 	public class FileSystemModel : RdExtBase
 	{
@@ -39,19 +39,23 @@ namespace JetBrains.Rider.Model
 		public JetBrains.Collections.Viewable.IViewableProperty<bool> FileSystemTrackerReady => _FileSystemTrackerReady;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<RdSyncRequest> _SyncRequest;
 		public JetBrains.Collections.Viewable.IViewableProperty<RdSyncRequest> SyncRequest => _SyncRequest;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<string> _FileSystemChanged;
+		public void FileSystemChanged(string value) => _FileSystemChanged.Fire(value);
 		
 		//initializer
-		private FileSystemModel(JetBrains.Rd.Impl.RdSignal<RdDeltaBatch> change, JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo> watchRoots, JetBrains.Rd.Impl.RdProperty<bool> fileSystemTrackerReady, JetBrains.Rd.Impl.RdProperty<RdSyncRequest> syncRequest)
+		private FileSystemModel(JetBrains.Rd.Impl.RdSignal<RdDeltaBatch> change, JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo> watchRoots, JetBrains.Rd.Impl.RdProperty<bool> fileSystemTrackerReady, JetBrains.Rd.Impl.RdProperty<RdSyncRequest> syncRequest, JetBrains.Rd.Impl.RdSignal<string> fileSystemChanged)
 		{
 			if (change == null) throw new ArgumentNullException("change");
 			if (watchRoots == null) throw new ArgumentNullException("watchRoots");
 			if (fileSystemTrackerReady == null) throw new ArgumentNullException("fileSystemTrackerReady");
 			if (syncRequest == null) throw new ArgumentNullException("syncRequest");
+			if (fileSystemChanged == null) throw new ArgumentNullException("fileSystemChanged");
 			
 			_Change = change;
 			_WatchRoots = watchRoots;
 			_FileSystemTrackerReady = fileSystemTrackerReady;
 			_SyncRequest = syncRequest;
+			_FileSystemChanged = fileSystemChanged;
 			_FileSystemTrackerReady.OptimizeNested = true;
 			_SyncRequest.OptimizeNested = true;
 			_SyncRequest.ValueCanBeNull = true;
@@ -60,13 +64,15 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("watchRoots", _WatchRoots));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileSystemTrackerReady", _FileSystemTrackerReady));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("syncRequest", _SyncRequest));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileSystemChanged", _FileSystemChanged));
 		}
 		//primary constructor
 		internal FileSystemModel() : this(
 			new JetBrains.Rd.Impl.RdSignal<RdDeltaBatch>(RdDeltaBatch.Read, RdDeltaBatch.Write),
 			new JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdWatchRootInfo.Read, RdWatchRootInfo.Write),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
-			new JetBrains.Rd.Impl.RdProperty<RdSyncRequest>(FileSystemModel.ReadRdSyncRequestNullable, FileSystemModel.WriteRdSyncRequestNullable)
+			new JetBrains.Rd.Impl.RdProperty<RdSyncRequest>(FileSystemModel.ReadRdSyncRequestNullable, FileSystemModel.WriteRdSyncRequestNullable),
+			new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<RdSyncRequest> ReadRdSyncRequestNullable = RdSyncRequest.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<RdSyncRequest> WriteRdSyncRequestNullable = RdSyncRequest.Write.NullableClass();
@@ -79,6 +85,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("watchRoots = "); _WatchRoots.PrintEx(printer); printer.Println();
 				printer.Print("fileSystemTrackerReady = "); _FileSystemTrackerReady.PrintEx(printer); printer.Println();
 				printer.Print("syncRequest = "); _SyncRequest.PrintEx(printer); printer.Println();
+				printer.Print("fileSystemChanged = "); _FileSystemChanged.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -15,35 +15,37 @@ namespace JetBrains.Rider.Model.Notifications
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
-	using JetBrains.Rider.Model;
-	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// A link that the IDE shows under a notification.
+	/// A link of a notification, which runs its action when clicked.
 	/// </summary>
 	public sealed class NotificationHyperlink : IPrintable, IEquatable<NotificationHyperlink>
 	{
 		//fields
-		public string Text { get; private set; }
+		public string Label { get; private set; }
+		public string Tag { get; private set; }
 		
 		//initializer
-		public NotificationHyperlink(string text)
+		public NotificationHyperlink(string label, string tag)
 		{
-			if (text == null) throw new ArgumentNullException("text");
-			Text = text;
+			if (label == null) throw new ArgumentNullException("label");
+			if (tag == null) throw new ArgumentNullException("tag");
+			Label = label;
+			Tag = tag;
 		}
 		
 		//statics
 		public static CtxReadDelegate<NotificationHyperlink> Read = (ctx, reader) =>
 		{
-			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new NotificationHyperlink(text);
+			var label = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var tag = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var _result = new NotificationHyperlink(label, tag);
 			return _result;
 		};
 		public static CtxWriteDelegate<NotificationHyperlink> Write = (ctx, writer, value) =>
 		{
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Label);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Tag);
 		};
 		
 		//equals trait
@@ -58,14 +60,15 @@ namespace JetBrains.Rider.Model.Notifications
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Text, other.Text);
+			return Equals(Label, other.Label) && Equals(Tag, other.Tag);
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
-				hash = hash * 31 + (Text != null ? Text.GetHashCode() : 0);
+				hash = hash * 31 + (Label != null ? Label.GetHashCode() : 0);
+				hash = hash * 31 + (Tag != null ? Tag.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -74,7 +77,8 @@ namespace JetBrains.Rider.Model.Notifications
 		{
 			printer.Println("NotificationHyperlink (");
 			using (printer.IndentCookie()) {
-				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
+				printer.Print("label = "); Label.PrintEx(printer); printer.Println();
+				printer.Print("tag = "); Tag.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -15,54 +15,66 @@ namespace JetBrains.Rider.Model.Notifications
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
-	using JetBrains.Rider.Model;
-	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// A notification balloon of the IDE: its title, text, kind and links.
+	/// A notification that the IDE shows in its notification balloon and log.
 	/// </summary>
 	public sealed class NotificationModel : IPrintable, IEquatable<NotificationModel>
 	{
 		//fields
+		public string ProjectId { get; private set; }
 		public string Title { get; private set; }
 		public string Body { get; private set; }
 		public bool IsImportant { get; private set; }
 		public RdNotificationEntryType Type { get; private set; }
 		public System.Collections.Generic.List<NotificationHyperlink> Hyperlinks { get; private set; }
+		public string GroupId { get; private set; }
 		
 		//initializer
-		public NotificationModel(string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks)
+		public NotificationModel(string projectId, string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks, string groupId)
 		{
 			if (title == null) throw new ArgumentNullException("title");
 			if (body == null) throw new ArgumentNullException("body");
 			if (hyperlinks == null) throw new ArgumentNullException("hyperlinks");
+			ProjectId = projectId;
 			Title = title;
 			Body = body;
 			IsImportant = isImportant;
 			Type = type;
 			Hyperlinks = hyperlinks;
+			GroupId = groupId;
 		}
+		/// <summary>A notification of no project and no group.</summary>
+		public NotificationModel(string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks)
+			: this(null, title, body, isImportant, type, hyperlinks, null) {}
 		
 		//statics
 		public static CtxReadDelegate<NotificationModel> Read = (ctx, reader) =>
 		{
+			var projectId = NotificationModel.ReadStringNullable(ctx, reader);
 			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var body = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var isImportant = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			var type = JetBrains.Rd.Impl.Serializers.ReadEnum<RdNotificationEntryType>(ctx, reader);
+			var type = NotificationModel.ReadRdNotificationEntryType(ctx, reader);
 			var hyperlinks = NotificationModel.ReadNotificationHyperlinkList(ctx, reader);
-			var _result = new NotificationModel(title, body, isImportant, type, hyperlinks);
+			var groupId = NotificationModel.ReadStringNullable(ctx, reader);
+			var _result = new NotificationModel(projectId, title, body, isImportant, type, hyperlinks, groupId);
 			return _result;
 		};
 		public static CtxWriteDelegate<NotificationModel> Write = (ctx, writer, value) =>
 		{
+			NotificationModel.WriteStringNullable(ctx, writer, value.ProjectId);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Body);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsImportant);
-			JetBrains.Rd.Impl.Serializers.WriteEnum<RdNotificationEntryType>(ctx, writer, value.Type);
+			NotificationModel.WriteRdNotificationEntryType(ctx, writer, value.Type);
 			NotificationModel.WriteNotificationHyperlinkList(ctx, writer, value.Hyperlinks);
+			NotificationModel.WriteStringNullable(ctx, writer, value.GroupId);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<RdNotificationEntryType> ReadRdNotificationEntryType = JetBrains.Rd.Impl.Serializers.ReadEnum<RdNotificationEntryType>;
+		public static JetBrains.Rd.CtxWriteDelegate<RdNotificationEntryType> WriteRdNotificationEntryType = JetBrains.Rd.Impl.Serializers.WriteEnum<RdNotificationEntryType>;
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<NotificationHyperlink>> ReadNotificationHyperlinkList = NotificationHyperlink.Read.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<NotificationHyperlink>> WriteNotificationHyperlinkList = NotificationHyperlink.Write.List();
 		
@@ -78,18 +90,20 @@ namespace JetBrains.Rider.Model.Notifications
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Title, other.Title) && Equals(Body, other.Body) && Equals(IsImportant, other.IsImportant) && Equals(Type, other.Type) && System.Linq.Enumerable.SequenceEqual(Hyperlinks, other.Hyperlinks);
+			return Equals(ProjectId, other.ProjectId) && Equals(Title, other.Title) && Equals(Body, other.Body) && IsImportant == other.IsImportant && Type == other.Type && System.Linq.Enumerable.SequenceEqual(Hyperlinks, other.Hyperlinks) && Equals(GroupId, other.GroupId);
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
+				hash = hash * 31 + (ProjectId != null ? ProjectId.GetHashCode() : 0);
 				hash = hash * 31 + (Title != null ? Title.GetHashCode() : 0);
 				hash = hash * 31 + (Body != null ? Body.GetHashCode() : 0);
 				hash = hash * 31 + IsImportant.GetHashCode();
-				hash = hash * 31 + Type.GetHashCode();
-				hash = hash * 31 + JetBrains.Collections.CollectionEx.ContentHashCode(Hyperlinks);
+				hash = hash * 31 + (int) Type;
+				hash = hash * 31 + System.Linq.Enumerable.Aggregate(Hyperlinks, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e));
+				hash = hash * 31 + (GroupId != null ? GroupId.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -98,11 +112,13 @@ namespace JetBrains.Rider.Model.Notifications
 		{
 			printer.Println("NotificationModel (");
 			using (printer.IndentCookie()) {
+				printer.Print("projectId = "); ProjectId.PrintEx(printer); printer.Println();
 				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
 				printer.Print("body = "); Body.PrintEx(printer); printer.Println();
 				printer.Print("isImportant = "); IsImportant.PrintEx(printer); printer.Println();
 				printer.Print("type = "); Type.PrintEx(printer); printer.Println();
 				printer.Print("hyperlinks = "); Hyperlinks.PrintEx(printer); printer.Println();
+				printer.Print("groupId = "); GroupId.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

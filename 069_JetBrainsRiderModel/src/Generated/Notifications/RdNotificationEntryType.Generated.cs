@@ -15,12 +15,9 @@ namespace JetBrains.Rider.Model.Notifications
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-	using JetBrains.Lifetimes;
-	using JetBrains.Rider.Model;
-	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// The kind of a notification: how the IDE shows it.
+	/// How a notification of the IDE looks.
 	/// </summary>
 	public enum RdNotificationEntryType {
 		INFO,

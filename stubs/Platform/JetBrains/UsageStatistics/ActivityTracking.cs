@@ -1,21 +1,34 @@
-// Stand-in for the vendor platform's ActivityTracking: the sessions of the usage statistics. The
-// statistics are collected and sent to the vendor's server by the platform, which is not here: this
-// stand-in keeps the session's state and sends nothing, so no result is ever ready.
+// Stand-in for the vendor platform's ActivityTracking: the usage-statistics session of the open
+// solution. Restarting the session reads what the solution uses (the target frameworks of its
+// projects and their number) and hands the result to its listeners; nothing is sent to a server.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Application;
 using JetBrains.Collections.Viewable;
+using JetBrains.ProjectModel;
 
 namespace JetBrains.UsageStatistics
 {
   [ShellComponent]
   public class ActivityTracking
   {
-    /// <summary>The statistics of a session that the IDE sends on; never fired here.</summary>
+    private readonly SolutionsManager mySolutionsManager;
+
+    public ActivityTracking(SolutionsManager solutionsManager) { mySolutionsManager = solutionsManager; }
+
     public ISignal<FrontStatisticsResult> FrontStatisticsResultReady { get; } = new Signal<FrontStatisticsResult>();
 
     public bool IsSessionStarted { get; private set; } = true;
 
-    public void RestartSession() => IsSessionStarted = true;
-
     public void StopSession() => IsSessionStarted = false;
+
+    public void RestartSession()
+    {
+      IsSessionStarted = true;
+      var projects = mySolutionsManager.Solution?.GetAllProjects().ToList() ?? new List<IProject>();
+      FrontStatisticsResultReady.Fire(new FrontStatisticsResult(Guid.NewGuid().ToString("N"), new List<string>(),
+        projects.SelectMany(p => p.TargetFrameworkIds).Select(f => f.PresentableString).Distinct().OrderBy(f => f).ToList(), projects.Count));
+    }
   }
 }

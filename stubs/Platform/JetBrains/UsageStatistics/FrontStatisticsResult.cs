@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's result of a session of the usage statistics: the session's
-// id and what the solution used.
+// Stand-in for the vendor platform's FrontStatisticsResult: what a usage-statistics session of the
+// solution saw.
 using System.Collections.Generic;
 
 namespace JetBrains.UsageStatistics

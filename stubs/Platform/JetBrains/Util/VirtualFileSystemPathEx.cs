@@ -3,6 +3,12 @@ namespace JetBrains.Util
 {
   public static class VirtualFileSystemPathEx
   {
+    /// <summary>Throws unless the path is absolute.</summary>
+    public static void AssertIsAbsolute(this VirtualFileSystemPath path)
+    {
+      if (!path.IsAbsolute) throw new System.InvalidOperationException($"The path '{path}' is not absolute");
+    }
+
     /// <summary>The path of the text, an empty path when it is none.</summary>
     public static VirtualFileSystemPath ParseVirtualPathSafe(this string path, IInteractionContext context) => VirtualFileSystemPath.TryParse(path, context);
 
@@ -20,6 +26,16 @@ namespace JetBrains.Util
 
     public static bool IsNullOrEmpty(this VirtualFileSystemPath path) => path == null || path.IsEmpty;
 
-    public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
+    /// <summary>The size of the file in bytes, 0 for a file that does not exist.</summary>
+    public static long GetFileLength(this VirtualFileSystemPath path) => System.IO.File.Exists(path.FullPath) ? new System.IO.FileInfo(path.FullPath).Length : 0;
+
+    /// <summary>Takes the read-only attribute off the file.</summary>
+    public static void EnsureWritable(this VirtualFileSystemPath path)
+    {
+      if (System.IO.File.Exists(path.FullPath))
+        System.IO.File.SetAttributes(path.FullPath, System.IO.File.GetAttributes(path.FullPath) & ~System.IO.FileAttributes.ReadOnly);
+    }
+
+    public static string NormalizeSeparators(this VirtualFileSystemPath path, FileSystemPathEx.SeparatorStyle style = FileSystemPathEx.SeparatorStyle.Platform) => path.ToNativeFileSystemPath().NormalizeSeparators(style);
   }
 }

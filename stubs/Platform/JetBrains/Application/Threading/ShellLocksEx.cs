@@ -25,6 +25,15 @@ namespace JetBrains.Application.Threading
     public static System.Threading.Tasks.Task YieldToIfNeeded(this JetBrains.Application.Threading.Tasks.ITaskHost tasks, Lifetime lifetime) =>
       JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, () => { });
 
+    /// <summary>Runs the action under the read lock now on the main thread, else queues it there.</summary>
+    public static void ExecuteOrQueueReadLock(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
+      locks.ExecuteOrQueue(lifetime, name, () =>
+      {
+        using (locks.UsingReadLock()) action();
+      });
+
+    public static void ExecuteOrQueueReadLock(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueueReadLock(Lifetime.Eternal, name, action);
+
     /// <summary>Runs the action on the main thread, outside the reentrancy guard, while the lifetime is alive.</summary>
     public static System.Threading.Tasks.Task StartMainUnguarded(this IShellLocks locks, Lifetime lifetime, Action action) =>
       locks.Tasks.StartNew(lifetime, JetBrains.Application.Threading.Tasks.Scheduling.MainGuard, action);
@@ -56,11 +65,5 @@ namespace JetBrains.Application.Threading
         using (locks.UsingReadLock()) action();
       });
 
-    /// <summary>Runs the action under the read lock now on the main thread, else queues it there.</summary>
-    public static void ExecuteOrQueueReadLock(this IShellLocks locks, string name, Action action) =>
-      locks.ExecuteOrQueue(name, () =>
-      {
-        using (locks.UsingReadLock()) action();
-      });
   }
 }

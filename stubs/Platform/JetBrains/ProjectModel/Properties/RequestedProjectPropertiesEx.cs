@@ -14,6 +14,10 @@ namespace JetBrains.ProjectModel.Properties
       return values.Count == 1 ? values[0] : null;
     }
 
+    /// <summary>The property's values in the project's configurations that have it.</summary>
+    public static System.Collections.Generic.IEnumerable<string> GetRequestedProjectProperties(this IProject project, string name) =>
+      project.ProjectProperties.ActiveConfigurations.Configurations
+        .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Where(value => value != null).ToList();
     /// <summary>The property's value in the project's configuration of the target framework, or null.</summary>
     public static string GetRequestedProjectProperty(this IProject project, JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId, string name) =>
       project.ProjectProperties.ActiveConfigurations.Configurations.FirstOrDefault(c => Equals(c.TargetFrameworkId, targetFrameworkId))

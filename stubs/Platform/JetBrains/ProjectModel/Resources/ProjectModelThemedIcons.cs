@@ -1,12 +1,20 @@
-// Stand-in for the vendor platform's ProjectModelThemedIcons: the ids of the project model's icons,
-// one class each.
+// Stand-in for the vendor platform's ProjectModelThemedIcons: the icons of the project model, one
+// class each, with its id.
+using JetBrains.Application.Icons.CompiledIconsCs;
+using JetBrains.UI.Icons;
+
 namespace JetBrains.ProjectModel.Resources
 {
   public static class ProjectModelThemedIcons
   {
-    public sealed class DatabaseProject : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    public sealed class Project : CompiledIconCsClass
     {
-      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(DatabaseProject));
+      public static readonly IconId Id = new CompiledIconCsId(typeof(Project));
+    }
+
+    public sealed class DatabaseProject : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(DatabaseProject));
     }
   }
 }

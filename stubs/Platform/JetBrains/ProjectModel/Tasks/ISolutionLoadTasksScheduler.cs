@@ -11,5 +11,10 @@ namespace JetBrains.ProjectModel.Tasks
 
     ISolutionLoadTasksBarrierCookie SetTasksBarrier(SolutionLoadTaskKinds kind, string description) =>
       SetTasksBarrier(typeof(ISolutionLoadTasksScheduler), kind, description);
+    /// <summary>The load task that runs now, null between tasks.</summary>
+    JetBrains.DataFlow.IProperty<SolutionLoadTask> CurrentTask { get; }
+
+    /// <summary>How long the load tasks of each stage took so far.</summary>
+    SolutionLoadTasksStatistics GetStatistics();
   }
 }

@@ -10,12 +10,31 @@ namespace JetBrains.ProjectModel.Tasks
   {
     Open = 1 << 0,
     Preparing = 1 << 1,
-    AfterSolutionModelUpdated = 1 << 2,
-    AfterSolutionProjectsLoaded = 1 << 3,
-    AfterProjectsBackendLoaded = 1 << 4,
-    Done = 1 << 5,
-    Activation = 1 << 6,
+    CachesStart = 1 << 2,
+    PreliminaryCreatingSolutionContainer = 1 << 3,
+    PreCreatingSolutionContainer = 1 << 4,
+    PreCreatedSolutionContainer = 1 << 5,
+    AfterSolutionModelUpdated = 1 << 6,
+    PreLoadAssemblyReferences = 1 << 7,
+    PreLoadCachesForLibraries = 1 << 8,
+    PreLoadingCaches = 1 << 9,
+    PreInitializingModulesAndAssemblies = 1 << 10,
+    PreCreatingPsiModules = 1 << 11,
+    PreFoundPsiModules = 1 << 12,
+    PreCharCaches = 1 << 13,
+    AfterSolutionProjectsLoaded = 1 << 14,
+    AfterProjectsBackendLoaded = 1 << 15,
+    PostLoadCachesPerModule = 1 << 16,
+    PostStartUpdatingCaches = 1 << 17,
+    PostPerformingInit = 1 << 18,
+    PsiFilesLoaded = 1 << 19,
+    Ready = 1 << 20,
+    Begin = 1 << 21,
+    Done = 1 << 22,
+    Finished = 1 << 23,
+    Idle = 1 << 24,
+    Activation = 1 << 25,
     /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>
-    PowerSave = 1 << 8
+    PowerSave = 1 << 30
   }
 }

@@ -1,10 +1,11 @@
-// Stand-in for the vendor platform's LineEnding: the line break of a text.
+// Stand-in for the vendor platform's LineEnding: how the lines of a text end.
 namespace JetBrains.Util.Text
 {
   public enum LineEnding
   {
-    Lf,
-    CrLf,
-    Cr
+    Undefined,
+    LF,
+    CRLF,
+    CR
   }
 }

@@ -11,7 +11,13 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
+    public PsiServices(ILanguageManager languageManager) { LanguageManager = languageManager; }
+
     public IPsiFiles Files => this;
+    public ILanguageManager LanguageManager { get; }
+
+    /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
+    public void CommitAllDocuments() { }
     public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IPsiTransactions Transactions { get; } = new PsiTransactions();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();

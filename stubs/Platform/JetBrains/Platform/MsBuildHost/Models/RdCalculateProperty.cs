@@ -1,16 +1,16 @@
 // Stand-in for the vendor platform's RdCalculateProperty of its MSBuild host: a property of a project
-// as MSBuild evaluates it, with its value (null where the project does not set it).
+// with its value in the active configuration, as MSBuild evaluates it.
 namespace JetBrains.Platform.MsBuildHost.Models
 {
   public sealed class RdCalculateProperty
   {
-    public RdCalculateProperty(string name, string value)
+    public RdCalculateProperty(string name, RdPropertyValue activeValue)
     {
       Name = name;
-      Value = value;
+      ActiveValue = activeValue;
     }
 
     public string Name { get; }
-    public string Value { get; }
+    public RdPropertyValue ActiveValue { get; }
   }
 }

@@ -19,5 +19,8 @@ namespace JetBrains.Platform.RdFramework.Impl
 
     public new void Queue(Action action) => myDispatcher.BeginInvoke(action);
     public new bool IsActive => myDispatcher.CheckAccess();
+
+    /// <summary>The scheduler of the protocol's work that goes before other queued work; the same dispatcher here.</summary>
+    public IScheduler PriorityGuardedScheduler => this;
   }
 }

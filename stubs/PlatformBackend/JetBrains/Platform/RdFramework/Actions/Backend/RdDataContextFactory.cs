@@ -23,7 +23,7 @@ namespace JetBrains.Platform.RdFramework.Actions.Backend
     public IDataContext CreateDataContextFrom(Lifetime lifetime, RdDataContext context)
     {
       var data = new Dictionary<string, object>();
-      var solution = mySolutionsManager.Solution.Value;
+      var solution = mySolutionsManager.Solution;
       if (solution != null)
       {
         data[ProjectModelDataConstants.SOLUTION.Name] = solution;
