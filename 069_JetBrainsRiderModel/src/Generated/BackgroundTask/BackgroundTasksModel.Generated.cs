@@ -16,9 +16,10 @@ namespace JetBrains.Rider.Model.BackgroundTask
 	using JetBrains.Rd.Util;
 	using System;
 	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The backend's background tasks, by id.
+	/// The background tasks of the solution, shown in the IDE's progress bar (or, bound on its own, the game editor's).
 	/// </summary>
 	public class BackgroundTasksModel : RdExtBase
 	{
@@ -31,11 +32,11 @@ namespace JetBrains.Rider.Model.BackgroundTask
 		}
 		
 		//fields
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<string, RdBackgroundTask> _Tasks;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<string, RdBackgroundTask> Tasks => _Tasks;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask> _Tasks;
+		public JetBrains.Collections.Viewable.IViewableMap<int, RdBackgroundTask> Tasks => _Tasks;
 		
 		//initializer
-		private BackgroundTasksModel(JetBrains.Rd.Impl.RdMap<string, RdBackgroundTask> tasks)
+		private BackgroundTasksModel(JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask> tasks)
 		{
 			if (tasks == null) throw new ArgumentNullException("tasks");
 			
@@ -45,9 +46,8 @@ namespace JetBrains.Rider.Model.BackgroundTask
 		}
 		//primary constructor
 		internal BackgroundTasksModel() : this(
-			new JetBrains.Rd.Impl.RdMap<string, RdBackgroundTask>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdBackgroundTask.Read, RdBackgroundTask.Write)
+			new JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdBackgroundTask.Read, RdBackgroundTask.Write)
 		) {}
-		//statics
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -57,6 +57,7 @@ namespace JetBrains.Rider.Model.BackgroundTask
 			}
 			printer.Print(")");
 		}
+		
 		public BackgroundTasksModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
 			Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, "BackgroundTasksModel"));
@@ -68,6 +69,13 @@ namespace JetBrains.Rider.Model.BackgroundTask
 			var printer = new SingleLinePrettyPrinter();
 			Print(printer);
 			return printer.ToString();
+		}
+	}
+	public static class BackgroundTasksModelEx
+	{
+		public static BackgroundTasksModel GetBackgroundTasksModel(this Solution parent)
+		{
+			return parent.GetOrCreateExtension("backgroundTasksModel", () => new BackgroundTasksModel());
 		}
 	}
 }

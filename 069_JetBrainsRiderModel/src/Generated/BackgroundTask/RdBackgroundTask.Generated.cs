@@ -15,69 +15,104 @@ namespace JetBrains.Rider.Model.BackgroundTask
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
+	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// A background task that the other side shows while it runs: its title, description and progress.
+	/// A task in the IDE's background progress bar, with the header, description and progress that the backend updates; the IDE can cancel it.
 	/// </summary>
 	public sealed class RdBackgroundTask : RdBindableBase
 	{
 		//fields
-		[JetBrains.Annotations.NotNull] public string Title { get; private set; }
-		[JetBrains.Annotations.NotNull] public string Description { get; private set; }
-		public bool IsCancelable { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Header;
+		public JetBrains.Collections.Viewable.IViewableProperty<string> Header => _Header;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Description;
+		public JetBrains.Collections.Viewable.IViewableProperty<string> Description => _Description;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<double> _Progress;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<double> Progress => _Progress;
+		public JetBrains.Collections.Viewable.IViewableProperty<double> Progress => _Progress;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsIndeterminate;
+		public JetBrains.Collections.Viewable.IViewableProperty<bool> IsIndeterminate => _IsIndeterminate;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsCancelable;
+		public JetBrains.Collections.Viewable.IViewableProperty<bool> IsCancelable => _IsCancelable;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Cancel;
+		public JetBrains.Collections.Viewable.ISource<JetBrains.Core.Unit> Cancel => _Cancel;
 		
 		//initializer
-		private RdBackgroundTask(string title, string description, bool isCancelable, JetBrains.Rd.Impl.RdProperty<double> progress)
+		private RdBackgroundTask(JetBrains.Rd.Impl.RdProperty<string> header, JetBrains.Rd.Impl.RdProperty<string> description, JetBrains.Rd.Impl.RdProperty<double> progress, JetBrains.Rd.Impl.RdProperty<bool> isIndeterminate, JetBrains.Rd.Impl.RdProperty<bool> isCancelable, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> cancel)
 		{
-			if (title == null) throw new ArgumentNullException("title");
+			if (header == null) throw new ArgumentNullException("header");
 			if (description == null) throw new ArgumentNullException("description");
 			if (progress == null) throw new ArgumentNullException("progress");
+			if (isIndeterminate == null) throw new ArgumentNullException("isIndeterminate");
+			if (isCancelable == null) throw new ArgumentNullException("isCancelable");
+			if (cancel == null) throw new ArgumentNullException("cancel");
 			
-			Title = title;
-			Description = description;
-			IsCancelable = isCancelable;
+			_Header = header;
+			_Description = description;
 			_Progress = progress;
+			_IsIndeterminate = isIndeterminate;
+			_IsCancelable = isCancelable;
+			_Cancel = cancel;
+			_Header.OptimizeNested = true;
+			_Header.ValueCanBeNull = true;
+			_Description.OptimizeNested = true;
+			_Description.ValueCanBeNull = true;
 			_Progress.OptimizeNested = true;
+			_IsIndeterminate.OptimizeNested = true;
+			_IsCancelable.OptimizeNested = true;
 			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("header", _Header));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("description", _Description));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("progress", _Progress));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isIndeterminate", _IsIndeterminate));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isCancelable", _IsCancelable));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("cancel", _Cancel));
 		}
 		//primary constructor
-		public RdBackgroundTask(string title, string description, bool isCancelable) : this(
-			title,
-			description,
-			isCancelable,
-			new JetBrains.Rd.Impl.RdProperty<double>(JetBrains.Rd.Impl.Serializers.ReadDouble, JetBrains.Rd.Impl.Serializers.WriteDouble, 0.0)
+		public RdBackgroundTask() : this(
+			new JetBrains.Rd.Impl.RdProperty<string>(RdBackgroundTask.ReadStringNullable, RdBackgroundTask.WriteStringNullable),
+			new JetBrains.Rd.Impl.RdProperty<string>(RdBackgroundTask.ReadStringNullable, RdBackgroundTask.WriteStringNullable),
+			new JetBrains.Rd.Impl.RdProperty<double>(JetBrains.Rd.Impl.Serializers.ReadDouble, JetBrains.Rd.Impl.Serializers.WriteDouble, 0.0),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, true),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//statics
 		public static CtxReadDelegate<RdBackgroundTask> Read = (ctx, reader) => 
 		{
 			var _id = RdId.Read(reader);
-			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var description = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var isCancelable = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
+			var header = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, RdBackgroundTask.ReadStringNullable, RdBackgroundTask.WriteStringNullable);
+			var description = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, RdBackgroundTask.ReadStringNullable, RdBackgroundTask.WriteStringNullable);
 			var progress = JetBrains.Rd.Impl.RdProperty<double>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadDouble, JetBrains.Rd.Impl.Serializers.WriteDouble);
-			var _result = new RdBackgroundTask(title, description, isCancelable, progress).WithId(_id);
+			var isIndeterminate = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var isCancelable = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var cancel = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var _result = new RdBackgroundTask(header, description, progress, isIndeterminate, isCancelable, cancel).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdBackgroundTask> Write = (ctx, writer, value) => 
 		{
 			value.RdId.Write(writer);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Description);
-			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsCancelable);
+			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Header);
+			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Description);
 			JetBrains.Rd.Impl.RdProperty<double>.Write(ctx, writer, value._Progress);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsIndeterminate);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsCancelable);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Cancel);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("RdBackgroundTask (");
 			using (printer.IndentCookie()) {
-				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
-				printer.Print("description = "); Description.PrintEx(printer); printer.Println();
-				printer.Print("isCancelable = "); IsCancelable.PrintEx(printer); printer.Println();
+				printer.Print("header = "); _Header.PrintEx(printer); printer.Println();
+				printer.Print("description = "); _Description.PrintEx(printer); printer.Println();
 				printer.Print("progress = "); _Progress.PrintEx(printer); printer.Println();
+				printer.Print("isIndeterminate = "); _IsIndeterminate.PrintEx(printer); printer.Println();
+				printer.Print("isCancelable = "); _IsCancelable.PrintEx(printer); printer.Println();
+				printer.Print("cancel = "); _Cancel.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

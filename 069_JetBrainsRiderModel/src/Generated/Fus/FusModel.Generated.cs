@@ -16,9 +16,10 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Util;
 	using System;
 	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// The usage statistics of the solution that the backend hands to the IDE.
+	/// The usage statistics of the solution that the IDE collects.
 	/// </summary>
 	public class FusModel : RdExtBase
 	{
@@ -33,30 +34,48 @@ namespace JetBrains.Rider.Model
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<FusSession> _SendSession;
 		public void SendSession(FusSession value) => _SendSession.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _RestartAndProcessSessionInternalRequest;
+		public JetBrains.Collections.Viewable.ISource<JetBrains.Core.Unit> RestartAndProcessSessionInternalRequest => _RestartAndProcessSessionInternalRequest;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<FusActivity> _TrackActivity;
+		public void TrackActivity(FusActivity value) => _TrackActivity.Fire(value);
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<FusSolutionActivity> _TrackSolutionActivity;
 		public void TrackSolutionActivity(FusSolutionActivity value) => _TrackSolutionActivity.Fire(value);
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _RestartAndProcessSessionInternalRequest;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> RestartAndProcessSessionInternalRequest => _RestartAndProcessSessionInternalRequest;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _CloseRequest;
+		public JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> CloseRequest => _CloseRequest;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _CloseResponse;
+		public void CloseResponse() => _CloseResponse.Fire(JetBrains.Core.Unit.Instance);
 		
 		//initializer
-		private FusModel(JetBrains.Rd.Impl.RdSignal<FusSession> sendSession, JetBrains.Rd.Impl.RdSignal<FusSolutionActivity> trackSolutionActivity, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> restartAndProcessSessionInternalRequest)
+		private FusModel(JetBrains.Rd.Impl.RdSignal<FusSession> sendSession, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> restartAndProcessSessionInternalRequest, JetBrains.Rd.Impl.RdSignal<FusActivity> trackActivity, JetBrains.Rd.Impl.RdSignal<FusSolutionActivity> trackSolutionActivity, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> closeRequest, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> closeResponse)
 		{
 			if (sendSession == null) throw new ArgumentNullException("sendSession");
-			if (trackSolutionActivity == null) throw new ArgumentNullException("trackSolutionActivity");
 			if (restartAndProcessSessionInternalRequest == null) throw new ArgumentNullException("restartAndProcessSessionInternalRequest");
+			if (trackActivity == null) throw new ArgumentNullException("trackActivity");
+			if (trackSolutionActivity == null) throw new ArgumentNullException("trackSolutionActivity");
+			if (closeRequest == null) throw new ArgumentNullException("closeRequest");
+			if (closeResponse == null) throw new ArgumentNullException("closeResponse");
 			
 			_SendSession = sendSession;
-			_TrackSolutionActivity = trackSolutionActivity;
 			_RestartAndProcessSessionInternalRequest = restartAndProcessSessionInternalRequest;
+			_TrackActivity = trackActivity;
+			_TrackSolutionActivity = trackSolutionActivity;
+			_CloseRequest = closeRequest;
+			_CloseResponse = closeResponse;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("sendSession", _SendSession));
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("trackSolutionActivity", _TrackSolutionActivity));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("restartAndProcessSessionInternalRequest", _RestartAndProcessSessionInternalRequest));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("trackActivity", _TrackActivity));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("trackSolutionActivity", _TrackSolutionActivity));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("closeRequest", _CloseRequest));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("closeResponse", _CloseResponse));
 		}
 		//primary constructor
 		internal FusModel() : this(
 			new JetBrains.Rd.Impl.RdSignal<FusSession>(FusSession.Read, FusSession.Write),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdSignal<FusActivity>(FusActivity.Read, FusActivity.Write),
 			new JetBrains.Rd.Impl.RdSignal<FusSolutionActivity>(FusSolutionActivity.Read, FusSolutionActivity.Write),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//pretty print
@@ -65,8 +84,11 @@ namespace JetBrains.Rider.Model
 			printer.Println("FusModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("sendSession = "); _SendSession.PrintEx(printer); printer.Println();
-				printer.Print("trackSolutionActivity = "); _TrackSolutionActivity.PrintEx(printer); printer.Println();
 				printer.Print("restartAndProcessSessionInternalRequest = "); _RestartAndProcessSessionInternalRequest.PrintEx(printer); printer.Println();
+				printer.Print("trackActivity = "); _TrackActivity.PrintEx(printer); printer.Println();
+				printer.Print("trackSolutionActivity = "); _TrackSolutionActivity.PrintEx(printer); printer.Println();
+				printer.Print("closeRequest = "); _CloseRequest.PrintEx(printer); printer.Println();
+				printer.Print("closeResponse = "); _CloseResponse.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

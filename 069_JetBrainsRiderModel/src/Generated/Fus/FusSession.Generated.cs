@@ -15,9 +15,11 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
+	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// A session of the usage statistics of the solution: the technologies, target frameworks and number of project files it saw.
+	/// The statistics of a session of work on the solution.
 	/// </summary>
 	public sealed class FusSession : IPrintable, IEquatable<FusSession>
 	{
@@ -71,7 +73,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(GapId, other.GapId) && System.Linq.Enumerable.SequenceEqual(Technologies, other.Technologies) && System.Linq.Enumerable.SequenceEqual(TargetFrameworks, other.TargetFrameworks) && ProjectFiles == other.ProjectFiles;
+			return Equals(GapId, other.GapId) && System.Linq.Enumerable.SequenceEqual(Technologies, other.Technologies) && System.Linq.Enumerable.SequenceEqual(TargetFrameworks, other.TargetFrameworks) && Equals(ProjectFiles, other.ProjectFiles);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -79,8 +81,8 @@ namespace JetBrains.Rider.Model
 			unchecked {
 				var hash = 0;
 				hash = hash * 31 + (GapId != null ? GapId.GetHashCode() : 0);
-				hash = hash * 31 + System.Linq.Enumerable.Aggregate(Technologies, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e));
-				hash = hash * 31 + System.Linq.Enumerable.Aggregate(TargetFrameworks, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e));
+				hash = hash * 31 + JetBrains.Collections.CollectionEx.ContentHashCode(Technologies);
+				hash = hash * 31 + JetBrains.Collections.CollectionEx.ContentHashCode(TargetFrameworks);
 				hash = hash * 31 + ProjectFiles.GetHashCode();
 				return hash;
 			}

@@ -15,40 +15,42 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
+	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// An activity of the solution that took from its start to its finish (Unix milliseconds).
+	/// An activity of the backend on the solution, with its start and finish (Unix milliseconds).
 	/// </summary>
 	public sealed class FusSolutionActivity : IPrintable, IEquatable<FusSolutionActivity>
 	{
 		//fields
 		public string Id { get; private set; }
-		public long Start { get; private set; }
-		public long Finish { get; private set; }
+		public long StartTime { get; private set; }
+		public long FinishTime { get; private set; }
 		
 		//initializer
-		public FusSolutionActivity(string id, long start, long finish)
+		public FusSolutionActivity(string id, long startTime, long finishTime)
 		{
 			if (id == null) throw new ArgumentNullException("id");
 			Id = id;
-			Start = start;
-			Finish = finish;
+			StartTime = startTime;
+			FinishTime = finishTime;
 		}
 		
 		//statics
 		public static CtxReadDelegate<FusSolutionActivity> Read = (ctx, reader) =>
 		{
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var start = JetBrains.Rd.Impl.Serializers.ReadLong(ctx, reader);
-			var finish = JetBrains.Rd.Impl.Serializers.ReadLong(ctx, reader);
-			var _result = new FusSolutionActivity(id, start, finish);
+			var startTime = JetBrains.Rd.Impl.Serializers.ReadLong(ctx, reader);
+			var finishTime = JetBrains.Rd.Impl.Serializers.ReadLong(ctx, reader);
+			var _result = new FusSolutionActivity(id, startTime, finishTime);
 			return _result;
 		};
 		public static CtxWriteDelegate<FusSolutionActivity> Write = (ctx, writer, value) =>
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.Serializers.WriteLong(ctx, writer, value.Start);
-			JetBrains.Rd.Impl.Serializers.WriteLong(ctx, writer, value.Finish);
+			JetBrains.Rd.Impl.Serializers.WriteLong(ctx, writer, value.StartTime);
+			JetBrains.Rd.Impl.Serializers.WriteLong(ctx, writer, value.FinishTime);
 		};
 		
 		//equals trait
@@ -63,7 +65,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(Id, other.Id) && Start == other.Start && Finish == other.Finish;
+			return Equals(Id, other.Id) && Equals(StartTime, other.StartTime) && Equals(FinishTime, other.FinishTime);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -71,8 +73,8 @@ namespace JetBrains.Rider.Model
 			unchecked {
 				var hash = 0;
 				hash = hash * 31 + (Id != null ? Id.GetHashCode() : 0);
-				hash = hash * 31 + Start.GetHashCode();
-				hash = hash * 31 + Finish.GetHashCode();
+				hash = hash * 31 + StartTime.GetHashCode();
+				hash = hash * 31 + FinishTime.GetHashCode();
 				return hash;
 			}
 		}
@@ -82,8 +84,8 @@ namespace JetBrains.Rider.Model
 			printer.Println("FusSolutionActivity (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("start = "); Start.PrintEx(printer); printer.Println();
-				printer.Print("finish = "); Finish.PrintEx(printer); printer.Println();
+				printer.Print("startTime = "); StartTime.PrintEx(printer); printer.Println();
+				printer.Print("finishTime = "); FinishTime.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -15,49 +15,43 @@ namespace JetBrains.Rider.Model.Loggers
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
+	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// An entry of the backend's log: its message, with the stack trace where that adds to it.
+	/// A message of the backend's log that the IDE shows (an error), with the exception's text.
 	/// </summary>
 	public sealed class LogEntry : IPrintable, IEquatable<LogEntry>
 	{
 		//fields
-		[JetBrains.Annotations.NotNull] public string MessageWithStackTrace { get; private set; }
-		[JetBrains.Annotations.NotNull] public string Message { get; private set; }
-		public LogEntryType EntryType { get; private set; }
+		public string Exception { get; private set; }
+		public string Message { get; private set; }
+		public LogEntryType Type { get; private set; }
 		
 		//initializer
-		public LogEntry(string messageWithStackTrace, string message, LogEntryType entryType)
+		public LogEntry(string exception, string message, LogEntryType type)
 		{
-			if (messageWithStackTrace == null) throw new ArgumentNullException("messageWithStackTrace");
+			if (exception == null) throw new ArgumentNullException("exception");
 			if (message == null) throw new ArgumentNullException("message");
-			MessageWithStackTrace = messageWithStackTrace;
+			Exception = exception;
 			Message = message;
-			EntryType = entryType;
+			Type = type;
 		}
-		//deconstruct trait
-		public void Deconstruct(out string messageWithStackTrace, out string message, out LogEntryType entryType)
-		{
-			messageWithStackTrace = MessageWithStackTrace;
-			message = Message;
-			entryType = EntryType;
-		}
+		
 		//statics
-		public static JetBrains.Rd.CtxReadDelegate<LogEntryType> ReadLogEntryType = JetBrains.Rd.Impl.Serializers.ReadEnum<LogEntryType>;
-		public static JetBrains.Rd.CtxWriteDelegate<LogEntryType> WriteLogEntryType = JetBrains.Rd.Impl.Serializers.WriteEnum<LogEntryType>;
-		public static CtxReadDelegate<LogEntry> Read = (ctx, reader) => 
+		public static CtxReadDelegate<LogEntry> Read = (ctx, reader) =>
 		{
-			var messageWithStackTrace = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var exception = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var message = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var entryType = LogEntry.ReadLogEntryType(ctx, reader);
-			var _result = new LogEntry(messageWithStackTrace, message, entryType);
+			var type = JetBrains.Rd.Impl.Serializers.ReadEnum<LogEntryType>(ctx, reader);
+			var _result = new LogEntry(exception, message, type);
 			return _result;
 		};
-		public static CtxWriteDelegate<LogEntry> Write = (ctx, writer, value) => 
+		public static CtxWriteDelegate<LogEntry> Write = (ctx, writer, value) =>
 		{
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.MessageWithStackTrace);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Exception);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Message);
-			LogEntry.WriteLogEntryType(ctx, writer, value.EntryType);
+			JetBrains.Rd.Impl.Serializers.WriteEnum<LogEntryType>(ctx, writer, value.Type);
 		};
 		
 		//equals trait
@@ -72,16 +66,16 @@ namespace JetBrains.Rider.Model.Loggers
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(MessageWithStackTrace, other.MessageWithStackTrace) && Equals(Message, other.Message) && Equals(EntryType, other.EntryType);
+			return Equals(Exception, other.Exception) && Equals(Message, other.Message) && Equals(Type, other.Type);
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
-				hash = hash * 31 + (MessageWithStackTrace != null ? MessageWithStackTrace.GetHashCode() : 0);
+				hash = hash * 31 + (Exception != null ? Exception.GetHashCode() : 0);
 				hash = hash * 31 + (Message != null ? Message.GetHashCode() : 0);
-				hash = hash * 31 + (int) EntryType;
+				hash = hash * 31 + Type.GetHashCode();
 				return hash;
 			}
 		}
@@ -90,9 +84,9 @@ namespace JetBrains.Rider.Model.Loggers
 		{
 			printer.Println("LogEntry (");
 			using (printer.IndentCookie()) {
-				printer.Print("messageWithStackTrace = "); MessageWithStackTrace.PrintEx(printer); printer.Println();
+				printer.Print("exception = "); Exception.PrintEx(printer); printer.Println();
 				printer.Print("message = "); Message.PrintEx(printer); printer.Println();
-				printer.Print("entryType = "); EntryType.PrintEx(printer); printer.Println();
+				printer.Print("type = "); Type.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

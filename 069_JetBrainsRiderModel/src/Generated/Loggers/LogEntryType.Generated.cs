@@ -15,11 +15,16 @@ namespace JetBrains.Rider.Model.Loggers
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
+	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The kind of a log entry.
+	/// What a message of the backend's log is to the IDE (to the game editor, a message).
 	/// </summary>
 	public enum LogEntryType {
+		Log,
+		Exception,
+		Info,
 		Message
 	}
 }

@@ -16,9 +16,10 @@ namespace JetBrains.Rider.Model.Loggers
 	using JetBrains.Rd.Util;
 	using System;
 	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The backend's log as the other side sees it: the categories to trace, the folder of a test's logs and the entries sent.
+	/// The backend's log as the IDE follows and configures it: the categories it traces, the folder of a test's log, and the errors it reports.
 	/// </summary>
 	public class LoggerModel : RdExtBase
 	{
@@ -32,11 +33,11 @@ namespace JetBrains.Rider.Model.Loggers
 		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> _TraceCategories;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<string>> TraceCategories => _TraceCategories;
+		public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<string>> TraceCategories => _TraceCategories;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _TestLogDir;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> TestLogDir => _TestLogDir;
+		public JetBrains.Collections.Viewable.IViewableProperty<string> TestLogDir => _TestLogDir;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<LogEntry> _Message;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<LogEntry> Message => _Message;
+		public JetBrains.Collections.Viewable.ISignal<LogEntry> Message => _Message;
 		
 		//initializer
 		private LoggerModel(JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> traceCategories, JetBrains.Rd.Impl.RdProperty<string> testLogDir, JetBrains.Rd.Impl.RdSignal<LogEntry> message)
@@ -48,20 +49,19 @@ namespace JetBrains.Rider.Model.Loggers
 			_TraceCategories = traceCategories;
 			_TestLogDir = testLogDir;
 			_Message = message;
-			_TraceCategories.ValueCanBeNull = true;
-			_TestLogDir.ValueCanBeNull = true;
+			_TraceCategories.OptimizeNested = true;
+			_TestLogDir.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("traceCategories", _TraceCategories));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("testLogDir", _TestLogDir));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("message", _Message));
 		}
 		//primary constructor
-		internal LoggerModel() : this(
+		private LoggerModel() : this(
 			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(LoggerModel.ReadStringList, LoggerModel.WriteStringList),
 			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
 			new JetBrains.Rd.Impl.RdSignal<LogEntry>(LogEntry.Read, LogEntry.Write)
 		) {}
-		//statics
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		//pretty print
@@ -75,6 +75,7 @@ namespace JetBrains.Rider.Model.Loggers
 			}
 			printer.Print(")");
 		}
+		
 		public LoggerModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
 			Identify(protocol.Identities, protocol.Identities.Mix(RdId.Root, "LoggerModel"));

@@ -44,6 +44,9 @@ namespace JetBrains.Rider.Model.Notifications
 			Hyperlinks = hyperlinks;
 			GroupId = groupId;
 		}
+		/// <summary>A notification of no project and no group.</summary>
+		public NotificationModel(string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks)
+			: this(null, title, body, isImportant, type, hyperlinks, null) {}
 		
 		//statics
 		public static CtxReadDelegate<NotificationModel> Read = (ctx, reader) =>

@@ -16,9 +16,11 @@ namespace JetBrains.Rider.Model.Notifications
 	using JetBrains.Rd.Util;
 	using System;
 	using JetBrains.Lifetimes;
+	using JetBrains.Rider.Model;
+	using JetBrains.Rider.Model.BackgroundTask;
 	
 	/// <summary>
-	/// The notifications that the backend shows in the IDE.
+	/// The IDE's notifications and the shell's background tasks.
 	/// </summary>
 	public class NotificationsModel : RdExtBase
 	{
@@ -33,19 +35,25 @@ namespace JetBrains.Rider.Model.Notifications
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<NotificationModel> _Notification;
 		public void Notification(NotificationModel value) => _Notification.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask> _Tasks;
+		public JetBrains.Collections.Viewable.IViewableMap<int, RdBackgroundTask> Tasks => _Tasks;
 		
 		//initializer
-		private NotificationsModel(JetBrains.Rd.Impl.RdSignal<NotificationModel> notification)
+		private NotificationsModel(JetBrains.Rd.Impl.RdSignal<NotificationModel> notification, JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask> tasks)
 		{
 			if (notification == null) throw new ArgumentNullException("notification");
+			if (tasks == null) throw new ArgumentNullException("tasks");
 			
 			_Notification = notification;
+			_Tasks = tasks;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("notification", _Notification));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("tasks", _Tasks));
 		}
 		//primary constructor
 		private NotificationsModel() : this(
-			new JetBrains.Rd.Impl.RdSignal<NotificationModel>(NotificationModel.Read, NotificationModel.Write)
+			new JetBrains.Rd.Impl.RdSignal<NotificationModel>(NotificationModel.Read, NotificationModel.Write),
+			new JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdBackgroundTask.Read, RdBackgroundTask.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -53,6 +61,7 @@ namespace JetBrains.Rider.Model.Notifications
 			printer.Println("NotificationsModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("notification = "); _Notification.PrintEx(printer); printer.Println();
+				printer.Print("tasks = "); _Tasks.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

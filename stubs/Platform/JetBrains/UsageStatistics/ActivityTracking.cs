@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ActivityTracking: the usage-statistics session of the open
 // solution. Restarting the session reads what the solution uses (the target frameworks of its
-// projects and their number) and hands the result to its listeners.
+// projects and their number) and hands the result to its listeners; nothing is sent to a server.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,8 +19,13 @@ namespace JetBrains.UsageStatistics
 
     public ISignal<FrontStatisticsResult> FrontStatisticsResultReady { get; } = new Signal<FrontStatisticsResult>();
 
+    public bool IsSessionStarted { get; private set; } = true;
+
+    public void StopSession() => IsSessionStarted = false;
+
     public void RestartSession()
     {
+      IsSessionStarted = true;
       var projects = mySolutionsManager.Solution?.GetAllProjects().ToList() ?? new List<IProject>();
       FrontStatisticsResultReady.Fire(new FrontStatisticsResult(Guid.NewGuid().ToString("N"), new List<string>(),
         projects.SelectMany(p => p.TargetFrameworkIds).Select(f => f.PresentableString).Distinct().OrderBy(f => f).ToList(), projects.Count));

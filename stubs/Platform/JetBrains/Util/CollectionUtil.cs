@@ -87,6 +87,13 @@ namespace JetBrains.Util
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    /// <summary>The value of the key, or the default given where the dictionary lacks the key.</summary>
+    public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
+      dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+    /// <summary>Whether the sequence has an item (false for null).</summary>
+    public static bool Any<T>(IEnumerable<T> source) => source != null && Enumerable.Any(source);
+
     /// <summary>Removes the list's last item and returns it.</summary>
     public static T Pop<T>(this IList<T> list)
     {
@@ -150,6 +157,12 @@ namespace JetBrains.Util
     /// <summary>Whether the sequence has exactly one item.</summary>
     public static bool IsSingle<T>(this IEnumerable<T> source) => source.Take(2).Count() == 1;
 
+    /// <summary>Whether the sequence has more than one item.</summary>
+    public static bool HasMultiple<T>(this IEnumerable<T> source) => source.Take(2).Count() == 2;
+
+    /// <summary>The items in their natural order.</summary>
+    public static IOrderedEnumerable<T> OrderBy<T>(this IEnumerable<T> source) => source.OrderBy(x => x);
+
     /// <summary>Removes each of the items from the collection.</summary>
     public static void RemoveRange<T>(this ICollection<T> collection, IEnumerable<T> items)
     {
@@ -162,6 +175,25 @@ namespace JetBrains.Util
       dictionary.TryGetValue(key, out var value) ? value : default;
 
     /// <summary>The items as a set.</summary>
+    /// <summary>The values, each in quotes where it has a blank, in braces.</summary>
+    public static string QuoteSetIfNeeded<T>(this IEnumerable<T> values) =>
+      "{" + string.Join(", ", values.Select(v => v?.ToString() ?? "<null>").Select(t => t.Contains(' ') ? "\"" + t + "\"" : t)) + "}";
+
+    /// <summary>Adds the items; gives the collection back.</summary>
+    public static TCollection AddRangeFluent<TCollection, T>(this TCollection collection, IEnumerable<T> items) where TCollection : ICollection<T>
+    {
+      foreach (var item in items) collection.Add(item);
+      return collection;
+    }
+
+    /// <summary>The single item; where there are none or several, the error is logged and the first (or default) comes back.</summary>
+    public static T SingleOrFirstErr<T>(this IEnumerable<T> source, string message)
+    {
+      var items = source.Take(2).ToList();
+      if (items.Count != 1) JetBrains.Util.Logging.Logger.GetLogger(typeof(CollectionUtil)).Error($"{message} Found {(items.Count == 0 ? "none" : "several")}.");
+      return items.FirstOrDefault();
+    }
+
     public static ISet<T> AsSet<T>(this IEnumerable<T> source) => source as ISet<T> ?? new HashSet<T>(source);
 
     public static bool Remove<TKey, TValue>(this System.Collections.Concurrent.ConcurrentDictionary<TKey, TValue> dictionary, TKey key, out TValue value) =>

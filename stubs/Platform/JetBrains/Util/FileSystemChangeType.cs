@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's FileSystemChangeType: how a file or folder changed.
+// Stand-in for the vendor platform's FileSystemChangeType: how a file or folder (or the tree below
+// a folder) changed.
 namespace JetBrains.Util
 {
   public enum FileSystemChangeType

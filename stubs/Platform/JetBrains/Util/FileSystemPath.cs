@@ -102,6 +102,11 @@ namespace JetBrains.Util
     public RelativePath MakeRelativeTo(FileSystemPath folder) =>
       RelativePath.Parse(Path.GetRelativePath(folder.FullPath, FullPath) is var relative && relative == "." ? "" : relative);
     /// <summary>This path relative to the prefix, which it starts with (or the whole path when it does not).</summary>
+    /// <summary>Whether the path is the prefix's or one below it.</summary>
+    public bool StartsWith(FileSystemPath prefix) =>
+      prefix != null && !prefix.IsEmpty && (string.Equals(FullPath, prefix.FullPath, StringComparison.OrdinalIgnoreCase) ||
+        FullPath.StartsWith(prefix.FullPath.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase));
+
     public RelativePath RemovePrefix(FileSystemPath prefix)
     {
       if (prefix == null || prefix.IsEmpty || !FullPath.StartsWith(prefix.FullPath, StringComparison.OrdinalIgnoreCase))
@@ -113,6 +118,10 @@ namespace JetBrains.Util
     public FileSystemPath ChangeExtension(string extensionWithDot) => TryParse(Path.ChangeExtension(FullPath, extensionWithDot));
 
     public byte[] ReadAllBytes() => File.ReadAllBytes(FullPath);
+
+    public Stream OpenFileForReading() => File.OpenRead(FullPath);
+
+    public FileSystemPath Combine(RelativePath relativePath) => Combine(relativePath.FullPath);
 
     public void WriteAllText(string text)
     {
@@ -163,11 +172,17 @@ namespace JetBrains.Util
     public IList<FileSystemPath> GetChildFiles(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetFiles(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 
+    /// <summary>The files and folders in this folder; none when it does not exist.</summary>
+    public IList<FileSystemPath> GetChildren(string mask = "*") =>
+      ExistsDirectory ? System.IO.Directory.GetFileSystemEntries(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
+
     public IList<FileSystemPath> GetChildDirectories(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetDirectories(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 
     // The entries under this folder that match the mask, relative to it; none when the folder
     // does not exist.
+    public IList<DirectoryEntryData> GetDirectoryEntries() => GetDirectoryEntries("*", 0);
+
     public IList<DirectoryEntryData> GetDirectoryEntries(string mask, PathSearchFlags flags)
     {
       if (!ExistsDirectory) return new List<DirectoryEntryData>();

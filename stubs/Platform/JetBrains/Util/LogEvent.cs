@@ -28,6 +28,9 @@ namespace JetBrains.Util
     /// <summary>The message with the exception's full text (its stack trace and the data it carries).</summary>
     public string FullExceptionTextWithSensitiveData => Exception == null ? Message : Message + Environment.NewLine + Exception;
 
+    /// <summary>Whether the event was logged in the structured form of the platform (a measurement).</summary>
+    public bool IsStructured { get; init; }
+
     public override string ToString() => $"{Time:HH:mm:ss.fff} |{Level.ToString()[0]}| {Category} | {FullMessage}";
   }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the vendor platform's StreamEx: text written to a stream through a writer that is
-// flushed and let go when the action ends (the stream stays with its owner).
+// Stand-in for the vendor platform's StreamEx: text written to a stream in UTF-8 (without a byte
+// order mark), directly or through a writer that is flushed and let go when the action ends (the
+// stream stays with its owner).
 using System;
 using System.IO;
 using System.Text;
@@ -8,6 +9,13 @@ namespace JetBrains.Util
 {
   public static class StreamEx
   {
+    /// <summary>Writes the text in UTF-8 (without a byte order mark).</summary>
+    public static void WriteUtf8(this Stream stream, string text)
+    {
+      var bytes = new UTF8Encoding(false).GetBytes(text);
+      stream.Write(bytes, 0, bytes.Length);
+    }
+
     public static void StreamWriter(this Stream stream, Action<StreamWriter> write)
     {
       using var writer = new StreamWriter(stream, new UTF8Encoding(false), 4096, leaveOpen: true);

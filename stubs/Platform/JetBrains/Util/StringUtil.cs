@@ -1,10 +1,26 @@
 // Stand-in for the vendor platform's StringUtil: string helpers.
+using System.Linq;
+
 namespace JetBrains.Util
 {
   public static class StringUtil
   {
     /// <summary>The text's lines (split at any kind of line break).</summary>
     public static string[] SplitByNewLine(this string text) => text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None);
+
+    /// <summary>The bytes in hexadecimal, two lower-case digits each.</summary>
+    public static string ToHexString(this byte[] bytes) => System.Convert.ToHexStringLower(bytes);
+
+    /// <summary>Whether the text is null or empty.</summary>
+    public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
+
+    /// <summary>The words of the text: its parts between white space and punctuation.</summary>
+    public static string[] SplitByWords(this string text) =>
+      System.Text.RegularExpressions.Regex.Split(text, @"[^\p{L}\p{Nd}_]+").Where(w => w.Length > 0).ToArray();
+
+    /// <summary>Whether the character is a letter or a digit (fast for ASCII).</summary>
+    public static bool IsLetterOrDigitFast(this char c) =>
+      c < 128 ? (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') : char.IsLetterOrDigit(c);
 
     /// <summary>The characters that break a line.</summary>
     public const string NEW_LINE_CHARACTERS = "\r\n\u0085\u2028\u2029";

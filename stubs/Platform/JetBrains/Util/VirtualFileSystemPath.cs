@@ -44,6 +44,8 @@ namespace JetBrains.Util
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
     public bool IsAbsolute => myPath.IsAbsolute;
+    /// <summary>Whether the path can stand on this machine's operating system (a path of another machine may not).</summary>
+    public bool IsValidOnCurrentOS => IsEmpty || (OperatingSystem.IsWindows() ? !FullPath.StartsWith("/") : !FullPath.Contains('\\') && !(FullPath.Length > 1 && FullPath[1] == ':'));
     /// <summary>Opens the file to append to it (made if missing); others may read it meanwhile but not write.</summary>
     public System.IO.Stream OpenFileForAppendDenyWrite() => new System.IO.FileStream(FullPath, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.Read);
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);

@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's FileSystemChangeDelta: a change of a file or folder (its path
-// before and after), with the changes below it.
+// Stand-in for the vendor platform's FileSystemChangeDelta: the change of one path of the file
+// system, with the changes below it (of a folder).
 using System.Collections.Generic;
 using JetBrains.Util;
 
@@ -20,6 +20,15 @@ namespace JetBrains.Application.FileSystemTracker
     public VirtualFileSystemPath OldPath { get; }
     public VirtualFileSystemPath NewPath { get; }
 
-    public override string ToString() => $"{ChangeType} {NewPath}";
+    /// <summary>This delta and those below it, depth first.</summary>
+    public IEnumerable<FileSystemChangeDelta> GetFlattenedDeltas()
+    {
+      yield return this;
+      foreach (var child in Children)
+        foreach (var delta in child.GetFlattenedDeltas())
+          yield return delta;
+    }
+
+    public override string ToString() => ChangeType + " " + NewPath;
   }
 }

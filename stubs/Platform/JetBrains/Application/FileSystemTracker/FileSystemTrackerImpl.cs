@@ -1,8 +1,9 @@
-// Stand-in for the vendor platform's file system tracker: whether it watches the file system, and
-// the changes dispatched to the shell's listeners (also while it does not watch: those are the
-// changes that the shell makes itself). A folder that a component asks to follow is watched on disk
-// (through the runtime's file system watcher) for as long as it asks; each change is told as a change
-// of the folder's subtree, with the file's change below it. While it watches, a file that a listener
+// Stand-in for the vendor platform's file system tracker: whether it watches the file system, the
+// paths its listeners watch (which the IDE is asked to watch for it), and the changes dispatched to
+// them (also while it does not watch: those are the changes that the shell makes itself or that
+// the IDE reports). A folder that a component asks to follow is watched on disk (through the
+// runtime's file system watcher) for as long as it asks; each change is told as a change of the
+// folder's subtree, with the file's change below it. While it watches, a file that a listener
 // follows is watched on disk (from its nearest folder that exists, so a file whose folder is made
 // later is seen too).
 using System;
@@ -21,17 +22,22 @@ namespace JetBrains.Application.FileSystemTracker
   [EnvironmentComponent]
   public class FileSystemTrackerImpl : IFileSystemTracker
   {
+    private readonly ViewableSet<FileSystemTrackerRequestCookie> myRequests = new ViewableSet<FileSystemTrackerRequestCookie>();
+
     public FileSystemTrackerImpl(Lifetime lifetime, [CanBeNull] SynchronizationPoints synchronizationPoints, [CanBeNull] IThreading threading)
     {
     }
 
     public virtual bool Enabled { get; set; } = true;
 
-    public ISignal<FileSystemEventPathTrie> Changes { get; } = new Signal<FileSystemEventPathTrie>();
+    public ISignal<FileSystemChange> Changes { get; } = new Signal<FileSystemChange>();
 
-    public void DispatchChange(FileSystemEventPathTrie changes)
+    public void DispatchChange(FileSystemEventPathTrie changes) =>
+      DispatchChange(new FileSystemChange(changes.Paths.Select(path => new FileSystemChangeDelta(null, FileSystemChangeType.CHANGED, path, path)).ToList()));
+
+    public void DispatchChange(FileSystemChange change)
     {
-      Changes.Fire(changes);
+      Changes.Fire(change);
     }
 
     public void AdviseDirectoryChanges(Lifetime lifetime, JetBrains.Util.VirtualFileSystemPath directory, bool includeSubTree, System.Action<FileSystemChangeDelta> handler)
@@ -53,9 +59,12 @@ namespace JetBrains.Application.FileSystemTracker
 
     public void AdviseFileChanges(Lifetime lifetime, VirtualFileSystemPath path, Action<FileSystemChangeDelta> handler)
     {
-      Changes.Advise(lifetime, changes =>
+      var cookie = new FileSystemTrackerRequestCookie(path, false, false);
+      lifetime.Bracket(() => myRequests.Add(cookie), () => myRequests.Remove(cookie));
+      Changes.Advise(lifetime, change =>
       {
-        if (changes.Paths.Contains(path)) handler(new FileSystemChangeDelta(new FileSystemChangeDelta[0], FileSystemChangeType.CHANGED, path, path));
+        foreach (var delta in change.GetFlattenedDeltas().Where(d => d.NewPath == path || d.OldPath == path).ToList())
+          handler(delta);
       });
       if (!Enabled) return;
       var file = path.FullPath;
@@ -74,5 +83,8 @@ namespace JetBrains.Application.FileSystemTracker
       watcher.EnableRaisingEvents = true;
       lifetime.OnTermination(watcher.Dispose);
     }
+
+    /// <summary>Calls the handler for each path that a listener watches, with a lifetime that lasts while it is watched.</summary>
+    public void ViewRoots(Lifetime lifetime, Action<Lifetime, FileSystemTrackerRequestCookie> handler) => myRequests.View(lifetime, handler);
   }
 }

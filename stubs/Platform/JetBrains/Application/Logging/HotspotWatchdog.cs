@@ -20,5 +20,8 @@ namespace JetBrains.Application.Logging
       var stopwatch = System.Diagnostics.Stopwatch.StartNew();
       return JetBrains.DataFlow.Disposable.CreateAction(() => AddValue(stopwatch.Elapsed.TotalMilliseconds));
     }
+
+    /// <summary>Adds the value; what the sample was (its details) the stand-in does not keep.</summary>
+    public void AddValue(double milliseconds, object details) => Add(milliseconds);
   }
 }

@@ -16,6 +16,7 @@ namespace JetBrains.Application.Threading
     private readonly Action myAction;
     private readonly JetBrains.DataFlow.SimpleSignal myOutgoing = new JetBrains.DataFlow.SimpleSignal("GroupingEvent.Outgoing");
     private bool myPending;
+    private int myGeneration;
 
     public GroupingEvent(Lifetime lifetime, string name, TimeSpan span, IShellLocks locks, Action action)
     {
@@ -38,16 +39,32 @@ namespace JetBrains.Application.Threading
     /// <summary>As FireIncoming: a firing within the span does not move its end.</summary>
     public void FireIncomingDontProlongate() => FireIncoming();
 
+    /// <summary>Drops the firing that waits for its span, so that its action does not run for it.</summary>
+    public void CancelIncoming()
+    {
+      lock (this)
+      {
+        myPending = false;
+        myGeneration++;
+      }
+    }
+
     public void FireIncoming()
     {
+      int generation;
       lock (this)
       {
         if (myPending) return;
         myPending = true;
+        generation = myGeneration;
       }
       Task.Delay(mySpan).ContinueWith(_ => myLocks.ReentrancyGuard.Queue(myLifetime, myName, () =>
       {
-        lock (this) myPending = false;
+        lock (this)
+        {
+          if (generation != myGeneration) return;
+          myPending = false;
+        }
         myAction?.Invoke();
         myOutgoing.Fire();
       }));

@@ -12,5 +12,8 @@ namespace JetBrains.ProjectModel.Platforms
 
     /// <summary>The installed runtimes of the target framework (its identifier and version) that the project can run on.</summary>
     IEnumerable<RuntimePlatform> GetRuntimePlatforms(JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId, IProject project, string runtimeIdentifier);
+
+    /// <summary>Forgets the platforms found, so that the providers are asked again, and tells of it.</summary>
+    void Invalidate();
   }
 }

@@ -39,5 +39,11 @@ namespace JetBrains.ProjectModel.Platforms
         .Max();
       return version == null ? Enumerable.Empty<RuntimePlatform>() : new[] { new RuntimePlatform(VirtualFileSystemPath.Parse(root.FullName, InteractionContext.Local), version) };
     }
+
+    public void Invalidate()
+    {
+      myPlatforms = null;
+      Changed.Fire();
+    }
   }
 }

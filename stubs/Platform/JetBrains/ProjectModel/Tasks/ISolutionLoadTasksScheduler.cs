@@ -9,6 +9,8 @@ namespace JetBrains.ProjectModel.Tasks
     void EnqueueTask(SolutionLoadTask task);
     ISolutionLoadTasksBarrierCookie SetTasksBarrier(Type owner, SolutionLoadTaskKinds kind, string description);
 
+    ISolutionLoadTasksBarrierCookie SetTasksBarrier(SolutionLoadTaskKinds kind, string description) =>
+      SetTasksBarrier(typeof(ISolutionLoadTasksScheduler), kind, description);
     /// <summary>The load task that runs now, null between tasks.</summary>
     JetBrains.DataFlow.IProperty<SolutionLoadTask> CurrentTask { get; }
 

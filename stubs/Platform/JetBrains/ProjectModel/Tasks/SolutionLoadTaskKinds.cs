@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's SolutionLoadTaskKinds: the stages of loading a solution, in
 // the order they come; a task runs at the latest stage it names (Open alone: when the solution opens).
+// PowerSave is a mark of a task, no stage.
 using System;
 
 namespace JetBrains.ProjectModel.Tasks
@@ -39,6 +40,8 @@ namespace JetBrains.ProjectModel.Tasks
     /// <summary>When the solution's components may serve the IDE.</summary>
     AvailableForProvideService = AfterProjectsBackendLoaded,
     /// <summary>When the editor's highlightings may update.</summary>
-    UpdateHighlightings = Done
+    UpdateHighlightings = Done,
+    /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>
+    PowerSave = 1 << 30
   }
 }

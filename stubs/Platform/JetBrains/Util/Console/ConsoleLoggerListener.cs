@@ -1,8 +1,10 @@
-// Stand-in for the vendor platform's ConsoleLoggerListener: writes each log event as a line to the
-// standard error.
+// Stand-in for the vendor platform's ConsoleLoggerListener: writes each event as a line to the
+// standard error stream.
+using JetBrains.Util.Logging;
+
 namespace JetBrains.Util.Console
 {
-  public class ConsoleLoggerListener : ILogEventListener
+  public sealed class ConsoleLoggerListener : IConfigurableLogEventListener
   {
     public void OnLogEvent(LogEvent logEvent) => System.Console.Error.WriteLine(logEvent);
   }

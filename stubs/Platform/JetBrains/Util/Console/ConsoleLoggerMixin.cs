@@ -1,7 +1,5 @@
-// Stand-in for the vendor platform's ConsoleLoggerMixin: puts console listeners under the log, from
-// the level given, each with its filters (an event that one of them denies is not written). A
-// listener stays until the process ends, so that it still writes when the rest of the shell is gone.
-using System.Linq;
+// Stand-in for the vendor platform's ConsoleLoggerMixin: attaches a console listener to every
+// category of the log, at a level and through its filters, while the shell lives.
 using JetBrains.Application;
 using JetBrains.Diagnostics;
 using JetBrains.Lifetimes;
@@ -12,26 +10,14 @@ namespace JetBrains.Util.Console
   [ShellComponent]
   public class ConsoleLoggerMixin
   {
+    private readonly Lifetime myLifetime;
+
+    public ConsoleLoggerMixin(Lifetime lifetime) => myLifetime = lifetime;
+
+    public void PushToLogger(ILogEventListener listener, LoggingLevel level, IFilter filter) =>
+      LogManager.Instance.AddOmnipresentLogger(myLifetime, listener, level, new[] { filter });
+
     public void PushToLogger(ILogEventListener listener, LoggingLevel level, IFilter[] filters) =>
-      Logger.AttachRootListener(Lifetime.Eternal, new FilteredListener(listener, filters), level);
-
-    private sealed class FilteredListener : ILogEventListener
-    {
-      private readonly ILogEventListener myListener;
-      private readonly IFilter[] myFilters;
-
-      public FilteredListener(ILogEventListener listener, IFilter[] filters)
-      {
-        myListener = listener;
-        myFilters = filters;
-      }
-
-      public void OnLogEvent(LogEvent logEvent)
-      {
-        lock (myFilters)
-          if (myFilters.Any(filter => filter.Filter(logEvent) == FilterDecision.Deny)) return;
-        myListener.OnLogEvent(logEvent);
-      }
-    }
+      LogManager.Instance.AddOmnipresentLogger(myLifetime, listener, level, filters);
   }
 }

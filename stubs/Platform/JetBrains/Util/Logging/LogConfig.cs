@@ -1,17 +1,16 @@
 // Stand-in for the vendor platform's log configuration: the least level logged per category prefix
-// (the root category, "", for every category), and the nodes whose listeners get their events.
+// (the root category, "", for every category).
 using System.Collections.Generic;
 using System.Collections.Immutable;
-using System.Linq;
 using JetBrains.Diagnostics;
 
 namespace JetBrains.Util.Logging
 {
   public sealed class LogConfig
   {
-    public static readonly LogConfig Empty = new LogConfig(ImmutableDictionary<string, LoggingLevel>.Empty, ImmutableArray<LogConfigNode>.Empty);
+    public static readonly LogConfig Empty = new LogConfig(ImmutableDictionary<string, LoggingLevel>.Empty, ImmutableArray<LogConfNode>.Empty);
 
-    private LogConfig(ImmutableDictionary<string, LoggingLevel> levels, ImmutableArray<LogConfigNode> nodes)
+    private LogConfig(ImmutableDictionary<string, LoggingLevel> levels, ImmutableArray<LogConfNode> nodes)
     {
       Levels = levels;
       Nodes = nodes;
@@ -19,13 +18,13 @@ namespace JetBrains.Util.Logging
 
     public ImmutableDictionary<string, LoggingLevel> Levels { get; }
 
-    /// <summary>The nodes whose listeners get the events of their categories.</summary>
-    public ImmutableArray<LogConfigNode> Nodes { get; }
+    /// <summary>The categories that have appenders of their own.</summary>
+    public ImmutableArray<LogConfNode> Nodes { get; }
 
-    /// <summary>The listeners of all the nodes.</summary>
-    public IEnumerable<IConfigurableLogEventListener> HierarchyAppenders => Nodes.SelectMany(node => node.HierarchyAppenders).Distinct();
+    /// <summary>The appenders of all the nodes, each once.</summary>
+    public IEnumerable<IConfigurableLogEventListener> HierarchyAppenders => System.Linq.Enumerable.Distinct(System.Linq.Enumerable.SelectMany(Nodes, n => n.HierarchyAppenders));
 
-    public LogConfig WithNodes(ImmutableArray<LogConfigNode> nodes) => new LogConfig(Levels, nodes);
+    public LogConfig WithNodes(IEnumerable<LogConfNode> nodes) => new LogConfig(Levels, nodes.ToImmutableArray());
 
     public LogConfig WithLevelAtLeast(LoggingLevel level, params string[] categories)
     {

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's BackgroundProgressManager: the solution's background tasks that
-// the IDE shows, each while its lifetime lasts (by its id, or one given to it).
+// the IDE shows, each while its lifetime lasts (by the order they came in).
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
@@ -9,28 +9,28 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
   [SolutionComponent]
   public class BackgroundProgressManager
   {
-    private int myNextId;
+    private int myLastId;
 
-    public BackgroundProgressManager(IShellLocks locks) { Locks = locks; }
+    public BackgroundProgressManager(IShellLocks locks) => Locks = locks;
 
     public IShellLocks Locks { get; }
 
     public IViewableSet<BackgroundProgress> Tasks { get; } = new ViewableSet<BackgroundProgress>();
 
-    /// <summary>The tasks by id.</summary>
-    public IViewableMap<string, BackgroundProgress> BackgroundTasks { get; } = new ViewableMap<string, BackgroundProgress>();
+    /// <summary>The tasks running, by the number of their coming.</summary>
+    public IViewableMap<int, BackgroundProgress> BackgroundTasks { get; } = new ViewableMap<int, BackgroundProgress>();
 
     public void AddNewTask(Lifetime lifetime, BackgroundProgress task)
     {
-      var id = task.Id ?? "BackgroundTask" + System.Threading.Interlocked.Increment(ref myNextId);
+      var id = System.Threading.Interlocked.Increment(ref myLastId);
       lifetime.Bracket(() =>
       {
         Tasks.Add(task);
         BackgroundTasks[id] = task;
       }, () =>
       {
-        BackgroundTasks.Remove(id);
         Tasks.Remove(task);
+        BackgroundTasks.Remove(id);
       });
     }
   }
