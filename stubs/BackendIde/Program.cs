@@ -41,6 +41,8 @@ internal static class Program
     {
       // The IDE saves its editors (it has none open) when the solution's builder asks before a build.
       ((RdCall<bool, Unit>)solution.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => Unit.Instance);
+      // The IDE answers the file system's sync, which the solution's later load tasks wait for.
+      solution.GetFileSystemModel().SyncRequest.Advise(solutionLifetime, request => ((ISignal<Unit>)request?.Ready)?.Fire(Unit.Instance));
       solution.DocumentsOperationModel.IsReady.WhenTrue(solutionLifetime, _ =>
       {
         Console.WriteLine($"The backend opened solution {id}; its documents are ready");

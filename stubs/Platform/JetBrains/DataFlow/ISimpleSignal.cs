@@ -11,8 +11,5 @@ namespace JetBrains.DataFlow
   {
     void Fire();
     void Advise(Lifetime lifetime, Action handler);
-
-    /// <summary>Subscribes a handler that takes the event's (empty) value.</summary>
-    void Advise(Lifetime lifetime, Action<JetBrains.Core.Unit> handler) => Advise(lifetime, () => handler(JetBrains.Core.Unit.Instance));
   }
 }
