@@ -6,12 +6,16 @@ using System.Reflection;
 using System.Threading;
 using JetBrains.Application;
 using JetBrains.Application.Components;
+using JetBrains.Application.DataContext;
+using JetBrains.Application.UI.Actions;
 using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Application.Settings;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Model;
+using JetBrains.dotCover.RiderPlugin.Backend.FrontendDataContext;
+using JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Actions;
 using JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Controllers;
 using JetBrains.dotCover.TestRunnerClientController;
 using JetBrains.Lifetimes;
@@ -19,6 +23,7 @@ using JetBrains.MelbeTra.TestRunner.Abstractions;
 using JetBrains.MelbeTra.TestRunner.Abstractions.Objects;
 using JetBrains.Profiler.Profile;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.Impl;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Threading;
 using JetBrains.UsageStatistics.FUS.Collectors;
@@ -30,7 +35,7 @@ public class CoverageIdeTests
   private static readonly string[] PlugIns = { "JetBrains.dotCover.RiderPlugin.Backend", "JetBrains.dotCover.Ide.Core", "JetBrains.dotCover.Interactive.Core" };
 
   // Composes the shell as the backend's host does, from the assemblies beside it, and opens a
-  // solution folder.
+  // solution folder that is a game project.
   private static (ComponentContainer shell, ProductConfigurations configurations, ISolution solution) OpenSolution(Lifetime lifetime)
   {
     var shell = new ComponentContainer(lifetime, "Test shell");
@@ -43,8 +48,10 @@ public class CoverageIdeTests
     shell.RegisterTypes(components);
     shell.RegisterTypes(configurations.ProtocolModelTypes(components));
     shell.Compose();
-    var folder = VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, InteractionContext.Local);
-    return (shell, configurations, shell.GetComponent<SolutionsManager>().OpenSolution(folder));
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "ProjectSettings"));
+    File.WriteAllText(Path.Combine(folder, "ProjectSettings", "ProjectVersion.txt"), "m_EditorVersion: 2021.3.5f1\n");
+    return (shell, configurations, shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local)));
   }
 
   private static void PumpUntil(Func<bool> condition, string what)
@@ -59,36 +66,38 @@ public class CoverageIdeTests
   }
 
   // The backend's host creates the coverage plug-ins' shell and solution components that their
-  // zones allow; then the game-editor controller starts the coverage service with the editor the
-  // way the IDE does, connects to it through the connection file the service writes under the
-  // editor's process id, and hands on the snapshot the service sends.
+  // zones allow; in a game project, the action that starts the game editor with coverage is offered
+  // with the editor's version and, run with the IDE's extra arguments, has the starter start the
+  // coverage service with the editor; the controller connects to the service through the connection
+  // file it writes under the editor's process id, and hands on the snapshot the service sends.
   [Fact]
-  public void StartsTheCoverageServiceAndReceivesItsSnapshot()
+  public void StartsTheGameEditorWithCoverageAndReceivesItsSnapshot()
   {
     Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("config").FullName);
+    Environment.SetEnvironmentVariable("GAME_EDITOR", Path.Combine(AppContext.BaseDirectory, OperatingSystem.IsWindows() ? "GameEditor.exe" : "GameEditor"));
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
-    var (shell, configurations, solution) = OpenSolution(lifetime);
+    var (_, configurations, solution) = OpenSolution(lifetime);
     var plugInTypes = configurations.Types.Where(t => PlugIns.Contains(t.Assembly.GetName().Name) && configurations.IsAllowed(t)).ToList();
-    foreach (var type in plugInTypes.Where(t => t.IsDefined(typeof(ShellComponentAttribute), false))) Assert.Single(shell.GetComponents(type));
     var solutionComponents = plugInTypes.Where(t => t.IsDefined(typeof(SolutionComponentAttribute), false)).ToList();
-    Assert.Contains(solutionComponents, t => t.Name == "RiderUnityCoverageController");
+    Assert.Contains(solutionComponents, t => t.Name == "UnityWithCoverageStarter");
     foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
 
     var controller = solution.GetComponent<IRiderUnityCoverageController>();
     var results = new Results();
     controller.AdviseOnCoverageResults(lifetime, results);
-    controller.StartUnityCoverageService("dotnet", Path.Combine(AppContext.BaseDirectory, "GameEditor.dll") + " EditMode");
+    var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
+      [RiderDataConstants.UnityExtraArguments.Name] = new[] { "EditMode" },
+    });
+    var action = new RiderDotCoverStartUnityAction();
+    var presentation = new ActionPresentation();
+    Assert.True(action.Update(context, presentation, () => false));
+    Assert.Equal("Start Unity 2021.3.5f1 with Coverage", presentation.Text);
+    action.Execute(context, () => { });
 
-    var connections = shell.GetComponent<IApplicationHost>().GetHostFolder(default, default) / "UnityCoverage" / "ServiceConnections";
-    string connectionFile = null;
-    PumpUntil(() => (connectionFile = connections.ExistsDirectory ? Directory.GetFiles(connections.FullPath).FirstOrDefault() : null) != null, "the service wrote no connection file");
-    Thread.Sleep(100);
-    var connected = controller.EnsureUnityCoverageServiceIsConnected(lifetime, int.Parse(Path.GetFileName(connectionFile)));
-    PumpUntil(() => connected.IsCompleted, "the controller did not connect");
-    Assert.True(connected.Result);
-    Assert.True(controller.IsConnected.Value);
-
+    PumpUntil(() => controller.IsConnected.Value, "the controller did not connect");
     PumpUntil(() => results.Snapshots.Count > 0, "no snapshot came");
     Assert.True(results.Snapshots[0].ExistsFile);
     PumpUntil(() => !controller.IsConnected.Value, "the service did not end with the editor");

@@ -50,5 +50,25 @@ namespace JetBrains.Rider.Backend.Features.Unity
     {
       return false;
     }
+
+    public int? TryGetUnityProcessId()
+    {
+      return null;
+    }
+
+    public string[] GetUnityCommandline()
+    {
+      return null;
+    }
+
+    public Task<ExitUnityResult> ExitUnityAsync(Lifetime lifetime, bool force)
+    {
+      return Task.FromResult(new ExitUnityResult(true, null, null));
+    }
+
+    public Task<int> WaitConnectedUnityProcessId(Lifetime lifetime)
+    {
+      return Task.FromResult(0);
+    }
   }
 }

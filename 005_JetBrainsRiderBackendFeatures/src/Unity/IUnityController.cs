@@ -28,5 +28,12 @@ namespace JetBrains.Rider.Backend.Features.Unity
     Task StartProfiler(Lifetime lifetime, FileSystemPath unityProfilerApiPath = null, bool reloadUserAssemblies = true);
     Task StopProfiler(Lifetime lifetime);
     bool IsUnitySolution();
+    /// <summary>The running editor's process id; null when no editor runs.</summary>
+    int? TryGetUnityProcessId();
+    /// <summary>The editor's executable and its arguments for this solution; null when there is no editor.</summary>
+    string[] GetUnityCommandline();
+    Task<ExitUnityResult> ExitUnityAsync(Lifetime lifetime, bool force);
+    /// <summary>Completes with the process id of the next editor that connects.</summary>
+    Task<int> WaitConnectedUnityProcessId(Lifetime lifetime);
   }
 }
