@@ -11,6 +11,9 @@ using JetBrains.Rider.Model;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
 using JetBrains.Util.Reflection;
+using FqnNavigator = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.FqnNavigator;
+using Element = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.Element;
+using ElementKind = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.ElementKind;
 
 namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
 {

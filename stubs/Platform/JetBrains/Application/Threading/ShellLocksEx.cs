@@ -31,6 +31,11 @@ namespace JetBrains.Application.Threading
       using (locks.UsingReadLock()) return action();
     }
 
+    public static void ExecuteWithReadLock(this IShellLocks locks, Action action)
+    {
+      using (locks.UsingReadLock()) action();
+    }
+
     public static void AssertMainThread(this IThreading threading) => ((IShellLocks)threading).AssertMainThread();
 
     /// <summary>Fails on the main thread.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's ElementKind: what a fully qualified name names.
+// Stand-in for the vendor platform's ElementKind: what a fully qualified name names (a method is a member of that name).
 
 namespace JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation
 {
@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation
   {
     Undefined,
     Type,
-    Member
+    Member,
+    Method
   }
 }

@@ -18,6 +18,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation
 
     public int IsElementDeclared(Element element) => Find(element).Count;
 
+    /// <summary>The first element that the name names; null when there is none.</summary>
+    public IDeclaredElement GetDeclaredElement(Element element) => Find(element).FirstOrDefault();
+
     public int NavigateTo(Element element)
     {
       var declarations = Find(element).SelectMany(found => found.GetDeclarations()).ToList();
