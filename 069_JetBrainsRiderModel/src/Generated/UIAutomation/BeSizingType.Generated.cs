@@ -11,9 +11,11 @@
 namespace JetBrains.Rider.Model.UIAutomation
 {
 	/// <summary>
-	/// How an element of a grid takes its space.
+	/// How an element of a grid, or the cells of a row of a span grid, take their space.
 	/// </summary>
 	public enum BeSizingType {
-		Flex
+		Flex,
+		Fit,
+		Fill
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's settings store: keeps the values written to it for each
-// range and entry; an entry never written reads as the default of its SettingsEntry. Properties
+// range and entry; an entry never written reads as the product's default (ContextRange.ProductDefaults),
+// else the default settings' layer, else the default of its SettingsEntry. Properties
 // bound to an entry follow it both ways. The application-wide values are kept in a file of the
 // settings folder (GlobalSettings.xml), read when the store is created and written at each change;
 // an indexed entry keeps one value for each index, stored as `Key[index]`.
@@ -59,6 +60,7 @@ namespace JetBrains.Application.Settings
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
           return FromString(stored, type);
+      if (range != ContextRange.ProductDefaults && myValues.TryGetValue((ContextRange.ProductDefaults, entry.Member), out var productDefault)) return productDefault;
       if (DefaultSettingsLayer.Instance.TryGetValue(entry, null, out var layered)) return layered;
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
@@ -110,8 +112,11 @@ namespace JetBrains.Application.Settings
         if (value == null) myStored.Remove(key);
         else myStored[key] = value;
         Directory.CreateDirectory(Path.GetDirectoryName(myFile)!);
+        // Written beside the file and moved over it, so that a store reading it meanwhile sees it whole.
+        var written = myFile + "." + Guid.NewGuid().ToString("N");
         new XDocument(new XElement("Settings", myStored.OrderBy(e => e.Key, StringComparer.Ordinal)
-          .Select(e => new XElement("Entry", new XAttribute("Key", e.Key), e.Value)))).Save(myFile);
+          .Select(e => new XElement("Entry", new XAttribute("Key", e.Key), e.Value)))).Save(written);
+        File.Move(written, myFile, true);
       }
     }
 

@@ -1,13 +1,16 @@
-// Stand-in for the vendor platform's IDialogHost: shows a dialog of the IDE's UI model, and calls
-// back when it closes.
+// Stand-in for the vendor platform's IDialogHost: shows the backend's dialogs (of the IDE's UI
+// model) in the IDE, and calls back when they close.
+using System;
 using JetBrains.Lifetimes;
 using JetBrains.Rider.Model.UIAutomation;
-using System;
 
 namespace JetBrains.IDE.UI
 {
   public interface IDialogHost
   {
+    /// <summary>Shows the dialog; the callback runs when the dialog closes.</summary>
+    void Show(BeDialog dialog, Lifetime dialogParentLifetime = default, Action closeCallback = null);
+
     void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime, Action onClose);
   }
 }
