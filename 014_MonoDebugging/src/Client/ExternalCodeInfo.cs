@@ -7,5 +7,9 @@ namespace Mono.Debugging.Client
     Unsure,
     UserCode,
     ExternalCode,
+    /// <summary>The name the newer callers give external code.</summary>
+    Excluded = ExternalCode,
+    /// <summary>The name the stepper gives the answer of no external code (the providers' Unsure).</summary>
+    None = Unsure,
   }
 }

@@ -237,6 +237,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeFileChooser.Read, JetBrains.Rider.Model.UIAutomation.BeFileChooser.Write);
 			serializers.Register(RdEditPropertyItemComboBox.Read, RdEditPropertyItemComboBox.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeIcon.Read, JetBrains.Rider.Model.UIAutomation.BeIcon.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);
