@@ -43,7 +43,7 @@ public class GameEnginePluginTests
     editor.OpenDocument(script, "class Player { int health; }");
 
     var (container, configurations) = Program.ComposeShell(lifetime, new[] { "/Product=RiderFlow", "/Port=" + frontend.Port, "/SolutionPath=" + Path.Combine(project, "Game.sln") });
-    var solution = container.GetComponent<SolutionsManager>().Solution.Value;
+    var solution = container.GetComponent<SolutionsManager>().Solution;
     Assert.Equal(project, solution.SolutionDirectory.FullPath);
     var markupHost = solution.GetComponent<UnityMarkupHost>();
     JetDispatcher.RunOrSleep(() => markupHost.MarkupAdapters.Count == 0, TimeSpan.FromSeconds(30));

@@ -96,6 +96,10 @@ namespace JetBrains.Rider.Model
 		
 		[NotNull] private readonly RdCall<CollectBackendDumpArgs, string> _CollectBackendDump;
 		[NotNull] public IRdCall<CollectBackendDumpArgs, string> CollectBackendDump => _CollectBackendDump;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _AfterCloseSolution;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> AfterCloseSolution => _AfterCloseSolution;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> _RiderInternalProcesses;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<RiderInternalProcessesInfo> RiderInternalProcesses => _RiderInternalProcesses;
 		
 		[NotNull] private readonly RdCall<CredentialsKey, CredentialsValue> _GetCredentials;
 		[NotNull] public IRdCall<CredentialsKey, CredentialsValue> GetCredentials => _GetCredentials;
@@ -104,7 +108,7 @@ namespace JetBrains.Rider.Model
 		[NotNull] public IRdCall<RdCredentials, Unit> SetCredentials => _SetCredentials;
 		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> afterCloseSolution, JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> riderInternalProcesses, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -120,6 +124,8 @@ namespace JetBrains.Rider.Model
 			if (logException == null) throw new ArgumentNullException("logException");
 			if (analyzeEnvironment == null) throw new ArgumentNullException("analyzeEnvironment");
 			if (collectBackendDump == null) throw new ArgumentNullException("collectBackendDump");
+			if (afterCloseSolution == null) throw new ArgumentNullException("afterCloseSolution");
+			if (riderInternalProcesses == null) throw new ArgumentNullException("riderInternalProcesses");
 			if (getCredentials == null) throw new ArgumentNullException("getCredentials");
 			if (setCredentials == null) throw new ArgumentNullException("setCredentials");
 			
@@ -137,6 +143,8 @@ namespace JetBrains.Rider.Model
 			_LogException = logException;
 			_AnalyzeEnvironment = analyzeEnvironment;
 			_CollectBackendDump = collectBackendDump;
+			_AfterCloseSolution = afterCloseSolution;
+			_RiderInternalProcesses = riderInternalProcesses;
 			_GetCredentials = getCredentials;
 			_SetCredentials = setCredentials;
 			_ShutdownRequest.OptimizeNested = true;
@@ -162,6 +170,8 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("logException", _LogException));
 			BindableChildren.Add(new KeyValuePair<string, object>("analyzeEnvironment", _AnalyzeEnvironment));
 			BindableChildren.Add(new KeyValuePair<string, object>("collectBackendDump", _CollectBackendDump));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("afterCloseSolution", _AfterCloseSolution));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("riderInternalProcesses", _RiderInternalProcesses));
 			BindableChildren.Add(new KeyValuePair<string, object>("getCredentials", _GetCredentials));
 			BindableChildren.Add(new KeyValuePair<string, object>("setCredentials", _SetCredentials));
 		}
@@ -182,6 +192,8 @@ namespace JetBrains.Rider.Model
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<string, Unit>(Serializers.ReadString, Serializers.WriteString, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<CollectBackendDumpArgs, string>(CollectBackendDumpArgs.Read, CollectBackendDumpArgs.Write, ReadStringNullable, WriteStringNullable),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo>(RiderInternalProcessesInfo.Read, RiderInternalProcessesInfo.Write),
 			new RdCall<CredentialsKey, CredentialsValue>(CredentialsKey.Read, CredentialsKey.Write, ReadCredentialsValueNullable, WriteCredentialsValueNullable),
 			new RdCall<RdCredentials, Unit>(RdCredentials.Read, RdCredentials.Write, Serializers.ReadVoid, Serializers.WriteVoid)
 			) {}
@@ -211,6 +223,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("logException = "); _LogException.PrintEx(printer); printer.Println();
 				printer.Print("analyzeEnvironment = "); _AnalyzeEnvironment.PrintEx(printer); printer.Println();
 				printer.Print("collectBackendDump = "); _CollectBackendDump.PrintEx(printer); printer.Println();
+				printer.Print("afterCloseSolution = "); _AfterCloseSolution.PrintEx(printer); printer.Println();
+				printer.Print("riderInternalProcesses = "); _RiderInternalProcesses.PrintEx(printer); printer.Println();
 				printer.Print("getCredentials = "); _GetCredentials.PrintEx(printer); printer.Println();
 				printer.Print("setCredentials = "); _SetCredentials.PrintEx(printer); printer.Println();
 			}

@@ -15,7 +15,7 @@ namespace JetBrains.Core
     public T Value { get; }
     public T ValueOrDefault => HasValue ? Value : default;
 
-    /// <summary>The value; throws the exception given when there is none.</summary>
+    /// <summary>The value; throws the exception the function makes when there is none.</summary>
     public T OrElseThrow(System.Func<System.Exception> exception) => HasValue ? Value : throw exception();
   }
 }

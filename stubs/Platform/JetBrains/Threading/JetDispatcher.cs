@@ -22,7 +22,7 @@ namespace JetBrains.Threading
 
     public void AssertAccess()
     {
-      if (!CheckAccess()) throw new InvalidOperationException($"Not on the thread of the dispatcher {Thread.Name}");
+      if (!CheckAccess()) throw new InvalidOperationException($"Must run on the thread of the dispatcher '{Thread.Name}'");
     }
 
     public void BeginInvoke(Action action) => myQueue.Add(action);

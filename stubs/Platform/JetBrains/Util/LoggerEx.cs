@@ -9,6 +9,19 @@ namespace JetBrains.Util
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
 
+    /// <summary>The result of the asynchronous work; a failure of it is logged and gives the default.</summary>
+    public static async System.Threading.Tasks.Task<T> CatchAsync<T>(this ILogger logger, System.Func<System.Threading.Tasks.Task<T>> work)
+    {
+      try
+      {
+        return await work();
+      }
+      catch (System.Exception e)
+      {
+        logger.Error(e, e.Message);
+        return default;
+      }
+    }
     /// <summary>The logger where warnings are logged, else null.</summary>
     public static ILogger WhenWarn(this ILogger logger) => logger.IsEnabled(LoggingLevel.WARN) ? logger : null;
     public static bool IsVerboseEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.VERBOSE);
@@ -81,6 +94,7 @@ namespace JetBrains.Util
     public static void LogException(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.ERROR, exception.Message, exception);
 
     public static void Verbose(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.VERBOSE, string.Format(format, args));
+    public static void LogMessage(this ILogger logger, LoggingLevel level, string format, params object[] args) => logger.Log(level, string.Format(format, args));
     public static void Warn(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.WARN, string.Format(format, args));
     public static void Error(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args));
     public static void Error(this ILogger logger, Exception exception, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args), exception);

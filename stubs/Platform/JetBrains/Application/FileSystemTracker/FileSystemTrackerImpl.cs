@@ -1,7 +1,10 @@
 // Stand-in for the vendor platform's file system tracker: whether it watches the file system, and
 // the changes dispatched to the shell's listeners (also while it does not watch: those are the
-// changes that the shell makes itself). While it watches, a file that a listener follows is watched
-// on disk (from its nearest folder that exists, so a file whose folder is made later is seen too).
+// changes that the shell makes itself). A folder that a component asks to follow is watched on disk
+// (through the runtime's file system watcher) for as long as it asks; each change is told as a change
+// of the folder's subtree, with the file's change below it. While it watches, a file that a listener
+// follows is watched on disk (from its nearest folder that exists, so a file whose folder is made
+// later is seen too).
 using System;
 using System.IO;
 using System.Linq;
@@ -29,6 +32,23 @@ namespace JetBrains.Application.FileSystemTracker
     public void DispatchChange(FileSystemEventPathTrie changes)
     {
       Changes.Fire(changes);
+    }
+
+    public void AdviseDirectoryChanges(Lifetime lifetime, JetBrains.Util.VirtualFileSystemPath directory, bool includeSubTree, System.Action<FileSystemChangeDelta> handler)
+    {
+      if (!System.IO.Directory.Exists(directory.FullPath)) return;
+      var watcher = new System.IO.FileSystemWatcher(directory.FullPath) { IncludeSubdirectories = includeSubTree };
+      // The folder's delta holds the change of its file.
+      void Fire(JetBrains.Util.FileSystemChangeType type, string oldPath, string newPath) => lifetime.TryExecute(() => handler(new FileSystemChangeDelta(
+        new System.Collections.Generic.List<FileSystemChangeDelta> { new FileSystemChangeDelta(null, type,
+          JetBrains.Util.VirtualFileSystemPath.Parse(oldPath, directory.InteractionContext), JetBrains.Util.VirtualFileSystemPath.Parse(newPath, directory.InteractionContext)) },
+        JetBrains.Util.FileSystemChangeType.SUBTREE_CHANGED, directory, directory)));
+      watcher.Created += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.ADDED, e.FullPath, e.FullPath);
+      watcher.Deleted += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.DELETED, e.FullPath, e.FullPath);
+      watcher.Changed += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.CHANGED, e.FullPath, e.FullPath);
+      watcher.Renamed += (_, e) => Fire(JetBrains.Util.FileSystemChangeType.RENAMED, e.OldFullPath, e.FullPath);
+      watcher.EnableRaisingEvents = true;
+      lifetime.OnTermination(watcher.Dispose);
     }
 
     public void AdviseFileChanges(Lifetime lifetime, VirtualFileSystemPath path, Action<FileSystemChangeDelta> handler)

@@ -12,5 +12,9 @@ namespace JetBrains.ProjectModel.Properties
     ICollection<System.Guid> ProjectTypeGuids { get; }
     IProjectConfigurations ActiveConfigurations { get; }
     IEnumerable<IProjectConfiguration> GetActiveConfigurations();
+    /// <summary>The SDK of an SDK-style project, null for another project.</summary>
+    DotNetCorePlatform DotNetCorePlatform { get; }
+    /// <summary>The build settings of the project's language (managed ones for C# and VB), null for others.</summary>
+    IBuildSettings BuildSettings { get; }
   }
 }

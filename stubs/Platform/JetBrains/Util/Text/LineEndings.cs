@@ -11,11 +11,11 @@ namespace JetBrains.Util.Text
     public static LineEnding Detect(string text)
     {
       var index = text.IndexOfAny(new[] { '\r', '\n' });
-      if (index < 0 || text[index] == '\n') return LineEnding.Lf;
-      return index + 1 < text.Length && text[index + 1] == '\n' ? LineEnding.CrLf : LineEnding.Cr;
+      if (index < 0 || text[index] == '\n') return LineEnding.LF;
+      return index + 1 < text.Length && text[index + 1] == '\n' ? LineEnding.CRLF : LineEnding.CR;
     }
 
     public static string UnifyLineSeparators(IBuffer buffer, LineEnding lineEnding) =>
-      Regex.Replace(buffer.GetText(), "\r\n|\r|\n", lineEnding switch { LineEnding.CrLf => "\r\n", LineEnding.Cr => "\r", _ => "\n" });
+      Regex.Replace(buffer.GetText(), "\r\n|\r|\n", lineEnding switch { LineEnding.CRLF => "\r\n", LineEnding.CR => "\r", _ => "\n" });
   }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's MsBuildModelHelper: builds the MSBuild host's models and those of
-// the IDE's editor of a project's properties.
+// Stand-in for the vendor platform's MsBuildModelHelper: builds the MSBuild host's models and the
+// values that the project properties' combo boxes offer.
 using JetBrains.Platform.MsBuildHost.Models;
 using JetBrains.Rider.Model;
 
@@ -9,8 +9,7 @@ namespace JetBrains.Platform.MsBuildHost.Utils
   {
     public static RdSaveProperty CreateSimpleSaveProperty(string name, string value) => new RdSaveProperty(name, value);
 
-    /// <summary>A value of a combo box of the project's properties: the property's value and its presentation.</summary>
-    public static RdEditPropertyItemComboBoxValue CreateSimpleEditPropertyItemComboBoxValue(string value, string presentation) =>
-      new RdEditPropertyItemComboBoxValue(value, presentation);
+    public static RdEditPropertyItemComboBoxValue CreateSimpleEditPropertyItemComboBoxValue(string id, string presentation) =>
+      new RdEditPropertyItemComboBoxValue(id, presentation, false);
   }
 }

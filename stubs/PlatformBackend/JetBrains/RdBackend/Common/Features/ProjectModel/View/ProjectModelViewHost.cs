@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
-// (a project under the solution), with the values that the view's extensions add to a project; a
+// (a project under the solution, a file or folder under its project once asked for), with the values that the view's extensions add to a project; a
 // project that the solution host could not load is shown with the reason.
 using System;
 using System.Collections.Generic;
@@ -27,6 +27,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       SolutionHostSync solutionHostSync)
     {
       var view = myView = solution.GetProtocolSolution().GetProjectModelView();
+      myExtensions = extensions.ToList();
       var solutionId = Add(solution);
       view.Items[solutionId] = new RdProjectModelItem(solution.Name, solution.SolutionDirectory.FullPath, 0, new List<RdProjectUserData>(), null);
       foreach (var project in solution.GetAllProjects())
@@ -54,8 +55,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       lifetime.OnTermination(() => view.Items.Clear());
     }
 
-    private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
     private readonly ProjectModelView myView;
+    private readonly List<ProjectModelViewPresenterExtension> myExtensions;
+    private readonly Dictionary<int, IProjectMark> myUnloaded = new Dictionary<int, IProjectMark>();
     private readonly Dictionary<object, int> myAppendedIds = new Dictionary<object, int>();
     private readonly Dictionary<object, List<object>> myChildren = new Dictionary<object, List<object>>();
     private readonly Dictionary<Type, Delegate> myExpandProviders = new Dictionary<Type, Delegate>();
@@ -69,8 +71,23 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       return id;
     }
 
-    /// <summary>The item's id in the view, 0 for an element that the view does not show.</summary>
-    public int GetIdByItem(IProjectModelElement item) => item != null && myIds.TryGetValue(item, out var id) ? id : 0;
+    /// <summary>The item's id in the view, 0 for an element that the view does not show. A file or folder
+    /// of a shown project is shown under it when first asked for (one id a location).</summary>
+    public int GetIdByItem(IProjectModelElement item)
+    {
+      if (item == null) return 0;
+      if (myIds.TryGetValue(item, out var id)) return id;
+      if (item is not IProjectItem projectItem || item is IProject || !myIds.TryGetValue(projectItem.GetProject(), out var projectId)) return 0;
+      var shown = myItems.Values.OfType<IProjectItem>().FirstOrDefault(i => i is not IProject && Equals(i.Location, projectItem.Location));
+      if (shown != null) return myIds[shown];
+      id = Add(item);
+      var userData = new List<RdProjectUserData>();
+      if (item is IProjectFile file)
+        foreach (var extension in myExtensions)
+          if (extension.TryAddUserData(file, out var name, out var value)) userData.Add(new RdProjectUserData(name, value));
+      myView.Items[id] = new RdProjectModelItem(projectItem.Location.Name, projectItem.Location.FullPath, projectId, userData, null);
+      return id;
+    }
 
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public int GetIdByProjectModelElement(IProjectModelElement element) => GetIdByItem(element);

@@ -1,12 +1,16 @@
-// Stand-in for the vendor platform's IMsBuildPreserver: writes the properties that the user changes
-// in the IDE's editor of a project's properties into the project file.
+// Stand-in for the vendor platform's IMsBuildPreserver: how the edited items of a project's properties
+// are written into its project file: an item's own property by default, or what its custom handler
+// says; it also keeps data of the tabs' builders for the edit.
+using System;
 using System.Collections.Generic;
-using JetBrains.Platform.MsBuildHost.Models;
+using JetBrains.Rider.Model;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild
 {
   public interface IMsBuildPreserver
   {
-    void SaveProperties(IEnumerable<RdSaveProperty> properties);
+    void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler);
+    void RegisterCustomHandlerList(string itemId, Func<RdEditPropertyItem, IList<CustomHandlerResult>> handler);
+    T GetOrCreateDataNoLock<T>(string key, Func<T> create);
   }
 }

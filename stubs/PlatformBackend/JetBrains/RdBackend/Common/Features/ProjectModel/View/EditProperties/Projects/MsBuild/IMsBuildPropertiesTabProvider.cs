@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's IMsBuildPropertiesTabProvider: a tab of the IDE's editor of the
-// properties of an MSBuild project, for the projects it applies to, in its order among the tabs.
+// Stand-in for the vendor platform's IMsBuildPropertiesTabProvider: a tab of the properties of the
+// projects it applies to, whose sections edit their MSBuild properties; tabs are shown by their order.
 using System.Collections.Generic;
 using JetBrains.Lifetimes;
 using JetBrains.Platform.MsBuildHost.Models;
@@ -13,8 +13,6 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     int Order { get; }
     string TabTitle { get; }
     bool IsApplicable(IProject project);
-
-    /// <summary>The tab's sections, from the project's evaluated properties (by name); the preserver writes what the user changes.</summary>
     ICollection<RdEditPropertySection> CreateSections(Lifetime lifetime, IProject project, Dictionary<string, RdCalculateProperty> properties, IMsBuildPreserver preserver);
   }
 }

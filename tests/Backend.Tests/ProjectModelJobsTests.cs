@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Backend.Features.Docker.Generation;
+using JetBrains.Rider.Model;
+using Xunit;
+
+// The project model's jobs of issue 15, each through the backend composed as its host composes it,
+// on a solution folder the test writes.
+public class ProjectModelJobsTests
+{
+  private const string ConsoleProject =
+    "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>";
+
+  // The IDE's side of the protocol that the backend connects to, which makes every file writable
+  // when the backend asks.
+  private static Protocol Ide(Lifetime lifetime, out int port) => Ide(lifetime, out port, out _);
+
+  private static Protocol Ide(Lifetime lifetime, out int port, out IScheduler scheduler)
+  {
+    scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var ensureWritable = new RdEnsureWritableHandlerModel(lifetime, protocol);
+    ((JetBrains.Rd.Tasks.RdCall<MakeWritableRequest, MakeWritableResponse>)ensureWritable.MakeWritable).SetSync(_ =>
+      new MakeWritableResponse(null, RdMakeWritableResultKind.SUCCESS));
+    port = wire.Port;
+    return protocol;
+  }
+
+  // A solution file of one project (App\App.csproj) in the folder.
+  private static string WriteSolution(string folder, string projectText)
+  {
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"), projectText);
+    var guid = Guid.NewGuid().ToString().ToUpperInvariant();
+    File.WriteAllText(Path.Combine(folder, "Folder.sln"),
+      "\r\nMicrosoft Visual Studio Solution File, Format Version 12.00\r\n" +
+      $"Project(\"{{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}}\") = \"App\", \"App\\App.csproj\", \"{{{guid}}}\"\r\nEndProject\r\n" +
+      "Global\r\n\tGlobalSection(SolutionConfigurationPlatforms) = preSolution\r\n\t\tDebug|Any CPU = Debug|Any CPU\r\n\tEndGlobalSection\r\n" +
+      $"\tGlobalSection(ProjectConfigurationPlatforms) = postSolution\r\n\t\t{{{guid}}}.Debug|Any CPU.ActiveCfg = Debug|Any CPU\r\n\t\t{{{guid}}}.Debug|Any CPU.Build.0 = Debug|Any CPU\r\n\tEndGlobalSection\r\nEndGlobal\r\n");
+    return Path.Combine(folder, "Folder.sln");
+  }
+
+  // Project structure: Docker Compose support enabled on a project writes its Dockerfile and the
+  // solution's docker-compose.yml, which joins a new "Solution Items" folder of the solution file;
+  // a second time, the compose file gets the service appended and the folder is not added again.
+  [Fact]
+  public void AddsTheComposeFileToTheSolutionItemsFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    using var definition = Lifetime.Define();
+    Ide(definition.Lifetime, out var port);
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder, port);
+    var app = solution.GetAllProjects().Single();
+    var manager = container.GetComponent<DockerComposeGenerationManager>();
+
+    manager.EnableDockerCompose(app, DockerTargetPlatform.Linux);
+    Assert.True(File.Exists(Path.Combine(folder, "App", "Dockerfile")));
+    var compose = File.ReadAllText(Path.Combine(folder, "docker-compose.yml"));
+    Assert.Contains("services:", compose);
+    Assert.Contains("App/Dockerfile", compose);
+    var sln = File.ReadAllText(solutionFile);
+    Assert.Contains("= \"Solution Items\", \"Solution Items\"", sln);
+    Assert.Contains("ProjectSection(SolutionItems) = preProject", sln);
+    Assert.Contains("docker-compose.yml = docker-compose.yml", sln);
+    var items = Assert.Single(solution.GetProjectsByName("Solution Items"));
+    Assert.True(items.IsSolutionFolder());
+
+    manager.EnableDockerCompose(app, DockerTargetPlatform.Linux);
+    Assert.True(File.ReadAllText(Path.Combine(folder, "docker-compose.yml")).Length > compose.Length);
+    Assert.Single(File.ReadAllLines(solutionFile), line => line.Contains("\"Solution Items\""));
+  }
+
+  // Run configurations: the gutter mark of a program's top-level code lists the IDE's saved
+  // configuration of the project, and offers the IDE's launch-settings templates once for each
+  // launch profile and executor that has no configuration yet; choosing one asks the IDE to create
+  // the configuration of that profile and run it.
+  [Fact]
+  public void OffersTheLaunchProfilesOfAProgramAsRunConfigurations()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.csproj");
+    File.WriteAllText(projectFile, ConsoleProject);
+    File.WriteAllText(Path.Combine(folder, "Program.cs"), "System.Console.WriteLine(\"Hi\");");
+    Directory.CreateDirectory(Path.Combine(folder, "Properties"));
+    File.WriteAllText(Path.Combine(folder, "Properties", "launchSettings.json"),
+      "{ \"profiles\": { \"App\": { \"commandName\": \"Project\" }, \"Https\": { \"commandName\": \"Project\", \"commandLineArgs\": \"--https\" } } }");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var protocol = Ide(lifetime, out var port, out var scheduler);
+    var run = new RunConfigurationExecutorDescriptor("Run", "Run");
+    var debug = new RunConfigurationExecutorDescriptor("Debug", "Debug");
+    var created = new List<RunConfigurationTemplate>();
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    solutionModel.Solutions.View(lifetime, (_, _, ideSolution) =>
+    {
+      var model = ideSolution.GetRunConfigurationModel();
+      model.CreateAndRun.SetSync(template => { lock (created) created.Add(template); return true; });
+      model.Templates.Value = new List<RunConfigurationTemplate>
+      {
+        new(run, "LaunchSettings", new List<string> { "Console" }, new List<RunConfigurationTemplateEntry>()),
+        new(debug, "LaunchSettings", new List<string> { "Console" }, new List<RunConfigurationTemplateEntry>())
+      };
+      model.Configurations.Value = new List<RunConfiguration>
+      {
+        new RunConfigurationExt("App", "LaunchSettings", run, projectFile,
+          new List<RunConfigurationEntry> { new(RunConfigurationEntryKey.CustomCommandLine, "App") })
+      };
+    });
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, port);
+    var host = solution.GetComponent<JetBrains.Rider.Backend.Features.RunConfiguration.RunConfigurationHost>();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => host.AvailableConfigurations.Count == 0 || host.AvailableTemplates.Count == 0, TimeSpan.FromSeconds(30));
+    var project = solution.GetAllProjects().Single();
+    var marker = new JetBrains.Rider.Backend.Features.RunMarkers.BasicRunMarkerHighlighting(project, "Program", null, "Run",
+      JetBrains.DocumentModel.DocumentRange.InvalidRange, project.TargetFrameworkIds.Single());
+    var highlighter = new JetBrains.TextControl.DocumentMarkup.DocumentMarkup(null).AddHighlighter(new JetBrains.Util.TextRange(0), "Run", 0, marker);
+
+    var items = new JetBrains.Rider.Backend.Features.RunMarkers.RunMarkerGutterMarkImpls.TopLevelCodeProgramRunMarkerGutterMark()
+      .GetBulbMenuItems(highlighter).ToList();
+    Assert.Equal(4, items.Count);
+    Assert.Equal("Run 'App'", items[0].Text.Text);
+    foreach (var item in items.Skip(1)) item.Executable.Execute();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (created) return created.Count < 3; }, TimeSpan.FromSeconds(30));
+    string Entry(RunConfigurationTemplate template, RunConfigurationTemplateKey key) => template.Entries.Single(e => e.Key == key).Value;
+    Assert.Equal(new[] { "Debug App", "Debug App: Https", "Run App: Https" },
+      created.Select(t => $"{t.Executor.Id} {Entry(t, RunConfigurationTemplateKey.Name)}").OrderBy(n => n));
+    Assert.All(created, t => Assert.Equal(projectFile, Entry(t, RunConfigurationTemplateKey.Project)));
+  }
+
+  // The IDE's side of the protocol with the solution it is told of, once the backend opened the folder.
+  private static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
+  {
+    var protocol = Ide(lifetime, out var port, out var scheduler);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, opened) => ideSolution = opened);
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+    return (ideSolution, scheduler, solution);
+  }
+
+  // Restore and reload: a project file changed on disk (another target framework, a package added)
+  // is read anew when the project's properties are asked to be updated, and the project model has
+  // the new framework and package.
+  [Fact]
+  public void ReloadsAProjectWhoseFileChanged()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.csproj");
+    File.WriteAllText(projectFile, ConsoleProject.Replace("net10.0", "net8.0"));
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = (JetBrains.ProjectModel.Impl.ProjectImpl)solution.GetAllProjects().Single();
+    Assert.Equal("net8.0", project.TargetFrameworkIds.Single().PresentableString);
+
+    File.WriteAllText(projectFile, ConsoleProject.Replace("</Project>",
+      "<ItemGroup><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>"));
+    solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.Interop.RiderProjectPropertiesUpdater>().RequestProjectPropertiesUpdate(project);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => project.TargetFrameworkIds.Single().PresentableString != "net10.0", TimeSpan.FromSeconds(60));
+    Assert.Equal("net10.0", project.TargetFrameworkIds.Single().PresentableString);
+    Assert.Contains("Newtonsoft.Json", project.PackageReferences);
+  }
+
+  // Web and IIS settings: the IDE asks for the web.config of an ASP.NET Core site (the in-process
+  // module runs the project's program, by its path below the project, with the variables asked
+  // for) and for the IIS address of a classic web project (the IISUrl its project file keeps).
+  [Fact]
+  public void AnswersTheIdesIisSettingsOfWebProjects()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Site"));
+    var siteFile = Path.Combine(folder, "Site", "Site.csproj");
+    File.WriteAllText(siteFile, "<Project Sdk=\"Microsoft.NET.Sdk.Web\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    Directory.CreateDirectory(Path.Combine(folder, "Classic"));
+    var classicFile = Path.Combine(folder, "Classic", "Classic.csproj");
+    File.WriteAllText(classicFile, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
+      "<PropertyGroup><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup><ProjectExtensions><VisualStudio>" +
+      "<FlavorProperties GUID=\"{349c5851-65df-11da-9384-00065b846f21}\"><WebProjectProperties><IISUrl>http://localhost:5123/</IISUrl>" +
+      "</WebProjectProperties></FlavorProperties></VisualStudio></ProjectExtensions></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, _) = OpenWithIde(definition.Lifetime, folder);
+
+    ProjectTemplatesTests.Call(scheduler, ideSolution.GetIisModel().CreateAspNetCoreIisApplicationConfig, new RdCreateAspNetCoreIisApplicationConfigRequest(
+      siteFile, Path.Combine(folder, "Site"), new[] { new IisEnvironmentVariable("ASPNETCORE_ENVIRONMENT", "Development") }));
+    var webConfig = System.Xml.Linq.XDocument.Load(Path.Combine(folder, "Site", "Web.Config"));
+    var aspNetCore = webConfig.Descendants("aspNetCore").Single();
+    Assert.Equal(Path.Combine("bin", "Debug", "net10.0", "Site" + (OperatingSystem.IsWindows() ? ".exe" : "")), (string)aspNetCore.Attribute("processPath"));
+    Assert.Equal("Development", (string)aspNetCore.Descendants("environmentVariable").Single().Attribute("value"));
+    Assert.Equal("http://localhost:5123/", ProjectTemplatesTests.Call(scheduler, ideSolution.GetIisProjectModel().GetIisUrl, new RdIisUrlRequest(classicFile)));
+  }
+
+  // Web settings: the IDE adds a transformation file of the Release configuration beside a web
+  // project's Web.config (the project file nests it there), previews the configuration as the
+  // transformation makes it, then has the configuration file written so.
+  [Fact]
+  public void TransformsAWebConfigAsTheIdeAsks()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Site"));
+    var projectFile = Path.Combine(folder, "Site", "Site.csproj");
+    File.WriteAllText(projectFile, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
+      "<PropertyGroup><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup><ItemGroup><Content Include=\"Web.config\" /></ItemGroup></Project>");
+    var webConfig = Path.Combine(folder, "Site", "Web.config");
+    File.WriteAllText(webConfig, "<configuration><system.web><compilation debug=\"true\" targetFramework=\"4.8\" /></system.web></configuration>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var project = (JetBrains.ProjectModel.Impl.ProjectImpl)solution.GetAllProjects().Single();
+    var configItem = project.FindProjectItemsByLocation(JetBrains.Util.VirtualFileSystemPath.Parse(webConfig, JetBrains.Util.InteractionContext.Local)).Single();
+    var configId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(configItem);
+    var model = ideSolution.GetXdtModel();
+
+    var transformId = ProjectTemplatesTests.Call(scheduler, model.AddXdtTransformation, new AddXdtTransformationCommand(configId, "Web.Release.config", "Release"));
+    Assert.Contains("xdt:Transform=\"RemoveAttributes(debug)\"", File.ReadAllText(Path.Combine(folder, "Site", "Web.Release.config")));
+    Assert.Contains("<DependentUpon>Web.config</DependentUpon>", File.ReadAllText(projectFile));
+    var preview = ProjectTemplatesTests.Call(scheduler, model.PreviewXdtTransformation, new PreviewXdtTransformationCommand(configId, transformId)).Text;
+    Assert.DoesNotContain("debug=", preview);
+    Assert.Contains("targetFramework=\"4.8\"", preview);
+    ProjectTemplatesTests.Call(scheduler, model.PerformXdtTransformation, new PerformXdtTransformationCommand(configId, transformId));
+    Assert.Equal(preview, File.ReadAllText(webConfig).Trim());
+  }
+
+  // A project's properties: the IDE opens the properties of a WiX project (by its id in the project
+  // view) and gets the WiX settings tab beside the General tab.
+  [Fact]
+  public void OpensTheWixSettingsOfAWixProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Setup.wixproj"),
+      "<Project><PropertyGroup><OutputType>Package</OutputType><IncludeSearchPaths>include</IncludeSearchPaths></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.ContainsKey(sessionId), TimeSpan.FromSeconds(30));
+    var tabs = model.Sessions[sessionId].TabGroups.First().Tabs;
+    Assert.Equal(new[] { "General", "WiXSettings_Text" }, tabs.Select(t => t.Title));
+
+  }
+}
