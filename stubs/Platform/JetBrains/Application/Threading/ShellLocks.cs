@@ -78,7 +78,9 @@ namespace JetBrains.Application.Threading
 
     /// <summary>Takes the shell's write lock until the cookie is disposed. A thread that holds the read
     /// lock may take the write lock as the platform allows: its reads are put aside until the write ends.</summary>
-    public IDisposable UsingWriteLock()
+    public IDisposable UsingWriteLock() => EnterWriteLock();
+
+    internal static IDisposable EnterWriteLock()
     {
       var reads = ourReadWriteLock.IsWriteLockHeld ? 0 : ourReadWriteLock.RecursiveReadCount;
       for (var i = 0; i < reads; i++) ourReadWriteLock.ExitReadLock();

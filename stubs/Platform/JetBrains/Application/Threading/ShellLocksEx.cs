@@ -53,6 +53,10 @@ namespace JetBrains.Application.Threading
       if (((IShellLocks)threading).IsOnMainThread()) throw new System.InvalidOperationException("Must not run on the main thread");
     }
 
+    /// <summary>An event whose firings within the span fire its Outgoing once, on the main thread.</summary>
+    public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, TimeSpan span) =>
+      new GroupingEvent(lifetime, name, span, locks, null);
+
     public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
       locks.ReentrancyGuard.Queue(lifetime, name, action);
 
@@ -63,5 +67,8 @@ namespace JetBrains.Application.Threading
         using (locks.UsingReadLock()) action();
       });
 
+    /// <summary>A grouping event of the shell's locks: its firings within the span run the action once.</summary>
+    public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, System.TimeSpan span, System.Action action) =>
+      locks.GroupingEvents.CreateEvent(lifetime, name, span, action);
   }
 }

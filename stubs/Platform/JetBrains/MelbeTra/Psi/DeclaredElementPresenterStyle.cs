@@ -1,11 +1,13 @@
-// Stand-in for the vendor platform's DeclaredElementPresenterStyle: how a declared element is shown.
+// Stand-in for the vendor platform's DeclaredElementPresenterStyle: what of an element its presentation shows.
 namespace JetBrains.MelbeTra.Psi
 {
-  public sealed class DeclaredElementPresenterStyle
+  public class DeclaredElementPresenterStyle
   {
-    public DeclaredElementPresenterStyle(bool qualified) { Qualified = qualified; }
-
-    /// <summary>Whether the element is shown with the type that holds it.</summary>
-    public bool Qualified { get; }
+    public NameStyle ShowName { get; set; } = NameStyle.ShortName;
+    public TypeContainerStyle ShowTypeContainer { get; set; }
+    public MemberContainerStyle ShowMemberContainer { get; set; }
+    public bool MemberContainerQualified { get; set; }
+    public bool ShowParameterTypes { get; set; }
+    public bool ShowParameterNames { get; set; }
   }
 }

@@ -32,6 +32,13 @@ namespace JetBrains.ProjectModel.Tasks
     Done = 1 << 22,
     Finished = 1 << 23,
     Idle = 1 << 24,
-    Activation = 1 << 25
+    Activation = 1 << 25,
+    AfterSolutionLoadedBackgroundLowPriority = 1 << 26,
+    /// <summary>When the solution's modules are ready for the code model.</summary>
+    PreparePsiModules = AfterProjectsBackendLoaded,
+    /// <summary>When the solution's components may serve the IDE.</summary>
+    AvailableForProvideService = AfterProjectsBackendLoaded,
+    /// <summary>When the editor's highlightings may update.</summary>
+    UpdateHighlightings = Done
   }
 }

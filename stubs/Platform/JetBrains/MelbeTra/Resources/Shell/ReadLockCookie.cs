@@ -13,5 +13,11 @@ namespace JetBrains.MelbeTra.Resources.Shell
     {
       using (Create()) return function();
     }
+
+    /// <summary>Runs the action under the read lock.</summary>
+    public static void Execute(Action action)
+    {
+      using (Create()) action();
+    }
   }
 }

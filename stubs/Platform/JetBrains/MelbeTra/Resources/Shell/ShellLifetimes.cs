@@ -23,6 +23,12 @@ namespace JetBrains.MelbeTra.Resources.Shell
 
     public static Task<T> StartBackgroundAsync<T>(this Lifetime lifetime, Func<Task<T>> action) => Task.Run(action, lifetime);
 
+    /// <summary>Runs the work on the main thread, under the write lock, and completes when the task it returns does.</summary>
+    public static Task StartMainWriteAsync<T>(Lifetime lifetime, Func<Task<T>> action) => lifetime.Start(ShellLocks.MainThreadScheduler, () =>
+    {
+      using (WriteLockCookie.Create()) return (Task)action();
+    }).Unwrap();
+
     public static Task<T> StartBackground<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, action);
 
     public static Task StartBackgroundRead(Lifetime lifetime, Action action) => lifetime.Start(TaskScheduler.Default, () =>
@@ -41,6 +47,17 @@ namespace JetBrains.MelbeTra.Resources.Shell
       using (ReadLockCookie.Create())
       using (JetBrains.Application.Interruption.Use(() => !lifetime.IsAlive)) return action();
     });
+
+    /// <summary>Runs the action in the background under the read lock; the lifetime's end interrupts it.</summary>
+    public static Task StartBackgroundInterruptableRead(Lifetime lifetime, Action action) =>
+      StartBackgroundInterruptableRead(lifetime, () => { action(); return true; });
+
+    /// <summary>The same; whether to try again after an interruption (the stand-in's reads are not interrupted by writes).</summary>
+    public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action, bool retryOnInterruption) =>
+      StartBackgroundInterruptableRead(lifetime, action);
+
+    public static Task StartBackgroundInterruptableRead(Lifetime lifetime, Action action, bool retryOnInterruption) =>
+      StartBackgroundInterruptableRead(lifetime, () => { action(); return true; });
 
     public static Task StartReadActionAsync(Lifetime lifetime, Action action) => StartBackgroundRead(lifetime, action);
 

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's StackTracePathResolver: finds the file that a path of a stack
 // trace names: the file itself when it exists, else the solution's file of that name whose path
 // ends with most of the path's folders.
+using JetBrains.IDE.StackTrace;
 using System;
 using System.IO;
 using System.Linq;

@@ -4,6 +4,7 @@
 // path with its line; a line that starts with a qualified name followed by ':' or ending there (an
 // exception type, "--->" or "Unhandled exception." before it) gives that name; the rest is text.
 // With ResolveIdentifiers the names are resolved in the solution's code model.
+using JetBrains.IDE.StackTrace;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
