@@ -58,9 +58,6 @@ namespace JetBrains.Rd.Tasks
       Set((lifetime, request) => RdTask<TRes>.Successful(handler(lifetime, request)));
     }
 
-    public void Set(Func<Lifetime, TReq, Task<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
-      SetAsync(handler, cancellationScheduler, handlerScheduler);
-
     /// <summary>The handler is made for the lifetime of each request, then answers it.</summary>
     public void Set(Func<Lifetime, Func<TReq, Task<TRes>>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null) =>
       SetAsync((lifetime, request) => handler(lifetime)(request), cancellationScheduler, handlerScheduler);
