@@ -101,6 +101,18 @@ namespace JetBrains.Collections.Viewable
       });
     }
 
+    /// <summary>Calls the handler once, when the value is first true (at once if it already is).</summary>
+    public static void WhenTrueOnce(this IReadonlyProperty<bool> property, Lifetime lifetime, Action handler)
+    {
+      var once = lifetime.CreateNested();
+      property.Advise(once.Lifetime, value =>
+      {
+        if (!value || !once.Lifetime.IsAlive) return;
+        once.Terminate();
+        handler();
+      });
+    }
+
     public static void WhenFalse(this IReadonlyProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler)
     {
       property.View(lifetime, (lt, value) =>
