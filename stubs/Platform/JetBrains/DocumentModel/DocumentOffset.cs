@@ -11,6 +11,9 @@ namespace JetBrains.DocumentModel
       Offset = offset;
     }
 
+    /// <summary>An offset in no document.</summary>
+    public static readonly DocumentOffset InvalidOffset = new DocumentOffset(null, -1);
+
     public IDocument Document { get; }
     public int Offset { get; }
     public bool IsValid() => Document != null && Offset >= 0;

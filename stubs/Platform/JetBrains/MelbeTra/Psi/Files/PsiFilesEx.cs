@@ -34,6 +34,13 @@ namespace JetBrains.MelbeTra.Psi.Files
     {
     }
 
+    /// <summary>Commits the documents' changes to the code model, then runs the action.</summary>
+    public static void ExecuteAfterCommitAllDocuments(this IPsiFiles psiFiles, Action action)
+    {
+      psiFiles.CommitAllDocuments();
+      action();
+    }
+
     /// <summary>Commits the documents' changes to their syntax trees (they are committed at once, in the stand-in).</summary>
     public static void CommitAllDocuments(this IPsiFiles psiFiles)
     {

@@ -1,0 +1,31 @@
+// Stand-in for the vendor platform's EditorParameterInfoHandler: the parameter information of an
+// editor at an offset. The stand-in code model holds each document's text and does no language
+// analysis, so no language gives a parameter information context and no handler is created.
+using System;
+using JetBrains.Application.SynchronizationPoint;
+using JetBrains.DocumentModel;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.TextControl;
+
+namespace JetBrains.MelbeTra.Feature.Services.ParameterInfo
+{
+  public class EditorParameterInfoHandler : IParameterInfoProvider
+  {
+    /// <summary>Whether a language of the document can give a parameter information context.</summary>
+    public static bool CanCreateContextFast(ISolution solution, IDocument document, LanguageManager languageManager) => false;
+
+    /// <summary>Creates the handler for the editor at the offset (or its caret when the offset is
+    /// invalid) and hands it on; calls onNoHandler when none can be created.</summary>
+    public static void DoWithHandler(Lifetime lifetime, ISolution solution, ITextControl textControl, DocumentOffset offset,
+      char typedChar, Action<IParameterInfoProvider> doWithHandler, SynchronizationPoints synchronizationPoints,
+      Action onNoHandler)
+    {
+      if (CanCreateContextFast(solution, textControl.Document, LanguageManager.Instance))
+        doWithHandler(new EditorParameterInfoHandler());
+      else
+        onNoHandler?.Invoke();
+    }
+  }
+}
