@@ -38,16 +38,7 @@ public class CoverageIdeTests
   // solution folder that is a game project.
   private static (ComponentContainer shell, ProductConfigurations configurations, ISolution solution) OpenSolution(Lifetime lifetime)
   {
-    var shell = new ComponentContainer(lifetime, "Test shell");
-    shell.Register(new ProductCommandLine(new[] { "/Port=1" }));
-    var assemblies = Directory.GetFiles(AppContext.BaseDirectory, "JetBrains.*.dll")
-      .Concat(Directory.GetFiles(AppContext.BaseDirectory, "DPA.*.dll")).Select(Assembly.LoadFrom).ToList();
-    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, shell.CreateInstance);
-    shell.Register(configurations).Register(new JetBrains.Application.Environment.ShellPartCatalogSet(configurations));
-    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
-    shell.RegisterTypes(components);
-    shell.RegisterTypes(configurations.ProtocolModelTypes(components));
-    shell.Compose();
+    var (shell, configurations) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     Directory.CreateDirectory(Path.Combine(folder, "ProjectSettings"));
     File.WriteAllText(Path.Combine(folder, "ProjectSettings", "ProjectVersion.txt"), "m_EditorVersion: 2021.3.5f1\n");

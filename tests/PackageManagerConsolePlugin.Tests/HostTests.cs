@@ -25,16 +25,9 @@ public class HostTests
   public void CreatesThePlugInsComponents()
   {
     using var definition = Lifetime.Define();
-    var container = new ComponentContainer(definition.Lifetime, "Test shell");
-    container.Register(new ProductCommandLine(new[] { "/Port=1" }));
     var plugIn = typeof(JetBrains.Rider.PMC.Plugin.ZoneMarker).Assembly;
-    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly, plugIn };
-    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
-    container.Register(configurations).Register(new JetBrains.Application.Environment.ShellPartCatalogSet(configurations));
-    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute), typeof(JetBrains.UsageStatistics.FUS.Collectors.CounterUsagesCollectorAttribute)).ToList();
-    container.RegisterTypes(components);
-    container.RegisterTypes(configurations.ProtocolModelTypes(components));
-    container.Compose();
+    // The shell composed by the host's own method, from the assemblies beside the tests.
+    var (container, configurations) = ProductHost.ComposeShell(definition.Lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
     var solution = container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(Solution.Create(), InteractionContext.Local));
 
     bool Marked(Type type, params Type[] attributes) => attributes.Any(a => type.IsDefined(a, false)) && configurations.IsAllowed(type);
