@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using JetBrains.Application.UI.Controls.JetPopupMenu;
+using JetBrains.Application.UI.Controls.JetPopupMenu.Detail;
 using JetBrains.MelbeTra.Feature.Services.Navigation.Goto.ItemProviders;
 using JetBrains.MelbeTra.Feature.Services.Occurrences;
 using JetBrains.ProjectModel;

@@ -219,6 +219,9 @@ namespace JetBrains.Util
     }
 
     /// <summary>The selected values that are not null.</summary>
+    public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult?> selector) where TResult : struct =>
+      source.Select(selector).Where(value => value.HasValue).Select(value => value.Value);
+
     public static IEnumerable<TResult> SelectNotNull<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) where TResult : class =>
       source.Select(selector).Where(item => item != null);
 

@@ -21,6 +21,10 @@ namespace JetBrains.Application.Threading
       myInterruptionSet = interruptionSet;
     }
 
+    protected InterruptableReadActivity(Lifetime lifetime, IShellLocks locks) : this(lifetime, locks, null)
+    {
+    }
+
     protected abstract void Start();
     protected abstract void Work();
     protected abstract void Finish();

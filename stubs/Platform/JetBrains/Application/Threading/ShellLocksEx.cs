@@ -34,6 +34,11 @@ namespace JetBrains.Application.Threading
 
     public static void ExecuteOrQueueReadLock(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueueReadLock(Lifetime.Eternal, name, action);
 
+    /// <summary>The same as ExecuteOrQueueReadLock.</summary>
+    public static void ExecuteOrQueueReadLockEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueueReadLock(lifetime, name, action);
+
+    public static void ExecuteOrQueueReadLockEx(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueueReadLock(Lifetime.Eternal, name, action);
+
     /// <summary>Runs the action on the main thread, outside the reentrancy guard, while the lifetime is alive.</summary>
     public static System.Threading.Tasks.Task StartMainUnguarded(this IShellLocks locks, Lifetime lifetime, Action action) =>
       locks.Tasks.StartNew(lifetime, JetBrains.Application.Threading.Tasks.Scheduling.MainGuard, action);

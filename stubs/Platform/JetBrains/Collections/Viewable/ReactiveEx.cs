@@ -15,6 +15,9 @@ namespace JetBrains.Collections.Viewable
 
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
 
+    /// <summary>The same for a property of this library itself (chosen over the protocol's own SetValue where a file imports both).</summary>
+    public static void SetValue<T>(this ViewableProperty<T> property, T value) => property.Value = value;
+
     /// <summary>Adds the entry while the lifetime lasts: it is removed when the lifetime ends.</summary>
     public static void Add<TKey, TValue>(this IViewableMap<TKey, TValue> map, Lifetime lifetime, TKey key, TValue value) =>
       lifetime.Bracket(() => map.Add(key, value), () => map.Remove(key));
@@ -265,6 +268,18 @@ namespace JetBrains.Collections.Viewable
       second.Change.Advise(lifetime, _ => Update());
       Update();
       return result;
+    }
+
+    /// <summary>Calls the action with both properties' values each time both have one, while the lifetime lasts.</summary>
+    public static void Compose<T1, T2>(this IReadonlyProperty<T1> first, Lifetime lifetime, IReadonlyProperty<T2> second, Action<T1, T2> action)
+    {
+      void Update()
+      {
+        if (first.HasValue && second.HasValue) action(first.Value, second.Value);
+      }
+      first.Change.Advise(lifetime, _ => Update());
+      second.Change.Advise(lifetime, _ => Update());
+      Update();
     }
   }
 }

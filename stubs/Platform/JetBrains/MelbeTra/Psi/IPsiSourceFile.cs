@@ -13,6 +13,8 @@ namespace JetBrains.MelbeTra.Psi
     IProjectFile ToProjectFile();
     JetBrains.MelbeTra.Psi.Modules.IPsiModule PsiModule => null;
     PsiLanguageType PrimaryPsiLanguage => null;
+    /// <summary>The resolve context of the file's module (the stand-in resolves no references: none).</summary>
+    JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext ResolveContext => null;
     string DisplayName => Name;
     ProjectFileType LanguageType => ProjectFileType.ByFileName(Name);
   }

@@ -4,5 +4,7 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface ITypeMember : IDeclaredElement
   {
+    /// <summary>Where the member can be used from (the stand-in code model reads no modifiers: everywhere).</summary>
+    AccessibilityDomain AccessibilityDomain => new AccessibilityDomain(AccessibilityDomain.AccessibilityDomainType.PUBLIC);
   }
 }

@@ -46,5 +46,7 @@ namespace JetBrains.UI.RichText
     /// <summary>The text of a format with its arguments put in.</summary>
     public static RichText Format(string format, params object[] args) => new RichText(string.Format(format, args));
     public override string ToString() => Text;
+    /// <summary>The text; with formatting asked for, the same (a plain text has none to show).</summary>
+    public string ToString(bool withFormatting) => Text;
   }
 }

@@ -25,6 +25,12 @@ namespace JetBrains.Util.Logging
     public static ILogger GetLogger(Type type) => (ILogger)Log.GetLog(type);
     public static ILogger GetLogger<T>() => GetLogger(typeof(T));
 
+    /// <summary>Logs an error with the message when the condition does not hold.</summary>
+    public static void Assert(bool condition, string message)
+    {
+      if (!condition) Interface.Error(message);
+    }
+
     public static void AttachRootListener(Lifetime lifetime, ILogEventListener listener, LoggingLevel level)
     {
       Log.AttachListener(lifetime, level, listener.OnLogEvent);

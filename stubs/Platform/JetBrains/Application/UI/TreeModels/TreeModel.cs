@@ -37,12 +37,13 @@ namespace JetBrains.Application.UI.TreeModels
       }
     }
 
-    private sealed class NodeList : IBindableView<TreeModelNode>
+    private sealed class NodeList : IBindableCollection<TreeModelNode>
     {
       public readonly List<Node> Items = new List<Node>();
       public int Count => Items.Count;
       public bool Contains(TreeModelNode item) => Items.Contains(item);
       public int IndexOf(TreeModelNode item) => Items.IndexOf(item as Node);
+      public TreeModelNode this[int index] => Items[index];
       public IEnumerator<TreeModelNode> GetEnumerator() => Items.Cast<TreeModelNode>().ToList().GetEnumerator();
       IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -80,7 +81,7 @@ namespace JetBrains.Application.UI.TreeModels
         }
       }
 
-      public IBindableCollection<TreeModelNode> ChildrenUnsorted => Children;
+      public IBindableCollection<TreeModelNode> ChildrenUnsorted => (IBindableCollection<TreeModelNode>)Children;
       public bool HasChildren => ChildrenBuilt ? ChildList.Count > 0 : myModel.GetChildValues(DataValue).Any();
       public int GetItemCount() => Children.Count;
       public int GetItemCount<T>() => Children.Count(child => child.DataValue is T);

@@ -6,5 +6,7 @@ namespace JetBrains.MelbeTra.TestRunner.Abstractions
   {
     bool IsTraceEnabled { get; }
     void Trace(string message);
+    void Warn(string message);
+    void Error(string message);
   }
 }

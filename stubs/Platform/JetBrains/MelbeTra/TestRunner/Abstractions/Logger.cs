@@ -14,6 +14,8 @@ namespace JetBrains.MelbeTra.TestRunner.Abstractions
       if (IsTraceEnabled(logger)) logger.Trace(message);
     }
 
+    public static ILogger GetLogger<T>() => GetLogger(typeof(T));
+
     public static ILogger GetLogger(Type type) => new PlatformLogger(JetBrains.Util.Logging.Logger.GetLogger(type));
 
     /// <summary>Writes the exception at the verbose level of the platform's logger.</summary>
@@ -25,6 +27,8 @@ namespace JetBrains.MelbeTra.TestRunner.Abstractions
       public JetBrains.Util.ILogger Logger { get; }
       public bool IsTraceEnabled => Logger.IsTraceEnabled();
       public void Trace(string message) => Logger.Trace(message);
+      public void Warn(string message) => Logger.Warn(message);
+      public void Error(string message) => Logger.Error(message);
     }
   }
 }

@@ -1,10 +1,8 @@
-// Stand-in for the vendor platform's IBindableCollection: a collection whose changes can be followed.
-using System.Collections.Generic;
-
+// Stand-in for the vendor platform's IBindableCollection: a collection whose changes can be followed, seen
+// in its order (a view of itself).
 namespace JetBrains.Application.UI.BindableLinq.Interfaces
 {
-  public interface IBindableCollection<T> : IEnumerable<T>
+  public interface IBindableCollection<T> : IBindableView<T>
   {
-    int Count { get; }
   }
 }

@@ -6,6 +6,7 @@ using JetBrains.Application.UI.PopupLayout;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Navigation.Goto.ItemProviders;
 using JetBrains.MelbeTra.Feature.Services.Navigation.Goto.ProvidersAPI;
+using JetBrains.MelbeTra.Feature.Services.Occurrences;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.Application.UI.Controls.GotoByName
@@ -26,6 +27,37 @@ namespace JetBrains.Application.UI.Controls.GotoByName
       ItemsProvider = itemsProvider;
       Solution = solution;
       LibrariesFlag = librariesFlag ?? GotoByName.LibrariesFlag.SolutionOnly;
+      PopupWindowContext = popupWindowContext;
+      model.FilterText.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew && args.New != null) Search(args.New);
+      });
+    }
+
+    /// <summary>Asks the items provider for the filter text's items and puts their rows in the model.</summary>
+    private void Search(string filterText)
+    {
+      Model.IsReady.Value = false;
+      var rows = new System.Collections.Generic.List<JetPopupMenuItem>();
+      ItemsProvider?.ConsumePresentableItems(new GotoItemsProviderModel(filterText, LibrariesFlag != GotoByName.LibrariesFlag.SolutionOnly),
+        MenuItemsCountLimit, (items, behavior) =>
+        {
+          foreach (var item in items) rows.Add(Describe(item));
+        });
+      Model.Items = rows;
+      Model.IsReady.Value = true;
+    }
+
+    /// <summary>Navigates to the occurrence of a row.</summary>
+    public void ExecuteSelectedItem(JetPopupMenuItem item)
+    {
+      var occurrence = item.Key switch
+      {
+        IOccurrence found => found,
+        (JetPopupMenuItem _, PresentableGotoItem gotoItem) => gotoItem.Occurrence,
+        _ => null
+      };
+      occurrence?.Navigate(Solution, PopupWindowContext?.Source, TransferFocus);
     }
 
     public Lifetime Lifetime { get; }
@@ -33,6 +65,9 @@ namespace JetBrains.Application.UI.Controls.GotoByName
     public IGotoControllerItemsProvider ItemsProvider { get; }
     public ISolution Solution { get; }
     public LibrariesFlag LibrariesFlag { get; set; }
+    public IMainWindowPopupWindowContext PopupWindowContext { get; }
+    /// <summary>Whether navigating to a row focuses its editor.</summary>
+    public bool TransferFocus { get; set; } = true;
     public bool LibrariesFlagAutoSwitch { get; set; } = true;
     public virtual int MenuItemsCountLimit => 100;
 

@@ -15,5 +15,8 @@ namespace JetBrains.MelbeTra.Feature.Services.CodeStructure
 
     public CodeStructureElement Parent { get; }
     public IList<CodeStructureElement> Children => myChildren;
+
+    /// <summary>How the element shows in the file structure view; null for one that does not show there.</summary>
+    public virtual IFileStructureAspect GetFileStructureAspect() => null;
   }
 }

@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Feature.Services.CodeStructure
   public interface ICodeStructureDeclarationElement
   {
     IDeclaration Declaration { get; }
+    JetBrains.MelbeTra.Psi.IDeclaredElement DeclaredElement => Declaration?.DeclaredElement;
   }
 }

@@ -7,5 +7,9 @@ namespace JetBrains.RdBackend.Common.Features.Documents
   {
     public static string ToDebugString(this RdDocumentId documentId) =>
       documentId is RdFileDocumentId fileId ? "file:" + fileId.FilePath : documentId?.ToString() ?? "<null>";
+
+    /// <summary>The id the IDE knows the project file's document by: its path.</summary>
+    public static RdDocumentId CreateDocumentId(this JetBrains.ProjectModel.IProjectFile projectFile) =>
+      new RdFileDocumentId(projectFile.Location.FullPath);
   }
 }

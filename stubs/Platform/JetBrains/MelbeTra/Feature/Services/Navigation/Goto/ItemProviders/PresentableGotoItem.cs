@@ -19,5 +19,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation.Goto.ItemProviders
     public MatchingInfo MatchingInfo { get; }
     public IGotoProvider Provider { get; }
     public bool IsInstant { get; }
+    /// <summary>The provider's own object for the item (a node of a tree of members), where it has one.</summary>
+    public object Item { get; set; }
   }
 }

@@ -11,7 +11,7 @@ using JetBrains.UI.RichText;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestSessionTree
 {
-  public abstract class Node : TreeModelNode, ITreeModelNode, IBindableView<TreeModelNode>
+  public abstract class Node : TreeModelNode, ITreeModelNode, IBindableCollection<TreeModelNode>
   {
     private readonly List<Node> myChildren = new List<Node>();
 
@@ -64,9 +64,10 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestS
 
     public IEnumerable<Node> Descendants() => myChildren.SelectMany(c => new[] { c }.Concat(c.Descendants()));
 
-    int IBindableCollection<TreeModelNode>.Count => myChildren.Count;
+    int IBindableView<TreeModelNode>.Count => myChildren.Count;
     bool IBindableView<TreeModelNode>.Contains(TreeModelNode item) => myChildren.Contains(item);
     int IBindableView<TreeModelNode>.IndexOf(TreeModelNode item) => myChildren.IndexOf(item as Node);
+    TreeModelNode IBindableView<TreeModelNode>.this[int index] => myChildren[index];
     IEnumerator<TreeModelNode> IEnumerable<TreeModelNode>.GetEnumerator() => myChildren.Cast<TreeModelNode>().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => myChildren.GetEnumerator();
   }
