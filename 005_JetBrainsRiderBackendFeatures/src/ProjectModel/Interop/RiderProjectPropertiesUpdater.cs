@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using JetBrains.Annotations;
 using JetBrains.Application.Components;
 using JetBrains.Application.Threading;
+using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.ProjectsHost.SolutionHost;
@@ -35,6 +37,13 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Interop
       if (mark == null)
         return;
       mySolutionHost.ReloadProjectAsync(mark);
+    }
+
+    /// <summary>The same, finished once the project is reloaded or the lifetime ends.</summary>
+    public Task RequestProjectPropertiesUpdate(IProject project, Lifetime lifetime)
+    {
+      var mark = project.GetProjectMark();
+      return mark == null ? Task.CompletedTask : mySolutionHost.ReloadProjectAsync(mark).WaitAsync(lifetime.ToCancellationToken());
     }
 
     public void RequestProjectPropertiesUpdate(IEnumerable<IProject> projects)

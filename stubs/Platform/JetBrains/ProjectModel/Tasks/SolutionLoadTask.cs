@@ -16,6 +16,12 @@ namespace JetBrains.ProjectModel.Tasks
 
     public SolutionLoadTask(Type owner, SolutionLoadTaskKinds kinds, Action action) : this(owner, owner.Name, kinds, action) { }
 
+    /// <summary>A task known by its identifier (the flag, whether it may run off the main thread, is not followed: tasks run in turn).</summary>
+    public SolutionLoadTask(Type owner, SolutionLoadTaskKinds kinds, SolutionLoadTaskIdentifier identifier, bool isAsync, Action action, string taskName)
+      : this(owner, taskName, kinds, action) { Identifier = identifier; }
+
+    public SolutionLoadTaskIdentifier Identifier { get; }
+
     /// <summary>The type of the component that queued the task.</summary>
     public Type Owner { get; }
     public string TaskName { get; }

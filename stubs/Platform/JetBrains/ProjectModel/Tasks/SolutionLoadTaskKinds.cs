@@ -39,6 +39,8 @@ namespace JetBrains.ProjectModel.Tasks
     PreparePsiModules = AfterProjectsBackendLoaded,
     /// <summary>When the solution's components may serve the IDE.</summary>
     AvailableForProvideService = AfterProjectsBackendLoaded,
+    /// <summary>When the solution is loaded.</summary>
+    AfterSolutionLoad = Done,
     /// <summary>When the editor's highlightings may update.</summary>
     UpdateHighlightings = Done,
     /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>

@@ -16,5 +16,8 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
     public static readonly LongEventField DurationMs = new LongEventField("duration_ms", "Duration in milliseconds");
     public static StringEventField StringValidatedByInlineRegexp(string name, string description, string regexp) => new StringEventField(name, description, Array.Empty<string>());
     public static EventField<IList<long>> LongList(string name, string description) => new EventField<IList<long>>(name, description);
+    /// <summary>A list of texts that the custom validation rule of the id checks.</summary>
+    public static StringListEventField StringListValidatedByCustomRule(string name, string description, string ruleId) => new StringListEventField(name, description, ruleId);
+    public static LongEventField Long(string name, string description) => new LongEventField(name, description);
   }
 }

@@ -30,6 +30,14 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
     public RoundedIntEventField(string name, string description) : base(name, description) { }
   }
 
+  /// <summary>A list of texts that a custom validation rule checks.</summary>
+  public sealed class StringListEventField : EventField<IList<string>>
+  {
+    public StringListEventField(string name, string description, string ruleId) : base(name, description) { RuleId = ruleId; }
+
+    public string RuleId { get; }
+  }
+
   /// <summary>A text from a known set of values.</summary>
   public sealed class StringEventField : EventField<string>
   {
