@@ -255,20 +255,12 @@ public class BackendTests
   // Composes the shell as the host does and opens the folder as its solution.
   internal static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1)
   {
-    var container = new ComponentContainer(lifetime, "Test shell");
-    container.Register(new ProductCommandLine(new[] { "/Port=" + port }));
-    var assemblies = new[] { typeof(RiderMain).Assembly, typeof(RdShellModel).Assembly, typeof(ComponentContainer).Assembly, typeof(RiderProtocolSolutionHost).Assembly };
-    var configurations = new ProductConfigurations(assemblies, new[] { typeof(IRiderProductEnvironmentZone) }, container.CreateInstance);
-    container.Register(configurations).Register(new JetBrains.Application.Environment.ShellPartCatalogSet(configurations));
-    var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(JetBrains.Application.ShellComponentAttribute), typeof(JetBrains.UsageStatistics.FUS.Collectors.CounterUsagesCollectorAttribute)).ToList();
-    container.RegisterTypes(components);
-    container.RegisterTypes(configurations.ProtocolModelTypes(components));
-    container.Compose();
+    var (container, configurations) = Program.ComposeShell(lifetime, new[] { "/Port=" + port });
     return (configurations, container, container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local)));
   }
 
   // Composed as the host composes the shell, every shell and environment component of the built
-  // backend that its zones allow is created; a solution folder opened then has every solution
+  // backend that its zones allow is created (but those that a plug-in's component replaces); a solution folder opened then has every solution
   // component created, and the terminated shell disposes them.
   [Fact]
   public void CreatesEveryShellAndSolutionComponentOfTheBackend()
@@ -282,8 +274,10 @@ public class BackendTests
     var solutionComponents = backendTypes.Where(t => Marked(t, typeof(SolutionComponentAttribute)) || Marked(t, typeof(SolutionInstanceComponentAttribute))).ToList();
     Assert.NotEmpty(shellComponents);
     Assert.NotEmpty(solutionComponents);
-    foreach (var type in shellComponents) Assert.Single(container.GetComponents(type));
-    foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
+    var replaced = configurations.Types.Where(configurations.IsAllowed).SelectMany(t => t.GetInterfaces())
+      .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IHideImplementation<>)).Select(i => i.GetGenericArguments()[0]).ToHashSet();
+    foreach (var type in shellComponents.Where(t => !replaced.Contains(t))) Assert.Single(container.GetComponents(type));
+    foreach (var type in solutionComponents.Where(t => !replaced.Contains(t))) Assert.Single(solution.GetComponents(type));
     definition.Terminate();
   }
 

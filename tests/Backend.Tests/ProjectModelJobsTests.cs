@@ -241,7 +241,7 @@ public class ProjectModelJobsTests
     var model = ideSolution.GetEditProjectPropertiesModel();
 
     var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.ContainsKey(sessionId), TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !(model.Sessions.TryGetValue(sessionId, out var session) && session.TabGroups.Any(g => g.Tabs.Count > 1)), TimeSpan.FromSeconds(30));
     var tabs = model.Sessions[sessionId].TabGroups.First().Tabs;
     Assert.Equal(new[] { "General", "WiXSettings_Text" }, tabs.Select(t => t.Title));
 
