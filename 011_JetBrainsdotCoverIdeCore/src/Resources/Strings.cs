@@ -15,5 +15,8 @@ namespace JetBrains.dotCover.Ide.Core.Resources
     public static string SolutionCoverageStatisticsType_SelectedSession => nameof(SolutionCoverageStatisticsType_SelectedSession);
     public static string SolutionCoverageStatisticsType_SelectedTests => nameof(SolutionCoverageStatisticsType_SelectedTests);
     public static string SolutionCoverageStatisticsType_ContinuousTestingSession => nameof(SolutionCoverageStatisticsType_ContinuousTestingSession);
+    public static string DotCoverAppendAndEnableContinuousTestingActionText => nameof(DotCoverAppendAndEnableContinuousTestingActionText);
+    public static string DotCoverSetTestsToContinuousTestingContextActionText => nameof(DotCoverSetTestsToContinuousTestingContextActionText);
+    public static string DotCoverAppendTestsToContinuousTestingContextActionText => nameof(DotCoverAppendTestsToContinuousTestingContextActionText);
   }
 }

@@ -13,6 +13,8 @@ namespace JetBrains.DataFlow
     /// <summary>The shell's main thread.</summary>
     public static ApartmentForNotifications Primary(IShellLocks locks) => new ApartmentForNotifications("Primary");
 
+    public static ApartmentForNotifications Primary(IThreading threading) => new ApartmentForNotifications("Primary");
+
     public override string ToString() => Name;
   }
 }

@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework
   public interface IUnitTestingFacade
   {
     IUnitTestElementRepository ElementRepository { get; }
+    IUnitTestSessionRepository SessionRepository { get; }
     IUnitTestRunRequest Run(IUnitTestElementCriterion criterion);
     IUnitTestRunRequest Run(UnitTestElements elements);
   }

@@ -35,6 +35,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework
 
     public IUnitTestElementRepository ElementRepository { get; }
 
+    public IUnitTestSessionRepository SessionRepository => mySessions;
+
     public IUnitTestRunRequest Run(IUnitTestElementCriterion criterion) => new Request(this, criterion);
 
     public IUnitTestRunRequest Run(UnitTestElements elements) => new Request(this, elements.Criterion);

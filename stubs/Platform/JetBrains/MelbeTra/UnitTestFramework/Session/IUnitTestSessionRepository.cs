@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
   public interface IUnitTestSessionRepository
   {
     IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name);
+    IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name, Guid id);
     IUnitTestSession GetById(Guid id);
     IEnumerable<IUnitTestSession> GetAll();
     void DestroySession(IUnitTestSession session);

@@ -27,9 +27,11 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
 
     public ISignal<IUnitTestSession> SessionDestroyed { get; } = new Signal<IUnitTestSession>();
 
-    public IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name)
+    public IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name) => CreateSession(criterion, name, Guid.NewGuid());
+
+    public IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name, Guid id)
     {
-      var session = new UnitTestSession(Lifetime.Define(myLifetime), Guid.NewGuid(), name ?? criterion.ToString(), criterion, myElements);
+      var session = new UnitTestSession(Lifetime.Define(myLifetime), id, name ?? criterion.ToString(), criterion, myElements);
       mySessions[session.Id] = session;
       return session;
     }

@@ -8,6 +8,11 @@ namespace JetBrains.Application.UI.Icons.CommonThemedIcons
     {
     }
 
+    public sealed class Debug : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Debug));
+    }
+
     public sealed class Error : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
     {
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Error));

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IActionWithUpdateRequirement: an action that names what must
+// hold (committed documents, say) before the IDE updates it.
+using JetBrains.Application.DataContext;
+
+namespace JetBrains.Application.UI.ActionsRevised.Menu
+{
+  public interface IActionWithUpdateRequirement
+  {
+    IActionRequirement GetRequirement(IDataContext dataContext);
+  }
+}
