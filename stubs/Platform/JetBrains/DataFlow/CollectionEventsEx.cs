@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's data-flow collection helpers.
 using System;
+using System.Collections.Generic;
 using JetBrains.Lifetimes;
 
 namespace JetBrains.DataFlow
@@ -18,6 +19,24 @@ namespace JetBrains.DataFlow
       {
         if (args.IsAdding) target.Add(map(args.Value));
         else target.Remove(map(args.Value));
+      });
+    }
+
+    /// <summary>Calls the handler for each item, now and as it comes, with a lifetime that ends when the item is removed; the handler may run on any thread.</summary>
+    public static void ForEachItemFreeThreaded<T>(this IReadonlyCollectionEvents<T> source, Lifetime lifetime, Action<Lifetime, T> handler)
+    {
+      var items = new Dictionary<T, LifetimeDefinition>();
+      source.AddRemove.Advise(lifetime, args =>
+      {
+        LifetimeDefinition item;
+        lock (items)
+        {
+          if (args.IsAdding) items[args.Value] = item = lifetime.CreateNested();
+          else items.Remove(args.Value, out item);
+        }
+        if (item == null) return;
+        if (args.IsAdding) handler(item.Lifetime, args.Value);
+        else item.Terminate();
       });
     }
   }
