@@ -12,6 +12,10 @@ using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
 using JetBrains.Application.Settings;
+using JetBrains.DataFlow;
+using JetBrains.dotCover.Ide.Core.CoverageIndicator.Actions;
+using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Controller;
+using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.ContinuousTesting;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Model;
 using JetBrains.dotCover.RiderPlugin.Backend.FrontendDataContext;
@@ -21,8 +25,13 @@ using JetBrains.dotCover.TestRunnerClientController;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.TestRunner.Abstractions;
 using JetBrains.MelbeTra.TestRunner.Abstractions.Objects;
+using JetBrains.MelbeTra.UnitTestFramework.Actions;
+using JetBrains.MelbeTra.UnitTestFramework.Criteria;
+using JetBrains.MelbeTra.UnitTestFramework.Elements;
+using JetBrains.MelbeTra.UnitTestFramework.Execution.Launch;
 using JetBrains.Profiler.Profile;
 using JetBrains.ProjectModel;
+using JetBrains.ProjectModel.DataContext;
 using JetBrains.ProjectModel.Impl;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Threading;
@@ -92,6 +101,35 @@ public class CoverageIdeTests
     PumpUntil(() => results.Snapshots.Count > 0, "no snapshot came");
     Assert.True(results.Snapshots[0].ExistsFile);
     PumpUntil(() => !controller.IsConnected.Value, "the service did not end with the editor");
+  }
+
+  // The action that sets the tests of a session in context to continuous testing hands them to the
+  // solution's controller, which turns continuous testing on with a session of its own that takes
+  // those tests; the append-and-enable action, with no session in context, turns it off again.
+  [Fact]
+  public void SetsTheSelectedTestsToContinuousTestingAndTurnsItOff()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (_, _, solution) = OpenSolution(lifetime);
+    var criterion = TestElementCriterion.From(Array.Empty<IUnitTestElement>());
+    var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
+      [ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [UnitTestDataConstants.Session.IN_CONTEXT.Elements.Selected.Name] = new UnitTestElements(criterion),
+    });
+    var controller = solution.GetComponent<IContinuousTestingController>();
+
+    var set = new DotCoverSetTestsToContinuousTestingContextAction();
+    Assert.True(set.Update(context, new ActionPresentation(), () => false));
+    set.Execute(context, () => { });
+    var session = controller.ContinuousTestingSession.GetValue();
+    Assert.True(session.IsContinuousTestingSession());
+    Assert.Same(criterion, session.Criterion.Value);
+
+    new DotCoverAppendAndEnableContinuousTestingAction().Execute(context);
+    Assert.Null(controller.ContinuousTestingSession.GetValue());
   }
 
   private sealed class Results : IRiderUnityCoverageResultsHandler
