@@ -14,6 +14,8 @@ using JetBrains.Application.Hosting;
 using JetBrains.Application.Settings;
 using JetBrains.DataFlow;
 using JetBrains.dotCover.Ide.Core.CoverageIndicator.Actions;
+using JetBrains.dotCover.Ide.Core.CoverageIndicator.Presenter.Interface;
+using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Controller;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.ContinuousTesting;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
@@ -81,7 +83,9 @@ public class CoverageIdeTests
     var plugInTypes = configurations.Types.Where(t => PlugIns.Contains(t.Assembly.GetName().Name) && configurations.IsAllowed(t)).ToList();
     var solutionComponents = plugInTypes.Where(t => t.IsDefined(typeof(SolutionComponentAttribute), false)).ToList();
     Assert.Contains(solutionComponents, t => t.Name == "UnityWithCoverageStarter");
-    foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
+    // A component that another hides (IHideImplementation) is not created.
+    foreach (var type in solutionComponents.Where(t => !solutionComponents.Any(typeof(IHideImplementation<>).MakeGenericType(t).IsAssignableFrom)))
+      Assert.Single(solution.GetComponents(type));
 
     var controller = solution.GetComponent<IRiderUnityCoverageController>();
     var results = new Results();
@@ -105,7 +109,8 @@ public class CoverageIdeTests
 
   // The action that sets the tests of a session in context to continuous testing hands them to the
   // solution's controller, which turns continuous testing on with a session of its own that takes
-  // those tests; the append-and-enable action, with no session in context, turns it off again.
+  // those tests, and the coverage indicator's maintainer of continuous testing follows it; the
+  // append-and-enable action, with no session in context, turns it off again.
   [Fact]
   public void SetsTheSelectedTestsToContinuousTestingAndTurnsItOff()
   {
@@ -120,6 +125,8 @@ public class CoverageIdeTests
       [UnitTestDataConstants.Session.IN_CONTEXT.Elements.Selected.Name] = new UnitTestElements(criterion),
     });
     var controller = solution.GetComponent<IContinuousTestingController>();
+    var maintainer = Assert.IsType<ContinuousTestingMaintainer>(solution.GetComponent<IContinuousTestingMaintainer>());
+    maintainer.Enable.SetValue(true);
 
     var set = new DotCoverSetTestsToContinuousTestingContextAction();
     Assert.True(set.Update(context, new ActionPresentation(), () => false));
@@ -127,9 +134,11 @@ public class CoverageIdeTests
     var session = controller.ContinuousTestingSession.GetValue();
     Assert.True(session.IsContinuousTestingSession());
     Assert.Same(criterion, session.Criterion.Value);
+    Assert.True(maintainer.ContinuousTestingIsOn.GetValue());
 
     new DotCoverAppendAndEnableContinuousTestingAction().Execute(context);
     Assert.Null(controller.ContinuousTestingSession.GetValue());
+    Assert.False(maintainer.ContinuousTestingIsOn.GetValue());
   }
 
   private sealed class Results : IRiderUnityCoverageResultsHandler

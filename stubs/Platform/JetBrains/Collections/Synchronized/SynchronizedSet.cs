@@ -40,6 +40,33 @@ namespace JetBrains.Collections.Synchronized
       lock (mySet) return mySet.Remove(item);
     }
 
+    /// <summary>Adds the item; if it was not there, calls the action (under the set's lock).</summary>
+    public bool Add(T item, System.Action onAdded)
+    {
+      lock (mySet)
+      {
+        if (!mySet.Add(item)) return false;
+        onAdded();
+        return true;
+      }
+    }
+
+    /// <summary>Removes the item; if it was there, calls the action (under the set's lock).</summary>
+    public bool Remove(T item, System.Action onRemoved)
+    {
+      lock (mySet)
+      {
+        if (!mySet.Remove(item)) return false;
+        onRemoved();
+        return true;
+      }
+    }
+
+    public bool Contains(T item)
+    {
+      lock (mySet) return mySet.Contains(item);
+    }
+
     /// <summary>Adds the item, and removes it when the lifetime ends.</summary>
     public void Add(Lifetime lifetime, T item) => lifetime.Bracket(() => Add(item), () => Remove(item));
 

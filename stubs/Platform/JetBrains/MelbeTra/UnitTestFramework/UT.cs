@@ -27,6 +27,20 @@ namespace JetBrains.MelbeTra.UnitTestFramework
   public sealed class Events
   {
     public ExplorationEvents Exploration { get; } = new ExplorationEvents();
+    public ResultEvents Result { get; } = new ResultEvents();
+    public ElementEvents Element { get; } = new ElementEvents();
+
+    public sealed class ResultEvents
+    {
+      /// <summary>A test's result in a session changed.</summary>
+      public UnitTestEvent<Execution.UnitTestResultEventArgs> Updated { get; } = new UnitTestEvent<Execution.UnitTestResultEventArgs>();
+    }
+
+    public sealed class ElementEvents
+    {
+      /// <summary>A test element changed (its parent, its children, ...).</summary>
+      public UnitTestEvent<Elements.UnitTestElementEventArgs> Updated { get; } = new UnitTestEvent<Elements.UnitTestElementEventArgs>();
+    }
 
     public sealed class ExplorationEvents
     {

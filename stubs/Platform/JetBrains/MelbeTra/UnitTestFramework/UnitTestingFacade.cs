@@ -59,12 +59,12 @@ namespace JetBrains.MelbeTra.UnitTestFramework
             if (strategy == null) continue;
             await strategy.Run(run, hostController, myResults);
           }
-          launch.Status.Value = UnitTestLaunchStatus.Finished | UnitTestLaunchStatus.Terminated;
+          launch.Status.Value = UnitTestLaunchStatus.Finished | UnitTestLaunchStatus.Terminated | UnitTestLaunchStatus.ProcessFinished;
         }
         catch (Exception e)
         {
           myLogger.Warn($"The launch of session '{session.Name.Value}' failed: {e}");
-          launch.Status.Value = UnitTestLaunchStatus.Terminated;
+          launch.Status.Value = UnitTestLaunchStatus.Terminated | UnitTestLaunchStatus.ProcessFinished;
         }
         finally
         {

@@ -19,7 +19,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Elements
       Provider = provider;
       Project = project;
       TargetFrameworkId = targetFrameworkId;
-      NaturalId = new UnitTestElementNaturalId(provider.ID, project.ProjectFileLocation.FullPath, testId);
+      NaturalId = new UnitTestElementNaturalId(provider.ID, project.ProjectFileLocation.FullPath, testId, targetFrameworkId);
       ShortName = shortName;
       Kind = kind;
       Parent = parent;

@@ -2,12 +2,14 @@
 using JetBrains.Collections.Viewable;
 using JetBrains.MelbeTra.UnitTestFramework.Elements;
 using JetBrains.MelbeTra.UnitTestFramework.Session;
+using JetBrains.Util.dataStructures.TypedIntrinsics;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.Execution
 {
   public interface IUnitTestResultManager
   {
     UnitTestResult GetResult(IUnitTestElement element, IUnitTestSession session);
+    UnitTestResult GetResult(Int32<IUnitTestElement> elementId, IUnitTestSession session);
     UnitTestResultData GetResultData(IUnitTestElement element, IUnitTestSession session);
 
     /// <summary>Sets a test's result in a session; its groups take the statuses of their tests.</summary>

@@ -6,8 +6,9 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
   {
     public static readonly UnitTestResult Unknown = new UnitTestResult(UnitTestStatus.Unknown, System.TimeSpan.Zero, "");
 
-    public UnitTestResult(UnitTestStatus status, System.TimeSpan duration, string message)
+    public UnitTestResult(UnitTestStatus status, System.TimeSpan duration, string message, bool outdated = false)
     {
+      Outdated = outdated;
       Status = status;
       Duration = duration;
       Message = message ?? "";
@@ -16,5 +17,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
     public UnitTestStatus Status { get; }
     public System.TimeSpan Duration { get; }
     public string Message { get; }
+
+    /// <summary>Whether the test's code changed since it got this result.</summary>
+    public bool Outdated { get; }
   }
 }

@@ -5,6 +5,7 @@ using JetBrains.Collections.Viewable;
 using JetBrains.MelbeTra.UnitTestFramework.Elements;
 using JetBrains.MelbeTra.UnitTestFramework.Session;
 using JetBrains.ProjectModel;
+using JetBrains.Util.dataStructures.TypedIntrinsics;
 
 namespace JetBrains.MelbeTra.UnitTestFramework.Execution
 {
@@ -32,6 +33,12 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
       return new UnitTestResult(status == UnitTestStatus.None ? UnitTestStatus.Unknown : status, duration, "");
     }
 
+    public UnitTestResult GetResult(Int32<IUnitTestElement> elementId, IUnitTestSession session)
+    {
+      var element = UT.Facade?.ElementRepository.GetBy(elementId);
+      return element == null ? UnitTestResult.Unknown : GetResult(element, session);
+    }
+
     public UnitTestResultData GetResultData(IUnitTestElement element, IUnitTestSession session) =>
       myResults.TryGetValue((session.Id, element), out var own) ? own.Item2 : null;
 
@@ -39,6 +46,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
     {
       myResults[(session.Id, element)] = (result, data ?? new UnitTestResultData(session.Id, element.Id));
       ResultsChanged.Fire(session);
+      UT.Events.Result.Updated.Fire(new UnitTestResultEventArgs(session, element, result));
     }
   }
 }

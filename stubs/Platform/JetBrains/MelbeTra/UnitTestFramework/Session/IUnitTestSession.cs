@@ -17,7 +17,10 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
     IViewableProperty<IUnitTestElementCriterion> Criterion { get; }
 
     /// <summary>The tests that the criterion takes now.</summary>
-    IEnumerable<IUnitTestElement> Elements { get; }
+    IUnitTestElementSet Elements { get; }
+
+    /// <summary>The lock under which the session's tests change.</summary>
+    JetBrains.Util.Concurrency.UpgradableReadWriteLock Locks { get; }
 
     /// <summary>The session's last launch (running or finished), null before the first.</summary>
     IViewableProperty<IUnitTestLaunch> Launch { get; }

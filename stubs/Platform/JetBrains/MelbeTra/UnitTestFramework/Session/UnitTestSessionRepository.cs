@@ -58,6 +58,11 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
         myElements = elements;
         Name = new ViewableProperty<string>(name);
         Criterion = new ViewableProperty<IUnitTestElementCriterion>(criterion);
+        Elements = new UnitTestElementSet(() => myElements.Query(Criterion.Value));
+        // The session's ids follow its criterion.
+        Criterion.Advise(definition.Lifetime, _ => ((UnitTestElementSet)Elements).Refresh());
+        // And the tests that the explorations find.
+        (elements as IUnitTestElementStore)?.Changed.Advise(definition.Lifetime, _ => ((UnitTestElementSet)Elements).Refresh());
       }
 
       public LifetimeDefinition Definition { get; }
@@ -65,7 +70,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
       public Lifetime Lifetime => Definition.Lifetime;
       public IViewableProperty<string> Name { get; }
       public IViewableProperty<IUnitTestElementCriterion> Criterion { get; }
-      public IEnumerable<IUnitTestElement> Elements => myElements.Query(Criterion.Value);
+      public IUnitTestElementSet Elements { get; }
+      public JetBrains.Util.Concurrency.UpgradableReadWriteLock Locks { get; } = new JetBrains.Util.Concurrency.UpgradableReadWriteLock();
       public IViewableProperty<IUnitTestLaunch> Launch { get; } = new ViewableProperty<IUnitTestLaunch>(null);
       public IViewableProperty<bool> IsIdle { get; } = new ViewableProperty<bool>(true);
     }

@@ -14,7 +14,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch
     Lifetime Lifetime { get; }
     IUnitTestSession Session { get; }
     ISolution Solution { get; }
-    IReadOnlyCollection<IUnitTestElement> Elements { get; }
+    IUnitTestElementSet Elements { get; }
     IHostProvider HostProvider { get; }
     PlatformMonoPreference PlatformMonoPreference { get; }
     IViewableProperty<UnitTestLaunchStatus> Status { get; }

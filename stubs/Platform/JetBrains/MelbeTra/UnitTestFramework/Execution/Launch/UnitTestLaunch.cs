@@ -16,7 +16,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch
     {
       Solution = solution;
       Session = session;
-      Elements = elements;
+      Elements = new UnitTestElementSet(() => elements);
       HostProvider = hostProvider;
       Lifetime = session.Lifetime;
       Runs = elements.Where(e => e.Kind == UnitTestElementKind.Test)
@@ -28,7 +28,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch
     public Lifetime Lifetime { get; }
     public IUnitTestSession Session { get; }
     public ISolution Solution { get; }
-    public IReadOnlyCollection<IUnitTestElement> Elements { get; }
+    public IUnitTestElementSet Elements { get; }
     public IReadOnlyList<IUnitTestRun> Runs { get; }
     public IHostProvider HostProvider { get; }
     public PlatformMonoPreference PlatformMonoPreference => PlatformMonoPreference.PreferMicrosoftCLR;

@@ -8,6 +8,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution.Launch
     None = 0,
     Running = 1,
     Finished = 2,
-    Terminated = 4
+    Terminated = 4,
+    /// <summary>The launch's test processes have exited.</summary>
+    ProcessFinished = 8
   }
 }
