@@ -28,6 +28,13 @@ namespace JetBrains.Application.UI.Options
     public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
       myStore.SetIndexedValue(entry, index, value);
 
+    /// <summary>Starts the data-flow property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
+    public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, DataFlow.IProperty<TValue> property)
+    {
+      property.Value = GetValue(entry);
+      DataFlow.PropertyChangeEx.Advise_HasNew(property.Change, lifetime, args => SetValue(entry, args.New));
+    }
+
     /// <summary>Starts the property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
     public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, IViewableProperty<TValue> property)
     {

@@ -44,6 +44,27 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    /// <summary>The control with the text above it, as its description.</summary>
+    public static BeControl WithDescription(this BeControl control, string description, Lifetime lifetime) =>
+      new BeGrid(GridOrientation.Vertical).AddElements(control).WithDescription(description, lifetime);
+
+    /// <summary>A text box whose text and the property's value stay equal both ways, while the lifetime lasts.</summary>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime)
+    {
+      var textBox = new BeTextBox();
+      textBox.Text.Value = property.Value ?? "";
+      property.Change.Advise_HasNew(lifetime, args => { if (textBox.Text.Value != args.New) textBox.Text.Value = args.New ?? ""; });
+      textBox.Text.Advise(lifetime, text => { if (property.Value != text) property.Value = text; });
+      return textBox;
+    }
+
+    /// <summary>The span grid with a new row of the control.</summary>
+    public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl control)
+    {
+      grid.Items.Add(control);
+      return grid;
+    }
+
     /// <summary>The span grid with a new row of the controls, one a cell.</summary>
     public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, BeSizingType sizing, bool fillRow, params BeControl[] cells)
     {

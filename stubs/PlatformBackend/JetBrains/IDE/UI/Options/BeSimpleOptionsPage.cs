@@ -37,6 +37,11 @@ namespace JetBrains.IDE.UI.Options
 
     public void AddControl(BeControl control) => myTargets.Peek().Add(control);
 
+    /// <summary>The words that the options' search finds this page by.</summary>
+    public List<string> Keywords { get; } = new();
+
+    public void AddKeyword(string keyword) => Keywords.Add(keyword);
+
     public void AddRichText(JetBrains.UI.RichText.RichText text) =>
       AddControl(new BeRichText(new JetBrains.Rider.Model.RichTextModel(new List<JetBrains.Rider.Model.RichStringModel> { new JetBrains.Rider.Model.RichStringModel(text.Text) }), true));
 

@@ -8,6 +8,17 @@ namespace JetBrains.IDE.UI.Extensions.Validation
 {
   public static class BeValidationEx
   {
+    /// <summary>The text box shows the rule's message for its text (none, when the rule gives null or empty), as its text changes.</summary>
+    public static BeTextBox WithValidationRule(this BeTextBox textBox, Lifetime lifetime, Func<string, string> rule)
+    {
+      textBox.Text.Advise(lifetime, text =>
+      {
+        var message = rule(text);
+        textBox.ValidationResult.Value = string.IsNullOrEmpty(message) ? null : new ValidationResult(ValidationStates.error, message);
+      });
+      return textBox;
+    }
+
     public static BeComboBox WithValidationRule(this BeComboBox comboBox, Lifetime lifetime, Func<(string Message, ValidationStates State)> rule)
     {
       comboBox.Revalidate.Advise(lifetime, _ =>
