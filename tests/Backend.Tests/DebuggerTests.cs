@@ -105,6 +105,35 @@ public class DebuggerTests
     Assert.Equal(new TfmInfo("net10.0", true), tfm);
   }
 
+  // The IDE asks what a memory dump holds before it debugs it: the dump host reads the dump's
+  // architecture and runtimes. The dump is one of this test's own process.
+  [Fact]
+  public void TellsTheIdeTheRuntimesOfAMemoryDump()
+  {
+    var dump = Path.Combine(Directory.CreateTempSubdirectory("dump").FullName, "self.dmp");
+    var createdump = System.Diagnostics.Process.Start(Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "createdump"),
+      new[] { "--normal", "-f", dump, Environment.ProcessId.ToString() })!;
+    createdump.WaitForExit();
+    try
+    {
+      var info = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (shell, _, scheduler) =>
+      {
+        using var definition = Lifetime.Define();
+        DumpDebuggerHostModel host = null;
+        scheduler.Queue(() => host = new DumpDebuggerHostModel(definition.Lifetime, shell.Proto));
+        Assert.True(SpinWait.SpinUntil(() => host != null && host.IsReady.Maybe.HasValue && host.IsReady.Value, TimeSpan.FromSeconds(30)), "the dump host is not ready");
+        return ((IRdCall<RdPath, GetDumpInfoResult>)host.GetDebugInfo).Sync(new RdPath(dump));
+      });
+      var clr = Assert.Single(info.Clrs);
+      Assert.Equal(DumpClrFlavor.Core, clr.Flavor);
+      Assert.EndsWith("libcoreclr.so", clr.ModuleName);
+    }
+    finally
+    {
+      File.Delete(dump);
+    }
+  }
+
   // Opens a solution with the backend waiting for workers, and connects to it as a worker; the IDE
   // answers the backend as the action given says.
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)

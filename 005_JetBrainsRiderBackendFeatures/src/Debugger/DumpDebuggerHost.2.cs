@@ -54,7 +54,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger
         throw new ArgumentException(msg);
       }
 
-      var dumpInfo = myDebuggerDumpHelper.GetDebugInfoForDump(dumpPath);
+      var dumpInfo = myDebuggerDumpHelper.GetDebugInfoForDump(dumpPath.ToNativeFileSystemPath());
       myLogger.Verbose($"GetDumpInfo for {path} ended successfully");
 
       // One entry per runtime found in the dump; an empty list means none was found.

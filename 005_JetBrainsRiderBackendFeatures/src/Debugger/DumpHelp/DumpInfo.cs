@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using JetBrains.Util;
 using Microsoft.Diagnostics.Runtime;
 

@@ -13,5 +13,5 @@ public interface IDebuggerDumpHelper
   /// </summary>
   bool IsSupportedFormat(FileSystemPath dumpFile);
 
-  DumpInfo GetDebugInfoForDump(FileSystemPath dumpFile, ITaskExecutor taskExecutor);
+  DumpInfo GetDebugInfoForDump(FileSystemPath dumpFile, ITaskExecutor taskExecutor = null);
 }

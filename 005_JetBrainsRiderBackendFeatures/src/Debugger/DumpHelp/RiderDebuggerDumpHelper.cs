@@ -1,5 +1,6 @@
 using System.Linq;
 using JetBrains.Application;
+using JetBrains.Application.Progress;
 using JetBrains.Metadata.Reader.Impl;
 using JetBrains.Util;
 using JetBrains.Util.Logging;
@@ -17,7 +18,9 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DumpHelp
       myLogger = logger;
     }
 
-    public DumpInfo GetDebugInfoForDump(FileSystemPath dumpFile)
+    public bool IsSupportedFormat(FileSystemPath dumpFile) => DumpFormatUtil.GetDumpFormat(dumpFile) != DumpFormatType.Unknown;
+
+    public DumpInfo GetDebugInfoForDump(FileSystemPath dumpFile, ITaskExecutor taskExecutor = null)
     {
       // Unrecognised extensions throw NotSupportedException instead of returning partial
       // information.

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.HabitatDetector;
 using JetBrains.Rider.Model.debuggerHelper;
-using ClrArchitecture = Microsoft.Diagnostics.Runtime.Architecture;
+using ClrArchitecture = System.Runtime.InteropServices.Architecture;
 
 namespace JetBrains.Rider.Backend.Features.Debugger.Utils
 {
@@ -28,8 +28,8 @@ namespace JetBrains.Rider.Backend.Features.Debugger.Utils
       switch (architecture)
       {
         case ClrArchitecture.X86: return PlatformArchitecture.x86;
-        // ClrMD's Amd64 maps to the protocol's x64.
-        case ClrArchitecture.Amd64: return PlatformArchitecture.x64;
+        // ClrMD's X64 (Amd64 in its older versions) maps to the protocol's x64.
+        case ClrArchitecture.X64: return PlatformArchitecture.x64;
         case ClrArchitecture.Arm: return PlatformArchitecture.arm;
         case ClrArchitecture.Arm64: return PlatformArchitecture.arm64;
         default:

@@ -4,5 +4,6 @@ namespace JetBrains.Util
   public interface IPath
   {
     string Name { get; }
+    string ExtensionNoDot { get; }
   }
 }

@@ -3,6 +3,8 @@ namespace JetBrains.Util
 {
   public static class VirtualFileSystemPathEx
   {
+    public static bool IsValidAndExistFile(this VirtualFileSystemPath path) => path != null && path.ToNativeFileSystemPath().IsValidAndExistFile();
+
     /// <summary>Throws unless the path is absolute.</summary>
     public static void AssertIsAbsolute(this VirtualFileSystemPath path)
     {

@@ -9,6 +9,11 @@ namespace JetBrains.Rider.Model.debuggerHelper
     X86,
     X64,
     ARM,
-    ARM64
+    ARM64,
+    // The generated model's own names, which the debugger's dump host uses.
+    x86 = X86,
+    x64 = X64,
+    arm = ARM,
+    arm64 = ARM64
   }
 }
