@@ -38,6 +38,9 @@ namespace JetBrains.DocumentModel
       return index >= 0 && index < lines.Length ? lines[index].TrimEnd('\r') : "";
     }
 
+    public static int GetOffsetByCoords(this IDocument document, DocumentCoords coords) =>
+      document.GetLineStartOffset(coords.Line) + coords.Column.Value;
+
     public static DocumentCoords GetCoordsByOffset(this IDocument document, int offset)
     {
       var text = document.GetText();

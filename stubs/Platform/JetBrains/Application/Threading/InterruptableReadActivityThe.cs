@@ -15,6 +15,7 @@ namespace JetBrains.Application.Threading
       myLocks = locks;
     }
 
+    public Action FuncStart { get; set; }
     public Action FuncRun { get; set; }
     public Action FuncCompleted { get; set; }
     public Action FuncCancelled { get; set; }
@@ -22,6 +23,7 @@ namespace JetBrains.Application.Threading
 
     public void DoStart()
     {
+      FuncStart?.Invoke();
       System.Threading.Tasks.Task.Run(() =>
       {
         var completed = false;

@@ -23,5 +23,9 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>The tree of the file in the language that holds the range (the stand-in's trees each cover the whole file).</summary>
     public static IFile GetPsiFile(this IPsiSourceFile sourceFile, PsiLanguageType language, JetBrains.DocumentModel.DocumentRange range) =>
       sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).FirstOrDefault(file => Equals(file.Language, language));
+
+    /// <summary>The tree of the file in a language of type TLanguage that holds the range.</summary>
+    public static IFile GetPsiFile<TLanguage>(this IPsiSourceFile sourceFile, JetBrains.DocumentModel.DocumentRange range) where TLanguage : PsiLanguageType =>
+      sourceFile.GetPsiFiles<TLanguage>().FirstOrDefault();
   }
 }

@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     public static readonly TreeTextRange InvalidRange = new TreeTextRange(new TreeOffset(-1), new TreeOffset(-1));
     public TreeTextRange(TreeOffset start, TreeOffset end) { StartOffset = start; EndOffset = end; }
+    public TreeTextRange(TreeOffset offset) : this(offset, offset) { }
     public TreeOffset StartOffset { get; }
     public TreeOffset EndOffset { get; }
     public int Length => EndOffset.Offset - StartOffset.Offset;

@@ -7,6 +7,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
 {
   public static class PsiModuleEx
   {
+    public static IPsiModules PsiModules(this ISolution solution) => solution.GetComponent<IPsiModules>();
+
     public static IModuleReferenceResolveContext GetResolveContextEx(this IPsiModule module, IProject project) => UniversalModuleReferenceContext.Instance;
   }
 }

@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.Resolve
   public interface IResolveResult
   {
     ResolveErrorType ResolveErrorType { get; }
+    IDeclaredElement DeclaredElement { get; }
   }
 }

@@ -41,6 +41,36 @@ namespace JetBrains.MelbeTra.Psi.Tree
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentEndOffset(this ITreeNode node) => node.GetDocumentRange().EndOffset;
 
+    /// <summary>The nearest ancestor of type T that the predicate accepts (the node itself counted when asked), or null.</summary>
+    public static T GetContainingNode<T>(this ITreeNode node, System.Func<T, bool> predicate, bool returnThis) where T : class, ITreeNode
+    {
+      for (var current = returnThis ? node : node.Parent; current != null; current = current.Parent)
+        if (current is T found && predicate(found)) return found;
+      return null;
+    }
+
+    /// <summary>The offset of the node's start in its tree's text: the length of all the text before it.</summary>
+    public static TreeOffset GetTreeStartOffset(this ITreeNode node)
+    {
+      var offset = 0;
+      for (var current = node; current != null; current = current.Parent)
+        for (var previous = current.PrevSibling; previous != null; previous = previous.PrevSibling)
+          offset += previous.GetTextLength();
+      return new TreeOffset(offset);
+    }
+
+    /// <summary>The deepest node of the subtree whose document range holds the range, or null.</summary>
+    public static ITreeNode FindNodeAt(this ITreeNode node, JetBrains.DocumentModel.DocumentRange range)
+    {
+      if (!node.GetDocumentRange().Contains(range)) return null;
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+      {
+        var found = child.FindNodeAt(range);
+        if (found != null) return found;
+      }
+      return node;
+    }
+
     /// <summary>The nearest ancestor of type T (the node itself not counted), or null.</summary>
     public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode
     {

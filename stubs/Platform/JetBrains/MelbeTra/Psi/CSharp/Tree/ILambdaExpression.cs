@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   public interface ILambdaExpression : ICSharpExpression
   {
     IBlock BodyBlock { get; }
+    ICSharpExpression BodyExpression { get; }
   }
 }

@@ -19,6 +19,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     }
 
     public string Moniker { get; }
+    /// <summary>Whether the document is one of the IDE's sandboxes (an editor of text that is no file's).</summary>
+    public bool IsSandboxed { get; set; }
     public HostProtocolDocumentOperationHandler Handler { get; set; }
     public IDocumentSynchronizer DocumentSynchronizer { get; set; }
 
