@@ -8,6 +8,9 @@ namespace JetBrains.DocumentModel
     string GetText();
     int GetTextLength() => GetText().Length;
 
+    /// <summary>The number of the text's lines.</summary>
+    JetBrains.Util.dataStructures.TypedIntrinsics.Int32<DocLine> GetLineCount() => DocumentEx.GetLineCount(this);
+
     /// <summary>The document's text as a buffer.</summary>
     JetBrains.Text.IBuffer Buffer => new JetBrains.Text.StringBuffer(GetText());
 

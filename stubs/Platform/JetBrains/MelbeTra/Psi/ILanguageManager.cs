@@ -11,6 +11,9 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>Every service of type T registered for the language ([Language] components).</summary>
     System.Collections.Generic.IEnumerable<T> GetServices<T>(PsiLanguageType language) where T : class;
 
+    /// <summary>The same services, created once for the language and kept.</summary>
+    System.Collections.Generic.IEnumerable<T> TryGetCachedServices<T>(PsiLanguageType language) where T : class => GetServices<T>(language);
+
     /// <summary>The language of a file of the given name, by its extension; null when none is known.</summary>
     PsiLanguageType GetLanguageByFileName(string fileName);
   }

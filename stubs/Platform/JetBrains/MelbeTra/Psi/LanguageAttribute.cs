@@ -7,6 +7,7 @@ using JetBrains.Application.Parts;
 
 namespace JetBrains.MelbeTra.Psi
 {
+  [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
   public sealed class LanguageAttribute : ComponentAttribute
   {
     public LanguageAttribute(Type languageType, Instantiation instantiation = Instantiation.LegacyDefault) : base(instantiation)

@@ -16,6 +16,10 @@ namespace JetBrains.MelbeTra.Psi.Files
         ? Enumerable.Empty<IFile>()
         : psiFiles.GetPsiFiles(sourceFile).Where(f => f.Language is TLanguage);
 
+    /// <summary>The trees in languages of type TLanguage and of the given categories that hold the range (the stand-in's trees each cover the whole file).</summary>
+    public static IEnumerable<IFile> GetPsiFiles<TLanguage>(this IPsiFiles psiFiles, IPsiSourceFile sourceFile, JetBrains.DocumentModel.DocumentRange range, PsiLanguageCategories categories) where TLanguage : PsiLanguageType =>
+      psiFiles.GetPsiFiles<TLanguage>(sourceFile, categories);
+
     public static Task<T> CommitWithRetryBackgroundRead<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
       Task.Run(read, lifetime);
 

@@ -1,0 +1,25 @@
+// Stand-in for the vendor platform's TextControlToPsi: the nodes of a document's syntax trees at an
+// offset of the document, from the innermost out.
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.DocumentModel;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.Util
+{
+  public static class TextControlToPsi
+  {
+    public static IEnumerable<T> GetElements<T>(ISolution solution, DocumentOffset offset) where T : class, ITreeNode
+    {
+      var sourceFile = offset.Document.GetPsiSourceFile(solution);
+      if (sourceFile == null) yield break;
+      var range = new DocumentRange(offset, offset);
+      foreach (var file in sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile))
+        for (var node = file.FindNodeAt(range); node != null; node = node.Parent)
+          if (node is T element)
+            yield return element;
+    }
+  }
+}
