@@ -41,35 +41,56 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<LoadSymbolsArg, LoadSymbolsResult> LoadSymbolsForModule => _LoadSymbolsForModule;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> _ResolveUrl;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<ResolveUrlArg, ResolveUrlResult> ResolveUrl => _ResolveUrl;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string> _GetExpressionForILRange;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string> GetExpressionForILRange => _GetExpressionForILRange;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>> _GetExpressionListForILRange;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>> GetExpressionListForILRange => _GetExpressionListForILRange;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> _GetExpressionRangeForStartOffset;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> GetExpressionRangeForStartOffset => _GetExpressionRangeForStartOffset;
 		
 		//initializer
-		private DebuggerWorkerToHostModel(JetBrains.Rd.Impl.RdMap<string, ModuleInfo> modules, JetBrains.Rd.Impl.RdMap<string, ModuleSymbols> symbols, JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> loadSymbolsForModule, JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> resolveUrl)
+		private DebuggerWorkerToHostModel(JetBrains.Rd.Impl.RdMap<string, ModuleInfo> modules, JetBrains.Rd.Impl.RdMap<string, ModuleSymbols> symbols, JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> loadSymbolsForModule, JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> resolveUrl, JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string> getExpressionForILRange, JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>> getExpressionListForILRange, JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> getExpressionRangeForStartOffset)
 		{
 			if (modules == null) throw new ArgumentNullException("modules");
 			if (symbols == null) throw new ArgumentNullException("symbols");
 			if (loadSymbolsForModule == null) throw new ArgumentNullException("loadSymbolsForModule");
 			if (resolveUrl == null) throw new ArgumentNullException("resolveUrl");
+			if (getExpressionForILRange == null) throw new ArgumentNullException("getExpressionForILRange");
+			if (getExpressionListForILRange == null) throw new ArgumentNullException("getExpressionListForILRange");
+			if (getExpressionRangeForStartOffset == null) throw new ArgumentNullException("getExpressionRangeForStartOffset");
 			
 			_Modules = modules;
 			_Symbols = symbols;
 			_LoadSymbolsForModule = loadSymbolsForModule;
 			_ResolveUrl = resolveUrl;
+			_GetExpressionForILRange = getExpressionForILRange;
+			_GetExpressionListForILRange = getExpressionListForILRange;
+			_GetExpressionRangeForStartOffset = getExpressionRangeForStartOffset;
 			_Modules.OptimizeNested = true;
 			_Symbols.OptimizeNested = true;
 			_LoadSymbolsForModule.Async = true;
 			_ResolveUrl.Async = true;
+			_GetExpressionForILRange.Async = true;
+			_GetExpressionListForILRange.Async = true;
+			_GetExpressionRangeForStartOffset.Async = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("modules", _Modules));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("symbols", _Symbols));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("loadSymbolsForModule", _LoadSymbolsForModule));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("resolveUrl", _ResolveUrl));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getExpressionForILRange", _GetExpressionForILRange));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getExpressionListForILRange", _GetExpressionListForILRange));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getExpressionRangeForStartOffset", _GetExpressionRangeForStartOffset));
 		}
 		//primary constructor
 		internal DebuggerWorkerToHostModel() : this(
 			new JetBrains.Rd.Impl.RdMap<string, ModuleInfo>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, ModuleInfo.Read, ModuleInfo.Write),
 			new JetBrains.Rd.Impl.RdMap<string, ModuleSymbols>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, ModuleSymbols.Read, ModuleSymbols.Write),
 			new JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult>(LoadSymbolsArg.Read, LoadSymbolsArg.Write, DebuggerWorkerToHostModel.ReadLoadSymbolsResultNullable, DebuggerWorkerToHostModel.WriteLoadSymbolsResultNullable),
-			new JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult>(ResolveUrlArg.Read, ResolveUrlArg.Write, DebuggerWorkerToHostModel.ReadResolveUrlResultNullable, DebuggerWorkerToHostModel.WriteResolveUrlResultNullable)
+			new JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult>(ResolveUrlArg.Read, ResolveUrlArg.Write, DebuggerWorkerToHostModel.ReadResolveUrlResultNullable, DebuggerWorkerToHostModel.WriteResolveUrlResultNullable),
+			new JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string>(GetExpressionForILRangeArg.Read, GetExpressionForILRangeArg.Write, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
+			new JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>>(GetExpressionListForILRangeArg.Read, GetExpressionListForILRangeArg.Write, GetExpressionListForILRangeResult.Read.List().NullableClass(), GetExpressionListForILRangeResult.Write.List().NullableClass()),
+			new JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult>(GetExpressionRangeForStartOffsetArg.Read, GetExpressionRangeForStartOffsetArg.Write, GetExpressionRangeForStartOffsetResult.Read.NullableClass(), GetExpressionRangeForStartOffsetResult.Write.NullableClass())
 		) {}
 		public DebuggerWorkerToHostModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
@@ -89,6 +110,9 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 				printer.Print("symbols = "); _Symbols.PrintEx(printer); printer.Println();
 				printer.Print("loadSymbolsForModule = "); _LoadSymbolsForModule.PrintEx(printer); printer.Println();
 				printer.Print("resolveUrl = "); _ResolveUrl.PrintEx(printer); printer.Println();
+				printer.Print("getExpressionForILRange = "); _GetExpressionForILRange.PrintEx(printer); printer.Println();
+				printer.Print("getExpressionListForILRange = "); _GetExpressionListForILRange.PrintEx(printer); printer.Println();
+				printer.Print("getExpressionRangeForStartOffset = "); _GetExpressionRangeForStartOffset.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

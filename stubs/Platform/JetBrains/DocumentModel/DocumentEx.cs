@@ -6,6 +6,18 @@ namespace JetBrains.DocumentModel
 {
   public static class DocumentEx
   {
+    /// <summary>
+    /// Whether the document's text is, roughly, that of the file on disk: at least half of its
+    /// non-blank lines (compared trimmed) stand in the file. False when there is no such file.
+    /// </summary>
+    public static bool IsSubsetOfFileApproximately(this IDocument document, string filePath)
+    {
+      if (!System.IO.File.Exists(filePath)) return false;
+      var fileLines = new System.Collections.Generic.HashSet<string>(System.Linq.Enumerable.Select(System.IO.File.ReadAllLines(filePath), line => line.Trim()));
+      var lines = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(document.GetText().Split('\n'), line => line.Trim()), line => line.Length > 0));
+      return System.Linq.Enumerable.Count(lines, fileLines.Contains) * 2 >= lines.Count;
+    }
+
     /// <summary>The number of lines of the document (one more than its line breaks).</summary>
     public static Int32<DocLine> GetLineCount(this IDocument document) => new Int32<DocLine>(document.GetText().Split('\n').Length);
 

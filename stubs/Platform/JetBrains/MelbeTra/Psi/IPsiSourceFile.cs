@@ -15,5 +15,7 @@ namespace JetBrains.MelbeTra.Psi
     PsiLanguageType PrimaryPsiLanguage => null;
     string DisplayName => Name;
     ProjectFileType LanguageType => ProjectFileType.ByFileName(Name);
+    /// <summary>The module context that the file's references resolve in (the stand-in resolves every module's references alike).</summary>
+    JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext ResolveContext => JetBrains.Metadata.Reader.API.UniversalModuleReferenceContext.Instance;
   }
 }

@@ -11,5 +11,8 @@ namespace JetBrains.MelbeTra.Psi
       var solution = projectFile.GetSolution();
       return solution.GetComponent<DocumentManager>().GetOrCreateDocument(projectFile).GetPsiSourceFile(solution);
     }
+
+    /// <summary>The tree of the primary language of the project file's source file, or null.</summary>
+    public static JetBrains.MelbeTra.Psi.Tree.IFile GetPrimaryPsiFile(this IProjectFile projectFile) => projectFile.ToSourceFile()?.GetPrimaryPsiFile();
   }
 }
