@@ -134,6 +134,31 @@ public class DebuggerTests
     }
   }
 
+  // The IDE starts a .NET process held at its start until the backend's diagnostics server has it,
+  // attaches, and lets it run: the process (the SDK's own command, here) connects to the server
+  // whose address the IDE gave it, and runs to its end once resumed.
+  [Fact]
+  public void HoldsAProcessAtItsStartUntilTheIdeResumesIt()
+  {
+    var (connected, process) = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, _) =>
+    {
+      var model = solution.GetDebuggerAutoAttachModel();
+      var server = ((IRdCall<JetBrains.Core.Unit, string>)model.CreateServer).Sync(JetBrains.Core.Unit.Instance);
+      var sdk = Directory.GetDirectories(Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location)!, "../../../sdk"))[0];
+      var start = new System.Diagnostics.ProcessStartInfo("dotnet", new[] { Path.Combine(sdk, "dotnet.dll"), "--version" }) { RedirectStandardOutput = true };
+      start.Environment["DOTNET_DiagnosticPorts"] = server + ",suspend";
+      var started = System.Diagnostics.Process.Start(start)!;
+      var isConnected = ((IRdCall<string, bool>)model.AwaitNewProcessConnection).Sync(server, new RpcTimeouts(TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(30)));
+      var heldAtStart = !started.HasExited;
+      ((IRdCall<string, JetBrains.Core.Unit>)model.ResumeCurrentProcess).Sync(server);
+      model.DisposeServer.Fire(server);
+      return (isConnected && heldAtStart, started);
+    });
+    Assert.True(connected, "the process did not connect and wait");
+    Assert.True(process.WaitForExit(30_000), "the process was not resumed");
+    Assert.Equal(0, process.ExitCode);
+  }
+
   // Opens a solution with the backend waiting for workers, and connects to it as a worker; the IDE
   // answers the backend as the action given says.
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
