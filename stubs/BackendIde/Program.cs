@@ -2,7 +2,7 @@
 // starts the backend's host program (the dll given on the command line) with that port, the
 // solution folder, if one is given, and a log folder, waits for the backend to connect, prints the solutions it opens,
 // with the project view's projects, the runnable projects and each project's target frameworks, asks
-// the solution's builder for a build and prints its result, asks the backend to shut down, and
+// the solution's builder for a build and prints its result, prints the publishable projects, asks the backend to shut down, and
 // prints its exit code.
 using System;
 using System.Collections.Generic;
@@ -67,6 +67,7 @@ internal static class Program
     else if (openSolution != null)
     {
       ShowAndBuild(openSolution, scheduler);
+      ShowPublishable(openSolution, scheduler);
       ShowProperties(openSolution, scheduler);
       ShowRuntimeAnalysis(openSolution, scheduler);
     }
@@ -140,6 +141,24 @@ internal static class Program
       Console.WriteLine($"The build finished: {build.Result.Value.Result}");
     else
       Console.Error.WriteLine($"The build was not run: {build.Result.Value}");
+  }
+
+  // Prints the publishable projects as the IDE's publish run configurations get them: their outputs,
+  // whether they have the publish target and their publish profiles.
+  private static void ShowPublishable(Solution solution, IScheduler scheduler)
+  {
+    var publishable = solution.GetPublishableProjectsModel().PublishableProjects;
+    SpinWait.SpinUntil(() => publishable.Count > 0, TimeSpan.FromSeconds(30));
+    using var shown = new ManualResetEventSlim();
+    scheduler.Queue(() =>
+    {
+      foreach (var project in publishable.Values.OrderBy(project => project.Name))
+        Console.WriteLine($"Publishable project {project.Name}: {string.Join(", ", project.ProjectOutputs.Select(output => output.Moniker))}, " +
+                          $"publish target {project.HasPublishTarget}, profiles [{string.Join(", ", project.PublishProfiles.Select(profile =>
+                            profile is PublishXmlModel xml ? $"{xml.FileName} ({xml.PublishMethod})" : $"{profile.FileName} (invalid)"))}]");
+      shown.Set();
+    });
+    shown.Wait();
   }
 
   // Opens the properties of each loaded project as the IDE does (by its id in the project view) and

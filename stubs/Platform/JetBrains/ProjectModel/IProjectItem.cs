@@ -7,5 +7,9 @@ namespace JetBrains.ProjectModel
   {
     VirtualFileSystemPath Location { get; }
     IProject GetProject();
+
+    /// <summary>Whether the item stands outside its project's folder (a link to it).</summary>
+    bool IsLinked => GetProject() is { } project && !project.Location.FullPath.Equals(Location.FullPath)
+      && !Location.FullPath.StartsWith(project.Location.FullPath + "/");
   }
 }

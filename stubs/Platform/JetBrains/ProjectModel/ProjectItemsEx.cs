@@ -23,6 +23,14 @@ namespace JetBrains.ProjectModel
         .ToList();
     }
 
+    /// <summary>The folders of the name in the folder (one where it is on disk) that the filter accepts.</summary>
+    public static IList<IProjectFolder> GetSubFolders(this IProjectFolder folder, string name, Func<IProjectFolder, bool> filter) =>
+      new[] { folder.GetNotLinkedSubFolder(name) }.Where(subFolder => subFolder != null && filter(subFolder)).ToList();
+
+    /// <summary>The project's files that stand right in the folder.</summary>
+    public static IEnumerable<IProjectFile> GetSubFiles(this IProjectFolder folder) =>
+      folder.GetProject()?.GetAllProjectFiles().Where(file => Equals(file.Location.Parent, folder.Location)) ?? Enumerable.Empty<IProjectFile>();
+
     /// <summary>The folder of the name in the folder, where it is on disk; null where it is not.</summary>
     public static IProjectFolder GetNotLinkedSubFolder(this IProjectFolder folder, string name)
     {

@@ -32,6 +32,9 @@ namespace JetBrains.ProjectModel
 
     public IEnumerable<ProjectModelChange> GetChildren() => myChildren;
 
+    /// <summary>Whether elements below the changed one changed too.</summary>
+    public bool IsSubtreeChanged => myChildren.Count > 0;
+
     /// <summary>Whether the change is the opening or the closing of the solution (whose elements are all added or removed).</summary>
     public bool IsOpeningSolution => ProjectModelElement is ISolution && IsAdded;
     public bool IsClosingSolution => ProjectModelElement is ISolution && IsRemoved;

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's DocumentManager: the backend document of each project file,
-// created once from the file's text on disk, and of files that are no project's.
+// created once from the file's text on disk, and of files that are no project's. A project file's
+// document tells the change manager of each change of its text.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,9 +14,14 @@ namespace JetBrains.DocumentManagers
   public class DocumentManager
   {
     private readonly DocumentToProjectFileMappingStorage myMapping;
+    private readonly JetBrains.Application.changes.ChangeManager myChangeManager;
     private readonly Dictionary<IProjectFile, IDocument> myDocuments = new Dictionary<IProjectFile, IDocument>();
 
-    public DocumentManager(DocumentToProjectFileMappingStorage mapping) { myMapping = mapping; }
+    public DocumentManager(DocumentToProjectFileMappingStorage mapping, JetBrains.Application.changes.ChangeManager changeManager)
+    {
+      myMapping = mapping;
+      myChangeManager = changeManager;
+    }
 
     public IProjectFile TryGetProjectFile(IDocument document) => myMapping.TryGetProjectFile(document);
 
@@ -56,6 +62,8 @@ namespace JetBrains.DocumentManagers
         document = new RiderDocument(path.FullPath, path.ExistsFile ? File.ReadAllText(path.FileAccessPath) : "");
         myDocuments[projectFile] = document;
         myMapping.Map(document, projectFile, path);
+        var changed = document;
+        document.DocumentChanged += (_, _) => myChangeManager.OnProviderChanged(this, new JetBrains.DocumentManagers.impl.ProjectFileDocumentChange(projectFile, changed));
         return document;
       }
     }

@@ -19,5 +19,9 @@ namespace JetBrains.ProjectModel.NuGet.Packaging
         reference.TargetFramework == targetFrameworkId.NuGetFramework
         && reference.PackageIdentity.Id.Equals(packageId, StringComparison.OrdinalIgnoreCase)
         && reference.PackageIdentity.Version == wanted);
+
+    /// <summary>Whether the project has the package installed, for any of its frameworks, at any version.</summary>
+    public bool IsPackageInstalled(IProject project, string packageId) =>
+      myTracker.GetInstalledPackages(project).Any(reference => reference.PackageIdentity.Id.Equals(packageId, StringComparison.OrdinalIgnoreCase));
   }
 }

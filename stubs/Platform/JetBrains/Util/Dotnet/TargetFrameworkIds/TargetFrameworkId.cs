@@ -47,6 +47,8 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
     public string Name => PresentableString;
     /// <summary>The framework's short name, as NuGet writes it in folder names (net10.0).</summary>
     public string GetShortFolderName() => myFramework.GetShortFolderName();
+    /// <summary>The framework's short name (net8.0), or null for a framework that has none.</summary>
+    public string TryGetShortIdentifier() => myFramework.IsUnsupported ? null : myFramework.GetShortFolderName();
     public Version Version => myFramework.Version;
     public bool IsNetCoreApp => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.NetCoreApp;
     public bool IsNetFramework => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.Net;
