@@ -228,7 +228,7 @@ public class ProjectModelJobsTests
   }
 
   // A project's properties: the IDE opens the properties of a WiX project (by its id in the project
-  // view) and gets the WiX settings tab beside the General tab.
+  // view) and gets the WiX settings tab beside the General tab, with its sections.
   [Fact]
   public void OpensTheWixSettingsOfAWixProject()
   {
@@ -244,6 +244,9 @@ public class ProjectModelJobsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.ContainsKey(sessionId), TimeSpan.FromSeconds(30));
     var tabs = model.Sessions[sessionId].TabGroups.First().Tabs;
     Assert.Equal(new[] { "General", "WiXSettings_Text" }, tabs.Select(t => t.Title));
+    var wix = tabs[1];
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => wix.Content.Maybe.Value?.Sections.Count is null or 0, TimeSpan.FromSeconds(10));
+    Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, wix.Content.Value.Sections.Select(section => section.Title));
 
   }
 }

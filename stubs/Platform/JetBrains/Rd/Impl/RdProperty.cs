@@ -67,6 +67,10 @@ namespace JetBrains.Rd.Impl
     public override void OnWireReceived(UnsafeReader reader)
     {
       var value = ReadValueDelegate(SerializationContext, reader);
+      // The entity that the property holds already (read with the property's owner, and bound
+      // with it) is sent again when the owner is bound on the other side: the bound one, which
+      // its own members' messages have reached, stays.
+      if (myProperty.HasValue && myProperty.Value is IRdBindable current && value is IRdBindable received && current.RdId == received.RdId && !current.RdId.IsNil) return;
       BindNestedValue(value);
       myProperty.Value = value;
     }
