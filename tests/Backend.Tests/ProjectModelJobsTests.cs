@@ -247,6 +247,26 @@ public class ProjectModelJobsTests
     var wix = tabs[1];
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => wix.Content.Maybe.Value?.Sections.Count is null or 0, TimeSpan.FromSeconds(10));
     Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, wix.Content.Value.Sections.Select(section => section.Title));
+  }
 
+  // File-based programs: the IDE shows a program of one C# file, and the backend tells it the
+  // project that the SDK makes for the file.
+  [Fact]
+  public void GeneratesTheProjectOfAFileBasedProgram()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var program = Path.Combine(folder, "hello.cs");
+    File.WriteAllText(program, "System.Console.WriteLine(\"hello\");");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, _) = OpenWithIde(definition.Lifetime, folder);
+    var data = new RdFileBasedProgramProjectData();
+
+    scheduler.Queue(() => ideSolution.GetFileBasedProgramModel().FileBasedProgramProjects.Add(new RdFileBasedProgramSource(new RdPath(program)), data));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => data.ProjectFilePath.Maybe.ValueOrDefault == null, TimeSpan.FromSeconds(60));
+
+    var project = data.ProjectFilePath.Value;
+    Assert.False(project.Failed);
+    Assert.Equal("hello.csproj", Path.GetFileName(project.ProjectFilePath.Value));
+    Assert.Contains($"<EntryPointFilePath>{program}</EntryPointFilePath>", File.ReadAllText(project.ProjectFilePath.Value));
   }
 }

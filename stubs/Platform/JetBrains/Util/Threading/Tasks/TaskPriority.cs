@@ -6,6 +6,8 @@ namespace JetBrains.Util.Threading.Tasks
     Low,
     Normal,
     High,
-    Immediate
+    Immediate,
+    /// <summary>The priority of work that asks for none.</summary>
+    Default = Normal
   }
 }
