@@ -49,6 +49,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string ExecutablePackageExe_ComboBoxValue => ResourceManager.GetString("ExecutablePackageExe_ComboBoxValue", null);
     public static string OutputType_ComboBox_Caption => ResourceManager.GetString("OutputType_ComboBox_Caption", null);
     public static string WiXSettings_Text => ResourceManager.GetString("WiXSettings_Text", null);
+    public static string AzureFunctionsFileTemplates_Text => ResourceManager.GetString("AzureFunctionsFileTemplates_Text", null);
     public static string AdditionalToolOptions_Caption => ResourceManager.GetString("AdditionalToolOptions_Caption", null);
     public static string Compiler_TextBox_Caption => ResourceManager.GetString("Compiler_TextBox_Caption", null);
     public static string Linker_TextBox_Caption => ResourceManager.GetString("Linker_TextBox_Caption", null);
