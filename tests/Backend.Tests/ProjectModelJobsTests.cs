@@ -249,6 +249,19 @@ public class ProjectModelJobsTests
     Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, wix.Content.Value.Sections.Select(section => section.Title));
   }
 
+  // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
+  [Fact]
+  public void TellsTheRuntimeToInstallAnSdkFor()
+  {
+    using var definition = Lifetime.Define();
+    var protocol = Ide(definition.Lifetime, out var port, out var scheduler);
+    var model = new InstallSdkModel(definition.Lifetime, protocol);
+    BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName, port);
+
+    var runtime = ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string>)model.GetRuntimeId, JetBrains.Core.Unit.Instance);
+    Assert.Equal(System.Runtime.InteropServices.RuntimeInformation.RuntimeIdentifier, runtime);
+  }
+
   // File-based programs: the IDE shows a program of one C# file, and the backend tells it the
   // project that the SDK makes for the file.
   [Fact]

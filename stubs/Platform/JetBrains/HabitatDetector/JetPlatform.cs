@@ -8,6 +8,7 @@ namespace JetBrains.HabitatDetector
     Linux,
     MacOsX,
     FreeBsd,
-    Unix
+    /// <summary>The older name of Linux.</summary>
+    Unix = Linux
   }
 }

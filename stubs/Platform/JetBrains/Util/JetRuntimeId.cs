@@ -39,6 +39,9 @@ namespace JetBrains.Util
     public JetArchitecture Architecture { get; }
     public string Name { get; }
 
+    /// <summary>The C library of a Linux runtime (musl where its name says so); none for another system.</summary>
+    public JetLinuxLibC? LinuxLibC => Platform != JetPlatform.Linux ? null : Name.Contains("-musl-") ? JetLinuxLibC.Musl : JetLinuxLibC.Glibc;
+
     /// <summary>The runtime of this machine's operating system and processor.</summary>
     public static JetRuntimeId OSRuntimeId => TryParse(RuntimeInformation.RuntimeIdentifier) ?? Of(RuntimeInformation.OSArchitecture);
 
