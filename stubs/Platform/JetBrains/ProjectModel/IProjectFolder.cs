@@ -3,8 +3,7 @@ namespace JetBrains.ProjectModel
 {
   public interface IProjectFolder : IProjectItem
   {
-    /// <summary>The folder that holds this one (the project at its top; none for the project itself).</summary>
-    IProjectFolder ParentFolder => this is IProject || GetProject() is not { } project ? null
-      : !Equals(Location.Parent, project.Location) ? new Impl.ProjectFolderImpl(project, Location.Parent) : project;
+    /// <summary>Whether the folder stands outside its project's folder (a link to it).</summary>
+    bool IsLinked => GetProject() is { } project && !Location.StartsWith(project.Location);
   }
 }

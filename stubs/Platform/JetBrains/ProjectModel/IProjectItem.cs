@@ -8,8 +8,8 @@ namespace JetBrains.ProjectModel
     VirtualFileSystemPath Location { get; }
     IProject GetProject();
 
-    /// <summary>Whether the item stands outside its project's folder (a link to it).</summary>
-    bool IsLinked => GetProject() is { } project && !project.Location.FullPath.Equals(Location.FullPath)
-      && !Location.FullPath.StartsWith(project.Location.FullPath + "/");
+    /// <summary>The folder of the project that holds the item (the project itself at its top; none for a project).</summary>
+    IProjectFolder ParentFolder => this is IProject ? null : GetProject() is { } project && !Equals(Location.Parent, project.Location)
+      ? new Impl.ProjectFolderImpl(project, Location.Parent) : GetProject();
   }
 }
