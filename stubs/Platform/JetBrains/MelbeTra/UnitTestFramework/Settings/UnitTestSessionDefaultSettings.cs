@@ -8,5 +8,6 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Settings
   public class UnitTestSessionDefaultSettings
   {
     [SettingsEntry(10000, "The lines of a test's output that a session keeps")] public int OutputLineNumberLimit { get; set; }
+    [SettingsEntry(false, "Show the session when a run starts")] public bool ActivateOnRun { get; set; }
   }
 }

@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's PdbNavigationSettings: whether navigation reads sources
+// through the symbol files of compiled assemblies.
+using JetBrains.Application.Settings;
+
+namespace JetBrains.MelbeTra.Feature.Services.ExternalSources.Pdb
+{
+  [SettingsKey(typeof(WellKnownRootKeys.EnvironmentSettings), "Navigation through symbol files")]
+  public class PdbNavigationSettings
+  {
+    [SettingsEntry(false, "Use the symbol files of compiled assemblies")] public bool UseSymbolFiles { get; set; }
+  }
+}
