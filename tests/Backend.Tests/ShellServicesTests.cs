@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Reflection;
+using JetBrains.Application.UI.Controls.FileSystem;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.Feature.Services.Actions;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Model;
+using JetBrains.Util;
+using Xunit;
+
+public class ShellServicesTests
+{
+  // The shell's file locator is the backend's: it names the IDE's action that shows a file and
+  // asks the IDE to show the file in the system's file browser.
+  [Fact]
+  public void TheIdeShowsTheFileThatTheBackendLocates()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    string located = null;
+    scheduler.Queue(() =>
+    {
+      var ide = new ServicesUtils(lifetime, protocol);
+      ide.LocateActionName.Value = "Reveal in Files";
+      ((RdSignal<string>)typeof(ServicesUtils).GetField("_LocateFile", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(ide)!)
+        .Advise(lifetime, path => located = path);
+    });
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var locator = container.GetComponent<ICommonLocateFile>();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => locator.LocateActionName() == null, TimeSpan.FromSeconds(30));
+    Assert.Equal("Reveal in Files", locator.LocateActionName());
+    var file = Path.Combine(Path.GetTempPath(), "located.txt");
+    locator.LocateFile(FileSystemPath.Parse(file));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => located == null, TimeSpan.FromSeconds(30));
+    Assert.Equal(file, located);
+  }
+
+  // The platform's actions that the backend replaces map to the backend's own; others keep their id.
+  [Fact]
+  public void TheBackendsActionsStandInThePlaceOfThePlatformsOnes()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var mapper = container.GetComponent<OverridenActionsMapper>();
+    Assert.Equal("RiderLineComment", mapper.MapId("LineComment"));
+    Assert.Equal("GotoType", mapper.MapId("GotoType"));
+  }
+}
