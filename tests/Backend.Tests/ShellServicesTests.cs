@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using JetBrains.Application.UI.Controls.FileSystem;
 using JetBrains.Collections.Viewable;
+using JetBrains.dotMemoryUnit.Interop.Ide;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Actions;
 using JetBrains.Rd;
@@ -50,5 +51,17 @@ public class ShellServicesTests
     var mapper = container.GetComponent<OverridenActionsMapper>();
     Assert.Equal("RiderLineComment", mapper.MapId("LineComment"));
     Assert.Equal("GotoType", mapper.MapId("GotoType"));
+  }
+
+  // The IDE's actions learn, on the shell's thread, whether the memory-unit test library can run.
+  [Fact]
+  public void TheIdeLearnsWhetherTheMemoryUnitLibraryCanRun()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var availability = container.GetComponent<ActionsModel>().DotMemoryUnitAvailability;
+    container.GetComponent<IDotMemoryUnitDetector>().DotMemoryUnitAvailable.Value = true;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !availability.Value, TimeSpan.FromSeconds(10));
+    Assert.True(availability.Value);
   }
 }

@@ -108,5 +108,12 @@ namespace JetBrains.DataFlow
       {
         if (value != null) handler(valueLifetime, value);
       });
+
+    /// <summary>Sets the target to the source's value, now and at each change, on the dispatcher's thread after the work queued there, while the lifetime lasts.</summary>
+    public static void FlowDeferredInto<T>(this IProperty<T> source, Lifetime lifetime, JetBrains.Threading.JetDispatcher dispatcher, IProperty<T> target) =>
+      source.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) dispatcher.BeginInvoke(() => { if (lifetime.IsAlive) target.Value = args.New; });
+      });
   }
 }

@@ -17,6 +17,9 @@ namespace JetBrains.Threading
     private JetDispatcher(Thread thread) { Thread = thread; }
 
     public Thread Thread { get; }
+
+    /// <summary>Whether work may be deferred to the loop rather than done at once (it may, here).</summary>
+    public JetBrains.DataFlow.IProperty<bool> IsAsyncBehaviorAllowed { get; } = new JetBrains.DataFlow.Property<bool>("IsAsyncBehaviorAllowed", true);
     public static JetDispatcher CurrentDispatcher => ourDispatchers.GetOrAdd(Thread.CurrentThread, t => new JetDispatcher(t));
     public bool CheckAccess() => Thread.CurrentThread == Thread;
 
