@@ -28,6 +28,7 @@
 // |  - RdCall:  13 : LogException (: rdcall Unit, Unit : : : RdShellModel.LogException)
 // |  - RdCall:  14 : AnalyzeEnvironment (: rdcall string, Unit : : : RdShellModel.AnalyzeEnvironment)
 // |  - RdCall:  15 : MeasurePerformance (: rdcall string, BindableMeasurePerformanceResult : : : RdShellModel.MeasurePerformance)
+// |  - RdCall:  16 : ShowNotificationPopup (: rdcall NotificationPopupModel, NotificationPopupResultModel : : : RdShellModel.ShowNotificationPopup)
 
 // ---------------------------------------------------------
 //    namespace decl block
@@ -116,9 +117,11 @@ namespace JetBrains.Rider.Model
 		
 		[NotNull] private readonly RdCall<string, BindableMeasurePerformanceResult> _MeasurePerformance;
 		[NotNull] public IRdEndpoint<string, BindableMeasurePerformanceResult> MeasurePerformance => _MeasurePerformance;
+		[NotNull] private readonly RdCall<NotificationPopupModel, NotificationPopupResultModel> _ShowNotificationPopup;
+		[NotNull] public IRdCall<NotificationPopupModel, NotificationPopupResultModel> ShowNotificationPopup => _ShowNotificationPopup;
 		
 		//initializer
-		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> afterCloseSolution, JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> riderInternalProcesses, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials, [NotNull] RdCall<Unit, Unit> refreshToolsets, [NotNull] RdCall<Unit, string> startMonitoring, [NotNull] RdCall<string, BindableMeasurePerformanceResult> measurePerformance)
+		private RdShellModel([NotNull] RdProperty<bool> shutdownRequest, [NotNull] RdCall<int, Unit> setClrStackWorkerPid, [NotNull] RdProperty<string> waveMarketingName, [NotNull] RdProperty<string> backendRuntime, [NotNull] RdProperty<bool> initialized, [NotNull] RdProperty<bool> vcxFilters, [NotNull] RdCall<Unit, Unit> syncImpulseToCheckLatency, [NotNull] RdCall<Unit, Unit> syncImpulse, [NotNull] RdCall<ExpectedMemoryUsage, long> getTotalMemory, [NotNull] RdCall<int, int> getZombieSolutionCount, [NotNull] RdCall<Unit, Unit> clearStaticCaches, [NotNull] RdCall<Unit, Unit> logException, [NotNull] RdCall<string, Unit> analyzeEnvironment, [NotNull] RdCall<CollectBackendDumpArgs, string> collectBackendDump, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> afterCloseSolution, JetBrains.Rd.Impl.RdList<RiderInternalProcessesInfo> riderInternalProcesses, [NotNull] RdCall<CredentialsKey, CredentialsValue> getCredentials, [NotNull] RdCall<RdCredentials, Unit> setCredentials, [NotNull] RdCall<Unit, Unit> refreshToolsets, [NotNull] RdCall<Unit, string> startMonitoring, [NotNull] RdCall<string, BindableMeasurePerformanceResult> measurePerformance, [NotNull] RdCall<NotificationPopupModel, NotificationPopupResultModel> showNotificationPopup)
 		{
 			if (shutdownRequest == null) throw new ArgumentNullException("shutdownRequest");
 			if (setClrStackWorkerPid == null) throw new ArgumentNullException("setClrStackWorkerPid");
@@ -160,6 +163,7 @@ namespace JetBrains.Rider.Model
 			_RefreshToolsets = refreshToolsets;
 			_StartMonitoring = startMonitoring;
 			_MeasurePerformance = measurePerformance;
+			_ShowNotificationPopup = showNotificationPopup;
 			_ShutdownRequest.OptimizeNested = true;
 			_SetClrStackWorkerPid.Async = true;
 			_WaveMarketingName.OptimizeNested = true;
@@ -190,6 +194,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new KeyValuePair<string, object>("refreshToolsets", _RefreshToolsets));
 			BindableChildren.Add(new KeyValuePair<string, object>("startMonitoring", _StartMonitoring));
 			BindableChildren.Add(new KeyValuePair<string, object>("measurePerformance", _MeasurePerformance));
+			BindableChildren.Add(new KeyValuePair<string, object>("showNotificationPopup", _ShowNotificationPopup));
 		}
 		
 		//primary ctor
@@ -214,7 +219,8 @@ namespace JetBrains.Rider.Model
 			new RdCall<RdCredentials, Unit>(RdCredentials.Read, RdCredentials.Write, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, Unit>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadVoid, Serializers.WriteVoid),
 			new RdCall<Unit, string>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadString, Serializers.WriteString),
-			new RdCall<string, BindableMeasurePerformanceResult>(Serializers.ReadString, Serializers.WriteString, BindableMeasurePerformanceResult.Read, BindableMeasurePerformanceResult.Write)
+			new RdCall<string, BindableMeasurePerformanceResult>(Serializers.ReadString, Serializers.WriteString, BindableMeasurePerformanceResult.Read, BindableMeasurePerformanceResult.Write),
+			new RdCall<NotificationPopupModel, NotificationPopupResultModel>(NotificationPopupModel.Read, NotificationPopupModel.Write, NotificationPopupResultModel.Read, NotificationPopupResultModel.Write)
 			) {}
 		
 		public static CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.SerializersEx.NullableClass(JetBrains.Rd.Impl.Serializers.ReadString);
@@ -249,6 +255,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("refreshToolsets = "); _RefreshToolsets.PrintEx(printer); printer.Println();
 				printer.Print("startMonitoring = "); _StartMonitoring.PrintEx(printer); printer.Println();
 				printer.Print("measurePerformance = "); _MeasurePerformance.PrintEx(printer); printer.Println();
+				printer.Print("showNotificationPopup = "); _ShowNotificationPopup.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -31,7 +31,8 @@ namespace JetBrains.Diagnostics
     public static T NotNull<T>(this T value, string format, params object[] args) where T : class =>
       value ?? throw new AssertionException(string.Format(format, args));
 
-    public static void AssertNotNull<T>(T value, string message = null) where T : class => NotNull(value, message);
+    /// <summary>The value; a null one fails with the message.</summary>
+    public static T AssertNotNull<T>(this T value, string message = null) where T : class => NotNull(value, message);
 
     public static T NotNull<T>(T? value, string message = null) where T : struct =>
       value ?? throw new AssertionException(message ?? "Value is null");

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's TextControlEx: the IDE's id of a backend editor, kept on the
-// editor by the text control host that created it.
+// editor by the text control host that created it, and its synchronizer with the IDE's editor model.
 using JetBrains.Rider.Model;
 using JetBrains.TextControl;
 
@@ -8,5 +8,8 @@ namespace JetBrains.RdBackend.Common.Features.TextControls
   public static class TextControlEx
   {
     public static TextControlId GetTextControlId(this ITextControl textControl) => textControl.GetData(TextControlHostBase.TextControlModelIdKey);
+
+    /// <summary>The synchronizer of a backend editor with the IDE's editor model; null for an editor that stands for none.</summary>
+    public static TextControlSynchronizer GetTextControlSynchronizer(this ITextControl textControl) => textControl.GetData(TextControlSynchronizer.Key);
   }
 }

@@ -63,6 +63,7 @@ namespace JetBrains.RdBackend.Common.Features.TextControls
       var document = GetDocument(textControlId.DocumentId);
       var textControl = TextControlCreator.CreateTextControl(lifetime, document);
       textControl.PutData(TextControlModelIdKey, textControlId);
+      textControl.PutData(TextControlSynchronizer.Key, new TextControlSynchronizer(textControlModel));
       textControlModel.Visible.Advise(lifetime, visible => textControl.Window.IsVisibleOnScreen.Value = visible);
       lock (myTextControls) myTextControls[textControlId] = textControl;
       lifetime.OnTermination(() => { lock (myTextControls) myTextControls.Remove(textControlId); });
