@@ -252,10 +252,12 @@ public class BackendTests
     Assert.Contains("Port wasn't specified", error);
   }
 
-  // Composes the shell as the host does and opens the folder as its solution.
-  internal static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1)
+  // Composes the shell as the host does and opens the folder as its solution (after what the
+  // shell's user did first, if given).
+  internal static (ProductConfigurations, ComponentContainer, ISolution) OpenInProcess(Lifetime lifetime, string folder, int port = 1, Action<ComponentContainer> beforeOpening = null)
   {
     var (container, configurations) = Program.ComposeShell(lifetime, new[] { "/Port=" + port });
+    beforeOpening?.Invoke(container);
     return (configurations, container, container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local)));
   }
 

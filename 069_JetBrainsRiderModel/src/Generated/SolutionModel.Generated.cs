@@ -29,6 +29,8 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdFileDocumentId.Read, RdFileDocumentId.Write);
+			serializers.Register(NotificationPanelCallbackHyperlinkModel.Read, NotificationPanelCallbackHyperlinkModel.Write);
+			serializers.Register(NotificationPanelOpenSettingsHyperlinkModel.Read, NotificationPanelOpenSettingsHyperlinkModel.Write);
 			serializers.Register(RdExistingSolution.Read, RdExistingSolution.Write);
 			serializers.Register(RdVirtualSolution.Read, RdVirtualSolution.Write);
 			serializers.Register(RdTemporarySolution.Read, RdTemporarySolution.Write);

@@ -37,6 +37,7 @@ namespace JetBrains.Rider.Model
 			Message = message;
 			Hyperlinks = hyperlinks;
 			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("hyperlinks", Hyperlinks));
 		}
 		public static JetBrains.Rd.CtxReadDelegate<NotificationPanelHyperlinkModel[]> ReadNotificationPanelHyperlinkModelArray = JetBrains.Rd.Impl.Polymorphic<NotificationPanelHyperlinkModel>.Read.Array();
 		public static JetBrains.Rd.CtxWriteDelegate<NotificationPanelHyperlinkModel[]> WriteNotificationPanelHyperlinkModelArray = JetBrains.Rd.Impl.Polymorphic<NotificationPanelHyperlinkModel>.Write.Array();

@@ -19,5 +19,8 @@ namespace JetBrains.ProjectModel
 
     /// <summary>A stream that writes the file anew on disk.</summary>
     System.IO.Stream CreateWriteStream(JetBrains.Lifetimes.Lifetime lifetime) => System.IO.File.Create(Location.FileAccessPath);
+
+    /// <summary>The file's type, by its name's extension.</summary>
+    ProjectFileType LanguageType => ProjectFileType.ByFileName(Location.Name);
   }
 }

@@ -24,6 +24,13 @@ namespace JetBrains.Application.Settings
     public static IProperty<TValue> GetValueProperty2<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry, ApartmentForNotifications apartment) =>
       store.GetValueProperty(lifetime, entry);
 
+    /// <summary>The value of the indexed entry at the index; the key's indices (none here: null) stand for the indexed keys above it.</summary>
+    public static TValue GetIndexedValue<TKey, TIndex, TValue>(this IContextBoundSettingsStore store, Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, IDictionary<SettingsKey, object> keyIndices) =>
+      store.GetIndexedValue(entry, index);
+
+    public static void RemoveIndexedValue<TKey, TIndex, TValue>(this IContextBoundSettingsStore store, Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, IDictionary<SettingsKey, object> keyIndices) =>
+      store.RemoveIndexedValue(entry, index);
+
     private sealed class Live : IContextBoundSettingsStoreLive
     {
       private readonly IContextBoundSettingsStore myStore;

@@ -9,5 +9,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     [SettingsEntry(true, "Highlight usages of the element under the caret")]
     public bool HighlightUsages;
+
+    [SettingsEntry(AnalysisScope.None, "What the solution-wide analysis analyses")]
+    public AnalysisScope AnalysisEnabled;
   }
 }
