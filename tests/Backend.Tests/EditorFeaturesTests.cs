@@ -20,7 +20,8 @@ public class EditorFeaturesTests
       solution.DocumentsOperationModel.Documents.Add(documentId, document);
       document.Text.Reset(text);
     });
-    Assert.True(SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10)));
+    // Bound before the map holds it: the document is open once both are.
+    Assert.True(SpinWait.SpinUntil(() => document.IsBound && solution.DocumentsOperationModel.Documents.ContainsKey(documentId), TimeSpan.FromSeconds(10)));
     return documentId;
   }
 
