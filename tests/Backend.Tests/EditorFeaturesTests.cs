@@ -20,7 +20,7 @@ public class EditorFeaturesTests
       solution.DocumentsOperationModel.Documents.Add(documentId, document);
       document.Text.Reset(text);
     });
-    // Bound before the map holds it: the document is open once both are.
+    // The document is bound before the map holds it: wait for both.
     Assert.True(SpinWait.SpinUntil(() => document.IsBound && solution.DocumentsOperationModel.Documents.ContainsKey(documentId), TimeSpan.FromSeconds(10)));
     return documentId;
   }
