@@ -28,6 +28,8 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoaded => _IsLoaded;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsLoading;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsLoading => _IsLoading;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _ProjectCacheFileName;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> ProjectCacheFileName => _ProjectCacheFileName;
 		[JetBrains.Annotations.NotNull] public DocumentsOperationModel DocumentsOperationModel { get; private set; }
 		[JetBrains.Annotations.NotNull] public DaemonModel Daemon { get; private set; }
 		[JetBrains.Annotations.NotNull] public SolutionLifecycleModel SolutionLifecycle { get; private set; }
@@ -36,7 +38,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> Close => _Close;
 		
 		//initializer
-		private Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle, SolutionProperties solutionProperties, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> close)
+		private Solution(RdProjectId id, RdSolutionOpenStrategy solutionOpenStrategy, JetBrains.Rd.Impl.RdProperty<bool> isLoaded, JetBrains.Rd.Impl.RdProperty<bool> isLoading, JetBrains.Rd.Impl.RdProperty<string> projectCacheFileName, DocumentsOperationModel documentsOperationModel, DaemonModel daemon, SolutionLifecycleModel solutionLifecycle, SolutionProperties solutionProperties, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> close)
 		{
 			if (id == null) throw new ArgumentNullException("id");
 			if (solutionOpenStrategy == null) throw new ArgumentNullException("solutionOpenStrategy");
@@ -52,6 +54,7 @@ namespace JetBrains.Rider.Model
 			SolutionOpenStrategy = solutionOpenStrategy;
 			_IsLoaded = isLoaded;
 			_IsLoading = isLoading;
+			_ProjectCacheFileName = projectCacheFileName ?? throw new ArgumentNullException("projectCacheFileName");
 			DocumentsOperationModel = documentsOperationModel;
 			Daemon = daemon;
 			SolutionLifecycle = solutionLifecycle;
@@ -60,10 +63,13 @@ namespace JetBrains.Rider.Model
 			
 			_IsLoaded.OptimizeNested = true;
 			_IsLoading.OptimizeNested = true;
+			_ProjectCacheFileName.OptimizeNested = true;
+			_ProjectCacheFileName.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionOpenStrategy", SolutionOpenStrategy));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoaded", _IsLoaded));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isLoading", _IsLoading));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("projectCacheFileName", _ProjectCacheFileName));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentsOperationModel", DocumentsOperationModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("daemon", Daemon));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionLifecycle", SolutionLifecycle));
@@ -76,6 +82,7 @@ namespace JetBrains.Rider.Model
 			solutionOpenStrategy,
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
 			new DocumentsOperationModel(),
 			new DaemonModel(),
 			new SolutionLifecycleModel(),
@@ -90,12 +97,13 @@ namespace JetBrains.Rider.Model
 			var solutionOpenStrategy = RdSolutionOpenStrategy.Read(ctx, reader);
 			var isLoaded = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var isLoading = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var projectCacheFileName = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
 			var documentsOperationModel = DocumentsOperationModel.Read(ctx, reader);
 			var daemon = DaemonModel.Read(ctx, reader);
 			var solutionLifecycle = SolutionLifecycleModel.Read(ctx, reader);
 			var solutionProperties = SolutionProperties.Read(ctx, reader);
 			var close = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
-			var _result = new Solution(id, solutionOpenStrategy, isLoaded, isLoading, documentsOperationModel, daemon, solutionLifecycle, solutionProperties, close).WithId(_id);
+			var _result = new Solution(id, solutionOpenStrategy, isLoaded, isLoading, projectCacheFileName, documentsOperationModel, daemon, solutionLifecycle, solutionProperties, close).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<Solution> Write = (ctx, writer, value) =>
@@ -105,6 +113,7 @@ namespace JetBrains.Rider.Model
 			RdSolutionOpenStrategy.Write(ctx, writer, value.SolutionOpenStrategy);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoaded);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsLoading);
+			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._ProjectCacheFileName);
 			DocumentsOperationModel.Write(ctx, writer, value.DocumentsOperationModel);
 			DaemonModel.Write(ctx, writer, value.Daemon);
 			SolutionLifecycleModel.Write(ctx, writer, value.SolutionLifecycle);
@@ -120,6 +129,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("solutionOpenStrategy = "); SolutionOpenStrategy.PrintEx(printer); printer.Println();
 				printer.Print("isLoaded = "); _IsLoaded.PrintEx(printer); printer.Println();
 				printer.Print("isLoading = "); _IsLoading.PrintEx(printer); printer.Println();
+				printer.Print("projectCacheFileName = "); _ProjectCacheFileName.PrintEx(printer); printer.Println();
 				printer.Print("documentsOperationModel = "); DocumentsOperationModel.PrintEx(printer); printer.Println();
 				printer.Print("daemon = "); Daemon.PrintEx(printer); printer.Println();
 				printer.Print("solutionLifecycle = "); SolutionLifecycle.PrintEx(printer); printer.Println();

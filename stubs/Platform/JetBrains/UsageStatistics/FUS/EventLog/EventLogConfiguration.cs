@@ -16,5 +16,11 @@ namespace JetBrains.UsageStatistics.FUS.EventLog
     public FileSystemPath GetEventLogDataPath() =>
       FileSystemPath.Parse(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData))
         .Combine(myHostInfo.Details.CompanyName).Combine(myHostInfo.Details.HostFolderName).Combine("EventLog");
+
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<string, EventLogRecorderConfiguration> myRecorders = new();
+
+    /// <summary>The configuration of the recorder, made with a salt of its own the first time it is asked for.</summary>
+    public EventLogRecorderConfiguration GetOrCreate(string recorderId) =>
+      myRecorders.GetOrAdd(recorderId, id => new EventLogRecorderConfiguration(id, System.Security.Cryptography.RandomNumberGenerator.GetBytes(32)));
   }
 }
