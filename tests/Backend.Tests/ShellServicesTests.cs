@@ -64,4 +64,25 @@ public class ShellServicesTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !availability.Value, TimeSpan.FromSeconds(10));
     Assert.True(availability.Value);
   }
+
+  // A search's notification in the IDE's context is shown as a background task while it runs,
+  // its header following the search's progress.
+  [Fact]
+  public void ASearchsContextNotificationIsABackgroundTaskWhileItRuns()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var tasks = container.GetComponent<JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress.BackgroundProgressManager>();
+    var search = definition.Lifetime.CreateNested();
+    var indicator = new JetBrains.Application.Progress.ProgressIndicator(search.Lifetime);
+    indicator.Start(2);
+    container.GetComponent<JetBrains.Application.ContextNotifications.IContextNotificationHost>()
+      .Create(new JetBrains.Rider.Backend.Features.Usages.RiderSearchContextNotificationModel(search, solution.Locks, indicator));
+    var task = Assert.Single(tasks.Tasks);
+    indicator.TaskName = "Usages of Main";
+    Assert.Equal("Usages of Main", task.Header);
+    task.Cancel();
+    Assert.True(indicator.IsCanceled.Value);
+    Assert.Empty(tasks.Tasks);
+  }
 }

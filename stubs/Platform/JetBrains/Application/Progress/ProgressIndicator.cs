@@ -9,18 +9,32 @@ namespace JetBrains.Application.Progress
   {
     private double myUnits, myDone;
 
-    public ProgressIndicator(Lifetime lifetime) { lifetime.OnTermination(() => IsCanceled.Value = true); }
+    public ProgressIndicator(Lifetime lifetime) { lifetime.OnTermination(Cancel); }
 
     /// <summary>The fraction of the work done, from 0 to 1.</summary>
     public IProperty<double> Fraction { get; } = new Property<double>("ProgressIndicator.Fraction", 0.0);
 
     public IProperty<bool> IsCanceled { get; } = new Property<bool>("ProgressIndicator.IsCanceled", false);
     bool IProgressIndicator.IsCanceled => IsCanceled.Value;
-    public string TaskName { get; set; }
-    public string CurrentItemText { get; set; }
+    public string TaskName { get => Name.Value; set => Name.Value = value; }
+    public string CurrentItemText { get => StepName.Value; set => StepName.Value = value; }
+
+    /// <summary>What the operation does, and the step it is at.</summary>
+    public IProperty<string> Name { get; } = new Property<string>("ProgressIndicator.Name");
+    public IProperty<string> StepName { get; } = new Property<string>("ProgressIndicator.StepName");
+
+    /// <summary>From its start until it is cancelled.</summary>
+    public IProperty<bool> IsRunning { get; } = new Property<bool>("ProgressIndicator.IsRunning", false);
+
+    public void Cancel()
+    {
+      IsRunning.Value = false;
+      IsCanceled.Value = true;
+    }
 
     public void Start(int units)
     {
+      IsRunning.Value = true;
       myUnits = units;
       myDone = 0;
       Fraction.Value = 0;

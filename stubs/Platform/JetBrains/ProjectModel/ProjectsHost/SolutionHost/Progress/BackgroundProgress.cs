@@ -13,16 +13,22 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
       Progress = progress;
       Id = id;
       Title = title;
-      Header = header;
-      Description = description;
+      myHeader = header;
+      myDescription = description;
       IsIndeterminate = isIndeterminate;
       Cancel = cancel;
     }
 
     public string Id { get; }
     public string Title { get; }
-    public string Header { get; }
-    public string Description { get; }
+    public string Header => HeaderProperty?.Value ?? myHeader;
+    public string Description => DescriptionFromProgress && Progress != null ? $"{Progress.Value:P0}" : DescriptionProperty?.Value ?? myDescription;
+    private readonly string myHeader, myDescription;
+
+    /// <summary>Where the header and description follow a property (null where they are fixed).</summary>
+    public JetBrains.DataFlow.IProperty<string> HeaderProperty { get; init; }
+    public JetBrains.DataFlow.IProperty<string> DescriptionProperty { get; init; }
+    public bool DescriptionFromProgress { get; init; }
     public bool IsIndeterminate { get; }
     /// <summary>Cancels the task; null for a task that cannot be cancelled.</summary>
     public Action Cancel { get; }

@@ -1,12 +1,14 @@
 // Stand-in for the vendor platform's BackgroundProgressManager: the solution's background tasks that
-// the IDE shows, each while its lifetime lasts (by the order they came in).
+// the IDE shows, each while its lifetime lasts (by the order they came in); one for the shell, which
+// the shell's components hand their tasks to too.
+using JetBrains.Application;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 
 namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
 {
-  [SolutionComponent]
+  [ShellComponent]
   public class BackgroundProgressManager
   {
     private int myLastId;
