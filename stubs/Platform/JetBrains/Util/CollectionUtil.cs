@@ -110,6 +110,9 @@ namespace JetBrains.Util
 
     public static IEnumerable<T> Concat<T>(this IEnumerable<T> source, T item) => source.Append(item);
 
+    /// <summary>The items but those equal to the one given.</summary>
+    public static IEnumerable<T> Except<T>(this IEnumerable<T> source, T item) => source.Where(element => !Equals(element, item));
+
     /// <summary>The count of the items and, after it, the items; withDots cuts the list after ten with "...".</summary>
     public static string ToStringWithCount<T>(this IEnumerable<T> source, bool withDots = false)
     {
