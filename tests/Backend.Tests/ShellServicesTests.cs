@@ -85,4 +85,24 @@ public class ShellServicesTests
     Assert.True(indicator.IsCanceled.Value);
     Assert.Empty(tasks.Tasks);
   }
+
+  // The IDE asks the backend to make the profiler's tool ready for profiling itself: the answer is
+  // bound at once and its result tells, once the download ends, that it failed and why.
+  [Fact]
+  public void TheIdeLearnsWhyTheSelfProfilersToolIsNotReady()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rd.Tasks.RdCall<PrerequisiteInfo, PrerequisiteBindableResult> ensure = null;
+    scheduler.Queue(() => ensure = (JetBrains.Rd.Tasks.RdCall<PrerequisiteInfo, PrerequisiteBindableResult>)typeof(SelfProfilingModel)
+      .GetField("_EnsurePrerequisite", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(new SelfProfilingModel(lifetime, protocol)));
+    BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var answer = ProjectTemplatesTests.Call(scheduler, ensure, new PrerequisiteInfo(Path.GetTempPath(), ProfilerKind.DotMemory));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => answer.Result.Value == null, TimeSpan.FromSeconds(30));
+    Assert.False(answer.Result.Value.Success);
+    Assert.Contains("DotMemory", answer.Result.Value.Error);
+  }
 }

@@ -22,5 +22,13 @@ namespace JetBrains.Platform.RdFramework.Impl
 
     /// <summary>The scheduler of the protocol's work that goes before other queued work; the same dispatcher here.</summary>
     public IScheduler PriorityGuardedScheduler => this;
+
+    /// <summary>
+    /// Lets the protocol's handlers run on the scheduler while the lifetime lasts. The stand-in's
+    /// protocol runs handlers on the scheduler given to them, whichever it is.
+    /// </summary>
+    public void AllowScheduler(JetBrains.Lifetimes.Lifetime lifetime, IScheduler scheduler)
+    {
+    }
   }
 }

@@ -15,5 +15,8 @@ namespace JetBrains.Application.UI.Help.ExceptionReport.SelfProfilingTool
     }
 
     public FileSystemPath SnapshotsFolder => mySnapshotFolderProvider.GetSnapshotsFolder();
+
+    /// <summary>The feed that the profiler's tool is downloaded from where the user set one (none is set here), and its protocol.</summary>
+    public static (System.Uri, JetBrains.Profiler.SelfApi.NuGetApi) CustomNugetUrl => (null, JetBrains.Profiler.SelfApi.NuGetApi.V3);
   }
 }
