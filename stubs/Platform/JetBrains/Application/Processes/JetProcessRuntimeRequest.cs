@@ -17,6 +17,10 @@ namespace JetBrains.Application.Processes
     /// <summary>As the program is, on the runtime it starts by itself.</summary>
     public static JetProcessRuntimeRequest CreateDirect() => new JetProcessRuntimeRequest(false, null);
 
+    /// <summary>On the .NET Framework: the program (a Windows executable) starts as it is.</summary>
+    public static JetProcessRuntimeRequest CreateFramework(EnvironmentVariableMutator environmentVariableMutator = null) =>
+      new JetProcessRuntimeRequest(false, environmentVariableMutator);
+
     public bool IsInternalRuntime { get; }
     public EnvironmentVariableMutator Environment { get; }
   }

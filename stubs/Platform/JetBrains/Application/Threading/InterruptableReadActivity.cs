@@ -36,7 +36,7 @@ namespace JetBrains.Application.Threading
           try
           {
             using (myLocks.UsingReadLock())
-            using (Interruption.Use(() => !myLifetime.IsAlive || myInterruptionSet?.IsInterrupted == true))
+            using (Interruption.Interruption.Use(() => !myLifetime.IsAlive || myInterruptionSet?.IsInterrupted == true))
               Work();
             myLocks.ExecuteOrQueue(myLifetime, ThreadName, Finish);
             return;

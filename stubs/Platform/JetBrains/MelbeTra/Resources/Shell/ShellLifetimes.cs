@@ -45,7 +45,7 @@ namespace JetBrains.MelbeTra.Resources.Shell
     public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
     {
       using (ReadLockCookie.Create())
-      using (JetBrains.Application.Interruption.Use(() => !lifetime.IsAlive)) return action();
+      using (JetBrains.Application.Interruption.Interruption.Use(() => !lifetime.IsAlive)) return action();
     });
 
     /// <summary>Runs the action in the background under the read lock; the lifetime's end interrupts it.</summary>

@@ -2,7 +2,7 @@
 // (its activity's lifetime ended or a source of its interruption set fired); CheckAndThrow stops it.
 using System;
 
-namespace JetBrains.Application
+namespace JetBrains.Application.Interruption
 {
   public sealed class Interruption
   {

@@ -1,0 +1,30 @@
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.Rider.Model.BackendToSqlProjWorkerModel;
+
+namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Projects
+{
+  internal partial class SqlProjWorkerProjectModelSynchronizer
+  {
+    /// <summary>
+    /// Creates the worker's project and its protocol project under a lifetime of their own, which
+    /// RemoveProject ends, and publishes both.
+    /// </summary>
+    private void CreateProject(IProject project)
+    {
+      if (myProjectToDefinitionMap.ContainsKey(project))
+        return;
+
+      var definition = myLifetime.CreateNested();
+      myProjectToDefinitionMap[project] = definition;
+      var (protocolProject, implementation) = myProjectsFactory.CreateProject(definition.Lifetime, project);
+      myProjectsStorage.AddProject(project, implementation);
+      mySqlProjWorkerToBackendModel.Projects[project.Guid] = protocolProject;
+    }
+  }
+}
+
+// The synchronizer imports this namespace; none of its types is in the sources.
+namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Projects.Project
+{
+}
