@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using JetBrains.Collections.Viewable;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using Xunit;
@@ -23,5 +25,27 @@ public class DatabaseTests
     Assert.Equal(new[] { new RdConnectionStringKeyValuePair("server", "db"), new("database", "Shop"), new("user id", "me") }, ((ParseConnectionStringSuccess)parsed).Pairs);
     Assert.StartsWith("Format of the initialization string", ((ParseConnectionStringFailure)malformed).Message);
     Assert.Equal("Server=db;Password=\"a;b\"", ((ConstructConnectionStringSuccess)joined).ConnectionString);
+  }
+
+  // The IDE asks for the SQL-project worker; on a machine without the SQL tools (no Visual Studio
+  // installation, no location set) the backend tells it that the worker's startup place is not found.
+  [Fact]
+  public void TellsTheIdeWhenTheSqlProjectWorkersStartupPlaceIsNotFound()
+  {
+    var result = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, scheduler) =>
+    {
+      SqlProjWorkerInitializationResult initialized = null;
+      scheduler.Queue(() =>
+      {
+        var model = solution.GetDatabaseModel();
+        // In this copy of the model only the backend's side may fire it, so its field is advised.
+        var initialize = (ISource<SqlProjWorkerInitializationResult>)typeof(DatabaseModel).GetField("_Initialize", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(model);
+        initialize.Advise(JetBrains.Lifetimes.Lifetime.Eternal, value => initialized = value);
+        model.StartWorker.Value = true;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => initialized == null, System.TimeSpan.FromMinutes(1));
+      return initialized;
+    });
+    Assert.Equal(WorkerInitializationFailureReason.StartupPlaceNotFound, ((SqlProjWorkerInitializationFailed)result).Reason);
   }
 }

@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The database support of the solution as the IDE uses it: connection strings split into their keys and values, and joined from them.
+	/// The database support of the solution as the IDE uses it: connection strings split into their keys and values, and joined from them; the start of the SQL-project worker (asked by the IDE) and how it ended.
 	/// </summary>
 	public class DatabaseModel : RdExtBase
 	{
@@ -32,6 +32,8 @@ namespace JetBrains.Rider.Model
 			serializers.Register(ParseConnectionStringFailure.Read, ParseConnectionStringFailure.Write);
 			serializers.Register(ConstructConnectionStringSuccess.Read, ConstructConnectionStringSuccess.Write);
 			serializers.Register(ConstructConnectionStringFailure.Read, ConstructConnectionStringFailure.Write);
+			serializers.Register(SqlProjWorkerInitializationSuccess.Read, SqlProjWorkerInitializationSuccess.Write);
+			serializers.Register(SqlProjWorkerInitializationFailed.Read, SqlProjWorkerInitializationFailed.Write);
 		}
 		
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<RdConnectionStringKeyValuePair>> ReadRdConnectionStringKeyValuePairList = RdConnectionStringKeyValuePair.Read.List();
@@ -42,23 +44,36 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<string, ParseConnectionStringResult> ParseConnectionString => _ParseConnectionString;
 		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<RdConnectionStringKeyValuePair>, ConstructConnectionStringResult> _ConstructConnectionString;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<System.Collections.Generic.List<RdConnectionStringKeyValuePair>, ConstructConnectionStringResult> ConstructConnectionString => _ConstructConnectionString;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdProperty<bool> _StartWorker;
+		public JetBrains.Collections.Viewable.IViewableProperty<bool> StartWorker => _StartWorker;
+		[JetBrains.Annotations.NotNull] protected readonly JetBrains.Rd.Impl.RdSignal<SqlProjWorkerInitializationResult> _Initialize;
+		public void Initialize(SqlProjWorkerInitializationResult value) => _Initialize.Fire(value);
 		
 		//initializer
-		protected DatabaseModel(JetBrains.Rd.Tasks.RdCall<string, ParseConnectionStringResult> parseConnectionString, JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<RdConnectionStringKeyValuePair>, ConstructConnectionStringResult> constructConnectionString)
+		protected DatabaseModel(JetBrains.Rd.Tasks.RdCall<string, ParseConnectionStringResult> parseConnectionString, JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<RdConnectionStringKeyValuePair>, ConstructConnectionStringResult> constructConnectionString, JetBrains.Rd.Impl.RdProperty<bool> startWorker, JetBrains.Rd.Impl.RdSignal<SqlProjWorkerInitializationResult> initialize)
 		{
 			if (parseConnectionString == null) throw new ArgumentNullException("parseConnectionString");
 			if (constructConnectionString == null) throw new ArgumentNullException("constructConnectionString");
+			if (startWorker == null) throw new ArgumentNullException("startWorker");
+			if (initialize == null) throw new ArgumentNullException("initialize");
 			
 			_ParseConnectionString = parseConnectionString;
 			_ConstructConnectionString = constructConnectionString;
+			_StartWorker = startWorker;
+			_Initialize = initialize;
+			_StartWorker.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("parseConnectionString", _ParseConnectionString));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("constructConnectionString", _ConstructConnectionString));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("startWorker", _StartWorker));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("initialize", _Initialize));
 		}
 		//primary constructor
 		internal DatabaseModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<string, ParseConnectionStringResult>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, ParseConnectionStringResult.Read, ParseConnectionStringResult.Write),
-			new JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<RdConnectionStringKeyValuePair>, ConstructConnectionStringResult>(ReadRdConnectionStringKeyValuePairList, WriteRdConnectionStringKeyValuePairList, ConstructConnectionStringResult.Read, ConstructConnectionStringResult.Write)
+			new JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<RdConnectionStringKeyValuePair>, ConstructConnectionStringResult>(ReadRdConnectionStringKeyValuePairList, WriteRdConnectionStringKeyValuePairList, ConstructConnectionStringResult.Read, ConstructConnectionStringResult.Write),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdSignal<SqlProjWorkerInitializationResult>(SqlProjWorkerInitializationResult.Read, SqlProjWorkerInitializationResult.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -67,6 +82,8 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("parseConnectionString = "); _ParseConnectionString.PrintEx(printer); printer.Println();
 				printer.Print("constructConnectionString = "); _ConstructConnectionString.PrintEx(printer); printer.Println();
+				printer.Print("startWorker = "); _StartWorker.PrintEx(printer); printer.Println();
+				printer.Print("initialize = "); _Initialize.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -22,6 +22,6 @@ namespace JetBrains.DocumentModel
     JetBrains.Util.TextRange DocumentRange { get; }
 
     /// <summary>Raised after the document's text changed.</summary>
-    event System.EventHandler DocumentChanged;
+    event System.EventHandler<JetBrains.DataFlow.EventArgs<DocumentChange>> DocumentChanged;
   }
 }

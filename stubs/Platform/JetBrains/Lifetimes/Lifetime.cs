@@ -194,6 +194,9 @@ namespace JetBrains.Lifetimes
     }
 
 
+    /// <summary>As CreateTerminatedAfter(timeSpan); the scheduler (null: the default one) is where it ends.</summary>
+    public Lifetime CreateTerminatedAfter(TimeSpan timeSpan, System.Threading.Tasks.TaskScheduler scheduler) => CreateTerminatedAfter(timeSpan);
+
     public Lifetime CreateTerminatedAfter(TimeSpan timeSpan)
     {
       var def = CreateNested();

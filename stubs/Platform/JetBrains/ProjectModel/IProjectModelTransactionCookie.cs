@@ -13,6 +13,7 @@ namespace JetBrains.ProjectModel
     bool CanAddFolder(IProjectFolder parent, string name, VirtualFileSystemPath location, out string reason);
     IProjectFolder AddFolder(IProjectFolder parent, string name);
     void Commit();
+    TransactionCommitResult Commit(JetBrains.Application.Progress.IProgressIndicator progress);
     void Rollback();
   }
 }

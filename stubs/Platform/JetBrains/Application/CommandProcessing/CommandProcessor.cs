@@ -10,5 +10,7 @@ namespace JetBrains.Application.CommandProcessing
     private readonly Stack<IUndoRedoHandler> myUndoStack = new Stack<IUndoRedoHandler>();
 
     public void AddUndoRedoHandler(IUndoRedoHandler handler) => myUndoStack.Push(handler);
+
+    public System.IDisposable UsingCommand(string name) => JetBrains.DataFlow.Disposable.CreateAction(() => { });
   }
 }

@@ -5,5 +5,8 @@ namespace JetBrains.Application.CommandProcessing
   public interface ICommandProcessor
   {
     void AddUndoRedoHandler(IUndoRedoHandler handler);
+
+    /// <summary>A user command of the name, until the cookie is disposed.</summary>
+    System.IDisposable UsingCommand(string name);
   }
 }

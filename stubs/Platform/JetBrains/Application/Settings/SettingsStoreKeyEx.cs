@@ -12,7 +12,7 @@ namespace JetBrains.Application.Settings
     public static TKey GetKey<TKey>(this IContextBoundSettingsStore store) where TKey : class, new()
     {
       var key = new TKey();
-      var getValue = typeof(IContextBoundSettingsStore).GetMethod(nameof(IContextBoundSettingsStore.GetValue))!;
+      var getValue = typeof(IContextBoundSettingsStore).GetMethods().Single(m => m.Name == nameof(IContextBoundSettingsStore.GetValue) && m.IsGenericMethodDefinition);
       foreach (var property in typeof(TKey).GetProperties().Where(p => p.CanWrite && p.IsDefined(typeof(SettingsEntryAttribute))))
       {
         var parameter = Expression.Parameter(typeof(TKey));

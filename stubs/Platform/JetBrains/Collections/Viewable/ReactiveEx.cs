@@ -55,6 +55,10 @@ namespace JetBrains.Collections.Viewable
       return result.Task;
     }
 
+    /// <summary>The next value the source gives; cancelled when the lifetime ends first.</summary>
+    public static System.Threading.Tasks.Task<T> NextValueAsync<T>(this ISource<T> source, Lifetime lifetime) =>
+      source.NextValueAsync(lifetime, _ => true);
+
     public static void AdviseNotNull<T>(this ISource<T> source, Lifetime lifetime, Action<T> handler) where T : class
     {
       source.Advise(lifetime, value =>

@@ -110,6 +110,12 @@ namespace JetBrains.ProjectModel.Transaction
       mySolution.GetComponent<ChangeManager>().OnProviderChanged(mySolution, root);
     }
 
+    public TransactionCommitResult Commit(JetBrains.Application.Progress.IProgressIndicator progress)
+    {
+      Commit();
+      return new TransactionCommitResult(true, null, null);
+    }
+
     public void Rollback() => myEnded = true;
 
     public void Dispose()

@@ -14,6 +14,9 @@ namespace JetBrains.Util.Logging
 
     public FileSystemPath ConfigurationFile { get; private set; }
 
+    /// <summary>The log configuration file the logging was initialized with.</summary>
+    public FileSystemPath GetPrimaryXmlConfiguration() => ConfigurationFile ?? FileSystemPath.Empty;
+
     public void Initialize(FileSystemPath configurationFile) => ConfigurationFile = configurationFile;
 
     public void Initialize(FileSystemPath configurationFile, LogSubconfiguration subconfiguration) => ConfigurationFile = configurationFile;

@@ -13,6 +13,8 @@ namespace JetBrains.MelbeTra.Resources.Shell
     /// <summary>Runs the work on the thread pool; it is cancelled (not started) once the lifetime has ended.</summary>
     public static Task StartBackgroundAsync(Lifetime lifetime, Func<Task> action) => Task.Run(action, lifetime);
 
+    public static Task<T> StartMainReadAsync<T>(Lifetime lifetime, Func<Task<T>> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
+
     public static Task StartMainRead(this Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
 
     /// <summary>Runs the action on the main thread, under the read lock.</summary>

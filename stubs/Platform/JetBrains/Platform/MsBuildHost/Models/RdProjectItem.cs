@@ -20,6 +20,10 @@ namespace JetBrains.Platform.MsBuildHost.Models
     /// <summary>What names the item among the items of its project file: its type and include.</summary>
     public RdProjectItemIdentity Identity() => new RdProjectItemIdentity(ItemType, EvaluatedInclude);
 
+    /// <summary>The item's metadata of the name, or null.</summary>
+    public JetBrains.Platform.MsBuildHost.ProjectModel.MsBuildProjectItem.Metadata GetMetadata(string name) =>
+      new JetBrains.Platform.MsBuildHost.ProjectModel.MsBuildProjectItem(this).GetMetadata(name);
+
     public override string ToString() => $"{ItemType} {EvaluatedInclude}";
   }
 }

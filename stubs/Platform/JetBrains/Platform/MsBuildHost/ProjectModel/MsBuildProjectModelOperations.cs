@@ -23,6 +23,31 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
       root.Add(group);
     }
 
+    public static void AddItem(MsBuildProjectModelSession session, IProjectMark mark, string itemType, string include, IEnumerable<RdItemMetadata> metadata) =>
+      AddItem(session, mark, itemType, include, metadata ?? Enumerable.Empty<RdItemMetadata>(), null, null, null, null);
+
+    public static void UpdateItem(MsBuildProjectModelSession session, IProjectMark mark, RdProjectItemIdentity identity, string itemType,
+      string newInclude, IEnumerable<RdItemMetadata> metadata) =>
+      UpdateItem(session, mark, identity, itemType, newInclude, metadata ?? Enumerable.Empty<RdItemMetadata>(), null, null);
+
+    /// <summary>Removes the items of the identity from the project file.</summary>
+    public static void RemoveItem(MsBuildProjectModelSession session, IProjectMark mark, RdProjectItemIdentity identity) => session.RemoveItem(mark, identity);
+
+    /// <summary>Sets the properties in the project file's first unconditional property group.</summary>
+    public static void SaveProperties(MsBuildProjectModelSession session, IProjectMark mark, List<RdSaveProperty> properties)
+    {
+      var root = session.GetDocument(mark).Root!;
+      var ns = root.Name.Namespace;
+      var group = root.Elements(ns + "PropertyGroup").FirstOrDefault(g => g.Attribute("Condition") == null);
+      if (group == null) root.AddFirst(group = new XElement(ns + "PropertyGroup"));
+      foreach (var property in properties)
+      {
+        var element = group.Element(ns + property.Name);
+        if (element == null) group.Add(element = new XElement(ns + property.Name));
+        element.Value = property.Value;
+      }
+    }
+
     public static void UpdateItem(MsBuildProjectModelSession session, IProjectMark mark, RdProjectItemIdentity identity, string itemType,
       string newInclude, IEnumerable<RdItemMetadata> metadata, object condition, object options)
     {

@@ -42,6 +42,10 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
     public IEnumerable<RdProjectItem> GetProjectItems(IProjectMark mark) =>
       Items(mark).Select(item => new RdProjectItem(item.Name.LocalName, (string)item.Attribute("Include"), Metadata(item).ToList())).ToList();
 
+    /// <summary>The items of a type of the project file.</summary>
+    public IEnumerable<RdProjectItem> GetProjectItems(IProjectMark mark, string itemType) =>
+      GetProjectItems(mark).Where(item => item.ItemType == itemType).ToList();
+
     /// <summary>Removes the items of the identity (with its metadata value, when it names one).</summary>
     public void RemoveItem(IProjectMark mark, RdProjectItemIdentity identity) => RemoveItem(mark.Location.FullPath, identity);
 

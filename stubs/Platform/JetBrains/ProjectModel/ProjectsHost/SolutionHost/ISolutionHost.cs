@@ -8,6 +8,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
   {
     IProjectHost GetProjectHost(IProjectMark projectMark);
 
+    /// <summary>Holds off the reloads that file changes start by themselves while the lifetime lasts.</summary>
+    void SuspendAsyncProjectsReloading(JetBrains.Lifetimes.Lifetime lifetime);
+
     /// <summary>Reads the project anew; the project model tells of what changed.</summary>
     Task ReloadProjectAsync(IProjectMark projectMark, string reason = null);
 

@@ -9,6 +9,9 @@ namespace JetBrains.Platform.MsBuildHost.Utils
   {
     public static RdSaveProperty CreateSimpleSaveProperty(string name, string value) => new RdSaveProperty(name, value);
 
+    /// <summary>A property for all configurations (the configuration null) as the simple one.</summary>
+    public static RdSaveProperty CreateSimpleSaveProperty(string name, string value, string configuration) => new RdSaveProperty(name, value);
+
     public static RdEditPropertyItemComboBoxValue CreateSimpleEditPropertyItemComboBoxValue(string id, string presentation) =>
       new RdEditPropertyItemComboBoxValue(id, presentation, false);
   }

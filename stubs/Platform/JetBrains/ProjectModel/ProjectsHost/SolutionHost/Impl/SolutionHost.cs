@@ -64,6 +64,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
 
     public IProjectHost GetProjectHost(IProjectMark projectMark) => myMsBuildHost;
 
+    /// <summary>This host reloads projects only when asked, so there is nothing to hold off.</summary>
+    public void SuspendAsyncProjectsReloading(JetBrains.Lifetimes.Lifetime lifetime) { }
+
     /// <summary>What the solution host is in the middle of changing (a rename of the solution's items).</summary>
     public SolutionHostModificationEvents ModificationEvents { get; } = new SolutionHostModificationEvents();
 

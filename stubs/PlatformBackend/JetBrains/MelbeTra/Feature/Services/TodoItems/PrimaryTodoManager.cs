@@ -32,7 +32,7 @@ namespace JetBrains.MelbeTra.Feature.Services.TodoItems
         if (sourceFile == null) return;
         lock (myFiles) myFiles.Add(sourceFile);
         documentLifetime.OnTermination(() => { lock (myFiles) myFiles.Remove(sourceFile); });
-        EventHandler changed = (_, _) => FilesWereUpdated.Fire(new[] { sourceFile });
+        EventHandler<JetBrains.DataFlow.EventArgs<JetBrains.DocumentModel.DocumentChange>> changed = (_, _) => FilesWereUpdated.Fire(new[] { sourceFile });
         document.DocumentChanged += changed;
         documentLifetime.OnTermination(() => document.DocumentChanged -= changed);
         FilesWereUpdated.Fire(new[] { sourceFile });

@@ -29,7 +29,7 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       lock (myData) return myText;
     }
 
-    public event EventHandler DocumentChanged;
+    public event EventHandler<JetBrains.DataFlow.EventArgs<DocumentChange>> DocumentChanged;
 
     public void SetText(string text)
     {
@@ -38,7 +38,7 @@ namespace JetBrains.RdBackend.Common.Features.Documents
         if (myText == text) return;
         myText = text;
       }
-      DocumentChanged?.Invoke(this, EventArgs.Empty);
+      DocumentChanged?.Invoke(this, new JetBrains.DataFlow.EventArgs<DocumentChange>(new DocumentChange(this)));
     }
 
     public void PutData<T>(Key<T> key, T value) where T : class

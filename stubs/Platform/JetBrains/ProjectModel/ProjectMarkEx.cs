@@ -1,9 +1,10 @@
 // Stand-in for the vendor platform's access to the marks of the solution's projects.
 using System.Linq;
 using JetBrains.ProjectModel.Impl;
+using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.Util;
 
-namespace JetBrains.ProjectModel.ProjectsHost
+namespace JetBrains.ProjectModel
 {
   public static class ProjectMarkEx
   {
