@@ -26,24 +26,30 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> Text => _Text;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Focus;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Focus => _Focus;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ValidationResult> _ValidationResult;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ValidationResult> ValidationResult => _ValidationResult;
 		
 		//initializer
-		private BeTextBox(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> focus)
+		private BeTextBox(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> focus, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			if (focus == null) throw new ArgumentNullException("focus");
 			
 			_Text = text;
 			_Focus = focus;
+			_ValidationResult = validationResult ?? throw new ArgumentNullException("validationResult");
 			_Text.OptimizeNested = true;
+			_ValidationResult.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", _Text));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("focus", _Focus));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("validationResult", _ValidationResult));
 		}
 		//primary constructor
 		public BeTextBox() : this(
 			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
-			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdProperty<ValidationResult>(JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass())
 		) {}
 		//statics
 		public static new CtxReadDelegate<BeTextBox> Read = (ctx, reader) =>
@@ -51,7 +57,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var _id = RdId.Read(reader);
 			var text = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
 			var focus = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
-			var _result = new BeTextBox(text, focus).WithId(_id);
+			var validationResult = JetBrains.Rd.Impl.RdProperty<ValidationResult>.Read(ctx, reader, JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass());
+			var _result = new BeTextBox(text, focus, validationResult).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeTextBox> Write = (ctx, writer, value) =>
@@ -59,6 +66,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Text);
 			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Focus);
+			JetBrains.Rd.Impl.RdProperty<ValidationResult>.Write(ctx, writer, value._ValidationResult);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -67,6 +75,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			using (printer.IndentCookie()) {
 				printer.Print("text = "); _Text.PrintEx(printer); printer.Println();
 				printer.Print("focus = "); _Focus.PrintEx(printer); printer.Println();
+				printer.Print("validationResult = "); _ValidationResult.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

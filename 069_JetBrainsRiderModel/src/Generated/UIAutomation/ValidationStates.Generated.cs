@@ -19,6 +19,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 	public enum ValidationStates {
 		ok,
 		warning,
-		error
+		error,
+		// The names that the callers of another version of the model use.
+		Ok = ok,
+		Warning = warning,
+		Error = error
 	}
 }

@@ -23,6 +23,10 @@ namespace JetBrains.MelbeTra.Psi
       }
     }
 
+    /// <summary>Whether the name can name an element of the kind: an identifier (a letter or underscore, then letters, digits or underscores).</summary>
+    public virtual bool IsValidName(DeclaredElementType elementType, string name) =>
+      !string.IsNullOrEmpty(name) && (char.IsLetter(name[0]) || name[0] == '_') && System.Linq.Enumerable.All(name, c => char.IsLetterOrDigit(c) || c == '_');
+
     public abstract ILexerFactory GetPrimaryLexerFactory();
     public abstract IParser CreateParser(ILexer lexer, IPsiModule module, IPsiSourceFile sourceFile);
   }

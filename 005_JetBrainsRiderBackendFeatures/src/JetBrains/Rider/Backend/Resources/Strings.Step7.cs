@@ -36,5 +36,18 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Solution_contains_vulnerable_packages_installed => ResourceManager.GetString("Solution_contains_vulnerable_packages_installed", null);
     public static string SqlProjectsSettingsSettingDescription => ResourceManager.GetString("SqlProjectsSettingsSettingDescription", null);
     public static string SsdtLocationSetting_Description => ResourceManager.GetString("SsdtLocationSetting_Description", null);
+    public static string GeneratePageModelClass_DescriptionText => ResourceManager.GetString("GeneratePageModelClass_DescriptionText", null);
+    public static string CreateAsAPartialView_DescriptionText => ResourceManager.GetString("CreateAsAPartialView_DescriptionText", null);
+    public static string ReferenceScriptLibraries_DescriptionText => ResourceManager.GetString("ReferenceScriptLibraries_DescriptionText", null);
+    public static string Options_Text => ResourceManager.GetString("Options_Text", null);
+    public static string _ReferenceScriptLibraries_Text => ResourceManager.GetString("_ReferenceScriptLibraries_Text", null);
+    public static string ItemWithName_AlreadyExists_Text => ResourceManager.GetString("ItemWithName_AlreadyExists_Text", null);
+    public static string SpecifyAValidName_Text => ResourceManager.GetString("SpecifyAValidName_Text", null);
+    public static string ControllerName_Text => ResourceManager.GetString("ControllerName_Text", null);
+    public static string Controller_AlreadyExists_Text => ResourceManager.GetString("Controller_AlreadyExists_Text", null);
+    public static string _ViewName_Text => ResourceManager.GetString("_ViewName_Text", null);
+    public static string View_AlreadyExists_Text => ResourceManager.GetString("View_AlreadyExists_Text", null);
+    public static string Razor_PageName_Text => ResourceManager.GetString("Razor_PageName_Text", null);
+    public static string RazorPage_AlreadyExists_Text => ResourceManager.GetString("RazorPage_AlreadyExists_Text", null);
   }
 }

@@ -13,7 +13,39 @@ namespace JetBrains.IDE.UI.Extensions
 {
   public static class BeCreationExtensions
   {
-    public static BeControl GetBeLabel(this string text) => new BeLabel(text, false);
+    public static BeLabel GetBeLabel(this string text) => new BeLabel(text, false);
+
+    /// <summary>A check box with the text that follows the property both ways while the lifetime lasts.</summary>
+    public static BeCheckbox GetBeCheckBox(this IProperty<bool> property, Lifetime lifetime, string text, bool isEnabled = true)
+    {
+      var checkBox = new BeCheckbox(text);
+      checkBox.Property.Value = property.Value;
+      checkBox.Enabled.Value = isEnabled;
+      property.Change.Advise_HasNew(lifetime, args => checkBox.Property.Value = args.New);
+      checkBox.Property.Advise(lifetime, value => property.Value = value);
+      return checkBox;
+    }
+
+    /// <summary>A text box whose text follows the property both ways while the lifetime lasts.</summary>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime)
+    {
+      var textBox = new BeTextBox();
+      textBox.Text.Value = property.Value ?? "";
+      property.Change.Advise_HasNew(lifetime, args => textBox.Text.Value = args.New ?? "");
+      textBox.Text.Advise(lifetime, value => property.Value = value);
+      return textBox;
+    }
+
+    /// <summary>The control under its description.</summary>
+    public static BeGrid WithDescription(this BeControl control, string description, Lifetime lifetime) =>
+      new BeGrid().AddElements(new BeLabel(description ?? "", false), control);
+
+    /// <summary>The span grid with a new row of the control alone.</summary>
+    public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl element)
+    {
+      grid.Items.Add(element);
+      return grid;
+    }
 
     public static BeGrid AddElement(this BeGrid grid, BeControl element, BeSizingType sizing = BeSizingType.Flex, BeAlignment alignment = BeAlignment.Center)
     {

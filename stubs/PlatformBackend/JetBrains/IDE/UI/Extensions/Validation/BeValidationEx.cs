@@ -8,6 +8,24 @@ namespace JetBrains.IDE.UI.Extensions.Validation
 {
   public static class BeValidationEx
   {
+    /// <summary>The text box with the rule made for its text, whose result the text box shows while the lifetime lasts.</summary>
+    public static BeTextBox WithValidationRule(this BeTextBox textBox, Lifetime lifetime,
+      Func<JetBrains.Collections.Viewable.IViewableProperty<string>, JetBrains.MelbeTra.Feature.Services.UI.Validation.ValidationRuleWithProperty<string>> rule)
+    {
+      rule(textBox.Text).Advise(lifetime, result => textBox.ValidationResult.Value = new ValidationResult(result.state, result.text ?? ""));
+      return textBox;
+    }
+
+    /// <summary>The text box that shows the state with the message (or that it must not be empty) while its text is empty.</summary>
+    public static BeTextBox WithTextNotEmpty(this BeTextBox textBox, Lifetime lifetime, string message, ValidationStates state)
+    {
+      textBox.Text.Advise(lifetime, text =>
+      {
+        if (string.IsNullOrEmpty(text)) textBox.ValidationResult.Value = new ValidationResult(state, message ?? "The value must not be empty");
+      });
+      return textBox;
+    }
+
     public static BeComboBox WithValidationRule(this BeComboBox comboBox, Lifetime lifetime, Func<(string Message, ValidationStates State)> rule)
     {
       comboBox.Revalidate.Advise(lifetime, _ =>

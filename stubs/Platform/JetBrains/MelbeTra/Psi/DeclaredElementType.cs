@@ -1,0 +1,12 @@
+// Stand-in for the vendor platform's DeclaredElementType: a kind of code element (class, method, ...).
+namespace JetBrains.MelbeTra.Psi
+{
+  public class DeclaredElementType
+  {
+    public DeclaredElementType(string name) { Name = name; }
+
+    public string Name { get; }
+
+    public override string ToString() => Name;
+  }
+}
