@@ -32,12 +32,13 @@ namespace JetBrains.Rider.Model.UIAutomation
 		//initializer
 		private BeTextBox(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> focus, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult)
 		{
+			if (validationResult == null) throw new ArgumentNullException("validationResult");
 			if (text == null) throw new ArgumentNullException("text");
 			if (focus == null) throw new ArgumentNullException("focus");
 			
 			_Text = text;
 			_Focus = focus;
-			_ValidationResult = validationResult ?? throw new ArgumentNullException("validationResult");
+			_ValidationResult = validationResult;
 			_Text.OptimizeNested = true;
 			_ValidationResult.ValueCanBeNull = true;
 			

@@ -26,27 +26,6 @@ namespace JetBrains.IDE.UI.Extensions
       return checkBox;
     }
 
-    /// <summary>A text box whose text follows the property both ways while the lifetime lasts.</summary>
-    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime)
-    {
-      var textBox = new BeTextBox();
-      textBox.Text.Value = property.Value ?? "";
-      property.Change.Advise_HasNew(lifetime, args => textBox.Text.Value = args.New ?? "");
-      textBox.Text.Advise(lifetime, value => property.Value = value);
-      return textBox;
-    }
-
-    /// <summary>The control under its description.</summary>
-    public static BeGrid WithDescription(this BeControl control, string description, Lifetime lifetime) =>
-      new BeGrid().AddElements(new BeLabel(description ?? "", false), control);
-
-    /// <summary>The span grid with a new row of the control alone.</summary>
-    public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl element)
-    {
-      grid.Items.Add(element);
-      return grid;
-    }
-
     public static BeGrid AddElement(this BeGrid grid, BeControl element, BeSizingType sizing = BeSizingType.Flex, BeAlignment alignment = BeAlignment.Center)
     {
       grid.Items.Add(element);
@@ -73,6 +52,27 @@ namespace JetBrains.IDE.UI.Extensions
     public static BeGrid WithDescription(this BeGrid grid, string description, Lifetime lifetime)
     {
       grid.Items.Insert(0, new BeLabel(description ?? "", false));
+      return grid;
+    }
+
+    /// <summary>The control with the text above it, as its description.</summary>
+    public static BeControl WithDescription(this BeControl control, string description, Lifetime lifetime) =>
+      new BeGrid(GridOrientation.Vertical).AddElements(control).WithDescription(description, lifetime);
+
+    /// <summary>A text box whose text and the property's value stay equal both ways, while the lifetime lasts.</summary>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime)
+    {
+      var textBox = new BeTextBox();
+      textBox.Text.Value = property.Value ?? "";
+      property.Change.Advise_HasNew(lifetime, args => { if (textBox.Text.Value != args.New) textBox.Text.Value = args.New ?? ""; });
+      textBox.Text.Advise(lifetime, text => { if (property.Value != text) property.Value = text; });
+      return textBox;
+    }
+
+    /// <summary>The span grid with a new row of the control.</summary>
+    public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl control)
+    {
+      grid.Items.Add(control);
       return grid;
     }
 
