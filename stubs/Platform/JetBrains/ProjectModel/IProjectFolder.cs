@@ -3,5 +3,7 @@ namespace JetBrains.ProjectModel
 {
   public interface IProjectFolder : IProjectItem
   {
+    /// <summary>Whether the folder stands outside its project's folder (a link to it).</summary>
+    bool IsLinked => GetProject() is { } project && !Location.StartsWith(project.Location);
   }
 }
