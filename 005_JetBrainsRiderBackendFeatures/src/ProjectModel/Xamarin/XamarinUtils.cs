@@ -65,6 +65,13 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin
     /// Only target frameworks that are both Xamarin and .NET Core app count, so classic Xamarin
     /// projects return false.
     /// </summary>
+    /// <summary>
+    /// A project of the Razor SDK (a MAUI Blazor Hybrid app).
+    /// </summary>
+    public static bool IsRazorSdkProject([NotNull] this IProject project)
+    {
+      return string.Equals(project.ProjectProperties.DotNetCorePlatform?.Sdk, "Microsoft.NET.Sdk.Razor", StringComparison.OrdinalIgnoreCase);
+    }
     public static bool IsModernXamarinProject([NotNull] this IProject project)
     {
       return project.TargetFrameworkIds.Any(x => (x.IsXamarinMacios || x.IsXamarinAndroid) && x.IsNetCoreApp);

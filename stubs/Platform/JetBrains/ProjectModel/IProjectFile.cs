@@ -14,8 +14,11 @@ namespace JetBrains.ProjectModel
     IProjectFileProperties Properties { get; }
 
     /// <summary>The folder of the project that holds the file (the project itself at its top).</summary>
-    IProjectFolder ParentFolder => GetProject() is { } project && !Equals(Location.Parent, project.Location)
+    new IProjectFolder ParentFolder => GetProject() is { } project && !Equals(Location.Parent, project.Location)
       ? new Impl.ProjectFolderImpl(project, Location.Parent) : GetProject();
+
+    /// <summary>Whether the project links the file from outside its folder.</summary>
+    bool IsLinked => GetProject() is { } project && !Location.StartsWith(project.Location);
 
     /// <summary>A stream that writes the file anew on disk.</summary>
     System.IO.Stream CreateWriteStream(JetBrains.Lifetimes.Lifetime lifetime) => System.IO.File.Create(Location.FileAccessPath);

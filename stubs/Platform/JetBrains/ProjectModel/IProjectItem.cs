@@ -7,5 +7,9 @@ namespace JetBrains.ProjectModel
   {
     VirtualFileSystemPath Location { get; }
     IProject GetProject();
+
+    /// <summary>The folder of the project that holds the item (the project itself at its top; none for a project).</summary>
+    IProjectFolder ParentFolder => this is IProject ? null : GetProject() is { } project && !Equals(Location.Parent, project.Location)
+      ? new Impl.ProjectFolderImpl(project, Location.Parent) : GetProject();
   }
 }

@@ -4,5 +4,6 @@ namespace JetBrains.Util
   public interface IPath
   {
     string Name { get; }
+    string ExtensionNoDot => System.IO.Path.GetExtension(Name).TrimStart('.');
   }
 }

@@ -9,6 +9,7 @@ namespace JetBrains.Util
 
     public void Add(T item) => (myList ??= new List<T>()).Add(item);
     public int Count => myList?.Count ?? 0;
+    public T Single() => System.Linq.Enumerable.Single(ResultingList());
     public IList<T> ResultingList() => myList ?? new List<T>();
     public IReadOnlyList<T> ReadOnlyList() => myList ?? (IReadOnlyList<T>)new List<T>();
     public List<T>.Enumerator GetEnumerator() => (myList ??= new List<T>()).GetEnumerator();

@@ -13,6 +13,7 @@ namespace JetBrains.ProjectModel.BuildTools
     }
 
     public VirtualFileSystemPath ExePath { get; }
+    public System.Collections.Generic.IDictionary<string, string> EnvironmentVariables { get; } = new System.Collections.Generic.Dictionary<string, string>();
     public Version Version { get; }
     public override string ToString() => $"MSBuild {Version} at {ExePath}";
   }

@@ -14,6 +14,14 @@ namespace JetBrains.ProjectModel.Properties
       return values.Count == 1 ? values[0] : null;
     }
 
+    /// <summary>The property's value when the project's configurations of the frameworks that the filter takes agree on it, else null.</summary>
+    public static string GetUniqueRequestedProjectProperty(this IProject project, string name, System.Predicate<JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId> filter)
+    {
+      var values = project.ProjectProperties.ActiveConfigurations.Configurations.Where(c => filter(c.TargetFrameworkId))
+        .Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(name)).Distinct().ToList();
+      return values.Count == 1 ? values[0] : null;
+    }
+
     /// <summary>The property's values in the project's configurations that have it.</summary>
     public static System.Collections.Generic.IEnumerable<string> GetRequestedProjectProperties(this IProject project, string name) =>
       project.ProjectProperties.ActiveConfigurations.Configurations

@@ -17,5 +17,18 @@ namespace JetBrains.Platform.RdFramework.Util
       {
         if (args.HasNew) target.Value = convert(args.New);
       });
+
+    /// <summary>The two properties follow each other: the protocol's takes the data flow's value now, then each changes the other.</summary>
+    public static void Bind<T>(this IProperty<T> property, Lifetime lifetime, IViewableProperty<T> model)
+    {
+      property.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew && (!model.Maybe.HasValue || !Equals(model.Value, args.New))) model.Value = args.New;
+      });
+      model.Advise(lifetime, value =>
+      {
+        if (!Equals(property.Value, value)) property.Value = value;
+      });
+    }
   }
 }

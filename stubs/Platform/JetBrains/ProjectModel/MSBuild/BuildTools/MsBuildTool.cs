@@ -15,6 +15,7 @@ namespace JetBrains.ProjectModel.MSBuild.BuildTools
     }
 
     public VirtualFileSystemPath ExePath { get; }
+    public System.Collections.Generic.IDictionary<string, string> EnvironmentVariables { get; } = new System.Collections.Generic.Dictionary<string, string>();
     public Version Version { get; }
   }
 }

@@ -51,8 +51,17 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
     public bool IsNetCoreApp => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.NetCoreApp;
     public bool IsNetFramework => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.Net;
     public bool IsNetStandard => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.NetStandard;
-    public bool IsXamarinAndroid => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.MonoAndroid;
-    public bool IsXamarinMacios => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinIOs || myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinMac;
+    // The mobile platforms: the classic Xamarin frameworks, or .NET with the platform of the OS (net10.0-android).
+    public bool IsXamarinAndroid => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.MonoAndroid || IsNetCoreAppFor("android");
+    public bool IsXamarinIOS => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinIOs || IsNetCoreAppFor("ios");
+    public bool IsXamarinMac => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinMac || IsNetCoreAppFor("macos");
+    public bool IsXamarinMacCatalyst => IsNetCoreAppFor("maccatalyst");
+    public bool IsXamarinTVOS => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinTVOS || IsNetCoreAppFor("tvos");
+    public bool IsXamarinWatchOS => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinWatchOS || IsNetCoreAppFor("watchos");
+    public bool IsXamarinMacios => IsXamarinIOS || IsXamarinMac || IsXamarinMacCatalyst || IsXamarinTVOS || IsXamarinWatchOS;
+    private bool IsNetCoreAppFor(string platform) => IsNetCoreApp && string.Equals(myFramework.Platform, platform, StringComparison.OrdinalIgnoreCase);
+    /// <summary>The framework's short name, as a project file writes it, or null where it has none.</summary>
+    public string TryGetShortIdentifier() => myFramework.IsUnsupported ? null : myFramework.GetShortFolderName();
     public string PlatformIdentifier => myFramework.Platform;
 
     public string GetUIPresentation() => IsNetCoreApp && Version.Major >= 5 ? $".NET {Version.Major}.{Version.Minor}" : PresentableString;

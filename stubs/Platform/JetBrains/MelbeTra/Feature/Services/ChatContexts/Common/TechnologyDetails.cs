@@ -26,7 +26,8 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
       BackendFramework,
       Framework,
       Language,
-      Library
+      Library,
+      ClientFramework
     }
   }
 }

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's JetFontStyles: the styles of a font, combined.
+using System;
+
+namespace JetBrains.Util.Media
+{
+  [Flags]
+  public enum JetFontStyles
+  {
+    Regular = 0,
+    Bold = 1,
+    Italic = 2
+  }
+}

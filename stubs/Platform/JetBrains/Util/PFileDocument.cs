@@ -1,0 +1,45 @@
+// Stand-in for the vendor platform's PFileDocument: a property list file (Info.plist) of the XML
+// format, read into its root dictionary.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace JetBrains.Util
+{
+  public sealed class PFileDocument
+  {
+    private readonly Dictionary<string, XElement> myEntries;
+
+    private PFileDocument(XElement dict)
+    {
+      myEntries = new Dictionary<string, XElement>();
+      var elements = dict.Elements().ToList();
+      for (var i = 0; i + 1 < elements.Count; i++)
+        if (elements[i].Name.LocalName == "key")
+          myEntries[elements[i].Value] = elements[++i];
+    }
+
+    /// <summary>The document of the file, or null where it is missing or not a property list of the XML format.</summary>
+    public static PFileDocument ReadFile(VirtualFileSystemPath path)
+    {
+      try
+      {
+        var dict = XDocument.Load(path.FullPath).Root?.Elements().FirstOrDefault(e => e.Name.LocalName == "dict");
+        return dict == null ? null : new PFileDocument(dict);
+      }
+      catch (Exception e) when (e is System.IO.IOException || e is System.Xml.XmlException || e is UnauthorizedAccessException)
+      {
+        return null;
+      }
+    }
+
+    public string GetString(string key) => myEntries.TryGetValue(key, out var value) && value.Name.LocalName == "string" ? value.Value : null;
+
+    public PFileDocument GetDictionary(string key) => myEntries.TryGetValue(key, out var value) && value.Name.LocalName == "dict" ? new PFileDocument(value) : null;
+
+    public DateTime? GetDate(string key) =>
+      myEntries.TryGetValue(key, out var value) && value.Name.LocalName == "date" && DateTime.TryParse(value.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var date) ? date : null;
+  }
+}
