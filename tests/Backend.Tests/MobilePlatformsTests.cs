@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Backend.Features.ProjectModel.Xamarin;
 using JetBrains.Rider.Model;
@@ -11,7 +13,7 @@ public class MobilePlatformsTests
 {
   // An Android project of the opened folder is detected as a mobile project: the shell's technology
   // provider names it Xamarin.Android. Its deployment, which no provider of this backend takes,
-  // ends failed with the reason, answered on the IDE's deployment session.
+  // ends failed with the reason, answered on the deployment session that the IDE started.
   [Fact]
   public void DetectsAnAndroidProjectAndAnswersItsDeployment()
   {
@@ -21,16 +23,24 @@ public class MobilePlatformsTests
     File.WriteAllText(projectFile,
       "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>");
     using var definition = Lifetime.Define();
-    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, s) => ideSolution = s);
+    var (_, container, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
     var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
 
     Assert.True(project.IsXamarinAndroid());
     Assert.False(project.IsXamarinMacios());
     Assert.Equal(new[] { "Xamarin", "Xamarin.Android" }, container.GetComponent<XamarinProjectTechnologyProvider>().GetProjectTechnology(project).ToArray());
 
-    var deploymentHost = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetDeploymentHost();
     var session = new DeploymentSession(new XamarinAndroidDeploymentArgs("emulator-5554", projectFile, new RunnableProjectKind("XamarinAndroid")));
-    deploymentHost.NextDeployRequestWithProgress.Value = session;
+    scheduler.Queue(() => ideSolution.GetDeploymentHost().NextDeployRequestWithProgress.Value = session);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Result.Maybe.HasValue || session.Result.Value == null, System.TimeSpan.FromSeconds(30));
     var result = Assert.IsType<FailedDeploymentResult>(session.Result.Value);
     Assert.Equal(DeploymentResultStatus.Failed, result.Status);
     Assert.Contains("No applicable deployment provider", result.Message);

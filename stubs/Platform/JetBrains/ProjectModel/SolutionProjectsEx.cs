@@ -24,6 +24,14 @@ namespace JetBrains.ProjectModel
     /// <summary>A project of the solution's own, not one the IDE adds (the solution's projects are all loaded from its folder).</summary>
     public static bool IsProjectFromUserView(this IProject project) => project.GetProjectMark() != null;
 
+    /// <summary>A project of the Universal Windows Platform (its type GUID says so), which builds an app container.</summary>
+    public static bool IsAppContainerProject(this IProject project) =>
+      project.ProjectProperties?.ProjectTypeGuids?.Contains(new Guid("A5A43C5B-DE2A-4C0C-9213-0A381AF9435A")) == true;
+
+    /// <summary>The solution's project of the name, or null.</summary>
+    public static IProject GetProjectByName(this ISolution solution, string name) =>
+      solution.GetAllProjects().FirstOrDefault(project => string.Equals(project.Name, name, StringComparison.Ordinal));
+
     public static TargetFrameworkId GetRandomTargetFrameworkId(this IProject project) => project.TargetFrameworkIds.First();
 
     public static bool IsCppProject(this IProject project) =>

@@ -9,5 +9,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string XCodeInstallation_Presentation_Default_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Default_Text", null);
     public static string XCodeInstallation_Presentation_Unknown_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Unknown_Text", null);
     public static string XCodeInstallation_Presentation_Missing_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Missing_Text", null);
+    public static string ApplicationContainer_Text => ResourceManager.GetString("ApplicationContainer_Text", null);
   }
 }

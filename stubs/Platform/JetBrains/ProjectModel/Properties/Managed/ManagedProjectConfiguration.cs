@@ -20,6 +20,7 @@ namespace JetBrains.ProjectModel.Properties.Managed
     public IPropertiesCollection PropertiesCollection { get; }
     public string Name => PropertiesCollection.GetReadOnlyValueSafe("Configuration");
     public string StartupObject => PropertiesCollection.GetReadOnlyValueSafe("StartupObject", string.Empty);
+    public bool Optimize => string.Equals(PropertiesCollection.GetReadOnlyValueSafe("Optimize"), "true", StringComparison.OrdinalIgnoreCase);
     public bool HasRunCommand => !string.IsNullOrEmpty(PropertiesCollection.GetReadOnlyValueSafe("RunCommand"));
 
     public ProjectOutputType OutputType =>

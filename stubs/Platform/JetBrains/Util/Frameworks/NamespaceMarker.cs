@@ -1,8 +1,0 @@
-// Stand-in for the vendor platform's JetBrains.Util.Frameworks namespace, which files import
-// without using a type of it so far: this internal type only makes the namespace exist.
-namespace JetBrains.Util.Frameworks
-{
-  internal static class NamespaceMarker
-  {
-  }
-}

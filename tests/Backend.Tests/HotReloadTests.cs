@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class HotReloadTests
+{
+  // The IDE asks whether a project's configuration supports hot reload when it runs without the
+  // debugger: a .NET 6 or later project that is not optimized does, an optimized one does not; the
+  // IDE sees the hot reload settings' values.
+  [Fact]
+  public void AnswersWhetherAProjectConfigurationSupportsHotReload()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    foreach (var (name, optimize) in new[] { ("Debuggable", "false"), ("Optimized", "true") })
+    {
+      Directory.CreateDirectory(Path.Combine(folder, name));
+      File.WriteAllText(Path.Combine(folder, name, name + ".csproj"),
+        $"<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><Optimize>{optimize}</Optimize></PropertyGroup></Project>");
+    }
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => ideSolution = solution);
+    BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+
+    var hotReload = ideSolution.GetHotReloadModel();
+    Assert.True(ProjectTemplatesTests.Call(scheduler, hotReload.CheckProjectConfigRuntimeHotReload, new HotReloadSupportedInfo("Debuggable", "net10.0")));
+    Assert.False(ProjectTemplatesTests.Call(scheduler, hotReload.CheckProjectConfigRuntimeHotReload, new HotReloadSupportedInfo("Optimized", "net10.0")));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !hotReload.RuntimeHotReloadEnabled.Maybe.HasValue, TimeSpan.FromSeconds(10));
+    Assert.True(hotReload.RuntimeHotReloadEnabled.Value);
+  }
+}
