@@ -76,6 +76,7 @@ namespace JetBrains.Util
     }
 
     public FileSystemPath ToNativeFileSystemPath() => myPath;
+    public System.IO.Stream OpenFileForReading() => myPath.OpenFileForReading();
 
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, string relativePath) => path.Combine(relativePath);
     public static VirtualFileSystemPath operator /(VirtualFileSystemPath path, RelativePath relativePath) => path.Combine(relativePath);

@@ -10,5 +10,26 @@ namespace JetBrains.Rider.Backend.Resources
     public static string XCodeInstallation_Presentation_Unknown_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Unknown_Text", null);
     public static string XCodeInstallation_Presentation_Missing_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Missing_Text", null);
     public static string ApplicationContainer_Text => ResourceManager.GetString("ApplicationContainer_Text", null);
+    public static string AllRegisteredCliTypes__Text => ResourceManager.GetString("AllRegisteredCliTypes__Text", null);
+    public static string AllRegisteredObjcTypes__Text => ResourceManager.GetString("AllRegisteredObjcTypes__Text", null);
+    public static string FailedToParseIBOutletCollectionOn__Text => ResourceManager.GetString("FailedToParseIBOutletCollectionOn__Text", null);
+    public static string FailedToParseIBOutletOn__Text => ResourceManager.GetString("FailedToParseIBOutletOn__Text", null);
+    public static string FailedToParseInterfaceDefinitionOn__Text => ResourceManager.GetString("FailedToParseInterfaceDefinitionOn__Text", null);
+    public static string FailedToParseMethodOf_On__Text => ResourceManager.GetString("FailedToParseMethodOf_On__Text", null);
+    public static string FailedToParseMethodOn__Text => ResourceManager.GetString("FailedToParseMethodOn__Text", null);
+    public static string FailedToParsePropertyOn__Text => ResourceManager.GetString("FailedToParsePropertyOn__Text", null);
+    public static string Processing_File_Text => ResourceManager.GetString("Processing_File_Text", null);
+    public static string ThereAreManyCliTypesForTheObjcType__Text => ResourceManager.GetString("ThereAreManyCliTypesForTheObjcType__Text", null);
+    public static string ThereAreManyObjcTypesForTheCliType__Text => ResourceManager.GetString("ThereAreManyObjcTypesForTheCliType__Text", null);
+    public static string UnableToFindTheCodeGeneratorFor__Text => ResourceManager.GetString("UnableToFindTheCodeGeneratorFor__Text", null);
+    public static string UnableToParseTheStoryboardFile__Text => ResourceManager.GetString("UnableToParseTheStoryboardFile__Text", null);
+    public static string UnexpectedEndOn__Text => ResourceManager.GetString("UnexpectedEndOn__Text", null);
+    public static string UnexpectedIBOutletCollectionOn__Text => ResourceManager.GetString("UnexpectedIBOutletCollectionOn__Text", null);
+    public static string UnexpectedIBOutletOn__Text => ResourceManager.GetString("UnexpectedIBOutletOn__Text", null);
+    public static string UnexpectedImplementationOn__Text => ResourceManager.GetString("UnexpectedImplementationOn__Text", null);
+    public static string UnexpectedInterfaceOn__Text => ResourceManager.GetString("UnexpectedInterfaceOn__Text", null);
+    public static string UnexpectedOn__Text => ResourceManager.GetString("UnexpectedOn__Text", null);
+    public static string UnexpectedPropertyOn__Text => ResourceManager.GetString("UnexpectedPropertyOn__Text", null);
+    public static string UnexpectedProtocolOn__Text => ResourceManager.GetString("UnexpectedProtocolOn__Text", null);
   }
 }
