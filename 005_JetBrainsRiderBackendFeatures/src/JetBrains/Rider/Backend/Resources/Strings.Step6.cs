@@ -31,5 +31,15 @@ namespace JetBrains.Rider.Backend.Resources
     public static string UnexpectedOn__Text => ResourceManager.GetString("UnexpectedOn__Text", null);
     public static string UnexpectedPropertyOn__Text => ResourceManager.GetString("UnexpectedPropertyOn__Text", null);
     public static string UnexpectedProtocolOn__Text => ResourceManager.GetString("UnexpectedProtocolOn__Text", null);
+    public static string AndroidSDKPlatformIsNotInstalled_Text => ResourceManager.GetString("AndroidSDKPlatformIsNotInstalled_Text", null);
+    public static string AndroidSDK_Text => ResourceManager.GetString("AndroidSDK_Text", null);
+    public static string ChangeTargetAPIVersion_Text => ResourceManager.GetString("ChangeTargetAPIVersion_Text", null);
+    public static string DownloadAndInstallUWPSDK_Text => ResourceManager.GetString("DownloadAndInstallUWPSDK_Text", null);
+    public static string InstallAndroidSDK_Text => ResourceManager.GetString("InstallAndroidSDK_Text", null);
+    public static string OpenAndroidSDKManager_Text => ResourceManager.GetString("OpenAndroidSDKManager_Text", null);
+    public static string OpenXamarinAndroidSDKRepositoryPage_Text => ResourceManager.GetString("OpenXamarinAndroidSDKRepositoryPage_Text", null);
+    public static string RequiredPluginRiderXamarinAndroidSupport_Text => ResourceManager.GetString("RequiredPluginRiderXamarinAndroidSupport_Text", null);
+    public static string XamarinDevelopmentUnderLinuxIsNotSupported_Text => ResourceManager.GetString("XamarinDevelopmentUnderLinuxIsNotSupported_Text", null);
+    public static string XamarinSDK_Text => ResourceManager.GetString("XamarinSDK_Text", null);
   }
 }

@@ -12,6 +12,14 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
 
     public MsBuildProjectPart(IReadOnlyList<MsBuildProjectItem> items) { myItems = items; }
 
+    /// <summary>The evaluated properties of the part.</summary>
+    public IReadOnlyDictionary<string, string> Properties { get; init; } = new Dictionary<string, string>();
+    /// <summary>The project files that the evaluation imported.</summary>
+    public IReadOnlyList<MsBuildProjectImport> Imports { get; init; } = Array.Empty<MsBuildProjectImport>();
+    /// <summary>The errors and warnings of the targets that the load ran.</summary>
+    public IReadOnlyList<MsBuildTargetMessage> TargetErrors { get; init; } = Array.Empty<MsBuildTargetMessage>();
+    public IReadOnlyList<MsBuildTargetMessage> TargetWarnings { get; init; } = Array.Empty<MsBuildTargetMessage>();
+
     /// <summary>The evaluated items of that item type, in the project file's order.</summary>
     public IEnumerable<MsBuildProjectItem> GetItems(string itemType) =>
       myItems.Where(item => string.Equals(item.ItemType, itemType, StringComparison.OrdinalIgnoreCase));

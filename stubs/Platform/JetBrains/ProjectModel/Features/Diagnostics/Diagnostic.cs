@@ -12,6 +12,11 @@ namespace JetBrains.ProjectModel.Features.Diagnostics
     public DiagnosticAttentionKind AttentionKind { get; set; }
     public List<IDiagnosticAction> Actions { get; set; } = new List<IDiagnosticAction>();
     IEnumerable<IDiagnosticAction> IDiagnostic.Actions => Actions;
-    public virtual string Class => GetType().Name;
+    private string myClass;
+    /// <summary>The group of the problems view that shows the diagnostic (its type's name unless set).</summary>
+    public virtual string Class { get => myClass ?? GetType().Name; set => myClass = value; }
+
+    /// <summary>Adds a line to the diagnostic's text.</summary>
+    protected void AppendLine(string line) => PresentableText = string.IsNullOrEmpty(PresentableText) ? line : PresentableText + "\n" + line;
   }
 }

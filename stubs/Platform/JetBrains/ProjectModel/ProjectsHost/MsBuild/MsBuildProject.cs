@@ -17,5 +17,14 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
     public IProjectMark ProjectMark { get; }
     public VirtualFileSystemPath ProjectFilePath => ProjectMark.Location;
     public IReadOnlyList<MsBuildProjectPart> Parts { get; }
+    /// <summary>Whether the evaluation gave the project any part.</summary>
+    public bool IsLoaded => Parts.Count > 0;
+    /// <summary>The property's value in the first part that has it, or null.</summary>
+    public string GetPropertyValue(string name)
+    {
+      foreach (var part in Parts)
+        if (part.Properties.TryGetValue(name, out var value)) return value;
+      return null;
+    }
   }
 }
