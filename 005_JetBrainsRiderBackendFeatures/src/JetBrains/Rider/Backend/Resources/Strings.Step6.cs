@@ -41,5 +41,14 @@ namespace JetBrains.Rider.Backend.Resources
     public static string RequiredPluginRiderXamarinAndroidSupport_Text => ResourceManager.GetString("RequiredPluginRiderXamarinAndroidSupport_Text", null);
     public static string XamarinDevelopmentUnderLinuxIsNotSupported_Text => ResourceManager.GetString("XamarinDevelopmentUnderLinuxIsNotSupported_Text", null);
     public static string XamarinSDK_Text => ResourceManager.GetString("XamarinSDK_Text", null);
+    public static string CanNotFindXcodeInTheSystem_Text => ResourceManager.GetString("CanNotFindXcodeInTheSystem_Text", null);
+    public static string ChangePathToXcodeInRiderSettings_Text => ResourceManager.GetString("ChangePathToXcodeInRiderSettings_Text", null);
+    public static string DownloadXcode_Text => ResourceManager.GetString("DownloadXcode_Text", null);
+    public static string Environment_Text => ResourceManager.GetString("Environment_Text", null);
+    public static string InvalidXcodeInstallation_Text => ResourceManager.GetString("InvalidXcodeInstallation_Text", null);
+    public static string SpecifiedXcodePath_PointsToInvalidXcode_Text => ResourceManager.GetString("SpecifiedXcodePath_PointsToInvalidXcode_Text", null);
+    public static string TheRequiredXcodeVersionForInstalled_Text => ResourceManager.GetString("TheRequiredXcodeVersionForInstalled_Text", null);
+    public static string UseXcodeSelectUtilityToChangeDefault_Text => ResourceManager.GetString("UseXcodeSelectUtilityToChangeDefault_Text", null);
+    public static string XamarinSDKRequiresXcode_OrLater_Caption => ResourceManager.GetString("XamarinSDKRequiresXcode_OrLater_Caption", null);
   }
 }

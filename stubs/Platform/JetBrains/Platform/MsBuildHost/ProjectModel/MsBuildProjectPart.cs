@@ -12,6 +12,12 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
 
     public MsBuildProjectPart(IReadOnlyList<MsBuildProjectItem> items) { myItems = items; }
 
+    /// <summary>The target framework of the part's evaluation.</summary>
+    public JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFramework { get; init; }
+
+    /// <summary>The property's evaluated value, or null (the check of its text's encoding is not made here).</summary>
+    public string GetPropertyValueOrNull(string name, bool checkValidUtf8 = true) => Properties.TryGetValue(name, out var value) ? value : null;
+
     /// <summary>The evaluated properties of the part.</summary>
     public IReadOnlyDictionary<string, string> Properties { get; init; } = new Dictionary<string, string>();
     /// <summary>The project files that the evaluation imported.</summary>

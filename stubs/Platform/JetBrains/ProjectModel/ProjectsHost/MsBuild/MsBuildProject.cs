@@ -17,6 +17,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
     public IProjectMark ProjectMark { get; }
     public VirtualFileSystemPath ProjectFilePath => ProjectMark.Location;
     public IReadOnlyList<MsBuildProjectPart> Parts { get; }
+    /// <summary>Whether the project is of the SDK style (it names an SDK, as .NET's projects do).</summary>
+    public bool IsDotNetCoreProject() => !string.IsNullOrEmpty(GetPropertyValue("UsingMicrosoftNETSdk"));
+
     /// <summary>Whether the evaluation gave the project any part.</summary>
     public bool IsLoaded => Parts.Count > 0;
     /// <summary>The property's value in the first part that has it, or null.</summary>
