@@ -45,4 +45,25 @@ public class MobilePlatformsTests
     Assert.Equal(DeploymentResultStatus.Failed, result.Status);
     Assert.Contains("No applicable deployment provider", result.Message);
   }
+
+  // The project view marks the folder of a MAUI project's Platforms folder that holds the code of one
+  // of its target platforms with that platform.
+  [Fact]
+  public void MarksTheFolderOfAMauiProjectsPlatform()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App", "Platforms", "Android"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project><PropertyGroup><UseMaui>true</UseMaui><TargetFrameworks>net10.0-android</TargetFrameworks></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = solution.GetAllProjects().Single(p => p.Name == "App");
+    var view = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>();
+
+    var platform = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Platforms").Combine("Android"));
+    var item = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(platform)];
+    Assert.Contains(item.UserData, data => data.Name == "MauiPlatformFolder" && data.Value == "android");
+    var other = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Resources"));
+    Assert.Empty(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(other)].UserData);
+  }
 }

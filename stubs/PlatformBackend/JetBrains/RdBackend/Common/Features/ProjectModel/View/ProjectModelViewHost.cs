@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
-// (a project under the solution, a file or folder under its project once asked for), with the values that the view's extensions add to a project; a
+// (a project under the solution, a file or folder under its project once asked for), with the values that the view's extensions add to a project, file or folder; a
 // project that the solution host could not load is shown with the reason.
 using System;
 using System.Collections.Generic;
@@ -85,6 +85,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       if (item is IProjectFile file)
         foreach (var extension in myExtensions)
           if (extension.TryAddUserData(file, out var name, out var value)) userData.Add(new RdProjectUserData(name, value));
+      if (item is IProjectFolder folder)
+        foreach (var extension in myExtensions)
+          if (extension.TryAddUserData(folder, out var name, out var value)) userData.Add(new RdProjectUserData(name, value));
       myView.Items[id] = new RdProjectModelItem(projectItem.Location.Name, projectItem.Location.FullPath, projectId, userData, null);
       return id;
     }

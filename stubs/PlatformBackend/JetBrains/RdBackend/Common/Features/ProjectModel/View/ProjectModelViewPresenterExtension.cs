@@ -16,6 +16,14 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       return false;
     }
 
+    /// <summary>The value to add to a folder's item, if this extension has one.</summary>
+    public virtual bool TryAddUserData(IProjectFolder projectFolder, out string name, out string value)
+    {
+      name = null;
+      value = null;
+      return false;
+    }
+
     /// <summary>The value to add to a file's item, if this extension has one.</summary>
     public virtual bool TryAddUserData(IProjectFile projectFile, out string name, out string value)
     {
