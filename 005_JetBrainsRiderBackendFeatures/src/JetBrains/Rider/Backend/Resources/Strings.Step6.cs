@@ -50,5 +50,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string TheRequiredXcodeVersionForInstalled_Text => ResourceManager.GetString("TheRequiredXcodeVersionForInstalled_Text", null);
     public static string UseXcodeSelectUtilityToChangeDefault_Text => ResourceManager.GetString("UseXcodeSelectUtilityToChangeDefault_Text", null);
     public static string XamarinSDKRequiresXcode_OrLater_Caption => ResourceManager.GetString("XamarinSDKRequiresXcode_OrLater_Caption", null);
+    public static string TargetPlatform_ComboBox_Caption => ResourceManager.GetString("TargetPlatform_ComboBox_Caption", null);
+    public static string MinimumPlatform_ComboBox_Caption => ResourceManager.GetString("MinimumPlatform_ComboBox_Caption", null);
   }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's host of a project's properties in the IDE: when the IDE opens
 // the properties of a project (by its id in the project view), it reads the project's MSBuild
 // properties (those its file writes and the common ones, as MSBuild evaluates them), and publishes a
-// session with the General tab (the output type and general items of the providers that apply),
+// session with the General tab (the output type, target framework and general items of the providers that apply),
 // the tabs of the MSBuild tab providers that apply, and the tabs of the project file's XML. When the
 // IDE applies the session, each changed item is written: an MSBuild item's properties into the
 // project file's first property group (a null value removes the property), an XML item's values into
@@ -37,6 +37,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
     private readonly ProjectModelViewHost myViewHost;
     private readonly IEnumerable<IMsBuildPropertiesTabProvider> myTabProviders;
     private readonly IEnumerable<DefaultOutputTypeListProvider> myOutputTypeProviders;
+    private readonly IEnumerable<DefaultTargetFrameworkListProvider> myTargetFrameworkProviders;
     private readonly IEnumerable<GeneralApplicationItemsProvider> myGeneralProviders;
     private readonly IEnumerable<XDocumentTabProviderBase> myXmlProviders;
     private readonly ILogger myLogger;
@@ -44,13 +45,14 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
 
     public EditProjectPropertiesHost(Lifetime lifetime, ISolution solution, ProjectModelViewHost viewHost, IEnumerable<IMsBuildPropertiesTabProvider> tabProviders,
       IEnumerable<DefaultOutputTypeListProvider> outputTypeProviders, IEnumerable<GeneralApplicationItemsProvider> generalProviders,
-      IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger)
+      IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger, IEnumerable<DefaultTargetFrameworkListProvider> targetFrameworkProviders)
     {
       myLifetime = lifetime;
       mySolution = solution;
       myViewHost = viewHost;
       myTabProviders = tabProviders;
       myOutputTypeProviders = outputTypeProviders;
+      myTargetFrameworkProviders = targetFrameworkProviders;
       myGeneralProviders = generalProviders;
       myXmlProviders = xmlProviders;
       myLogger = logger;
@@ -86,6 +88,8 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
       var outputType = myOutputTypeProviders.Where(p => p.GetType() != typeof(DefaultOutputTypeListProvider) && p.IsApplicable(project))
         .DefaultIfEmpty(new DefaultOutputTypeListProvider()).First();
       outputType.Add(myLifetime, general, project, properties, preserver);
+      foreach (var provider in myTargetFrameworkProviders.Where(p => p.IsApplicable(project)))
+        provider.Add(myLifetime, general, project, properties, preserver);
       foreach (var provider in myGeneralProviders.Where(p => p.IsApplicable(project)).DefaultIfEmpty(new GeneralApplicationItemsProvider()))
         provider.Add(myLifetime, general, project, properties, preserver);
       var tabs = new List<RdEditProjectPropertyTab> { Tab("General", new List<RdEditPropertySection> { general }) };

@@ -6,9 +6,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JetBrains.Application;
-using JetBrains.ProjectModel.NuGet.TargetFrameworks;
 
-namespace JetBrains.RdBackend.Common.Features.ProjectModel
+namespace JetBrains.ProjectModel.NuGet.TargetFrameworks
 {
   [ShellComponent]
   public class RiderTargetFrameworkProvider
