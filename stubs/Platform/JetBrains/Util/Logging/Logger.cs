@@ -75,6 +75,16 @@ namespace JetBrains.Util.Logging
       }
     }
 
+    /// <summary>Runs the action; an exception it throws is dropped.</summary>
+    public static void CatchIgnore(Action action)
+    {
+      try { action(); }
+      catch (Exception) { }
+    }
+
+    /// <summary>Logs the message in the category of the type, at the trace level.</summary>
+    public static void DebugOrTrace<T>(string message) => GetLogger<T>().Trace(message);
+
     public static void LogException(Exception exception) => Log.Root.Error(exception);
 
     /// <summary>Runs the action; an exception it throws is logged and not rethrown.</summary>
