@@ -1,0 +1,69 @@
+using System.IO;
+using System.Linq;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.ProjectModel;
+using JetBrains.Rider.Backend.Features.ProjectModel.Xamarin;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class MobilePlatformsTests
+{
+  // An Android project of the opened folder is detected as a mobile project: the shell's technology
+  // provider names it Xamarin.Android. Its deployment, which no provider of this backend takes,
+  // ends failed with the reason, answered on the deployment session that the IDE started.
+  [Fact]
+  public void DetectsAnAndroidProjectAndAnswersItsDeployment()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Phone"));
+    var projectFile = Path.Combine(folder, "Phone", "Phone.csproj");
+    File.WriteAllText(projectFile,
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, s) => ideSolution = s);
+    var (_, container, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
+    var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
+
+    Assert.True(project.IsXamarinAndroid());
+    Assert.False(project.IsXamarinMacios());
+    Assert.Equal(new[] { "Xamarin", "Xamarin.Android" }, container.GetComponent<XamarinProjectTechnologyProvider>().GetProjectTechnology(project).ToArray());
+
+    var session = new DeploymentSession(new XamarinAndroidDeploymentArgs("emulator-5554", projectFile, new RunnableProjectKind("XamarinAndroid")));
+    scheduler.Queue(() => ideSolution.GetDeploymentHost().NextDeployRequestWithProgress.Value = session);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Result.Maybe.HasValue || session.Result.Value == null, System.TimeSpan.FromSeconds(30));
+    var result = Assert.IsType<FailedDeploymentResult>(session.Result.Value);
+    Assert.Equal(DeploymentResultStatus.Failed, result.Status);
+    Assert.Contains("No applicable deployment provider", result.Message);
+  }
+
+  // The project view marks the folder of a MAUI project's Platforms folder that holds the code of one
+  // of its target platforms with that platform.
+  [Fact]
+  public void MarksTheFolderOfAMauiProjectsPlatform()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App", "Platforms", "Android"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project><PropertyGroup><UseMaui>true</UseMaui><TargetFrameworks>net10.0-android</TargetFrameworks></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = solution.GetAllProjects().Single(p => p.Name == "App");
+    var view = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>();
+
+    var platform = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Platforms").Combine("Android"));
+    var item = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(platform)];
+    Assert.Contains(item.UserData, data => data.Name == "MauiPlatformFolder" && data.Value == "android");
+    var other = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Resources"));
+    Assert.Empty(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(other)].UserData);
+  }
+}
