@@ -23,6 +23,9 @@ namespace Mono.Debugging.Backend.Threads {
 
     public bool IsActive => myThreadsManager.ActiveThread?.Id == Id;
     public bool IsSuspended() => myThreadsManager.IsThreadSuspended(this);
+    // A frozen thread is one the debugger holds suspended; runtimes that cannot freeze have none.
+    public bool IsFrozen() => myThreadsManager.CanFreezeThreads() && IsSuspended();
+    public void SetFrozen(bool frozen) => myThreadsManager.SetThreadFrozen(Thread, frozen);
     public TThread Thread { get; }
 
     public void SetActive() => myThreadsManager.SetActiveThread(this);

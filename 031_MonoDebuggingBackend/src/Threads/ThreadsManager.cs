@@ -123,6 +123,11 @@ namespace Mono.Debugging.Backend.Threads {
 
     public bool IsThreadSuspended(IThread<TThread> thread) => IsThreadSuspended(thread.Thread);
 
+    public virtual bool CanFreezeThreads() => false;
+
+    public virtual void SetThreadFrozen(TThread thread, bool frozen) =>
+      throw new System.NotSupportedException("The runtime does not freeze single threads");
+
     Client.Threads.IThread IThreadsManager.GetThreadById(long id) => GetThreadById(id);
     Client.Threads.IThread IThreadsManager.ActiveThread => ActiveThread;
     IReadOnlyList<Client.Threads.IThread> IThreadsManager.Threads => Threads;

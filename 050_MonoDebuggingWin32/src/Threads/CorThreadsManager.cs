@@ -102,6 +102,13 @@ namespace Mono.Debugging.Win32.Threads
         "_context.Session.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_RUN, thread)");
     }
 
+    public override bool CanFreezeThreads() => true;
+
+    public override void SetThreadFrozen(ICorThread thread, bool frozen) =>
+      HResultsEx.AssertSucceeded(
+        thread.CorDebugThread.SetDebugState(frozen ? CorDebugThreadState.THREAD_SUSPEND : CorDebugThreadState.THREAD_RUN),
+        "thread.SetDebugState");
+
     public override bool IsThreadSuspended(ICorThread thread)
     {
       return thread.CorDebugThread.GetDebugState() == CorDebugThreadState.THREAD_SUSPEND;

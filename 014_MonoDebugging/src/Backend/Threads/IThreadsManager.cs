@@ -17,6 +17,9 @@ namespace Mono.Debugging.Backend.Threads
     void SetOtherThreadsToRunState(TThread thread);
     bool IsThreadSuspended(TThread thread);
     bool IsThreadSuspended(IThread<TThread> thread);
+    /// <summary>Whether the runtime lets the debugger keep single threads stopped while the others run.</summary>
+    bool CanFreezeThreads();
+    void SetThreadFrozen(TThread thread, bool frozen);
     void ContinueAllThreadsWithTimeStamp();
     void ContinueWithTimeStamp();
     void ContinueSingleThreadWithTimeStamp(IThread<TThread> threadToResume);

@@ -19,6 +19,11 @@ namespace Mono.Debugging.Client.Threads
 
     bool IsSuspended();
 
+    /// <summary>Whether the debugger keeps the thread stopped when the debuggee continues.</summary>
+    bool IsFrozen();
+
+    void SetFrozen(bool frozen);
+
     void SetActive();
 
     [CanBeNull] IValueReference ActiveException { get; }
