@@ -12,6 +12,8 @@ global using Mono.Debugging.MetadataLite.JetMetadataLite;
 global using Mono.Debugging.MetadataLite.Services;
 // Files that name types as JetMetadataLite.X (from Mono.Debugging.MetadataLite) find them too.
 global using JetMetadataLite = Mono.Debugging.MetadataLite.JetMetadataLite;
+// The value errors stand under the backend's name and the client's; files that import both mean the backend's.
+global using ValueErrors = Mono.Debugging.Backend.Values.ValueReferences.ValueErrors;
 
 namespace Mono.Debugging.Threading { }
 namespace Mono.Debugging.TypeSystem { }

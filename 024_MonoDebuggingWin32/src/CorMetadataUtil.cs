@@ -17,6 +17,11 @@ namespace Mono.Debugging.Win32
     public static IMetadataMethod GetMetadataMethod([NotNull] CorDebuggerSession session, [CanBeNull] Frames.ICorFrame frame) =>
       frame?.GetFunctionSafe() is { } function ? GetMethodInfo(function, session)?.Method : null;
 
+    /// <summary>The method with the token in the module; null when the module's metadata cannot be read or holds no such method.</summary>
+    [CanBeNull]
+    public static IMetadataMethod GetMetadataMethod([NotNull] CorDebuggerSession session, [NotNull] ICorDebugModule module, uint methodDef) =>
+      session.GetMetadataForModule(module)?.GetMethodFromToken(methodDef)?.Method;
+
     /// <summary>
     /// The metadata type of the runtime's type: a class or struct with its generic arguments, an
     /// array, a pointer or byref of its element type, a primitive as its core library type; null when

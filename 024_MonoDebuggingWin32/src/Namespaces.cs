@@ -6,3 +6,4 @@ namespace Mono.Debugging.Win32.MethodSemantics.Factories { }
 namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Async { }
 namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Closure { }
 namespace JetBrains.Debugger.CorApi.Cache { }
+namespace Mono.Debugging.Win32.Evaluation.NewGen.VirtualExecution { }

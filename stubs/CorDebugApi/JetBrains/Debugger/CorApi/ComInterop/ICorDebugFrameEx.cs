@@ -44,6 +44,24 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 
     public static uint GetIP(this ICorDebugNativeFrame frame) => ResultEx.Get(frame.GetIP(out var ip), ip, "GetIP");
 
+    /// <summary>
+    /// The IL offsets of a frame an exception recorded: the one whose native code holds the frame's
+    /// instruction pointer, and the one that follows it in native code (-1 where there is none).
+    /// </summary>
+    public static (int exactIp, int nextIp) GetILOffsetOfExceptionFrame(this CorDebugExceptionObjectStackFrame frame)
+    {
+      if (frame.pModule == null || frame.pModule.GetFunctionFromToken(frame.methodDef, out var function) < 0 ||
+          function.GetNativeCode(out var code) < 0 || code.GetAddress(out var start) < 0 || code.GetILToNativeMapping(out var map) < 0 ||
+          map == null || frame.ip < start)
+        return (-1, -1);
+      var nativeOffset = frame.ip - start;
+      var ordered = map.OrderBy(entry => entry.nativeStartOffset).ToList();
+      var index = ordered.FindIndex(entry => entry.nativeStartOffset <= nativeOffset && nativeOffset < entry.nativeEndOffset);
+      if (index == -1)
+        return (-1, -1);
+      return ((int)ordered[index].ilOffset, index + 1 < ordered.Count ? (int)ordered[index + 1].ilOffset : -1);
+    }
+
     public static CorDebugInternalFrameType GetInternalFrameType(this ICorDebugInternalFrame frame) =>
       ResultEx.Get(frame.GetFrameType(out var type), type, "GetFrameType");
   }

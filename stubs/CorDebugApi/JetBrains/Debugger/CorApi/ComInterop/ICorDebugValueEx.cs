@@ -9,6 +9,10 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     public static ICorDebugType GetExactType(this ICorDebugValue value) =>
       ResultEx.Get(((ICorDebugValue2)value).GetExactType(out var type), type, "GetExactType");
 
+    /// <summary>The call stack the exception recorded when it was thrown, innermost frame first; null when it cannot be read.</summary>
+    public static System.Collections.Generic.IList<CorDebugExceptionObjectStackFrame> GetExceptionCallStack(this ICorDebugExceptionObjectValue value) =>
+      value.EnumerateExceptionCallStack(out var frames) >= 0 ? frames : null;
+
     public static uint GetRank(this ICorDebugType type) => ResultEx.Get(type.GetRank(out var rank), rank, "GetRank");
 
     public static ICorDebugFunction GetFunction(this ICorDebugFunctionBreakpoint breakpoint) =>
