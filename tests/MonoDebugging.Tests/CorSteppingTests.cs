@@ -2,6 +2,7 @@ using System.Linq;
 using JetBrains.Metadata.Reader.API;
 using JetBrains.Util;
 using Mono.Debugging.Win32.Steppers.Impl;
+using Mono.Debugging.Win32.Utils;
 using Xunit;
 
 // Which methods the CLR debugger's stepping treats as hidden beside the debugger attributes.
@@ -22,5 +23,26 @@ public sealed class CorSteppingTests
     Assert.False(tuples.IsHidden(Method(corLib, "System.String", "Concat")));
     Assert.True(intrinsics.IsHidden(Method(corLib, "System.Runtime.Intrinsics.Vector128", "Create")));
     Assert.False(intrinsics.IsHidden(Method(corLib, "System.String", "Concat")));
+  }
+
+  // While an evaluation runs all threads, the cookie thaws the frozen ones and freezes exactly those again at its end.
+  [Fact]
+  public void UnfreezeAllThreadsCookieThawsOnlyTheFrozenThreadsForItsLifetime()
+  {
+    using var session = new TestSession(_ => { });
+    var manager = session.GetComponent<TestThreadsManager>();
+    var wait = TestMethods.Get("System.Threading.Tasks.Task", "Wait", 0);
+    var frozen = manager.Start(wait);
+    var running = manager.Start(wait);
+    frozen.SetFrozen(true);
+
+    using (manager.UnfreezeAllThreadsCookie())
+    {
+      Assert.False(frozen.IsFrozen());
+      Assert.False(running.IsFrozen());
+    }
+
+    Assert.True(frozen.IsFrozen());
+    Assert.False(running.IsFrozen());
   }
 }

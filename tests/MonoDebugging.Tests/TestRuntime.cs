@@ -180,8 +180,17 @@ public sealed class TestThreadsManager : ThreadsManager<TestThread>
     return GetThread(thread);
   }
 
+  private readonly HashSet<TestThread> myFrozen = new();
+
   public override void SetOtherThreadsToRunState(TestThread thread) { }
-  public override bool IsThreadSuspended(TestThread thread) => true;
+  // Like the CLR debugging API's, a thread counts as suspended while the debugger keeps it frozen.
+  public override bool IsThreadSuspended(TestThread thread) => myFrozen.Contains(thread);
+  public override bool CanFreezeThreads() => true;
+  public override void SetThreadFrozen(TestThread thread, bool frozen)
+  {
+    if (frozen) myFrozen.Add(thread);
+    else myFrozen.Remove(thread);
+  }
   protected override IReadOnlyList<TestThread> GetEngineThreads() => myThreads;
   protected override void ContinueAllThreads() { }
   protected override void Continue() { }
