@@ -17,6 +17,9 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     public static T QueryInterface<T>(this object obj) where T : class =>
       obj as T ?? throw new InvalidCastException($"{obj?.GetType().Name ?? "null"} does not implement {typeof(T).Name}");
 
+    /// <summary>The interface, or an error with the message when the object does not implement it.</summary>
+    public static T QIThrowError<T>(this object obj, string message) where T : class => obj as T ?? throw new InvalidCastException(message);
+
     public static T QIStrong<T>(this object obj) where T : class => obj.QueryInterface<T>();
   }
 }

@@ -13,6 +13,33 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     public static System.Collections.Generic.IList<CorDebugExceptionObjectStackFrame> GetExceptionCallStack(this ICorDebugExceptionObjectValue value) =>
       value.EnumerateExceptionCallStack(out var frames) >= 0 ? frames : null;
 
+    public static CorElementType Type(this ICorDebugValue value) => ResultEx.Get(value.GetType(out var type), type, "GetType");
+
+    public static bool IsNull(this ICorDebugReferenceValue value) => ResultEx.Get(value.IsNull(out var isNull), isNull, "IsNull");
+
+    /// <summary>
+    /// Writes the bytes of a primitive or struct value over the target's; with checkTypes, both
+    /// must be of the same element type.
+    /// </summary>
+    public static void CopyTo(this ICorDebugValue source, ICorDebugValue target, bool checkTypes)
+    {
+      if (checkTypes && source.Type() != target.Type())
+        throw new System.InvalidOperationException($"Cannot copy a value of {source.Type()} to one of {target.Type()}");
+      if (source is not ICorDebugGenericValue from || target is not ICorDebugGenericValue to)
+        throw new System.InvalidOperationException("Only primitive and struct values are copied");
+      var size = ResultEx.Get(source.GetSize(out var length), length, "GetSize");
+      var buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)size);
+      try
+      {
+        from.GetValue(buffer).AssertSucceeded("GetValue");
+        to.SetValue(buffer).AssertSucceeded("SetValue");
+      }
+      finally
+      {
+        System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+      }
+    }
+
     public static uint GetRank(this ICorDebugType type) => ResultEx.Get(type.GetRank(out var rank), rank, "GetRank");
 
     public static ICorDebugFunction GetFunction(this ICorDebugFunctionBreakpoint breakpoint) =>

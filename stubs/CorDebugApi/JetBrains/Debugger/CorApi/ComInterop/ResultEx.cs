@@ -21,6 +21,12 @@ namespace JetBrains.Debugger.CorApi.ComInterop
       if (hr < 0) throw new COMException($"{message ?? "The call failed"} 0x{hr:X8}", hr);
     }
 
+    /// <summary>Throws the error the factory makes of the message when the code is a failure.</summary>
+    public static void ThrowIfFailed(this int hr, string message, Func<string, Exception> error)
+    {
+      if (hr < 0) throw error($"{message} (0x{hr:X8})");
+    }
+
     public static bool FAILED(this HResult hr) => (int)hr < 0;
 
     public static bool SUCCEEDED(this HResult hr) => (int)hr >= 0;
