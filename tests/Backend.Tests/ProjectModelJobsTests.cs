@@ -228,7 +228,7 @@ public class ProjectModelJobsTests
   }
 
   // A project's properties: the IDE opens the properties of a WiX project (by its id in the project
-  // view) and gets the WiX settings tab beside the General tab.
+  // view) and gets the WiX settings tab beside the General tab, with its sections.
   [Fact]
   public void OpensTheWixSettingsOfAWixProject()
   {
@@ -244,6 +244,42 @@ public class ProjectModelJobsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !(model.Sessions.TryGetValue(sessionId, out var session) && session.TabGroups.Any(g => g.Tabs.Count > 1)), TimeSpan.FromSeconds(30));
     var tabs = model.Sessions[sessionId].TabGroups.First().Tabs;
     Assert.Equal(new[] { "General", "WiXSettings_Text" }, tabs.Select(t => t.Title));
+    var wix = tabs[1];
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => wix.Content.Maybe.Value?.Sections.Count is null or 0, TimeSpan.FromSeconds(10));
+    Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, wix.Content.Value.Sections.Select(section => section.Title));
+  }
 
+  // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
+  [Fact]
+  public void TellsTheRuntimeToInstallAnSdkFor()
+  {
+    using var definition = Lifetime.Define();
+    var protocol = Ide(definition.Lifetime, out var port, out var scheduler);
+    var model = new InstallSdkModel(definition.Lifetime, protocol);
+    BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName, port);
+
+    var runtime = ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, string>)model.GetRuntimeId, JetBrains.Core.Unit.Instance);
+    Assert.Equal(System.Runtime.InteropServices.RuntimeInformation.RuntimeIdentifier, runtime);
+  }
+
+  // File-based programs: the IDE shows a program of one C# file, and the backend tells it the
+  // project that the SDK makes for the file.
+  [Fact]
+  public void GeneratesTheProjectOfAFileBasedProgram()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var program = Path.Combine(folder, "hello.cs");
+    File.WriteAllText(program, "System.Console.WriteLine(\"hello\");");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, _) = OpenWithIde(definition.Lifetime, folder);
+    var data = new RdFileBasedProgramProjectData();
+
+    scheduler.Queue(() => ideSolution.GetFileBasedProgramModel().FileBasedProgramProjects.Add(new RdFileBasedProgramSource(new RdPath(program)), data));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => data.ProjectFilePath.Maybe.ValueOrDefault == null, TimeSpan.FromSeconds(60));
+
+    var project = data.ProjectFilePath.Value;
+    Assert.False(project.Failed);
+    Assert.Equal("hello.csproj", Path.GetFileName(project.ProjectFilePath.Value));
+    Assert.Contains($"<EntryPointFilePath>{program}</EntryPointFilePath>", File.ReadAllText(project.ProjectFilePath.Value));
   }
 }
