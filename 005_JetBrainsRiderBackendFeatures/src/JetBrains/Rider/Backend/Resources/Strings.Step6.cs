@@ -1,0 +1,56 @@
+namespace JetBrains.Rider.Backend.Resources
+{
+  /// <summary>
+  /// The keys of Strings that the files of the mobile platforms (the sixth build step) read and that
+  /// no other piece of the class holds.
+  /// </summary>
+  public static partial class Strings
+  {
+    public static string XCodeInstallation_Presentation_Default_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Default_Text", null);
+    public static string XCodeInstallation_Presentation_Unknown_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Unknown_Text", null);
+    public static string XCodeInstallation_Presentation_Missing_Text => ResourceManager.GetString("XCodeInstallation_Presentation_Missing_Text", null);
+    public static string ApplicationContainer_Text => ResourceManager.GetString("ApplicationContainer_Text", null);
+    public static string AllRegisteredCliTypes__Text => ResourceManager.GetString("AllRegisteredCliTypes__Text", null);
+    public static string AllRegisteredObjcTypes__Text => ResourceManager.GetString("AllRegisteredObjcTypes__Text", null);
+    public static string FailedToParseIBOutletCollectionOn__Text => ResourceManager.GetString("FailedToParseIBOutletCollectionOn__Text", null);
+    public static string FailedToParseIBOutletOn__Text => ResourceManager.GetString("FailedToParseIBOutletOn__Text", null);
+    public static string FailedToParseInterfaceDefinitionOn__Text => ResourceManager.GetString("FailedToParseInterfaceDefinitionOn__Text", null);
+    public static string FailedToParseMethodOf_On__Text => ResourceManager.GetString("FailedToParseMethodOf_On__Text", null);
+    public static string FailedToParseMethodOn__Text => ResourceManager.GetString("FailedToParseMethodOn__Text", null);
+    public static string FailedToParsePropertyOn__Text => ResourceManager.GetString("FailedToParsePropertyOn__Text", null);
+    public static string Processing_File_Text => ResourceManager.GetString("Processing_File_Text", null);
+    public static string ThereAreManyCliTypesForTheObjcType__Text => ResourceManager.GetString("ThereAreManyCliTypesForTheObjcType__Text", null);
+    public static string ThereAreManyObjcTypesForTheCliType__Text => ResourceManager.GetString("ThereAreManyObjcTypesForTheCliType__Text", null);
+    public static string UnableToFindTheCodeGeneratorFor__Text => ResourceManager.GetString("UnableToFindTheCodeGeneratorFor__Text", null);
+    public static string UnableToParseTheStoryboardFile__Text => ResourceManager.GetString("UnableToParseTheStoryboardFile__Text", null);
+    public static string UnexpectedEndOn__Text => ResourceManager.GetString("UnexpectedEndOn__Text", null);
+    public static string UnexpectedIBOutletCollectionOn__Text => ResourceManager.GetString("UnexpectedIBOutletCollectionOn__Text", null);
+    public static string UnexpectedIBOutletOn__Text => ResourceManager.GetString("UnexpectedIBOutletOn__Text", null);
+    public static string UnexpectedImplementationOn__Text => ResourceManager.GetString("UnexpectedImplementationOn__Text", null);
+    public static string UnexpectedInterfaceOn__Text => ResourceManager.GetString("UnexpectedInterfaceOn__Text", null);
+    public static string UnexpectedOn__Text => ResourceManager.GetString("UnexpectedOn__Text", null);
+    public static string UnexpectedPropertyOn__Text => ResourceManager.GetString("UnexpectedPropertyOn__Text", null);
+    public static string UnexpectedProtocolOn__Text => ResourceManager.GetString("UnexpectedProtocolOn__Text", null);
+    public static string AndroidSDKPlatformIsNotInstalled_Text => ResourceManager.GetString("AndroidSDKPlatformIsNotInstalled_Text", null);
+    public static string AndroidSDK_Text => ResourceManager.GetString("AndroidSDK_Text", null);
+    public static string ChangeTargetAPIVersion_Text => ResourceManager.GetString("ChangeTargetAPIVersion_Text", null);
+    public static string DownloadAndInstallUWPSDK_Text => ResourceManager.GetString("DownloadAndInstallUWPSDK_Text", null);
+    public static string InstallAndroidSDK_Text => ResourceManager.GetString("InstallAndroidSDK_Text", null);
+    public static string OpenAndroidSDKManager_Text => ResourceManager.GetString("OpenAndroidSDKManager_Text", null);
+    public static string OpenXamarinAndroidSDKRepositoryPage_Text => ResourceManager.GetString("OpenXamarinAndroidSDKRepositoryPage_Text", null);
+    public static string RequiredPluginRiderXamarinAndroidSupport_Text => ResourceManager.GetString("RequiredPluginRiderXamarinAndroidSupport_Text", null);
+    public static string XamarinDevelopmentUnderLinuxIsNotSupported_Text => ResourceManager.GetString("XamarinDevelopmentUnderLinuxIsNotSupported_Text", null);
+    public static string XamarinSDK_Text => ResourceManager.GetString("XamarinSDK_Text", null);
+    public static string CanNotFindXcodeInTheSystem_Text => ResourceManager.GetString("CanNotFindXcodeInTheSystem_Text", null);
+    public static string ChangePathToXcodeInRiderSettings_Text => ResourceManager.GetString("ChangePathToXcodeInRiderSettings_Text", null);
+    public static string DownloadXcode_Text => ResourceManager.GetString("DownloadXcode_Text", null);
+    public static string Environment_Text => ResourceManager.GetString("Environment_Text", null);
+    public static string InvalidXcodeInstallation_Text => ResourceManager.GetString("InvalidXcodeInstallation_Text", null);
+    public static string SpecifiedXcodePath_PointsToInvalidXcode_Text => ResourceManager.GetString("SpecifiedXcodePath_PointsToInvalidXcode_Text", null);
+    public static string TheRequiredXcodeVersionForInstalled_Text => ResourceManager.GetString("TheRequiredXcodeVersionForInstalled_Text", null);
+    public static string UseXcodeSelectUtilityToChangeDefault_Text => ResourceManager.GetString("UseXcodeSelectUtilityToChangeDefault_Text", null);
+    public static string XamarinSDKRequiresXcode_OrLater_Caption => ResourceManager.GetString("XamarinSDKRequiresXcode_OrLater_Caption", null);
+    public static string TargetPlatform_ComboBox_Caption => ResourceManager.GetString("TargetPlatform_ComboBox_Caption", null);
+    public static string MinimumPlatform_ComboBox_Caption => ResourceManager.GetString("MinimumPlatform_ComboBox_Caption", null);
+  }
+}
