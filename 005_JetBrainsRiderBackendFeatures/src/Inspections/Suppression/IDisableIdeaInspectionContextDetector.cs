@@ -8,6 +8,6 @@ namespace JetBrains.Rider.Backend.Features.Inspections.Suppression
     /// </summary>
     public interface IDisableIdeaInspectionContextDetector
     {
-        (DocumentRange range, string ideaInspectionId)? TryDetect(ITreeNode node, string ideaInspectionId);
+        (DocumentRange Range, string SeverityId)? TryDetect(ITreeNode node, string ideaInspectionId);
     }
 }

@@ -20,6 +20,7 @@ namespace JetBrains.DocumentModel
     public bool Equals(DocumentOffset other) => Document == other.Document && Offset == other.Offset;
     public override bool Equals(object obj) => obj is DocumentOffset other && Equals(other);
     public override int GetHashCode() => Offset;
+    public static int operator -(DocumentOffset left, DocumentOffset right) => left.Offset - right.Offset;
     public static DocumentOffset operator +(DocumentOffset offset, int delta) => new DocumentOffset(offset.Document, offset.Offset + delta);
     public static bool operator <(DocumentOffset left, DocumentOffset right) => left.Offset < right.Offset;
     public static bool operator >(DocumentOffset left, DocumentOffset right) => left.Offset > right.Offset;

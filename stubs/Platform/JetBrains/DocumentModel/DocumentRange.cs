@@ -27,6 +27,7 @@ namespace JetBrains.DocumentModel
     public bool IsEmpty => TextRange.IsEmpty;
     public DocumentRange SetStartTo(DocumentOffset start) => new DocumentRange(Document, new TextRange(start.Offset, TextRange.EndOffset));
     /// <summary>The range with its start moved left by the delta (right, for a negative one).</summary>
+    public DocumentRange Shift(int delta) => new DocumentRange(Document, new TextRange(TextRange.StartOffset + delta, TextRange.EndOffset + delta));
     public DocumentRange ExtendLeft(int delta) => new DocumentRange(Document, new TextRange(TextRange.StartOffset - delta, TextRange.EndOffset));
     public DocumentRange TrimLeft(int delta) => ExtendLeft(-delta);
     public DocumentRange SetStartTo(int start) => new DocumentRange(Document, new TextRange(start, TextRange.EndOffset));

@@ -42,6 +42,11 @@ namespace JetBrains.Util
     public static T[] AsArray<T>(this IEnumerable<T> items) => items as T[] ?? items.ToArray();
 
     /// <summary>Adds the items to the collection, in their order.</summary>
+    public static void AddAll<T>(this ICollection<T> collection, IEnumerable<T> items)
+    {
+      foreach (var item in items) collection.Add(item);
+    }
+
     public static void AddItems<T>(this ICollection<T> collection, params T[] items)
     {
       foreach (var item in items) collection.Add(item);

@@ -75,7 +75,7 @@ namespace JetBrains.Application.Threading
       });
 
     /// <summary>A grouping event of the shell's locks: its firings within the span run the action once.</summary>
-    public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, System.TimeSpan span, System.Action action) =>
-      locks.GroupingEvents.CreateEvent(lifetime, name, span, action);
+    public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, System.TimeSpan period, System.Action action) =>
+      locks.GroupingEvents.CreateEvent(lifetime, name, period, action);
   }
 }

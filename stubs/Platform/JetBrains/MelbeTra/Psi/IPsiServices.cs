@@ -9,5 +9,6 @@ namespace JetBrains.MelbeTra.Psi
     ILanguageManager LanguageManager { get; }
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }
+    JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
   }
 }

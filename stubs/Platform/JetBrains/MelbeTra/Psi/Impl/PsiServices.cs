@@ -11,10 +11,11 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ILanguageManager languageManager) { LanguageManager = languageManager; }
+    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { LanguageManager = languageManager; Naming = naming; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }
+    public JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
 
     /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
     public void CommitAllDocuments() { }

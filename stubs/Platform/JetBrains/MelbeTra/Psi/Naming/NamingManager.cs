@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.Naming
   [SolutionComponent]
   public class NamingManager
   {
+    public JetBrains.MelbeTra.Psi.Naming.Elements.NameParser Parsing { get; } = new JetBrains.MelbeTra.Psi.Naming.Elements.NameParser();
   }
 }

@@ -49,6 +49,14 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>Whether the other node is this one or inside it.</summary>
+    public static bool Contains(this ITreeNode node, ITreeNode other)
+    {
+      for (var current = other; current != null; current = current.Parent)
+        if (current == node) return true;
+      return false;
+    }
+
     /// <summary>
     /// The first node after this one, in document order, that the function accepts; IGNORE skips a
     /// node with its subtree, CONTINUE goes on into it.

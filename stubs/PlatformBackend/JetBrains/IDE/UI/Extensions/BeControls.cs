@@ -32,6 +32,14 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static BeSpacer GetSpacer() => new BeSpacer();
 
+    /// <summary>A text box with the text (multi-line or not; its language of highlighting is not used here).</summary>
+    public static BeTextBox GetTextControl(string text, bool isSingleLine, object language)
+    {
+      var textBox = new BeTextBox();
+      textBox.Text.Value = text;
+      return textBox;
+    }
+
     /// <summary>A link of the text that runs the action each time it is clicked, while the lifetime lasts.</summary>
     public static BeLinkButton GetLinkButton(string text, Lifetime lifetime, Action action)
     {

@@ -134,6 +134,10 @@ namespace JetBrains.IDE.UI.Options
       return spinner;
     }
 
+    /// <summary>A check box of the entry (the schema of calculated settings is not asked here).</summary>
+    public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, string text, bool valueModifiesWholeSettingsSet, JetBrains.Application.Settings.Calculated.Interface.ICalculatedSettingsSchema calculatedSettingsSchema) =>
+      AddBoolOption(entry, text);
+
     public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, JetBrains.UI.RichText.RichText text) => AddBoolOption(entry, text.Text);
 
     /// <summary>A choice of the values of the entry's enum but the excluded ones, by name.</summary>

@@ -6,6 +6,7 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
   {
     None,
     Owner,
-    Global
+    Global,
+    NonModal
   }
 }

@@ -12,5 +12,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     ISolution Solution { get; }
     bool InterruptFlag => false;
     JetBrains.Application.Settings.IContextBoundSettingsStore ContextBoundSettingsStore => Solution.GetSettingsStore();
+    /// <summary>The processes of the stages that have run for this document (this host's daemon runs none before another).</summary>
+    System.Collections.Generic.IEnumerable<T> GetCompletedStageProcesses<T>() where T : IDaemonStageProcess => System.Linq.Enumerable.Empty<T>();
   }
 }

@@ -4,5 +4,8 @@ namespace JetBrains.MelbeTra.Psi.Naming.Settings
 {
   public class NamingPolicy
   {
+    public NamingPolicy(NamingRule namingRule) { NamingRule = namingRule; }
+
+    public NamingRule NamingRule { get; }
   }
 }

@@ -19,6 +19,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     }
 
     public string Moniker { get; }
+    /// <summary>The path of the document's file (its moniker).</summary>
+    public string FullPath => Moniker;
     public HostProtocolDocumentOperationHandler Handler { get; set; }
     public IDocumentSynchronizer DocumentSynchronizer { get; set; }
 

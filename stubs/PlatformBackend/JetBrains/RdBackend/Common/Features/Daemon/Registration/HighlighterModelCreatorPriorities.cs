@@ -7,5 +7,6 @@ namespace JetBrains.RdBackend.Common.Features.Daemon.Registration
     public const int DEFAULT = 0;
     public const int GUTTER_MARKS = 100;
     public const int INLAYS = 200;
+    public const int TYPO = 300;
   }
 }
