@@ -155,4 +155,34 @@ public class EditorFeaturesTests
     Assert.True(taken, "the backend did not take the request");
     Assert.Null(popup);
   }
+
+  // The spell checker of the IDE: the backend hands it its dictionary and the settings layers of the
+  // user's words; the dialog of the user's words opens with the words of the settings, and the
+  // words it saves are there when it opens again.
+  [Fact]
+  public void EditsTheUsersWordsOfTheSpellChecker()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var word = "Wordz" + Guid.NewGuid().ToString("N");
+    var (layers, first, saved, second) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var model = solution.GetSpellCheckerModel();
+      SpinWait.SpinUntil(() => model.RdDictionary.Value != null && model.DictionaryLayers.Value.Count > 0, TimeSpan.FromSeconds(20));
+      EditDictionaryDialog Open()
+      {
+        var dialog = new EditDictionaryDialog();
+        scheduler.Queue(() => model.EditDictionaryDialog.Value = dialog);
+        SpinWait.SpinUntil(() => dialog.Content.HasValue, TimeSpan.FromSeconds(20));
+        return dialog;
+      }
+      var dialog = Open();
+      var before = dialog.Content.Value.Words;
+      var answer = Answer(dialog.Save, new EditDictionarySaveRequest(null, new List<string>(before) { word }));
+      return (model.DictionaryLayers.Value.ConvertAll(layer => layer.Layer), before, answer, Open().Content.Value.Words);
+    });
+    Assert.Equal(new[] { "This computer" }, layers);
+    Assert.DoesNotContain(word, first);
+    Assert.StartsWith("answered", saved);
+    Assert.Contains(word, second);
+  }
 }
