@@ -185,4 +185,28 @@ public class EditorFeaturesTests
     Assert.StartsWith("answered", saved);
     Assert.Contains(word, second);
   }
+
+  // The IDE asks the lookup of the current hotspot of a live template being filled in: the live
+  // template host looks the variable's macro up among the product's macros (none here) and answers
+  // an empty lookup that takes the focus at once.
+  [Fact]
+  public void AnswersTheLookupOfAHotspotOfALiveTemplate()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var lookup = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var macro = new LiveTemplateMacroModel("suggestVariableName", new List<LiveTemplateMacroArgumentModel>());
+      var variable = new LiveTemplateVariableModel("name", "value", new List<RdTextRange> { new RdTextRange(4, 9) }, macro);
+      LiveTemplateLookupModel answer = null;
+      SpinWait.SpinUntil(() =>
+      {
+        try { answer = solution.GetLiveTemplateHost().RequestLookupItems.Sync(new LiveTemplateSnapshotModel(new List<LiveTemplateVariableModel> { variable }, 0, 9)); return true; }
+        catch (Exception) { return false; }
+      }, TimeSpan.FromSeconds(20));
+      return answer;
+    });
+    Assert.NotNull(lookup);
+    Assert.Empty(lookup.Items);
+    Assert.Equal(LookupFocusBehaviourModel.Hard, lookup.FocusBehaviour);
+  }
 }

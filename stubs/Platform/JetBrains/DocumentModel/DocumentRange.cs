@@ -14,6 +14,8 @@ namespace JetBrains.DocumentModel
       TextRange = range;
     }
 
+    /// <summary>The empty range at the offset.</summary>
+    public DocumentRange(IDocument document, int offset) : this(document, new TextRange(offset, offset)) { }
     public DocumentRange(DocumentOffset start, DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
     public DocumentRange(ref DocumentOffset start, ref DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
 

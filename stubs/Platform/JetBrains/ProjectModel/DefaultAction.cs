@@ -5,6 +5,7 @@ namespace JetBrains.ProjectModel
   public enum DefaultAction
   {
     Commit,
-    Rollback
+    Rollback,
+    None
   }
 }

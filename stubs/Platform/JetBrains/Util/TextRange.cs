@@ -21,6 +21,7 @@ namespace JetBrains.Util
     public int Length => EndOffset - StartOffset;
     public bool IsValid => StartOffset >= 0 && EndOffset >= StartOffset;
     public bool IsNormalized => StartOffset <= EndOffset;
+    public static TextRange FromLength(int startOffset, int length) => new TextRange(startOffset, startOffset + length);
     public bool IsEmpty => Length == 0;
     public bool Contains(TextRange range) => StartOffset <= range.StartOffset && range.EndOffset <= EndOffset;
     public bool Contains(int offset) => StartOffset <= offset && offset <= EndOffset;

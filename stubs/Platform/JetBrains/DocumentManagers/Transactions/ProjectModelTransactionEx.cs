@@ -8,5 +8,8 @@ namespace JetBrains.DocumentManagers.Transactions
   {
     public static IProjectModelTransactionCookie CreateTransactionCookie(this ISolution solution, DefaultAction defaultAction, string title) =>
       new ProjectModelTransactionCookie(solution, defaultAction, title);
+
+    public static IProjectModelTransactionCookie CreateTransactionCookie(this ISolution solution, DefaultAction defaultAction, string title, JetBrains.Application.Progress.IProgressIndicator progress) =>
+      new ProjectModelTransactionCookie(solution, defaultAction, title);
   }
 }

@@ -72,8 +72,8 @@ namespace JetBrains.Application.Environment.RunsProducts
 
     private static IEnumerable<Type> OwnZones(Type type)
     {
-      var marker = type.GetCustomAttribute<ZoneMarkerAttribute>(false);
-      return marker == null ? Enumerable.Empty<Type>() : marker.Zones.Concat(GenericArguments(type, typeof(IRequire<>)));
+      var markers = type.GetCustomAttributes<ZoneMarkerAttribute>(false).ToList();
+      return markers.Count == 0 ? Enumerable.Empty<Type>() : markers.SelectMany(marker => marker.Zones).Concat(GenericArguments(type, typeof(IRequire<>)));
     }
 
     public bool IsAllowed(Type type) => RequiredZones(type).All(myActive.Contains);

@@ -5,7 +5,7 @@ using System;
 
 namespace JetBrains.Application.BuildScript.Application.Zones
 {
-  [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]
+  [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = true)]
   public sealed class ZoneMarkerAttribute : Attribute
   {
     public ZoneMarkerAttribute(params Type[] zones) { Zones = zones ?? Type.EmptyTypes; }

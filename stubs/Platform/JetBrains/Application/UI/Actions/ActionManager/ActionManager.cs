@@ -4,6 +4,10 @@ namespace JetBrains.Application.UI.Actions.ActionManager
   [ShellComponent]
   public class ActionManager : IActionManager
   {
+    public ActionManager(JetBrains.Application.Threading.IShellLocks locks) { Locks = locks; }
+
+    public JetBrains.Application.Threading.IShellLocks Locks { get; }
+
     /// <summary>Carries out the action of the type on the data context, if it is one that executes.</summary>
     public void ExecuteAction<T>(JetBrains.Application.DataContext.IDataContext context) where T : class
     {

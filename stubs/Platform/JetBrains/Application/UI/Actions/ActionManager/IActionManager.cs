@@ -3,5 +3,7 @@ namespace JetBrains.Application.UI.Actions.ActionManager
 {
   public interface IActionManager
   {
+    /// <summary>The shell's locks, under which the actions run.</summary>
+    JetBrains.Application.Threading.IShellLocks Locks { get; }
   }
 }

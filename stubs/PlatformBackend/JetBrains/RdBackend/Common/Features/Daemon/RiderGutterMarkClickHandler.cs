@@ -2,6 +2,7 @@
 // of a markup runs the mark's click action.
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services;
+using JetBrains.Application.UI.Controls.GotoByName;
 using JetBrains.ProjectModel;
 using JetBrains.Util;
 

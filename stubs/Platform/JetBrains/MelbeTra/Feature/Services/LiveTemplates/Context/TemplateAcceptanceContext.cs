@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's TemplateAcceptanceContext: where templates would be used (the
 // solution, and the project, if any), which decides the scopes they are offered in.
+using JetBrains.MelbeTra.Psi;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Context
@@ -14,7 +15,20 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Context
       myProject = project;
     }
 
+    /// <summary>Where templates would be used at an offset of a document (and the selection there).</summary>
+    public TemplateAcceptanceContext(ISolution solution, JetBrains.DocumentModel.DocumentOffset caretOffset, JetBrains.DocumentModel.DocumentRange selectionRange)
+      : this(solution, caretOffset.Document?.GetPsiSourceFile(solution)?.ToProjectFile()?.GetProject())
+    {
+      CaretOffset = caretOffset;
+      SelectionRange = selectionRange;
+      SourceFile = caretOffset.Document?.GetPsiSourceFile(solution);
+    }
+
     public ISolution Solution { get; }
+    public JetBrains.DocumentModel.DocumentOffset CaretOffset { get; }
+    public JetBrains.DocumentModel.DocumentRange SelectionRange { get; }
+    /// <summary>The code model's file of the document, null where there is none.</summary>
+    public JetBrains.MelbeTra.Psi.IPsiSourceFile SourceFile { get; }
 
     /// <summary>The project the templates would be used in, null where there is none.</summary>
     public IProject GetProject() => myProject;

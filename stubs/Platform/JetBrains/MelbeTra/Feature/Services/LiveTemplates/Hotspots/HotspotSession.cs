@@ -5,8 +5,14 @@ using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Hotspots
 {
-  public class HotspotSession
+  public class HotspotSession : IHotspotSession
   {
+    public IHotspotSessionContext Context { get; init; }
+    public JetBrains.Lifetimes.Lifetime Lifetime { get; init; } = JetBrains.Lifetimes.Lifetime.Eternal;
+
+    /// <summary>Ends the session (the IDE's editor runs it; nothing is kept here).</summary>
+    public void EndSession(TerminationType terminationType) { }
+
     public List<HotspotMarker> AllDriverMarkers { get; } = new List<HotspotMarker>();
 
     public sealed class HotspotMarker

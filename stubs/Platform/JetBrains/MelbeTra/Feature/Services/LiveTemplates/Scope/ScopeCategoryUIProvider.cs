@@ -5,7 +5,7 @@ using JetBrains.UI.Icons;
 
 namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Scope
 {
-  public abstract class ScopeCategoryUIProvider
+  public abstract class ScopeCategoryUIProvider : IScopeCategoryUIProvider
   {
     protected ScopeCategoryUIProvider(IconId icon) { Icon = icon; }
 

@@ -1,10 +1,10 @@
 // Stand-in for the vendor platform's BulbMenuComponent: shows the menu of a bulb (the actions of a
 // highlighting) in an editor (a host of the IDE's menu).
-using JetBrains.ProjectModel;
+using JetBrains.Application;
 
-namespace JetBrains.MelbeTra.Feature.Services
+namespace JetBrains.Application.UI.Controls.GotoByName
 {
-  [SolutionComponent]
+  [ShellComponent]
   public class BulbMenuComponent
   {
   }
