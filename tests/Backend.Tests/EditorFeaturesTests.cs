@@ -209,4 +209,24 @@ public class EditorFeaturesTests
     Assert.Empty(lookup.Items);
     Assert.Equal(LookupFocusBehaviourModel.Hard, lookup.FocusBehaviour);
   }
+
+  // The IDE asks the inspections that it can run on code: the inspection host lists the
+  // configurable inspections of the highlighting settings (no part registers one here).
+  [Fact]
+  public void ListsTheInspectionsThatTheIdeCanRun()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var answer = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      JetBrains.Rider.Model.Inspections.RiderGetRunnableInspectionsCallResult result = null;
+      SpinWait.SpinUntil(() =>
+      {
+        try { result = JetBrains.Rider.Model.Inspections.InspectionsModelEx.GetInspectionsModel(solution).GetRunnableInspections.Sync(JetBrains.Core.Unit.Instance); return true; }
+        catch (Exception) { return false; }
+      }, TimeSpan.FromSeconds(20));
+      return result;
+    });
+    Assert.NotNull(answer);
+    Assert.Empty(answer.Inspections);
+  }
 }

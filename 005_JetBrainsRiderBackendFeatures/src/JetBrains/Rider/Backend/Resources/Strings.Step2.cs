@@ -17,5 +17,10 @@ namespace JetBrains.Rider.Backend.Resources
     public static string CommentSettingsKeyName => ResourceManager.GetString("CommentSettingsKeyName", null);
     public static string ShouldMoveCaretToNextLineOnLineCommentActionName => ResourceManager.GetString("ShouldMoveCaretToNextLineOnLineCommentActionName", null);
     public static string ContextActions_Text => ResourceManager.GetString("ContextActions_Text", null);
+    public static string DoNotShow_EnumText => ResourceManager.GetString("DoNotShow_EnumText", null);
+    public static string Hint_EnumText => ResourceManager.GetString("Hint_EnumText", null);
+    public static string Suggestion_EnumText => ResourceManager.GetString("Suggestion_EnumText", null);
+    public static string Warning_EnumText => ResourceManager.GetString("Warning_EnumText", null);
+    public static string Error_EnumText => ResourceManager.GetString("Error_EnumText", null);
   }
 }

@@ -19,6 +19,9 @@ namespace JetBrains.MelbeTra.Resources.Shell
 
     public static Shell Instance { get; private set; }
 
+    /// <summary>Whether the product runs in its developers' internal mode (never here).</summary>
+    public bool IsInInternalMode => false;
+
     public T GetComponent<T>() where T : class => (T)myContainer.GetComponent(typeof(T));
     public T TryGetComponent<T>() where T : class => myContainer.GetComponents(typeof(T)).FirstOrDefault() as T;
   }

@@ -9,5 +9,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     [SettingsEntry(true, "Highlight usages of the element under the caret")]
     public bool HighlightUsages;
+
+    [SettingsIndexedEntry("The severity that each inspection is configured with, by its id")]
+    public IIndexedEntry<string, Severity> InspectionSeverities;
   }
 }

@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   public static class HighlightingSettingsAccessor
   {
     public static readonly Expression<Func<HighlightingSettings, bool>> HighlightUsages = key => key.HighlightUsages;
+    public static readonly Expression<Func<HighlightingSettings, JetBrains.Application.Settings.IIndexedEntry<string, Severity>>> InspectionSeverities = key => key.InspectionSeverities;
   }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's IssueType: a kind of issue that the solution's analysis finds.
+
+namespace JetBrains.MelbeTra.Daemon.SolutionAnalysis.Issues
+{
+  public abstract class IssueType
+  {
+    protected IssueType(string id) { Id = id; }
+
+    public string Id { get; }
+  }
+}
