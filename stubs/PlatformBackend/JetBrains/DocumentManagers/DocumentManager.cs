@@ -18,6 +18,7 @@ namespace JetBrains.DocumentManagers
     public DocumentManager(DocumentToProjectFileMappingStorage mapping) { myMapping = mapping; }
 
     public IProjectFile TryGetProjectFile(IDocument document) => myMapping.TryGetProjectFile(document);
+    public IProjectFile GetProjectFile(IDocument document) => TryGetProjectFile(document);
 
     /// <summary>The documents created so far, with their files.</summary>
     public IReadOnlyList<(IProjectFile file, IDocument document)> GetDocuments()

@@ -6,6 +6,6 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface IPsiTransactions
   {
-    void Execute(string commandName, Action action);
+    PsiTransactionResult Execute(string commandName, Action action);
   }
 }

@@ -6,6 +6,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
 {
   public class PsiTransactions : IPsiTransactions
   {
-    public void Execute(string commandName, Action action) => action();
+    public PsiTransactionResult Execute(string commandName, Action action)
+    {
+      action();
+      return new PsiTransactionResult(true);
+    }
   }
 }

@@ -49,6 +49,50 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>The nodes of the file whose text holds the offset, the innermost first.</summary>
+    public static IEnumerable<ITreeNode> FindNodesAt(this IFile file, TreeOffset offset)
+    {
+      var found = new List<ITreeNode>();
+      for (ITreeNode node = file; node != null;)
+      {
+        found.Add(node);
+        var start = 0;
+        ITreeNode next = null;
+        for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        {
+          var length = child.GetTextLength();
+          if (offset.Offset >= start && offset.Offset < start + length) { next = child; break; }
+          start += length;
+        }
+        offset = new TreeOffset(offset.Offset - start);
+        node = next;
+      }
+      found.Reverse();
+      return found;
+    }
+
+    /// <summary>The sibling before the node that is not whitespace or a comment.</summary>
+    public static ITreeNode GetPreviousMeaningfulSibling(this ITreeNode node)
+    {
+      var sibling = node.PrevSibling;
+      while (sibling != null && !IsMeaningful(sibling)) sibling = sibling.PrevSibling;
+      return sibling;
+    }
+
+    /// <summary>The sibling after the node that is not whitespace or a comment.</summary>
+    public static ITreeNode GetNextMeaningfulSibling(this ITreeNode node)
+    {
+      var sibling = node.NextSibling;
+      while (sibling != null && !IsMeaningful(sibling)) sibling = sibling.NextSibling;
+      return sibling;
+    }
+
+    private static bool IsMeaningful(ITreeNode node) => node is not IComment && !string.IsNullOrWhiteSpace(node.GetText());
+
+    /// <summary>A copy of the node out of its tree (the stand-in code model resolves nothing, so there is nothing to carry).</summary>
+    public static T CopyWithResolve<T>(this T node) where T : ITreeNode =>
+      node is JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement element ? (T)(ITreeNode)element.Copy() : throw new System.InvalidOperationException("Only nodes of a syntax tree are copied");
+
     /// <summary>Whether the other node is this one or inside it.</summary>
     public static bool Contains(this ITreeNode node, ITreeNode other)
     {

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
 {
   public class TreeElement : ITreeNode
   {
-    private readonly List<TreeElement> myChildren = new List<TreeElement>();
+    private List<TreeElement> myChildren = new List<TreeElement>();
     private readonly string myText;
     private TreeElement myParent;
 
@@ -80,6 +80,26 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
       if (document == null) return DocumentRange.InvalidRange;
       var start = GetTreeStartOffset();
       return new DocumentRange(document, new TextRange(start, start + GetTextLength()));
+    }
+
+    /// <summary>Puts the new child (out of any tree) in the place of the old one.</summary>
+    public void ReplaceChild(TreeElement oldChild, TreeElement newChild)
+    {
+      var index = myChildren.IndexOf(oldChild);
+      if (index < 0) throw new System.ArgumentException("Not a child of this node", nameof(oldChild));
+      oldChild.myParent = null;
+      newChild.myParent = this;
+      myChildren[index] = newChild;
+    }
+
+    /// <summary>A copy of the node with copies of its children, out of any tree.</summary>
+    public virtual TreeElement Copy()
+    {
+      var copy = (TreeElement)MemberwiseClone();
+      copy.myParent = null;
+      copy.myChildren = new List<TreeElement>();
+      foreach (var child in myChildren) copy.AppendChild(child.Copy());
+      return copy;
     }
 
     public override string ToString() => NodeType + ": " + GetText();
