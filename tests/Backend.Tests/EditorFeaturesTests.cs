@@ -229,4 +229,29 @@ public class EditorFeaturesTests
     Assert.NotNull(answer);
     Assert.Empty(answer.Inspections);
   }
+
+  // The IDE opens the spell checker's options page: its check boxes of what the checker checks, and
+  // the text of the user's words, whose words (what the text splitter takes as words) the page
+  // writes into the settings.
+  [Fact]
+  public void TheSpellCheckersOptionsPageWritesTheUsersWords()
+  {
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(definition.Lifetime, "Test IDE");
+    var wire = new JetBrains.Rd.Impl.SocketWire.Server(definition.Lifetime, scheduler, null, "Test IDE");
+    var (container, _) = Program.ComposeShell(definition.Lifetime, new[] { "/Port=" + wire.Port });
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    var before = JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.GetIgnoredWords(settings);
+    try
+    {
+      var page = (JetBrains.IDE.UI.Options.BeSimpleOptionsPage)container.GetComponent<JetBrains.IDE.UI.Options.OptionsPagesHost>().CreatePage(definition.Lifetime, "SpellingScopeSettings");
+      Assert.Equal(11, System.Linq.Enumerable.Count(System.Linq.Enumerable.OfType<JetBrains.Rider.Model.UIAutomation.BeCheckbox>(page.Content.Items)));
+      System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<JetBrains.Rider.Model.UIAutomation.BeTextBox>(page.Content.Items)).Text.Value = "Alpha, beta 42\nzeta";
+      Assert.Equal(new[] { "Alpha", "beta", "zeta" }, System.Linq.Enumerable.OrderBy(JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.GetIgnoredWords(settings), word => word, StringComparer.Ordinal));
+    }
+    finally
+    {
+      JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.SetIgnoredWords(settings, before);
+    }
+  }
 }
