@@ -20,7 +20,7 @@ public class EditorFeaturesTests
       solution.DocumentsOperationModel.Documents.Add(documentId, document);
       document.Text.Reset(text);
     });
-    Assert.True(SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10)));
+    Assert.True(SpinWait.SpinUntil(() => document.IsBound && solution.DocumentsOperationModel.Documents.ContainsKey(documentId), TimeSpan.FromSeconds(10)));
     return documentId;
   }
 

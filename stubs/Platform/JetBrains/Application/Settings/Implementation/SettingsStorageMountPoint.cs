@@ -11,8 +11,9 @@ namespace JetBrains.Application.Settings.Implementation
     private static readonly object ourScalar = new object();
     private readonly Dictionary<string, string> myEntries = new Dictionary<string, string>();
     private readonly ConcurrentDictionary<(SettingsEntry, object), object> myValues = new ConcurrentDictionary<(SettingsEntry, object), object>();
-    private readonly Dictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object> Indices, object Value)> myIndexed =
-      new Dictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object>, object)>();
+    // Shells that start side by side fill the one default layer at once.
+    private readonly ConcurrentDictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object> Indices, object Value)> myIndexed =
+      new ConcurrentDictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object>, object)>();
 
     public SettingsStorageMountPoint(string name) { Name = name; }
 
