@@ -13,8 +13,6 @@ namespace JetBrains.MelbeTra.Psi
     IProjectFile ToProjectFile();
     JetBrains.MelbeTra.Psi.Modules.IPsiModule PsiModule => null;
     PsiLanguageType PrimaryPsiLanguage => null;
-    /// <summary>The resolve context of the file's module (the stand-in resolves no references: none).</summary>
-    JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext ResolveContext => null;
     string DisplayName => Name;
     ProjectFileType LanguageType => ProjectFileType.ByFileName(Name);
     /// <summary>The module context that the file's references resolve in (the stand-in resolves every module's references alike).</summary>

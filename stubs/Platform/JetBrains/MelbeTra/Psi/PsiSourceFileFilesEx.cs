@@ -9,8 +9,8 @@ namespace JetBrains.MelbeTra.Psi
   {
     public static IPsiServices GetPsiServices(this IPsiSourceFile sourceFile) => sourceFile.GetSolution().GetPsiServices();
 
-    /// <summary>The context that the file's references resolve in (none in this code model).</summary>
-    public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetResolveContext(this IPsiSourceFile sourceFile) => null;
+    /// <summary>The context that the file's references resolve in.</summary>
+    public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetResolveContext(this IPsiSourceFile sourceFile) => sourceFile.ResolveContext;
 
     /// <summary>The syntax trees of the file in languages of type TLanguage.</summary>
     public static IEnumerable<IFile> GetPsiFiles<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
