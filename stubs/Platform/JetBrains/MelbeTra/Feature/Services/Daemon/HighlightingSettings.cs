@@ -12,5 +12,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 
     [SettingsIndexedEntry("The severity that each inspection is configured with, by its id")]
     public IIndexedEntry<string, Severity> InspectionSeverities;
+
+    [SettingsEntry(AnalysisScope.None, "What the solution-wide analysis analyses")]
+    public AnalysisScope AnalysisEnabled;
   }
 }

@@ -8,5 +8,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     public static readonly Expression<Func<HighlightingSettings, bool>> HighlightUsages = key => key.HighlightUsages;
     public static readonly Expression<Func<HighlightingSettings, JetBrains.Application.Settings.IIndexedEntry<string, Severity>>> InspectionSeverities = key => key.InspectionSeverities;
+    public static readonly Expression<Func<HighlightingSettings, AnalysisScope>> AnalysisEnabled = key => key.AnalysisEnabled;
   }
 }
