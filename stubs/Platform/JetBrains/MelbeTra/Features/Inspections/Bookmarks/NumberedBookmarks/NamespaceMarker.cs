@@ -1,9 +1,0 @@
-// Stand-in for the vendor platform's JetBrains.MelbeTra.Features.Inspections.Bookmarks.NumberedBookmarks namespace, which files import
-// without using a type of it so far: this internal type only makes the namespace exist.
-
-namespace JetBrains.MelbeTra.Features.Inspections.Bookmarks.NumberedBookmarks
-{
-  internal static class NamespaceMarker
-  {
-  }
-}
