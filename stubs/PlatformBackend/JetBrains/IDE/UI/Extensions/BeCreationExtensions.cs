@@ -13,7 +13,18 @@ namespace JetBrains.IDE.UI.Extensions
 {
   public static class BeCreationExtensions
   {
-    public static BeControl GetBeLabel(this string text) => new BeLabel(text, false);
+    public static BeLabel GetBeLabel(this string text) => new BeLabel(text, false);
+
+    /// <summary>A check box with the text that follows the property both ways while the lifetime lasts.</summary>
+    public static BeCheckbox GetBeCheckBox(this IProperty<bool> property, Lifetime lifetime, string text, bool isEnabled = true)
+    {
+      var checkBox = new BeCheckbox(text);
+      checkBox.Property.Value = property.Value;
+      checkBox.Enabled.Value = isEnabled;
+      property.Change.Advise_HasNew(lifetime, args => checkBox.Property.Value = args.New);
+      checkBox.Property.Advise(lifetime, value => property.Value = value);
+      return checkBox;
+    }
 
     public static BeGrid AddElement(this BeGrid grid, BeControl element, BeSizingType sizing = BeSizingType.Flex, BeAlignment alignment = BeAlignment.Center)
     {
