@@ -23,5 +23,8 @@ namespace Debugger.Common.ManagedSymbols
 
     /// <summary>The imports (namespaces, aliases, types) of the method's scopes and of the scopes around them.</summary>
     [NotNull] ISet<IManagedImport> GetImports() => new HashSet<IManagedImport>();
+
+    /// <summary>The method's outermost local scope; null where the reader has no scopes.</summary>
+    [CanBeNull] IManagedLocalScope RootScope => null;
   }
 }

@@ -127,6 +127,14 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
       }
     }
 
+    /// <summary>The reader of the portable pdb in the stream.</summary>
+    [NotNull]
+    public static ManagedPdbSymbolReader Read([NotNull] Stream pdbStream)
+    {
+      using var provider = MetadataReaderProvider.FromPortablePdbStream(pdbStream, MetadataStreamOptions.LeaveOpen);
+      return new ManagedPdbSymbolReader(provider.GetMetadataReader());
+    }
+
     public SymbolsType SymbolsType => SymbolsType.Portable;
 
     public IManagedSymbolMethod GetMethod(uint token) => myMethods.TryGetValue(token, out var method) ? method : null;

@@ -21,5 +21,20 @@ namespace JetBrains.Util
       using var writer = new StreamWriter(stream, new UTF8Encoding(false), 4096, leaveOpen: true);
       write(writer);
     }
+
+    /// <summary>Reads the stream from its position to its end.</summary>
+    public static byte[] ReadAllBytes(this Stream stream)
+    {
+      using var copy = new MemoryStream();
+      stream.CopyTo(copy);
+      return copy.ToArray();
+    }
+
+    /// <summary>Disposes the stream when the lifetime ends; returns the stream.</summary>
+    public static T WithLifetime<T>(this T stream, JetBrains.Lifetimes.Lifetime lifetime) where T : Stream
+    {
+      lifetime.OnTermination(stream);
+      return stream;
+    }
   }
 }

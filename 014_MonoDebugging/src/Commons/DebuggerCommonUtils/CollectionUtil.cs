@@ -1,3 +1,5 @@
+// The debugger's collection helpers (namespace Debugger.Common.Utils), in the core's assembly: the symbols library (part 006) sees
+// the platform's CollectionUtil alone, the CLR debugger names this one by an alias.
 using System.Collections.Generic;
 
 namespace Debugger.Common.Utils
