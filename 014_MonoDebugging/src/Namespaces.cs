@@ -12,6 +12,8 @@ global using Mono.Debugging.MetadataLite.JetMetadataLite;
 global using Mono.Debugging.MetadataLite.Services;
 // Files that name types as JetMetadataLite.X (from Mono.Debugging.MetadataLite) find them too.
 global using JetMetadataLite = Mono.Debugging.MetadataLite.JetMetadataLite;
+// Files that name the platform's logger as Logging.Logger find it too.
+global using Logging = JetBrains.Util.Logging;
 
 namespace Mono.Debugging.Threading { }
 namespace Mono.Debugging.TypeSystem { }
