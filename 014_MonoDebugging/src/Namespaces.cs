@@ -14,6 +14,8 @@ global using Mono.Debugging.MetadataLite.Services;
 global using JetMetadataLite = Mono.Debugging.MetadataLite.JetMetadataLite;
 // Files that name the platform's logger as Logging.Logger find it too.
 global using Logging = JetBrains.Util.Logging;
+// The value errors stand under the backend's name and the client's; files that import both mean the backend's.
+global using ValueErrors = Mono.Debugging.Backend.Values.ValueReferences.ValueErrors;
 
 namespace Mono.Debugging.Threading { }
 namespace Mono.Debugging.TypeSystem { }
