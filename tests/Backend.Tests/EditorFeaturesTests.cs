@@ -156,4 +156,103 @@ public class EditorFeaturesTests
     Assert.True(taken, "the backend did not take the request");
     Assert.Null(popup);
   }
+
+  // The spell checker of the IDE: the backend hands it its dictionary and the settings layers of the
+  // user's words; the dialog of the user's words opens with the words of the settings, and the
+  // words it saves are there when it opens again.
+  [Fact]
+  public void EditsTheUsersWordsOfTheSpellChecker()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var word = "Wordz" + Guid.NewGuid().ToString("N");
+    var (layers, first, saved, second) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var model = solution.GetSpellCheckerModel();
+      SpinWait.SpinUntil(() => model.RdDictionary.Value != null && model.DictionaryLayers.Value.Count > 0, TimeSpan.FromSeconds(20));
+      EditDictionaryDialog Open()
+      {
+        var dialog = new EditDictionaryDialog();
+        scheduler.Queue(() => model.EditDictionaryDialog.Value = dialog);
+        SpinWait.SpinUntil(() => dialog.Content.HasValue, TimeSpan.FromSeconds(20));
+        return dialog;
+      }
+      var dialog = Open();
+      var before = dialog.Content.Value.Words;
+      var answer = Answer(dialog.Save, new EditDictionarySaveRequest(null, new List<string>(before) { word }));
+      return (model.DictionaryLayers.Value.ConvertAll(layer => layer.Layer), before, answer, Open().Content.Value.Words);
+    });
+    Assert.Equal(new[] { "This computer" }, layers);
+    Assert.DoesNotContain(word, first);
+    Assert.StartsWith("answered", saved);
+    Assert.Contains(word, second);
+  }
+
+  // The IDE asks the lookup of the current hotspot of a live template being filled in: the live
+  // template host looks the variable's macro up among the product's macros (none here) and answers
+  // an empty lookup that takes the focus at once.
+  [Fact]
+  public void AnswersTheLookupOfAHotspotOfALiveTemplate()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var lookup = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var macro = new LiveTemplateMacroModel("suggestVariableName", new List<LiveTemplateMacroArgumentModel>());
+      var variable = new LiveTemplateVariableModel("name", "value", new List<RdTextRange> { new RdTextRange(4, 9) }, macro);
+      LiveTemplateLookupModel answer = null;
+      SpinWait.SpinUntil(() =>
+      {
+        try { answer = solution.GetLiveTemplateHost().RequestLookupItems.Sync(new LiveTemplateSnapshotModel(new List<LiveTemplateVariableModel> { variable }, 0, 9)); return true; }
+        catch (Exception) { return false; }
+      }, TimeSpan.FromSeconds(20));
+      return answer;
+    });
+    Assert.NotNull(lookup);
+    Assert.Empty(lookup.Items);
+    Assert.Equal(LookupFocusBehaviourModel.Hard, lookup.FocusBehaviour);
+  }
+
+  // The IDE asks the inspections that it can run on code: the inspection host lists the
+  // configurable inspections of the highlighting settings (no part registers one here).
+  [Fact]
+  public void ListsTheInspectionsThatTheIdeCanRun()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var answer = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      JetBrains.Rider.Model.Inspections.RiderGetRunnableInspectionsCallResult result = null;
+      SpinWait.SpinUntil(() =>
+      {
+        try { result = JetBrains.Rider.Model.Inspections.InspectionsModelEx.GetInspectionsModel(solution).GetRunnableInspections.Sync(JetBrains.Core.Unit.Instance); return true; }
+        catch (Exception) { return false; }
+      }, TimeSpan.FromSeconds(20));
+      return result;
+    });
+    Assert.NotNull(answer);
+    Assert.Empty(answer.Inspections);
+  }
+
+  // The IDE opens the spell checker's options page: its check boxes of what the checker checks, and
+  // the text of the user's words, whose words (what the text splitter takes as words) the page
+  // writes into the settings.
+  [Fact]
+  public void TheSpellCheckersOptionsPageWritesTheUsersWords()
+  {
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var scheduler = JetBrains.Collections.Viewable.SingleThreadScheduler.RunOnSeparateThread(definition.Lifetime, "Test IDE");
+    var wire = new JetBrains.Rd.Impl.SocketWire.Server(definition.Lifetime, scheduler, null, "Test IDE");
+    var (container, _) = Program.ComposeShell(definition.Lifetime, new[] { "/Port=" + wire.Port });
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    var before = JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.GetIgnoredWords(settings);
+    try
+    {
+      var page = (JetBrains.IDE.UI.Options.BeSimpleOptionsPage)container.GetComponent<JetBrains.IDE.UI.Options.OptionsPagesHost>().CreatePage(definition.Lifetime, "SpellingScopeSettings");
+      Assert.Equal(11, System.Linq.Enumerable.Count(System.Linq.Enumerable.OfType<JetBrains.Rider.Model.UIAutomation.BeCheckbox>(page.Content.Items)));
+      System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<JetBrains.Rider.Model.UIAutomation.BeTextBox>(page.Content.Items)).Text.Value = "Alpha, beta 42\nzeta";
+      Assert.Equal(new[] { "Alpha", "beta", "zeta" }, System.Linq.Enumerable.OrderBy(JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.GetIgnoredWords(settings), word => word, StringComparer.Ordinal));
+    }
+    finally
+    {
+      JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.SetIgnoredWords(settings, before);
+    }
+  }
 }

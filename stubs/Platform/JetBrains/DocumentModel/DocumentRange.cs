@@ -14,6 +14,8 @@ namespace JetBrains.DocumentModel
       TextRange = range;
     }
 
+    /// <summary>The empty range at the offset.</summary>
+    public DocumentRange(IDocument document, int offset) : this(document, new TextRange(offset, offset)) { }
     public DocumentRange(DocumentOffset start, DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
     public DocumentRange(ref DocumentOffset start, ref DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
 
@@ -27,6 +29,7 @@ namespace JetBrains.DocumentModel
     public bool IsEmpty => TextRange.IsEmpty;
     public DocumentRange SetStartTo(DocumentOffset start) => new DocumentRange(Document, new TextRange(start.Offset, TextRange.EndOffset));
     /// <summary>The range with its start moved left by the delta (right, for a negative one).</summary>
+    public DocumentRange Shift(int delta) => new DocumentRange(Document, new TextRange(TextRange.StartOffset + delta, TextRange.EndOffset + delta));
     public DocumentRange ExtendLeft(int delta) => new DocumentRange(Document, new TextRange(TextRange.StartOffset - delta, TextRange.EndOffset));
     public DocumentRange TrimLeft(int delta) => ExtendLeft(-delta);
     public DocumentRange SetStartTo(int start) => new DocumentRange(Document, new TextRange(start, TextRange.EndOffset));

@@ -1,5 +1,6 @@
-// The vendor platform's namespace of popup menus, which files of the product import without using a
-// type of it: this internal type only makes the namespace exist.
+// Stand-in for the vendor platform's JetBrains.Application.UI.PopupMenu namespace, which files import
+// without using a type of it so far: this internal type only makes the namespace exist.
+
 namespace JetBrains.Application.UI.PopupMenu
 {
   internal static class NamespaceMarker

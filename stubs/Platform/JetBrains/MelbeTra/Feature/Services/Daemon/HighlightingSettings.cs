@@ -10,6 +10,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     [SettingsEntry(true, "Highlight usages of the element under the caret")]
     public bool HighlightUsages;
 
+    [SettingsIndexedEntry("The severity that each inspection is configured with, by its id")]
+    public IIndexedEntry<string, Severity> InspectionSeverities;
+
     [SettingsEntry(AnalysisScope.None, "What the solution-wide analysis analyses")]
     public AnalysisScope AnalysisEnabled;
   }
