@@ -23,6 +23,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		// The names that the callers of another version of the model use.
 		Ok = ok,
 		Warning = warning,
-		Error = error
+		Error = error,
+		validationError = error
 	}
 }

@@ -17,6 +17,9 @@ namespace JetBrains.DataFlow
 
     public ListEvents(JetBrains.Lifetimes.Lifetime lifetime, string id) : base(id) { }
 
+    /// <summary>The list holding the given items from the start.</summary>
+    public ListEvents(string id, IEnumerable<T> items, bool isReadonly) : base(id) => myList.AddRange(items);
+
     public static ListEvents<T> Create(string id) => new ListEvents<T>(id);
 
     public void AddRange(IEnumerable<T> items)

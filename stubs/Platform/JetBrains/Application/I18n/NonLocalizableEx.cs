@@ -7,7 +7,5 @@ namespace JetBrains.Application.I18n
 
     /// <summary>Marks a string that is still to be translated.</summary>
     public static string TODO(this string text) => text;
-    /// <summary>Marks a text that is still to be localized.</summary>
-    public static string IMPORTANT_TODO(this string text) => text;
   }
 }

@@ -48,6 +48,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string _ViewName_Text => ResourceManager.GetString("_ViewName_Text", null);
     public static string View_AlreadyExists_Text => ResourceManager.GetString("View_AlreadyExists_Text", null);
     public static string Razor_PageName_Text => ResourceManager.GetString("Razor_PageName_Text", null);
+    public static string _ModelClass_Text => ResourceManager.GetString("_ModelClass_Text", null);
+    public static string SpecifyAModelClass_Text => ResourceManager.GetString("SpecifyAModelClass_Text", null);
     public static string RazorPage_AlreadyExists_Text => ResourceManager.GetString("RazorPage_AlreadyExists_Text", null);
   }
 }

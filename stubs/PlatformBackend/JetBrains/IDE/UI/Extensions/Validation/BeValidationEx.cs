@@ -46,5 +46,14 @@ namespace JetBrains.IDE.UI.Extensions.Validation
       });
       return comboBox;
     }
+
+    /// <summary>The combo box shows the state with the message while the rule fails, computed again as its choice changes and when it is asked to revalidate.</summary>
+    public static BeComboBox WithValidationRule(this BeComboBox comboBox, Lifetime lifetime, Func<bool> rule, string message, ValidationStates state)
+    {
+      void Validate() => comboBox.ValidationResult.Value = rule() ? null : new ValidationResult(state, message ?? "");
+      comboBox.SelectedIndex.Advise(lifetime, _ => Validate());
+      comboBox.Revalidate.Advise(lifetime, _ => Validate());
+      return comboBox;
+    }
   }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's marker of texts still to be localized, in the namespace that
+// all its callers import.
+namespace JetBrains.Util
+{
+  public static class LocalizationTodoEx
+  {
+    /// <summary>Marks a text that is still to be localized.</summary>
+    public static string IMPORTANT_TODO(this string text) => text;
+  }
+}
