@@ -8,5 +8,8 @@ namespace JetBrains.MelbeTra.Psi.Caches
     /// <summary>The types of the CLR name (the code model's stand-in holds at most one a name).</summary>
     System.Collections.Generic.IEnumerable<ITypeElement> GetTypeElementsByCLRName(string clrName) =>
       GetTypeElementByCLRName(clrName) is { } element ? new[] { element } : System.Array.Empty<ITypeElement>();
+
+    /// <summary>All the types of the scope (none, where the code model holds none).</summary>
+    System.Collections.Generic.IEnumerable<ITypeElement> GetAllTypeElementsGroupedByName() => System.Array.Empty<ITypeElement>();
   }
 }
