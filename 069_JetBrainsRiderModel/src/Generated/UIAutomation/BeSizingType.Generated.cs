@@ -18,6 +18,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Fit,
 		Fill,
 		Fixed,
-		Star
+		Star,
+		Content
 	}
 }

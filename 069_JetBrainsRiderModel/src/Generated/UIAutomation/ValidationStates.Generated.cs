@@ -24,6 +24,9 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Ok = ok,
 		Warning = warning,
 		Error = error,
-		validationError = error
+		validationError = error,
+		Normal = ok,
+		None = ok,
+		Invalid = error
 	}
 }

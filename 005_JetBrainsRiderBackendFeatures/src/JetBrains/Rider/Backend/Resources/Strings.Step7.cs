@@ -50,6 +50,11 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Razor_PageName_Text => ResourceManager.GetString("Razor_PageName_Text", null);
     public static string _ModelClass_Text => ResourceManager.GetString("_ModelClass_Text", null);
     public static string SpecifyAModelClass_Text => ResourceManager.GetString("SpecifyAModelClass_Text", null);
+    public static string LayoutPagePathComment_Text => ResourceManager.GetString("LayoutPagePathComment_Text", null);
+    public static string SpecifyAnExistingOrNewCSHTMLFileFrom_Text => ResourceManager.GetString("SpecifyAnExistingOrNewCSHTMLFileFrom_Text", null);
+    public static string SpecifyAPathToAnExistingOrNewCSHTML_Text => ResourceManager.GetString("SpecifyAPathToAnExistingOrNewCSHTML_Text", null);
+    public static string SelectAnExistingLayoutPageOrSpecify_Text => ResourceManager.GetString("SelectAnExistingLayoutPageOrSpecify_Text", null);
+    public static string _UseALayoutPage_Text => ResourceManager.GetString("_UseALayoutPage_Text", null);
     public static string RazorPage_AlreadyExists_Text => ResourceManager.GetString("RazorPage_AlreadyExists_Text", null);
   }
 }

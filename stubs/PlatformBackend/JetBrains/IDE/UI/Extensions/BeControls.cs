@@ -16,6 +16,9 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static BeGrid GetEmptyGrid() => new BeGrid();
 
+    /// <summary>An empty grid that lays out its items in the direction given.</summary>
+    public static BeGrid GetEmptyGrid(GridOrientation orientation) => new BeGrid(orientation);
+
     /// <summary>The size of a column of the sizing type (the IDE measures it).</summary>
     public static BeSizingType GetUnitSize(BeSizingType sizing) => sizing;
 

@@ -76,6 +76,10 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    /// <summary>The span grid with a new row of the control, in a cell of the sizing given (which the stand-in, drawing nothing, keeps to the control's order).</summary>
+    public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl control, BeSizingType sizingType, int size = -1,
+      BeSizingType sizingType2 = BeSizingType.Fit, bool fillRow = false) => grid.AddColumnElementToNewRow(control);
+
     /// <summary>The span grid with a new row of the controls, one a cell.</summary>
     public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, BeSizingType sizing, bool fillRow, params BeControl[] cells)
     {

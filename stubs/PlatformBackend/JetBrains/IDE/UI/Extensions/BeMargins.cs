@@ -1,0 +1,25 @@
+// Stand-in for the vendor platform's margins of a control of the IDE's user interface: the margin
+// of each side.
+using JetBrains.Rider.Model.UIAutomation;
+
+namespace JetBrains.IDE.UI.Extensions
+{
+  public sealed class BeMargins
+  {
+    public BeMarginType Left { get; }
+    public BeMarginType Top { get; }
+    public BeMarginType Right { get; }
+    public BeMarginType Bottom { get; }
+
+    private BeMargins(BeMarginType left, BeMarginType top, BeMarginType right, BeMarginType bottom)
+    {
+      Left = left;
+      Top = top;
+      Right = right;
+      Bottom = bottom;
+    }
+
+    public static BeMargins Create(BeMarginType left, BeMarginType top, BeMarginType right, BeMarginType bottom) =>
+      new BeMargins(left, top, right, bottom);
+  }
+}
