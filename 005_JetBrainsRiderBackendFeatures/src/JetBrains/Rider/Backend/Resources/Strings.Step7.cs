@@ -55,6 +55,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SpecifyAPathToAnExistingOrNewCSHTML_Text => ResourceManager.GetString("SpecifyAPathToAnExistingOrNewCSHTML_Text", null);
     public static string SelectAnExistingLayoutPageOrSpecify_Text => ResourceManager.GetString("SelectAnExistingLayoutPageOrSpecify_Text", null);
     public static string _UseALayoutPage_Text => ResourceManager.GetString("_UseALayoutPage_Text", null);
+    public static string Template_Text => ResourceManager.GetString("Template_Text", null);
+    public static string GenerateViews_DescriptionText => ResourceManager.GetString("GenerateViews_DescriptionText", null);
     public static string RazorPage_AlreadyExists_Text => ResourceManager.GetString("RazorPage_AlreadyExists_Text", null);
   }
 }
