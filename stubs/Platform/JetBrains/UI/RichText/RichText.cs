@@ -41,6 +41,15 @@ namespace JetBrains.UI.RichText
 
     public RichText Append(string text) => Append(text, TextStyle.Default);
 
+    /// <summary>Appends the parts of another text, each in its own style.</summary>
+    public RichText Append(RichText text)
+    {
+      foreach (var part in text.Parts.ToList()) Append(part.Text, part.Style);
+      return this;
+    }
+
+    public bool IsEmpty => Text.Length == 0;
+
     public static implicit operator RichText(string text) => new RichText(text);
 
     /// <summary>The text of a format with its arguments put in.</summary>
