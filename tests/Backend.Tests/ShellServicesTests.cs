@@ -64,4 +64,45 @@ public class ShellServicesTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !availability.Value, TimeSpan.FromSeconds(10));
     Assert.True(availability.Value);
   }
+
+  // A search's notification in the IDE's context is shown as a background task while it runs,
+  // its header following the search's progress.
+  [Fact]
+  public void ASearchsContextNotificationIsABackgroundTaskWhileItRuns()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var tasks = container.GetComponent<JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress.BackgroundProgressManager>();
+    var search = definition.Lifetime.CreateNested();
+    var indicator = new JetBrains.Application.Progress.ProgressIndicator(search.Lifetime);
+    indicator.Start(2);
+    container.GetComponent<JetBrains.Application.ContextNotifications.IContextNotificationHost>()
+      .Create(new JetBrains.Rider.Backend.Features.Usages.RiderSearchContextNotificationModel(search, solution.Locks, indicator));
+    var task = Assert.Single(tasks.Tasks);
+    indicator.TaskName = "Usages of Main";
+    Assert.Equal("Usages of Main", task.Header);
+    task.Cancel();
+    Assert.True(indicator.IsCanceled.Value);
+    Assert.Empty(tasks.Tasks);
+  }
+
+  // The IDE asks the backend to make the profiler's tool ready for profiling itself: the answer is
+  // bound at once and its result tells, once the download ends, that it failed and why.
+  [Fact]
+  public void TheIdeLearnsWhyTheSelfProfilersToolIsNotReady()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rd.Tasks.RdCall<PrerequisiteInfo, PrerequisiteBindableResult> ensure = null;
+    scheduler.Queue(() => ensure = (JetBrains.Rd.Tasks.RdCall<PrerequisiteInfo, PrerequisiteBindableResult>)typeof(SelfProfilingModel)
+      .GetField("_EnsurePrerequisite", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(new SelfProfilingModel(lifetime, protocol)));
+    BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var answer = ProjectTemplatesTests.Call(scheduler, ensure, new PrerequisiteInfo(Path.GetTempPath(), ProfilerKind.DotMemory));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => answer.Result.Value == null, TimeSpan.FromSeconds(30));
+    Assert.False(answer.Result.Value.Success);
+    Assert.Contains("DotMemory", answer.Result.Value.Error);
+  }
 }
