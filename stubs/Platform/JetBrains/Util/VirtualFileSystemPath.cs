@@ -40,6 +40,7 @@ namespace JetBrains.Util
     public VirtualFileSystemPath Parent => new VirtualFileSystemPath(myPath.Parent, InteractionContext);
     public System.Collections.Generic.IList<VirtualFileSystemPath> GetChildDirectories() =>
       System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(myPath.GetChildDirectories(), child => new VirtualFileSystemPath(child, InteractionContext)));
+    public System.Collections.Generic.IList<VirtualFileSystemPath> GetChildFiles(string mask = "*", PathSearchFlags flags = 0) => VirtualFileSystemPathFilesEx.GetChildFiles(this, mask, flags);
     public VirtualFileSystemPath Directory => Parent;
     /// <summary>The path relative to the folder.</summary>
     public RelativePath MakeRelativeTo(VirtualFileSystemPath folder) => RelativePath.Parse(System.IO.Path.GetRelativePath(folder.FullPath, FullPath));
