@@ -13,7 +13,7 @@ namespace JetBrains.Rider.Backend.Features.Intentions
     /// Returns null when the data context carries no solution.
     /// </summary>
     [CanBeNull]
-    public static THandler GetAltEnterHandler<THandler>([NotNull] IDataContext context)
+    public static THandler GetAltEnterHandler<THandler>([NotNull] this IDataContext context)
       where THandler : class, IAltEnterHandler
     {
       var solution = context.GetData(ProjectModelDataConstants.SOLUTION);

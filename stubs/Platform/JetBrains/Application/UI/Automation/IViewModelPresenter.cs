@@ -3,6 +3,8 @@ namespace JetBrains.Application.UI.Automation
 {
   public interface IViewModelPresenter
   {
-    void ShowView();
+    void ShowView()
+    {
+    }
   }
 }

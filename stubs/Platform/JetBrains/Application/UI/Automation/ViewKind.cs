@@ -3,6 +3,7 @@ namespace JetBrains.Application.UI.Automation
 {
   public enum ViewKind
   {
-    Text
+    Text,
+    VisualTooltip
   }
 }
