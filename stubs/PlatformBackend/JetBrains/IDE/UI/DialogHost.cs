@@ -30,8 +30,10 @@ namespace JetBrains.IDE.UI
       });
     }
 
-    public void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime, Action onClose)
+    public void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime = default, Action onClose = null)
     {
+      if (lifetime == default) lifetime = myLifetime.CreateNested().Lifetime;
+      onClose ??= () => { };
       if (createDialog(lifetime) is BeDialog dialog) Dialogs.Add(lifetime, dialog);
       lifetime.OnTermination(onClose);
     }

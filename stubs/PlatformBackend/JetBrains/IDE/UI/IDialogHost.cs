@@ -11,6 +11,7 @@ namespace JetBrains.IDE.UI
     /// <summary>Shows the dialog; the callback runs when the dialog closes.</summary>
     void Show(BeDialog dialog, Lifetime dialogParentLifetime = default, Action closeCallback = null);
 
-    void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime, Action onClose);
+    /// <summary>Shows the dialog that the function makes in the lifetime (the shell's by default).</summary>
+    void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime = default, Action onClose = null);
   }
 }
