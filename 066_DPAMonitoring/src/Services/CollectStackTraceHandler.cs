@@ -10,7 +10,8 @@ namespace DPA.Monitoring.Services
 {
   /// <summary>
   /// Answers the IDE's requests for the managed call stacks of a monitored session's process: it
-  /// attaches to the process without stopping it and writes each managed thread's frames.
+  /// attaches to the process, stopping it while the frames are read (the stacks of running threads
+  /// change under a walk), and writes each managed thread's frames.
   /// </summary>
   public class CollectStackTraceHandler
   {
@@ -29,7 +30,7 @@ namespace DPA.Monitoring.Services
     public static string CollectStackTraces(int pid)
     {
       var text = new StringBuilder();
-      using var target = DataTarget.AttachToProcess(pid, suspend: false);
+      using var target = DataTarget.AttachToProcess(pid, suspend: true);
       foreach (var clrInfo in target.ClrVersions)
       {
         using var runtime = clrInfo.CreateRuntime();
