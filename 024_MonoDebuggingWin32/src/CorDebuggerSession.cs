@@ -16,6 +16,7 @@ using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Threads;
 using Mono.Debugging.ModuleSymbols;
 using Mono.Debugging.Win32.Breakpoints;
+using Mono.Debugging.Win32.Sos;
 using Mono.Debugging.Win32.CorAppDomainsInfo;
 using Mono.Debugging.Win32.CorDebugThreadTools;
 using Mono.Debugging.Win32.RazorPathResolution;
@@ -97,6 +98,8 @@ namespace Mono.Debugging.Win32
 
     public IDebuggingHelper<ICorValue> DebuggingHelper => GetComponent<IDebuggingHelper<ICorValue>>();
 
+    public SosHost SosHost => GetComponent<SosHost>();
+
     /// <summary>Whether the debuggee runs (not stopped by the debugger).</summary>
     public bool IsRunning { get; set; }
 
@@ -111,6 +114,9 @@ namespace Mono.Debugging.Win32
 
     /// <summary>Whether the debuggee is a memory dump, not a live process.</summary>
     public bool IsDumpDebug { get; set; }
+
+    /// <summary>The path of the memory dump, when the debuggee is one.</summary>
+    [CanBeNull] public string DumpLocation { get; set; }
 
     /// <summary>Whether the debuggee's managed runtime is loaded (a mixed-mode session starts before it).</summary>
     public bool IsManagedRuntimeLoaded => CorProcess != null;

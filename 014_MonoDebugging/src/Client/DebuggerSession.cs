@@ -164,6 +164,14 @@ namespace Mono.Debugging.Client
 
     public TimestampedValue<T> CreateTimestampedValue<T>(Func<T> factory) => new(this, factory);
 
+    /// <summary>A value computed again after the debuggee has run; dropped when the lifetime ends.</summary>
+    public InvalidatableValue<T> CreateResetOnContinueValue<T>(Lifetime lifetime, Func<T> factory)
+    {
+      var value = new InvalidatableValue<T>(this, factory);
+      lifetime.OnTermination(value.Reset);
+      return value;
+    }
+
     /// <summary>The session's lifetime: it ends when the session is disposed.</summary>
     public Lifetime Lifetime => myLifetimeDefinition.Lifetime;
 

@@ -7,44 +7,10 @@ namespace Mono.Debugging.Utils
   /// A value computed on first read and kept while the debuggee has not run since; after the
   /// debuggee's timestamp moves on, the next read computes it again.
   /// </summary>
-  public sealed class TimestampedValue<T> : IInvalidatableValue<T>
+  public sealed class TimestampedValue<T> : InvalidatableValue<T>
   {
-    private readonly IDebuggeeTimeStamp myTimeStamp;
-    private readonly Func<T> myFactory;
-    private readonly object myLock = new();
-    private T myValue;
-    private int myStamp = int.MinValue;
-
-    public TimestampedValue([NotNull] IDebuggeeTimeStamp timeStamp, [NotNull] Func<T> factory)
+    public TimestampedValue([NotNull] IDebuggeeTimeStamp timeStamp, [NotNull] Func<T> factory) : base(timeStamp, factory)
     {
-      myTimeStamp = timeStamp;
-      myFactory = factory;
-    }
-
-    public T Value
-    {
-      get
-      {
-        lock (myLock)
-        {
-          if (IsValid()) return myValue;
-          var stamp = myTimeStamp.DebuggeeTimestamp;
-          myValue = myFactory();
-          myStamp = stamp;
-          return myValue;
-        }
-      }
-    }
-
-    public bool IsValid() => myStamp == myTimeStamp.DebuggeeTimestamp;
-
-    public void Reset()
-    {
-      lock (myLock)
-      {
-        myStamp = int.MinValue;
-        myValue = default;
-      }
     }
   }
 }

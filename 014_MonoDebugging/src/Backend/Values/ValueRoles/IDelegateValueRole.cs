@@ -8,7 +8,12 @@ using Mono.Debugging.MetadataLite.API;
 
 namespace Mono.Debugging.Backend.Values.ValueRoles
 {
-  public interface IDelegateValueRole<TValue> : IObjectValueRole<TValue>
+  /// <summary>A delegate object, whatever the runtime's values are.</summary>
+  public interface IDelegateValueRole : IObjectValueRole
+  {
+  }
+
+  public interface IDelegateValueRole<TValue> : IDelegateValueRole, IObjectValueRole<TValue>
   {
     /// <summary>How many methods the delegate calls: 1 for a plain delegate, more for a multicast one.</summary>
     int GetBoundedDelegatesCount([NotNull] IValueFetchOptions options);

@@ -93,6 +93,8 @@ namespace JetBrains.Util.Logging
 
     public static void LogException(Exception exception) => Log.Root.Error(exception);
 
+    public static void LogException(string message, Exception exception) => Log.Root.Error(exception, message);
+
     /// <summary>Runs the action; an exception it throws is logged and not rethrown.</summary>
     public static void Catch(Action action) => Log.Root.Catch(action);
 
