@@ -7,3 +7,13 @@ namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementati
 namespace Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Implementations.Closure { }
 namespace JetBrains.Debugger.CorApi.Cache { }
 namespace Mono.Debugging.Win32.Evaluation.NewGen.VirtualExecution { }
+namespace Mono.Debugging.Client.Values.Managed { }
+namespace Mono.Debugging.Client.Values.Managed.Array { }
+namespace Mono.Debugging.Client.Values.Managed.Object { }
+namespace Mono.Debugging.Client.Values.Managed.Pointers { }
+namespace Mono.Debugging.Client.Values.Managed.Primitives { }
+namespace Mono.Debugging.Client.Values.Managed.Primitives.Classed { }
+namespace Mono.Debugging.ConversionXXX { }
+namespace Mono.Debugging.MetadataLite.Invocation { }
+namespace Mono.Debugging.Win32.CorFunEval { }
+namespace Mono.Debugging.Win32.CorMethodCalls { }

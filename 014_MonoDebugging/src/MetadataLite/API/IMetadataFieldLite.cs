@@ -12,6 +12,9 @@ namespace Mono.Debugging.MetadataLite.API
     /// <summary>The value of a constant (literal) field; null for other fields.</summary>
     [CanBeNull] object ConstantValue { get; }
 
+    /// <summary>The value of a constant (literal) field.</summary>
+    [CanBeNull] object GetLiteralValue() => ConstantValue;
+
     uint MetadataToken { get; }
 
     bool IsPublic { get; }

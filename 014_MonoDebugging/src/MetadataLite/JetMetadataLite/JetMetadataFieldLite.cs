@@ -17,6 +17,7 @@ namespace Mono.Debugging.MetadataLite.JetMetadataLite
     }
 
     [NotNull] public IMetadataField Field { get; }
+    [NotNull] public IMetadataField MetadataField => Field;
     public string Name => Field.Name;
     public IMetadataTypeLite OwnerType => myOwner;
     public bool IsStatic => Field.IsStatic;

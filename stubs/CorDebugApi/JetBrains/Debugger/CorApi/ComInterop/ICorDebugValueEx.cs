@@ -42,6 +42,8 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 
     public static uint GetRank(this ICorDebugType type) => ResultEx.Get(type.GetRank(out var rank), rank, "GetRank");
 
+    public static CorElementType Type(this ICorDebugType type) => ResultEx.Get(type.GetType(out var elementType), elementType, "GetType");
+
     public static ICorDebugFunction GetFunction(this ICorDebugFunctionBreakpoint breakpoint) =>
       ResultEx.Get(breakpoint.GetFunction(out var function), function, "GetFunction");
   }
