@@ -17,3 +17,7 @@ namespace Mono.Debugging.ConversionXXX { }
 namespace Mono.Debugging.MetadataLite.Invocation { }
 namespace Mono.Debugging.Win32.CorFunEval { }
 namespace Mono.Debugging.Win32.CorMethodCalls { }
+// The core's metadata-lite namespaces as some files import them, from the root.
+namespace MetadataLite.API { }
+namespace MetadataLite.JetMetadataLite { }
+namespace MetadataLite.Services { }
