@@ -93,6 +93,13 @@ namespace TypeSystem
     public TValue CallStaticMethod(IStackFrame frame, IValueFetchOptions options, IMetadataMethodLite method, params TValue[] arguments) =>
       Invocator.CallMethod(frame, options, MetadataType, method, Array.Empty<IMetadataTypeLite>(), null, arguments);
 
+    /// <summary>Makes the debuggee load the type (by making its type object), where calls are allowed.</summary>
+    public void WarmUpType([NotNull] IStackFrame frame, [NotNull] IValueFetchOptions options)
+    {
+      if (options.AllowTargetInvoke)
+        GetTypeObjectValue(frame, options);
+    }
+
     /// <summary>The type object, found by the type's assembly-qualified name (System.Type.GetType) in the frame's app domain.</summary>
     public virtual TValue GetTypeObjectValue(IStackFrame frame, IValueFetchOptions options)
     {

@@ -9,13 +9,10 @@ namespace Mono.Debugging.Win32.Utils
   public static class CorHResultUtil
   {
     /// <summary>Whether the code is one of the results.</summary>
-    public static bool IsOneOfHResults(int hr, [NotNull] HResults[] results) => results.Any(x => (int)x == hr);
+    public static bool IsOneOfHResults(this int hr, [NotNull] params HResults[] results) => results.Any(x => (int)x == hr);
 
     /// <summary>Throws the error made from the message and the code when the code is a failure.</summary>
-    public static void ThrowIfFailed(int hr, [NotNull] string message, [NotNull] Func<string, Exception> error)
-    {
-      if (hr < 0)
-        throw error($"{message}: 0x{hr:X8}");
-    }
+    public static void ThrowIfFailed(int hr, [NotNull] string message, [NotNull] Func<string, Exception> error) =>
+      JetBrains.Debugger.CorApi.ComInterop.ResultEx.ThrowIfFailed(hr, message, error);
   }
 }

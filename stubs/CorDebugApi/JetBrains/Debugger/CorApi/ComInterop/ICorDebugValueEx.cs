@@ -42,6 +42,22 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 
     public static uint GetRank(this ICorDebugType type) => ResultEx.Get(type.GetRank(out var rank), rank, "GetRank");
 
+    public static ICorDebugClass GetClass(this ICorDebugType type) => ResultEx.Get(type.GetClass(out var @class), @class, "GetClass");
+
+    /// <summary>The value itself: a non-null reference dereferenced, a boxed value unboxed, until neither is left.</summary>
+    public static ICorDebugValue Unwrap(this ICorDebugValue value)
+    {
+      while (true)
+      {
+        if (value is ICorDebugReferenceValue reference && reference.IsNull(out var isNull) >= 0 && !isNull)
+          value = ResultEx.Get(reference.Dereference(out var target), target, "Dereference");
+        else if (value is ICorDebugBoxValue box)
+          value = ResultEx.Get(box.GetObject(out var @object), @object, "GetObject");
+        else
+          return value;
+      }
+    }
+
     public static CorElementType Type(this ICorDebugType type) => ResultEx.Get(type.GetType(out var elementType), elementType, "GetType");
 
     public static ICorDebugFunction GetFunction(this ICorDebugFunctionBreakpoint breakpoint) =>
