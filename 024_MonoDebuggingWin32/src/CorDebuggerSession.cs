@@ -128,6 +128,11 @@ namespace Mono.Debugging.Win32
     [CanBeNull]
     public IModuleSymbols GetModuleSymbols([NotNull] ICorDebugModule module) => AppDomainsManager.TryGetModuleInfo(module)?.Symbols;
 
+    /// <summary>The reader of the module's symbols, as they were loaded with the module (the host loads them and their sources); null when it has none.</summary>
+    [CanBeNull]
+    public Debugger.Common.ManagedSymbols.IManagedSymbolReader GetReaderForModule([NotNull] ICorDebugModule module, bool isLoadSource, bool isForceSearch) =>
+      GetModuleSymbols(module)?.Reader;
+
     /// <summary>The module's metadata, read by raw tokens; null when it cannot be read.</summary>
     [CanBeNull]
     public IMetadataAssemblyInternals GetMetadataForModule([NotNull] ICorDebugModule module) =>

@@ -1,3 +1,7 @@
+// Files that call the paths' helpers without importing their namespace find them too.
+global using DebugPathsUtils = Debugger.Common.PathResolution.DebugPathsUtils;
+// Files that name the delegate's source info as DelegateSubscribers.DelegateSourceInfo find the core's.
+global using DelegateSubscribers = Mono.Debugging.Client.Values.DelegateSubscribers;
 // Namespaces that files of these parts import but use no type of.
 namespace Mono.Debugging.Client.Assemblies { }
 namespace Mono.Debugging.Backend.Utils.CommandHandling { }
@@ -21,3 +25,4 @@ namespace Mono.Debugging.Win32.CorMethodCalls { }
 namespace MetadataLite.API { }
 namespace MetadataLite.JetMetadataLite { }
 namespace MetadataLite.Services { }
+namespace Mono.Debugging.Client.Values.ValueRoles { }

@@ -9,6 +9,14 @@ namespace Debugger.Common.PathResolution
   /// <summary>Matches paths of the symbols with the user's paths by their trailing folders.</summary>
   public static class DebugPathsUtils
   {
+    /// <summary>The user's path of the symbols' document: a file URL as its local path, any other as it is written.</summary>
+    [NotNull]
+    public static IUserDebugPath ResolveUserPathOrConvertUrl([NotNull] this ISymbolUrl url) =>
+      new UserDebugPath(Uri.TryCreate(url.OriginUrl, UriKind.Absolute, out var uri) && uri.IsFile ? uri.LocalPath : url.OriginUrl);
+
+    /// <summary>Whether the user's path names a file on this machine.</summary>
+    public static bool Exists([NotNull] IUserDebugPath path) => System.IO.File.Exists(path.Path);
+
     /// <summary>
     /// The candidate that ends with the most of the path's segments (compared without case), e.g.
     /// for <c>C:/work/a/B.cs</c> the candidate <c>/build/src/a/B.cs</c> rather than <c>/build/b/B.cs</c>;
