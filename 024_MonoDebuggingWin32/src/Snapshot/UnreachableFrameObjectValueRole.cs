@@ -16,7 +16,7 @@ namespace Mono.Debugging.Win32.Snapshot
     public override long UniqueId { get; } = ourCounter++;
     private static int ourCounter;
 
-    public UnreachableFrameObjectValueRole(IValueReference<ICorValue> valueReference, IValueFetchOptions creationOptions, TypeSystem.IReifiedType reifiedType)
+    public UnreachableFrameObjectValueRole(IValueReference<ICorValue> valueReference, IValueFetchOptions creationOptions, global::TypeSystem.IReifiedType reifiedType)
       : base(valueReference, reifiedType, creationOptions, UnreachableFrameMetadataInvocator.Instance, new UnreachableFrameValueRoleFactory(reifiedType))
     {
     }

@@ -16,14 +16,14 @@ namespace Mono.Debugging.Win32.Snapshot
     public UnreachableFrameValueRole(
       IValueReference<ICorValue> valueReference,
       IValueFetchOptions creationOptions,
-      TypeSystem.IReifiedType reifiedType)
+      global::TypeSystem.IReifiedType reifiedType)
     {
       ReifiedType = reifiedType;
       ValueReference = valueReference;
       CreationOptions = creationOptions;
     }
 
-    public TypeSystem.IReifiedType ReifiedType { get; }
+    public global::TypeSystem.IReifiedType ReifiedType { get; }
     public IValueReference<ICorValue> ValueReference { get; }
     [Obsolete("Please pass IValueFetchOptions to the method explicitly. Using CreationOptions may break NSE scenarios.")]
     public IValueFetchOptions CreationOptions { get; }

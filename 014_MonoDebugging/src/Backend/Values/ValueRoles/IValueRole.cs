@@ -17,5 +17,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
   public interface IValueRole<TValue> : IValueRole
   {
     [NotNull] new IValueReference<TValue> ValueReference { get; }
+
+    IValueReference IValueRole.ValueReference => ValueReference;
   }
 }

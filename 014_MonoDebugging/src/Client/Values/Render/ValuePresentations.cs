@@ -69,6 +69,11 @@ namespace Mono.Debugging.Client.Values.Render
     public static SimplePresentation CreateSuccess([NotNull] PresentationBuilder builder, ValueFlags flags, [CanBeNull] IMetadataTypeLite type) =>
       new(builder.Parts, flags, type);
 
+    /// <summary>A value that cannot be read where it stands: the message in its place, with nothing to expand or write.</summary>
+    [NotNull]
+    public static SimplePresentation CreateUnreachableError([NotNull] string message) =>
+      new(new[] { message }, ValueFlags.NoChildren | ValueFlags.ReadOnly, null);
+
     public IReadOnlyList<string> Parts { get; }
 
     public ValueFlags Flags { get; }
