@@ -23,7 +23,7 @@ namespace Mono.Debugging.Backend.CallStacks
     /// </summary>
     [CanBeNull]
     public static IReadOnlyCollection<ValuePresentationPart> GetFrameExtraPresentation<TValue>(
-      [NotNull] IStackFrameInternal stackFrame,
+      [NotNull] this IStackFrameInternal stackFrame,
       [NotNull] PrioritizedMembersManager prioritizedMembersManager, [NotNull] IValueServicesFacade<TValue> valueServices) where TValue : class
     {
       if (!stackFrame.DebuggerSession.EvaluationOptions.PinToTopShouldChangePresentation)
