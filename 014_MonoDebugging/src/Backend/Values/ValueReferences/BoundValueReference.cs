@@ -1,11 +1,11 @@
 using JetBrains.Annotations;
-using Mono.Debugging.Backend.Values.ValueReferences;
+using Mono.Debugging.Backend.SyntheticVariable;
 using Mono.Debugging.Backend.Values.ValueRoles;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.MetadataLite.API;
 
-namespace Mono.Debugging.Backend.SyntheticVariable
+namespace Mono.Debugging.Backend.Values.ValueReferences
 {
   /// <summary>A reference that reads and writes another one and shows it otherwise (another name, another frame).</summary>
   public class BoundValueReference<TValue> : IValueReference<TValue> where TValue : class
@@ -44,7 +44,7 @@ namespace Mono.Debugging.Backend.SyntheticVariable
   public static class BoundValueReferenceEx
   {
     [NotNull]
-    public static BoundValueReference<TValue> ToFrameBound<TValue>([NotNull] this IValueReference<TValue> reference, [NotNull] IStackFrame frame)
+    public static FrameBoundValueReference<TValue> ToFrameBound<TValue>([NotNull] this IValueReference<TValue> reference, [NotNull] IStackFrame frame)
       where TValue : class => new FrameBoundValueReference<TValue>(reference, frame);
 
     [NotNull]
