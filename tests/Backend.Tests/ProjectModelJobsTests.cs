@@ -169,6 +169,37 @@ public class ProjectModelJobsTests
     Assert.Contains("Newtonsoft.Json", project.PackageReferences);
   }
 
+  // Refactorings: a rename of a project, as the platform's refactoring runs it through the
+  // product's support, tells the IDE a rename is on, gives the project its new name and project file
+  // in the solution file and tells the IDE of the project renamed, under the new name.
+  [Fact]
+  public void RenamesAProjectInTheSolutionFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    using var definition = Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var support = container.GetComponent<JetBrains.MelbeTra.Refactorings.RenameProject.RenameProjectSupport>();
+    var model = new JetBrains.MelbeTra.Refactorings.RenameProject.RenameProjectDataModel(solution.GetAllProjects().Single(), "Tool");
+    var tasks = JetBrains.MelbeTra.Feature.Services.Protocol.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelTasks();
+
+    support.OnStart(model);
+    Assert.True(tasks.IsActiveProjectRename.Value);
+    Assert.False(support.HasProjectInSolution(model, "Tool"));
+    // The platform's rename moves the project file before the solution's step.
+    File.Move(model.OldProjectFile.FullPath, model.NewProjectFile.FullPath);
+    var action = support.CreateRenameInSolutionAction(model);
+    action.Commit();
+    model.NewProject = action.GetNewProject();
+    support.OnSuccessfulFinish(model, new JetBrains.Application.Progress.NullProgressIndicator());
+    support.OnFinish(model);
+
+    Assert.False(tasks.IsActiveProjectRename.Value);
+    Assert.Equal("Tool", model.NewProject.Name);
+    Assert.Contains("= \"Tool\", \"App\\Tool.csproj\"", File.ReadAllText(solutionFile));
+    Assert.True(support.HasProjectInSolution(model, "Tool"));
+  }
+
   // Web and IIS settings: the IDE asks for the web.config of an ASP.NET Core site (the in-process
   // module runs the project's program, by its path below the project, with the variables asked
   // for) and for the IIS address of a classic web project (the IISUrl its project file keeps).

@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// Tasks of the solution's project model: the target frameworks of each project, by its id in the project view.
+	/// Tasks of the solution's project model: the target frameworks of each project, by its id in the project view, whether a project is being renamed and the elements that a rename changed.
 	/// </summary>
 	public class ProjectModelTasks : RdExtBase
 	{
@@ -28,6 +28,8 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(RdRenameProjectElementEvent.Read, RdRenameProjectElementEvent.Write);
+			serializers.Register(RdRenameProjectEvent.Read, RdRenameProjectEvent.Write);
 		}
 		
 		//fields
@@ -35,24 +37,36 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, RdProjectTargetFramework> TargetFrameworks => _TargetFrameworks;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> _ExternalSourceDirectories;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<System.Collections.Generic.List<string>> ExternalSourceDirectories => _ExternalSourceDirectories;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsActiveProjectRename;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsActiveProjectRename => _IsActiveProjectRename;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> _ProjectElementRenamed;
+		public void ProjectElementRenamed(RdRenameEventBase value) => _ProjectElementRenamed.Fire(value);
 		
 		//initializer
-		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories)
+		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories, JetBrains.Rd.Impl.RdProperty<bool> isActiveProjectRename, JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> projectElementRenamed)
 		{
+			if (isActiveProjectRename == null) throw new ArgumentNullException("isActiveProjectRename");
+			if (projectElementRenamed == null) throw new ArgumentNullException("projectElementRenamed");
 			if (targetFrameworks == null) throw new ArgumentNullException("targetFrameworks");
 			if (externalSourceDirectories == null) throw new ArgumentNullException("externalSourceDirectories");
 			
 			_TargetFrameworks = targetFrameworks;
 			_ExternalSourceDirectories = externalSourceDirectories;
 			_ExternalSourceDirectories.OptimizeNested = true;
+			_IsActiveProjectRename = isActiveProjectRename;
+			_ProjectElementRenamed = projectElementRenamed;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("targetFrameworks", _TargetFrameworks));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("externalSourceDirectories", _ExternalSourceDirectories));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isActiveProjectRename", _IsActiveProjectRename));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("projectElementRenamed", _ProjectElementRenamed));
 		}
 		//primary constructor
 		internal ProjectModelTasks() : this(
 			new JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdProjectTargetFramework.Read, RdProjectTargetFramework.Write),
-			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(ProjectModelTasks.ReadStringList, ProjectModelTasks.WriteStringList)
+			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(ProjectModelTasks.ReadStringList, ProjectModelTasks.WriteStringList),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdSignal<RdRenameEventBase>(RdRenameEventBase.Read, RdRenameEventBase.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
@@ -63,6 +77,8 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("targetFrameworks = "); _TargetFrameworks.PrintEx(printer); printer.Println();
 				printer.Print("externalSourceDirectories = "); _ExternalSourceDirectories.PrintEx(printer); printer.Println();
+				printer.Print("isActiveProjectRename = "); _IsActiveProjectRename.PrintEx(printer); printer.Println();
+				printer.Print("projectElementRenamed = "); _ProjectElementRenamed.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

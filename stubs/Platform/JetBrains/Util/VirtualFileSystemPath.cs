@@ -30,6 +30,9 @@ namespace JetBrains.Util
     }
 
     public string FullPath => myPath.FullPath;
+
+    /// <summary>The path relative to the base folder.</summary>
+    public RelativePath TryMakeRelativeTo(VirtualFileSystemPath basePath) => VirtualFileSystemPathEx.TryMakeRelativeTo(this, basePath);
     public string FileAccessPath => myPath.FileAccessPath;
     public string Name => myPath.Name;
     public bool IsEmpty => myPath.IsEmpty;

@@ -18,6 +18,9 @@ namespace JetBrains.Application.Progress
     /// <summary>Ends the progress: the operation has no work left.</summary>
     public static void Stop(this IProgressIndicator indicator) => indicator.CurrentItemText = "";
 
+    /// <summary>A part of the progress, worth the units of it.</summary>
+    public static IProgressIndicator CreateSubProgress(this IProgressIndicator indicator, double units = 1) => new SubProgressIndicator(indicator, units);
+
     /// <summary>Starts the progress as one unit of work with the name; disposing the cookie advances it.</summary>
     public static IDisposable Total(this IProgressIndicator progress, string name)
     {

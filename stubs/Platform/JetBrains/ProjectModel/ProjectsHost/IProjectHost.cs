@@ -3,5 +3,7 @@ namespace JetBrains.ProjectModel.ProjectsHost
 {
   public interface IProjectHost
   {
+    /// <summary>How the project file lists the item.</summary>
+    IProjectHostItemDescriptor Describe(IProjectMark projectMark, IProjectItem item);
   }
 }

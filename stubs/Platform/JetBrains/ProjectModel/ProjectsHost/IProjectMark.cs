@@ -11,5 +11,6 @@ namespace JetBrains.ProjectModel.ProjectsHost
     VirtualFileSystemPath Location { get; }
     Guid Guid { get; }
     Guid TypeGuid { get; }
+    bool IsSolutionFolder => TypeGuid == ProjectTypesGuid.SolutionFolder;
   }
 }

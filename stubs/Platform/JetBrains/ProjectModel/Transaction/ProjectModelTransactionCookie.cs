@@ -59,6 +59,26 @@ namespace JetBrains.ProjectModel.Transaction
       AddProjectFile(project, location);
     }
 
+    /// <summary>The file joins the project at once; the project file lists it (with its metadata) under its build action where it lies outside the project's folder, and the change is told at the commit.</summary>
+    public IProjectFile AddFile(IProjectFolder parent, VirtualFileSystemPath location, JetBrains.DocumentManagers.Transactions.ProjectHostActions.FileCreationParameters parameters)
+    {
+      var project = parent.GetProject();
+      if (!location.StartsWith(project.Location))
+      {
+        var include = Path.GetRelativePath(project.Location.FullPath, location.FullPath).Replace('/', '\\');
+        EditProjectFile(project, element =>
+        {
+          var ns = element.Name.Namespace;
+          element.Add(new XElement(ns + "ItemGroup", new XElement(ns + parameters.BuildAction.Name, new XAttribute("Include", include),
+            parameters.Metadata.Values.Select(pair => new XElement(ns + pair.Key, pair.Value)))));
+        });
+      }
+      var file = (project as ProjectImpl)?.AddFile(location, parameters.BuildAction);
+      if (file != null)
+        myChanges.Add(root => root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED))));
+      return file;
+    }
+
     private void AddProjectFile(IProject project, VirtualFileSystemPath location) => myChanges.Add(root =>
     {
       if (!location.StartsWith(project.Location))

@@ -27,6 +27,28 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
       session.Save();
     }
 
+    /// <summary>The item of the project file that includes the item's path (relative to the project's folder); an item that the project's SDK includes by itself has no build action of its own and no metadata.</summary>
+    public IProjectHostItemDescriptor Describe(IProjectMark projectMark, IProjectItem item)
+    {
+      var include = System.IO.Path.GetRelativePath(projectMark.Location.Directory.FullPath, item.Location.FullPath).Replace('/', '\\');
+      var element = XDocument.Load(projectMark.Location.FileAccessPath).Root!.Descendants()
+        .FirstOrDefault(e => (string)e.Attribute("Include") == include);
+      var metadata = element?.Elements().ToDictionary(e => e.Name.LocalName, e => e.Value) ?? new Dictionary<string, string>();
+      return new ItemDescriptor(element == null ? BuildAction.NONE : BuildAction.GetOrCreate(element.Name.LocalName), new Util.Dotnet.MSBuild.MsBuildItemMetadata(metadata));
+    }
+
+    private sealed class ItemDescriptor : IProjectHostItemDescriptor
+    {
+      public ItemDescriptor(BuildAction buildAction, Util.Dotnet.MSBuild.MsBuildItemMetadata metadata)
+      {
+        BuildAction = buildAction;
+        Metadata = metadata;
+      }
+
+      public BuildAction BuildAction { get; }
+      public Util.Dotnet.MSBuild.MsBuildItemMetadata Metadata { get; }
+    }
+
     public void SaveProperties(IProjectMark projectMark, List<RdSaveProperty> properties)
     {
       var file = projectMark.Location.FileAccessPath;

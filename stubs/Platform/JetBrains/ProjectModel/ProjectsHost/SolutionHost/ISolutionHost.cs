@@ -27,5 +27,15 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
 
     /// <summary>Adds the project (or solution folder) to the solution file, in the parent solution folder where one is named; its mark.</summary>
     IProjectMark AddProject(SolutionStructure.SolutionDefinitions.ProjectDefinitionDescriptor descriptor, IProjectMark parent);
+
+    /// <summary>Gives the project its new name and project file (relative to the solution's folder) in the solution file; its mark under the new name.</summary>
+    IProjectMark RenameProject(IProjectMark projectMark, string name, string path);
+
+    /// <summary>Runs the action with the host of the item's project, the project's mark and the item.</summary>
+    void ExecuteHost(IProjectItem item, System.Action<IProjectHost, IProjectMark, IProjectItem> action)
+    {
+      if (item.GetProject()?.GetProjectMark() is { } projectMark)
+        action(GetProjectHost(projectMark), projectMark, item);
+    }
   }
 }

@@ -7,6 +7,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
 {
   public interface ISolutionStructureContainer
   {
+    IEnumerable<IProjectMark> GetProjectsByName(string name);
     IEnumerable<IProjectMark> GetProjectsByGuid(Guid guid);
     IEnumerable<IProjectMark> GetProjectsByLocation(VirtualFileSystemPath location);
   }

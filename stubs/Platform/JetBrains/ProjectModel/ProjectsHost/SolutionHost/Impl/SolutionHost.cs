@@ -109,6 +109,29 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       return added.GetProjectMark();
     }
 
+    public IProjectMark RenameProject(IProjectMark projectMark, string name, string path)
+    {
+      var solutionMark = (SolutionMark)((SolutionElement)mySolution).SolutionMark;
+      var projects = solutionMark.Definition.Projects;
+      var index = projects.FindIndex(definition => definition.Guid == projectMark.Guid);
+      var old = projects[index];
+      var definition = new ProjectDefinition(old.TypeGuid, name, path.Replace('/', '\\'), old.Guid);
+      definition.ProjectSections.AddRange(old.ProjectSections);
+      projects[index] = definition;
+      solutionMark.Save();
+
+      var renamed = new ProjectMark(name, VirtualFileSystemPath.ParseRelativelyTo(path, solutionMark.Directory), old.Guid) { Definition = definition };
+      myStructure.Replace(projectMark, renamed);
+      var oldProject = mySolution.GetProjectByMark(projectMark);
+      if (oldProject != null) mySolution.GetAllProjects().Remove(oldProject);
+      var project = new ProjectImpl(mySolution, renamed);
+      mySolution.GetAllProjects().Add(project);
+      var change = new ProjectModelChange(null, ProjectModelChangeType.NONE).AddChild(new ProjectModelChange(project, ProjectModelChangeType.ADDED));
+      if (oldProject != null) change.AddChild(new ProjectModelChange(oldProject, ProjectModelChangeType.REMOVED));
+      myChangeManager.OnProviderChanged(mySolution, change);
+      return renamed;
+    }
+
     /// <summary>Writes the solution's structure into its solution file.</summary>
     public void Persist() => (mySolution.GetSolutionMark() as SolutionMark)?.Save();
 

@@ -17,6 +17,17 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       lock (myMarks) myMarks.Add(mark);
     }
 
+    /// <summary>Puts the mark of a renamed project in place of its old one.</summary>
+    public void Replace(IProjectMark oldMark, IProjectMark newMark)
+    {
+      lock (myMarks) myMarks[myMarks.IndexOf(oldMark)] = newMark;
+    }
+
+    public IEnumerable<IProjectMark> GetProjectsByName(string name)
+    {
+      lock (myMarks) return myMarks.Where(m => m.Name == name).ToList();
+    }
+
     public IEnumerable<IProjectMark> GetProjectsByGuid(Guid guid)
     {
       lock (myMarks) return myMarks.Where(m => m.Guid == guid).ToList();
