@@ -100,13 +100,27 @@ namespace TypeSystem
         GetTypeObjectValue(frame, options);
     }
 
-    /// <summary>The type object, found by the type's assembly-qualified name (System.Type.GetType) in the frame's app domain.</summary>
+    /// <summary>
+    /// The type object, found by the type's assembly-qualified name (System.Type.GetType) in the frame's
+    /// app domain; a constructed generic type is made from its definition's with its arguments' type
+    /// objects (MakeGenericType).
+    /// </summary>
     public virtual TValue GetTypeObjectValue(IStackFrame frame, IValueFetchOptions options)
     {
+      var appDomainId = frame.GetAppDomainId();
+      var typeType = ValueServices.KnownTypes.ForDomain(appDomainId).Type.ReifiedType;
       var name = MetadataType.Assembly == null ? MetadataType.FullName : MetadataType.FullName + ", " + MetadataType.Assembly.FullName;
-      return ValueServices.KnownTypes.ForDomain(frame.GetAppDomainId()).Type.ReifiedType.CallStaticMethod(frame, options,
+      var typeObject = typeType.CallStaticMethod(frame, options,
         method => method.Name == "GetType" && method.Parameters.Length == 2 && method.Parameters[0].Type.IsString(),
         ValueServices.ValueFactory.CreateString(frame, options, name), ValueServices.ValueFactory.CreatePrimitive(frame, options, true));
+      if (!MetadataType.IsConstructedGenericType)
+        return typeObject;
+
+      var arguments = MetadataType.GenericArguments
+        .Select(argument => ((IReifiedType<TValue>)TypeUniverse.GetReifiedType(appDomainId, argument)).GetTypeObjectValue(frame, options)).ToArray();
+      var argumentsArray = ValueServices.ValueFactory.CreateArray(frame, options, ValueServices.RoleFactory, typeType.MetadataType, arguments);
+      var makeGenericType = typeType.MetadataType.GetMethods().First(method => method.Name == "MakeGenericType" && !method.IsStatic);
+      return Invocator.CallMethod(frame, options, typeType.MetadataType, makeGenericType, Array.Empty<IMetadataTypeLite>(), typeObject, argumentsArray);
     }
 
     [NotNull]

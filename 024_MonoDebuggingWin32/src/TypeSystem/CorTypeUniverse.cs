@@ -33,7 +33,8 @@ namespace Mono.Debugging.Win32.TypeSystem
 
     [NotNull]
     public CorReifiedType GetReifiedType([NotNull] ICorDebugType type) =>
-      new(type.GetMetadataType(Session).ToLite(), type, this, ValueServices, Invocator, DebuggingHelper);
+      new((type.GetMetadataType(Session) ?? throw ValueErrors.ValueError("The metadata of the runtime's type cannot be read")).ToLite(),
+        type, this, ValueServices, Invocator, DebuggingHelper);
 
     public override IReifiedType GetReifiedType(ulong appDomain, IMetadataTypeLite metadataType) =>
       GetReifiedType(GetCorType(GetAppDomain(appDomain), metadataType));
