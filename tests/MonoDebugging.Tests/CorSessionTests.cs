@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Autofac;
+using Mono.Debugging.Autofac.AssembliesProviders;
+using Mono.Debugging.Backend.Values;
+using Mono.Debugging.Client;
+using Mono.Debugging.Client.DebuggerOptions;
+using Mono.Debugging.Win32;
+using Mono.Debugging.Win32.Frames;
+using Mono.Debugging.Win32.RazorPathResolution;
+using Mono.Debugging.Win32.Snapshot;
+using Mono.Debugging.Win32.Sos;
+using Mono.Debugging.Win32.TypeSystem;
+using Mono.Debugging.Win32.Values;
+using Xunit;
+
+// The CLR debugger's session as the core creates it for its debugger type: the components its frames, values and types go through.
+public sealed class CorSessionTests
+{
+  private sealed class Assemblies : IInjectableAssembliesProvider
+  {
+    public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly, typeof(CorDebuggerSession).Assembly };
+  }
+
+  // What the host hands in: the expression ranges, the source hashes and the Razor paths of the IDE's solution.
+  private sealed class Host : IExpressionRangeProvider, ISourceHashCheckerProvider, IRazorFilePathResolverManager
+  {
+    public string TryResolveRazorFilePath(string generatedFilePath) => null;
+  }
+
+  [Fact]
+  public void SessionCreatesTheTypeUniverseFrameAdaptersAndSosHost()
+  {
+    using var session = (CorDebuggerSession)DebuggerSessionFactory.Create<ICorValue>(
+      new DebuggerSessionOptions(new EvaluationOptions()), typeof(CoreClrDebuggerType), new Assemblies(),
+      builder => builder.RegisterInstance(new Host()).As<IExpressionRangeProvider>().As<ISourceHashCheckerProvider>().As<IRazorFilePathResolverManager>());
+
+    var universe = Assert.IsType<CorTypeUniverse>(session.TypeUniverse);
+    Assert.Same(session, universe.Session);
+    Assert.IsType<CorFramePhysicalAdapterFactory>(session.GetComponent<IFramePhysicalAdapterFactory<ICorFrame>>());
+    Assert.Same(session.SosHost, session.GetComponent<SosHost>());
+    Assert.NotNull(session.GetComponent<UnreachableFrameValuePresenter>());
+  }
+}
