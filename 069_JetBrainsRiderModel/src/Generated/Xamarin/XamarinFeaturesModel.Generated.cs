@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The mobile platforms' features of the solution: the Xcode integration.
+	/// The mobile platforms' features of the solution: the Xcode integration and the selected mobile run configuration.
 	/// </summary>
 	public class XamarinFeaturesModel : RdExtBase
 	{
@@ -28,24 +28,32 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(RdRunConfiguration.Read, RdRunConfiguration.Write);
 		}
 		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly XCodeModel _XCodeModel;
 		[JetBrains.Annotations.NotNull] public XCodeModel XCodeModel => _XCodeModel;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> _CurrentRunConfiguration;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> CurrentRunConfiguration => _CurrentRunConfiguration;
 		
 		//initializer
-		private XamarinFeaturesModel(XCodeModel xCodeModel)
+		private XamarinFeaturesModel(XCodeModel xCodeModel, JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> currentRunConfiguration)
 		{
 			if (xCodeModel == null) throw new ArgumentNullException("xCodeModel");
+			if (currentRunConfiguration == null) throw new ArgumentNullException("currentRunConfiguration");
 			
 			_XCodeModel = xCodeModel;
+			_CurrentRunConfiguration = currentRunConfiguration;
+			_CurrentRunConfiguration.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("xCodeModel", _XCodeModel));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("currentRunConfiguration", _CurrentRunConfiguration));
 		}
 		//primary constructor
 		internal XamarinFeaturesModel() : this(
-			new XCodeModel()
+			new XCodeModel(),
+			new JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration>(RdRunConfiguration.Read, RdRunConfiguration.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -53,6 +61,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("XamarinFeaturesModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("xCodeModel = "); _XCodeModel.PrintEx(printer); printer.Println();
+				printer.Print("currentRunConfiguration = "); _CurrentRunConfiguration.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

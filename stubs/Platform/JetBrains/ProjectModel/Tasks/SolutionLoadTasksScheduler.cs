@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's solution load scheduler: once the solution's components are
 // created, it runs the queued load tasks on the main thread, one per turn of the main thread's
-// queue, stage by stage, then the solution's listeners for the end of loading (those after Done,
+// queue, stage by stage, then the solution's listeners for the end of loading (those of Done, those after Done,
 // then those as late as possible). A task queued after loading runs on the next turn. A barrier
 // holds the tasks of its stage and later ones (those marked PowerSave only, where its kind has
 // PowerSave) and the end of loading until it is disposed. It keeps how long the tasks of each stage
@@ -114,6 +114,8 @@ namespace JetBrains.ProjectModel.Tasks
     {
       myLoaded = true;
       var loadLifetime = new OuterLifetime(myLifetime);
+      foreach (ISolutionLoadTasksDoneListener2 listener in myContainer.GetComponents(typeof(ISolutionLoadTasksDoneListener2)))
+        RunSteps(listener, () => listener.OnSolutionLoadDone(loadLifetime));
       foreach (ISolutionLoadTasksAfterDoneListener2 listener in myContainer.GetComponents(typeof(ISolutionLoadTasksAfterDoneListener2)))
         RunSteps(listener, () => listener.OnSolutionLoadAfterDone(loadLifetime));
       foreach (ISolutionLoadTasksAsLateAsPossibleListener2 listener in myContainer.GetComponents(typeof(ISolutionLoadTasksAsLateAsPossibleListener2)))
