@@ -66,4 +66,42 @@ public class MobilePlatformsTests
     var other = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Resources"));
     Assert.Empty(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(other)].UserData);
   }
+
+  // The mobile run configuration that the IDE selects is what the backend's provider of the current
+  // run configuration answers, and its project is marked changed for the incremental build.
+  [Fact]
+  public void FollowsTheMobileRunConfigurationThatTheIdeSelects()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    var projectFile = Path.Combine(folder, "App", "App.csproj");
+    File.WriteAllText(projectFile, "<Project><PropertyGroup><UseMaui>true</UseMaui><TargetFrameworks>net10.0-android</TargetFrameworks></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, s) =>
+    {
+      ideSolution = s;
+      s.GetFileSystemModel().SyncRequest.Advise(solutionLifetime, request => ((ISignal<JetBrains.Core.Unit>)request?.Ready)?.Fire(JetBrains.Core.Unit.Instance));
+    });
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
+    var provider = solution.GetComponent<JetBrains.Rider.Backend.Features.RunConfiguration.MauiCurrentRunConfigurationProvider>();
+    var tracker = solution.GetComponents<JetBrains.MelbeTra.Features.SolBuilderDuo.Services.ChangingTracking.IProjectDirtyStateTracker>().Single();
+    var dirty = new System.Collections.Concurrent.ConcurrentQueue<string>();
+    tracker.DirtyProject.Advise(lifetime, p => dirty.Enqueue(p.Project.Name));
+    Assert.Null(provider.GetTargetFramework());
+
+    scheduler.Queue(() => ideSolution.GetXamarinFeaturesModel().CurrentRunConfiguration.Value = new RdRunConfiguration(projectFile, "net10.0-android", "android-arm64"));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => dirty.IsEmpty, System.TimeSpan.FromSeconds(30));
+
+    Assert.Equal("net10.0-android", provider.GetTargetFramework());
+    Assert.Equal("android-arm64", provider.GetRuntimeIdentifier());
+    Assert.Equal(projectFile, provider.GetProjectPath().FullPath);
+    Assert.Equal(new[] { "App" }, dirty.ToArray());
+  }
 }

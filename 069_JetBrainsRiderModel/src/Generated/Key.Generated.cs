@@ -53,6 +53,14 @@ namespace JetBrains.Rider.Model
 		XamarinAndroidAssetsPrefix,
 		XamarinAndroidResourcePrefix,
 		XamarinAndroidPackageId,
-		XamarinAndroidManifestRelativePath
+		XamarinAndroidManifestRelativePath,
+		MtouchArch,
+		IOSDebuggerPort,
+		IOSDebugOverWiFi,
+		SupportedOSPlatformVersion,
+		DeviceSpecificBuild,
+		XamarinSdkRoot,
+		InfoPlistPath,
+		IsModernXamarinProject
 	}
 }

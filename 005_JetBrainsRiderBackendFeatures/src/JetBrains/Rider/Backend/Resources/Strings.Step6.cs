@@ -52,5 +52,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string XamarinSDKRequiresXcode_OrLater_Caption => ResourceManager.GetString("XamarinSDKRequiresXcode_OrLater_Caption", null);
     public static string TargetPlatform_ComboBox_Caption => ResourceManager.GetString("TargetPlatform_ComboBox_Caption", null);
     public static string MinimumPlatform_ComboBox_Caption => ResourceManager.GetString("MinimumPlatform_ComboBox_Caption", null);
+    public static string TargetAndroidAPI_Text => ResourceManager.GetString("TargetAndroidAPI_Text", null);
+    public static string Today_Text => ResourceManager.GetString("Today_Text", null);
+    public static string Yesterday_Text => ResourceManager.GetString("Yesterday_Text", null);
   }
 }
