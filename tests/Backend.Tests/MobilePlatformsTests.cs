@@ -47,7 +47,7 @@ public class MobilePlatformsTests
   }
 
   // The project view marks the folder of a MAUI project's Platforms folder that holds the code of one
-  // of its target platforms with that platform.
+  // of its target platforms with that platform, and the project with its kind.
   [Fact]
   public void MarksTheFolderOfAMauiProjectsPlatform()
   {
@@ -63,6 +63,8 @@ public class MobilePlatformsTests
     var platform = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Platforms").Combine("Android"));
     var item = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(platform)];
     Assert.Contains(item.UserData, data => data.Name == "MauiPlatformFolder" && data.Value == "android");
+    Assert.Contains(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(project)].UserData,
+      data => data.Name == "ProjectType" && data.Value == "Android");
     var other = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Resources"));
     Assert.Empty(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(other)].UserData);
   }

@@ -1,10 +1,10 @@
 // Stand-in for the vendor platform's IProjectFile: a file of the solution's project model (a host
-// of the IDE's project model), in the folder that holds it.
+// of the IDE's project model), in the folder that holds it, with data of its users.
 using JetBrains.ProjectModel.Properties;
 
 namespace JetBrains.ProjectModel
 {
-  public interface IProjectFile : IProjectItem
+  public interface IProjectFile : IProjectItem, JetBrains.Util.IUserDataHolder
   {
     void MarkReconciledWithExternalVersion();
 

@@ -28,6 +28,9 @@ namespace JetBrains.ProjectModel.Impl
     }
 
     public VirtualFileSystemPath Location { get; }
+    private readonly UserDataHolder myUserData = new UserDataHolder();
+    public T GetData<T>(Key<T> key) where T : class => myUserData.GetData(key);
+    public void PutData<T>(Key<T> key, T value) where T : class => myUserData.PutData(key, value);
     public string Name => Location.Name;
     public bool IsMissing => !Location.ExistsFile;
     public IProjectFileProperties Properties { get; private set; }

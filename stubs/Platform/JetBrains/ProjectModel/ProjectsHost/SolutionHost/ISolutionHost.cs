@@ -15,7 +15,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
     Task ReloadProjectAsync(IProjectMark projectMark, string reason = null);
 
     /// <summary>Reads the projects anew; the project model tells of what changed.</summary>
-    Task ReloadProjectsAsync(System.Collections.Generic.IReadOnlyList<IProjectMark> projectMarks);
+    Task ReloadProjectsAsync(System.Collections.Generic.IReadOnlyList<IProjectMark> projectMarks, string reason = null);
 
     /// <summary>Reads the solution's projects anew.</summary>
     Task ReloadSolution();

@@ -73,7 +73,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     public Task ReloadProjectAsync(IProjectMark projectMark, string reason = null) =>
       Reload(mySolution.GetProjectByMark(projectMark) is ProjectImpl project ? new[] { project } : Array.Empty<ProjectImpl>());
 
-    public Task ReloadProjectsAsync(IReadOnlyList<IProjectMark> projectMarks) =>
+    public Task ReloadProjectsAsync(IReadOnlyList<IProjectMark> projectMarks, string reason = null) =>
       Reload(projectMarks.Select(mark => mySolution.GetProjectByMark(mark)).OfType<ProjectImpl>().ToList());
 
     /// <summary>Reads the solution's projects anew.</summary>

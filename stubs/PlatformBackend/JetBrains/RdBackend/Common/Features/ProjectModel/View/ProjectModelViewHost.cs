@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's ProjectModelViewHost: the IDE's project view of the solution.
 // It gives the solution and each of its projects an id and publishes them as items of the view
-// (a project under the solution, a file or folder under its project once asked for), with the values that the view's extensions add to a project, file or folder; a
+// (a project under the solution, a file or folder under its project once asked for), with the values that the view's extensions add to a project, file or folder
+// and the kind of a project that its type guessers tell; a
 // project that the solution host could not load is shown with the reason.
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     private int myLastId;
 
     public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger,
-      SolutionHostSync solutionHostSync)
+      SolutionHostSync solutionHostSync, IEnumerable<IProjectTypeGuesser> typeGuessers)
     {
       var view = myView = solution.GetProtocolSolution().GetProjectModelView();
       myExtensions = extensions.ToList();
@@ -38,6 +39,8 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
           var added = logger.Catch(() => extension.TryAddUserData(project.GetProjectMark(), project, out var name, out var value) ? new RdProjectUserData(name, value) : null);
           if (added != null) userData.Add(added);
         }
+        var projectType = typeGuessers.OrderBy(guesser => guesser.Order).Select(guesser => logger.Catch(() => guesser.GuessProjectType(project))).FirstOrDefault(type => type != null);
+        if (projectType != null) userData.Add(new RdProjectUserData("ProjectType", projectType.ToString()));
         view.Items[Add(project)] = new RdProjectModelItem(project.Name, project.ProjectFileLocation.FullPath, solutionId, userData, null);
       }
       solutionHostSync.UnloadedProjects.View(lifetime, (projectLifetime, unloaded) =>
