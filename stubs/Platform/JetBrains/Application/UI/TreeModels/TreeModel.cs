@@ -35,6 +35,7 @@ namespace JetBrains.Application.UI.TreeModels
         nodes.Items.Add(node);
         if (node.ChildrenBuilt) Refresh(node.ChildList, node, GetChildValues(node.DataValue));
       }
+      nodes.Reset();
     }
 
     private sealed class NodeList : IBindableCollection<TreeModelNode>
@@ -46,6 +47,9 @@ namespace JetBrains.Application.UI.TreeModels
       public TreeModelNode this[int index] => Items[index];
       public IEnumerator<TreeModelNode> GetEnumerator() => Items.Cast<TreeModelNode>().ToList().GetEnumerator();
       IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+      public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
+      public void Evaluate() { }
+      public void Reset() => CollectionChanged?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
     }
 
     private sealed class Node : TreeModelNode

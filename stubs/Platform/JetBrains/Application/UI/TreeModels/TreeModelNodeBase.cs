@@ -35,6 +35,8 @@ namespace JetBrains.Application.UI.TreeModels
       public TreeModelNode this[int index] => throw new System.ArgumentOutOfRangeException(nameof(index));
       public IEnumerator<TreeModelNode> GetEnumerator() => Enumerable.Empty<TreeModelNode>().GetEnumerator();
       IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+      public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged { add { } remove { } }
+      public void Evaluate() { }
     }
   }
 }

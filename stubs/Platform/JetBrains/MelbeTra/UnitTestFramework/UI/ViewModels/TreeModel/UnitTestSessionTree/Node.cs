@@ -1,6 +1,7 @@
-// Stand-in for the vendor platform's nodes of a unit-test tree: a node of the tree model, with its parent, children and the data it shows.
+// Stand-in for the vendor platform's nodes of a unit-test tree: a node of the tree model, with its parent, children (telling of those added and removed) and the data it shows.
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using JetBrains.Application.UI.BindableLinq.Interfaces;
 using JetBrains.Application.UI.TreeModels;
@@ -20,6 +21,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestS
       Parent = (Node)parent;
       DataValue = dataValue;
       Parent?.myChildren.Add(this);
+      Parent?.CollectionChanged?.Invoke(Parent, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, this, Parent.myChildren.Count - 1));
     }
 
     public Node Parent { get; }
@@ -57,7 +59,12 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestS
 
     public void Remove()
     {
-      Parent?.myChildren.Remove(this);
+      var index = Parent?.myChildren.IndexOf(this) ?? -1;
+      if (index >= 0)
+      {
+        Parent.myChildren.RemoveAt(index);
+        Parent.CollectionChanged?.Invoke(Parent, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, this, index));
+      }
       foreach (var child in myChildren.ToList()) child.Remove();
       IsDisposed = true;
     }
@@ -70,5 +77,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestS
     TreeModelNode IBindableView<TreeModelNode>.this[int index] => myChildren[index];
     IEnumerator<TreeModelNode> IEnumerable<TreeModelNode>.GetEnumerator() => myChildren.Cast<TreeModelNode>().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => myChildren.GetEnumerator();
+    public event NotifyCollectionChangedEventHandler CollectionChanged;
+    public void Evaluate() { }
   }
 }
