@@ -106,4 +106,25 @@ public class MobilePlatformsTests
     Assert.Equal(projectFile, provider.GetProjectPath().FullPath);
     Assert.Equal(new[] { "App" }, dirty.ToArray());
   }
+
+  // A project's properties: those of an Android project let the user choose its Android API level,
+  // the one that the project's target framework version names being chosen.
+  [Fact]
+  public void OffersTheAndroidApiLevelOfAnAndroidProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.TryGetValue(sessionId, out _), System.TimeSpan.FromSeconds(30));
+    var general = model.Sessions[sessionId].TabGroups.First().Tabs[0];
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => general.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
+    var api = general.Content.Value.Sections.SelectMany(section => section.Items).OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "AndroidApiProperty");
+    Assert.Equal("33", api.Value.Value.Id);
+  }
 }
