@@ -9,7 +9,11 @@ using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
+using JetBrains.Common.Util.ViewModel.ModalWindows;
+using JetBrains.DotTrace.Ide.Core.UnitTesting;
+using JetBrains.Interop.WinApi;
 using JetBrains.Rider.Model;
+using JetBrains.Rider.Model.MessageBox;
 using Xunit;
 
 public class ProfilerPluginTests
@@ -53,5 +57,25 @@ public class ProfilerPluginTests
       scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
       if (!backend.WaitForExit(30_000)) backend.Kill(true);
     }
+  }
+
+  // The profiler's alerts: the shell's alert component asks the IDE to show a message box with
+  // the buttons asked for and tells which one the user pressed.
+  [Fact]
+  public void AnAlertAsksTheIdeAndTellsItsAnswer()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    RdMessageBoxModel shown = null;
+    scheduler.Queue(() => ((IRdEndpoint<RdMessageBoxModel, RdMessageBoxResponse>)new MessageBoxModel(lifetime, protocol).MessageBox).SetSync(box => { shown = box; return RdMessageBoxResponse.No; }));
+    var (container, _) = BackendPluginsTests.ComposeShell(lifetime, wire.Port);
+
+    var answer = container.GetComponent<IAlertUser>().Alert("Stop profiling?", MessageBoxFlags.MB_YESNO);
+
+    Assert.Equal(DialogBoxCommandId.No, answer);
+    Assert.Equal(("Stop profiling?", RdMessageBoxType.YesNo), (shown.Message, shown.Type));
   }
 }
