@@ -14,7 +14,9 @@ using JetBrains.Application.Hosting;
 using JetBrains.Application.Settings;
 using JetBrains.DataFlow;
 using JetBrains.dotCover.Ide.Core.CoverageIndicator.Actions;
+using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
 using JetBrains.dotCover.Ide.Core.CoverageIndicator.Presenter.Interface;
+using JetBrains.dotCover.Ide.Core.UnitTesting.Actions.CoveringTestsPopup;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Controller;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.ContinuousTesting;
@@ -30,7 +32,11 @@ using JetBrains.MelbeTra.TestRunner.Abstractions.Objects;
 using JetBrains.MelbeTra.UnitTestFramework.Actions;
 using JetBrains.MelbeTra.UnitTestFramework.Criteria;
 using JetBrains.MelbeTra.UnitTestFramework.Elements;
+using JetBrains.MelbeTra.UnitTestFramework.Execution;
 using JetBrains.MelbeTra.UnitTestFramework.Execution.Launch;
+using JetBrains.MelbeTra.UnitTestFramework.Exploration.Artifacts;
+using JetBrains.MelbeTra.UnitTestFramework.Persistence;
+using JetBrains.MelbeTra.UnitTestFramework.Session;
 using JetBrains.Profiler.Profile;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.DataContext;
@@ -56,9 +62,9 @@ public class CoverageIdeTests
     return (shell, configurations, shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local)));
   }
 
-  private static void PumpUntil(Func<bool> condition, string what)
+  private static void PumpUntil(Func<bool> condition, string what, int seconds = 60)
   {
-    var deadline = DateTime.UtcNow.AddSeconds(60);
+    var deadline = DateTime.UtcNow.AddSeconds(seconds);
     while (!condition())
     {
       Assert.True(DateTime.UtcNow < deadline, what);
@@ -139,6 +145,60 @@ public class CoverageIdeTests
     new DotCoverAppendAndEnableContinuousTestingAction().Execute(context);
     Assert.Null(controller.ContinuousTestingSession.GetValue());
     Assert.False(maintainer.ContinuousTestingIsOn.GetValue());
+  }
+
+  // The covering-tests popup's action that covers all its tests (its tests and their session in
+  // the action's context, as the popup gives them) runs them with the "Cover" host: the test
+  // process runs under the coverage engine's stand-in, which has no engine, and the snapshot of the
+  // run becomes the solution's coverage workspace, while the run's results reach the session.
+  [Fact]
+  public void CoveringTheTestsMakesTheSolutionsCoverageOfTheRunsSnapshot()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (shell, _) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
+    var solution = shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(TestProject(), InteractionContext.Local));
+    var explored = solution.GetComponent<IUnitTestArtifactExplorationProcess>().WaitForExplorationToFinish(lifetime);
+    PumpUntil(() => explored.IsCompleted, "the tests were not discovered", 180);
+    var session = solution.GetComponent<IUnitTestSessionRepository>().CreateSession(SolutionCriterion.Instance, "All tests");
+    var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
+      [ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [CoveringTestsPopupDataConstants.All_TESTS.Name] = new[] { Pair.Of(session, new UnitTestElements(SolutionCriterion.Instance)) },
+    });
+    var controller = solution.GetComponent<ISolutionCoverageWorkspaceController>();
+
+    var cover = new CoverAllTestsAction();
+    Assert.True(cover.Update(context, new ActionPresentation(), () => false));
+    cover.Execute(context, () => { });
+    IWorkspace workspace = null;
+    PumpUntil(() => controller.TryExecuteWithWorkspace(w => workspace = w), "no coverage workspace", 180);
+
+    var snapshot = Assert.Single(workspace.SnapshotContainer.Value);
+    Assert.True(snapshot.ExistsFile);
+    PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
+    var results = solution.GetComponent<IUnitTestResultManager>();
+    var tests = solution.GetComponent<IUnitTestElementRepository>().Query(SolutionCriterion.Instance).Where(e => e.Kind == UnitTestElementKind.Test);
+    Assert.Equal(new[] { ("Adds", UnitTestStatus.Success), ("Fails", UnitTestStatus.Failed) },
+      tests.Select(t => (t.ShortName, results.GetResult(t, session).Status)).OrderBy(r => r.Item1));
+  }
+
+  // A folder with a small xunit project of a test that passes and one that fails.
+  private static string TestProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "nuget.config"),
+      "<configuration><packageSources><clear /><add key=\"local\" value=\"/opt/nuget/packages\" /></packageSources></configuration>");
+    Directory.CreateDirectory(Path.Combine(folder, "Tests"));
+    File.WriteAllText(Path.Combine(folder, "Tests", "Tests.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup>" +
+      "<PackageReference Include=\"Microsoft.NET.Test.Sdk\" Version=\"18.0.1\" /><PackageReference Include=\"xunit\" Version=\"2.9.3\" />" +
+      "<PackageReference Include=\"xunit.runner.visualstudio\" Version=\"3.1.5\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Tests", "MathTests.cs"),
+      "namespace Calc { public class MathTests { [Xunit.Fact] public void Adds() => Xunit.Assert.Equal(2, 1 + 1); " +
+      "[Xunit.Fact] public void Fails() => Xunit.Assert.Equal(3, 1 + 1); } }");
+    return folder;
   }
 
   private sealed class Results : IRiderUnityCoverageResultsHandler

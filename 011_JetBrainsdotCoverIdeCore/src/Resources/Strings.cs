@@ -18,5 +18,6 @@ namespace JetBrains.dotCover.Ide.Core.Resources
     public static string DotCoverAppendAndEnableContinuousTestingActionText => nameof(DotCoverAppendAndEnableContinuousTestingActionText);
     public static string DotCoverSetTestsToContinuousTestingContextActionText => nameof(DotCoverSetTestsToContinuousTestingContextActionText);
     public static string DotCoverAppendTestsToContinuousTestingContextActionText => nameof(DotCoverAppendTestsToContinuousTestingContextActionText);
+    public static string WaitingUnitSessionsLoadingMessage => nameof(WaitingUnitSessionsLoadingMessage);
   }
 }

@@ -39,5 +39,13 @@ namespace JetBrains.DataFlow
         else item.Terminate();
       });
     }
-  }
+  
+    /// <summary>The handler is told of the additions and removals from now on, not of the items already there.</summary>
+    public static void Advise_NoAcknowledgement<T>(this JetBrains.Collections.Viewable.ISource<AddRemoveEventArgs<T>> source, Lifetime lifetime, Action<AddRemoveEventArgs<T>> handler)
+    {
+      var acknowledged = false;
+      source.Advise(lifetime, args => { if (acknowledged) handler(args); });
+      acknowledged = true;
+    }
+}
 }

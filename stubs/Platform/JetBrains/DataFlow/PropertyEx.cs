@@ -115,5 +115,25 @@ namespace JetBrains.DataFlow
       {
         if (args.HasNew) dispatcher.BeginInvoke(() => { if (lifetime.IsAlive) target.Value = args.New; });
       });
-  }
+  
+    /// <summary>The target takes the source's value now and at each of its changes.</summary>
+    public static void FlowInto<T>(this IProperty<T> source, Lifetime lifetime, IProperty<T> target) =>
+      source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = args.New; });
+
+    /// <summary>Each change of the source fires the grouping event, and when the event goes out the target
+    /// takes the source's value; with initialSync, the target takes it at once too.</summary>
+    public static void FlowIntoViaGroupingEvent<T>(this IProperty<T> source, Lifetime lifetime, IProperty<T> target,
+      JetBrains.Application.Threading.GroupingEvent groupingEvent, bool initialSync)
+    {
+      if (initialSync) target.Value = source.Value;
+      groupingEvent.Outgoing.Advise(lifetime, () => target.Value = source.Value);
+      source.Change.Advise_NoAcknowledgement(lifetime, () => groupingEvent.FireIncoming());
+    }
+
+    public static void WhenTrue(this JetBrains.Collections.Viewable.IViewableProperty<bool> property, Lifetime lifetime, Action<Lifetime> handler) =>
+      JetBrains.Collections.Viewable.ReactiveEx.WhenTrue(property, lifetime, handler);
+
+    public static void WhenTrueOnce(this JetBrains.Collections.Viewable.IViewableProperty<bool> property, Lifetime lifetime, Action handler) =>
+      JetBrains.Collections.Viewable.ReactiveEx.WhenTrueOnce(property, lifetime, handler);
+}
 }

@@ -13,6 +13,12 @@ namespace JetBrains.MelbeTra.UnitTestFramework
 
     public static IDisposable WriteLock() => Locks.WriteLock.Using();
 
+    /// <summary>The function's result, computed under the read lock.</summary>
+    public static T WithReadLock<T>(Func<T> function)
+    {
+      using (ReadLock(false)) return function();
+    }
+
     /// <summary>The facade of the open solution.</summary>
     public static IUnitTestingFacade Facade { get; internal set; }
 

@@ -12,6 +12,9 @@ namespace JetBrains.Application.Threading.Tasks
     TaskScheduler Scheduler { get; }
     GuardedMainThreadScheduler GuardedMainThreadScheduler { get; }
 
+    /// <summary>The main thread's scheduler without the guard (the stand-in has one queue of the main thread).</summary>
+    TaskScheduler UnguardedMainThreadScheduler => GuardedMainThreadScheduler;
+
     /// <summary>Runs the action as a task of the scheduling, while the lifetime is alive.</summary>
     Task StartNew(Lifetime lifetime, Scheduling scheduling, Action action);
 

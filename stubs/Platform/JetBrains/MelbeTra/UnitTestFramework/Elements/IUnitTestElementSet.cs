@@ -9,5 +9,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Elements
   public interface IUnitTestElementSet : IReadOnlyCollection<IUnitTestElement>
   {
     ObservableCollection<Int32<IUnitTestElement>> Ids { get; }
+
+    /// <summary>Tells of the changes of the ids.</summary>
+    event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
   }
 }

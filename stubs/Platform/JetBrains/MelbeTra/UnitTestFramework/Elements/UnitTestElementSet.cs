@@ -25,6 +25,12 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Elements
       }
     }
 
+    public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged
+    {
+      add => myIds.CollectionChanged += value;
+      remove => myIds.CollectionChanged -= value;
+    }
+
     public int Count => Refresh().Count;
 
     /// <summary>Reads the query again and brings the ids in line with it.</summary>

@@ -6,5 +6,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Initialization
   public interface IUnitTestingInitializationAwaiter
   {
     Task WhenReady { get; }
+
+    /// <summary>The same task, under the name that other callers use.</summary>
+    Task Task => WhenReady;
   }
 }

@@ -15,5 +15,11 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
     IEnumerable<IUnitTestSession> GetAll();
     void DestroySession(IUnitTestSession session);
     ISignal<IUnitTestSession> SessionDestroyed { get; }
+
+    /// <summary>True once the sessions kept by the solution are loaded.</summary>
+    JetBrains.DataFlow.IProperty<bool> SessionsLoaded { get; }
+
+    /// <summary>The sessions, loaded first where the solution keeps them.</summary>
+    IEnumerable<IUnitTestSession> Query() => GetAll();
   }
 }

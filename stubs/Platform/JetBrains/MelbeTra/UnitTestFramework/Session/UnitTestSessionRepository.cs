@@ -27,6 +27,9 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Session
 
     public ISignal<IUnitTestSession> SessionDestroyed { get; } = new Signal<IUnitTestSession>();
 
+    // The sessions are kept in memory only: there are none to load.
+    public JetBrains.DataFlow.IProperty<bool> SessionsLoaded { get; } = new JetBrains.DataFlow.Property<bool>("UnitTestSessionRepository.SessionsLoaded", true);
+
     public IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name) => CreateSession(criterion, name, Guid.NewGuid());
 
     public IUnitTestSession CreateSession(IUnitTestElementCriterion criterion, string name, Guid id)

@@ -11,5 +11,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.Session
     IUnitTestSession Session { get; }
     IProperty<string> Title { get; }
     new IUnitTestSessionTree TreeModel { get; }
+
+    /// <summary>The ids of the tests selected in the session's tree (null: none).</summary>
+    IProperty<System.Collections.Generic.IReadOnlySet<JetBrains.Util.dataStructures.TypedIntrinsics.Int32<JetBrains.MelbeTra.UnitTestFramework.Elements.IUnitTestElement>>> SelectedElements { get; }
   }
 }

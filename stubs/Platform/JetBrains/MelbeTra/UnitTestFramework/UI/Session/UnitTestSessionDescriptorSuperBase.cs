@@ -34,6 +34,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.Session
     IUnitTestSessionTree IUnitTestSessionTreeViewModel.TreeModel => TreeModel;
     public override IUnitTestTree TreeModelBase => TreeModel;
     public IProperty<string> Title { get; }
+    public IProperty<System.Collections.Generic.IReadOnlySet<JetBrains.Util.dataStructures.TypedIntrinsics.Int32<JetBrains.MelbeTra.UnitTestFramework.Elements.IUnitTestElement>>> SelectedElements { get; } =
+      new Property<System.Collections.Generic.IReadOnlySet<JetBrains.Util.dataStructures.TypedIntrinsics.Int32<JetBrains.MelbeTra.UnitTestFramework.Elements.IUnitTestElement>>>("UnitTestSessionDescriptor.SelectedElements");
     public IProperty<bool> IsLastLaunchLogDisplayed { get; } = new Property<bool>("UnitTestSessionDescriptor.IsLastLaunchLogDisplayed", false);
 
     /// <summary>Called once the window of the session is registered.</summary>

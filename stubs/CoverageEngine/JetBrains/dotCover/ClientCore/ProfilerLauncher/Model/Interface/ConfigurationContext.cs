@@ -3,6 +3,7 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model.Interface
 {
   public enum ConfigurationContext
   {
-    ProfilingWithoutTest
+    ProfilingWithoutTest,
+    ProfilingWithTest
   }
 }

@@ -29,6 +29,14 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model.Interface
       WorkingDirectory = workingDirectory;
     }
 
+    /// <summary>The program to start, its arguments and its working folder (null: this process's).</summary>
+    public void SetProcessArgument(string executable, string arguments, string workingDirectory)
+    {
+      Executable = executable;
+      Arguments = arguments;
+      WorkingDirectory = string.IsNullOrEmpty(workingDirectory) ? null : workingDirectory;
+    }
+
     /// <summary>The kind of control, and the folder that snapshots go to (null: the session's own).</summary>
     public void SetControlKindSettings(ControlKind kind, string snapshotFolder)
     {

@@ -1,0 +1,55 @@
+using System;
+using JetBrains.Application.Threading;
+using JetBrains.Collections.Viewable;
+using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Workspace;
+using JetBrains.Lifetimes;
+using JetBrains.ProjectModel;
+using JetBrains.Util;
+
+namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage
+{
+  /// <summary>
+  /// The workspace of the solution's coverage: made with the first coverage snapshot of a test run
+  /// in the solution, it takes each snapshot that follows and lives as long as the solution. The
+  /// controller is one of its components, which marks it as the solution's coverage.
+  /// </summary>
+  [SolutionComponent]
+  public class SolutionCoverageWorkspaceController : ISolutionCoverageWorkspaceController
+  {
+    private readonly Lifetime myLifetime;
+    private readonly IShellLocks myShellLocks;
+    private ClientCore.Workspaces.Model.Workspace myWorkspace;
+
+    public SolutionCoverageWorkspaceController(Lifetime lifetime, IShellLocks shellLocks)
+    {
+      myLifetime = lifetime;
+      myShellLocks = shellLocks;
+    }
+
+    public ISignal<IWorkspace> BoundToWorkspace { get; } = new Signal<IWorkspace>();
+
+    public bool TryExecuteWithWorkspace(Action<IWorkspace> action)
+    {
+      var workspace = myWorkspace;
+      if (workspace == null) return false;
+      action(workspace);
+      return true;
+    }
+
+    /// <summary>
+    /// Adds the snapshot of a test run to the workspace, on the main thread; the first one makes
+    /// the workspace and binds the controller to it.
+    /// </summary>
+    public void AddSnapshot(FileSystemPath indexFile)
+    {
+      myShellLocks.ExecuteOrQueue(myLifetime, "SolutionCoverageWorkspaceController.AddSnapshot", () =>
+      {
+        var bound = myWorkspace == null;
+        if (bound) myWorkspace = new ClientCore.Workspaces.Model.Workspace(myLifetime, new WorkspaceId(Guid.NewGuid().ToString("N")), this);
+        myWorkspace.AddSnapshot(indexFile);
+        if (bound) BoundToWorkspace.Fire(myWorkspace);
+      });
+    }
+  }
+}

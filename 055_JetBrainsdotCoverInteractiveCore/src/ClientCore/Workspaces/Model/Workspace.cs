@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using JetBrains.Application.Components;
+using JetBrains.DataFlow;
+using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Workspace;
+using JetBrains.Lifetimes;
+using JetBrains.Util;
+
+namespace JetBrains.dotCover.ClientCore.Workspaces.Model
+{
+  /// <summary>
+  /// A workspace whose components are its id and the objects it is made with, and whose snapshots
+  /// are added one by one.
+  /// </summary>
+  public class Workspace : IWorkspace
+  {
+    private readonly ComponentContainer myContainer;
+
+    public Workspace(Lifetime lifetime, WorkspaceId id, params object[] components)
+    {
+      Lifetime = lifetime;
+      myContainer = new ComponentContainer(lifetime, "Workspace " + id);
+      myContainer.Register(id);
+      foreach (var component in components) myContainer.Register(component);
+      SnapshotContainer = new Property<IReadOnlyList<FileSystemPath>>("Workspace.SnapshotContainer");
+    }
+
+    public Lifetime Lifetime { get; }
+    public IProperty<IReadOnlyList<FileSystemPath>> SnapshotContainer { get; }
+
+    public T GetComponent<T>() => myContainer.GetComponent<T>();
+    public T TryGetComponent<T>() where T : class => myContainer.TryGetComponent<T>();
+
+    /// <summary>
+    /// The workspace's snapshots become the ones it had and this one.
+    /// </summary>
+    public void AddSnapshot(FileSystemPath indexFile)
+    {
+      var snapshots = new List<FileSystemPath>(SnapshotContainer.Value ?? new List<FileSystemPath>()) { indexFile };
+      SnapshotContainer.Value = snapshots;
+    }
+  }
+}
