@@ -59,6 +59,49 @@ public class ProfilerPluginTests
     }
   }
 
+  // The IDE's attach dialog: the backend lists the .NET processes of this machine (the backend's
+  // own among them, with its runtime and its user), and attaching with
+  // the sampling configuration builds an attach configuration for the process and starts a session,
+  // which reaches the profiling engine; the engine is not here, so the IDE gets its refusal.
+  [Fact]
+  public void AttachingToAListedProcessReachesTheEngine()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    DotProfilingConfigurationsHost host = null;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => host = solution.GetDotProfilingConfigurationsHost());
+    using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port,
+      Directory.CreateTempSubdirectory("attach-solution-").FullName })!;
+    try
+    {
+      ConfigurationView sampling = null;
+      Assert.True(SpinWait.SpinUntil(() => host != null && (sampling = host.AllAttachConfigurations.Maybe.ValueOrDefault?.Find(v => v.Name == "Configurations_Templates_Sampling")) != null,
+        TimeSpan.FromMinutes(2)), "the attach configurations are not listed");
+      RdTaskResult<List<AttachProcessInfo>> listed = null;
+      scheduler.Queue(() => host.UpdateProcessesListRequest.Start(lifetime, false).Result.Advise(lifetime, r => listed = r));
+      Assert.True(SpinWait.SpinUntil(() => listed != null, TimeSpan.FromMinutes(1)), "no process list");
+      var own = Assert.Single(listed.Unwrap(), p => p.Pid == backend.Id);
+      Assert.Equal((Runtime.Net, Environment.UserName), (own.Runtime, own.UserName));
+      Assert.EndsWith("/" + Environment.Version, own.RuntimeDescription);
+
+      RdTaskResult<Unit> attached = null;
+      scheduler.Queue(() => host.AttachRequestCall.Start(lifetime, new DotAttachRequest(backend.Id, sampling)).Result.Advise(lifetime, r => attached = r));
+      Assert.True(SpinWait.SpinUntil(() => attached != null, TimeSpan.FromMinutes(1)), "no answer");
+      Assert.Equal(RdTaskStatus.Faulted, attached.Status);
+      Assert.Contains("The profiling engine is not here: cannot profile AttachArgument", attached.Error.ReasonMessage);
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(30_000)) backend.Kill(true);
+    }
+  }
+
   // The profiler's alerts: the shell's alert component asks the IDE to show a message box with
   // the buttons asked for and tells which one the user pressed.
   [Fact]

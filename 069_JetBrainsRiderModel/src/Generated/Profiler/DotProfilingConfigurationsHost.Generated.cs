@@ -57,9 +57,15 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ConfigurationId> ActiveProfileTestsConfiguration => _ActiveProfileTestsConfiguration;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog> _EditConfigurationsDialog;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<EditConfigurationsDialog> EditConfigurationsDialog => _EditConfigurationsDialog;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<bool, System.Collections.Generic.List<AttachProcessInfo>> _UpdateProcessesListRequest;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<bool, System.Collections.Generic.List<AttachProcessInfo>> UpdateProcessesListRequest => _UpdateProcessesListRequest;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<int, AttachProcessInfo> _RequestSingleProcess;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<int, AttachProcessInfo> RequestSingleProcess => _RequestSingleProcess;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<DotAttachRequest, JetBrains.Core.Unit> _AttachRequestCall;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<DotAttachRequest, JetBrains.Core.Unit> AttachRequestCall => _AttachRequestCall;
 		
 		//initializer
-		private DotProfilingConfigurationsHost(JetBrains.Rd.Impl.RdProperty<bool> canStartProfiling, JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> profileRequestCall, JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> unityProfileRequestCall, JetBrains.Rd.Impl.RdProperty<ProfileType?> currentExecutorType, JetBrains.Rd.Impl.RdMap<Runtime, System.Collections.Generic.List<ConfigurationView>> runtimeToAllProfileConfigurations, JetBrains.Rd.Impl.RdMap<Runtime, NullableConfigurationId> runtimeToActiveProfileConfiguration, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allAttachConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allMemoryAttachConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allProfileTestsConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<TemplateView>> allTemplates, JetBrains.Rd.Impl.RdProperty<bool> isShowNativeProcessesCheckboxVisible, JetBrains.Rd.Impl.RdProperty<ConfigurationId> activeProfileTestsConfiguration, JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog> editConfigurationsDialog)
+		private DotProfilingConfigurationsHost(JetBrains.Rd.Impl.RdProperty<bool> canStartProfiling, JetBrains.Rd.Tasks.RdCall<DotProfileRequest, JetBrains.Core.Unit> profileRequestCall, JetBrains.Rd.Tasks.RdCall<DotUnityProfileRequest, JetBrains.Core.Unit> unityProfileRequestCall, JetBrains.Rd.Impl.RdProperty<ProfileType?> currentExecutorType, JetBrains.Rd.Impl.RdMap<Runtime, System.Collections.Generic.List<ConfigurationView>> runtimeToAllProfileConfigurations, JetBrains.Rd.Impl.RdMap<Runtime, NullableConfigurationId> runtimeToActiveProfileConfiguration, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allAttachConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allMemoryAttachConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<ConfigurationView>> allProfileTestsConfigurations, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<TemplateView>> allTemplates, JetBrains.Rd.Impl.RdProperty<bool> isShowNativeProcessesCheckboxVisible, JetBrains.Rd.Impl.RdProperty<ConfigurationId> activeProfileTestsConfiguration, JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog> editConfigurationsDialog, JetBrains.Rd.Tasks.RdCall<bool, System.Collections.Generic.List<AttachProcessInfo>> updateProcessesListRequest, JetBrains.Rd.Tasks.RdCall<int, AttachProcessInfo> requestSingleProcess, JetBrains.Rd.Tasks.RdCall<DotAttachRequest, JetBrains.Core.Unit> attachRequestCall)
 		{
 			if (canStartProfiling == null) throw new ArgumentNullException("canStartProfiling");
 			if (profileRequestCall == null) throw new ArgumentNullException("profileRequestCall");
@@ -74,6 +80,9 @@ namespace JetBrains.Rider.Model
 			if (isShowNativeProcessesCheckboxVisible == null) throw new ArgumentNullException("isShowNativeProcessesCheckboxVisible");
 			if (activeProfileTestsConfiguration == null) throw new ArgumentNullException("activeProfileTestsConfiguration");
 			if (editConfigurationsDialog == null) throw new ArgumentNullException("editConfigurationsDialog");
+			if (updateProcessesListRequest == null) throw new ArgumentNullException("updateProcessesListRequest");
+			if (requestSingleProcess == null) throw new ArgumentNullException("requestSingleProcess");
+			if (attachRequestCall == null) throw new ArgumentNullException("attachRequestCall");
 			
 			_CanStartProfiling = canStartProfiling;
 			_ProfileRequestCall = profileRequestCall;
@@ -88,6 +97,9 @@ namespace JetBrains.Rider.Model
 			_IsShowNativeProcessesCheckboxVisible = isShowNativeProcessesCheckboxVisible;
 			_ActiveProfileTestsConfiguration = activeProfileTestsConfiguration;
 			_EditConfigurationsDialog = editConfigurationsDialog;
+			_UpdateProcessesListRequest = updateProcessesListRequest;
+			_RequestSingleProcess = requestSingleProcess;
+			_AttachRequestCall = attachRequestCall;
 			_CanStartProfiling.OptimizeNested = true;
 			_CurrentExecutorType.OptimizeNested = true;
 			_AllAttachConfigurations.OptimizeNested = true;
@@ -114,6 +126,9 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isShowNativeProcessesCheckboxVisible", _IsShowNativeProcessesCheckboxVisible));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("activeProfileTestsConfiguration", _ActiveProfileTestsConfiguration));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("editConfigurationsDialog", _EditConfigurationsDialog));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("updateProcessesListRequest", _UpdateProcessesListRequest));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("requestSingleProcess", _RequestSingleProcess));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("attachRequestCall", _AttachRequestCall));
 		}
 		//primary constructor
 		internal DotProfilingConfigurationsHost() : this(
@@ -129,7 +144,10 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<TemplateView>>(DotProfilingConfigurationsHost.ReadTemplateViewList, DotProfilingConfigurationsHost.WriteTemplateViewList),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
 			new JetBrains.Rd.Impl.RdProperty<ConfigurationId>(DotProfilingConfigurationsHost.ReadConfigurationIdNullable, DotProfilingConfigurationsHost.WriteConfigurationIdNullable),
-			new JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog>(DotProfilingConfigurationsHost.ReadEditConfigurationsDialogNullable, DotProfilingConfigurationsHost.WriteEditConfigurationsDialogNullable)
+			new JetBrains.Rd.Impl.RdProperty<EditConfigurationsDialog>(DotProfilingConfigurationsHost.ReadEditConfigurationsDialogNullable, DotProfilingConfigurationsHost.WriteEditConfigurationsDialogNullable),
+			new JetBrains.Rd.Tasks.RdCall<bool, System.Collections.Generic.List<AttachProcessInfo>>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, DotProfilingConfigurationsHost.ReadAttachProcessInfoList, DotProfilingConfigurationsHost.WriteAttachProcessInfoList),
+			new JetBrains.Rd.Tasks.RdCall<int, AttachProcessInfo>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, DotProfilingConfigurationsHost.ReadAttachProcessInfoNullable, DotProfilingConfigurationsHost.WriteAttachProcessInfoNullable),
+			new JetBrains.Rd.Tasks.RdCall<DotAttachRequest, JetBrains.Core.Unit>(DotAttachRequest.Read, DotAttachRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<ProfileType> ReadProfileType = JetBrains.Rd.Impl.Serializers.ReadEnum<ProfileType>;
 		public static JetBrains.Rd.CtxWriteDelegate<ProfileType> WriteProfileType = JetBrains.Rd.Impl.Serializers.WriteEnum<ProfileType>;
@@ -143,6 +161,10 @@ namespace JetBrains.Rider.Model
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<TemplateView>> WriteTemplateViewList = TemplateView.Write.List();
 		public static JetBrains.Rd.CtxReadDelegate<ConfigurationId> ReadConfigurationIdNullable = ConfigurationId.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<ConfigurationId> WriteConfigurationIdNullable = ConfigurationId.Write.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<AttachProcessInfo>> ReadAttachProcessInfoList = AttachProcessInfo.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<AttachProcessInfo>> WriteAttachProcessInfoList = AttachProcessInfo.Write.List();
+		public static JetBrains.Rd.CtxReadDelegate<AttachProcessInfo> ReadAttachProcessInfoNullable = AttachProcessInfo.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<AttachProcessInfo> WriteAttachProcessInfoNullable = AttachProcessInfo.Write.NullableClass();
 		public static JetBrains.Rd.CtxReadDelegate<EditConfigurationsDialog> ReadEditConfigurationsDialogNullable = JetBrains.Rider.Model.EditConfigurationsDialog.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<EditConfigurationsDialog> WriteEditConfigurationsDialogNullable = JetBrains.Rider.Model.EditConfigurationsDialog.Write.NullableClass();
 		//pretty print
@@ -163,6 +185,9 @@ namespace JetBrains.Rider.Model
 				printer.Print("isShowNativeProcessesCheckboxVisible = "); _IsShowNativeProcessesCheckboxVisible.PrintEx(printer); printer.Println();
 				printer.Print("activeProfileTestsConfiguration = "); _ActiveProfileTestsConfiguration.PrintEx(printer); printer.Println();
 				printer.Print("editConfigurationsDialog = "); _EditConfigurationsDialog.PrintEx(printer); printer.Println();
+				printer.Print("updateProcessesListRequest = "); _UpdateProcessesListRequest.PrintEx(printer); printer.Println();
+				printer.Print("requestSingleProcess = "); _RequestSingleProcess.PrintEx(printer); printer.Println();
+				printer.Print("attachRequestCall = "); _AttachRequestCall.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -11,5 +11,8 @@ namespace JetBrains.HabitatDetector
     };
 
     public static string ToPresentableString(this JetArchitecture architecture) => architecture.ToString().ToLowerInvariant();
+
+    /// <summary>The architecture's name in platform ids (x64, arm64, ...).</summary>
+    public static string ToPlatformIdName(this JetArchitecture architecture) => architecture.ToString().ToLowerInvariant();
   }
 }

@@ -6,6 +6,13 @@ namespace JetBrains.Util
 {
   public static class ExceptionEx
   {
+    /// <summary>The exception, with the value added to its data under the key.</summary>
+    public static TException AddDataUnsafe<TException>(this TException exception, string key, object value) where TException : Exception
+    {
+      exception.Data[key] = value;
+      return exception;
+    }
+
     /// <summary>True for a cancellation, also when it comes wrapped in an AggregateException.</summary>
     public static bool IsOperationCanceled(this Exception exception) => exception switch
     {

@@ -8,6 +8,13 @@ namespace JetBrains.Profiler.Host
     Mono,
     Java,
     Python3,
-    UnityEditor
+    UnityEditor,
+    // The names that another generation of the host's callers give the same runtimes, and the
+    // runtimes that the stand-in does not detect.
+    NotDotNet = None,
+    NetCore = CoreCLR,
+    NetFrameworkMono = Mono,
+    NetFramework,
+    NodeJs
   }
 }

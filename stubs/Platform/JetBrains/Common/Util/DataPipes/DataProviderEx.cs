@@ -103,6 +103,24 @@ namespace JetBrains.Common.Util.DataPipes
       {
         if (myLifetime.IsAlive) myController.Value = value;
       }
+
+      public T Value => myController.Value;
+    }
+
+    /// <summary>A sink that takes each value of the provider while the lifetime lasts.</summary>
+    public static IDataSink<T> ToSink<T>(this IDataProvider<T> provider, Lifetime lifetime)
+    {
+      var sink = new HoldingSink<T>();
+      provider.Subscribe(lifetime, sink.Put);
+      return sink;
+    }
+
+    private sealed class HoldingSink<T> : IDataSink<T>
+    {
+      private volatile Box myValue;
+      public void Put(T value) => myValue = new Box(value);
+      public T Value => myValue is { } box ? box.Value : default;
+      private sealed record Box(T Value);
     }
 
     private sealed class Derived<T> : IDataProvider<T>
