@@ -8,5 +8,8 @@ namespace JetBrains.Application.UI.BindableLinq.Collections
   public class BindableCollection<T> : ObservableCollection<T>, IBindableCollection<T>
   {
     public BindableCollection(IEnumerable<T> items) : base(items) { }
+
+    /// <summary>Its items are held, not computed: there is nothing to evaluate.</summary>
+    public void Evaluate() { }
   }
 }
