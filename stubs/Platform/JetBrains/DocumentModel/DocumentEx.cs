@@ -18,6 +18,9 @@ namespace JetBrains.DocumentModel
       return System.Linq.Enumerable.Count(lines, fileLines.Contains) * 2 >= lines.Count;
     }
 
+    /// <summary>The range of the whole text of the document.</summary>
+    public static DocumentRange GetDocumentRange(this IDocument document) => new DocumentRange(document, new JetBrains.Util.TextRange(0, document.GetTextLength()));
+
     /// <summary>The number of lines of the document (one more than its line breaks).</summary>
     public static Int32<DocLine> GetLineCount(this IDocument document) => new Int32<DocLine>(document.GetText().Split('\n').Length);
 

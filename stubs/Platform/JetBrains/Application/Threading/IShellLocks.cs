@@ -8,6 +8,9 @@ namespace JetBrains.Application.Threading
   {
     bool IsOnMainThread();
     void AssertMainThread();
+
+    /// <summary>Throws unless the thread may read the model: the main thread, or one that holds the read or write lock.</summary>
+    void AssertReadAccessAllowed();
     ReentrancyGuard ReentrancyGuard { get; }
 
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>

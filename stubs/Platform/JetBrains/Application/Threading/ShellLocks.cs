@@ -109,5 +109,11 @@ namespace JetBrains.Application.Threading
     {
       if (!IsOnMainThread()) throw new InvalidOperationException($"Must run on the main thread, runs on '{Thread.CurrentThread.Name}'");
     }
+
+    public void AssertReadAccessAllowed()
+    {
+      if (!IsOnMainThread() && !ourReadWriteLock.IsReadLockHeld && !ourReadWriteLock.IsWriteLockHeld)
+        throw new InvalidOperationException($"Must hold read access, runs on '{Thread.CurrentThread.Name}' without the read lock");
+    }
   }
 }

@@ -9,6 +9,7 @@ namespace JetBrains.MelbeTra.Psi
     public TreeOffset StartOffset { get; }
     public TreeOffset EndOffset { get; }
     public int Length => EndOffset.Offset - StartOffset.Offset;
+    public bool IsValid() => StartOffset.Offset >= 0 && EndOffset.Offset >= StartOffset.Offset;
     public static TreeTextRange FromLength(TreeOffset start, int length) => new TreeTextRange(start, start + length);
   }
 }

@@ -7,5 +7,13 @@ namespace JetBrains.MelbeTra.Psi.Tree
   {
     /// <summary>The token at an offset of the document, or null.</summary>
     ITreeNode FindTokenAt(DocumentOffset offset);
+
+    /// <summary>The document range of a range of the tree's text (offsets from the file's start), or an invalid range.</summary>
+    DocumentRange GetDocumentRange(TreeTextRange range)
+    {
+      var fileRange = GetDocumentRange();
+      if (!range.IsValid() || !fileRange.IsValid()) return DocumentRange.InvalidRange;
+      return new DocumentRange(fileRange.StartOffset + range.StartOffset.Offset, fileRange.StartOffset + range.EndOffset.Offset);
+    }
   }
 }

@@ -7,5 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Tree
   {
     string CLRName { get; }
     IEnumerable<ITypeMemberDeclaration> MemberDeclarations { get; }
+    /// <summary>The declarations of the types nested in this one.</summary>
+    IEnumerable<ITypeDeclaration> TypeDeclarations { get; }
   }
 }

@@ -38,6 +38,8 @@ namespace JetBrains.MelbeTra.Psi.Tree
 
     public static IEnumerable<T> ToEnumerable<T>(this IEnumerable<T> nodes) => nodes;
 
+    /// <summary>Whether the node holds no text.</summary>
+    public static bool IsZeroLength(this ITreeNode node) => node.GetTextLength() == 0;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentEndOffset(this ITreeNode node) => node.GetDocumentRange().EndOffset;
 
