@@ -30,6 +30,13 @@ namespace JetBrains.DataFlow
     /// <summary>The new value, or null when the change has none.</summary>
     public static object GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : null;
 
+    /// <summary>Calls the handler with the value each time it meets the condition (at once if it does now).</summary>
+    public static void When<T>(this IProperty<T> property, Lifetime lifetime, Func<T, bool> condition, Action<T> handler) =>
+      property.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew && condition(args.New)) handler(args.New);
+      });
+
     /// <summary>Calls the handler once, when the value is first true (at once if it already is).</summary>
     public static void WhenTrueOnce(this IProperty<bool> property, Lifetime lifetime, Action handler)
     {

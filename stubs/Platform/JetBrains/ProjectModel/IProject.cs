@@ -16,6 +16,7 @@ namespace JetBrains.ProjectModel
     VirtualFileSystemPath ProjectFileLocation { get; }
     IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; }
     IProjectProperties ProjectProperties { get; }
+    ProjectKind Kind => ProjectProperties.ProjectKind;
     /// <summary>The file that the project's build writes for a target framework, empty if it writes none.</summary>
     VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId);
     IProjectFile ProjectFile { get; }

@@ -4,5 +4,7 @@ namespace JetBrains.ProjectModel
 {
   public interface IProjectToPackageReference
   {
+    /// <summary>The package the reference asks for, with its version.</summary>
+    JetBrains.ProjectModel.Assemblies.Interfaces.INugetPackageName ReferenceTargetSpec { get; }
   }
 }

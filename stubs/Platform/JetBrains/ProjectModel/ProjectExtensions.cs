@@ -46,5 +46,19 @@ namespace JetBrains.ProjectModel
     /// <summary>The project of the solution whose project file is at the path; null for none.</summary>
     public static IProject FindProjectByProjectFilePath(this ISolution solution, JetBrains.Util.VirtualFileSystemPath projectFilePath) =>
       System.Linq.Enumerable.FirstOrDefault(solution.GetAllProjects(), project => project.ProjectFileLocation == projectFilePath);
+
+    /// <summary>The project's references to other projects for a target framework (the stand-in project model reads them for all frameworks at once).</summary>
+    public static System.Collections.Generic.IEnumerable<IProjectToProjectReference> GetProjectReferences(this IProject project,
+      JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId) =>
+      ((project as JetBrains.ProjectModel.Impl.ProjectImpl)?.ProjectReferences ?? System.Array.Empty<JetBrains.Util.VirtualFileSystemPath>())
+        .Select(path => new ProjectReference(project, path));
+
+    private sealed class ProjectReference : IProjectToProjectReference
+    {
+      private readonly IProject myOwner;
+      private readonly JetBrains.Util.VirtualFileSystemPath myPath;
+      public ProjectReference(IProject owner, JetBrains.Util.VirtualFileSystemPath path) { myOwner = owner; myPath = path; }
+      public IProject ResolveResult() => myOwner.GetSolution().GetAllProjects().FirstOrDefault(p => p.ProjectFileLocation.Equals(myPath));
+    }
   }
 }

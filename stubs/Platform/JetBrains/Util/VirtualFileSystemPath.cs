@@ -19,6 +19,7 @@ namespace JetBrains.Util
 
     public static VirtualFileSystemPath GetEmptyPathFor(IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Empty, context);
     public static VirtualFileSystemPath TryParse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.TryParse(path), context);
+    public static VirtualFileSystemPath TryParse(string path, IInteractionContext context, FileSystemPathInternStrategy internStrategy) => TryParse(path, context);
     public static VirtualFileSystemPath Parse(string path, IInteractionContext context) => new VirtualFileSystemPath(FileSystemPath.Parse(path), context);
 
     /// <summary>The path, relative to the folder unless it is absolute (separators of either kind).</summary>

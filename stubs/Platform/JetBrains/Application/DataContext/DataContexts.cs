@@ -13,6 +13,9 @@ namespace JetBrains.Application.DataContext
 
     public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
 
+    /// <summary>A data context of the given rules alone.</summary>
+    public IDataContext CreateWithDataRules(Lifetime lifetime, IList<IDataRule> rules) => CloneWithAdditionalDataRules(lifetime, Empty, rules);
+
     /// <summary>A data context of the given rules over the application's state.</summary>
     public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules)
     {

@@ -13,6 +13,10 @@ namespace JetBrains.MelbeTra.Psi
 
   public static class DeclaredElementEx
   {
+    /// <summary>The element as the value of a data context's declared elements.</summary>
+    public static System.Collections.Generic.ICollection<IDeclaredElement> ToDeclaredElementsDataConstant(this IDeclaredElement element) =>
+      new System.Collections.Generic.List<IDeclaredElement> { element };
+
     public static XmlNode GetXMLDoc(this IDeclaredElement element, bool inherit) => null;
 
     public static IList<IDeclaration> GetDeclarations(this IDeclaredElement element) =>

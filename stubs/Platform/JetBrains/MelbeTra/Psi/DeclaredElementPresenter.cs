@@ -8,6 +8,7 @@ namespace JetBrains.MelbeTra.Psi
   public static class DeclaredElementPresenter
   {
     public static readonly DeclaredElementPresenterStyle QUALIFIED_NAME_PRESENTER = new DeclaredElementPresenterStyle { ShowName = NameStyle.QualifiedName };
+    public static readonly DeclaredElementPresenterStyle KIND_FULL_NESTED_NAME_PRESENTER = new DeclaredElementPresenterStyle { ShowName = NameStyle.QualifiedName };
 
     public static RichText Format(PsiLanguageType language, DeclaredElementPresenterStyle style, IDeclaredElement element)
     {

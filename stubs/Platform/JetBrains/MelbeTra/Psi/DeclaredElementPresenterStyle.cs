@@ -9,5 +9,13 @@ namespace JetBrains.MelbeTra.Psi
     public bool MemberContainerQualified { get; set; }
     public bool ShowParameterTypes { get; set; }
     public bool ShowParameterNames { get; set; }
+
+    /// <summary>A copy of the style that shows, or hides, the types of the parameters.</summary>
+    public DeclaredElementPresenterStyle WithShowParameterTypes(bool show)
+    {
+      var copy = (DeclaredElementPresenterStyle)MemberwiseClone();
+      copy.ShowParameterTypes = show;
+      return copy;
+    }
   }
 }

@@ -11,3 +11,14 @@ namespace JetBrains.MelbeTra.Psi
     void ProcessAfterInterior(ITreeNode element, TContext context);
   }
 }
+
+namespace JetBrains.MelbeTra.Psi
+{
+  public interface IRecursiveElementProcessor
+  {
+    bool ProcessingIsFinished { get; }
+    bool InteriorShouldBeProcessed(JetBrains.MelbeTra.Psi.Tree.ITreeNode element);
+    void ProcessBeforeInterior(JetBrains.MelbeTra.Psi.Tree.ITreeNode element);
+    void ProcessAfterInterior(JetBrains.MelbeTra.Psi.Tree.ITreeNode element);
+  }
+}

@@ -4,6 +4,9 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface ITypeMember : IDeclaredElement
   {
+    /// <summary>The type that declares the member.</summary>
+    ITypeElement ContainingType { get; }
+
     /// <summary>Where the member can be used from (the stand-in code model reads no modifiers: everywhere).</summary>
     AccessibilityDomain AccessibilityDomain => new AccessibilityDomain(AccessibilityDomain.AccessibilityDomainType.PUBLIC);
   }

@@ -15,5 +15,16 @@ namespace JetBrains.MelbeTra.Psi
           child.ProcessDescendants(processor, context);
       processor.ProcessAfterInterior(node, context);
     }
+
+    /// <summary>Walks the node and its subtree in document order until the processor is finished.</summary>
+    public static void ProcessDescendants(this ITreeNode node, IRecursiveElementProcessor processor)
+    {
+      if (processor.ProcessingIsFinished) return;
+      processor.ProcessBeforeInterior(node);
+      if (processor.InteriorShouldBeProcessed(node))
+        for (var child = node.FirstChild; child != null && !processor.ProcessingIsFinished; child = child.NextSibling)
+          child.ProcessDescendants(processor);
+      processor.ProcessAfterInterior(node);
+    }
   }
 }

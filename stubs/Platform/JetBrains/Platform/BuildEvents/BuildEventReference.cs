@@ -23,6 +23,9 @@ namespace JetBrains.Platform.BuildEvents
 
     public long Offset { get; }
     public BuildEventKind EventKind { get; }
+    public BuildEventKind Kind => EventKind;
+    /// <summary>The message of an event that is in no events storage.</summary>
+    public string CustomMessage => Message;
     public string Message { get; }
     public IProject Project { get; }
     public override string ToString() => Message ?? $"{EventKind} at {Offset}";

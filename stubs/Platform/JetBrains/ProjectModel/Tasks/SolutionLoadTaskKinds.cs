@@ -41,6 +41,8 @@ namespace JetBrains.ProjectModel.Tasks
     AvailableForProvideService = AfterProjectsBackendLoaded,
     /// <summary>When the solution is loaded.</summary>
     AfterSolutionLoad = Done,
+    /// <summary>When the solution is loaded.</summary>
+    AfterSolutionLoaded = Done,
     /// <summary>When the editor's highlightings may update.</summary>
     UpdateHighlightings = Done,
     /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>

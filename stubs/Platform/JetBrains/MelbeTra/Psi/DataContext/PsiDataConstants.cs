@@ -8,6 +8,8 @@ namespace JetBrains.MelbeTra.Psi.DataContext
   {
     /// <summary>The elements of the code that the context is about (at an editor's caret, ...).</summary>
     public static readonly DataConstant<ICollection<IDeclaredElement>> DECLARED_ELEMENTS = new DataConstant<ICollection<IDeclaredElement>>("DECLARED_ELEMENTS");
+    /// <summary>The elements of the context, also those that only another context (a popup, the caret) names.</summary>
+    public static readonly DataConstant<ICollection<IDeclaredElement>> DECLARED_ELEMENTS_FROM_ALL_CONTEXTS = new DataConstant<ICollection<IDeclaredElement>>("DECLARED_ELEMENTS_FROM_ALL_CONTEXTS");
 
     /// <summary>The document that the context is about.</summary>
     public static readonly DataConstant<PsiDocumentView> PSI_DOCUMENT_VIEW = new DataConstant<PsiDocumentView>("PSI_DOCUMENT_VIEW");

@@ -21,8 +21,15 @@ namespace JetBrains.MelbeTra.Psi.Impl
     public void CommitAllDocuments() { }
     public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IPsiTransactions Transactions { get; } = new PsiTransactions();
+    public JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; } = new NoReferencesFinder();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
     public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();
+
+    /// <summary>No file has a syntax tree here, so no reference is found.</summary>
+    private sealed class NoReferencesFinder : JetBrains.MelbeTra.Psi.Search.IFinder
+    {
+      public JetBrains.MelbeTra.Psi.Resolve.IReference[] FindAllReferences(IDeclaredElement element) => System.Array.Empty<JetBrains.MelbeTra.Psi.Resolve.IReference>();
+    }
   }
 }

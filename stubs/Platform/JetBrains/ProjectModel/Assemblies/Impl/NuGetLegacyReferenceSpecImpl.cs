@@ -2,7 +2,7 @@
 // and version as the project file writes them.
 namespace JetBrains.ProjectModel.Assemblies.Impl
 {
-  public sealed class NuGetLegacyReferenceSpecImpl
+  public sealed class NuGetLegacyReferenceSpecImpl : JetBrains.ProjectModel.Assemblies.Interfaces.INugetPackageName
   {
     public NuGetLegacyReferenceSpecImpl(string packageId, string version)
     {
@@ -12,6 +12,7 @@ namespace JetBrains.ProjectModel.Assemblies.Impl
 
     public string PackageId { get; }
     public string Version { get; }
+    public JetBrains.ProjectModel.Assemblies.Interfaces.NugetId Id => new JetBrains.ProjectModel.Assemblies.Interfaces.NugetId(PackageId);
     public override string ToString() => $"{PackageId} {Version}";
   }
 }

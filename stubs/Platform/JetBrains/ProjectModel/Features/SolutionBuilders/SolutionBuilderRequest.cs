@@ -66,6 +66,21 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     public IProperty<bool> HasErrors { get; } = new Property<bool>("SolutionBuilderRequest.HasErrors", false);
     public IProperty<bool> HasWarnings { get; } = new Property<bool>("SolutionBuilderRequest.HasWarnings", false);
     public IProperty<bool> HasCancelled { get; } = new Property<bool>("SolutionBuilderRequest.HasCancelled", false);
+    /// <summary>Whether the build ended with no error and was not cancelled (set when it ends).</summary>
+    public IProperty<bool> Succeeded { get; } = new Property<bool>("SolutionBuilderRequest.Succeeded", false);
+
+    /// <summary>The build's errors and warnings, by where they are in the events storage.</summary>
+    public IEnumerable<BuildEventReference> GetAllImportantEvents()
+    {
+      lock (myOutput)
+        return myOutput.Select((output, index) => (output.Kind, Offset: myOffsets[index]))
+          .Where(e => e.Kind is OutputKind.Error or OutputKind.Warning)
+          .Select(e => new BuildEventReference(e.Offset, e.Kind == OutputKind.Error ? BuildEventKind.Error : BuildEventKind.Warning))
+          .ToList();
+    }
+
+    /// <summary>Reads the build's events back from its events storage.</summary>
+    public BuildSessionLoader SessionLoader => new BuildSessionLoader(EventsStoragePath);
 
     /// <summary>The messages of the build's output, in order.</summary>
     public IReadOnlyList<(OutputKind Kind, string Message, IProject Project)> Output { get { lock (myOutput) return myOutput.ToList(); } }
@@ -109,6 +124,7 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
       lock (myCompleted)
       {
         myIsCompleted = true;
+        Succeeded.Value = !HasErrors.Value && !HasCancelled.Value;
         handlers = new List<Action<SolutionBuilderRequest>>(myCompleted);
       }
       foreach (var handler in handlers) handler(this);

@@ -17,5 +17,6 @@ namespace JetBrains.ProjectModel.References.Impl
     public IProject Project { get; }
     public TargetFrameworkId TargetFrameworkId { get; }
     public NuGetLegacyReferenceSpecImpl Spec { get; }
+    public JetBrains.ProjectModel.Assemblies.Interfaces.INugetPackageName ReferenceTargetSpec => Spec;
   }
 }

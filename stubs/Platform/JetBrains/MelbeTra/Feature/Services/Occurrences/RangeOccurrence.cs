@@ -1,0 +1,22 @@
+// Stand-in for the vendor platform's RangeOccurrence: a range of a source file that a search found.
+using JetBrains.Application.UI.PopupLayout;
+using JetBrains.DocumentModel;
+using JetBrains.IDE;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.Occurrences
+{
+  public class RangeOccurrence : IOccurrence
+  {
+    public RangeOccurrence(IPsiSourceFile sourceFile, DocumentRange range) { SourceFile = sourceFile; Range = range; }
+
+    public IPsiSourceFile SourceFile { get; }
+    public DocumentRange Range { get; }
+
+    public string DumpToString() => SourceFile.GetLocation().FullPath + ":" + Range.TextRange;
+
+    /// <summary>The IDE's editor is not here: nothing opens.</summary>
+    public bool Navigate(ISolution solution, PopupWindowContextSource windowContext, bool transferFocus, TabOptions tabOptions = TabOptions.Default) => false;
+  }
+}

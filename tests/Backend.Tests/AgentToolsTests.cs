@@ -1,0 +1,40 @@
+using System.IO;
+using System.Linq;
+using JetBrains.Core;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class AgentToolsTests
+{
+  // The IDE's agent tools ask the backend for the projects of the solution and what a project
+  // depends on: its packages and the projects it references; a project the solution does not hold
+  // is refused with why.
+  [Fact]
+  public void ListsTheProjectsOfTheSolutionAndWhatTheyDependOn()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+      "<ItemGroup><ProjectReference Include=\"../Lib/Lib.csproj\" /><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>");
+    var (modules, dependencies, unknown) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var model = solution.GetAIMcpModel();
+      RdProjectModulesResult result = null;
+      SpinWaitFor(() => (result = ((IRdCall<Unit, RdProjectModulesResult>)model.GetProjectModules).Sync(Unit.Instance)).Modules.Count == 2);
+      var getDependencies = (IRdCall<RdProjectDependenciesParams, RdProjectDependenciesResult>)model.GetProjectDependencies;
+      return (result, getDependencies.Sync(new RdProjectDependenciesParams("App")), getDependencies.Sync(new RdProjectDependenciesParams("Missing")));
+    });
+    Assert.Equal(new[] { "App", "Lib" }, modules.Modules.Select(module => module.Name).OrderBy(name => name));
+    Assert.Equal(new[] { "Lib", "Newtonsoft.Json" }, dependencies.Dependencies.Select(dependency => dependency.Name).OrderBy(name => name));
+    Assert.False(unknown.Success);
+    Assert.Equal("Project not found: Missing", unknown.Error);
+  }
+
+  private static void SpinWaitFor(System.Func<bool> condition) =>
+    Assert.True(System.Threading.SpinWait.SpinUntil(() => { try { return condition(); } catch (System.Exception) { return false; } }, System.TimeSpan.FromSeconds(60)));
+}
