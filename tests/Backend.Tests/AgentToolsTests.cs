@@ -9,7 +9,7 @@ public class AgentToolsTests
 {
   // The IDE's agent tools ask the backend for the projects of the solution and what a project
   // depends on: its packages and the projects it references; a project the solution does not hold
-  // is refused with why.
+  // is refused with why, as is deleting a symbol of a file that is not there.
   [Fact]
   public void ListsTheProjectsOfTheSolutionAndWhatTheyDependOn()
   {
@@ -21,18 +21,22 @@ public class AgentToolsTests
     File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
       "<ItemGroup><ProjectReference Include=\"../Lib/Lib.csproj\" /><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>");
-    var (modules, dependencies, unknown) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var (modules, dependencies, unknown, deleted) = BackendTests.WithOpenSolution(folder, (solution, _) =>
     {
       var model = solution.GetAIMcpModel();
       RdProjectModulesResult result = null;
       SpinWaitFor(() => (result = ((IRdCall<Unit, RdProjectModulesResult>)model.GetProjectModules).Sync(Unit.Instance)).Modules.Count == 2);
       var getDependencies = (IRdCall<RdProjectDependenciesParams, RdProjectDependenciesResult>)model.GetProjectDependencies;
-      return (result, getDependencies.Sync(new RdProjectDependenciesParams("App")), getDependencies.Sync(new RdProjectDependenciesParams("Missing")));
+      RdSafeDeleteResult deleted = null;
+      SpinWaitFor(() => (deleted = ((IRdCall<RdSafeDeleteParams, RdSafeDeleteResult>)model.SafeDelete).Sync(new RdSafeDeleteParams("App/Missing.cs", "A", true))) != null);
+      return (result, getDependencies.Sync(new RdProjectDependenciesParams("App")), getDependencies.Sync(new RdProjectDependenciesParams("Missing")), deleted);
     });
     Assert.Equal(new[] { "App", "Lib" }, modules.Modules.Select(module => module.Name).OrderBy(name => name));
     Assert.Equal(new[] { "Lib", "Newtonsoft.Json" }, dependencies.Dependencies.Select(dependency => dependency.Name).OrderBy(name => name));
     Assert.False(unknown.Success);
     Assert.Equal("Project not found: Missing", unknown.Error);
+    Assert.False(deleted.Success);
+    Assert.Equal("File not found on disk: " + Path.Combine(folder, "App", "Missing.cs"), deleted.Error);
   }
 
   private static void SpinWaitFor(System.Func<bool> condition) =>

@@ -43,27 +43,37 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> BuildState => _BuildState;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> _MoveTypeToNamespace;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> MoveTypeToNamespace => _MoveTypeToNamespace;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> _AdjustNamespaces;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> AdjustNamespaces => _AdjustNamespaces;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> _SafeDelete;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> SafeDelete => _SafeDelete;
 		
 		//initializer
-		private AIMcpModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RdProjectModulesResult> getProjectModules, JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult> getProjectDependencies, JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult> buildStart, JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> buildState, JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> moveTypeToNamespace)
+		private AIMcpModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RdProjectModulesResult> getProjectModules, JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult> getProjectDependencies, JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult> buildStart, JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> buildState, JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> moveTypeToNamespace, JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> adjustNamespaces, JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> safeDelete)
 		{
 			if (getProjectModules == null) throw new ArgumentNullException("getProjectModules");
 			if (getProjectDependencies == null) throw new ArgumentNullException("getProjectDependencies");
 			if (buildStart == null) throw new ArgumentNullException("buildStart");
 			if (buildState == null) throw new ArgumentNullException("buildState");
 			if (moveTypeToNamespace == null) throw new ArgumentNullException("moveTypeToNamespace");
+			if (adjustNamespaces == null) throw new ArgumentNullException("adjustNamespaces");
+			if (safeDelete == null) throw new ArgumentNullException("safeDelete");
 			
 			_GetProjectModules = getProjectModules;
 			_GetProjectDependencies = getProjectDependencies;
 			_BuildStart = buildStart;
 			_BuildState = buildState;
 			_MoveTypeToNamespace = moveTypeToNamespace;
+			_AdjustNamespaces = adjustNamespaces;
+			_SafeDelete = safeDelete;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProjectModules", _GetProjectModules));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProjectDependencies", _GetProjectDependencies));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("buildStart", _BuildStart));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("buildState", _BuildState));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("moveTypeToNamespace", _MoveTypeToNamespace));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("adjustNamespaces", _AdjustNamespaces));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("safeDelete", _SafeDelete));
 		}
 		//primary constructor
 		internal AIMcpModel() : this(
@@ -71,7 +81,9 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult>(RdProjectDependenciesParams.Read, RdProjectDependenciesParams.Write, RdProjectDependenciesResult.Read, RdProjectDependenciesResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult>(RdBuildStartParams.Read, RdBuildStartParams.Write, RdBuildStartResult.Read, RdBuildStartResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult>(RdBuildStateParams.Read, RdBuildStateParams.Write, RdBuildStateResult.Read, RdBuildStateResult.Write),
-			new JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult>(RdMoveTypeToNamespaceParams.Read, RdMoveTypeToNamespaceParams.Write, RdMoveTypeToNamespaceResult.Read, RdMoveTypeToNamespaceResult.Write)
+			new JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult>(RdMoveTypeToNamespaceParams.Read, RdMoveTypeToNamespaceParams.Write, RdMoveTypeToNamespaceResult.Read, RdMoveTypeToNamespaceResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult>(RdAdjustNamespacesParams.Read, RdAdjustNamespacesParams.Write, RdAdjustNamespacesResult.Read, RdAdjustNamespacesResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult>(RdSafeDeleteParams.Read, RdSafeDeleteParams.Write, RdSafeDeleteResult.Read, RdSafeDeleteResult.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -83,6 +95,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("buildStart = "); _BuildStart.PrintEx(printer); printer.Println();
 				printer.Print("buildState = "); _BuildState.PrintEx(printer); printer.Println();
 				printer.Print("moveTypeToNamespace = "); _MoveTypeToNamespace.PrintEx(printer); printer.Println();
+				printer.Print("adjustNamespaces = "); _AdjustNamespaces.PrintEx(printer); printer.Println();
+				printer.Print("safeDelete = "); _SafeDelete.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

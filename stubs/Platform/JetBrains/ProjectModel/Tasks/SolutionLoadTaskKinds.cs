@@ -43,6 +43,8 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionLoad = Done,
     /// <summary>When the solution is loaded.</summary>
     AfterSolutionLoaded = Done,
+    /// <summary>After the solution is loaded.</summary>
+    AfterDone = Finished,
     /// <summary>When the editor's highlightings may update.</summary>
     UpdateHighlightings = Done,
     /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>

@@ -30,6 +30,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
     private sealed class NoReferencesFinder : JetBrains.MelbeTra.Psi.Search.IFinder
     {
       public JetBrains.MelbeTra.Psi.Resolve.IReference[] FindAllReferences(IDeclaredElement element) => System.Array.Empty<JetBrains.MelbeTra.Psi.Resolve.IReference>();
+
+      public void FindImplementingMembers(IOverridableMember member, JetBrains.MelbeTra.Psi.Search.ISearchDomain searchDomain,
+        JetBrains.MelbeTra.Psi.Search.FindResultConsumer consumer, bool searchInheritors, JetBrains.Application.Progress.IProgressIndicator progress) { }
     }
   }
 }

@@ -6,5 +6,9 @@ namespace JetBrains.MelbeTra.Psi.Search
   public interface IFinder
   {
     IReference[] FindAllReferences(IDeclaredElement element);
+
+    /// <summary>Passes the consumer each member of the domain that implements or overrides the member.</summary>
+    void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,
+      JetBrains.Application.Progress.IProgressIndicator progress);
   }
 }

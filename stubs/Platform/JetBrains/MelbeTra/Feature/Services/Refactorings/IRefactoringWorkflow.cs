@@ -19,6 +19,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Refactorings
     IEnumerable<IConflict> FindConflicts(IProgressIndicator pi);
     /// <summary>Makes the changes; false when it could not.</summary>
     bool Execute(IProgressIndicator pi);
+    /// <summary>Ends a refactoring whose changes were made.</summary>
+    void SuccessfulFinish(IProgressIndicator pi);
     event EventHandler SuccessfullyFinished;
     void OnSuccessfullyFinished();
   }

@@ -26,8 +26,12 @@ namespace JetBrains.MelbeTra.Feature.Services.Refactorings
         if (conflictsPage != null && !conflictsPage.Initialize(progress)) return false;
       }
       if (!workflow.Execute(progress)) return false;
-      workflow.OnSuccessfullyFinished();
+      workflow.SuccessfulFinish(progress);
       return true;
     }
+
+    /// <summary>Runs the refactoring without a host: its pages as they are, its conflicts ignored.</summary>
+    public static bool ExecuteBatch(IDataContext context, IRefactoringWorkflow workflow) =>
+      ExecuteWithCustomHost(context, workflow, new SimpleWorkflowHost());
   }
 }

@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's FindResult: what a search found.
+namespace JetBrains.MelbeTra.Psi.Search
+{
+  public abstract class FindResult
+  {
+  }
+}
