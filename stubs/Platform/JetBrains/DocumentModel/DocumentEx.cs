@@ -56,6 +56,8 @@ namespace JetBrains.DocumentModel
     public static int GetOffsetByCoords(this IDocument document, DocumentCoords coords) =>
       document.GetLineStartOffset(coords.Line) + coords.Column.Value;
 
+    public static DocumentCoords GetCoordsByOffset(this IDocument document, JetBrains.TextControl.DocOffset offset) => document.GetCoordsByOffset(offset.Offset);
+
     public static DocumentCoords GetCoordsByOffset(this IDocument document, int offset)
     {
       var text = document.GetText();

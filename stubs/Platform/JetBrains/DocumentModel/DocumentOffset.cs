@@ -17,6 +17,7 @@ namespace JetBrains.DocumentModel
     public IDocument Document { get; }
     public int Offset { get; }
     public bool IsValid() => Document != null && Offset >= 0;
+    public JetBrains.TextControl.DocOffset DocOffset() => new JetBrains.TextControl.DocOffset(Offset);
     public bool Equals(DocumentOffset other) => Document == other.Document && Offset == other.Offset;
     public override bool Equals(object obj) => obj is DocumentOffset other && Equals(other);
     public override int GetHashCode() => Offset;

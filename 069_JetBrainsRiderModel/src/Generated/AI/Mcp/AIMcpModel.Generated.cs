@@ -47,9 +47,11 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> AdjustNamespaces => _AdjustNamespaces;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> _SafeDelete;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> SafeDelete => _SafeDelete;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> _QuickRefactoring;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> QuickRefactoring => _QuickRefactoring;
 		
 		//initializer
-		private AIMcpModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RdProjectModulesResult> getProjectModules, JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult> getProjectDependencies, JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult> buildStart, JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> buildState, JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> moveTypeToNamespace, JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> adjustNamespaces, JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> safeDelete)
+		private AIMcpModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RdProjectModulesResult> getProjectModules, JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult> getProjectDependencies, JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult> buildStart, JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> buildState, JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> moveTypeToNamespace, JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> adjustNamespaces, JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> safeDelete, JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> quickRefactoring)
 		{
 			if (getProjectModules == null) throw new ArgumentNullException("getProjectModules");
 			if (getProjectDependencies == null) throw new ArgumentNullException("getProjectDependencies");
@@ -58,6 +60,7 @@ namespace JetBrains.Rider.Model
 			if (moveTypeToNamespace == null) throw new ArgumentNullException("moveTypeToNamespace");
 			if (adjustNamespaces == null) throw new ArgumentNullException("adjustNamespaces");
 			if (safeDelete == null) throw new ArgumentNullException("safeDelete");
+			if (quickRefactoring == null) throw new ArgumentNullException("quickRefactoring");
 			
 			_GetProjectModules = getProjectModules;
 			_GetProjectDependencies = getProjectDependencies;
@@ -66,6 +69,7 @@ namespace JetBrains.Rider.Model
 			_MoveTypeToNamespace = moveTypeToNamespace;
 			_AdjustNamespaces = adjustNamespaces;
 			_SafeDelete = safeDelete;
+			_QuickRefactoring = quickRefactoring;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProjectModules", _GetProjectModules));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProjectDependencies", _GetProjectDependencies));
@@ -74,6 +78,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("moveTypeToNamespace", _MoveTypeToNamespace));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("adjustNamespaces", _AdjustNamespaces));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("safeDelete", _SafeDelete));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("quickRefactoring", _QuickRefactoring));
 		}
 		//primary constructor
 		internal AIMcpModel() : this(
@@ -83,7 +88,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult>(RdBuildStateParams.Read, RdBuildStateParams.Write, RdBuildStateResult.Read, RdBuildStateResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult>(RdMoveTypeToNamespaceParams.Read, RdMoveTypeToNamespaceParams.Write, RdMoveTypeToNamespaceResult.Read, RdMoveTypeToNamespaceResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult>(RdAdjustNamespacesParams.Read, RdAdjustNamespacesParams.Write, RdAdjustNamespacesResult.Read, RdAdjustNamespacesResult.Write),
-			new JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult>(RdSafeDeleteParams.Read, RdSafeDeleteParams.Write, RdSafeDeleteResult.Read, RdSafeDeleteResult.Write)
+			new JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult>(RdSafeDeleteParams.Read, RdSafeDeleteParams.Write, RdSafeDeleteResult.Read, RdSafeDeleteResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult>(RdQuickRefactoringParams.Read, RdQuickRefactoringParams.Write, RdQuickRefactoringResult.Read, RdQuickRefactoringResult.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -97,6 +103,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("moveTypeToNamespace = "); _MoveTypeToNamespace.PrintEx(printer); printer.Println();
 				printer.Print("adjustNamespaces = "); _AdjustNamespaces.PrintEx(printer); printer.Println();
 				printer.Print("safeDelete = "); _SafeDelete.PrintEx(printer); printer.Println();
+				printer.Print("quickRefactoring = "); _QuickRefactoring.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

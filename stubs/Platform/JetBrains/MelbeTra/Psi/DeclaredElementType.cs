@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi
     public DeclaredElementType(string name) { Name = name; }
 
     public string Name { get; }
+    public virtual string PresentableName => Name;
 
     public override string ToString() => Name;
   }

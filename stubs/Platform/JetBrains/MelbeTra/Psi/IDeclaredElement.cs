@@ -6,6 +6,10 @@ namespace JetBrains.MelbeTra.Psi
   {
     string ShortName { get; }
     bool IsValid();
+    /// <summary>The kind of the element (class, method, ...).</summary>
+    DeclaredElementType GetElementType();
+    /// <summary>The code-model services of the element's solution.</summary>
+    IPsiServices GetPsiServices();
     System.Collections.Generic.IList<JetBrains.MelbeTra.Psi.Tree.IDeclaration> GetDeclarations();
     JetBrains.Util.HybridCollection<IPsiSourceFile> GetSourceFiles();
     PsiLanguageType PresentationLanguage => null;

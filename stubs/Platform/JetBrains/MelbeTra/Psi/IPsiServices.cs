@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi
   public interface IPsiServices
   {
     IPsiFiles Files { get; }
+    JetBrains.ProjectModel.ISolution Solution { get; }
     ILanguageManager LanguageManager { get; }
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }

@@ -37,6 +37,8 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionLoadedBackgroundLowPriority = 1 << 26,
     /// <summary>When the solution's modules are ready for the code model.</summary>
     PreparePsiModules = AfterProjectsBackendLoaded,
+    /// <summary>When the code model may be read.</summary>
+    PreparePSI = PsiFilesLoaded,
     /// <summary>When the solution's components may serve the IDE.</summary>
     AvailableForProvideService = AfterProjectsBackendLoaded,
     /// <summary>When the solution is loaded.</summary>

@@ -11,7 +11,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { LanguageManager = languageManager; Naming = naming; }
+    public PsiServices(ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { Solution = solution; LanguageManager = languageManager; Naming = naming; }
+
+    public ISolution Solution { get; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }

@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi.Search
   public interface IFinder
   {
     IReference[] FindAllReferences(IDeclaredElement element);
+    IReference[] FindAllReferences(IDeclaredElement element, bool uiOnFindComplete) => FindAllReferences(element);
 
     /// <summary>Passes the consumer each member of the domain that implements or overrides the member.</summary>
     void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,

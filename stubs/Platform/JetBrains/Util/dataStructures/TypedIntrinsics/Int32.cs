@@ -15,6 +15,7 @@ namespace JetBrains.Util.dataStructures.TypedIntrinsics
 
     public static Int32<T> operator -(Int32<T> left, Int32<T> right) => new Int32<T>(left.Value - right.Value);
     public static Int32<T> operator +(Int32<T> left, Int32<T> right) => new Int32<T>(left.Value + right.Value);
+    public static Int32<T> operator +(Int32<T> left, int right) => new Int32<T>(left.Value + right);
     public static bool operator >(Int32<T> left, Int32<T> right) => left.Value > right.Value;
     public static bool operator >(Int32<T> left, int right) => left.Value > right;
     public static bool operator <(Int32<T> left, int right) => left.Value < right;
