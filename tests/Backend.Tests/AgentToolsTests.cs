@@ -39,6 +39,27 @@ public class AgentToolsTests
     Assert.Equal("File not found on disk: " + Path.Combine(folder, "App", "Missing.cs"), deleted.Error);
   }
 
+  // The IDE's evaluation of generated code asks the calls that a method of a file makes; the
+  // backend's code model parses no C# here, so the calls of a file of the solution come back empty,
+  // as do those of a file that the solution does not hold.
+  [Fact]
+  public void AnswersTheCallsOfAMethodThatTheIdeAsks()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { void M() { System.Console.WriteLine(); } }");
+    var (inSolution, elsewhere) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var resolve = (IRdCall<ResolveMethodCallsRequest, ResolveApiCallsResult>)solution.GetCSharpEvalModel().ResolveMethodCalls;
+      ResolveApiCallsResult result = null;
+      SpinWaitFor(() => (result = resolve.Sync(new ResolveMethodCallsRequest(Path.Combine(folder, "A.cs"), 12))) != null);
+      return (result, resolve.Sync(new ResolveMethodCallsRequest(Path.Combine(folder, "B.cs"), 0)));
+    });
+    Assert.Empty(inSolution.Calls);
+    Assert.Empty(elsewhere.Calls);
+  }
+
   private static void SpinWaitFor(System.Func<bool> condition) =>
     Assert.True(System.Threading.SpinWait.SpinUntil(() => { try { return condition(); } catch (System.Exception) { return false; } }, System.TimeSpan.FromSeconds(60)));
 }

@@ -17,6 +17,8 @@ namespace JetBrains.ProjectModel
     IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; }
     IProjectProperties ProjectProperties { get; }
     ProjectKind Kind => ProjectProperties.ProjectKind;
+    /// <summary>Whether the project is loaded (the stand-in project model holds loaded projects only).</summary>
+    bool IsOpened => true;
     /// <summary>The file that the project's build writes for a target framework, empty if it writes none.</summary>
     VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId);
     IProjectFile ProjectFile { get; }

@@ -15,6 +15,7 @@ namespace JetBrains.Util
 
     public T this[int index] { get => myItems[index]; set => myItems[index] = value; }
     public int Count => myItems.Count;
+    public bool IsEmpty => myItems.Count == 0;
     public bool IsReadOnly => false;
     public void Add(T item) => myItems.Add(item);
     public void Clear() => myItems.Clear();

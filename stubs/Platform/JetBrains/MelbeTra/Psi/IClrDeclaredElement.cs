@@ -3,5 +3,7 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface IClrDeclaredElement : IDeclaredElement
   {
+    /// <summary>The type that declares the element, or null.</summary>
+    ITypeElement GetContainingType();
   }
 }

@@ -8,7 +8,6 @@ namespace JetBrains.MelbeTra.Psi
     IEnumerable<IDeclaredElement> GetMembers();
     JetBrains.Metadata.Reader.API.IClrTypeName GetClrName();
     INamespace GetContainingNamespace();
-    ITypeElement GetContainingType();
     bool IsDescendantOf(ITypeElement other);
     IEnumerable<IMethod> Methods => System.Linq.Enumerable.OfType<IMethod>(GetMembers());
   }

@@ -11,5 +11,6 @@ namespace JetBrains.MelbeTra.Psi
     public static IProject GetProject(this ITreeNode node) => node.GetSourceFile()?.ToProjectFile()?.GetProject();
 
     public static IPsiModule GetPsiModule(this ITreeNode node) => node.GetSourceFile()?.PsiModule;
+    public static IPsiModule GetPsiModule(this IPsiSourceFile sourceFile) => sourceFile.PsiModule;
   }
 }

@@ -13,7 +13,19 @@ namespace JetBrains.MelbeTra.Psi.Parsing
       myTokens = new List<Token>(tokens);
     }
 
+    /// <summary>The tokens that the lexer reads.</summary>
+    public TokenBuffer(ILexer lexer) : this(lexer.TokenBuffer.Buffer, lexer.TokenBuffer.myTokens) { }
+
     public string Buffer { get; }
+
+    /// <summary>A lexer over the buffer's tokens.</summary>
+    public ILexer CreateLexer() => new BufferLexer(this);
+
+    private sealed class BufferLexer : ILexer
+    {
+      public BufferLexer(TokenBuffer buffer) { TokenBuffer = buffer; }
+      public TokenBuffer TokenBuffer { get; }
+    }
     public int Count => myTokens.Count;
     public Token this[int index] => myTokens[index];
 

@@ -8,6 +8,13 @@ namespace JetBrains.MelbeTra.Psi.Tree
     /// <summary>The token at an offset of the document, or null.</summary>
     ITreeNode FindTokenAt(DocumentOffset offset);
 
+    /// <summary>The token at an offset of the tree's text (from the file's start), or null.</summary>
+    ITreeNode FindTokenAt(TreeOffset offset)
+    {
+      var fileRange = GetDocumentRange();
+      return fileRange.IsValid() ? FindTokenAt(fileRange.StartOffset + offset.Offset) : null;
+    }
+
     /// <summary>The document range of a range of the tree's text (offsets from the file's start), or an invalid range.</summary>
     DocumentRange GetDocumentRange(TreeTextRange range)
     {

@@ -12,6 +12,7 @@ namespace JetBrains.MelbeTra.Psi.Tree
     public TreeNodeEnumerable(IEnumerable<T> nodes) { myNodes = nodes; }
 
     public bool IsEmpty() => !myNodes.Any();
+    public IEnumerable<T> ToEnumerable() => myNodes;
     public IEnumerator<T> GetEnumerator() => myNodes.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
   }

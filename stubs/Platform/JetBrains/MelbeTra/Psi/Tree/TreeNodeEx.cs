@@ -38,6 +38,14 @@ namespace JetBrains.MelbeTra.Psi.Tree
 
     public static IEnumerable<T> ToEnumerable<T>(this IEnumerable<T> nodes) => nodes;
 
+    /// <summary>The node and the nodes of its subtree, in document order.</summary>
+    public static TreeNodeEnumerable<ITreeNode> ThisAndDescendants(this ITreeNode node) =>
+      new TreeNodeEnumerable<ITreeNode>(System.Linq.Enumerable.Prepend(node.Descendants<ITreeNode>(), node));
+
+    /// <summary>The references that the node itself makes (a node of the stand-in code model makes one when it is a reference).</summary>
+    public static ReferenceCollection GetFirstClassReferences(this ITreeNode node) =>
+      node is JetBrains.MelbeTra.Psi.Resolve.IReference reference ? new ReferenceCollection(new[] { reference }) : ReferenceCollection.Empty;
+
     /// <summary>Whether the node holds no text.</summary>
     public static bool IsZeroLength(this ITreeNode node) => node.GetTextLength() == 0;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;

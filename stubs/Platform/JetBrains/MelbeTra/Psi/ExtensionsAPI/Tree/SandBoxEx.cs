@@ -9,5 +9,7 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
     public static void CreateSandBoxFor(this IFile file, IPsiModule module, PsiLanguageType language)
     {
     }
+
+    public static void CreateSandBoxFor(this IFile file, IPsiModule module) => file.CreateSandBoxFor(module, file.Language);
   }
 }
