@@ -11,7 +11,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { LanguageManager = languageManager; Naming = naming; }
+    public PsiServices(ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { Solution = solution; LanguageManager = languageManager; Naming = naming; }
+
+    public ISolution Solution { get; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }
@@ -21,8 +23,18 @@ namespace JetBrains.MelbeTra.Psi.Impl
     public void CommitAllDocuments() { }
     public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IPsiTransactions Transactions { get; } = new PsiTransactions();
+    public JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; } = new NoReferencesFinder();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
     public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();
+
+    /// <summary>No file has a syntax tree here, so no reference is found.</summary>
+    private sealed class NoReferencesFinder : JetBrains.MelbeTra.Psi.Search.IFinder
+    {
+      public JetBrains.MelbeTra.Psi.Resolve.IReference[] FindAllReferences(IDeclaredElement element) => System.Array.Empty<JetBrains.MelbeTra.Psi.Resolve.IReference>();
+
+      public void FindImplementingMembers(IOverridableMember member, JetBrains.MelbeTra.Psi.Search.ISearchDomain searchDomain,
+        JetBrains.MelbeTra.Psi.Search.FindResultConsumer consumer, bool searchInheritors, JetBrains.Application.Progress.IProgressIndicator progress) { }
+    }
   }
 }

@@ -1,0 +1,15 @@
+// Stand-in for the vendor platform's IFinder: finds the references to elements of the code.
+using JetBrains.MelbeTra.Psi.Resolve;
+
+namespace JetBrains.MelbeTra.Psi.Search
+{
+  public interface IFinder
+  {
+    IReference[] FindAllReferences(IDeclaredElement element);
+    IReference[] FindAllReferences(IDeclaredElement element, bool uiOnFindComplete) => FindAllReferences(element);
+
+    /// <summary>Passes the consumer each member of the domain that implements or overrides the member.</summary>
+    void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,
+      JetBrains.Application.Progress.IProgressIndicator progress);
+  }
+}
