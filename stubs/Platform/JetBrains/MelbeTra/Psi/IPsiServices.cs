@@ -10,5 +10,6 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
+    JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
   }
 }

@@ -22,5 +22,7 @@ namespace JetBrains.Application.UI.Options
     public string ParentId { get; set; }
     public Type NameResourceType { get; set; }
     public string NameResourceName { get; set; }
+    /// <summary>The words that the options' search finds the page by.</summary>
+    public string[] SearchTags { get; set; }
   }
 }

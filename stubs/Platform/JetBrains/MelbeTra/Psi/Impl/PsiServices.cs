@@ -11,11 +11,18 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { LanguageManager = languageManager; Naming = naming; }
+    public PsiServices(JetBrains.Lifetimes.Lifetime lifetime, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming,
+      JetBrains.MelbeTra.Psi.Caches.IPsiCachesState cachesState)
+    {
+      LanguageManager = languageManager;
+      Naming = naming;
+      CachesState = new JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState(lifetime, cachesState);
+    }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }
     public JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
+    public JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
 
     /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
     public void CommitAllDocuments() { }

@@ -29,5 +29,16 @@ namespace JetBrains.IDE.UI.Extensions
       });
       return comboBox;
     }
+
+    /// <summary>
+    /// A choice of the texts that also offers the property's own value where it is none of them:
+    /// choosing one gives the property that text, and the property's value chooses its item.
+    /// </summary>
+    public static BeComboBox GetEditableBeComboBox(this IProperty<string> property, Lifetime lifetime, IEnumerable<string> items)
+    {
+      var choices = items.ToList();
+      if (!string.IsNullOrEmpty(property.Value) && !choices.Contains(property.Value)) choices.Add(property.Value);
+      return property.GetBeComboBox<string, string>(lifetime, choices, (_, item, _) => item);
+    }
   }
 }

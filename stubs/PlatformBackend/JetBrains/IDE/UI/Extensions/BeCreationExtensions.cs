@@ -87,6 +87,10 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    /// <summary>The span grid with a new row of the controls, one a cell, sized to their content.</summary>
+    public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, bool fillRow, params BeControl[] cells) =>
+      grid.AddColumnElementsToNewRow(BeSizingType.Fit, fillRow, cells);
+
     /// <summary>The span grid with a new row of the controls, each with the number of columns it spans.</summary>
     public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, BeSizingType sizing, bool fillRow, params (BeControl Control, int ColumnSpan)[] cells) =>
       grid.AddColumnElementsToNewRow(sizing, fillRow, cells.Select(cell => cell.Control).ToArray());

@@ -104,6 +104,9 @@ namespace JetBrains.IDE.UI.Options
 
     public void AddText(string text) => AddControl(new BeLabel(text, false));
 
+    /// <summary>A text of comment under a control, not yet added to the page.</summary>
+    protected BeControl CreateCommentText(string text) => new BeLabel(text, false);
+
     /// <summary>A text of that font size (a title reads as a header).</summary>
     public void AddText(string text, BeFontSize fontSize) => AddControl(new BeLabel(text, fontSize == BeFontSize.title));
 

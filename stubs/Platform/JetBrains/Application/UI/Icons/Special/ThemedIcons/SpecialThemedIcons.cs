@@ -8,5 +8,10 @@ namespace JetBrains.Application.UI.Icons.Special.ThemedIcons
     {
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(InvalidIcon));
     }
+
+    public sealed class Placeholder : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Placeholder));
+    }
   }
 }
