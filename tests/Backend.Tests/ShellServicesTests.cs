@@ -105,4 +105,26 @@ public class ShellServicesTests
     Assert.False(answer.Result.Value.Success);
     Assert.Contains("DotMemory", answer.Result.Value.Error);
   }
+  // The shell's file dialogs are the IDE's: the backend sends the dialog's title and file kinds
+  // (extensions without wildcard) and takes the path the IDE answers.
+  [Fact]
+  public void TheShellsFileDialogIsTheIdes()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.Dialog.FileDialogParams asked = null;
+    scheduler.Queue(() => ((JetBrains.Rd.Tasks.RdCall<JetBrains.Rider.Model.Dialog.FileDialogParams, JetBrains.Rider.Model.Dialog.RdFileSystemPath>)
+        typeof(JetBrains.Rider.Model.Dialog.DialogModel).GetField("_BrowseForOpenFile", BindingFlags.NonPublic | BindingFlags.Instance)!
+          .GetValue(new JetBrains.Rider.Model.Dialog.DialogModel(lifetime, protocol))!)
+      .SetSync(request => { asked = request; return new JetBrains.Rider.Model.Dialog.RdFileSystemPath("/tmp/chosen.txt"); }));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var chosen = container.GetComponent<ICommonFileDialogs>()
+      .BrowseForOpenFile("Open a text", new[] { new ChooseFileType("Texts", "*.txt") }, null);
+    Assert.Equal("/tmp/chosen.txt", chosen.FullPath);
+    Assert.Equal("Open a text", asked.Title);
+    Assert.Equal(new[] { "txt" }, Assert.Single(asked.FileTypes).Extensions);
+  }
 }

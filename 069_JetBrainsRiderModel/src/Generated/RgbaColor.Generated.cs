@@ -22,36 +22,36 @@ namespace JetBrains.Rider.Model
 	public sealed class RgbaColor : IPrintable, IEquatable<RgbaColor>
 	{
 		//fields
-		public int R { get; private set; }
-		public int G { get; private set; }
-		public int B { get; private set; }
-		public int A { get; private set; }
+		public int Red { get; private set; }
+		public int Green { get; private set; }
+		public int Blue { get; private set; }
+		public int Alpha { get; private set; }
 		
 		//initializer
-		public RgbaColor(int r, int g, int b, int a)
+		public RgbaColor(int red, int green, int blue, int alpha)
 		{
-			R = r;
-			G = g;
-			B = b;
-			A = a;
+			Red = red;
+			Green = green;
+			Blue = blue;
+			Alpha = alpha;
 		}
 		
 		//statics
 		public static CtxReadDelegate<RgbaColor> Read = (ctx, reader) =>
 		{
-			var r = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var g = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var b = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var a = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var _result = new RgbaColor(r, g, b, a);
+			var red = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
+			var green = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
+			var blue = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
+			var alpha = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
+			var _result = new RgbaColor(red, green, blue, alpha);
 			return _result;
 		};
 		public static CtxWriteDelegate<RgbaColor> Write = (ctx, writer, value) =>
 		{
-			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.R);
-			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.G);
-			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.B);
-			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.A);
+			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Red);
+			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Green);
+			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Blue);
+			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Alpha);
 		};
 		
 		//equals trait
@@ -66,17 +66,17 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return R == other.R && G == other.G && B == other.B && A == other.A;
+			return Red == other.Red && Green == other.Green && Blue == other.Blue && Alpha == other.Alpha;
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
-				hash = hash * 31 + R.GetHashCode();
-				hash = hash * 31 + G.GetHashCode();
-				hash = hash * 31 + B.GetHashCode();
-				hash = hash * 31 + A.GetHashCode();
+				hash = hash * 31 + Red.GetHashCode();
+				hash = hash * 31 + Green.GetHashCode();
+				hash = hash * 31 + Blue.GetHashCode();
+				hash = hash * 31 + Alpha.GetHashCode();
 				return hash;
 			}
 		}
@@ -85,10 +85,10 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("RgbaColor (");
 			using (printer.IndentCookie()) {
-				printer.Print("r = "); R.PrintEx(printer); printer.Println();
-				printer.Print("g = "); G.PrintEx(printer); printer.Println();
-				printer.Print("b = "); B.PrintEx(printer); printer.Println();
-				printer.Print("a = "); A.PrintEx(printer); printer.Println();
+				printer.Print("red = "); Red.PrintEx(printer); printer.Println();
+				printer.Print("green = "); Green.PrintEx(printer); printer.Println();
+				printer.Print("blue = "); Blue.PrintEx(printer); printer.Println();
+				printer.Print("alpha = "); Alpha.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

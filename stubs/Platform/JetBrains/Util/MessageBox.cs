@@ -15,5 +15,7 @@ namespace JetBrains.Util
     }
 
     public static void ShowError(string text, string caption) => ourLogger.Error("{0}: {1}", caption, text);
+
+    public static void ShowError(string text) => ourLogger.Error(text);
   }
 }

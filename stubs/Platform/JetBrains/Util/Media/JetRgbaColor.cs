@@ -15,6 +15,8 @@ namespace JetBrains.Util.Media
     public byte G { get; }
     public byte B { get; }
     public byte A { get; }
+    public static JetRgbaColor FromArgb(byte a, byte r, byte g, byte b) => new(r, g, b, a);
+
     public override string ToString() => $"#{R:X2}{G:X2}{B:X2}{A:X2}";
   }
 }

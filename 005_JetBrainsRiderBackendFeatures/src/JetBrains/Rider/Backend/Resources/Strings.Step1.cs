@@ -7,5 +7,9 @@ namespace JetBrains.Rider.Backend.Resources
   public static partial class Strings
   {
     public static string WaitForFileSystemTrackerSync_Text => ResourceManager.GetString("WaitForFileSystemTrackerSync_Text", null);
+    public static string SelectFolderDialogTitle => ResourceManager.GetString("SelectFolderDialogTitle", null);
+    public static string SelectFileDialogTitle => ResourceManager.GetString("SelectFileDialogTitle", null);
+    public static string SelectFolderOrFileDialogTitle => ResourceManager.GetString("SelectFolderOrFileDialogTitle", null);
+    public static string SelectFilesDialogTitle => ResourceManager.GetString("SelectFilesDialogTitle", null);
   }
 }

@@ -8,6 +8,6 @@ namespace JetBrains.IDE.UI.Extensions
   public static class RgbaColorEx
   {
     public static RgbaColor ToModel(this JetRgbaColor color) => new RgbaColor(color.R, color.G, color.B, color.A);
-    public static Color ToColor(this RgbaColor color) => Color.FromArgb(color.A, color.R, color.G, color.B);
+    public static Color ToColor(this RgbaColor color) => Color.FromArgb(color.Alpha, color.Red, color.Green, color.Blue);
   }
 }

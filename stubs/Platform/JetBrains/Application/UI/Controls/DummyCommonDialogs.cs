@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's DummyCommonDialogs: the dialogs of a shell with no UI, which
+// the IDE's dialog host hides; nothing here creates it.
+namespace JetBrains.Application.UI.Controls
+{
+  public class DummyCommonDialogs
+  {
+  }
+}
