@@ -1,6 +1,9 @@
 using System.IO;
 using JetBrains.Application.Settings;
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
 using JetBrains.MelbeTra.Features.SolBuilderDuo.Model;
 using JetBrains.MelbeTra.UnitTestFramework.Settings;
 using Xunit;
@@ -17,5 +20,31 @@ public class SettingsTests
     var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
     Assert.True(settings.GetValue((UnitTestSessionDefaultSettings s) => s.ActivateOnRun));
     Assert.Equal(UseMsbuildSolutionBuilderFlag.UseMsbuildExe, settings.GetValue((SolBuilderDuoSettings s) => s.UseMsbuildSolutionBuilder));
+  }
+  // The IDE's options dialog shows the backend's pages: a page that the open dialog asks for by id
+  // gets its content, drawn from the page's controls, and the words that the search finds it by.
+  [Fact]
+  public void TheOptionsDialogGetsThePageItAsksFor()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.SettingsViewModel model = null;
+    scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsViewModel(lifetime, protocol));
+    BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Rider.Model.OptionsPageInfo body = null;
+    scheduler.Queue(() =>
+    {
+      var dialog = new JetBrains.Rider.Model.OptionsDialog(null);
+      model.OptionsDialog.Value = dialog;
+      var page = new JetBrains.Rider.Model.LoadedOptionsPage();
+      page.Body.Advise(lifetime, value => body = value);
+      dialog.LoadedPages[new JetBrains.Rider.Model.PageId("OnlineHelpSettingsPage")] = page;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, System.TimeSpan.FromSeconds(30));
+    Assert.IsType<JetBrains.Rider.Model.BeSimpleOptionsPageContent>(body.Content);
+    Assert.Equal(new[] { "iddqd" }, ((JetBrains.Rider.Model.DefaultSearchableKeywords)body.Keywords).Keywords);
   }
 }

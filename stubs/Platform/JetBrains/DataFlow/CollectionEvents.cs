@@ -57,6 +57,9 @@ namespace JetBrains.DataFlow
 
     ISource<AddRemoveEventArgs<T>> IReadonlyCollectionEvents<T>.AddRemove => new AcknowledgingSource(this);
 
+    /// <summary>Each addition and removal; a subscriber first hears the items already there as additions.</summary>
+    public ISource<AddRemoveEventArgs<T>> AddRemove => new AcknowledgingSource(this);
+
     public void Add(T item) => CollectionAddCore(item, null);
     public bool Remove(T item) => CollectionRemoveCore(item, null);
 
@@ -98,7 +101,7 @@ namespace JetBrains.DataFlow
       myLock.Enter();
       try { myStorage.Add(value); }
       finally { myLock.Exit(); }
-      FireAddRemove(AddRemove.Add, value, cookie);
+      FireAddRemove(JetBrains.Collections.Viewable.AddRemove.Add, value, cookie);
       return true;
     }
 
@@ -108,20 +111,20 @@ namespace JetBrains.DataFlow
       myLock.Enter();
       try { removed = myStorage.Remove(value); }
       finally { myLock.Exit(); }
-      if (removed) FireAddRemove(AddRemove.Remove, value, cookie);
+      if (removed) FireAddRemove(JetBrains.Collections.Viewable.AddRemove.Remove, value, cookie);
       return removed;
     }
 
-    protected void FireAddRemove(AddRemove action, T value, object cookie) => myAddRemove.Fire(new AddRemoveEventArgs<T>(action, value));
+    protected void FireAddRemove(JetBrains.Collections.Viewable.AddRemove action, T value, object cookie) => myAddRemove.Fire(new AddRemoveEventArgs<T>(action, value));
 
     /// <summary>Asks whether the change is cancelled; the collection's own listeners cancel none.</summary>
-    protected bool FireBeforeAddRemove(AddRemove action, T value, object cookie) => false;
+    protected bool FireBeforeAddRemove(JetBrains.Collections.Viewable.AddRemove action, T value, object cookie) => false;
 
     protected void FirePropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
-    protected void FireCollectionChanged(T value, int index, AddRemove action) =>
+    protected void FireCollectionChanged(T value, int index, JetBrains.Collections.Viewable.AddRemove action) =>
       CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(
-        action == AddRemove.Add ? NotifyCollectionChangedAction.Add : NotifyCollectionChangedAction.Remove, value, index));
+        action == JetBrains.Collections.Viewable.AddRemove.Add ? NotifyCollectionChangedAction.Add : NotifyCollectionChangedAction.Remove, value, index));
 
     public override string ToString() => $"{Id} ({Count} items)";
 
@@ -139,7 +142,7 @@ namespace JetBrains.DataFlow
 
       public void Advise(Lifetime lifetime, Action<AddRemoveEventArgs<T>> handler)
       {
-        foreach (var item in myCollection) handler(new AddRemoveEventArgs<T>(AddRemove.Add, item, true));
+        foreach (var item in myCollection) handler(new AddRemoveEventArgs<T>(JetBrains.Collections.Viewable.AddRemove.Add, item, true));
         myCollection.myAddRemove.Advise(lifetime, handler);
       }
     }

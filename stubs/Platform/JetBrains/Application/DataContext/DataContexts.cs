@@ -14,10 +14,10 @@ namespace JetBrains.Application.DataContext
     public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
 
     /// <summary>A data context of the given rules over the application's state.</summary>
-    public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules)
+    public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules = null)
     {
       var data = new Dictionary<string, object>();
-      foreach (var rule in rules) data[rule.ConstantName] = rule;
+      foreach (var rule in rules ?? new List<IDataRule>()) data[rule.ConstantName] = rule;
       return new DictionaryDataContext(data);
     }
 

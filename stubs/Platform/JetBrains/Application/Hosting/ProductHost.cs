@@ -59,11 +59,13 @@ namespace JetBrains.Application.Hosting
       var container = new ComponentContainer(lifetime, "Shell");
       container.Register(new ProductCommandLine(args)).Register(new HostCommandLine(Directory.GetCurrentDirectory(), args));
       var configurations = new ProductConfigurations(assemblies, new[] { productEnvironmentZone }, container.CreateInstance);
-      container.Register(configurations).Register(new ShellPartCatalogSet(configurations));
+      var runningProducts = new JetBrains.Application.Environment.RunningProducts();
+      container.Register(configurations).Register(new ShellPartCatalogSet(configurations)).Register(runningProducts);
       var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(LanguageAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
       container.RegisterTypes(components);
       container.RegisterTypes(configurations.ProtocolModelTypes(components));
       container.Compose();
+      runningProducts.ShellContainerComposed.Value = container;
       return (container, configurations);
     }
 

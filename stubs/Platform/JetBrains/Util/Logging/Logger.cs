@@ -103,5 +103,8 @@ namespace JetBrains.Util.Logging
       catch (Exception e) { Log.Root.Verbose(e.ToString()); }
     }
     public static void LogError(string message) => Log.Root.Error(message);
+
+    /// <summary>Logs the failure, formatted with its arguments, as an error.</summary>
+    public static void Fail(string format, params object[] args) => Log.Root.Error(string.Format(format, args));
   }
 }

@@ -14,7 +14,7 @@ using JetBrains.Rider.Model.UIAutomation;
 
 namespace JetBrains.IDE.UI.Options
 {
-  public class BeSimpleOptionsPage : IOptionsPage
+  public class BeSimpleOptionsPage : IOptionsPage, ISearchablePage
   {
     public BeSimpleOptionsPage(Lifetime lifetime, OptionsPageContext optionsPageContext, OptionsSettingsSmartContext optionsSettingsSmartContext,
       bool wrapInVerticalStackPanel = false, bool isNaming = false)
@@ -41,6 +41,10 @@ namespace JetBrains.IDE.UI.Options
     public List<string> Keywords { get; } = new();
 
     public void AddKeyword(string keyword) => Keywords.Add(keyword);
+
+    public void AddKeyword(OptionsPageKeyword keyword) => Keywords.Add(keyword.Word);
+
+    public OptionsPageKeywords GetKeywords() => new(Keywords.Select(keyword => new OptionsPageKeyword(keyword)));
 
     public void AddRichText(JetBrains.UI.RichText.RichText text) =>
       AddControl(new BeRichText(new JetBrains.Rider.Model.RichTextModel(new List<JetBrains.Rider.Model.RichStringModel> { new JetBrains.Rider.Model.RichStringModel(text.Text) }), true));
@@ -94,6 +98,8 @@ namespace JetBrains.IDE.UI.Options
 
     /// <summary>The same; the IDE lays out whether the control may shrink.</summary>
     public void AddControl(BeControl control, bool allowShrink) => AddControl(control);
+
+    public void AddControl(BeControl control, bool allowShrink, object tooltip) => AddControl(control);
 
     public void AddSpacer() => AddControl(new BeSpacer());
 

@@ -1,5 +1,8 @@
 // Stand-in for the vendor platform's options dialog; only the context it gives its pages is used.
-namespace JetBrains.Application.UI.Options.OptionsDialog
+// It stands in the namespace of the backend's options pages, which the pages that name it import,
+// so that the protocol's options dialog, beside the options dialog's namespace, stays the only one
+// there.
+namespace JetBrains.IDE.UI.Options
 {
   public class OptionsDialog
   {
