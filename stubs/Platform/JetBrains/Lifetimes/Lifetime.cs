@@ -46,6 +46,8 @@ namespace JetBrains.Lifetimes
     public LifetimeStatus Status => Definition.Status;
     public bool IsAlive => Definition.Status == LifetimeStatus.Alive;
     public bool IsNotAlive => !IsAlive;
+    /// <summary>Whether the lifetime has ended (its terminations all ran).</summary>
+    public bool IsTerminated => Definition.Status == LifetimeStatus.Terminated;
     public bool IsEternal => Definition.IsEternal;
     public string Id
     {

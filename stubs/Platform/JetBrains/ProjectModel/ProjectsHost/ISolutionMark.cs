@@ -14,6 +14,6 @@ namespace JetBrains.ProjectModel.ProjectsHost
     VirtualFileSystemPath Directory { get; }
     ISolutionConfigurationAndPlatformStore ConfigurationAndPlatformStore { get; }
     ISolutionConfigurationAndPlatform ActiveConfigurationAndPlatform { get; set; }
-    IEnumerable<VirtualFileSystemPath> GetProjectLocations();
+    IReadOnlyCollection<VirtualFileSystemPath> GetProjectLocations();
   }
 }

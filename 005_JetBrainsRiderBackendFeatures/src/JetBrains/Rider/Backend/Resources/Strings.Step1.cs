@@ -11,5 +11,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SelectFileDialogTitle => ResourceManager.GetString("SelectFileDialogTitle", null);
     public static string SelectFolderOrFileDialogTitle => ResourceManager.GetString("SelectFolderOrFileDialogTitle", null);
     public static string SelectFilesDialogTitle => ResourceManager.GetString("SelectFilesDialogTitle", null);
+    public static string ReadSettingsFromEditorconfigProject_Text => ResourceManager.GetString("ReadSettingsFromEditorconfigProject_Text", null);
+    public static string DockShowBuildProgressInMacOSDock_Text => ResourceManager.GetString("DockShowBuildProgressInMacOSDock_Text", null);
   }
 }

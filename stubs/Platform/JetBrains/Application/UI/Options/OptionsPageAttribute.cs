@@ -24,5 +24,7 @@ namespace JetBrains.Application.UI.Options
     public string NameResourceName { get; set; }
     /// <summary>The words that the options' search finds the page by.</summary>
     public string[] SearchTags { get; set; }
+    /// <summary>How the page stands in its parent's page.</summary>
+    public OptionPageNestingType NestingType { get; set; }
   }
 }

@@ -21,6 +21,12 @@ namespace JetBrains.Application.UI.Options
 
     public SettingsSchema Schema => SettingsSchema.Instance;
 
+    /// <summary>The store that the page's changes go to.</summary>
+    public IContextBoundSettingsStore StoreOptionsTransactionContext => myStore;
+
+    /// <summary>The settings as they were when the page opened (the stand-in writes each change through, so the same store).</summary>
+    public IContextBoundSettingsStore StoreUnchangedSnapshotContext => myStore;
+
     /// <summary>The index and value of each stored value of the indexed entry (the second argument, a key's indices, stands for none).</summary>
     public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry, object keyIndices) =>
       myStore.EnumIndexedValues(entry);

@@ -30,7 +30,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.Impl
     public ISolutionConfigurationAndPlatformStore ConfigurationAndPlatformStore { get; }
     public ISolutionConfigurationAndPlatform ActiveConfigurationAndPlatform { get; set; }
 
-    public virtual IEnumerable<VirtualFileSystemPath> GetProjectLocations() =>
+    public virtual IReadOnlyCollection<VirtualFileSystemPath> GetProjectLocations() =>
       Definition.Projects.Where(p => Path.HasExtension(p.Path))
         .Select(p => VirtualFileSystemPath.Parse(Path.GetFullPath(Path.Combine(Directory.FullPath, p.Path.Replace('\\', Path.DirectorySeparatorChar))), Location.InteractionContext))
         .ToList();

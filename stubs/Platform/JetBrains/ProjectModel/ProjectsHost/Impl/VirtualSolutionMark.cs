@@ -16,7 +16,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.Impl
     }
 
     public override VirtualFileSystemPath Directory => Location;
-    public override IEnumerable<VirtualFileSystemPath> GetProjectLocations() => myProjectFiles;
+    public override IReadOnlyCollection<VirtualFileSystemPath> GetProjectLocations() => myProjectFiles;
 
     /// <summary>The project files of the folder.</summary>
     public IReadOnlyList<VirtualFileSystemPath> ProjectFiles => myProjectFiles;

@@ -42,9 +42,17 @@ namespace JetBrains.IDE.UI.Options
 
     public void AddKeyword(string keyword) => Keywords.Add(keyword);
 
+    /// <summary>
+    /// The settings that a page edits for the solution, where one is open; the stand-in store has
+    /// one layer for every context, so the page's own settings.
+    /// </summary>
+    protected static OptionsSettingsSmartContext GetOptionsSettingsSmartContextForSolutionIfAvailable(OptionsSettingsSmartContext context,
+      JetBrains.Application.Settings.ISettingsStore store, Lifetime lifetime, JetBrains.ProjectModel.ISolution solution,
+      JetBrains.Application.Settings.IContextBoundSettingsStore unchangedSnapshot) => context;
+
     public void AddKeyword(OptionsPageKeyword keyword) => Keywords.Add(keyword.Word);
 
-    public OptionsPageKeywords GetKeywords() => new(Keywords.Select(keyword => new OptionsPageKeyword(keyword)));
+    public virtual OptionsPageKeywords GetKeywords() => new(Keywords.Select(keyword => new OptionsPageKeyword(keyword)));
 
     public void AddRichText(JetBrains.UI.RichText.RichText text) =>
       AddControl(new BeRichText(new JetBrains.Rider.Model.RichTextModel(new List<JetBrains.Rider.Model.RichStringModel> { new JetBrains.Rider.Model.RichStringModel(text.Text) }), true));

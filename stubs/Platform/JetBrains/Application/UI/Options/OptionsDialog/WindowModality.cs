@@ -7,6 +7,7 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
     None,
     Owner,
     Global,
-    NonModal
+    NonModal,
+    Application
   }
 }
