@@ -47,4 +47,22 @@ public class SettingsTests
     Assert.IsType<JetBrains.Rider.Model.BeSimpleOptionsPageContent>(body.Content);
     Assert.Equal(new[] { "iddqd" }, ((JetBrains.Rider.Model.DefaultSearchableKeywords)body.Keywords).Keywords);
   }
+  // The toolset options offer this machine's .NET command-line hosts for the build, and the one
+  // chosen (one offered, or a custom path) is the build tools' setting.
+  [Fact]
+  public void TheToolsetOptionsChooseTheBuildsDotNetHost()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var provider = container.GetComponent<JetBrains.Rider.Backend.Features.Settings.OptionsPage.ToolsetAndBuild.DotNetCoreCliOptionProviderFactory>()
+      .Create(definition.Lifetime, settings, null);
+    var custom = Path.Combine(Path.GetTempPath(), "dotnet");
+    provider.Current.Value = provider.GetCustomToolset(JetBrains.Util.FileSystemPath.Parse(custom));
+    Assert.Equal(custom, settings.GetValue((JetBrains.ProjectModel.BuildTools.BuildToolSettings s) => s.DotNetCliExePath));
+    var offered = Assert.IsType<JetBrains.MelbeTra.Features.SolBuilderDuo.Options.Toolsets.ToolsetOptionValueWithPath>(provider.AllPossibleValues[0]);
+    provider.Current.Value = offered;
+    Assert.Equal(JetBrains.Application.platforms.DotNetCoreRuntimesDetector.DetectDotNetCoreRuntimes()[0].ExePath.FullPath,
+      settings.GetValue((JetBrains.ProjectModel.BuildTools.BuildToolSettings s) => s.DotNetCliExePath));
+  }
 }

@@ -13,6 +13,9 @@ namespace JetBrains.UI.RichText
     /// <summary>A style of a plain font in the color.</summary>
     public static TextStyle FromForeColor(JetBrains.Util.Media.JetRgbaColor color) => new TextStyle((string)null) { ForegroundColor = color };
 
+    /// <summary>A style of a plain font in the color.</summary>
+    public static TextStyle FromForeColor(System.Drawing.Color color) => FromForeColor(new JetBrains.Util.Media.JetRgbaColor(color.R, color.G, color.B, color.A));
+
     public string AttributesKey { get; }
     public JetBrains.Util.Media.JetFontStyles FontStyle { get; }
     public JetBrains.Util.Media.JetRgbaColor? ForegroundColor { get; private init; }
