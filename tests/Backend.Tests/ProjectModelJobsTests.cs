@@ -136,7 +136,7 @@ public class ProjectModelJobsTests
   }
 
   // The IDE's side of the protocol with the solution it is told of, once the backend opened the folder.
-  private static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
+  internal static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
   {
     var protocol = Ide(lifetime, out var port, out var scheduler);
     var solutionModel = new SolutionModel(lifetime, protocol);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using JetBrains.Application.UI.Controls.FileSystem;
 using JetBrains.Collections.Viewable;
@@ -126,5 +127,22 @@ public class ShellServicesTests
     Assert.Equal("/tmp/chosen.txt", chosen.FullPath);
     Assert.Equal("Open a text", asked.Title);
     Assert.Equal(new[] { "txt" }, Assert.Single(asked.FileTypes).Extensions);
+  }
+  // The IDE asks about a project's methods: the public static methods it can run and whether a
+  // method exists (the stand-in code model reads no file, so it finds none).
+  [Fact]
+  public void TheIdeAsksAboutAProjectsMethods()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>()
+      .GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetBackendPsiHelperModel();
+    Assert.Empty(ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<int, System.Collections.Generic.List<string>>)model.GetPublicStaticMethods, projectId));
+    Assert.False(ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<RdMethodRequest, bool>)model.IsMethodExists,
+      new RdMethodRequest("App.Program", "Main", projectId)));
   }
 }

@@ -9,6 +9,12 @@ namespace JetBrains.Util
   {
     public static bool IsTraceEnabled(this ILogger logger) => logger.IsEnabled(LoggingLevel.TRACE);
 
+    /// <summary>Logs an error where the value of the name is null.</summary>
+    public static void AssertNotNull(this ILogger logger, object value, string name)
+    {
+      if (value == null) logger.Error(name + " is null");
+    }
+
     /// <summary>The result of the asynchronous work; a failure of it is logged and gives the default.</summary>
     public static async System.Threading.Tasks.Task<T> CatchAsync<T>(this ILogger logger, System.Func<System.Threading.Tasks.Task<T>> work)
     {

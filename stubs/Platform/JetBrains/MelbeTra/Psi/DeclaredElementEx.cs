@@ -15,6 +15,10 @@ namespace JetBrains.MelbeTra.Psi
   {
     public static XmlNode GetXMLDoc(this IDeclaredElement element, bool inherit) => null;
 
+    /// <summary>The member's name after its declaring type's full name.</summary>
+    public static string GetFullQualifiedName(this ITypeMember member) =>
+      (member.GetContainingType()?.GetClrName()?.FullName is { } type ? type + "." : "") + member.ShortName;
+
     public static IList<IDeclaration> GetDeclarations(this IDeclaredElement element) =>
       element is IDeclarationsOwner owner ? owner.GetDeclarations() : new IDeclaration[0];
   }

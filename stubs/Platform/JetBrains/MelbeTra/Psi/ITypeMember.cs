@@ -6,5 +6,11 @@ namespace JetBrains.MelbeTra.Psi
   {
     /// <summary>Where the member can be used from (the stand-in code model reads no modifiers: everywhere).</summary>
     AccessibilityDomain AccessibilityDomain => new AccessibilityDomain(AccessibilityDomain.AccessibilityDomainType.PUBLIC);
+
+    /// <summary>The member's access rights (the stand-in code model reads no modifiers: public).</summary>
+    AccessRights GetAccessRights() => AccessRights.PUBLIC;
+
+    /// <summary>The type that declares the member (none known to the stand-in code model).</summary>
+    ITypeElement GetContainingType() => null;
   }
 }

@@ -4,5 +4,13 @@ namespace JetBrains.MelbeTra.Psi.Caches
   public interface ISymbolCache
   {
     ISymbolScope GetSymbolScope(LibrarySymbolScope librarySymbolScope, bool caseSensitive);
+
+    /// <summary>The symbols of a module (with those of its references, where asked).</summary>
+    ISymbolScope GetSymbolScope(JetBrains.MelbeTra.Psi.Modules.IPsiModule module, bool withReferences, bool caseSensitive) =>
+      GetSymbolScope(withReferences ? LibrarySymbolScope.FULL : LibrarySymbolScope.NONE, caseSensitive);
+
+    /// <summary>The types and namespaces that a file declares (none where the code model parses no file).</summary>
+    System.Collections.Generic.IEnumerable<IClrDeclaredElement> GetTypesAndNamespacesInFile(IPsiSourceFile sourceFile) =>
+      System.Array.Empty<IClrDeclaredElement>();
   }
 }

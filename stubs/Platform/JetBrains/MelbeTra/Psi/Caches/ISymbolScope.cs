@@ -9,6 +9,9 @@ namespace JetBrains.MelbeTra.Psi.Caches
     System.Collections.Generic.IEnumerable<ITypeElement> GetTypeElementsByCLRName(string clrName) =>
       GetTypeElementByCLRName(clrName) is { } element ? new[] { element } : System.Array.Empty<ITypeElement>();
 
+    /// <summary>The elements of the qualified name: its types.</summary>
+    System.Collections.Generic.IEnumerable<IDeclaredElement> GetElementsByQualifiedName(string qualifiedName) => GetTypeElementsByCLRName(qualifiedName);
+
     /// <summary>All the types of the scope (none, where the code model holds none).</summary>
     System.Collections.Generic.IEnumerable<ITypeElement> GetAllTypeElementsGroupedByName() => System.Array.Empty<ITypeElement>();
   }

@@ -11,5 +11,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
 
     /// <summary>The project of the module; none for the modules of assemblies.</summary>
     IProject ContainingProjectModule => null;
+
+    /// <summary>The source files of the module.</summary>
+    System.Collections.Generic.IEnumerable<IPsiSourceFile> SourceFiles => System.Array.Empty<IPsiSourceFile>();
   }
 }

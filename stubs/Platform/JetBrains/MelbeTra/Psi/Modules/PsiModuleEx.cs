@@ -10,5 +10,11 @@ namespace JetBrains.MelbeTra.Psi.Modules
     public static IPsiModules PsiModules(this ISolution solution) => solution.GetComponent<IPsiModules>();
 
     public static IModuleReferenceResolveContext GetResolveContextEx(this IPsiModule module, IProject project) => UniversalModuleReferenceContext.Instance;
+
+    /// <summary>The context that the module's references resolve in.</summary>
+    public static IModuleReferenceResolveContext GetContextFromModule(this IPsiModule module) => UniversalModuleReferenceContext.Instance;
+
+    /// <summary>The code-model modules of the project, one a target framework (the stand-in code model makes none for projects).</summary>
+    public static System.Collections.Generic.IEnumerable<IPsiModule> GetPsiModules(this IProject project) => System.Array.Empty<IPsiModule>();
   }
 }

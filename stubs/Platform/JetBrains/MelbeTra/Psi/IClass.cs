@@ -1,0 +1,7 @@
+// Stand-in for the vendor platform's IClass: a class, as a type of the code model.
+namespace JetBrains.MelbeTra.Psi
+{
+  public interface IClass : ITypeElement
+  {
+  }
+}
