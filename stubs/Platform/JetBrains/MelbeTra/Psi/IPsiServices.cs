@@ -12,5 +12,6 @@ namespace JetBrains.MelbeTra.Psi
     IPsiTransactions Transactions { get; }
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
     JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
+    JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
   }
 }

@@ -14,7 +14,7 @@ using JetBrains.Rider.Model.UIAutomation;
 
 namespace JetBrains.IDE.UI.Options
 {
-  public class BeSimpleOptionsPage : IOptionsPage
+  public class BeSimpleOptionsPage : IOptionsPage, ISearchablePage
   {
     public BeSimpleOptionsPage(Lifetime lifetime, OptionsPageContext optionsPageContext, OptionsSettingsSmartContext optionsSettingsSmartContext,
       bool wrapInVerticalStackPanel = false, bool isNaming = false)
@@ -41,6 +41,18 @@ namespace JetBrains.IDE.UI.Options
     public List<string> Keywords { get; } = new();
 
     public void AddKeyword(string keyword) => Keywords.Add(keyword);
+
+    /// <summary>
+    /// The settings that a page edits for the solution, where one is open; the stand-in store has
+    /// one layer for every context, so the page's own settings.
+    /// </summary>
+    protected static OptionsSettingsSmartContext GetOptionsSettingsSmartContextForSolutionIfAvailable(OptionsSettingsSmartContext context,
+      JetBrains.Application.Settings.ISettingsStore store, Lifetime lifetime, JetBrains.ProjectModel.ISolution solution,
+      JetBrains.Application.Settings.IContextBoundSettingsStore unchangedSnapshot) => context;
+
+    public void AddKeyword(OptionsPageKeyword keyword) => Keywords.Add(keyword.Word);
+
+    public virtual OptionsPageKeywords GetKeywords() => new(Keywords.Select(keyword => new OptionsPageKeyword(keyword)));
 
     public void AddRichText(JetBrains.UI.RichText.RichText text) =>
       AddControl(new BeRichText(new JetBrains.Rider.Model.RichTextModel(new List<JetBrains.Rider.Model.RichStringModel> { new JetBrains.Rider.Model.RichStringModel(text.Text) }), true));
@@ -95,6 +107,8 @@ namespace JetBrains.IDE.UI.Options
     /// <summary>The same; the IDE lays out whether the control may shrink.</summary>
     public void AddControl(BeControl control, bool allowShrink) => AddControl(control);
 
+    public void AddControl(BeControl control, bool allowShrink, object tooltip) => AddControl(control);
+
     public void AddSpacer() => AddControl(new BeSpacer());
 
     public void AddHeader(string text) => AddControl(new BeLabel(text, true));
@@ -103,6 +117,9 @@ namespace JetBrains.IDE.UI.Options
     public void AddHeaderWithoutCapitalization(string text) => AddHeader(text);
 
     public void AddText(string text) => AddControl(new BeLabel(text, false));
+
+    /// <summary>A text of comment under a control, not yet added to the page.</summary>
+    protected BeControl CreateCommentText(string text) => new BeLabel(text, false);
 
     /// <summary>A text of that font size (a title reads as a header).</summary>
     public void AddText(string text, BeFontSize fontSize) => AddControl(new BeLabel(text, fontSize == BeFontSize.title));
