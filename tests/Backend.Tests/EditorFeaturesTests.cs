@@ -5,6 +5,10 @@ using System.Threading;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using Xunit;
+using Completion = JetBrains.MelbeTra.Feature.Services.CodeCompletion;
+using ExternalCompletionJob = JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine.Completion.ExternalProviders.ExternalCompletionJob;
+using ExternalProvidersRegister = JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine.Completion.ExternalProviders.ExternalProvidersRegister;
+using ILookupItem = JetBrains.MelbeTra.Feature.Services.CodeCompletion.Infrastructure.LookupItems.ILookupItem;
 
 // The editor features of the backend (build step 2): each request of the IDE runs through the
 // feature's own code to the code model and back.
@@ -254,5 +258,48 @@ public class EditorFeaturesTests
     {
       JetBrains.MelbeTra.Features.ReSpeller.Settings.SpellCheckingSettingsUtil.SetIgnoredWords(settings, before);
     }
+  }
+
+  // A completion session of an editor of the solution: the register starts the external providers
+  // (the analyzer worker's provider, which answers nothing with no worker running); the C# provider
+  // of the session takes in its quick pass the items of the finished providers only, once, and drops
+  // them again where the worker's items are not preferred.
+  [Fact]
+  public void CompletionTakesTheItemsOfTheExternalProviders()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Lib.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><EnableDefaultCompileItems>false</EnableDefaultCompileItems></PropertyGroup><ItemGroup><Compile Include=\"A.cs\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { void M() { this.T } }");
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = System.Linq.Enumerable.Single(solution.GetAllProjects());
+    JetBrains.ProjectModel.IProjectFile file = null;
+    Assert.True(SpinWait.SpinUntil(() => (file = System.Linq.Enumerable.SingleOrDefault(JetBrains.ProjectModel.ProjectItemsEx.GetAllProjectFiles(project, f => f.Name == "A.cs"))) != null, TimeSpan.FromSeconds(20)));
+    var document = solution.GetComponent<JetBrains.DocumentManagers.DocumentManager>().GetOrCreateDocument(file);
+    var editor = container.GetComponent<JetBrains.TextControl.TextControlsManagement.TextControlCreator>().CreateTextControl(definition.Lifetime, document);
+    editor.Caret.MoveTo(27, JetBrains.TextControl.CaretVisualPlacement.DontScrollIfVisible);
+    var full = new JetBrains.MelbeTra.Feature.Services.CodeCompletion.CodeCompletionParameters(JetBrains.MelbeTra.Feature.Services.CodeCompletion.EvaluationMode.Full, JetBrains.Application.DataContext.DataContexts.Instance.Empty);
+    var started = solution.GetComponent<ExternalProvidersRegister>().StartProviders(editor, full, definition.Lifetime);
+    var roslyn = Assert.Single(started);
+    JetBrains.Threading.JetDispatcherEx.WaitInterruptible(roslyn.Task, TimeSpan.FromSeconds(20), definition.Lifetime);
+    Assert.Empty(roslyn.Task.Result);
+
+    var range = new JetBrains.DocumentModel.DocumentRange(document, new JetBrains.Util.TextRange(26, 27));
+    var item = JetBrains.Rider.Backend.Features.CodeCompletion.ExternalProviders.Roslyn.LookupItems.RoslynLookUpItemFactory.CreatRoslynLookUpItem(
+      "ToString", new JetBrains.MelbeTra.Feature.Services.CodeCompletion.Infrastructure.TextLookupRanges(range, range, true), null, "()");
+    var running = new System.Threading.Tasks.TaskCompletionSource<List<ILookupItem>>();
+    var jobs = new List<ExternalCompletionJob> { new(System.Threading.Tasks.Task.FromResult(new List<ILookupItem> { item })), new(running.Task) };
+    var data = JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime, new Dictionary<string, object> { [ExternalProvidersRegister.CompletionsTaskKey.Name] = jobs });
+    var light = new JetBrains.MelbeTra.Feature.Services.CSharp.CodeCompletion.Infrastructure.CSharpCodeCompletionContext(new Completion.CodeCompletionContext(solution, new Completion.CodeCompletionParameters(Completion.EvaluationMode.Light, data)));
+    var provider = System.Linq.Enumerable.Single(JetBrains.MelbeTra.Psi.LanguageManager.Instance.GetServices<Completion.ICodeCompletionItemsProvider>(JetBrains.MelbeTra.Psi.CSharp.CSharpLanguage.Instance),
+      p => p is JetBrains.Rider.Backend.Features.CodeCompletion.ExternalCompletionProvider);
+    var collector = new Completion.ItemsCollector();
+    Assert.True(provider.AddLookupItems(light, collector));
+    Assert.False(provider.AddLookupItems(light, collector));
+    Assert.Equal(new[] { true, false }, System.Linq.Enumerable.Select(jobs, job => job.IsConsumed));
+    Assert.Equal(new[] { item }, collector.Items);
+    Assert.Equal("ToString", JetBrains.Rider.Backend.Features.CodeCompletion.CodeCompletionUtils.GetShortName(item));
+    provider.TransformItems(light, collector);
+    Assert.Empty(collector.Items);
   }
 }

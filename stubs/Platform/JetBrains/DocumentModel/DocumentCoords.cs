@@ -5,6 +5,8 @@ namespace JetBrains.DocumentModel
 {
   public readonly struct DocumentCoords
   {
+    public DocumentCoords(int line, int column) : this(new Int32<DocLine>(line), new Int32<DocColumn>(column)) { }
+
     public DocumentCoords(Int32<DocLine> line, Int32<DocColumn> column)
     {
       Line = line;

@@ -6,7 +6,7 @@ namespace JetBrains.TextControl
 {
   public interface ITextControlCaret
   {
-    IProperty<int> Position { get; }
+    IProperty<TextControlPosition> Position { get; }
     void MoveTo(int offset, CaretVisualPlacement placement);
   }
 }

@@ -3,6 +3,6 @@ namespace JetBrains.TextControl
 {
   public static class TextControlCaretEx
   {
-    public static int Offset(this ITextControlCaret caret) => caret.Position.Value;
+    public static int Offset(this ITextControlCaret caret) => caret.Position.Value.Offset;
   }
 }

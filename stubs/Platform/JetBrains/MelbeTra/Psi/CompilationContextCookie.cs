@@ -24,6 +24,9 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>Sets the context even where one is set already, until the cookie is disposed.</summary>
     public static IDisposable OverrideOrCreate(IModuleReferenceResolveContext context) => new CompilationContextCookie(context);
 
+    /// <summary>The context set now; the universal one where none is.</summary>
+    public static IModuleReferenceResolveContext GetContext() => ourContext ?? UniversalModuleReferenceContext.Instance;
+
     public void Dispose() => ourContext = myPrevious;
   }
 }

@@ -7,6 +7,9 @@ namespace JetBrains.MelbeTra.Psi
 {
   public static class PsiSourceFileDocumentEx
   {
+    public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this JetBrains.TextControl.ITextControl textControl, ISolution solution) =>
+      textControl.Document.GetContext(solution);
+
     public static IPsiSourceFile GetPsiSourceFile(this IDocument document, ISolution solution) =>
       solution.GetComponent<IPsiModules>().GetPsiSourceFile(document);
 

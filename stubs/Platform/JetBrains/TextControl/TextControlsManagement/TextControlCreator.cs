@@ -22,14 +22,15 @@ namespace JetBrains.TextControl.TextControlsManagement
       {
         Lifetime = lifetime;
         Document = document;
+        Position = new Property<TextControlPosition>("TextControl.Caret", new TextControlPosition(document, 0));
       }
 
       public Lifetime Lifetime { get; }
       public IDocument Document { get; }
       public ITextControlWindow Window => this;
       public ITextControlCaret Caret => this;
-      public IProperty<int> Position { get; } = new Property<int>("TextControl.Caret", 0);
-      public void MoveTo(int offset, CaretVisualPlacement placement) => Position.Value = System.Math.Clamp(offset, 0, Document.GetText().Length);
+      public IProperty<TextControlPosition> Position { get; }
+      public void MoveTo(int offset, CaretVisualPlacement placement) => Position.Value = new TextControlPosition(Document, System.Math.Clamp(offset, 0, Document.GetText().Length));
       public IProperty<bool> IsFocused { get; } = new Property<bool>("TextControl.IsFocused", false);
       public IProperty<bool> IsVisibleOnScreen { get; } = new Property<bool>("TextControl.IsVisibleOnScreen", false);
 

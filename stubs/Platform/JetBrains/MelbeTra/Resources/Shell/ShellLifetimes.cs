@@ -43,6 +43,12 @@ namespace JetBrains.MelbeTra.Resources.Shell
       using (ReadLockCookie.Create()) return action();
     });
 
+    /// <summary>Runs the function under the read lock on the scheduler, while the lifetime lasts.</summary>
+    public static Task<T> StartReadActionAsync<T>(Lifetime lifetime, Func<T> action, TaskScheduler scheduler) => lifetime.Start(scheduler, () =>
+    {
+      using (ReadLockCookie.Create()) return action();
+    });
+
     /// <summary>Runs the function in the background under the read lock; the lifetime's end interrupts it.</summary>
     public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
     {

@@ -4,5 +4,7 @@ namespace JetBrains.Metadata.Reader.API
 {
   public interface IModuleReferenceResolveContext
   {
+    /// <summary>The target framework that references resolve for; none for a context of all frameworks.</summary>
+    JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFramework => null;
   }
 }

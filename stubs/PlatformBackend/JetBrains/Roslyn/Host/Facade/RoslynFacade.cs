@@ -15,6 +15,11 @@ namespace JetBrains.Roslyn.Host.Facade
     {
     }
 
+    public T ScopeFacade<TFacade, T>(Func<TFacade, T> func) where TFacade : class => default;
+
+    public Task<T> ScopeModelAsync<T, TState>(Lifetime lifetime, TState state, Func<Lifetime, JetBrains.Roslyn.Host.Models.RoslynModel, TState, Task<T>> action) =>
+      Task.FromResult(default(T));
+
     public Task<T> ScopeModelAsync<T>(Lifetime lifetime, Func<Lifetime, RoslynWorkerModel, Task<T>> action) => Task.FromResult(default(T));
 
     public Task<T> ScopeModelAsync<TState, T>(Lifetime lifetime, TState state, Func<Lifetime, RoslynWorkerModel, TState, Task<T>> action) =>

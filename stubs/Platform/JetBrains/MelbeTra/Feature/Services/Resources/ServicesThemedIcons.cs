@@ -9,6 +9,11 @@ namespace JetBrains.MelbeTra.Feature.Services.Resources
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(TypeHierarchyToolWindow));
     }
 
+    public sealed class LiveTemplate : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(LiveTemplate));
+    }
+
     public sealed class ScopeGlobal : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
     {
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(ScopeGlobal));

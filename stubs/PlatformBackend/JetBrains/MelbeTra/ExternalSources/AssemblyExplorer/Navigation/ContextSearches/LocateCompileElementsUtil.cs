@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.ExternalSources.AssemblyExplorer.Navigation.Context
   {
     public static IDeclaration GetCompiledElementDeclaration(PsiEditorView view)
     {
-      var offset = view.TextControl.Caret.Position.Value;
+      var offset = view.TextControl.Caret.Position.Value.Offset;
       return view.SourceFile == null ? null : view.SourceFile.GetPsiServices().Files.GetPsiFiles(view.SourceFile)
         .SelectMany(file => file.Descendants<IDeclaration>())
         .LastOrDefault(declaration => declaration.GetDocumentRange().TextRange.Contains(offset));
