@@ -9,6 +9,9 @@ namespace JetBrains.MelbeTra.Psi.DataContext
     /// <summary>The elements of the code that the context is about (at an editor's caret, ...).</summary>
     public static readonly DataConstant<ICollection<IDeclaredElement>> DECLARED_ELEMENTS = new DataConstant<ICollection<IDeclaredElement>>("DECLARED_ELEMENTS");
 
+    /// <summary>The nodes of the code that are selected (at an editor's caret, ...).</summary>
+    public static readonly DataConstant<ICollection<JetBrains.MelbeTra.Psi.Tree.ITreeNode>> SELECTED_TREE_NODES = new DataConstant<ICollection<JetBrains.MelbeTra.Psi.Tree.ITreeNode>>("SELECTED_TREE_NODES");
+
     /// <summary>The document that the context is about.</summary>
     public static readonly DataConstant<PsiDocumentView> PSI_DOCUMENT_VIEW = new DataConstant<PsiDocumentView>("PSI_DOCUMENT_VIEW");
 

@@ -72,6 +72,15 @@ namespace JetBrains.MelbeTra.Psi.Tree
     }
 
     /// <summary>The nearest ancestor of type T (the node itself not counted), or null.</summary>
+    /// <summary>The nodes of the type that contain the node, the nearest first.</summary>
+    public static IEnumerable<T> ContainingNodes<T>(this ITreeNode node) where T : class, ITreeNode
+    {
+      for (var parent = node.Parent; parent != null; parent = parent.Parent)
+        if (parent is T found) yield return found;
+    }
+
+    public static void AssertIsValid(this ITreeNode node, string message) => JetBrains.Diagnostics.Assertion.Assert(node.IsValid(), message);
+
     public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode
     {
       for (var parent = node.Parent; parent != null; parent = parent.Parent)

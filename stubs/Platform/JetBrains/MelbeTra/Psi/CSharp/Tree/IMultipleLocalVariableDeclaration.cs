@@ -3,5 +3,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IMultipleLocalVariableDeclaration : ICSharpTreeNode
   {
+    JetBrains.MelbeTra.Psi.Tree.ITokenNode VarKeyword { get; }
   }
 }
