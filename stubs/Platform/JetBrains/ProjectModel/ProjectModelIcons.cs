@@ -9,5 +9,6 @@ namespace JetBrains.ProjectModel
   public class ProjectModelIcons
   {
     public IconId DatabaseProjectIcon { get; } = new IconId("DatabaseProject");
+    public IconId AssemblyIcon { get; } = new IconId("Assembly");
   }
 }

@@ -6,6 +6,8 @@ namespace JetBrains.Util
 {
   public static class StringEx
   {
+    public static bool EndsWithNewLine(this string text) => text.EndsWith('\n') || text.EndsWith('\r');
+
     public static string FormatEx(this string format, params object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
   }
 }

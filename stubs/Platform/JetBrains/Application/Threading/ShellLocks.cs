@@ -92,6 +92,9 @@ namespace JetBrains.Application.Threading
       });
     }
 
+    /// <summary>Whether this thread may read the code: it holds the read or write lock, or is the main thread.</summary>
+    internal bool IsReadAccessAllowed() => IsOnMainThread() || ourReadWriteLock.IsReadLockHeld || ourReadWriteLock.IsWriteLockHeld;
+
     internal static IDisposable EnterReadLock()
     {
       ourReadWriteLock.EnterReadLock();

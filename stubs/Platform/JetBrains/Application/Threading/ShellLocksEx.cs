@@ -14,6 +14,9 @@ namespace JetBrains.Application.Threading
     }
 
     /// <summary>Runs the action now on the main thread, else queues it there.</summary>
+    public static void AssertReadAccessAllowed(this IShellLocks locks) =>
+      JetBrains.Diagnostics.Assertion.Assert(locks is not ShellLocks shellLocks || shellLocks.IsReadAccessAllowed(), "Read access is not allowed on this thread");
+
     public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
     public static void ExecuteOrQueue(this IThreading threading, Lifetime lifetime, string name, Action action) => ((IShellLocks)threading).ExecuteOrQueue(lifetime, name, action);
 

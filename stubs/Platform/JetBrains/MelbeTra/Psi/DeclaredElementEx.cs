@@ -15,6 +15,13 @@ namespace JetBrains.MelbeTra.Psi
   {
     public static XmlNode GetXMLDoc(this IDeclaredElement element, bool inherit) => null;
 
+    /// <summary>The type that declares the member: that of the type declaration around its first declaration, or null.</summary>
+    public static ITypeElement GetContainingType(this ITypeMember member)
+    {
+      var declarations = member.GetDeclarations();
+      return declarations.Count == 0 ? null : declarations[0].GetContainingNode<ITypeDeclaration>()?.DeclaredElement as ITypeElement;
+    }
+
     public static IList<IDeclaration> GetDeclarations(this IDeclaredElement element) =>
       element is IDeclarationsOwner owner ? owner.GetDeclarations() : new IDeclaration[0];
   }

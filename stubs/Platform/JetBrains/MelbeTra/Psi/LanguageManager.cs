@@ -46,6 +46,10 @@ namespace JetBrains.MelbeTra.Psi
       });
     }
 
+    /// <summary>The language's service of the type; fails where the language has none.</summary>
+    public T GetService<T>(PsiLanguageType language) where T : class =>
+      TryGetService<T>(language) ?? throw new InvalidOperationException($"{language} has no {typeof(T).Name}");
+
     public IEnumerable<T> GetServices<T>(PsiLanguageType language) where T : class
     {
       if (language == null) return Enumerable.Empty<T>();

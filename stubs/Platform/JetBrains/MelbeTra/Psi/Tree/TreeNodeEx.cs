@@ -79,6 +79,12 @@ namespace JetBrains.MelbeTra.Psi.Tree
         if (parent is T found) yield return found;
     }
 
+    public static bool IsWhitespaceToken(this ITreeNode node) => node is ITokenNode && node.GetText().Length > 0 && string.IsNullOrWhiteSpace(node.GetText());
+
+    /// <summary>Where navigation to the node goes: a declaration's name, else the node.</summary>
+    public static JetBrains.DocumentModel.DocumentRange GetNavigationRange(this ITreeNode node) =>
+      node is IDeclaration declaration ? declaration.GetNameDocumentRange() : node.GetDocumentRange();
+
     public static void AssertIsValid(this ITreeNode node, string message) => JetBrains.Diagnostics.Assertion.Assert(node.IsValid(), message);
 
     public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode

@@ -11,6 +11,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Util
 {
   public static class TextControlToPsi
   {
+    /// <summary>The innermost declaration at the offset, or null.</summary>
+    public static IDeclaration GetDeclaration(ISolution solution, DocumentOffset offset) => GetElements<IDeclaration>(solution, offset).FirstOrDefault();
+
     public static IEnumerable<T> GetElements<T>(ISolution solution, DocumentOffset offset) where T : class, ITreeNode
     {
       var sourceFile = offset.Document.GetPsiSourceFile(solution);

@@ -1,14 +1,13 @@
 // Stand-in for the vendor platform's FileSystemPathNavigationPoint: a file by its path, which
 // navigation opens in an editor.
 using JetBrains.IDE;
-using JetBrains.MelbeTra.Feature.Services.Navigation;
 using JetBrains.ProjectModel;
 using JetBrains.UI.Icons;
 using JetBrains.UI.RichText;
 using JetBrains.Util;
 using System.Threading.Tasks;
 
-namespace JetBrains.MelbeTra.Features.Navigation.Navigation.GoTo.FileSystem
+namespace JetBrains.MelbeTra.Feature.Services.Navigation
 {
   public class FileSystemPathNavigationPoint : INavigationPoint
   {
