@@ -302,4 +302,21 @@ public class EditorFeaturesTests
     provider.TransformItems(light, collector);
     Assert.Empty(collector.Items);
   }
+
+  // The IDE opens an implementation view of the element at its caret: the backend's host takes the
+  // session, looks for the element (the code model's stand-in has none there), adds no items and tells
+  // that its search is done.
+  [Fact]
+  public void AnswersAnImplementationViewSessionWithItsSearchDone()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var session = new ImplementationViewSessionModel(null, new List<RdDataConstant>());
+    var done = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      scheduler.Queue(() => solution.GetShowImplementationsModel().Session.Value = session);
+      return SpinWait.SpinUntil(() => session.SearchDone.Maybe.HasValue, TimeSpan.FromSeconds(20));
+    });
+    Assert.True(done);
+    Assert.Empty(session.Items);
+  }
 }

@@ -11,6 +11,9 @@ namespace JetBrains.Application.DataContext
 
     public IDataContext Empty { get; } = new DictionaryDataContext(new Dictionary<string, object>());
 
+    /// <summary>The data context of the focused control; the backend has none, so that of the application's state.</summary>
+    public IDataContext CreateOnActiveControl(Lifetime lifetime) => CreateOnApplicationWideState(lifetime, new IDataRule[0]);
+
     public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
 
     /// <summary>A data context of the given rules over the application's state.</summary>

@@ -3,5 +3,7 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface IClrDeclaredElement : IDeclaredElement
   {
+    /// <summary>The module that declares the element, where known.</summary>
+    JetBrains.MelbeTra.Psi.Modules.IPsiModule Module => null;
   }
 }

@@ -6,6 +6,10 @@ namespace JetBrains.MelbeTra.Psi
   public interface IPsiServices
   {
     IPsiFiles Files { get; }
+    JetBrains.ProjectModel.ISolution Solution { get; }
+    JetBrains.Application.Threading.IShellLocks Locks { get; }
+    JetBrains.MelbeTra.Psi.Search.IFinder Finder { get; }
+    JetBrains.MelbeTra.Psi.Search.SearchDomainFactory SearchDomainFactory { get; }
     ILanguageManager LanguageManager { get; }
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }

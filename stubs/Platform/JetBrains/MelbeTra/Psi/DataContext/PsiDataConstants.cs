@@ -12,6 +12,9 @@ namespace JetBrains.MelbeTra.Psi.DataContext
     /// <summary>The nodes of the code that are selected (at an editor's caret, ...).</summary>
     public static readonly DataConstant<ICollection<JetBrains.MelbeTra.Psi.Tree.ITreeNode>> SELECTED_TREE_NODES = new DataConstant<ICollection<JetBrains.MelbeTra.Psi.Tree.ITreeNode>>("SELECTED_TREE_NODES");
 
+    /// <summary>The expression that is selected (at an editor's caret, ...).</summary>
+    public static readonly DataConstant<JetBrains.MelbeTra.Psi.Tree.ITreeNode> SELECTED_EXPRESSION = new DataConstant<JetBrains.MelbeTra.Psi.Tree.ITreeNode>("SELECTED_EXPRESSION");
+
     /// <summary>The document that the context is about.</summary>
     public static readonly DataConstant<PsiDocumentView> PSI_DOCUMENT_VIEW = new DataConstant<PsiDocumentView>("PSI_DOCUMENT_VIEW");
 

@@ -11,7 +11,20 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { LanguageManager = languageManager; Naming = naming; }
+    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming, ISolution solution, JetBrains.Application.Threading.IShellLocks locks,
+      JetBrains.MelbeTra.Psi.Search.SearchDomainFactory searchDomainFactory)
+    {
+      LanguageManager = languageManager;
+      Naming = naming;
+      Solution = solution;
+      Locks = locks;
+      SearchDomainFactory = searchDomainFactory;
+    }
+
+    public ISolution Solution { get; }
+    public JetBrains.Application.Threading.IShellLocks Locks { get; }
+    public JetBrains.MelbeTra.Psi.Search.IFinder Finder { get; } = new JetBrains.MelbeTra.Psi.Search.Finder();
+    public JetBrains.MelbeTra.Psi.Search.SearchDomainFactory SearchDomainFactory { get; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }

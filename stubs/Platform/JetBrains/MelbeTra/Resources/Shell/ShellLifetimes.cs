@@ -33,6 +33,15 @@ namespace JetBrains.MelbeTra.Resources.Shell
 
     public static Task<T> StartBackground<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, action);
 
+    /// <summary>The function's result, computed in the background under the read lock while the lifetime lasts.</summary>
+    public static Task<T> StartBackgroundRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
+    {
+      using (ReadLockCookie.Create()) return action();
+    });
+
+    /// <summary>The function's result, computed on the main thread while the lifetime lasts.</summary>
+    public static Task<T> StartMainRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action);
+
     public static Task StartBackgroundRead(Lifetime lifetime, Action action) => lifetime.Start(TaskScheduler.Default, () =>
     {
       using (ReadLockCookie.Create()) action();

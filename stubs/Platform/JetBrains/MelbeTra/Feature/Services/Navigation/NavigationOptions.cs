@@ -20,6 +20,10 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation
     public bool Activate { get; }
     public TabOptions TabOptions { get; }
 
+    /// <summary>The options of a navigation from a data context (whose popup window context is the IDE's).</summary>
+    public static NavigationOptions FromDataContext(JetBrains.Application.DataContext.IDataContext context, JetBrains.UI.RichText.RichText title, bool activate = true) =>
+      FromWindowContext(new PopupWindowContextSource(), title.Text, activate);
+
     public static NavigationOptions FromWindowContext(PopupWindowContextSource source, string title, bool activate = true, TabOptions tabOptions = TabOptions.Default) =>
       new NavigationOptions(source, title, activate, tabOptions);
   }

@@ -6,6 +6,14 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
 {
   public static class OccurrenceUtil
   {
+    /// <summary>The solution that the occurrence is in, where it knows it.</summary>
+    public static JetBrains.ProjectModel.ISolution GetSolution(this IOccurrence occurrence) => occurrence switch
+    {
+      RangeOccurrence rangeOccurrence => rangeOccurrence.GetSolution(),
+      DeclarationOccurrence declarationOccurrence => declarationOccurrence.Declaration.GetSolution(),
+      _ => null
+    };
+
     public static IDeclaredElement GetDeclaredElement(this IOccurrence occurrence) => occurrence switch
     {
       DeclaredElementOccurrence elementOccurrence => elementOccurrence.OccurrenceElement.GetValidDeclaredElement(),

@@ -14,6 +14,14 @@ namespace JetBrains.MelbeTra.Feature.Services.Util
     /// <summary>The innermost declaration at the offset, or null.</summary>
     public static IDeclaration GetDeclaration(ISolution solution, DocumentOffset offset) => GetElements<IDeclaration>(solution, offset).FirstOrDefault();
 
+    /// <summary>The elements that the code at the offset declares or refers to (declared ones, here), and whether any was found.</summary>
+    public static IEnumerable<IDeclaredElement> GetDeclaredElements(ISolution solution, DocumentOffset offset, SourceFilesMask mask, out bool isFound)
+    {
+      var elements = GetElements<IDeclaration>(solution, offset).Select(declaration => declaration.DeclaredElement).Where(element => element != null).ToList();
+      isFound = elements.Count != 0;
+      return elements;
+    }
+
     public static IEnumerable<T> GetElements<T>(ISolution solution, DocumentOffset offset) where T : class, ITreeNode
     {
       var sourceFile = offset.Document.GetPsiSourceFile(solution);
