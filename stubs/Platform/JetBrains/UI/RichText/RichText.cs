@@ -49,6 +49,45 @@ namespace JetBrains.UI.RichText
     }
 
     public bool IsEmpty => Text.Length == 0;
+    public int Length => Text.Length;
+
+    /// <summary>Puts the text in at the offset of this text (in the part that holds the offset).</summary>
+    public RichText Insert(int offset, RichText text)
+    {
+      var parts = new List<(string Text, TextStyle Style)>();
+      var position = 0;
+      var inserted = false;
+      foreach (var part in myParts)
+      {
+        if (!inserted && offset <= position + part.Text.Length)
+        {
+          var cut = offset - position;
+          if (cut > 0) parts.Add((part.Text.Substring(0, cut), part.Style));
+          parts.AddRange(text.Parts);
+          if (cut < part.Text.Length) parts.Add((part.Text.Substring(cut), part.Style));
+          inserted = true;
+        }
+        else parts.Add(part);
+        position += part.Text.Length;
+      }
+      if (!inserted) parts.AddRange(text.Parts);
+      myParts.Clear();
+      myParts.AddRange(parts);
+      Text = string.Concat(parts.ConvertAll(part => part.Text));
+      return this;
+    }
+
+    /// <summary>Puts the text before this text.</summary>
+    public RichText Prepend(string text) => Insert(0, new RichText(text));
+
+    /// <summary>A copy of the text with its line breaks as the new line given (its paragraphs made one, if asked).</summary>
+    public RichText PrepareText(bool flattenParagraphs, string newLine)
+    {
+      var copy = new RichText();
+      foreach (var part in myParts)
+        copy.Append(flattenParagraphs ? part.Text.Replace("\r\n", newLine).Replace("\n", newLine) : part.Text, part.Style);
+      return copy;
+    }
 
     public static implicit operator RichText(string text) => new RichText(text);
 
