@@ -6,7 +6,6 @@ using System.Linq;
 using JetBrains.Application.DataContext;
 using JetBrains.Application.UI.Help;
 using JetBrains.MelbeTra.Feature.Services.Navigation;
-using JetBrains.MelbeTra.Feature.Services.QuickDoc.Infrastructure;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.DataContext;
 using JetBrains.ProjectModel;

@@ -4,7 +4,7 @@
 using JetBrains.Application.Parts;
 using JetBrains.ProjectModel;
 
-namespace JetBrains.MelbeTra.Feature.Services.QuickDoc.Infrastructure
+namespace JetBrains.MelbeTra.Feature.Services.QuickDoc
 {
   public sealed class QuickDocProviderAttribute : SolutionComponentAttribute
   {
