@@ -136,7 +136,7 @@ public class ProjectModelJobsTests
   }
 
   // The IDE's side of the protocol with the solution it is told of, once the backend opened the folder.
-  private static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
+  internal static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
   {
     var protocol = Ide(lifetime, out var port, out var scheduler);
     var solutionModel = new SolutionModel(lifetime, protocol);
@@ -167,6 +167,37 @@ public class ProjectModelJobsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => project.TargetFrameworkIds.Single().PresentableString != "net10.0", TimeSpan.FromSeconds(60));
     Assert.Equal("net10.0", project.TargetFrameworkIds.Single().PresentableString);
     Assert.Contains("Newtonsoft.Json", project.PackageReferences);
+  }
+
+  // Refactorings: a rename of a project, as the platform's refactoring runs it through the
+  // product's support, tells the IDE a rename is on, gives the project its new name and project file
+  // in the solution file and tells the IDE of the project renamed, under the new name.
+  [Fact]
+  public void RenamesAProjectInTheSolutionFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    using var definition = Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var support = container.GetComponent<JetBrains.MelbeTra.Refactorings.RenameProject.RenameProjectSupport>();
+    var model = new JetBrains.MelbeTra.Refactorings.RenameProject.RenameProjectDataModel(solution.GetAllProjects().Single(), "Tool");
+    var tasks = JetBrains.MelbeTra.Feature.Services.Protocol.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelTasks();
+
+    support.OnStart(model);
+    Assert.True(tasks.IsActiveProjectRename.Value);
+    Assert.False(support.HasProjectInSolution(model, "Tool"));
+    // The platform's rename moves the project file before the solution's step.
+    File.Move(model.OldProjectFile.FullPath, model.NewProjectFile.FullPath);
+    var action = support.CreateRenameInSolutionAction(model);
+    action.Commit();
+    model.NewProject = action.GetNewProject();
+    support.OnSuccessfulFinish(model, new JetBrains.Application.Progress.NullProgressIndicator());
+    support.OnFinish(model);
+
+    Assert.False(tasks.IsActiveProjectRename.Value);
+    Assert.Equal("Tool", model.NewProject.Name);
+    Assert.Contains("= \"Tool\", \"App\\Tool.csproj\"", File.ReadAllText(solutionFile));
+    Assert.True(support.HasProjectInSolution(model, "Tool"));
   }
 
   // Web and IIS settings: the IDE asks for the web.config of an ASP.NET Core site (the in-process
