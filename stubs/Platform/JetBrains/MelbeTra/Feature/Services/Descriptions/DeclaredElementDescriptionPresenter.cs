@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's DeclaredElementDescriptionPresenter: the descriptions of elements
+// from their XML documentation (the stand-in's code model reads none), and whether the documentation
+// links to external pages (it does, unless told not to).
+using JetBrains.MelbeTra.Psi;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.Descriptions
+{
+  [SolutionComponent]
+  public class DeclaredElementDescriptionPresenter : IDeclaredElementDescriptionPresenter
+  {
+    public bool AvoidExternalDocLink { get; set; }
+
+    public string GetDeclaredElementDescription(IDeclaredElement element) => null;
+  }
+}
