@@ -12,15 +12,21 @@ namespace JetBrains.MelbeTra.Psi.Impl
   public class PsiServices : IPsiServices, IPsiFiles
   {
     public PsiServices(JetBrains.Lifetimes.Lifetime lifetime, ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming,
-      JetBrains.MelbeTra.Psi.Caches.IPsiCachesState cachesState)
+      JetBrains.MelbeTra.Psi.Caches.IPsiCachesState cachesState, JetBrains.Application.Threading.IShellLocks locks,
+      JetBrains.MelbeTra.Psi.Search.SearchDomainFactory searchDomainFactory)
     {
       Solution = solution;
       LanguageManager = languageManager;
       Naming = naming;
       CachesState = new JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState(lifetime, cachesState);
+      Locks = locks;
+      SearchDomainFactory = searchDomainFactory;
     }
 
     public ISolution Solution { get; }
+    public JetBrains.Application.Threading.IShellLocks Locks { get; }
+    public JetBrains.MelbeTra.Psi.Search.IFinder Finder { get; } = new JetBrains.MelbeTra.Psi.Search.Finder();
+    public JetBrains.MelbeTra.Psi.Search.SearchDomainFactory SearchDomainFactory { get; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }
@@ -31,18 +37,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
     public void CommitAllDocuments() { }
     public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IPsiTransactions Transactions { get; } = new PsiTransactions();
-    public JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; } = new NoReferencesFinder();
+    public JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; } = new JetBrains.MelbeTra.Psi.Search.Finder();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
     public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();
-
-    /// <summary>No file has a syntax tree here, so no reference is found.</summary>
-    private sealed class NoReferencesFinder : JetBrains.MelbeTra.Psi.Search.IFinder
-    {
-      public JetBrains.MelbeTra.Psi.Resolve.IReference[] FindAllReferences(IDeclaredElement element) => System.Array.Empty<JetBrains.MelbeTra.Psi.Resolve.IReference>();
-
-      public void FindImplementingMembers(IOverridableMember member, JetBrains.MelbeTra.Psi.Search.ISearchDomain searchDomain,
-        JetBrains.MelbeTra.Psi.Search.FindResultConsumer consumer, bool searchInheritors, JetBrains.Application.Progress.IProgressIndicator progress) { }
-    }
   }
 }
