@@ -5,7 +5,7 @@ using JetBrains.Lifetimes;
 
 namespace JetBrains.Collections.Viewable
 {
-  public class Signal<T> : ISignal<T>, JetBrains.Platform.RdFramework.ExternalProcess.ISignal<T>
+  public class Signal<T> : ISignal<T>
   {
     private readonly object myLock = new object();
     private Action<T>[] myListeners = Array.Empty<Action<T>>();

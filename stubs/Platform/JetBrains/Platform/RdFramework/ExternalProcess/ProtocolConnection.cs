@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's ProtocolConnection: a started external process, connected over
 // the protocol, for as long as its lifetime lasts, with the model bound to it.
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.Rd;
 

@@ -44,6 +44,8 @@ namespace JetBrains.ProjectModel.NuGet.Packaging
       mySolution.GetAllProjects().Where(project => GetInstalledPackages(project).Any(x =>
         string.Equals(x.PackageIdentity.Id, id, System.StringComparison.OrdinalIgnoreCase) && x.PackageIdentity.Version?.OriginalVersion == version)).ToList();
 
+    public IEnumerable<IProject> GetProjectsWithPackage(JetBrains.ProjectModel.Assemblies.Interfaces.NugetId id, string version) => GetProjectsWithPackage(id.ID, version);
+
     /// <summary>A reference for each package of the project and each of its target frameworks.</summary>
     public IEnumerable<PackageReference> GetInstalledPackages(IProject project)
     {
