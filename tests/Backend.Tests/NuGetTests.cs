@@ -125,6 +125,28 @@ public class NuGetTests
     });
   }
 
+  // After a restore, the package that the project references and that declares no license (Demo.Lib)
+  // is a warning of the problems view, once its IDE side is initialized.
+  [Fact]
+  public void ReportsTheInstalledPackagesWithoutLicense()
+  {
+    WithIde(CreateSolution(AppReferencingDemoLib), (lifetime, ide, _) =>
+    {
+      var problems = new List<RdProblemsViewItemBase>();
+      var model = ide.GetProblemsViewModel();
+      model.ProblemsDiffs.Advise(lifetime, diffs => { lock (problems) problems.AddRange(diffs.SelectMany(d => d.Diff.ToAdd)); });
+      model.Initialized.Value = true;
+      Assert.True(Ask(lifetime, ide.GetNuGetHost().Restore, new RdNuGetRestoreRequest(RdNuGetNotificationMode.Data, RdNuGetRestoreStrategy.FromDotNet7), 120));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (problems) return problems.Count == 0; }, System.TimeSpan.FromSeconds(30));
+      lock (problems)
+      {
+        var item = Assert.Single(problems);
+        Assert.Equal(RdProblemsViewItemAttentionKind.WARNING, item.AttentionKind);
+        Assert.Contains("Unlicensed", item.Title);
+      }
+    });
+  }
+
   // A package source whose vulnerability data names the version of Demo.Lib that the project
   // references: the package checker finds it and the problems view tells the IDE of it.
   [Fact]

@@ -31,6 +31,8 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdProblemsViewAction.Read, RdProblemsViewAction.Write);
 			serializers.Register(RdProblemsViewRevealFileAction.Read, RdProblemsViewRevealFileAction.Write);
 			serializers.Register(RdProblemsViewWebLink.Read, RdProblemsViewWebLink.Write);
+			serializers.Register(RdProblemsViewSPDXLicense.Read, RdProblemsViewSPDXLicense.Write);
+			serializers.Register(RdProblemsViewSPDXLicenseWithException.Read, RdProblemsViewSPDXLicenseWithException.Write);
 			serializers.Register(RdProblemsViewOpenSettingsAction.Read, RdProblemsViewOpenSettingsAction.Write);
 			serializers.Register(RdProblemsViewCommonItem.Read, RdProblemsViewCommonItem.Write);
 			serializers.Register(RdProblemsViewProjectModelItem.Read, RdProblemsViewProjectModelItem.Write);

@@ -2,6 +2,7 @@
 // lasts, and a property that follows a settings entry both ways.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
@@ -23,6 +24,20 @@ namespace JetBrains.Application.Settings
     /// <summary>A property that follows a settings entry; its changes are told on the apartment given.</summary>
     public static IProperty<TValue> GetValueProperty2<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry, ApartmentForNotifications apartment) =>
       store.GetValueProperty(lifetime, entry);
+
+    /// <summary>A property of the indexed entry's values that follows the entry while the lifetime lasts.</summary>
+    public static IProperty<IDictionary<TIndex, TValue>> GetIndexedProperty<TKey, TIndex, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry)
+    {
+      var property = new Property<IDictionary<TIndex, TValue>>(lifetime, entry.ToString()) { Value = store.EnumIndexedValues(entry) };
+      store.Changed.Advise(lifetime, _ =>
+      {
+        var values = store.EnumIndexedValues(entry);
+        var old = property.Value;
+        if (values.Count != old.Count || values.Any(pair => !old.TryGetValue(pair.Key, out var value) || !Equals(value, pair.Value)))
+          property.Value = values;
+      });
+      return property;
+    }
 
     /// <summary>The value of the indexed entry at the index; the key's indices (none here: null) stand for the indexed keys above it.</summary>
     public static TValue GetIndexedValue<TKey, TIndex, TValue>(this IContextBoundSettingsStore store, Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, IDictionary<SettingsKey, object> keyIndices) =>

@@ -14,6 +14,9 @@ namespace JetBrains.ProjectModel.Tasks
     /// <summary>The load task that runs now, null between tasks.</summary>
     JetBrains.DataFlow.IProperty<SolutionLoadTask> CurrentTask { get; }
 
+    /// <summary>Whether loading has passed the stage.</summary>
+    bool IsOccurred(SolutionLoadTaskKinds kind);
+
     /// <summary>How long the load tasks of each stage took so far.</summary>
     SolutionLoadTasksStatistics GetStatistics();
   }

@@ -62,6 +62,14 @@ namespace JetBrains.ProjectModel.Tasks
       return barrier;
     }
 
+    /// <summary>Whether loading has passed the stage: the solution is loaded, or no task of the stage or an earlier one waits or runs.</summary>
+    public bool IsOccurred(SolutionLoadTaskKinds kind)
+    {
+      var stage = Stage(kind);
+      lock (myTasks)
+        return myLoaded || !myTasks.Any(t => Stage(t.Kinds) <= stage) && (CurrentTask.Value == null || Stage(CurrentTask.Value.Kinds) > stage);
+    }
+
     private void Release(Barrier barrier)
     {
       lock (myTasks)

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's NuGetNupkgStorage: the packages installed in the global packages
 // folder that NuGet's settings for the solution name (<id>/<version>/<id>.<version>.nupkg, lower case).
+// The signal of packages added to the folder is the IDE's file watcher's, which this host does not run.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -20,6 +21,8 @@ namespace JetBrains.ProjectModel.NuGet.Packaging
     }
 
     public string GlobalPackagesFolder { get; }
+
+    public JetBrains.Collections.Viewable.ISignal<IReadOnlyCollection<NuGetNupkg>> NupkgAdded { get; } = new JetBrains.Collections.Viewable.Signal<IReadOnlyCollection<NuGetNupkg>>();
 
     /// <summary>The installed versions of the package.</summary>
     public IEnumerable<NuGetNupkg> GetAllNupkgsByName(string packageId)

@@ -1,8 +1,0 @@
-// Stand-in for the vendor platform's IStartupActivity: a component whose constructor is work to do
-// at start-up.
-namespace JetBrains.Application
-{
-  public interface IStartupActivity
-  {
-  }
-}
