@@ -274,6 +274,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRichText.Read, JetBrains.Rider.Model.UIAutomation.BeRichText.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeNotification.Read, JetBrains.Rider.Model.UIAutomation.BeNotification.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeLinkButton.Read, JetBrains.Rider.Model.UIAutomation.BeLinkButton.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeButton.Read, JetBrains.Rider.Model.UIAutomation.BeButton.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRadioGroup.Read, JetBrains.Rider.Model.UIAutomation.BeRadioGroup.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTextBox.Read, JetBrains.Rider.Model.UIAutomation.BeTextBox.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeDialog.Read, JetBrains.Rider.Model.UIAutomation.BeDialog.Write);

@@ -21,6 +21,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// </summary>
 	public enum BeControlSizeType {
 		FIT_TO_CONTENT,
-		FIT_TO_PARENT
+		FIT_TO_PARENT,
+		Long,
+		Tall
 	}
 }

@@ -27,10 +27,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeControl> Content => _Content;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Buttons;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Buttons => _Buttons;
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<BeDialogResult> _Result;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeDialogResult> Result => _Result;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<JetBrains.Util.DialogResult> _Result;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<JetBrains.Util.DialogResult> Result => _Result;
 		
-		private BeDialog(string caption, string id, JetBrains.Rd.Impl.RdProperty<BeControl> content, JetBrains.Rd.Impl.RdList<BeControl> buttons, JetBrains.Rd.Impl.RdProperty<BeDialogResult> result)
+		private BeDialog(string caption, string id, JetBrains.Rd.Impl.RdProperty<BeControl> content, JetBrains.Rd.Impl.RdList<BeControl> buttons, JetBrains.Rd.Impl.RdProperty<JetBrains.Util.DialogResult> result)
 		{
 			if (caption == null) throw new ArgumentNullException("caption");
 			if (id == null) throw new ArgumentNullException("id");
@@ -51,7 +51,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			id,
 			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
 			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
-			new JetBrains.Rd.Impl.RdProperty<BeDialogResult>(JetBrains.Rd.Impl.Serializers.ReadEnum<BeDialogResult>, JetBrains.Rd.Impl.Serializers.WriteEnum<BeDialogResult>)
+			new JetBrains.Rd.Impl.RdProperty<JetBrains.Util.DialogResult>(JetBrains.Rd.Impl.Serializers.ReadEnum<JetBrains.Util.DialogResult>, JetBrains.Rd.Impl.Serializers.WriteEnum<JetBrains.Util.DialogResult>)
 		) {}
 		public static new CtxReadDelegate<BeDialog> Read = (ctx, reader) =>
 		{
@@ -60,7 +60,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var content = JetBrains.Rd.Impl.RdProperty<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var buttons = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
-			var result = JetBrains.Rd.Impl.RdProperty<BeDialogResult>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadEnum<BeDialogResult>, JetBrains.Rd.Impl.Serializers.WriteEnum<BeDialogResult>);
+			var result = JetBrains.Rd.Impl.RdProperty<JetBrains.Util.DialogResult>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadEnum<JetBrains.Util.DialogResult>, JetBrains.Rd.Impl.Serializers.WriteEnum<JetBrains.Util.DialogResult>);
 			var _result = new BeDialog(caption, id, content, buttons, result).WithId(_id);
 			return _result;
 		};
@@ -71,7 +71,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
 			JetBrains.Rd.Impl.RdProperty<BeControl>.Write(ctx, writer, value._Content);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Buttons);
-			JetBrains.Rd.Impl.RdProperty<BeDialogResult>.Write(ctx, writer, value._Result);
+			JetBrains.Rd.Impl.RdProperty<JetBrains.Util.DialogResult>.Write(ctx, writer, value._Result);
 		};
 		public override void Print(PrettyPrinter printer)
 		{

@@ -19,6 +19,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Fill,
 		Fixed,
 		Star,
-		Content
+		Content,
+		// The name that the callers of another version of the model use.
+		Auto = Content
 	}
 }

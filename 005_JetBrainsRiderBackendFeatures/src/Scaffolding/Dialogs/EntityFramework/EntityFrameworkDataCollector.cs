@@ -39,5 +39,21 @@ namespace JetBrains.Rider.Backend.Features.Scaffolding.Dialogs.EntityFramework
 
       return new EntityFrameworkClassesData(modelClasses.ToArray(), dataContextClasses.ToArray());
     }
+
+    /// <summary>The classes of the code model whose namespace is the one given.</summary>
+    public System.Threading.Tasks.Task<ScaffoldingClassesData> GetClassesWithNamespaceAsync(IProject project, string namespaceName)
+    {
+      var scope = project.GetSolution().GetPsiServices().Symbols.GetSymbolScope(LibrarySymbolScope.FULL, true);
+      var classes = new List<ScaffoldingClassPresentation>();
+      foreach (var typeElement in scope.GetAllTypeElementsGroupedByName())
+      {
+        myLifetime.ThrowIfNotAlive();
+        var fullClassName = typeElement.GetClrName().FullName;
+        if (fullClassName == namespaceName + "." + typeElement.ShortName)
+          classes.Add(new ScaffoldingClassPresentation(fullClassName, $"{typeElement.ShortName} ({fullClassName})", true));
+      }
+
+      return System.Threading.Tasks.Task.FromResult(new ScaffoldingClassesData(classes.ToArray()));
+    }
   }
 }

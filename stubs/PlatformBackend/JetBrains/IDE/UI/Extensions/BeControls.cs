@@ -33,6 +33,14 @@ namespace JetBrains.IDE.UI.Extensions
     /// <summary>An empty grid of rows, in the columns whose widths the definition names (as "auto, *").</summary>
     public static BeSpanGrid GetSpanGrid(string columnsDefinition) => new BeSpanGrid(columnsDefinition);
 
+    /// <summary>A grid of the controls, each sized as given.</summary>
+    public static BeGrid GetGrid(GridOrientation orientation, params (BeControl Control, BeSizingType Sizing)[] cells)
+    {
+      var grid = new BeGrid(orientation);
+      foreach (var (control, sizing) in cells) grid.AddElement(control, sizing);
+      return grid;
+    }
+
     public static BeSpacer GetSpacer() => new BeSpacer();
 
     /// <summary>A text box with the text (multi-line or not; its language of highlighting is not used here).</summary>
@@ -41,6 +49,15 @@ namespace JetBrains.IDE.UI.Extensions
       var textBox = new BeTextBox();
       textBox.Text.Value = text;
       return textBox;
+    }
+
+    /// <summary>A button of the content (a text or an icon) that runs the action each time it is clicked, while the lifetime lasts.</summary>
+    public static BeButton GetButton(BeControl content, Lifetime lifetime, Action action)
+    {
+      var button = new BeButton();
+      button.Content.Value = content;
+      button.Click.Advise(lifetime, _ => action());
+      return button;
     }
 
     /// <summary>A link of the text that runs the action each time it is clicked, while the lifetime lasts.</summary>

@@ -32,6 +32,9 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    /// <summary>The grid, whose columns the IDE sizes as the definition says (a hint of its layout).</summary>
+    public static BeGrid WithColumnsFeelingLucky(this BeGrid grid, string columnsDefinition) => grid;
+
     public static BeGrid AddElement(this BeGrid grid, BeControl element)
     {
       grid.Items.Add(element);

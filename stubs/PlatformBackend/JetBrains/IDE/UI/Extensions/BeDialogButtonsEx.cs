@@ -8,13 +8,29 @@ namespace JetBrains.IDE.UI.Extensions
 {
   public static class BeDialogButtonsEx
   {
-    public static BeDialog GetDialog(this BeControl content, string caption, string id) => content.InDialog(caption, id);
+    public static BeDialog GetDialog(this BeControl content, string caption, string id) => BeDialogEx.InDialog(content, caption, id);
 
-    public static BeDialog WithOkButton(this BeDialog dialog, Lifetime lifetime) => WithButton(dialog, "OK", lifetime, BeDialogResult.Ok);
+    public static BeDialog WithOkButton(this BeDialog dialog, Lifetime lifetime) => WithButton(dialog, "OK", lifetime, JetBrains.Util.DialogResult.OK);
 
-    public static BeDialog WithCancelButton(this BeDialog dialog, Lifetime lifetime) => WithButton(dialog, "Cancel", lifetime, BeDialogResult.Cancel);
+    /// <summary>A dialog of the caption (its id names it for the IDE), its modality, size and what of its layout the IDE keeps.</summary>
+    public static BeDialog InDialog(this BeControl content, string caption, string id, DialogModality modality = DialogModality.Modal,
+      BeControlSizeFixed size = null, DialogLayoutPersistenceMode persistenceMode = DialogLayoutPersistenceMode.RespectUserSize) =>
+      BeDialogEx.InDialog(content, caption, id);
 
-    private static BeDialog WithButton(BeDialog dialog, string text, Lifetime lifetime, BeDialogResult result)
+    /// <summary>The dialog with a button of the text that, clicked while the lifetime lasts, runs the action and closes the dialog.</summary>
+    public static BeDialog WithCustomButton(this BeDialog dialog, string text, Lifetime lifetime, System.Action action)
+    {
+      dialog.Buttons.Add(BeControls.GetLinkButton(text, lifetime, () =>
+      {
+        action();
+        dialog.Result.Value = JetBrains.Util.DialogResult.OK;
+      }));
+      return dialog;
+    }
+
+    public static BeDialog WithCancelButton(this BeDialog dialog, Lifetime lifetime) => WithButton(dialog, "Cancel", lifetime, JetBrains.Util.DialogResult.Cancel);
+
+    private static BeDialog WithButton(BeDialog dialog, string text, Lifetime lifetime, JetBrains.Util.DialogResult result)
     {
       dialog.Buttons.Add(BeControls.GetLinkButton(text, lifetime, () => dialog.Result.Value = result));
       return dialog;

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's dialogs of the IDE's controls: a control shown in a dialog of
-// the IDE, with the buttons that close it.
+// the IDE.
 using System;
 using JetBrains.Core;
 using JetBrains.Lifetimes;
@@ -14,17 +14,6 @@ namespace JetBrains.IDE.UI.Extensions.BeUtilEx
     {
       var dialog = new BeDialog(caption ?? "", id ?? "");
       dialog.Content.Value = content;
-      return dialog;
-    }
-
-    /// <summary>The dialog with a button of the text that, clicked while the lifetime lasts, runs the action and closes the dialog.</summary>
-    public static BeDialog WithCustomButton(this BeDialog dialog, string text, Lifetime lifetime, Action action)
-    {
-      dialog.Buttons.Add(BeControls.GetLinkButton(text, lifetime, () =>
-      {
-        action();
-        dialog.Result.Value = BeDialogResult.Ok;
-      }));
       return dialog;
     }
   }

@@ -13,6 +13,10 @@ namespace JetBrains.IDE.UI.Extensions.Properties
 {
   public static class BePropertyControlsEx
   {
+    /// <summary>The text box that tells, while its text is empty, that it must not be.</summary>
+    public static BeTextBox WithTextNotEmpty(this BeTextBox textBox, Lifetime lifetime) =>
+      JetBrains.IDE.UI.Extensions.Validation.BeValidationEx.WithTextNotEmpty(textBox, lifetime, null, ValidationStates.error);
+
     /// <summary>
     /// A button of each choice, under the header where there is one, with its label and the controls
     /// under it: choosing one gives the property the choice's value, and the property's value chooses

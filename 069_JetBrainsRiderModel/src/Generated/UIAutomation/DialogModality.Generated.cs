@@ -17,10 +17,9 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// How a dialog was closed.
+	/// Whether a dialog holds the input of the IDE until it closes.
 	/// </summary>
-	public enum BeDialogResult {
-		Ok,
-		Cancel
+	public enum DialogModality {
+		Modal
 	}
 }
