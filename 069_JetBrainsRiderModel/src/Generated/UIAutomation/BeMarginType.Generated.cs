@@ -15,6 +15,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// </summary>
 	public enum BeMarginType {
 		Tiny,
-		Left
+		Left,
+		Big
 	}
 }

@@ -7,7 +7,7 @@ using JetBrains.UI.Icons;
 
 namespace JetBrains.IDE.UI
 {
-  public abstract class IconHostBase
+  public abstract class IconHostBase : IIconHost
   {
     protected IconHostBase(IShellLocks shellLocks, IProtocol protocol)
     {

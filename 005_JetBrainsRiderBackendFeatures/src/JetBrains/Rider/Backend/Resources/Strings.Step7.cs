@@ -58,6 +58,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Template_Text => ResourceManager.GetString("Template_Text", null);
     public static string GenerateViews_DescriptionText => ResourceManager.GetString("GenerateViews_DescriptionText", null);
     public static string RazorPage_AlreadyExists_Text => ResourceManager.GetString("RazorPage_AlreadyExists_Text", null);
+    public static string AddAPIControllerWithActionsUsingEntity_Text => ResourceManager.GetString("AddAPIControllerWithActionsUsingEntity_Text", null);
     public static string Add_Text => ResourceManager.GetString("Add_Text", null);
     public static string Class_AlreadyExists_Text => ResourceManager.GetString("Class_AlreadyExists_Text", null);
     public static string AddDataContext_Text => ResourceManager.GetString("AddDataContext_Text", null);

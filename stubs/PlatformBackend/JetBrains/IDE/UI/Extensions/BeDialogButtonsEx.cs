@@ -12,6 +12,21 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static BeDialog WithOkButton(this BeDialog dialog, Lifetime lifetime) => WithButton(dialog, "OK", lifetime, JetBrains.Util.DialogResult.OK);
 
+    /// <summary>
+    /// The dialog with an OK button of the text that runs the action and closes the dialog (the IDE
+    /// keeps it disabled while the property given is false, or while a control is invalid).
+    /// </summary>
+    public static BeDialog WithOkButton(this BeDialog dialog, Lifetime lifetime, System.Action action,
+      JetBrains.Collections.Viewable.IViewableProperty<bool> enabled, bool disableWhenInvalid, string text)
+    {
+      dialog.Buttons.Add(BeControls.GetLinkButton(text, lifetime, () =>
+      {
+        action();
+        dialog.Result.Value = JetBrains.Util.DialogResult.OK;
+      }));
+      return dialog;
+    }
+
     /// <summary>A dialog of the caption (its id names it for the IDE), its modality, size and what of its layout the IDE keeps.</summary>
     public static BeDialog InDialog(this BeControl content, string caption, string id, DialogModality modality = DialogModality.Modal,
       BeControlSizeFixed size = null, DialogLayoutPersistenceMode persistenceMode = DialogLayoutPersistenceMode.RespectUserSize) =>
