@@ -23,6 +23,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		FIT_TO_CONTENT,
 		FIT_TO_PARENT,
 		Long,
-		Tall
+		Tall,
+		Large,
+		ExtraLarge
 	}
 }

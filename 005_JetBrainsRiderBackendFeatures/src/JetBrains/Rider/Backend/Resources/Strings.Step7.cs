@@ -65,5 +65,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string NewDataContextType_Text => ResourceManager.GetString("NewDataContextType_Text", null);
     public static string _DataContextClass_Text => ResourceManager.GetString("_DataContextClass_Text", null);
     public static string SpecifyADataContextClass_Text => ResourceManager.GetString("SpecifyADataContextClass_Text", null);
+    public static string AddMVCControllerWithActionsUsingEntity_Text => ResourceManager.GetString("AddMVCControllerWithActionsUsingEntity_Text", null);
+    public static string AddRazorPageUsingEntityFrameworkCRUD_Text => ResourceManager.GetString("AddRazorPageUsingEntityFrameworkCRUD_Text", null);
+    public static string GenerateRazorPagesUsingEntityFramework_Text => ResourceManager.GetString("GenerateRazorPagesUsingEntityFramework_Text", null);
   }
 }

@@ -23,9 +23,14 @@ namespace JetBrains.Rider.Backend.Features.Scaffolding.Dialogs.Controls.LayoutPa
 
     public readonly BeTextBox LayoutPageTextBox;
     public readonly BeLabel PathCommentLabel;
+    private readonly LayoutPageModel myModel;
+
+    /// <summary>The layout page's path as given.</summary>
+    public string LayoutPageValue => myModel.LayoutPage.Value;
 
     public LayoutPageControl(Lifetime lifetime, IProject project, LayoutPageModel model) : base(lifetime, project)
     {
+      myModel = model;
       LayoutPageTextBox = model.LayoutPage.GetBeTextBox(Lifetime).WithValidationRule(Lifetime, ValidationRule);
       PathCommentLabel = Strings.LayoutPagePathComment_Text.GetBeLabel();
     }

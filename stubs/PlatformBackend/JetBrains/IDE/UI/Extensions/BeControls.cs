@@ -31,10 +31,10 @@ namespace JetBrains.IDE.UI.Extensions
     public static BeText GetLabel() => new BeText();
 
     /// <summary>An empty grid of rows, in the columns whose widths the definition names (as "auto, *").</summary>
-    public static BeSpanGrid GetSpanGrid(string columnsDefinition) => new BeSpanGrid(columnsDefinition);
+    public static BeSpanGrid GetSpanGrid(string verticalLayout) => new BeSpanGrid(verticalLayout);
 
     /// <summary>A grid of the columns, its cells spaced by the margin.</summary>
-    public static BeSpanGrid GetSpanGrid(string columnsDefinition, BeMarginType margin) => new BeSpanGrid(columnsDefinition);
+    public static BeSpanGrid GetSpanGrid(string verticalLayout, BeMarginType margin) => new BeSpanGrid(verticalLayout);
 
     /// <summary>A grid of the controls, each sized as given.</summary>
     public static BeGrid GetGrid(GridOrientation orientation, params (BeControl Control, BeSizingType Sizing)[] cells)

@@ -73,6 +73,9 @@ namespace JetBrains.IDE.UI.Extensions
     }
 
     /// <summary>The span grid with a new row of the control.</summary>
+    /// <summary>The label in a new row of the grid.</summary>
+    public static BeSpanGrid AddColumnElementToNewRow(this BeLabel label, BeSpanGrid grid) => grid.AddColumnElementToNewRow(label);
+
     public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl control)
     {
       grid.Items.Add(control);
