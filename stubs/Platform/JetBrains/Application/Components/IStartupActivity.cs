@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's IStartupActivity (in the namespace of the components, which its users import): a component whose constructor is work to do
+// Stand-in for the vendor platform's IStartupActivity: a component whose constructor is work to do
 // at start-up.
 namespace JetBrains.Application.Components
 {
