@@ -21,6 +21,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// </summary>
 	public enum BeControlSizeType {
 		FIT_TO_CONTENT,
-		FIT_TO_PARENT
+		FIT_TO_PARENT,
+		Long,
+		Tall,
+		Large,
+		ExtraLarge
 	}
 }

@@ -32,6 +32,9 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    /// <summary>The grid, whose columns the IDE sizes as the definition says (a hint of its layout).</summary>
+    public static BeGrid WithColumnsFeelingLucky(this BeGrid grid, string columnsDefinition) => grid;
+
     public static BeGrid AddElement(this BeGrid grid, BeControl element)
     {
       grid.Items.Add(element);
@@ -70,6 +73,9 @@ namespace JetBrains.IDE.UI.Extensions
     }
 
     /// <summary>The span grid with a new row of the control.</summary>
+    /// <summary>The label in a new row of the grid.</summary>
+    public static BeSpanGrid AddColumnElementToNewRow(this BeLabel label, BeSpanGrid grid) => grid.AddColumnElementToNewRow(label);
+
     public static BeSpanGrid AddColumnElementToNewRow(this BeSpanGrid grid, BeControl control)
     {
       grid.Items.Add(control);
