@@ -127,4 +127,52 @@ public class MobilePlatformsTests
     var api = general.Content.Value.Sections.SelectMany(section => section.Items).OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "AndroidApiProperty");
     Assert.Equal("33", api.Value.Value.Id);
   }
+
+  // A Windows Store app project for x64 is listed as runnable under the UWP deployment's kind, run by
+  // the WinRT launcher that the application's packages ship for that processor.
+  [Fact]
+  public void ListsAWindowsStoreAppAsRunnableThroughItsLauncher()
+  {
+    var launcher = Path.Combine(System.AppContext.BaseDirectory, "WinRTLauncher", "win-x64", "WinRTLauncher.exe");
+    Directory.CreateDirectory(Path.GetDirectoryName(launcher));
+    File.WriteAllText(launcher, "");
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Store"));
+    File.WriteAllText(Path.Combine(folder, "Store", "Store.csproj"),
+      "<Project><PropertyGroup><TargetPlatformIdentifier>UAP</TargetPlatformIdentifier><Platform>x64</Platform><TargetFrameworkIdentifier>.NETCore</TargetFrameworkIdentifier><TargetFrameworkVersion>v5.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var runnable = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetRunnableProjectsModel().Projects;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !runnable.HasValue || runnable.Value == null, System.TimeSpan.FromSeconds(30));
+
+    var store = Assert.Single(runnable.Value, project => project.Kind == JetBrains.Rider.Backend.Features.DeploymentHost.DeploymentProviders.Uwp.UwpDeploymentProvider.UwpRunnableProjectKind);
+    Assert.Equal(launcher, Assert.Single(store.ProjectOutputs).ExePath);
+  }
+
+  // An Android archive is published unsigned by copying its package and its per-processor packages
+  // to the export folder, which the publisher creates.
+  [Fact]
+  public void PublishesAnAndroidArchiveWithItsPackages()
+  {
+    var archive = Directory.CreateTempSubdirectory("archive").FullName;
+    File.WriteAllText(Path.Combine(archive, "archive.xml"), "<Archive><PackageName>com.example.app</PackageName></Archive>");
+    File.WriteAllText(Path.Combine(archive, "com.example.app.apk"), "package");
+    Directory.CreateDirectory(Path.Combine(archive, "abi-apks"));
+    File.WriteAllText(Path.Combine(archive, "abi-apks", "com.example.app-x86_64.apk"), "x86_64");
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    using var definition = Lifetime.Define();
+    BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var export = JetBrains.Util.FileSystemPath.Parse(Path.Combine(folder, "export"));
+    var executor = new JetBrains.Rider.Backend.Features.Xamarin.Android.Archives.AndroidPublishArchiveExecutor(
+      new JetBrains.Rider.Backend.Features.Xamarin.Android.Archives.AndroidProjectArchive(JetBrains.Util.FileSystemPath.Parse(archive)),
+      export, JetBrains.Rider.Backend.Features.Xamarin.Android.Archives.AndroidArchiveType.Apk, null, null);
+    bool? finished = null;
+    executor.Finish.Advise(definition.Lifetime, success => finished = success);
+
+    executor.Execute(definition.Lifetime);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => finished == null, System.TimeSpan.FromSeconds(30));
+    Assert.True(finished);
+    Assert.Equal("package", File.ReadAllText(Path.Combine(export.FullPath, "com.example.app.apk")));
+    Assert.Equal("x86_64", File.ReadAllText(Path.Combine(export.FullPath, "com.example.app-x86_64.apk")));
+  }
 }

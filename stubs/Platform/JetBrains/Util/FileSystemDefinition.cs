@@ -14,6 +14,15 @@ namespace JetBrains.Util
     /// <summary>The separator of paths on the machine of the context (this one).</summary>
     public static string GetPathSeparator(IInteractionContext context) => System.IO.Path.DirectorySeparatorChar.ToString();
 
+    /// <summary>Creates a new empty folder (in the folder of temporary files where none is given), deleted with the lifetime.</summary>
+    public static FileSystemPath CreateTemporaryDirectory(JetBrains.Lifetimes.Lifetime lifetime, FileSystemPath parent)
+    {
+      var directory = (parent ?? GetTempPath()).Combine("tmp" + Guid.NewGuid().ToString("N").Substring(0, 8));
+      System.IO.Directory.CreateDirectory(directory.FullPath);
+      lifetime.OnTermination(() => { try { System.IO.Directory.Delete(directory.FullPath, true); } catch (System.IO.IOException) { } });
+      return directory;
+    }
+
     /// <summary>Creates an empty file of a new name (the prefix, a unique part, the extension) in the folder.</summary>
     public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension, string prefix)
     {

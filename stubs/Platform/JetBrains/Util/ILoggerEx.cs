@@ -7,6 +7,8 @@ namespace JetBrains.Util
     public static void Info(ILogger logger, string format, params object[] args) =>
       logger.Log(JetBrains.Diagnostics.LoggingLevel.INFO, string.Format(format, args));
 
+    public static void LogExceptionSilently(ILogger logger, System.Exception exception) => LoggerEx.LogExceptionSilently(logger, exception);
+
     public static void Catch(ILogger logger, System.Action action) => Catch(logger, () => { action(); return 0; });
 
     public static T Catch<T>(ILogger logger, System.Func<T> action)

@@ -35,6 +35,12 @@ namespace JetBrains.Util
       Name = name;
     }
 
+    /// <summary>The runtime of the system and processor, named as the supported one of them (glibc on Linux).</summary>
+    public JetRuntimeId(JetPlatform platform, JetArchitecture architecture)
+      : this(platform, architecture, AllSupportedRuntimeIds.First(id => id.Platform == platform && id.Architecture == architecture).Name)
+    {
+    }
+
     public JetPlatform Platform { get; }
     public JetArchitecture Architecture { get; }
     public string Name { get; }

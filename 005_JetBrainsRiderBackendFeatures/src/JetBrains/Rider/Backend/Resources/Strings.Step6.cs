@@ -55,5 +55,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string TargetAndroidAPI_Text => ResourceManager.GetString("TargetAndroidAPI_Text", null);
     public static string Today_Text => ResourceManager.GetString("Today_Text", null);
     public static string Yesterday_Text => ResourceManager.GetString("Yesterday_Text", null);
+    public static string Show_File_Text => ResourceManager.GetString("Show_File_Text", null);
   }
 }

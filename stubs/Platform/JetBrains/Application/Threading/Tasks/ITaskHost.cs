@@ -29,6 +29,9 @@ namespace JetBrains.Application.Threading.Tasks
     /// <summary>Runs the action on the thread pool, while the lifetime is alive.</summary>
     void Queue(Lifetime lifetime, Action action) => StartNew(lifetime, Scheduling.FreeThreaded, action);
 
+    /// <summary>Runs the action on the thread pool, while the lifetime is alive (the priority is not kept apart here).</summary>
+    Task Queue(Lifetime lifetime, Action action, TaskPriority priority) => StartNew(lifetime, Scheduling.FreeThreaded, action);
+
     /// <summary>Continues the awaiting code as a task of the scheduling.</summary>
     Task YieldTo(Lifetime lifetime, Scheduling scheduling);
   }

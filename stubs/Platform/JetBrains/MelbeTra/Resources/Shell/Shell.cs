@@ -22,6 +22,7 @@ namespace JetBrains.MelbeTra.Resources.Shell
     /// <summary>Whether the product runs in its developers' internal mode (never here).</summary>
     public bool IsInInternalMode => false;
 
+    public JetBrains.Application.Threading.IShellLocks Locks => GetComponent<JetBrains.Application.Threading.IShellLocks>();
     public T GetComponent<T>() where T : class => (T)myContainer.GetComponent(typeof(T));
     public T TryGetComponent<T>() where T : class => myContainer.GetComponents(typeof(T)).FirstOrDefault() as T;
   }

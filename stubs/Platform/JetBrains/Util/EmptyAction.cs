@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's shared empty actions, which the Android keystore loader imports
+// statically without using one so far.
+namespace JetBrains.Util
+{
+  public static class EmptyAction
+  {
+  }
+}
