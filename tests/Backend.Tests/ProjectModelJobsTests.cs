@@ -293,6 +293,30 @@ public class ProjectModelJobsTests
     Assert.Equal(System.Runtime.InteropServices.RuntimeInformation.RuntimeIdentifier, runtime);
   }
 
+  // A solution whose projects target a .NET newer than every SDK of this machine asks the IDE, as it
+  // opens, to install the SDK of that version's channel.
+  [Fact]
+  public void AsksTheIdeToInstallTheSdkThatTheProjectsNeed()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net99.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var protocol = Ide(definition.Lifetime, out var port, out var scheduler);
+    var model = new InstallSdkModel(definition.Lifetime, protocol);
+    RdInstallModel asked = null;
+    ((JetBrains.Rd.Tasks.RdCall<RdInstallModel, bool>)model.Install).SetSync(install => { asked = install; return true; });
+    // The settings of a folder of the test's own, where no .NET CLI is chosen.
+    var previous = Environment.GetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR");
+    Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", Directory.CreateTempSubdirectory("settings").FullName);
+    try { BackendTests.OpenInProcess(definition.Lifetime, folder, port); }
+    finally { Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous); }
+
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => asked == null, TimeSpan.FromSeconds(60));
+    Assert.Equal("99.0", asked.Channel);
+    Assert.Null(asked.Version);
+  }
+
   // File-based programs: the IDE shows a program of one C# file, and the backend tells it the
   // project that the SDK makes for the file.
   [Fact]

@@ -15,6 +15,7 @@
 // Types ===========================
 // |  1 : InstallSdkModel 
 // |  - RdCall:  2 : GetRuntimeId (: rdcall Void -> String : : : InstallSdkModel.GetRuntimeId)
+// |  - RdCall:  3 : Install (: rdcall RdInstallModel -> Bool : : : InstallSdkModel.Install)
 
 // ---------------------------------------------------------
 //    namespace decl block
@@ -47,21 +48,28 @@ namespace JetBrains.Rider.Model
 		//fields
 		[NotNull] private readonly RdCall<Unit, string> _GetRuntimeId;
 		[NotNull] public IRdEndpoint<Unit, string> GetRuntimeId => _GetRuntimeId;
+		[NotNull] private readonly RdCall<RdInstallModel, bool> _Install;
+		[NotNull] public IRdCall<RdInstallModel, bool> Install => _Install;
 		
 		//initializer
-		private InstallSdkModel([NotNull] RdCall<Unit, string> getRuntimeId)
+		private InstallSdkModel([NotNull] RdCall<Unit, string> getRuntimeId, [NotNull] RdCall<RdInstallModel, bool> install)
 		{
 			if (getRuntimeId == null) throw new ArgumentNullException("getRuntimeId");
+			if (install == null) throw new ArgumentNullException("install");
 			
 			_GetRuntimeId = getRuntimeId;
+			_Install = install;
 			_GetRuntimeId.Async = true;
+			_Install.Async = true;
 			
 			BindableChildren.Add(new KeyValuePair<string, object>("getRuntimeId", _GetRuntimeId));
+			BindableChildren.Add(new KeyValuePair<string, object>("install", _Install));
 		}
 		
 		//primary ctor
 		private InstallSdkModel() : this(
-			new RdCall<Unit, string>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadString, Serializers.WriteString)
+			new RdCall<Unit, string>(Serializers.ReadVoid, Serializers.WriteVoid, Serializers.ReadString, Serializers.WriteString),
+			new RdCall<RdInstallModel, bool>(RdInstallModel.Read, RdInstallModel.Write, Serializers.ReadBool, Serializers.WriteBool)
 			) {}
 		
 		//pretty print
@@ -71,6 +79,7 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie())
 			{
 				printer.Print("getRuntimeId = "); _GetRuntimeId.PrintEx(printer); printer.Println();
+				printer.Print("install = "); _Install.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

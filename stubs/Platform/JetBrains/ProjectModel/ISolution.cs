@@ -19,5 +19,7 @@ namespace JetBrains.ProjectModel
     IMiscFilesProject MiscFilesProject { get; }
     /// <summary>The solution's file (.sln, .slnx), null for a folder without one.</summary>
     IProjectFile SolutionFile { get; }
+    /// <summary>The path of the solution's file, empty for a folder without one.</summary>
+    VirtualFileSystemPath SolutionFilePath => SolutionFile?.Location ?? VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.SolutionContext);
   }
 }

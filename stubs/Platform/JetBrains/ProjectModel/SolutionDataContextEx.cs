@@ -11,6 +11,9 @@ namespace JetBrains.ProjectModel
     /// <summary>The settings range a data context reads from (the stand-in store has the application-wide layer only).</summary>
     public static JetBrains.Application.Settings.ContextRange ToContextRange(this IDataContext context) => JetBrains.Application.Settings.ContextRange.Smart(context);
 
+    /// <summary>The solution's data context (the same as <see cref="ToDataContext"/> here).</summary>
+    public static IDataContext ToDataContext2(this ISolution solution) => solution.ToDataContext();
+
     public static IDataContext ToDataContext(this ISolution solution) =>
       DataContexts.Instance.CreateWithDataRules(Lifetime.Eternal, new Dictionary<string, object> { [ProjectModelDataConstants.SOLUTION.Name] = solution });
   }

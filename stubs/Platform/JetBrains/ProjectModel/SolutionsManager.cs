@@ -76,6 +76,14 @@ namespace JetBrains.ProjectModel
         OpeningSolution = null;
       }
       RealSolution.Value = solution;
+      // The operations that the solution's components run as it opens, the highest priority first (the
+      // stand-in loads the projects with the solution, so they run once its components exist).
+      var operations = solution.Container.GetComponents(typeof(ProjectsHost.SolutionHost.IPreSolutionLoadOperation))
+        .Cast<ProjectsHost.SolutionHost.IPreSolutionLoadOperation>().OrderByDescending(operation => operation.Priority).ToList();
+      System.Threading.Tasks.Task.Run(async () =>
+      {
+        foreach (var operation in operations) await operation.Execute();
+      });
       return solution;
     }
 

@@ -11,5 +11,6 @@ namespace JetBrains.ProjectModel.BuildTools
     [SettingsEntry("", "The .NET command-line host")] public string DotNetCliExePath { get; set; }
     [SettingsEntry("", "The Mono executable")] public string MonoExePath { get; set; }
     [SettingsEntry("", "A custom MSBuild")] public string CustomBuildToolPath { get; set; }
+    [SettingsEntry(true, "Download the .NET SDK that the solution needs")] public bool AutoDownloadSdk { get; set; }
   }
 }

@@ -8,6 +8,7 @@ namespace JetBrains.Application.Threading.Tasks
     MainGuardIndispensable,
     MainDispatcher,
     MainThreadIOBackgroundAsync,
-    FreeThreaded
+    FreeThreaded,
+    FIFO
   }
 }

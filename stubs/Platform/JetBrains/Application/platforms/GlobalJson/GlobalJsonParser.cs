@@ -25,11 +25,11 @@ namespace JetBrains.Application.platforms.GlobalJson
       {
         using var document = JsonDocument.Parse(text, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
         if (!document.RootElement.TryGetProperty("sdk", out var sdk) || sdk.ValueKind != JsonValueKind.Object) return GlobalJsonModel.Default;
-        var version = sdk.TryGetProperty("version", out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
-        var rollForward = sdk.TryGetProperty("rollForward", out var r) && r.ValueKind == JsonValueKind.String && Enum.TryParse<GlobalJsonRollForwardPolicy>(r.GetString(), true, out var policy)
-          ? policy : GlobalJsonRollForwardPolicy.Unspecified;
+        var version = sdk.TryGetProperty("version", out var v) && v.ValueKind == JsonValueKind.String && NuGet.Versioning.NuGetVersion.TryParse(v.GetString(), out var parsed) ? parsed : null;
+        GlobalJsonRollForwardPolicy? rollForward = sdk.TryGetProperty("rollForward", out var r) && r.ValueKind == JsonValueKind.String && Enum.TryParse<GlobalJsonRollForwardPolicy>(r.GetString(), true, out var policy)
+          ? policy : null;
         bool? prerelease = sdk.TryGetProperty("allowPrerelease", out var p) && (p.ValueKind == JsonValueKind.True || p.ValueKind == JsonValueKind.False) ? p.GetBoolean() : null;
-        return new GlobalJsonModel(version, rollForward, prerelease);
+        return new GlobalJsonModel(version, prerelease, rollForward);
       }
       catch (JsonException)
       {

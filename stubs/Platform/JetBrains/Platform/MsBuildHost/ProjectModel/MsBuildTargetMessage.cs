@@ -14,6 +14,8 @@ namespace JetBrains.Platform.MsBuildHost.ProjectModel
     public string TargetName { get; }
     public string TaskName { get; }
     public string Message { get; }
+    /// <summary>The code of the message, as NETSDK1045.</summary>
+    public string Code { get; init; }
     public string ToPresentableText() => Message;
   }
 }

@@ -17,6 +17,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.MsBuild
     public IProjectMark ProjectMark { get; }
     public VirtualFileSystemPath ProjectFilePath => ProjectMark.Location;
     public IReadOnlyList<MsBuildProjectPart> Parts { get; }
+    /// <summary>The target frameworks of the project's parts.</summary>
+    public IReadOnlyList<JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId> TargetFrameworkIds =>
+      System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(Parts, part => part.TargetFramework), framework => framework != null));
     /// <summary>Whether the project is of the SDK style (it names an SDK, as .NET's projects do).</summary>
     public bool IsDotNetCoreProject() => !string.IsNullOrEmpty(GetPropertyValue("UsingMicrosoftNETSdk"));
 

@@ -5,7 +5,7 @@ using NuGet.Frameworks;
 
 namespace JetBrains.Util.Dotnet.TargetFrameworkIds
 {
-  public sealed class TargetFrameworkId : IEquatable<TargetFrameworkId>
+  public sealed class TargetFrameworkId : IEquatable<TargetFrameworkId>, IComparable<TargetFrameworkId>, IComparable
   {
     private readonly NuGetFramework myFramework;
 
@@ -26,6 +26,16 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
     public static TargetFrameworkId Create(NuGetFramework framework) => new TargetFrameworkId(framework);
     public static TargetFrameworkId Create(string frameworkIdentifier, System.Version version) => new TargetFrameworkId(new NuGetFramework(frameworkIdentifier, version));
     public NuGetFramework NuGetFramework => myFramework;
+
+    /// <summary>Orders frameworks by their identifier, then their version (net8.0 before net10.0).</summary>
+    public int CompareTo(TargetFrameworkId other)
+    {
+      if (other is null) return 1;
+      var byIdentifier = string.Compare(myFramework.Framework, other.myFramework.Framework, StringComparison.OrdinalIgnoreCase);
+      return byIdentifier != 0 ? byIdentifier : myFramework.Version.CompareTo(other.myFramework.Version);
+    }
+
+    int IComparable.CompareTo(object obj) => CompareTo(obj as TargetFrameworkId);
 
     /// <summary>The parts of the framework's name as the IDE shows them; with <paramref name="withPlatform"/>, its platform too.</summary>
     public TargetFrameworkUIPresentationSections GetUIPresentationSections(bool withPlatform)
