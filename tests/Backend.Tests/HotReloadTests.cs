@@ -39,4 +39,18 @@ public class HotReloadTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !hotReload.RuntimeHotReloadEnabled.Maybe.HasValue, TimeSpan.FromSeconds(10));
     Assert.True(hotReload.RuntimeHotReloadEnabled.Value);
   }
+
+  // Hot reload hooks the entry point of the built application: its type, method and parameter types
+  // are read from the assembly's metadata (here the backend host's).
+  [Fact]
+  public void ReadsTheEntryPointOfABuiltApplication()
+  {
+    var assembly = typeof(Program).Assembly.Location;
+    var entryPoint = JetBrains.Debugger.Host.EntryPoints.DebuggerEntryPointUtil.GetEntryPoint(JetBrains.Util.VirtualFileSystemPath.Parse(assembly, JetBrains.Util.InteractionContext.Local));
+
+    Assert.Equal(typeof(Program).FullName, entryPoint.TypeName);
+    Assert.Equal("Main", entryPoint.MethodName);
+    Assert.Equal(new[] { "System.String[]" }, entryPoint.ParameterTypes);
+    Assert.Null(JetBrains.Debugger.Host.EntryPoints.DebuggerEntryPointUtil.GetEntryPoint(JetBrains.Util.VirtualFileSystemPath.Parse(typeof(Xunit.Assert).Assembly.Location, JetBrains.Util.InteractionContext.Local)));
+  }
 }

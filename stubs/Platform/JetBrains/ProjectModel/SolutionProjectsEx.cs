@@ -78,6 +78,14 @@ namespace JetBrains.ProjectModel
     }
 
     /// <summary>The projects the project references, for any of its target frameworks.</summary>
+    /// <summary>The name of the assembly that the project builds for the framework (its AssemblyName property).</summary>
+    public static string GetOutputAssemblyName(this IProject project, TargetFrameworkId targetFrameworkId) =>
+      Properties.RequestedProjectPropertiesEx.GetRequestedProjectProperty(project, targetFrameworkId, "AssemblyName") ?? project.Name;
+
+    /// <summary>The project and the projects it references for the framework, directly or not.</summary>
+    public static ICollection<IProject> GetThisAndReferencedProjects(this IProject project, TargetFrameworkId targetFrameworkId) =>
+      new[] { project }.Concat(project.GetReferencedProjects(targetFrameworkId, true)).ToList();
+
     public static ICollection<IProject> GetReferencedProjectsFromAllTargetFrameworks(this IProject project, bool transitive) =>
       project.GetReferencedProjects(null, transitive);
 

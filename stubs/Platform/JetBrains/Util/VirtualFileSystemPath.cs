@@ -54,6 +54,7 @@ namespace JetBrains.Util
     public System.IO.Stream OpenFileForAppendDenyWrite() => new System.IO.FileStream(FullPath, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.Read);
     public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public string ExtensionNoDot => myPath.ExtensionNoDot;
+    public string ExtensionWithDot => System.IO.Path.GetExtension(FullPath);
     public VirtualFileSystemPath ChangeExtension(string extension) => new VirtualFileSystemPath(FileSystemPath.Parse(System.IO.Path.ChangeExtension(FullPath, extension)), InteractionContext);
     public void CopyFile(VirtualFileSystemPath destination, bool overwrite) => System.IO.File.Copy(FullPath, destination.FullPath, overwrite);
     public void DeleteFile() => System.IO.File.Delete(FullPath);
