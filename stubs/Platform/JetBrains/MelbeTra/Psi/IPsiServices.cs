@@ -6,9 +6,11 @@ namespace JetBrains.MelbeTra.Psi
   public interface IPsiServices
   {
     IPsiFiles Files { get; }
+    JetBrains.ProjectModel.ISolution Solution { get; }
     ILanguageManager LanguageManager { get; }
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
+    JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
   }
 }
