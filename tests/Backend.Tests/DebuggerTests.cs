@@ -161,6 +161,25 @@ public class DebuggerTests
 
   // Opens a solution with the backend waiting for workers, and connects to it as a worker; the IDE
   // answers the backend as the action given says.
+  // The shell's symbols cache keeps the pdb found for an assembly under the pdb's own identity, the
+  // guid of the assembly's debug directory and, for a portable pdb, no age: asked for that signature
+  // it gives the pdb back, and nothing for another.
+  [Fact]
+  public void TheSymbolsCacheFindsARecordedPdbByItsSignature()
+  {
+    using var definition = Lifetime.Define();
+    var (container, _) = Program.ComposeShell(definition.Lifetime, new[] { "/Port=1" });
+    var cache = container.GetComponent<JetBrains.Rider.Backend.Features.Debugger.IDebuggerSymbolsCache>();
+    var assembly = JetBrains.Util.FileSystemPath.Parse(typeof(DebuggerTests).Assembly.Location);
+    var pdb = JetBrains.Util.FileSystemPath.Parse(Path.ChangeExtension(assembly.FullPath, ".pdb"));
+    using var reader = new System.Reflection.PortableExecutable.PEReader(File.OpenRead(assembly.FullPath));
+    var codeView = reader.ReadCodeViewDebugDirectoryData(System.Linq.Enumerable.First(reader.ReadDebugDirectory(),
+      entry => entry.Type == System.Reflection.PortableExecutable.DebugDirectoryEntryType.CodeView));
+    cache.Add(assembly, pdb);
+    Assert.Equal(pdb, cache.GetPathToPdb(assembly, codeView.Guid.ToString("N").ToUpperInvariant() + "FFFFFFFF"));
+    Assert.Null(cache.GetPathToPdb(assembly, Guid.NewGuid().ToString("N").ToUpperInvariant() + "FFFFFFFF"));
+  }
+
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
   {
     var port = FreePort();

@@ -15,5 +15,8 @@ namespace JetBrains.Application.PersistentMap
     }
 
     public FileSystemPath Location { get; }
+
+    public ShellCachesDb Db => myDb ??= new ShellCachesDb(Location);
+    private ShellCachesDb myDb;
   }
 }

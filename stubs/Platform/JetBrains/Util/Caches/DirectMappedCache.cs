@@ -21,5 +21,14 @@ namespace JetBrains.Util.Caches
       lock (mySlots) mySlots[index] = (true, key, value);
       return value;
     }
+
+    /// <summary>Empties the key's slot if the key is in it.</summary>
+    public void Forget(TKey key)
+    {
+      var index = (EqualityComparer<TKey>.Default.GetHashCode(key) & int.MaxValue) % mySlots.Length;
+      lock (mySlots)
+        if (mySlots[index].taken && EqualityComparer<TKey>.Default.Equals(mySlots[index].key, key))
+          mySlots[index] = default;
+    }
   }
 }

@@ -8,6 +8,7 @@ namespace JetBrains.Util.PersistentMap
   {
     public static readonly IUnsafeMarshaller<string> UnicodeStringMarshaller = new Marshaller<string>((w, v) => w.Write(v), r => r.ReadString());
     public static readonly IUnsafeMarshaller<long> LongMarshaller = new Marshaller<long>((w, v) => w.Write(v), r => r.ReadLong());
+    public static readonly IUnsafeMarshaller<FileSystemPath> FileSystemPathCorrectCaseMarshaller = new Marshaller<FileSystemPath>((w, v) => w.Write(v.FullPath), r => FileSystemPath.Parse(r.ReadString()));
     public static readonly IUnsafeMarshaller<byte[]> ByteArrayMarshaller = new Marshaller<byte[]>((w, v) => w.Write(v), r => r.ReadByteArray());
 
     /// <summary>An array as its length and then each element.</summary>

@@ -8,6 +8,8 @@ namespace JetBrains.Metadata.Utils.PE.Directories
     /// <summary>A Windows (MSF) pdb.</summary>
     IMAGE_DEBUG_TYPE_CODEVIEW = 2,
     /// <summary>A portable pdb.</summary>
-    IMAGE_DEBUG_TYPE_EMBEDDED_PORTABLE_PDB = 17
+    IMAGE_DEBUG_TYPE_EMBEDDED_PORTABLE_PDB = 17,
+    Windows = IMAGE_DEBUG_TYPE_CODEVIEW,
+    Portable = IMAGE_DEBUG_TYPE_EMBEDDED_PORTABLE_PDB
   }
 }
