@@ -180,6 +180,28 @@ public class DebuggerTests
     Assert.Null(cache.GetPathToPdb(assembly, Guid.NewGuid().ToString("N").ToUpperInvariant() + "FFFFFFFF"));
   }
 
+  // The symbol servers that the user lists in the settings, each marked on or off by its first
+  // character, are the sources that the shell's symbols provider asks; those turned off are not.
+  [Fact]
+  public void TheSymbolsProviderAsksTheServersTurnedOnInTheSettings()
+  {
+    using var definition = Lifetime.Define();
+    var (container, _) = Program.ComposeShell(definition.Lifetime, new[] { "/Port=1" });
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    var servers = JetBrains.Rider.Backend.Features.Debugger.Settings.RiderSymbolServersSettingsKey.ServerListValueExpression;
+    var before = settings.GetValue(servers);
+    try
+    {
+      settings.SetValue(servers, "1http://localhost:1/symbols|0http://localhost:2/symbols|");
+      var provider = container.GetComponent<JetBrains.Rider.Backend.Features.Debugger.RiderSymbolsProvider>();
+      Assert.Equal(new[] { "http://localhost:1/symbols" }, System.Linq.Enumerable.Select(provider.SymbolsSources, source => source.Url));
+    }
+    finally
+    {
+      settings.SetValue(servers, before);
+    }
+  }
+
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
   {
     var port = FreePort();
