@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using JetBrains.Application.UI.Controls.FileSystem;
 using JetBrains.Collections.Viewable;
@@ -104,5 +105,44 @@ public class ShellServicesTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => answer.Result.Value == null, TimeSpan.FromSeconds(30));
     Assert.False(answer.Result.Value.Success);
     Assert.Contains("DotMemory", answer.Result.Value.Error);
+  }
+  // The shell's file dialogs are the IDE's: the backend sends the dialog's title and file kinds
+  // (extensions without wildcard) and takes the path the IDE answers.
+  [Fact]
+  public void TheShellsFileDialogIsTheIdes()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.Dialog.FileDialogParams asked = null;
+    scheduler.Queue(() => ((JetBrains.Rd.Tasks.RdCall<JetBrains.Rider.Model.Dialog.FileDialogParams, JetBrains.Rider.Model.Dialog.RdFileSystemPath>)
+        typeof(JetBrains.Rider.Model.Dialog.DialogModel).GetField("_BrowseForOpenFile", BindingFlags.NonPublic | BindingFlags.Instance)!
+          .GetValue(new JetBrains.Rider.Model.Dialog.DialogModel(lifetime, protocol))!)
+      .SetSync(request => { asked = request; return new JetBrains.Rider.Model.Dialog.RdFileSystemPath("/tmp/chosen.txt"); }));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var chosen = container.GetComponent<ICommonFileDialogs>()
+      .BrowseForOpenFile("Open a text", new[] { new ChooseFileType("Texts", "*.txt") }, null);
+    Assert.Equal("/tmp/chosen.txt", chosen.FullPath);
+    Assert.Equal("Open a text", asked.Title);
+    Assert.Equal(new[] { "txt" }, Assert.Single(asked.FileTypes).Extensions);
+  }
+  // The IDE asks about a project's methods: the public static methods it can run and whether a
+  // method exists (the stand-in code model reads no file, so it finds none).
+  [Fact]
+  public void TheIdeAsksAboutAProjectsMethods()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>()
+      .GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetBackendPsiHelperModel();
+    Assert.Empty(ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<int, System.Collections.Generic.List<string>>)model.GetPublicStaticMethods, projectId));
+    Assert.False(ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<RdMethodRequest, bool>)model.IsMethodExists,
+      new RdMethodRequest("App.Program", "Main", projectId)));
   }
 }

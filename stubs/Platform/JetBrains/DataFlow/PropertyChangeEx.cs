@@ -28,7 +28,7 @@ namespace JetBrains.DataFlow
     public static object GetOldOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasOld ? args.Old : null;
 
     /// <summary>The new value, or null when the change has none.</summary>
-    public static object GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : null;
+    public static T GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : default;
 
     /// <summary>Calls the handler with the value each time it meets the condition (at once if it does now).</summary>
     public static void When<T>(this IProperty<T> property, Lifetime lifetime, Func<T, bool> condition, Action<T> handler) =>

@@ -7,5 +7,11 @@ namespace JetBrains.Rider.Backend.Resources
   public static partial class Strings
   {
     public static string WaitForFileSystemTrackerSync_Text => ResourceManager.GetString("WaitForFileSystemTrackerSync_Text", null);
+    public static string SelectFolderDialogTitle => ResourceManager.GetString("SelectFolderDialogTitle", null);
+    public static string SelectFileDialogTitle => ResourceManager.GetString("SelectFileDialogTitle", null);
+    public static string SelectFolderOrFileDialogTitle => ResourceManager.GetString("SelectFolderOrFileDialogTitle", null);
+    public static string SelectFilesDialogTitle => ResourceManager.GetString("SelectFilesDialogTitle", null);
+    public static string ReadSettingsFromEditorconfigProject_Text => ResourceManager.GetString("ReadSettingsFromEditorconfigProject_Text", null);
+    public static string DockShowBuildProgressInMacOSDock_Text => ResourceManager.GetString("DockShowBuildProgressInMacOSDock_Text", null);
   }
 }
