@@ -1,6 +1,9 @@
 using System.IO;
 using JetBrains.Application.Settings;
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
 using JetBrains.MelbeTra.Features.SolBuilderDuo.Model;
 using JetBrains.MelbeTra.UnitTestFramework.Settings;
 using Xunit;
@@ -17,5 +20,49 @@ public class SettingsTests
     var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
     Assert.True(settings.GetValue((UnitTestSessionDefaultSettings s) => s.ActivateOnRun));
     Assert.Equal(UseMsbuildSolutionBuilderFlag.UseMsbuildExe, settings.GetValue((SolBuilderDuoSettings s) => s.UseMsbuildSolutionBuilder));
+  }
+  // The IDE's options dialog shows the backend's pages: a page that the open dialog asks for by id
+  // gets its content, drawn from the page's controls, and the words that the search finds it by.
+  [Fact]
+  public void TheOptionsDialogGetsThePageItAsksFor()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.SettingsViewModel model = null;
+    scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsViewModel(lifetime, protocol));
+    BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Rider.Model.OptionsPageInfo body = null;
+    scheduler.Queue(() =>
+    {
+      var dialog = new JetBrains.Rider.Model.OptionsDialog(null);
+      model.OptionsDialog.Value = dialog;
+      var page = new JetBrains.Rider.Model.LoadedOptionsPage();
+      page.Body.Advise(lifetime, value => body = value);
+      dialog.LoadedPages[new JetBrains.Rider.Model.PageId("OnlineHelpSettingsPage")] = page;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, System.TimeSpan.FromSeconds(30));
+    Assert.IsType<JetBrains.Rider.Model.BeSimpleOptionsPageContent>(body.Content);
+    Assert.Equal(new[] { "iddqd" }, ((JetBrains.Rider.Model.DefaultSearchableKeywords)body.Keywords).Keywords);
+  }
+  // The toolset options offer this machine's .NET command-line hosts for the build, and the one
+  // chosen (one offered, or a custom path) is the build tools' setting.
+  [Fact]
+  public void TheToolsetOptionsChooseTheBuildsDotNetHost()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var provider = container.GetComponent<JetBrains.Rider.Backend.Features.Settings.OptionsPage.ToolsetAndBuild.DotNetCoreCliOptionProviderFactory>()
+      .Create(definition.Lifetime, settings, null);
+    var custom = Path.Combine(Path.GetTempPath(), "dotnet");
+    provider.Current.Value = provider.GetCustomToolset(JetBrains.Util.FileSystemPath.Parse(custom));
+    Assert.Equal(custom, settings.GetValue((JetBrains.ProjectModel.BuildTools.BuildToolSettings s) => s.DotNetCliExePath));
+    var offered = Assert.IsType<JetBrains.MelbeTra.Features.SolBuilderDuo.Options.Toolsets.ToolsetOptionValueWithPath>(provider.AllPossibleValues[0]);
+    provider.Current.Value = offered;
+    Assert.Equal(JetBrains.Application.platforms.DotNetCoreRuntimesDetector.DetectDotNetCoreRuntimes()[0].ExePath.FullPath,
+      settings.GetValue((JetBrains.ProjectModel.BuildTools.BuildToolSettings s) => s.DotNetCliExePath));
   }
 }

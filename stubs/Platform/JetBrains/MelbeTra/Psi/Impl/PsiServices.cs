@@ -11,13 +11,21 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { Solution = solution; LanguageManager = languageManager; Naming = naming; }
+    public PsiServices(JetBrains.Lifetimes.Lifetime lifetime, ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming,
+      JetBrains.MelbeTra.Psi.Caches.IPsiCachesState cachesState)
+    {
+      Solution = solution;
+      LanguageManager = languageManager;
+      Naming = naming;
+      CachesState = new JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState(lifetime, cachesState);
+    }
 
     public ISolution Solution { get; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }
     public JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
+    public JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
 
     /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
     public void CommitAllDocuments() { }
