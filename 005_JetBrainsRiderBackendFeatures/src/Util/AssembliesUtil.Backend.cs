@@ -69,5 +69,44 @@ namespace JetBrains.Rider.Backend.Features.Util
 
       return result;
     }
+
+    /// <summary>
+    /// The same walk over a build's output files: the simple names of the root assemblies and of
+    /// the assemblies among the files that they reference; references that no file holds (the
+    /// framework's) are not followed, and a root that no file holds is logged.
+    /// </summary>
+    public static List<string> GetAssemblyDependenciesOnBuild(
+      Lifetime lifetime, IEnumerable<JetBrains.Util.Storage.ImmutableFileItem> binaries, ILogger logger,
+      params string[] rootAssemblies)
+    {
+      var files = binaries
+        .Where(item => item.RelativePath.ExtensionNoDot is "dll" or "exe")
+        .GroupBy(item => System.IO.Path.GetFileNameWithoutExtension(item.RelativePath.Name), StringComparer.OrdinalIgnoreCase)
+        .ToDictionary(group => group.Key, group => group.First(), StringComparer.OrdinalIgnoreCase);
+
+      var result = new List<string>();
+      var processedAssemblies = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+      var assembliesToProcess = new List<string>(rootAssemblies);
+      while (!assembliesToProcess.IsEmpty())
+      {
+        lifetime.ThrowIfNotAlive();
+        var name = assembliesToProcess.Pop();
+        if (!processedAssemblies.Add(name))
+          continue;
+        if (!files.TryGetValue(name, out var file))
+        {
+          if (rootAssemblies.Contains(name))
+            logger.Warn($"The build's files hold no assembly {name}");
+          continue;
+        }
+
+        result.Add(name);
+        using var reader = new System.Reflection.PortableExecutable.PEReader(System.Collections.Immutable.ImmutableArray.Create(file.Content));
+        var metadata = System.Reflection.Metadata.PEReaderExtensions.GetMetadataReader(reader);
+        assembliesToProcess.AddRange(metadata.AssemblyReferences.Select(handle => metadata.GetString(metadata.GetAssemblyReference(handle).Name)));
+      }
+
+      return result;
+    }
   }
 }

@@ -99,6 +99,9 @@ namespace JetBrains.Util
     /// <summary>Whether the sequence has an item (false for null).</summary>
     public static bool Any<T>(IEnumerable<T> source) => source != null && Enumerable.Any(source);
 
+    /// <summary>A new array of each element converted.</summary>
+    public static TResult[] Convert<T, TResult>(this T[] array, Func<T, TResult> convert) => Array.ConvertAll(array, item => convert(item));
+
     /// <summary>Removes the list's last item and returns it.</summary>
     public static T Pop<T>(this IList<T> list)
     {

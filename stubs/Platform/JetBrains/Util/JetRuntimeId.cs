@@ -69,5 +69,29 @@ namespace JetBrains.Util
     public static bool operator !=(JetRuntimeId a, JetRuntimeId b) => !(a == b);
 
     public static bool TryParse(string name, out JetRuntimeId runtimeId) => (runtimeId = TryParse(name)) != null;
+
+    /// <summary>The runtime of a system, an architecture and (on Linux) a C library.</summary>
+    public JetRuntimeId(JetPlatform platform, JetArchitecture architecture, JetLinuxLibC? linuxLibC)
+      : this(platform, architecture, RuntimeName(platform, architecture, linuxLibC))
+    {
+    }
+
+    private static string RuntimeName(JetPlatform platform, JetArchitecture architecture, JetLinuxLibC? linuxLibC) =>
+      (platform == JetPlatform.Windows ? "win" : platform == JetPlatform.MacOsX ? "osx" : linuxLibC == JetLinuxLibC.Musl ? "linux-musl" : "linux")
+      + "-" + architecture.ToString().ToLowerInvariant();
+
+    /// <summary>The folder of the product's native files for this runtime, named by its identifier.</summary>
+    public RelativePath GetProductNativeDir(bool legacy) => RelativePath.Parse(Name);
+
+    /// <summary>This runtime's identifier, then the more generic ones that it falls back to.</summary>
+    public IEnumerable<string> GetRuntimeIdHierarchy()
+    {
+      var architecture = Architecture.ToString().ToLowerInvariant();
+      yield return Name;
+      if (LinuxLibC == JetLinuxLibC.Musl)
+        yield return "linux-" + architecture;
+      if (Platform != JetPlatform.Windows)
+        yield return "unix-" + architecture;
+    }
   }
 }
