@@ -11,5 +11,8 @@ namespace JetBrains.TextControl.DataContext
     public static Func<Lifetime, DataContexts, IDataContext> ToDataContext(this ITextControl textControl) =>
       (lifetime, contexts) => contexts.CreateOnApplicationWideState(lifetime,
         new IDataRule[] { new DataRule<ITextControl>("TextControl", TextControlDataConstants.TEXT_CONTROL, textControl) });
+
+    /// <summary>The editor of the context, or null.</summary>
+    public static ITextControl TextControl(this IDataContext context) => context.GetData(TextControlDataConstants.TEXT_CONTROL);
   }
 }

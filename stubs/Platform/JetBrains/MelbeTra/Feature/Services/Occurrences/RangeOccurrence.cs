@@ -9,12 +9,23 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
 {
   public class RangeOccurrence : IOccurrence
   {
+    private readonly ISolution mySolution;
+
     public RangeOccurrence(IPsiSourceFile sourceFile, DocumentRange range) { SourceFile = sourceFile; Range = range; }
+
+    public RangeOccurrence(ISolution solution, DocumentRange range)
+    {
+      mySolution = solution;
+      Range = range;
+    }
 
     public IPsiSourceFile SourceFile { get; }
     public DocumentRange Range { get; }
+    public bool IsValid => Range.IsValid();
+    public ISolution GetSolution() => mySolution ?? SourceFile?.GetSolution();
+    public DocumentRange GetDocumentRange() => Range;
 
-    public string DumpToString() => SourceFile.GetLocation().FullPath + ":" + Range.TextRange;
+    public string DumpToString() => SourceFile != null ? SourceFile.GetLocation().FullPath + ":" + Range.TextRange : Range.ToString();
 
     /// <summary>The IDE's editor is not here: nothing opens.</summary>
     public bool Navigate(ISolution solution, PopupWindowContextSource windowContext, bool transferFocus, TabOptions tabOptions = TabOptions.Default) => false;
