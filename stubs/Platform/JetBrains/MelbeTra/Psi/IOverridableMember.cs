@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Psi.Search;
 
 namespace JetBrains.MelbeTra.Psi
 {
-  public interface IOverridableMember : ITypeMember, IClrDeclaredElement
+  public interface IOverridableMember : ITypeMember
   {
     /// <summary>The members of base types that this one overrides or implements, at the top of their hierarchies.</summary>
     IEnumerable<OverridableMemberInstance> GetRootSuperMembers();
