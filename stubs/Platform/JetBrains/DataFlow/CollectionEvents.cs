@@ -29,6 +29,8 @@ namespace JetBrains.DataFlow
       myLogger = logger ?? JetBrains.Util.Logging.Logger.GetLogger(GetType());
     }
 
+    public CollectionEvents(Lifetime lifetime, string id) : this(lifetime, id, new List<T>(), false) { }
+
     public CollectionEvents(Lifetime lifetime, string id, ICollection<T> storage, bool isReadonly, ILogger logger = null)
       : this(new PropertyId<T>(id), storage, false, logger)
     {

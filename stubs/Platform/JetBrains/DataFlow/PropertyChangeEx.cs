@@ -28,7 +28,7 @@ namespace JetBrains.DataFlow
     public static object GetOldOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasOld ? args.Old : null;
 
     /// <summary>The new value, or null when the change has none.</summary>
-    public static object GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : null;
+    public static T GetNewOrNull<T>(this PropertyChangedEventArgs<T> args) => args.HasNew ? args.New : default;
 
     /// <summary>Calls the handler once, when the value is first true (at once if it already is).</summary>
     public static void WhenTrueOnce(this IProperty<bool> property, Lifetime lifetime, Action handler)

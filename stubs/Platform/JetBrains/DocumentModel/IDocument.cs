@@ -8,6 +8,12 @@ namespace JetBrains.DocumentModel
     string GetText();
     int GetTextLength() => GetText().Length;
 
+    /// <summary>The text of the range.</summary>
+    string GetText(JetBrains.Util.TextRange range) => GetText().Substring(range.StartOffset, range.Length);
+
+    /// <summary>The line and column of the offset.</summary>
+    DocumentCoords GetCoordsByOffset(int offset) => DocumentEx.GetCoordsByOffset(this, offset);
+
     /// <summary>The number of the text's lines.</summary>
     JetBrains.Util.dataStructures.TypedIntrinsics.Int32<DocLine> GetLineCount() => DocumentEx.GetLineCount(this);
 

@@ -8,6 +8,9 @@ namespace JetBrains.Util
   public static class DictionaryEx
   {
     /// <summary>The value of the key, created by the factory and added when the key is absent.</summary>
+    public static TV GetOrCreateValue<TK, TV>(this IDictionary<TK, TV> dictionary, TK key) where TV : new() =>
+      dictionary.GetOrCreateValue(key, () => new TV());
+
     public static TV GetOrCreateValue<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, Func<TK, TV> create)
     {
       if (dictionary.TryGetValue(key, out var value)) return value;

@@ -29,6 +29,9 @@ namespace JetBrains.Util
         : Parse(System.IO.Path.GetFullPath(System.IO.Path.Combine(folder.FullPath, native)), folder.InteractionContext);
     }
 
+    /// <summary>The path as a file URI.</summary>
+    public Uri ToUri() => new Uri(FullPath);
+
     public string FullPath => myPath.FullPath;
 
     /// <summary>The path relative to the base folder.</summary>

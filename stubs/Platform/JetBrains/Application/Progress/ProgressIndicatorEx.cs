@@ -15,6 +15,21 @@ namespace JetBrains.Application.Progress
 
     public static Func<bool> ToCheckForInterruptFunc(this IProgressIndicator indicator) => () => indicator.IsCanceled;
 
+    /// <summary>Runs the action as the progress of the units of work with the name, and ends the progress after it.</summary>
+    public static void StartStop(this IProgressIndicator progress, int units, string name, Action action)
+    {
+      progress.TaskName = name;
+      progress.Start(units);
+      try
+      {
+        action();
+      }
+      finally
+      {
+        progress.Stop();
+      }
+    }
+
     /// <summary>Ends the progress: the operation has no work left.</summary>
     public static void Stop(this IProgressIndicator indicator) => indicator.CurrentItemText = "";
 

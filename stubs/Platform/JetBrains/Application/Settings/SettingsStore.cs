@@ -34,8 +34,11 @@ namespace JetBrains.Application.Settings
     private readonly List<(ContextRange range, SettingsIndexedKey key, object index, object value)> myIndexed = new List<(ContextRange, SettingsIndexedKey, object, object)>();
     private readonly string myFile;
 
-    public SettingsStore(Optional<AnyProductSettingsLocation> location)
+    public SettingsStore(Optional<AnyProductSettingsLocation> location) : this(location, Array.Empty<IProvider<ISettingsStorageMountPoint>>()) { }
+
+    public SettingsStore(Optional<AnyProductSettingsLocation> location, IEnumerable<IProvider<ISettingsStorageMountPoint>> mountPointProviders)
     {
+      MountPoints = new SettingsStoreMountPoints(mountPointProviders);
       if (location.CanBeNull == null) return;
       myFile = location.CanBeNull.SettingsPath.Combine("GlobalSettings.xml").FullPath;
       if (!File.Exists(myFile)) return;
@@ -45,6 +48,14 @@ namespace JetBrains.Application.Settings
     private static string KeyOf(SettingsScalarEntry entry) => entry.Member.DeclaringType?.FullName + "." + entry.Member.Name;
 
     public IContextBoundSettingsStore BindToContextTransient(ContextRange range) => new Bound(this, range);
+
+    public IContextBoundSettingsStore BindToContextTransient(ContextRange range, BindToContextFlags flags) => new Bound(this, range);
+
+    public SettingsStoreMountPoints MountPoints { get; }
+
+    public IContextBoundSettingsStore BindToMountPointsTransient(ImmutableContextBoundMountPoints mountPoints) => new MountPointsBoundSettingsStore(this, mountPoints);
+
+    public SettingsStoreNestedTransaction CreateNestedTransaction(Lifetime lifetime, string name) => new SettingsStoreNestedTransaction();
 
     public SettingsSchema Schema => SettingsSchema.Instance;
 

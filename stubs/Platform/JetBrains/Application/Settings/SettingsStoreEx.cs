@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's settings helpers: a store bound to a context while a lifetime
 // lasts, and a property that follows a settings entry both ways.
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
@@ -10,6 +11,10 @@ namespace JetBrains.Application.Settings
 {
   public static class SettingsStoreEx
   {
+    /// <summary>The value of the indexed entry at the index, null where the store holds none.</summary>
+    public static object GetIndexedValue(this IContextBoundSettingsStore store, SettingsIndexedEntry entry, object index, IDictionary<SettingsKey, object> keyIndices) =>
+      store.EnumIndexedValues(entry).FirstOrDefault(pair => Equals(pair.Key, index)).Value;
+
     public static IContextBoundSettingsStoreLive BindToContextLive(this ISettingsStore store, Lifetime lifetime, ContextRange range) =>
       new Live(store.BindToContextTransient(range));
 

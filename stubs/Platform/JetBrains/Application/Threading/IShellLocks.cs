@@ -10,6 +10,9 @@ namespace JetBrains.Application.Threading
     void AssertMainThread();
     ReentrancyGuard ReentrancyGuard { get; }
 
+    /// <summary>The locks of the content model, which tell of each write lock before it is taken.</summary>
+    ContentModelLocks ContentModelLocks { get; }
+
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
     void ExecuteOrQueue(Lifetime lifetime, string name, Action action);
 

@@ -78,7 +78,13 @@ namespace JetBrains.Application.Threading
 
     /// <summary>Takes the shell's write lock until the cookie is disposed. A thread that holds the read
     /// lock may take the write lock as the platform allows: its reads are put aside until the write ends.</summary>
-    public IDisposable UsingWriteLock() => EnterWriteLock();
+    public ContentModelLocks ContentModelLocks { get; } = new ContentModelLocks();
+
+    public IDisposable UsingWriteLock()
+    {
+      ContentModelLocks.OnBeforeAcquiringWriteLock(System.Environment.StackTrace);
+      return EnterWriteLock();
+    }
 
     internal static IDisposable EnterWriteLock()
     {

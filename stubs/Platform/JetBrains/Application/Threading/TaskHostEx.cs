@@ -7,6 +7,9 @@ namespace JetBrains.Application.Threading
 {
   public static class TaskHostEx
   {
+    public static JetBrains.Application.Threading.Tasks.TaskBarrier CreateBarrier(this ITaskHost taskHost, Lifetime lifetime) =>
+      new JetBrains.Application.Threading.Tasks.TaskBarrier(taskHost, lifetime);
+
     public static void Queue(this ITaskHost taskHost, Lifetime lifetime, Action action) =>
       taskHost.StartNew(lifetime, Scheduling.FreeThreaded, action);
   }

@@ -11,6 +11,18 @@ namespace JetBrains.MelbeTra.Daemon
 
     public virtual void Invalidate(string reason) => Invalidated.Fire(reason);
 
+    private int mySuspended;
+
+    /// <summary>Whether a run that must not compete with the daemon holds it suspended.</summary>
+    public bool IsSuspended => System.Threading.Volatile.Read(ref mySuspended) > 0;
+
+    /// <summary>Holds the daemon suspended until the cookie is disposed.</summary>
+    public System.IDisposable Suspend()
+    {
+      System.Threading.Interlocked.Increment(ref mySuspended);
+      return JetBrains.DataFlow.Disposable.CreateAction(() => System.Threading.Interlocked.Decrement(ref mySuspended));
+    }
+
     public virtual void Invalidate(string reason, JetBrains.DocumentModel.IDocument document) => Invalidate(reason);
   }
 }

@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Daemon
   [SolutionComponent]
   public class SolutionAnalysisService
   {
+    public JetBrains.MelbeTra.Daemon.UsageChecking.IUsageChecker UsageChecker => null;
   }
 }

@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     protected PsiLanguageType(string name) { Name = name; }
     public string Name { get; }
+    public virtual string PresentableName => Name;
     public override string ToString() => Name;
   }
 }

@@ -12,6 +12,16 @@ namespace JetBrains.MelbeTra.Psi
       return solution.GetComponent<DocumentManager>().GetOrCreateDocument(projectFile).GetPsiSourceFile(solution);
     }
 
+    /// <summary>The source files of the project file: its one source file (the code model's stand-in makes one for all target frameworks).</summary>
+    public static System.Collections.Generic.IEnumerable<IPsiSourceFile> ToSourceFiles(this IProjectFile projectFile)
+    {
+      var sourceFile = projectFile.ToSourceFile();
+      return sourceFile == null ? System.Array.Empty<IPsiSourceFile>() : new[] { sourceFile };
+    }
+
+    /// <summary>The code model's module of the project file.</summary>
+    public static JetBrains.MelbeTra.Psi.Modules.IPsiModule GetPsiModule(this IProjectFile projectFile) => projectFile.ToSourceFile()?.PsiModule;
+
     /// <summary>The tree of the primary language of the project file's source file, or null.</summary>
     public static JetBrains.MelbeTra.Psi.Tree.IFile GetPrimaryPsiFile(this IProjectFile projectFile) => projectFile.ToSourceFile()?.GetPrimaryPsiFile();
   }

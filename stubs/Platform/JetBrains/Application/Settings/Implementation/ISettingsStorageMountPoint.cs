@@ -10,6 +10,14 @@ namespace JetBrains.Application.Settings.Implementation
   {
     string Name { get; }
 
+    /// <summary>When the layer takes part in reading the settings.</summary>
+    IIsAvailable IsAvailable { get; }
+
+    MountPointMetadata Metadata { get; }
+
+    /// <summary>Erases the values of the layer.</summary>
+    void EraseValues();
+
     IReadOnlyDictionary<string, string> Entries { get; }
     void SetEntry(string path, string value);
 

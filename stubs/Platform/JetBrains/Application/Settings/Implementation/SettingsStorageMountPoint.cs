@@ -10,14 +10,42 @@ namespace JetBrains.Application.Settings.Implementation
   {
     private static readonly object ourScalar = new object();
     private readonly Dictionary<string, string> myEntries = new Dictionary<string, string>();
-    private readonly ConcurrentDictionary<(SettingsEntry, object), object> myValues = new ConcurrentDictionary<(SettingsEntry, object), object>();
+    private readonly ConcurrentDictionary<(SettingsEntry, object), object> myValues;
     // Shells that start side by side fill the one default layer at once.
     private readonly ConcurrentDictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object> Indices, object Value)> myIndexed =
       new ConcurrentDictionary<(SettingsIndexedKey, string), (IReadOnlyDictionary<SettingsKey, object>, object)>();
 
-    public SettingsStorageMountPoint(string name) { Name = name; }
+    public SettingsStorageMountPoint(string name)
+    {
+      Name = name;
+      myValues = new ConcurrentDictionary<(SettingsEntry, object), object>();
+      IsAvailable = Implementation.IsAvailable.Always;
+    }
+
+    /// <summary>A layer over a storage (its values are the storage's, shared by the layers over it).</summary>
+    public SettingsStorageMountPoint(JetBrains.Application.Settings.Storage.ISettingsStorage storage, MountPath path, MountPointFlags flags,
+      double priority, IIsAvailable isAvailable, string name)
+    {
+      Name = name;
+      myValues = storage.Values;
+      Flags = flags;
+      Priority = priority;
+      IsAvailable = isAvailable;
+    }
 
     public string Name { get; }
+    public MountPointFlags Flags { get; }
+    public double Priority { get; }
+    public IIsAvailable IsAvailable { get; }
+    public MountPointMetadata Metadata { get; } = new MountPointMetadata();
+
+    public void EraseValues() => myValues.Clear();
+
+    /// <summary>Where a layer is mounted in the storage.</summary>
+    public sealed class MountPath
+    {
+      public static readonly MountPath Default = new MountPath();
+    }
 
     public IReadOnlyDictionary<string, string> Entries => myEntries;
 

@@ -10,6 +10,10 @@ namespace JetBrains.Application.Settings.UserInterface
   [ShellComponent]
   public class UserFriendlySettingsLayers
   {
+    /// <summary>The keys of a settings layer's metadata: its id as the user sees it, and whether it is hidden from the user.</summary>
+    public const string LayerId = "LayerId";
+    public const string IsHiddenFromUserFriendlyLayers = "IsHiddenFromUserFriendlyLayers";
+
     public UserFriendlySettingsLayers(Lifetime lifetime, ISettingsStore settingsStore)
     {
       var layers = new CollectionEvents<UserFriendlySettingsLayer>(lifetime, "UserEditableLayers", new List<UserFriendlySettingsLayer>(), false);

@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi.Modules
   public interface IPsiModule
   {
     string Name { get; }
+    string DisplayName => Name;
     ISolution GetSolution();
     JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFrameworkId => null;
 

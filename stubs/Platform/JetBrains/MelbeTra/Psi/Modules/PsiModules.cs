@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's modules of a solution: one module, the solution's, whose source files are the documents that the backend holds (each with its text and its language by extension; no module references, no assemblies).
+// Stand-in for the vendor platform's modules of a solution: one module, the solution's, whose source files are the documents that the backend holds (each with its text and its language by extension; no module references, no assemblies), compiled for any framework.
 using System.Runtime.CompilerServices;
 using JetBrains.DocumentModel;
 using JetBrains.ProjectModel;
@@ -20,6 +20,10 @@ namespace JetBrains.MelbeTra.Psi.Modules
 
     public string Name => mySolution.Name;
     public ISolution GetSolution() => mySolution;
+
+    /// <summary>The framework of the module: the solution's one module compiles for any.</summary>
+    public JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFrameworkId { get; } =
+      JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId.Create(global::NuGet.Frameworks.NuGetFramework.AnyFramework);
 
     public IPsiSourceFile GetPsiSourceFile(IDocument document) =>
       document == null ? null : mySourceFiles.GetValue(document, d => new DocumentPsiSourceFile(this, d, myLanguageManager.GetLanguageByFileName(d.Moniker)));

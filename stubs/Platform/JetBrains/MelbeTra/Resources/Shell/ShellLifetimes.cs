@@ -15,6 +15,9 @@ namespace JetBrains.MelbeTra.Resources.Shell
 
     public static Task<T> StartMainReadAsync<T>(Lifetime lifetime, Func<Task<T>> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
 
+    /// <summary>Runs the action on the main thread, outside the reentrancy guard's checks.</summary>
+    public static Task StartMainUnguarded(Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
+
     public static Task StartMainRead(this Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
 
     /// <summary>Runs the action on the main thread, under the read lock.</summary>

@@ -10,6 +10,9 @@ namespace JetBrains.Application.Settings.Calculated.Extensions
 {
   public static class CalculatedSettingsEx
   {
+    public static void SetValue<TKey, TValue>(this IContextBoundSettingsStore store, ICalculatedSettingsSchema schema,
+      System.Linq.Expressions.Expression<Func<TKey, TValue>> entry, TValue value) => store.SetValue(entry, value);
+
     public static IProperty<TValue> GetValueProperty2<TKey, TValue>(this IContextBoundSettingsStore store, ICalculatedSettingsSchema schema, Lifetime lifetime,
       ApartmentForNotifications apartment, Expression<Func<TKey, TValue>> entry) =>
       store.GetValueProperty(lifetime, entry);

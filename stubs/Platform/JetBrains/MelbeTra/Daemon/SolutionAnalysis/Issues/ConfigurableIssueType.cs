@@ -12,5 +12,9 @@ namespace JetBrains.MelbeTra.Daemon.SolutionAnalysis.Issues
 
     /// <summary>The inspection, null where the manager knows none of the id.</summary>
     public ConfigurableSeverityItem Item { get; }
+
+    public override string ConfigurableSeverityId => Id;
+
+    public override string Presentation => Item?.FullTitle;
   }
 }

@@ -7,5 +7,10 @@ namespace JetBrains.MelbeTra.Daemon.SolutionAnalysis.Issues
     protected IssueType(string id) { Id = id; }
 
     public string Id { get; }
+
+    /// <summary>The id of the inspection whose severity the user configures for these issues, null where there is none.</summary>
+    public virtual string ConfigurableSeverityId => null;
+
+    public virtual string Presentation => Id;
   }
 }

@@ -5,7 +5,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   public class ConfigurableSeverityItem
   {
-    public ConfigurableSeverityItem(string id, string groupId, string title, Severity defaultSeverity, SolutionAnalysisMode solutionAnalysisMode = SolutionAnalysisMode.LocalInspection, bool isInternal = false)
+    public ConfigurableSeverityItem(string id, string groupId, string title, Severity defaultSeverity, SolutionAnalysisMode solutionAnalysisMode = SolutionAnalysisMode.LocalInspection, bool isInternal = false, string description = null)
     {
       Id = id;
       GroupId = groupId;
@@ -13,6 +13,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
       DefaultSeverity = defaultSeverity;
       SolutionAnalysisMode = solutionAnalysisMode;
       Internal = isInternal;
+      Description = description;
     }
 
     public string Id { get; }
@@ -22,5 +23,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     public Severity DefaultSeverity { get; }
     public SolutionAnalysisMode SolutionAnalysisMode { get; }
     public bool Internal { get; }
+    public string Description { get; }
   }
 }

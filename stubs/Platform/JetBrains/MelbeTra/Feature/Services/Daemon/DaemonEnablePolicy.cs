@@ -6,5 +6,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   [SolutionComponent]
   public class DaemonEnablePolicy
   {
+    /// <summary>Whether the solution-wide analysis covers the file (this host runs none).</summary>
+    public bool IsSwaEnabled(JetBrains.MelbeTra.Psi.IPsiSourceFile file) => false;
   }
 }

@@ -26,6 +26,10 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 
     public string GetGroupTitleByGroupId(string groupId) => groupId;
 
+    /// <summary>The groups of the inspections, one for each group id that an inspection names.</summary>
+    public IEnumerable<ConfigurableGroupDescriptor> ConfigurableGroups =>
+      SeverityConfigurations.Select(item => item.GroupId).Distinct().Select(id => new ConfigurableGroupDescriptor(id, GetGroupTitleByGroupId(id))).ToList();
+
     /// <summary>The severity of the inspection that the settings set, else its default.</summary>
     public Severity GetConfigurableSeverity(string id, IPsiSourceFile sourceFile, IContextBoundSettingsStore settingsStore)
     {

@@ -6,6 +6,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
   {
     Disabled,
     LocalInspection,
-    GlobalInspection
+    GlobalInspection,
+    Server,
+    SwitchableServerLocal
   }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace JetBrains.MelbeTra.Feature.Services.Explanatory
 {
-  public abstract class CodeInspectionWikiDataProvider
+  public abstract class CodeInspectionWikiDataProvider : ICodeInspectionWikiDataProvider
   {
     private Dictionary<string, string> myLinks;
 

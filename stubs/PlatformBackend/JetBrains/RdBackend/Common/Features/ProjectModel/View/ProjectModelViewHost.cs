@@ -23,6 +23,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     private readonly Dictionary<int, IProjectModelElement> myItems = new Dictionary<int, IProjectModelElement>();
     private int myLastId;
 
+    /// <summary>The solution that the view shows.</summary>
+    public ISolution GetCurrentSolution() => mySolution;
+
     public ProjectModelViewHost(Lifetime lifetime, ISolution solution, IEnumerable<ProjectModelViewPresenterExtension> extensions, ILogger logger,
       SolutionHostSync solutionHostSync)
     {
