@@ -19,7 +19,7 @@ namespace JetBrains.Rider.Model.Inspections
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The inspections of the solution that the IDE runs and configures: those it can run, and the dialog of an inspection's severity.
+	/// The inspections of the solution that the IDE runs and configures: those it can run, the dialog of an inspection's severity, and whether the IDE saves power (which pauses the solution-wide analysis).
 	/// </summary>
 	public class InspectionsModel : RdExtBase
 	{
@@ -36,19 +36,25 @@ namespace JetBrains.Rider.Model.Inspections
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RiderGetRunnableInspectionsCallResult> GetRunnableInspections => _GetRunnableInspections;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ShowSeveritySelectionDialogModel, ShowSeveritySelectionDialogResult> _ShowSeverityDialog;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<ShowSeveritySelectionDialogModel, ShowSeveritySelectionDialogResult> ShowSeverityDialog => _ShowSeverityDialog;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _PowerSaveEnabled;
+		public JetBrains.Collections.Viewable.IViewableProperty<bool> PowerSaveEnabled => _PowerSaveEnabled;
 		
 		//initializer
-		protected InspectionsModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RiderGetRunnableInspectionsCallResult> getRunnableInspections, JetBrains.Rd.Tasks.RdCall<ShowSeveritySelectionDialogModel, ShowSeveritySelectionDialogResult> showSeverityDialog)
+		protected InspectionsModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RiderGetRunnableInspectionsCallResult> getRunnableInspections, JetBrains.Rd.Tasks.RdCall<ShowSeveritySelectionDialogModel, ShowSeveritySelectionDialogResult> showSeverityDialog, JetBrains.Rd.Impl.RdProperty<bool> powerSaveEnabled)
 		{
 			_GetRunnableInspections = getRunnableInspections;
 			_ShowSeverityDialog = showSeverityDialog;
+			_PowerSaveEnabled = powerSaveEnabled;
+			_PowerSaveEnabled.OptimizeNested = true;
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getRunnableInspections", _GetRunnableInspections));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("showSeverityDialog", _ShowSeverityDialog));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("powerSaveEnabled", _PowerSaveEnabled));
 		}
 		//primary constructor
 		internal InspectionsModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RiderGetRunnableInspectionsCallResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, RiderGetRunnableInspectionsCallResult.Read, RiderGetRunnableInspectionsCallResult.Write),
-			new JetBrains.Rd.Tasks.RdCall<ShowSeveritySelectionDialogModel, ShowSeveritySelectionDialogResult>(ShowSeveritySelectionDialogModel.Read, ShowSeveritySelectionDialogModel.Write, ShowSeveritySelectionDialogResult.Read, ShowSeveritySelectionDialogResult.Write)
+			new JetBrains.Rd.Tasks.RdCall<ShowSeveritySelectionDialogModel, ShowSeveritySelectionDialogResult>(ShowSeveritySelectionDialogModel.Read, ShowSeveritySelectionDialogModel.Write, ShowSeveritySelectionDialogResult.Read, ShowSeveritySelectionDialogResult.Write),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -57,6 +63,7 @@ namespace JetBrains.Rider.Model.Inspections
 			using (printer.IndentCookie()) {
 				printer.Print("getRunnableInspections = "); _GetRunnableInspections.PrintEx(printer); printer.Println();
 				printer.Print("showSeverityDialog = "); _ShowSeverityDialog.PrintEx(printer); printer.Println();
+				printer.Print("powerSaveEnabled = "); _PowerSaveEnabled.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

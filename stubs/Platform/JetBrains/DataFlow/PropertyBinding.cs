@@ -1,4 +1,5 @@
 // Stand-in for the vendor platform's PropertyBinding: properties computed from others while a lifetime lasts.
+using System;
 using System.Linq;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
@@ -7,6 +8,24 @@ namespace JetBrains.DataFlow
 {
   public static class PropertyBinding
   {
+    /// <summary>Keeps the target computed from the two sources while the lifetime lasts (and the sources from the target, where a way back is given).</summary>
+    public static void Create2<T1, T2, TResult>(Lifetime lifetime, IProperty<T1> first, IProperty<T2> second, IProperty<TResult> target,
+      Func<T1, T2, TResult> forward, Func<TResult, (T1, T2)> back)
+    {
+      void Update() => target.Value = forward(first.Value, second.Value);
+      Update();
+      first.Change.Advise(lifetime, _ => Update());
+      second.Change.Advise(lifetime, _ => Update());
+      if (back != null)
+        target.Change.Advise(lifetime, args =>
+        {
+          if (!args.HasNew) return;
+          var (a, b) = back(args.New);
+          first.Value = a;
+          second.Value = b;
+        });
+    }
+
     /// <summary>A property that is true while all the given ones are.</summary>
     public static IViewableProperty<bool> CreateAnd(Lifetime lifetime, params IViewableProperty<bool>[] properties)
     {

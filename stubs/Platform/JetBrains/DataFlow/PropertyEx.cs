@@ -6,6 +6,14 @@ namespace JetBrains.DataFlow
 {
   public static class PropertyEx
   {
+    /// <summary>A property that is always the negation of the given one.</summary>
+    public static IProperty<bool> Not(this IProperty<bool> property)
+    {
+      var result = new Property<bool>(property + ".Not", !property.Value);
+      property.Change.Advise(Lifetime.Eternal, args => { if (args.HasNew) result.Value = !args.New; });
+      return result;
+    }
+
     public static T GetValue<T>(this IProperty<T> property) => property.Value;
 
     /// <summary>The property's value, the entry it follows named for the reader.</summary>

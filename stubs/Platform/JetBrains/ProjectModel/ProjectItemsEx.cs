@@ -27,6 +27,16 @@ namespace JetBrains.ProjectModel
     public static IList<IProjectFolder> GetSubFolders(this IProjectFolder folder, string name, Func<IProjectFolder, bool> filter) =>
       new[] { folder.GetNotLinkedSubFolder(name) }.Where(subFolder => subFolder != null && filter(subFolder)).ToList();
 
+    /// <summary>The projects at the top of the solution (its projects, which stand in no solution folder here).</summary>
+    public static IEnumerable<IProject> GetTopLevelProjects(this ISolution solution) => solution.GetAllProjects();
+
+    /// <summary>The items that stand right in the folder: its files.</summary>
+    public static IEnumerable<IProjectItem> GetSubItems(this IProjectFolder folder) => folder.GetSubFiles();
+
+    /// <summary>The path of the file in its project, as the user reads it.</summary>
+    public static string GetPresentableProjectPath(this IProjectFile file) =>
+      file.GetProject() is { } project ? project.Name + "/" + file.Location.MakeRelativeTo(project.Location).FullPath.Replace('\\', '/') : file.Name;
+
     /// <summary>The project's files that stand right in the folder.</summary>
     public static IEnumerable<IProjectFile> GetSubFiles(this IProjectFolder folder) =>
       folder.GetProject()?.GetAllProjectFiles().Where(file => Equals(file.Location.Parent, folder.Location)) ?? Enumerable.Empty<IProjectFile>();

@@ -9,6 +9,9 @@ namespace JetBrains.Util
 {
   public static class StreamEx
   {
+    /// <summary>Moves the stream back to its start.</summary>
+    public static void Rewind(this Stream stream) => stream.Position = 0;
+
     /// <summary>Writes the text in UTF-8 (without a byte order mark).</summary>
     public static void WriteUtf8(this Stream stream, string text)
     {

@@ -11,6 +11,9 @@ namespace JetBrains.Application.DataContext
 
     public IDataContext Empty { get; } = new DictionaryDataContext(new Dictionary<string, object>());
 
+    /// <summary>The data of the control that has the focus (none here: the backend has no focused control).</summary>
+    public IDataContext CreateOnActiveControl(Lifetime lifetime) => Empty;
+
     public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
 
     /// <summary>A data context of the given rules over the application's state.</summary>

@@ -5,7 +5,7 @@ using JetBrains.Lifetimes;
 
 namespace JetBrains.Application.Progress
 {
-  public class ProgressIndicator : IProgressIndicator
+  public class ProgressIndicator : ProgressIndicatorBase, IProgressIndicator
   {
     private double myUnits, myDone;
 
@@ -26,7 +26,7 @@ namespace JetBrains.Application.Progress
     /// <summary>From its start until it is cancelled.</summary>
     public IProperty<bool> IsRunning { get; } = new Property<bool>("ProgressIndicator.IsRunning", false);
 
-    public void Cancel()
+    public override void Cancel()
     {
       IsRunning.Value = false;
       IsCanceled.Value = true;

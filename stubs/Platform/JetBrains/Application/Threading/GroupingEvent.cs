@@ -39,6 +39,11 @@ namespace JetBrains.Application.Threading
     /// <summary>As FireIncoming: a firing within the span does not move its end.</summary>
     public void FireIncomingDontProlongate() => FireIncoming();
 
+    private readonly JetBrains.DataFlow.IProperty<bool> myIsWaiting = new JetBrains.DataFlow.Property<bool>("GroupingEvent.IsWaiting", false);
+
+    /// <summary>A property that is true while a firing waits for its span.</summary>
+    public JetBrains.DataFlow.IProperty<bool> CreateIsWaitingProperty() => myIsWaiting;
+
     /// <summary>Drops the firing that waits for its span, so that its action does not run for it.</summary>
     public void CancelIncoming()
     {
@@ -47,6 +52,7 @@ namespace JetBrains.Application.Threading
         myPending = false;
         myGeneration++;
       }
+      myIsWaiting.Value = false;
     }
 
     public void FireIncoming()
@@ -58,6 +64,7 @@ namespace JetBrains.Application.Threading
         myPending = true;
         generation = myGeneration;
       }
+      myIsWaiting.Value = true;
       Task.Delay(mySpan).ContinueWith(_ => myLocks.ReentrancyGuard.Queue(myLifetime, myName, () =>
       {
         lock (this)
@@ -65,6 +72,7 @@ namespace JetBrains.Application.Threading
           if (generation != myGeneration) return;
           myPending = false;
         }
+        myIsWaiting.Value = false;
         myAction?.Invoke();
         myOutgoing.Fire();
       }));

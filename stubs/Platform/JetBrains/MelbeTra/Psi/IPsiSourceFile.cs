@@ -7,6 +7,9 @@ namespace JetBrains.MelbeTra.Psi
   public interface IPsiSourceFile
   {
     IDocument Document { get; }
+
+    /// <summary>Whether the file is gone from the solution (a source file of a document is not).</summary>
+    bool IsMissing => false;
     string Name { get; }
     IPsiSourceFileProperties Properties { get; }
     bool IsValid();

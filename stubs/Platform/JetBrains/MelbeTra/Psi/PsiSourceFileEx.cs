@@ -7,6 +7,9 @@ namespace JetBrains.MelbeTra.Psi
 {
   public static class PsiSourceFileEx
   {
+    /// <summary>The project of the source file's project file, or null.</summary>
+    public static JetBrains.ProjectModel.IProject GetProject(this IPsiSourceFile sourceFile) => sourceFile.ToProjectFile()?.GetProject();
+
     public static ISolution GetSolution(this IPsiSourceFile sourceFile) => sourceFile.PsiModule?.GetSolution();
 
   public static ISolution GetSolution(this JetBrains.MelbeTra.Psi.Tree.ITreeNode node) => node.GetSourceFile()?.GetSolution();

@@ -12,6 +12,9 @@ namespace JetBrains.MelbeTra.Psi
       return solution.GetComponent<DocumentManager>().GetOrCreateDocument(projectFile).GetPsiSourceFile(solution);
     }
 
+    /// <summary>The source file of the project file in the target framework: its one source file (the code model's stand-in makes one for all target frameworks).</summary>
+    public static IPsiSourceFile ToSourceFile(this IProjectFile projectFile, JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId) => projectFile.ToSourceFile();
+
     /// <summary>The source files of the project file: its one source file (the code model's stand-in makes one for all target frameworks).</summary>
     public static System.Collections.Generic.IEnumerable<IPsiSourceFile> ToSourceFiles(this IProjectFile projectFile)
     {

@@ -17,5 +17,11 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SafeCode_Options_PackageLicense_LicenseStatusList_ReadMoreLink => ResourceManager.GetString("SafeCode_Options_PackageLicense_LicenseStatusList_ReadMoreLink", null);
     public static string SafeCode_Options_RegistryFlagDisabledMessage => ResourceManager.GetString("SafeCode_Options_RegistryFlagDisabledMessage", null);
     public static string LoadingTypeHierarchy_Text => ResourceManager.GetString("LoadingTypeHierarchy_Text", null);
+    public static string SolutionAnalysis_Loading_Analysis_Results_Text => ResourceManager.GetString("SolutionAnalysis_Loading_Analysis_Results_Text", null);
+    public static string SolutionAnalysis_Analyzing_Files_Text => ResourceManager.GetString("SolutionAnalysis_Analyzing_Files_Text", null);
+    public static string SolutionAnalysis_Analyzing_Files_N_Text => ResourceManager.GetString("SolutionAnalysis_Analyzing_Files_N_Text", null);
+    public static string FormattingIssueReport_Text => ResourceManager.GetString("FormattingIssueReport_Text", null);
+    public static string NextError_Text => ResourceManager.GetString("NextError_Text", null);
+    public static string PreviousError_Text => ResourceManager.GetString("PreviousError_Text", null);
   }
 }

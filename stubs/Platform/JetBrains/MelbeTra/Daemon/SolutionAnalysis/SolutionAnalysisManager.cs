@@ -15,6 +15,12 @@ namespace JetBrains.MelbeTra.Daemon.SolutionAnalysis
     /// <summary>The issues kept, by file.</summary>
     public Dictionary<IPsiSourceFile, List<IIssue>> IssueSet { get; } = new Dictionary<IPsiSourceFile, List<IIssue>>();
 
+    /// <summary>Drops the results kept, so that the files are analysed again.</summary>
+    public void ReanalyzeAll()
+    {
+      lock (IssueSet) IssueSet.Clear();
+    }
+
     public void CollectIssuesFromSolutionAnalysis(Dictionary<IPsiSourceFile, List<IIssue>> issueSet, IPsiSourceFile file, Action<IIssue> consumer)
     {
       List<IIssue> issues;

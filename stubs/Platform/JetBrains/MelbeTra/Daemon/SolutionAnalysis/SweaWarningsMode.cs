@@ -3,8 +3,10 @@ namespace JetBrains.MelbeTra.Daemon.SolutionAnalysis
 {
   public enum SweaWarningsMode
   {
-    ShowAll,
-    Errors,
-    DoNotShow
+    Full,
+    CompilerErrorsOnly,
+    Disabled,
+    /// <summary>Errors only, as an inspection run outside the editor asks for.</summary>
+    Errors = CompilerErrorsOnly
   }
 }

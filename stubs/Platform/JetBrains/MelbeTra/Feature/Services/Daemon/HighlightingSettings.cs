@@ -16,7 +16,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     [SettingsEntry(AnalysisScope.None, "What the solution-wide analysis analyses")]
     public AnalysisScope AnalysisEnabled;
 
-    [SettingsEntry(JetBrains.MelbeTra.Daemon.SolutionAnalysis.SweaWarningsMode.ShowAll, "Which issues the solution-wide analysis shows")]
+    [SettingsEntry(JetBrains.MelbeTra.Daemon.SolutionAnalysis.SweaWarningsMode.Full, "Which issues the solution-wide analysis shows")]
     public JetBrains.MelbeTra.Daemon.SolutionAnalysis.SweaWarningsMode SweaWarningsMode;
 
     [SettingsEntry(false, "Whether the solution-wide analysis runs the inspections that take long")]

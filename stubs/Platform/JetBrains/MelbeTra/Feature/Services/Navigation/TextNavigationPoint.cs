@@ -14,6 +14,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation
 {
   public class TextNavigationPoint : INavigationPoint
   {
+    public TextNavigationPoint(IPsiSourceFile sourceFile, int offset) : this(sourceFile, new TextRange(offset)) { }
+
     public TextNavigationPoint(IPsiSourceFile sourceFile, TextRange range)
     {
       SourceFile = sourceFile;

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Threading;
+using JetBrains.Collections.Viewable;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class SolutionAnalysisTests
+{
+  // The IDE turns the solution-wide analysis on: the state of the analysis that the backend tells
+  // follows it (from off to on, showing all warnings), and the settings that the backend answers
+  // from say it is on.
+  [Fact]
+  public void TurnsTheSolutionWideAnalysisOnWhenTheIdeAsks()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var previous = Environment.GetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR");
+    // The backend keeps the setting in a settings folder of its own.
+    Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", Directory.CreateTempSubdirectory("settings").FullName);
+    try
+    {
+      var (before, after, fromSettings) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+      {
+        var model = solution.GetSolutionAnalysisModel();
+        var state = (JetBrains.Rd.Impl.RdProperty<SolutionAnalysisState>)model.State;
+        SpinWait.SpinUntil(() => model.HostReady.Value && state.HasValue, TimeSpan.FromSeconds(30));
+        var before = state.Value;
+        scheduler.Queue(() => ((ISignal<bool>)model.SetEnabled).Fire(true));
+        SpinWait.SpinUntil(() => state.Value.Enabled, TimeSpan.FromSeconds(30));
+        var fromSettings = ((JetBrains.Rd.Tasks.IRdCall<JetBrains.Core.Unit, bool>)model.GetEnabledFromBackendSettings).Sync(JetBrains.Core.Unit.Instance);
+        return (before, state.Value, fromSettings);
+      });
+      Assert.False(before.Enabled);
+      Assert.True(after.Enabled);
+      Assert.Equal(SolutionAnalysisWarningsMode.Full, after.WarningsMode);
+      Assert.True(fromSettings);
+    }
+    finally
+    {
+      Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous);
+    }
+  }
+}
