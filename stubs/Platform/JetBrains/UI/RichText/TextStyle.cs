@@ -8,13 +8,13 @@ namespace JetBrains.UI.RichText
 
     public TextStyle(string attributesKey) { AttributesKey = attributesKey; }
 
-    public TextStyle(JetBrains.Util.JetFontStyles fontStyle) { FontStyle = fontStyle; }
+    public TextStyle(JetFontStyles fontStyle) { FontStyle = fontStyle; }
 
     /// <summary>A style of a plain font in the color.</summary>
     public static TextStyle FromForeColor(JetBrains.Util.Media.JetRgbaColor color) => new TextStyle((string)null) { ForegroundColor = color };
 
     public string AttributesKey { get; }
-    public JetBrains.Util.JetFontStyles FontStyle { get; }
+    public JetFontStyles FontStyle { get; }
     public JetBrains.Util.Media.JetRgbaColor? ForegroundColor { get; private init; }
     public override string ToString() => AttributesKey ?? "";
   }

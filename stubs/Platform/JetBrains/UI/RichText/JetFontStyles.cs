@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's JetFontStyles: the styles of a font, combined.
 using System;
 
-namespace JetBrains.Util
+namespace JetBrains.UI.RichText
 {
   [Flags]
   public enum JetFontStyles
