@@ -11,16 +11,19 @@ namespace JetBrains.Application.DataContext
 
     public IDataContext Empty { get; } = new DictionaryDataContext(new Dictionary<string, object>());
 
-    /// <summary>The data of the control that has the focus (none here: the backend has no focused control).</summary>
-    public IDataContext CreateOnActiveControl(Lifetime lifetime) => Empty;
+    /// <summary>The data context of the focused control; the backend has none, so that of the application's state.</summary>
+    public IDataContext CreateOnActiveControl(Lifetime lifetime) => CreateOnApplicationWideState(lifetime, new IDataRule[0]);
 
     public IDataContext CreateWithDataRules(Lifetime lifetime, IDictionary<string, object> data) => new DictionaryDataContext(data);
 
+    /// <summary>A data context of the given rules alone.</summary>
+    public IDataContext CreateWithDataRules(Lifetime lifetime, IList<IDataRule> rules) => CloneWithAdditionalDataRules(lifetime, Empty, rules);
+
     /// <summary>A data context of the given rules over the application's state.</summary>
-    public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules)
+    public IDataContext CreateOnApplicationWideState(Lifetime lifetime, IEnumerable<IDataRule> rules = null)
     {
       var data = new Dictionary<string, object>();
-      foreach (var rule in rules) data[rule.ConstantName] = rule;
+      foreach (var rule in rules ?? new List<IDataRule>()) data[rule.ConstantName] = rule;
       return new DictionaryDataContext(data);
     }
 

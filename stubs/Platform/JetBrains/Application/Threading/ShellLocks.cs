@@ -98,6 +98,9 @@ namespace JetBrains.Application.Threading
       });
     }
 
+    /// <summary>Whether this thread may read the code: it holds the read or write lock, or is the main thread.</summary>
+    internal bool IsReadAccessAllowed() => IsOnMainThread() || ourReadWriteLock.IsReadLockHeld || ourReadWriteLock.IsWriteLockHeld;
+
     internal static IDisposable EnterReadLock()
     {
       ourReadWriteLock.EnterReadLock();
@@ -114,6 +117,12 @@ namespace JetBrains.Application.Threading
     public void AssertMainThread()
     {
       if (!IsOnMainThread()) throw new InvalidOperationException($"Must run on the main thread, runs on '{Thread.CurrentThread.Name}'");
+    }
+
+    public void AssertReadAccessAllowed()
+    {
+      if (!IsOnMainThread() && !ourReadWriteLock.IsReadLockHeld && !ourReadWriteLock.IsWriteLockHeld)
+        throw new InvalidOperationException($"Must hold read access, runs on '{Thread.CurrentThread.Name}' without the read lock");
     }
   }
 }

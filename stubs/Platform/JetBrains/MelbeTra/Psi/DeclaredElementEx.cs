@@ -13,7 +13,15 @@ namespace JetBrains.MelbeTra.Psi
 
   public static class DeclaredElementEx
   {
+    /// <summary>The element as the value of a data context's declared elements.</summary>
+    public static System.Collections.Generic.ICollection<IDeclaredElement> ToDeclaredElementsDataConstant(this IDeclaredElement element) =>
+      new System.Collections.Generic.List<IDeclaredElement> { element };
+
     public static XmlNode GetXMLDoc(this IDeclaredElement element, bool inherit) => null;
+
+    /// <summary>The member's name after its declaring type's full name.</summary>
+    public static string GetFullQualifiedName(this ITypeMember member) =>
+      (member.GetContainingType()?.GetClrName()?.FullName is { } type ? type + "." : "") + member.ShortName;
 
     public static IList<IDeclaration> GetDeclarations(this IDeclaredElement element) =>
       element is IDeclarationsOwner owner ? owner.GetDeclarations() : new IDeclaration[0];

@@ -3,5 +3,9 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface IClrDeclaredElement : IDeclaredElement
   {
+    /// <summary>The type that declares the element, or null.</summary>
+    ITypeElement GetContainingType();
+    /// <summary>The module that declares the element, where known.</summary>
+    JetBrains.MelbeTra.Psi.Modules.IPsiModule Module => null;
   }
 }

@@ -6,9 +6,15 @@ namespace JetBrains.MelbeTra.Psi
   public interface IPsiServices
   {
     IPsiFiles Files { get; }
+    JetBrains.ProjectModel.ISolution Solution { get; }
+    JetBrains.Application.Threading.IShellLocks Locks { get; }
+    JetBrains.MelbeTra.Psi.Search.IFinder Finder { get; }
+    JetBrains.MelbeTra.Psi.Search.SearchDomainFactory SearchDomainFactory { get; }
     ILanguageManager LanguageManager { get; }
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
+    JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
+    JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
   }
 }

@@ -37,10 +37,16 @@ namespace JetBrains.ProjectModel.Tasks
     AfterSolutionLoadedBackgroundLowPriority = 1 << 26,
     /// <summary>When the solution's modules are ready for the code model.</summary>
     PreparePsiModules = AfterProjectsBackendLoaded,
+    /// <summary>When the code model may be read.</summary>
+    PreparePSI = PsiFilesLoaded,
     /// <summary>When the solution's components may serve the IDE.</summary>
     AvailableForProvideService = AfterProjectsBackendLoaded,
     /// <summary>When the solution is loaded.</summary>
     AfterSolutionLoad = Done,
+    /// <summary>When the solution is loaded.</summary>
+    AfterSolutionLoaded = Done,
+    /// <summary>After the solution is loaded.</summary>
+    AfterDone = Finished,
     /// <summary>When the editor's highlightings may update.</summary>
     UpdateHighlightings = Done,
     /// <summary>Not a stage: marks the tasks that a barrier of PowerSave holds (the others pass it).</summary>

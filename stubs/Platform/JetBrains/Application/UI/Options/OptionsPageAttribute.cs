@@ -22,5 +22,9 @@ namespace JetBrains.Application.UI.Options
     public string ParentId { get; set; }
     public Type NameResourceType { get; set; }
     public string NameResourceName { get; set; }
+    /// <summary>The words that the options' search finds the page by.</summary>
+    public string[] SearchTags { get; set; }
+    /// <summary>How the page stands in its parent's page.</summary>
+    public OptionPageNestingType NestingType { get; set; }
   }
 }

@@ -11,16 +11,33 @@ namespace JetBrains.MelbeTra.Psi.Impl
   [SolutionComponent]
   public class PsiServices : IPsiServices, IPsiFiles
   {
-    public PsiServices(ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming) { LanguageManager = languageManager; Naming = naming; }
+    public PsiServices(JetBrains.Lifetimes.Lifetime lifetime, ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming,
+      JetBrains.MelbeTra.Psi.Caches.IPsiCachesState cachesState, JetBrains.Application.Threading.IShellLocks locks,
+      JetBrains.MelbeTra.Psi.Search.SearchDomainFactory searchDomainFactory)
+    {
+      Solution = solution;
+      LanguageManager = languageManager;
+      Naming = naming;
+      CachesState = new JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState(lifetime, cachesState);
+      Locks = locks;
+      SearchDomainFactory = searchDomainFactory;
+    }
+
+    public ISolution Solution { get; }
+    public JetBrains.Application.Threading.IShellLocks Locks { get; }
+    public JetBrains.MelbeTra.Psi.Search.IFinder Finder { get; } = new JetBrains.MelbeTra.Psi.Search.Finder();
+    public JetBrains.MelbeTra.Psi.Search.SearchDomainFactory SearchDomainFactory { get; }
 
     public IPsiFiles Files => this;
     public ILanguageManager LanguageManager { get; }
     public JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
+    public JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
 
     /// <summary>Brings the code model up to the documents' texts; the stand-in's code model reads them when asked.</summary>
     public void CommitAllDocuments() { }
     public JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; } = new JetBrains.MelbeTra.Psi.Caches.SymbolCacheImpl();
     public IPsiTransactions Transactions { get; } = new PsiTransactions();
+    public JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; } = new JetBrains.MelbeTra.Psi.Search.Finder();
     public IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile) => Enumerable.Empty<IFile>();
     public IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile) => GetPsiFiles(sourceFile).FirstOrDefault();
     public void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted) => onCommitted();

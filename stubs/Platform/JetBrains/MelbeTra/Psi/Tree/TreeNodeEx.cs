@@ -38,6 +38,16 @@ namespace JetBrains.MelbeTra.Psi.Tree
 
     public static IEnumerable<T> ToEnumerable<T>(this IEnumerable<T> nodes) => nodes;
 
+    /// <summary>The node and the nodes of its subtree, in document order.</summary>
+    public static TreeNodeEnumerable<ITreeNode> ThisAndDescendants(this ITreeNode node) =>
+      new TreeNodeEnumerable<ITreeNode>(System.Linq.Enumerable.Prepend(node.Descendants<ITreeNode>(), node));
+
+    /// <summary>The references that the node itself makes (a node of the stand-in code model makes one when it is a reference).</summary>
+    public static ReferenceCollection GetFirstClassReferences(this ITreeNode node) =>
+      node is JetBrains.MelbeTra.Psi.Resolve.IReference reference ? new ReferenceCollection(new[] { reference }) : ReferenceCollection.Empty;
+
+    /// <summary>Whether the node holds no text.</summary>
+    public static bool IsZeroLength(this ITreeNode node) => node.GetTextLength() == 0;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentStartOffset(this ITreeNode node) => node.GetDocumentRange().StartOffset;
     public static JetBrains.DocumentModel.DocumentOffset GetDocumentEndOffset(this ITreeNode node) => node.GetDocumentRange().EndOffset;
 
@@ -72,6 +82,21 @@ namespace JetBrains.MelbeTra.Psi.Tree
     }
 
     /// <summary>The nearest ancestor of type T (the node itself not counted), or null.</summary>
+    /// <summary>The nodes of the type that contain the node, the nearest first.</summary>
+    public static IEnumerable<T> ContainingNodes<T>(this ITreeNode node) where T : class, ITreeNode
+    {
+      for (var parent = node.Parent; parent != null; parent = parent.Parent)
+        if (parent is T found) yield return found;
+    }
+
+    public static bool IsWhitespaceToken(this ITreeNode node) => node is ITokenNode && node.GetText().Length > 0 && string.IsNullOrWhiteSpace(node.GetText());
+
+    /// <summary>Where navigation to the node goes: a declaration's name, else the node.</summary>
+    public static JetBrains.DocumentModel.DocumentRange GetNavigationRange(this ITreeNode node) =>
+      node is IDeclaration declaration ? declaration.GetNameDocumentRange() : node.GetDocumentRange();
+
+    public static void AssertIsValid(this ITreeNode node, string message) => JetBrains.Diagnostics.Assertion.Assert(node.IsValid(), message);
+
     public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode
     {
       for (var parent = node.Parent; parent != null; parent = parent.Parent)
