@@ -2,7 +2,7 @@
 
 namespace JetBrains.MelbeTra.Psi
 {
-  public interface ITypeMember : IDeclaredElement
+  public interface ITypeMember : IClrDeclaredElement
   {
     /// <summary>The type that declares the member.</summary>
     ITypeElement ContainingType { get; }
@@ -14,6 +14,6 @@ namespace JetBrains.MelbeTra.Psi
     AccessRights GetAccessRights() => AccessRights.PUBLIC;
 
     /// <summary>The type that declares the member (none known to the stand-in code model).</summary>
-    ITypeElement GetContainingType() => null;
+    ITypeElement IClrDeclaredElement.GetContainingType() => null;
   }
 }
