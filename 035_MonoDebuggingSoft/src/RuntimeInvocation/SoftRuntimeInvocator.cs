@@ -25,8 +25,8 @@ namespace Mono.Debugging.Soft.RuntimeInvocation
       var resolution = (ResolutionResult<TypeMirror, MethodMirror>)invocationInfo.ResolutionResult;
       if (resolution.Kind != ResolutionResultKind.Success)
         throw new Mono.Debugging.Evaluation.EvaluatorException("Method {0} is not found", resolution.Description ?? resolution.Kind.ToString());
-      var result = ValueServices.CallMethod(stackFrame, options, resolution.MethodInfo.DeclaringType.ToLite(), resolution.MethodInfo.Method.ToLite(),
-        resolution.TypeArgs.Select(x => x.ToLite()).ToArray(), invocationInfo.This, invocationInfo.Arguments.ToArray());
+      var result = ValueServices.CallMethod(stackFrame, options, resolution.SelectedCandidate.OwnerType.ToLite(), resolution.SelectedCandidate.Method.ToLite(),
+        resolution.MethodTypeArguments.Select(x => x.ToLite()).ToArray(), invocationInfo.This, invocationInfo.Arguments.ToArray());
       return new InvocationResult<Value>(result);
     }
 
