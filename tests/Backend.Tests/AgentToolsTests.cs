@@ -1,0 +1,65 @@
+using System.IO;
+using System.Linq;
+using JetBrains.Core;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class AgentToolsTests
+{
+  // The IDE's agent tools ask the backend for the projects of the solution and what a project
+  // depends on: its packages and the projects it references; a project the solution does not hold
+  // is refused with why, as is deleting a symbol of a file that is not there.
+  [Fact]
+  public void ListsTheProjectsOfTheSolutionAndWhatTheyDependOn()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+      "<ItemGroup><ProjectReference Include=\"../Lib/Lib.csproj\" /><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>");
+    var (modules, dependencies, unknown, deleted) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var model = solution.GetAIMcpModel();
+      RdProjectModulesResult result = null;
+      SpinWaitFor(() => (result = ((IRdCall<Unit, RdProjectModulesResult>)model.GetProjectModules).Sync(Unit.Instance)).Modules.Count == 2);
+      var getDependencies = (IRdCall<RdProjectDependenciesParams, RdProjectDependenciesResult>)model.GetProjectDependencies;
+      RdSafeDeleteResult deleted = null;
+      SpinWaitFor(() => (deleted = ((IRdCall<RdSafeDeleteParams, RdSafeDeleteResult>)model.SafeDelete).Sync(new RdSafeDeleteParams("App/Missing.cs", "A", true))) != null);
+      return (result, getDependencies.Sync(new RdProjectDependenciesParams("App")), getDependencies.Sync(new RdProjectDependenciesParams("Missing")), deleted);
+    });
+    Assert.Equal(new[] { "App", "Lib" }, modules.Modules.Select(module => module.Name).OrderBy(name => name));
+    Assert.Equal(new[] { "Lib", "Newtonsoft.Json" }, dependencies.Dependencies.Select(dependency => dependency.Name).OrderBy(name => name));
+    Assert.False(unknown.Success);
+    Assert.Equal("Project not found: Missing", unknown.Error);
+    Assert.False(deleted.Success);
+    Assert.Equal("File not found on disk: " + Path.Combine(folder, "App", "Missing.cs"), deleted.Error);
+  }
+
+  // The IDE's evaluation of generated code asks the calls that a method of a file makes; the
+  // backend's code model parses no C# here, so the calls of a file of the solution come back empty,
+  // as do those of a file that the solution does not hold.
+  [Fact]
+  public void AnswersTheCallsOfAMethodThatTheIdeAsks()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { void M() { System.Console.WriteLine(); } }");
+    var (inSolution, elsewhere) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var resolve = (IRdCall<ResolveMethodCallsRequest, ResolveApiCallsResult>)solution.GetCSharpEvalModel().ResolveMethodCalls;
+      ResolveApiCallsResult result = null;
+      SpinWaitFor(() => (result = resolve.Sync(new ResolveMethodCallsRequest(Path.Combine(folder, "A.cs"), 12))) != null);
+      return (result, resolve.Sync(new ResolveMethodCallsRequest(Path.Combine(folder, "B.cs"), 0)));
+    });
+    Assert.Empty(inSolution.Calls);
+    Assert.Empty(elsewhere.Calls);
+  }
+
+  private static void SpinWaitFor(System.Func<bool> condition) =>
+    Assert.True(System.Threading.SpinWait.SpinUntil(() => { try { return condition(); } catch (System.Exception) { return false; } }, System.TimeSpan.FromSeconds(60)));
+}
