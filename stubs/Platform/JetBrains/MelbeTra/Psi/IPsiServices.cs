@@ -11,10 +11,7 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.MelbeTra.Psi.Caches.ISymbolCache Symbols { get; }
     IPsiTransactions Transactions { get; }
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
-<<<<<<< HEAD
     JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
-=======
     JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
->>>>>>> s5-issue-19
   }
 }
