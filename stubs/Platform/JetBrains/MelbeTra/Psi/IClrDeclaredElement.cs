@@ -5,5 +5,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     /// <summary>The type that declares the element, or null.</summary>
     ITypeElement GetContainingType();
+    /// <summary>The module that declares the element, where known.</summary>
+    JetBrains.MelbeTra.Psi.Modules.IPsiModule Module => null;
   }
 }
