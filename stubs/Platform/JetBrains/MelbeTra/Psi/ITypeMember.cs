@@ -2,7 +2,7 @@
 
 namespace JetBrains.MelbeTra.Psi
 {
-  public interface ITypeMember : IDeclaredElement
+  public interface ITypeMember : IClrDeclaredElement
   {
     /// <summary>The type that declares the member.</summary>
     ITypeElement ContainingType { get; }
@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>The member's access rights (the stand-in code model reads no modifiers: public).</summary>
     AccessRights GetAccessRights() => AccessRights.PUBLIC;
 
-    /// <summary>The type that declares the member (none known to the stand-in code model).</summary>
-    ITypeElement GetContainingType() => null;
+    /// <summary>The type that declares the member.</summary>
+    ITypeElement IClrDeclaredElement.GetContainingType() => ContainingType;
   }
 }

@@ -11,6 +11,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection2
     public IPsiModule Module { get; }
     public abstract string ShortName { get; }
     public abstract bool IsValid();
+    public abstract DeclaredElementType GetElementType();
     public System.Collections.Generic.IList<JetBrains.MelbeTra.Psi.Tree.IDeclaration> GetDeclarations() => new JetBrains.MelbeTra.Psi.Tree.IDeclaration[0];
     public JetBrains.Util.HybridCollection<IPsiSourceFile> GetSourceFiles() => new JetBrains.Util.HybridCollection<IPsiSourceFile>(new IPsiSourceFile[0]);
 
