@@ -3,8 +3,8 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface IClrDeclaredElement : IDeclaredElement
   {
-    /// <summary>The type that declares the element, or null.</summary>
-    ITypeElement GetContainingType();
+    /// <summary>The type that declares the element, or null (none known to the stand-in code model).</summary>
+    ITypeElement GetContainingType() => null;
     /// <summary>The module that declares the element, where known.</summary>
     JetBrains.MelbeTra.Psi.Modules.IPsiModule Module => null;
   }

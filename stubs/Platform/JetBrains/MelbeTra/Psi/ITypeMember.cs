@@ -12,8 +12,5 @@ namespace JetBrains.MelbeTra.Psi
 
     /// <summary>The member's access rights (the stand-in code model reads no modifiers: public).</summary>
     AccessRights GetAccessRights() => AccessRights.PUBLIC;
-
-    /// <summary>The type that declares the member.</summary>
-    ITypeElement IClrDeclaredElement.GetContainingType() => ContainingType;
   }
 }
