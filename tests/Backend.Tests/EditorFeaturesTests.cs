@@ -8,6 +8,7 @@ using Xunit;
 using Completion = JetBrains.MelbeTra.Feature.Services.CodeCompletion;
 using ExternalCompletionJob = JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine.Completion.ExternalProviders.ExternalCompletionJob;
 using ExternalProvidersRegister = JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine.Completion.ExternalProviders.ExternalProvidersRegister;
+using Generators = JetBrains.MelbeTra.Feature.Services.Generate;
 using ILookupItem = JetBrains.MelbeTra.Feature.Services.CodeCompletion.Infrastructure.LookupItems.ILookupItem;
 
 // The editor features of the backend (build step 2): each request of the IDE runs through the
@@ -318,5 +319,65 @@ public class EditorFeaturesTests
     });
     Assert.True(done);
     Assert.Empty(session.Items);
+  }
+
+  // The platform's generate action hands its workflow to the generate dialog: the backend shows the
+  // IDE the offered elements (the chosen ones checked) and options, and generates, when the IDE
+  // clicks OK, the checked elements in the order the IDE gave them, with the options it set.
+  [Fact]
+  public void TheGenerateDialogGeneratesWhatTheIdeChoseInItsOrder()
+  {
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var workflow = new GenerateWorkflow(solution);
+    var dialog = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetGenerateViewProviderModel().GenerateWindow;
+    GenerateWindowModel shown = null;
+    JetBrains.Threading.JetDispatcher.CurrentDispatcher.BeginInvoke(() =>
+    {
+      shown = dialog.Value;
+      shown.Elements[1].Enabled.Value = true;
+      shown.Elements[1].MoveUp.Fire(JetBrains.Core.Unit.Instance);
+      ((GenerateWindowBoolOptionModel)shown.Options[0]).Value.Value = true;
+      shown.OkClicked.Fire(JetBrains.Core.Unit.Instance);
+    });
+    solution.GetComponent<JetBrains.Rider.Backend.Features.Generate.RiderGenerateViewProvider>().Execute(workflow, workflow, null);
+    Assert.Equal(new[] { "Alpha", "Beta" }, System.Linq.Enumerable.Select(shown.Elements, e => e.Text));
+    Assert.Equal(new[] { "Types" }, System.Linq.Enumerable.Select(shown.GroupingObjects, g => g.Text));
+    Assert.Null(dialog.Value);
+    Assert.Equal("Beta Alpha True", workflow.Generated);
+  }
+
+  // A generate action of the platform: two elements of one group, the first chosen, and one option.
+  private sealed class GenerateWorkflow : Generators.IGeneratorWorkflow, Generators.IGeneratorContext, Generators.ViewProvider.IGenerateViewInfo
+  {
+    private sealed class Element : Generators.IGeneratorElement
+    {
+      public string Name;
+      public object GetGroupingObject() => "Types";
+      public override string ToString() => Name;
+    }
+
+    public GenerateWorkflow(JetBrains.ProjectModel.ISolution solution) { Solution = solution; }
+    public string Generated { get; private set; }
+    public Generators.IGeneratorContext Context => this;
+    public JetBrains.ProjectModel.ISolution Solution { get; }
+    public JetBrains.MelbeTra.Psi.PsiLanguageType PresentationLanguage => null;
+    public IList<Generators.IGeneratorElement> ProvidedElements { get; } = new List<Generators.IGeneratorElement>();
+    public List<Generators.IGeneratorElement> InputElements { get; } = new();
+    public IList<Generators.IGeneratorOption> Options { get; } = new List<Generators.IGeneratorOption>();
+    public string WindowTitle => "Generate";
+    public string Description => null;
+    public JetBrains.UI.Icons.IconId Icon => null;
+    public Generators.GeneratorGroupingBehavior GroupingBehavior => Generators.GeneratorGroupingBehavior.ByCategory;
+    public bool CheckIsEnabled() => true;
+    public void PopulateInputItems()
+    {
+      ProvidedElements.Add(new Element { Name = "Alpha" });
+      ProvidedElements.Add(new Element { Name = "Beta" });
+      InputElements.Add(ProvidedElements[0]);
+    }
+    public void BuildOptions() => Options.Add(new Generators.GeneratorOptionBoolean("Virtual", false));
+    public void Generate(string title, JetBrains.Application.Progress.IProgressIndicator progress) =>
+      Generated = string.Join(" ", InputElements) + " " + Options[0].Value;
   }
 }

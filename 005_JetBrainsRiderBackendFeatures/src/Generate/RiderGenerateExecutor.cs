@@ -126,7 +126,7 @@ namespace JetBrains.Rider.Backend.Features.Generate
     /// </summary>
     private List<GenerateWindowOptionModel> MakeOptions(IList<IGeneratorOption> options, Lifetime lifetime)
     {
-      return options.ToList(item =>
+      return options.ToList<IGeneratorOption, GenerateWindowOptionModel>(item =>
       {
         switch (item.Kind)
         {

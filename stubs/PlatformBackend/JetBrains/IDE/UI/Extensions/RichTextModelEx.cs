@@ -9,5 +9,8 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static RichTextModel ToRichAttributedTextModel(this RichText text, ITextAttributesKeyProvider provider) =>
       new RichTextModel(text.Parts.Select(part => new RichStringModel(part.Text, attributes: provider.GetKey(part.Style))).ToList());
+
+    public static RichTextModel ToModelRichText(this string text) =>
+      new RichTextModel(new System.Collections.Generic.List<RichStringModel> {new RichStringModel(text)});
   }
 }

@@ -12,5 +12,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Descriptions
     public bool AvoidExternalDocLink { get; set; }
 
     public string GetDeclaredElementDescription(IDeclaredElement element) => null;
+
+    public JetBrains.UI.RichText.RichTextBlock GetDeclaredElementDescription(IDeclaredElement element,
+      DeclaredElementDescriptionStyle style, PsiLanguageType language, JetBrains.MelbeTra.Psi.Modules.IPsiModule module) =>
+      GetDeclaredElementDescription(element) is { } text ? new JetBrains.UI.RichText.RichTextBlock(text) : null;
   }
 }

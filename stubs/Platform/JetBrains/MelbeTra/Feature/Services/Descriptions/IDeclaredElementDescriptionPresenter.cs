@@ -6,5 +6,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Descriptions
   public interface IDeclaredElementDescriptionPresenter
   {
     string GetDeclaredElementDescription(IDeclaredElement element);
+    JetBrains.UI.RichText.RichTextBlock GetDeclaredElementDescription(IDeclaredElement element, DeclaredElementDescriptionStyle style,
+      PsiLanguageType language, JetBrains.MelbeTra.Psi.Modules.IPsiModule module);
   }
 }
