@@ -145,4 +145,19 @@ public class ShellServicesTests
     Assert.False(ProjectTemplatesTests.Call(scheduler, (JetBrains.Rd.Tasks.RdCall<RdMethodRequest, bool>)model.IsMethodExists,
       new RdMethodRequest("App.Program", "Main", projectId)));
   }
+
+  // What the backend sends of its menus reaches the IDE's model under its id; an unknown id is
+  // skipped.
+  [Fact]
+  public void TheBackendSendsItsMenusToTheIde()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var host = container.GetComponent<JetBrains.Rider.Backend.Features.Actions.RiderActionGroupHost>();
+    var sent = container.GetComponent<RiderActionGroupModel>().TransferredActionGroups;
+    host.SendGroupId("NoSuchGroup");
+    host.SendGroupId("RiderOnlineHelpAction");
+    Assert.False(sent.ContainsKey("NoSuchGroup"));
+    Assert.IsType<ActionDescriptionAction>(sent["RiderOnlineHelpAction"]);
+  }
 }

@@ -106,6 +106,9 @@ namespace JetBrains.Util.Logging
     }
     public static void LogError(string message) => Log.Root.Error(message);
 
+    /// <summary>Logs the message, formatted with its arguments, as an error.</summary>
+    public static void LogError(string format, params object[] args) => Log.Root.Error(string.Format(format, args));
+
     /// <summary>Logs the failure, formatted with its arguments, as an error.</summary>
     public static void Fail(string format, params object[] args) => Log.Root.Error(string.Format(format, args));
   }
