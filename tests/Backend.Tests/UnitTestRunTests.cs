@@ -26,7 +26,7 @@ public class UnitTestRunTests
       var host = solution.GetRdUnitTestHost();
       var sessionId = CreateSession(solution, host);
       RdUnitTestSession session = null;
-      Dictionary<int, RdUnitTestTreeNode> Nodes() => session.TreeDescriptor.Nodes.ToDictionary(n => n.Key, n => n.Value);
+      Dictionary<int, RdUnitTestTreeNode> Nodes() => NodesOf(session, scheduler);
       Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session) && Nodes().Count == 4, TimeSpan.FromSeconds(30)),
         "the session's tree did not come");
       var tree = Nodes().Values.ToList();
@@ -87,14 +87,22 @@ public class UnitTestRunTests
       var debug = new RdExecuteActionArgs("RiderUnitTest.DebugFromContextUntilFail", new List<RdDataConstant> { new RdUnitTestConstant(sessionId) });
       var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
       Assert.True(SpinWait.SpinUntil(() => execute.Sync(debug), TimeSpan.FromSeconds(10)), "the debugging did not start");
-      Assert.True(SpinWait.SpinUntil(() => session.TreeDescriptor.Nodes.Values.Any(node => node.Text == "Fails" && node.Status == RdUnitTestStatus.Failed),
+      Assert.True(SpinWait.SpinUntil(() => NodesOf(session, scheduler).Values.Any(node => node.Text == "Fails" && node.Status == RdUnitTestStatus.Failed),
         TimeSpan.FromMinutes(2)), "the run did not finish");
-      return (started, session.TreeDescriptor.Nodes.Values.ToDictionary(node => node.Text, node => node.Status));
+      return (started, NodesOf(session, scheduler).Values.ToDictionary(node => node.Text, node => node.Status));
     });
     Assert.Equal("Debug session for Tests (net10.0)", descriptor.Name);
     Assert.True(descriptor.DotNetCoreDebug);
     Assert.Equal(RdUnitTestStatus.Success, results["Adds"]);
     Assert.Equal(RdUnitTestStatus.Failed, results["Fails"]);
+  }
+
+  // The session's tree as the protocol's thread holds it (it changes the tree while the test reads).
+  private static Dictionary<int, RdUnitTestTreeNode> NodesOf(RdUnitTestSession session, IScheduler scheduler)
+  {
+    var nodes = new TaskCompletionSource<Dictionary<int, RdUnitTestTreeNode>>();
+    scheduler.Queue(() => nodes.SetResult(session.TreeDescriptor.Nodes.ToDictionary(n => n.Key, n => n.Value)));
+    return nodes.Task.Result;
   }
 
   // A folder with a small xunit project of a test that passes and one that fails.
