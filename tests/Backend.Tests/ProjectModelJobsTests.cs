@@ -337,4 +337,23 @@ public class ProjectModelJobsTests
     Assert.Equal("hello.csproj", Path.GetFileName(project.ProjectFilePath.Value));
     Assert.Contains($"<EntryPointFilePath>{program}</EntryPointFilePath>", File.ReadAllText(project.ProjectFilePath.Value));
   }
+  // Custom tools: the IDE asks for the tools of a project's file (no tool takes a C# file) and runs
+  // them; an id that the project view does not know faults the request (no result).
+  [Fact]
+  public void ListsAndRunsTheCustomToolsOfAFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    WriteSolution(folder, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\"><ItemGroup><Compile Include=\"Program.cs\" /></ItemGroup></Project>");
+    var program = Path.Combine(folder, "App", "Program.cs");
+    File.WriteAllText(program, "System.Console.WriteLine();");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var file = solution.GetAllProjects().Single().FindProjectItemsByLocation(JetBrains.Util.VirtualFileSystemPath.Parse(program, JetBrains.Util.InteractionContext.Local)).Single();
+    var fileId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(file);
+    var tasks = ideSolution.GetProjectModelTasks();
+
+    Assert.Empty(ProjectTemplatesTests.Call(scheduler, tasks.GetCustomTools, new RdCustomToolCommand(new List<int> { fileId })).Tools);
+    ProjectTemplatesTests.Call(scheduler, tasks.ExecuteCustomTool, new RdCustomToolCommand(new List<int> { fileId }));
+    Assert.Null(ProjectTemplatesTests.Call(scheduler, tasks.GetCustomTools, new RdCustomToolCommand(new List<int> { -1 })));
+  }
 }

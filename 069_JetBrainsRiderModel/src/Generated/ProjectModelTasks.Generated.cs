@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// Tasks of the solution's project model: the target frameworks of each project, by its id in the project view, whether a project is being renamed and the elements that a rename changed.
+	/// Tasks of the solution's project model: the target frameworks of each project, by its id in the project view, whether a project is being renamed and the elements that a rename changed, and the custom tools of the view's files (listed, run, and whether a save runs them synchronously).
 	/// </summary>
 	public class ProjectModelTasks : RdExtBase
 	{
@@ -30,6 +30,8 @@ namespace JetBrains.Rider.Model
 		{
 			serializers.Register(RdRenameProjectElementEvent.Read, RdRenameProjectElementEvent.Write);
 			serializers.Register(RdRenameProjectEvent.Read, RdRenameProjectEvent.Write);
+			serializers.Register(RdCustomToolCommand.Read, RdCustomToolCommand.Write);
+			serializers.Register(RdCustomToolListResult.Read, RdCustomToolListResult.Write);
 		}
 		
 		//fields
@@ -41,10 +43,19 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsActiveProjectRename => _IsActiveProjectRename;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> _ProjectElementRenamed;
 		public void ProjectElementRenamed(RdRenameEventBase value) => _ProjectElementRenamed.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult> _GetCustomTools;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult> GetCustomTools => _GetCustomTools;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit> _ExecuteCustomTool;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit> ExecuteCustomTool => _ExecuteCustomTool;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _SyncExecuteCustomTool;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> SyncExecuteCustomTool => _SyncExecuteCustomTool;
 		
 		//initializer
-		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories, JetBrains.Rd.Impl.RdProperty<bool> isActiveProjectRename, JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> projectElementRenamed)
+		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories, JetBrains.Rd.Impl.RdProperty<bool> isActiveProjectRename, JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> projectElementRenamed, JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult> getCustomTools, JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit> executeCustomTool, JetBrains.Rd.Impl.RdProperty<bool?> syncExecuteCustomTool)
 		{
+			if (getCustomTools == null) throw new ArgumentNullException("getCustomTools");
+			if (executeCustomTool == null) throw new ArgumentNullException("executeCustomTool");
+			if (syncExecuteCustomTool == null) throw new ArgumentNullException("syncExecuteCustomTool");
 			if (isActiveProjectRename == null) throw new ArgumentNullException("isActiveProjectRename");
 			if (projectElementRenamed == null) throw new ArgumentNullException("projectElementRenamed");
 			if (targetFrameworks == null) throw new ArgumentNullException("targetFrameworks");
@@ -55,19 +66,32 @@ namespace JetBrains.Rider.Model
 			_ExternalSourceDirectories.OptimizeNested = true;
 			_IsActiveProjectRename = isActiveProjectRename;
 			_ProjectElementRenamed = projectElementRenamed;
+			_GetCustomTools = getCustomTools;
+			_ExecuteCustomTool = executeCustomTool;
+			_SyncExecuteCustomTool = syncExecuteCustomTool;
+			_SyncExecuteCustomTool.OptimizeNested = true;
+			_SyncExecuteCustomTool.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("targetFrameworks", _TargetFrameworks));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("externalSourceDirectories", _ExternalSourceDirectories));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isActiveProjectRename", _IsActiveProjectRename));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("projectElementRenamed", _ProjectElementRenamed));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getCustomTools", _GetCustomTools));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("executeCustomTool", _ExecuteCustomTool));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("syncExecuteCustomTool", _SyncExecuteCustomTool));
 		}
 		//primary constructor
 		internal ProjectModelTasks() : this(
 			new JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdProjectTargetFramework.Read, RdProjectTargetFramework.Write),
 			new JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>>(ProjectModelTasks.ReadStringList, ProjectModelTasks.WriteStringList),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
-			new JetBrains.Rd.Impl.RdSignal<RdRenameEventBase>(RdRenameEventBase.Read, RdRenameEventBase.Write)
+			new JetBrains.Rd.Impl.RdSignal<RdRenameEventBase>(RdRenameEventBase.Read, RdRenameEventBase.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult>(RdCustomToolCommand.Read, RdCustomToolCommand.Write, RdCustomToolListResult.Read, RdCustomToolListResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit>(RdCustomToolCommand.Read, RdCustomToolCommand.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdProperty<bool?>(ProjectModelTasks.ReadBoolNullable, ProjectModelTasks.WriteBoolNullable)
 		) {}
+		public static JetBrains.Rd.CtxReadDelegate<bool?> ReadBoolNullable = JetBrains.Rd.Impl.Serializers.ReadBool.NullableStruct();
+		public static JetBrains.Rd.CtxWriteDelegate<bool?> WriteBoolNullable = JetBrains.Rd.Impl.Serializers.WriteBool.NullableStruct();
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		//pretty print
@@ -79,6 +103,9 @@ namespace JetBrains.Rider.Model
 				printer.Print("externalSourceDirectories = "); _ExternalSourceDirectories.PrintEx(printer); printer.Println();
 				printer.Print("isActiveProjectRename = "); _IsActiveProjectRename.PrintEx(printer); printer.Println();
 				printer.Print("projectElementRenamed = "); _ProjectElementRenamed.PrintEx(printer); printer.Println();
+				printer.Print("getCustomTools = "); _GetCustomTools.PrintEx(printer); printer.Println();
+				printer.Print("executeCustomTool = "); _ExecuteCustomTool.PrintEx(printer); printer.Println();
+				printer.Print("syncExecuteCustomTool = "); _SyncExecuteCustomTool.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

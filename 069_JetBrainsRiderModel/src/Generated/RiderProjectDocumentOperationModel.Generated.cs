@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// Saves and transactions of the solution's documents, and the typing sessions of its editors.
+	/// Saves and transactions of the solution's documents, the typing sessions of its editors, and the paths of the documents that an editor saved.
 	/// </summary>
 	public class RiderProjectDocumentOperationModel : RdExtBase
 	{
@@ -45,10 +45,13 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, string> DoNotStripFiles => _DoNotStripFiles;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _ResetCompletionStatistics;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> ResetCompletionStatistics => _ResetCompletionStatistics;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<string> _AfterDocumentInEditorSaved;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<string> AfterDocumentInEditorSaved => _AfterDocumentInEditorSaved;
 		
 		//initializer
-		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession, JetBrains.Rd.Impl.RdMap<int, string> doNotStripFiles, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> resetCompletionStatistics)
+		protected RiderProjectDocumentOperationModel(JetBrains.Rd.Tasks.RdCall<System.Collections.Generic.List<string>, JetBrains.Core.Unit> saveFiles, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<string> committingTransaction, JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit> saveAllEditorsAfterBackendSync, JetBrains.Rd.Impl.RdProperty<RdTypingSession> typingSession, JetBrains.Rd.Impl.RdMap<int, string> doNotStripFiles, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> resetCompletionStatistics, JetBrains.Rd.Impl.RdSignal<string> afterDocumentInEditorSaved)
 		{
+			if (afterDocumentInEditorSaved == null) throw new ArgumentNullException("afterDocumentInEditorSaved");
 			if (resetCompletionStatistics == null) throw new ArgumentNullException("resetCompletionStatistics");
 			if (saveFiles == null) throw new ArgumentNullException("saveFiles");
 			if (isReady == null) throw new ArgumentNullException("isReady");
@@ -64,6 +67,7 @@ namespace JetBrains.Rider.Model
 			_TypingSession = typingSession;
 			_DoNotStripFiles = doNotStripFiles;
 			_ResetCompletionStatistics = resetCompletionStatistics;
+			_AfterDocumentInEditorSaved = afterDocumentInEditorSaved;
 			_IsReady.OptimizeNested = true;
 			_CommittingTransaction.OptimizeNested = true;
 			_CommittingTransaction.ValueCanBeNull = true;
@@ -76,6 +80,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("typingSession", _TypingSession));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("doNotStripFiles", _DoNotStripFiles));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("resetCompletionStatistics", _ResetCompletionStatistics));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("afterDocumentInEditorSaved", _AfterDocumentInEditorSaved));
 		}
 		//primary constructor
 		internal RiderProjectDocumentOperationModel() : this(
@@ -85,7 +90,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdProperty<RdTypingSession>(RiderProjectDocumentOperationModel.ReadRdTypingSessionNullable, RiderProjectDocumentOperationModel.WriteRdTypingSessionNullable),
 			new JetBrains.Rd.Impl.RdMap<int, string>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
-			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
@@ -105,6 +111,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("typingSession = "); _TypingSession.PrintEx(printer); printer.Println();
 				printer.Print("doNotStripFiles = "); _DoNotStripFiles.PrintEx(printer); printer.Println();
 				printer.Print("resetCompletionStatistics = "); _ResetCompletionStatistics.PrintEx(printer); printer.Println();
+				printer.Print("afterDocumentInEditorSaved = "); _AfterDocumentInEditorSaved.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -101,6 +101,9 @@ namespace JetBrains.Application.Threading
     /// <summary>Whether this thread may read the code: it holds the read or write lock, or is the main thread.</summary>
     internal bool IsReadAccessAllowed() => IsOnMainThread() || ourReadWriteLock.IsReadLockHeld || ourReadWriteLock.IsWriteLockHeld;
 
+    /// <summary>Whether this thread holds the write lock.</summary>
+    internal static bool IsWriteLockHeldByThisThread => ourReadWriteLock.IsWriteLockHeld;
+
     internal static IDisposable EnterReadLock()
     {
       ourReadWriteLock.EnterReadLock();

@@ -17,6 +17,7 @@ namespace JetBrains.Application.Threading
     public static void AssertReadAccessAllowed(this IShellLocks locks) =>
       JetBrains.Diagnostics.Assertion.Assert(locks is not ShellLocks shellLocks || shellLocks.IsReadAccessAllowed(), "Read access is not allowed on this thread");
 
+    public static bool IsWriteLockHeld(this IShellLocks locks) => ShellLocks.IsWriteLockHeldByThisThread;
     public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
     public static void ExecuteOrQueue(this IThreading threading, Lifetime lifetime, string name, Action action) => ((IShellLocks)threading).ExecuteOrQueue(lifetime, name, action);
 

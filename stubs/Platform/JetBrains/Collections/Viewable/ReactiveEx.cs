@@ -15,6 +15,9 @@ namespace JetBrains.Collections.Viewable
 
     public static void SetValue<T>(this IViewableProperty<T> property, T value) => property.Value = value;
 
+    /// <summary>Whether the property has a value and it is true.</summary>
+    public static bool HasTrueValue(this IReadonlyProperty<bool?> property) => property.HasValue && property.Value == true;
+
     /// <summary>The same for a property of this library itself (chosen over the protocol's own SetValue where a file imports both).</summary>
     public static void SetValue<T>(this ViewableProperty<T> property, T value) => property.Value = value;
 

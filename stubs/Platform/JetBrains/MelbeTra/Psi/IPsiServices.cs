@@ -16,5 +16,6 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
     JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
     JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
+    JetBrains.MelbeTra.Psi.Caches.IPsiCaches Caches { get; }
   }
 }

@@ -9,7 +9,7 @@ using JetBrains.ProjectModel;
 namespace JetBrains.MelbeTra.Psi.Impl
 {
   [SolutionComponent]
-  public class PsiServices : IPsiServices, IPsiFiles
+  public class PsiServices : IPsiServices, IPsiFiles, JetBrains.MelbeTra.Psi.Caches.IPsiCaches
   {
     public PsiServices(JetBrains.Lifetimes.Lifetime lifetime, ISolution solution, ILanguageManager languageManager, JetBrains.MelbeTra.Psi.Naming.NamingManager naming,
       JetBrains.MelbeTra.Psi.Caches.IPsiCachesState cachesState, JetBrains.Application.Threading.IShellLocks locks,
@@ -19,6 +19,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
       LanguageManager = languageManager;
       Naming = naming;
       CachesState = new JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState(lifetime, cachesState);
+      myCachesState = cachesState;
       Locks = locks;
       SearchDomainFactory = searchDomainFactory;
     }
@@ -29,6 +30,14 @@ namespace JetBrains.MelbeTra.Psi.Impl
     public JetBrains.MelbeTra.Psi.Search.SearchDomainFactory SearchDomainFactory { get; }
 
     public IPsiFiles Files => this;
+    private readonly JetBrains.MelbeTra.Psi.Caches.IPsiCachesState myCachesState;
+    public JetBrains.MelbeTra.Psi.Caches.IPsiCaches Caches => this;
+
+    /// <summary>Brings the caches up to the files; the stand-in's code model reads the files when asked.</summary>
+    public void Update() { }
+
+    /// <summary>Runs the main thread's queued work until the caches are ready.</summary>
+    public void WaitForCaches(string reason) => JetBrains.Threading.JetDispatcher.RunOrSleep(() => !myCachesState.IsIdle.Value, System.TimeSpan.MaxValue);
     public ILanguageManager LanguageManager { get; }
     public JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
     public JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }

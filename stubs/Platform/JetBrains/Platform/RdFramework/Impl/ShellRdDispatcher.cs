@@ -23,6 +23,9 @@ namespace JetBrains.Platform.RdFramework.Impl
     /// <summary>The scheduler of the protocol's work that goes before other queued work; the same dispatcher here.</summary>
     public IScheduler PriorityGuardedScheduler => this;
 
+    /// <summary>Runs the dispatcher's queued work while the condition holds.</summary>
+    public void RunWhile(Func<bool> condition) => JetDispatcher.RunOrSleep(condition, TimeSpan.MaxValue);
+
     /// <summary>
     /// Lets the protocol's handlers run on the scheduler while the lifetime lasts. The stand-in's
     /// protocol runs handlers on the scheduler given to them, whichever it is.
