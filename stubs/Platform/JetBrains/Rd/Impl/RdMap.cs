@@ -37,8 +37,10 @@ namespace JetBrains.Rd.Impl
 
     protected override void Init(Lifetime lifetime)
     {
+      // The entries held before binding: once bound, the wire may add the other side's entries from its thread.
+      var held = new List<KeyValuePair<TK, TV>>(myMap);
       base.Init(lifetime);
-      foreach (var pair in new List<KeyValuePair<TK, TV>>(myMap))
+      foreach (var pair in held)
       {
         BindEntry(pair.Key, pair.Value);
         Send(AddUpdateRemove.Add, pair.Key, pair.Value);

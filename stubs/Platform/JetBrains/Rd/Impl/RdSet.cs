@@ -29,8 +29,10 @@ namespace JetBrains.Rd.Impl
 
     protected override void Init(Lifetime lifetime)
     {
+      // The items held before binding: once bound, the wire may add the other side's items from its thread.
+      var held = new List<T>(mySet);
       base.Init(lifetime);
-      foreach (var item in new List<T>(mySet)) Send(AddRemove.Add, item);
+      foreach (var item in held) Send(AddRemove.Add, item);
     }
 
     private void Send(AddRemove kind, T item)
