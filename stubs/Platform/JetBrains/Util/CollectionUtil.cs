@@ -41,6 +41,9 @@ namespace JetBrains.Util
     /// <summary>The items as an array (the sequence itself where it is one).</summary>
     public static T[] AsArray<T>(this IEnumerable<T> items) => items as T[] ?? items.ToArray();
 
+    /// <summary>The items' texts.</summary>
+    public static string[] ToStringArray<T>(this IEnumerable<T> items) => items.Select(item => item.ToString()).ToArray();
+
     /// <summary>Adds the items to the collection, in their order.</summary>
     public static void AddAll<T>(this ICollection<T> collection, IEnumerable<T> items)
     {

@@ -50,6 +50,8 @@ namespace JetBrains.Util
     public bool IsEmpty => FullPath.Length == 0;
     public bool IsNotEmpty => !IsEmpty;
     public bool IsAbsolute => Path.IsPathRooted(FullPath);
+    /// <summary>The names of the path's folders and file, from its root down.</summary>
+    public string[] Components => FullPath.Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
     public bool IsValidOnCurrentOS => !IsEmpty && FullPath.IndexOfAny(Path.GetInvalidPathChars()) < 0;
     /// <summary>The path to hand to the file system's calls.</summary>
     public string Name => Path.GetFileName(FullPath);

@@ -17,8 +17,8 @@ namespace JetBrains.Rider.Backend.Features.Scaffolding.Dialogs.Razor.RazorPage
     public RazorPageModel([NotNull] string razorPageName)
     {
       RazorPageNameModel = new ItemNameModel(razorPageName);
-      RazorPageOptionsModel = new RazorPageOptionsModel(RazorPageOptions.RazorPageOptions.GeneratePageModelClassOption(), RazorPageOptions.RazorPageOptions.CreateAsPartialViews(false),
-        RazorPageOptions.RazorPageOptions.ReferenceScriptLibraries(false));
+      RazorPageOptionsModel = new RazorPageOptionsModel(RazorPageOptions.GeneratePageModelClassOption(), RazorPageOptions.CreateAsPartialViews(false),
+        RazorPageOptions.ReferenceScriptLibraries(false));
       LayoutPageWithSwitchModel = new LayoutPageWithSwitchModel(false, "");
     }
   }

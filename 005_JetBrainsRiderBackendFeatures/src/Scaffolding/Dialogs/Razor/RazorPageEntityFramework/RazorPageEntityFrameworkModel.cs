@@ -24,8 +24,8 @@ namespace JetBrains.Rider.Backend.Features.Scaffolding.Dialogs.Razor.RazorPageEn
       EntityFrameworkClassesModel = new EntityFrameworkClassesModel();
       // No page-model option here, unlike the empty-page dialog; partial view and script
       // references start off.
-      RazorPageOptionsModel = new RazorPageOptionsModel(RazorPageOptions.RazorPageOptions.CreateAsPartialViews(false),
-        RazorPageOptions.RazorPageOptions.ReferenceScriptLibraries(false));
+      RazorPageOptionsModel = new RazorPageOptionsModel(RazorPageOptions.CreateAsPartialViews(false),
+        RazorPageOptions.ReferenceScriptLibraries(false));
       // Layout starts off with an empty path.
       LayoutPageWithSwitchModel = new LayoutPageWithSwitchModel(false, "");
     }
