@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
 using JetBrains.Annotations;
 using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.DataFlow;
@@ -15,7 +17,11 @@ using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Threads;
 using Mono.Debugging.ModuleSymbols;
+using Mono.Debugging.Client.CallStacks;
+using Mono.Debugging.Client.Values.Render;
+using Mono.Debugging.Evaluation;
 using Mono.Debugging.Win32.Breakpoints;
+using Mono.Debugging.Win32.CorCalls;
 using Mono.Debugging.Win32.Sos;
 using Mono.Debugging.Win32.CorAppDomainsInfo;
 using Mono.Debugging.Win32.CorDebugThreadTools;
@@ -173,9 +179,14 @@ namespace Mono.Debugging.Win32
 
     /// <summary>The full name of the type (of its class, without generic arguments); null when its metadata cannot be read.</summary>
     [CanBeNull]
-    public string GetTypeName([NotNull] ICorDebugType type)
+    public string GetTypeName([NotNull] ICorDebugType type) =>
+      type.GetClass(out var @class) < 0 || @class == null ? null : GetTypeName(@class);
+
+    /// <summary>The full name of the class; null when its metadata cannot be read.</summary>
+    [CanBeNull]
+    public string GetTypeName([NotNull] ICorDebugClass @class)
     {
-      if (type.GetClass(out var @class) < 0 || @class == null || @class.GetModule(out var module) < 0 || @class.GetToken(out var token) < 0)
+      if (@class.GetModule(out var module) < 0 || @class.GetToken(out var token) < 0)
         return null;
       return AppDomainsManager.GetOrCreateModuleInfo(module).Metadata?.MetadataAssembly.GetTypeInfoFromToken(new MetadataToken(token))?.FullyQualifiedName;
     }
@@ -192,6 +203,79 @@ namespace Mono.Debugging.Win32
       return catchpoints.FirstOrDefault(x => typeNames.Count > 0 && x.ExceptionName == typeNames[0]) ??
              catchpoints.FirstOrDefault(x => x.IncludeSubclasses && typeNames.Skip(1).Contains(x.ExceptionName));
     }
+
+    /// <summary>The evaluations started in the debuggee, until the runtime says they completed: whether each threw.</summary>
+    private readonly ConcurrentDictionary<ICorDebugEval, TaskCompletionSource<bool>> myRunningEvals = new();
+
+    /// <summary>
+    /// Runs the call in the debuggee: the eval is set up, the debuggee goes on until the runtime's
+    /// eval-complete event, and the call's result is handed back. A call that threw gives
+    /// <see cref="EvaluatorExceptionThrownException{TValue}"/> with its exception; one that does not
+    /// complete in the options' timeout is aborted.
+    /// </summary>
+    [NotNull]
+    public ICorDebugValue RuntimeInvoke([NotNull] IStackFrame frame, [NotNull] CorCall call, [NotNull] IValueFetchOptions options)
+    {
+      if (!options.AllowTargetInvoke)
+        throw new TargetInvokeDisabledException();
+      return Evaluate(call.Eval, call.Description, call.Start, options);
+    }
+
+    /// <summary>A new string of the debuggee, made by the thread's eval.</summary>
+    [NotNull]
+    public ICorDebugValue NewString([NotNull] IStackFrame frame, [NotNull] IValueFetchOptions options, [NotNull] ICorDebugEval eval, [NotNull] string value) =>
+      Evaluate(eval, "new string", () => eval.NewString(value), options);
+
+    /// <summary>A new one-dimensional array of the element type (of the class, for a class or struct) and length, made by the eval.</summary>
+    [NotNull]
+    public ICorDebugValue NewArray([NotNull] CorDebuggerSession session, CorElementType elementType, [CanBeNull] ICorDebugClass elementClass,
+      int length, [NotNull] IThread thread, [NotNull] ICorDebugEval eval, [NotNull] IValueFetchOptions options) =>
+      session.Evaluate(eval, $"new {elementType}[{length}]", () => eval.NewArray(elementType, elementClass, 1, new[] { (uint)length }, new uint[] { 0 }), options);
+
+    [NotNull]
+    private ICorDebugValue Evaluate([NotNull] ICorDebugEval eval, [NotNull] string description, [NotNull] Func<int> start, [NotNull] IValueFetchOptions options)
+    {
+      var process = CorProcess ?? throw new EvaluatorException("The debuggee has no process to evaluate in");
+      var info = new EvaluationInfo(description);
+      var completion = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+      myRunningEvals[eval] = completion;
+      lock (EvaluationInfos) EvaluationInfos.Add(info);
+      IsEvaluating = true;
+      try
+      {
+        start().AssertSucceeded(description);
+        process.Continue(0).AssertSucceeded("Continue");
+        if (!completion.Task.Wait(options.EvaluationTimeout))
+        {
+          Logger.Warn($"Evaluation of {description} timed out after {options.EvaluationTimeout} ms, aborting it");
+          eval.Abort();
+          throw new TimeOutException(options.EvaluationTimeout);
+        }
+
+        eval.GetResult(out var result).AssertSucceeded("GetResult");
+        if (completion.Task.Result)
+          throw new EvaluatorExceptionThrownException<ICorValue>(SimpleCorValue.Create(result),
+            result is ICorDebugValue2 thrown && thrown.GetExactType(out var type) >= 0 ? GetTypeName(type) : null);
+        return result;
+      }
+      finally
+      {
+        myRunningEvals.TryRemove(eval, out _);
+        lock (EvaluationInfos)
+        {
+          EvaluationInfos.Remove(info);
+          IsEvaluating = EvaluationInfos.Count > 0;
+        }
+      }
+    }
+
+    /// <summary>
+    /// The runtime's eval-complete (or, when the call threw, eval-exception) event: the evaluation
+    /// that waits for it goes on. Whether the event was of an evaluation of this session (which keeps
+    /// the debuggee stopped).
+    /// </summary>
+    public bool OnEvalCompleted([NotNull] ICorDebugEval eval, bool threw) =>
+      myRunningEvals.TryGetValue(eval, out var completion) && completion.TrySetResult(threw);
 
     public event EventHandler<TargetEventArgs> TargetEvent;
 

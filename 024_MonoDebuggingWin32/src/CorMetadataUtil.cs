@@ -23,6 +23,16 @@ namespace Mono.Debugging.Win32
       session.GetMetadataForModule(module)?.GetMethodFromToken(methodDef)?.Method;
 
     /// <summary>
+    /// The runtime's type of the metadata type in the app domain (of the frame whose module names it):
+    /// its class from the domain's module that declares it, with its generic arguments.
+    /// </summary>
+    [NotNull]
+    public static ICorDebugType ConstructCorType([NotNull] IMetadataType type, [NotNull] CorDebuggerSession session,
+      [NotNull] ICorDebugAppDomain appDomain, [CanBeNull] ICorDebugModule module = null) =>
+      ((TypeSystem.CorTypeUniverse)session.TypeUniverse).GetCorType(session.AppDomainsManager.GetOrCreateAppDomainInfo(appDomain),
+        Mono.Debugging.MetadataLite.JetMetadataLite.JetMetadataToLite.ToLite(type));
+
+    /// <summary>
     /// The metadata type of the runtime's type: a class or struct with its generic arguments, an
     /// array, a pointer or byref of its element type, a primitive as its core library type; null when
     /// a module's metadata cannot be read.

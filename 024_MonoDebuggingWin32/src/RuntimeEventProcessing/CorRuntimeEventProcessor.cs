@@ -88,6 +88,12 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
 
     public void FunctionRemapComplete([NotNull] CorFunctionRemapCompleteEventArgs args) => OnFunctionRemapCompleteCalled.Fire(args);
 
+    /// <summary>An evaluation of the thread completed; whether the debuggee goes on (not when it was one of the session's).</summary>
+    public bool EvalComplete([NotNull] ICorDebugThread corDebugThread, [NotNull] ICorDebugEval eval) => !mySession.OnEvalCompleted(eval, false);
+
+    /// <summary>An evaluation of the thread ended with an exception thrown; whether the debuggee goes on.</summary>
+    public bool EvalException([NotNull] ICorDebugThread corDebugThread, [NotNull] ICorDebugEval eval) => !mySession.OnEvalCompleted(eval, true);
+
     public void FrameIPChanged([NotNull] FrameIPChangeArg args) => OnFrameIPChanged.Fire(args);
   }
 }

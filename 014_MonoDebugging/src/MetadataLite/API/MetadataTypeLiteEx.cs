@@ -34,6 +34,12 @@ namespace Mono.Debugging.MetadataLite.API
     public static IReadOnlyList<(string, object)> GetEnumElements([NotNull] this IMetadataTypeLite type) =>
       type.GetFields().Where(field => field.IsStatic && field.IsLiteral).Select(field => (field.Name, field.ConstantValue)).ToList();
 
+    /// <summary>The type's constructor whose parameters are of exactly the types given; null when it has none.</summary>
+    [CanBeNull]
+    public static IMetadataMethodLite GetCtor([NotNull] this IMetadataTypeLite type, [NotNull] IMetadataTypeLite[] parameterTypes) =>
+      type.GetMethods().FirstOrDefault(method => method.IsConstructor && !method.IsStatic && method.Parameters.Length == parameterTypes.Length &&
+                                                 method.Parameters.Select(x => x.Type).SequenceEqual(parameterTypes));
+
     public static bool IsString([NotNull] this IMetadataTypeLite type) => type.FullName == "System.String";
 
     public static bool IsGeneratedType([NotNull] this IMetadataTypeLite type) =>
