@@ -12,5 +12,8 @@ namespace JetBrains.Metadata.Reader.API
 
     /// <summary>The method that declares the parameter, or null for a type's parameter.</summary>
     IMetadataMethod MethodOwner { get; }
+
+    /// <summary>Its variance and constraints, as the metadata gives them.</summary>
+    System.Reflection.GenericParameterAttributes Attributes { get; }
   }
 }

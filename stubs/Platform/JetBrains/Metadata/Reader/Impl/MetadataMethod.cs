@@ -31,7 +31,7 @@ namespace JetBrains.Metadata.Reader.Impl
 
     public IMetadataTypeParameter[] TypeParameters => myTypeParameters ??= myDefinition.GetGenericParameters()
       .Select(h => myAssembly.Reader.GetGenericParameter(h))
-      .Select(p => (IMetadataTypeParameter)new MetadataTypeParameter(myAssembly.Reader.GetString(p.Name), (uint)p.Index, null, this)).ToArray();
+      .Select(p => (IMetadataTypeParameter)new MetadataTypeParameter(myAssembly.Reader.GetString(p.Name), (uint)p.Index, null, this, p.Attributes)).ToArray();
 
     private MethodSignature<IMetadataType> DecodedSignature => mySignature ??=
       myDefinition.DecodeSignature(myAssembly.SignatureProvider, new GenericContext(((MetadataTypeInfo)DeclaringType).TypeParameters, TypeParameters));
@@ -45,15 +45,31 @@ namespace JetBrains.Metadata.Reader.Impl
       {
         var types = DecodedSignature.ParameterTypes;
         var names = new string[types.Length];
+        var rows = new Parameter?[types.Length];
         foreach (var handle in myDefinition.GetParameters())
         {
           var parameter = myAssembly.Reader.GetParameter(handle);
           if (parameter.SequenceNumber > 0 && parameter.SequenceNumber <= names.Length)
+          {
             names[parameter.SequenceNumber - 1] = myAssembly.Reader.GetString(parameter.Name);
+            rows[parameter.SequenceNumber - 1] = parameter;
+          }
         }
 
-        return types.Select((type, i) => (IMetadataParameter)new MetadataParameter(names[i] ?? "arg" + i, type, this)).ToArray();
+        return types.Select((type, i) => rows[i] is { } row
+          ? new MetadataParameter(names[i], type, this, (row.Attributes & ParameterAttributes.Optional) != 0,
+            myAssembly.GetCustomAttributes(row.GetCustomAttributes()).Any(x => x.TypeFullName == "System.ParamArrayAttribute"),
+            (row.Attributes & ParameterAttributes.HasDefault) != 0, ReadConstant(row.GetDefaultValue()))
+          : (IMetadataParameter)new MetadataParameter("arg" + i, type, this)).ToArray();
       }
+    }
+
+    private object ReadConstant(ConstantHandle handle)
+    {
+      if (handle.IsNil)
+        return null;
+      var constant = myAssembly.Reader.GetConstant(handle);
+      return myAssembly.Reader.GetBlobReader(constant.Value).ReadConstant(constant.TypeCode);
     }
 
     public IMetadataReturnValue ReturnValue => new MetadataReturnValue(DecodedSignature.ReturnType);

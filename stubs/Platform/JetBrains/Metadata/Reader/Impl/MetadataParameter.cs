@@ -5,8 +5,15 @@ namespace JetBrains.Metadata.Reader.Impl
 {
   public sealed class MetadataParameter : IMetadataParameter
   {
-    public MetadataParameter(string name, IMetadataType type, IMetadataMethod declaringMethod)
+    private readonly object myDefaultValue;
+
+    public MetadataParameter(string name, IMetadataType type, IMetadataMethod declaringMethod, bool isOptional = false, bool isParamArray = false,
+      bool hasDefaultValue = false, object defaultValue = null)
     {
+      IsOptional = isOptional;
+      IsParamArray = isParamArray;
+      HasDefaultValue = hasDefaultValue;
+      myDefaultValue = defaultValue;
       Name = name;
       Type = type;
       DeclaringMethod = declaringMethod;
@@ -15,6 +22,10 @@ namespace JetBrains.Metadata.Reader.Impl
     public string Name { get; }
     public IMetadataType Type { get; }
     public IMetadataMethod DeclaringMethod { get; }
+    public bool IsOptional { get; }
+    public bool IsParamArray { get; }
+    public bool HasDefaultValue { get; }
+    public object GetDefaultValue() => myDefaultValue;
     public override string ToString() => Type.PresentableName + " " + Name;
   }
 }

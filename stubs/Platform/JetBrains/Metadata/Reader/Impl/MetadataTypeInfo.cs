@@ -58,7 +58,7 @@ namespace JetBrains.Metadata.Reader.Impl
 
     public IMetadataTypeParameter[] TypeParameters => myTypeParameters ??= myDefinition.GetGenericParameters()
       .Select(h => myAssembly.Reader.GetGenericParameter(h))
-      .Select(p => (IMetadataTypeParameter)new MetadataTypeParameter(myAssembly.Reader.GetString(p.Name), (uint)p.Index, this, null)).ToArray();
+      .Select(p => (IMetadataTypeParameter)new MetadataTypeParameter(myAssembly.Reader.GetString(p.Name), (uint)p.Index, this, null, p.Attributes)).ToArray();
 
     public bool IsInterface => (myDefinition.Attributes & TypeAttributes.Interface) != 0;
     public bool IsAbstract => (myDefinition.Attributes & TypeAttributes.Abstract) != 0;

@@ -5,8 +5,10 @@ namespace JetBrains.Metadata.Reader.Impl
 {
   public sealed class MetadataTypeParameter : IMetadataTypeParameter
   {
-    public MetadataTypeParameter(string name, uint index, IMetadataTypeInfo typeOwner, IMetadataMethod methodOwner)
+    public MetadataTypeParameter(string name, uint index, IMetadataTypeInfo typeOwner, IMetadataMethod methodOwner,
+      System.Reflection.GenericParameterAttributes attributes = default)
     {
+      Attributes = attributes;
       Name = name;
       Index = index;
       TypeOwner = typeOwner;
@@ -17,6 +19,7 @@ namespace JetBrains.Metadata.Reader.Impl
     public uint Index { get; }
     public IMetadataTypeInfo TypeOwner { get; }
     public IMetadataMethod MethodOwner { get; }
+    public System.Reflection.GenericParameterAttributes Attributes { get; }
     public override string ToString() => Name;
   }
 }
