@@ -8,6 +8,7 @@ using JetBrains.ProjectModel;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rider.Backend.Features.Docker.Generation;
+using JetBrains.Rider.Backend.Features.Refactorings.RenameSolutionFolder;
 using JetBrains.Rider.Model;
 using Xunit;
 
@@ -198,6 +199,39 @@ public class ProjectModelJobsTests
     Assert.Equal("Tool", model.NewProject.Name);
     Assert.Contains("= \"Tool\", \"App\\Tool.csproj\"", File.ReadAllText(solutionFile));
     Assert.True(support.HasProjectInSolution(model, "Tool"));
+  }
+
+  // Refactorings: the rename of a solution folder, whose workflow the platform's rename finds through
+  // the product's provider: its page asks for a name other than the folder's, and the name typed
+  // into the page's text box becomes the folder's in the solution file and in the solution.
+  [Fact]
+  public void RenamesASolutionFolderThroughItsPage()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    File.WriteAllText(solutionFile, File.ReadAllText(solutionFile).Replace("Global\r\n",
+      "Project(\"{2150E333-8FDC-42A3-9474-1A3956D46DE8}\") = \"Tools\", \"Tools\", \"{6A2E7C1B-0F1D-4F5B-9D43-3C1E2B5A7D10}\"\r\nEndProject\r\nGlobal\r\n"));
+    using var definition = Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var context = JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime, new Dictionary<string, object>
+    {
+      [JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.PROJECT_MODEL_ELEMENT.Name] = Assert.Single(solution.GetProjectsByName("Tools"))
+    });
+    var workflow = Assert.Single(container.GetComponent<RenameSolutionFolderWorkflowProvider>().CreateWorkflow(context));
+
+    Assert.True(workflow.Initialize(context));
+    var page = (RenameSolutionFolderPage)((JetBrains.RdBackend.Common.Features.Refactorings.Common.Obsolete.SequencePages)workflow.FirstPendingRefactoringPage).Current;
+    var nameBox = ((JetBrains.Rider.Model.UIAutomation.BeGrid)((JetBrains.Rider.Model.UIAutomation.BeGrid)page.GetPageContent()).Items.Single())
+      .Items.OfType<JetBrains.Rider.Model.UIAutomation.BeTextBox>().Single();
+    Assert.Equal(JetBrains.Rider.Model.UIAutomation.ValidationStates.Required, nameBox.ValidationResult.Value.State);
+    nameBox.Text.Value = "Build Tools";
+    Assert.True(workflow.Execute(JetBrains.Application.Progress.NullProgressIndicator.Create()));
+    workflow.SuccessfulFinish(JetBrains.Application.Progress.NullProgressIndicator.Create());
+
+    Assert.Contains("= \"Build Tools\", \"Build Tools\"", File.ReadAllText(solutionFile));
+    Assert.True(Assert.Single(solution.GetProjectsByName("Build Tools")).IsSolutionFolder());
+    Assert.Empty(solution.GetProjectsByName("Tools"));
   }
 
   // Web and IIS settings: the IDE asks for the web.config of an ASP.NET Core site (the in-process

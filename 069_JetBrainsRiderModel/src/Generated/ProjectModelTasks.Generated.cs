@@ -30,6 +30,7 @@ namespace JetBrains.Rider.Model
 		{
 			serializers.Register(RdRenameProjectElementEvent.Read, RdRenameProjectElementEvent.Write);
 			serializers.Register(RdRenameProjectEvent.Read, RdRenameProjectEvent.Write);
+			serializers.Register(RdRenameSolutionFolderEvent.Read, RdRenameSolutionFolderEvent.Write);
 			serializers.Register(RdCustomToolCommand.Read, RdCustomToolCommand.Write);
 			serializers.Register(RdCustomToolListResult.Read, RdCustomToolListResult.Write);
 		}

@@ -112,8 +112,7 @@ namespace JetBrains.Rider.Backend.Features.Refactorings.RenameSolutionFolder
       // Sends the renamed folder's view id to the frontend so it can refresh that node.
       var id = Solution.GetComponent<ProjectModelViewHost>().GetIdByItem(Element.GetProjectMark().NotNull());
 
-      Solution.GetProtocolSolution().GetProjectModelTasks().ProjectElementRenamed
-        .Fire(new RdRenameSolutionFolderEvent(id));
+      Solution.GetProtocolSolution().GetProjectModelTasks().ProjectElementRenamed(new RdRenameSolutionFolderEvent(id));
 
       base.OnSuccessfullyFinished();
     }

@@ -110,7 +110,7 @@ namespace JetBrains.Rider.Backend.Features.Refactorings.SafeDeleteProjects
             // before navigation is fired.
             var frontendId = mySolution.GetComponent<ProjectModelViewHost>().GetIdByItem(ProjectMark);
             mySolution.GetProtocolSolution().GetRiderNavigationModel()
-                .NavigateToSolutionView.Fire(new RdSolutionViewNavigation(filePath, frontendId));
+                .NavigateToSolutionView(new RdSolutionViewNavigation(filePath, frontendId));
         }
     }
 

@@ -27,6 +27,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		validationError = error,
 		Normal = ok,
 		None = ok,
-		Invalid = error
+		Invalid = error,
+		Required = error
 	}
 }

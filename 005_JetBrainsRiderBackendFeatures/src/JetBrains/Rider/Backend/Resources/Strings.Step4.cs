@@ -23,5 +23,10 @@ namespace JetBrains.Rider.Backend.Resources
     public static string FormattingIssueReport_Text => ResourceManager.GetString("FormattingIssueReport_Text", null);
     public static string NextError_Text => ResourceManager.GetString("NextError_Text", null);
     public static string PreviousError_Text => ResourceManager.GetString("PreviousError_Text", null);
+    public static string NewN_ame_Text => ResourceManager.GetString("NewN_ame_Text", null);
+    public static string DirectoryWithTheMatchingName_Exists_Text => ResourceManager.GetString("DirectoryWithTheMatchingName_Exists_Text", null);
+    public static string IOError__Text => ResourceManager.GetString("IOError__Text", null);
+    public static string UnableToPerformRefactoring_Caption => ResourceManager.GetString("UnableToPerformRefactoring_Caption", null);
+    public static string UpdatingCaches_Text => ResourceManager.GetString("UpdatingCaches_Text", null);
   }
 }

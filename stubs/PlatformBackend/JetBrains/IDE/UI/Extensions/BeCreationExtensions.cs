@@ -72,6 +72,13 @@ namespace JetBrains.IDE.UI.Extensions
       return textBox;
     }
 
+    /// <summary>A text box bound to the property; the stand-in passes each edit on as it comes, whatever the trigger.</summary>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime, JetBrains.IDE.UI.UpdateSourceTrigger updateTrigger) =>
+      property.GetBeTextBox(lifetime);
+
+    /// <summary>A label of the text; the protocol's label carries no icon, so the IDE shows the text alone.</summary>
+    public static BeLabel GetBeLabel(this string text, IconModel icon, bool wrap) => new BeLabel(text, false);
+
     /// <summary>The span grid with a new row of the control.</summary>
     /// <summary>The label in a new row of the grid.</summary>
     public static BeSpanGrid AddColumnElementToNewRow(this BeLabel label, BeSpanGrid grid) => grid.AddColumnElementToNewRow(label);

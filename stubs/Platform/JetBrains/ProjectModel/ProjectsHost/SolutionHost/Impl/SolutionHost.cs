@@ -120,6 +120,15 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       projects[index] = definition;
       solutionMark.Save();
 
+      if (projectMark.IsSolutionFolder)
+      {
+        // A solution folder has no project file: its entry in the solution folders takes the new name.
+        var folders = ((SolutionElement)mySolution).SolutionFolders;
+        var renamedFolder = new ProjectMark(name, solutionMark.Location, old.Guid) { Definition = definition };
+        folders[folders.FindIndex(folder => folder.Guid == old.Guid)] = new SolutionFolderImpl((SolutionElement)mySolution, renamedFolder);
+        return renamedFolder;
+      }
+
       var renamed = new ProjectMark(name, VirtualFileSystemPath.ParseRelativelyTo(path, solutionMark.Directory), old.Guid) { Definition = definition };
       myStructure.Replace(projectMark, renamed);
       var oldProject = mySolution.GetProjectByMark(projectMark);

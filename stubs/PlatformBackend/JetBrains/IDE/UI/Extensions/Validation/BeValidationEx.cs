@@ -37,6 +37,18 @@ namespace JetBrains.IDE.UI.Extensions.Validation
       return textBox;
     }
 
+    /// <summary>The text box shows the rule's message for its text in the state given (none, when the rule gives null or empty), as its text changes.</summary>
+    public static BeTextBox WithValidationRule(this BeTextBox textBox, Lifetime lifetime, Func<string, string> rule,
+      JetBrains.Application.Threading.IShellLocks locks, ValidationStates state, JetBrains.Rider.Model.IconModel icon, bool validateOnStart)
+    {
+      textBox.Text.Advise(lifetime, text =>
+      {
+        var message = rule(text);
+        if (!string.IsNullOrEmpty(message)) textBox.ValidationResult.Value = new ValidationResult(state, message);
+      });
+      return textBox;
+    }
+
     public static BeComboBox WithValidationRule(this BeComboBox comboBox, Lifetime lifetime, Func<(string Message, ValidationStates State)> rule)
     {
       comboBox.Revalidate.Advise(lifetime, _ =>
