@@ -24,7 +24,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Files;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Resources.Shell;
-using JetBrains.Rider.Backend.Features.Goto.GotoHost;
+using JetBrains.Rider.Backend.Features.Goto;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.Popups;
 using JetBrains.TextControl.FindUsages;

@@ -448,7 +448,7 @@ namespace JetBrains.Rider.Backend.Features.Usages
     /// Supplies the display text, rich text and icon id for occurrences that cannot be shown as
     /// mergeable entries.
     /// </summary>
-    protected abstract (string displayName, RichTextModel richTextModel, IconId iconId) DescribeUsage(
+    protected abstract (string text, RichTextModel richtext, IconId icon) DescribeUsage(
       IOccurrence occurrence);
   }
 }
