@@ -321,6 +321,21 @@ public class EditorFeaturesTests
     Assert.Empty(session.Items);
   }
 
+  // The IDE's theme chooses the colors of the parameter information's signatures: light until the
+  // IDE turns dark, then the dark ones.
+  [Fact]
+  public void TheParameterInformationsColorsFollowTheIdesTheme()
+  {
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    JetBrains.Util.Media.JetRgbaColor? Keyword() =>
+      JetBrains.MelbeTra.Psi.DeclaredElementPresenterTextStyles.ParameterInfo[JetBrains.MelbeTra.Psi.DeclaredElementPresentationPartKind.Keyword].ForegroundColor;
+    var light = Keyword();
+    container.GetComponent<JetBrains.RdBackend.Common.Features.Themes.RiderApplicationThemingConfig>().CurrentTheme.Value = JetBrains.Application.UI.Theming.Theme.Dark;
+    Assert.Equal("#0000E0FF", light.ToString());
+    Assert.Equal("#569CD6FF", Keyword().ToString());
+  }
+
   // The platform's generate action hands its workflow to the generate dialog: the backend shows the
   // IDE the offered elements (the chosen ones checked) and options, and generates, when the IDE
   // clicks OK, the checked elements in the order the IDE gave them, with the options it set.

@@ -46,6 +46,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdOpenSolution.Read, RdOpenSolution.Write);
 			serializers.Register(RdOpenSolutionAndPostprocess.Read, RdOpenSolutionAndPostprocess.Write);
 			serializers.Register(RdOpenSolutionAndCollectProjectModelChanges.Read, RdOpenSolutionAndCollectProjectModelChanges.Write);
+			serializers.Register(RichTextRawSignatureItem.Read, RichTextRawSignatureItem.Write);
 		}
 		
 		//fields
@@ -53,24 +54,29 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, Solution> Solutions => _Solutions;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _HasBackedSolution;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> HasBackedSolution => _HasBackedSolution;
+		[JetBrains.Annotations.NotNull] public ParameterInfoContextsModel ParameterInfoContextsModel { get; private set; }
 		
 		//initializer
-		private SolutionModel(JetBrains.Rd.Impl.RdMap<int, Solution> solutions, JetBrains.Rd.Impl.RdProperty<bool> hasBackedSolution)
+		private SolutionModel(JetBrains.Rd.Impl.RdMap<int, Solution> solutions, JetBrains.Rd.Impl.RdProperty<bool> hasBackedSolution, ParameterInfoContextsModel parameterInfoContextsModel)
 		{
 			if (solutions == null) throw new ArgumentNullException("solutions");
 			if (hasBackedSolution == null) throw new ArgumentNullException("hasBackedSolution");
+			if (parameterInfoContextsModel == null) throw new ArgumentNullException("parameterInfoContextsModel");
 			
 			_Solutions = solutions;
 			_HasBackedSolution = hasBackedSolution;
 			_HasBackedSolution.OptimizeNested = true;
+			ParameterInfoContextsModel = parameterInfoContextsModel;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutions", _Solutions));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("hasBackedSolution", _HasBackedSolution));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("parameterInfoContextsModel", ParameterInfoContextsModel));
 		}
 		//primary constructor
 		private SolutionModel() : this(
 			new JetBrains.Rd.Impl.RdMap<int, Solution>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, Solution.Read, Solution.Write),
-			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new ParameterInfoContextsModel()
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -79,6 +85,7 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("solutions = "); _Solutions.PrintEx(printer); printer.Println();
 				printer.Print("hasBackedSolution = "); _HasBackedSolution.PrintEx(printer); printer.Println();
+				printer.Print("parameterInfoContextsModel = "); ParameterInfoContextsModel.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

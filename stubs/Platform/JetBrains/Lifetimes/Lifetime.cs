@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace JetBrains.Lifetimes
 {
-  public readonly struct Lifetime : IEquatable<Lifetime>
+  public readonly struct Lifetime : IEquatable<Lifetime>, ILifetime
   {
     private readonly LifetimeDefinition myDefinition;
 

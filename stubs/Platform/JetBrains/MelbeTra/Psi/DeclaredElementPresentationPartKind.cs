@@ -11,6 +11,14 @@ namespace JetBrains.MelbeTra.Psi
     Property,
     Event,
     Parameter,
-    Variable
+    Variable,
+    Identifier,
+    MethodName,
+    NamespaceName,
+    TypeName,
+    FieldName,
+    RemarkElement,
+    TypeParameterName,
+    ExceptionReference
   }
 }

@@ -21,6 +21,15 @@ namespace JetBrains.MelbeTra.Psi
       }
     }
 
+    /// <summary>The styles of the parameter information's signatures (the IDE's theme chooses them).</summary>
+    public static DeclaredElementPresenterTextStyles ParameterInfo { get; set; } = new DeclaredElementPresenterTextStyles();
+
+    public DeclaredElementPresenterTextStyles SetStyle(DeclaredElementPresentationPartKind kind, TextStyle style)
+    {
+      this[kind] = style;
+      return this;
+    }
+
     public DeclaredElementPresenterTextStyles Freeze()
     {
       myFrozen = true;

@@ -12,6 +12,8 @@ namespace JetBrains.UI.RichText
 
     public List<string> Lines { get; } = new List<string>();
 
+    public void AddLines(RichTextBlock block) => Lines.AddRange(block.Lines);
+
     public override string ToString() => string.Join("\n", Lines);
   }
 }

@@ -17,6 +17,9 @@ namespace JetBrains.Util.Media
     public byte A { get; }
     public static JetRgbaColor FromArgb(byte a, byte r, byte g, byte b) => new(r, g, b, a);
 
+    /// <summary>An opaque color from an integer whose bytes, from the lowest, are blue, green and red.</summary>
+    public static JetRgbaColor From_BB_GG_RR(int value) => new((byte)(value >> 16), (byte)(value >> 8), (byte)value);
+
     public override string ToString() => $"#{R:X2}{G:X2}{B:X2}{A:X2}";
   }
 }

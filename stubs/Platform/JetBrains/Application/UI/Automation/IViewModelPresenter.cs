@@ -6,5 +6,10 @@ namespace JetBrains.Application.UI.Automation
     void ShowView()
     {
     }
+
+    /// <summary>Binds the view to its view model for the lifetime given.</summary>
+    void Bind(JetBrains.Lifetimes.ILifetime lifetime)
+    {
+    }
   }
 }

@@ -2,6 +2,7 @@
 // editor at an offset. The stand-in code model holds each document's text and does no language
 // analysis, so no language gives a parameter information context and no handler is created.
 using System;
+using JetBrains.Collections.Viewable;
 using JetBrains.Application.SynchronizationPoint;
 using JetBrains.DocumentModel;
 using JetBrains.Lifetimes;
@@ -13,6 +14,13 @@ namespace JetBrains.MelbeTra.Feature.Services.ParameterInfo
 {
   public class EditorParameterInfoHandler : IParameterInfoProvider
   {
+    private EditorParameterInfoHandler(ITextControl textControl) { TextControl = textControl; }
+
+    public ITextControl TextControl { get; }
+
+    /// <summary>The parameter information context at the editor's caret, as the language gives it.</summary>
+    public IViewableProperty<IParameterInfoContext> ParameterInfoContext { get; } = new ViewableProperty<IParameterInfoContext>();
+
     /// <summary>Whether a language of the document can give a parameter information context.</summary>
     public static bool CanCreateContextFast(ISolution solution, IDocument document, LanguageManager languageManager) => false;
 
@@ -23,7 +31,7 @@ namespace JetBrains.MelbeTra.Feature.Services.ParameterInfo
       Action onNoHandler)
     {
       if (CanCreateContextFast(solution, textControl.Document, LanguageManager.Instance))
-        doWithHandler(new EditorParameterInfoHandler());
+        doWithHandler(new EditorParameterInfoHandler(textControl));
       else
         onNoHandler?.Invoke();
     }

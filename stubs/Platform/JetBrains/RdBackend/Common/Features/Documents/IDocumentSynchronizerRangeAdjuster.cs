@@ -9,5 +9,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
 
     /// <summary>An offset of the IDE's copy in the backend's document.</summary>
     int AdjustOffsetForBackend(int offset) => offset;
+
+    /// <summary>An offset of the backend's document in the IDE's copy.</summary>
+    int AdjustOffsetForFrontend(int offset) => offset;
   }
 }
