@@ -60,12 +60,12 @@ public class MobilePlatformsTests
     var project = solution.GetAllProjects().Single(p => p.Name == "App");
     var view = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>();
 
-    var platform = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Platforms").Combine("Android"));
+    var platform = new JetBrains.ProjectModel.ProjectFolderImpl(project, project.Location.Combine("Platforms").Combine("Android"));
     var item = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(platform)];
     Assert.Contains(item.UserData, data => data.Name == "MauiPlatformFolder" && data.Value == "android");
     Assert.Contains(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(project)].UserData,
       data => data.Name == "ProjectType" && data.Value == "Android");
-    var other = new JetBrains.ProjectModel.Impl.ProjectFolderImpl(project, project.Location.Combine("Resources"));
+    var other = new JetBrains.ProjectModel.ProjectFolderImpl(project, project.Location.Combine("Resources"));
     Assert.Empty(JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(other)].UserData);
   }
 

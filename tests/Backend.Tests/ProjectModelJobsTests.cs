@@ -356,4 +356,39 @@ public class ProjectModelJobsTests
     ProjectTemplatesTests.Call(scheduler, tasks.ExecuteCustomTool, new RdCustomToolCommand(new List<int> { fileId }));
     Assert.Null(ProjectTemplatesTests.Call(scheduler, tasks.GetCustomTools, new RdCustomToolCommand(new List<int> { -1 })));
   }
+
+  // Custom tools: the settings generator, asked by the IDE for a .settings file its item names,
+  // writes the designer class of its settings and declares and fills their section of App.config.
+  [Fact]
+  public void GeneratesTheCodeOfASettingsFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    WriteSolution(folder, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\"><ItemGroup>" +
+      "<None Include=\"Properties\\Settings.settings\"><Generator>SettingsSingleFileGenerator</Generator></None>" +
+      "<Compile Include=\"Properties\\Settings.Designer.cs\" /><None Include=\"App.config\" /></ItemGroup></Project>");
+    var settings = Path.Combine(folder, "App", "Properties", "Settings.settings");
+    Directory.CreateDirectory(Path.GetDirectoryName(settings));
+    File.WriteAllText(settings, "<?xml version='1.0' encoding='utf-8'?><SettingsFile xmlns=\"http://schemas.microsoft.com/VisualStudio/2004/01/settings\" " +
+      "GeneratedClassNamespace=\"App.Properties\" GeneratedClassName=\"Settings\"><Settings>" +
+      "<Setting Name=\"Greeting\" Type=\"System.String\" Scope=\"User\"><Value Profile=\"(Default)\">Hello</Value></Setting>" +
+      "</Settings></SettingsFile>");
+    var designer = Path.Combine(folder, "App", "Properties", "Settings.Designer.cs");
+    File.WriteAllText(designer, "");
+    var appConfig = Path.Combine(folder, "App", "App.config");
+    File.WriteAllText(appConfig, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration></configuration>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var file = solution.GetAllProjects().Single().FindProjectItemsByLocation(JetBrains.Util.VirtualFileSystemPath.Parse(settings, JetBrains.Util.InteractionContext.Local)).Single();
+    var fileId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(file);
+    var tasks = ideSolution.GetProjectModelTasks();
+
+    Assert.Single(ProjectTemplatesTests.Call(scheduler, tasks.GetCustomTools, new RdCustomToolCommand(new List<int> { fileId })).Tools);
+    ProjectTemplatesTests.Call(scheduler, tasks.ExecuteCustomTool, new RdCustomToolCommand(new List<int> { fileId }));
+    var code = File.ReadAllText(designer);
+    Assert.Contains("internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase", code);
+    Assert.Contains("public string Greeting", code);
+    var config = System.Xml.Linq.XDocument.Load(appConfig).Root;
+    Assert.Equal("Hello", config.Element("userSettings").Element("App.Properties.Settings").Element("setting").Element("value").Value);
+    Assert.NotNull(config.Element("configSections").Element("sectionGroup").Element("section"));
+  }
 }

@@ -15,7 +15,7 @@ namespace JetBrains.ProjectModel
 
     /// <summary>The folder of the project that holds the file (the project itself at its top).</summary>
     new IProjectFolder ParentFolder => GetProject() is { } project && !Equals(Location.Parent, project.Location)
-      ? new Impl.ProjectFolderImpl(project, Location.Parent) : GetProject();
+      ? new ProjectFolderImpl(project, Location.Parent) : GetProject();
 
     /// <summary>Whether the project links the file from outside its folder.</summary>
     bool IsLinked => GetProject() is { } project && !Location.StartsWith(project.Location);

@@ -10,6 +10,6 @@ namespace JetBrains.ProjectModel
 
     /// <summary>The folder of the project that holds the item (the project itself at its top; none for a project).</summary>
     IProjectFolder ParentFolder => this is IProject ? null : GetProject() is { } project && !Equals(Location.Parent, project.Location)
-      ? new Impl.ProjectFolderImpl(project, Location.Parent) : GetProject();
+      ? new ProjectFolderImpl(project, Location.Parent) : GetProject();
   }
 }

@@ -20,5 +20,23 @@ namespace JetBrains.Util
         return null;
       }
     }
+
+    /// <summary>Where a created element goes among its parent's children.</summary>
+    public enum Position
+    {
+      Beginning,
+      End
+    }
+
+    /// <summary>The parent's first child element of the name, created at the position where it has none.</summary>
+    public static XElement FindOrCreateSingleElement(this XElement parent, string name, Position position)
+    {
+      var element = parent.Element(XName.Get(name));
+      if (element != null) return element;
+      element = new XElement(XName.Get(name));
+      if (position == Position.Beginning) parent.AddFirst(element);
+      else parent.Add(element);
+      return element;
+    }
   }
 }

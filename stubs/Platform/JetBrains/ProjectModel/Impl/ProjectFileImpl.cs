@@ -17,14 +17,14 @@ namespace JetBrains.ProjectModel.Impl
     {
       mySolution = solution;
       Location = location;
-      Properties = new FileProperties(BuildAction.NONE, new Dictionary<string, string>());
+      Properties = new ProjectFileProperties(BuildAction.NONE, new Dictionary<string, string>());
     }
 
     public ProjectFileImpl(IProject project, VirtualFileSystemPath location, BuildAction buildAction, IReadOnlyDictionary<string, string> metadata)
       : this(project.GetSolution(), location)
     {
       myProject = project;
-      Properties = new FileProperties(buildAction, metadata);
+      Properties = new ProjectFileProperties(buildAction, metadata);
     }
 
     public VirtualFileSystemPath Location { get; }
@@ -47,9 +47,9 @@ namespace JetBrains.ProjectModel.Impl
     /// <summary>Takes the build action and metadata of the file's item anew; tells whether they changed.</summary>
     internal bool Update(BuildAction buildAction, IReadOnlyDictionary<string, string> metadata)
     {
-      var old = (FileProperties)Properties;
+      var old = (ProjectFileProperties)Properties;
       if (old.BuildAction == buildAction && SameEntries(old.PropertiesCollection, metadata)) return false;
-      Properties = new FileProperties(buildAction, metadata);
+      Properties = new ProjectFileProperties(buildAction, metadata);
       return true;
     }
 
@@ -57,18 +57,5 @@ namespace JetBrains.ProjectModel.Impl
 
     internal static bool SameEntries(IReadOnlyDictionary<string, string> a, IReadOnlyDictionary<string, string> b) =>
       a.Count == b.Count && a.All(entry => b.TryGetValue(entry.Key, out var value) && value == entry.Value);
-
-    private sealed class FileProperties : IProjectFileProperties
-    {
-      public FileProperties(BuildAction buildAction, IReadOnlyDictionary<string, string> metadata)
-      {
-        BuildAction = buildAction;
-        PropertiesCollection = metadata;
-      }
-
-      public BuildAction BuildAction { get; }
-      public IReadOnlyDictionary<string, string> PropertiesCollection { get; }
-      public BuildAction GetBuildAction(TargetFrameworkId targetFrameworkId) => BuildAction;
-    }
   }
 }

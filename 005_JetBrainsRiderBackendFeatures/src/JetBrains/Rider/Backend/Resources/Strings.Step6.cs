@@ -56,5 +56,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Today_Text => ResourceManager.GetString("Today_Text", null);
     public static string Yesterday_Text => ResourceManager.GetString("Yesterday_Text", null);
     public static string Show_File_Text => ResourceManager.GetString("Show_File_Text", null);
+    public static string SettingsCodeBehindGenerator_Text => ResourceManager.GetString("SettingsCodeBehindGenerator_Text", null);
+    public static string GenerateCodeBehind_Text => ResourceManager.GetString("GenerateCodeBehind_Text", null);
   }
 }

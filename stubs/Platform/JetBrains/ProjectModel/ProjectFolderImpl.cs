@@ -2,7 +2,7 @@
 // which the project's SDK includes with the files in it.
 using JetBrains.Util;
 
-namespace JetBrains.ProjectModel.Impl
+namespace JetBrains.ProjectModel
 {
   public sealed class ProjectFolderImpl : IProjectFolder
   {
@@ -20,5 +20,12 @@ namespace JetBrains.ProjectModel.Impl
     public ISolution GetSolution() => myProject.GetSolution();
     public bool IsValid() => myProject.IsValid() && Location.ExistsDirectory;
     public JetBrains.Application.Threading.IShellLocks Locks => myProject.Locks;
+
+    /// <summary>Whether the folder is the project's application designer folder, at its top: the one its
+    /// AppDesignerFolder property names (Properties, or My Project in Visual Basic, where it names none).</summary>
+    public bool IsAppDesigner => Equals(Location.Parent, myProject.Location) && string.Equals(Name,
+      System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(myProject.ProjectProperties.ActiveConfigurations.Configurations,
+        c => c.PropertiesCollection.GetReadOnlyValueSafe("AppDesignerFolder")), n => !string.IsNullOrEmpty(n))
+      ?? (myProject.ProjectFileLocation.ExtensionNoDot == "vbproj" ? "My Project" : "Properties"), System.StringComparison.OrdinalIgnoreCase);
   }
 }
