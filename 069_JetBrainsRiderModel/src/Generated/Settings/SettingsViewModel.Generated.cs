@@ -33,6 +33,17 @@ namespace JetBrains.Rider.Model
 			serializers.Register(SimpleOptionsPageContent.Read, SimpleOptionsPageContent.Write);
 			serializers.Register(BeSimpleOptionsPageContent.Read, BeSimpleOptionsPageContent.Write);
 			serializers.Register(CompositeOptionsPageContent.Read, CompositeOptionsPageContent.Write);
+			serializers.Register(BoolOptionItem.Read, BoolOptionItem.Write);
+			serializers.Register(IntOptionItem.Read, IntOptionItem.Write);
+			serializers.Register(StringOptionItem.Read, StringOptionItem.Write);
+			serializers.Register(RichTextOptionItem.Read, RichTextOptionItem.Write);
+			serializers.Register(ComboOptionItem.Read, ComboOptionItem.Write);
+			serializers.Register(PathChooserOptionItem.Read, PathChooserOptionItem.Write);
+			serializers.Register(RadioButtonOptionItem.Read, RadioButtonOptionItem.Write);
+			serializers.Register(StringSetOptionItem.Read, StringSetOptionItem.Write);
+			serializers.Register(FileAndFolderSetOptionItem.Read, FileAndFolderSetOptionItem.Write);
+			serializers.Register(TwoSidedOptionItem.Read, TwoSidedOptionItem.Write);
+			serializers.Register(AutomationOptionItem.Read, AutomationOptionItem.Write);
 		}
 		
 		//fields

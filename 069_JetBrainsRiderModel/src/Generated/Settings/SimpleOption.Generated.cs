@@ -19,8 +19,24 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// An option of a simple options page.
 	/// </summary>
-	public abstract class SimpleOption : IPrintable
+	public abstract class SimpleOption : RdBindableBase
 	{
-		public abstract void Print(PrettyPrinter printer);
+		//fields
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Enabled;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Enabled => _Enabled;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Visible;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Visible => _Visible;
+		
+		//initializer
+		protected SimpleOption()
+		{
+			_Enabled = new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, true);
+			_Visible = new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, true);
+			_Enabled.OptimizeNested = true;
+			_Visible.OptimizeNested = true;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("enabled", _Enabled));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("visible", _Visible));
+		}
 	}
 }

@@ -60,6 +60,10 @@ namespace JetBrains.ProjectModel
     /// <summary>The id that names the item from one session to the next: its project's and its own path.</summary>
     public static string GetPersistentID(this IProjectItem item) => (item.GetProject()?.ProjectFileLocation?.FullPath ?? "") + "|" + item.Location.FullPath;
 
+    /// <summary>The solution's project or item whose persistent id is the given one, or null.</summary>
+    public static IProjectModelElement FindElementByPersistentID(this ISolution solution, string id) =>
+      solution.GetAllProjects().SelectMany(p => p.GetAllProjectFiles().Cast<IProjectItem>().Prepend(p)).FirstOrDefault(item => item.GetPersistentID() == id);
+
     public static IEnumerable<IProjectItem> FindProjectItemsByLocation(this ISolution solution, VirtualFileSystemPath location) =>
       solution.GetAllProjects().SelectMany(p => p.FindProjectItemsByLocation(location)).ToList();
 

@@ -55,6 +55,9 @@ namespace JetBrains.Util
     /// <summary>The items of the list from the start index on.</summary>
     public static JetHashSet<T> ToJetHashSet<T>(this IEnumerable<T> source) => new(source);
 
+    /// <summary>The items of each sequence, one sequence after the other.</summary>
+    public static IEnumerable<T> EnumerateAll<T>(params IEnumerable<T>[] sequences) => sequences.SelectMany(sequence => sequence);
+
     /// <summary>The items' texts joined by the separator.</summary>
     public static string Join<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
 

@@ -7,5 +7,8 @@ namespace JetBrains.Application.I18n
 
     /// <summary>Marks a string that is still to be translated.</summary>
     public static string TODO(this string text) => text;
+
+    /// <summary>Marks a property of a string that is still to be translated.</summary>
+    public static JetBrains.Collections.Viewable.IViewableProperty<string> TODO(this JetBrains.Collections.Viewable.IViewableProperty<string> text) => text;
   }
 }

@@ -34,6 +34,12 @@ namespace JetBrains.Application.UI.Options
     public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
       myStore.SetIndexedValue(entry, index, value);
 
+    public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<TIndex, TValue>> EnumIndexedEntries<TKey, TIndex, TValue>(
+      Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) => myStore.EnumIndexedValues(entry);
+
+    public void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
+      myStore.RemoveIndexedValue(entry, index);
+
     /// <summary>Starts the data-flow property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
     public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, DataFlow.IProperty<TValue> property)
     {
