@@ -234,6 +234,52 @@ public class ProjectModelJobsTests
     Assert.Empty(solution.GetProjectsByName("Tools"));
   }
 
+  // Refactorings: the safe delete of a project that the project view selected, run through the
+  // product's helper: the other project's reference to it leaves its project file, the project leaves
+  // the solution file and the solution, and its folder is deleted by the IDE, asked over the file
+  // system model.
+  [Fact]
+  public void SafeDeletesAReferencedProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject.Replace("</Project>", "<ItemGroup><ProjectReference Include=\"..\\Lib\\Lib.csproj\" /></ItemGroup></Project>"));
+    Directory.CreateDirectory(Path.Combine(folder, "Lib"));
+    File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(solutionFile, File.ReadAllText(solutionFile).Replace("Global\r\n",
+      "Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"Lib\", \"Lib\\Lib.csproj\", \"{0B6F3E2A-5C4D-4E8F-9A1B-2C3D4E5F6A7B}\"\r\nEndProject\r\nGlobal\r\n"));
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var deleted = new List<string>();
+    using var handlerSet = new System.Threading.ManualResetEventSlim();
+    scheduler.Queue(() =>
+    {
+      ideSolution.GetFileSystemModel().Delete.SetSync(request =>
+      {
+        deleted.Add(request.Path);
+        Directory.Delete(request.Path, true);
+        return JetBrains.Core.Unit.Instance;
+      });
+      handlerSet.Set();
+    });
+    handlerSet.Wait();
+    var lib = solution.GetAllProjects().Single(project => project.Name == "Lib");
+    var context = JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime, new Dictionary<string, object>
+    {
+      [JetBrains.RdBackend.Common.Features.DataContext.RiderProjectModelDataConstants.PROJECT_MARKS.Name] = new[] { lib.GetProjectMark() }
+    });
+    var helper = JetBrains.MelbeTra.Resources.Shell.Shell.Instance.GetComponent<JetBrains.MelbeTra.Refactorings.SafeDeleteProjects.SafeDeleteProjectsHelper>();
+    var workflow = new JetBrains.MelbeTra.Refactorings.SafeDeleteProjects.SafeDeleteProjectsWorkflow(solution, helper) { DeleteFiles = true };
+
+    Assert.True(workflow.Initialize(context));
+    Assert.True(workflow.Execute(JetBrains.Application.Progress.NullProgressIndicator.Create()));
+
+    Assert.DoesNotContain("Lib", File.ReadAllText(solutionFile));
+    Assert.DoesNotContain("ProjectReference", File.ReadAllText(Path.Combine(folder, "App", "App.csproj")));
+    Assert.Equal("App", Assert.Single(solution.GetAllProjects()).Name);
+    Assert.Equal(Path.Combine(folder, "Lib"), Assert.Single(deleted));
+    Assert.False(Directory.Exists(Path.Combine(folder, "Lib")));
+  }
+
   // Web and IIS settings: the IDE asks for the web.config of an ASP.NET Core site (the in-process
   // module runs the project's program, by its path below the project, with the variables asked
   // for) and for the IIS address of a classic web project (the IISUrl its project file keeps).

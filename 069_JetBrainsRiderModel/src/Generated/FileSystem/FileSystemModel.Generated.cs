@@ -41,21 +41,25 @@ namespace JetBrains.Rider.Model
 		public JetBrains.Collections.Viewable.IViewableProperty<RdSyncRequest> SyncRequest => _SyncRequest;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<string> _FileSystemChanged;
 		public void FileSystemChanged(string value) => _FileSystemChanged.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> _Delete;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> Delete => _Delete;
 		
 		//initializer
-		private FileSystemModel(JetBrains.Rd.Impl.RdSignal<RdDeltaBatch> change, JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo> watchRoots, JetBrains.Rd.Impl.RdProperty<bool> fileSystemTrackerReady, JetBrains.Rd.Impl.RdProperty<RdSyncRequest> syncRequest, JetBrains.Rd.Impl.RdSignal<string> fileSystemChanged)
+		private FileSystemModel(JetBrains.Rd.Impl.RdSignal<RdDeltaBatch> change, JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo> watchRoots, JetBrains.Rd.Impl.RdProperty<bool> fileSystemTrackerReady, JetBrains.Rd.Impl.RdProperty<RdSyncRequest> syncRequest, JetBrains.Rd.Impl.RdSignal<string> fileSystemChanged, JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> delete)
 		{
 			if (change == null) throw new ArgumentNullException("change");
 			if (watchRoots == null) throw new ArgumentNullException("watchRoots");
 			if (fileSystemTrackerReady == null) throw new ArgumentNullException("fileSystemTrackerReady");
 			if (syncRequest == null) throw new ArgumentNullException("syncRequest");
 			if (fileSystemChanged == null) throw new ArgumentNullException("fileSystemChanged");
+			if (delete == null) throw new ArgumentNullException("delete");
 			
 			_Change = change;
 			_WatchRoots = watchRoots;
 			_FileSystemTrackerReady = fileSystemTrackerReady;
 			_SyncRequest = syncRequest;
 			_FileSystemChanged = fileSystemChanged;
+			_Delete = delete;
 			_FileSystemTrackerReady.OptimizeNested = true;
 			_SyncRequest.OptimizeNested = true;
 			_SyncRequest.ValueCanBeNull = true;
@@ -65,6 +69,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileSystemTrackerReady", _FileSystemTrackerReady));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("syncRequest", _SyncRequest));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileSystemChanged", _FileSystemChanged));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("delete", _Delete));
 		}
 		//primary constructor
 		internal FileSystemModel() : this(
@@ -72,7 +77,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdWatchRootInfo.Read, RdWatchRootInfo.Write),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<RdSyncRequest>(FileSystemModel.ReadRdSyncRequestNullable, FileSystemModel.WriteRdSyncRequestNullable),
-			new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+			new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit>(RdDeleteRequest.Read, RdDeleteRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<RdSyncRequest> ReadRdSyncRequestNullable = RdSyncRequest.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<RdSyncRequest> WriteRdSyncRequestNullable = RdSyncRequest.Write.NullableClass();
@@ -86,6 +92,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("fileSystemTrackerReady = "); _FileSystemTrackerReady.PrintEx(printer); printer.Println();
 				printer.Print("syncRequest = "); _SyncRequest.PrintEx(printer); printer.Println();
 				printer.Print("fileSystemChanged = "); _FileSystemChanged.PrintEx(printer); printer.Println();
+				printer.Print("delete = "); _Delete.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

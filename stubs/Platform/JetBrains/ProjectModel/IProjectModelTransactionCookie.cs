@@ -14,6 +14,9 @@ namespace JetBrains.ProjectModel
     /// <summary>Whether a folder of the name can be added to the parent; the reason where not.</summary>
     bool CanAddFolder(IProjectFolder parent, string name, VirtualFileSystemPath location, out string reason);
     IProjectFolder AddFolder(IProjectFolder parent, string name);
+    /// <summary>Whether the project's reference to another project can be removed; the reason where not.</summary>
+    bool CanRemoveModuleReference(IProjectToProjectReference reference, out string reason);
+    void RemoveModuleReference(IProjectToProjectReference reference);
     void Commit();
     TransactionCommitResult Commit(JetBrains.Application.Progress.IProgressIndicator progress);
     void Rollback();

@@ -6,5 +6,7 @@ namespace JetBrains.ProjectModel
   {
     /// <summary>The referenced project, null when the solution does not hold it.</summary>
     IProject ResolveResult();
+    /// <summary>The project that holds the reference.</summary>
+    IProject GetProject();
   }
 }

@@ -59,6 +59,7 @@ namespace JetBrains.ProjectModel
       private readonly JetBrains.Util.VirtualFileSystemPath myPath;
       public ProjectReference(IProject owner, JetBrains.Util.VirtualFileSystemPath path) { myOwner = owner; myPath = path; }
       public IProject ResolveResult() => myOwner.GetSolution().GetAllProjects().FirstOrDefault(p => p.ProjectFileLocation.Equals(myPath));
+      public IProject GetProject() => myOwner;
     }
   }
 }

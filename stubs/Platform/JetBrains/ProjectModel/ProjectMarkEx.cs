@@ -20,6 +20,10 @@ namespace JetBrains.ProjectModel
     /// <summary>The mark of the solution's structure.</summary>
     public static ISolutionMark GetSolutionMark(this ISolution solution) => (solution as SolutionElement)?.SolutionMark;
 
+    /// <summary>The mark and the marks nested in it, at any depth.</summary>
+    public static System.Collections.Generic.ICollection<IProjectMark> GetAllChildrenAndThis(this IProjectMark mark) =>
+      mark.Children.SelectMany(GetAllChildrenAndThis).Prepend(mark).ToList();
+
     /// <summary>The loaded project (or solution folder) of the mark, null if it is not loaded.</summary>
     public static IProject GetProjectByMark(this ISolution solution, IProjectMark mark) =>
       solution.GetAllProjects().Concat((solution as SolutionElement)?.SolutionFolders ?? Enumerable.Empty<IProject>())

@@ -7,6 +7,9 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The collection as a plain sequence.</summary>
+    public static IEnumerable<T> ToEnumerable<T>(this ICollection<T> source) => source;
+
     /// <summary>The sequence as a list: itself when it is one, else a copy.</summary>
     public static List<T> AsList<T>(this IEnumerable<T> source) => source as List<T> ?? source.ToList();
 

@@ -12,5 +12,7 @@ namespace JetBrains.ProjectModel.ProjectsHost
     Guid Guid { get; }
     Guid TypeGuid { get; }
     bool IsSolutionFolder => TypeGuid == ProjectTypesGuid.SolutionFolder;
+    /// <summary>The marks nested in this one (the stand-in's solution structure nests no project in a solution folder).</summary>
+    System.Collections.Generic.IEnumerable<IProjectMark> Children => System.Array.Empty<IProjectMark>();
   }
 }

@@ -12,6 +12,11 @@ namespace JetBrains.ProjectModel.Resources
       public static readonly IconId Id = new CompiledIconCsId(typeof(Project));
     }
 
+    public sealed class UnloadedProject : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(UnloadedProject));
+    }
+
     public sealed class TargetFramework : CompiledIconCsClass
     {
       public static readonly IconId Id = new CompiledIconCsId(typeof(TargetFramework));

@@ -114,6 +114,27 @@ namespace JetBrains.ProjectModel.Transaction
       return new ProjectFolderImpl(parent.GetProject(), location);
     }
 
+    /// <summary>A reference can be removed from a project that has a project file, to a project of the solution.</summary>
+    public bool CanRemoveModuleReference(IProjectToProjectReference reference, out string reason)
+    {
+      reason = reference.GetProject() is ProjectImpl && reference.ResolveResult() != null ? null : "The reference is not one of a project of the solution";
+      return reason == null;
+    }
+
+    /// <summary>The project file drops its ProjectReference items to the referenced project at the commit.</summary>
+    public void RemoveModuleReference(IProjectToProjectReference reference)
+    {
+      var project = reference.GetProject();
+      var referenced = reference.ResolveResult().ProjectFileLocation;
+      myChanges.Add(root =>
+      {
+        EditProjectFile(project, element => element.Descendants().Where(e => e.Name.LocalName == "ProjectReference" &&
+          (string)e.Attribute("Include") is { } include &&
+          Path.GetFullPath(Path.Combine(project.Location.FullPath, include.Replace('\\', '/'))) == referenced.FullPath).Remove());
+        root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE));
+      });
+    }
+
     private static void EditProjectFile(IProject project, Action<XElement> edit)
     {
       var document = XDocument.Load(project.ProjectFileLocation.FileAccessPath, LoadOptions.PreserveWhitespace);

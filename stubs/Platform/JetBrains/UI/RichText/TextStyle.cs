@@ -10,6 +10,12 @@ namespace JetBrains.UI.RichText
 
     public TextStyle(JetFontStyles fontStyle) { FontStyle = fontStyle; }
 
+    public TextStyle(JetFontStyles fontStyle, JetBrains.Util.Media.JetRgbaColor foregroundColor)
+    {
+      FontStyle = fontStyle;
+      ForegroundColor = foregroundColor;
+    }
+
     /// <summary>A style of a plain font in the color.</summary>
     public static TextStyle FromForeColor(JetBrains.Util.Media.JetRgbaColor color) => new TextStyle((string)null) { ForegroundColor = color };
 

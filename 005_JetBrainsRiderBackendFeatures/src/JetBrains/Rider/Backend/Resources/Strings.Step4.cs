@@ -28,5 +28,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string IOError__Text => ResourceManager.GetString("IOError__Text", null);
     public static string UnableToPerformRefactoring_Caption => ResourceManager.GetString("UnableToPerformRefactoring_Caption", null);
     public static string UpdatingCaches_Text => ResourceManager.GetString("UpdatingCaches_Text", null);
+    public static string Unloaded_Text => ResourceManager.GetString("Unloaded_Text", null);
   }
 }

@@ -31,6 +31,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost
     /// <summary>Gives the project its new name and project file (relative to the solution's folder) in the solution file; its mark under the new name.</summary>
     IProjectMark RenameProject(IProjectMark projectMark, string name, string path);
 
+    /// <summary>Takes the project (or solution folder) out of the solution file and the solution.</summary>
+    void RemoveProject(IProjectMark projectMark);
+
     /// <summary>Runs the action with the host of the item's project, the project's mark and the item.</summary>
     void ExecuteHost(IProjectItem item, System.Action<IProjectHost, IProjectMark, IProjectItem> action)
     {

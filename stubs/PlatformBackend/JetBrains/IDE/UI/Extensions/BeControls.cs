@@ -28,6 +28,9 @@ namespace JetBrains.IDE.UI.Extensions
     /// <summary>An icon of the IDE's icon packs, as the icon host gives it to the IDE.</summary>
     public static BeIcon GetBeIcon(JetBrains.UI.Icons.IconId iconId, IconHostBase iconHost) => new BeIcon(iconHost.Transform(iconId));
 
+    /// <summary>The icon as a control to put before a text.</summary>
+    public static BeIcon GetIcon(JetBrains.UI.Icons.IconId iconId, IconHostBase iconHost) => GetBeIcon(iconId, iconHost);
+
     public static BeText GetLabel() => new BeText();
 
     /// <summary>An empty grid of rows, in the columns whose widths the definition names (as "auto, *").</summary>

@@ -79,6 +79,13 @@ namespace JetBrains.IDE.UI.Extensions
     /// <summary>A label of the text; the protocol's label carries no icon, so the IDE shows the text alone.</summary>
     public static BeLabel GetBeLabel(this string text, IconModel icon, bool wrap) => new BeLabel(text, false);
 
+    /// <summary>The text after the icon, in a row.</summary>
+    public static BeControl GetBeLabel(this string text, BeControl icon) => new[] { icon, text.GetBeLabel() }.GetGrid(GridOrientation.Horizontal);
+
+    /// <summary>The rich text after the icon, in a row.</summary>
+    public static BeControl GetBeRichText(this JetBrains.UI.RichText.RichText text, BeControl icon) =>
+      new BeControl[] { icon, text.Text.ToModelRichText().GetBeRichText() }.GetGrid(GridOrientation.Horizontal);
+
     /// <summary>The span grid with a new row of the control.</summary>
     /// <summary>The label in a new row of the grid.</summary>
     public static BeSpanGrid AddColumnElementToNewRow(this BeLabel label, BeSpanGrid grid) => grid.AddColumnElementToNewRow(label);

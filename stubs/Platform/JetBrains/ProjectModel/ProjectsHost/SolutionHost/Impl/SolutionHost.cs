@@ -141,6 +141,25 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       return renamed;
     }
 
+    /// <summary>The solution file drops the project's entry and the lines of its guid in the global sections (its configurations, its nesting).</summary>
+    public void RemoveProject(IProjectMark projectMark)
+    {
+      var solutionMark = (SolutionMark)((SolutionElement)mySolution).SolutionMark;
+      solutionMark.Definition.Projects.RemoveAll(definition => definition.Guid == projectMark.Guid);
+      var guid = "{" + projectMark.Guid.ToString().ToUpperInvariant() + "}";
+      foreach (var section in solutionMark.Definition.GlobalSections)
+        foreach (var property in section.Properties.Where(p => p.PropertyName.ToUpperInvariant().StartsWith(guid) || p.PropertyValue.ToUpperInvariant() == guid).ToList())
+          section.RemoveProperty(property);
+      solutionMark.Save();
+
+      myStructure.Remove(projectMark);
+      var project = mySolution.GetProjectByMark(projectMark);
+      if (project is SolutionFolderImpl folder) ((SolutionElement)mySolution).SolutionFolders.Remove(folder);
+      else if (project != null) mySolution.GetAllProjects().Remove(project);
+      if (project != null)
+        myChangeManager.OnProviderChanged(mySolution, new ProjectModelChange(null, ProjectModelChangeType.NONE).AddChild(new ProjectModelChange(project, ProjectModelChangeType.REMOVED)));
+    }
+
     /// <summary>Writes the solution's structure into its solution file.</summary>
     public void Persist() => (mySolution.GetSolutionMark() as SolutionMark)?.Save();
 

@@ -23,6 +23,11 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       lock (myMarks) myMarks[myMarks.IndexOf(oldMark)] = newMark;
     }
 
+    public void Remove(IProjectMark mark)
+    {
+      lock (myMarks) myMarks.Remove(mark);
+    }
+
     public IEnumerable<IProjectMark> GetProjectsByName(string name)
     {
       lock (myMarks) return myMarks.Where(m => m.Name == name).ToList();
