@@ -321,6 +321,16 @@ public class EditorFeaturesTests
     Assert.Empty(session.Items);
   }
 
+  // The IDE asks the JSON schema of the backend's EditorConfig properties: the backend writes those
+  // of the platform's schema (none here: the code model has no formatter settings) as a JSON array.
+  [Fact]
+  public void AnswersTheJsonSchemaOfTheEditorConfigProperties()
+  {
+    var schema = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, _) =>
+      Answer(solution.GetEditorConfigModel().RequestMelbeTraJsonSchema, JetBrains.Core.Unit.Instance));
+    Assert.Equal("answered: []", schema);
+  }
+
   // The IDE's theme chooses the colors of the parameter information's signatures: light until the
   // IDE turns dark, then the dark ones.
   [Fact]

@@ -10,6 +10,9 @@ namespace JetBrains.ProjectModel
 
     public static IEnumerable<T> GetComponents<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>();
 
+    /// <summary>The container of the solution's components.</summary>
+    public static JetBrains.Application.Components.IComponentContainer GetContainer(this ISolution solution) => solution;
+
     /// <summary>Whether the solution is open and not closing.</summary>
     public static bool IsValidAndAlive(this ISolution solution) => solution != null && solution.IsValid() && solution.GetSolutionLifetimes().UntilSolutionCloseLifetime.IsAlive;
 

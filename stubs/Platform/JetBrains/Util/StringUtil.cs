@@ -40,6 +40,15 @@ namespace JetBrains.Util
       text != null && text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"' ? text.Substring(1, text.Length - 2) : text;
 
     /// <summary>The text with its first letter in upper case.</summary>
+    /// <summary>The text as an identifier: each character that cannot stand in one becomes an underscore.</summary>
+    public static string ConvertToId(this string text)
+    {
+      var chars = text.ToCharArray();
+      for (var i = 0; i < chars.Length; i++)
+        if (!char.IsLetterOrDigit(chars[i]) && chars[i] != '_') chars[i] = '_';
+      return new string(chars);
+    }
+
     public static string Capitalize(this string text) => string.IsNullOrEmpty(text) ? text : char.ToUpperInvariant(text[0]) + text.Substring(1);
 
     /// <summary>"true" or "false" in any case as a bool; anything else, or null, as null.</summary>

@@ -89,6 +89,13 @@ namespace JetBrains.Application.Components
       JetBrains.Application.Catalogs.Filtering.PartSelector selector) where TAttribute : ComponentAttribute =>
       RegisterTypes(catalogSet.Configurations.ComponentTypes(typeof(TAttribute)).Where(selector.Accepts));
 
+    /// <summary>Registers every component type of the catalog that carries the attribute and that the running zones allow.</summary>
+    public ComponentContainer RegisterCatalog<TAttribute>(JetBrains.Application.Environment.ShellPartCatalogSet catalogSet) where TAttribute : ComponentAttribute =>
+      RegisterTypes(catalogSet.Configurations.ComponentTypes(typeof(TAttribute)));
+
+    /// <summary>Registers a component type, created as the instantiation says (here: when composed).</summary>
+    public ComponentContainer Register<T>(JetBrains.Application.Parts.Instantiation instantiation = default) => RegisterTypes(new[] { typeof(T) });
+
     /// <summary>Components that this container does not hold are looked up in the parent.</summary>
     public ComponentContainer ChainTo(IComponentContainer parent)
     {

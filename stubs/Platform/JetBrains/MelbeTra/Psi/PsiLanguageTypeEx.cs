@@ -4,6 +4,9 @@ namespace JetBrains.MelbeTra.Psi
 {
   public static class PsiLanguageTypeEx
   {
+    /// <summary>Whether the language is the other or derives from it.</summary>
+    public static bool IsLanguage(this PsiLanguageType language, PsiLanguageType other) => other.GetType().IsInstanceOfType(language);
+
     public static bool Is<TLanguage>(this PsiLanguageType language) where TLanguage : PsiLanguageType => language is TLanguage;
 
     public static LanguageService LanguageService(this PsiLanguageType language) => null;

@@ -1,0 +1,13 @@
+// Stand-in for the vendor platform's ICodeStylePageSchema: the entries of a language's code style
+// option page.
+using System.Collections.Generic;
+using JetBrains.MelbeTra.Psi;
+
+namespace JetBrains.MelbeTra.Feature.Services.OptionPages.CodeStyle
+{
+  public interface ICodeStylePageSchema
+  {
+    KnownLanguage Language { get; }
+    IEnumerable<ICodeStyleEntry> Entries { get; }
+  }
+}
