@@ -53,4 +53,26 @@ public class HotReloadTests
     Assert.Equal(new[] { "System.String[]" }, entryPoint.ParameterTypes);
     Assert.Null(JetBrains.Debugger.Host.EntryPoints.DebuggerEntryPointUtil.GetEntryPoint(JetBrains.Util.VirtualFileSystemPath.Parse(typeof(Xunit.Assert).Assembly.Location, JetBrains.Util.InteractionContext.Local)));
   }
+
+  // XAML hot reload: the IDE opens a hot reload session for a project it runs; the backend answers
+  // what the agent hooks, and no hooks where no provider takes the project (the WPF one takes a WPF
+  // project only where the IDE runs on Windows).
+  [Fact]
+  public void AnswersAHotReloadSessionWithNoHooksWhereNoProviderTakesTheProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>WinExe</OutputType><TargetFramework>net10.0-windows</TargetFramework><UseWPF>true</UseWPF></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>()
+      .GetIdByItem(System.Linq.Enumerable.Single(solution.GetAllProjects()));
+    var session = new RdHotReloadSession(projectId, RdHotReloadSessionProvider.XamlWindows, 0);
+
+    scheduler.Queue(() => ideSolution.GetDebuggerHotReloadModel().Sessions[1] = session);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Info.Maybe.HasValue, TimeSpan.FromSeconds(10));
+    Assert.True(session.Info.Maybe.HasValue);
+    Assert.Null(session.Info.Value.Info);
+  }
 }

@@ -12,7 +12,7 @@ using JetBrains.Platform.RdFramework.Impl;
 using JetBrains.ProjectModel;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
-using JetBrains.Rd.Impl.SocketWire;
+using static JetBrains.Rd.Impl.SocketWire;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Backend.Features.HotReload.Settings;
 using JetBrains.Rider.Backend.Resources;

@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The model between a debugger worker and the backend, bound to the worker's own protocol: what the debugged process loaded and what the worker asks of the solution.
+	/// The model between a debugger worker and the backend, bound to the worker's own protocol: what the debugged process loaded, what the worker asks of the solution and the hot reload sessions that start in it.
 	/// </summary>
 	public class DebuggerWorkerToHostModel : RdExtBase
 	{
@@ -47,9 +47,11 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>> GetExpressionListForILRange => _GetExpressionListForILRange;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> _GetExpressionRangeForStartOffset;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> GetExpressionRangeForStartOffset => _GetExpressionRangeForStartOffset;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<int> _HotReloadStarted;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<int> HotReloadStarted => _HotReloadStarted;
 		
 		//initializer
-		private DebuggerWorkerToHostModel(JetBrains.Rd.Impl.RdMap<string, ModuleInfo> modules, JetBrains.Rd.Impl.RdMap<string, ModuleSymbols> symbols, JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> loadSymbolsForModule, JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> resolveUrl, JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string> getExpressionForILRange, JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>> getExpressionListForILRange, JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> getExpressionRangeForStartOffset)
+		private DebuggerWorkerToHostModel(JetBrains.Rd.Impl.RdMap<string, ModuleInfo> modules, JetBrains.Rd.Impl.RdMap<string, ModuleSymbols> symbols, JetBrains.Rd.Tasks.RdCall<LoadSymbolsArg, LoadSymbolsResult> loadSymbolsForModule, JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult> resolveUrl, JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string> getExpressionForILRange, JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>> getExpressionListForILRange, JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult> getExpressionRangeForStartOffset, JetBrains.Rd.Impl.RdSignal<int> hotReloadStarted)
 		{
 			if (modules == null) throw new ArgumentNullException("modules");
 			if (symbols == null) throw new ArgumentNullException("symbols");
@@ -58,6 +60,7 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 			if (getExpressionForILRange == null) throw new ArgumentNullException("getExpressionForILRange");
 			if (getExpressionListForILRange == null) throw new ArgumentNullException("getExpressionListForILRange");
 			if (getExpressionRangeForStartOffset == null) throw new ArgumentNullException("getExpressionRangeForStartOffset");
+			if (hotReloadStarted == null) throw new ArgumentNullException("hotReloadStarted");
 			
 			_Modules = modules;
 			_Symbols = symbols;
@@ -66,6 +69,7 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 			_GetExpressionForILRange = getExpressionForILRange;
 			_GetExpressionListForILRange = getExpressionListForILRange;
 			_GetExpressionRangeForStartOffset = getExpressionRangeForStartOffset;
+			_HotReloadStarted = hotReloadStarted;
 			_Modules.OptimizeNested = true;
 			_Symbols.OptimizeNested = true;
 			_LoadSymbolsForModule.Async = true;
@@ -81,6 +85,7 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getExpressionForILRange", _GetExpressionForILRange));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getExpressionListForILRange", _GetExpressionListForILRange));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getExpressionRangeForStartOffset", _GetExpressionRangeForStartOffset));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("hotReloadStarted", _HotReloadStarted));
 		}
 		//primary constructor
 		internal DebuggerWorkerToHostModel() : this(
@@ -90,7 +95,8 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 			new JetBrains.Rd.Tasks.RdCall<ResolveUrlArg, ResolveUrlResult>(ResolveUrlArg.Read, ResolveUrlArg.Write, DebuggerWorkerToHostModel.ReadResolveUrlResultNullable, DebuggerWorkerToHostModel.WriteResolveUrlResultNullable),
 			new JetBrains.Rd.Tasks.RdCall<GetExpressionForILRangeArg, string>(GetExpressionForILRangeArg.Read, GetExpressionForILRangeArg.Write, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
 			new JetBrains.Rd.Tasks.RdCall<GetExpressionListForILRangeArg, System.Collections.Generic.List<GetExpressionListForILRangeResult>>(GetExpressionListForILRangeArg.Read, GetExpressionListForILRangeArg.Write, GetExpressionListForILRangeResult.Read.List().NullableClass(), GetExpressionListForILRangeResult.Write.List().NullableClass()),
-			new JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult>(GetExpressionRangeForStartOffsetArg.Read, GetExpressionRangeForStartOffsetArg.Write, GetExpressionRangeForStartOffsetResult.Read.NullableClass(), GetExpressionRangeForStartOffsetResult.Write.NullableClass())
+			new JetBrains.Rd.Tasks.RdCall<GetExpressionRangeForStartOffsetArg, GetExpressionRangeForStartOffsetResult>(GetExpressionRangeForStartOffsetArg.Read, GetExpressionRangeForStartOffsetArg.Write, GetExpressionRangeForStartOffsetResult.Read.NullableClass(), GetExpressionRangeForStartOffsetResult.Write.NullableClass()),
+			new JetBrains.Rd.Impl.RdSignal<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt)
 		) {}
 		public DebuggerWorkerToHostModel(Lifetime lifetime, IProtocol protocol) : this()
 		{
@@ -113,6 +119,7 @@ namespace JetBrains.Rider.Model.DebuggerHostToWorker
 				printer.Print("getExpressionForILRange = "); _GetExpressionForILRange.PrintEx(printer); printer.Println();
 				printer.Print("getExpressionListForILRange = "); _GetExpressionListForILRange.PrintEx(printer); printer.Println();
 				printer.Print("getExpressionRangeForStartOffset = "); _GetExpressionRangeForStartOffset.PrintEx(printer); printer.Println();
+				printer.Print("hotReloadStarted = "); _HotReloadStarted.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -17,6 +17,7 @@ namespace JetBrains.Collections.Viewable
 
     /// <summary>Whether the property has a value and it is true.</summary>
     public static bool HasTrueValue(this IReadonlyProperty<bool?> property) => property.HasValue && property.Value == true;
+    public static bool HasTrueValue(this IReadonlyProperty<bool> property) => property.HasValue && property.Value;
 
     /// <summary>The same for a property of this library itself (chosen over the protocol's own SetValue where a file imports both).</summary>
     public static void SetValue<T>(this ViewableProperty<T> property, T value) => property.Value = value;

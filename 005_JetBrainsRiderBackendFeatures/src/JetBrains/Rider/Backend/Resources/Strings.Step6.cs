@@ -58,5 +58,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Show_File_Text => ResourceManager.GetString("Show_File_Text", null);
     public static string SettingsCodeBehindGenerator_Text => ResourceManager.GetString("SettingsCodeBehindGenerator_Text", null);
     public static string GenerateCodeBehind_Text => ResourceManager.GetString("GenerateCodeBehind_Text", null);
+    public static string UnableToInitializeHotReloadAgentIn__Text => ResourceManager.GetString("UnableToInitializeHotReloadAgentIn__Text", null);
+    public static string HotReloadIsNotActive_Caption => ResourceManager.GetString("HotReloadIsNotActive_Caption", null);
+    public static string HotReloadIsDisabled_Caption => ResourceManager.GetString("HotReloadIsDisabled_Caption", null);
   }
 }
