@@ -10,6 +10,8 @@ namespace JetBrains
   {
     public static TRes Sync<TRes>(this IRdCall<Unit, TRes> call, RpcTimeouts timeouts = null) => call.Sync(Unit.Instance, timeouts);
 
+    public static System.Threading.Tasks.Task<T> AsTask<T>(this IRdTask<T> task) => JetBrains.Rd.Tasks.RdTaskEx.AsTask(task);
+
     public static TaskAwaiter<T> GetAwaiter<T>(this IRdTask<T> task) => task.AsTask().GetAwaiter();
   }
 }

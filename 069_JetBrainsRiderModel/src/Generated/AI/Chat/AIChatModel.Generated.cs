@@ -35,26 +35,46 @@ namespace JetBrains.Rider.Model
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> _GetNameSuggestions;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> GetNameSuggestions => _GetNameSuggestions;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _IsReady;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> IsReady => _IsReady;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _IsNameSuggestionsEnabled;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> IsNameSuggestionsEnabled => _IsNameSuggestionsEnabled;
 		
 		//initializer
-		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions)
+		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool?> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled)
 		{
 			if (getNameSuggestions == null) throw new ArgumentNullException("getNameSuggestions");
+			if (isReady == null) throw new ArgumentNullException("isReady");
+			if (isNameSuggestionsEnabled == null) throw new ArgumentNullException("isNameSuggestionsEnabled");
 			
 			_GetNameSuggestions = getNameSuggestions;
+			_IsReady = isReady;
+			_IsNameSuggestionsEnabled = isNameSuggestionsEnabled;
+			
+			_IsReady.OptimizeNested = true;
+			_IsNameSuggestionsEnabled.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getNameSuggestions", _GetNameSuggestions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isReady", _IsReady));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isNameSuggestionsEnabled", _IsNameSuggestionsEnabled));
 		}
 		//primary constructor
 		internal AIChatModel() : this(
-			new JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string>(GetNameSuggestionsParameters.Read, GetNameSuggestionsParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+			new JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string>(GetNameSuggestionsParameters.Read, GetNameSuggestionsParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null),
+			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null)
 		) {}
+		//statics
+		public static JetBrains.Rd.CtxReadDelegate<bool?> ReadBoolNullable = JetBrains.Rd.Impl.Serializers.ReadBool.NullableStruct();
+		public static JetBrains.Rd.CtxWriteDelegate<bool?> WriteBoolNullable = JetBrains.Rd.Impl.Serializers.WriteBool.NullableStruct();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("AIChatModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("getNameSuggestions = "); _GetNameSuggestions.PrintEx(printer); printer.Println();
+				printer.Print("isReady = "); _IsReady.PrintEx(printer); printer.Println();
+				printer.Print("isNameSuggestionsEnabled = "); _IsNameSuggestionsEnabled.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

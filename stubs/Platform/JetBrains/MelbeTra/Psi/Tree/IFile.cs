@@ -15,6 +15,9 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return fileRange.IsValid() ? FindTokenAt(fileRange.StartOffset + offset.Offset) : null;
     }
 
+    /// <summary>The offset of the tree's text (from the file's start) at an offset of the document.</summary>
+    TreeOffset Translate(DocumentOffset offset) => new TreeOffset(offset.Offset - GetDocumentRange().StartOffset.Offset);
+
     /// <summary>The document range of a range of the tree's text (offsets from the file's start), or an invalid range.</summary>
     DocumentRange GetDocumentRange(TreeTextRange range)
     {

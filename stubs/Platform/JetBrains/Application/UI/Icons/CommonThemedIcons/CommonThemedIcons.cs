@@ -8,6 +8,11 @@ namespace JetBrains.Application.UI.Icons.CommonThemedIcons
     {
     }
 
+    public sealed class AIOptions16 : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(AIOptions16));
+    }
+
     public sealed class Debug : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
     {
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Debug));

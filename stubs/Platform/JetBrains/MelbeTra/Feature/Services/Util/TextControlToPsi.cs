@@ -22,6 +22,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Util
       return elements;
     }
 
+    public static IEnumerable<IDeclaredElement> GetDeclaredElements(ISolution solution, DocumentOffset offset, out bool isFound) =>
+      GetDeclaredElements(solution, offset, SourceFilesMask.ALL_FILES, out isFound);
+
     public static IEnumerable<T> GetElements<T>(ISolution solution, DocumentOffset offset) where T : class, ITreeNode
     {
       var sourceFile = offset.Document.GetPsiSourceFile(solution);

@@ -1,0 +1,18 @@
+// Stand-in for the vendor platform's IFileNameSuggestionsContext: a language's code around an element
+// that the AI assistant is given for its names, and whether a name fits the element.
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.ProjectModel;
+
+namespace JetBrains.MelbeTra.Feature.Services.AI.Suggestions
+{
+  public interface IFileNameSuggestionsContext
+  {
+    string CalculateNameSuggestionsContext(ISolution solution, IPsiSourceFile psiFile, IDeclaredElement declaredElement,
+      string originalName, int tokenLimit, string placeholderName);
+
+    int GetElementType(IDeclaredElement declaredElement);
+
+    bool? CheckNameIsValid(IDeclaredElement declaredElement, ITreeNode targetToken, string name);
+  }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.Feature.Services.Refactorings.NameSuggestions;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Backend.Features.AI.Suggestions;
+using JetBrains.Rider.Model;
+using Xunit;
+
+public class AITests
+{
+  // The names of an extracted method come from the IDE's AI assistant, an outside server that is
+  // not here: while the assistant has not reported ready, the backend offers no names; once it has,
+  // the backend's request with the extracted code reaches the IDE, whose assistant refuses it, and
+  // the refusal ends the backend's request. The IDE starts the backend with its assistant's
+  // variable, which turns the backend's AI zone on.
+  [Fact]
+  public void AsksTheIdesAssistantForTheNamesOfAnExtractedMethod()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try { AskForNames(); }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
+  private static void AskForNames()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => ideSolution = solution);
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+    var provider = solution.GetComponent<AIExtractMethodNameSuggestionsProvider>();
+    Assert.False(provider.IsAvailable());
+
+    string asked = null;
+    scheduler.Queue(() =>
+    {
+      var chat = ideSolution.GetAIChatModel();
+      chat.GetNameSuggestions.SetSync(parameters =>
+      {
+        asked = parameters.Request;
+        throw new InvalidOperationException("The AI assistant is not available");
+      });
+      chat.IsReady.Value = true;
+      chat.IsNameSuggestionsEnabled.Value = true;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !provider.IsAvailable(), TimeSpan.FromSeconds(30));
+    Assert.True(provider.IsAvailable(), "the assistant's readiness did not reach the backend");
+    var names = provider.GetSuggestionsAsync(lifetime, new ExtractMethodNameSuggestionContext("return a + b;"));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !names.IsCompleted, TimeSpan.FromSeconds(30));
+    var refused = Assert.ThrowsAny<Exception>(() => names.Result);
+    Assert.Contains("return a + b;", asked);
+    Assert.Contains("The AI assistant is not available", refused.ToString());
+  }
+}
