@@ -15,7 +15,8 @@ public class AITests
   // The names of an extracted method come from the IDE's AI assistant, an outside server that is
   // not here: while the assistant has not reported ready, the backend offers no names; once it has,
   // the backend's request with the extracted code reaches the IDE, whose assistant refuses it, and
-  // the refusal ends the backend's request. The IDE starts the backend with its assistant's
+  // the refusal ends the backend's request. The assistant's own question, the code around an element
+  // of a document, gets no context for a document that the backend does not hold. The IDE starts the backend with its assistant's
   // variable, which turns the backend's AI zone on.
   [Fact]
   public void AsksTheIdesAssistantForTheNamesOfAnExtractedMethod()
@@ -59,5 +60,9 @@ public class AITests
     var refused = Assert.ThrowsAny<Exception>(() => names.Result);
     Assert.Contains("return a + b;", asked);
     Assert.Contains("The AI assistant is not available", refused.ToString());
+
+    var context = ProjectTemplatesTests.Call(scheduler, ideSolution.GetAISuggestionsModel().CollectNameSuggestionContext,
+      new NameSuggestionParameters(new RdFileDocumentId("/nowhere/A.cs"), 0, "A", 100, null));
+    Assert.Null(context);
   }
 }
