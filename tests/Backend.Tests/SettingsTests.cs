@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using JetBrains.Application.Settings;
 using JetBrains.Collections.Viewable;
@@ -64,5 +65,26 @@ public class SettingsTests
     provider.Current.Value = offered;
     Assert.Equal(JetBrains.Application.platforms.DotNetCoreRuntimesDetector.DetectDotNetCoreRuntimes()[0].ExePath.FullPath,
       settings.GetValue((JetBrains.ProjectModel.BuildTools.BuildToolSettings s) => s.DotNetCliExePath));
+  }
+  // The C# naming page goes to the IDE by the converter of C# naming pages: its rules with their
+  // policies, and a policy that the IDE changes comes back to the page's rule.
+  [Fact]
+  public void TheCSharpNamingPageSendsItsRulesAndTakesTheIdesChanges()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var page = new JetBrains.MelbeTra.Feature.Services.CSharp.Naming.CSharpNamingOptionsPage(definition.Lifetime);
+    var rule = new JetBrains.MelbeTra.Psi.Naming.Settings.NamingRule { Prefix = "_", NamingStyleKind = JetBrains.MelbeTra.Psi.Naming.Settings.NamingStyleKinds.aaBb };
+    var item = new JetBrains.MelbeTra.Feature.Services.Naming.UI.NamingRuleItem(definition.Lifetime, "Fields", new JetBrains.MelbeTra.Psi.Naming.Settings.NamingPolicy(rule));
+    page.Items.Add(item);
+    var converter = container.GetComponents(typeof(JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter))
+      .Cast<JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter>().OrderBy(c => c.Priority).First(c => c.IsApplicable(page));
+    var content = Assert.IsType<JetBrains.Rider.Model.CSharpNamingPageContent>(converter.Convert(definition.Lifetime, page));
+    var sent = Assert.Single(content.Items).Policy.Value;
+    Assert.Equal((JetBrains.Rider.Model.NamingStyleKinds.aaBb, "_", true), (sent.Rule.Kind, sent.Rule.Prefix, sent.EnableInspection));
+    content.Items[0].Policy.Value = new JetBrains.Rider.Model.NamingPolicy(new JetBrains.Rider.Model.NamingRule(JetBrains.Rider.Model.NamingStyleKinds.AA_BB, "", "_"),
+      new System.Collections.Generic.List<JetBrains.Rider.Model.NamingRule>(), false);
+    var taken = item.Policy.Value;
+    Assert.Equal((JetBrains.MelbeTra.Psi.Naming.Settings.NamingStyleKinds.AA_BB, "_", false), (taken.NamingRule.NamingStyleKind, taken.NamingRule.Suffix, taken.EnableInspection));
   }
 }

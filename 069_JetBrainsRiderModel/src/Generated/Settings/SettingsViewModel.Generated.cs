@@ -44,6 +44,8 @@ namespace JetBrains.Rider.Model
 			serializers.Register(FileAndFolderSetOptionItem.Read, FileAndFolderSetOptionItem.Write);
 			serializers.Register(TwoSidedOptionItem.Read, TwoSidedOptionItem.Write);
 			serializers.Register(AutomationOptionItem.Read, AutomationOptionItem.Write);
+			serializers.Register(NamingPageContent.Read, NamingPageContent.Write);
+			serializers.Register(CSharpNamingPageContent.Read, CSharpNamingPageContent.Write);
 		}
 		
 		//fields

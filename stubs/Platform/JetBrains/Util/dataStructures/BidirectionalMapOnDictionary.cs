@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace JetBrains.Util.dataStructures
 {
-  public class BidirectionalMapOnDictionary<TLeft, TRight>
+  public class BidirectionalMapOnDictionary<TLeft, TRight> : IEnumerable<KeyValuePair<TLeft, TRight>>
   {
     private readonly Dictionary<TLeft, TRight> myLeftToRight = new();
     private readonly Dictionary<TRight, TLeft> myRightToLeft = new();
@@ -18,6 +18,9 @@ namespace JetBrains.Util.dataStructures
     public bool TryGetRightByLeft(TLeft left, out TRight right) => myLeftToRight.TryGetValue(left, out right);
     public bool TryGetLeftByRight(TRight right, out TLeft left) => myRightToLeft.TryGetValue(right, out left);
     public TRight this[TLeft left] => myLeftToRight[left];
+
+    public IEnumerator<KeyValuePair<TLeft, TRight>> GetEnumerator() => myLeftToRight.GetEnumerator();
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
     public bool RemoveRight(TRight right)
     {

@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's NamingRule: the prefix and suffix that a naming rule asks of names.
+// Stand-in for the vendor platform's NamingRule: the casing, prefix and suffix that a naming rule asks of names.
 
 namespace JetBrains.MelbeTra.Psi.Naming.Settings
 {
@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.Naming.Settings
   {
     public string Prefix { get; set; } = "";
     public string Suffix { get; set; } = "";
+    public NamingStyleKinds NamingStyleKind { get; set; }
   }
 }
