@@ -5,5 +5,8 @@ namespace JetBrains.Application.UI.Options
   {
     /// <summary>Keeps what the page changed; false when it cannot.</summary>
     bool OnOk();
+
+    /// <summary>The page's id, as its <see cref="OptionsPageAttribute"/> gives it.</summary>
+    string Id => (System.Attribute.GetCustomAttribute(GetType(), typeof(OptionsPageAttribute)) as OptionsPageAttribute)?.Id;
   }
 }

@@ -12,5 +12,8 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static RichTextModel ToModelRichText(this string text) =>
       new RichTextModel(new System.Collections.Generic.List<RichStringModel> {new RichStringModel(text)});
+
+    public static RichTextModel ToModelRichText(this RichText text) =>
+      new RichTextModel(text.Parts.Select(part => new RichStringModel(part.Text)).ToList());
   }
 }

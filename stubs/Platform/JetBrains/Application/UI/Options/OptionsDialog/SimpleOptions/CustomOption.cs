@@ -2,10 +2,9 @@
 // own automation (the view model that the page hands in).
 using System.Collections.Generic;
 using System.Linq;
-using JetBrains.Application.UI.Options.OptionsDialog.SimpleOptions;
 using JetBrains.Lifetimes;
 
-namespace JetBrains.Application.UI.Options.OptionsDialog.SimpleOptions.ViewModel
+namespace JetBrains.Application.UI.Options.OptionsDialog.SimpleOptions
 {
   public class CustomOption : OptionEntityPrimitive
   {
