@@ -97,6 +97,48 @@ public class UnitTestRunTests
     Assert.Equal(RdUnitTestStatus.Failed, results["Fails"]);
   }
 
+  // The IDE's covering-tests popup covers its tests (its cover-all action, with the popup's tests of
+  // a session in the action's context): the backend runs them with the "Cover" host under the
+  // coverage engine's stand-in, and the run's snapshot becomes the solution's coverage, which the
+  // IDE's coverage browser is asked to show, as a workspace with its snapshot.
+  [Fact]
+  public void CoversTheTestsOfTheCoveringTestsPopup()
+  {
+    var (activated, shown, results) = BackendTests.WithOpenSolution(TestProject(), (solution, scheduler) =>
+    {
+      var host = solution.GetRdUnitTestHost();
+      var browser = solution.GetDotCoverModel().SolutionCoverageBrowser;
+      var workspaces = solution.GetDotCoverModel().Workspaces;
+      var activated = false;
+      scheduler.Queue(() => browser.ActivationRequested.Advise(Lifetime.Eternal, _ => activated = true));
+      var sessionId = CreateSession(solution, host);
+      RdUnitTestSession session = null;
+      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session) && NodesOf(session, scheduler).Count == 4, TimeSpan.FromSeconds(30)),
+        "the session's tree did not come");
+      var tests = NodesOf(session, scheduler).Values.Where(node => node.TestsCount == 1 && node.Text != "MathTests")
+        .Select(node => new RdDotCoverCoveringTestId(sessionId, node.ElementId)).ToList();
+
+      var cover = new RdExecuteActionArgs("CoveringTestsPopup.CoverAll",
+        new List<RdDataConstant> { new RdDotCoverCoveringTestsPopupDataConstant(tests, new List<RdDotCoverCoveringTestId>()) });
+      var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
+      Assert.True(SpinWait.SpinUntil(() => execute.Sync(cover), TimeSpan.FromSeconds(10)), "the coverage did not start");
+      bool Shown()
+      {
+        var shown = new TaskCompletionSource<bool>();
+        scheduler.Queue(() => shown.SetResult(browser.WorkspaceId.Maybe.ValueOrDefault is { } id && workspaces.TryGetValue(id, out var workspace)
+          && workspace.Snapshot.Maybe.ValueOrDefault != null));
+        return shown.Task.Result;
+      }
+      Assert.True(SpinWait.SpinUntil(Shown, TimeSpan.FromMinutes(2)), "the coverage browser did not show the run's coverage");
+      SpinWait.SpinUntil(() => NodesOf(session, scheduler).Values.Count(node => node.Status == RdUnitTestStatus.Failed) == 1, TimeSpan.FromSeconds(30));
+      return (activated, Shown(), NodesOf(session, scheduler).Values.ToDictionary(node => node.Text, node => node.Status));
+    });
+    Assert.True(activated);
+    Assert.True(shown);
+    Assert.Equal(RdUnitTestStatus.Success, results["Adds"]);
+    Assert.Equal(RdUnitTestStatus.Failed, results["Fails"]);
+  }
+
   // The session's tree as the protocol's thread holds it (it changes the tree while the test reads).
   private static Dictionary<int, RdUnitTestTreeNode> NodesOf(RdUnitTestSession session, IScheduler scheduler)
   {

@@ -42,6 +42,9 @@ using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.DataContext;
 using JetBrains.ProjectModel.Impl;
 using JetBrains.Rider.Backend.Product;
+using JetBrains.Rider.Model;
+using JetBrains.Rider.Backend.Features;
+using JetBrains.dotCover.Workspace;
 using JetBrains.Threading;
 using JetBrains.UsageStatistics.FUS.Collectors;
 using JetBrains.Util;
@@ -150,7 +153,9 @@ public class CoverageIdeTests
   // The covering-tests popup's action that covers all its tests (its tests and their session in
   // the action's context, as the popup gives them) runs them with the "Cover" host: the test
   // process runs under the coverage engine's stand-in, which has no engine, and the snapshot of the
-  // run becomes the solution's coverage workspace, while the run's results reach the session.
+  // run becomes the solution's coverage workspace, while the run's results reach the session. The
+  // IDE's coverage browser is asked to show the workspace, and its statistics-type presenter, once
+  // the sessions are loaded, offers the types to count the coverage by.
   [Fact]
   public void CoveringTheTestsMakesTheSolutionsCoverageOfTheRunsSnapshot()
   {
@@ -168,6 +173,9 @@ public class CoverageIdeTests
       [CoveringTestsPopupDataConstants.All_TESTS.Name] = new[] { Pair.Of(session, new UnitTestElements(SolutionCriterion.Instance)) },
     });
     var controller = solution.GetComponent<ISolutionCoverageWorkspaceController>();
+    var browser = solution.GetComponent<SolutionModel>().GetCurrentSolution().GetDotCoverModel().SolutionCoverageBrowser;
+    var activated = false;
+    browser.ActivationRequested.Advise(lifetime, _ => activated = true);
 
     var cover = new CoverAllTestsAction();
     Assert.True(cover.Update(context, new ActionPresentation(), () => false));
@@ -177,6 +185,11 @@ public class CoverageIdeTests
 
     var snapshot = Assert.Single(workspace.SnapshotContainer.Value);
     Assert.True(snapshot.ExistsFile);
+    Assert.True(activated);
+    Assert.Equal(workspace.GetComponent<WorkspaceId>().ToString(), browser.WorkspaceId.Value);
+    PumpUntil(() => browser.IsStatisticsTypeAvailable.Maybe.ValueOrDefault, "the statistics types were not offered");
+    Assert.Equal(new[] { 0, 1, 2, 3 }, browser.AllStatisticsTypes.Value.Select(t => t.Id));
+    Assert.Equal(0, browser.SelectedStatisticsType.Value);
     PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
     var results = solution.GetComponent<IUnitTestResultManager>();
     var tests = solution.GetComponent<IUnitTestElementRepository>().Query(SolutionCriterion.Instance).Where(e => e.Kind == UnitTestElementKind.Test);

@@ -28,24 +28,39 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(RdDotCoverFocusedWorkspaceDataConstant.Read, RdDotCoverFocusedWorkspaceDataConstant.Write);
+			serializers.Register(RdDotCoverUnityDataConstant.Read, RdDotCoverUnityDataConstant.Write);
+			serializers.Register(RdDotCoverCoveringTestsPopupDataConstant.Read, RdDotCoverCoveringTestsPopupDataConstant.Write);
 		}
 		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly RdDotCoverCoverageIndicatorHost _CoverageIndicatorHost;
 		[JetBrains.Annotations.NotNull] public RdDotCoverCoverageIndicatorHost CoverageIndicatorHost => _CoverageIndicatorHost;
+		[JetBrains.Annotations.NotNull] private readonly RdDotCoverSolutionCoverageBrowserViewModel _SolutionCoverageBrowser;
+		[JetBrains.Annotations.NotNull] public RdDotCoverSolutionCoverageBrowserViewModel SolutionCoverageBrowser => _SolutionCoverageBrowser;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace> _Workspaces;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<string, RdDotCoverWorkspace> Workspaces => _Workspaces;
 		
 		//initializer
-		private DotCoverModel(RdDotCoverCoverageIndicatorHost coverageIndicatorHost)
+		private DotCoverModel(RdDotCoverCoverageIndicatorHost coverageIndicatorHost, RdDotCoverSolutionCoverageBrowserViewModel solutionCoverageBrowser, JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace> workspaces)
 		{
 			if (coverageIndicatorHost == null) throw new ArgumentNullException("coverageIndicatorHost");
+			if (solutionCoverageBrowser == null) throw new ArgumentNullException("solutionCoverageBrowser");
+			if (workspaces == null) throw new ArgumentNullException("workspaces");
 			
 			_CoverageIndicatorHost = coverageIndicatorHost;
+			_SolutionCoverageBrowser = solutionCoverageBrowser;
+			_Workspaces = workspaces;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("coverageIndicatorHost", _CoverageIndicatorHost));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionCoverageBrowser", _SolutionCoverageBrowser));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("workspaces", _Workspaces));
 		}
 		//primary constructor
 		internal DotCoverModel() : this(
-			new RdDotCoverCoverageIndicatorHost()
+			new RdDotCoverCoverageIndicatorHost(),
+			new RdDotCoverSolutionCoverageBrowserViewModel(),
+			new JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdDotCoverWorkspace.Read, RdDotCoverWorkspace.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -53,6 +68,8 @@ namespace JetBrains.Rider.Model
 			printer.Println("DotCoverModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("coverageIndicatorHost = "); _CoverageIndicatorHost.PrintEx(printer); printer.Println();
+				printer.Print("solutionCoverageBrowser = "); _SolutionCoverageBrowser.PrintEx(printer); printer.Println();
+				printer.Print("workspaces = "); _Workspaces.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

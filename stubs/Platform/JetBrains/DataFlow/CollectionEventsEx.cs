@@ -40,6 +40,31 @@ namespace JetBrains.DataFlow
       });
     }
   
+    /// <summary>Calls the handler for each item, now and as it comes, with a lifetime that ends when that item (the same one, where several are equal) is removed.</summary>
+    public static void ForEachItem<T>(this IReadonlyCollectionEvents<T> source, Lifetime lifetime, Action<Lifetime, T> handler)
+    {
+      var items = new List<KeyValuePair<T, LifetimeDefinition>>();
+      source.AddRemove.Advise(lifetime, args =>
+      {
+        if (args.IsAdding)
+        {
+          var item = lifetime.CreateNested();
+          items.Add(new KeyValuePair<T, LifetimeDefinition>(args.Value, item));
+          handler(item.Lifetime, args.Value);
+          return;
+        }
+        var index = items.FindIndex(pair => EqualityComparer<T>.Default.Equals(pair.Key, args.Value));
+        if (index < 0) return;
+        var removed = items[index].Value;
+        items.RemoveAt(index);
+        removed.Terminate();
+      });
+    }
+
+    /// <summary>The handler is told of each item added (those already there first).</summary>
+    public static void Advise_Add<T>(this JetBrains.Collections.Viewable.ISource<AddRemoveEventArgs<T>> source, Lifetime lifetime, Action<AddRemoveEventArgs<T>> handler) =>
+      source.Advise(lifetime, args => { if (args.IsAdding) handler(args); });
+
     /// <summary>The handler is told of the additions and removals from now on, not of the items already there.</summary>
     public static void Advise_NoAcknowledgement<T>(this JetBrains.Collections.Viewable.ISource<AddRemoveEventArgs<T>> source, Lifetime lifetime, Action<AddRemoveEventArgs<T>> handler)
     {

@@ -9,5 +9,8 @@ namespace JetBrains.DataFlow
   public static class SignalEx
   {
     public static void Advise(this ISignal<Unit> signal, Lifetime lifetime, Action handler) => signal.Advise(lifetime, _ => handler());
+
+    /// <summary>The target fires each value that the source fires, while the lifetime lasts.</summary>
+    public static void Advise<T>(this ISource<T> source, Lifetime lifetime, ISignal<T> target) => source.Advise(lifetime, target.Fire);
   }
 }

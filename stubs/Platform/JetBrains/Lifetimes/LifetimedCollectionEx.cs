@@ -8,5 +8,9 @@ namespace JetBrains.Lifetimes
     /// <summary>Adds the item for as long as the lifetime lasts.</summary>
     public static void AddLifetimed<T>(this ICollection<T> collection, Lifetime lifetime, T item) =>
       lifetime.Bracket(() => collection.Add(item), () => collection.Remove(item));
+
+    /// <summary>Adds the entry while the lifetime lasts: it is removed when the lifetime ends.</summary>
+    public static void Add<TKey, TValue>(this JetBrains.Collections.Viewable.IViewableMap<TKey, TValue> map, Lifetime lifetime, TKey key, TValue value) =>
+      lifetime.Bracket(() => map.Add(key, value), () => map.Remove(key));
   }
 }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using JetBrains.Application.Components;
 using JetBrains.dotCover.ClientCore.ProfilerLauncher.Model.Interface;
 using JetBrains.dotCover.ClientCore.SimpleContainer;
+using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Impl.SolutionCoverage;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.UnitTestFramework.Execution.Hosting;
@@ -43,7 +44,8 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.HostProvider
     public HostProviderAvailability GetAvailability() => HostProviderAvailability.Available;
 
     public ITaskRunnerHostController CreateHostController(IUnitTestLaunch launch) =>
-      new CoverHostController(myConfigurationFactory, myProfilerLauncher, launch.Solution.GetComponent<SolutionCoverageWorkspaceController>());
+      new CoverHostController(myConfigurationFactory, myProfilerLauncher, launch.Solution.GetComponent<SolutionCoverageWorkspaceController>(),
+        launch.Solution.GetComponent<SolutionCoverageMissingCoverageInfoTracker>());
   }
 
   /// <summary>
@@ -55,13 +57,15 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.HostProvider
     private readonly IConfigurationFactory myConfigurationFactory;
     private readonly IProfilerLauncher myProfilerLauncher;
     private readonly SolutionCoverageWorkspaceController myWorkspaceController;
+    private readonly SolutionCoverageMissingCoverageInfoTracker myMissingCoverageInfoTracker;
 
     public CoverHostController(IConfigurationFactory configurationFactory, IProfilerLauncher profilerLauncher,
-      SolutionCoverageWorkspaceController workspaceController)
+      SolutionCoverageWorkspaceController workspaceController, SolutionCoverageMissingCoverageInfoTracker missingCoverageInfoTracker)
     {
       myConfigurationFactory = configurationFactory;
       myProfilerLauncher = profilerLauncher;
       myWorkspaceController = workspaceController;
+      myMissingCoverageInfoTracker = missingCoverageInfoTracker;
     }
 
     public async Task<int> RunProcess(IUnitTestRun run, ProcessStartInfo startInfo, Action<string> output)
@@ -83,7 +87,10 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.HostProvider
         catch (ArgumentException) { }
         catch (InvalidOperationException) { }
       });
-      return await handler.Finished;
+      var exitCode = await handler.Finished;
+      // The run's tests have coverage in the solution's coverage only when its snapshot came.
+      myMissingCoverageInfoTracker.OnCoveredRunFinished(run.Launch.Session, run.Elements, handler.SnapshotReceived);
+      return exitCode;
     }
 
     private sealed class ResultsHandler : IProfilerResultsHandler
@@ -99,12 +106,17 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.HostProvider
       }
 
       public Task<int> Finished => myFinished.Task;
+      public bool SnapshotReceived { get; private set; }
 
       public void OnHostAlert(AlertEventArgs args) => myOutput(args.Message);
       public void OnCoreAlert(AlertEventArgs args, int processId, string executable) => myOutput(args.Message);
       public void OnCoreConnected(CoreIdentity coreIdentity, ProfileeProcessInfo profileeProcessInfo) { }
       public void OnLogDone(LogDoneEventArgs args, ProfileeProcessInfo processInfo) { }
-      public void OnSnapshotDone(SnapshotDoneEventArgs args, ProfileeProcessInfo processInfo) => myWorkspaceController.AddSnapshot(args.IndexFile);
+      public void OnSnapshotDone(SnapshotDoneEventArgs args, ProfileeProcessInfo processInfo)
+      {
+        SnapshotReceived = true;
+        myWorkspaceController.AddSnapshot(args.IndexFile);
+      }
       public void OnProfilingFinished(ExitCodeGetter exitCodeGetter) => myFinished.TrySetResult(exitCodeGetter(TimeSpan.Zero) ?? -1);
     }
   }

@@ -3,6 +3,7 @@ using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
 using JetBrains.dotCover.Workspace;
+using JetBrains.dotCover.Workspace.Contract.UnitTesting;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
 using JetBrains.Util;
@@ -12,7 +13,8 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage
   /// <summary>
   /// The workspace of the solution's coverage: made with the first coverage snapshot of a test run
   /// in the solution, it takes each snapshot that follows and lives as long as the solution. The
-  /// controller is one of its components, which marks it as the solution's coverage.
+  /// controller is one of its components, which marks it as the solution's coverage, and so is the
+  /// engine's configurator of its coverage tree by tests.
   /// </summary>
   [SolutionComponent]
   public class SolutionCoverageWorkspaceController : ISolutionCoverageWorkspaceController
@@ -46,7 +48,7 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage
       myShellLocks.ExecuteOrQueue(myLifetime, "SolutionCoverageWorkspaceController.AddSnapshot", () =>
       {
         var bound = myWorkspace == null;
-        if (bound) myWorkspace = new ClientCore.Workspaces.Model.Workspace(myLifetime, new WorkspaceId(Guid.NewGuid().ToString("N")), this);
+        if (bound) myWorkspace = new ClientCore.Workspaces.Model.Workspace(myLifetime, new WorkspaceId(Guid.NewGuid().ToString("N")), this, new UnitTestsCoverageTreeConfigurator());
         myWorkspace.AddSnapshot(indexFile);
         if (bound) BoundToWorkspace.Fire(myWorkspace);
       });

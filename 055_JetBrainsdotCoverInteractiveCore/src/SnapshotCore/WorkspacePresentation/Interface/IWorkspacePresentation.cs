@@ -5,5 +5,6 @@ namespace JetBrains.dotCover.Interactive.Core.SnapshotCore.WorkspacePresentation
   /// </summary>
   public interface IWorkspacePresentation
   {
+    T GetComponent<T>();
   }
 }

@@ -50,9 +50,9 @@ namespace JetBrains.Application.DataContext
       private readonly IDictionary<string, object> myData;
       public DictionaryDataContext(IDictionary<string, object> data) { myData = data; }
       public bool IsEmpty => myData.Count == 0;
-      // A rule's value is worked out when the context is asked for it.
+      // A rule's value is worked out when the context is asked for it, in this context.
       public T GetData<T>(DataConstant<T> constant) where T : class =>
-        myData.TryGetValue(constant.Name, out var value) ? (value is IDataRule rule ? rule.Value : value) as T : null;
+        myData.TryGetValue(constant.Name, out var value) ? (value is IDataRule rule ? rule.Evaluate(this) : value) as T : null;
     }
   }
 }

@@ -21,9 +21,6 @@ namespace JetBrains.Collections.Viewable
     /// <summary>The same for a property of this library itself (chosen over the protocol's own SetValue where a file imports both).</summary>
     public static void SetValue<T>(this ViewableProperty<T> property, T value) => property.Value = value;
 
-    /// <summary>Adds the entry while the lifetime lasts: it is removed when the lifetime ends.</summary>
-    public static void Add<TKey, TValue>(this IViewableMap<TKey, TValue> map, Lifetime lifetime, TKey key, TValue value) =>
-      lifetime.Bracket(() => map.Add(key, value), () => map.Remove(key));
     public static void SetValue<T>(this JetBrains.DataFlow.IProperty<T> property, T value) => property.Value = value;
 
     /// <summary>Handles the values on the scheduler given.</summary>

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using JetBrains.DataFlow;
 using JetBrains.Lifetimes;
 
 namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.SolutionCoverage
@@ -8,6 +9,11 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.SolutionCovera
   /// </summary>
   public interface ISolutionCoverageNotificationsSink
   {
+    /// <summary>
+    /// What is told now, each with its type and text, for as long as it is told.
+    /// </summary>
+    IReadonlyCollectionEvents<(NotificationType, string)> Notifications { get; }
+
     /// <summary>
     /// An operation in progress, told for as long as the lifetime lasts.
     /// </summary>

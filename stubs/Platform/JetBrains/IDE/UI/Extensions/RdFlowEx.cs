@@ -24,6 +24,13 @@ namespace JetBrains.IDE.UI.Extensions
       source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = args.New; });
     }
 
+    /// <summary>The protocol's property takes the data-flow property's value and each change of it, converted.</summary>
+    public static void FlowIntoRd<TSource, TTarget>(this JetBrains.DataFlow.IProperty<TSource> source, Lifetime lifetime, IViewableProperty<TTarget> target, Func<TSource, TTarget> convert)
+    {
+      target.Value = convert(source.Value);
+      source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = convert(args.New); });
+    }
+
     /// <summary>Keeps the two properties equal both ways while the lifetime lasts; the protocol's property starts from the source.</summary>
     public static void BindRd<T>(this IViewableProperty<T> source, Lifetime lifetime, IViewableProperty<T> rdProperty)
     {

@@ -18,5 +18,14 @@ namespace JetBrains.Application.UI.BindableLinq.DataFlow
       lifetime.OnTermination(() => collection.CollectionChanged -= handler);
       return signal;
     }
+
+    public static ISignal<IReadOnlyList<T>> ToSignal<T>(this JetBrains.Application.UI.BindableLinq.Interfaces.IBindableView<T> collection, Lifetime lifetime)
+    {
+      var signal = new Signal<IReadOnlyList<T>>();
+      NotifyCollectionChangedEventHandler handler = (_, _) => signal.Fire(collection.ToList());
+      collection.CollectionChanged += handler;
+      lifetime.OnTermination(() => collection.CollectionChanged -= handler);
+      return signal;
+    }
   }
 }

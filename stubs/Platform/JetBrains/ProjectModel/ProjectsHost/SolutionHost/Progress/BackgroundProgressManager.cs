@@ -22,6 +22,9 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
     /// <summary>The tasks running, by the number of their coming.</summary>
     public IViewableMap<int, BackgroundProgress> BackgroundTasks { get; } = new ViewableMap<int, BackgroundProgress>();
 
+    /// <summary>The task that the builder builds.</summary>
+    public void AddNewTask(Lifetime lifetime, BackgroundProgressBuilder builder) => AddNewTask(lifetime, builder.Build());
+
     public void AddNewTask(Lifetime lifetime, BackgroundProgress task)
     {
       var id = System.Threading.Interlocked.Increment(ref myLastId);

@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's ProjectModelExtensions: the IDE's protocol entry of a solution
-// (the one put on the solution by a product that publishes it itself, else the solution's own).
+// (the one put on the solution by a product that publishes it itself, else the solution's own), and
+// the solution's id in the IDE's project view.
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
@@ -10,5 +11,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Protocol
   {
     public static Solution GetProtocolSolution(this ISolution solution) =>
       (solution as IUserDataHolder)?.GetData(ProtocolExtensions.ProtocolSolutionKey) ?? solution.GetComponent<Solution>();
+
+    /// <summary>The solution's id in the IDE's project view, as the protocol names projects.</summary>
+    public static string GetRdProjectId(this ISolution solution) =>
+      solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution).ToString();
   }
 }

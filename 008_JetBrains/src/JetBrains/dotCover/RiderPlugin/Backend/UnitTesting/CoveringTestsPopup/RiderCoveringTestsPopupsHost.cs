@@ -1,0 +1,9 @@
+using JetBrains.ProjectModel;
+
+namespace JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.CoveringTestsPopup
+{
+  [SolutionComponent]
+  public class RiderCoveringTestsPopupsHost : IRiderCoveringTestsPopupsHost
+  {
+  }
+}
