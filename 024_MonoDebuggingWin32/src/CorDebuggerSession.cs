@@ -77,7 +77,7 @@ namespace Mono.Debugging.Win32
 
     public DebugKind DebugKind => Options.DebugKind;
 
-    public override ITypeUniverse TypeUniverse => GetComponent<ITypeUniverse>();
+    public override TypeSystem.CorTypeUniverse TypeUniverse => (TypeSystem.CorTypeUniverse)GetComponent<ITypeUniverse>();
 
     public new CorAppDomainsManager AppDomainsManager => GetComponent<CorAppDomainsManager>();
 

@@ -35,6 +35,10 @@ namespace Mono.Debugging.Win32
     [CanBeNull]
     public static string GetCorLibTypeName(CorElementType elementType) => ourTypes.TryGetValue(elementType, out var type) ? type.FullName : null;
 
+    /// <summary>Whether a value of the element type is a primitive that the IL conversions convert (the runtime numbers element types as the metadata does).</summary>
+    public static bool IsAtomicConvertibleValue(this CorElementType type) =>
+      Mono.Debugging.Evaluation.NewGen.VirtualExecution.InterpreterMetadataEx.IsAtomicConvertibleValue((JetBrains.Metadata.Reader.API.ElementType)type);
+
     /// <summary>The element type of the core library's type; ELEMENT_TYPE_END for a type of no element type of its own.</summary>
     public static CorElementType ToElementType([NotNull] this Type type) =>
       ourTypes.FirstOrDefault(x => x.Value == type) is { Value: not null } pair ? pair.Key : CorElementType.ELEMENT_TYPE_END;

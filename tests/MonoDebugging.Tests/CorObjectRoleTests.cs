@@ -15,7 +15,8 @@ using Xunit;
 // How the CLR debugger's object role reads a field when the runtime answers that its class is not loaded yet.
 public sealed class CorObjectRoleTests
 {
-  private sealed record Options(bool AllowTargetInvoke, bool FullInvokesAllowed, bool AllowInvokeWithCrossThreadDependency, int EvaluationTimeout)
+  private sealed record Options(bool AllowTargetInvoke, bool FullInvokesAllowed, bool AllowInvokeWithCrossThreadDependency, int EvaluationTimeout,
+    bool TryInterpret = false, bool InterpretAutoProperties = false)
     : IValueFetchOptions;
 
   private sealed class Class : ICorDebugClass

@@ -6,7 +6,10 @@ using Mono.Debugging.Backend.Values;
 using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Win32;
+using Mono.Debugging.Evaluation.RuntimeInvocation;
 using Mono.Debugging.Win32.Frames;
+using Mono.Debugging.Win32.MetadataLite;
+using Mono.Debugging.Win32.RuntimeInvocation;
 using Mono.Debugging.Win32.RazorPathResolution;
 using Mono.Debugging.Win32.Snapshot;
 using Mono.Debugging.Win32.Sos;
@@ -29,7 +32,7 @@ public sealed class CorSessionTests
   }
 
   [Fact]
-  public void SessionCreatesTheTypeUniverseFrameAdaptersAndSosHost()
+  public void SessionCreatesTheTypeUniverseFrameAdaptersSosHostAndInvocator()
   {
     using var session = (CorDebuggerSession)DebuggerSessionFactory.Create<ICorValue>(
       new DebuggerSessionOptions(new EvaluationOptions()), typeof(CoreClrDebuggerType), new Assemblies(),
@@ -40,5 +43,8 @@ public sealed class CorSessionTests
     Assert.IsType<CorFramePhysicalAdapterFactory>(session.GetComponent<IFramePhysicalAdapterFactory<ICorFrame>>());
     Assert.Same(session.SosHost, session.GetComponent<SosHost>());
     Assert.NotNull(session.GetComponent<UnreachableFrameValuePresenter>());
+    Assert.IsType<CorValueServices>(universe.ValueServices);
+    Assert.IsType<CorValueFactory>(universe.ValueServices.ValueFactory);
+    Assert.IsType<CorRuntimeInvocator>(session.GetComponent<IRuntimeInvocator<ICorValue>>());
   }
 }

@@ -15,6 +15,8 @@ namespace Mono.Debugging.Client.Values.Render
     public bool FullInvokesAllowed { get; set; } = true;
     public bool AllowInvokeWithCrossThreadDependency { get; set; }
     public int EvaluationTimeout { get; set; } = 5000;
+    public bool TryInterpret { get; set; }
+    public bool InterpretAutoProperties { get; set; }
     public bool EllipsizeStrings { get; set; }
     public bool StaticMembers { get; set; } = true;
     public bool NonPublicMembers { get; set; } = true;
@@ -32,6 +34,8 @@ namespace Mono.Debugging.Client.Values.Render
       FullInvokesAllowed = source.FullInvokesAllowed;
       AllowInvokeWithCrossThreadDependency = source.AllowInvokeWithCrossThreadDependency;
       EvaluationTimeout = source.EvaluationTimeout;
+      TryInterpret = source.TryInterpret;
+      InterpretAutoProperties = source.InterpretAutoProperties;
       if (source is not IPresentationOptions presentation) return;
       EllipsizeStrings = presentation.EllipsizeStrings;
       StaticMembers = presentation.StaticMembers;

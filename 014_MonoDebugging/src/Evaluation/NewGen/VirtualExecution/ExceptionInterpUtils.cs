@@ -17,7 +17,7 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
     /// </summary>
     public static class ExceptionInterpUtils
     {
-        public static bool IsExceptionRelatedMethod(IMetadataMethod method)
+        public static bool IsExceptionRelatedMethod(this IMetadataMethod method)
         {
             return IsExceptionRelatedMethodInternal(method, false);
         }

@@ -56,6 +56,10 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
       _ => ElementType.Class
     };
 
+    /// <summary>Whether a value of the element type is a primitive that the IL conversions convert (a bool, a char, an integer, a floating-point number, a native integer).</summary>
+    public static bool IsAtomicConvertibleValue(this ElementType type) =>
+      type is >= ElementType.Boolean and <= ElementType.R8 or ElementType.I or ElementType.U;
+
     public static bool IsInt([NotNull] this IMetadataType type) => type.ToElementType() == ElementType.I4;
 
     public static bool IsBool([NotNull] this IMetadataType type) => type.ToElementType() == ElementType.Boolean;

@@ -17,6 +17,40 @@ namespace JetBrains.Debugger.CorApi.ComInterop
       value.SetValue((IntPtr)bytes).AssertSucceeded("SetValue");
     }
 
+    /// <summary>The primitive the value holds (bool, char, an integer or a floating-point number), of its element type.</summary>
+    public static object GetValue(this ICorDebugGenericValue value)
+    {
+      value.GetType(out var type).AssertSucceeded("GetType");
+      value.GetSize(out var size).AssertSucceeded("GetSize");
+      var buffer = Marshal.AllocHGlobal((int)size);
+      try
+      {
+        value.GetValue(buffer).AssertSucceeded("GetValue");
+        return type switch
+        {
+          CorElementType.ELEMENT_TYPE_BOOLEAN => Marshal.ReadByte(buffer) != 0,
+          CorElementType.ELEMENT_TYPE_CHAR => (char)Marshal.ReadInt16(buffer),
+          CorElementType.ELEMENT_TYPE_I1 => (sbyte)Marshal.ReadByte(buffer),
+          CorElementType.ELEMENT_TYPE_U1 => Marshal.ReadByte(buffer),
+          CorElementType.ELEMENT_TYPE_I2 => Marshal.ReadInt16(buffer),
+          CorElementType.ELEMENT_TYPE_U2 => (ushort)Marshal.ReadInt16(buffer),
+          CorElementType.ELEMENT_TYPE_I4 => Marshal.ReadInt32(buffer),
+          CorElementType.ELEMENT_TYPE_U4 => (uint)Marshal.ReadInt32(buffer),
+          CorElementType.ELEMENT_TYPE_I8 => Marshal.ReadInt64(buffer),
+          CorElementType.ELEMENT_TYPE_U8 => (ulong)Marshal.ReadInt64(buffer),
+          CorElementType.ELEMENT_TYPE_R4 => BitConverter.Int32BitsToSingle(Marshal.ReadInt32(buffer)),
+          CorElementType.ELEMENT_TYPE_R8 => BitConverter.Int64BitsToDouble(Marshal.ReadInt64(buffer)),
+          CorElementType.ELEMENT_TYPE_I => Marshal.ReadIntPtr(buffer),
+          CorElementType.ELEMENT_TYPE_U => (UIntPtr)(ulong)(long)Marshal.ReadIntPtr(buffer),
+          _ => throw new InvalidOperationException($"A value of {type} is not a primitive")
+        };
+      }
+      finally
+      {
+        Marshal.FreeHGlobal(buffer);
+      }
+    }
+
     /// <summary>Writes the boxed primitive (bool, char, an integer or a floating-point number) over the value.</summary>
     public static void SetValue(this ICorDebugGenericValue value, object primitive)
     {

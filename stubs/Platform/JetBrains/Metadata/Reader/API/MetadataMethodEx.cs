@@ -12,6 +12,9 @@ namespace JetBrains.Metadata.Reader.API
       System.Linq.Enumerable.Any(attributeTypes, x => entity.HasCustomAttribute(x.FullName));
 
     /// <summary>The entry point the compiler makes of a file's top-level statements ("&lt;Main&gt;$").</summary>
+    /// <summary>Whether the method is the getter of a property (its special get_ method).</summary>
+    public static bool IsPropertyGetter(this IMetadataMethod method) => method.IsSpecialName && method.Name.StartsWith("get_");
+
     public static bool IsTopLevelEntryPoint(this IMetadataMethod method) => method.IsStatic && method.Name == "<Main>$";
 
     /// <summary>The entry point the compiler makes to run an async Main ("&lt;Main&gt;").</summary>

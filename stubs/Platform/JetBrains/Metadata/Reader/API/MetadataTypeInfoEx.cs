@@ -12,6 +12,11 @@ namespace JetBrains.Metadata.Reader.API
       new MetadataClassType(typeInfo, typeInfo.TypeParameters.Select(x => (IMetadataType)new MetadataTypeParameterReferenceType(x)).ToArray());
 
     /// <summary>The methods of the name of the type and of its base types, the type's first.</summary>
+    /// <summary>The type's own members: fields, methods, properties, events and nested types.</summary>
+    public static System.Collections.Generic.IEnumerable<IMetadataTypeMember> GetMemberInfos(this IMetadataTypeInfo typeInfo) =>
+      typeInfo.GetFields().Cast<IMetadataTypeMember>().Concat(typeInfo.GetMethods()).Concat(typeInfo.GetProperties())
+        .Concat(typeInfo.GetEvents()).Concat(typeInfo.GetNestedTypes());
+
     public static System.Collections.Generic.IEnumerable<IMetadataMethod> FindMethodsByNameInHierarchy(this IMetadataTypeInfo typeInfo, string name)
     {
       for (var current = typeInfo; current != null; current = current.Base?.Type)

@@ -7,6 +7,10 @@ namespace JetBrains.Metadata.Reader.API
 {
   public static class MetadataTypeUtil
   {
+    /// <summary>The generic type definition made with the arguments (as many as it has parameters).</summary>
+    public static IMetadataType MakeGenericType(IMetadataClassType definition, IMetadataType[] arguments) =>
+      new MetadataClassType(definition.Type, arguments.Take(definition.Type.TypeParameters.Length).ToArray());
+
     /// <summary>Replaces every generic parameter that the map names by its argument, at any depth.</summary>
     public static IMetadataType SubstituteGenericArguments(this IMetadataType type, IDictionary<IMetadataTypeParameter, IMetadataType> substitution) => type switch
     {

@@ -6,7 +6,7 @@ using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.Evaluation;
 using Mono.Debugging.MetadataLite.JetMetadataLite;
 
-namespace Mono.Debugging.Win32.Utils
+namespace Mono.Debugging.Win32
 {
   /// <summary>The debuggee's values as the calls in it take them.</summary>
   public static class CorValueUtil

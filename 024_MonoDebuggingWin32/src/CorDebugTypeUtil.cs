@@ -8,7 +8,7 @@ using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.Evaluation;
 using Mono.Debugging.Win32.CorCalls;
 
-namespace Mono.Debugging.Win32.Utils
+namespace Mono.Debugging.Win32
 {
   /// <summary>The runtime's types: their generic arguments, their metadata, new instances of them.</summary>
   public static class CorDebugTypeUtil
