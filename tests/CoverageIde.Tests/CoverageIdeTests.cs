@@ -37,6 +37,7 @@ using JetBrains.MelbeTra.UnitTestFramework.Execution.Launch;
 using JetBrains.MelbeTra.UnitTestFramework.Exploration.Artifacts;
 using JetBrains.MelbeTra.UnitTestFramework.Persistence;
 using JetBrains.MelbeTra.UnitTestFramework.Session;
+using JetBrains.MelbeTra.UnitTestFramework.UI.Session;
 using JetBrains.Profiler.Profile;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.DataContext;
@@ -45,6 +46,7 @@ using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Backend.Features;
 using JetBrains.dotCover.Workspace;
+using JetBrains.dotCover.Workspace.Contract.UnitTesting;
 using JetBrains.Threading;
 using JetBrains.UsageStatistics.FUS.Collectors;
 using JetBrains.Util;
@@ -155,10 +157,11 @@ public class CoverageIdeTests
   // process runs under the coverage engine's stand-in, which has no engine, and the snapshot of the
   // run becomes the solution's coverage workspace, while the run's results reach the session. The
   // IDE's coverage browser is asked to show the workspace, and its statistics-type presenter, once
-  // the sessions are loaded, offers the types to count the coverage by.
+  // the sessions are loaded, offers the types to count the coverage by and follows the IDE's choice.
   [Fact]
   public void CoveringTheTestsMakesTheSolutionsCoverageOfTheRunsSnapshot()
   {
+    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("config").FullName);
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
     var (shell, _) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
@@ -166,6 +169,8 @@ public class CoverageIdeTests
     var explored = solution.GetComponent<IUnitTestArtifactExplorationProcess>().WaitForExplorationToFinish(lifetime);
     PumpUntil(() => explored.IsCompleted, "the tests were not discovered", 180);
     var session = solution.GetComponent<IUnitTestSessionRepository>().CreateSession(SolutionCriterion.Instance, "All tests");
+    // The IDE's unit-test window shows the session.
+    solution.GetComponent<IUnitTestSessionConductor>().OpenSession(session, false);
     var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
     {
       [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
@@ -190,6 +195,13 @@ public class CoverageIdeTests
     PumpUntil(() => browser.IsStatisticsTypeAvailable.Maybe.ValueOrDefault, "the statistics types were not offered");
     Assert.Equal(new[] { 0, 1, 2, 3 }, browser.AllStatisticsTypes.Value.Select(t => t.Id));
     Assert.Equal(0, browser.SelectedStatisticsType.Value);
+    // The IDE counts the coverage by the selected session, which it opens and activates: the
+    // engine's tree counts that session's.
+    browser.ChangeStatisticsType.Fire(1);
+    solution.GetComponent<SolutionModel>().GetCurrentSolution().GetRdUnitTestHost().SessionManager.ActiveSessionId.Value = session.Id;
+    var tree = (UnitTestsCoverageTreeConfigurator)workspace.GetComponent<IUnitTestsCoverageTreeConfigurator>();
+    PumpUntil(() => tree.SessionId == session.Id.ToString(), "the coverage tree does not count the selected session");
+    Assert.Equal(1, browser.SelectedStatisticsType.Value);
     PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
     var results = solution.GetComponent<IUnitTestResultManager>();
     var tests = solution.GetComponent<IUnitTestElementRepository>().Query(SolutionCriterion.Instance).Where(e => e.Kind == UnitTestElementKind.Test);
