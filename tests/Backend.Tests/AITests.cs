@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Refactorings.NameSuggestions;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
+using JetBrains.Rd.Text;
 using JetBrains.Rider.Backend.Features.AI.Suggestions;
 using JetBrains.Rider.Model;
 using Xunit;
@@ -64,5 +67,39 @@ public class AITests
     var context = ProjectTemplatesTests.Call(scheduler, ideSolution.GetAISuggestionsModel().CollectNameSuggestionContext,
       new NameSuggestionParameters(new RdFileDocumentId("/nowhere/A.cs"), 0, "A", 100, null));
     Assert.Null(context);
+  }
+
+  // The IDE's assistant documents the declaration nearest the caret: it asks the backend for it
+  // and its code. The backend's code model parses no C# here, so an open C# document holds no
+  // declaration to document: the answer is the code's "nothing found", an invalid range with no
+  // text, and no declaration of a selection.
+  [Fact]
+  public void FindsNoDeclarationToDocumentWhereTheCodeModelHasNone()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var file = Path.Combine(folder, "A.cs");
+    File.WriteAllText(file, "class A { void M() {} }");
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var (nearest, inRange) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+      {
+        var documentId = new RdFileDocumentId(file);
+        var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+        scheduler.Queue(() =>
+        {
+          solution.DocumentsOperationModel.Documents.Add(documentId, document);
+          document.Text.Reset("class A { void M() {} }");
+        });
+        SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
+        var chat = solution.GetAIChatModel();
+        return (((IRdCall<FindTargetArgs, TargetEntry>)chat.FindNearestTarget).Sync(new FindTargetArgs(documentId, 15)),
+          ((IRdCall<FindTargetsInRangeArgs, List<TargetEntry>>)chat.FindTargetsInRange).Sync(new FindTargetsInRangeArgs(documentId, new RdTextRange(0, 23))));
+      });
+      Assert.Equal(new RdTextRange(-1, -1), nearest.TargetRange);
+      Assert.Equal("", nearest.TargetText);
+      Assert.Empty(inRange);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
 }

@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The calls between the backend and the IDE's AI assistant: the backend asks it for names.
+	/// The calls between the backend and the IDE's AI assistant: the backend asks it for names once it is ready, and it asks the backend for the declarations to document and has their documentation written.
 	/// </summary>
 	public class AIChatModel : RdExtBase
 	{
@@ -30,6 +30,7 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(GenericContextEntry.Read, GenericContextEntry.Write);
 		}
 		
 		//fields
@@ -39,17 +40,29 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> IsReady => _IsReady;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _IsNameSuggestionsEnabled;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> IsNameSuggestionsEnabled => _IsNameSuggestionsEnabled;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> _UpdateDoc;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> UpdateDoc => _UpdateDoc;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> _FindNearestTarget;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> FindNearestTarget => _FindNearestTarget;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> _FindTargetsInRange;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> FindTargetsInRange => _FindTargetsInRange;
 		
 		//initializer
-		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool?> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled)
+		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool?> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled, JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> updateDoc, JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> findNearestTarget, JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> findTargetsInRange)
 		{
 			if (getNameSuggestions == null) throw new ArgumentNullException("getNameSuggestions");
 			if (isReady == null) throw new ArgumentNullException("isReady");
 			if (isNameSuggestionsEnabled == null) throw new ArgumentNullException("isNameSuggestionsEnabled");
+			if (updateDoc == null) throw new ArgumentNullException("updateDoc");
+			if (findNearestTarget == null) throw new ArgumentNullException("findNearestTarget");
+			if (findTargetsInRange == null) throw new ArgumentNullException("findTargetsInRange");
 			
 			_GetNameSuggestions = getNameSuggestions;
 			_IsReady = isReady;
 			_IsNameSuggestionsEnabled = isNameSuggestionsEnabled;
+			_UpdateDoc = updateDoc;
+			_FindNearestTarget = findNearestTarget;
+			_FindTargetsInRange = findTargetsInRange;
 			
 			_IsReady.OptimizeNested = true;
 			_IsNameSuggestionsEnabled.OptimizeNested = true;
@@ -57,16 +70,24 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getNameSuggestions", _GetNameSuggestions));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isReady", _IsReady));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isNameSuggestionsEnabled", _IsNameSuggestionsEnabled));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("updateDoc", _UpdateDoc));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findNearestTarget", _FindNearestTarget));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findTargetsInRange", _FindTargetsInRange));
 		}
 		//primary constructor
 		internal AIChatModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string>(GetNameSuggestionsParameters.Read, GetNameSuggestionsParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
 			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null),
-			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null)
+			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null),
+			new JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit>(LLMUpdateDocArgs.Read, LLMUpdateDocArgs.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry>(FindTargetArgs.Read, FindTargetArgs.Write, TargetEntry.Read, TargetEntry.Write),
+			new JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>>(FindTargetsInRangeArgs.Read, FindTargetsInRangeArgs.Write, ReadTargetEntryList, WriteTargetEntryList)
 		) {}
 		//statics
 		public static JetBrains.Rd.CtxReadDelegate<bool?> ReadBoolNullable = JetBrains.Rd.Impl.Serializers.ReadBool.NullableStruct();
 		public static JetBrains.Rd.CtxWriteDelegate<bool?> WriteBoolNullable = JetBrains.Rd.Impl.Serializers.WriteBool.NullableStruct();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<TargetEntry>> ReadTargetEntryList = TargetEntry.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<TargetEntry>> WriteTargetEntryList = TargetEntry.Write.List();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -75,6 +96,9 @@ namespace JetBrains.Rider.Model
 				printer.Print("getNameSuggestions = "); _GetNameSuggestions.PrintEx(printer); printer.Println();
 				printer.Print("isReady = "); _IsReady.PrintEx(printer); printer.Println();
 				printer.Print("isNameSuggestionsEnabled = "); _IsNameSuggestionsEnabled.PrintEx(printer); printer.Println();
+				printer.Print("updateDoc = "); _UpdateDoc.PrintEx(printer); printer.Println();
+				printer.Print("findNearestTarget = "); _FindNearestTarget.PrintEx(printer); printer.Println();
+				printer.Print("findTargetsInRange = "); _FindTargetsInRange.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

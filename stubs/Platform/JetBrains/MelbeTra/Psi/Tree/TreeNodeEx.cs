@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's helpers of syntax trees: the tokens of a subtree in order.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace JetBrains.MelbeTra.Psi.Tree
 {
@@ -34,6 +35,16 @@ namespace JetBrains.MelbeTra.Psi.Tree
       for (var child = node.FirstChild; child != null; child = child.NextSibling)
         foreach (var descendant in child.Descendants<T>())
           yield return descendant;
+    }
+
+    /// <summary>The nodes below the node (the node itself not counted) that have children, in order.</summary>
+    public static IEnumerable<ITreeNode> CompositeDescendants(this ITreeNode node)
+    {
+      for (var child = node.FirstChild; child != null; child = child.NextSibling)
+        if (child.FirstChild != null)
+          foreach (var descendant in child.Descendants<ITreeNode>())
+            if (descendant.FirstChild != null)
+              yield return descendant;
     }
 
     public static IEnumerable<T> ToEnumerable<T>(this IEnumerable<T> nodes) => nodes;
@@ -80,6 +91,21 @@ namespace JetBrains.MelbeTra.Psi.Tree
       }
       return node;
     }
+
+    /// <summary>The deepest node of the subtree whose document range holds the offset, or null.</summary>
+    public static ITreeNode FindNodeAt(this ITreeNode node, JetBrains.DocumentModel.DocumentOffset offset) =>
+      node.FindNodeAt(new JetBrains.DocumentModel.DocumentRange(offset, offset));
+
+    /// <summary>The node and its ancestors, the node first.</summary>
+    public static IEnumerable<ITreeNode> SelfAndPathToRoot(this ITreeNode node)
+    {
+      for (var current = node; current != null; current = current.Parent)
+        yield return current;
+    }
+
+    /// <summary>The innermost node that holds both nodes, or null when they are of different trees.</summary>
+    public static ITreeNode FindCommonParent(this ITreeNode node, ITreeNode other) =>
+      node.SelfAndPathToRoot().FirstOrDefault(ancestor => ancestor.Contains(other));
 
     /// <summary>The nearest ancestor of type T (the node itself not counted), or null.</summary>
     /// <summary>The nodes of the type that contain the node, the nearest first.</summary>
