@@ -331,6 +331,27 @@ public class EditorFeaturesTests
     Assert.Equal("answered: []", schema);
   }
 
+  // The IDE asks the backend to check a full-line suggestion for an open document before it shows
+  // it: the backend hands it to the support of the file's language, which puts it into a copy of
+  // the file and reports what does not parse or resolve there; the code model has no syntax tree of
+  // the file here, so the backend finds nothing to report.
+  [Fact]
+  public void ChecksAFullLineSuggestionForAnOpenDocument()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    var result = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var documentId = OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A {}");
+      var call = solution.GetRiderFullLineCompletionModel().CheckSemantic;
+      CheckSemanticResult answer = null;
+      SpinWait.SpinUntil(() => { try { answer = call.Sync(new CheckSemanticArgs(documentId, "int x;", 9, "", new List<int>(), null)); return true; } catch (Exception) { return false; } }, TimeSpan.FromSeconds(10));
+      return answer;
+    });
+    Assert.NotNull(result);
+    Assert.Empty(result.Ranges);
+  }
+
   // The IDE's theme chooses the colors of the parameter information's signatures: light until the
   // IDE turns dark, then the dark ones.
   [Fact]

@@ -8,6 +8,10 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>The service of type T registered for the language (a [Language] component), or null.</summary>
     T TryGetService<T>(PsiLanguageType language) where T : class;
 
+    /// <summary>The language's service of the type; the language must have one.</summary>
+    T GetService<T>(PsiLanguageType language) where T : class =>
+      TryGetService<T>(language) ?? throw new System.InvalidOperationException($"{language} has no {typeof(T).Name}");
+
     /// <summary>Every service of type T registered for the language ([Language] components).</summary>
     System.Collections.Generic.IEnumerable<T> GetServices<T>(PsiLanguageType language) where T : class;
 

@@ -10,6 +10,15 @@ namespace JetBrains.MelbeTra.Psi
     public TreeOffset EndOffset { get; }
     public int Length => EndOffset.Offset - StartOffset.Offset;
     public bool IsValid() => StartOffset.Offset >= 0 && EndOffset.Offset >= StartOffset.Offset;
+
+    /// <summary>Whether the other range lies within this one.</summary>
+    public bool Contains(TreeTextRange other) => StartOffset.Offset <= other.StartOffset.Offset && other.EndOffset.Offset <= EndOffset.Offset;
+
+    /// <summary>Whether this range lies within the other.</summary>
+    public bool ContainedIn(ref TreeTextRange other) => other.Contains(this);
+
+    /// <summary>Whether the ranges share some text (not only an end).</summary>
+    public bool StrictIntersects(TreeTextRange other) => StartOffset.Offset < other.EndOffset.Offset && other.StartOffset.Offset < EndOffset.Offset;
     public static TreeTextRange FromLength(TreeOffset start, int length) => new TreeTextRange(start, start + length);
   }
 }

@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Psi.Resolve
   {
     ResolveErrorType ResolveErrorType { get; }
     IDeclaredElement DeclaredElement { get; }
+
+    /// <summary>How the reference resolved (the result carries it itself).</summary>
+    IResolveResult Info => this;
   }
 }

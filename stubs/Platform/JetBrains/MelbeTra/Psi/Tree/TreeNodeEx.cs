@@ -40,7 +40,7 @@ namespace JetBrains.MelbeTra.Psi.Tree
 
     /// <summary>The node and the nodes of its subtree, in document order.</summary>
     public static TreeNodeEnumerable<ITreeNode> ThisAndDescendants(this ITreeNode node) =>
-      new TreeNodeEnumerable<ITreeNode>(System.Linq.Enumerable.Prepend(node.Descendants<ITreeNode>(), node));
+      new TreeNodeEnumerable<ITreeNode>(TreeTextRangeEx.WalkThisAndDescendants(node));
 
     /// <summary>The references that the node itself makes (a node of the stand-in code model makes one when it is a reference).</summary>
     public static ReferenceCollection GetFirstClassReferences(this ITreeNode node) =>

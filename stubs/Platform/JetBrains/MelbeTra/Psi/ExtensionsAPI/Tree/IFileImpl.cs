@@ -6,5 +6,8 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
   public interface IFileImpl : IFile
   {
     JetBrains.MelbeTra.Psi.Resolve.IReferenceProvider ReferenceProvider => null;
+
+    /// <summary>Translates the file's ranges to its document's (a sandbox's file to its original's).</summary>
+    JetBrains.MelbeTra.Psi.Files.IDocumentRangeTranslator DocumentRangeTranslator { get; set; }
   }
 }

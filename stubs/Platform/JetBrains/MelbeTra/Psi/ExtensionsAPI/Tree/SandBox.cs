@@ -22,5 +22,8 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
 
     /// <summary>Makes the sandbox's code resolve in the context of the node.</summary>
     public abstract void SetContext(ITreeNode context, SandBoxContextType contextType);
+
+    /// <summary>Makes the sandbox's code resolve in the context of the node, as code of its own.</summary>
+    public void SetContext(ITreeNode context) => SetContext(context, SandBoxContextType.Normal);
   }
 }
