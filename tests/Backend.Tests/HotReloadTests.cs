@@ -75,4 +75,26 @@ public class HotReloadTests
     Assert.True(session.Info.Maybe.HasValue);
     Assert.Null(session.Info.Value.Info);
   }
+
+  // Xamarin hot reload of a Mac app: the Mac provider takes a MAUI project for macOS and the session
+  // gets the application's main method as the entry point the agent hooks, with the agent's assemblies.
+  [Fact]
+  public void AnswersAMacHotReloadSessionWithTheApplicationsMain()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "MacApp"));
+    File.WriteAllText(Path.Combine(folder, "MacApp", "MacApp.csproj"),
+      "<Project><PropertyGroup><UseMaui>true</UseMaui><TargetFrameworks>net10.0-macos</TargetFrameworks></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>()
+      .GetIdByItem(System.Linq.Enumerable.Single(solution.GetAllProjects()));
+    var session = new RdHotReloadSession(projectId, RdHotReloadSessionProvider.XamarinHotReload, 0);
+
+    scheduler.Queue(() => ideSolution.GetDebuggerHotReloadModel().Sessions[1] = session);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Info.Maybe.HasValue, TimeSpan.FromSeconds(10));
+    var entryPoint = Assert.Single(session.Info.Value.Info.EntryPoint);
+    Assert.Equal(("AppKit.NSApplication", "Main"), (entryPoint.TypeName, entryPoint.MethodName));
+    Assert.Equal(4, session.Info.Value.Info.AgentPath.Count);
+  }
 }

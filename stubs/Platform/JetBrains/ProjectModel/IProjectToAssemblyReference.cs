@@ -5,6 +5,9 @@ namespace JetBrains.ProjectModel
   public interface IProjectToAssemblyReference : IProjectToModuleReference
   {
     AssemblyReferenceTarget ReferenceTarget { get; }
+
+    /// <summary>The name of the assembly the reference names.</summary>
+    string Name => ReferenceTarget.Name;
   }
 
   /// <summary>A project-view item that holds references (a project's references folder).</summary>

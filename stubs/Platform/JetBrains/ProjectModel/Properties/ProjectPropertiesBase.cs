@@ -21,7 +21,8 @@ namespace JetBrains.ProjectModel.Properties
     public ProjectLanguage DefaultLanguage { get; }
     public ICollection<System.Guid> ProjectTypeGuids { get; init; } = new List<System.Guid>();
     public DotNetCorePlatform DotNetCorePlatform { get; init; }
-    public IBuildSettings BuildSettings => DefaultLanguage == ProjectLanguage.CSHARP || DefaultLanguage == ProjectLanguage.VBASIC ? new Managed.ManagedProjectBuildSettings() : null;
+    public IBuildSettings BuildSettings => DefaultLanguage == ProjectLanguage.CSHARP || DefaultLanguage == ProjectLanguage.VBASIC ? new Managed.ManagedProjectBuildSettings(
+      myConfigurations.Select(c => c.PropertiesCollection.GetReadOnlyValueSafe(Managed.ManagedProjectBuildSettingsRequest.PlatformTarget)).FirstOrDefault(p => !string.IsNullOrEmpty(p))) : null;
     public IEnumerable<IProjectConfiguration> GetActiveConfigurations() => myConfigurations;
     public IProjectConfigurations ActiveConfigurations => this;
     public IEnumerable<IProjectConfiguration> Configurations => myConfigurations;

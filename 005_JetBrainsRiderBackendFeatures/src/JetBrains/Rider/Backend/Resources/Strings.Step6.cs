@@ -61,5 +61,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string UnableToInitializeHotReloadAgentIn__Text => ResourceManager.GetString("UnableToInitializeHotReloadAgentIn__Text", null);
     public static string HotReloadIsNotActive_Caption => ResourceManager.GetString("HotReloadIsNotActive_Caption", null);
     public static string HotReloadIsDisabled_Caption => ResourceManager.GetString("HotReloadIsDisabled_Caption", null);
+    public static string HotReloadDisabledDueToIOSLinkerSettings_Text => ResourceManager.GetString("HotReloadDisabledDueToIOSLinkerSettings_Text", null);
+    public static string DebuggingOnAPhysicalIPhoneRequiresThe_Text => ResourceManager.GetString("DebuggingOnAPhysicalIPhoneRequiresThe_Text", null);
+    public static string IPhoneShouldBeConnectedToTheSameNetwork_Text => ResourceManager.GetString("IPhoneShouldBeConnectedToTheSameNetwork_Text", null);
   }
 }
