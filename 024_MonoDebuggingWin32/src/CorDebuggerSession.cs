@@ -221,6 +221,15 @@ namespace Mono.Debugging.Win32
       return Evaluate(call.Eval, call.Description, call.Start, options);
     }
 
+    /// <summary>A new object of the class (a boxed struct or primitive for a value type's) with no constructor run, made by the thread's eval.</summary>
+    [NotNull]
+    public ICorDebugValue NewObjectNoCtor([NotNull] ICorDebugClass @class, [NotNull] ICorThread thread, [CanBeNull] IValueFetchOptions options)
+    {
+      var eval = thread.CorDebugThread.CreateEval();
+      return Evaluate(eval, "new object of " + (GetTypeName(@class) ?? "a class") + " with no constructor", () => eval.NewObjectNoConstructor(@class),
+        options ?? Options.EvaluationOptions);
+    }
+
     /// <summary>A new string of the debuggee, made by the thread's eval.</summary>
     [NotNull]
     public ICorDebugValue NewString([NotNull] IStackFrame frame, [NotNull] IValueFetchOptions options, [NotNull] ICorDebugEval eval, [NotNull] string value) =>

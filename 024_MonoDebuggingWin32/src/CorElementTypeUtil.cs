@@ -35,6 +35,9 @@ namespace Mono.Debugging.Win32
     [CanBeNull]
     public static string GetCorLibTypeName(CorElementType elementType) => ourTypes.TryGetValue(elementType, out var type) ? type.FullName : null;
 
+    /// <summary>Whether the element type is a primitive's (a bool, a char, a number, a native integer).</summary>
+    public static bool IsPrimitive(this CorElementType type) => type.IsAtomicConvertibleValue();
+
     /// <summary>Whether a value of the element type is a primitive that the IL conversions convert (the runtime numbers element types as the metadata does).</summary>
     public static bool IsAtomicConvertibleValue(this CorElementType type) =>
       Mono.Debugging.Evaluation.NewGen.VirtualExecution.InterpreterMetadataEx.IsAtomicConvertibleValue((JetBrains.Metadata.Reader.API.ElementType)type);

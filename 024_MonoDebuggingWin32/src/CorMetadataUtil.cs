@@ -132,6 +132,20 @@ namespace Mono.Debugging.Win32
       }
     }
 
+    /// <summary>The class of the runtime's type: a class's or struct's own, a primitive's from the app domain's core library.</summary>
+    [NotNull]
+    public static ICorDebugClass GetCorTypeClass([NotNull] this ICorDebugType type, [NotNull] CorDebuggerSession session, [NotNull] ICorDebugAppDomain appDomain)
+    {
+      if (type.Type() is CorElementType.ELEMENT_TYPE_CLASS or CorElementType.ELEMENT_TYPE_VALUETYPE)
+        return type.GetClass();
+      var corLib = session.AppDomainsManager.GetOrCreateAppDomainInfo(appDomain).CorLib as CorAppDomainsInfo.CorModuleInfo
+                   ?? throw new Mono.Debugging.Evaluation.EvaluatorException("The core library is not loaded");
+      var name = CorElementTypeUtil.GetCorLibTypeName(type.Type());
+      var typeInfo = (name == null ? null : corLib.Metadata?.MetadataAssembly.GetTypeInfoFromQualifiedName(name, true))
+                     ?? throw new Mono.Debugging.Evaluation.EvaluatorException($"The core library has no type of {type.Type()}");
+      return corLib.Module.GetClassFromToken(typeInfo.Token.Value);
+    }
+
     /// <summary>Whether the function is an instance constructor (a call of it makes a new object).</summary>
     public static bool IsCtorCall([NotNull] this ICorDebugFunction function, [NotNull] CorDebuggerSession session) =>
       GetMethodInfo(function, session)?.Method is { Name: ".ctor", IsStatic: false };

@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.Metadata.Reader.API;
+using JetBrains.Util;
 using Mono.Debugging.Client.CallStacks;
 using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.Evaluation;
@@ -24,6 +25,21 @@ namespace Mono.Debugging.Win32
         real = @object;
       }
       return real as T ?? throw new EvaluatorException($"The value of {(real is ICorDebugValue2 v && v.GetExactType(out var type) >= 0 ? session.GetTypeName(type) : "an unknown type")} is not a {typeof(T).Name}");
+    }
+
+    /// <summary>The value itself (as <see cref="ICorDebugValueEx.Unwrap"/>); a value the runtime no longer reads (the debuggee ran) is logged and given as it is.</summary>
+    [NotNull]
+    public static ICorDebugValue Unwrap([NotNull] this ICorDebugValue value, [CanBeNull] JetBrains.Util.ILogger logger)
+    {
+      try
+      {
+        return value.Unwrap();
+      }
+      catch (System.Runtime.InteropServices.COMException e)
+      {
+        logger?.Warn(e, "Failed to unwrap a value");
+        return value;
+      }
     }
 
     [NotNull]

@@ -15,6 +15,7 @@ public sealed class BreakpointBindingTests
   {
     public IManagedSymbolUrl Url { get; } = new SymbolUrl("/src/Program.cs");
     public DebugDataOrigin Origin => DebugDataOrigin.ManagedPdb;
+    public byte[] Checksum => null;
     public List<IManagedSymbolMethod> MethodList { get; } = new();
     public IReadOnlyList<IManagedSymbolMethod> Methods => MethodList;
   }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
+using JetBrains.Util;
 using Autofac;
 using Mono.Debugging.Autofac.AssembliesProviders;
 using Mono.Debugging.Backend.Values;
@@ -12,6 +14,8 @@ using Mono.Debugging.Win32.MetadataLite;
 using Mono.Debugging.Win32.RuntimeInvocation;
 using Mono.Debugging.Win32.RazorPathResolution;
 using Mono.Debugging.Win32.Snapshot;
+using Mono.Debugging.Win32.Steppers;
+using Mono.Debugging.Win32.Steppers.Impl;
 using Mono.Debugging.Win32.Sos;
 using Mono.Debugging.Win32.TypeSystem;
 using Mono.Debugging.Win32.Values;
@@ -29,6 +33,11 @@ public sealed class CorSessionTests
   private sealed class Host : IExpressionRangeProvider, ISourceHashCheckerProvider, IRazorFilePathResolverManager
   {
     public string TryResolveRazorFilePath(string generatedFilePath) => null;
+
+    public Task<IReadOnlyList<ExpressionCallSite>> GetExpressionListForRangeAsync(string filePath, int startLine, int startColumn, int endLine, int endColumn) =>
+      Task.FromResult<IReadOnlyList<ExpressionCallSite>>(null);
+
+    public bool CheckHash(VirtualFileSystemPath path, byte[] checksum) => false;
   }
 
   [Fact]
@@ -46,5 +55,6 @@ public sealed class CorSessionTests
     Assert.IsType<CorValueServices>(universe.ValueServices);
     Assert.IsType<CorValueFactory>(universe.ValueServices.ValueFactory);
     Assert.IsType<CorRuntimeInvocator>(session.GetComponent<IRuntimeInvocator<ICorValue>>());
+    Assert.Contains(session.GetComponent<IEnumerable<IEarlyBreakpointHandler>>(), x => x is ReturnValueManager);
   }
 }

@@ -12,6 +12,9 @@ namespace Debugger.Common.ManagedSymbols
     /// <summary>Where the document's debug data was read from.</summary>
     DebugDataOrigin Origin { get; }
 
+    /// <summary>The hash of the source file the symbols were built from, as they hold it; null when they hold none.</summary>
+    [CanBeNull] byte[] Checksum { get; }
+
     /// <summary>The methods that have sequence points in the document.</summary>
     [NotNull] System.Collections.Generic.IReadOnlyList<IManagedSymbolMethod> Methods { get; }
   }

@@ -17,6 +17,9 @@ namespace Debugger.Common.PathResolution
     /// <summary>Whether the user's path names a file on this machine.</summary>
     public static bool Exists([NotNull] IUserDebugPath path) => System.IO.File.Exists(path.Path);
 
+    /// <summary>Whether the file of the user's path is on the machine the debugger runs on.</summary>
+    public static bool ExistsOnDebugMachine([NotNull] this IUserDebugPath path) => Exists(path);
+
     /// <summary>
     /// The candidate that ends with the most of the path's segments (compared without case), e.g.
     /// for <c>C:/work/a/B.cs</c> the candidate <c>/build/src/a/B.cs</c> rather than <c>/build/b/B.cs</c>;

@@ -18,6 +18,9 @@ namespace Mono.Debugging.Client
     /// <summary>The hot reload agent to inject into the debuggee, and where; null when hot reload is off.</summary>
     [CanBeNull] public HotReloadInfo HotReload { get; set; }
 
+    /// <summary>How long (ms) a stop waits for the host to tell the calls of a line that returned values.</summary>
+    public int ReturnValuesTimeout { get; set; } = 1000;
+
     /// <summary>How much the debugger asks of the runtime.</summary>
     public DebugKind DebugKind { get; set; }
 

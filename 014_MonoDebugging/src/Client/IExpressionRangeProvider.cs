@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using JetBrains.Annotations;
+
 namespace Mono.Debugging.Client
 {
   /// <summary>
@@ -6,5 +10,8 @@ namespace Mono.Debugging.Client
   /// </summary>
   public interface IExpressionRangeProvider
   {
+    /// <summary>The calls the span of the file makes, in the order they run; null when the host cannot tell.</summary>
+    [NotNull, ItemCanBeNull]
+    Task<IReadOnlyList<ExpressionCallSite>> GetExpressionListForRangeAsync([NotNull] string filePath, int startLine, int startColumn, int endLine, int endColumn);
   }
 }

@@ -22,6 +22,19 @@ namespace Mono.Debugging.Win32.Utils
       return function.GetJMCStatus(out var isJustMyCode) >= 0 && isJustMyCode;
     }
 
+    /// <summary>The instructions of the function's IL code (as the runtime holds it) from the start offset up to the end one.</summary>
+    [NotNull]
+    public static System.Collections.Generic.IEnumerable<JetBrains.Metadata.IL.Instruction> EnumerateILInstructions([NotNull] this ICorDebugFunction function,
+      uint startOffset, uint endOffset)
+    {
+      var code = function.GetILCode();
+      code.GetSize(out var size).AssertSucceeded("GetSize");
+      var il = new byte[size];
+      code.GetCode(0, size, size, il, out var fetched).AssertSucceeded("GetCode");
+      return MethodBody.DecodeInstructions(fetched == size ? il : System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(il, (int)fetched)))
+        .Where(x => x.Offset >= startOffset && (uint)x.Offset < endOffset);
+    }
+
     /// <summary>The IL body of the function, read from its module's metadata.</summary>
     public static bool TryReadIlMethodBody([NotNull] this ICorDebugFunction function, [NotNull] CorDebuggerSession session, out MethodBody body)
     {

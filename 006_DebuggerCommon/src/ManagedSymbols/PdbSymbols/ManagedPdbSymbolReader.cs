@@ -24,7 +24,10 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
 
     private ManagedPdbSymbolReader([NotNull] MetadataReader reader)
     {
-      var documents = reader.Documents.ToDictionary(x => x, x => new Document(new SymbolUrl(reader.GetString(reader.GetDocument(x).Name))));
+      var documents = reader.Documents.ToDictionary(x => x, x => new Document(new SymbolUrl(reader.GetString(reader.GetDocument(x).Name)))
+      {
+        Checksum = reader.GetDocument(x).Hash.IsNil ? null : reader.GetBlobBytes(reader.GetDocument(x).Hash)
+      });
       foreach (var handle in reader.MethodDebugInformation)
       {
         var information = reader.GetMethodDebugInformation(handle);
@@ -154,6 +157,7 @@ namespace Debugger.Common.ManagedSymbols.PdbSymbols
       public Document(IManagedSymbolUrl url) => Url = url;
       public IManagedSymbolUrl Url { get; }
       public DebugDataOrigin Origin => DebugDataOrigin.ManagedPdb;
+      public byte[] Checksum { get; init; }
       public readonly List<IManagedSymbolMethod> MethodList = new();
       public IReadOnlyList<IManagedSymbolMethod> Methods => MethodList;
       public override string ToString() => Url.OriginUrl;

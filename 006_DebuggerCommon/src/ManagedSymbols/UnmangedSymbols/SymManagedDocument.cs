@@ -22,6 +22,7 @@ namespace Debugger.Common.ManagedSymbols.UnmangedSymbols
 
     public IManagedSymbolUrl Url { get; }
     public DebugDataOrigin Origin => DebugDataOrigin.ManagedPdb;
+    public byte[] Checksum => myDocument.GetChecksum() is { Length: > 0 } checksum ? checksum : null;
     public IReadOnlyList<IManagedSymbolMethod> Methods => myMethods ??= myReader.GetMethodsForDocument(myDocument);
 
     public override string ToString() => Url.OriginUrl;

@@ -46,7 +46,7 @@ namespace Mono.Debugging.Win32.Steppers.Impl
       return new SequencePointRange((uint)sequencePoint.Offset, next ?? size);
     }
 
-    public static COR_DEBUG_STEP_RANGE ToCorStepRange(SequencePointRange range) =>
+    public static COR_DEBUG_STEP_RANGE ToCorStepRange(this SequencePointRange range) =>
       new() { startOffset = range.StartOffset, endOffset = range.EndOffset };
   }
 }

@@ -36,6 +36,10 @@ namespace JetBrains.Diagnostics
     public static LogWithLevel? Trace(this ILog log) => log.WhenTrace();
 
     /// <summary>The category at trace level, or null when trace is off.</summary>
+    /// <summary>The level's stopwatch cookie; one that logs nothing when the level is off.</summary>
+    public static System.IDisposable StopwatchCookie(this LogWithLevel? log, string message) =>
+      log?.StopwatchCookie(message) ?? new JetBrains.Lifetimes.LifetimeDefinition();
+
     public static LogWithLevel? WhenTrace(this ILog log) => log.IsEnabled(LoggingLevel.TRACE) ? new LogWithLevel(log, LoggingLevel.TRACE) : null;
 
     public static void Catch(this ILog log, Action action)

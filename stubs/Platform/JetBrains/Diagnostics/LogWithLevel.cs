@@ -16,6 +16,8 @@ namespace JetBrains.Diagnostics
 
     public void Trace(string message) => Log(message);
 
+    public void Log(string format, params object[] args) => Log(string.Format(format, args));
+
     public void Log(string message)
     {
       if (Logger.IsEnabled(Level))

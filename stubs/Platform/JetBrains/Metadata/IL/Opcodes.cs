@@ -6,5 +6,6 @@ namespace JetBrains.Metadata.IL
   public static class Opcodes
   {
     public static readonly OpCode Throw = OpCodes.Throw;
+    public static readonly OpCode Ret = OpCodes.Ret;
   }
 }

@@ -6,6 +6,7 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 {
   public interface ICorDebugChain
   {
+    int GetThread(out ICorDebugThread thread);
     int GetReason(out CorDebugChainReason reason);
     int IsManaged(out bool managed);
     int EnumerateFrames(out ICorDebugFrame[] frames);

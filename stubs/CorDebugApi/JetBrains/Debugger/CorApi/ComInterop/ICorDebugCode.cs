@@ -11,6 +11,7 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     int GetFunction(out ICorDebugFunction function);
     int GetAddress(out ulong start);
     int GetSize(out uint size);
+    int GetCode(uint startOffset, uint endOffset, uint bufferSize, byte[] buffer, out uint fetched);
     HResult CreateBreakpoint(uint offset, out ICorDebugFunctionBreakpoint breakpoint);
     int GetILToNativeMapping(out COR_DEBUG_IL_TO_NATIVE_MAP[] map);
   }

@@ -6,6 +6,6 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 {
   public interface ICorDebugCode3
   {
-    int GetReturnValueLiveOffset(uint ilOffset, out uint[] offsets);
+    int GetReturnValueLiveOffset(uint ilOffset, uint bufferSize, out uint fetched, uint[] offsets);
   }
 }

@@ -27,6 +27,10 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 
     public static ICorDebugClass GetClass(this ICorDebugFunction function) => ResultEx.Get(function.GetClass(out var @class), @class, "GetClass");
 
+    public static ICorDebugCode GetNativeCode(this ICorDebugFunction function) => ResultEx.Get(function.GetNativeCode(out var code), code, "GetNativeCode");
+
+    public static ICorDebugThread GetThread(this ICorDebugChain chain) => ResultEx.Get(chain.GetThread(out var thread), thread, "GetThread");
+
     public static ICorDebugCode GetILCode(this ICorDebugFunction function) => ResultEx.Get(function.GetILCode(out var code), code, "GetILCode");
 
     public static HResult TryGetILCode(this ICorDebugFunction function, out ICorDebugCode code) => (HResult)function.GetILCode(out code);

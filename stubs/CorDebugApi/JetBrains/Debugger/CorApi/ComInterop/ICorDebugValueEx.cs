@@ -40,6 +40,14 @@ namespace JetBrains.Debugger.CorApi.ComInterop
       }
     }
 
+    /// <summary>A strong handle of the object the value is or refers to (it keeps the object while the debuggee runs); null for a value of no object.</summary>
+    public static ICorDebugHandleValue GetStrongHandleValue(this ICorDebugValue value)
+    {
+      if (value is ICorDebugReferenceValue reference && (reference.IsNull() || reference.Dereference(out value) < 0))
+        return null;
+      return value is ICorDebugHeapValue2 heapValue && heapValue.CreateHandle(CorDebugHandleType.HANDLE_STRONG, out var handle) >= 0 ? handle : null;
+    }
+
     public static uint GetRank(this ICorDebugType type) => ResultEx.Get(type.GetRank(out var rank), rank, "GetRank");
 
     public static ICorDebugClass GetClass(this ICorDebugType type) => ResultEx.Get(type.GetClass(out var @class), @class, "GetClass");

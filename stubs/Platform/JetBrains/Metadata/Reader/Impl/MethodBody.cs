@@ -35,6 +35,13 @@ namespace JetBrains.Metadata.Reader.Impl
     public bool InitLocals { get; }
     public IReadOnlyList<IMethodBodyExceptionHandler> ExceptionHandlers { get; }
 
+    /// <summary>The instructions of IL code read without its module's metadata: a string's operand is its token.</summary>
+    public static unsafe IReadOnlyList<Instruction> DecodeInstructions(byte[] il)
+    {
+      fixed (byte* bytes = il)
+        return Decode(null, new BlobReader(bytes, il.Length));
+    }
+
     private static IReadOnlyList<Instruction> Decode(MetadataReader metadata, BlobReader il)
     {
       var instructions = new List<Instruction>();
@@ -83,7 +90,10 @@ namespace JetBrains.Metadata.Reader.Impl
         case OperandType.InlineR:
           return il.ReadDouble();
         case OperandType.InlineString:
-          return metadata.GetUserString(MetadataTokens.UserStringHandle(il.ReadInt32() & 0x00FFFFFF));
+        {
+          var token = il.ReadInt32();
+          return metadata == null ? new MetadataToken((uint)token) : metadata.GetUserString(MetadataTokens.UserStringHandle(token & 0x00FFFFFF));
+        }
         case OperandType.InlineSwitch:
         {
           var count = il.ReadInt32();
