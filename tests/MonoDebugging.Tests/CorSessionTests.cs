@@ -9,6 +9,7 @@ using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Win32;
 using Mono.Debugging.Evaluation.RuntimeInvocation;
+using Mono.Debugging.ExternalProviders;
 using Mono.Debugging.Win32.Frames;
 using Mono.Debugging.Win32.MetadataLite;
 using Mono.Debugging.Win32.RuntimeInvocation;
@@ -29,9 +30,13 @@ public sealed class CorSessionTests
     public ISet<Assembly> GetAssemblies() => new HashSet<Assembly> { typeof(DebuggerSession<>).Assembly, typeof(CorDebuggerSession).Assembly };
   }
 
-  // What the host hands in: the expression ranges, the source hashes and the Razor paths of the IDE's solution.
-  private sealed class Host : IExpressionRangeProvider, ISourceHashCheckerProvider, IRazorFilePathResolverManager
+  // What the host hands in: the expression ranges, the source hashes, the Razor paths and the output assemblies of the IDE's solution.
+  private sealed class Host : IExpressionRangeProvider, ISourceHashCheckerProvider, IRazorFilePathResolverManager, IOutputAssembliesProvider
   {
+    public IOutputAssembliesInfo CachedOutputAssembliesInfo => null;
+    public Task<IOutputAssembliesInfo> GetOutputAssemblies() => Task.FromResult<IOutputAssembliesInfo>(null);
+    public Task<IOutputAssembliesInfo> GetOutputAssemblies(System.TimeSpan timeout) => GetOutputAssemblies();
+
     public string TryResolveRazorFilePath(string generatedFilePath) => null;
 
     public Task<IReadOnlyList<ExpressionCallSite>> GetExpressionListForRangeAsync(string filePath, int startLine, int startColumn, int endLine, int endColumn) =>
@@ -45,7 +50,8 @@ public sealed class CorSessionTests
   {
     using var session = (CorDebuggerSession)DebuggerSessionFactory.Create<ICorValue>(
       new DebuggerSessionOptions(new EvaluationOptions()), typeof(CoreClrDebuggerType), new Assemblies(),
-      builder => builder.RegisterInstance(new Host()).As<IExpressionRangeProvider>().As<ISourceHashCheckerProvider>().As<IRazorFilePathResolverManager>());
+      builder => builder.RegisterInstance(new Host()).As<IExpressionRangeProvider>().As<ISourceHashCheckerProvider>().As<IRazorFilePathResolverManager>()
+        .As<IOutputAssembliesProvider>());
 
     var universe = Assert.IsType<CorTypeUniverse>(session.TypeUniverse);
     Assert.Same(session, universe.Session);
@@ -56,5 +62,7 @@ public sealed class CorSessionTests
     Assert.IsType<CorValueFactory>(universe.ValueServices.ValueFactory);
     Assert.IsType<CorRuntimeInvocator>(session.GetComponent<IRuntimeInvocator<ICorValue>>());
     Assert.Contains(session.GetComponent<IEnumerable<IEarlyBreakpointHandler>>(), x => x is ReturnValueManager);
+    Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Evaluation.IExpressionEvaluator<ICorValue>>>(),
+      x => x is Mono.Debugging.Win32.Evaluation.TreeVisitor.CorNRefactoryExpressionEvaluator);
   }
 }

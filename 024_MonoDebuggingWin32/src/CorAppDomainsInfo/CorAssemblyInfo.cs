@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.Lifetimes;
@@ -20,8 +21,13 @@ namespace Mono.Debugging.Win32.CorAppDomainsInfo
 
     public ICorDebugAssembly Assembly { get; }
 
-    /// <summary>The debugger compiles no expressions against the assemblies of this runtime's debuggee.</summary>
-    public MetadataReferenceForRoslyn MetadataReferenceForRoslyn => null;
+    /// <summary>The assembly's file (its manifest module's) as the C# compiler references it; null for an assembly loaded from memory.</summary>
+    public MetadataReferenceForRoslyn MetadataReferenceForRoslyn =>
+      myMetadataReference ??= GetAllModules().Select(x => x.Location).FirstOrDefault(x => x != null && x.ExistsFile) is { } location
+        ? new MetadataReferenceForRoslyn(Microsoft.CodeAnalysis.MetadataReference.CreateFromFile(location.FullPath))
+        : null;
+
+    private MetadataReferenceForRoslyn myMetadataReference;
 
     protected override ICorDebugModule GetKey(ICorDebugModule obj) => obj;
 

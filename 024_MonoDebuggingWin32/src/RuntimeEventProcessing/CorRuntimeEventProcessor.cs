@@ -88,7 +88,11 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
 
     public void FunctionRemapComplete([NotNull] CorFunctionRemapCompleteEventArgs args) => OnFunctionRemapCompleteCalled.Fire(args);
 
-    /// <summary>An evaluation of the thread completed; whether the debuggee goes on (not when it was one of the session's).</summary>
+    /// <summary>
+    /// An evaluation of the thread completed; whether the debuggee goes on (not when it was one of the
+    /// session's). The host calls it as the runtime calls back, even while another event's handling
+    /// waits for this evaluation (a breakpoint handler that evaluates).
+    /// </summary>
     public bool EvalComplete([NotNull] ICorDebugThread corDebugThread, [NotNull] ICorDebugEval eval) => !mySession.OnEvalCompleted(eval, false);
 
     /// <summary>An evaluation of the thread ended with an exception thrown; whether the debuggee goes on.</summary>
