@@ -1,8 +1,14 @@
+extern alias SqlProjWorker;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
+using JetBrains.Application.Settings;
 using JetBrains.Collections.Viewable;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
+using JetBrains.Rider.Backend.Features.Database.SqlProj.Options;
 using JetBrains.Rider.Model;
 using Xunit;
 
@@ -47,5 +53,53 @@ public class DatabaseTests
       return initialized;
     });
     Assert.Equal(WorkerInitializationFailureReason.StartupPlaceNotFound, ((SqlProjWorkerInitializationFailed)result).Reason);
+  }
+
+  // A solution folder with a SQL project whose view does not parse, opened with the SQL tools'
+  // location set: the backend starts the older SQL-project worker (built beside it) on those tools,
+  // tells the IDE the worker's port, hands the worker the project, and the worker reports the
+  // project's problem to the IDE's side over its frontend model.
+  [Fact]
+  public void TheSqlProjectWorkerReportsTheProblemsOfTheSolutionsSqlProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var script = Path.Combine(folder, "Broken.sql");
+    File.WriteAllText(script, "CREATE VIEW [dbo].[Broken] AS SELEC 1");
+    File.WriteAllText(Path.Combine(folder, "Db.sqlproj"), @"<Project xmlns=""http://schemas.microsoft.com/developer/msbuild/2003"">
+  <PropertyGroup><Name>Db</Name><DSP>Microsoft.Data.Tools.Schema.Sql.Sql160DatabaseSchemaProvider</DSP></PropertyGroup>
+  <ItemGroup><Build Include=""Broken.sql"" /></ItemGroup>
+</Project>");
+    var tools = typeof(DatabaseTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(x => x.Key == "SqlToolsFolder").Value;
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    SqlProjWorkerInitializationResult initialized = null;
+    solutionModel.Solutions.View(lifetime, (solutionLifetime, _, solution) =>
+      ((ISource<SqlProjWorkerInitializationResult>)typeof(DatabaseModel).GetField("_Initialize", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(solution.GetDatabaseModel()))
+        .Advise(solutionLifetime, value => initialized = value));
+    // This thread is the backend's main thread here: as in the host's process, no context of the test
+    // runner's takes its awaits elsewhere. The tools' location is written as the product's default,
+    // which the user's settings file does not keep.
+    System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+    BackendTests.OpenInProcess(lifetime, folder, wire.Port, container => container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ProductDefaults)
+      .SetValue((SqlProjSettings s) => s.SsdtLocation, new SsdtLocation { PrimaryPath = tools, SecondaryPaths = new List<string>() }));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => initialized == null, System.TimeSpan.FromMinutes(1));
+    var port = Assert.IsType<SqlProjWorkerInitializationSuccess>(initialized).SsdtWorkerPortForFrontend;
+
+    var frontendWire = new SocketWire.Client(lifetime, scheduler, port, "Test IDE frontend");
+    var frontendProtocol = new Protocol("Test IDE frontend", new Serializers(), new Identities(IdKind.Client), scheduler, frontendWire, lifetime);
+    var problems = new List<SqlProjWorker::JetBrains.Rider.Model.RdSqlProjWorkerProblem>();
+    scheduler.Queue(() => new SqlProjWorker::JetBrains.Rider.Model.SqlProjWorkerToFrontendModel(lifetime, frontendProtocol).Problems
+      .View(lifetime, (problemLifetime, _, problem) =>
+      {
+        lock (problems) problems.Add(problem);
+        problemLifetime.OnTermination(() => { lock (problems) problems.Remove(problem); });
+      }));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (problems) return problems.Count == 0; }, System.TimeSpan.FromMinutes(2));
+    var problem = Assert.IsType<SqlProjWorker::JetBrains.Rider.Model.RdSqlProjectProblem>(Assert.Single(problems));
+    Assert.Equal((script, 46010, 1), (problem.Document, problem.ErrorCode, problem.Line));
   }
 }

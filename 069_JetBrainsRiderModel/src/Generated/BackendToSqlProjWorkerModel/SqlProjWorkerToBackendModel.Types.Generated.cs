@@ -1776,7 +1776,7 @@ namespace JetBrains.Rider.Model.BackendToSqlProjWorkerModel
     [NotNull] protected readonly RdSignal<Unit> _Initialized;
 
     public IViewableMap<string, RdSqlProjectProperty> Properties => _Properties;
-    public ISource<Unit> Initialized => _Initialized;
+    public void Initialized() => _Initialized.Fire(Unit.Instance);
 
     //primary constructor
     protected RdProject(string projectFilePath, RdMap<string, RdSqlProjectProperty> properties, RdSignal<Unit> initialized)

@@ -1,8 +1,8 @@
 // Stand-in for the vendor platform's SolutionsManager: opens a solution folder, which the shell's
 // container then holds with the components of the solution (those marked [SolutionComponent], and
 // its projects host's [ProjectsHostComponent], that
-// the running zones allow) and the projects that the project model reads from the folder, and closes
-// it again.
+// the running zones allow) and the projects that the project model reads from the folder (of which
+// the MSBuild host's listeners are told once they are created), and closes it again.
 using System.Linq;
 using System.Reflection;
 using JetBrains.Application;
@@ -70,6 +70,10 @@ namespace JetBrains.ProjectModel
         solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(JetBrains.IDE.PerClientComponents.SolutionPerClientComponentAttribute))
           .Where(type => type.GetCustomAttribute<JetBrains.IDE.PerClientComponents.SolutionPerClientComponentAttribute>().ClientKind == JetBrains.IDE.PerClientComponents.ClientKind.Local).ToList());
         solution.Container.Compose();
+        // The MSBuild host tells its listeners of each project it loaded, once they exist.
+        foreach (var project in solution.GetAllProjects().OfType<Impl.ProjectImpl>())
+          foreach (ProjectsHost.MsBuild.IMsBuildProjectListener listener in solution.Container.GetComponents(typeof(ProjectsHost.MsBuild.IMsBuildProjectListener)))
+            listener.OnProjectLoaded(project.ProjectMark, null, project.MsBuildProject);
       }
       finally
       {

@@ -8,7 +8,8 @@ namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Projects
   {
     /// <summary>
     /// Creates the worker's project and its protocol project under a lifetime of their own, which
-    /// RemoveProject ends, and publishes both.
+    /// RemoveProject ends, and publishes both; the worker builds a project once it is told that the
+    /// project's first sync is in.
     /// </summary>
     private void CreateProject(IProject project)
     {
@@ -20,6 +21,7 @@ namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Projects
       var (protocolProject, implementation) = myProjectsFactory.CreateProject(definition.Lifetime, project);
       myProjectsStorage.AddProject(project, implementation);
       mySqlProjWorkerToBackendModel.Projects[project.Guid] = protocolProject;
+      protocolProject.Initialized();
     }
   }
 }

@@ -17,7 +17,7 @@ namespace JetBrains.Application.Processes
     /// <summary>As the program is, on the runtime it starts by itself.</summary>
     public static JetProcessRuntimeRequest CreateDirect() => new JetProcessRuntimeRequest(false, null);
 
-    /// <summary>On the .NET Framework: the program (a Windows executable) starts as it is.</summary>
+    /// <summary>On the .NET Framework: the program (a Windows executable) starts as it is, or as its build for .NET beside it.</summary>
     public static JetProcessRuntimeRequest CreateFramework(EnvironmentVariableMutator environmentVariableMutator = null) =>
       new JetProcessRuntimeRequest(false, environmentVariableMutator);
 

@@ -66,6 +66,8 @@ namespace JetBrains.ProjectModel.Impl
     public IReadOnlyList<VirtualFileSystemPath> ProjectReferences { get; private set; } = Array.Empty<VirtualFileSystemPath>();
     /// <summary>The version (or range) that the project asks for of each package it references, null where it names none.</summary>
     public IReadOnlyDictionary<string, string> PackageReferenceVersions { get; private set; } = new Dictionary<string, string>();
+    /// <summary>The project as the MSBuild host tells its listeners of it: one part, the items and properties as written.</summary>
+    public MsBuildProject MsBuildProject { get; private set; }
 
     public ISolution GetSolution() => mySolution;
     public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;
@@ -117,6 +119,9 @@ namespace JetBrains.ProjectModel.Impl
         written[property.Name.LocalName] = property.Value;
       var items = root.Elements().Where(e => e.Name.LocalName == "ItemGroup").SelectMany(g => g.Elements()).ToList();
       var isSql = ProjectMark.TypeGuid == ProjectTypesGuid.SqlServerDatabaseProject;
+      MsBuildProject = new MsBuildProject(ProjectMark, new[] { new JetBrains.Platform.MsBuildHost.ProjectModel.MsBuildProjectPart(items.Where(i => i.Attribute("Include") != null)
+        .Select(i => new JetBrains.Platform.MsBuildHost.ProjectModel.MsBuildProjectItem(new JetBrains.Platform.MsBuildHost.Models.RdProjectItem(i.Name.LocalName, i.Attribute("Include")!.Value,
+          Metadata(i).Select(m => new JetBrains.Platform.MsBuildHost.Models.RdItemMetadata(m.Key, m.Value)).ToList()))).ToList()) { Properties = written } });
       ProjectReferences = items.Where(i => i.Name.LocalName == "ProjectReference").SelectMany(i => Expand(Location.FullPath, i.Attribute("Include")?.Value)).ToList();
 
       // The project's type GUIDs are those its ProjectTypeGuids property names, else that of its file's type.

@@ -321,62 +321,52 @@ namespace Rider.SqlProj.Worker.Models
     }
   }
 
-  public sealed class RdFileTrackerSession : IPrintable, IEquatable<RdFileTrackerSession>
+  public sealed class RdFileTrackerSession : RdBindableBase
   {
     //fields
+    //public fields
     [NotNull] public string PathToFile { get; private set; }
 
+    //private fields
+    [NotNull] private readonly RdSignal<Unit> _FileChanged;
+
+    public ISource<Unit> FileChanged => _FileChanged;
+
     //primary constructor
-    public RdFileTrackerSession([NotNull] string pathToFile)
+    private RdFileTrackerSession([NotNull] string pathToFile, RdSignal<Unit> fileChanged)
     {
       if (pathToFile == null) throw new ArgumentNullException("pathToFile");
-      PathToFile = pathToFile;
-    }
+      if (fileChanged == null) throw new ArgumentNullException("fileChanged");
 
-    //deconstruct trait
-    public void Deconstruct(out string pathToFile)
-    {
-      pathToFile = PathToFile;
+      PathToFile = pathToFile;
+      _FileChanged = fileChanged;
+      BindableChildren.Add(new KeyValuePair<string, object>("fileChanged", _FileChanged));
     }
+    //secondary constructor
+    public RdFileTrackerSession([NotNull] string pathToFile) : this (
+      pathToFile,
+      new RdSignal<Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+    ) {}
 
     //statics
     public static CtxReadDelegate<RdFileTrackerSession> Read = (ctx, reader) => 
     {
+      var _id = RdId.Read(reader);
       var pathToFile = reader.ReadString();
-      var _result = new RdFileTrackerSession(pathToFile);
+      var fileChanged = RdSignal<Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+      var _result = new RdFileTrackerSession(pathToFile, fileChanged).WithId(_id);
       return _result;
     };
 
     public static CtxWriteDelegate<RdFileTrackerSession> Write = (ctx, writer, value) => 
     {
+      value.RdId.Write(writer);
       writer.Write(value.PathToFile);
+      RdSignal<Unit>.Write(ctx, writer, value._FileChanged);
     };
 
-    //equals trait
-    public override bool Equals(object obj)
-    {
-      if (ReferenceEquals(null, obj)) return false;
-      if (ReferenceEquals(this, obj)) return true;
-      if (obj.GetType() != GetType()) return false;
-      return Equals((RdFileTrackerSession) obj);
-    }
-    public bool Equals(RdFileTrackerSession other)
-    {
-      if (ReferenceEquals(null, other)) return false;
-      if (ReferenceEquals(this, other)) return true;
-      return PathToFile == other.PathToFile;
-    }
-    //hash code trait
-    public override int GetHashCode()
-    {
-      unchecked {
-        var hash = 0;
-        hash = hash * 31 + PathToFile.GetHashCode();
-        return hash;
-      }
-    }
     //pretty print
-    public void Print(PrettyPrinter printer)
+    public override void Print(PrettyPrinter printer)
     {
       printer.Println("RdFileTrackerSession (");
       using (printer.IndentCookie()) {
@@ -1895,34 +1885,40 @@ namespace Rider.SqlProj.Worker.Models
     [NotNull] private readonly RdMap<string, RdSqlProjectFile> _Files;
     [NotNull] private readonly RdList<RdSqlProjProblem> _Problems;
     [NotNull] private readonly RdProperty<RdSqlProjectUpdateSession?> _UpdateSession;
+    [NotNull] private readonly RdProperty<RdFileTrackerSession?> _FileTrackerSession;
 
     public IViewableMap<string, RdSqlCmdVariable> SqlCmdVariables => _SqlCmdVariables;
     public IViewableMap<string, RdDatabaseProjectReference> References => _References;
     public IViewableMap<string, RdSqlProjectFile> Files => _Files;
     public IViewableList<RdSqlProjProblem> Problems => _Problems;
     public IViewableProperty<RdSqlProjectUpdateSession?> UpdateSession => _UpdateSession;
+    public IViewableProperty<RdFileTrackerSession?> FileTrackerSession => _FileTrackerSession;
 
     //primary constructor
-    private RdSqlProject(RdMap<string, RdSqlCmdVariable> sqlCmdVariables, RdMap<string, RdDatabaseProjectReference> references, RdMap<string, RdSqlProjectFile> files, RdList<RdSqlProjProblem> problems, RdProperty<RdSqlProjectUpdateSession?> updateSession, string projectFilePath, RdMap<string, RdSqlProjectProperty> properties, RdSignal<Unit> initialized) : base(projectFilePath, properties, initialized)
+    private RdSqlProject(RdMap<string, RdSqlCmdVariable> sqlCmdVariables, RdMap<string, RdDatabaseProjectReference> references, RdMap<string, RdSqlProjectFile> files, RdList<RdSqlProjProblem> problems, RdProperty<RdSqlProjectUpdateSession?> updateSession, RdProperty<RdFileTrackerSession?> fileTrackerSession, string projectFilePath, RdMap<string, RdSqlProjectProperty> properties, RdSignal<Unit> initialized) : base(projectFilePath, properties, initialized)
     {
       if (sqlCmdVariables == null) throw new ArgumentNullException("sqlCmdVariables");
       if (references == null) throw new ArgumentNullException("references");
       if (files == null) throw new ArgumentNullException("files");
       if (problems == null) throw new ArgumentNullException("problems");
       if (updateSession == null) throw new ArgumentNullException("updateSession");
+      if (fileTrackerSession == null) throw new ArgumentNullException("fileTrackerSession");
 
       _SqlCmdVariables = sqlCmdVariables;
       _References = references;
       _Files = files;
       _Problems = problems;
       _UpdateSession = updateSession;
+      _FileTrackerSession = fileTrackerSession;
       _Problems.OptimizeNested = true;
       _UpdateSession.ValueCanBeNull = true;
+      _FileTrackerSession.ValueCanBeNull = true;
       BindableChildren.Add(new KeyValuePair<string, object>("sqlCmdVariables", _SqlCmdVariables));
       BindableChildren.Add(new KeyValuePair<string, object>("references", _References));
       BindableChildren.Add(new KeyValuePair<string, object>("files", _Files));
       BindableChildren.Add(new KeyValuePair<string, object>("problems", _Problems));
       BindableChildren.Add(new KeyValuePair<string, object>("updateSession", _UpdateSession));
+      BindableChildren.Add(new KeyValuePair<string, object>("fileTrackerSession", _FileTrackerSession));
     }
     //secondary constructor
     public RdSqlProject(string projectFilePath) : this (
@@ -1931,6 +1927,7 @@ namespace Rider.SqlProj.Worker.Models
       new RdMap<string, RdSqlProjectFile>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, Rider.SqlProj.Worker.Models.RdSqlProjectFile.Read, Rider.SqlProj.Worker.Models.RdSqlProjectFile.Write),
       new RdList<RdSqlProjProblem>(Rider.SqlProj.Worker.Models.RdSqlProjProblem.Read, Rider.SqlProj.Worker.Models.RdSqlProjProblem.Write, 1),
       new RdProperty<RdSqlProjectUpdateSession?>(Rider.SqlProj.Worker.Models.RdSqlProjectUpdateSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdSqlProjectUpdateSession.Write.NullableClass()),
+      new RdProperty<RdFileTrackerSession?>(Rider.SqlProj.Worker.Models.RdFileTrackerSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdFileTrackerSession.Write.NullableClass()),
       projectFilePath,
       new RdMap<string, RdSqlProjectProperty>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, Rider.SqlProj.Worker.Models.RdSqlProjectProperty.Read, Rider.SqlProj.Worker.Models.RdSqlProjectProperty.Write),
       new RdSignal<Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
@@ -1945,10 +1942,11 @@ namespace Rider.SqlProj.Worker.Models
       var files = RdMap<string, RdSqlProjectFile>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, Rider.SqlProj.Worker.Models.RdSqlProjectFile.Read, Rider.SqlProj.Worker.Models.RdSqlProjectFile.Write);
       var problems = RdList<RdSqlProjProblem>.Read(ctx, reader, Rider.SqlProj.Worker.Models.RdSqlProjProblem.Read, Rider.SqlProj.Worker.Models.RdSqlProjProblem.Write);
       var updateSession = RdProperty<RdSqlProjectUpdateSession?>.Read(ctx, reader, Rider.SqlProj.Worker.Models.RdSqlProjectUpdateSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdSqlProjectUpdateSession.Write.NullableClass());
+      var fileTrackerSession = RdProperty<RdFileTrackerSession?>.Read(ctx, reader, Rider.SqlProj.Worker.Models.RdFileTrackerSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdFileTrackerSession.Write.NullableClass());
       var projectFilePath = reader.ReadString();
       var properties = RdMap<string, RdSqlProjectProperty>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, Rider.SqlProj.Worker.Models.RdSqlProjectProperty.Read, Rider.SqlProj.Worker.Models.RdSqlProjectProperty.Write);
       var initialized = RdSignal<Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
-      var _result = new RdSqlProject(sqlCmdVariables, references, files, problems, updateSession, projectFilePath, properties, initialized).WithId(_id);
+      var _result = new RdSqlProject(sqlCmdVariables, references, files, problems, updateSession, fileTrackerSession, projectFilePath, properties, initialized).WithId(_id);
       return _result;
     };
 
@@ -1960,6 +1958,7 @@ namespace Rider.SqlProj.Worker.Models
       RdMap<string, RdSqlProjectFile>.Write(ctx, writer, value._Files);
       RdList<RdSqlProjProblem>.Write(ctx, writer, value._Problems);
       RdProperty<RdSqlProjectUpdateSession?>.Write(ctx, writer, value._UpdateSession);
+      RdProperty<RdFileTrackerSession?>.Write(ctx, writer, value._FileTrackerSession);
       writer.Write(value.ProjectFilePath);
       RdMap<string, RdSqlProjectProperty>.Write(ctx, writer, value._Properties);
       RdSignal<Unit>.Write(ctx, writer, value._Initialized);
@@ -1976,6 +1975,7 @@ namespace Rider.SqlProj.Worker.Models
         printer.Print("files = "); _Files.PrintEx(printer); printer.Println();
         printer.Print("problems = "); _Problems.PrintEx(printer); printer.Println();
         printer.Print("updateSession = "); _UpdateSession.PrintEx(printer); printer.Println();
+        printer.Print("fileTrackerSession = "); _FileTrackerSession.PrintEx(printer); printer.Println();
         printer.Print("properties = "); _Properties.PrintEx(printer); printer.Println();
         printer.Print("initialized = "); _Initialized.PrintEx(printer); printer.Println();
       }
