@@ -103,6 +103,8 @@ namespace JetBrains.Util
     public static void Error(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args));
     public static void Error(this ILogger logger, Exception exception, string format, params object[] args) => logger.Log(LoggingLevel.ERROR, string.Format(format, args), exception);
     /// <summary>Logs the exception as a warning, not as an error that is reported.</summary>
+    public static void LogException(this ILogger logger, LoggingLevel level, Exception exception, string message) => logger.Log(level, message, exception);
+
     public static void LogExceptionSilently(this ILogger logger, Exception exception) => logger.Log(LoggingLevel.WARN, exception.Message, exception);
 
     /// <summary>Runs the action; an exception it throws is logged and goes no further.</summary>

@@ -56,6 +56,14 @@ namespace JetBrains.Util
 
     public static string AggregateString(this System.Collections.Generic.IEnumerable<string> items, string separator) => string.Join(separator, items);
 
+    /// <summary>The text that the function builds, item after item.</summary>
+    public static string AggregateString<T>(this System.Collections.Generic.IEnumerable<T> items, System.Func<System.Text.StringBuilder, T, System.Text.StringBuilder> append)
+    {
+      var builder = new System.Text.StringBuilder();
+      foreach (var item in items) builder = append(builder, item);
+      return builder.ToString();
+    }
+
     public static FileSystemPath ToFileSystemPath(this string path) => FileSystemPath.TryParse(path);
     public static FileSystemPath ToFileSystemPathNoCache(this string path) => FileSystemPath.TryParse(path);
 

@@ -11,6 +11,13 @@ namespace JetBrains.ProjectModel.Platforms
 {
   public static class PlatformUtils
   {
+    /// <summary>The folder of installed programs (where the system has one; else the file system's root).</summary>
+    public static VirtualFileSystemPath GetProgramFiles(InteractionContext context)
+    {
+      var folder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+      return VirtualFileSystemPath.Parse(string.IsNullOrEmpty(folder) ? Path.GetPathRoot(Environment.CurrentDirectory) : folder, context);
+    }
+
     public static void FindPlatformsInDirectory(VirtualFileSystemPath root, List<CompilePlatform> result)
     {
       if (root.IsEmpty || !Directory.Exists(root.FileAccessPath)) return;

@@ -30,7 +30,7 @@ namespace JetBrains.Application.Threading.Tasks
     void QueueRecurring(Lifetime lifetime, Action action, DateTime start, TimeSpan interval);
 
     /// <summary>Runs the action on the thread pool, while the lifetime is alive.</summary>
-    void Queue(Lifetime lifetime, Action action) => StartNew(lifetime, Scheduling.FreeThreaded, action);
+    Task Queue(Lifetime lifetime, Action action) => StartNew(lifetime, Scheduling.FreeThreaded, action);
 
     /// <summary>Runs the action on the thread pool, while the lifetime is alive (the priority is not kept apart here).</summary>
     Task Queue(Lifetime lifetime, Action action, TaskPriority priority) => StartNew(lifetime, Scheduling.FreeThreaded, action);

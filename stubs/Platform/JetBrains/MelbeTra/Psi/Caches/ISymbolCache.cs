@@ -5,6 +5,10 @@ namespace JetBrains.MelbeTra.Psi.Caches
   {
     ISymbolScope GetSymbolScope(LibrarySymbolScope librarySymbolScope, bool caseSensitive);
 
+    /// <summary>The modules of the assemblies that an assembly forwards the type to (none: the stand-in reads no assembly's forwarders).</summary>
+    System.Collections.Generic.IEnumerable<JetBrains.MelbeTra.Psi.Modules.IPsiAssemblyModule> GetForwardedToAssemblies(JetBrains.Metadata.Utils.AssemblyNameInfo assemblyName, JetBrains.Metadata.Reader.API.IClrTypeName typeName) =>
+      System.Array.Empty<JetBrains.MelbeTra.Psi.Modules.IPsiAssemblyModule>();
+
     /// <summary>The symbols of a module (with those of its references, where asked).</summary>
     ISymbolScope GetSymbolScope(JetBrains.MelbeTra.Psi.Modules.IPsiModule module, bool withReferences, bool caseSensitive) =>
       GetSymbolScope(withReferences ? LibrarySymbolScope.FULL : LibrarySymbolScope.NONE, caseSensitive);

@@ -16,5 +16,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection2
     public JetBrains.Util.HybridCollection<IPsiSourceFile> GetSourceFiles() => new JetBrains.Util.HybridCollection<IPsiSourceFile>(new IPsiSourceFile[0]);
 
     public IPsiServices GetPsiServices() => Module.GetSolution().GetPsiServices();
+
+    /// <summary>The element's id in XML documentation, from its metadata.</summary>
+    public abstract string XMLDocId { get; }
+
+    /// <summary>The type that declares the element (null for a type of no declaring type).</summary>
+    public virtual ITypeElement GetContainingType() => null;
   }
 }
