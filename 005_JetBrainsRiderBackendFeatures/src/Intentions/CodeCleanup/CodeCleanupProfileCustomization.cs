@@ -14,6 +14,7 @@ public abstract class CodeCleanupProfileCustomizerBase
   {
     OptimizeImports,
     RearrangeCode,
+    ForCleanupCode,
   }
 
   /// <summary>
