@@ -87,4 +87,37 @@ public class SettingsTests
     var taken = item.Policy.Value;
     Assert.Equal((JetBrains.MelbeTra.Psi.Naming.Settings.NamingStyleKinds.AA_BB, "_", false), (taken.NamingRule.NamingStyleKind, taken.NamingRule.Suffix, taken.EnableInspection));
   }
+  // The generated code's page goes to the IDE as a simple page: the masks of generated files, with
+  // the names of generated regions beside them; the masks that the IDE sets are the settings'.
+  [Fact]
+  public void TheGeneratedCodePageWritesTheMasksThatTheIdeSets()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.SettingsViewModel model = null;
+    scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsViewModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Rider.Model.OptionsPageInfo body = null;
+    scheduler.Queue(() =>
+    {
+      var dialog = new JetBrains.Rider.Model.OptionsDialog(null);
+      model.OptionsDialog.Value = dialog;
+      var page = new JetBrains.Rider.Model.LoadedOptionsPage();
+      page.Body.Advise(lifetime, value => body = value);
+      dialog.LoadedPages[new JetBrains.Rider.Model.PageId("RiderCodeInspectionGeneratedSettings")] = page;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, System.TimeSpan.FromSeconds(30));
+    var sides = ((JetBrains.Rider.Model.SimpleOptionsPageContent)body.Content).Options.OfType<JetBrains.Rider.Model.TwoSidedOptionItem>().Single();
+    var masks = Assert.IsType<JetBrains.Rider.Model.StringSetOptionItem>(sides.Left);
+    Assert.IsType<JetBrains.Rider.Model.StringSetOptionItem>(sides.Right);
+    scheduler.Queue(() => masks.Items.Value = new System.Collections.Generic.List<string> { "*.g.cs" });
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    System.Collections.Generic.ICollection<string> Masks() =>
+      settings.EnumIndexedValues(JetBrains.MelbeTra.Psi.GeneratedCode.Settings.GeneratedCodeSettingsAccessor.GeneratedFileMasks).Keys;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => Masks().Count == 0, System.TimeSpan.FromSeconds(30));
+    Assert.Equal(new[] { "*.g.cs" }, Masks());
+  }
 }

@@ -28,6 +28,7 @@ namespace JetBrains.Rider.Model
 		public SimpleOptionsPageContent(System.Collections.Generic.List<SimpleOption> options)
 		{
 			Options = options ?? throw new ArgumentNullException("options");
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("options", Options));
 		}
 		//statics
 		public static CtxReadDelegate<SimpleOptionsPageContent> Read = (ctx, reader) =>

@@ -10,6 +10,13 @@ namespace JetBrains.UI.RichText
 
     public TextStyle(JetFontStyles fontStyle) { FontStyle = fontStyle; }
 
+    public TextStyle(JetFontStyles fontStyle, JetBrains.Util.Media.JetRgbaColor foregroundColor, JetBrains.Util.Media.JetRgbaColor backgroundColor)
+    {
+      FontStyle = fontStyle;
+      ForegroundColor = foregroundColor;
+      BackgroundColor = backgroundColor;
+    }
+
     /// <summary>A style of a plain font in the color.</summary>
     public static TextStyle FromForeColor(JetBrains.Util.Media.JetRgbaColor color) => new TextStyle((string)null) { ForegroundColor = color };
 
@@ -19,6 +26,7 @@ namespace JetBrains.UI.RichText
     public string AttributesKey { get; }
     public JetFontStyles FontStyle { get; }
     public JetBrains.Util.Media.JetRgbaColor? ForegroundColor { get; private init; }
+    public JetBrains.Util.Media.JetRgbaColor? BackgroundColor { get; }
     public override string ToString() => AttributesKey ?? "";
   }
 }

@@ -5,5 +5,7 @@ namespace JetBrains.Util.Media
   {
     public static readonly JetRgbaColor Gray = new JetRgbaColor(128, 128, 128);
     public static readonly JetRgbaColor Red = new JetRgbaColor(255, 0, 0);
+    public static readonly JetRgbaColor Black = new JetRgbaColor(0, 0, 0);
+    public static readonly JetRgbaColor LightYellow = new JetRgbaColor(255, 255, 224);
   }
 }

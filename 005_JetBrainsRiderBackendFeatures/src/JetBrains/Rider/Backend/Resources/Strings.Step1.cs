@@ -13,5 +13,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SelectFilesDialogTitle => ResourceManager.GetString("SelectFilesDialogTitle", null);
     public static string ReadSettingsFromEditorconfigProject_Text => ResourceManager.GetString("ReadSettingsFromEditorconfigProject_Text", null);
     public static string DockShowBuildProgressInMacOSDock_Text => ResourceManager.GetString("DockShowBuildProgressInMacOSDock_Text", null);
+    public static string GeneratedFileMasks_Caption => ResourceManager.GetString("GeneratedFileMasks_Caption", null);
+    public static string GeneratedCodeRegions_Caption => ResourceManager.GetString("GeneratedCodeRegions_Caption", null);
+    public static string GeneratedFilesAndDirectories_Caption => ResourceManager.GetString("GeneratedFilesAndDirectories_Caption", null);
   }
 }

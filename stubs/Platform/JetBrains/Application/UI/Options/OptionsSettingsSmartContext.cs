@@ -40,6 +40,19 @@ namespace JetBrains.Application.UI.Options
     public void RemoveIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
       myStore.RemoveIndexedValue(entry, index);
 
+    public System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TValue>> EnumerateIndexedEntry<TKey, TIndex, TValue>(
+      Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>
+      System.Linq.Enumerable.Select(myStore.EnumIndexedValues(entry), pair => new JetBrains.Util.Pair<TIndex, TValue>(pair.Key, pair.Value));
+
+    /// <summary>The indexed entry holds the values given and no others.</summary>
+    public void SetIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TValue>> values)
+    {
+      var kept = System.Linq.Enumerable.ToList(values);
+      foreach (var index in System.Linq.Enumerable.ToList(myStore.EnumIndexedValues(entry).Keys))
+        if (!kept.Exists(pair => Equals(pair.First, index))) myStore.RemoveIndexedValue(entry, index);
+      foreach (var pair in kept) myStore.SetIndexedValue(entry, pair.First, pair.Second);
+    }
+
     /// <summary>Starts the data-flow property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
     public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, DataFlow.IProperty<TValue> property)
     {
