@@ -120,4 +120,32 @@ public class SettingsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => Masks().Count == 0, System.TimeSpan.FromSeconds(30));
     Assert.Equal(new[] { "*.g.cs" }, Masks());
   }
+  // Asked to copy a layer's settings, the backend lists the other layers in the IDE's dialog and
+  // copies to the layer that the IDE picks.
+  [Fact]
+  public void TheLayersCopyDialogCopiesToTheLayerThatTheIdePicks()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.LayersModel model = null;
+    scheduler.Queue(() => model = new JetBrains.Rider.Model.LayersModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Rider.Model.SelectLayerDialog dialog = null;
+    scheduler.Queue(() => model.SelectLayerDialog.Advise(lifetime, value => dialog = value));
+    var layers = container.GetComponent<JetBrains.Application.Settings.UserInterface.UserFriendlySettingsLayers>();
+    var source = layers.UserEditableLayers.Single();
+    var shared = new JetBrains.Application.Settings.UserInterface.UserFriendlySettingsLayer("Solution team-shared", 1, false, source.SettingsStoreContext);
+    JetBrains.Application.Settings.UserInterface.UserFriendlySettingsLayer copiedTo = null;
+    container.GetComponent<JetBrains.Application.UI.Options.OptionsDialog.Layers.Actions.ISettingsCopier>().ShowMoarDialog(lifetime, source, layers,
+      new[] { source, shared }, null, null, null, null, (layer, _) => copiedTo = layer);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => dialog == null, System.TimeSpan.FromSeconds(30));
+    var listed = Assert.Single(dialog.Layers);
+    Assert.Equal("Solution team-shared", listed.DisplayName.Value);
+    scheduler.Queue(() => dialog.Close.Fire(listed.Id));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => copiedTo == null, System.TimeSpan.FromSeconds(30));
+    Assert.Same(shared, copiedTo);
+  }
 }

@@ -16,5 +16,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string GeneratedFileMasks_Caption => ResourceManager.GetString("GeneratedFileMasks_Caption", null);
     public static string GeneratedCodeRegions_Caption => ResourceManager.GetString("GeneratedCodeRegions_Caption", null);
     public static string GeneratedFilesAndDirectories_Caption => ResourceManager.GetString("GeneratedFilesAndDirectories_Caption", null);
+    public static string Root_Text => ResourceManager.GetString("Root_Text", null);
   }
 }

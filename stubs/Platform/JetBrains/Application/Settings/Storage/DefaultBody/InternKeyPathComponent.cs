@@ -2,7 +2,7 @@
 // (the storages of this host keep entries by their objects, so there is nothing to intern).
 using JetBrains.Application.Parts;
 
-namespace JetBrains.Application.Settings
+namespace JetBrains.Application.Settings.Storage.DefaultBody
 {
   [ShellComponent]
   public class InternKeyPathComponent
