@@ -16,6 +16,13 @@ namespace JetBrains.UI.RichText
       ForegroundColor = foregroundColor;
     }
 
+    public TextStyle(JetFontStyles fontStyle, JetBrains.Util.Media.JetRgbaColor foregroundColor, JetBrains.Util.Media.JetRgbaColor backgroundColor)
+    {
+      FontStyle = fontStyle;
+      ForegroundColor = foregroundColor;
+      BackgroundColor = backgroundColor;
+    }
+
     /// <summary>A style of a plain font in the color.</summary>
     public static TextStyle FromForeColor(JetBrains.Util.Media.JetRgbaColor color) => new TextStyle((string)null) { ForegroundColor = color };
 
@@ -25,6 +32,7 @@ namespace JetBrains.UI.RichText
     public string AttributesKey { get; }
     public JetFontStyles FontStyle { get; }
     public JetBrains.Util.Media.JetRgbaColor? ForegroundColor { get; private init; }
+    public JetBrains.Util.Media.JetRgbaColor? BackgroundColor { get; }
     public override string ToString() => AttributesKey ?? "";
   }
 }
