@@ -13,6 +13,7 @@ using JetBrains.Rider.Model;
 using JetBrains.RdBackend.Common.Features.ProjectModel.View;
 using JetBrains.MelbeTra.Feature.Services.Diagrams.Architecture.Utils;
 using JetBrains.Util;
+using ElementKind = JetBrains.Application.UI.Diagramming.ElementKind;
 
 namespace JetBrains.Rider.Backend.Features.Diagrams.ArchitectureDiagram
 {

@@ -254,6 +254,13 @@ namespace JetBrains.Util
         set.Add(item);
     }
 
+    /// <summary>Adds the items to the collection.</summary>
+    public static void AddRange<TCollection, T>(this TCollection collection, IEnumerable<T> items) where TCollection : ICollection<T>
+    {
+      foreach (var item in items.ToList())
+        collection.Add(item);
+    }
+
     /// <summary>The item whose key is greatest and not below the given least key; the default of T when there is none.</summary>
     public static T TakeMax<T, TKey>(this IEnumerable<T> source, Func<T, TKey> selector, TKey leastKey) where TKey : IComparable
     {

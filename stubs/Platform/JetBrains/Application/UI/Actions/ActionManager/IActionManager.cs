@@ -5,5 +5,7 @@ namespace JetBrains.Application.UI.Actions.ActionManager
   {
     /// <summary>The shell's locks, under which the actions run.</summary>
     JetBrains.Application.Threading.IShellLocks Locks { get; }
+    /// <summary>The definitions of the actions, by their types.</summary>
+    ActionDefs Defs => new ActionDefs();
   }
 }

@@ -35,5 +35,10 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Progress
         BackgroundTasks.Remove(id);
       });
     }
+
+    /// <summary>Shows the solution's task while the lifetime lasts.</summary>
+    public void AddTask(Lifetime lifetime, ISolution solution, BackgroundProgress task) => AddNewTask(lifetime, task);
+
+    public void RemoveTask(ISolution solution, BackgroundProgress task) => Tasks.Remove(task);
   }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the vendor platform's table of action definitions: the definition of an action by its type.
+namespace JetBrains.Application.UI.Actions.ActionManager
+{
+  public class ActionDefs
+  {
+    public ActionDef GetActionDef<T>() where T : JetBrains.Application.UI.ActionsRevised.Menu.IExecutableAction => new ActionDef(typeof(T));
+  }
+}
