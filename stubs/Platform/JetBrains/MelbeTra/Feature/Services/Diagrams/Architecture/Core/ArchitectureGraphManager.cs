@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's architecture graph manager: the graph of a solution's projects
 // and their project references, and the views of it.
-using JetBrains.Application.UI.Diagramming;
 using System.Linq;
+using JetBrains.Application.UI.Diagramming;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Feature.Services.Diagrams.Architecture.Core

@@ -1,8 +1,8 @@
 // Stand-in for the vendor platform's persistent architecture graph: the projects of a solution (or of
 // a saved file) and their references; bound to a solution, it marks what the solution added or removed.
-using JetBrains.Application.UI.Diagramming;
 using System.Collections.Generic;
 using System.Linq;
+using JetBrains.Application.UI.Diagramming;
 using JetBrains.Application.UI.Diagramming.API;
 using JetBrains.ProjectModel;
 
