@@ -46,7 +46,7 @@ public sealed class CorSessionTests
   }
 
   [Fact]
-  public void SessionCreatesTheTypeUniverseFrameAdaptersSosHostAndInvocator()
+  public void SessionCreatesTheTypeUniverseFrameAdaptersSosHostInvocatorAndBreakpointHandlers()
   {
     using var session = (CorDebuggerSession)DebuggerSessionFactory.Create<ICorValue>(
       new DebuggerSessionOptions(new EvaluationOptions()), typeof(CoreClrDebuggerType), new Assemblies(),
@@ -64,5 +64,7 @@ public sealed class CorSessionTests
     Assert.Contains(session.GetComponent<IEnumerable<IEarlyBreakpointHandler>>(), x => x is ReturnValueManager);
     Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Evaluation.IExpressionEvaluator<ICorValue>>>(),
       x => x is Mono.Debugging.Win32.Evaluation.TreeVisitor.CorNRefactoryExpressionEvaluator);
+    // A breakpoint hit asks every handler, the hot-reload manager among them; its components need the evaluation's result holder.
+    Assert.Contains(session.GetComponent<IEnumerable<IBreakpointHandler>>(), x => x is Mono.Debugging.Win32.HotReload.CorHotReloadManager);
   }
 }

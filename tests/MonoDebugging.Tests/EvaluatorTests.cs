@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Mono.Debugging.Backend.EvaluateResultValueTracker;
 using Mono.Debugging.Backend.Values;
 using Mono.Debugging.Evaluation;
 using Xunit;
@@ -34,7 +35,14 @@ public class EvaluatorTests
     Assert.Equal(7, Evaluate("count += 4"));
     Assert.Equal(7, count.Value);
 
+    // The last evaluation is kept as the frame's result: its value, or the error it ended with.
+    var result = session.GetComponent<IEvaluateResultHolder<TestValue>>();
+    Assert.Equal(7, result.SuccessEvalResult?.EvalSuccessValue.Value);
+    Assert.Null(result.ExceptionEvalResult);
+
     Assert.Contains("'missing' does not exist", Assert.Throws<EvaluatorException>(() => Evaluate("missing + 1")).Message);
+    Assert.IsType<EvaluatorException>(result.ExceptionEvalResult?.EvalException);
+    Assert.Null(result.SuccessEvalResult);
 
     // An evaluated object expands into its members, as the session's children renderers give them.
     var order = (IValue<TestValue>)frame.EvaluateExpression("order", options);

@@ -79,13 +79,14 @@ namespace Mono.Debugging.Client
         // Injected properties are set once the whole resolution is done, so dependencies may form
         // cycles; a component is initialized after its own properties are set.
         // An open generic component is registered as the open generic interfaces it implements
-        // with its own type parameters; the others cannot be bound.
+        // with its own type parameters; the others cannot be bound. Another is registered as itself,
+        // its interfaces and its abstract base classes.
         if (type.IsGenericTypeDefinition)
           builder.RegisterGeneric(type).AsSelf().As(GetOpenGenericServices(type)).SingleInstance()
             .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
             .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
         else
-          builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance()
+          builder.RegisterType(type).AsSelf().AsImplementedInterfaces().As(GetAbstractBases(type)).SingleInstance()
             .PropertiesAutowired(new InjectedPropertySelector(), allowCircularDependencies: true)
             .OnActivated(e => (e.Instance as IInitializable)?.Initialize());
       }
@@ -116,6 +117,15 @@ namespace Mono.Debugging.Client
       {
         return e.Types.Where(x => x != null);
       }
+    }
+
+    private static Type[] GetAbstractBases(Type type)
+    {
+      var bases = new List<Type>();
+      for (var current = type.BaseType; current != null; current = current.BaseType)
+        if (current.IsAbstract)
+          bases.Add(current);
+      return bases.ToArray();
     }
 
     private static Type[] GetOpenGenericServices(Type type) =>

@@ -106,6 +106,7 @@ namespace Mono.Debugging.Backend.SyntheticVariable
         myVariables.RemoveAll(x => x.DefaultName == variable.DefaultName);
         myVariables.Add(variable);
       }
+      (EvaluateResultHolder as EvaluateResultHolder<TValue>)?.OnSyntheticVariableCreated();
     }
 
     /// <summary>The variables the evaluations made, in the order they were made, and the exception the frame's thread threw (first).</summary>
