@@ -31,7 +31,8 @@ namespace Mono.Debugging.Evaluation
       try
       {
         var result = EvaluateFirstSupported(frame, expression, options);
-        myResultHolder.OnSucceeded(result.GetValue(options));
+        if (result.GetValue(options) is { } value)
+          myResultHolder.OnSucceeded(value);
         return result;
       }
       catch (EvaluatorException e)
