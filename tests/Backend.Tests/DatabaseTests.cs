@@ -55,10 +55,35 @@ public class DatabaseTests
     Assert.Equal(WorkerInitializationFailureReason.StartupPlaceNotFound, ((SqlProjWorkerInitializationFailed)result).Reason);
   }
 
-  // A solution folder with a SQL project whose view does not parse, opened with the SQL tools'
-  // location set: the backend starts the older SQL-project worker (built beside it) on those tools,
-  // tells the IDE the worker's port, hands the worker the project, and the worker reports the
-  // project's problem to the IDE's side over its frontend model.
+  // The backend sends a SQL project's references to a CLR project and to an assembly with their SQL
+  // owner, visibility and model flags; the older worker reads the same bytes: each reference's path,
+  // assembly name and permission set come through and nothing of it is left unread.
+  [Fact]
+  public void TheSqlProjectWorkerReadsTheClrReferencesTheBackendSends()
+  {
+    var ctx = new JetBrains.Rd.SerializationCtx(new Serializers());
+    var project = new JetBrains.Rider.Model.BackendToSqlProjWorkerModel.RdDatabaseProjectToOtherProjectReference("/s/Clr/Clr.csproj");
+    var assembly = new JetBrains.Rider.Model.BackendToSqlProjWorkerModel.RdDatabaseProjectToAssemblyReference("/s/Lib.dll");
+    project.SqlAssemblyName.Value = assembly.SqlAssemblyName.Value = "Clr";
+    project.SqlOwnerName.Value = assembly.SqlOwnerName.Value = "dbo";
+    project.SqlPermissionSet.Value = "SAFE";
+    project.IsModelAware.Value = assembly.GenerateSqlClrDdl.Value = true;
+    using var cookie = JetBrains.Serialization.UnsafeWriter.NewThreadLocalWriter();
+    JetBrains.Rider.Model.BackendToSqlProjWorkerModel.RdDatabaseProjectToOtherProjectReference.Write(ctx, cookie.Writer, project);
+    JetBrains.Rider.Model.BackendToSqlProjWorkerModel.RdDatabaseProjectToAssemblyReference.Write(ctx, cookie.Writer, assembly);
+    var bytes = cookie.CloneData();
+    var reader = new JetBrains.Serialization.UnsafeReader(bytes);
+    var readProject = SqlProjWorker::Rider.SqlProj.Worker.Models.RdDatabaseProjectToOtherProjectReference.Read(ctx, reader);
+    var readAssembly = SqlProjWorker::Rider.SqlProj.Worker.Models.RdDatabaseProjectToAssemblyReference.Read(ctx, reader);
+    Assert.Equal(("/s/Clr/Clr.csproj", "Clr", "SAFE"), (readProject.Path, readProject.SqlAssemblyName.Value, readProject.SqlPermissionSet.Value));
+    Assert.Equal(("/s/Lib.dll", "Clr", bytes.Length), (readAssembly.Path, readAssembly.SqlAssemblyName.Value, reader.Position));
+  }
+
+  // A solution folder with a SQL project whose view does not parse and which references a CLR
+  // project, opened with the SQL tools' location set: the backend starts the older SQL-project worker
+  // (built beside it) on those tools, tells the IDE the worker's port, hands the worker the project
+  // with its reference, and the worker reports the project's problem to the IDE's side over its
+  // frontend model.
   [Fact]
   public void TheSqlProjectWorkerReportsTheProblemsOfTheSolutionsSqlProject()
   {
@@ -68,7 +93,10 @@ public class DatabaseTests
     File.WriteAllText(Path.Combine(folder, "Db.sqlproj"), @"<Project xmlns=""http://schemas.microsoft.com/developer/msbuild/2003"">
   <PropertyGroup><Name>Db</Name><DSP>Microsoft.Data.Tools.Schema.Sql.Sql160DatabaseSchemaProvider</DSP></PropertyGroup>
   <ItemGroup><Build Include=""Broken.sql"" /></ItemGroup>
+  <ItemGroup><ProjectReference Include=""Clr/Clr.csproj""><SqlOwnerName>dbo</SqlOwnerName><IsModelAware>True</IsModelAware><GenerateSqlClrDdl>True</GenerateSqlClrDdl></ProjectReference></ItemGroup>
 </Project>");
+    Directory.CreateDirectory(Path.Combine(folder, "Clr"));
+    File.WriteAllText(Path.Combine(folder, "Clr", "Clr.csproj"), @"<Project Sdk=""Microsoft.NET.Sdk""><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
     var tools = typeof(DatabaseTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(x => x.Key == "SqlToolsFolder").Value;
     using var definition = JetBrains.Lifetimes.Lifetime.Define();
     var lifetime = definition.Lifetime;

@@ -2245,27 +2245,52 @@ namespace Rider.SqlProj.Worker.Models
     //private fields
     [NotNull] private readonly RdProperty<string?> _SqlAssemblyName;
     [NotNull] private readonly RdProperty<string?> _SqlPermissionSet;
+    [NotNull] private readonly RdProperty<string?> _SqlOwnerName;
+    [NotNull] private readonly RdProperty<bool> _IsVisible;
+    [NotNull] private readonly RdProperty<bool> _IsModelAware;
+    [NotNull] private readonly RdProperty<bool> _GenerateSqlClrDdl;
 
     public IViewableProperty<string?> SqlAssemblyName => _SqlAssemblyName;
     public IViewableProperty<string?> SqlPermissionSet => _SqlPermissionSet;
+    public IViewableProperty<string?> SqlOwnerName => _SqlOwnerName;
+    public IViewableProperty<bool> IsVisible => _IsVisible;
+    public IViewableProperty<bool> IsModelAware => _IsModelAware;
+    public IViewableProperty<bool> GenerateSqlClrDdl => _GenerateSqlClrDdl;
 
     //primary constructor
-    private RdDatabaseProjectToOtherProjectReference(RdProperty<string?> sqlAssemblyName, RdProperty<string?> sqlPermissionSet, string path, RdProperty<RdFileTrackerSession?> fileTrackerSession) : base(path, fileTrackerSession)
+    private RdDatabaseProjectToOtherProjectReference(RdProperty<string?> sqlAssemblyName, RdProperty<string?> sqlPermissionSet, RdProperty<string?> sqlOwnerName, RdProperty<bool> isVisible, RdProperty<bool> isModelAware, RdProperty<bool> generateSqlClrDdl, string path, RdProperty<RdFileTrackerSession?> fileTrackerSession) : base(path, fileTrackerSession)
     {
       if (sqlAssemblyName == null) throw new ArgumentNullException("sqlAssemblyName");
       if (sqlPermissionSet == null) throw new ArgumentNullException("sqlPermissionSet");
+      if (sqlOwnerName == null) throw new ArgumentNullException("sqlOwnerName");
+      if (isVisible == null) throw new ArgumentNullException("isVisible");
+      if (isModelAware == null) throw new ArgumentNullException("isModelAware");
+      if (generateSqlClrDdl == null) throw new ArgumentNullException("generateSqlClrDdl");
 
       _SqlAssemblyName = sqlAssemblyName;
       _SqlPermissionSet = sqlPermissionSet;
+      _SqlOwnerName = sqlOwnerName;
+      _IsVisible = isVisible;
+      _IsModelAware = isModelAware;
+      _GenerateSqlClrDdl = generateSqlClrDdl;
       _SqlAssemblyName.ValueCanBeNull = true;
       _SqlPermissionSet.ValueCanBeNull = true;
+      _SqlOwnerName.ValueCanBeNull = true;
       BindableChildren.Add(new KeyValuePair<string, object>("sqlAssemblyName", _SqlAssemblyName));
       BindableChildren.Add(new KeyValuePair<string, object>("sqlPermissionSet", _SqlPermissionSet));
+      BindableChildren.Add(new KeyValuePair<string, object>("sqlOwnerName", _SqlOwnerName));
+      BindableChildren.Add(new KeyValuePair<string, object>("isVisible", _IsVisible));
+      BindableChildren.Add(new KeyValuePair<string, object>("isModelAware", _IsModelAware));
+      BindableChildren.Add(new KeyValuePair<string, object>("generateSqlClrDdl", _GenerateSqlClrDdl));
     }
     //secondary constructor
     public RdDatabaseProjectToOtherProjectReference(string path) : this (
       new RdProperty<string?>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
       new RdProperty<string?>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
+      new RdProperty<string?>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
+      new RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+      new RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+      new RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
       path,
       new RdProperty<RdFileTrackerSession?>(Rider.SqlProj.Worker.Models.RdFileTrackerSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdFileTrackerSession.Write.NullableClass())
     ) {}
@@ -2276,9 +2301,13 @@ namespace Rider.SqlProj.Worker.Models
       var _id = RdId.Read(reader);
       var sqlAssemblyName = RdProperty<string?>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
       var sqlPermissionSet = RdProperty<string?>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
+      var sqlOwnerName = RdProperty<string?>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
+      var isVisible = RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+      var isModelAware = RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+      var generateSqlClrDdl = RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
       var path = reader.ReadString();
       var fileTrackerSession = RdProperty<RdFileTrackerSession?>.Read(ctx, reader, Rider.SqlProj.Worker.Models.RdFileTrackerSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdFileTrackerSession.Write.NullableClass());
-      var _result = new RdDatabaseProjectToOtherProjectReference(sqlAssemblyName, sqlPermissionSet, path, fileTrackerSession).WithId(_id);
+      var _result = new RdDatabaseProjectToOtherProjectReference(sqlAssemblyName, sqlPermissionSet, sqlOwnerName, isVisible, isModelAware, generateSqlClrDdl, path, fileTrackerSession).WithId(_id);
       return _result;
     };
 
@@ -2287,6 +2316,10 @@ namespace Rider.SqlProj.Worker.Models
       value.RdId.Write(writer);
       RdProperty<string?>.Write(ctx, writer, value._SqlAssemblyName);
       RdProperty<string?>.Write(ctx, writer, value._SqlPermissionSet);
+      RdProperty<string?>.Write(ctx, writer, value._SqlOwnerName);
+      RdProperty<bool>.Write(ctx, writer, value._IsVisible);
+      RdProperty<bool>.Write(ctx, writer, value._IsModelAware);
+      RdProperty<bool>.Write(ctx, writer, value._GenerateSqlClrDdl);
       writer.Write(value.Path);
       RdProperty<RdFileTrackerSession?>.Write(ctx, writer, value._FileTrackerSession);
     };
@@ -2299,6 +2332,10 @@ namespace Rider.SqlProj.Worker.Models
         printer.Print("path = "); Path.PrintEx(printer); printer.Println();
         printer.Print("sqlAssemblyName = "); _SqlAssemblyName.PrintEx(printer); printer.Println();
         printer.Print("sqlPermissionSet = "); _SqlPermissionSet.PrintEx(printer); printer.Println();
+        printer.Print("sqlOwnerName = "); _SqlOwnerName.PrintEx(printer); printer.Println();
+        printer.Print("isVisible = "); _IsVisible.PrintEx(printer); printer.Println();
+        printer.Print("isModelAware = "); _IsModelAware.PrintEx(printer); printer.Println();
+        printer.Print("generateSqlClrDdl = "); _GenerateSqlClrDdl.PrintEx(printer); printer.Println();
         printer.Print("fileTrackerSession = "); _FileTrackerSession.PrintEx(printer); printer.Println();
       }
       printer.Print(")");
@@ -2320,27 +2357,52 @@ namespace Rider.SqlProj.Worker.Models
     //private fields
     [NotNull] private readonly RdProperty<string?> _SqlAssemblyName;
     [NotNull] private readonly RdProperty<string?> _SqlPermissionSet;
+    [NotNull] private readonly RdProperty<string?> _SqlOwnerName;
+    [NotNull] private readonly RdProperty<bool> _IsVisible;
+    [NotNull] private readonly RdProperty<bool> _IsModelAware;
+    [NotNull] private readonly RdProperty<bool> _GenerateSqlClrDdl;
 
     public IViewableProperty<string?> SqlAssemblyName => _SqlAssemblyName;
     public IViewableProperty<string?> SqlPermissionSet => _SqlPermissionSet;
+    public IViewableProperty<string?> SqlOwnerName => _SqlOwnerName;
+    public IViewableProperty<bool> IsVisible => _IsVisible;
+    public IViewableProperty<bool> IsModelAware => _IsModelAware;
+    public IViewableProperty<bool> GenerateSqlClrDdl => _GenerateSqlClrDdl;
 
     //primary constructor
-    private RdDatabaseProjectToAssemblyReference(RdProperty<string?> sqlAssemblyName, RdProperty<string?> sqlPermissionSet, string path, RdProperty<RdFileTrackerSession?> fileTrackerSession) : base(path, fileTrackerSession)
+    private RdDatabaseProjectToAssemblyReference(RdProperty<string?> sqlAssemblyName, RdProperty<string?> sqlPermissionSet, RdProperty<string?> sqlOwnerName, RdProperty<bool> isVisible, RdProperty<bool> isModelAware, RdProperty<bool> generateSqlClrDdl, string path, RdProperty<RdFileTrackerSession?> fileTrackerSession) : base(path, fileTrackerSession)
     {
       if (sqlAssemblyName == null) throw new ArgumentNullException("sqlAssemblyName");
       if (sqlPermissionSet == null) throw new ArgumentNullException("sqlPermissionSet");
+      if (sqlOwnerName == null) throw new ArgumentNullException("sqlOwnerName");
+      if (isVisible == null) throw new ArgumentNullException("isVisible");
+      if (isModelAware == null) throw new ArgumentNullException("isModelAware");
+      if (generateSqlClrDdl == null) throw new ArgumentNullException("generateSqlClrDdl");
 
       _SqlAssemblyName = sqlAssemblyName;
       _SqlPermissionSet = sqlPermissionSet;
+      _SqlOwnerName = sqlOwnerName;
+      _IsVisible = isVisible;
+      _IsModelAware = isModelAware;
+      _GenerateSqlClrDdl = generateSqlClrDdl;
       _SqlAssemblyName.ValueCanBeNull = true;
       _SqlPermissionSet.ValueCanBeNull = true;
+      _SqlOwnerName.ValueCanBeNull = true;
       BindableChildren.Add(new KeyValuePair<string, object>("sqlAssemblyName", _SqlAssemblyName));
       BindableChildren.Add(new KeyValuePair<string, object>("sqlPermissionSet", _SqlPermissionSet));
+      BindableChildren.Add(new KeyValuePair<string, object>("sqlOwnerName", _SqlOwnerName));
+      BindableChildren.Add(new KeyValuePair<string, object>("isVisible", _IsVisible));
+      BindableChildren.Add(new KeyValuePair<string, object>("isModelAware", _IsModelAware));
+      BindableChildren.Add(new KeyValuePair<string, object>("generateSqlClrDdl", _GenerateSqlClrDdl));
     }
     //secondary constructor
     public RdDatabaseProjectToAssemblyReference(string path) : this (
       new RdProperty<string?>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
       new RdProperty<string?>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
+      new RdProperty<string?>(JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass()),
+      new RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+      new RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+      new RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
       path,
       new RdProperty<RdFileTrackerSession?>(Rider.SqlProj.Worker.Models.RdFileTrackerSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdFileTrackerSession.Write.NullableClass())
     ) {}
@@ -2351,9 +2413,13 @@ namespace Rider.SqlProj.Worker.Models
       var _id = RdId.Read(reader);
       var sqlAssemblyName = RdProperty<string?>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
       var sqlPermissionSet = RdProperty<string?>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
+      var sqlOwnerName = RdProperty<string?>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString.NullableClass(), JetBrains.Rd.Impl.Serializers.WriteString.NullableClass());
+      var isVisible = RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+      var isModelAware = RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+      var generateSqlClrDdl = RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
       var path = reader.ReadString();
       var fileTrackerSession = RdProperty<RdFileTrackerSession?>.Read(ctx, reader, Rider.SqlProj.Worker.Models.RdFileTrackerSession.Read.NullableClass(), Rider.SqlProj.Worker.Models.RdFileTrackerSession.Write.NullableClass());
-      var _result = new RdDatabaseProjectToAssemblyReference(sqlAssemblyName, sqlPermissionSet, path, fileTrackerSession).WithId(_id);
+      var _result = new RdDatabaseProjectToAssemblyReference(sqlAssemblyName, sqlPermissionSet, sqlOwnerName, isVisible, isModelAware, generateSqlClrDdl, path, fileTrackerSession).WithId(_id);
       return _result;
     };
 
@@ -2362,6 +2428,10 @@ namespace Rider.SqlProj.Worker.Models
       value.RdId.Write(writer);
       RdProperty<string?>.Write(ctx, writer, value._SqlAssemblyName);
       RdProperty<string?>.Write(ctx, writer, value._SqlPermissionSet);
+      RdProperty<string?>.Write(ctx, writer, value._SqlOwnerName);
+      RdProperty<bool>.Write(ctx, writer, value._IsVisible);
+      RdProperty<bool>.Write(ctx, writer, value._IsModelAware);
+      RdProperty<bool>.Write(ctx, writer, value._GenerateSqlClrDdl);
       writer.Write(value.Path);
       RdProperty<RdFileTrackerSession?>.Write(ctx, writer, value._FileTrackerSession);
     };
@@ -2374,6 +2444,10 @@ namespace Rider.SqlProj.Worker.Models
         printer.Print("path = "); Path.PrintEx(printer); printer.Println();
         printer.Print("sqlAssemblyName = "); _SqlAssemblyName.PrintEx(printer); printer.Println();
         printer.Print("sqlPermissionSet = "); _SqlPermissionSet.PrintEx(printer); printer.Println();
+        printer.Print("sqlOwnerName = "); _SqlOwnerName.PrintEx(printer); printer.Println();
+        printer.Print("isVisible = "); _IsVisible.PrintEx(printer); printer.Println();
+        printer.Print("isModelAware = "); _IsModelAware.PrintEx(printer); printer.Println();
+        printer.Print("generateSqlClrDdl = "); _GenerateSqlClrDdl.PrintEx(printer); printer.Println();
         printer.Print("fileTrackerSession = "); _FileTrackerSession.PrintEx(printer); printer.Println();
       }
       printer.Print(")");
