@@ -202,6 +202,46 @@ public class DebuggerTests
     }
   }
 
+  // The IDE's options dialog opens the symbols page: the backend's options host sends the page's
+  // symbols model, and the server list that the IDE edits there is the setting that the symbols
+  // provider reads.
+  [Fact]
+  public void TheSymbolsPageOfTheOptionsDialogEditsTheSymbolServersSetting()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SettingsViewModel model = null;
+    scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    var servers = JetBrains.Rider.Backend.Features.Debugger.Settings.RiderSymbolServersSettingsKey.ServerListValueExpression;
+    var before = settings.GetValue(servers);
+    try
+    {
+      OptionsPageInfo body = null;
+      scheduler.Queue(() =>
+      {
+        var dialog = new OptionsDialog(null);
+        model.OptionsDialog.Value = dialog;
+        var page = new LoadedOptionsPage();
+        page.Body.Advise(lifetime, value => body = value);
+        dialog.LoadedPages[new PageId("SymbolServersOptionPage")] = page;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, TimeSpan.FromSeconds(30));
+      var content = Assert.IsType<SymbolServersPage>(body.Content);
+      scheduler.Queue(() => content.ServerList.Value = "1http://localhost:1/symbols|");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => settings.GetValue(servers) != "1http://localhost:1/symbols|", TimeSpan.FromSeconds(30));
+      Assert.Equal("1http://localhost:1/symbols|", settings.GetValue(servers));
+    }
+    finally
+    {
+      settings.SetValue(servers, before);
+    }
+  }
+
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
   {
     var port = FreePort();

@@ -50,6 +50,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdCSharpNullCheckingPatternReadOnly.Read, RdCSharpNullCheckingPatternReadOnly.Write);
 			serializers.Register(RdCSharpNullCheckingPatternEditable.Read, RdCSharpNullCheckingPatternEditable.Write);
 			serializers.Register(RdCodeAnnotationsPage.Read, RdCodeAnnotationsPage.Write);
+			serializers.Register(SymbolServersPage.Read, SymbolServersPage.Write);
 		}
 		
 		//fields

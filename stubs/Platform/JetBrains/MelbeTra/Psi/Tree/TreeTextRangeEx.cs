@@ -63,12 +63,5 @@ namespace JetBrains.MelbeTra.Psi.Tree
         foreach (var descendant in WalkThisAndDescendants(child))
           yield return descendant;
     }
-
-    /// <summary>The node and its ancestors, up to the root.</summary>
-    public static IEnumerable<ITreeNode> SelfAndPathToRoot(this ITreeNode node)
-    {
-      for (var current = node; current != null; current = current.Parent)
-        yield return current;
-    }
   }
 }

@@ -8,5 +8,7 @@ namespace JetBrains.MelbeTra.Feature.Services.ExternalSources.Pdb
   public class PdbNavigationSettings
   {
     [SettingsEntry(false, "Use the symbol files of compiled assemblies")] public bool UseSymbolFiles { get; set; }
+    [SettingsEntry(true, "Download symbol files from remote locations")] public bool Download { get; set; }
+    [SettingsEntry(false, "Private source links")] public bool SourceLinkV3 { get; set; }
   }
 }
