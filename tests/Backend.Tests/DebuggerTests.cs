@@ -84,6 +84,57 @@ public class DebuggerTests
     Assert.Null(refused);
   }
 
+  // A server of source files that takes none of the credentials the IDE has: the fetch is refused
+  // and the IDE shows the notification of it, with the link to the file, the way to the symbols'
+  // options and the sign-in, which signs in to the server with the credentials the IDE has then.
+  [Fact]
+  public void ARefusedSourceLinkFetchTellsTheUserAndOffersTheSignIn()
+  {
+    var port = FreePort();
+    var authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:token"));
+    var signedIn = 0;
+    using var server = new HttpListener();
+    server.Prefixes.Add($"http://127.0.0.1:{port}/");
+    server.Start();
+    _ = Task.Run(async () =>
+    {
+      while (server.IsListening)
+      {
+        var context = await server.GetContextAsync();
+        if (context.Request.Headers["Authorization"] == authorization) Interlocked.Increment(ref signedIn);
+        else context.Response.StatusCode = 401;
+        context.Response.Close();
+      }
+    });
+    var url = $"http://127.0.0.1:{port}/src/A.cs";
+    var credentials = false;
+    NotificationPopupModel shown = null;
+    NotificationPopupResultModel answer = null;
+    RdShellModel ide = null;
+    WithWorker((model, _) =>
+    {
+      var resolveUrl = (IRdCall<ResolveUrlArg, ResolveUrlResult>)model.ResolveUrl;
+      Assert.True(SpinWait.SpinUntil(() => Answer(() => resolveUrl.Sync(new ResolveUrlArg(Guid.Empty, Array.Empty<byte>(), url, null))) == null && Volatile.Read(ref shown) != null,
+        TimeSpan.FromSeconds(30)), "the IDE was not told of the refused fetch");
+      Volatile.Write(ref credentials, true);
+      ide.Proto.Scheduler.Queue(() => answer.OnAdditionalAction.Fire(0));
+      return SpinWait.SpinUntil(() => Volatile.Read(ref signedIn) > 0, TimeSpan.FromSeconds(30));
+    }, shell =>
+    {
+      ide = shell;
+      ((IRdEndpoint<CredentialsKey, CredentialsValue>)shell.GetCredentials).SetSync(_ => Volatile.Read(ref credentials) ? new CredentialsValue("user", new RdSecureString("token")) : null);
+      ((IRdEndpoint<NotificationPopupModel, NotificationPopupResultModel>)shell.ShowNotificationPopup).SetSync(popup =>
+      {
+        answer = new NotificationPopupResultModel();
+        Volatile.Write(ref shown, popup);
+        return answer;
+      });
+    });
+    Assert.Contains($"<a href=''>127.0.0.1/.../A.cs</a>. Unauthorized (401)", shown.Body);
+    Assert.Equal(JetBrains.Rider.Backend.Features.Debugger.SymbolServersOptionPageConverter.FrontendPageId, shown.OpenSettings.Id);
+    Assert.Equal(1, Volatile.Read(ref signedIn));
+  }
+
   // The debugger of a container asks what a project's assembly is built for: its platform target
   // and its runtime, from the project's evaluation.
   [Fact]

@@ -54,15 +54,15 @@ namespace JetBrains.Rider.Backend.Features.SourceLink
       myPopupHost.ShowNotification(lifetime, RiderNotification.CreateWithHyperLink(
         NotificationSeverity.INFORMATION,
         Strings.RiderSourceLinkNotifications_Title_Text,
-        $"{Strings.RiderSourceLinkNotifications_CannotDownloadSource_Text}: {0}. {(!statusCode.HasValue ? "" : $"{statusCode} ({(int)statusCode.Value})")}",
+        $"{Strings.RiderSourceLinkNotifications_CannotDownloadSource_Text}: {{0}}. {(!statusCode.HasValue ? "" : $"{statusCode} ({(int)statusCode.Value})")}",
         GetShortName(uri),
         () =>
         {
           hasReaction = true;
           OpensUriEx.Open(uri);
         },
-        references: new OpenRiderSettingsAction("SymbolServersPageId", JetBrains.MelbeTra.ExternalSources.Resources.Strings.EnablePrivateSourceLinkSupport_BoolOption_Text), 
-        commands:  new List<UserNotificationCommand> { new UserNotificationCommand(Strings.Authenticate_Caption,
+        openSettings: new OpenRiderSettingsAction("SymbolServersPageId", JetBrains.MelbeTra.ExternalSources.Resources.Strings.EnablePrivateSourceLinkSupport_BoolOption_Text), 
+        additionalCommands:  new List<UserNotificationCommand> { new UserNotificationCommand(Strings.Authenticate_Caption,
           () =>
           {
             TaskEx.NoAwait(AuthorizeAsync());

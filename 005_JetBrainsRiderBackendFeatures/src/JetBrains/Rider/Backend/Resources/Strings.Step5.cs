@@ -1,7 +1,7 @@
 namespace JetBrains.Rider.Backend.Resources
 {
   /// <summary>
-  /// The keys of Strings that the files of unit testing (the fifth build step) read and that no other
+  /// The keys of Strings that the files of unit testing and source links (the fifth build step) read and that no other
   /// piece of the class holds.
   /// </summary>
   public static partial class Strings
@@ -15,5 +15,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string ConfigureVisualStudioInstallationFolder_Text => ResourceManager.GetString("ConfigureVisualStudioInstallationFolder_Text", null);
     public static string InOrderToRunMSTestTestsRiderNeedsTo_Text_Text => ResourceManager.GetString("InOrderToRunMSTestTestsRiderNeedsTo_Text_Text", null);
     public static string MSTestAndVisualStudioIntegration_Header_Text => ResourceManager.GetString("MSTestAndVisualStudioIntegration_Header_Text", null);
+    public static string RiderSourceLinkNotifications_Title_Text => ResourceManager.GetString("RiderSourceLinkNotifications_Title_Text", null);
+    public static string RiderSourceLinkNotifications_CannotDownloadSource_Text => ResourceManager.GetString("RiderSourceLinkNotifications_CannotDownloadSource_Text", null);
+    public static string Authenticate_Caption => ResourceManager.GetString("Authenticate_Caption", null);
   }
 }

@@ -15,6 +15,8 @@ namespace JetBrains.MelbeTra.Resources.Shell
 
     public static Task<T> StartMainReadAsync<T>(Lifetime lifetime, Func<Task<T>> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
 
+    public static Task StartMainReadAsync(Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
+
     /// <summary>Runs the action on the main thread, outside the reentrancy guard's checks.</summary>
     public static Task StartMainUnguarded(Lifetime lifetime, Func<Task> action) => lifetime.Start(ShellLocks.MainThreadScheduler, action).Unwrap();
 

@@ -2,6 +2,7 @@
 // symbols name by URL (source link) to a local file, for the debugger to show. A server that asks
 // for credentials gets them from the credential providers (basic authentication); a file whose
 // checksum (by the symbols' algorithm: SHA-1, SHA-256 or MD5) differs from the symbols' is refused.
+// A server that takes none of the credentials is told to the user by the source-link notifications.
 // The files go to a folder of the machine's temporary folder, one folder per URL.
 using System;
 using System.Collections.Generic;
@@ -28,11 +29,13 @@ namespace JetBrains.Debugger.Host.Core
     private static readonly Guid ourMd5 = new Guid("406ea660-64cf-4c82-b6f0-42d48172a799");
 
     private readonly IReadOnlyList<ISourceLinkCredentialProvider> myCredentialProviders;
+    private readonly DefaultSourceLinkNotifications myNotifications;
     private readonly ILogger myLogger;
 
-    public DebuggerUrlResolver(IEnumerable<ISourceLinkCredentialProvider> credentialProviders, ILogger logger)
+    public DebuggerUrlResolver(IEnumerable<ISourceLinkCredentialProvider> credentialProviders, DefaultSourceLinkNotifications notifications, ILogger logger)
     {
       myCredentialProviders = credentialProviders.OrderBy(provider => provider.Priority).ToList();
+      myNotifications = notifications;
       myLogger = logger;
     }
 
@@ -55,6 +58,7 @@ namespace JetBrains.Debugger.Host.Core
             response = await client.SendAsync(request, lifetime);
             if (response.IsSuccessStatusCode) break;
           }
+          if (!response.IsSuccessStatusCode) myNotifications.NotifyUnauthorized(uri, response.StatusCode);
         }
         if (!response.IsSuccessStatusCode)
         {
