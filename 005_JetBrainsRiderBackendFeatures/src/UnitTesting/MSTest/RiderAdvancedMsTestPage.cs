@@ -12,7 +12,7 @@ using JetBrains.MelbeTra.UnitTestFramework.Resources;
 using JetBrains.Rider.Backend.Resources;
 using JetBrains.Util;
 using JetBrains.Util.DataStructures.Collections;
-using JetBrains.Util.DevEnv.DevenvHostDiscovery;
+using JetBrains.Util.DevEnv;
 
 namespace JetBrains.Rider.Backend.Features.UnitTesting.MSTest
 {

@@ -6,6 +6,6 @@ namespace JetBrains.Application.UI.Options
   {
     Normal,
     Inline,
-    Child
+    CHILD_PAGE
   }
 }

@@ -26,5 +26,7 @@ namespace JetBrains.Application.UI.Options
     public string[] SearchTags { get; set; }
     /// <summary>How the page stands in its parent's page.</summary>
     public OptionPageNestingType NestingType { get; set; }
+    /// <summary>Whether a child page lines up with its parent's page.</summary>
+    public bool IsAlignedWithParent { get; set; }
   }
 }

@@ -147,6 +147,21 @@ namespace JetBrains.IDE.UI.Options
       return checkbox;
     }
 
+    /// <summary>
+    /// A chooser of a folder, the entry's value, that the IDE's dialog of folders picks (starting at
+    /// the default folder) or one of the suggested folders; the chosen path is written to the entry.
+    /// </summary>
+    public BeFileChooser AddFolderChooserOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string id, JetBrains.Util.FileSystemPath defaultPath,
+      IconHostBase iconHost, Application.UI.Controls.FileSystem.ICommonFileDialogs commonFileDialogs, IList<JetBrains.Util.FileSystemPath> suggestedFolders)
+    {
+      var chooser = new BeFileChooser(id, defaultPath.FullPath, suggestedFolders.Select(folder => folder.FullPath).ToList());
+      var property = GetProperty(entry);
+      chooser.Path.Value = property.Value?.ToString() ?? "";
+      chooser.Path.Change.Advise(Lifetime, path => property.Value = (TValue)(object)path);
+      AddControl(chooser);
+      return chooser;
+    }
+
     public BeSpinner AddIntOption<TKey>(Expression<Func<TKey, int>> entry, string text, int minValue = 0, int maxValue = int.MaxValue)
     {
       var spinner = new BeSpinner(text, minValue, maxValue);
