@@ -84,6 +84,57 @@ public class DebuggerTests
     Assert.Null(refused);
   }
 
+  // A server of source files that takes none of the credentials the IDE has: the fetch is refused
+  // and the IDE shows the notification of it, with the link to the file, the way to the symbols'
+  // options and the sign-in, which signs in to the server with the credentials the IDE has then.
+  [Fact]
+  public void ARefusedSourceLinkFetchTellsTheUserAndOffersTheSignIn()
+  {
+    var port = FreePort();
+    var authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:token"));
+    var signedIn = 0;
+    using var server = new HttpListener();
+    server.Prefixes.Add($"http://127.0.0.1:{port}/");
+    server.Start();
+    _ = Task.Run(async () =>
+    {
+      while (server.IsListening)
+      {
+        var context = await server.GetContextAsync();
+        if (context.Request.Headers["Authorization"] == authorization) Interlocked.Increment(ref signedIn);
+        else context.Response.StatusCode = 401;
+        context.Response.Close();
+      }
+    });
+    var url = $"http://127.0.0.1:{port}/src/A.cs";
+    var credentials = false;
+    NotificationPopupModel shown = null;
+    NotificationPopupResultModel answer = null;
+    RdShellModel ide = null;
+    WithWorker((model, _) =>
+    {
+      var resolveUrl = (IRdCall<ResolveUrlArg, ResolveUrlResult>)model.ResolveUrl;
+      Assert.True(SpinWait.SpinUntil(() => Answer(() => resolveUrl.Sync(new ResolveUrlArg(Guid.Empty, Array.Empty<byte>(), url, null))) == null && Volatile.Read(ref shown) != null,
+        TimeSpan.FromSeconds(30)), "the IDE was not told of the refused fetch");
+      Volatile.Write(ref credentials, true);
+      ide.Proto.Scheduler.Queue(() => answer.OnAdditionalAction.Fire(0));
+      return SpinWait.SpinUntil(() => Volatile.Read(ref signedIn) > 0, TimeSpan.FromSeconds(30));
+    }, shell =>
+    {
+      ide = shell;
+      ((IRdEndpoint<CredentialsKey, CredentialsValue>)shell.GetCredentials).SetSync(_ => Volatile.Read(ref credentials) ? new CredentialsValue("user", new RdSecureString("token")) : null);
+      ((IRdEndpoint<NotificationPopupModel, NotificationPopupResultModel>)shell.ShowNotificationPopup).SetSync(popup =>
+      {
+        answer = new NotificationPopupResultModel();
+        Volatile.Write(ref shown, popup);
+        return answer;
+      });
+    });
+    Assert.Contains($"<a href=''>127.0.0.1/.../A.cs</a>. Unauthorized (401)", shown.Body);
+    Assert.Equal(JetBrains.Rider.Backend.Features.Debugger.SymbolServersOptionPageConverter.FrontendPageId, shown.OpenSettings.Id);
+    Assert.Equal(1, Volatile.Read(ref signedIn));
+  }
+
   // The debugger of a container asks what a project's assembly is built for: its platform target
   // and its runtime, from the project's evaluation.
   [Fact]
@@ -195,6 +246,46 @@ public class DebuggerTests
       settings.SetValue(servers, "1http://localhost:1/symbols|0http://localhost:2/symbols|");
       var provider = container.GetComponent<JetBrains.Rider.Backend.Features.Debugger.RiderSymbolsProvider>();
       Assert.Equal(new[] { "http://localhost:1/symbols" }, System.Linq.Enumerable.Select(provider.SymbolsSources, source => source.Url));
+    }
+    finally
+    {
+      settings.SetValue(servers, before);
+    }
+  }
+
+  // The IDE's options dialog opens the symbols page: the backend's options host sends the page's
+  // symbols model, and the server list that the IDE edits there is the setting that the symbols
+  // provider reads.
+  [Fact]
+  public void TheSymbolsPageOfTheOptionsDialogEditsTheSymbolServersSetting()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SettingsViewModel model = null;
+    scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    var servers = JetBrains.Rider.Backend.Features.Debugger.Settings.RiderSymbolServersSettingsKey.ServerListValueExpression;
+    var before = settings.GetValue(servers);
+    try
+    {
+      OptionsPageInfo body = null;
+      scheduler.Queue(() =>
+      {
+        var dialog = new OptionsDialog(null);
+        model.OptionsDialog.Value = dialog;
+        var page = new LoadedOptionsPage();
+        page.Body.Advise(lifetime, value => body = value);
+        dialog.LoadedPages[new PageId("SymbolServersOptionPage")] = page;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, TimeSpan.FromSeconds(30));
+      var content = Assert.IsType<SymbolServersPage>(body.Content);
+      scheduler.Queue(() => content.ServerList.Value = "1http://localhost:1/symbols|");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => settings.GetValue(servers) != "1http://localhost:1/symbols|", TimeSpan.FromSeconds(30));
+      Assert.Equal("1http://localhost:1/symbols|", settings.GetValue(servers));
     }
     finally
     {
