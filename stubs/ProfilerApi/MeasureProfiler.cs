@@ -2,7 +2,7 @@
 // session of the stand-in coverage engine (no COVERAGE_ENGINE_STANDIN_SESSION in the environment)
 // every call does nothing. In one, the groups that data is collected for since the last save are
 // noted, and SaveData leaves a request for a snapshot in the session folder: the groups and the
-// assemblies loaded in the program, each with whether its symbols (.pdb) lie beside it.
+// assemblies loaded in the program, each with whether its symbols (.pdb) lie beside it and its file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,7 +38,7 @@ namespace JetBrains.Profiler.Api
         ourGroups.Clear();
       }
       foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.Location.Length > 0))
-        lines.Add($"module\t{assembly.GetName().Name}\t{(File.Exists(Path.ChangeExtension(assembly.Location, ".pdb")) ? 1 : 0)}");
+        lines.Add($"module\t{assembly.GetName().Name}\t{(File.Exists(Path.ChangeExtension(assembly.Location, ".pdb")) ? 1 : 0)}\t{assembly.Location}");
       var name = Path.Combine(ourSessionFolder, Guid.NewGuid().ToString("N"));
       File.WriteAllLines(name + ".tmp", lines);
       File.Move(name + ".tmp", name + ".request");

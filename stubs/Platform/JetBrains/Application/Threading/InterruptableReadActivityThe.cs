@@ -15,6 +15,14 @@ namespace JetBrains.Application.Threading
       myLocks = locks;
     }
 
+    /// <summary>An activity that counts as cancelled when the interruption set fires before its run.</summary>
+    public InterruptableReadActivityThe(Lifetime lifetime, IShellLocks locks, JetBrains.Application.Progress.InterruptionSet interruption) : this(lifetime, locks)
+    {
+      myInterruption = interruption;
+    }
+
+    private readonly JetBrains.Application.Progress.InterruptionSet myInterruption;
+
     public Action FuncStart { get; set; }
     public Action FuncRun { get; set; }
     public Action FuncCompleted { get; set; }
@@ -30,7 +38,7 @@ namespace JetBrains.Application.Threading
         try
         {
           using (myLocks.UsingReadLock()) FuncRun?.Invoke();
-          completed = myLifetime.IsAlive;
+          completed = myLifetime.IsAlive && myInterruption?.IsInterrupted != true;
         }
         catch (OperationCanceledException)
         {

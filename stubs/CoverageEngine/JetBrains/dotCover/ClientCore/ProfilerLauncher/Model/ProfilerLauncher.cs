@@ -2,8 +2,8 @@
 // program is started as it is, with no profiler core in it, and the session's events are the ones
 // the stand-in can tell. In the program's environment, COVERAGE_ENGINE_STANDIN_SESSION names the
 // session folder, where the profiler API's stand-in leaves a request for each snapshot the program
-// asks for; the launcher writes that snapshot (the modules the request lists, one empty group of
-// statements for each group it names: no coverage is measured) and reports it. With automatic
+// asks for; the launcher writes that snapshot (the modules the request lists, the files of those
+// with symbols, one empty group of statements for each group it names: no coverage is measured) and reports it. With automatic
 // control a snapshot of the program's end is written too. When the program ends, the launcher
 // writes its log, warns that the program ran without coverage and reports the end.
 using System;
@@ -114,7 +114,8 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model
         }
         var groups = lines.Where(l => l.StartsWith("group\t")).Select(l => l.Substring(6)).ToList();
         var modules = lines.Where(l => l.StartsWith("module\t")).Select(l => l.Split('\t')).ToList();
-        WriteSnapshot(groups, modules.Select(m => new ModuleLoadInfo(m[1], Flags(m[1], m.Length > 2 && m[2] == "1"))).ToList());
+        WriteSnapshot(groups, modules.Select(m => new ModuleLoadInfo(m[1], Flags(m[1], m.Length > 2 && m[2] == "1"))).ToList(),
+          modules.Where(m => m.Length > 3 && m[2] == "1").Select(m => m[3]).ToList());
       }
 
       private ModuleStatFlags Flags(string assemblyName, bool hasPdb)
@@ -129,7 +130,7 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model
       private static bool Matches(string mask, string name) =>
         Regex.IsMatch(name, "^" + Regex.Escape(mask ?? "*").Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
 
-      private void WriteSnapshot(IReadOnlyList<string> groups, IReadOnlyList<ModuleLoadInfo> modules)
+      private void WriteSnapshot(IReadOnlyList<string> groups, IReadOnlyList<ModuleLoadInfo> modules, IReadOnlyList<string> moduleFiles = null)
       {
         var indexFile = myFolder / $"Snapshot.{Guid.NewGuid():N}.dcvr";
         using (var storage = SnapshotUtil.Open((FilePathWithHandle)indexFile, FileShare.None, StreamType.Writer))
@@ -137,6 +138,8 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model
           var moduleStat = new ModuleStatSection();
           moduleStat.Entries[ProcessId!.Value] = modules.ToList();
           storage.AddSection(CommonSectionIO.WriteSection(ModuleStatSectionType, moduleStat));
+          foreach (var moduleFile in moduleFiles ?? new List<string>())
+            storage.AddSection(new SnapshotStorageSection(JetBrains.dotCover.Workspace.Contract.DocumentsMarkup.SnapshotStatements.ModuleFileSectionType, System.Text.Encoding.UTF8.GetBytes(moduleFile)));
           foreach (var group in groups)
             storage.AddSection(new SnapshotStorageSection(StatementCoverageIndexSectionType, System.Text.Encoding.UTF8.GetBytes(group)));
         }
