@@ -209,6 +209,47 @@ public class CoverageIdeTests
       tests.Select(t => (t.ShortName, results.GetResult(t, session).Status)).OrderBy(r => r.Item1));
   }
 
+  // After a covered run of the tests, a document of the project that the IDE shows with a markup
+  // model gets the coverage of its statements: a line marker on each line of statements (the
+  // symbols' sequence points), in the coverage extension of the IDE's markup model; the engine's
+  // stand-in measures no coverage, so each comes back uncovered.
+  [Fact]
+  public void MarksTheStatementsOfADocumentAfterACoveredRun()
+  {
+    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("config").FullName);
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (shell, _) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
+    var folder = TestProject();
+    var file = Path.Combine(folder, "Tests", "Calc.cs");
+    var text = "namespace Calc\n{\n  public static class Calc\n  {\n    public static int Add(int a, int b)\n    {\n      return a + b;\n    }\n  }\n}\n";
+    File.WriteAllText(file, text);
+    var solution = shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local));
+    var explored = solution.GetComponent<IUnitTestArtifactExplorationProcess>().WaitForExplorationToFinish(lifetime);
+    PumpUntil(() => explored.IsCompleted, "the tests were not discovered", 180);
+    var session = solution.GetComponent<IUnitTestSessionRepository>().CreateSession(SolutionCriterion.Instance, "All tests");
+    solution.GetComponent<IUnitTestSessionConductor>().OpenSession(session, false);
+    // The IDE shows the document with a markup model.
+    var markup = new MarkupDocumentExtension();
+    var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension> { markup }, false);
+    solution.GetComponent<SolutionModel>().GetCurrentSolution().DocumentsOperationModel.Documents.Add(new RdFileDocumentId(file), document);
+    document.Text.Reset(text);
+    var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
+      [ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [CoveringTestsPopupDataConstants.All_TESTS.Name] = new[] { Pair.Of(session, new UnitTestElements(SolutionCriterion.Instance)) },
+    });
+
+    new CoverAllTestsAction().Execute(context, () => { });
+    var markers = markup.GetDotCoverMarkupModel().Markers;
+    PumpUntil(() => markers.Count == 3, "the document's statements were not marked", 180);
+
+    Assert.Equal(new[] { ("    {", true, "dotCover Code Marker (Uncovered)"), ("      return a + b;", true, "dotCover Code Marker (Uncovered)"), ("    }", true, "dotCover Code Marker (Uncovered)") },
+      markers.Values.OrderBy(m => m.StartOffset).Select(m => (text.Substring(m.StartOffset, m.EndOffset - m.StartOffset), m.LineMarker, m.HighlighterId)));
+    PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
+  }
+
   // A folder with a small xunit project of a test that passes and one that fails.
   private static string TestProject()
   {

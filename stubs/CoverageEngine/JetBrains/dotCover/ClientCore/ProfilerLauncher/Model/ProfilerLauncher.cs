@@ -4,7 +4,8 @@
 // session folder, where the profiler API's stand-in leaves a request for each snapshot the program
 // asks for; the launcher writes that snapshot (the modules the request lists, the files of those
 // with symbols, one empty group of statements for each group it names: no coverage is measured) and reports it. With automatic
-// control a snapshot of the program's end is written too. When the program ends, the launcher
+// control a snapshot of the program's end is written too, with the modules that the engine's core
+// (the startup hook of the session's processes) noted. When the program ends, the launcher
 // writes its log, warns that the program ran without coverage and reports the end.
 using System;
 using System.Collections.Generic;
@@ -74,6 +75,7 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model
         };
         foreach (var variable in environment ?? new Dictionary<string, string>()) startInfo.Environment[variable.Key] = variable.Value;
         startInfo.Environment[SessionFolderVariable] = myFolder.FullPath;
+        startInfo.Environment["DOTNET_STARTUP_HOOKS"] = typeof(ProfilerLauncher).Assembly.Location;
 
         myWatcher = new FileSystemWatcher(myFolder.FullPath, "*" + RequestExtension);
         myWatcher.Created += (_, args) => OnRequest(FileSystemPath.Parse(args.FullPath));
@@ -153,7 +155,13 @@ namespace JetBrains.dotCover.ClientCore.ProfilerLauncher.Model
         foreach (var request in myFolder.GetChildFiles("*" + RequestExtension)) OnRequest(request);
         var exitCode = myProcess.ExitCode;
         Log($"Process {ProcessId} exited with code {exitCode}");
-        if (myConfiguration.ControlKind == ControlKind.Auto) WriteSnapshot(new List<string>(), new List<ModuleLoadInfo>());
+        if (myConfiguration.ControlKind == ControlKind.Auto)
+        {
+          // The modules that the session's processes noted as they ended.
+          var modules = myFolder.GetChildFiles("*.modules").SelectMany(f => File.ReadAllLines(f.FullPath)).Select(l => l.Split('\t'))
+            .Where(m => m.Length > 3).GroupBy(m => m[3]).Select(g => g.First()).ToList();
+          WriteSnapshot(new List<string>(), modules.Select(m => new ModuleLoadInfo(m[1], Flags(m[1], true))).ToList(), modules.Select(m => m[3]).ToList());
+        }
         lock (myLog) myLogFile.WriteAllText(string.Join(Environment.NewLine, myLog) + Environment.NewLine);
         myHandler.OnLogDone(new LogDoneEventArgs(LogSource.Host, myLogFile), myInfo);
         myHandler.OnHostAlert(new AlertEventArgs(AlertSeverity.Warn,
