@@ -22,6 +22,7 @@ using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Controller
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.ContinuousTesting;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Model;
+using JetBrains.dotCover.RiderPlugin.Backend.DocumentSummary.Actions;
 using JetBrains.dotCover.RiderPlugin.Backend.FrontendDataContext;
 using JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Actions;
 using JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Controllers;
@@ -212,7 +213,8 @@ public class CoverageIdeTests
   // After a covered run of the tests, a document of the project that the IDE shows with a markup
   // model gets the coverage of its statements: a line marker on each line of statements (the
   // symbols' sequence points), in the coverage extension of the IDE's markup model; the engine's
-  // stand-in measures no coverage, so each comes back uncovered.
+  // stand-in measures no coverage, so each comes back uncovered. The document summary indicator of
+  // its editor says so, and its action moves the editor's caret to the first uncovered line.
   [Fact]
   public void MarksTheStatementsOfADocumentAfterACoveredRun()
   {
@@ -234,6 +236,8 @@ public class CoverageIdeTests
     var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension> { markup }, false);
     solution.GetComponent<SolutionModel>().GetCurrentSolution().DocumentsOperationModel.Documents.Add(new RdFileDocumentId(file), document);
     document.Text.Reset(text);
+    var editorId = new TextControlId(new RdFileDocumentId(file), TextControlLocation.Editor, 1);
+    document.TextControls.Add(editorId, new TextControlModel());
     var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
     {
       [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
@@ -247,6 +251,20 @@ public class CoverageIdeTests
 
     Assert.Equal(new[] { ("    {", true, "dotCover Code Marker (Uncovered)"), ("      return a + b;", true, "dotCover Code Marker (Uncovered)"), ("    }", true, "dotCover Code Marker (Uncovered)") },
       markers.Values.OrderBy(m => m.StartOffset).Select(m => (text.Substring(m.StartOffset, m.EndOffset - m.StartOffset), m.LineMarker, m.HighlighterId)));
+    var indicator = solution.GetComponent<SolutionModel>().GetCurrentSolution().GetDotCoverModel().DocumentSummaryHost.Indicators[editorId];
+    Assert.Equal(RdDotCoverDocumentSummaryStateType.NotCovered, indicator.State);
+
+    var editor = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [JetBrains.TextControl.DataContext.TextControlDataConstants.TEXT_CONTROL.Name] = solution.GetComponent<JetBrains.RdBackend.Common.Features.TextControls.ITextControlHost>().TryGetTextControl(editorId),
+    });
+    var summary = new RiderDocumentSummaryAction();
+    var presentation = new ActionPresentation();
+    Assert.True(summary.Update(editor, presentation, () => false));
+    Assert.Equal("0/3", presentation.Text);
+    summary.Execute(editor, () => { });
+    Assert.Equal(text.IndexOf("    {\n      return"), editor.GetData(JetBrains.TextControl.DataContext.TextControlDataConstants.TEXT_CONTROL).Caret.Position.Value.Offset);
     PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
   }
 

@@ -20,5 +20,6 @@ namespace JetBrains.dotCover.Ide.Core.Resources
     public static string DotCoverAppendTestsToContinuousTestingContextActionText => nameof(DotCoverAppendTestsToContinuousTestingContextActionText);
     public static string WaitingUnitSessionsLoadingMessage => nameof(WaitingUnitSessionsLoadingMessage);
     public static string CoveringTestsPopup_TestPresentationText => nameof(CoveringTestsPopup_TestPresentationText);
+    public static string GotoNextUncoveredStatementActionText => nameof(GotoNextUncoveredStatementActionText);
   }
 }

@@ -40,27 +40,33 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public RdDotCoverSolutionCoverageBrowserViewModel SolutionCoverageBrowser => _SolutionCoverageBrowser;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace> _Workspaces;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<string, RdDotCoverWorkspace> Workspaces => _Workspaces;
+		[JetBrains.Annotations.NotNull] private readonly RdDotCoverDocumentSummaryHost _DocumentSummaryHost;
+		[JetBrains.Annotations.NotNull] public RdDotCoverDocumentSummaryHost DocumentSummaryHost => _DocumentSummaryHost;
 		
 		//initializer
-		private DotCoverModel(RdDotCoverCoverageIndicatorHost coverageIndicatorHost, RdDotCoverSolutionCoverageBrowserViewModel solutionCoverageBrowser, JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace> workspaces)
+		private DotCoverModel(RdDotCoverCoverageIndicatorHost coverageIndicatorHost, RdDotCoverSolutionCoverageBrowserViewModel solutionCoverageBrowser, JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace> workspaces, RdDotCoverDocumentSummaryHost documentSummaryHost)
 		{
 			if (coverageIndicatorHost == null) throw new ArgumentNullException("coverageIndicatorHost");
 			if (solutionCoverageBrowser == null) throw new ArgumentNullException("solutionCoverageBrowser");
 			if (workspaces == null) throw new ArgumentNullException("workspaces");
+			if (documentSummaryHost == null) throw new ArgumentNullException("documentSummaryHost");
 			
 			_CoverageIndicatorHost = coverageIndicatorHost;
 			_SolutionCoverageBrowser = solutionCoverageBrowser;
 			_Workspaces = workspaces;
+			_DocumentSummaryHost = documentSummaryHost;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("coverageIndicatorHost", _CoverageIndicatorHost));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("solutionCoverageBrowser", _SolutionCoverageBrowser));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("workspaces", _Workspaces));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("documentSummaryHost", _DocumentSummaryHost));
 		}
 		//primary constructor
 		internal DotCoverModel() : this(
 			new RdDotCoverCoverageIndicatorHost(),
 			new RdDotCoverSolutionCoverageBrowserViewModel(),
-			new JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdDotCoverWorkspace.Read, RdDotCoverWorkspace.Write)
+			new JetBrains.Rd.Impl.RdMap<string, RdDotCoverWorkspace>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, RdDotCoverWorkspace.Read, RdDotCoverWorkspace.Write),
+			new RdDotCoverDocumentSummaryHost()
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -70,6 +76,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("coverageIndicatorHost = "); _CoverageIndicatorHost.PrintEx(printer); printer.Println();
 				printer.Print("solutionCoverageBrowser = "); _SolutionCoverageBrowser.PrintEx(printer); printer.Println();
 				printer.Print("workspaces = "); _Workspaces.PrintEx(printer); printer.Println();
+				printer.Print("documentSummaryHost = "); _DocumentSummaryHost.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using JetBrains.Application.Settings;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Ide.Core.DocumentSummary.Model.Interface;
 using JetBrains.dotCover.Ide.Core.DocumentsMarkup.Model;
 using JetBrains.dotCover.Ide.Core.Highlighting.Model.Interface;
 using JetBrains.dotCover.RiderPlugin.Backend.Highlighting.Background;
@@ -13,7 +15,9 @@ using JetBrains.dotCover.RiderPlugin.Backend.Highlighting.LineMarkers;
 using JetBrains.dotCover.Workspace.Contract.DocumentsMarkup;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
+using JetBrains.MelbeTra.Feature.Services.Protocol;
 using JetBrains.RdBackend.Common.Features.Daemon;
+using JetBrains.RdBackend.Common.Features.TextControls;
 using JetBrains.Rider.Model;
 using JetBrains.TextControl.DocumentMarkup;
 using JetBrains.Util;
@@ -24,7 +28,8 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
   /// Keeps the coverage of the solution's coverage workspace in the markup of each document that the
   /// IDE shows with a markup model: the statements' coverage highlighters are added to the backend's
   /// document markup, and each goes to the IDE in the coverage extension of the document's markup
-  /// model, by the highlighter's id. Each change of the document's coverage is applied after the one
+  /// model, by the highlighter's id; the document summary indicator of each of the document's
+  /// editors tells how many of its statements are covered. Each change of the document's coverage is applied after the one
   /// before it, by a read activity that collects the highlighters and adds them on its completion.
   /// </summary>
   [SolutionComponent]
@@ -43,10 +48,21 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
 
     private readonly ITaskRunner myTaskRunner;
     private readonly IReadActivityRunner myReadActivityRunner;
+    private readonly ITextControlHost myTextControlHost;
+    private readonly RdDotCoverDocumentSummaryHost mySummaryHost;
 
     public DotCoverRiderMarkupModelContributor(Lifetime lifetime, ILogger logger, IShellLocks shellLocks, RiderMarkupHost markupHost,
-      ISolutionCoverageWorkspaceController workspaceController)
+      ISolutionCoverageWorkspaceController workspaceController, ISolution solution, ITextControlHost textControlHost, ISettingsStore settingsStore)
     {
+      myTextControlHost = textControlHost;
+      mySummaryHost = solution.GetProtocolSolution().GetDotCoverModel().DocumentSummaryHost;
+      var showSummary = settingsStore.BindToContextLive(lifetime, ContextRange.ApplicationWide)
+        .GetValueProperty(lifetime, (DocumentSummarySettings s) => s.ShowDocumentCoverageIndicator);
+      mySummaryHost.IsEnabled.Value = showSummary.Value;
+      showSummary.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) mySummaryHost.IsEnabled.Value = args.New;
+      });
       myTaskRunner = new TaskRunnerAsync(logger, shellLocks);
       myReadActivityRunner = new ReadActivityRunner(lifetime, shellLocks);
 
@@ -71,7 +87,11 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
         var statements = new Statements(args, info, HighlightingMode.HighlightersOnly);
         var context = new ReadActivityContext(contributor, coverageMarkup, contributor.Document, statements, info);
         return myReadActivityRunner.Start(lifetime, new TaskCompletionSource<Missing>(), context, _ => { }, Collect,
-          completed => Apply(completed, model));
+          completed =>
+          {
+            Apply(completed, model);
+            UpdateSummary(completed);
+          });
       });
 
       coverageMarkup.CoverageChanged.Advise(lifetime, Update);
@@ -102,6 +122,28 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
         var marker = new RiderCoverageLineMarkerHighlighter(line.Key, id);
         foreach (var statement in line)
           context.LineMarkersToAdd.Add(marker, statement.Second.StatementId);
+      }
+    }
+
+    /// <summary>
+    /// Tells each editor of the document how many of its statements are covered: none, some or
+    /// all; a document without statements has no indicator.
+    /// </summary>
+    private void UpdateSummary(ReadActivityContext context)
+    {
+      var statements = context.NewDocumentCoverageInfo.ToList();
+      var covered = statements.Count(statement => statement.Second.IsCovered);
+      var state = covered == 0 ? RdDotCoverDocumentSummaryStateType.NotCovered
+        : covered == statements.Count ? RdDotCoverDocumentSummaryStateType.CoveredSuccessful
+        : RdDotCoverDocumentSummaryStateType.CoveredPartlySuccessful;
+      var toolTip = new RdDotCoverDocumentSummaryToolTip(new List<RichTextModel>
+        { new RichTextModel(new List<RichStringModel> { new RichStringModel($"{covered}/{statements.Count}") }) });
+      foreach (var id in myTextControlHost.GetTextControlIds(context.Document))
+      {
+        if (statements.Count == 0)
+          mySummaryHost.Indicators.Remove(id);
+        else
+          mySummaryHost.Indicators[id] = new RdDotCoverDocumentSummaryIndicator(state, false, toolTip);
       }
     }
 
