@@ -54,7 +54,8 @@ namespace JetBrains.dotCover.Ide.Core.DocumentsMarkup.Model
         var start = Offset(statement.StartLine, statement.StartColumn);
         var end = Offset(statement.EndLine, statement.EndColumn);
         if (start >= 0 && end >= start)
-          result.Add(Pair.Of(new TextRange(start, end), statement.Info));
+          result.Add(Pair.Of(new TextRange(start, end), new StatementCoverageInfo(new StatementInfo(statement.Id, StatementRangeStatus.Normal),
+            new SimpleCoverageDetails(statement.IsCovered))));
       }
       return result;
     }

@@ -9,6 +9,7 @@ using JetBrains.Collections.Viewable;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
 using JetBrains.dotCover.Ide.Core.DocumentSummary.Model.Interface;
 using JetBrains.dotCover.Ide.Core.DocumentsMarkup.Model;
+using JetBrains.dotCover.Ide.Core.Highlighting;
 using JetBrains.dotCover.Ide.Core.Highlighting.Model.Interface;
 using JetBrains.dotCover.RiderPlugin.Backend.Highlighting.Background;
 using JetBrains.dotCover.RiderPlugin.Backend.Highlighting.LineMarkers;
@@ -39,10 +40,6 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
     {
       void Run(Lifetime lifetime, Func<Task> func);
     }
-
-    private const string CoveredId = "dotCover Code Marker (Covered)";
-    private const string PartialCoveredId = "dotCover Code Marker (Partial Covered)";
-    private const string UncoveredId = "dotCover Code Marker (Uncovered)";
 
     private static readonly Key<RdDotCoverMarkupModel> MarkupModelKey = new Key<RdDotCoverMarkupModel>("dotCoverMarkupModel");
 
@@ -110,18 +107,17 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
       context.NewDocumentCoverageInfo = context.DocumentCoverageMarkup.GetStatementsCoverageInfo();
 
       var lineMarkerStatements = context.NewDocumentCoverageInfo.Where(statement =>
-        !info.StatementLineMarkers.ContainsKey(statement.Second.StatementId) ||
-        statements.StatementsToRemoveLineMarkers.Contains(statement.Second.StatementId) ||
-        statements.StatementsToUpdateLineMarkers.Contains(statement.Second.StatementId));
+        !info.StatementLineMarkers.ContainsKey(statement.Second.StatementInfo.Id) ||
+        statements.StatementsToRemoveLineMarkers.Contains(statement.Second.StatementInfo.Id) ||
+        statements.StatementsToUpdateLineMarkers.Contains(statement.Second.StatementInfo.Id));
 
       var text = context.Document.GetText();
       foreach (var line in lineMarkerStatements.GroupBy(statement => LineRange(text, statement.First.StartOffset)))
       {
-        var covered = line.Count(statement => statement.Second.IsCovered);
-        var id = covered == 0 ? UncoveredId : covered == line.Count() ? CoveredId : PartialCoveredId;
+        var id = HighlightingUtils.GetHighlighterId(HighlightingUtils.GetSimpleCoverageSummary(line.Select(statement => statement.Second).ToList()));
         var marker = new RiderCoverageLineMarkerHighlighter(line.Key, id);
         foreach (var statement in line)
-          context.LineMarkersToAdd.Add(marker, statement.Second.StatementId);
+          context.LineMarkersToAdd.Add(marker, statement.Second.StatementInfo.Id);
       }
     }
 
@@ -132,7 +128,7 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
     private void UpdateSummary(ReadActivityContext context)
     {
       var statements = context.NewDocumentCoverageInfo.ToList();
-      var covered = statements.Count(statement => statement.Second.IsCovered);
+      var covered = statements.Count(statement => statement.Second.CoverageDetails.IsCovered);
       var state = covered == 0 ? RdDotCoverDocumentSummaryStateType.NotCovered
         : covered == statements.Count ? RdDotCoverDocumentSummaryStateType.CoveredSuccessful
         : RdDotCoverDocumentSummaryStateType.CoveredPartlySuccessful;

@@ -18,7 +18,7 @@ using JetBrains.Util;
 
 namespace JetBrains.dotCover.Workspace.Contract.DocumentsMarkup
 {
-  public sealed record DocumentStatement(StatementCoverageInfo Info, int StartLine, int StartColumn, int EndLine, int EndColumn);
+  public sealed record DocumentStatement(StatementId Id, bool IsCovered, int StartLine, int StartColumn, int EndLine, int EndColumn);
 
   public static class SnapshotStatements
   {
@@ -57,7 +57,7 @@ namespace JetBrains.dotCover.Workspace.Contract.DocumentsMarkup
             if (point.IsHidden) continue;
             var id = new StatementId(method, index++);
             if (string.Equals(reader.GetString(reader.GetDocument(point.Document).Name), documentPath, StringComparison.Ordinal))
-              statements.Add(new DocumentStatement(new StatementCoverageInfo(id, false), point.StartLine, point.StartColumn, point.EndLine, point.EndColumn));
+              statements.Add(new DocumentStatement(id, false, point.StartLine, point.StartColumn, point.EndLine, point.EndColumn));
           }
         }
       }
