@@ -96,6 +96,13 @@ namespace JetBrains.MelbeTra.Psi.Tree
     public static ITreeNode FindNodeAt(this ITreeNode node, JetBrains.DocumentModel.DocumentOffset offset) =>
       node.FindNodeAt(new JetBrains.DocumentModel.DocumentRange(offset, offset));
 
+    /// <summary>The node and its ancestors, the node first.</summary>
+    public static IEnumerable<ITreeNode> SelfAndPathToRoot(this ITreeNode node)
+    {
+      for (var current = node; current != null; current = current.Parent)
+        yield return current;
+    }
+
     /// <summary>The innermost node that holds both nodes, or null when they are of different trees.</summary>
     public static ITreeNode FindCommonParent(this ITreeNode node, ITreeNode other) =>
       node.SelfAndPathToRoot().FirstOrDefault(ancestor => ancestor.Contains(other));
