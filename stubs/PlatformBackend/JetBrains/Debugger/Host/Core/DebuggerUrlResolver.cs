@@ -2,7 +2,8 @@
 // symbols name by URL (source link) to a local file, for the debugger to show. A server that asks
 // for credentials gets them from the credential providers (basic authentication); a file whose
 // checksum (by the symbols' algorithm: SHA-1, SHA-256 or MD5) differs from the symbols' is refused.
-// A server that takes none of the credentials is told to the user by the source-link notifications.
+// A server that takes none of the credentials is told to the user by the source-link notifications
+// (a product that has none, as the game engine's, tells no one).
 // The files go to a folder of the machine's temporary folder, one folder per URL.
 using System;
 using System.Collections.Generic;
@@ -32,7 +33,7 @@ namespace JetBrains.Debugger.Host.Core
     private readonly DefaultSourceLinkNotifications myNotifications;
     private readonly ILogger myLogger;
 
-    public DebuggerUrlResolver(IEnumerable<ISourceLinkCredentialProvider> credentialProviders, DefaultSourceLinkNotifications notifications, ILogger logger)
+    public DebuggerUrlResolver(IEnumerable<ISourceLinkCredentialProvider> credentialProviders, ILogger logger, DefaultSourceLinkNotifications notifications = null)
     {
       myCredentialProviders = credentialProviders.OrderBy(provider => provider.Priority).ToList();
       myNotifications = notifications;
@@ -58,7 +59,7 @@ namespace JetBrains.Debugger.Host.Core
             response = await client.SendAsync(request, lifetime);
             if (response.IsSuccessStatusCode) break;
           }
-          if (!response.IsSuccessStatusCode) myNotifications.NotifyUnauthorized(uri, response.StatusCode);
+          if (!response.IsSuccessStatusCode) myNotifications?.NotifyUnauthorized(uri, response.StatusCode);
         }
         if (!response.IsSuccessStatusCode)
         {
