@@ -15,7 +15,20 @@ namespace Mono.Debugging.Client.Values.Render
     ValueFlags Flags { get; }
   }
 
-  public sealed record ValueKeyPresentation(string Name, ValueOriginKind OriginKind, ValueFlags Flags = ValueFlags.None) : IValueKeyPresentation;
+  public sealed record ValueKeyPresentation(string Name, ValueOriginKind OriginKind, ValueFlags Flags = ValueFlags.None) : IValueKeyPresentation
+  {
+    /// <summary>A name shown with the value's type and presentation where the presenter has them.</summary>
+    public ValueKeyPresentation(string name, ValueOriginKind originKind, ValueFlags flags, [CanBeNull] IMetadataTypeLite type, [CanBeNull] IValuePresentation value)
+      : this(name, originKind, flags)
+    {
+      Type = type;
+      Value = value;
+    }
+
+    [CanBeNull] public IMetadataTypeLite Type { get; }
+
+    [CanBeNull] public IValuePresentation Value { get; }
+  }
 
   /// <summary>How a value is shown: its text in parts, its flags and its type.</summary>
   public interface IValuePresentation
