@@ -18,6 +18,9 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
     public System.TimeSpan Duration { get; }
     public string Message { get; }
 
+    /// <summary>The first line of the message.</summary>
+    public string ShortMessage => Message.Split('\n')[0].TrimEnd('\r');
+
     /// <summary>Whether the test's code changed since it got this result.</summary>
     public bool Outdated { get; }
   }
