@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Backend.Features.Usages
       IconHost iconHost)
     {
       // Lazy so the icon is transformed only once and only when first needed.
-      myIcon = new Lazy<IconModel>(() => iconHost.Transform(ProjectModel.Resources.ProjectModelThemedIcons.Assembly.Id));
+      myIcon = new Lazy<IconModel>(() => iconHost.Transform(JetBrains.ProjectModel.Resources.ProjectModelThemedIcons.Assembly.Id));
     }
 
     public RdUsageGroupTextAndIcon? GetUsageGroup(IOccurrence occurrence, ProjectItemKind kind,

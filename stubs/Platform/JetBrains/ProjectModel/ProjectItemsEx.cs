@@ -33,8 +33,8 @@ namespace JetBrains.ProjectModel
     /// <summary>The items that stand right in the folder: its files.</summary>
     public static IEnumerable<IProjectItem> GetSubItems(this IProjectFolder folder) => folder.GetSubFiles();
 
-    /// <summary>The path of the file in its project, as the user reads it.</summary>
-    public static string GetPresentableProjectPath(this IProjectFile file) =>
+    /// <summary>The path of the file (or folder) in its project, as the user reads it.</summary>
+    public static string GetPresentableProjectPath(this IProjectItem file) =>
       file.GetProject() is { } project ? project.Name + "/" + file.Location.MakeRelativeTo(project.Location).FullPath.Replace('\\', '/') : file.Name;
 
     /// <summary>The project's files that stand right in the folder.</summary>

@@ -9,6 +9,9 @@ namespace JetBrains.MelbeTra.Psi
     public bool MemberContainerQualified { get; set; }
     public bool ShowParameterTypes { get; set; }
     public bool ShowParameterNames { get; set; }
+    public TypeStyle ShowType { get; set; }
+    public bool ShowTypesQualified { get; set; }
+    public int LengthLimit { get; set; }
 
     /// <summary>A copy of the style that shows, or hides, the types of the parameters.</summary>
     public DeclaredElementPresenterStyle WithShowParameterTypes(bool show)

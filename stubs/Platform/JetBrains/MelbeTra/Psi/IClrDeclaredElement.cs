@@ -7,5 +7,7 @@ namespace JetBrains.MelbeTra.Psi
     ITypeElement GetContainingType() => null;
     /// <summary>The module that declares the element, where known.</summary>
     JetBrains.MelbeTra.Psi.Modules.IPsiModule Module => null;
+    /// <summary>The substitution of the type parameters the element is seen with (none in the stand-in code model).</summary>
+    JetBrains.MelbeTra.Psi.Resolve.ISubstitution IdSubstitution => JetBrains.MelbeTra.Psi.Resolve.EmptySubstitution.INSTANCE;
   }
 }

@@ -4,6 +4,9 @@ namespace JetBrains.MelbeTra.Psi
   public enum NameStyle
   {
     ShortName,
-    QualifiedName
+    QualifiedName,
+    QUALIFIED,
+    QUALIFIED_LINE_NUMBER,
+    FULLY_QUALIFIED
   }
 }

@@ -9,5 +9,6 @@ namespace JetBrains.MelbeTra.Psi
   public class PsiIconManager
   {
     public IconId GetImage(IDeclaredElement element, PsiLanguageType language, bool withExtensions) => null;
+    public IconId GetImage(DeclaredElementType elementType) => null;
   }
 }

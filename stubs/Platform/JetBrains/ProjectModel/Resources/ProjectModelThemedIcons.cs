@@ -26,5 +26,26 @@ namespace JetBrains.ProjectModel.Resources
     {
       public static readonly IconId Id = new CompiledIconCsId(typeof(DatabaseProject));
     }
+  
+
+    public sealed class SolutionFolder : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(SolutionFolder));
+    }
+
+    public sealed class CsharpProj : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(CsharpProj));
+    }
+
+    public sealed class Directory : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(Directory));
+    }
+
+    public sealed class Assembly : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(Assembly));
+    }
   }
 }

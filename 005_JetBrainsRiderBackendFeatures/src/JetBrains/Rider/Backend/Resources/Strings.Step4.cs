@@ -29,5 +29,14 @@ namespace JetBrains.Rider.Backend.Resources
     public static string UnableToPerformRefactoring_Caption => ResourceManager.GetString("UnableToPerformRefactoring_Caption", null);
     public static string UpdatingCaches_Text => ResourceManager.GetString("UpdatingCaches_Text", null);
     public static string Unloaded_Text => ResourceManager.GetString("Unloaded_Text", null);
+    public static string UsageGrouping_OccurrenceType_Text => ResourceManager.GetString("UsageGrouping_OccurrenceType_Text", null);
+    public static string UsageGrouping_SectionType_Text => ResourceManager.GetString("UsageGrouping_SectionType_Text", null);
+    public static string UsageGrouping_SolutionFolder_Text => ResourceManager.GetString("UsageGrouping_SolutionFolder_Text", null);
+    public static string UsageGrouping_Project_Text => ResourceManager.GetString("UsageGrouping_Project_Text", null);
+    public static string UsageGrouping_Directory_Text => ResourceManager.GetString("UsageGrouping_Directory_Text", null);
+    public static string UsageGrouping_File_Text => ResourceManager.GetString("UsageGrouping_File_Text", null);
+    public static string UsageGrouping_Namespace_Text => ResourceManager.GetString("UsageGrouping_Namespace_Text", null);
+    public static string UsageGrouping_Type_Text => ResourceManager.GetString("UsageGrouping_Type_Text", null);
+    public static string UsageGrouping_Member_Text => ResourceManager.GetString("UsageGrouping_Member_Text", null);
   }
 }

@@ -6,5 +6,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection2
   public abstract class CompiledTypeElement : CompiledElementBase
   {
     protected CompiledTypeElement(IPsiModule module) : base(module) { }
+
+    public abstract JetBrains.Metadata.Reader.API.IClrTypeName GetClrName();
   }
 }
