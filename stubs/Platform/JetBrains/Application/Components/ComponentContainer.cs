@@ -75,6 +75,8 @@ namespace JetBrains.Application.Components
       var candidates = Candidates(type).ToList();
       if (candidates.Count == 0 && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IImmutableEnumerable<>))
         return Argument(type, null, null);
+      if (candidates.Count == 0 && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ILazy<>))
+        return Activator.CreateInstance(typeof(LazyComponent<>).MakeGenericType(type.GetGenericArguments()), new Func<object>(() => GetComponent(type.GetGenericArguments()[0])));
       if (candidates.Count == 0 && type.IsInstanceOfType(this)) return this;
       if (candidates.Count == 0 && myParent != null) return myParent.GetComponent(type);
       if (candidates.Count == 0) throw new InvalidOperationException($"{Id}: no component of type {type.FullName}");

@@ -6,9 +6,8 @@ using JetBrains.Util.Threading.Tasks;
 
 namespace JetBrains.Application.Components
 {
-  public interface ILazy<T>
+  public interface ILazy<T> : JetBrains.Util.ISimpleLazy<T>
   {
-    T Value { get; }
     Task<T> GetValueAsync(Lifetime lifetime, TaskPriority priority = default);
   }
 }

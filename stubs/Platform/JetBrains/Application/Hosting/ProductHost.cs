@@ -61,6 +61,7 @@ namespace JetBrains.Application.Hosting
       var configurations = new ProductConfigurations(assemblies, new[] { productEnvironmentZone }, container.CreateInstance);
       var runningProducts = new JetBrains.Application.Environment.RunningProducts();
       container.Register(configurations).Register(new ShellPartCatalogSet(configurations)).Register(runningProducts);
+      container.Register(new JetBrains.Application.Catalogs.PartCatalog(configurations));
       var components = configurations.ComponentTypes(typeof(EnvironmentComponentAttribute), typeof(ShellComponentAttribute), typeof(LanguageAttribute), typeof(CounterUsagesCollectorAttribute)).ToList();
       container.RegisterTypes(components);
       container.RegisterTypes(configurations.ProtocolModelTypes(components));

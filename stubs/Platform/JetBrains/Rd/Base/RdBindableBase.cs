@@ -22,6 +22,8 @@ namespace JetBrains.Rd.Base
     public IProtocol Proto => Parent?.Proto;
     public SerializationCtx SerializationContext => Parent?.SerializationContext ?? default;
     public Lifetime BindLifetime { get; private set; } = Lifetime.Terminated;
+    /// <summary>Where the entity stands under its protocol's root; null while it is not bound.</summary>
+    public JetBrains.Diagnostics.RName Location { get; private set; }
 
     protected List<KeyValuePair<string, object>> BindableChildren { get; } = new List<KeyValuePair<string, object>>();
     private readonly Dictionary<string, object> myExtensions = new Dictionary<string, object>();
@@ -39,7 +41,11 @@ namespace JetBrains.Rd.Base
         if (extension is IRdBindable bindable && identities != null)
         {
           bindable.Identify(identities, RdId.Mix("." + name));
-          if (IsBound) bindable.Bind(BindLifetime, this, name);
+          if (IsBound)
+          {
+            bindable.Bind(BindLifetime, this, name);
+            OnExtensionCreated(extension);
+          }
         }
         return extension;
       }
@@ -70,6 +76,8 @@ namespace JetBrains.Rd.Base
       Parent = parent;
       Name = name;
       BindLifetime = lifetime;
+      Location = ((parent as RdBindableBase)?.Location ?? (parent as JetBrains.Rd.Impl.Protocol)?.Location)?.Sub(name, ".");
+      (Proto as JetBrains.Rd.Impl.Protocol)?.RdEntitiesRegistrar.Register(lifetime, RdId, this);
       lifetime.OnTermination(() =>
       {
         Parent = null;
@@ -101,7 +109,15 @@ namespace JetBrains.Rd.Base
           {
             if (bindable.RdId.IsNil) bindable.Identify(Proto.Identities, RdId.Mix("." + extension.Key));
             bindable.Bind(lifetime, this, extension.Key);
+            OnExtensionCreated(extension.Value);
           }
+    }
+
+    /// <summary>Tells the protocol that this side has made an extension of the model, once it is bound.</summary>
+    private void OnExtensionCreated(object extension)
+    {
+      if (extension is RdExtBase ext && Proto is JetBrains.Rd.Impl.Protocol protocol)
+        protocol.ExtCreated.Fire(new ExtCreationInfoEx(new ExtCreationInfo(ext.Location, RdId, 0, ext), true));
     }
 
     protected void BindTopLevel(Lifetime lifetime, IProtocol protocol, string name) => Bind(lifetime, protocol, name);

@@ -26,6 +26,12 @@ namespace JetBrains.Rd.Impl
     /// <summary>Fires with the models found out of step with the other side's (never, as no hashes are compared).</summary>
     public JetBrains.Collections.Viewable.ISignal<JetBrains.Rd.Base.RdExtBase> OutOfSyncModels { get; } = new JetBrains.Collections.Viewable.Signal<JetBrains.Rd.Base.RdExtBase>();
     public ISerializers Serializers { get; }
+    /// <summary>The extensions of the model as they are created, on this side or the other.</summary>
+    public JetBrains.Collections.Viewable.ISignal<ExtCreationInfoEx> ExtCreated { get; } = new JetBrains.Collections.Viewable.Signal<ExtCreationInfoEx>();
+    /// <summary>The bound entities by id.</summary>
+    public RdEntitiesRegistrar RdEntitiesRegistrar { get; } = new RdEntitiesRegistrar();
+    /// <summary>The root of the locations of the entities bound to this protocol.</summary>
+    public JetBrains.Diagnostics.RName Location { get; } = JetBrains.Diagnostics.RName.Empty.Sub("", "");
     public IIdentities Identities { get; }
     public IScheduler Scheduler { get; }
     public IWire Wire { get; }

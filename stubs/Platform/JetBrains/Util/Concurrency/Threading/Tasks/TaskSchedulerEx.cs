@@ -8,7 +8,7 @@ namespace JetBrains.Util.Concurrency.Threading.Tasks
 {
   public static class TaskSchedulerEx
   {
-    public static IScheduler AsIScheduler(this TaskScheduler scheduler, bool outOfOrderExecution) => new TaskSchedulerWrapper(scheduler, outOfOrderExecution);
+    public static IScheduler AsIScheduler(this TaskScheduler scheduler, bool outOfOrderExecution = false) => new TaskSchedulerWrapper(scheduler, outOfOrderExecution);
 
     private sealed class TaskSchedulerWrapper : IScheduler
     {
