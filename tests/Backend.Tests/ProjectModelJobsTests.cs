@@ -150,7 +150,7 @@ public class ProjectModelJobsTests
 
   // Restore and reload: a project file changed on disk (another target framework, a package added)
   // is read anew when the project's properties are asked to be updated, and the project model has
-  // the new framework and package.
+  // the new framework and package; the listener of the solution host's updates signals the project.
   [Fact]
   public void ReloadsAProjectWhoseFileChanged()
   {
@@ -161,6 +161,8 @@ public class ProjectModelJobsTests
     var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
     var project = (JetBrains.ProjectModel.Impl.ProjectImpl)solution.GetAllProjects().Single();
     Assert.Equal("net8.0", project.TargetFrameworkIds.Single().PresentableString);
+    var updated = new System.Collections.Concurrent.ConcurrentQueue<JetBrains.ProjectModel.IProject>();
+    solution.GetComponent<JetBrains.Rider.Backend.Features.Xamarin.ProjectUpdatedListener>().Updated.Advise(definition.Lifetime, updated.Enqueue);
 
     File.WriteAllText(projectFile, ConsoleProject.Replace("</Project>",
       "<ItemGroup><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>"));
@@ -168,6 +170,8 @@ public class ProjectModelJobsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => project.TargetFrameworkIds.Single().PresentableString != "net10.0", TimeSpan.FromSeconds(60));
     Assert.Equal("net10.0", project.TargetFrameworkIds.Single().PresentableString);
     Assert.Contains("Newtonsoft.Json", project.PackageReferences);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => updated.IsEmpty, TimeSpan.FromSeconds(10));
+    Assert.Same(project, Assert.Single(updated));
   }
 
   // Refactorings: a rename of a project, as the platform's refactoring runs it through the
@@ -236,8 +240,8 @@ public class ProjectModelJobsTests
 
   // Refactorings: the safe delete of a project that the project view selected, run through the
   // product's helper: the other project's reference to it leaves its project file, the project leaves
-  // the solution file and the solution, and its folder is deleted by the IDE, asked over the file
-  // system model.
+  // the solution file and the solution (the listener of the solution host's updates signals its mark),
+  // and its folder is deleted by the IDE, asked over the file system model.
   [Fact]
   public void SafeDeletesAReferencedProject()
   {
@@ -263,6 +267,8 @@ public class ProjectModelJobsTests
     });
     handlerSet.Wait();
     var lib = solution.GetAllProjects().Single(project => project.Name == "Lib");
+    var removed = new List<JetBrains.ProjectModel.ProjectsHost.IProjectMark>();
+    solution.GetComponent<JetBrains.Rider.Backend.Features.Xamarin.ProjectUpdatedListener>().Removed.Advise(definition.Lifetime, removed.Add);
     var context = JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime, new Dictionary<string, object>
     {
       [JetBrains.RdBackend.Common.Features.DataContext.RiderProjectModelDataConstants.PROJECT_MARKS.Name] = new[] { lib.GetProjectMark() }
@@ -276,6 +282,7 @@ public class ProjectModelJobsTests
     Assert.DoesNotContain("Lib", File.ReadAllText(solutionFile));
     Assert.DoesNotContain("ProjectReference", File.ReadAllText(Path.Combine(folder, "App", "App.csproj")));
     Assert.Equal("App", Assert.Single(solution.GetAllProjects()).Name);
+    Assert.Equal("Lib", Assert.Single(removed).Name);
     Assert.Equal(Path.Combine(folder, "Lib"), Assert.Single(deleted));
     Assert.False(Directory.Exists(Path.Combine(folder, "Lib")));
   }

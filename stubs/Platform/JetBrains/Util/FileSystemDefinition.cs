@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class FileSystemDefinition
   {
+    /// <summary>The characters that separate the parts of a path.</summary>
+    public static readonly char[] SeparatorChars = { '/', '\\' };
+
     /// <summary>The folder of temporary files.</summary>
     public static FileSystemPath GetTempPath() => FileSystemPath.Parse(System.IO.Path.GetTempPath());
 

@@ -170,7 +170,9 @@ namespace JetBrains.Util
       return Combine(name);
     }
 
-    public IList<FileSystemPath> GetChildFiles(string mask, PathSearchFlags flags, FileSystemPathInternStrategy internStrategy) => GetChildFiles(mask);
+    public IList<FileSystemPath> GetChildFiles(string mask, PathSearchFlags flags, FileSystemPathInternStrategy internStrategy = default) =>
+      (flags & PathSearchFlags.RecurseIntoSubdirectories) == 0 || !ExistsDirectory ? GetChildFiles(mask)
+        : System.IO.Directory.GetFiles(FullPath, mask, System.IO.SearchOption.AllDirectories).Select(Parse).ToList();
 
     public IList<FileSystemPath> GetChildFiles(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetFiles(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();

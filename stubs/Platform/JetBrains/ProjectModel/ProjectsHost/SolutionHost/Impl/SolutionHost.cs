@@ -4,7 +4,7 @@
 // main thread, as the product's executor asks) and tells the change manager what changed in them. It
 // keeps how long its reloads took. It hands the solution's configurations to the IDE and keeps the
 // active one that the IDE chooses in the solution's mark; it writes the solution's structure back
-// into its solution file.
+// into its solution file. It tells the sync listeners of the projects that it reloaded or removed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,13 +32,16 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
     private readonly ChangeManager myChangeManager;
     private readonly ProjectHostReloadTaskExecutor myReloadExecutor;
     private readonly SolutionStructureContainer myStructure;
+    private readonly IEnumerable<SolutionHostSyncListener> mySyncListeners;
     private TimeSpan myTotalReloadsTime;
 
     public SolutionHost(ISolution solution, SolutionStructureContainer structure, SolutionHostSync sync, MsBuildProjectHost msBuildHost,
       ChangeManager changeManager, ProjectHostReloadTaskExecutor reloadExecutor, Lifetime lifetime,
-      IEnumerable<DefaultActiveConfigurationManager> activeConfigurationManagers, IEnumerable<IRemoteConfigurationManager> remoteConfigurationManagers)
+      IEnumerable<DefaultActiveConfigurationManager> activeConfigurationManagers, IEnumerable<IRemoteConfigurationManager> remoteConfigurationManagers,
+      IEnumerable<SolutionHostSyncListener> syncListeners)
     {
       mySolution = solution;
+      mySyncListeners = syncListeners;
       myMsBuildHost = msBuildHost;
       myChangeManager = changeManager;
       myReloadExecutor = reloadExecutor;
@@ -153,6 +156,7 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
       solutionMark.Save();
 
       myStructure.Remove(projectMark);
+      foreach (var listener in mySyncListeners) listener.AfterRemoveProject(new ProjectHostChange(projectMark));
       var project = mySolution.GetProjectByMark(projectMark);
       if (project is SolutionFolderImpl folder) ((SolutionElement)mySolution).SolutionFolders.Remove(folder);
       else if (project != null) mySolution.GetAllProjects().Remove(project);
@@ -188,6 +192,8 @@ namespace JetBrains.ProjectModel.ProjectsHost.SolutionHost.Impl
           }, structureChange =>
           {
             myChangeManager.OnProviderChanged(mySolution, structureChange.Change);
+            foreach (var project in projects)
+              foreach (var listener in mySyncListeners) listener.AfterUpdateProject(new ProjectHostChange(project.ProjectMark));
             done.TrySetResult(true);
           }, async: true);
         }
