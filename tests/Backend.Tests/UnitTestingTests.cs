@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest.Dialog;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
+using JetBrains.Rider.Model.UIAutomation;
 using Xunit;
 
 public class UnitTestingTests
@@ -35,5 +38,18 @@ public class UnitTestingTests
     Assert.True(tests);
     Assert.False(lib);
     Assert.NotEqual(Guid.Empty, session);
+  }
+
+  // The create-test dialog of an open solution comes from the backend's factory, which replaces the
+  // platform's: its model tells, under the file template row, that the template can be edited.
+  [Fact]
+  public void TheCreateTestDialogTellsThatItsFileTemplateCanBeEdited()
+  {
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var dialog = solution.GetComponent<CreateUnitTestDialogFactory>().Create(definition.Lifetime, null);
+    var notification = dialog.FileTemplateNotification.Value;
+    Assert.Equal(BeNotificationType.Info, notification.Severity);
+    Assert.StartsWith(JetBrains.Rider.Backend.Resources.Strings.GenerateUnitTest_Dialog_Notification_FileTemplateCanBeEdited_Text, notification.Text.Text);
   }
 }

@@ -91,6 +91,9 @@ namespace JetBrains.UI.RichText
 
     public static implicit operator RichText(string text) => new RichText(text);
 
+    /// <summary>The parts of the first text followed by those of the second.</summary>
+    public static RichText operator +(RichText left, RichText right) => new RichText().Append(left).Append(right);
+
     /// <summary>The text of a format with its arguments put in.</summary>
     public static RichText Format(string format, params object[] args) => new RichText(string.Format(format, args));
     public override string ToString() => Text;

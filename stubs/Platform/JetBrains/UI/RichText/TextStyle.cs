@@ -23,6 +23,13 @@ namespace JetBrains.UI.RichText
       BackgroundColor = backgroundColor;
     }
 
+    /// <summary>A plain font in the foreground color over the background color.</summary>
+    public TextStyle(JetBrains.Util.Media.JetRgbaColor foregroundColor, JetBrains.Util.Media.JetRgbaColor backgroundColor)
+    {
+      ForegroundColor = foregroundColor;
+      BackgroundColor = backgroundColor;
+    }
+
     /// <summary>A style of a plain font in the color.</summary>
     public static TextStyle FromForeColor(JetBrains.Util.Media.JetRgbaColor color) => new TextStyle((string)null) { ForegroundColor = color };
 

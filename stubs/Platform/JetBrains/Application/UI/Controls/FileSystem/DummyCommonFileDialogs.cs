@@ -1,8 +1,18 @@
 // Stand-in for the vendor platform's DummyCommonFileDialogs: the file dialogs of a shell with no
-// UI, which the IDE's dialog host hides; nothing here creates it.
+// UI; each answers as a dialog the user cancels (null, or nothing chosen).
+using System.Collections.Generic;
+using JetBrains.Util;
+
 namespace JetBrains.Application.UI.Controls.FileSystem
 {
-  public class DummyCommonFileDialogs
+  [ShellComponent]
+  public class DummyCommonFileDialogs : ICommonFileDialogs
   {
+    public FileSystemPath BrowseForFolder(string title = null, FileSystemPath initialFolder = null, IWindowOwner owner = null) => null;
+    public IEnumerable<string> BrowseForFoldersWithMultiselect(string title = null, FileSystemPath initialFolder = null, IWindowOwner owner = null) => new string[0];
+    public FileSystemPath BrowseForOpenFile(string windowtitle, ChooseFileType[] filetypes, FileSystemPath initialDirectory) => null;
+    public FileSystemPath BrowseForFolderOrFile(string windowtitle, FileSystemPath initialFolder) => null;
+    public ICollection<FileSystemPath> BrowseForOpenMultipleFiles(string windowtitle, ChooseFileType[] filetypes, FileSystemPath initialDirectory) => new FileSystemPath[0];
+    public FileSystemPath BrowseForSaveFile(string windowtitle, ChooseFileType[] filetypes, FileSystemPath initialDirectory, string fileName) => null;
   }
 }
