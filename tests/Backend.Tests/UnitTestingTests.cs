@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest;
 using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest.Dialog;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
@@ -51,5 +52,25 @@ public class UnitTestingTests
     var notification = dialog.FileTemplateNotification.Value;
     Assert.Equal(BeNotificationType.Info, notification.Severity);
     Assert.StartsWith(JetBrains.Rider.Backend.Resources.Strings.GenerateUnitTest_Dialog_Notification_FileTemplateCanBeEdited_Text, notification.Text.Text);
+  }
+
+  // A test class that goes to a new project has the backend add that project's file to the open
+  // solution, on the main thread, and refer to the project that it loaded.
+  [Fact]
+  public void AddsTheNewTestProjectToTheSolution()
+  {
+    using var definition = Lifetime.Define();
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Folder.sln"), "\r\nMicrosoft Visual Studio Solution File, Format Version 12.00\r\nGlobal\r\nEndGlobal\r\n");
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    Directory.CreateDirectory(Path.Combine(folder, "Tests"));
+    var file = Path.Combine(folder, "Tests", "Tests.csproj");
+    File.WriteAllText(file, "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    var created = solution.GetComponent<NoopTestProjectActivator>()
+      .Create(null, JetBrains.Util.VirtualFileSystemPath.Parse(file, JetBrains.Util.InteractionContext.Local), null, CancellationToken.None);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !created.IsCompleted, TimeSpan.FromSeconds(30));
+    Assert.Equal("Tests", created.Result.Project.Name);
+    Assert.Contains(created.Result.Project, solution.GetAllProjects());
+    Assert.Contains("Tests\\Tests.csproj", File.ReadAllText(Path.Combine(folder, "Folder.sln")));
   }
 }

@@ -10,5 +10,6 @@ namespace JetBrains.Lifetimes
     public static TimeSpan Seconds(this int value) => TimeSpan.FromSeconds(value);
     public static TimeSpan Hour(this int value) => TimeSpan.FromHours(value);
     public static TimeSpan Minutes(this int value) => TimeSpan.FromMinutes(value);
+    public static TimeSpan Minute(this int value) => TimeSpan.FromMinutes(value);
   }
 }

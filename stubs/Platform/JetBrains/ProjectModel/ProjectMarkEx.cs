@@ -28,5 +28,7 @@ namespace JetBrains.ProjectModel
     public static IProject GetProjectByMark(this ISolution solution, IProjectMark mark) =>
       solution.GetAllProjects().Concat((solution as SolutionElement)?.SolutionFolders ?? Enumerable.Empty<IProject>())
         .FirstOrDefault(project => Equals(project.GetProjectMark(), mark));
+
+    public static IProject GetProjectByMark(this IProjectMark mark, ISolution solution) => solution.GetProjectByMark(mark);
   }
 }

@@ -25,6 +25,10 @@ namespace JetBrains.Application.Threading
     public static System.Threading.Tasks.Task StartMainRead(this IShellLocks locks, Lifetime lifetime, Action action) =>
       JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, action);
 
+    /// <summary>Computes the value on the main thread, under the read lock, while the lifetime lasts.</summary>
+    public static System.Threading.Tasks.Task<T> StartMainRead<T>(this IShellLocks locks, Lifetime lifetime, Func<T> function) =>
+      JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, function);
+
     /// <summary>Goes on on the main thread (at once, when already there), while the lifetime lasts.</summary>
     public static System.Threading.Tasks.Task YieldToIfNeeded(this JetBrains.Application.Threading.Tasks.ITaskHost tasks, Lifetime lifetime) =>
       JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, () => { });

@@ -22,7 +22,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.ProjectTemplates.MsBu
     };
     private static readonly Guid ourSdkStyleCSharp = new Guid("9A19103F-16F7-4668-BE54-9A1E7A4F7556");
 
-    public IReadOnlyList<ProjectDefinitionDescriptor> ReadProjectDefinitionDescriptors(IEnumerable<VirtualFileSystemPath> projectFiles, ILogger logger)
+    public IReadOnlyList<ProjectDefinitionDescriptor> ReadProjectDefinitionDescriptors(IEnumerable<VirtualFileSystemPath> projectFiles, ILogger logger = null)
     {
       var result = new List<ProjectDefinitionDescriptor>();
       foreach (var file in projectFiles)
