@@ -1,7 +1,6 @@
 // Stand-in for the vendor build system's TeamCityProperties: whether the build runs on the build
-// server (which sets TEAMCITY_VERSION), and the build's properties, which the server writes to the
-// file that TEAMCITY_BUILD_PROPERTIES_FILE names (lines of `name=value`).
-using System.Collections.Generic;
+// server (which sets TEAMCITY_VERSION). No build server runs here: the properties of a running build
+// are none, and the folder of caches kept between builds is the machine's temporary folder.
 using System.IO;
 using JetBrains.Util;
 
@@ -9,25 +8,11 @@ namespace JetBrains.Build.Helpers.TeamCity
 {
   public sealed class TeamCityProperties
   {
-    private readonly Dictionary<string, string> myProperties = new Dictionary<string, string>();
-
     public static bool GetIsRunningInTeamCity() => !string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("TEAMCITY_VERSION"));
 
-    public static TeamCityProperties CreateFromRunningTeamCity()
-    {
-      var result = new TeamCityProperties();
-      var file = System.Environment.GetEnvironmentVariable("TEAMCITY_BUILD_PROPERTIES_FILE");
-      if (!string.IsNullOrEmpty(file) && File.Exists(file))
-        foreach (var line in File.ReadAllLines(file))
-        {
-          var separator = line.IndexOf('=');
-          if (separator > 0 && !line.StartsWith("#")) result.myProperties[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\:", ":").Replace("\\\\", "\\");
-        }
-      return result;
-    }
+    public static TeamCityProperties CreateFromRunningTeamCity() => new TeamCityProperties();
 
     /// <summary>The build agent's folder of caches kept between builds.</summary>
-    public FileSystemPath GetPersistentCacheFolder() =>
-      FileSystemPath.Parse(myProperties.TryGetValue("agent.persistent.cache.dir", out var folder) ? folder : Path.GetTempPath());
+    public FileSystemPath GetPersistentCacheFolder() => FileSystemPath.Parse(Path.GetTempPath());
   }
 }
