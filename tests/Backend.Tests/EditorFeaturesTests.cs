@@ -367,6 +367,44 @@ public class EditorFeaturesTests
     Assert.Equal("#569CD6FF", Keyword().ToString());
   }
 
+  // The IDE's code cleanup asks the backend's cleanup service: the silent cleanup's profile kept in
+  // the settings (else the profiles to choose it from), a profile's description, and a run on a
+  // project, which a profile that the settings do not hold ends with an error and a held one makes
+  // the recently used profile.
+  [Fact]
+  public void TheCodeCleanupServiceAnswersTheIdesProfilesAndRuns()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup><Compile Include=\"A.cs\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var model = ideSolution.GetCodeCleanupModel();
+    TRes Ask<TReq, TRes>(IRdCall<TReq, TRes> call, TReq request)
+    {
+      IRdTask<TRes> task = null;
+      scheduler.Queue(() => task = call.Start(request));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => task == null || !task.Result.HasValue, TimeSpan.FromSeconds(10));
+      return task.Result.Value.Unwrap();
+    }
+    CodeCleanupResult Run(string profile) => Ask((IRdCall<CodeCleanupArgs, CodeCleanupResult>)model.Run, new CodeCleanupArgs(
+      new List<CodeCleanupItem> { new CodeCleanupItem(solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>()
+        .GetIdByItem(System.Linq.Enumerable.Single(solution.GetAllProjects())), Array.Empty<RdTextRange>()) }, profile, new List<string>(), false));
+
+    Ask((IRdCall<string, JetBrains.Core.Unit>)model.SetSilentProfile, "");
+    Assert.Equal("REFORMAT", Assert.Single(Assert.IsType<ShowDialogToChooseSilentProfile>(Ask((IRdCall<JetBrains.Core.Unit, SilentProfileResult>)model.GetSilentProfile, JetBrains.Core.Unit.Instance)).Profiles).Id);
+    Ask((IRdCall<string, JetBrains.Core.Unit>)model.SetSilentProfile, "REFORMAT");
+    Assert.Equal("REFORMAT", Assert.IsType<SelectedSilentProfile>(Ask((IRdCall<JetBrains.Core.Unit, SilentProfileResult>)model.GetSilentProfile, JetBrains.Core.Unit.Instance)).Profile.Id);
+    var description = Ask((IRdCall<string, CleanupProfileModel>)model.GetProfileDescription, "REFORMAT");
+    Assert.True(description.IsReadOnly);
+    Assert.Equal("REFORMAT", description.ProfileName.Value);
+
+    Ask((IRdCall<string, JetBrains.Core.Unit>)model.SetRecentlyUsedProfile, "");
+    Assert.Contains("Cannot_find_profile", Assert.IsType<Error>(Run("Missing")).Message);
+    Assert.IsType<Success>(Run("REFORMAT"));
+    Assert.True(Ask((IRdCall<string, ProfileDescriptor>)model.GetProfileDescriptor, "REFORMAT").IsRecentlyUsed);
+  }
+
   // The platform's generate action hands its workflow to the generate dialog: the backend shows the
   // IDE the offered elements (the chosen ones checked) and options, and generates, when the IDE
   // clicks OK, the checked elements in the order the IDE gave them, with the options it set.

@@ -47,6 +47,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(NamingPageContent.Read, NamingPageContent.Write);
 			serializers.Register(CSharpNamingPageContent.Read, CSharpNamingPageContent.Write);
 			serializers.Register(RdCSharpNullCheckingPage.Read, RdCSharpNullCheckingPage.Write);
+			serializers.Register(CodeCleanupOptionsPageContent.Read, CodeCleanupOptionsPageContent.Write);
 			serializers.Register(RdCSharpNullCheckingPatternReadOnly.Read, RdCSharpNullCheckingPatternReadOnly.Write);
 			serializers.Register(RdCSharpNullCheckingPatternEditable.Read, RdCSharpNullCheckingPatternEditable.Write);
 			serializers.Register(RdCodeAnnotationsPage.Read, RdCodeAnnotationsPage.Write);

@@ -141,7 +141,7 @@ namespace JetBrains.Rider.Backend.Features.Intentions.CodeCleanup.Nova
       var codeCleanupProfile = myCleanupSettingsComponent.FindProfile(name, settingsStore);
       var profileViewModel =
         Lifetime.Using(lt => myCleanupToolViewModelFactory.InitializeProfile(lt, codeCleanupProfile, false, false, true));
-      return CodeCleanupOptionPageConverter.ConvertProfile(null, profileViewModel);
+      return CodeCleanupOptionPageConverter.ConvertProfile(null, profileViewModel, true);
     }
 
     private ProfileDescriptor GetProfileDescriptor(string name)

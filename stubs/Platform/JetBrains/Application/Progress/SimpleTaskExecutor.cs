@@ -7,5 +7,8 @@ namespace JetBrains.Application.Progress
     public static readonly SimpleTaskExecutor Instance = new SimpleTaskExecutor();
 
     private SimpleTaskExecutor() { }
+
+    /// <summary>While the cookie lives, a read that the indicator's cancelling interrupts ends the task (the stand-in's reads are not interrupted).</summary>
+    public static System.IDisposable PushProgressCanceledInterruptableCookie(IProgressIndicator progress) => new JetBrains.Lifetimes.LifetimeDefinition();
   }
 }

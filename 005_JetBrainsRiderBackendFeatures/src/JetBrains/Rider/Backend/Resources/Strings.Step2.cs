@@ -22,5 +22,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string Suggestion_EnumText => ResourceManager.GetString("Suggestion_EnumText", null);
     public static string Warning_EnumText => ResourceManager.GetString("Warning_EnumText", null);
     public static string Error_EnumText => ResourceManager.GetString("Error_EnumText", null);
+    public static string RiderCodeCleanupService_RunCodeCleanup_Cannot_find_profile => ResourceManager.GetString("RiderCodeCleanupService_RunCodeCleanup_Cannot_find_profile", null);
   }
 }

@@ -21,5 +21,8 @@ namespace JetBrains.Platform.RdFramework.Impl
     public bool OutOfOrderExecution => false;
 
     public string TryGetActionName(string primaryTaskName) => null;
+
+    /// <summary>Runs the work queued on the dispatcher's thread while the condition holds (a nested loop, so a caller can wait for the IDE's answer).</summary>
+    public void RunWhile(Func<bool> condition) => JetBrains.Threading.JetDispatcher.RunOrSleep(condition, TimeSpan.MaxValue);
   }
 }

@@ -23,9 +23,6 @@ namespace JetBrains.Platform.RdFramework.Impl
     /// <summary>The scheduler of the protocol's work that goes before other queued work; the same dispatcher here.</summary>
     public IScheduler PriorityGuardedScheduler => this;
 
-    /// <summary>Runs the work queued on the dispatcher's thread while the condition holds (a nested loop, so a caller can wait for the IDE's answer).</summary>
-    public void RunWhile(Func<bool> condition) => JetDispatcher.RunOrSleep(condition, TimeSpan.MaxValue);
-
     /// <summary>
     /// Lets the protocol's handlers run on the scheduler while the lifetime lasts. The stand-in's
     /// protocol runs handlers on the scheduler given to them, whichever it is.

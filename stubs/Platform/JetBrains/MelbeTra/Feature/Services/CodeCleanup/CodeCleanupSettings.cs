@@ -8,5 +8,11 @@ namespace JetBrains.MelbeTra.Feature.Services.CodeCleanup
   {
     [SettingsEntry(false, "Whether the context actions group the code cleanup's items the new way")]
     public bool UseNewAltEnterGrouping;
+
+    [SettingsEntry("", "The id of the profile used last")]
+    public string RecentlyUsedProfile;
+
+    [SettingsEntry("", "The id of the profile of the silent cleanup")]
+    public string SilentCleanupProfile;
   }
 }
