@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Threading;
 using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.Daemon.SolutionAnalysis;
 using JetBrains.Rider.Model;
 using Xunit;
 
@@ -39,5 +42,16 @@ public class SolutionAnalysisTests
     {
       Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous);
     }
+  }
+
+  // The open solution's analysis service is the product's, in place of the platform's: turning the
+  // analysis on goes ahead with no warning (the platform's is a dialog that nobody confirms here).
+  [Fact]
+  public void TurnsTheAnalysisOnWithNoWarningThroughTheProductsService()
+  {
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var service = (SolutionAnalysisServiceImpl)solution.GetComponent<SolutionAnalysisService>();
+    Assert.True(service.ShowEnablingAnalysisWarning(null, null));
   }
 }

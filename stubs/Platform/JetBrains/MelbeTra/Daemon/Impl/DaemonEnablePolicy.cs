@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's DaemonEnablePolicy: whether the daemon runs for a file (a host).
 using JetBrains.ProjectModel;
 
-namespace JetBrains.MelbeTra.Feature.Services.Daemon
+namespace JetBrains.MelbeTra.Daemon.Impl
 {
   [SolutionComponent]
   public class DaemonEnablePolicy
