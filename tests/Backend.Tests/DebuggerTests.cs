@@ -293,6 +293,43 @@ public class DebuggerTests
     }
   }
 
+  // The IDE's debugger session pauses: the debugger's context actions host sees the paused context
+  // that the IDE's sessions model holds for the selected session, and its smart step into, asked
+  // from the editor, reaches the IDE's debugger over the context actions' model.
+  [Fact]
+  public void TheContextActionsHostAsksThePausedSessionOfTheIdeToStepInto()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => ideSolution = solution);
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+    var host = solution.GetComponent<JetBrains.Rider.Backend.Features.Debugger.Actions.RiderDebuggerContextActionsHost>();
+    Assert.Null(host.GetDebugSessionInfo());
+
+    var paused = new DebugPausedContextInfoProxy(false, true, new SourcePositionInfo("/src/A.cs", 2, 10), new RdTextRange(0, 20));
+    var steps = 0;
+    scheduler.Queue(() =>
+    {
+      ideSolution.GetDebugContextActionsHostModel().SmartStepInto.Advise(lifetime, _ => Interlocked.Increment(ref steps));
+      var sessions = ideSolution.GetDebuggerSessionsModel();
+      var session = new DebugPausedContextInfo();
+      sessions.ActiveSessions[7] = session;
+      session.PausedContextInfo.Value = paused;
+      sessions.ActiveSessionId.Value = 7;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => host.GetDebugSessionInfo() == null, TimeSpan.FromSeconds(30));
+    Assert.Equal(paused, host.GetDebugSessionInfo());
+    host.SmartStepInto();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => Volatile.Read(ref steps) == 0, TimeSpan.FromSeconds(30));
+    Assert.Equal(1, Volatile.Read(ref steps));
+  }
+
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
   {
     var port = FreePort();

@@ -1,7 +1,6 @@
 using JetBrains.Application.Threading;
 using JetBrains.Core;
 using JetBrains.ProjectModel;
-using JetBrains.Rider.Backend.Features.Protocol;
 using JetBrains.Rider.Model;
 using JetBrains.TextControl;
 using JetBrains.RdBackend.Common.Features.Documents;

@@ -26,19 +26,22 @@ namespace JetBrains.Rider.Model
 		public bool IsMemoryViewEnabled { get; private set; }
 		public bool IsSetNextStatementEnabled { get; private set; }
 		public SourcePositionInfo CurrentTopFramePosition { get; private set; }
+		public RdTextRange CurrentTopFrameRange { get; private set; }
 		
 		//initializer
-		public DebugPausedContextInfoProxy(bool isMemoryViewEnabled, bool isSetNextStatementEnabled, SourcePositionInfo currentTopFramePosition)
+		public DebugPausedContextInfoProxy(bool isMemoryViewEnabled, bool isSetNextStatementEnabled, SourcePositionInfo currentTopFramePosition, RdTextRange currentTopFrameRange)
 		{
 			IsMemoryViewEnabled = isMemoryViewEnabled;
 			IsSetNextStatementEnabled = isSetNextStatementEnabled;
 			CurrentTopFramePosition = currentTopFramePosition;
+			CurrentTopFrameRange = currentTopFrameRange;
 		}
-		public void Deconstruct(out bool isMemoryViewEnabled, out bool isSetNextStatementEnabled, out SourcePositionInfo currentTopFramePosition)
+		public void Deconstruct(out bool isMemoryViewEnabled, out bool isSetNextStatementEnabled, out SourcePositionInfo currentTopFramePosition, out RdTextRange currentTopFrameRange)
 		{
 			isMemoryViewEnabled = IsMemoryViewEnabled;
 			isSetNextStatementEnabled = IsSetNextStatementEnabled;
 			currentTopFramePosition = CurrentTopFramePosition;
+			currentTopFrameRange = CurrentTopFrameRange;
 		}
 		
 		//statics
@@ -47,7 +50,8 @@ namespace JetBrains.Rider.Model
 			var isMemoryViewEnabled = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var isSetNextStatementEnabled = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var currentTopFramePosition = DebugPausedContextInfoProxy.ReadSourcePositionInfoNullable(ctx, reader);
-			var _result = new DebugPausedContextInfoProxy(isMemoryViewEnabled, isSetNextStatementEnabled, currentTopFramePosition);
+			var currentTopFrameRange = DebugPausedContextInfoProxy.ReadRdTextRangeNullable(ctx, reader);
+			var _result = new DebugPausedContextInfoProxy(isMemoryViewEnabled, isSetNextStatementEnabled, currentTopFramePosition, currentTopFrameRange);
 			return _result;
 		};
 		public static CtxWriteDelegate<DebugPausedContextInfoProxy> Write = (ctx, writer, value) =>
@@ -55,9 +59,12 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsMemoryViewEnabled);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsSetNextStatementEnabled);
 			DebugPausedContextInfoProxy.WriteSourcePositionInfoNullable(ctx, writer, value.CurrentTopFramePosition);
+			DebugPausedContextInfoProxy.WriteRdTextRangeNullable(ctx, writer, value.CurrentTopFrameRange);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<SourcePositionInfo> ReadSourcePositionInfoNullable = SourcePositionInfo.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<SourcePositionInfo> WriteSourcePositionInfoNullable = SourcePositionInfo.Write.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<RdTextRange> ReadRdTextRangeNullable = RdTextRange.Read.NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<RdTextRange> WriteRdTextRangeNullable = RdTextRange.Write.NullableClass();
 		
 		//equals trait
 		public override bool Equals(object obj)
@@ -71,7 +78,7 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return IsMemoryViewEnabled == other.IsMemoryViewEnabled && IsSetNextStatementEnabled == other.IsSetNextStatementEnabled && Equals(CurrentTopFramePosition, other.CurrentTopFramePosition);
+			return IsMemoryViewEnabled == other.IsMemoryViewEnabled && IsSetNextStatementEnabled == other.IsSetNextStatementEnabled && Equals(CurrentTopFramePosition, other.CurrentTopFramePosition) && Equals(CurrentTopFrameRange, other.CurrentTopFrameRange);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -81,6 +88,7 @@ namespace JetBrains.Rider.Model
 				hash = hash * 31 + IsMemoryViewEnabled.GetHashCode();
 				hash = hash * 31 + IsSetNextStatementEnabled.GetHashCode();
 				hash = hash * 31 + (CurrentTopFramePosition != null ? CurrentTopFramePosition.GetHashCode() : 0);
+				hash = hash * 31 + (CurrentTopFrameRange != null ? CurrentTopFrameRange.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -92,6 +100,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("isMemoryViewEnabled = "); IsMemoryViewEnabled.PrintEx(printer); printer.Println();
 				printer.Print("isSetNextStatementEnabled = "); IsSetNextStatementEnabled.PrintEx(printer); printer.Println();
 				printer.Print("currentTopFramePosition = "); CurrentTopFramePosition.PrintEx(printer); printer.Println();
+				printer.Print("currentTopFrameRange = "); CurrentTopFrameRange.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

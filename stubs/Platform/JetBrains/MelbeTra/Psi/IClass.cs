@@ -3,5 +3,8 @@ namespace JetBrains.MelbeTra.Psi
 {
   public interface IClass : ITypeElement
   {
+    bool IsAbstract { get; }
+    bool IsSealed { get; }
+    bool IsStatic { get; }
   }
 }

@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IClassDeclaration : IClassLikeDeclaration
   {
+    new IClass DeclaredElement { get; }
   }
 }

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IClassLikeDeclaration : IMemberOwnerDeclaration
+  public interface IClassLikeDeclaration : IMemberOwnerDeclaration, ICSharpTypeDeclaration
   {
     IClassBody Body { get; }
   }

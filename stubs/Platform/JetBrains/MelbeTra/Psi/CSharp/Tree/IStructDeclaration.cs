@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IStructDeclaration : IClassLikeDeclaration
   {
+    new IStruct DeclaredElement { get; }
   }
 }

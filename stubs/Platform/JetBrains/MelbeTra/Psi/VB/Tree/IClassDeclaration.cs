@@ -5,5 +5,6 @@ namespace JetBrains.MelbeTra.Psi.VB.Tree
 {
   public interface IClassDeclaration : IClassLikeDeclaration
   {
+    new IClass DeclaredElement { get; }
   }
 }

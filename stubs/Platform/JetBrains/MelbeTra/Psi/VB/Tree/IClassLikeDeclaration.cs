@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.VB.Tree
 {
-  public interface IClassLikeDeclaration : IDeclaration, IVBTreeNode
+  public interface IClassLikeDeclaration : ITypeDeclaration, IVBTreeNode
   {
     ITreeNode Body { get; }
     ITreeNode Name { get; }

@@ -1,4 +1,6 @@
-// Stand-in for the vendor platform's helpers of the documents that the IDE opens: the path of a document's file.
+// Stand-in for the vendor platform's helpers of the documents that the IDE opens: the path of a document's file,
+// and whether it is a sandbox.
+using JetBrains.DocumentModel;
 using JetBrains.ProjectModel;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
@@ -12,5 +14,11 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       documentId is RdFileDocumentId fileId && VirtualFileSystemPath.TryParse(fileId.FilePath, InteractionContext.Local) is { IsEmpty: false } path
         ? path
         : defaultPath ?? VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.Local);
+
+    /// <summary>The path of the document's file as the IDE's model sends it; empty for a document of no file.</summary>
+    public static string GetDocumentPathValue(this ISolution solution, RdDocumentId documentId) => GetDocumentPath(solution, documentId).FullPath;
+
+    /// <summary>Whether the document is one of the IDE's sandboxes (a fragment edited outside its file).</summary>
+    public static bool IsSandbox(IDocument document) => document is RiderDocument { IsSandboxed: true };
   }
 }

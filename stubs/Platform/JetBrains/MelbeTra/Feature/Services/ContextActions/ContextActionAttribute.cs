@@ -1,0 +1,16 @@
+// Stand-in for the vendor platform's ContextActionAttribute: marks a context action, with its group
+// and the names of its name's and description's resources.
+using System;
+
+namespace JetBrains.MelbeTra.Feature.Services.ContextActions
+{
+  [AttributeUsage(AttributeTargets.Class)]
+  public sealed class ContextActionAttribute : Attribute
+  {
+    public string Group { get; set; }
+    public Type ResourceType { get; set; }
+    public string NameResourceName { get; set; }
+    public string DescriptionResourceName { get; set; }
+    public bool AllowedInNonUserFiles { get; set; }
+  }
+}
