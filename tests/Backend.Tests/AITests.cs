@@ -102,4 +102,35 @@ public class AITests
     }
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
+  // The user turns the assistant's inline completion off in the IDE: the backend's inline prompt
+  // setting follows the IDE's switch, application-wide.
+  [Fact]
+  public void TheInlinePromptSettingFollowsTheIdesSwitch()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      using var definition = Lifetime.Define();
+      var lifetime = definition.Lifetime;
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+      var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+      var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+      AIInlinePromptModel model = null;
+      scheduler.Queue(() => model = new AIInlinePromptModel(lifetime, protocol));
+      var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+      var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+      System.Linq.Expressions.Expression<Func<JetBrains.Rider.Backend.Features.AI.Daemon.Settings.RiderInlinePromptSettings, bool>> enabled = key => key.Enabled;
+      try
+      {
+        scheduler.Queue(() => model.IsInlineCompletionEnabled.Value = false);
+        JetBrains.Threading.JetDispatcher.RunOrSleep(() => settings.GetValue(enabled), TimeSpan.FromSeconds(30));
+        Assert.False(settings.GetValue(enabled));
+      }
+      finally
+      {
+        settings.SetValue(enabled, true);
+      }
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
 }

@@ -1,5 +1,5 @@
 using JetBrains.Application.Settings;
-using JetBrains.Application.Settings.WellKnownRootKeys;
+using static JetBrains.Application.Settings.WellKnownRootKeys;
 using JetBrains.Rider.Backend.Resources;
 
 namespace JetBrains.Rider.Backend.Features.AI.Daemon.Settings;

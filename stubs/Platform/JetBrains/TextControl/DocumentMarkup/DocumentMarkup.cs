@@ -83,7 +83,7 @@ namespace JetBrains.TextControl.DocumentMarkup
       public long Id { get; }
       public TextRange Range { get; }
       public string AttributeId { get; }
-      public int Layer { get; }
+      public int? Layer { get; }
       public object UserData { get; }
       public override string ToString() => $"{AttributeId} {Range}";
     }

@@ -14,5 +14,6 @@ namespace JetBrains.TextControl.DocumentMarkup
     public const int SELECTION = 8000;
     public const int ADDITIONAL_CODE = 2500;
     public const int ADDITIONAL_DOCUMENT_MARKUP = 9000;
+    public const int CUSTOM = 10000;
   }
 }

@@ -9,7 +9,8 @@ namespace JetBrains.TextControl.DocumentMarkup
     long Id { get; }
     TextRange Range { get; }
     string AttributeId { get; }
-    int Layer { get; }
+    /// <summary>The layer it is drawn on; null for the one of its attributes.</summary>
+    int? Layer { get; }
     object UserData { get; }
 
     /// <summary>What the highlighter shows in the gutter; null for none.</summary>

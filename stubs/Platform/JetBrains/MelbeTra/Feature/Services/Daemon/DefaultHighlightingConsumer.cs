@@ -19,5 +19,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     public void AddHighlighting(IHighlighting highlighting) => AddHighlighting(highlighting, highlighting.CalculateRange());
 
     public void AddHighlighting(IHighlighting highlighting, DocumentRange range) => myHighlightings.Add(new HighlightingInfo(range, highlighting));
+
+    public void ConsumeHighlighting(HighlightingInfo info) => myHighlightings.Add(info);
   }
 }

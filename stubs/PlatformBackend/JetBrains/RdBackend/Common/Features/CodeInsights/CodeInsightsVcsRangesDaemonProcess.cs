@@ -2,6 +2,7 @@
 // declaration of a file that the language takes (its version-control insights go there).
 using System;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.Tree;
 

@@ -8,7 +8,7 @@ namespace JetBrains.RdBackend.Common.Features.Daemon.Registration
   [SolutionComponent]
   public class RiderHighlighterRegistry : IRiderHighlighterRegistry
   {
-    public int GetLayer(IHighlighter highlighter) => highlighter.Layer;
+    public int GetLayer(IHighlighter highlighter) => highlighter.Layer ?? 0;
     public TextAttributesKeyModel GetTextAttributesKeyModel(string attributeId) => new TextAttributesKeyModel();
     public HighlighterProperties GetPropertiesOrDefault(string attributeId) => new HighlighterProperties();
   }
