@@ -238,4 +238,47 @@ public class NuGetTests
       Assert.DoesNotContain("<PackageVersion", File.ReadAllText(props));
     });
   }
+
+  // The NuGet options page in the IDE's options dialog offers the restore options' values; turning
+  // off there the restore of missing packages turns off the restore on startup, which the design-time
+  // build's restore follows.
+  [Fact]
+  public void TheOptionsPageTurnsOffTheRestoreOnStartup()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SettingsViewModel model = null;
+    scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, CreateSolution(), wire.Port);
+    var startupRestore = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.NuGet.RiderNuGetStartupRestore>();
+    var designTime = solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.MsBuild.RiderMsBuildRestoreDesignTimeManager>();
+    System.Environment.SetEnvironmentVariable("rider.restore.design.time.build.enabled", "true");
+    try
+    {
+      Assert.True(designTime.EnableRestoreDesignTimeBuild());
+      OptionsPageInfo body = null;
+      scheduler.Queue(() =>
+      {
+        var dialog = new OptionsDialog(null);
+        model.OptionsDialog.Value = dialog;
+        var page = new LoadedOptionsPage();
+        page.Body.Advise(lifetime, value => body = value);
+        dialog.LoadedPages[new PageId("RiderNuGetOptionsPage")] = page;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, System.TimeSpan.FromSeconds(30));
+      var allowRestore = ((SimpleOptionsPageContent)body.Content).Options.OfType<ComboOptionItem>().First(o => o.PossibleValues.Value.Contains("FromNuGetConfig"));
+      Assert.Equal(new[] { "FromNuGetConfig", "Enabled", "Disabled" }, allowRestore.PossibleValues.Value);
+      scheduler.Queue(() => allowRestore.Value.Value = "Disabled");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => startupRestore.RestorePackagesOnStartup, System.TimeSpan.FromSeconds(30));
+      Assert.False(startupRestore.RestorePackagesOnStartup);
+      Assert.False(designTime.EnableRestoreDesignTimeBuild());
+    }
+    finally
+    {
+      System.Environment.SetEnvironmentVariable("rider.restore.design.time.build.enabled", null);
+    }
+  }
 }

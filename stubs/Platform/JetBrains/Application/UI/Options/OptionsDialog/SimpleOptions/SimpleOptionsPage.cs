@@ -43,5 +43,56 @@ namespace JetBrains.Application.UI.Options.OptionsDialog.SimpleOptions
       OptionEntities.Add(option);
       return option;
     }
+
+    /// <summary>The same, with the check box's tooltip.</summary>
+    protected BoolOptionViewModel AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, string text, string toolTipText)
+    {
+      var option = new BoolOptionViewModel(myLifetime, text, toolTipText);
+      mySettings.SetBinding(myLifetime, entry, option.CheckedProperty);
+      OptionEntities.Add(option);
+      return option;
+    }
+
+    protected HeaderOptionViewModel AddHeader(string text)
+    {
+      var header = new HeaderOptionViewModel(myLifetime, text);
+      OptionEntities.Add(header);
+      return header;
+    }
+
+    /// <summary>A combo box of the points' texts; the chosen point's value is the entry's.</summary>
+    protected ComboOptionViewModel AddComboOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string caption, params RadioOptionPoint[] points)
+    {
+      var option = new ComboOptionViewModel(myLifetime, caption, null, null, null);
+      foreach (var point in points) option.Points.Add(new ComboOptionPoint(point.Text, point.ToolTip ?? ""));
+      option.SelectedValue.Value = Array.Find(points, point => Equals(point.Value, mySettings.GetValue(entry)))?.Text;
+      DataFlow.PropertyChangeEx.Advise_HasNew(option.SelectedValue.Change, myLifetime, args =>
+      {
+        var point = Array.Find(points, p => p.Text == args.New);
+        if (point != null) mySettings.SetValue(entry, (TValue) point.Value);
+      });
+      OptionEntities.Add(option);
+      return option;
+    }
+
+    /// <summary>A combo box of the names of the enum's values, with the caption before it and a linked text after it.</summary>
+    protected ComboEnumWithCaptionViewModelBase AddComboEnum<TKey, TEnum>(Expression<Func<TKey, TEnum>> entry, string caption,
+      string textSuffix = null, string urlSuffix = null) where TEnum : struct, Enum
+    {
+      var option = new ComboEnumOption(myLifetime, caption, textSuffix, urlSuffix, Enum.GetNames<TEnum>());
+      option.PresentedValue.Value = mySettings.GetValue(entry).ToString();
+      DataFlow.PropertyChangeEx.Advise_HasNew(option.PresentedValue.Change, myLifetime, args =>
+      {
+        if (Enum.TryParse<TEnum>(args.New, out var value)) mySettings.SetValue(entry, value);
+      });
+      OptionEntities.Add(option);
+      return option;
+    }
+
+    private sealed class ComboEnumOption : ComboEnumWithCaptionViewModelBase
+    {
+      public ComboEnumOption(Lifetime lifetime, string caption, string textSuffix, string urlSuffix, IEnumerable<string> values)
+        : base(lifetime, caption, textSuffix, urlSuffix, values) { }
+    }
   }
 }
