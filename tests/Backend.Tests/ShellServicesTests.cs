@@ -160,4 +160,46 @@ public class ShellServicesTests
     Assert.False(sent.ContainsKey("NoSuchGroup"));
     Assert.IsType<ActionDescriptionAction>(sent["RiderOnlineHelpAction"]);
   }
+
+  // A project model transaction is the backend's: while it runs, a file that it removes from the
+  // disk is deleted by the IDE over the file system model (undoably); after it, deletes are the
+  // backend's own again.
+  [Fact]
+  public void TheIdeDeletesTheFilesOfAProjectModelTransaction()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup><None Include=\"Notes.txt\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Notes.txt"), "notes");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var deleted = new System.Collections.Generic.List<RdDeleteRequest>();
+    using var handlerSet = new System.Threading.ManualResetEventSlim();
+    scheduler.Queue(() =>
+    {
+      ideSolution.GetFileSystemModel().Delete.SetSync(request =>
+      {
+        deleted.Add(request);
+        File.Delete(request.Path);
+        return JetBrains.Core.Unit.Instance;
+      });
+      handlerSet.Set();
+    });
+    handlerSet.Wait();
+    var project = solution.GetAllProjects().Single();
+    JetBrains.ProjectModel.IProjectFile notes = null;
+    Assert.True(System.Threading.SpinWait.SpinUntil(() => (notes = project.GetAllProjectFiles().SingleOrDefault(file => file.Name == "Notes.txt")) != null, TimeSpan.FromSeconds(20)));
+
+    using (var cookie = JetBrains.DocumentManagers.Transactions.ProjectModelTransactionEx.CreateTransactionCookie(solution, JetBrains.ProjectModel.DefaultAction.Commit, "Delete"))
+    {
+      Assert.IsType<JetBrains.Rider.Backend.Features.FileSystem.HostProjectModelTransactionCookie>(cookie);
+      cookie.Remove(notes, true);
+    }
+
+    var request = Assert.Single(deleted);
+    Assert.Equal(Path.Combine(folder, "Notes.txt"), request.Path);
+    Assert.False(request.DisableUndo);
+    Assert.False(File.Exists(request.Path));
+    Assert.DoesNotContain(notes, project.GetAllProjectFiles());
+    Assert.IsNotType<JetBrains.RdBackend.Common.Features.FileSystem.DelegateToProtocolHandler>(PlatformUtil.FileSystemInteraction().WriteHandler);
+  }
 }

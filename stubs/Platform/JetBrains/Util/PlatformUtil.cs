@@ -20,6 +20,9 @@ namespace JetBrains.Util
 
     public static bool IsRunningOnCore => RuntimeClrImplementation == JetClrImplementation.CoreClr;
 
+    /// <summary>This process's file system, through whose write handler the platform writes.</summary>
+    public static FileSystemInteraction FileSystemInteraction() => JetBrains.Util.FileSystemInteraction.Instance;
+
     /// <summary>The older names of the platforms that RuntimePlatform is compared with.</summary>
     public static class Platform
     {

@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's command processor: keeps the changes of the commands, last
 // one on top, for undo.
 using System.Collections.Generic;
+using JetBrains.Util;
 
 namespace JetBrains.Application.CommandProcessing
 {

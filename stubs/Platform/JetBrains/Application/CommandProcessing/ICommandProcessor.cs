@@ -1,5 +1,7 @@
 // Stand-in for the vendor platform's ICommandProcessor: the user commands that the shell runs,
 // with the changes each of them made, for undo.
+using JetBrains.Util;
+
 namespace JetBrains.Application.CommandProcessing
 {
   public interface ICommandProcessor

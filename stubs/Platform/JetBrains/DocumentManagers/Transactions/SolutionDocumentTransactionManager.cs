@@ -19,5 +19,9 @@ namespace JetBrains.DocumentManagers.Transactions
       }
       AfterTransactionCommit.AdviseOnce(lifetime, _ => action());
     }
+
+    public ITransactionCookie CreateTransactionCookie(JetBrains.ProjectModel.DefaultAction defaultAction, string commandName, JetBrains.Util.IUndoRedoHandler handler,
+      bool optimizeChangesOnCommit, JetBrains.Application.Progress.IProgressIndicator progressIndicator) =>
+      new DocumentTransactionCookie(defaultAction, commandName);
   }
 }

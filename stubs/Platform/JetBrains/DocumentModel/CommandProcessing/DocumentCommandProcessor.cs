@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's DocumentCommandProcessor: records the undoable changes made
 // to documents with the command processor.
 using System.Collections.Generic;
+using JetBrains.Util;
 using JetBrains.Application.CommandProcessing;
 
 namespace JetBrains.DocumentModel.CommandProcessing

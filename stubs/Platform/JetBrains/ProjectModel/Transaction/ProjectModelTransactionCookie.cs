@@ -4,7 +4,8 @@
 // SDK-style project already (the SDK's globs include it); a file outside is linked to the project
 // by a None item in its project file. A file added to a solution folder is listed in its section of
 // the solution file at once, as the platform's solution host does (only the telling of it waits for
-// the commit). A folder added is created on disk. A file added to a project gets the build action
+// the commit). A folder added is created on disk. A file removed from the disk is deleted through
+// the file system's write handler. A file added to a project gets the build action
 // of the first new-file build action provider that applies to the project.
 using System;
 using System.Collections.Generic;
@@ -43,7 +44,7 @@ namespace JetBrains.ProjectModel.Transaction
       }
       if (item is IProjectFile file && item.GetProject() is ProjectImpl project && project.RemoveFile(file))
       {
-        if (removeFromDisk && file.Location.ExistsFile) File.Delete(file.Location.FileAccessPath);
+        if (removeFromDisk && file.Location.ExistsFile) PlatformUtil.FileSystemInteraction().WriteHandler.Delete(file.Location);
         root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.REMOVED)));
       }
     });

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's IUndoRedoHandler: a change that can be done and undone.
-namespace JetBrains.Application.CommandProcessing
+namespace JetBrains.Util
 {
   public interface IUndoRedoHandler
   {
