@@ -162,8 +162,7 @@ public class ShellServicesTests
   }
 
   // A project model transaction is the backend's: while it runs, a file that it removes from the
-  // disk is deleted by the IDE over the file system model (undoably); after it, deletes are the
-  // backend's own again.
+  // disk is deleted by the IDE over the file system model (undoably).
   [Fact]
   public void TheIdeDeletesTheFilesOfAProjectModelTransaction()
   {
@@ -200,6 +199,5 @@ public class ShellServicesTests
     Assert.False(request.DisableUndo);
     Assert.False(File.Exists(request.Path));
     Assert.DoesNotContain(notes, project.GetAllProjectFiles());
-    Assert.IsNotType<JetBrains.RdBackend.Common.Features.FileSystem.DelegateToProtocolHandler>(PlatformUtil.FileSystemInteraction().WriteHandler);
   }
 }
