@@ -31,6 +31,9 @@ namespace JetBrains.Threading
 
     public void BeginInvoke(Action action) => myQueue.Add(action);
 
+    /// <summary>Queues the action to the dispatcher's thread; the name tells what it is.</summary>
+    public void BeginInvoke(string name, Action action) => BeginInvoke(action);
+
     /// <summary>Runs the action now on the dispatcher's thread, else queues it there; the name tells what it is.</summary>
     public void Invoke(string name, Action action)
     {

@@ -61,6 +61,7 @@ namespace JetBrains.Util
     public FileSystemPath Parent => TryParse(Path.GetDirectoryName(FullPath));
     public FileSystemPath Directory => Parent;
     public bool ExistsFile => !IsEmpty && File.Exists(FullPath);
+    public DateTime FileLastAccessedTimeUtc => File.GetLastAccessTimeUtc(FullPath);
     public void AssertAbsolute()
     {
       if (!IsAbsolute) throw new System.ArgumentException($"The path '{FullPath}' is not absolute");

@@ -6,6 +6,9 @@ namespace JetBrains.Application.Environment
   {
     Roaming,
     Local,
-    Temporary
+    Temporary,
+    /// <summary>Kept on the machine for every version of the company's hosts.</summary>
+    Global,
+    PersistentAcrossVersions
   }
 }

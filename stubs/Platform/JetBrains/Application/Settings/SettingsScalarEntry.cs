@@ -7,6 +7,7 @@ namespace JetBrains.Application.Settings
   {
     public SettingsScalarEntry(MemberInfo member) { Member = member; }
     public MemberInfo Member { get; }
+    public string LocalName => Member.Name;
     public object DefaultValue => Member.GetCustomAttribute<SettingsEntryAttribute>().DefaultValue;
     public override bool Equals(object obj) => obj is SettingsScalarEntry other && other.Member == Member;
     public override int GetHashCode() => Member.GetHashCode();
