@@ -23,34 +23,40 @@ public class RecentSnapshotsTests
   public void AddedSnapshotIsListedAgainFromTheLiveFile()
   {
     var root = Path.Combine(Path.GetTempPath(), "recent-" + Path.GetRandomFileName());
-    Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+    var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+    Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(root, "data")).FullName);
     var snapshot = FileSystemPath.Parse(Path.Combine(root, "app.dtp"));
-    Directory.CreateDirectory(root);
     File.WriteAllText(snapshot.FullPath, "data");
-
-    using (var first = Lifetime.Define())
+    try
     {
-      var storage = Compose(first.Lifetime);
-      var changes = new List<RecentSnapshotStorageChange>();
-      storage.Changed.Advise(first.Lifetime, changes.Add);
-      storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false);
-      JetDispatcher.RunOrSleep(() => !changes.Any(change => change.Added.Any()), TimeSpan.FromSeconds(10));
-      Assert.Equal(snapshot, changes.SelectMany(change => change.Added).Single().IndexFilePath.Value);
-      Assert.Throws<ArgumentException>(() => storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false));
-    }
+      using (var first = Lifetime.Define())
+      {
+        var storage = Compose(first.Lifetime);
+        var changes = new List<RecentSnapshotStorageChange>();
+        storage.Changed.Advise(first.Lifetime, changes.Add);
+        storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false);
+        JetDispatcher.RunOrSleep(() => !changes.Any(change => change.Added.Any()), TimeSpan.FromSeconds(10));
+        Assert.Equal(snapshot, changes.SelectMany(change => change.Added).Single().IndexFilePath.Value);
+        Assert.Throws<ArgumentException>(() => storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false));
+      }
 
-    using (var second = Lifetime.Define())
-    {
-      var storage = Compose(second.Lifetime);
-      var listed = Assert.IsAssignableFrom<JetBrains.Profiler.ProfilingSessions.RecentSnapshots.RecentSnapshot>(storage.LoadStoredSnapshots().Single());
-      Assert.StartsWith("app ", listed.Name.Value);
-      Assert.Equal(snapshot, listed.IndexFilePath.Value);
-      Assert.False(listed.IsTemporary.Value);
-      Assert.Equal(4, listed.Size.Value);
-      Assert.True(storage.TryRemoveSnapshot(listed));
-      Assert.False(storage.ContainsSnapshot(snapshot));
+      using (var second = Lifetime.Define())
+      {
+        var storage = Compose(second.Lifetime);
+        var listed = Assert.IsAssignableFrom<JetBrains.Profiler.ProfilingSessions.RecentSnapshots.RecentSnapshot>(storage.LoadStoredSnapshots().Single());
+        Assert.StartsWith("app ", listed.Name.Value);
+        Assert.Equal(snapshot, listed.IndexFilePath.Value);
+        Assert.False(listed.IsTemporary.Value);
+        Assert.Equal(4, listed.Size.Value);
+        Assert.True(storage.TryRemoveSnapshot(listed));
+        Assert.False(storage.ContainsSnapshot(snapshot));
+      }
     }
-    Directory.Delete(root, true);
+    finally
+    {
+      Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+      Directory.Delete(root, true);
+    }
   }
 
   private static IRecentSnapshotsStorage Compose(Lifetime lifetime)
