@@ -26,6 +26,10 @@ namespace JetBrains.Util
       return directory;
     }
 
+    /// <summary>Creates an empty file of a new name in the folder (the temporary folder when none is given).</summary>
+    public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension) =>
+      CreateTemporaryFile(folder ?? FileSystemPath.Parse(System.IO.Path.GetTempPath()), extension, "");
+
     /// <summary>Creates an empty file of a new name (the prefix, a unique part, the extension) in the folder.</summary>
     public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension, string prefix)
     {

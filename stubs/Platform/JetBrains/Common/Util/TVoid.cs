@@ -2,8 +2,9 @@
 // the fact that something changed.
 namespace JetBrains.Common.Util
 {
-  public struct TVoid
+  public sealed class TVoid
   {
-    public static readonly TVoid Instance = default;
+    private TVoid() { }
+    public static readonly TVoid Instance = new TVoid();
   }
 }

@@ -35,6 +35,21 @@ namespace JetBrains.Common.Util.DataPipes
       return result;
     }
 
+    /// <summary>The function of each value; the fallback for a value that is none or that the function fails on.</summary>
+    public static IDataProvider<TResult> TransformSafe<T, TResult>(this IDataProvider<T> source, Func<T, TResult> transform, TResult fallback) =>
+      source.Transform(value =>
+      {
+        if (value == null) return fallback;
+        try
+        {
+          return transform(value);
+        }
+        catch (Exception)
+        {
+          return fallback;
+        }
+      });
+
     /// <summary>A property set (with the token) to each value of the pipe while the lifetime lasts.</summary>
     public static Property<T> ToProperty<T>(this IDataProvider<T> source, Lifetime lifetime, string id, object token)
     {
@@ -66,13 +81,13 @@ namespace JetBrains.Common.Util.DataPipes
         signal.Subscribe(Lifetime.Eternal, () => HasValue = true);
       }
 
-      public TVoid Value => default;
+      public TVoid Value => TVoid.Instance;
       public bool HasValue { get; private set; }
 
       public void Subscribe(Lifetime lifetime, Action<TVoid> handler)
       {
-        mySignal.Subscribe(lifetime, () => handler(default));
-        if (HasValue) handler(default);
+        mySignal.Subscribe(lifetime, () => handler(TVoid.Instance));
+        if (HasValue) handler(TVoid.Instance);
       }
     }
   }
