@@ -9,54 +9,93 @@ using JetBrains.Application.Threading;
 using JetBrains.Common.Util.Snapshot.Recent;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Configuration;
+using JetBrains.Profiler.ProfilingSessions.RecentSnapshots;
 using JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.Storage;
 using JetBrains.Threading;
 using JetBrains.Util;
 using Xunit;
 
-public class RecentSnapshotsTests
+public class RecentSnapshotsTests : IDisposable
 {
+  // The store's live settings file lies in the host's data folder, here one of the test's own.
+  private readonly string myRoot = Path.Combine(Path.GetTempPath(), "recent-" + Path.GetRandomFileName());
+  private readonly string myDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+
+  public RecentSnapshotsTests()
+  {
+    Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(myRoot, "data")).FullName);
+  }
+
+  public void Dispose()
+  {
+    Environment.SetEnvironmentVariable("XDG_DATA_HOME", myDataHome);
+    Directory.Delete(myRoot, true);
+  }
+
   // The shell creates the recent snapshots' storage over its live settings file: a snapshot added
   // to it is told to the storage's listeners, a storage that opens the file again lists it with its
   // name, state and size, and removing it takes it off the list.
   [Fact]
   public void AddedSnapshotIsListedAgainFromTheLiveFile()
   {
-    var root = Path.Combine(Path.GetTempPath(), "recent-" + Path.GetRandomFileName());
-    var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-    Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(root, "data")).FullName);
-    var snapshot = FileSystemPath.Parse(Path.Combine(root, "app.dtp"));
-    File.WriteAllText(snapshot.FullPath, "data");
-    try
+    var snapshot = Snapshot("app.dtp");
+    using (var first = Lifetime.Define())
     {
-      using (var first = Lifetime.Define())
-      {
-        var storage = Compose(first.Lifetime);
-        var changes = new List<RecentSnapshotStorageChange>();
-        storage.Changed.Advise(first.Lifetime, changes.Add);
-        storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false);
-        JetDispatcher.RunOrSleep(() => !changes.Any(change => change.Added.Any()), TimeSpan.FromSeconds(10));
-        Assert.Equal(snapshot, changes.SelectMany(change => change.Added).Single().IndexFilePath.Value);
-        Assert.Throws<ArgumentException>(() => storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false));
-      }
+      var storage = Compose(first.Lifetime);
+      var changes = new List<RecentSnapshotStorageChange>();
+      storage.Changed.Advise(first.Lifetime, changes.Add);
+      storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false);
+      JetDispatcher.RunOrSleep(() => !changes.Any(change => change.Added.Any()), TimeSpan.FromSeconds(10));
+      Assert.Equal(snapshot, changes.SelectMany(change => change.Added).Single().IndexFilePath.Value);
+      Assert.Throws<ArgumentException>(() => storage.AddSnapshot(snapshot, new RecentSnapshotInfoReader(), false));
+    }
 
-      using (var second = Lifetime.Define())
-      {
-        var storage = Compose(second.Lifetime);
-        var listed = Assert.IsAssignableFrom<JetBrains.Profiler.ProfilingSessions.RecentSnapshots.RecentSnapshot>(storage.LoadStoredSnapshots().Single());
-        Assert.StartsWith("app ", listed.Name.Value);
-        Assert.Equal(snapshot, listed.IndexFilePath.Value);
-        Assert.False(listed.IsTemporary.Value);
-        Assert.Equal(4, listed.Size.Value);
-        Assert.True(storage.TryRemoveSnapshot(listed));
-        Assert.False(storage.ContainsSnapshot(snapshot));
-      }
-    }
-    finally
+    using (var second = Lifetime.Define())
     {
-      Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-      Directory.Delete(root, true);
+      var storage = Compose(second.Lifetime);
+      var listed = Assert.IsAssignableFrom<RecentSnapshot>(storage.LoadStoredSnapshots().Single());
+      Assert.StartsWith("app ", listed.Name.Value);
+      Assert.Equal(snapshot, listed.IndexFilePath.Value);
+      Assert.False(listed.IsTemporary.Value);
+      Assert.Equal(4, listed.Size.Value);
+      Assert.True(storage.TryRemoveSnapshot(listed));
+      Assert.False(storage.ContainsSnapshot(snapshot));
     }
+  }
+
+  // A temporary snapshot saved under another path keeps its entry, now saved and named after that
+  // path; its temporary path stays as a new hidden entry that is to be removed. A snapshot that is
+  // saved already cannot be saved again.
+  [Fact]
+  public void SavingATemporarySnapshotMovesItsEntryToTheSavedPath()
+  {
+    var temporary = Snapshot("run.tmp");
+    var saved = Snapshot("saved.dtp");
+    using var definition = Lifetime.Define();
+    var storage = (LiveSettingsRecentSnapshotsStorage)Compose(definition.Lifetime);
+    storage.AddSnapshot(temporary, new RecentSnapshotInfoReader(), true);
+    var snapshot = storage.LoadStoredSnapshots().Single();
+    Assert.True(snapshot.IsTemporary.Value);
+
+    Assert.True(storage.TrySetSnapshotAsSaved(snapshot, saved));
+
+    var listed = storage.LoadStoredSnapshots().ToList();
+    var entry = listed.Single(s => s.Id == snapshot.Id);
+    Assert.Equal(saved, entry.IndexFilePath.Value);
+    Assert.Equal("saved", entry.Name.Value);
+    Assert.False(entry.IsTemporary.Value);
+    var left = listed.Single(s => s.Id != snapshot.Id);
+    Assert.Equal(temporary, left.IndexFilePath.Value);
+    Assert.True(left.ShouldBeRemoved.Value);
+    Assert.False(left.ShowInList.Value);
+    Assert.False(storage.TrySetSnapshotAsSaved(entry, Snapshot("again.dtp")));
+  }
+
+  private FileSystemPath Snapshot(string name)
+  {
+    var path = FileSystemPath.Parse(Path.Combine(myRoot, name));
+    File.WriteAllText(path.FullPath, "data");
+    return path;
   }
 
   private static IRecentSnapshotsStorage Compose(Lifetime lifetime)
