@@ -89,6 +89,9 @@ namespace Mono.Debugging.Win32
 
     public CorStepper Stepper => GetComponent<CorStepper>();
 
+    /// <summary>What the data-flow tracking found, by the place of the source.</summary>
+    public Mono.Debugging.Backend.DFA.IDFAManager IDFAManager => GetComponent<Mono.Debugging.Backend.DFA.IDFAManager>();
+
     public CorBreakpointsManager BreakpointsManager => GetComponent<CorBreakpointsManager>();
 
     /// <summary>The thread the user looks at; null while the debuggee runs.</summary>

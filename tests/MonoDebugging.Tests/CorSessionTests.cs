@@ -66,5 +66,8 @@ public sealed class CorSessionTests
       x => x is Mono.Debugging.Win32.Evaluation.TreeVisitor.CorNRefactoryExpressionEvaluator);
     // A breakpoint hit asks every handler, the hot-reload manager among them; its components need the evaluation's result holder.
     Assert.Contains(session.GetComponent<IEnumerable<IBreakpointHandler>>(), x => x is Mono.Debugging.Win32.HotReload.CorHotReloadManager);
+    // A step into first de-optimizes the methods the line calls, through the runtime's de-optimizer.
+    Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Client.Steppers.IStepListener<Mono.Debugging.Win32.Threads.ICorThread, CorStepContext>>>(),
+      x => x is DeOptimizeCallingMethodStepListener);
   }
 }

@@ -30,6 +30,10 @@ namespace Mono.Debugging.Win32.CorAppDomainsInfo
 
     public IEnumerable<IModuleInfo> Modules => GetAllAssemblies().SelectMany(x => x.GetAllModules());
 
+    /// <summary>The modules of the domain's assemblies.</summary>
+    [NotNull]
+    public IEnumerable<CorModuleInfo> GetAllModules() => GetAllAssemblies().SelectMany(x => x.GetAllModules());
+
     public IModuleInfo<ICorDebugModule> CorLib => GetAllAssemblies().SelectMany(x => x.GetAllModules()).FirstOrDefault(x => x.IsCorLib);
 
     protected override ICorDebugAssembly GetKey(ICorDebugAssembly obj) => obj;

@@ -5,6 +5,8 @@ using JetBrains.Annotations;
 using JetBrains.Debugger.CorApi.ComInterop;
 using JetBrains.Metadata.Access;
 using JetBrains.Metadata.IL;
+using JetBrains.Metadata.Reader.API;
+using JetBrains.Util;
 using Mono.Debugging.Autofac;
 using Mono.Debugging.Utils;
 using Mono.Debugging.Win32.Utils;
@@ -42,6 +44,16 @@ namespace Mono.Debugging.Win32.Steppers.Impl
       }
 
       return elements;
+    }
+
+    /// <summary>The context the tokens of the method's body decode in; one without generic parameters when the method cannot be read.</summary>
+    [NotNull]
+    public static TypeDecodeContext GetDecodeContext([CanBeNull] IMetadataAssemblyInternals metadata, MetadataToken methodToken, [NotNull] ILogger logger)
+    {
+      var method = metadata?.GetMethodFromToken(methodToken)?.Method;
+      if (method == null)
+        logger.Warn($"Can't read the method {methodToken.Value:X8}: its calls decode without its generic parameters");
+      return new TypeDecodeContext(method);
     }
   }
 }

@@ -15,6 +15,9 @@ namespace JetBrains.Metadata.Reader.API
     /// </summary>
     MethodSpecification GetMethodFromToken(MetadataToken token, IMetadataMethod context);
 
+    /// <summary>The same, in the decode context's method.</summary>
+    MethodSpecification GetMethodFromToken(MetadataToken token, TypeDecodeContext context);
+
     /// <summary>The field a field definition or member reference token of the context method's body stands for; null when it cannot be found.</summary>
     FieldSpecification GetFieldFromToken(MetadataToken token, IMetadataMethod context);
 

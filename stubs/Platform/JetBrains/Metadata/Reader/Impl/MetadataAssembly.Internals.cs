@@ -13,7 +13,7 @@ namespace JetBrains.Metadata.Reader.Impl
   public sealed partial class MetadataAssembly
   {
     API.MethodSpecification IMetadataAssemblyInternals.GetMethodFromToken(MetadataToken token) =>
-      ((IMetadataAssemblyInternals)this).GetMethodFromToken(token, null);
+      ((IMetadataAssemblyInternals)this).GetMethodFromToken(token, (IMetadataMethod)null);
 
     API.MethodSpecification IMetadataAssemblyInternals.GetMethodFromToken(MetadataToken token, IMetadataMethod context)
     {
@@ -45,6 +45,9 @@ namespace JetBrains.Metadata.Reader.Impl
           return null;
       }
     }
+
+    API.MethodSpecification IMetadataAssemblyInternals.GetMethodFromToken(MetadataToken token, TypeDecodeContext context) =>
+      ((IMetadataAssemblyInternals)this).GetMethodFromToken(token, context?.Method);
 
     FieldSpecification IMetadataAssemblyInternals.GetFieldFromToken(MetadataToken token, IMetadataMethod context)
     {
