@@ -69,5 +69,7 @@ public sealed class CorSessionTests
     // A step into first de-optimizes the methods the line calls, through the runtime's de-optimizer.
     Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Client.Steppers.IStepListener<Mono.Debugging.Win32.Threads.ICorThread, CorStepContext>>>(),
       x => x is DeOptimizeCallingMethodStepListener);
+    Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Client.Steppers.IStepHandler<Mono.Debugging.Win32.Threads.ICorThread, CorAfterStepState, CorStepContext>>>(),
+      x => x is CorSmartStepIntoHandler);
   }
 }
