@@ -16,6 +16,8 @@ global using JetMetadataLite = Mono.Debugging.MetadataLite.JetMetadataLite;
 global using Logging = JetBrains.Util.Logging;
 // The value errors stand under the backend's name and the client's; files that import both mean the backend's.
 global using ValueErrors = Mono.Debugging.Backend.Values.ValueReferences.ValueErrors;
+// The tasks' ids stand where the CLR debugger's task processor imports them; the core's task processor finds them too.
+global using Mono.Debugging.Client.TasksView.Tasks;
 
 namespace Mono.Debugging.Threading { }
 namespace Mono.Debugging.TypeSystem { }

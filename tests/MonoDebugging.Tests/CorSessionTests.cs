@@ -71,5 +71,7 @@ public sealed class CorSessionTests
       x => x is DeOptimizeCallingMethodStepListener);
     Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Client.Steppers.IStepHandler<Mono.Debugging.Win32.Threads.ICorThread, CorAfterStepState, CorStepContext>>>(),
       x => x is CorSmartStepIntoHandler);
+    // The tasks view reads the tasks through the heap view, which needs the debuggee's process.
+    Assert.False(session.GetComponent<Mono.Debugging.Win32.TasksView.CorTasksView>().IsSupported);
   }
 }

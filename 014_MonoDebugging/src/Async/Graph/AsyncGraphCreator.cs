@@ -9,9 +9,12 @@ using Mono.Debugging.Client.Values.Render;
 
 namespace Mono.Debugging.Async.Graph
 {
-  /// <summary>Creates the async graph of a paused process: every filler of the session adds what it finds to one builder.</summary>
+  /// <summary>
+  /// Creates the async graph of a paused process: every filler of the session adds what it finds to one builder.
+  /// A runtime's graph is of its values, threads and frames (its stack-frame filler reads frames of that type).
+  /// </summary>
   [DebuggerSessionComponent]
-  public sealed class AsyncGraphCreator<TValue, TThread> : IAsyncGraphCreator<TValue> where TValue : class
+  public sealed class AsyncGraphCreator<TValue, TThread, TFrame> : IAsyncGraphCreator<TValue> where TValue : class
   {
     private readonly IReadOnlyList<IAsyncGraphFiller<TValue, TThread>> myFillers;
 

@@ -4,7 +4,7 @@ using Mono.Debugging.Autofac;
 using Mono.Debugging.Backend.Values.ValueRoles.Typed.Decorators.Task;
 using Mono.Debugging.Client.Values.Render;
 
-namespace Mono.Debugging.Client.TasksView
+namespace Mono.Debugging.Client.TasksView.Tasks
 {
   /// <summary>
   /// The ids of tasks as the runtime gave them (<c>Task.Id</c>). The runtime gives a task its id
