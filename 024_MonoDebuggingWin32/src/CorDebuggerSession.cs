@@ -89,6 +89,40 @@ namespace Mono.Debugging.Win32
 
     public CorStepper Stepper => GetComponent<CorStepper>();
 
+    /// <summary>The debuggee's thread contexts as the runtime reads and writes them.</summary>
+    public ThreadContexts.CorContextProcessor CorContextProcessor => GetComponent<ThreadContexts.CorContextProcessor>();
+
+    /// <summary>The native debugger of a mixed-mode session (its host hands it in); null in a managed-only one.</summary>
+    [CanBeNull] public MixedMode.MixedModeHost MixedModeHost { get; set; }
+
+    public override bool IsMixedMode => MixedModeHost != null;
+
+    /// <summary>Stops the running debuggee and tells of it.</summary>
+    public void Stop()
+    {
+      CorProcess.Stop(0).AssertSucceeded("Stop");
+      OnTargetEvent(new TargetEventArgs(TargetEventType.TargetStopped) { Thread = ActiveThread, Process = GetProcessInfo() });
+    }
+
+    /// <summary>Ends the debuggee's process (when it still runs) and tells the session has exited.</summary>
+    public void Exit()
+    {
+      if (CorProcess is { } process && process.IsRunning(out _) >= 0)
+        process.Terminate(0);
+      OnTargetEvent(new TargetEventArgs(TargetEventType.TargetExited) { Process = GetProcessInfo() });
+    }
+
+    /// <summary>Cancels the operations that run under the policy (an evaluation, a search).</summary>
+    public void CancelOnGoingOperations(Mono.Debugging.Tools.CancellationPolicy policy) => OperationsController.CancelAllOperations(policy);
+
+    /// <summary>The native debugger let the debuggee go on: the managed side goes on too.</summary>
+    public void ContinueFromLLDB()
+    {
+      ResetTimeStampHandlesAndThreads();
+      CorProcess.Continue(0).AssertSucceeded("Continue");
+      OnTargetEvent(new TargetEventArgs(TargetEventType.TargetStarted) { Process = GetProcessInfo() });
+    }
+
     /// <summary>What the data-flow tracking found, by the place of the source.</summary>
     public Mono.Debugging.Backend.DFA.IDFAManager IDFAManager => GetComponent<Mono.Debugging.Backend.DFA.IDFAManager>();
 

@@ -414,9 +414,9 @@ namespace Mono.Debugging.Win32.MixedMode
       myEvents.Add(new WinDebugEvent(ev, outOfBand));
     }
 
-    public void AddSendStopEventToLLDB(DEBUG_EVENT ev, bool isFromPause)
+    public void AddSendStopEventToLLDB(DEBUG_EVENT ev, bool allowDuplicates)
     {
-      myEvents.Add(new SendEventToLLDB(ev, isFromPause));
+      myEvents.Add(new SendEventToLLDB(ev, allowDuplicates));
     }
 
     public void AddLLDBContinueFromDebugEvent()

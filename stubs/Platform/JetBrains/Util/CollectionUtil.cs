@@ -101,6 +101,8 @@ namespace JetBrains.Util
 
     public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
+    public static bool IsNotEmpty<T>(this IEnumerable<T> source) => !source.IsEmpty();
+
     /// <summary>The value of the key, or the default given where the dictionary lacks the key.</summary>
     public static TValue GetValueSafe<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
       dictionary.TryGetValue(key, out var value) ? value : defaultValue;

@@ -12,7 +12,8 @@ namespace Mono.Debugging.Tools
   {
     OnSessionContinue = 1,
     OnProcessExit = 1 << 1,
-    OnProcessDetach = 1 << 2
+    OnProcessDetach = 1 << 2,
+    CancelAll = OnSessionContinue | OnProcessExit | OnProcessDetach
   }
 
   public interface ICancellationCookie : IDisposable

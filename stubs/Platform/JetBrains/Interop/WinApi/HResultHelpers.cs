@@ -15,5 +15,11 @@ namespace JetBrains.Interop.WinApi
       var exception = GetExceptionIfFailed(hr);
       if (exception != null) throw exception;
     }
+
+    /// <summary>Throws, naming the call, when its result is a failure code.</summary>
+    public static void Assert(HResults hr, string call)
+    {
+      if ((int)hr < 0) throw new COMException($"{call} failed: 0x{(int)hr:X8}", (int)hr);
+    }
   }
 }

@@ -8,6 +8,13 @@ namespace JetBrains.Interop.WinApi
     [DllImport("kernel32.dll", SetLastError = true)]
     public static extern int IsWow64Process2(void* hProcess, out ushort pProcessMachine, out ushort pNativeMachine);
 
+    [DllImport("kernel32.dll", SetLastError = true)]
+    public static extern int VirtualQueryEx(System.IntPtr hProcess, System.IntPtr lpAddress,
+      ref Declarations.Structures.MEMORY_BASIC_INFORMATION lpBuffer, int dwLength);
+
+    [DllImport("kernel32.dll", SetLastError = true)]
+    public static extern BOOL VirtualProtectEx(System.IntPtr hProcess, System.IntPtr lpAddress, System.UIntPtr dwSize, uint flNewProtect, out uint lpflOldProtect);
+
     public static class Helpers
     {
       /// <summary>

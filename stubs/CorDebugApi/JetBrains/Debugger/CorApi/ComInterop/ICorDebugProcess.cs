@@ -20,5 +20,6 @@ namespace JetBrains.Debugger.CorApi.ComInterop
     int ClearCurrentException(int threadId);
     int Terminate(uint exitCode);
     int Detach();
+    int SetThreadContext(uint threadId, uint contextSize, byte[] context);
   }
 }

@@ -6,6 +6,6 @@ namespace JetBrains.Debugger.CorApi.ComInterop
 {
   public interface ICorDebugThread3
   {
-    int CreateStackWalk(out object stackWalk);
+    int CreateStackWalk(out ICorDebugStackWalk stackWalk);
   }
 }
