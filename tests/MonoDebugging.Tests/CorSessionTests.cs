@@ -66,11 +66,9 @@ public sealed class CorSessionTests
       x => x is Mono.Debugging.Win32.Evaluation.TreeVisitor.CorNRefactoryExpressionEvaluator);
     // A breakpoint hit asks every handler, the hot-reload manager among them; its components need the evaluation's result holder.
     Assert.Contains(session.GetComponent<IEnumerable<IBreakpointHandler>>(), x => x is Mono.Debugging.Win32.HotReload.CorHotReloadManager);
-    // A step into first de-optimizes the methods the line calls, through the runtime's de-optimizer.
-    Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Client.Steppers.IStepListener<Mono.Debugging.Win32.Threads.ICorThread, CorStepContext>>>(),
-      x => x is DeOptimizeCallingMethodStepListener);
-    Assert.Contains(session.GetComponent<IEnumerable<Mono.Debugging.Client.Steppers.IStepHandler<Mono.Debugging.Win32.Threads.ICorThread, CorAfterStepState, CorStepContext>>>(),
-      x => x is CorSmartStepIntoHandler);
+    // A step into first de-optimizes the methods the line calls; a smart step into is decided by its handler after each step.
+    Assert.Contains(session.Stepper.Listeners, x => x is DeOptimizeCallingMethodStepListener);
+    Assert.Contains(session.Stepper.Handlers, x => x is CorSmartStepIntoHandler);
     // The tasks view reads the tasks through the heap view, which needs the debuggee's process.
     Assert.False(session.GetComponent<Mono.Debugging.Win32.TasksView.CorTasksView>().IsSupported);
   }

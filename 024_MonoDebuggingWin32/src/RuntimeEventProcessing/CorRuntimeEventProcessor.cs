@@ -88,6 +88,10 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
 
     public void FunctionRemapComplete([NotNull] CorFunctionRemapCompleteEventArgs args) => OnFunctionRemapCompleteCalled.Fire(args);
 
+    /// <summary>A step of the thread completed; whether the debuggee stays stopped.</summary>
+    public bool StepComplete([NotNull] ICorDebugThread corDebugThread, [NotNull] ICorDebugStepper stepper, CorDebugStepReason reason) =>
+      mySession.Stepper.StepComplete(corDebugThread, stepper, reason);
+
     /// <summary>
     /// An evaluation of the thread completed; whether the debuggee goes on (not when it was one of the
     /// session's). The host calls it as the runtime calls back, even while another event's handling
