@@ -33,6 +33,8 @@ namespace Mono.Debugging.Win32.Steppers
 
     [Injected] public IEnumerable<IStepHandler<ICorThread, CorAfterStepState, CorStepContext>> Handlers { get; protected internal set; }
 
+    [Injected] public SmartStepIntoChoices SmartStepIntoChoices { get; protected internal set; }
+
     /// <summary>A new stepper of the thread, kept until the steppers are deactivated.</summary>
     [NotNull]
     public ICorDebugStepper GetTempStepper([NotNull] ICorDebugThread thread)
@@ -63,11 +65,19 @@ namespace Mono.Debugging.Win32.Steppers
 
     public void StepOut([NotNull] ICorThread thread) => Step(thread, isInto: false, isOut: true);
 
-    private void Step([NotNull] ICorThread thread, bool isInto, bool isOut)
+    /// <summary>Steps into the call of the line the host chose: it steps into until the smart step-into handler finds that call entered.</summary>
+    public void SmartStepInto([NotNull] ICorThread thread, [NotNull] SmartStepIntoInfo info)
+    {
+      SmartStepIntoChoices.Choose(thread.ThreadId, info);
+      Step(thread, isInto: true, isOut: false, info);
+    }
+
+    private void Step([NotNull] ICorThread thread, bool isInto, bool isOut, [CanBeNull] SmartStepIntoInfo smartStepInto = null)
     {
       var context = CorStepContext.CreateStepContext(Session, thread, GetTempStepper(thread.CorDebugThread));
       foreach (var listener in Listeners)
-        if (isOut) listener.BeforeStepOut(context);
+        if (smartStepInto != null) listener.BeforeSmartStepInto(smartStepInto);
+        else if (isOut) listener.BeforeStepOut(context);
         else if (isInto) listener.BeforeStepInto(context);
         else listener.BeforeStepOver(context);
 
