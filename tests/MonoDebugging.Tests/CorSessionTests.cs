@@ -72,4 +72,20 @@ public sealed class CorSessionTests
     // The tasks view reads the tasks through the heap view, which needs the debuggee's process.
     Assert.False(session.GetComponent<Mono.Debugging.Win32.TasksView.CorTasksView>().IsSupported);
   }
+
+  // In a mixed-mode session the native debugger's requests are answered by the helper command of their kind.
+  [Fact]
+  public void NativeDebuggersRequestIsAnsweredByTheCommandOfItsKind()
+  {
+    using var session = (CorDebuggerSession)DebuggerSessionFactory.Create<ICorValue>(
+      new DebuggerSessionOptions(new EvaluationOptions()), typeof(CoreClrDebuggerType), new Assemblies(),
+      builder => builder.RegisterInstance(new Host()).As<IExpressionRangeProvider>().As<ISourceHashCheckerProvider>().As<IRazorFilePathResolverManager>()
+        .As<IOutputAssembliesProvider>());
+    var channel = session.GetComponent<Mono.Debugging.Win32.MixedMode.MemoryMapperManager>();
+
+    channel.OnRequest(new Mono.Debugging.Win32.MixedMode.LLDBCommands.DotnetDebuggerRequest.SetThreadState
+      { ThreadsToResume = new ulong[] { 7 }, ThreadsToSuspend = new ulong[0] });
+
+    Assert.Equal(true, channel.Answer);
+  }
 }

@@ -1,10 +1,8 @@
 namespace Mono.Debugging.Win32.MixedMode.LLDBCommands
 {
-  /// <summary>Answers one kind of the native debugger helper's requests.</summary>
-  public interface ILLDBHelperCommand<in TArg, out TResult>
+  /// <summary>Answers one kind of the native debugger helper's requests (taken as they come, untyped).</summary>
+  public interface ILLDBHelperCommand
   {
-    TResult Execute(TArg arg);
-
     object Execute(object arg);
 
     /// <summary>Whether the request is of this command's kind.</summary>
@@ -15,5 +13,11 @@ namespace Mono.Debugging.Win32.MixedMode.LLDBCommands
 
     /// <summary>Whether the command runs on the debugger's main thread.</summary>
     bool RequiresMainThread { get; }
+  }
+
+  /// <summary>Answers the native debugger helper's requests of one type.</summary>
+  public interface ILLDBHelperCommand<in TArg, out TResult> : ILLDBHelperCommand
+  {
+    TResult Execute(TArg arg);
   }
 }
