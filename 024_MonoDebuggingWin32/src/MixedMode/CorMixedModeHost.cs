@@ -1,3 +1,4 @@
+// Plain stand-in of the native debugger of a mixed-mode session, a host program that is not in the sources.
 using JetBrains.Interop.Windows.Declarations.Constants;
 
 namespace Mono.Debugging.Win32.MixedMode

@@ -1,3 +1,4 @@
+// Plain stand-in of the memory the native debugger of a mixed-mode session maps with this debugger (the native debugger is a host program that is not in the sources).
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;

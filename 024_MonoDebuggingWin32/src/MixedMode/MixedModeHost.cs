@@ -1,3 +1,4 @@
+// Plain stand-in of the native debugger of a mixed-mode session, a host program that is not in the sources.
 namespace Mono.Debugging.Win32.MixedMode
 {
   /// <summary>

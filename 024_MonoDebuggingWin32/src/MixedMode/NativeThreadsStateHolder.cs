@@ -1,3 +1,4 @@
+// Plain stand-in of the native threads the native debugger of a mixed-mode session keeps suspended (it is a host program that is not in the sources).
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
