@@ -148,4 +148,24 @@ public class SettingsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => copiedTo == null, System.TimeSpan.FromSeconds(30));
     Assert.Same(shared, copiedTo);
   }
+  // The IDE follows the backend's WinForms designer settings: the IDE's settings model gets them
+  // when the solution opens, and again when they change.
+  [Fact]
+  public void TheIdeGetsTheDesignerSettingsAndTheirChanges()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.SettingsModel model = null;
+    scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !model.WinFormsEnabled.Maybe.HasValue, System.TimeSpan.FromSeconds(30));
+    Assert.True(model.WinFormsEnabled.Value);
+    container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide)
+      .SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, false);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model.WinFormsEnabled.Value, System.TimeSpan.FromSeconds(30));
+    Assert.False(model.WinFormsEnabled.Value);
+  }
 }

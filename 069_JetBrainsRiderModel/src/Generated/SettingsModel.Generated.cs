@@ -35,25 +35,39 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<RdPath, DocumentEncoding> FileEncodings => _FileEncodings;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<DocumentEncoding> _DefaultEncoding;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<DocumentEncoding> DefaultEncoding => _DefaultEncoding;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _WinFormsEnabled;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> WinFormsEnabled => _WinFormsEnabled;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _ShowDesignerExceptions;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> ShowDesignerExceptions => _ShowDesignerExceptions;
 		
 		//initializer
-		private SettingsModel(JetBrains.Rd.Impl.RdMap<RdPath, DocumentEncoding> fileEncodings, JetBrains.Rd.Impl.RdProperty<DocumentEncoding> defaultEncoding)
+		private SettingsModel(JetBrains.Rd.Impl.RdMap<RdPath, DocumentEncoding> fileEncodings, JetBrains.Rd.Impl.RdProperty<DocumentEncoding> defaultEncoding, JetBrains.Rd.Impl.RdProperty<bool> winFormsEnabled, JetBrains.Rd.Impl.RdProperty<bool> showDesignerExceptions)
 		{
 			if (fileEncodings == null) throw new ArgumentNullException("fileEncodings");
 			if (defaultEncoding == null) throw new ArgumentNullException("defaultEncoding");
+			if (winFormsEnabled == null) throw new ArgumentNullException("winFormsEnabled");
+			if (showDesignerExceptions == null) throw new ArgumentNullException("showDesignerExceptions");
 			
 			_FileEncodings = fileEncodings;
 			_DefaultEncoding = defaultEncoding;
+			_WinFormsEnabled = winFormsEnabled;
+			_ShowDesignerExceptions = showDesignerExceptions;
 			_DefaultEncoding.OptimizeNested = true;
 			_DefaultEncoding.ValueCanBeNull = true;
+			_WinFormsEnabled.OptimizeNested = true;
+			_ShowDesignerExceptions.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileEncodings", _FileEncodings));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("defaultEncoding", _DefaultEncoding));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("winFormsEnabled", _WinFormsEnabled));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("showDesignerExceptions", _ShowDesignerExceptions));
 		}
 		//primary constructor
 		private SettingsModel() : this(
 			new JetBrains.Rd.Impl.RdMap<RdPath, DocumentEncoding>(RdPath.Read, RdPath.Write, DocumentEncoding.Read, DocumentEncoding.Write),
-			new JetBrains.Rd.Impl.RdProperty<DocumentEncoding>(SettingsModel.ReadDocumentEncodingNullable, SettingsModel.WriteDocumentEncodingNullable)
+			new JetBrains.Rd.Impl.RdProperty<DocumentEncoding>(SettingsModel.ReadDocumentEncodingNullable, SettingsModel.WriteDocumentEncodingNullable),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<DocumentEncoding> ReadDocumentEncodingNullable = DocumentEncoding.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<DocumentEncoding> WriteDocumentEncodingNullable = DocumentEncoding.Write.NullableClass();
@@ -64,6 +78,8 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("fileEncodings = "); _FileEncodings.PrintEx(printer); printer.Println();
 				printer.Print("defaultEncoding = "); _DefaultEncoding.PrintEx(printer); printer.Println();
+				printer.Print("winFormsEnabled = "); _WinFormsEnabled.PrintEx(printer); printer.Println();
+				printer.Print("showDesignerExceptions = "); _ShowDesignerExceptions.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

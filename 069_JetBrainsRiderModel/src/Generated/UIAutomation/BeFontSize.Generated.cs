@@ -16,6 +16,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	public enum BeFontSize {
 		caption,
 		title,
-		Normal
+		Normal,
+		Smaller
 	}
 }

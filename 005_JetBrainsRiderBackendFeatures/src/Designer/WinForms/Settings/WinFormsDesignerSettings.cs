@@ -2,7 +2,7 @@ using System;
 using System.Linq.Expressions;
 using JetBrains.Annotations;
 using JetBrains.Application.Settings;
-using JetBrains.Application.Settings.WellKnownRootKeys;
+using static JetBrains.Application.Settings.WellKnownRootKeys;
 using JetBrains.Application.Threading;
 using JetBrains.Application.UI.Icons.Special.ThemedIcons;
 using JetBrains.Application.UI.Options;
@@ -102,7 +102,7 @@ namespace JetBrains.Rider.Backend.Features.Designer.WinForms.Settings
       
       // Makes the exception-popup checkbox follow Enabled, so navigation to designer errors cannot
       // be switched on while the designer is off.
-      AddBinding(exceptionsCheckbox, BindingStyle.IsChecked, s => s.Enabled, x => x);
+      AddBinding<WinFormsDesignerSettings, bool>(exceptionsCheckbox, BindingStyle.IsChecked, s => s.Enabled, x => x);
       
       spanGrid.AddColumnElementToNewRow(exceptionsCheckbox);
       

@@ -19,6 +19,10 @@ namespace JetBrains.Application.Settings
     public static IContextBoundSettingsStoreLive BindToContextLive(this ISettingsStore store, Lifetime lifetime, ContextRange range) =>
       new Live(store.BindToContextTransient(range));
 
+    /// <summary>The action runs on each change of an entry of the key while the lifetime lasts.</summary>
+    public static void AdviseChange(this IContextBoundSettingsStoreLive store, Lifetime lifetime, SettingsKey key, Action action) =>
+      store.SettingsStore.AdviseChange(lifetime, key, action);
+
     public static IProperty<TValue> GetValueProperty<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry)
     {
       var property = new Property<TValue>(lifetime, entry.ToString());

@@ -30,5 +30,7 @@ namespace JetBrains.Application.Settings
 
     /// <summary>The key's values; the store reads each of them at once whatever the optimization asked.</summary>
     public static TKey GetKey<TKey>(this IContextBoundSettingsStore store, SettingsOptimization optimization) where TKey : class, new() => store.GetKey<TKey>();
+
+    public static TKey GetKey<TKey>(this IContextBoundSettingsStore store, ISettingsOptimization optimization) where TKey : class, new() => store.GetKey<TKey>();
   }
 }

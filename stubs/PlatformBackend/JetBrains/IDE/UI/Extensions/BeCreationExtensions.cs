@@ -107,6 +107,13 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
+    /// <summary>The span grid with a new row of the controls, one a cell.</summary>
+    public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, params BeControl[] cells) =>
+      grid.AddColumnElementsToNewRow(BeSizingType.Fit, false, cells);
+
+    /// <summary>The label in the text size given; the IDE draws the size, the model's label carries none.</summary>
+    public static BeLabel WithCustomTextSize(this BeLabel label, BeFontSize size) => label;
+
     /// <summary>The span grid with a new row of the controls, one a cell, sized to their content.</summary>
     public static BeSpanGrid AddColumnElementsToNewRow(this BeSpanGrid grid, bool fillRow, params BeControl[] cells) =>
       grid.AddColumnElementsToNewRow(BeSizingType.Fit, fillRow, cells);

@@ -84,9 +84,14 @@ namespace JetBrains.IDE.UI.Options
       GetProperty(entry).Change.Advise_HasNew(Lifetime, args =>
       {
         if (style == BindingStyle.IsEnabledProperty) control.Enabled.Value = convert(args.New);
+        else if (style == BindingStyle.IsChecked) ((BeCheckbox)control).Property.Value = convert(args.New);
         else control.Visible.Value = convert(args.New) ? ControlVisibility.Visible : ControlVisibility.Collapsed;
       });
     }
+
+    /// <summary>The control that the factory makes of the entry's property (not yet added to the page).</summary>
+    public TControl WrapControlForDisabled<TKey, TValue, TControl>(Expression<Func<TKey, TValue>> entry, Func<IProperty<TValue>, TControl> factory)
+      where TControl : BeControl => factory(GetProperty(entry));
 
     /// <summary>The controls added until the cookie is disposed go in an indented grid of their own.</summary>
     public IDisposable Indent()

@@ -5,6 +5,7 @@ namespace JetBrains.IDE.UI.Options
   public enum BindingStyle
   {
     IsEnabledProperty,
-    IsVisibleProperty
+    IsVisibleProperty,
+    IsChecked
   }
 }
