@@ -162,10 +162,14 @@ public class SettingsTests
     scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsModel(lifetime, protocol));
     var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !model.WinFormsEnabled.Maybe.HasValue, System.TimeSpan.FromSeconds(30));
-    Assert.True(model.WinFormsEnabled.Value);
-    container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide)
-      .SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, false);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model.WinFormsEnabled.Value, System.TimeSpan.FromSeconds(30));
-    Assert.False(model.WinFormsEnabled.Value);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var enabled = settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled);
+    Assert.Equal(enabled, model.WinFormsEnabled.Value);
+    foreach (var value in new[] { !enabled, enabled })
+    {
+      settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, value);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => model.WinFormsEnabled.Value != value, System.TimeSpan.FromSeconds(30));
+      Assert.Equal(value, model.WinFormsEnabled.Value);
+    }
   }
 }
