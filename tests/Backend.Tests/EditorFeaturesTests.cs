@@ -405,6 +405,28 @@ public class EditorFeaturesTests
     Assert.True(Ask((IRdCall<string, ProfileDescriptor>)model.GetProfileDescriptor, "REFORMAT").IsRecentlyUsed);
   }
 
+  // The tracking items of the bulb menu (hierarchies, calls, value origins) go by the kind of the
+  // element declared at the caret: the solution's C# checker counts constructors as methods and
+  // properties and fields as parameters, and the provider takes the checkers the solution has.
+  [Fact]
+  public void TheTrackingBulbItemsSortTheDeclaredElementsKinds()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    Assert.NotNull(solution.GetComponent<JetBrains.Rider.Backend.Features.Inspections.RiderTrackingBulbItemProvider>());
+    var checker = (JetBrains.Rider.Backend.Features.Inspections.IRiderTrackingBulbItemKindChecker)Assert.Single(
+      solution.GetComponents(typeof(JetBrains.Rider.Backend.Features.Inspections.IRiderTrackingBulbItemKindChecker)));
+    var kinds = typeof(JetBrains.MelbeTra.Psi.CLRDeclaredElementType);
+    string Sort(string kind)
+    {
+      var type = (JetBrains.MelbeTra.Psi.DeclaredElementType)kinds.GetField(kind).GetValue(null);
+      return (checker.IsType(type) ? "type" : "") + (checker.IsMethod(type) ? "method" : "") + (checker.IsParameter(type) ? "parameter" : "");
+    }
+    Assert.Equal(new[] { "type", "type", "method", "method", "parameter", "parameter" },
+      new[] { Sort("STRUCT"), Sort("INTERFACE"), Sort("METHOD"), Sort("CONSTRUCTOR"), Sort("PROPERTY"), Sort("FIELD") });
+  }
+
   // The platform's generate action hands its workflow to the generate dialog: the backend shows the
   // IDE the offered elements (the chosen ones checked) and options, and generates, when the IDE
   // clicks OK, the checked elements in the order the IDE gave them, with the options it set.

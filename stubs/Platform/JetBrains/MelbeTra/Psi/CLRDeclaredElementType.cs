@@ -7,5 +7,12 @@ namespace JetBrains.MelbeTra.Psi
     private CLRDeclaredElementType(string name) : base(name) { }
 
     public static readonly CLRDeclaredElementType CLASS = new CLRDeclaredElementType("class");
+    public static readonly CLRDeclaredElementType STRUCT = new CLRDeclaredElementType("struct");
+    public static readonly CLRDeclaredElementType INTERFACE = new CLRDeclaredElementType("interface");
+    public static readonly CLRDeclaredElementType METHOD = new CLRDeclaredElementType("method");
+    public static readonly CLRDeclaredElementType CONSTRUCTOR = new CLRDeclaredElementType("constructor");
+    public static readonly CLRDeclaredElementType PARAMETER = new CLRDeclaredElementType("parameter");
+    public static readonly CLRDeclaredElementType PROPERTY = new CLRDeclaredElementType("property");
+    public static readonly CLRDeclaredElementType FIELD = new CLRDeclaredElementType("field");
   }
 }

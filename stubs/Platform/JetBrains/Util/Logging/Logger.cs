@@ -69,6 +69,17 @@ namespace JetBrains.Util.Logging
       catch (Exception exception) { LogException(exception); return default; }
     }
 
+    /// <summary>The function's result; an exception other than a cancellation is dropped and gives default.</summary>
+    public static T CatchIgnoreButOperationCanceledException<T>(Func<T> function)
+    {
+      try { return function(); }
+      catch (OperationCanceledException) { throw; }
+      catch (Exception) { return default; }
+    }
+
+    /// <summary>Runs the action; an exception other than a cancellation is dropped.</summary>
+    public static void CatchIgnoreButOperationCanceledException(Action action) => CatchIgnoreButOperationCanceledException(() => { action(); return 0; });
+
     public static T CatchIgnore<T>(Func<T> function, T fallback = default)
     {
       try

@@ -103,6 +103,9 @@ namespace JetBrains.MelbeTra.Psi.Tree
         yield return current;
     }
 
+    /// <summary>The node's ancestors, its parent first.</summary>
+    public static IEnumerable<ITreeNode> PathToRoot(this ITreeNode node) => node.Parent?.SelfAndPathToRoot() ?? Enumerable.Empty<ITreeNode>();
+
     /// <summary>The innermost node that holds both nodes, or null when they are of different trees.</summary>
     public static ITreeNode FindCommonParent(this ITreeNode node, ITreeNode other) =>
       node.SelfAndPathToRoot().FirstOrDefault(ancestor => ancestor.Contains(other));

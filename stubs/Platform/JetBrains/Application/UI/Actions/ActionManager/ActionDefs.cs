@@ -4,5 +4,8 @@ namespace JetBrains.Application.UI.Actions.ActionManager
   public class ActionDefs
   {
     public ActionDef GetActionDef<T>() where T : JetBrains.Application.UI.ActionsRevised.Menu.IExecutableAction => new ActionDef(typeof(T));
+
+    /// <summary>The definition of the action of the id; the table knows actions by their types only, so none.</summary>
+    public JetBrains.Application.UI.ActionsRevised.Loader.IActionDefWithId TryGetActionDefById(string actionId) => null;
   }
 }

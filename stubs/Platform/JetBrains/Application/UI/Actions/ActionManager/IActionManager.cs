@@ -7,5 +7,7 @@ namespace JetBrains.Application.UI.Actions.ActionManager
     JetBrains.Application.Threading.IShellLocks Locks { get; }
     /// <summary>The definitions of the actions, by their types.</summary>
     ActionDefs Defs => new ActionDefs();
+    /// <summary>The handlers that evaluate the actions.</summary>
+    JetBrains.Application.UI.ActionsRevised.Handlers.ActionHandlers Handlers => new JetBrains.Application.UI.ActionsRevised.Handlers.ActionHandlers();
   }
 }

@@ -6,6 +6,9 @@ namespace JetBrains.Application.UI.Controls.BulbMenu.Anchors
     /// <summary>Items that always stand in the menu, before the others.</summary>
     public static readonly IAnchor PermanentItem = new Anchor(nameof(PermanentItem), 0);
 
+    /// <summary>The place of the items that always stand in the menu behind the others.</summary>
+    public static readonly InvisibleAnchor PermanentBackgroundItems = new InvisibleAnchor(null, 1, false);
+
     private sealed class Anchor : IAnchor
     {
       public Anchor(string name, double position) { Name = name; Position = position; }

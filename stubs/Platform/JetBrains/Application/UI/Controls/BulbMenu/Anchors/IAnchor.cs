@@ -6,5 +6,7 @@ namespace JetBrains.Application.UI.Controls.BulbMenu.Anchors
   {
     string Name { get; }
     double Position { get; }
+    /// <summary>The anchor of the group or submenu that holds this one; null at the menu's top.</summary>
+    IAnchor ParentAnchor => null;
   }
 }
