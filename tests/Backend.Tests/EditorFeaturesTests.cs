@@ -427,6 +427,40 @@ public class EditorFeaturesTests
       new[] { Sort("STRUCT"), Sort("INTERFACE"), Sort("METHOD"), Sort("CONSTRUCTOR"), Sort("PROPERTY"), Sort("FIELD") });
   }
 
+  // The disable-warning actions of an editor take the IDE's suppression data (the severity's id and
+  // range) or else the selected nodes: without either they are not available; the popup action shows
+  // the actions that the languages of the document's source files offer for that severity (the code
+  // model's stand-in has no language that offers any).
+  [Fact]
+  public void TheDisableWarningPopupShowsTheActionsOfTheIdesSuppressionData()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Lib.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup><Compile Include=\"A.cs\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { int x; }");
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var file = System.Linq.Enumerable.Single(JetBrains.ProjectModel.ProjectItemsEx.GetAllProjectFiles(System.Linq.Enumerable.Single(solution.GetAllProjects()), f => f.Name == "A.cs"));
+    var document = solution.GetComponent<JetBrains.DocumentManagers.DocumentManager>().GetOrCreateDocument(file);
+    var editor = container.GetComponent<JetBrains.TextControl.TextControlsManagement.TextControlCreator>().CreateTextControl(definition.Lifetime, document);
+    JetBrains.Application.DataContext.IDataContext Context(bool withSuppressionData)
+    {
+      var data = new Dictionary<string, object>
+      {
+        [JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.SOLUTION.Name] = solution,
+        [JetBrains.TextControl.DataContext.TextControlDataConstants.TEXT_CONTROL.Name] = editor
+      };
+      if (withSuppressionData)
+        data[JetBrains.Rider.Backend.Features.Inspections.Suppression.DisableWarningDataConstants.DISABLE_INSPECTION_DATA.Name] =
+          new JetBrains.Rider.Model.Inspections.RdIdeaInspectionBackendSuppressionDataConstant(new RdTextRange(10, 16), "unused", "UnusedMember.Local");
+      return JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime, data);
+    }
+    var popup = new JetBrains.Rider.Backend.Features.Inspections.Suppression.ShowDisableWarningOptionsPopup();
+    Assert.False(popup.Update(Context(false), new JetBrains.Application.UI.Actions.ActionPresentation(), () => false));
+    Assert.True(popup.Update(Context(true), new JetBrains.Application.UI.Actions.ActionPresentation(), () => false));
+    popup.Execute(Context(true), () => { });
+    Assert.Empty(solution.GetComponent<JetBrains.Application.UI.Controls.GotoByName.BulbMenuComponent>().ShownItems);
+  }
+
   // The platform's generate action hands its workflow to the generate dialog: the backend shows the
   // IDE the offered elements (the chosen ones checked) and options, and generates, when the IDE
   // clicks OK, the checked elements in the order the IDE gave them, with the options it set.

@@ -17,5 +17,7 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
     JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
     JetBrains.MelbeTra.Psi.Caches.IPsiCaches Caches { get; }
+    /// <summary>The services of the project file types, the shell's.</summary>
+    JetBrains.ProjectModel.FileTypes.ProjectFileTypeServices ProjectFileTypeServices => Solution.GetComponent<JetBrains.ProjectModel.FileTypes.ProjectFileTypeServices>();
   }
 }

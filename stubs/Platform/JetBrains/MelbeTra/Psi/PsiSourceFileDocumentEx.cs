@@ -13,6 +13,10 @@ namespace JetBrains.MelbeTra.Psi
     public static IPsiSourceFile GetPsiSourceFile(this IDocument document, ISolution solution) =>
       solution.GetComponent<IPsiModules>().GetPsiSourceFile(document);
 
+    /// <summary>The source files of the document in the solution (its one file of the code model, if any).</summary>
+    public static System.Collections.Generic.IEnumerable<IPsiSourceFile> GetPsiSourceFiles(this IDocument document, ISolution solution) =>
+      document.GetPsiSourceFile(solution) is { } file ? new[] { file } : System.Array.Empty<IPsiSourceFile>();
+
   /// <summary>The resolve context of the document's module (the stand-in resolves no references: none).</summary>
   public static JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext GetContext(this IDocument document, ISolution solution) => null;
   

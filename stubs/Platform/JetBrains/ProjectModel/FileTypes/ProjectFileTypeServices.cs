@@ -24,6 +24,13 @@ namespace JetBrains.ProjectModel.FileTypes
       myContainer = container;
     }
 
+    /// <summary>Each service of the kind that the file type (or a base of it) has, created anew.</summary>
+    public System.Collections.Generic.IEnumerable<T> GetServices<T>(ProjectFileType projectFileType) where T : class =>
+      projectFileType == null ? Enumerable.Empty<T>() : myConfigurations.Types
+        .Where(t => !t.IsAbstract && typeof(T).IsAssignableFrom(t) && myConfigurations.IsAllowed(t)
+          && t.GetCustomAttributes<ProjectFileTypeAttribute>(false).Any(a => a.ProjectFileType.IsInstanceOfType(projectFileType)))
+        .Select(type => (T)myContainer.CreateInstance(type)).ToList();
+
     public T TryGetService<T>(ProjectFileType projectFileType) where T : class
     {
       if (projectFileType == null) return null;

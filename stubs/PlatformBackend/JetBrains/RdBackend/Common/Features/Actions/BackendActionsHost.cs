@@ -1,4 +1,4 @@
-// Stand-in for the vendor platform's host of the actions that the IDE runs in the backend: an action, by its id, is updated and executed in the data context that the IDE gives; the answer says whether it ran.
+// Stand-in for the vendor platform's host of the actions that the IDE runs in the backend: an action, by its id (its type's name where its attribute names none), is updated and executed in the data context that the IDE gives; the answer says whether it ran.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace JetBrains.RdBackend.Common.Features.Actions
     {
       var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(Types)
         .FirstOrDefault(t => typeof(IExecutableAction).IsAssignableFrom(t) && !t.IsAbstract
-                             && t.GetCustomAttribute<ActionAttribute>()?.ActionId == args.ActionId);
+                             && t.GetCustomAttribute<ActionAttribute>() is { } attribute && (attribute.ActionId ?? t.Name) == args.ActionId);
       if (type == null) return false;
       var action = (IExecutableAction)((ComponentContainer)((SolutionElement)mySolution).Container).CreateInstance(type);
       var context = myDataContexts.CreateDataContextFrom(lifetime, args.Context);

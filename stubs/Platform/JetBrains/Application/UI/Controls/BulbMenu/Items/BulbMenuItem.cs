@@ -20,5 +20,8 @@ namespace JetBrains.Application.UI.Controls.BulbMenu.Items
     public RichText Text { get; }
     public IconId Icon { get; }
     public IAnchor Anchor { get; }
+    public ExecutableItem ExecutableItem => Executable;
+    public RichText RichText => Text;
+    public IconId IconId => Icon;
   }
 }
