@@ -27,5 +27,9 @@ namespace JetBrains.MelbeTra.Psi
 
     /// <summary>The tree of the primary language of the project file's source file, or null.</summary>
     public static JetBrains.MelbeTra.Psi.Tree.IFile GetPrimaryPsiFile(this IProjectFile projectFile) => projectFile.ToSourceFile()?.GetPrimaryPsiFile();
+
+    /// <summary>The tree of the primary language of the project file's source file that the filter takes, or null.</summary>
+    public static JetBrains.MelbeTra.Psi.Tree.IFile GetPrimaryPsiFile(this IProjectFile projectFile, System.Func<IPsiSourceFile, bool> filter) =>
+      projectFile.ToSourceFile() is { } sourceFile && filter(sourceFile) ? sourceFile.GetPrimaryPsiFile() : null;
   }
 }

@@ -23,10 +23,6 @@ namespace JetBrains.MelbeTra.Psi.Files
     public static Task<T> CommitWithRetryBackgroundRead<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
       Task.Run(read, lifetime);
 
-    /// <summary>Runs the action on the main thread once the documents are committed (at once, in the stand-in).</summary>
-    public static Task CommitWithRetryMainRead(this IPsiFiles psiFiles, Lifetime lifetime, Action action) =>
-      JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, action);
-
     /// <summary>Reads the trees off the main thread once the documents are committed (at once, in the stand-in).</summary>
     public static Task<T> StartBackgroundReadOnCommit<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
       Task.Run(read, lifetime);

@@ -9,7 +9,7 @@ using JetBrains.ProjectModel.Tasks;
 namespace JetBrains.MelbeTra.Feature.Services.Project
 {
   [SolutionComponent]
-  public class FeaturesStartupMonitor
+  public class FeaturesStartupMonitor : IFeaturesStartupMonitor
   {
     public FeaturesStartupMonitor(Lifetime lifetime, ISolutionLoadTasksScheduler scheduler, IPsiCachesState cachesState)
     {

@@ -9,6 +9,8 @@ namespace JetBrains.MelbeTra.Psi.Xaml.Impl.Util
     None = 0,
     WPF = 1 << 0,
     UWP = 1 << 1,
-    MAUI = 1 << 2
+    MAUI = 1 << 2,
+    Wpf = WPF,
+    Avalonia = 1 << 3
   }
 }

@@ -8,5 +8,6 @@ namespace JetBrains.MelbeTra.Features.Xaml.Previewer.Host.Options
   {
     [SettingsEntry(true, "Show the preview of WPF markup")] public bool WpfPreviewEnabled { get; set; }
     [SettingsEntry(true, "Open the preview editor with a markup file")] public bool OpenPreviewEditor { get; set; }
+    [SettingsEntry("Right", "Where the preview editor stands beside the markup's editor")] public string DefaultPreviewEditorPosition { get; set; }
   }
 }

@@ -9,5 +9,6 @@ namespace JetBrains.MelbeTra.Features.Xaml.Previewer.Host.Options
   {
     public static readonly Expression<Func<XamlPreviewSettings, bool>> WpfPreviewEnabled = key => key.WpfPreviewEnabled;
     public static readonly Expression<Func<XamlPreviewSettings, bool>> OpenPreviewEditor = key => key.OpenPreviewEditor;
+    public static readonly Expression<Func<XamlPreviewSettings, string>> DefaultPreviewEditorPosition = key => key.DefaultPreviewEditorPosition;
   }
 }
