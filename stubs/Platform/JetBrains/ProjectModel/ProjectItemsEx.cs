@@ -10,6 +10,17 @@ namespace JetBrains.ProjectModel
 {
   public static class ProjectItemsEx
   {
+    /// <summary>The items of the folder's project at the location: the folder, a folder of the project on
+    /// disk under the project's folder, or the project's files there.</summary>
+    public static IEnumerable<IProjectItem> FindProjectItemsByLocation(this IProjectFolder folder, JetBrains.Util.VirtualFileSystemPath location)
+    {
+      if (Equals(location, folder.Location)) return new IProjectItem[] { folder };
+      var project = folder.GetProject();
+      if (Equals(location, project.Location)) return new IProjectItem[] { project };
+      if (location.StartsWith(project.Location) && Directory.Exists(location.FileAccessPath)) return new IProjectItem[] { new ProjectFolderImpl(project, location) };
+      return project.FindProjectItemsByLocation(location);
+    }
+
     /// <summary>The project's files that the filter accepts.</summary>
     public static IEnumerable<IProjectFile> GetAllProjectFiles(this IProject project, Func<IProjectFile, bool> filter) =>
       project.GetAllProjectFiles().Where(filter);

@@ -36,6 +36,13 @@ namespace JetBrains.Application.Threading
       myDispatcher.BeginInvoke(ExecuteNext);
     }
 
+    /// <summary>Runs the action now on the guard's thread (the main thread), else queues it there.</summary>
+    public void Execute(string name, Action action)
+    {
+      if (myDispatcher.CheckAccess()) action();
+      else Queue(Lifetime.Eternal, name, action);
+    }
+
     /// <summary>Asserts that the code runs on the guard's thread (the main thread), where the guard runs its queue.</summary>
     public void AssertGuarded()
     {

@@ -17,6 +17,10 @@ namespace JetBrains.DocumentManagers.impl
       return new ProjectFolderImpl(project, location);
     }
 
+    /// <summary>The folder of the folder's project at the location, made on disk when missing.</summary>
+    public static IProjectFolder GetOrCreateProjectFolder(this IProjectFolder folder, VirtualFileSystemPath location) =>
+      Equals(location, folder.Location) ? folder : GetOrCreateProjectFolder(folder.GetProject(), location, null, null);
+
     public static string ReadTextFromFile(IProjectFile file, out Encoding encoding)
     {
       using var reader = new StreamReader(file.Location.FileAccessPath, detectEncodingFromByteOrderMarks: true);

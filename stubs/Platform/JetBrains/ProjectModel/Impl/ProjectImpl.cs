@@ -186,7 +186,9 @@ namespace JetBrains.ProjectModel.Impl
       var configuration = new SqlConfiguration(frameworks.Select(TargetFrameworkId.Create).FirstOrDefault() ?? TargetFrameworkId.Create(""), new PropertiesCollection(written),
         items.Where(i => i.Name.LocalName == "SqlCmdVariable" && i.Attribute("Include") != null)
           .Select(i => new SqlCmdVariable(i.Attribute("Include")!.Value, Metadata(i).GetValueOrDefault("DefaultValue"))).ToList());
-      return new SqlProperties(IsSdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT, configuration) { ProjectTypeGuids = typeGuids };
+      // Its language is that of its SQL CLR code, C# unless its TargetLanguage says VB.
+      var language = string.Equals(written.GetValueOrDefault("TargetLanguage"), "VB", StringComparison.OrdinalIgnoreCase) ? ProjectLanguage.VBASIC : ProjectLanguage.CSHARP;
+      return new SqlProperties(IsSdkStyle ? ProjectKind.DOTNET_SDK_STYLE : ProjectKind.REGULAR_PROJECT, configuration, language) { ProjectTypeGuids = typeGuids };
     }
 
     private Dictionary<VirtualFileSystemPath, (BuildAction action, Dictionary<string, string> metadata)> ReadFiles(List<XElement> items, bool sqlSdkItems)
@@ -293,7 +295,7 @@ namespace JetBrains.ProjectModel.Impl
     {
       private readonly SqlConfiguration myConfiguration;
 
-      public SqlProperties(ProjectKind kind, SqlConfiguration configuration) : base(kind, new[] { configuration }, ProjectLanguage.UNKNOWN)
+      public SqlProperties(ProjectKind kind, SqlConfiguration configuration, ProjectLanguage language) : base(kind, new[] { configuration }, language)
       {
         myConfiguration = configuration;
       }

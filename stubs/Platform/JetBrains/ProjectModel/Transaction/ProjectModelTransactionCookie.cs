@@ -1,8 +1,8 @@
 // Stand-in for the vendor platform's project model transaction: it collects the files to add to
 // and remove from projects; committing makes the changes (a removed file also leaves the disk where
 // asked) and tells the change manager of them. A file under the project's folder is an item of an
-// SDK-style project already (the SDK's globs include it); a file outside is linked to the project
-// by a None item in its project file. A file added to a solution folder is listed in its section of
+// SDK-style project already (the SDK's globs include it), a classic project lists it under its build
+// action, and a file outside is linked to the project by a None item in its project file. A file added to a solution folder is listed in its section of
 // the solution file at once, as the platform's solution host does (only the telling of it waits for
 // the commit). A folder added is created on disk. A file added to a project gets the build action
 // of the first new-file build action provider that applies to the project.
@@ -81,19 +81,21 @@ namespace JetBrains.ProjectModel.Transaction
 
     private void AddProjectFile(IProject project, VirtualFileSystemPath location) => myChanges.Add(root =>
     {
-      if (!location.StartsWith(project.Location))
+      var folder = Equals(location.Parent, project.Location) ? (IProjectFolder)project : new ProjectFolderImpl(project, location.Parent);
+      var buildAction = mySolution.GetComponents(typeof(JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider))
+        .Cast<JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider>()
+        .FirstOrDefault(provider => provider.IsApplicable(project))?.GetBuildAction(folder, location) ?? BuildAction.NONE;
+      // A classic project lists each of its files; an SDK-style one, only those outside its folder.
+      if (!location.StartsWith(project.Location) || project is ProjectImpl { IsSdkStyle: false })
       {
         var include = Path.GetRelativePath(project.Location.FullPath, location.FullPath).Replace('/', '\\');
         EditProjectFile(project, element =>
         {
           if (element.Descendants().Any(e => (string)e.Attribute("Include") == include)) return;
-          element.Add(new XElement("ItemGroup", new XElement("None", new XAttribute("Include", include))));
+          var ns = element.Name.Namespace;
+          element.Add(new XElement(ns + "ItemGroup", new XElement(ns + (buildAction == BuildAction.NONE || !location.StartsWith(project.Location) ? "None" : buildAction.Name), new XAttribute("Include", include))));
         });
       }
-      var folder = Equals(location.Parent, project.Location) ? (IProjectFolder)project : new ProjectFolderImpl(project, location.Parent);
-      var buildAction = mySolution.GetComponents(typeof(JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider))
-        .Cast<JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider>()
-        .FirstOrDefault(provider => provider.IsApplicable(project))?.GetBuildAction(folder, location) ?? BuildAction.NONE;
       if ((project as ProjectImpl)?.AddFile(location, buildAction) is { } file)
         root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED)));
     });

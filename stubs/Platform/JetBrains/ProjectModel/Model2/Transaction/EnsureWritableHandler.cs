@@ -25,6 +25,12 @@ namespace JetBrains.ProjectModel.Model2.Transaction
 
     protected virtual QueryIsWritableResult QueryIsWritable(IProjectFile projectFile) => QueryIsWritableResult.WRITABLE;
 
+    /// <summary>The location is not asked to be made writable while the lifetime lasts (a file about to be made there).</summary>
+    public void SkipEnsureWritable(JetBrains.Lifetimes.Lifetime lifetime, VirtualFileSystemPath location)
+    {
+      if (IgnoredLocations.Add(location)) lifetime.OnTermination(() => IgnoredLocations.Remove(location));
+    }
+
     public EnsureWritableCollection CreateCollection() => new EnsureWritableCollection(this);
 
     /// <summary>Asks for the files and paths to be made writable; the answer of the handler.</summary>

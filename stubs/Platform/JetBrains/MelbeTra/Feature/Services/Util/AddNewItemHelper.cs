@@ -1,7 +1,9 @@
-// Stand-in for the vendor platform's AddNewItemHelper: adds a new file to a folder of a project.
+// Stand-in for the vendor platform's AddNewItemHelper: adds a new file to a folder of a project (in
+// a transaction of its own, committed at once).
 using System;
 using System.IO;
 using System.Linq;
+using JetBrains.DocumentManagers.Transactions;
 using JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates;
 using JetBrains.ProjectModel;
 
@@ -17,7 +19,11 @@ namespace JetBrains.MelbeTra.Feature.Services.Util
       if (location.ExistsFile)
         throw new InvalidOperationException($"The file {location} exists already");
       File.WriteAllText(location.FullPath, text);
-      return folder.Solution.FindProjectItemsByLocation(location).OfType<IProjectFile>().FirstOrDefault()
+      var project = folder.Folder?.GetProject();
+      if (project != null)
+        using (var cookie = folder.Solution.CreateTransactionCookie(DefaultAction.Commit, "Add new item"))
+          cookie.AddFile(project, location);
+      return project?.FindProjectItemsByLocation(location).OfType<IProjectFile>().FirstOrDefault()
              ?? throw new InvalidOperationException($"No project takes the file {location}");
     }
   }

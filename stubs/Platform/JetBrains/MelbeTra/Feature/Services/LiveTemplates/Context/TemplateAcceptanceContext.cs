@@ -24,7 +24,17 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Context
       SourceFile = caretOffset.Document?.GetPsiSourceFile(solution);
     }
 
+    /// <summary>Where a file made from a template would go: its folder's project, if any.</summary>
+    public TemplateAcceptanceContext(FileTemplates.ProjectFolderWithLocation folder) : this(folder.Solution, folder.Folder?.GetProject())
+    {
+      ProjectFolder = folder.Folder;
+    }
+
     public ISolution Solution { get; }
+    /// <summary>The folder of a project a file would go into, null where there is none.</summary>
+    public IProjectFolder ProjectFolder { get; }
+    /// <summary>The file of a project that templates would be used in, null where there is none.</summary>
+    public IProjectFile ProjectFile => SourceFile?.ToProjectFile();
     public JetBrains.DocumentModel.DocumentOffset CaretOffset { get; }
     public JetBrains.DocumentModel.DocumentRange SelectionRange { get; }
     /// <summary>The code model's file of the document, null where there is none.</summary>

@@ -11,13 +11,12 @@ using JetBrains.Application.UI.Controls.GotoByName;
 using JetBrains.MelbeTra.Feature.Services.LiveTemplates.Scope;
 using JetBrains.MelbeTra.Feature.Services.LiveTemplates.Settings;
 using JetBrains.MelbeTra.Feature.Services.LiveTemplates.Support;
-using JetBrains.MelbeTra.Feature.Services.Util;
 using JetBrains.MelbeTra.LiveTemplates.FileTemplates;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates
 {
-  public abstract class FileTemplatesManagerBase
+  public abstract class FileTemplatesManagerBase : FileTemplatesManager
   {
     protected FileTemplatesManagerBase(Lifetime lifetime, IActionManager actionManager, TemplateScopeManager scopeManager,
       LiveTemplates.LiveTemplatesManager liveTemplatesManager, IEnumerable<IScopeCategoryUIProvider> scopeCategoryUIProviders,
@@ -29,6 +28,11 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates
     }
 
     protected StoredTemplatesProvider StoredTemplatesProvider { get; }
+
+    protected override StoredTemplatesProvider Templates => StoredTemplatesProvider;
+
+    protected override IProjectFile CreateFile(string fileNameNoExtension, string text, FileCreationParameters parameters, ProjectFolderWithLocation targetFolder, IFileCreationContext context) =>
+      AddFile(fileNameNoExtension, text, parameters, targetFolder, context);
 
     /// <summary>Adds the file of the text to the folder (the name without its extension).</summary>
     protected abstract IProjectFile AddFile(string fileNameNoExtension, string text, FileCreationParameters parameters, ProjectFolderWithLocation targetFolder, IFileCreationContext context);

@@ -3,7 +3,7 @@ using JetBrains.DocumentModel;
 
 namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Hotspots
 {
-  public class HotspotContext
+  public class HotspotContext : IHotspotContext
   {
     public HotspotContext(IHotspotSessionContext sessionContext, DocumentRange range, IHotspotSession session)
     {

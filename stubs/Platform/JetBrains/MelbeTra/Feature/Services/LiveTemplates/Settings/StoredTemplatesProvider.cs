@@ -27,6 +27,9 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Settings
 
     public IReadOnlyList<Template> Templates => myTemplates.Value;
 
+    /// <summary>Fires when the stored templates change; the default layers that they are read from do not.</summary>
+    public JetBrains.DataFlow.ISimpleSignal ChangedSignal { get; } = new JetBrains.DataFlow.SimpleSignal("StoredTemplatesChanged");
+
     /// <summary>The templates offered in a scope of the type.</summary>
     public IEnumerable<Template> TemplatesOf(ITemplateScopePoint scope) =>
       Templates.Where(template => template.ScopeTypes.Contains(scope.GetType().Name));
@@ -57,6 +60,7 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Settings
           case "Description": template.Description = value; break;
           case "Text": template.Text = value; break;
           case "Image": template.Image = value; break;
+          case "UITag": template.UITag = value; break;
           case "Applicability" when parts.Length > 2: template.Applicability.Add(parts[2].TrimStart('=')); break;
           case "Scope" when parts.Length > 3 && parts[2].StartsWith("=") && parts[3] == "Type": template.ScopeTypes.Add(value); break;
           case "CustomProperties" when parts.Length > 2: template.CustomProperties[parts[2].TrimStart('=')] = value; break;

@@ -12,6 +12,8 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.Templates
     public static void Register(string name, IconId icon) => ourImages[name] = icon;
 
     /// <summary>The icon of the image name, null where none is registered.</summary>
+    public static IconId GetImage(string name) => TryGet(name);
+
     public static IconId TryGet(string name) => name != null && ourImages.TryGetValue(name, out var icon) ? icon : null;
   }
 }

@@ -118,6 +118,14 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     public T GetItemOrThrow<T>(int id) where T : class =>
       GetItemById<T>(id) ?? throw new InvalidOperationException($"No {typeof(T).Name} has the id {id}");
 
+    /// <summary>The folder that new items under the view's item go into: a project or folder itself, a file's folder; null for an unknown id.</summary>
+    public IProjectFolder TryGetProjectFolderAsParent(int id) => GetItemById(id) switch
+    {
+      IProjectFolder folder => folder,
+      IProjectItem item => item.ParentFolder,
+      _ => null
+    };
+
     public IEnumerable<IProject> Projects => myItems.Values.OfType<IProject>();
 
     /// <summary>The id of the project of the mark (loaded or not), 0 for a mark that the view does not show.</summary>
