@@ -175,4 +175,39 @@ public class MobilePlatformsTests
     Assert.Equal("package", File.ReadAllText(Path.Combine(export.FullPath, "com.example.app.apk")));
     Assert.Equal("x86_64", File.ReadAllText(Path.Combine(export.FullPath, "com.example.app-x86_64.apk")));
   }
+
+  // The Java packages of an Android project: a Java library that the project's file comes to list is
+  // told to the IDE as added to the project, once the project is read anew, and as removed once the
+  // file lists it no more.
+  [Fact]
+  public void TellsTheIdeOfTheJavaPackagesOfAnAndroidProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "Phone.csproj");
+    const string project = "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>";
+    File.WriteAllText(projectFile, project);
+    File.WriteAllText(Path.Combine(folder, "maps.jar"), "jar");
+    using var definition = Lifetime.Define();
+    var (ideSolution, _, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var told = new System.Collections.Concurrent.ConcurrentQueue<XamarinAndroidProjectJavaPackagesChanges>();
+    ((RdSignal<System.Collections.Generic.List<XamarinAndroidProjectJavaPackagesChanges>>)typeof(XamarinAndroidJavaPackagesModel)
+        .GetField("_XamarinAndroidJavaPackagesUpdated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+        .GetValue(ideSolution.GetXamarinAndroidJavaPackagesModel())!)
+      .Advise(definition.Lifetime, changes => changes.ForEach(told.Enqueue));
+    var updater = solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.Interop.RiderProjectPropertiesUpdater>();
+    var phone = solution.GetAllProjects().Single();
+
+    File.WriteAllText(projectFile, project.Replace("</Project>", "<ItemGroup><AndroidJavaLibrary Include=\"maps.jar\" /></ItemGroup></Project>"));
+    updater.RequestProjectPropertiesUpdate(phone);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => told.IsEmpty, System.TimeSpan.FromSeconds(60));
+    var added = Assert.Single(Assert.Single(told).Changes);
+    Assert.Equal(projectFile, told.Single().ProjectFilePath);
+    Assert.Equal(("maps", ChangeType.Added, 13), (added.Id, added.ChangeType, added.FrameworkId.Major));
+    Assert.Equal(Path.Combine(folder, "maps.jar"), added.ArchiveFilePath);
+
+    File.WriteAllText(projectFile, project);
+    updater.RequestProjectPropertiesUpdate(phone);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => told.Count < 2, System.TimeSpan.FromSeconds(60));
+    Assert.Equal(ChangeType.Removed, Assert.Single(told.Last().Changes).ChangeType);
+  }
 }

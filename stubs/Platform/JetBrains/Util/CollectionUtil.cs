@@ -7,6 +7,14 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The first item that the predicate accepts, null where there is none.</summary>
+    public static T? FirstOrNull<T>(this IEnumerable<T> source, Func<T, bool> predicate) where T : struct
+    {
+      foreach (var item in source)
+        if (predicate(item)) return item;
+      return null;
+    }
+
     /// <summary>The collection as a plain sequence.</summary>
     public static IEnumerable<T> ToEnumerable<T>(this ICollection<T> source) => source;
 

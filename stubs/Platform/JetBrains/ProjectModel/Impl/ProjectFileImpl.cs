@@ -24,7 +24,7 @@ namespace JetBrains.ProjectModel.Impl
       : this(project.GetSolution(), location)
     {
       myProject = project;
-      Properties = new ProjectFileProperties(buildAction, metadata);
+      Properties = new ProjectFileProperties(buildAction, metadata, project.TargetFrameworkIds?.ToList());
     }
 
     public VirtualFileSystemPath Location { get; }

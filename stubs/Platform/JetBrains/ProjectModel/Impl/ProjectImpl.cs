@@ -28,7 +28,9 @@ namespace JetBrains.ProjectModel.Impl
     private static readonly string[] OurProperties =
       { "TargetFramework", "TargetFrameworks", "TargetFrameworkVersion", "TargetFrameworkIdentifier", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration", "Optimize", "TargetPlatformIdentifier", "Platform" };
 
-    private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource" };
+    // The items of files: the common ones, and those that the Android SDK makes available to its projects.
+    private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource",
+      "AndroidAsset", "AndroidResource", "AndroidJavaLibrary", "AndroidAarLibrary" };
     private static readonly string[] ourNotMetadata = { "Include", "Exclude", "Remove", "Update", "Condition" };
     private readonly ISolution mySolution;
     private string mySdk;

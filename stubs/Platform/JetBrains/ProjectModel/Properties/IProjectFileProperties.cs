@@ -8,6 +8,9 @@ namespace JetBrains.ProjectModel.Properties
   public interface IProjectFileProperties
   {
     BuildAction GetBuildAction(TargetFrameworkId targetFrameworkId);
+
+    /// <summary>The build action of the file in each target framework of its project.</summary>
+    IEnumerable<JetBrains.Util.Pair<TargetFrameworkId, BuildAction>> GetBuildActions();
     IReadOnlyDictionary<string, string> PropertiesCollection { get; }
   }
 }

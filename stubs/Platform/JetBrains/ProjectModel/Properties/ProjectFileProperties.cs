@@ -8,15 +8,25 @@ namespace JetBrains.ProjectModel.Properties
 {
   public sealed class ProjectFileProperties : IProjectFileProperties
   {
-    public ProjectFileProperties(BuildAction buildAction, IReadOnlyDictionary<string, string> metadata)
+    private readonly IReadOnlyCollection<TargetFrameworkId> myFrameworks;
+
+    public ProjectFileProperties(BuildAction buildAction, IReadOnlyDictionary<string, string> metadata, IReadOnlyCollection<TargetFrameworkId> frameworks = null)
     {
       BuildAction = buildAction;
       PropertiesCollection = metadata;
+      myFrameworks = frameworks ?? new TargetFrameworkId[0];
     }
 
     public BuildAction BuildAction { get; }
     public IReadOnlyDictionary<string, string> PropertiesCollection { get; }
     public BuildAction GetBuildAction(TargetFrameworkId targetFrameworkId) => BuildAction;
+
+    /// <summary>One build action in each of the project's frameworks (the file has one item).</summary>
+    public IEnumerable<Pair<TargetFrameworkId, BuildAction>> GetBuildActions()
+    {
+      foreach (var framework in myFrameworks)
+        yield return Pair.Of(framework, BuildAction);
+    }
 
     /// <summary>The custom tool of the item (its "Generator" metadata); empty where it names none.</summary>
     public string CustomTool => PropertiesCollection.GetReadOnlyValueSafe("Generator") ?? string.Empty;

@@ -10,6 +10,10 @@ namespace JetBrains.Util.Extension
       return index < 0 ? text : text.Substring(0, index);
     }
 
+    /// <summary>The text without the ending, where it ends with it (the whole text otherwise).</summary>
+    public static string RemoveEnd(this string text, string ending) =>
+      text.EndsWith(ending, System.StringComparison.Ordinal) ? text.Substring(0, text.Length - ending.Length) : text;
+
     public static string SubstringAfterLast(this string text, string separator)
     {
       var index = text.LastIndexOf(separator, System.StringComparison.Ordinal);

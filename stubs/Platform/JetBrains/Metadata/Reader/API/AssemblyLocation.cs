@@ -11,5 +11,7 @@ namespace JetBrains.Metadata.Reader.API
   public static class AssemblyLocationEx
   {
     public static AssemblyLocation ToAssemblyLocation(this FileSystemPath path) => new(path.ToVirtualFileSystemPath());
+
+    public static AssemblyLocation ToAssemblyLocation(this VirtualFileSystemPath path) => new(path);
   }
 }

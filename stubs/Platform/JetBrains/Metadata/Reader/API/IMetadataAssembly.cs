@@ -22,6 +22,9 @@ namespace JetBrains.Metadata.Reader.API
 
     IMetadataTypeInfo[] GetTypes();
 
+    /// <summary>The resources of its manifest.</summary>
+    IMetadataManifestResource[] GetManifestResources();
+
     /// <summary>The type definition of this assembly with the given full name, or null.</summary>
     IMetadataTypeInfo GetTypeInfoFromQualifiedName(string qualifiedName, bool caseSensitive);
 

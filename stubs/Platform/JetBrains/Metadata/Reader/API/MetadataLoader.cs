@@ -59,6 +59,9 @@ namespace JetBrains.Metadata.Reader.API
       }
     }
 
+    /// <summary>The assembly of the location (its module, with its manifest).</summary>
+    public IMetadataAssembly LoadAssemblyModule(AssemblyLocation location) => LoadFrom(location.AssemblyPhysicalPath.ToNativeFileSystemPath());
+
     /// <summary>Null when the file is missing or is not an assembly.</summary>
     public IMetadataAssembly TryLoadFrom(FileSystemPath path)
     {

@@ -40,6 +40,39 @@ namespace JetBrains.Metadata.Reader.Impl
       SignatureProvider = new SignatureTypeProvider(this);
     }
 
+    /// <summary>The manifest's resources; those embedded (no other file or assembly holds them) have their data in the image's resources.</summary>
+    public IMetadataManifestResource[] GetManifestResources() => Reader.ManifestResources.Select(handle =>
+    {
+      var resource = Reader.GetManifestResource(handle);
+      return (IMetadataManifestResource)new ManifestResource(this, Reader.GetString(resource.Name), resource.Implementation.IsNil ? resource.Offset : -1);
+    }).ToArray();
+
+    private sealed class ManifestResource : IMetadataManifestResource, IMetadataManifestResourceDisposition
+    {
+      private readonly MetadataAssembly myAssembly;
+      private readonly long myOffset;
+
+      public ManifestResource(MetadataAssembly assembly, string name, long offset)
+      {
+        myAssembly = assembly;
+        Name = name;
+        myOffset = offset;
+      }
+
+      public string Name { get; }
+
+      public IMetadataManifestResourceDisposition GetDisposition() => myOffset < 0 ? null : this;
+
+      public System.IO.Stream CreateResourceReader()
+      {
+        var directory = myAssembly.myPeReader.PEHeaders.CorHeader!.ResourcesDirectory;
+        var data = myAssembly.myPeReader.GetSectionData(directory.RelativeVirtualAddress).GetContent(0, directory.Size);
+        var start = (int)myOffset;
+        var length = BitConverter.ToInt32(data.AsSpan(start, 4));
+        return new System.IO.MemoryStream(data.AsSpan(start + 4, length).ToArray(), false);
+      }
+    }
+
     internal MetadataReader Reader { get; }
     internal SignatureTypeProvider SignatureProvider { get; }
 

@@ -22,6 +22,9 @@ namespace JetBrains.ProjectModel.NuGet.Packaging
 
     public string GlobalPackagesFolder { get; }
 
+    /// <summary>Fires when the folder's packages may have changed all at once (the IDE's file watcher's, too).</summary>
+    public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Invalidated { get; } = new JetBrains.Collections.Viewable.Signal<JetBrains.Core.Unit>();
+
     public JetBrains.Collections.Viewable.ISignal<IReadOnlyCollection<NuGetNupkg>> NupkgAdded { get; } = new JetBrains.Collections.Viewable.Signal<IReadOnlyCollection<NuGetNupkg>>();
 
     /// <summary>The installed versions of the package.</summary>
