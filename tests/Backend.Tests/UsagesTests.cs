@@ -1,5 +1,9 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using JetBrains.Rider.Model;
+using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.Occurrences;
 using JetBrains.Rider.Backend.Features.Usages;
@@ -25,5 +29,40 @@ public class UsagesTests
     var groups = rules.Select(rule => rule.CreateModel(usage, null)).ToList();
     Assert.Equal(new[] { "RiderUsageLocalizer_ToLocalizedString_Default", "Other", "", "", "", "", "", "", "" }, groups.Select(group => group.Name));
     Assert.Equal(new[] { true, false, false, false, false, false, false, false, false }, groups.Select(group => group.IsSection));
+  }
+
+  // The backend publishes the grouping rules to the IDE, each on as it is by default (the folder's
+  // rule on); the IDE turns the folder's rule off, and the backend, started again, publishes it off.
+  [Fact]
+  public void KeepsTheGroupingRuleTheIdeTurnsOff()
+  {
+    var previous = Environment.GetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR");
+    var settings = Directory.CreateTempSubdirectory("settings").FullName;
+    Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", settings);
+    try
+    {
+      var folder = Directory.CreateTempSubdirectory("solution").FullName;
+      bool DirectoryRule(Solution solution, IScheduler scheduler, bool? turnTo)
+      {
+        var rules = solution.GetFindUsagesHost().GroupingRules;
+        Assert.True(SpinWait.SpinUntil(() => rules.Maybe.HasValue, TimeSpan.FromSeconds(30)));
+        var rule = rules.Value.Items.Single(r => r.Id == "Directory");
+        var enabled = rule.Enabled.Value;
+        if (turnTo is { } value)
+        {
+          scheduler.Queue(() => rule.Enabled.Value = value);
+          // The backend keeps it in its settings file.
+          var file = Path.Combine(settings, "GlobalSettings.xml");
+          SpinWait.SpinUntil(() => File.Exists(file) && File.ReadAllText(file).Contains("[Directory]"), TimeSpan.FromSeconds(30));
+        }
+        return enabled;
+      }
+      Assert.True(BackendTests.WithOpenSolution(folder, (solution, scheduler) => DirectoryRule(solution, scheduler, false)));
+      Assert.False(BackendTests.WithOpenSolution(folder, (solution, scheduler) => DirectoryRule(solution, scheduler, null)));
+    }
+    finally
+    {
+      Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous);
+    }
   }
 }

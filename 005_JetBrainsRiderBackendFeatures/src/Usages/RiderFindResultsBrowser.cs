@@ -6,7 +6,7 @@ using JetBrains.Annotations;
 using JetBrains.Application;
 using JetBrains.Application.DataContext;
 using JetBrains.Application.Settings;
-using JetBrains.Application.Settings.WellKnownRootKeys;
+using static JetBrains.Application.Settings.WellKnownRootKeys;
 using JetBrains.Application.Threading;
 using JetBrains.Application.UI.Actions.ActionManager;
 using JetBrains.Collections.Viewable;
@@ -85,10 +85,8 @@ namespace JetBrains.Rider.Backend.Features.Usages
           // Single throws if no rule, or more than one rule, has this id, so rule ids must be
           // unique.
           var r = rules.Single(rx => rx.RuleId == currentRule.Id);
-          // Settings are read by GroupingRuleName here but by RuleId in CreateRules; the stored
-          // key matches only when those two values are the same.
-          if (settings.GetIsEnabled(currentRule.GroupingRuleName, r.DefaultValue) != newIsEnabled)
-            settings.SetIsEnabled(currentRule.GroupingRuleName, newIsEnabled);
+          if (settings.GetIsEnabled(r.RuleId, r.DefaultValue) != newIsEnabled)
+            settings.SetIsEnabled(r.RuleId, newIsEnabled);
         });
       }
     }

@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The usages that the backend shows in the IDE.
+	/// The usages that the backend shows in the IDE: the highlighted ones, the rules that group usages and the sessions of searches.
 	/// </summary>
 	public class FindUsagesModel : RdExtBase
 	{
@@ -28,24 +28,43 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(RdFindUsagesSession.Read, RdFindUsagesSession.Write);
+			serializers.Register(RdShowUsagesSession.Read, RdShowUsagesSession.Write);
+			serializers.Register(RdUsage.Read, RdUsage.Write);
+			serializers.Register(RdMergeableUsage.Read, RdMergeableUsage.Write);
+			serializers.Register(BackendUrlPathSegmentUsageReference.Read, BackendUrlPathSegmentUsageReference.Write);
+			serializers.Register(BackendUrlQueryParameterUsageReference.Read, BackendUrlQueryParameterUsageReference.Write);
 		}
 		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<RdHighlights> _Highlights;
 		public void Highlights(RdHighlights value) => _Highlights.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<RdUsageGroupingRuleList> _GroupingRules;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<RdUsageGroupingRuleList> GroupingRules => _GroupingRules;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, RdUsagesSession> _Sessions;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, RdUsagesSession> Sessions => _Sessions;
 		
 		//initializer
-		protected FindUsagesModel(JetBrains.Rd.Impl.RdSignal<RdHighlights> highlights)
+		protected FindUsagesModel(JetBrains.Rd.Impl.RdSignal<RdHighlights> highlights, JetBrains.Rd.Impl.RdProperty<RdUsageGroupingRuleList> groupingRules, JetBrains.Rd.Impl.RdMap<int, RdUsagesSession> sessions)
 		{
 			if (highlights == null) throw new ArgumentNullException("highlights");
+			if (groupingRules == null) throw new ArgumentNullException("groupingRules");
+			if (sessions == null) throw new ArgumentNullException("sessions");
 			
 			_Highlights = highlights;
+			_GroupingRules = groupingRules;
+			_Sessions = sessions;
+			_GroupingRules.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("highlights", _Highlights));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("groupingRules", _GroupingRules));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("sessions", _Sessions));
 		}
 		//primary constructor
 		internal FindUsagesModel() : this(
-			new JetBrains.Rd.Impl.RdSignal<RdHighlights>(JetBrains.Rider.Model.RdHighlights.Read, JetBrains.Rider.Model.RdHighlights.Write)
+			new JetBrains.Rd.Impl.RdSignal<RdHighlights>(JetBrains.Rider.Model.RdHighlights.Read, JetBrains.Rider.Model.RdHighlights.Write),
+			new JetBrains.Rd.Impl.RdProperty<RdUsageGroupingRuleList>(JetBrains.Rider.Model.RdUsageGroupingRuleList.Read, JetBrains.Rider.Model.RdUsageGroupingRuleList.Write),
+			new JetBrains.Rd.Impl.RdMap<int, RdUsagesSession>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, JetBrains.Rider.Model.RdUsagesSession.Read, JetBrains.Rider.Model.RdUsagesSession.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -53,6 +72,8 @@ namespace JetBrains.Rider.Model
 			printer.Println("FindUsagesModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("highlights = "); _Highlights.PrintEx(printer); printer.Println();
+				printer.Print("groupingRules = "); _GroupingRules.PrintEx(printer); printer.Println();
+				printer.Print("sessions = "); _Sessions.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -12,6 +12,8 @@ namespace JetBrains.IDE
     NewTab = 4,
     PinnedTabAndPinsIt = 8,
     Unknown = 16,
-    NoActivate = 32
+    NoActivate = 32,
+    SelectWithContext = 64,
+    SwitchToWindow = 128
   }
 }

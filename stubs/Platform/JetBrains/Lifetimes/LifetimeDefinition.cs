@@ -37,6 +37,7 @@ namespace JetBrains.Lifetimes
     public Lifetime Lifetime => new Lifetime(this);
     public LifetimeStatus Status { get { lock (myLock) return myStatus; } }
     public bool IsEternal => myEternal;
+    public bool IsTerminated => Status == LifetimeStatus.Terminated;
     public int ExecutingCount => Volatile.Read(ref myExecutingCount);
 
     /// <summary>

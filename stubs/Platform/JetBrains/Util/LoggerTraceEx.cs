@@ -18,6 +18,7 @@ namespace JetBrains.Util
       private readonly ILogger myLogger;
       internal TraceWriter(ILogger logger) { myLogger = logger; }
       public void Log(string message) => myLogger.Log(LoggingLevel.TRACE, message);
+      public void LogMeasuredTime(string name, long milliseconds, string subject) => myLogger.Log(LoggingLevel.TRACE, $"{name} ({subject}): {milliseconds} ms");
       public System.IDisposable StopwatchCookie(string name) => JetBrains.Util.Logging.LoggerStructuredEx.StopwatchCookie(myLogger, name);
     }
   }

@@ -5,6 +5,9 @@ namespace JetBrains.Util
 {
   public static class StringUtil
   {
+    /// <summary>The text as a title: its first letter upper-case.</summary>
+    public static string MakeTitle(string text) => string.IsNullOrEmpty(text) ? text : char.ToUpperInvariant(text[0]) + text.Substring(1);
+
     /// <summary>The text's lines (split at any kind of line break).</summary>
     public static string[] SplitByNewLine(this string text) => text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None);
 

@@ -16,6 +16,18 @@ namespace JetBrains.Application.Settings
     public static object GetIndexedValue(this IContextBoundSettingsStore store, SettingsIndexedEntry entry, object index, IDictionary<SettingsKey, object> keyIndices) =>
       store.EnumIndexedValues(entry).FirstOrDefault(pair => Equals(pair.Key, index)).Value;
 
+    /// <summary>Sets the indexed entry's value at the index; the key's indices (none here: null) stand for the indexed keys above it.</summary>
+    public static void SetIndexedValue(this IContextBoundSettingsStore store, SettingsIndexedEntry entry, object index, IDictionary<SettingsKey, object> keyIndices, object value)
+    {
+      var member = entry.Member;
+      var entryType = member is System.Reflection.FieldInfo field ? field.FieldType : ((System.Reflection.PropertyInfo)member).PropertyType;
+      var key = Expression.Parameter(member.DeclaringType!);
+      var lambda = Expression.Lambda(typeof(Func<,>).MakeGenericType(member.DeclaringType, entryType), Expression.MakeMemberAccess(key, member), key);
+      var types = entryType.GetGenericArguments();
+      typeof(IContextBoundSettingsStore).GetMethods().Single(m => m.Name == nameof(IContextBoundSettingsStore.SetIndexedValue))
+        .MakeGenericMethod(member.DeclaringType, types[0], types[1]).Invoke(store, new[] { lambda, index, value });
+    }
+
     public static IContextBoundSettingsStoreLive BindToContextLive(this ISettingsStore store, Lifetime lifetime, ContextRange range) =>
       new Live(store.BindToContextTransient(range));
 

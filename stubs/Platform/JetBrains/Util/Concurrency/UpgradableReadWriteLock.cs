@@ -27,6 +27,11 @@ namespace JetBrains.Util.Concurrency
       private readonly Func<IDisposable> myEnter;
       public Side(Func<IDisposable> enter) => myEnter = enter;
       public IDisposable Using() => myEnter();
+
+      private readonly System.Threading.ThreadLocal<System.Collections.Generic.Stack<IDisposable>> myHeld = new(() => new());
+      /// <summary>Takes the lock until the same thread releases it.</summary>
+      public void Acquire() => myHeld.Value.Push(myEnter());
+      public void Release() => myHeld.Value.Pop().Dispose();
     }
 
     private sealed class Release : IDisposable

@@ -38,5 +38,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string UsageGrouping_Namespace_Text => ResourceManager.GetString("UsageGrouping_Namespace_Text", null);
     public static string UsageGrouping_Type_Text => ResourceManager.GetString("UsageGrouping_Type_Text", null);
     public static string UsageGrouping_Member_Text => ResourceManager.GetString("UsageGrouping_Member_Text", null);
+    public static string SearchTarget_Text => ResourceManager.GetString("SearchTarget_Text", null);
+    public static string SearchTargets_Text => ResourceManager.GetString("SearchTargets_Text", null);
   }
 }

@@ -9,6 +9,8 @@ namespace JetBrains.MelbeTra.Psi.Files
     IEnumerable<IFile> GetPsiFiles(IPsiSourceFile sourceFile);
     IFile GetPrimaryPsiFile(IPsiSourceFile sourceFile);
     void CommitAllDocuments();
+    /// <summary>Whether the code model holds every document's changes (it parses nothing, so nothing waits).</summary>
+    bool AllDocumentsAreCommitted => true;
 
     /// <summary>Commits the documents' changes to the code model, then runs the action (or, if a write interrupts it, the other).</summary>
     void CommitAllDocumentsAsync(System.Action onCommitted, System.Action onInterrupted);

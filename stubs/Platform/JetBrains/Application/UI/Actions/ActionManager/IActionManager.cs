@@ -7,5 +7,7 @@ namespace JetBrains.Application.UI.Actions.ActionManager
     JetBrains.Application.Threading.IShellLocks Locks { get; }
     /// <summary>The definitions of the actions, by their types.</summary>
     ActionDefs Defs => new ActionDefs();
+    /// <summary>Runs the action of the type in the context.</summary>
+    void ExecuteAction<T>(JetBrains.Application.DataContext.IDataContext context) where T : class;
   }
 }

@@ -5,5 +5,6 @@ namespace JetBrains.Application.UI.Controls.TreeView
   {
     public bool Expanded { get; set; }
     public bool Selected { get; set; }
+    public bool Focused { get; set; }
   }
 }

@@ -14,6 +14,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
     public DeclaredElementOccurrence(IDeclaredElement element) { OccurrenceElement = new Envoy(element); }
 
     public IDeclaredElementEnvoy OccurrenceElement { get; }
+    /// <summary>The element the occurrence shows (the one found).</summary>
+    public IDeclaredElementEnvoy DisplayElement => OccurrenceElement;
     public OccurrencePresentationOptions PresentationOptions { get; set; } = new OccurrencePresentationOptions();
 
     public string DumpToString() => OccurrenceElement.GetValidDeclaredElement()?.ShortName;

@@ -1,4 +1,5 @@
-// Stand-in for the vendor platform's RangeOccurrence: a range of a source file that a search found.
+// Stand-in for the vendor platform's RangeOccurrence: a range of a source file that a search found, in
+// its line of the document.
 using JetBrains.Application.UI.PopupLayout;
 using JetBrains.DocumentModel;
 using JetBrains.IDE;
@@ -7,7 +8,7 @@ using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Feature.Services.Occurrences
 {
-  public class RangeOccurrence : IOccurrence
+  public class RangeOccurrence : IHaveDocumentRangeOccurrence
   {
     private readonly ISolution mySolution;
 
@@ -24,6 +25,13 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
     public bool IsValid => Range.IsValid();
     public ISolution GetSolution() => mySolution ?? SourceFile?.GetSolution();
     public DocumentRange GetDocumentRange() => Range;
+    public IPsiSourceFile CachedSourceFile => SourceFile;
+    public OccurrencePresentationOptions PresentationOptions { get; set; } = new OccurrencePresentationOptions();
+
+    /// <summary>Where the range starts, its line's text and its range in that line.</summary>
+    public DocumentCoords DocumentCoords => Range.Document.GetCoordsByOffset(Range.TextRange.StartOffset);
+    public string Line => Range.Document.GetLineText(DocumentCoords.Line);
+    public JetBrains.Util.TextRange OccurrenceRange => Range.TextRange.Shift(-Range.Document.GetLineStartOffset(DocumentCoords.Line));
 
     public string DumpToString() => SourceFile != null ? SourceFile.GetLocation().FullPath + ":" + Range.TextRange : Range.ToString();
 

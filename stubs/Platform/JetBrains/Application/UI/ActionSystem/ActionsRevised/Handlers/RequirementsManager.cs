@@ -9,6 +9,7 @@ namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Handlers
   public class RequirementsManager
   {
     public void ExecuteActionAsync(IActionRequirement requirement, System.Action action, System.Action onInterrupted) => action();
+    public void ExecuteActionAsync(IActionRequirement requirement, System.Action action, System.Action onInterrupted, bool showProgress) => action();
 
     /// <summary>Has the requirement met, then runs the action if any.</summary>
     public void PushRequirement(IActionRequirement requirement, System.Action action) => action?.Invoke();
