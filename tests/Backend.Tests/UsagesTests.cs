@@ -65,4 +65,27 @@ public class UsagesTests
       Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous);
     }
   }
+
+  // The results of a search that the platform shows become a session of the IDE's model: its title,
+  // and its usages, each with its line's text, its place in the line and a group of each rule.
+  [Fact]
+  public void ShowsASearchsResultsAsASessionOfTheIde()
+  {
+    using var definition = Lifetime.Define();
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var document = new JetBrains.RdBackend.Common.Features.Documents.RiderDocument(Path.Combine(folder, "A.cs"), "class A\n{\n  A a;\n}\n");
+    var sourceFile = solution.GetComponent<JetBrains.MelbeTra.Psi.Modules.PsiModules>().GetPsiSourceFile(document);
+    var usage = new RangeOccurrence(sourceFile, new JetBrains.DocumentModel.DocumentRange(document, new JetBrains.Util.TextRange(12, 13)));
+    var request = new JetBrains.MelbeTra.Feature.Services.Navigation.Requests.SearchRequestStub(solution, "usages of A");
+
+    solution.GetComponent<RiderFindResultsBrowser>().ShowContent(
+      new JetBrains.MelbeTra.Feature.Services.Navigation.Descriptors.SearchUsagesDescriptor(request, new IOccurrence[] { usage }, new JetBrains.MelbeTra.Psi.IDeclaredElementEnvoy[0]));
+
+    var session = (RdFindUsagesSession)JetBrains.Rider.Backend.Features.RiderProjectModelExtensions.GetCurrentSolution(solution.GetComponent<SolutionModel>()).GetFindUsagesHost().Sessions.Values.Single();
+    Assert.Equal("Usages of A", session.Title);
+    var found = (RdMergeableUsage)session.Usages.Items.Single().Single();
+    Assert.Equal(("  A a;", 2, 2, 3), (found.LineText, found.Position.Line, found.Position.StartOffsetInLine, found.Position.EndOffsetInLine));
+    Assert.Equal(9, found.Groups.Count);
+  }
 }
