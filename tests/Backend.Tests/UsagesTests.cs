@@ -67,13 +67,17 @@ public class UsagesTests
   }
 
   // The results of a search that the platform shows become a session of the IDE's model: its title,
-  // and its usages, each with its line's text, its place in the line and a group of each rule.
+  // and its usages, each with its line's text, its place in the line and a group of each rule; an
+  // action that the IDE runs on a row of the session gets the row's file.
   [Fact]
   public void ShowsASearchsResultsAsASessionOfTheIde()
   {
     using var definition = Lifetime.Define();
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
-    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><EnableDefaultCompileItems>false</EnableDefaultCompileItems></PropertyGroup>" +
+      "<ItemGroup><Compile Include=\"A.cs\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A\n{\n  A a;\n}\n");
+    var (_, container, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
     var document = new JetBrains.RdBackend.Common.Features.Documents.RiderDocument(Path.Combine(folder, "A.cs"), "class A\n{\n  A a;\n}\n");
     var sourceFile = solution.GetComponent<JetBrains.MelbeTra.Psi.Modules.PsiModules>().GetPsiSourceFile(document);
     var usage = new RangeOccurrence(sourceFile, new JetBrains.DocumentModel.DocumentRange(document, new JetBrains.Util.TextRange(12, 13)));
@@ -87,5 +91,10 @@ public class UsagesTests
     var found = (RdMergeableUsage)session.Usages.Items.Single().Single();
     Assert.Equal(("  A a;", 2, 2, 3), (found.LineText, found.Position.Line, found.Position.StartOffsetInLine, found.Position.EndOffsetInLine));
     Assert.Equal(9, found.Groups.Count);
+
+    // The IDE runs an action on the usage's row of the file's group: the action's data are the usage's file.
+    var context = container.GetComponent<JetBrains.RdBackend.Common.Features.Actions.RiderDataContextFactory>().CreateDataContextFrom(definition.Lifetime,
+      new System.Collections.Generic.List<RdDataConstant> { new RdUsageConstant(new[] { new RdSelectedUsage(session.Usages.ListId, 0, "File") }) });
+    Assert.Equal("A.cs", ((JetBrains.ProjectModel.IProjectFile)context.GetData(JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.PROJECT_MODEL_ELEMENTS).Single()).Name);
   }
 }

@@ -34,6 +34,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdMergeableUsage.Read, RdMergeableUsage.Write);
 			serializers.Register(BackendUrlPathSegmentUsageReference.Read, BackendUrlPathSegmentUsageReference.Write);
 			serializers.Register(BackendUrlQueryParameterUsageReference.Read, BackendUrlQueryParameterUsageReference.Write);
+			serializers.Register(RdUsageConstant.Read, RdUsageConstant.Write);
 		}
 		
 		//fields

@@ -87,9 +87,11 @@ namespace JetBrains.ProjectModel.Impl
       }
     }
 
+    /// <summary>The items of the location in the solution's projects, and its miscellaneous file.</summary>
     public IEnumerable<IProjectItem> FindProjectItemsByLocation(VirtualFileSystemPath location)
     {
-      lock (myMiscFiles) return myMiscFiles.TryGetValue(location, out var file) ? new IProjectItem[] { file } : new IProjectItem[0];
+      var items = SolutionProjectsEx.FindProjectItemsByLocation(this, location);
+      lock (myMiscFiles) return myMiscFiles.TryGetValue(location, out var file) ? items.Append(file).ToList() : items;
     }
     public object GetComponent(Type type) => Container.GetComponent(type);
     public IEnumerable<object> GetComponents(Type type) => Container.GetComponents(type);

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's project element of an occurrence: the project file that holds
-// the occurrence's declaration.
+// the occurrence's declaration, or the range found.
 using System.Linq;
 using JetBrains.MelbeTra.Feature.Services.Occurrences.OccurrenceInformation;
 using JetBrains.ProjectModel;
@@ -12,6 +12,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
     {
       var sourceFile = occurrence is DeclarationOccurrence declarationOccurrence
         ? declarationOccurrence.Declaration.GetSourceFile()
+        : occurrence is RangeOccurrence rangeOccurrence ? rangeOccurrence.SourceFile
         : occurrence.GetDeclaredElement()?.GetSourceFiles().FirstOrDefault();
       var projectFile = sourceFile?.ToProjectFile();
       return projectFile == null ? null : new ProjectModelElementEnvoy(projectFile);
