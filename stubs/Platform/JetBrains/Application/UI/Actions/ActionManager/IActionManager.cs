@@ -9,5 +9,7 @@ namespace JetBrains.Application.UI.Actions.ActionManager
     ActionDefs Defs => new ActionDefs();
     /// <summary>The handlers that evaluate the actions.</summary>
     JetBrains.Application.UI.ActionsRevised.Handlers.ActionHandlers Handlers => new JetBrains.Application.UI.ActionsRevised.Handlers.ActionHandlers();
+    /// <summary>Runs the action of the type in the context.</summary>
+    void ExecuteAction<T>(JetBrains.Application.DataContext.IDataContext context) where T : class;
   }
 }
