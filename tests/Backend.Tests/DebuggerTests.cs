@@ -330,6 +330,22 @@ public class DebuggerTests
     Assert.Equal(1, Volatile.Read(ref steps));
   }
 
+  // The IDE's debugger asks the backend's code model about the code: a type to navigate to, by its
+  // CLR name, that no module of the solution declares is not navigated to, and an expression's
+  // sandbox document that the backend never made has no extra information.
+  [Fact]
+  public void TheDebuggersQuestionsAboutTheCodeReachTheCodeModel()
+  {
+    var (navigated, extraInfo) = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, _) =>
+    {
+      var model = solution.GetPsiDebuggerHostModel();
+      return (((IRdCall<TryNavigateToTypeArg, bool>)model.TryNavigateToType).Sync(new TryNavigateToTypeArg("Nowhere.NoSuchType"), new RpcTimeouts(TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(30))),
+        ((IRdCall<GetExtraInfoArg, ExtraInfo>)model.GetExtraInfo).Sync(new GetExtraInfoArg(new RdFileDocumentId("/nowhere/A.cs"))));
+    });
+    Assert.False(navigated);
+    Assert.Null(extraInfo);
+  }
+
   private static T WithWorker<T>(Func<DebuggerWorkerToHostModel, IScheduler, T> worker, Action<RdShellModel> ide = null)
   {
     var port = FreePort();

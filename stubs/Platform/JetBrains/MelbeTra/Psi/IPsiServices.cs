@@ -15,6 +15,8 @@ namespace JetBrains.MelbeTra.Psi
     IPsiTransactions Transactions { get; }
     JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
     JetBrains.MelbeTra.Psi.Search.IFinder ParallelFinder { get; }
+    /// <summary>The finder whose searches may run while the code changes (the stand-in's is the finder).</summary>
+    JetBrains.MelbeTra.Psi.Search.IFinder AsyncFinder => Finder;
     JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }
     JetBrains.MelbeTra.Psi.Caches.IPsiCaches Caches { get; }
   }

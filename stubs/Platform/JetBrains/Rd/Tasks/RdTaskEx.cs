@@ -86,6 +86,10 @@ namespace JetBrains.Rd.Tasks
     public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<TReq, TRes> handler, TaskScheduler scheduler) =>
       endpoint.SetAsync((lifetime, request) => Task.Factory.StartNew(() => handler(request), lifetime, TaskCreationOptions.None, scheduler));
 
+    /// <summary>Answers each request with the handler's task, which the handler starts on the task scheduler.</summary>
+    public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, RdTask<TRes>> handler, TaskScheduler scheduler) =>
+      endpoint.SetAsync((lifetime, request) => Task.Factory.StartNew(() => handler(lifetime, request).AsTask(), lifetime, TaskCreationOptions.None, scheduler).Unwrap());
+
     /// <summary>Answers each request with the task of the handler, which starts on the task scheduler.</summary>
     public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler, TaskScheduler asyncScheduler) =>
       endpoint.SetAsync((lifetime, request) => Task.Factory.StartNew(() => handler(lifetime, request), lifetime, TaskCreationOptions.None, asyncScheduler).Unwrap());

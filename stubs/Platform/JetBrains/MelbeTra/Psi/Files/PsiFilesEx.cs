@@ -27,6 +27,10 @@ namespace JetBrains.MelbeTra.Psi.Files
     public static Task CommitWithRetryMainRead(this IPsiFiles psiFiles, Lifetime lifetime, Action action) =>
       JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainRead(lifetime, action);
 
+    /// <summary>Reads on the main thread once the documents are committed (at once, in the stand-in).</summary>
+    public static Task<T> CommitWithRetryMainRead<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
+      JetBrains.MelbeTra.Resources.Shell.ShellLifetimes.StartMainReadAsync(lifetime, () => Task.FromResult(read()));
+
     /// <summary>Reads the trees off the main thread once the documents are committed (at once, in the stand-in).</summary>
     public static Task<T> StartBackgroundReadOnCommit<T>(this IPsiFiles psiFiles, Lifetime lifetime, Func<T> read) =>
       Task.Run(read, lifetime);

@@ -13,7 +13,17 @@ namespace JetBrains.MelbeTra.Psi.Search
     void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,
       JetBrains.Application.Progress.IProgressIndicator progress);
     void FindInheritors(ITypeElement typeElement, IFindResultConsumer<IDeclaredElement> consumer, IProgressIndicator progress);
+    /// <summary>Passes the consumer each inheritor found, as a result of an inherited element.</summary>
+    void FindInheritors(ITypeElement typeElement, FindResultConsumer consumer, IProgressIndicator progress) =>
+      FindInheritors(typeElement, new InheritorsConsumer(consumer), progress);
     void FindImplementingMembers(IOverridableMember member, ITypeElement inType, ISubstitution substitution, IFindResultConsumer<IDeclaredElement> consumer,
       SearchImplementorsPattern pattern, IProgressIndicator progress);
+  }
+
+  internal sealed class InheritorsConsumer : IFindResultConsumer<IDeclaredElement>
+  {
+    private readonly FindResultConsumer myConsumer;
+    public InheritorsConsumer(FindResultConsumer consumer) => myConsumer = consumer;
+    public void Consume(IDeclaredElement result) => myConsumer.Merge(new FindResultInheritedElement(result));
   }
 }

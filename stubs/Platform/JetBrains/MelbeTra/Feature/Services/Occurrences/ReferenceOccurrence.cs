@@ -17,6 +17,11 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
       myTypeElement = typeElement == null ? null : new ElementEnvoy(typeElement);
     }
 
+    /// <summary>How the use accesses the element.</summary>
+    public ReferenceAccessType AccessType { get; init; } = ReferenceAccessType.OTHER;
+    /// <summary>The line and column of the use in its document.</summary>
+    public JetBrains.DocumentModel.DocumentCoords DocumentCoords { get; init; }
+
     /// <summary>The member that the use is in, or null.</summary>
     public IDeclaredElementEnvoy GetTypeMember() => myTypeMember;
     /// <summary>The type that the use is in, or null.</summary>

@@ -12,5 +12,8 @@ namespace JetBrains.RdBackend.Common.Features.Documents
   {
     public IProjectFile GetOrCreateSandboxProjectFile(RdDocumentId documentId, SandboxInfo sandboxInfo, Lifetime lifetime) =>
       throw new NotSupportedException($"The sandbox document {documentId.ToDebugString()} needs the code model's sandbox files");
+
+    /// <summary>The extra information of a sandbox document; none, as no sandbox is made here.</summary>
+    public ExtraSandboxDocumentInfo? GetExtraInfos(RdDocumentId documentId) => null;
   }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the vendor platform's FindResultInheritedElement: an element that a search for
+// inheritors found.
+namespace JetBrains.MelbeTra.Psi.Search
+{
+  public class FindResultInheritedElement : FindResult
+  {
+    public FindResultInheritedElement(IDeclaredElement declaredElement) { DeclaredElement = declaredElement; }
+
+    public IDeclaredElement DeclaredElement { get; }
+  }
+}
