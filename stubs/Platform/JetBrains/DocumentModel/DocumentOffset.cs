@@ -17,6 +17,8 @@ namespace JetBrains.DocumentModel
     public IDocument Document { get; }
     public int Offset { get; }
     public bool IsValid() => Document != null && Offset >= 0;
+    /// <summary>The line and column of the offset in its document.</summary>
+    public DocumentCoords ToDocumentCoords() => Document.GetCoordsByOffset(Offset);
     public JetBrains.TextControl.DocOffset DocOffset() => new JetBrains.TextControl.DocOffset(Offset);
     public bool Equals(DocumentOffset other) => Document == other.Document && Offset == other.Offset;
     public override bool Equals(object obj) => obj is DocumentOffset other && Equals(other);

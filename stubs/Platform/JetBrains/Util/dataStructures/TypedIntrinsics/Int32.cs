@@ -12,6 +12,7 @@ namespace JetBrains.Util.dataStructures.TypedIntrinsics
     public Int32(int value) { Value = value; }
     public int Value { get; }
     public int ToInt32(System.IFormatProvider provider) => Value;
+    public string ToString(System.IFormatProvider provider) => Value.ToString(provider);
     public Int32<T> Plus1() => new Int32<T>(Value + 1);
 
     public static Int32<T> operator -(Int32<T> left, Int32<T> right) => new Int32<T>(left.Value - right.Value);
