@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using JetBrains.Collections.Viewable;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using Xunit;
@@ -28,5 +32,46 @@ public class InteractiveTests
     var output = Path.Combine(folder, "Lib", "bin", "Debug", "net10.0", "Lib.dll");
     Assert.Equal(new[] { output }, project);
     Assert.Equal(new[] { output }, solution);
+  }
+  // The IDE's options dialog opens the C# interactive page: the path that the IDE chooses for the
+  // interactive tool in the page's file chooser is the tool's setting.
+  [Fact]
+  public void TheInteractivePageSetsTheToolThatTheIdeChooses()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SettingsViewModel model = null;
+    scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    System.Linq.Expressions.Expression<Func<JetBrains.Rider.Backend.Features.Interactive.Csi.Options.CSharpInteractiveOptions, string>> toolPath = s => s.ToolPath;
+    var before = settings.GetValue(toolPath);
+    var tool = Path.Combine(Directory.CreateTempSubdirectory("csi").FullName, "csi.dll");
+    File.WriteAllText(tool, "");
+    try
+    {
+      OptionsPageInfo body = null;
+      scheduler.Queue(() =>
+      {
+        var dialog = new OptionsDialog(null);
+        model.OptionsDialog.Value = dialog;
+        var page = new LoadedOptionsPage();
+        page.Body.Advise(lifetime, value => body = value);
+        dialog.LoadedPages[new PageId("CSharpInteractiveOptionsPage")] = page;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, TimeSpan.FromSeconds(30));
+      var grid = (JetBrains.Rider.Model.UIAutomation.BeVerticalGrid)Assert.IsType<BeSimpleOptionsPageContent>(body.Content).Content;
+      var chooser = grid.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeFileChooser>().Single();
+      scheduler.Queue(() => chooser.Path.Value = tool);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => settings.GetValue(toolPath) != tool, TimeSpan.FromSeconds(30));
+      Assert.Equal(tool, settings.GetValue(toolPath));
+    }
+    finally
+    {
+      settings.SetValue(toolPath, before);
+    }
   }
 }

@@ -12,6 +12,11 @@ namespace JetBrains.ProjectModel.Resources
       public static readonly IconId Id = new CompiledIconCsId(typeof(Project));
     }
 
+    public sealed class CsharpProject : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(CsharpProject));
+    }
+
     public sealed class UnloadedProject : CompiledIconCsClass
     {
       public static readonly IconId Id = new CompiledIconCsId(typeof(UnloadedProject));

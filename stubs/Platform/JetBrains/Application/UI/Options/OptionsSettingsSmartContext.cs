@@ -9,7 +9,7 @@ using JetBrains.Lifetimes;
 
 namespace JetBrains.Application.UI.Options
 {
-  public class OptionsSettingsSmartContext
+  public class OptionsSettingsSmartContext : IContextBoundSettingsStore
   {
     private readonly IContextBoundSettingsStore myStore;
 
@@ -66,5 +66,24 @@ namespace JetBrains.Application.UI.Options
       property.Value = GetValue(entry);
       property.Change.Advise(lifetime, value => SetValue(entry, value));
     }
+  
+    // As a settings store, the page's context reads and writes the store that it edits.
+    SettingsSchema IContextBoundSettingsStore.Schema => myStore.Schema;
+    ISettingsStore IContextBoundSettingsStore.SettingsStore => myStore.SettingsStore;
+    object IContextBoundSettingsStore.GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
+    TValue IContextBoundSettingsStore.GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
+      myStore.GetIndexedValue(entry, index);
+    System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> IContextBoundSettingsStore.EnumIndexedValues(SettingsIndexedEntry entry) =>
+      myStore.EnumIndexedValues(entry);
+    ISource<SettingsStoreChangeArgs> IContextBoundSettingsStore.Changed => myStore.Changed;
+    void IContextBoundSettingsStore.SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, DataFlow.IProperty<T> property) =>
+      myStore.SetBinding(lifetime, entry, property);
+    System.Collections.Generic.IDictionary<TIndex, TValue> IContextBoundSettingsStore.EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>
+      myStore.EnumIndexedValues(entry);
+    System.Collections.Generic.IEnumerable<JetBrains.Util.Pair<TIndex, TKey>> IContextBoundSettingsStore.EnumIndexedKeys<TIndex, TKey>(SettingsIndexedKey key) =>
+      myStore.EnumIndexedKeys<TIndex, TKey>(key);
+    void IContextBoundSettingsStore.CreateIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.CreateIndexedKey(key, indices);
+    void IContextBoundSettingsStore.DeleteIndexedKey(SettingsIndexedKey key, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.DeleteIndexedKey(key, indices);
+    void IContextBoundSettingsStore.SetKey<TKey>(SettingsIndexedKey key, TKey value, System.Collections.Generic.IDictionary<SettingsKey, object> indices) => myStore.SetKey(key, value, indices);
   }
 }

@@ -177,6 +177,28 @@ namespace JetBrains.IDE.UI.Options
 
     public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, JetBrains.UI.RichText.RichText text) => AddBoolOption(entry, text.Text);
 
+    /// <summary>A check box of the entry (the IDE's check box shows no tooltip).</summary>
+    public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, string text, string toolTip) => AddBoolOption(entry, text);
+
+    /// <summary>A comment under the options above it.</summary>
+    public void AddCommentText(string text) => AddControl(CreateCommentText(text));
+
+    /// <summary>
+    /// A chooser of a file, the property's value, that the IDE's dialog of files picks or one of the
+    /// suggested paths; the chosen path is written to the property, an empty one as the empty path
+    /// (the IDE's chooser shows no validation, so the rules are not asked).
+    /// </summary>
+    public BeFileChooser AddFileChooserOption(DataFlow.IProperty<JetBrains.Util.FileSystemPath> property, string toolTip, JetBrains.Util.FileSystemPath defaultPath,
+      IconHostBase iconHost, Application.UI.Controls.FileSystem.ICommonFileDialogs commonFileDialogs, JetBrains.Util.FileSystemPath initialFolder, bool onlyFolders,
+      string filter, List<string> suggestions, params (Func<JetBrains.Util.FileSystemPath, bool> Rule, Rider.Model.UIAutomation.ValidationStates State)[] validationRules)
+    {
+      var chooser = new BeFileChooser(toolTip, defaultPath.FullPath, suggestions);
+      chooser.Path.Value = property.Value?.FullPath ?? "";
+      chooser.Path.Change.Advise(Lifetime, path => property.Value = JetBrains.Util.FileSystemPath.TryParse(path));
+      AddControl(chooser);
+      return chooser;
+    }
+
     /// <summary>A choice of the values of the entry's enum but the excluded ones, by name.</summary>
     public BeComboBox AddComboEnum<TKey, TEnum>(Expression<Func<TKey, TEnum>> entry, string text, params TEnum[] excluded) where TEnum : struct, Enum
     {
