@@ -281,4 +281,23 @@ public class NuGetTests
       System.Environment.SetEnvironmentVariable("rider.restore.design.time.build.enabled", null);
     }
   }
+
+  // A project that names its packages in packages.config is the NuGet project of the MSBuild host's
+  // project system, named after the project: its installed packages are those that the file names.
+  [Fact]
+  public void ReadsThePackagesOfAPackagesConfigProject()
+  {
+    var folder = CreateSolution("<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
+      "<PropertyGroup><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "packages.config"), "<packages><package id=\"Demo.Lib\" version=\"1.2.3\" targetFramework=\"net48\" /></packages>");
+    WithIde(folder, (_, _, solution) =>
+    {
+      var project = solution.GetAllProjects().Single(p => p.Name == "App");
+      var nuGetProject = solution.GetComponent<JetBrains.ProjectModel.NuGet.PackageManagement.NuGetSolutionManager>().GetNuGetProject(project);
+      Assert.IsType<JetBrains.RdBackend.Common.Features.ProjectModel.NuGet.NuGetMsBuildProject>(nuGetProject);
+      Assert.Equal("App", nuGetProject.GetMetadata<string>(global::NuGet.ProjectManagement.NuGetProjectMetadataKeys.Name));
+      var package = Assert.Single(nuGetProject.GetInstalledPackagesAsync(CancellationToken.None).Result);
+      Assert.Equal(new PackageIdentity("Demo.Lib", NuGetVersion.Parse("1.2.3")), package.PackageIdentity);
+    });
+  }
 }

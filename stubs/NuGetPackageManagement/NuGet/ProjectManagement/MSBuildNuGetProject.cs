@@ -19,6 +19,20 @@ namespace NuGet.ProjectManagement
       myPackagesConfigFolderPath = packagesConfigFolderPath;
     }
 
+    /// <summary>The NuGet project of the project system's project, named after it.</summary>
+    public MSBuildNuGetProject(IMSBuildProjectSystem msbuildNuGetProjectSystem, string folderNuGetProjectPath, string packagesConfigFolderPath)
+      : this(folderNuGetProjectPath, packagesConfigFolderPath, new Dictionary<string, object>
+      {
+        [NuGetProjectMetadataKeys.Name] = msbuildNuGetProjectSystem.ProjectName,
+        [NuGetProjectMetadataKeys.UniqueName] = msbuildNuGetProjectSystem.ProjectUniqueName,
+        [NuGetProjectMetadataKeys.FullPath] = msbuildNuGetProjectSystem.ProjectFullPath
+      })
+    {
+      ProjectSystem = msbuildNuGetProjectSystem;
+    }
+
+    public IMSBuildProjectSystem ProjectSystem { get; }
+
     public FolderNuGetProject FolderNuGetProject { get; }
 
     public override Task<IEnumerable<PackageReference>> GetInstalledPackagesAsync(CancellationToken token)
