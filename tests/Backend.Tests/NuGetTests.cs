@@ -252,7 +252,12 @@ public class NuGetTests
     var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
     SettingsViewModel model = null;
     scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
-    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, CreateSolution(), wire.Port);
+    // The settings of a folder of the test's own, where the restore options are left to NuGet.Config.
+    var previous = System.Environment.GetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR");
+    System.Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", Directory.CreateTempSubdirectory("settings").FullName);
+    ISolution solution;
+    try { (_, _, solution) = BackendTests.OpenInProcess(lifetime, CreateSolution(), wire.Port); }
+    finally { System.Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous); }
     var startupRestore = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.NuGet.RiderNuGetStartupRestore>();
     var designTime = solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.MsBuild.RiderMsBuildRestoreDesignTimeManager>();
     System.Environment.SetEnvironmentVariable("rider.restore.design.time.build.enabled", "true");

@@ -34,7 +34,7 @@ namespace JetBrains.Rider.Backend.Features.NuGet
     {
       // The result always ends with one path separator; an "obj" path becomes "obj" plus the
       // separator, and an existing trailing separator is not doubled.
-      var restoreOutputPath = Utils.PrepareNugetPath(GetRestoreOutputSystemPath(rdProjectDescription, msBuildProject));
+      var restoreOutputPath = Cache.Utils.PrepareNugetPath(GetRestoreOutputSystemPath(rdProjectDescription, msBuildProject));
       if (!restoreOutputPath.EndsWith(FileSystemDefinition.GetPathSeparator(InteractionContext.SolutionContext)))
         restoreOutputPath += FileSystemDefinition.GetPathSeparator(InteractionContext.SolutionContext);
       return restoreOutputPath;
