@@ -305,4 +305,19 @@ public class NuGetTests
       Assert.Equal(new PackageIdentity("Demo.Lib", NuGetVersion.Parse("1.2.3")), package.PackageIdentity);
     });
   }
+
+  // Opened, a solution whose NuGet.Config leaves the restore on has its projects' packages restored
+  // once it is loaded, with no request of the IDE.
+  [Fact]
+  public void RestoresThePackagesWhenTheSolutionOpens()
+  {
+    var folder = CreateSolution(AppReferencingDemoLib);
+    WithIde(folder, (_, _, _) =>
+    {
+      var assets = Path.Combine(folder, "obj", "project.assets.json");
+      string Assets() { try { return File.ReadAllText(assets); } catch (IOException) { return ""; } }
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !Assets().Contains("Demo.Lib/1.2.3"), System.TimeSpan.FromSeconds(120));
+      Assert.Contains("Demo.Lib/1.2.3", Assets());
+    });
+  }
 }

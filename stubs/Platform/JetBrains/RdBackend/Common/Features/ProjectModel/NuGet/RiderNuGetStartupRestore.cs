@@ -1,10 +1,15 @@
 // Stand-in for the vendor platform's NuGet startup restore: whether the NuGet options restore the
-// missing packages when the solution opens. An option left to NuGet.Config takes the config's
-// packageRestore values (`enabled` and `automatic`, each on unless the config turns it off).
+// missing packages when the solution opens, and, once it is loaded, that restore (by the operator,
+// with the SDK). An option left to NuGet.Config takes the config's packageRestore values (`enabled`
+// and `automatic`, each on unless the config turns it off).
+using System.Linq;
 using JetBrains.Application.Settings;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.NuGet.Configs;
+using JetBrains.ProjectModel.NuGet.Operations;
 using JetBrains.ProjectModel.NuGet.Options;
+using JetBrains.ProjectModel.Tasks;
+using JetBrains.Util;
 using NuGet.Configuration;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.NuGet
@@ -15,10 +20,18 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.NuGet
     private readonly ISolution mySolution;
     private readonly NuGetConfigManager myConfigManager;
 
-    public RiderNuGetStartupRestore(ISolution solution, NuGetConfigManager configManager)
+    public RiderNuGetStartupRestore(ISolution solution, NuGetConfigManager configManager, NuGetOperator nuGetOperator,
+      ISolutionLoadTasksScheduler scheduler, ILogger logger)
     {
       mySolution = solution;
       myConfigManager = configManager;
+      scheduler.EnqueueTask(new SolutionLoadTask("NuGet startup restore", SolutionLoadTaskKinds.AfterDone, () =>
+      {
+        if (!RestorePackagesOnStartup || !solution.GetAllProjects().Any()) return;
+        nuGetOperator.RestoreAsync(NuGetNotificationMode.Automatic, NuGetRestoreStrategy.All, "Restore on startup")
+          .ContinueWith(restore => logger.Warn($"NuGet startup restore: {restore.Exception?.GetBaseException().Message}"),
+            System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
+      }));
     }
 
     public bool RestorePackagesOnStartup
