@@ -25,6 +25,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Long,
 		Tall,
 		Large,
-		ExtraLarge
+		ExtraLarge,
+		LARGE
 	}
 }

@@ -20,6 +20,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// Whether a dialog holds the input of the IDE until it closes.
 	/// </summary>
 	public enum DialogModality {
-		Modal
+		Modal,
+		MODAL
 	}
 }

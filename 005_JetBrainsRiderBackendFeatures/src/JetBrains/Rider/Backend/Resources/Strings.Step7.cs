@@ -66,6 +66,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string _DataContextClass_Text => ResourceManager.GetString("_DataContextClass_Text", null);
     public static string SpecifyADataContextClass_Text => ResourceManager.GetString("SpecifyADataContextClass_Text", null);
     public static string AddMVCControllerWithActionsUsingEntity_Text => ResourceManager.GetString("AddMVCControllerWithActionsUsingEntity_Text", null);
+    public static string AddRazorPage_Text => ResourceManager.GetString("AddRazorPage_Text", null);
+    public static string AddRazorPageUsingEntityFramework_Text => ResourceManager.GetString("AddRazorPageUsingEntityFramework_Text", null);
     public static string AddRazorPageUsingEntityFrameworkCRUD_Text => ResourceManager.GetString("AddRazorPageUsingEntityFrameworkCRUD_Text", null);
     public static string GenerateRazorPagesUsingEntityFramework_Text => ResourceManager.GetString("GenerateRazorPagesUsingEntityFramework_Text", null);
   }

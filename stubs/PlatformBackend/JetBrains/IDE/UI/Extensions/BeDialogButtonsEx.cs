@@ -17,7 +17,7 @@ namespace JetBrains.IDE.UI.Extensions
     /// keeps it disabled while the property given is false, or while a control is invalid).
     /// </summary>
     public static BeDialog WithOkButton(this BeDialog dialog, Lifetime lifetime, System.Action action,
-      JetBrains.Collections.Viewable.IViewableProperty<bool> enabled, bool disableWhenInvalid, string text)
+      JetBrains.Collections.Viewable.IViewableProperty<bool> enabled = null, bool disableWhenInvalid = false, string text = "OK")
     {
       dialog.Buttons.Add(BeControls.GetLinkButton(text, lifetime, () =>
       {
