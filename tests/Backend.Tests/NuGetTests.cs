@@ -252,7 +252,12 @@ public class NuGetTests
     var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
     SettingsViewModel model = null;
     scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
-    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, CreateSolution(), wire.Port);
+    // The settings of a folder of the test's own, where the restore options are left to NuGet.Config.
+    var previous = System.Environment.GetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR");
+    System.Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", Directory.CreateTempSubdirectory("settings").FullName);
+    ISolution solution;
+    try { (_, _, solution) = BackendTests.OpenInProcess(lifetime, CreateSolution(), wire.Port); }
+    finally { System.Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous); }
     var startupRestore = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.NuGet.RiderNuGetStartupRestore>();
     var designTime = solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.MsBuild.RiderMsBuildRestoreDesignTimeManager>();
     System.Environment.SetEnvironmentVariable("rider.restore.design.time.build.enabled", "true");
@@ -280,5 +285,39 @@ public class NuGetTests
     {
       System.Environment.SetEnvironmentVariable("rider.restore.design.time.build.enabled", null);
     }
+  }
+
+  // A project that names its packages in packages.config is the NuGet project of the MSBuild host's
+  // project system, named after the project: its installed packages are those that the file names.
+  [Fact]
+  public void ReadsThePackagesOfAPackagesConfigProject()
+  {
+    var folder = CreateSolution("<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
+      "<PropertyGroup><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "packages.config"), "<packages><package id=\"Demo.Lib\" version=\"1.2.3\" targetFramework=\"net48\" /></packages>");
+    WithIde(folder, (_, _, solution) =>
+    {
+      var project = solution.GetAllProjects().Single(p => p.Name == "App");
+      var nuGetProject = solution.GetComponent<JetBrains.ProjectModel.NuGet.PackageManagement.NuGetSolutionManager>().GetNuGetProject(project);
+      Assert.IsType<JetBrains.RdBackend.Common.Features.ProjectModel.NuGet.NuGetMsBuildProject>(nuGetProject);
+      Assert.Equal("App", nuGetProject.GetMetadata<string>(global::NuGet.ProjectManagement.NuGetProjectMetadataKeys.Name));
+      var package = Assert.Single(nuGetProject.GetInstalledPackagesAsync(CancellationToken.None).Result);
+      Assert.Equal(new PackageIdentity("Demo.Lib", NuGetVersion.Parse("1.2.3")), package.PackageIdentity);
+    });
+  }
+
+  // Opened, a solution whose NuGet.Config leaves the restore on has its projects' packages restored
+  // once it is loaded, with no request of the IDE.
+  [Fact]
+  public void RestoresThePackagesWhenTheSolutionOpens()
+  {
+    var folder = CreateSolution(AppReferencingDemoLib);
+    WithIde(folder, (_, _, _) =>
+    {
+      var assets = Path.Combine(folder, "obj", "project.assets.json");
+      string Assets() { try { return File.ReadAllText(assets); } catch (IOException) { return ""; } }
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !Assets().Contains("Demo.Lib/1.2.3"), System.TimeSpan.FromSeconds(120));
+      Assert.Contains("Demo.Lib/1.2.3", Assets());
+    });
   }
 }
