@@ -18,6 +18,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin
   [ZoneMarker]
   public class ZonesActivator : IActivate<IDotTraceZone>, IActivate<IDotMemoryZone>, IActivate<ILocalSideZone>,
     IActivate<ISubsystemsManagementZone>, IActivate<ITimelineFrameworkZone>, IActivate<IPerformanceSnapshotManagementZone>,
+    IActivate<JetBrains.Common.Util.Shell.IViewerOpenerZone>,
     IRequire<IRiderFeatureEnvironmentZone>
   {
   }

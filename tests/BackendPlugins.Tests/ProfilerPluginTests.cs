@@ -9,11 +9,15 @@ using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
+using JetBrains.Common.Util.Shell;
 using JetBrains.Common.Util.ViewModel.ModalWindows;
 using JetBrains.DotTrace.Ide.Core.UnitTesting;
 using JetBrains.Interop.WinApi;
+using JetBrains.Profiler.ProfilingSessions.ShellComponents.Sessions;
+using JetBrains.Profiler.ProfilingSessions.Util;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.MessageBox;
+using JetBrains.Util;
 using Xunit;
 
 public class ProfilerPluginTests
@@ -120,5 +124,19 @@ public class ProfilerPluginTests
 
     Assert.Equal(DialogBoxCommandId.No, answer);
     Assert.Equal(("Stop profiling?", RdMessageBoxType.YesNo), (shown.Message, shown.Type));
+  }
+
+  // The profilers' sessions in the backend's shell: the plug-in turns on the zones of the sessions
+  // and of the recent snapshots' store, and the shell's tracker builder makes the tracker of a
+  // session's folder over that store.
+  [Fact]
+  public void TheShellBuildsTheTrackerOfASessionFolder()
+  {
+    using var definition = Lifetime.Define();
+    var (container, configurations) = BackendPluginsTests.ComposeShell(definition.Lifetime, 1);
+    Assert.True(configurations.IsActive(typeof(IViewerOpenerZone)));
+    var folder = SessionsUtil.CreateSessionDirectory(FileSystemPath.Parse(Directory.CreateTempSubdirectory("sessions-").FullName));
+
+    Assert.NotNull(container.GetComponent<CurrentSessionTrackerBuilder>().Build(folder));
   }
 }

@@ -2,10 +2,12 @@
 // snapshots. The engine's snapshot format is not here: a snapshot is its index file, its session
 // spans the file's creation and last write, and its process is named after the file.
 using System.IO;
+using JetBrains.Application;
 using JetBrains.Util;
 
 namespace JetBrains.Common.Util.Snapshot.Recent
 {
+  [ShellComponent]
   public sealed class RecentSnapshotInfoReader : IRecentSnapshotInfoReader
   {
     public RecentSnapshotInfo Read(FileSystemPath indexFilePath) => new RecentSnapshotInfo
