@@ -26,8 +26,6 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
     public IDeclaredElementEnvoy GetTypeMember() => myTypeMember;
     /// <summary>The type that the use is in, or null.</summary>
     public IDeclaredElementEnvoy GetTypeElement() => myTypeElement;
-    /// <summary>Whether the use reads or writes what it names (the code model's stand-in resolves no use, so it is not known).</summary>
-    public ReferenceAccessType AccessType { get; } = ReferenceAccessType.OTHER;
     public string DumpToString() => (myTypeMember ?? myTypeElement)?.GetValidDeclaredElement()?.ShortName;
     public bool Navigate(ISolution solution, PopupWindowContextSource windowContext, bool transferFocus, TabOptions tabOptions = TabOptions.Default) => false;
 
