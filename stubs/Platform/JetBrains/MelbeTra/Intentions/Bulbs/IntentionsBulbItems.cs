@@ -8,8 +8,6 @@ namespace JetBrains.MelbeTra.Intentions.Bulbs
   {
     private readonly List<BulbMenuItem> myItems = new List<BulbMenuItem>();
 
-    public IReadOnlyList<BulbMenuItem> AllBulbMenuItems => myItems;
-
     public void AddItem(BulbMenuItem item) => myItems.Add(item);
   }
 }

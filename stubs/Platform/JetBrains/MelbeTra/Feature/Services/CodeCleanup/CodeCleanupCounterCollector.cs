@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's CodeCleanupCounterCollector: the usage statistics of the code cleanup's runs,
-// which are not sent from here: it keeps the number of runs.
+// which are not sent from here.
 using System.Collections.Generic;
 using JetBrains.ProjectModel;
 
@@ -11,8 +11,8 @@ namespace JetBrains.MelbeTra.Feature.Services.CodeCleanup
     public enum ScopeType { Unknown, File, Project, Solution, Cluster }
     public enum CleanupInvocationType { Api }
 
-    public int Invocations { get; private set; }
-
-    public void RegisterInvocation(ISolution solution, CodeCleanupProfile profile, ScopeType scope, CleanupInvocationType invocationType, ISet<string> extensions) => Invocations++;
+    public void RegisterInvocation(ISolution solution, CodeCleanupProfile profile, ScopeType scope, CleanupInvocationType invocationType, ISet<string> extensions)
+    {
+    }
   }
 }

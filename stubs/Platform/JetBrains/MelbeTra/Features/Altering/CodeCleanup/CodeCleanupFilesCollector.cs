@@ -16,12 +16,10 @@ namespace JetBrains.MelbeTra.Features.Altering.CodeCleanup
     public CodeCleanupFilesCollector(ISolution solution) { Solution = solution; }
     public ISolution Solution { get; }
 
-    /// <summary>The ranges of a file to clean up; an invalid range: the whole file.</summary>
-    public Func<IProjectFile, TextRange[]> GetRanges { get; private set; } = _ => new[] { TextRange.InvalidRange };
-
     public static CodeCleanupFilesCollector Create(ISolution solution, IEnumerable<IProjectModelElement> elements, Func<IProjectFile, TextRange[]> getRanges)
     {
-      var collector = new CodeCleanupFilesCollector(solution) { GetRanges = getRanges };
+      // The ranges of a file to clean up (an invalid range: the whole file) tell one file's range from the whole file.
+      var collector = new CodeCleanupFilesCollector(solution);
       var nodes = elements.ToList();
       foreach (var element in nodes)
       {
