@@ -8,9 +8,6 @@ namespace JetBrains.ProjectModel
 {
   public static class ProjectExtensions
   {
-    /// <summary>Whether the project is the solution's project of the files that no project holds.</summary>
-    public static bool IsMiscFilesProject(this IProject project) => ReferenceEquals(project, project.GetSolution().MiscFilesProject);
-
     /// <summary>A C++ project (whose project file is a .vcxproj).</summary>
     public static bool IsProjectNative(this IProject project) =>
       string.Equals(project.ProjectFileLocation.ToNativeFileSystemPath().ExtensionNoDot, "vcxproj", StringComparison.OrdinalIgnoreCase);
