@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's NuGet startup restore: whether the NuGet options restore the
 // missing packages when the solution opens, and, once it is loaded, that restore (by the operator,
-// with the SDK). An option left to NuGet.Config takes the config's packageRestore values (`enabled`
-// and `automatic`, each on unless the config turns it off).
+// with the SDK). An option left to NuGet.Config takes NuGet's restore consent (the config's
+// packageRestore values).
 using System.Linq;
 using JetBrains.Application.Settings;
 using JetBrains.ProjectModel;
@@ -10,7 +10,7 @@ using JetBrains.ProjectModel.NuGet.Operations;
 using JetBrains.ProjectModel.NuGet.Options;
 using JetBrains.ProjectModel.Tasks;
 using JetBrains.Util;
-using NuGet.Configuration;
+using NuGet.PackageManagement;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.NuGet
 {
@@ -39,13 +39,11 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.NuGet
       get
       {
         var settings = mySolution.GetSettingsStore();
-        return IsOn(settings.GetValue((NuGetOptions s) => s.ConfigRestoreEnabled), FromConfig("enabled")) &&
-               IsOn(settings.GetValue((NuGetOptions s) => s.ConfigRestoreAuto), FromConfig("automatic"));
+        var consent = new PackageRestoreConsent(myConfigManager.Settings);
+        return IsOn(settings.GetValue((NuGetOptions s) => s.ConfigRestoreEnabled), consent.IsGranted) &&
+               IsOn(settings.GetValue((NuGetOptions s) => s.ConfigRestoreAuto), consent.IsAutomatic);
       }
     }
-
-    private bool FromConfig(string key) =>
-      !bool.TryParse(SettingsUtility.GetValueForAddItem(myConfigManager.Settings, "packageRestore", key), out var value) || value;
 
     private static bool IsOn(NuGetConfigRestoreOption option, bool config) =>
       option == NuGetConfigRestoreOption.FromNuGetConfig ? config : option == NuGetConfigRestoreOption.Enabled;
