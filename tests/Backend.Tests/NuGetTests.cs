@@ -312,12 +312,19 @@ public class NuGetTests
   public void RestoresThePackagesWhenTheSolutionOpens()
   {
     var folder = CreateSolution(AppReferencingDemoLib);
-    WithIde(folder, (_, _, _) =>
+    // The settings of a folder of the test's own, where the restore options are left to NuGet.Config.
+    var previous = System.Environment.GetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR");
+    System.Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", Directory.CreateTempSubdirectory("settings").FullName);
+    try
     {
-      var assets = Path.Combine(folder, "obj", "project.assets.json");
-      string Assets() { try { return File.ReadAllText(assets); } catch (IOException) { return ""; } }
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !Assets().Contains("Demo.Lib/1.2.3"), System.TimeSpan.FromSeconds(120));
-      Assert.Contains("Demo.Lib/1.2.3", Assets());
-    });
+      WithIde(folder, (_, _, _) =>
+      {
+        var assets = Path.Combine(folder, "obj", "project.assets.json");
+        string Assets() { try { return File.ReadAllText(assets); } catch (IOException) { return ""; } }
+        JetBrains.Threading.JetDispatcher.RunOrSleep(() => !Assets().Contains("Demo.Lib/1.2.3"), System.TimeSpan.FromSeconds(120));
+        Assert.Contains("Demo.Lib/1.2.3", Assets());
+      });
+    }
+    finally { System.Environment.SetEnvironmentVariable("MELBETRA_HOST_CONFIG_DIR", previous); }
   }
 }
