@@ -478,4 +478,36 @@ public class ProjectModelJobsTests
     Assert.Equal("Hello", config.Element("userSettings").Element("App.Properties.Settings").Element("setting").Element("value").Value);
     Assert.NotNull(config.Element("configSections").Element("sectionGroup").Element("section"));
   }
+
+  // Custom tools: the resources' generator, asked by the IDE for a .resx file whose item names it,
+  // writes the designer class of its strings (a property a string, read through the class's
+  // resource manager) in the namespace of the file's folder.
+  [Fact]
+  public void GeneratesTheClassOfAResourceFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    WriteSolution(folder, "<Project ToolsVersion=\"15.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\"><PropertyGroup><RootNamespace>App</RootNamespace></PropertyGroup><ItemGroup>" +
+      "<EmbeddedResource Include=\"Resources\\Texts.resx\"><Generator>ResXFileCodeGenerator</Generator></EmbeddedResource>" +
+      "<Compile Include=\"Resources\\Texts.Designer.cs\" /></ItemGroup></Project>");
+    var resx = Path.Combine(folder, "App", "Resources", "Texts.resx");
+    Directory.CreateDirectory(Path.GetDirectoryName(resx));
+    File.WriteAllText(resx, "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><data name=\"Greeting\" xml:space=\"preserve\"><value>Hello</value></data>" +
+      "<data name=\"Not a name\"><value>x</value></data></root>");
+    var designer = Path.Combine(folder, "App", "Resources", "Texts.Designer.cs");
+    File.WriteAllText(designer, "");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var file = solution.GetAllProjects().Single().FindProjectItemsByLocation(JetBrains.Util.VirtualFileSystemPath.Parse(resx, JetBrains.Util.InteractionContext.Local)).Single();
+    var fileId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(file);
+    var tasks = ideSolution.GetProjectModelTasks();
+
+    Assert.Single(ProjectTemplatesTests.Call(scheduler, tasks.GetCustomTools, new RdCustomToolCommand(new List<int> { fileId })).Tools);
+    ProjectTemplatesTests.Call(scheduler, tasks.ExecuteCustomTool, new RdCustomToolCommand(new List<int> { fileId }));
+    var code = File.ReadAllText(designer);
+    Assert.Contains("namespace App.Resources", code);
+    Assert.Contains("new System.Resources.ResourceManager(\"App.Texts\", typeof(Texts).Assembly)", code);
+    Assert.Contains("internal static string Greeting", code);
+    Assert.Contains("ResourceManager.GetString(\"Greeting\", resourceCulture)", code);
+    Assert.DoesNotContain("Not a name", code);
+  }
 }

@@ -11,7 +11,6 @@ namespace JetBrains.ProjectModel
   public interface IProject : IProjectFolder
   {
     bool IsDotNetCoreProject();
-    bool IsSharedProject();
     Guid Guid { get; }
     VirtualFileSystemPath ProjectFileLocation { get; }
     IReadOnlyList<TargetFrameworkId> TargetFrameworkIds { get; }

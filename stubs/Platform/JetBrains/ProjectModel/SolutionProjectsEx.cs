@@ -19,7 +19,7 @@ namespace JetBrains.ProjectModel
     public static bool IsSolutionFolder(this IProject project) => project.GetProjectMark()?.TypeGuid == ProjectTypesGuid.SolutionFolder;
 
     public static bool IsSharedProject(this IProject project) =>
-      string.Equals(Path.GetExtension(project.ProjectFileLocation?.FullPath ?? ""), ".shproj", StringComparison.OrdinalIgnoreCase);
+      string.Equals(Path.GetExtension(project?.ProjectFileLocation?.FullPath ?? ""), ".shproj", StringComparison.OrdinalIgnoreCase);
 
     /// <summary>A project of the solution's own, not one the IDE adds (the solution's projects are all loaded from its folder).</summary>
     public static bool IsProjectFromUserView(this IProject project) => project.GetProjectMark() != null;

@@ -9,6 +9,7 @@ namespace JetBrains.MelbeTra.Psi
     JetBrains.Metadata.Reader.API.IClrTypeName GetClrName();
     INamespace GetContainingNamespace();
     bool IsDescendantOf(ITypeElement other);
+    IEnumerable<IProperty> Properties => System.Linq.Enumerable.OfType<IProperty>(GetMembers());
     IEnumerable<IMethod> Methods => System.Linq.Enumerable.OfType<IMethod>(GetMembers());
   }
 }

@@ -5,5 +5,6 @@ namespace JetBrains.MelbeTra.Psi
   {
     /// <summary>The prefix of the full names of the value tuples ("System.ValueTuple`2").</summary>
     public const string VALUETUPLE_FQN_STRING_PREFIX = "System.ValueTuple";
+    public const string TYPE_FQN = "System.Type";
   }
 }

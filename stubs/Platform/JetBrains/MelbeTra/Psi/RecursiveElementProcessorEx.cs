@@ -16,6 +16,9 @@ namespace JetBrains.MelbeTra.Psi
       processor.ProcessAfterInterior(node, context);
     }
 
+    /// <summary>The same walk of the node and its subtree.</summary>
+    public static void ProcessThisAndDescendants(this ITreeNode node, IRecursiveElementProcessor processor) => node.ProcessDescendants(processor);
+
     /// <summary>Walks the node and its subtree in document order until the processor is finished.</summary>
     public static void ProcessDescendants(this ITreeNode node, IRecursiveElementProcessor processor)
     {

@@ -77,7 +77,6 @@ namespace JetBrains.ProjectModel.Impl
     public bool IsValid() => !mySolution.GetSolutionLifetimes().UntilSolutionCloseLifetime.IsNotAlive;
     public bool IsDotNetCoreProject() => IsSdkStyle;
     /// <summary>A shared project (.shproj) is not loaded by the stand-in, so none is.</summary>
-    public bool IsSharedProject() => false;
 
     public VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId)
     {

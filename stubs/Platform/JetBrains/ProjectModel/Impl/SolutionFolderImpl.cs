@@ -37,7 +37,6 @@ namespace JetBrains.ProjectModel.Impl
     public IProject GetProject() => this;
     public bool IsValid() => mySolution.IsValid();
     public bool IsDotNetCoreProject() => false;
-    public bool IsSharedProject() => false;
     public VirtualFileSystemPath GetOutputFilePath(TargetFrameworkId targetFrameworkId) => ProjectFileLocation;
 
     private SectionDefinition ItemsSection(bool create)

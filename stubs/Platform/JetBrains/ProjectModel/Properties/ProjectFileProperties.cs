@@ -30,5 +30,11 @@ namespace JetBrains.ProjectModel.Properties
 
     /// <summary>The custom tool of the item (its "Generator" metadata); empty where it names none.</summary>
     public string CustomTool => PropertiesCollection.GetReadOnlyValueSafe("Generator") ?? string.Empty;
+
+    /// <summary>The file that the custom tool last wrote (its "LastGenOutput" metadata), null where it names none.</summary>
+    public string CustomToolOutput => PropertiesCollection.GetReadOnlyValueSafe("LastGenOutput");
+
+    /// <summary>The namespace that the custom tool writes in (its "CustomToolNamespace" metadata), null where it names none.</summary>
+    public string CustomToolNamespace => PropertiesCollection.GetReadOnlyValueSafe("CustomToolNamespace");
   }
 }

@@ -27,5 +27,9 @@ namespace JetBrains.MelbeTra.Psi
 
     /// <summary>The tree of the primary language of the project file's source file, or null.</summary>
     public static JetBrains.MelbeTra.Psi.Tree.IFile GetPrimaryPsiFile(this IProjectFile projectFile) => projectFile.ToSourceFile()?.GetPrimaryPsiFile();
+
+    /// <summary>The primary syntax tree of the file's code-model file that the predicate accepts, null where there is none.</summary>
+    public static JetBrains.MelbeTra.Psi.Tree.IFile GetPrimaryPsiFile(this IProjectFile projectFile, System.Func<IPsiSourceFile, bool> predicate) =>
+      projectFile.ToSourceFile() is { } sourceFile && predicate(sourceFile) ? sourceFile.GetPrimaryPsiFile() : null;
   }
 }

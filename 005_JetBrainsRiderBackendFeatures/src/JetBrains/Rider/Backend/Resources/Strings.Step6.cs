@@ -64,5 +64,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string HotReloadDisabledDueToIOSLinkerSettings_Text => ResourceManager.GetString("HotReloadDisabledDueToIOSLinkerSettings_Text", null);
     public static string DebuggingOnAPhysicalIPhoneRequiresThe_Text => ResourceManager.GetString("DebuggingOnAPhysicalIPhoneRequiresThe_Text", null);
     public static string IPhoneShouldBeConnectedToTheSameNetwork_Text => ResourceManager.GetString("IPhoneShouldBeConnectedToTheSameNetwork_Text", null);
+    public static string ResXGenerator_Text => ResourceManager.GetString("ResXGenerator_Text", null);
+    public static string GenerateResources_Text => ResourceManager.GetString("GenerateResources_Text", null);
   }
 }

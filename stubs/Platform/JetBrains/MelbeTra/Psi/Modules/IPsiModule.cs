@@ -5,6 +5,9 @@ namespace JetBrains.MelbeTra.Psi.Modules
 {
   public interface IPsiModule
   {
+    /// <summary>The language of the module's code (none known here, where the code model holds text only).</summary>
+    PsiLanguageType PsiLanguage => UnknownLanguage.Instance;
+
     string Name { get; }
     string DisplayName => Name;
     ISolution GetSolution();

@@ -8,6 +8,10 @@ namespace JetBrains.MelbeTra.Psi.Util
 {
   public static class NamespaceFolderUtil
   {
+    /// <summary>The namespace that the file's folder expects.</summary>
+    public static string CalculateExpectedNamespace(IProjectFile file, PsiLanguageType language, bool useDefaultNamespaceOnly) =>
+      CalculateExpectedNamespace(((IProjectItem)file).ParentFolder, language, useDefaultNamespaceOnly);
+
     public static string CalculateExpectedNamespace(IProjectFolder folder, PsiLanguageType language, bool useDefaultNamespaceOnly)
     {
       var project = folder.GetProject();

@@ -6,5 +6,7 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface ICSharpExpression : ICSharpTreeNode
   {
+    /// <summary>The expression's value where it is a constant.</summary>
+    ConstantValue ConstantValue { get; }
   }
 }

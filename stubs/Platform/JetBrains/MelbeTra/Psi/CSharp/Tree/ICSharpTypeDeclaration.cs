@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   public interface ICSharpTypeDeclaration : ICSharpDeclaration, ITypeDeclaration
   {
     ITokenNode TypeDeclarationKeyword { get; }
+    System.Collections.Generic.IList<IAttribute> Attributes => new IAttribute[0];
   }
 }

@@ -3,5 +3,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IReferenceName : ICSharpTreeNode
   {
+    string ShortName { get; }
   }
 }

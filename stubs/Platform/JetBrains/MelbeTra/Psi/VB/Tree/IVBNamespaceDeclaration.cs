@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Psi.VB.Tree
   {
     ITokenNode NamespaceKeyword { get; }
     string ShortName { get; }
+    System.Collections.Generic.IEnumerable<IVBTypeDeclaration> TypeDeclarations { get; }
   }
 }
