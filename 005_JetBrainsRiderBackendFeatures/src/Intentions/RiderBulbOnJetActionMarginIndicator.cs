@@ -158,7 +158,7 @@ namespace JetBrains.Rider.Backend.Features.Intentions
 
     public static IActionRequirement FromDataContext(Application.DataContext.IDataContext dataContext)
     {
-      var solution = dataContext.GetData(ProjectModel.DataContext.ProjectModelDataConstants.SOLUTION);
+      var solution = dataContext.GetData(JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.SOLUTION);
       // With no solution there are no bulb items to wait for, so the empty requirement is
       // returned.
       return solution == null ? EmptyRequirement.Instance : new BulbItemsRequirement(solution);

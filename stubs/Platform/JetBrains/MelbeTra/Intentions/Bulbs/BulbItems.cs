@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Intentions.Bulbs
   [SolutionComponent]
   public class BulbItems
   {
+    /// <summary>The stage of collecting the items at the caret (the code model that collects them is not here).</summary>
+    public JetBrains.DataFlow.IProperty<BulbItemsState> BulbItemsState { get; } =
+      new JetBrains.DataFlow.Property<BulbItemsState>("BulbItems.BulbItemsState", Bulbs.BulbItemsState.Empty);
   }
 }

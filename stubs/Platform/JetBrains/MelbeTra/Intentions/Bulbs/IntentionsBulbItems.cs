@@ -9,5 +9,7 @@ namespace JetBrains.MelbeTra.Intentions.Bulbs
     private readonly List<BulbMenuItem> myItems = new List<BulbMenuItem>();
 
     public void AddItem(BulbMenuItem item) => myItems.Add(item);
+
+    public IEnumerable<BulbMenuItem> CollectAllBulbMenuItemsToRepost() => myItems;
   }
 }

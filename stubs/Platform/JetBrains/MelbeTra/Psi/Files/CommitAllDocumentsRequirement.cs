@@ -2,6 +2,7 @@
 // documents' changes committed to the code model first (the stand-in's code model is always up to date).
 using JetBrains.Application.DataContext;
 using JetBrains.Application.UI.ActionsRevised.Menu;
+using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.MelbeTra.Psi.Files

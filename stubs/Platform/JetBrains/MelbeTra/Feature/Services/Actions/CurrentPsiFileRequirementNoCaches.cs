@@ -4,6 +4,7 @@ using JetBrains.Application.SynchronizationPoint;
 using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.Application.UI.ActionsRevised.Menu;
+using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 
 namespace JetBrains.MelbeTra.Feature.Services.Actions
 {

@@ -2,10 +2,10 @@
 // that the other side shows (a host; its items come from the code model, not here).
 using JetBrains.ProjectModel;
 
-namespace JetBrains.RdBackend.Common.Features.Intentions
+namespace JetBrains.RdBackend.Common.Features.Services
 {
   [SolutionComponent]
-  public class RiderBulbMenuComponent
+  public class RiderBulbMenuComponent : JetBrains.Application.UI.Controls.GotoByName.BulbMenuComponent
   {
   }
 }

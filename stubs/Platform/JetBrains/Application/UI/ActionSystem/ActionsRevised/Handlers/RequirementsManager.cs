@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's RequirementsManager: runs an action once its requirement is met (the stand-in's requirements are met at once).
 using System;
 using JetBrains.Application.UI.ActionsRevised.Menu;
+using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 using JetBrains.ProjectModel;
 
 namespace JetBrains.Application.UI.ActionSystem.ActionsRevised.Handlers
