@@ -2,19 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using JetBrains.Application.Components;
-using JetBrains.Application.Environment;
-using JetBrains.Application.Settings;
-using JetBrains.Application.Threading;
 using JetBrains.Common.Util.Snapshot.Recent;
 using JetBrains.Lifetimes;
-using JetBrains.Profiler.Configuration;
 using JetBrains.Profiler.ProfilingSessions.RecentSnapshots;
 using JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.Storage;
 using JetBrains.Threading;
 using JetBrains.Util;
 using Xunit;
 
+[Collection("Data folder")]
 public class RecentSnapshotsTests : IDisposable
 {
   // The store's live settings file lies in the host's data folder, here one of the test's own.
@@ -98,11 +94,13 @@ public class RecentSnapshotsTests : IDisposable
     return path;
   }
 
-  private static IRecentSnapshotsStorage Compose(Lifetime lifetime)
-  {
-    var container = new ComponentContainer(lifetime, "Test shell");
-    container.RegisterTypes(new[] { typeof(LiveSettingsRecentSnapshotsStorage), typeof(SettingsFactory), typeof(HostInfo), typeof(ShellLocks), typeof(ConfigurationDeserializer) });
-    container.Compose();
-    return container.GetComponent<IRecentSnapshotsStorage>();
-  }
+  // The backend's shell, where the recent snapshots' zone is on.
+  private static IRecentSnapshotsStorage Compose(Lifetime lifetime) =>
+    BackendPluginsTests.ComposeShell(lifetime, 1).container.GetComponent<IRecentSnapshotsStorage>();
+}
+
+// The tests point the process's data folder at their own, so they run alone.
+[CollectionDefinition("Data folder", DisableParallelization = true)]
+public class DataFolderCollection
+{
 }
