@@ -64,9 +64,13 @@ public class InteractiveTests
       });
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, TimeSpan.FromSeconds(30));
       var grid = (JetBrains.Rider.Model.UIAutomation.BeVerticalGrid)Assert.IsType<BeSimpleOptionsPageContent>(body.Content).Content;
-      // The grid's controls reach the IDE one by one after the page's body.
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !grid.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeFileChooser>().Any(), TimeSpan.FromSeconds(30));
-      var chooser = grid.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeFileChooser>().Single();
+      // The grid's controls reach the IDE one by one after the page's body, on the IDE's thread.
+      JetBrains.Rider.Model.UIAutomation.BeFileChooser chooser = null;
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+      {
+        scheduler.Queue(() => chooser ??= grid.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeFileChooser>().SingleOrDefault());
+        return chooser == null;
+      }, TimeSpan.FromSeconds(30));
       scheduler.Queue(() => chooser.Path.Value = tool);
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => settings.GetValue(toolPath) != tool, TimeSpan.FromSeconds(30));
       Assert.Equal(tool, settings.GetValue(toolPath));
