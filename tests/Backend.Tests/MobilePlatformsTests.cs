@@ -122,7 +122,13 @@ public class MobilePlatformsTests
 
     var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.TryGetValue(sessionId, out _), System.TimeSpan.FromSeconds(30));
-    var general = model.Sessions[sessionId].TabGroups.First().Tabs[0];
+    // The session's tabs reach the IDE after the session, on the IDE's thread.
+    RdEditProjectPropertyTab general = null;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => general ??= model.Sessions[sessionId].TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault());
+      return general == null;
+    }, System.TimeSpan.FromSeconds(30));
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => general.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
     var api = general.Content.Value.Sections.SelectMany(section => section.Items).OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "AndroidApiProperty");
     Assert.Equal("33", api.Value.Value.Id);
