@@ -36,7 +36,27 @@ namespace JetBrains.Rider.Backend.Features.Preview.WPF
       
       IsPreviewEnabled = boundSettingsStore.GetValueProperty(lifetime, XamlPreviewSettingsAccessors.WpfPreviewEnabled);
       ShouldOpenPreviewEditor = boundSettingsStore.GetValueProperty(lifetime, XamlPreviewSettingsAccessors.OpenPreviewEditor);
+      // Turning the preview off ends the lifetime of what was made while it was on, and back.
+      IsPreviewEnabled.Change.Advise(lifetime, args =>
+      {
+        if (args.New && myPreviewDisabledLifetimeDefinition != null) TerminatePreviewDisabledLifetime();
+        if (!args.New && myPreviewEnabledLifetimeDefinition != null) TerminatePreviewEnabledLifetime();
+      });
     }
+
+    /// <summary>
+    /// Lasts while the preview stays enabled; null while it is disabled.
+    /// </summary>
+    public Lifetime? GetPreviewEnabledLifetime() => IsPreviewEnabled.Value
+      ? (myPreviewEnabledLifetimeDefinition ??= myLifetime.CreateNested()).Lifetime
+      : null;
+
+    /// <summary>
+    /// Lasts while the preview stays disabled; null while it is enabled.
+    /// </summary>
+    public Lifetime? GetPreviewDisabledLifetime() => !IsPreviewEnabled.Value
+      ? (myPreviewDisabledLifetimeDefinition ??= myLifetime.CreateNested()).Lifetime
+      : null;
 
     /// <summary>
     /// Must be called only while the definition is set; it is cleared afterwards, so a second call

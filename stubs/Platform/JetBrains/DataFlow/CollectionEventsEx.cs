@@ -7,6 +7,10 @@ namespace JetBrains.DataFlow
 {
   public static class CollectionEventsEx
   {
+    /// <summary>Adds the pair for as long as the lifetime lasts.</summary>
+    public static void AddLifetimed<TKey, TValue>(this IDictionaryEvents<TKey, TValue> dictionary, Lifetime lifetime, TKey key, TValue value) =>
+      lifetime.Bracket(() => dictionary.Add(key, value), () => dictionary.Remove(key));
+
     /// <summary>The value for the key, or the default when there is none.</summary>
     public static TValue GetValueSafe<TKey, TValue>(this IDictionaryEvents<TKey, TValue> dictionary, TKey key) =>
       key != null && dictionary.TryGetValue(key, out var value) ? value : default;

@@ -42,9 +42,16 @@ namespace JetBrains.DataFlow
       }
     }
 
+    /// <summary>Whether adding a key that is there already is ignored rather than an error.</summary>
+    public bool SuppressItemErrors { get; set; }
+
     public void Add(TKey key, TValue value)
     {
-      lock (SyncRoot) myDictionary.Add(key, value);
+      lock (SyncRoot)
+      {
+        if (SuppressItemErrors && myDictionary.ContainsKey(key)) return;
+        myDictionary.Add(key, value);
+      }
       Fire(Collections.Viewable.AddRemove.Add, new KeyValuePair<TKey, TValue>(key, value));
     }
 

@@ -6,5 +6,6 @@ namespace JetBrains.ProjectModel
   public static class MiscFilesProjectEx
   {
     public static bool IsMiscFilesProject(this IProject project) => project == null || project is IMiscFilesProject;
+    public static bool IsMiscProjectItem(this IProjectItem projectItem) => projectItem.GetProject().IsMiscFilesProject();
   }
 }

@@ -12,6 +12,8 @@ namespace JetBrains.Rd
 
     public static readonly ClientId Host = new ClientId("Host");
     public static ClientId Current => ourCurrent.Value ?? Host;
+    /// <summary>The client of the IDE's own user, on this machine.</summary>
+    public static ClientId LocalId => Host;
     public string Value { get; }
 
     /// <summary>Runs the code until the cookie is disposed on behalf of the given client.</summary>

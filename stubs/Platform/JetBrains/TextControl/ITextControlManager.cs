@@ -12,5 +12,7 @@ namespace JetBrains.TextControl
     IViewableSet<ITextControl> TextControls { get; }
     IViewableMap<ClientId, ITextControl> FocusedTextControlPerClient { get; }
     IViewableMap<ClientId, ITextControl> LastFocusedTextControlPerClient { get; }
+    /// <summary>The editors that are shown on the screen.</summary>
+    JetBrains.DataFlow.IReadonlyCollectionEvents<ITextControl> VisibleTextControls { get; }
   }
 }

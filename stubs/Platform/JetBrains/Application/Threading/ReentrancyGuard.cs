@@ -24,6 +24,8 @@ namespace JetBrains.Application.Threading
       myTraces = new DiagnosticTraces(this);
     }
 
+    public JetDispatcher Dispatcher => myDispatcher;
+
     public bool IsEmpty
     {
       get { lock (myQueue) return myQueue.Count == 0; }

@@ -19,7 +19,20 @@ namespace JetBrains.TextControl.TextControlsManagement
       myRunningTextControls = runningTextControls;
       runningTextControls.TextControls.View(lifetime, (textControlLifetime, textControl) =>
         textControl.Window.IsFocused.Change.Advise(textControlLifetime, args => OnFocusChanged(textControl, args.New)));
+      VisibleTextControls = new JetBrains.DataFlow.CollectionEvents<ITextControl>(lifetime, "TextControlManager.VisibleTextControls");
+      runningTextControls.TextControls.View(lifetime, (textControlLifetime, textControl) =>
+      {
+        textControl.Window.IsVisibleOnScreen.Change.Advise(textControlLifetime, args =>
+        {
+          if (!args.New) VisibleTextControls.Remove(textControl);
+          else if (!VisibleTextControls.Contains(textControl)) VisibleTextControls.Add(textControl);
+        });
+        textControlLifetime.OnTermination(() => VisibleTextControls.Remove(textControl));
+      });
     }
+
+    public JetBrains.DataFlow.ICollectionEvents<ITextControl> VisibleTextControls { get; }
+    JetBrains.DataFlow.IReadonlyCollectionEvents<ITextControl> ITextControlManager.VisibleTextControls => VisibleTextControls;
 
     public IViewableSet<ITextControl> TextControls => myRunningTextControls.TextControls;
     public IViewableMap<ClientId, ITextControl> FocusedTextControlPerClient { get; } = new ViewableMap<ClientId, ITextControl>();
