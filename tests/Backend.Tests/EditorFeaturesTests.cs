@@ -428,7 +428,8 @@ public class EditorFeaturesTests
   }
 
   // The disable-warning actions of an editor take the IDE's suppression data (the severity's id and
-  // range) or else the selected nodes: without either they are not available; the popup action shows
+  // range, which the IDE's data constant brings through its data rule provider) or else the selected
+  // nodes: without either they are not available; the popup action shows
   // the actions that the languages of the document's source files offer for that severity (the code
   // model's stand-in has no language that offers any).
   [Fact]
@@ -454,6 +455,10 @@ public class EditorFeaturesTests
           new JetBrains.Rider.Model.Inspections.RdIdeaInspectionBackendSuppressionDataConstant(new RdTextRange(10, 16), "unused", "UnusedMember.Local");
       return JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime, data);
     }
+    var fromIde = new JetBrains.Rider.Model.Inspections.RdIdeaInspectionBackendSuppressionDataConstant(new RdTextRange(10, 16), "unused", "UnusedMember.Local");
+    var ideContext = container.GetComponent<JetBrains.RdBackend.Common.Features.Actions.RiderDataContextFactory>()
+      .CreateDataContextFrom(definition.Lifetime, new List<RdDataConstant> { fromIde });
+    Assert.Same(fromIde, ideContext.GetData(JetBrains.Rider.Backend.Features.Inspections.Suppression.DisableWarningDataConstants.DISABLE_INSPECTION_DATA));
     var popup = new JetBrains.Rider.Backend.Features.Inspections.Suppression.ShowDisableWarningOptionsPopup();
     Assert.False(popup.Update(Context(false), new JetBrains.Application.UI.Actions.ActionPresentation(), () => false));
     Assert.True(popup.Update(Context(true), new JetBrains.Application.UI.Actions.ActionPresentation(), () => false));

@@ -18,6 +18,9 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     /// <summary>The path of the document's file as the IDE's model sends it; empty for a document of no file.</summary>
     public static string GetDocumentPathValue(this ISolution solution, RdDocumentId documentId) => GetDocumentPath(solution, documentId).FullPath;
 
+    /// <summary>The host of the documents that the IDE opens in the solution.</summary>
+    public static DocumentHostBase GetDocumentHost(ISolution solution) => solution.GetDocumentHost();
+
     /// <summary>Whether the document is one of the IDE's sandboxes (a fragment edited outside its file).</summary>
     public static bool IsSandbox(IDocument document) => document is RiderDocument { IsSandboxed: true };
   }
