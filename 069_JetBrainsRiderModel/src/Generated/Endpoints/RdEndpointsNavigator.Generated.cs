@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The web endpoints' navigation that the IDE does for the backend: to a position of the IDE's own documents.
+	/// The web endpoints' navigation that each side does for the other: the IDE to a position of its own documents, the backend to a range of the solution's files.
 	/// </summary>
 	public class RdEndpointsNavigator : RdExtBase
 	{
@@ -33,19 +33,25 @@ namespace JetBrains.Rider.Model
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdNavigateToFrontendPositionArgs, JetBrains.Core.Unit> _NavigateToFrontendPosition;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdNavigateToFrontendPositionArgs, JetBrains.Core.Unit> NavigateToFrontendPosition => _NavigateToFrontendPosition;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdNavigateToPositionArgs, JetBrains.Core.Unit> _NavigateToPosition;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdNavigateToPositionArgs, JetBrains.Core.Unit> NavigateToPosition => _NavigateToPosition;
 		
 		//initializer
-		protected RdEndpointsNavigator(JetBrains.Rd.Tasks.RdCall<RdNavigateToFrontendPositionArgs, JetBrains.Core.Unit> navigateToFrontendPosition)
+		protected RdEndpointsNavigator(JetBrains.Rd.Tasks.RdCall<RdNavigateToFrontendPositionArgs, JetBrains.Core.Unit> navigateToFrontendPosition, JetBrains.Rd.Tasks.RdCall<RdNavigateToPositionArgs, JetBrains.Core.Unit> navigateToPosition)
 		{
 			if (navigateToFrontendPosition == null) throw new ArgumentNullException("navigateToFrontendPosition");
+			if (navigateToPosition == null) throw new ArgumentNullException("navigateToPosition");
 			
 			_NavigateToFrontendPosition = navigateToFrontendPosition;
+			_NavigateToPosition = navigateToPosition;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("navigateToFrontendPosition", _NavigateToFrontendPosition));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("navigateToPosition", _NavigateToPosition));
 		}
 		//primary constructor
 		internal RdEndpointsNavigator() : this(
-			new JetBrains.Rd.Tasks.RdCall<RdNavigateToFrontendPositionArgs, JetBrains.Core.Unit>(JetBrains.Rider.Model.RdNavigateToFrontendPositionArgs.Read, JetBrains.Rider.Model.RdNavigateToFrontendPositionArgs.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+			new JetBrains.Rd.Tasks.RdCall<RdNavigateToFrontendPositionArgs, JetBrains.Core.Unit>(JetBrains.Rider.Model.RdNavigateToFrontendPositionArgs.Read, JetBrains.Rider.Model.RdNavigateToFrontendPositionArgs.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<RdNavigateToPositionArgs, JetBrains.Core.Unit>(JetBrains.Rider.Model.RdNavigateToPositionArgs.Read, JetBrains.Rider.Model.RdNavigateToPositionArgs.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -53,6 +59,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdEndpointsNavigator (");
 			using (printer.IndentCookie()) {
 				printer.Print("navigateToFrontendPosition = "); _NavigateToFrontendPosition.PrintEx(printer); printer.Println();
+				printer.Print("navigateToPosition = "); _NavigateToPosition.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

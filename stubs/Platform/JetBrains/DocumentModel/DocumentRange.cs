@@ -36,6 +36,7 @@ namespace JetBrains.DocumentModel
     public string GetText() => Document.GetText().Substring(TextRange.StartOffset, TextRange.Length);
     /// <summary>Whether the range lies inside the other one, of the same document.</summary>
     public bool ContainedIn(ref DocumentRange range) => range.Contains(this);
+    public bool Contains(ref readonly DocumentRange range) => Contains(range);
     public bool Contains(DocumentRange range) => Document == range.Document && TextRange.Contains(range.TextRange);
     public bool Equals(DocumentRange other) => Document == other.Document && TextRange.Equals(other.TextRange);
     public override bool Equals(object obj) => obj is DocumentRange other && Equals(other);

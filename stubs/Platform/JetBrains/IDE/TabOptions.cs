@@ -14,6 +14,7 @@ namespace JetBrains.IDE
     Unknown = 16,
     NoActivate = 32,
     SelectWithContext = 64,
-    SwitchToWindow = 128
+    SwitchToWindow = 128,
+    ReusePreview = 256
   }
 }

@@ -15,6 +15,7 @@ namespace JetBrains.Util
     }
 
     public TextRange(int offset) : this(offset, offset) { }
+    public void Deconstruct(out int startOffset, out int endOffset) { startOffset = StartOffset; endOffset = EndOffset; }
 
     public int StartOffset { get; }
     public int EndOffset { get; }

@@ -5,6 +5,7 @@ namespace JetBrains.Application.Progress
   public sealed class NullProgressIndicator : IProgressIndicator
   {
     public static IProgressIndicator Create() => new NullProgressIndicator();
+    public static IProgressIndicator Create(JetBrains.Lifetimes.Lifetime lifetime) => new NullProgressIndicator();
     public static readonly NullProgressIndicator Instance = new NullProgressIndicator();
 
     public bool IsCanceled => false;

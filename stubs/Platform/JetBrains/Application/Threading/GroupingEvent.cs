@@ -30,6 +30,8 @@ namespace JetBrains.Application.Threading
       Incoming = incoming;
     }
 
+    public string Name => myName;
+
     /// <summary>A firing of this signal is a firing of the event.</summary>
     public JetBrains.DataFlow.ISimpleSignal Incoming { get; }
 

@@ -29,6 +29,15 @@ namespace JetBrains.Application.Threading
     public Action FuncCancelled { get; set; }
   public Action<bool> FuncCompletedOrCancelled { get; set; }
 
+    /// <summary>Runs the activity on the calling thread, under the read lock.</summary>
+    public void DoSynch()
+    {
+      FuncStart?.Invoke();
+      using (myLocks.UsingReadLock()) FuncRun?.Invoke();
+      FuncCompleted?.Invoke();
+      FuncCompletedOrCancelled?.Invoke(true);
+    }
+
     public void DoStart()
     {
       FuncStart?.Invoke();

@@ -11,6 +11,7 @@ namespace JetBrains.MelbeTra.Psi
     public static JetBrains.ProjectModel.IProject GetProject(this IPsiSourceFile sourceFile) => sourceFile.ToProjectFile()?.GetProject();
 
     public static ISolution GetSolution(this IPsiSourceFile sourceFile) => sourceFile.PsiModule?.GetSolution();
+    public static ISolution GetSolution(this IDeclaredElement element) => element.GetPsiServices().Solution;
 
   public static ISolution GetSolution(this JetBrains.MelbeTra.Psi.Tree.ITreeNode node) => node.GetSourceFile()?.GetSolution();
 

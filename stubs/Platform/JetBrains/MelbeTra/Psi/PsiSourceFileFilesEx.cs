@@ -23,6 +23,10 @@ namespace JetBrains.MelbeTra.Psi
     public static IFile GetDominantPsiFile<TLanguage>(this IPsiSourceFile sourceFile) where TLanguage : PsiLanguageType =>
       sourceFile.GetPsiFiles<TLanguage>().FirstOrDefault();
   
+    /// <summary>The trees of the file in each of its languages (the stand-in's trees each cover the whole file).</summary>
+    public static IEnumerable<IFile> EnumerateDominantPsiFiles(this IPsiSourceFile sourceFile) =>
+      sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile);
+
     /// <summary>The tree of the file in the language that holds the range (the stand-in's trees each cover the whole file).</summary>
     public static IFile GetPsiFile(this IPsiSourceFile sourceFile, PsiLanguageType language, JetBrains.DocumentModel.DocumentRange range) =>
       sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).FirstOrDefault(file => Equals(file.Language, language));

@@ -35,6 +35,7 @@ namespace JetBrains.Rd.Tasks
     /// <summary>Whether a null value may be sent; the stand-in sends whatever its serializer can write.</summary>
     public bool ValueCanBeNull { get; set; }
 
+    [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
     public void Set(Func<Lifetime, TReq, RdTask<TRes>> handler, IScheduler cancellationScheduler = null, IScheduler handlerScheduler = null)
     {
       myHandler = handler;

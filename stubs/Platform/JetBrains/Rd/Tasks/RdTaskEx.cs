@@ -53,6 +53,9 @@ namespace JetBrains.Rd.Tasks
       return result;
     }
 
+    /// <summary>Answers each request with the handler's task.</summary>
+    public static void SetRdTask<TReq, TRes>(this RdCall<TReq, TRes> call, Func<Lifetime, TReq, RdTask<TRes>> handler) => call.Set(handler);
+
     /// <summary>Answers each request synchronously with the handler's result.</summary>
     public static void Set<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<TReq, TRes> handler) => endpoint.SetSync(handler);
 

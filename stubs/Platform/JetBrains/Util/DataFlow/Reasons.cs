@@ -22,6 +22,8 @@ namespace JetBrains.Util.DataFlow
       AreEmpty = new Property<bool>(lifetime, name + ".AreEmpty") { Value = true };
     }
 
+    public Reasons(string name, ILogger logger) : this(Lifetime.Eternal, name, logger, false) { }
+
     public IProperty<bool> AreEmpty { get; }
 
     public void AddReason(Lifetime lifetime, T reason)

@@ -8,5 +8,8 @@ namespace JetBrains.MelbeTra.Psi.Resolve
   public static class ReferencesEx
   {
     public static IReadOnlyList<IReference> GetReferences(this ITreeNode node, IReferenceProvider referenceProvider) => new List<IReference>();
+
+    /// <summary>The range of the reference's node in its document.</summary>
+    public static JetBrains.DocumentModel.DocumentRange GetDocumentRange(this IReference reference) => reference.GetTreeNode().GetDocumentRange();
   }
 }

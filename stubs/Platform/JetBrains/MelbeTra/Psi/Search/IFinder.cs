@@ -8,6 +8,9 @@ namespace JetBrains.MelbeTra.Psi.Search
   {
     IReference[] FindAllReferences(IDeclaredElement element);
     IReference[] FindAllReferences(IDeclaredElement element, bool uiOnFindComplete) => FindAllReferences(element);
+    /// <summary>The references to any of the elements (the stand-in's domain is the whole solution).</summary>
+    IReference[] FindReferences(IDeclaredElement[] elements, ISearchDomain searchDomain, IProgressIndicator progress) =>
+      System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(elements, FindAllReferences));
 
     /// <summary>Passes the consumer each member of the domain that implements or overrides the member.</summary>
     void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,

@@ -7,6 +7,9 @@ namespace JetBrains.MelbeTra.Psi.Search
   [SolutionComponent]
   public class SearchDomainFactory
   {
+    public static readonly SearchDomainFactory Instance = new SearchDomainFactory();
+
+    public ISearchDomain CreateSearchDomain(ISolution solution) => CreateSearchDomain(solution, false);
     /// <summary>The whole solution (with or without the libraries; the stand-in's code model has none).</summary>
     public ISearchDomain CreateSearchDomain(ISolution solution, bool withLibraries) => new SearchDomain(true, new IPsiModule[0]);
 

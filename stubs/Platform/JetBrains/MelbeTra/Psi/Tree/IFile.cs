@@ -17,6 +17,7 @@ namespace JetBrains.MelbeTra.Psi.Tree
 
     /// <summary>The offset of the tree's text (from the file's start) at an offset of the document.</summary>
     TreeOffset Translate(DocumentOffset offset) => new TreeOffset(offset.Offset - GetDocumentRange().StartOffset.Offset);
+    TreeTextRange Translate(DocumentRange range) => new TreeTextRange(Translate(range.StartOffset), Translate(range.EndOffset));
 
     /// <summary>The document range of a range of the tree's text (offsets from the file's start), or an invalid range.</summary>
     DocumentRange GetDocumentRange(TreeTextRange range)

@@ -133,6 +133,9 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>The nodes of the file whose text holds the range's start, the innermost first.</summary>
+    public static IEnumerable<ITreeNode> FindNodesAt(this IFile file, TreeTextRange range) => file.FindNodesAt(range.StartOffset);
+
     /// <summary>The nodes of the file whose text holds the offset, the innermost first.</summary>
     public static IEnumerable<ITreeNode> FindNodesAt(this IFile file, TreeOffset offset)
     {

@@ -64,7 +64,7 @@ namespace JetBrains.MelbeTra.Resources.Shell
     });
 
     /// <summary>Runs the function in the background under the read lock; the lifetime's end interrupts it.</summary>
-    public static Task<T> StartBackgroundInterruptableRead<T>(Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
+    public static Task<T> StartBackgroundInterruptableRead<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, () =>
     {
       using (ReadLockCookie.Create())
       using (JetBrains.Application.Interruption.Interruption.Use(() => !lifetime.IsAlive)) return action();

@@ -3,6 +3,7 @@
 using JetBrains.Application.UI.PopupLayout;
 using JetBrains.DocumentModel;
 using JetBrains.IDE;
+using JetBrains.MelbeTra.Feature.Services.Navigation;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.ProjectModel;
 
@@ -35,7 +36,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
 
     public string DumpToString() => SourceFile != null ? SourceFile.GetLocation().FullPath + ":" + Range.TextRange : Range.ToString();
 
-    /// <summary>The IDE's editor is not here: nothing opens.</summary>
-    public bool Navigate(ISolution solution, PopupWindowContextSource windowContext, bool transferFocus, TabOptions tabOptions = TabOptions.Default) => false;
+    /// <summary>Opens the range of its source file, as a declaration's occurrence opens its name; a range of no source file does not open.</summary>
+    public bool Navigate(ISolution solution, PopupWindowContextSource windowContext, bool focusEditor, TabOptions tabOptions = TabOptions.Default) =>
+      SourceFile != null && NavigationManager.GetInstance(solution).Navigate(new TextNavigationPoint(SourceFile, Range.TextRange),
+        NavigationOptions.FromWindowContext(windowContext, DumpToString(), focusEditor, tabOptions));
   }
 }

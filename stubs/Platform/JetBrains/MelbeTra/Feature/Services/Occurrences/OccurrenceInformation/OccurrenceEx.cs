@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's helpers of occurrences: the occurrence of a declared element (its
-// first declaration), and the file of an occurrence.
+// first declaration), and the file and range of an occurrence.
 using JetBrains.MelbeTra.Psi;
 using JetBrains.Util;
 using System.Linq;
@@ -13,5 +13,13 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences.OccurrenceInformation
 
     public static VirtualFileSystemPath GetFileSystemPath(this IOccurrence occurrence) =>
       (occurrence as DeclarationOccurrence)?.Declaration.GetSourceFile()?.GetLocation();
+
+    /// <summary>The range of the occurrence in its file: a declaration's name, or the range found.</summary>
+    public static TextRange GetTextRange(this IOccurrence occurrence) => occurrence switch
+    {
+      DeclarationOccurrence declarationOccurrence => declarationOccurrence.Declaration.GetNameDocumentRange().TextRange,
+      IHaveDocumentRangeOccurrence rangeOccurrence => rangeOccurrence.GetTextRange(),
+      _ => TextRange.InvalidRange
+    };
   }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the vendor platform's JetBrains.MelbeTra.Feature.Services.Web.UriStrings.Util namespace, which files import without using a type of it so far:
+// this internal type only makes the namespace exist.
+
+namespace JetBrains.MelbeTra.Feature.Services.Web.UriStrings.Util
+{
+  internal static class NamespaceMarker
+  {
+  }
+}
