@@ -27,11 +27,11 @@ namespace JetBrains.Rider.Model
 		public int LineNumber { get; private set; }
 		public int StartOffsetInLine { get; private set; }
 		public int EndOffsetInLine { get; private set; }
-		public RdTextRange Position { get; private set; }
+		public RdDocumentPosition Position { get; private set; }
 		public RdUsageReferenceType ReferenceType { get; private set; }
 		
 		//initializer
-		public RdFrontendReferenceData(string lineText, int lineNumber, int startOffsetInLine, int endOffsetInLine, RdTextRange position, RdUsageReferenceType referenceType)
+		public RdFrontendReferenceData(string lineText, int lineNumber, int startOffsetInLine, int endOffsetInLine, RdDocumentPosition position, RdUsageReferenceType referenceType)
 		{
 			if (lineText == null) throw new ArgumentNullException("lineText");
 			if (position == null) throw new ArgumentNullException("position");
@@ -51,7 +51,7 @@ namespace JetBrains.Rider.Model
 			var lineNumber = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var startOffsetInLine = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var endOffsetInLine = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
-			var position = RdTextRange.Read(ctx, reader);
+			var position = RdDocumentPosition.Read(ctx, reader);
 			var referenceType = ReadRdUsageReferenceTypeNullable(ctx, reader);
 			var _result = new RdFrontendReferenceData(lineText, lineNumber, startOffsetInLine, endOffsetInLine, position, referenceType);
 			return _result;
@@ -62,7 +62,7 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.LineNumber);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.StartOffsetInLine);
 			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.EndOffsetInLine);
-			RdTextRange.Write(ctx, writer, value.Position);
+			RdDocumentPosition.Write(ctx, writer, value.Position);
 			WriteRdUsageReferenceTypeNullable(ctx, writer, value.ReferenceType);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<RdUsageReferenceType> ReadRdUsageReferenceTypeNullable = new JetBrains.Rd.CtxReadDelegate<RdUsageReferenceType>(JetBrains.Rd.Impl.Polymorphic<RdUsageReferenceType>.Read).NullableClass();

@@ -23,10 +23,10 @@ namespace JetBrains.Rider.Model
 	public sealed class RdNavigateToFrontendPositionArgs : IPrintable
 	{
 		//fields
-		public RdTextRange Position { get; private set; }
+		public RdDocumentPosition Position { get; private set; }
 		
 		//initializer
-		public RdNavigateToFrontendPositionArgs(RdTextRange position)
+		public RdNavigateToFrontendPositionArgs(RdDocumentPosition position)
 		{
 			if (position == null) throw new ArgumentNullException("position");
 			
@@ -36,13 +36,13 @@ namespace JetBrains.Rider.Model
 		//statics
 		public static CtxReadDelegate<RdNavigateToFrontendPositionArgs> Read = (ctx, reader) =>
 		{
-			var position = RdTextRange.Read(ctx, reader);
+			var position = RdDocumentPosition.Read(ctx, reader);
 			var _result = new RdNavigateToFrontendPositionArgs(position);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdNavigateToFrontendPositionArgs> Write = (ctx, writer, value) =>
 		{
-			RdTextRange.Write(ctx, writer, value.Position);
+			RdDocumentPosition.Write(ctx, writer, value.Position);
 		};
 		//pretty print
 		public void Print(PrettyPrinter printer)

@@ -7,6 +7,7 @@ namespace JetBrains.ProjectModel
     private readonly IProjectModelElement myElement;
 
     public ProjectModelElementEnvoy(IProjectModelElement element) { myElement = element; }
+    public ProjectModelElementEnvoy(IProjectModelElement element, ISolution solution, ProjectModelElementPointerManager pointerManager) : this(element) { }
 
     public IProjectModelElement GetValidProjectElement() => myElement != null && myElement.IsValid() ? myElement : null;
   }

@@ -5,6 +5,8 @@ namespace JetBrains.ProjectModel
   [SolutionComponent]
   public class ProjectModelElementPointerManager
   {
+    public static ProjectModelElementPointerManager GetInstance(ISolution solution) => solution.GetComponent<ProjectModelElementPointerManager>();
+
     public IProjectModelElementPointer CreateElementPointer(IProjectModelElement element) => element.CreatePointer();
   }
 }

@@ -6,5 +6,6 @@ namespace JetBrains.Util
   {
     /// <summary>Marks a text that is still to be localized.</summary>
     public static string IMPORTANT_TODO(this string text) => text;
+    public static JetBrains.UI.RichText.RichText IMPORTANT_TODO(this JetBrains.UI.RichText.RichText text) => text;
   }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's string helpers of JetBrains.Util: a format filled in with the
-// invariant culture.
+// invariant culture, a suffix trimmed.
 using System.Globalization;
 
 namespace JetBrains.Util
@@ -7,6 +7,10 @@ namespace JetBrains.Util
   public static class StringEx
   {
     public static bool EndsWithNewLine(this string text) => text.EndsWith('\n') || text.EndsWith('\r');
+
+    /// <summary>The text without the suffix at its end, where it ends with it.</summary>
+    public static string TrimFromEnd(this string text, string suffix, System.StringComparison comparison) =>
+      text.EndsWith(suffix, comparison) ? text.Substring(0, text.Length - suffix.Length) : text;
 
     public static string FormatEx(this string format, params object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
   }

@@ -34,6 +34,9 @@ namespace JetBrains.UI.RichText
       myParts.AddRange(parts);
     }
 
+    /// <summary>Gives the whole text the foreground color.</summary>
+    public void SetForeColor(JetBrains.Util.Media.JetRgbaColor color) => SetStyle(TextStyle.FromForeColor(color));
+
     /// <summary>A new empty text (texts are appended to, so each is its own).</summary>
     public static RichText Empty => new RichText();
 

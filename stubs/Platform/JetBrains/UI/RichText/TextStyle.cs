@@ -10,6 +10,7 @@ namespace JetBrains.UI.RichText
 
     public TextStyle(JetFontStyles fontStyle) { FontStyle = fontStyle; }
 
+    [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
     public TextStyle(JetFontStyles fontStyle, JetBrains.Util.Media.JetRgbaColor foregroundColor)
     {
       FontStyle = fontStyle;

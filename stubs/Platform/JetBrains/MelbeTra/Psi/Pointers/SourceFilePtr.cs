@@ -14,6 +14,9 @@ namespace JetBrains.MelbeTra.Psi.Pointers
       myFake = fake;
     }
 
+    /// <summary>A pointer to no file.</summary>
+    public static readonly SourceFilePtr Fake = new SourceFilePtr(null, true);
+
     public IPsiSourceFile File { get; }
 
     public bool IsFake() => myFake;

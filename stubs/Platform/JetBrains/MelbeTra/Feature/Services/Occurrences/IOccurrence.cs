@@ -6,6 +6,9 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
   {
     string DumpToString();
 
+    /// <summary>The solution that the occurrence is in, where it knows it.</summary>
+    JetBrains.ProjectModel.ISolution GetSolution() => OccurrenceUtil.GetSolution(this);
+
     /// <summary>Whether the place is still there.</summary>
     bool IsValid => true;
 

@@ -8,5 +8,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Presentation
   public class OccurrenceStyles
   {
     public TextStyle Default { get; } = TextStyle.Default;
+
+    /// <summary>The color of the code around an occurrence.</summary>
+    public static readonly JetBrains.Util.Media.JetRgbaColor ContextColor = new JetBrains.Util.Media.JetRgbaColor(96, 96, 96);
   }
 }

@@ -14,6 +14,10 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences.OccurrenceInformation
     public static VirtualFileSystemPath GetFileSystemPath(this IOccurrence occurrence) =>
       (occurrence as DeclarationOccurrence)?.Declaration.GetSourceFile()?.GetLocation();
 
+    /// <summary>The project element of the occurrence, as the information provider of its kind tells.</summary>
+    public static JetBrains.ProjectModel.IProjectModelElement TryGetProjectElement(this IOccurrence occurrence) =>
+      occurrence.GetSolution()?.GetComponent<OccurrenceInformationManager>().GetProjectModelElementEnvoy(occurrence)?.GetValidProjectElement();
+
     /// <summary>The range of the occurrence in its file: a declaration's name, or the range found.</summary>
     public static TextRange GetTextRange(this IOccurrence occurrence) => occurrence switch
     {
