@@ -97,4 +97,34 @@ public class UsagesTests
       new System.Collections.Generic.List<RdDataConstant> { new RdUsageConstant(new[] { new RdSelectedUsage(session.Usages.ListId, 0, "File") }) });
     Assert.Equal("A.cs", ((JetBrains.ProjectModel.IProjectFile)context.GetData(JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.PROJECT_MODEL_ELEMENTS).Single()).Name);
   }
+  // The IDE's search for usages runs in the background through the product's choice of views: its
+  // results open a session of the IDE's model, and the usages found come into it as they are found.
+  [Fact]
+  public void FindsUsagesInTheBackgroundIntoASessionOfTheIde()
+  {
+    using var definition = Lifetime.Define();
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A\n{\n  A a;\n}\n");
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var document = new JetBrains.RdBackend.Common.Features.Documents.RiderDocument(Path.Combine(folder, "A.cs"), "class A\n{\n  A a;\n}\n");
+    var sourceFile = solution.GetComponent<JetBrains.MelbeTra.Psi.Modules.PsiModules>().GetPsiSourceFile(document);
+    var usage = new RangeOccurrence(sourceFile, new JetBrains.DocumentModel.DocumentRange(document, new JetBrains.Util.TextRange(12, 13)));
+    var request = new JetBrains.MelbeTra.Feature.Services.Navigation.Requests.SearchRequestStub(solution, "usages of A");
+    var context = JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(definition.Lifetime,
+      new System.Collections.Generic.Dictionary<string, object> { [JetBrains.ProjectModel.DataContext.ProjectModelDataConstants.SOLUTION.Name] = solution });
+
+    var factory = solution.GetComponent<RiderAsyncFindUsagesProvider>().GetFactoryFindUsages(request,
+      solution.GetComponent<JetBrains.MelbeTra.Feature.Services.Navigation.ContextNavigation.INavigationExecutionHost>(), solution.GetComponent<RiderShowUsagesProvider>());
+    var view = factory.CreateView(context, definition.Lifetime, null);
+    var search = definition.Lifetime.CreateNested();
+    view.ProcessAsyncResults(search, null);
+    var sessions = JetBrains.Rider.Backend.Features.RiderProjectModelExtensions.GetCurrentSolution(solution.GetComponent<SolutionModel>()).GetFindUsagesHost().Sessions;
+    var session = (RdFindUsagesSession)sessions.Values.Single();
+    Assert.Equal("Usages of A", session.Title);
+    Assert.Empty(session.Usages.Items.SelectMany(items => items));
+
+    view.CommitResults(new IOccurrence[] { usage });
+    Assert.Equal("  A a;", ((RdMergeableUsage)session.Usages.Items.SelectMany(items => items).Single()).LineText);
+  }
 }

@@ -17,6 +17,7 @@ using JetBrains.ProjectModel;
 using JetBrains.Rd.Base;
 using JetBrains.Rd.Util;
 using JetBrains.MelbeTra.Feature.Services.Navigation.Descriptors;
+using JetBrains.MelbeTra.Feature.Services.Navigation.Requests;
 using JetBrains.MelbeTra.Feature.Services.Occurrences;
 using JetBrains.MelbeTra.Feature.Services.Presentation;
 using JetBrains.MelbeTra.Feature.Services.Tree;
@@ -54,6 +55,9 @@ namespace JetBrains.Rider.Backend.Features.Usages
     /// </summary>
     public ConcurrentDictionary<string, RiderFindUsagesSession> Sessions { get; } =
       new ConcurrentDictionary<string, RiderFindUsagesSession>();
+
+    private readonly ConcurrentDictionary<SearchRequest, RdUsagesSession> mySessionsByRequest =
+      new ConcurrentDictionary<SearchRequest, RdUsagesSession>();
 
     public RiderFindResultsBrowser(Lifetime lifetime,
       ISolution solution,
@@ -162,10 +166,18 @@ namespace JetBrains.Rider.Backend.Features.Usages
         lf.AddAction(() => ((ISimpleOccurrenceBrowserDescriptor) descriptor).LifetimeDefinition.Terminate());
 
         Sessions.Add(lf, session.UsageList.Model.ListId, session);
+        mySessionsByRequest.Add(lf, ((SearchDescriptor) descriptor).Request, session.Model);
 
         return session.Model;
       });
     }
+
+    /// <summary>
+    /// The model of the open session that shows the results of the request, or null.
+    /// </summary>
+    [CanBeNull]
+    public RdUsagesSession TryGetSession(SearchRequest request) =>
+      mySessionsByRequest.TryGetValue(request, out var session) ? session : null;
 
     /// <summary>
     /// Reads and writes rule enabled flags as one application-wide indexed bool setting keyed by a

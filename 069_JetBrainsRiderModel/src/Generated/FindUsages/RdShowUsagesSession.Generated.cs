@@ -33,13 +33,16 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> RunFindUsagesSettings => _RunFindUsagesSettings;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _ShowMoreUsages;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> ShowMoreUsages => _ShowMoreUsages;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _HandledOnBackend;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> HandledOnBackend => _HandledOnBackend;
 		
 		//initializer
-		private RdShowUsagesSession(TextControlId textControlId, JetBrains.Rider.Model.Popups.RdPopupWindowContextBase popupContext, string hint, int maxUsages, string title, RdUsageList usages, RdUsageTargetList targets, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> runFindUsages, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> runFindUsagesSettings, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> showMoreUsages, JetBrains.Rd.Impl.RdProperty<bool> isSearchComplete) : base(title, usages, targets, isSearchComplete)
+		private RdShowUsagesSession(TextControlId textControlId, JetBrains.Rider.Model.Popups.RdPopupWindowContextBase popupContext, string hint, int maxUsages, string title, RdUsageList usages, RdUsageTargetList targets, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> runFindUsages, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> runFindUsagesSettings, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> showMoreUsages, JetBrains.Rd.Impl.RdProperty<bool> handledOnBackend, JetBrains.Rd.Impl.RdProperty<bool> isSearchComplete) : base(title, usages, targets, isSearchComplete)
 		{
 			if (runFindUsages == null) throw new ArgumentNullException("runFindUsages");
 			if (runFindUsagesSettings == null) throw new ArgumentNullException("runFindUsagesSettings");
 			if (showMoreUsages == null) throw new ArgumentNullException("showMoreUsages");
+			if (handledOnBackend == null) throw new ArgumentNullException("handledOnBackend");
 			
 			TextControlId = textControlId;
 			PopupContext = popupContext;
@@ -48,10 +51,13 @@ namespace JetBrains.Rider.Model
 			_RunFindUsages = runFindUsages;
 			_RunFindUsagesSettings = runFindUsagesSettings;
 			_ShowMoreUsages = showMoreUsages;
+			_HandledOnBackend = handledOnBackend;
+			_HandledOnBackend.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runFindUsages", _RunFindUsages));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runFindUsagesSettings", _RunFindUsagesSettings));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("showMoreUsages", _ShowMoreUsages));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("handledOnBackend", _HandledOnBackend));
 		}
 		//primary constructor
 		public RdShowUsagesSession(TextControlId textControlId, JetBrains.Rider.Model.Popups.RdPopupWindowContextBase popupContext, string hint, int maxUsages, string title, RdUsageList usages, RdUsageTargetList targets) : this(
@@ -65,6 +71,7 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		//statics
@@ -81,8 +88,9 @@ namespace JetBrains.Rider.Model
 			var runFindUsages = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
 			var runFindUsagesSettings = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
 			var showMoreUsages = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var handledOnBackend = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
 			var isSearchComplete = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
-			var _result = new RdShowUsagesSession(textControlId, popupContext, hint, maxUsages, title, usages, targets, runFindUsages, runFindUsagesSettings, showMoreUsages, isSearchComplete).WithId(_id);
+			var _result = new RdShowUsagesSession(textControlId, popupContext, hint, maxUsages, title, usages, targets, runFindUsages, runFindUsagesSettings, showMoreUsages, handledOnBackend, isSearchComplete).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<RdShowUsagesSession> Write = (ctx, writer, value) =>
@@ -98,6 +106,7 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._RunFindUsages);
 			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._RunFindUsagesSettings);
 			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._ShowMoreUsages);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._HandledOnBackend);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsSearchComplete);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<TextControlId> ReadTextControlIdNullable = new JetBrains.Rd.CtxReadDelegate<TextControlId>(TextControlId.Read).NullableClass();
@@ -121,6 +130,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("runFindUsages = "); _RunFindUsages.PrintEx(printer); printer.Println();
 				printer.Print("runFindUsagesSettings = "); _RunFindUsagesSettings.PrintEx(printer); printer.Println();
 				printer.Print("showMoreUsages = "); _ShowMoreUsages.PrintEx(printer); printer.Println();
+				printer.Print("handledOnBackend = "); _HandledOnBackend.PrintEx(printer); printer.Println();
 				printer.Print("isSearchComplete = "); _IsSearchComplete.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

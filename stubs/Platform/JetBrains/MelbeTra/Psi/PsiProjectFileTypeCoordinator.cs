@@ -8,6 +8,11 @@ namespace JetBrains.MelbeTra.Psi
   [SolutionComponent]
   public class PsiProjectFileTypeCoordinator
   {
+    public PsiProjectFileTypeCoordinator() { Instance = this; }
+
+    /// <summary>The one of the open solution.</summary>
+    public static PsiProjectFileTypeCoordinator Instance { get; private set; }
+
     public ProjectFileTypeService TryGetService(ProjectFileType projectFileType) => null;
 
     public sealed class ProjectFileTypeService

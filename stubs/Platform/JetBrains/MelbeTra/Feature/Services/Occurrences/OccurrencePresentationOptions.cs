@@ -7,5 +7,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Occurrences
     public TextDisplayStyle TextDisplayStyle { get; set; }
     public GlobalLocationStyle LocationStyle { get; set; }
     public ContainerDisplayStyle ContainerStyle { get; set; }
+
+    public static OccurrencePresentationOptions DefaultOptions => new OccurrencePresentationOptions();
   }
 }

@@ -2,7 +2,7 @@
 // results a popup of the IDE presents.
 using JetBrains.Application.DataContext;
 using JetBrains.MelbeTra.Feature.Services.Navigation.ContextNavigation;
-using JetBrains.MelbeTra.Feature.Services.Navigation.ExecutionHosting;
+using JetBrains.MelbeTra.Feature.Services.Navigation.Descriptors;
 using JetBrains.MelbeTra.Feature.Services.Navigation.Requests;
 using JetBrains.MelbeTra.Feature.Services.Occurrences;
 using System.Collections.Generic;
@@ -15,6 +15,10 @@ namespace JetBrains.MelbeTra.Features.Navigation.Features.ShowUsages
 
     protected virtual bool ProcessImmediateResults(IDataContext context, SearchRequest searchRequest, INavigationExecutionHost host, ICollection<IOccurrence> occurrences) =>
       host.ProcessImmediateResult(context, occurrences, this, searchRequest, null);
+
+    /// <summary>The usages of the search, as they are found.</summary>
+    public virtual SearchDescriptor TryCreateAsyncDescriptor(SearchRequest searchRequest) =>
+      new SearchUsagesDescriptor(searchRequest, new List<IOccurrence>(), new JetBrains.MelbeTra.Psi.IDeclaredElementEnvoy[0]);
 
     protected virtual void ProcessMessage(IDataContext context, SearchRequest searchRequest, INavigationExecutionHost host, string message) { }
   }
