@@ -415,9 +415,9 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DFA
 
         [CanBeNull]
         ParenthesizedExpressionSyntax? GrayOutIfFalse(int nodeId,
-            ExpressionSyntax expressionSyntax, int st, int el, int sc, int ec, FileLinePositionSpan location)
+            ExpressionSyntax expressionSyntax, int startLine, int endLine, int startColumn, int endColumn, FileLinePositionSpan location)
         {
-            return GrayOutIfFalse(nodeId, expressionSyntax, new[] {st}, new []{el}, new []{sc}, new []{ec}, location);
+            return GrayOutIfFalse(nodeId, expressionSyntax, new[] {startLine}, new []{endLine}, new []{startColumn}, new []{endColumn}, location);
         }
         
         /// <summary>

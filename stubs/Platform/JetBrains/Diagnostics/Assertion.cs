@@ -34,7 +34,7 @@ namespace JetBrains.Diagnostics
     /// <summary>The value; a null one fails with the message.</summary>
     public static T AssertNotNull<T>(this T value, string message = null) where T : class => NotNull(value, message);
 
-    public static T NotNull<T>(T? value, string message = null) where T : struct =>
+    public static T NotNull<T>(this T? value, string message = null) where T : struct =>
       value ?? throw new AssertionException(message ?? "Value is null");
 
     public static void AssertNotNull<T>(T? value, string message = null) where T : struct => NotNull(value, message);

@@ -16,6 +16,7 @@ namespace JetBrains.DocumentModel
 
     /// <summary>The empty range at the offset.</summary>
     public DocumentRange(IDocument document, int offset) : this(document, new TextRange(offset, offset)) { }
+    public DocumentRange(DocumentOffset offset) : this(offset, offset) { }
     public DocumentRange(DocumentOffset start, DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
     public DocumentRange(ref readonly DocumentOffset start, ref readonly DocumentOffset end) : this(start.Document, new TextRange(start.Offset, end.Offset)) { }
 

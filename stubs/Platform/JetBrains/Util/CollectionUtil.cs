@@ -15,6 +15,24 @@ namespace JetBrains.Util
       return null;
     }
 
+    /// <summary>The top of the stack, the default value where the stack is empty.</summary>
+    public static T TryPeek<T>(Stack<T> stack) => stack.Count > 0 ? stack.Peek() : default;
+
+    /// <summary>The items in a new list, ordered by the comparison.</summary>
+    public static List<T> Sort<T>(this IEnumerable<T> source, Comparison<T> comparison)
+    {
+      var list = source.ToList();
+      list.Sort(comparison);
+      return list;
+    }
+
+    /// <summary>The items of the list from the last to the first.</summary>
+    public static IEnumerable<T> Reverse<T>(IList<T> list)
+    {
+      for (var i = list.Count - 1; i >= 0; i--)
+        yield return list[i];
+    }
+
     /// <summary>The collection as a plain sequence.</summary>
     public static IEnumerable<T> ToEnumerable<T>(this ICollection<T> source) => source;
 

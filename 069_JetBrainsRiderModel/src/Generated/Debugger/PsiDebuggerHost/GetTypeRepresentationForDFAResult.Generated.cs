@@ -23,21 +23,45 @@ namespace JetBrains.Rider.Model
 	public sealed class GetTypeRepresentationForDFAResult : IPrintable, IEquatable<GetTypeRepresentationForDFAResult>
 	{
 		//fields
+		public bool IsTopLevelCode { get; private set; }
+		public System.Collections.Generic.List<string> DefaultDirectives { get; private set; }
+		public System.Collections.Generic.List<DFATypeDeclarationInfo> Declarations { get; private set; }
 		
 		//initializer
-		public GetTypeRepresentationForDFAResult()
+		public GetTypeRepresentationForDFAResult(bool isTopLevelCode, System.Collections.Generic.List<string> defaultDirectives, System.Collections.Generic.List<DFATypeDeclarationInfo> declarations)
 		{
+			if (defaultDirectives == null) throw new ArgumentNullException("defaultDirectives");
+			if (declarations == null) throw new ArgumentNullException("declarations");
+			IsTopLevelCode = isTopLevelCode;
+			DefaultDirectives = defaultDirectives;
+			Declarations = declarations;
+		}
+		public void Deconstruct(out bool isTopLevelCode, out System.Collections.Generic.List<string> defaultDirectives, out System.Collections.Generic.List<DFATypeDeclarationInfo> declarations)
+		{
+			isTopLevelCode = IsTopLevelCode;
+			defaultDirectives = DefaultDirectives;
+			declarations = Declarations;
 		}
 		
 		//statics
 		public static CtxReadDelegate<GetTypeRepresentationForDFAResult> Read = (ctx, reader) =>
 		{
-			var _result = new GetTypeRepresentationForDFAResult();
+			var isTopLevelCode = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
+			var defaultDirectives = GetTypeRepresentationForDFAResult.ReadStringList(ctx, reader);
+			var declarations = GetTypeRepresentationForDFAResult.ReadDFATypeDeclarationInfoList(ctx, reader);
+			var _result = new GetTypeRepresentationForDFAResult(isTopLevelCode, defaultDirectives, declarations);
 			return _result;
 		};
 		public static CtxWriteDelegate<GetTypeRepresentationForDFAResult> Write = (ctx, writer, value) =>
 		{
+			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsTopLevelCode);
+			GetTypeRepresentationForDFAResult.WriteStringList(ctx, writer, value.DefaultDirectives);
+			GetTypeRepresentationForDFAResult.WriteDFATypeDeclarationInfoList(ctx, writer, value.Declarations);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<DFATypeDeclarationInfo>> ReadDFATypeDeclarationInfoList = DFATypeDeclarationInfo.Read.List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<DFATypeDeclarationInfo>> WriteDFATypeDeclarationInfoList = DFATypeDeclarationInfo.Write.List();
 		
 		//equals trait
 		public override bool Equals(object obj)
@@ -51,13 +75,16 @@ namespace JetBrains.Rider.Model
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return true;
+			return IsTopLevelCode == other.IsTopLevelCode && System.Linq.Enumerable.SequenceEqual(DefaultDirectives, other.DefaultDirectives) && System.Linq.Enumerable.SequenceEqual(Declarations, other.Declarations);
 		}
 		//hash code trait
 		public override int GetHashCode()
 		{
 			unchecked {
 				var hash = 0;
+				hash = hash * 31 + IsTopLevelCode.GetHashCode();
+				hash = hash * 31 + (DefaultDirectives == null ? 0 : System.Linq.Enumerable.Aggregate(DefaultDirectives, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e)));
+				hash = hash * 31 + (Declarations == null ? 0 : System.Linq.Enumerable.Aggregate(Declarations, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e)));
 				return hash;
 			}
 		}
@@ -66,6 +93,9 @@ namespace JetBrains.Rider.Model
 		{
 			printer.Println("GetTypeRepresentationForDFAResult (");
 			using (printer.IndentCookie()) {
+				printer.Print("isTopLevelCode = "); IsTopLevelCode.PrintEx(printer); printer.Println();
+				printer.Print("defaultDirectives = "); DefaultDirectives.PrintEx(printer); printer.Println();
+				printer.Print("declarations = "); Declarations.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -28,6 +28,9 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(DFACurrentClassDeclarationInfo.Read, DFACurrentClassDeclarationInfo.Write);
+			serializers.Register(DFAPartialClassDeclarationInfo.Read, DFAPartialClassDeclarationInfo.Write);
+			serializers.Register(DFASpecialFileDeclarationInfo.Read, DFASpecialFileDeclarationInfo.Write);
 		}
 		
 		//fields

@@ -133,6 +133,9 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return null;
     }
 
+    /// <summary>The innermost node of the file whose text holds the offset, or null.</summary>
+    public static ITreeNode FindNodeAt(this IFile file, TreeOffset offset) => System.Linq.Enumerable.FirstOrDefault(file.FindNodesAt(offset));
+
     /// <summary>The nodes of the file whose text holds the offset, the innermost first.</summary>
     public static IEnumerable<ITreeNode> FindNodesAt(this IFile file, TreeOffset offset)
     {

@@ -8,5 +8,10 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   {
     IEnumerable<ICSharpNamespaceDeclaration> NamespaceDeclarations { get; }
     IUsingList ImportsList { get; }
+    /// <summary>The top-level statements of the file, null where it has none.</summary>
+    ITreeNode TopLevelCode { get; }
+    PreProcessingDirectivesInFile GetPreprocessorConditionals();
+    /// <summary>The usings that apply to the file, those from elsewhere (global usings) included.</summary>
+    IEnumerable<IUsingDirective> GetEffectiveUsingDirectives();
   }
 }

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface ICSharpNamespaceDeclaration : ICSharpTreeNode
+  public interface ICSharpNamespaceDeclaration : ICSharpTreeNode, ICSharpTypeAndNamespaceHolderDeclaration
   {
+    string QualifiedName { get; }
     IEnumerable<ICSharpTypeDeclaration> TypeDeclarations { get; }
   }
 }

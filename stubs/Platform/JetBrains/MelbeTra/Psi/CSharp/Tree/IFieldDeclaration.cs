@@ -5,5 +5,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IFieldDeclaration : IDeclaration
   {
+    IVariableInitializer Initializer { get; }
   }
 }

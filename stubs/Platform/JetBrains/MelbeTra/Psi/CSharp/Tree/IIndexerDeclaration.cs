@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IIndexerDeclaration : IAccessorOwnerDeclaration
+  public interface IIndexerDeclaration : IAccessorOwnerDeclaration, IExpressionBodyOwnerDeclaration
   {
     ITokenNode LBracket { get; }
     ITokenNode RBracket { get; }

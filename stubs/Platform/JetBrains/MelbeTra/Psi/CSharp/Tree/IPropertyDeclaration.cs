@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IPropertyDeclaration : IAccessorOwnerDeclaration
+  public interface IPropertyDeclaration : IAccessorOwnerDeclaration, IExpressionBodyOwnerDeclaration
   {
   }
 }

@@ -3,5 +3,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface IUsingDirective : ICSharpTreeNode
   {
+    bool IsStatic { get; }
   }
 }

@@ -1,0 +1,23 @@
+using JetBrains.Rider.Backend.Features.Debugger.DFA;
+using Microsoft.CodeAnalysis.CSharp;
+using Xunit;
+
+public class DebuggerDataFlowTests
+{
+  // The debugger's data-flow analysis runs the code after a stop rewritten with calls to its tracker
+  // (the rewriter's caller, the debugger worker, is another process of the product): a lone if's body
+  // is greyed when its condition is false, and a continue that is an if's whole body greys the rest of
+  // its loop first. A member above the stopped method is given back as it was, its loop untracked.
+  [Fact]
+  public void TheDataFlowRewriterTracksTheCodeAfterTheStopOnly()
+  {
+    var code = "class A\n{\n  void G() { while (Ready()) { } }\n  void M(int[] xs)\n  {\n    var s = 0;\n    foreach (var x in xs)\n    {\n      if (x > 2) continue;\n      s += x;\n    }\n  }\n}";
+    var rewritten = WithTrackerReWriter.Visit(CSharpSyntaxTree.ParseText(code), 5, 4, 3, out _, out var currentNodes, out _).ToFullString();
+
+    Assert.Contains("void G() { while (Ready()) { } }", rewritten);
+    Assert.DoesNotContain("LoopNotEnteredAssumption", rewritten);
+    Assert.Contains("GrayOutAddAssumption_", rewritten);
+    Assert.Matches(@"if \(.*\)\s*\{\s*___GeneratedEvaluationAssembly___Tracker\.GrayOutRestOfLoop\(.*\);\s*continue;", rewritten);
+    Assert.Empty(currentNodes);
+  }
+}
