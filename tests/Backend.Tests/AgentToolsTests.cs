@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JetBrains.Core;
@@ -58,6 +59,29 @@ public class AgentToolsTests
     });
     Assert.Empty(inSolution.Calls);
     Assert.Empty(elsewhere.Calls);
+  }
+
+  // The IDE's agent tool changes the parameters of a method of a file: the backend finds the file in
+  // the solution's project and looks for the method in its syntax tree; the code model parses no C#
+  // here, so the answer is that the file cannot be parsed, and nothing is changed.
+  [Fact]
+  public void ChangesASignatureOnlyOfAMethodThatTheCodeModelFinds()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup><Compile Include=\"A.cs\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { void M(int a) {} }");
+    var changed = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    {
+      var change = (IRdCall<RdChangeSignatureParams, RdChangeSignatureResult>)solution.GetAIMcpModel().ChangeSignature;
+      RdChangeSignatureResult result = null;
+      SpinWaitFor(() => (result = change.Sync(new RdChangeSignatureParams("A.cs", "M", null, null,
+        new List<RdChangeSignatureParameter> { new("a", null, null), new("b", "string", "\"\"") }, true))).Error?.StartsWith("File exists") == false);
+      return result;
+    });
+    Assert.False(changed.Success);
+    Assert.Null(changed.NewSignature);
+    Assert.Equal("Cannot parse file: A.cs", changed.Error);
   }
 
   private static void SpinWaitFor(System.Func<bool> condition) =>

@@ -49,9 +49,17 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> SafeDelete => _SafeDelete;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> _QuickRefactoring;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> QuickRefactoring => _QuickRefactoring;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdChangeSignatureParams, RdChangeSignatureResult> _ChangeSignature;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdChangeSignatureParams, RdChangeSignatureResult> ChangeSignature => _ChangeSignature;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult> _ExtractInterface;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult> ExtractInterface => _ExtractInterface;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult> _ExtractBaseClass;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult> ExtractBaseClass => _ExtractBaseClass;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdExtractMethodParams, RdExtractMethodResult> _ExtractMethod;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdExtractMethodParams, RdExtractMethodResult> ExtractMethod => _ExtractMethod;
 		
 		//initializer
-		private AIMcpModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RdProjectModulesResult> getProjectModules, JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult> getProjectDependencies, JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult> buildStart, JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> buildState, JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> moveTypeToNamespace, JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> adjustNamespaces, JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> safeDelete, JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> quickRefactoring)
+		private AIMcpModel(JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, RdProjectModulesResult> getProjectModules, JetBrains.Rd.Tasks.RdCall<RdProjectDependenciesParams, RdProjectDependenciesResult> getProjectDependencies, JetBrains.Rd.Tasks.RdCall<RdBuildStartParams, RdBuildStartResult> buildStart, JetBrains.Rd.Tasks.RdCall<RdBuildStateParams, RdBuildStateResult> buildState, JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult> moveTypeToNamespace, JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult> adjustNamespaces, JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult> safeDelete, JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult> quickRefactoring, JetBrains.Rd.Tasks.RdCall<RdChangeSignatureParams, RdChangeSignatureResult> changeSignature, JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult> extractInterface, JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult> extractBaseClass, JetBrains.Rd.Tasks.RdCall<RdExtractMethodParams, RdExtractMethodResult> extractMethod)
 		{
 			if (getProjectModules == null) throw new ArgumentNullException("getProjectModules");
 			if (getProjectDependencies == null) throw new ArgumentNullException("getProjectDependencies");
@@ -61,6 +69,10 @@ namespace JetBrains.Rider.Model
 			if (adjustNamespaces == null) throw new ArgumentNullException("adjustNamespaces");
 			if (safeDelete == null) throw new ArgumentNullException("safeDelete");
 			if (quickRefactoring == null) throw new ArgumentNullException("quickRefactoring");
+			if (changeSignature == null) throw new ArgumentNullException("changeSignature");
+			if (extractInterface == null) throw new ArgumentNullException("extractInterface");
+			if (extractBaseClass == null) throw new ArgumentNullException("extractBaseClass");
+			if (extractMethod == null) throw new ArgumentNullException("extractMethod");
 			
 			_GetProjectModules = getProjectModules;
 			_GetProjectDependencies = getProjectDependencies;
@@ -70,6 +82,10 @@ namespace JetBrains.Rider.Model
 			_AdjustNamespaces = adjustNamespaces;
 			_SafeDelete = safeDelete;
 			_QuickRefactoring = quickRefactoring;
+			_ChangeSignature = changeSignature;
+			_ExtractInterface = extractInterface;
+			_ExtractBaseClass = extractBaseClass;
+			_ExtractMethod = extractMethod;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProjectModules", _GetProjectModules));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProjectDependencies", _GetProjectDependencies));
@@ -79,6 +95,10 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("adjustNamespaces", _AdjustNamespaces));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("safeDelete", _SafeDelete));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("quickRefactoring", _QuickRefactoring));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("changeSignature", _ChangeSignature));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("extractInterface", _ExtractInterface));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("extractBaseClass", _ExtractBaseClass));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("extractMethod", _ExtractMethod));
 		}
 		//primary constructor
 		internal AIMcpModel() : this(
@@ -89,7 +109,11 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<RdMoveTypeToNamespaceParams, RdMoveTypeToNamespaceResult>(RdMoveTypeToNamespaceParams.Read, RdMoveTypeToNamespaceParams.Write, RdMoveTypeToNamespaceResult.Read, RdMoveTypeToNamespaceResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdAdjustNamespacesParams, RdAdjustNamespacesResult>(RdAdjustNamespacesParams.Read, RdAdjustNamespacesParams.Write, RdAdjustNamespacesResult.Read, RdAdjustNamespacesResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdSafeDeleteParams, RdSafeDeleteResult>(RdSafeDeleteParams.Read, RdSafeDeleteParams.Write, RdSafeDeleteResult.Read, RdSafeDeleteResult.Write),
-			new JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult>(RdQuickRefactoringParams.Read, RdQuickRefactoringParams.Write, RdQuickRefactoringResult.Read, RdQuickRefactoringResult.Write)
+			new JetBrains.Rd.Tasks.RdCall<RdQuickRefactoringParams, RdQuickRefactoringResult>(RdQuickRefactoringParams.Read, RdQuickRefactoringParams.Write, RdQuickRefactoringResult.Read, RdQuickRefactoringResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdChangeSignatureParams, RdChangeSignatureResult>(RdChangeSignatureParams.Read, RdChangeSignatureParams.Write, RdChangeSignatureResult.Read, RdChangeSignatureResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult>(RdExtractMembersParams.Read, RdExtractMembersParams.Write, RdExtractMembersResult.Read, RdExtractMembersResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdExtractMembersParams, RdExtractMembersResult>(RdExtractMembersParams.Read, RdExtractMembersParams.Write, RdExtractMembersResult.Read, RdExtractMembersResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdExtractMethodParams, RdExtractMethodResult>(RdExtractMethodParams.Read, RdExtractMethodParams.Write, RdExtractMethodResult.Read, RdExtractMethodResult.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -104,6 +128,10 @@ namespace JetBrains.Rider.Model
 				printer.Print("adjustNamespaces = "); _AdjustNamespaces.PrintEx(printer); printer.Println();
 				printer.Print("safeDelete = "); _SafeDelete.PrintEx(printer); printer.Println();
 				printer.Print("quickRefactoring = "); _QuickRefactoring.PrintEx(printer); printer.Println();
+				printer.Print("changeSignature = "); _ChangeSignature.PrintEx(printer); printer.Println();
+				printer.Print("extractInterface = "); _ExtractInterface.PrintEx(printer); printer.Println();
+				printer.Print("extractBaseClass = "); _ExtractBaseClass.PrintEx(printer); printer.Println();
+				printer.Print("extractMethod = "); _ExtractMethod.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

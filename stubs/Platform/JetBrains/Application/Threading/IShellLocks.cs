@@ -19,6 +19,9 @@ namespace JetBrains.Application.Threading
     /// <summary>Runs the action now on the main thread, else queues it there, while the lifetime is alive.</summary>
     void ExecuteOrQueue(Lifetime lifetime, string name, Action action);
 
+    /// <summary>The same, with the source file that asks, for the diagnostics of the queue.</summary>
+    void ExecuteOrQueue(Lifetime lifetime, string name, Action action, string file) => ExecuteOrQueue(lifetime, name, action);
+
     /// <summary>Takes the shell's read lock until the cookie is disposed.</summary>
     IDisposable UsingReadLock();
 

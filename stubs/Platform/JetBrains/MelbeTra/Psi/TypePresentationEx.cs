@@ -12,6 +12,9 @@ namespace JetBrains.MelbeTra.Psi
       return element == null ? new RichText() : new RichText(element.ShortName, style.TextStyles?[DeclaredElementPresentationPartKind.Class] ?? TextStyle.Default);
     }
 
+    /// <summary>The type's name as the language writes it.</summary>
+    public static string GetPresentableName(this IType type, PsiLanguageType language) => type?.GetTypeElement()?.ShortName ?? "";
+
     /// <summary>The type's element, if it is of the kind asked.</summary>
     public static T GetTypeElement<T>(this IType type) where T : class, ITypeElement => type?.GetTypeElement() as T;
   }

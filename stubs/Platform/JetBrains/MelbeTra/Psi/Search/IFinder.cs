@@ -8,6 +8,9 @@ namespace JetBrains.MelbeTra.Psi.Search
   {
     IReference[] FindAllReferences(IDeclaredElement element);
     IReference[] FindAllReferences(IDeclaredElement element, bool uiOnFindComplete) => FindAllReferences(element);
+    /// <summary>The references to the element in the files of the domain's modules.</summary>
+    IReference[] FindReferences(IDeclaredElement element, ISearchDomain domain, IProgressIndicator progress) =>
+      System.Array.FindAll(FindAllReferences(element), reference => domain.Contains(reference.GetTreeNode().GetSourceFile()?.PsiModule));
 
     /// <summary>Passes the consumer each member of the domain that implements or overrides the member.</summary>
     void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,

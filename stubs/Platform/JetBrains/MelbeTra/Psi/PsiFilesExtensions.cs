@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi
 {
-  public static class PsiSourceFileFilesEx
+  public static class PsiFilesExtensions
   {
     public static IPsiServices GetPsiServices(this IPsiSourceFile sourceFile) => sourceFile.GetSolution().GetPsiServices();
 
