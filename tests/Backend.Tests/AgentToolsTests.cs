@@ -61,27 +61,37 @@ public class AgentToolsTests
     Assert.Empty(elsewhere.Calls);
   }
 
-  // The IDE's agent tool changes the parameters of a method of a file: the backend finds the file in
-  // the solution's project and looks for the method in its syntax tree; the code model parses no C#
-  // here, so the answer is that the file cannot be parsed, and nothing is changed.
+  // The IDE's agent tools change the parameters of a method of a file, extract lines of it to a
+  // method and members of its type to an interface: the backend finds the file in the solution's
+  // project and looks for the method, the statements and the type in its syntax tree; the code
+  // model parses no C# here, so the answers are that the file cannot be parsed and that the lines
+  // hold no statements, and nothing is changed. A new name that is a keyword is refused first.
   [Fact]
-  public void ChangesASignatureOnlyOfAMethodThatTheCodeModelFinds()
+  public void RefactorsOnlyWhatTheCodeModelFinds()
   {
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     File.WriteAllText(Path.Combine(folder, "App.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup><Compile Include=\"A.cs\" /></ItemGroup></Project>");
     File.WriteAllText(Path.Combine(folder, "A.cs"), "class A { void M(int a) {} }");
-    var changed = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var (changed, method, keyword, extracted) = BackendTests.WithOpenSolution(folder, (solution, _) =>
     {
       var change = (IRdCall<RdChangeSignatureParams, RdChangeSignatureResult>)solution.GetAIMcpModel().ChangeSignature;
       RdChangeSignatureResult result = null;
       SpinWaitFor(() => (result = change.Sync(new RdChangeSignatureParams("A.cs", "M", null, null,
         new List<RdChangeSignatureParameter> { new("a", null, null), new("b", "string", "\"\"") }, true))).Error?.StartsWith("File exists") == false);
-      return result;
+      var model = solution.GetAIMcpModel();
+      var extractMethod = (IRdCall<RdExtractMethodParams, RdExtractMethodResult>)model.ExtractMethod;
+      var extractInterface = (IRdCall<RdExtractMembersParams, RdExtractMembersResult>)model.ExtractInterface;
+      return (result, extractMethod.Sync(new RdExtractMethodParams("A.cs", 1, 1, "N", true)), extractMethod.Sync(new RdExtractMethodParams("A.cs", 1, 1, "class", true)),
+        extractInterface.Sync(new RdExtractMembersParams("A.cs", "A", "IA", new List<string> { "M" }, true)));
     });
     Assert.False(changed.Success);
     Assert.Null(changed.NewSignature);
     Assert.Equal("Cannot parse file: A.cs", changed.Error);
+    Assert.Equal("The line range does not cover a complete sequence of statements inside one member", method.Error);
+    Assert.Equal("'class' is not a valid C# identifier", keyword.Error);
+    Assert.False(extracted.Success);
+    Assert.Equal("Cannot parse file: A.cs", extracted.Error);
   }
 
   private static void SpinWaitFor(System.Func<bool> condition) =>

@@ -35,6 +35,8 @@ namespace JetBrains.ProjectModel.Tasks
     Idle = 1 << 24,
     Activation = 1 << 25,
     AfterSolutionLoadedBackgroundLowPriority = 1 << 26,
+    /// <summary>When the solution starts to load: loading goes on only once the task ran.</summary>
+    PreventFurtherLoad = Preparing,
     /// <summary>When the solution's modules are ready for the code model.</summary>
     PreparePsiModules = AfterProjectsBackendLoaded,
     /// <summary>When the code model may be read.</summary>

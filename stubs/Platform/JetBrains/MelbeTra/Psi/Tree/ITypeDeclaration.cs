@@ -6,6 +6,8 @@ namespace JetBrains.MelbeTra.Psi.Tree
   public interface ITypeDeclaration : IDeclaration
   {
     string CLRName { get; }
+    /// <summary>The type that the declaration declares.</summary>
+    new ITypeElement DeclaredElement => ((IDeclaration)this).DeclaredElement as ITypeElement;
     IEnumerable<ITypeMemberDeclaration> MemberDeclarations { get; }
     /// <summary>The declarations of the types nested in this one.</summary>
     IEnumerable<ITypeDeclaration> TypeDeclarations { get; }
