@@ -102,6 +102,28 @@ public class AITests
     }
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
+  // The IDE's assistant completes code at the caret of an editor: it asks the backend for the prompt,
+  // the caret's member with a placeholder, and to check the code that it got. Where the IDE's data
+  // context names no editor, there is no caret: no prompt, and the check fails.
+  [Fact]
+  public void GivesNoCompletionPromptWithoutAnEditor()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var (prompt, check) = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, _) =>
+      {
+        var completion = solution.GetAICompletionModel();
+        return (((IRdCall<CompletionRequestArgs, CompletionRequestParameters>)completion.GetCompletionRequestParameters).Sync(new CompletionRequestArgs(new RdDataContext(null), true)),
+          ((IRdCall<CheckAndFormatCodeArgs, CheckAndFormatCodeResponse>)completion.CheckAndFormatCode).Sync(new CheckAndFormatCodeArgs(new RdDataContext(null), "return 1;")));
+      });
+      Assert.Null(prompt);
+      Assert.Equal(ResponseCode.CheckFailed, check.ResponseCode);
+      Assert.Equal("", check.Code);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
   // The user turns the assistant's inline completion off in the IDE: the backend's inline prompt
   // setting follows the IDE's switch, application-wide.
   [Fact]

@@ -18,6 +18,8 @@ namespace JetBrains.MelbeTra.Psi
     PsiLanguageType PrimaryPsiLanguage => null;
     string DisplayName => Name;
     ProjectFileType LanguageType => ProjectFileType.ByFileName(Name);
+    /// <summary>The path of the file's document, as its helper gives it (callers that import no helpers reach it here).</summary>
+    JetBrains.Util.VirtualFileSystemPath GetLocation() => PsiSourceFileEx.GetLocation(this);
     /// <summary>The module context that the file's references resolve in (the stand-in resolves every module's references alike).</summary>
     JetBrains.Metadata.Reader.API.IModuleReferenceResolveContext ResolveContext => JetBrains.Metadata.Reader.API.UniversalModuleReferenceContext.Instance;
   }
