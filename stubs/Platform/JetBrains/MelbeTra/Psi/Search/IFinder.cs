@@ -11,6 +11,9 @@ namespace JetBrains.MelbeTra.Psi.Search
     /// <summary>The references to any of the elements (the stand-in's domain is the whole solution).</summary>
     IReference[] FindReferences(IDeclaredElement[] elements, ISearchDomain searchDomain, IProgressIndicator progress) =>
       System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(elements, FindAllReferences));
+    /// <summary>The references to the element in the files of the domain's modules.</summary>
+    IReference[] FindReferences(IDeclaredElement element, ISearchDomain domain, IProgressIndicator progress) =>
+      System.Array.FindAll(FindAllReferences(element), reference => domain.Contains(reference.GetTreeNode().GetSourceFile()?.PsiModule));
 
     /// <summary>Passes the consumer each member of the domain that implements or overrides the member.</summary>
     void FindImplementingMembers(IOverridableMember member, ISearchDomain searchDomain, FindResultConsumer consumer, bool searchInheritors,
