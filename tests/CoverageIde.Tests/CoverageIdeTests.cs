@@ -189,7 +189,7 @@ public class CoverageIdeTests
     IWorkspace workspace = null;
     PumpUntil(() => controller.TryExecuteWithWorkspace(w => workspace = w), "no coverage workspace", 180);
 
-    var snapshot = Assert.Single(workspace.SnapshotContainer.Value);
+    var snapshot = Assert.Single(workspace.SnapshotContainer.Value.GetComponent<IReadOnlyList<FileSystemPath>>());
     Assert.True(snapshot.ExistsFile);
     Assert.True(activated);
     Assert.Equal(workspace.GetComponent<WorkspaceId>().ToString(), browser.WorkspaceId.Value);

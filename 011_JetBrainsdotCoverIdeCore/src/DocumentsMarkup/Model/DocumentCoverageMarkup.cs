@@ -4,6 +4,7 @@ using JetBrains.Collections.Viewable;
 using JetBrains.DataFlow;
 using JetBrains.DocumentModel;
 using JetBrains.dotCover.Ide.Core.DocumentsMarkup.Model.Interface;
+using JetBrains.dotCover.Shared.LightContainer;
 using JetBrains.dotCover.Workspace.Contract.DocumentsMarkup;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
@@ -17,10 +18,10 @@ namespace JetBrains.dotCover.Ide.Core.DocumentsMarkup.Model
   /// </summary>
   public class DocumentCoverageMarkup : IDocumentCoverageMarkup
   {
-    private readonly IProperty<IReadOnlyList<FileSystemPath>> mySnapshots;
+    private readonly IProperty<LightContainer> mySnapshots;
     private readonly string myPath;
 
-    public DocumentCoverageMarkup(Lifetime lifetime, IDocument document, IProperty<IReadOnlyList<FileSystemPath>> snapshots)
+    public DocumentCoverageMarkup(Lifetime lifetime, IDocument document, IProperty<LightContainer> snapshots)
     {
       Document = document;
       mySnapshots = snapshots;
@@ -35,7 +36,7 @@ namespace JetBrains.dotCover.Ide.Core.DocumentsMarkup.Model
     public IReadOnlyList<Pair<TextRange, StatementCoverageInfo>> GetStatementsCoverageInfo()
     {
       var result = new List<Pair<TextRange, StatementCoverageInfo>>();
-      var snapshots = mySnapshots.Value;
+      var snapshots = mySnapshots.Value?.GetComponent<IReadOnlyList<FileSystemPath>>();
       if (snapshots == null)
         return result;
 

@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using JetBrains.Application.Components;
 using JetBrains.DataFlow;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Shared.LightContainer;
 using JetBrains.dotCover.Workspace;
+using JetBrains.dotCover.Workspace.Contract.CoverageTreeReverseCoverage;
+using JetBrains.dotCover.Workspace.Contract.SourceCodeMapping;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -22,22 +25,24 @@ namespace JetBrains.dotCover.ClientCore.Workspaces.Model
       myContainer = new ComponentContainer(lifetime, "Workspace " + id);
       myContainer.Register(id);
       foreach (var component in components) myContainer.Register(component);
-      SnapshotContainer = new Property<IReadOnlyList<FileSystemPath>>("Workspace.SnapshotContainer");
+      SnapshotContainer = new Property<LightContainer>("Workspace.SnapshotContainer");
     }
 
     public Lifetime Lifetime { get; }
-    public IProperty<IReadOnlyList<FileSystemPath>> SnapshotContainer { get; }
+    public IProperty<LightContainer> SnapshotContainer { get; }
 
     public T GetComponent<T>() => myContainer.GetComponent<T>();
     public T TryGetComponent<T>() where T : class => myContainer.TryGetComponent<T>();
 
     /// <summary>
-    /// The workspace's snapshots become the ones it had and this one.
+    /// The workspace's snapshots become the ones it had and this one, opened anew with the engine's
+    /// components on them.
     /// </summary>
     public void AddSnapshot(FileSystemPath indexFile)
     {
-      var snapshots = new List<FileSystemPath>(SnapshotContainer.Value ?? new List<FileSystemPath>()) { indexFile };
-      SnapshotContainer.Value = snapshots;
+      var snapshots = new List<FileSystemPath>(SnapshotContainer.Value?.GetComponent<IReadOnlyList<FileSystemPath>>() ?? new List<FileSystemPath>()) { indexFile };
+      SnapshotContainer.Value = new LightContainer().Register(snapshots)
+        .Register(new SourceCodeToCoverageTreeMapper(snapshots)).Register(new CoverageTreeReverseCoverageProvider());
     }
   }
 }

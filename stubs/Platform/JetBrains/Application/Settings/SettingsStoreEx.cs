@@ -42,6 +42,10 @@ namespace JetBrains.Application.Settings
       return property;
     }
 
+    /// <summary>A property that follows a settings entry (the entry is not indexed: no index is given).</summary>
+    public static IProperty<TValue> GetValueProperty<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry, IDictionary<SettingsKey, object> keyIndices) =>
+      store.GetValueProperty(lifetime, entry);
+
     /// <summary>A property that follows a settings entry; its changes are told on the apartment given.</summary>
     public static IProperty<TValue> GetValueProperty2<TKey, TValue>(this IContextBoundSettingsStore store, Lifetime lifetime, Expression<Func<TKey, TValue>> entry, ApartmentForNotifications apartment) =>
       store.GetValueProperty(lifetime, entry);

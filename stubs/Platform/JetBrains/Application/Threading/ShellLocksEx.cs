@@ -77,6 +77,9 @@ namespace JetBrains.Application.Threading
     public static GroupingEvent CreateGroupingEvent(this IShellLocks locks, Lifetime lifetime, string name, TimeSpan span) =>
       new GroupingEvent(lifetime, name, span, locks, null);
 
+    public static GroupingEvent CreateGroupingEvent(this IThreading threading, Lifetime lifetime, string name, TimeSpan span) =>
+      ((IShellLocks)threading).CreateGroupingEvent(lifetime, name, span);
+
     public static void Queue(this IShellLocks locks, Lifetime lifetime, string name, Action action) =>
       locks.ReentrancyGuard.Queue(lifetime, name, action);
 

@@ -1,7 +1,6 @@
-using System.Collections.Generic;
 using JetBrains.DataFlow;
+using JetBrains.dotCover.Shared.LightContainer;
 using JetBrains.Lifetimes;
-using JetBrains.Util;
 
 namespace JetBrains.dotCover.ClientCore.Workspaces.Model.Interface
 {
@@ -16,9 +15,10 @@ namespace JetBrains.dotCover.ClientCore.Workspaces.Model.Interface
     Lifetime Lifetime { get; }
 
     /// <summary>
-    /// The index files of the snapshots in the workspace; null while it has none.
+    /// The components of the workspace's opened snapshots (the index files, an
+    /// IReadOnlyList&lt;FileSystemPath&gt;, and the engine's components on them); null while it has none.
     /// </summary>
-    IProperty<IReadOnlyList<FileSystemPath>> SnapshotContainer { get; }
+    IProperty<LightContainer> SnapshotContainer { get; }
 
     T GetComponent<T>();
 

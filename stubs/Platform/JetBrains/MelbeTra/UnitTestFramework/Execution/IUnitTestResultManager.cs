@@ -15,6 +15,9 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
     /// <summary>Sets a test's result in a session; its groups take the statuses of their tests.</summary>
     void SetResult(IUnitTestElement element, IUnitTestSession session, UnitTestResult result, UnitTestResultData data = null);
 
+    /// <summary>Marks the test's results in every session outdated (its code changed since they were got).</summary>
+    void MarkOutdated(IUnitTestElement element);
+
     /// <summary>Fires with a session whose results changed.</summary>
     ISignal<IUnitTestSession> ResultsChanged { get; }
   }

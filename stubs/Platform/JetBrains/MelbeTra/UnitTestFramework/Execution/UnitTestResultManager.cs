@@ -48,5 +48,19 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Execution
       ResultsChanged.Fire(session);
       UT.Events.Result.Updated.Fire(new UnitTestResultEventArgs(session, element, result));
     }
+
+    public void MarkOutdated(IUnitTestElement element)
+    {
+      foreach (var entry in myResults)
+      {
+        if (!Equals(entry.Key.Item2, element) || entry.Value.Item1.Outdated) continue;
+        var result = entry.Value.Item1;
+        myResults[entry.Key] = (new UnitTestResult(result.Status, result.Duration, result.Message, true), entry.Value.Item2);
+        var session = UT.Facade?.SessionRepository.GetById(entry.Key.Item1);
+        if (session == null) continue;
+        ResultsChanged.Fire(session);
+        UT.Events.Result.Updated.Fire(new UnitTestResultEventArgs(session, element, myResults[entry.Key].Item1));
+      }
+    }
   }
 }
