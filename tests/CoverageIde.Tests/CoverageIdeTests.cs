@@ -18,6 +18,11 @@ using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
 using JetBrains.dotCover.Ide.Core.CoverageIndicator.Presenter.Interface;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Actions.CoveringTestsPopup;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting;
+using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.PsiBasedAffectedTestsDetection;
+using JetBrains.dotCover.Workspace.Contract.SourceCodeMapping;
+using JetBrains.DocumentManagers;
+using JetBrains.ProjectModel.Impl;
+using JetBrains.RdBackend.Common.Features.Documents;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Controller;
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.ContinuousTesting;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
@@ -266,6 +271,49 @@ public class CoverageIdeTests
     summary.Execute(editor, () => { });
     Assert.Equal(text.IndexOf("    {\n      return"), editor.GetData(JetBrains.TextControl.DataContext.TextControlDataConstants.TEXT_CONTROL).Caret.Position.Value.Offset);
     PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
+  }
+
+  // After a covered run, an edit of a method's statement reaches the affected-tests detector as
+  // the lines it changed, which the solution coverage's snapshot maps to the method's node (the
+  // stand-in engine knows no test that covered it, so no result is marked outdated).
+  [Fact]
+  public void TellsTheDetectorTheCoveredLinesAnEditChanges()
+  {
+    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("config").FullName);
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (shell, _) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
+    var folder = TestProject();
+    var file = Path.Combine(folder, "Tests", "Calc.cs");
+    var text = "namespace Calc\n{\n  public static class Calc\n  {\n    public static int Add(int a, int b)\n    {\n      return a + b;\n    }\n  }\n}\n";
+    File.WriteAllText(file, text);
+    var solution = shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local));
+    var explored = solution.GetComponent<IUnitTestArtifactExplorationProcess>().WaitForExplorationToFinish(lifetime);
+    PumpUntil(() => explored.IsCompleted, "the tests were not discovered", 180);
+    var session = solution.GetComponent<IUnitTestSessionRepository>().CreateSession(SolutionCriterion.Instance, "All tests");
+    var context = DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
+      [ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [CoveringTestsPopupDataConstants.All_TESTS.Name] = new[] { Pair.Of(session, new UnitTestElements(SolutionCriterion.Instance)) },
+    });
+    new CoverAllTestsAction().Execute(context, () => { });
+    IWorkspace workspace = null;
+    PumpUntil(() => solution.GetComponent<ISolutionCoverageWorkspaceController>().TryExecuteWithWorkspace(w => workspace = w), "no coverage workspace", 180);
+    PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
+
+    var changes = new List<PsiChange>();
+    solution.GetComponent<IPsiChangesNotifier>().Advice(lifetime, changes.Add);
+    // The IDE's project model lists the file in the project.
+    var projectFile = ((ProjectImpl)solution.GetAllProjects().Single()).AddFile(VirtualFileSystemPath.Parse(file, InteractionContext.Local), BuildAction.COMPILE);
+    var document = (RiderDocument)solution.GetComponent<DocumentManager>().GetOrCreateDocument(projectFile);
+    document.SetText(text.Replace("return a + b;", "return b + a;"));
+
+    var region = Assert.Single(Assert.Single(changes).ChangedCodeInfo);
+    Assert.Equal((file, 7, 7), (region.FilePath, region.StartLine, region.EndLine));
+    var mapper = workspace.SnapshotContainer.Value.GetComponent<ISourceCodeToCoverageTreeMapper>();
+    Assert.NotNull(mapper.TryFindCoverageNode(region).Result);
+    Assert.Null(mapper.TryFindCoverageNode(new SourceCodeInfo(file, 1, 2)).Result);
   }
 
   // A folder with a small xunit project of a test that passes and one that fails.
