@@ -27,6 +27,8 @@ using JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Controller
 using JetBrains.dotCover.Ide.Core.UnitTesting.Model.Interface.ContinuousTesting;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Migration;
 using JetBrains.dotCover.Interactive.Core.FilterManagement.Model;
+using JetBrains.dotCover.Workspace.Contract.Filtering;
+using JetBrains.MelbeTra.Feature.Services.FeaturesStatistics;
 using JetBrains.dotCover.RiderPlugin.Backend.DocumentSummary.Actions;
 using JetBrains.dotCover.RiderPlugin.Backend.FrontendDataContext;
 using JetBrains.dotCover.RiderPlugin.Backend.UnitTesting.UnityPlugin.Actions;
@@ -314,6 +316,49 @@ public class CoverageIdeTests
     var mapper = workspace.SnapshotContainer.Value.GetComponent<ISourceCodeToCoverageTreeMapper>();
     Assert.NotNull(mapper.TryFindCoverageNode(region).Result);
     Assert.Null(mapper.TryFindCoverageNode(new SourceCodeInfo(file, 1, 2)).Result);
+  }
+
+  // With the solution's coverage open, the solution-state collector reports one workspace, the
+  // enabled exclude filters by the masks they set, a default attribute filter turned off beside a
+  // custom one, and the toolbar's state (highlighting follows the editor's setting).
+  [Fact]
+  public void ReportsTheSolutionsCoverageState()
+  {
+    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("config").FullName);
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (shell, _) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
+    var solution = shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(TestProject(), InteractionContext.Local));
+    var collector = solution.GetComponent<SolutionUsagesCollector>();
+    Assert.Empty(collector.GetMetricsAsync(lifetime).Result);
+
+    var explored = solution.GetComponent<IUnitTestArtifactExplorationProcess>().WaitForExplorationToFinish(lifetime);
+    PumpUntil(() => explored.IsCompleted, "the tests were not discovered", 180);
+    var session = solution.GetComponent<IUnitTestSessionRepository>().CreateSession(SolutionCriterion.Instance, "All tests");
+    new CoverAllTestsAction().Execute(DataContexts.Instance.CreateWithDataRules(lifetime, new Dictionary<string, object>
+    {
+      [DataConstants.COMPONENT_CONTAINER.Name] = ((SolutionElement)solution).Container,
+      [ProjectModelDataConstants.SOLUTION.Name] = solution,
+      [CoveringTestsPopupDataConstants.All_TESTS.Name] = new[] { Pair.Of(session, new UnitTestElements(SolutionCriterion.Instance)) },
+    }), () => { });
+    PumpUntil(() => solution.GetComponent<ISolutionCoverageWorkspaceController>().TryExecuteWithWorkspace(_ => { }), "no coverage workspace", 180);
+    PumpUntil(() => session.IsIdle.Value, "the run did not end", 60);
+    var store = shell.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    store.AddExcludeFilter(new[] { new CoverageFilter("Calc*", "*", "Calc.Math*", "", true), new CoverageFilter("Other", "*", "Other.*", "Run", false) });
+    store.AddAttributeFilter(new[] { new AttributeFilter("System.CodeDom.Compiler.GeneratedCodeAttribute", false), new AttributeFilter("Calc.NoCoverageAttribute", true) });
+
+    // The tree's nodes are the methods with symbols of the modules the run loaded, counted in buckets.
+    var metrics = collector.GetMetricsAsync(lifetime).Result.Select(m => m.ToString()).OrderBy(m => m, StringComparer.Ordinal).ToList();
+    Assert.Matches("^node_count {count: [1-9][0-9]*00\\+}$", metrics[1]);
+    metrics.RemoveAt(1);
+    Assert.Equal(new[]
+    {
+      "exclude_attibute_filters {disabled_default_attributes: True, custom_attribute: True}",
+      "runtime_coverage_filters {filter_type: Exclude, assembly_filter_count: 1, class_filter_count: 1, method_filter_count: 0}",
+      "runtime_coverage_filters {filter_type: Include, assembly_filter_count: 0, class_filter_count: 0, method_filter_count: 0}",
+      "solution_coverage_toolbar {highlighting_enabled: True, flatten_namespaces_enabled: False, target_frameworks_excluded: False, solution_structure_matching_enabled: False}",
+      "workspace_count {count: 1}",
+    }, metrics);
   }
 
   // A folder with a small xunit project of a test that passes and one that fails.

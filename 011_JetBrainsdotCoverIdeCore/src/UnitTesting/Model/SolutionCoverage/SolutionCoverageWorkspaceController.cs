@@ -1,7 +1,11 @@
 using System;
+using System.Threading.Tasks;
+using JetBrains.Application.Settings;
 using JetBrains.Application.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Ide.Core.Highlighting.Model;
+using JetBrains.dotCover.Model.Settings;
 using JetBrains.dotCover.Workspace;
 using JetBrains.dotCover.Workspace.Contract.UnitTesting;
 using JetBrains.Lifetimes;
@@ -14,19 +18,24 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage
   /// The workspace of the solution's coverage: made with the first coverage snapshot of a test run
   /// in the solution, it takes each snapshot that follows and lives as long as the solution. The
   /// controller is one of its components, which marks it as the solution's coverage, and so is the
-  /// engine's configurator of its coverage tree by tests.
+  /// engine's configurator of its coverage tree by tests. Its snapshots are highlighted as the
+  /// editor's setting says.
   /// </summary>
   [SolutionComponent]
   public class SolutionCoverageWorkspaceController : ISolutionCoverageWorkspaceController
   {
     private readonly Lifetime myLifetime;
     private readonly IShellLocks myShellLocks;
+    private readonly IWorkspacesRegistry myWorkspacesRegistry;
+    private readonly JetBrains.DataFlow.IProperty<bool> myHighlightingEnabled;
     private ClientCore.Workspaces.Model.Workspace myWorkspace;
 
-    public SolutionCoverageWorkspaceController(Lifetime lifetime, IShellLocks shellLocks)
+    public SolutionCoverageWorkspaceController(Lifetime lifetime, IShellLocks shellLocks, IWorkspacesRegistry workspacesRegistry, ISettingsStore settingsStore)
     {
+      myHighlightingEnabled = settingsStore.BindToContextLive(lifetime, ContextRange.ApplicationWide).GetValueProperty(lifetime, (EditorSettingsKey s) => s.HighlightingEnabled);
       myLifetime = lifetime;
       myShellLocks = shellLocks;
+      myWorkspacesRegistry = workspacesRegistry;
     }
 
     public ISignal<IWorkspace> BoundToWorkspace { get; } = new Signal<IWorkspace>();
@@ -39,6 +48,12 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage
       return true;
     }
 
+    public Task<T> TryExecuteWithWorkspace<T>(Func<IWorkspace, Task<T>> function)
+    {
+      var workspace = myWorkspace;
+      return workspace == null ? Task.FromResult(default(T)) : function(workspace);
+    }
+
     /// <summary>
     /// Adds the snapshot of a test run to the workspace, on the main thread; the first one makes
     /// the workspace and binds the controller to it.
@@ -49,8 +64,10 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.SolutionCoverage
       {
         var bound = myWorkspace == null;
         if (bound) myWorkspace = new ClientCore.Workspaces.Model.Workspace(myLifetime, new WorkspaceId(Guid.NewGuid().ToString("N")), this, new UnitTestsCoverageTreeConfigurator());
-        myWorkspace.AddSnapshot(indexFile);
-        if (bound) BoundToWorkspace.Fire(myWorkspace);
+        myWorkspace.AddSnapshot(indexFile, new SnapshotHighlightingState(myHighlightingEnabled));
+        if (!bound) return;
+        myWorkspacesRegistry.Register(myWorkspace);
+        BoundToWorkspace.Fire(myWorkspace);
       });
     }
   }

@@ -2,9 +2,12 @@ using System.Collections.Generic;
 using JetBrains.Application.Components;
 using JetBrains.DataFlow;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Interactive.Core.PresentationState.Model;
 using JetBrains.dotCover.Shared.LightContainer;
 using JetBrains.dotCover.Workspace;
+using JetBrains.dotCover.Workspace.Contract.CoverageTree;
 using JetBrains.dotCover.Workspace.Contract.CoverageTreeReverseCoverage;
+using JetBrains.dotCover.Workspace.Contract.SolutionBasedCoverageTree;
 using JetBrains.dotCover.Workspace.Contract.SourceCodeMapping;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
@@ -36,13 +39,16 @@ namespace JetBrains.dotCover.ClientCore.Workspaces.Model
 
     /// <summary>
     /// The workspace's snapshots become the ones it had and this one, opened anew with the engine's
-    /// components on them.
+    /// components on them, the presentation's state and the components given.
     /// </summary>
-    public void AddSnapshot(FileSystemPath indexFile)
+    public void AddSnapshot(FileSystemPath indexFile, params object[] snapshotComponents)
     {
       var snapshots = new List<FileSystemPath>(SnapshotContainer.Value?.GetComponent<IReadOnlyList<FileSystemPath>>() ?? new List<FileSystemPath>()) { indexFile };
-      SnapshotContainer.Value = new LightContainer().Register(snapshots)
-        .Register(new SourceCodeToCoverageTreeMapper(snapshots)).Register(new CoverageTreeReverseCoverageProvider());
+      var container = new LightContainer().Register(snapshots)
+        .Register(new SourceCodeToCoverageTreeMapper(snapshots)).Register(new CoverageTreeReverseCoverageProvider())
+        .Register(new CoverageTreeStructureProvider(snapshots)).Register(new SolutionBasedCoverageTreeConfigurator()).Register(new SnapshotPresentationState());
+      foreach (var component in snapshotComponents) container.Register(component);
+      SnapshotContainer.Value = container;
     }
   }
 }

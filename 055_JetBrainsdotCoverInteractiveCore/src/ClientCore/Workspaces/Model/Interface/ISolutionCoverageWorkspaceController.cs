@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using JetBrains.Collections.Viewable;
 
 namespace JetBrains.dotCover.ClientCore.Workspaces.Model.Interface
@@ -17,5 +18,10 @@ namespace JetBrains.dotCover.ClientCore.Workspaces.Model.Interface
     /// Runs the action with the bound workspace; false, without running it, when there is none.
     /// </summary>
     bool TryExecuteWithWorkspace(Action<IWorkspace> action);
+
+    /// <summary>
+    /// The task of the function with the bound workspace; the default value when there is none.
+    /// </summary>
+    Task<T> TryExecuteWithWorkspace<T>(Func<IWorkspace, Task<T>> function);
   }
 }

@@ -10,12 +10,12 @@ namespace JetBrains.UsageStatistics.FUS.EventLog
   {
     private readonly FeatureUsageLogger myLogger;
 
-    public EventLogGroup(string id, string description, int version, FeatureUsageLogger logger)
+    public EventLogGroup(string id, string name, int groupVersion, FeatureUsageLogger featureUsageLogger)
     {
       Id = id;
-      Description = description;
-      Version = version;
-      myLogger = logger;
+      Description = name;
+      Version = groupVersion;
+      myLogger = featureUsageLogger;
     }
 
     public string Id { get; }

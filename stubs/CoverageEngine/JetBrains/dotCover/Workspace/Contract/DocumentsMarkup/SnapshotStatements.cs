@@ -25,6 +25,7 @@ namespace JetBrains.dotCover.Workspace.Contract.DocumentsMarkup
     /// <summary>The section of a snapshot that names the file of a module with symbols.</summary>
     public const ushort ModuleFileSectionType = 274;
 
+    /// <summary>The statements in the document (in all documents where its path is null).</summary>
     public static IReadOnlyList<DocumentStatement> GetStatements(IEnumerable<FileSystemPath> snapshots, string documentPath)
     {
       var modules = new List<string>();
@@ -56,7 +57,7 @@ namespace JetBrains.dotCover.Workspace.Contract.DocumentsMarkup
           {
             if (point.IsHidden) continue;
             var id = new StatementId(method, index++);
-            if (string.Equals(reader.GetString(reader.GetDocument(point.Document).Name), documentPath, StringComparison.Ordinal))
+            if (documentPath == null || string.Equals(reader.GetString(reader.GetDocument(point.Document).Name), documentPath, StringComparison.Ordinal))
               statements.Add(new DocumentStatement(id, false, point.StartLine, point.StartColumn, point.EndLine, point.EndColumn));
           }
         }

@@ -14,6 +14,8 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
 
     /// <summary>The field of a duration in milliseconds.</summary>
     public static readonly LongEventField DurationMs = new LongEventField("duration_ms", "Duration in milliseconds");
+    /// <summary>A text that the named regular expression checks.</summary>
+    public static StringEventField StringValidatedByRegexp(string name, string description, string regexpRef) => new StringEventField(name, description, Array.Empty<string>());
     public static StringEventField StringValidatedByInlineRegexp(string name, string description, string regexp) => new StringEventField(name, description, Array.Empty<string>());
     public static EventField<IList<long>> LongList(string name, string description) => new EventField<IList<long>>(name, description);
     /// <summary>A list of texts that the custom validation rule of the id checks.</summary>

@@ -18,6 +18,9 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
       myField2 = field2;
     }
 
+    public MetricEvent Metric(T1 value1, T2 value2) =>
+      new MetricEvent(myId, new Dictionary<string, object> { [myField1.Name] = value1, [myField2.Name] = value2 });
+
     public void Log(T1 value1, T2 value2) =>
       myGroup.Log(myId, new Dictionary<string, object> { [myField1.Name] = value1, [myField2.Name] = value2 });
   }

@@ -15,6 +15,8 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
       myId = id;
     }
 
+    public MetricEvent Metric(params EventPair[] values) => new MetricEvent(myId, values.ToDictionary(v => v.Name, v => v.Value));
+
     public void Log(params EventPair[] values) => myGroup.Log(myId, values.ToDictionary(v => v.Name, v => v.Value));
   }
 }
