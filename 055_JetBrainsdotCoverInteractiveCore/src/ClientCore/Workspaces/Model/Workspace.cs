@@ -2,7 +2,13 @@ using System.Collections.Generic;
 using JetBrains.Application.Components;
 using JetBrains.DataFlow;
 using JetBrains.dotCover.ClientCore.Workspaces.Model.Interface;
+using JetBrains.dotCover.Interactive.Core.PresentationState.Model;
+using JetBrains.dotCover.Shared.LightContainer;
 using JetBrains.dotCover.Workspace;
+using JetBrains.dotCover.Workspace.Contract.CoverageTree;
+using JetBrains.dotCover.Workspace.Contract.CoverageTreeReverseCoverage;
+using JetBrains.dotCover.Workspace.Contract.SolutionBasedCoverageTree;
+using JetBrains.dotCover.Workspace.Contract.SourceCodeMapping;
 using JetBrains.Lifetimes;
 using JetBrains.Util;
 
@@ -22,22 +28,27 @@ namespace JetBrains.dotCover.ClientCore.Workspaces.Model
       myContainer = new ComponentContainer(lifetime, "Workspace " + id);
       myContainer.Register(id);
       foreach (var component in components) myContainer.Register(component);
-      SnapshotContainer = new Property<IReadOnlyList<FileSystemPath>>("Workspace.SnapshotContainer");
+      SnapshotContainer = new Property<LightContainer>("Workspace.SnapshotContainer");
     }
 
     public Lifetime Lifetime { get; }
-    public IProperty<IReadOnlyList<FileSystemPath>> SnapshotContainer { get; }
+    public IProperty<LightContainer> SnapshotContainer { get; }
 
     public T GetComponent<T>() => myContainer.GetComponent<T>();
     public T TryGetComponent<T>() where T : class => myContainer.TryGetComponent<T>();
 
     /// <summary>
-    /// The workspace's snapshots become the ones it had and this one.
+    /// The workspace's snapshots become the ones it had and this one, opened anew with the engine's
+    /// components on them, the presentation's state and the components given.
     /// </summary>
-    public void AddSnapshot(FileSystemPath indexFile)
+    public void AddSnapshot(FileSystemPath indexFile, params object[] snapshotComponents)
     {
-      var snapshots = new List<FileSystemPath>(SnapshotContainer.Value ?? new List<FileSystemPath>()) { indexFile };
-      SnapshotContainer.Value = snapshots;
+      var snapshots = new List<FileSystemPath>(SnapshotContainer.Value?.GetComponent<IReadOnlyList<FileSystemPath>>() ?? new List<FileSystemPath>()) { indexFile };
+      var container = new LightContainer().Register(snapshots)
+        .Register(new SourceCodeToCoverageTreeMapper(snapshots)).Register(new CoverageTreeReverseCoverageProvider())
+        .Register(new CoverageTreeStructureProvider(snapshots)).Register(new SolutionBasedCoverageTreeConfigurator()).Register(new SnapshotPresentationState());
+      foreach (var component in snapshotComponents) container.Register(component);
+      SnapshotContainer.Value = container;
     }
   }
 }
