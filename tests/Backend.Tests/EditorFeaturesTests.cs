@@ -370,7 +370,8 @@ public class EditorFeaturesTests
   // The IDE's code cleanup asks the backend's cleanup service: the silent cleanup's profile kept in
   // the settings (else the profiles to choose it from), a profile's description, and a run on a
   // project, which a profile that the settings do not hold ends with an error and a held one makes
-  // the recently used profile.
+  // the recently used profile; a cleanup of the selection that the IDE formats itself (Razor) goes
+  // to the IDE with its profile.
   [Fact]
   public void TheCodeCleanupServiceAnswersTheIdesProfilesAndRuns()
   {
@@ -403,6 +404,18 @@ public class EditorFeaturesTests
     Assert.Contains("Cannot_find_profile", Assert.IsType<Error>(Run("Missing")).Message);
     Assert.IsType<Success>(Run("REFORMAT"));
     Assert.True(Ask((IRdCall<string, ProfileDescriptor>)model.GetProfileDescriptor, "REFORMAT").IsRecentlyUsed);
+
+    string cleanedUpOnIde = null;
+    scheduler.Queue(() => ((IRdEndpoint<ProfileDescriptor, JetBrains.Core.Unit>)model.RunCleanupForSelection).Set((_, profile) =>
+    {
+      cleanedUpOnIde = profile.Id;
+      return RdTask.Successful(JetBrains.Core.Unit.Instance);
+    }));
+    var reformat = solution.GetComponent<JetBrains.MelbeTra.Feature.Services.CodeCleanup.CodeCleanupSettingsComponent>()
+      .GetDefaultProfile(JetBrains.MelbeTra.Feature.Services.CodeCleanup.CodeCleanupService.DefaultProfileType.REFORMAT);
+    new JetBrains.Rider.Backend.Features.Intentions.CodeCleanup.FrontendCleanupAction(null, "Reformat", reformat, null).Execute(solution, null);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => cleanedUpOnIde == null, TimeSpan.FromSeconds(10));
+    Assert.Equal("REFORMAT", cleanedUpOnIde);
   }
 
   // The tracking items of the bulb menu (hierarchies, calls, value origins) go by the kind of the

@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// The code cleanup of the solution: running it, its profiles, the profile of the silent cleanup and the IDE's choice of one.
+	/// The code cleanup of the solution: running it, its profiles, the profile of the silent cleanup and the IDE's choice of one, and a profile's cleanup of the selection that the IDE runs itself.
 	/// </summary>
 	public class CodeCleanupModel : RdExtBase
 	{
@@ -54,9 +54,11 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdEndpoint<string, ProfileDescriptor> GetProfileDescriptor => _GetProfileDescriptor;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ProfileDescriptor[], ProfileDescriptor> _SelectSilentCleanupProfile;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdCall<ProfileDescriptor[], ProfileDescriptor> SelectSilentCleanupProfile => _SelectSilentCleanupProfile;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ProfileDescriptor, JetBrains.Core.Unit> _RunCleanupForSelection;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.IRdCall<ProfileDescriptor, JetBrains.Core.Unit> RunCleanupForSelection => _RunCleanupForSelection;
 		
 		//initializer
-		private CodeCleanupModel(JetBrains.Rd.Tasks.RdCall<CodeCleanupArgs, CodeCleanupResult> run, JetBrains.Rd.Tasks.RdCall<bool, ProfileDescriptor[]> getProfileNames, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, SilentProfileResult> getSilentProfile, JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit> setSilentProfile, JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit> setRecentlyUsedProfile, JetBrains.Rd.Tasks.RdCall<string, CleanupProfileModel> getProfileDescription, JetBrains.Rd.Tasks.RdCall<string, ProfileDescriptor> getProfileDescriptor, JetBrains.Rd.Tasks.RdCall<ProfileDescriptor[], ProfileDescriptor> selectSilentCleanupProfile)
+		private CodeCleanupModel(JetBrains.Rd.Tasks.RdCall<CodeCleanupArgs, CodeCleanupResult> run, JetBrains.Rd.Tasks.RdCall<bool, ProfileDescriptor[]> getProfileNames, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, SilentProfileResult> getSilentProfile, JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit> setSilentProfile, JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit> setRecentlyUsedProfile, JetBrains.Rd.Tasks.RdCall<string, CleanupProfileModel> getProfileDescription, JetBrains.Rd.Tasks.RdCall<string, ProfileDescriptor> getProfileDescriptor, JetBrains.Rd.Tasks.RdCall<ProfileDescriptor[], ProfileDescriptor> selectSilentCleanupProfile, JetBrains.Rd.Tasks.RdCall<ProfileDescriptor, JetBrains.Core.Unit> runCleanupForSelection)
 		{
 			if (run == null) throw new ArgumentNullException("run");
 			if (getProfileNames == null) throw new ArgumentNullException("getProfileNames");
@@ -66,6 +68,7 @@ namespace JetBrains.Rider.Model
 			if (getProfileDescription == null) throw new ArgumentNullException("getProfileDescription");
 			if (getProfileDescriptor == null) throw new ArgumentNullException("getProfileDescriptor");
 			if (selectSilentCleanupProfile == null) throw new ArgumentNullException("selectSilentCleanupProfile");
+			if (runCleanupForSelection == null) throw new ArgumentNullException("runCleanupForSelection");
 			
 			_Run = run;
 			_GetProfileNames = getProfileNames;
@@ -75,6 +78,7 @@ namespace JetBrains.Rider.Model
 			_GetProfileDescription = getProfileDescription;
 			_GetProfileDescriptor = getProfileDescriptor;
 			_SelectSilentCleanupProfile = selectSilentCleanupProfile;
+			_RunCleanupForSelection = runCleanupForSelection;
 			
 			_GetProfileDescriptor.ValueCanBeNull = true;
 			_SelectSilentCleanupProfile.ValueCanBeNull = true;
@@ -86,6 +90,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProfileDescription", _GetProfileDescription));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getProfileDescriptor", _GetProfileDescriptor));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("selectSilentCleanupProfile", _SelectSilentCleanupProfile));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("runCleanupForSelection", _RunCleanupForSelection));
 		}
 		//primary constructor
 		internal CodeCleanupModel() : this(
@@ -96,7 +101,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<string, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Tasks.RdCall<string, CleanupProfileModel>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, CleanupProfileModel.Read, CleanupProfileModel.Write),
 			new JetBrains.Rd.Tasks.RdCall<string, ProfileDescriptor>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, ReadProfileDescriptorNullable, WriteProfileDescriptorNullable),
-			new JetBrains.Rd.Tasks.RdCall<ProfileDescriptor[], ProfileDescriptor>(ReadProfileDescriptorArray, WriteProfileDescriptorArray, ReadProfileDescriptorNullable, WriteProfileDescriptorNullable)
+			new JetBrains.Rd.Tasks.RdCall<ProfileDescriptor[], ProfileDescriptor>(ReadProfileDescriptorArray, WriteProfileDescriptorArray, ReadProfileDescriptorNullable, WriteProfileDescriptorNullable),
+			new JetBrains.Rd.Tasks.RdCall<ProfileDescriptor, JetBrains.Core.Unit>(ProfileDescriptor.Read, ProfileDescriptor.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		
 		public static JetBrains.Rd.CtxReadDelegate<ProfileDescriptor[]> ReadProfileDescriptorArray = ProfileDescriptor.Read.Array();
@@ -117,6 +123,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("getProfileDescription = "); _GetProfileDescription.PrintEx(printer); printer.Println();
 				printer.Print("getProfileDescriptor = "); _GetProfileDescriptor.PrintEx(printer); printer.Println();
 				printer.Print("selectSilentCleanupProfile = "); _SelectSilentCleanupProfile.PrintEx(printer); printer.Println();
+				printer.Print("runCleanupForSelection = "); _RunCleanupForSelection.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

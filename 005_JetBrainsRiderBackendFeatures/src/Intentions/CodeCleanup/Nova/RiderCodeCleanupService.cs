@@ -115,6 +115,17 @@ namespace JetBrains.Rider.Backend.Features.Intentions.CodeCleanup.Nova
       });
     }
 
+    /// <summary>
+    /// Asks the IDE to run the profile's cleanup on its editor's selection (for the files it formats
+    /// itself), then runs the action, if any, once it has.
+    /// </summary>
+    public void RunCleanupForSelectionOnFrontend([NotNull] CodeCleanupProfile profile, [CanBeNull] Action onCompleted)
+    {
+      var settingsStore = mySettingsStore.BindToContextTransient(ContextRange.Smart(mySolution.ToDataContext()));
+      var descriptor = GetProfileDescriptor(profile, myCleanupSettingsComponent.GetRecentlyUsedProfile(settingsStore)?.Id);
+      myModel.RunCleanupForSelection.Start(myLifetime, descriptor).Result.AdviseOnce(myLifetime, _ => onCompleted?.Invoke());
+    }
+
     private Unit SetRecentlyUsedProfile(string id)
     {
       var settingsStore = mySettingsStore.BindToContextTransient(ContextRange.Smart(mySolution.ToDataContext()));

@@ -11,6 +11,8 @@ namespace JetBrains.MelbeTra.Feature.Services.ContextActions
   {
     ISolution Solution { get; }
     IPsiSourceFile SourceFile { get; }
+    /// <summary>The tree of the file at the caret.</summary>
+    IFile PsiFile { get; }
     IDocument Document { get; }
     DocumentRange DocumentSelection { get; }
 
