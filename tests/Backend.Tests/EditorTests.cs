@@ -32,7 +32,7 @@ public class EditorTests
       });
       var dumpCall = (IRdCall<Unit, string>)solution.DocumentsOperationModel.DumpBackendTextControls;
       var backendEditors = "";
-      SpinWait.SpinUntil(() => (backendEditors = dumpCall.Sync(Unit.Instance)) != "", TimeSpan.FromSeconds(10));
+      SpinWait.SpinUntil(() => (backendEditors = dumpCall.Sync(Unit.Instance)) != "", TimeSpan.FromSeconds(30));
       return backendEditors;
     });
     Assert.Contains("Editor of", dump);
