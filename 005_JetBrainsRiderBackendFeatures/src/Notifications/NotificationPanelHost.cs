@@ -104,6 +104,33 @@ public class NotificationPanelHost
   }
 
   /// <summary>
+  /// Panels added by id, each shown while its definition lives; removing the id ends it.
+  /// </summary>
+  private readonly Dictionary<string, LifetimeDefinition> myPanelsById = new Dictionary<string, LifetimeDefinition>();
+
+  /// <summary>
+  /// Shows a panel with the buttons as its links in every editor that the filter accepts, open now
+  /// or later, until the lifetime ends or the panel is removed by its id.
+  /// </summary>
+  public void AddPanel(Lifetime lifetime, string panelId, string message, NotificationButton first, NotificationButton second,
+    NotificationButton third, Func<ITextControl, bool> filter) {
+    var definition = lifetime.CreateNested();
+    myPanelsById[panelId] = definition;
+    var hyperlinks = new[] { first, second, third }
+      .Select(button => (INotificationPanelHyperlink)new NotificationPanelCallbackHyperlink(definition.Lifetime, button.Text, false, button.OnClick))
+      .ToArray();
+    ShowNotificationForAllOpenedWithFilter(definition.Lifetime, Lazy.Of(new NotificationPanel(message, panelId, hyperlinks)), filter);
+  }
+
+  /// <summary>
+  /// Takes the panel of the id away from the editors.
+  /// </summary>
+  public void RemovePanel(string panelId) {
+    if (myPanelsById.Remove(panelId, out var definition))
+      definition.Terminate();
+  }
+
+  /// <summary>
   /// Returns the current index and then adds 2, for example 0, 2, 4 across three calls.
   /// </summary>
   private int GetIndex() {

@@ -103,6 +103,10 @@ namespace JetBrains.DataFlow
       });
     }
 
+    /// <summary>Calls the handler for each non-null value.</summary>
+    public static void WhenNotNull<T>(this IProperty<T> property, Lifetime lifetime, Action<T> handler) where T : class =>
+      property.WhenNotNull(lifetime, (_, value) => handler(value));
+
     /// <summary>Calls the handler for each value, with a lifetime that ends when the value changes.</summary>
     public static void ForEachValue<T>(this JetBrains.Collections.Viewable.IReadonlyProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler) =>
       JetBrains.Collections.Viewable.ReactiveEx.View(property, lifetime, handler);

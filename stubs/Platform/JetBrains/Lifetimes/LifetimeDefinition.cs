@@ -37,6 +37,9 @@ namespace JetBrains.Lifetimes
     public Lifetime Lifetime => new Lifetime(this);
     public LifetimeStatus Status { get { lock (myLock) return myStatus; } }
     public bool IsEternal => myEternal;
+
+    /// <summary>Whether termination goes ahead without waiting for the code running under the lifetime (such as the code that terminates it).</summary>
+    public bool AllowTerminationUnderExecution { get; set; }
     public bool IsTerminated => Status == LifetimeStatus.Terminated;
     public int ExecutingCount => Volatile.Read(ref myExecutingCount);
 
@@ -73,7 +76,7 @@ namespace JetBrains.Lifetimes
         myStatus = LifetimeStatus.Canceling;
       }
       try { myCts.Cancel(); } catch (Exception) { }
-      WaitForExecutions();
+      if (!AllowTerminationUnderExecution) WaitForExecutions();
       lock (myLock)
       {
         myStatus = LifetimeStatus.Terminating;
