@@ -216,4 +216,53 @@ public class MobilePlatformsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => told.Count < 2, System.TimeSpan.FromSeconds(60));
     Assert.Equal(ChangeType.Removed, Assert.Single(told.Last().Changes).ChangeType);
   }
+
+  // The Android options page, which the IDE's options dialog asks for, offers the SDK's folder: the
+  // folder that the user chooses there in the IDE becomes the mobile settings' Android SDK path.
+  [Fact]
+  public void TheAndroidOptionsPageChoosesTheSdkFolder()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SettingsViewModel model = null;
+    scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var settings = container.GetComponent<JetBrains.Application.Settings.ISettingsStore>().BindToContextTransient(JetBrains.Application.Settings.ContextRange.ApplicationWide);
+    System.Linq.Expressions.Expression<System.Func<JetBrains.Rider.Backend.Features.Settings.Xamarin.XamarinSettings, string>> sdkPath = s => s.AndroidSdkPath;
+    var before = settings.GetValue(sdkPath);
+    var sdk = Directory.CreateTempSubdirectory("android-sdk").FullName;
+    try
+    {
+      OptionsPageInfo body = null;
+      scheduler.Queue(() =>
+      {
+        var dialog = new OptionsDialog(null);
+        model.OptionsDialog.Value = dialog;
+        var page = new LoadedOptionsPage();
+        page.Body.Advise(lifetime, value => body = value);
+        dialog.LoadedPages[new PageId("AndroidSettingsPage")] = page;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, System.TimeSpan.FromSeconds(30));
+      var grid = (JetBrains.Rider.Model.UIAutomation.BeVerticalGrid)Assert.IsType<BeSimpleOptionsPageContent>(body.Content).Content;
+      // The controls reach the IDE after the page's body, on the IDE's thread; the chooser stands in an indented grid.
+      System.Collections.Generic.IEnumerable<JetBrains.Rider.Model.UIAutomation.BeControl> All(System.Collections.Generic.IEnumerable<JetBrains.Rider.Model.UIAutomation.BeControl> controls) =>
+        controls.SelectMany(control => new[] { control }.Concat(control is JetBrains.Rider.Model.UIAutomation.BeGrid inner ? All(inner.Items) : Enumerable.Empty<JetBrains.Rider.Model.UIAutomation.BeControl>()));
+      JetBrains.Rider.Model.UIAutomation.BeFileChooser chooser = null;
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+      {
+        scheduler.Queue(() => chooser ??= All(grid.Items.ToList()).OfType<JetBrains.Rider.Model.UIAutomation.BeFileChooser>().FirstOrDefault(c => c.Tooltip == "AndroidSdk"));
+        return chooser == null;
+      }, System.TimeSpan.FromSeconds(30));
+      scheduler.Queue(() => chooser.Path.Value = sdk);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => settings.GetValue(sdkPath) != sdk, System.TimeSpan.FromSeconds(30));
+      Assert.Equal(sdk, settings.GetValue(sdkPath));
+    }
+    finally
+    {
+      settings.SetValue(sdkPath, before);
+    }
+  }
 }

@@ -82,7 +82,7 @@ namespace JetBrains.Rider.Backend.Features.Settings.Xamarin
 
       var xcode11PresenterConvertor = new PresentComboItem<XCodeInstallation, RichText>((Lifetime l, XCodeInstallation x, ComboItemProperties _) => x.Present());
       var grid = BeControls.GetSpanGrid("auto,*,auto", BeMarginType.SUBGROUP);
-      var xCode11Combobox = xcodeInstallationProperty.GetBeComboBox(lifetime, xCodeInstallations, xCode11PresenterConvertor);
+      var xCode11Combobox = xcodeInstallationProperty.GetBeComboBox(lifetime, xCodeInstallations, xcode11PresenterConvertor);
       var button = GetFileOrDirectoryPathSelectionButton(Strings.Custom_Text.GetBeLabel(), lifetime, dialogs,
         initialPath: FileSystemPath.Parse("/Applications"),
         onFinished: (path) =>

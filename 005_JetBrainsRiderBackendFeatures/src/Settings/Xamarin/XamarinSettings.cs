@@ -33,5 +33,7 @@ namespace JetBrains.Rider.Backend.Features.Settings.Xamarin
     /// </summary>
     [SettingsEntry("", typeof(Strings), nameof(Strings.XcodePathSettingDescription))]
     public string XcodePath;
+    /// <summary>The id of the Xcode path's folder chooser on the iOS page.</summary>
+    public const string PathId = nameof(XcodePath);
   }
 }

@@ -10,7 +10,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Mac
     /// Returns null when the project matches none of the four Apple platforms; checks run in the
     /// order iOS, tvOS, watchOS, Mac, so the first match wins.
     /// </summary>
-    public static ApplePlatformType? GetApplePlatformType([NotNull] IProject project)
+    public static ApplePlatformType? GetApplePlatformType([NotNull] this IProject project)
     {
       if (project.IsXamarinIOS())
         return ApplePlatformType.iOS;

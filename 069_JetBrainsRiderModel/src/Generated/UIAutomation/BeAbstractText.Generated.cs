@@ -18,5 +18,13 @@ namespace JetBrains.Rider.Model.UIAutomation
 		//fields
 		public abstract JetBrains.Collections.Viewable.IViewableProperty<string> Text { get; }
 		public abstract BeTextSettings Settings { get; }
+		
+		// The callers of another version of the model give a label where a text is asked: it is drawn as a text of the label's words.
+		public static implicit operator BeAbstractText(BeLabel label)
+		{
+			var text = new BeText();
+			text.Text.Value = label.Text;
+			return text;
+		}
 	}
 }

@@ -26,6 +26,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ControlVisibility> Visible => _Visible;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Enabled;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Enabled => _Enabled;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Tooltip;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> Tooltip => _Tooltip;
 		
 		//initializer
 		protected BeControl()
@@ -34,9 +36,13 @@ namespace JetBrains.Rider.Model.UIAutomation
 			_Enabled = new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, true);
 			_Visible.OptimizeNested = true;
 			_Enabled.OptimizeNested = true;
+			_Tooltip = new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
+			_Tooltip.OptimizeNested = true;
+			_Tooltip.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("visible", _Visible));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("enabled", _Enabled));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("tooltip", _Tooltip));
 		}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -45,6 +51,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			using (printer.IndentCookie()) {
 				printer.Print("visible = "); _Visible.PrintEx(printer); printer.Println();
 				printer.Print("enabled = "); _Enabled.PrintEx(printer); printer.Println();
+				printer.Print("tooltip = "); _Tooltip.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

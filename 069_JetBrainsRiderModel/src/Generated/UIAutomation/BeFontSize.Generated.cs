@@ -17,6 +17,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		caption,
 		title,
 		Normal,
-		Smaller
+		Smaller,
+		// The name that the callers of another version of the model use.
+		None = Normal
 	}
 }

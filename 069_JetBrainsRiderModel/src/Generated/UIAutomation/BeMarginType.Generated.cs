@@ -11,11 +11,12 @@
 namespace JetBrains.Rider.Model.UIAutomation
 {
 	/// <summary>
-	/// The size of a margin of a control: a tiny space, or the indent of a control on the left.
+	/// The size of a margin of a control: a tiny space, the indent of a control on the left, or the space above a group of controls under another.
 	/// </summary>
 	public enum BeMarginType {
 		Tiny,
 		Left,
-		Big
+		Big,
+		SUBGROUP
 	}
 }

@@ -21,6 +21,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Star,
 		Content,
 		// The name that the callers of another version of the model use.
-		Auto = Content
+		Auto = Content,
+		FILL = Fill
 	}
 }

@@ -20,6 +20,9 @@ namespace JetBrains.DataFlow
     /// <summary>The list holding the given items from the start.</summary>
     public ListEvents(string id, IEnumerable<T> items, bool isReadonly) : base(id) => myList.AddRange(items);
 
+    /// <summary>The same, while the lifetime lasts.</summary>
+    public ListEvents(JetBrains.Lifetimes.Lifetime lifetime, string id, IEnumerable<T> items, bool isReadonly) : this(id, items, isReadonly) { }
+
     public static ListEvents<T> Create(string id) => new ListEvents<T>(id);
 
     public void AddRange(IEnumerable<T> items)

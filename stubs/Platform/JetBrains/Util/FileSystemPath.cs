@@ -185,6 +185,11 @@ namespace JetBrains.Util
     public IList<FileSystemPath> GetChildDirectories(string mask = "*") =>
       ExistsDirectory ? System.IO.Directory.GetDirectories(FullPath, mask).Select(Parse).ToList() : new List<FileSystemPath>();
 
+    /// <summary>The folders in this folder (and below it, where the flags ask to recurse).</summary>
+    public IList<FileSystemPath> GetChildDirectories(string mask, PathSearchFlags flags, FileSystemPathInternStrategy internStrategy) =>
+      (flags & PathSearchFlags.RecurseIntoSubdirectories) == 0 || !ExistsDirectory ? GetChildDirectories(mask)
+        : System.IO.Directory.GetDirectories(FullPath, mask, System.IO.SearchOption.AllDirectories).Select(Parse).ToList();
+
     // The entries under this folder that match the mask, relative to it; none when the folder
     // does not exist.
     public IList<DirectoryEntryData> GetDirectoryEntries() => GetDirectoryEntries("*", 0);

@@ -7,6 +7,7 @@ namespace JetBrains.Util
   [Flags]
   public enum PathSearchFlags
   {
+    None = 0,
     RecurseIntoSubdirectories = 1,
     ExcludeFiles = 2,
     ExcludeDirectories = 4,

@@ -6,5 +6,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     AttributeValue PositionParameter(int paramIndex);
     AttributeValue NamedParameter(string name);
+    /// <summary>The full name of the attribute's type.</summary>
+    JetBrains.Metadata.Reader.API.IClrTypeName GetClrName();
   }
 }

@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Psi
   public interface IAttributesOwner : IDeclaredElement
   {
     IList<IAttributeInstance> GetAttributeInstances(IClrTypeName clrName, AttributesSource attributesSource);
+
+    /// <summary>The instances of all the element's attributes.</summary>
+    IList<IAttributeInstance> GetAttributeInstances(AttributesSource attributesSource);
   }
 }

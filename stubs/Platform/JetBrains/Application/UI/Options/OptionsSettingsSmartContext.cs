@@ -66,6 +66,31 @@ namespace JetBrains.Application.UI.Options
       property.Value = GetValue(entry);
       property.Change.Advise(lifetime, value => SetValue(entry, value));
     }
+
+    /// <summary>The entry's value, as the store holds it.</summary>
+    public object GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
+
+    /// <summary>Writes the value to the entry.</summary>
+    public void SetValue(SettingsScalarEntry entry, object value)
+    {
+      var member = entry.Member;
+      var valueType = member is System.Reflection.FieldInfo field ? field.FieldType : ((System.Reflection.PropertyInfo)member).PropertyType;
+      var key = Expression.Parameter(member.DeclaringType!);
+      var lambda = Expression.Lambda(typeof(Func<,>).MakeGenericType(member.DeclaringType, valueType), Expression.MakeMemberAccess(key, member), key);
+      System.Linq.Enumerable.Single(typeof(IContextBoundSettingsStore).GetMethods(), m => m.Name == nameof(IContextBoundSettingsStore.SetValue))
+        .MakeGenericMethod(member.DeclaringType, valueType).Invoke(myStore, new[] { lambda, value });
+    }
+
+    /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
+    public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, DataFlow.IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
+
+    /// <summary>A property that follows the entry both ways while the lifetime lasts (the key's indices, none here, stand for the indexed keys above it).</summary>
+    public DataFlow.IProperty<T> GetValueProperty<T>(Lifetime lifetime, SettingsScalarEntry entry, System.Collections.Generic.IDictionary<SettingsKey, object> keyIndices)
+    {
+      var property = new DataFlow.Property<T>(lifetime, entry.Member.Name);
+      myStore.SetBinding(lifetime, entry, property);
+      return property;
+    }
   
     // As a settings store, the page's context reads and writes the store that it edits.
     SettingsSchema IContextBoundSettingsStore.Schema => myStore.Schema;

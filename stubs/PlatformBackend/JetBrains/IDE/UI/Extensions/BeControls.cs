@@ -66,6 +66,10 @@ namespace JetBrains.IDE.UI.Extensions
       return button;
     }
 
+    /// <summary>The same button, drawn in the style given (the IDE chooses how), with an id to find it by.</summary>
+    public static BeButton GetButton(BeControl content, Lifetime lifetime, Action action, BeButtonStyle style, string id) =>
+      GetButton(content, lifetime, action);
+
     /// <summary>A link of the text that runs the action each time it is clicked, while the lifetime lasts.</summary>
     public static BeLinkButton GetLinkButton(string text, Lifetime lifetime, Action action)
     {
@@ -74,6 +78,9 @@ namespace JetBrains.IDE.UI.Extensions
       link.Click.Advise(lifetime, _ => action());
       return link;
     }
+
+    /// <summary>The same link, with an id to find it by.</summary>
+    public static BeLinkButton GetLinkButton(string text, Lifetime lifetime, Action action, string id) => GetLinkButton(text, lifetime, action);
 
     /// <summary>A notification of the kind whose text follows the property while the lifetime lasts.</summary>
     public static BeNotification GetNotification(Lifetime lifetime, IProperty<string> text, BeNotificationType type)

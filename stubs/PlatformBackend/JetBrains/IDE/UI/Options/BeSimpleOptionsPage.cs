@@ -167,6 +167,24 @@ namespace JetBrains.IDE.UI.Options
       return chooser;
     }
 
+    /// <summary>A chooser of a folder, the entry's value, with no default folder or suggestions.</summary>
+    public BeFileChooser AddFolderChooserOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string id) =>
+      AddFolderChooserOption(entry, id, JetBrains.Util.FileSystemPath.Empty, null, null, new List<JetBrains.Util.FileSystemPath>());
+
+    /// <summary>
+    /// The same chooser, whose default folder is the one that the function gives where it gives one
+    /// (the IDE's chooser shows no validation, so the rule is not asked; the dialog starts at the default).
+    /// </summary>
+    public BeFileChooser AddFolderChooserOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string id, JetBrains.Util.FileSystemPath defaultPath,
+      IconHostBase iconHost, Application.UI.Controls.FileSystem.ICommonFileDialogs commonFileDialogs, IList<JetBrains.Util.FileSystemPath> suggestedFolders,
+      JetBrains.Util.FileSystemPath initialFolder, (Func<JetBrains.Util.FileSystemPath, bool> Rule, Rider.Model.UIAutomation.ValidationStates State)? validationRule,
+      Func<JetBrains.Util.FileSystemPath> getDefaultPathString = null)
+    {
+      var defaultFolder = getDefaultPathString?.Invoke();
+      return AddFolderChooserOption(entry, id, defaultFolder == null || defaultFolder.IsEmpty ? defaultPath : defaultFolder, iconHost, commonFileDialogs,
+        suggestedFolders.Where(folder => folder != null).ToList());
+    }
+
     public BeSpinner AddIntOption<TKey>(Expression<Func<TKey, int>> entry, string text, int minValue = 0, int maxValue = int.MaxValue)
     {
       var spinner = new BeSpinner(text, minValue, maxValue);
@@ -181,6 +199,10 @@ namespace JetBrains.IDE.UI.Options
       AddBoolOption(entry, text);
 
     public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, JetBrains.UI.RichText.RichText text) => AddBoolOption(entry, text.Text);
+
+    /// <summary>A check box of the entry (the IDE's check box shows no tooltip; the whole settings set is not asked here).</summary>
+    public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, JetBrains.UI.RichText.RichText text, string toolTip, bool valueModifiesWholeSettingsSet = false) =>
+      AddBoolOption(entry, text.Text);
 
     /// <summary>A check box of the entry (the IDE's check box shows no tooltip).</summary>
     public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, string text, string toolTip) => AddBoolOption(entry, text);

@@ -42,7 +42,7 @@ namespace JetBrains.IDE.UI.Options
       var type = myCatalogs.Configurations.Types.FirstOrDefault(t => !t.IsAbstract && t.GetCustomAttribute<OptionsPageAttribute>()?.Id == id)
                  ?? throw new ArgumentException($"No options page '{id}'", nameof(id));
       var page = new ComponentContainer(pageLifetime, "Options page " + id).ChainTo(scope ?? myShell)
-        .Register(new OptionsPageContext())
+        .Register(new JetBrains.IDE.UI.Options.OptionsDialog.OptionsPageContext())
         .Register(new OptionsSettingsSmartContext(mySettingsStore));
       return (IOptionsPage)page.CreateInstance(type);
     }
