@@ -4,5 +4,7 @@ namespace JetBrains.Application.UI.Components
 {
   public interface IUIApplication : IUIApplicationSimple
   {
+    /// <summary>Opens the link in the user's browser.</summary>
+    void OpenUri(string uri);
   }
 }

@@ -60,6 +60,9 @@ namespace JetBrains.Application.UI.Options
       DataFlow.PropertyChangeEx.Advise_HasNew(property.Change, lifetime, args => SetValue(entry, args.New));
     }
 
+    /// <summary>Starts the data-flow property from the schema's entry and writes each change of the property to it, while the lifetime lasts.</summary>
+    public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, DataFlow.IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
+
     /// <summary>Starts the property from the entry and writes each change of the property to it, while the lifetime lasts.</summary>
     public void SetBinding<TKey, TValue>(Lifetime lifetime, Expression<Func<TKey, TValue>> entry, IViewableProperty<TValue> property)
     {

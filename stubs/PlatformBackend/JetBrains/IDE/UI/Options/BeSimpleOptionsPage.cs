@@ -159,13 +159,19 @@ namespace JetBrains.IDE.UI.Options
     public BeFileChooser AddFolderChooserOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string id, JetBrains.Util.FileSystemPath defaultPath,
       IconHostBase iconHost, Application.UI.Controls.FileSystem.ICommonFileDialogs commonFileDialogs, IList<JetBrains.Util.FileSystemPath> suggestedFolders)
     {
-      var chooser = new BeFileChooser(id, defaultPath.FullPath, suggestedFolders.Select(folder => folder.FullPath).ToList());
+      var chooser = new BeFileChooser(id, defaultPath?.FullPath ?? "", suggestedFolders.Select(folder => folder.FullPath).ToList());
       var property = GetProperty(entry);
       chooser.Path.Value = property.Value?.ToString() ?? "";
       chooser.Path.Change.Advise(Lifetime, path => property.Value = (TValue)(object)path);
       AddControl(chooser);
       return chooser;
     }
+
+    /// <summary>The same, the dialog starting at the initial folder (the IDE's chooser shows no validation, so the rules are not asked).</summary>
+    public BeFileChooser AddFolderChooserOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string id, JetBrains.Util.FileSystemPath defaultPath,
+      IconHostBase iconHost, Application.UI.Controls.FileSystem.ICommonFileDialogs commonFileDialogs, IList<JetBrains.Util.FileSystemPath> suggestedFolders,
+      JetBrains.Util.FileSystemPath initialFolder, params (Func<JetBrains.Util.FileSystemPath, bool> Rule, Rider.Model.UIAutomation.ValidationStates State)[] validationRules) =>
+      AddFolderChooserOption(entry, id, defaultPath, iconHost, commonFileDialogs, suggestedFolders);
 
     public BeSpinner AddIntOption<TKey>(Expression<Func<TKey, int>> entry, string text, int minValue = 0, int maxValue = int.MaxValue)
     {
@@ -197,7 +203,7 @@ namespace JetBrains.IDE.UI.Options
       IconHostBase iconHost, Application.UI.Controls.FileSystem.ICommonFileDialogs commonFileDialogs, JetBrains.Util.FileSystemPath initialFolder, bool onlyFolders,
       string filter, List<string> suggestions, params (Func<JetBrains.Util.FileSystemPath, bool> Rule, Rider.Model.UIAutomation.ValidationStates State)[] validationRules)
     {
-      var chooser = new BeFileChooser(toolTip, defaultPath.FullPath, suggestions);
+      var chooser = new BeFileChooser(toolTip, defaultPath?.FullPath ?? "", suggestions);
       chooser.Path.Value = property.Value?.FullPath ?? "";
       chooser.Path.Change.Advise(Lifetime, path => property.Value = JetBrains.Util.FileSystemPath.TryParse(path));
       AddControl(chooser);

@@ -9,5 +9,8 @@ namespace JetBrains.IDE.UI.Options
   {
     /// <summary>The path names a file that exists.</summary>
     public static readonly Func<FileSystemPath, bool> IsFileExist = path => path != null && path.ExistsFile;
+
+    /// <summary>The path names a file or a folder that exists.</summary>
+    public static readonly Func<FileSystemPath, bool> MustBeExisting = path => path != null && path.Exists != FileSystemPath.Existence.Missing;
   }
 }

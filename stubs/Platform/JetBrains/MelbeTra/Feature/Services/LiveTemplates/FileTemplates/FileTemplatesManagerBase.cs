@@ -25,14 +25,18 @@ namespace JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates
       IMainWindowPopupWindowContext mainWindowPopupWindowContext, IShellLocks locks)
     {
       StoredTemplatesProvider = storedTemplatesProvider;
+      LiveTemplatesManager = liveTemplatesManager;
     }
+
+    protected LiveTemplates.LiveTemplatesManager LiveTemplatesManager { get; }
 
     protected StoredTemplatesProvider StoredTemplatesProvider { get; }
 
     protected override StoredTemplatesProvider Templates => StoredTemplatesProvider;
 
+    /// <summary>Adds the file of the template's text, in the form that the live templates' manager gives it.</summary>
     protected override IProjectFile CreateFile(string fileNameNoExtension, string text, FileCreationParameters parameters, ProjectFolderWithLocation targetFolder, IFileCreationContext context) =>
-      AddFile(fileNameNoExtension, text, parameters, targetFolder, context);
+      AddFile(fileNameNoExtension, LiveTemplatesManager.Normalize(text, null), parameters, targetFolder, context);
 
     /// <summary>Adds the file of the text to the folder (the name without its extension).</summary>
     protected abstract IProjectFile AddFile(string fileNameNoExtension, string text, FileCreationParameters parameters, ProjectFolderWithLocation targetFolder, IFileCreationContext context);
