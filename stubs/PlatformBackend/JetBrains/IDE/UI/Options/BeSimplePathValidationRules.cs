@@ -24,5 +24,7 @@ namespace JetBrains.IDE.UI.Options
       public static Rule operator |(Rule first, Rule second) => new(path => first.myCheck(path) || second.myCheck(path));
       public static implicit operator Func<FileSystemPath, bool>(Rule rule) => rule.myCheck;
     }
+    /// <summary>The path names a file or a folder that exists.</summary>
+    public static readonly Func<FileSystemPath, bool> MustBeExisting = path => path != null && path.Exists != FileSystemPath.Existence.Missing;
   }
 }
