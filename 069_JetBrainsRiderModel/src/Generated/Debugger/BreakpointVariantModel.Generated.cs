@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Model
 	/// <summary>
 	/// A range of the line, with its text and the function that holds it.
 	/// </summary>
-	public sealed class BreakpointVariantModel : BreakpointVariantModelBase, IEquatable<BreakpointVariantModel>
+	public class BreakpointVariantModel : BreakpointVariantModelBase, IEquatable<BreakpointVariantModel>
 	{
 		//fields
 		public int StartOffset { get; private set; }

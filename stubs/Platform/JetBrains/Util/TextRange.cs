@@ -26,6 +26,11 @@ namespace JetBrains.Util
     public bool Contains(TextRange range) => StartOffset <= range.StartOffset && range.EndOffset <= EndOffset;
     public bool Contains(int offset) => StartOffset <= offset && offset <= EndOffset;
     public bool IntersectsOrContacts(TextRange range) => StartOffset <= range.EndOffset && range.StartOffset <= EndOffset;
+    public bool Contains(ref TextRange range) => Contains(range);
+    public bool IntersectsOrContacts(ref TextRange range) => IntersectsOrContacts(range);
+    /// <summary>The range that both ranges hold; an empty range where they do not meet.</summary>
+    public TextRange Intersect(ref TextRange range) =>
+      IntersectsOrContacts(range) ? new TextRange(System.Math.Max(StartOffset, range.StartOffset), System.Math.Min(EndOffset, range.EndOffset)) : new TextRange(StartOffset, StartOffset);
     public TextRange Shift(int delta) => new TextRange(StartOffset + delta, EndOffset + delta);
     public bool Equals(TextRange other) => StartOffset == other.StartOffset && EndOffset == other.EndOffset;
     public override bool Equals(object obj) => obj is TextRange other && Equals(other);

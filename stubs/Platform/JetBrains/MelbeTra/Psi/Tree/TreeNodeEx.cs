@@ -174,6 +174,17 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return sibling;
     }
 
+    /// <summary>The node's document text range without the comments and whitespace at its edges.</summary>
+    public static JetBrains.Util.TextRange GetTextRangeWithoutCommentsAndSpaces(this ITreeNode node)
+    {
+      var first = node.FirstChild;
+      while (first != null && !IsMeaningful(first)) first = first.NextSibling;
+      var last = node.LastChild;
+      while (last != null && !IsMeaningful(last)) last = last.PrevSibling;
+      if (first == null) return node.GetDocumentRange().TextRange;
+      return new JetBrains.Util.TextRange(first.GetTextRangeWithoutCommentsAndSpaces().StartOffset, last.GetTextRangeWithoutCommentsAndSpaces().EndOffset);
+    }
+
     private static bool IsMeaningful(ITreeNode node) => node is not IComment && !string.IsNullOrWhiteSpace(node.GetText());
 
     /// <summary>A copy of the node out of its tree (the stand-in code model resolves nothing, so there is nothing to carry).</summary>

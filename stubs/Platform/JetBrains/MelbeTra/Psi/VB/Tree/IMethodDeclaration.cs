@@ -3,10 +3,8 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.VB.Tree
 {
-  public interface IMethodDeclaration : IDeclaration, IVBTreeNode
+  public interface IMethodDeclaration : IVBFunctionDeclaration
   {
-    ITreeNode EndDeclaration { get; }
-    ITreeNode Block { get; }
     ITreeNode Name { get; }
   }
 }
