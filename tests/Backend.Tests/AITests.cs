@@ -124,6 +124,25 @@ public class AITests
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
 
+  // The IDE's assistant explains a debugged program's trace: it asks the backend for the code of the
+  // trace's lines. A trace whose first line lies in no file of the solution's projects has no code to give.
+  [Fact]
+  public void GivesNoTraceCodeOutsideTheSolution()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var folder = Directory.CreateTempSubdirectory("solution").FullName;
+      File.WriteAllText(Path.Combine(folder, "App.csproj"),
+        "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+      var context = BackendTests.WithOpenSolution(folder, (solution, _) =>
+        ((IRdCall<CollectTraceWatchCodeContextParameters, CodeDebugContextBase>)solution.GetAIDebugModel().CollectTraceWatchCodeContext).Sync(
+          new CollectTraceWatchCodeContextParameters(new List<CodeTraceParameters> { new(Path.Combine(Path.GetTempPath(), "Elsewhere.cs"), 3) }, 1000)));
+      Assert.Null(context);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
   // The user turns the assistant's inline completion off in the IDE: the backend's inline prompt
   // setting follows the IDE's switch, application-wide.
   [Fact]

@@ -1,7 +1,8 @@
-// Stand-in for the vendor platform's Pair: two values.
+// Stand-in for the vendor platform's Pair: two values, equal where both values are; a reference, which
+// callers give as null where there is no pair.
 namespace JetBrains.Util
 {
-  public readonly struct Pair<TFirst, TSecond>
+  public sealed class Pair<TFirst, TSecond> : System.IEquatable<Pair<TFirst, TSecond>>
   {
     public Pair(TFirst first, TSecond second)
     {
@@ -17,6 +18,13 @@ namespace JetBrains.Util
       first = First;
       second = Second;
     }
+
+    public bool Equals(Pair<TFirst, TSecond> other) => other != null &&
+      System.Collections.Generic.EqualityComparer<TFirst>.Default.Equals(First, other.First) && System.Collections.Generic.EqualityComparer<TSecond>.Default.Equals(Second, other.Second);
+
+    public override bool Equals(object obj) => obj is Pair<TFirst, TSecond> other && Equals(other);
+
+    public override int GetHashCode() => System.HashCode.Combine(First, Second);
 
     public override string ToString() => $"({First}, {Second})";
   }

@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi
     public TreeOffset(int offset) { Offset = offset; }
     public int Offset { get; }
     public static TreeOffset operator +(TreeOffset offset, int delta) => new TreeOffset(offset.Offset + delta);
+    public static TreeOffset operator -(TreeOffset offset, int delta) => new TreeOffset(offset.Offset - delta);
     public static bool operator <(TreeOffset left, TreeOffset right) => left.Offset < right.Offset;
     public static bool operator >(TreeOffset left, TreeOffset right) => left.Offset > right.Offset;
   }

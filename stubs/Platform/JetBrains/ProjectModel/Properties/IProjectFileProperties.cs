@@ -10,7 +10,7 @@ namespace JetBrains.ProjectModel.Properties
     BuildAction GetBuildAction(TargetFrameworkId targetFrameworkId);
 
     /// <summary>The build action of the file in each target framework of its project.</summary>
-    IEnumerable<JetBrains.Util.Pair<TargetFrameworkId, BuildAction>> GetBuildActions();
+    IEnumerable<(TargetFrameworkId First, BuildAction Second)> GetBuildActions();
     IReadOnlyDictionary<string, string> PropertiesCollection { get; }
   }
 }

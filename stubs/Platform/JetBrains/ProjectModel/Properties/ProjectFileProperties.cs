@@ -22,10 +22,10 @@ namespace JetBrains.ProjectModel.Properties
     public BuildAction GetBuildAction(TargetFrameworkId targetFrameworkId) => BuildAction;
 
     /// <summary>One build action in each of the project's frameworks (the file has one item).</summary>
-    public IEnumerable<Pair<TargetFrameworkId, BuildAction>> GetBuildActions()
+    public IEnumerable<(TargetFrameworkId First, BuildAction Second)> GetBuildActions()
     {
       foreach (var framework in myFrameworks)
-        yield return Pair.Of(framework, BuildAction);
+        yield return (framework, BuildAction);
     }
 
     /// <summary>The custom tool of the item (its "Generator" metadata); empty where it names none.</summary>

@@ -22,6 +22,7 @@ namespace JetBrains.Util.Logging
 
     public static ILogger GetLogger(string category) => (ILogger)Log.GetLog(category);
     public static ILogger Interface => GetLogger("Interface");
+    public static ILogger Root => (ILogger)Log.Root;
     public static ILogger GetLogger(Type type) => (ILogger)Log.GetLog(type);
     public static ILogger GetLogger<T>() => GetLogger(typeof(T));
 

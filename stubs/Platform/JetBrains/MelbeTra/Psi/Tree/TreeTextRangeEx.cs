@@ -26,6 +26,13 @@ namespace JetBrains.MelbeTra.Psi.Tree
       return range.IsValid() && range.TextRange.StartOffset <= offset.Offset && offset.Offset <= range.TextRange.EndOffset ? new TreeOffset(offset.Offset - range.StartOffset.Offset) : new TreeOffset(-1);
     }
 
+    /// <summary>The range of the file's text at a document range; invalid where it lies outside the file.</summary>
+    public static TreeTextRange Translate(this IFile file, DocumentRange range) =>
+      new TreeTextRange(file.Translate(range.StartOffset), file.Translate(range.EndOffset));
+
+    /// <summary>The token of the node's file at an offset of the file's text, or null.</summary>
+    public static ITreeNode FindTokenAt(this ITreeNode node, TreeOffset offset) => (node as IFile ?? node.GetContainingFile())?.FindTokenAt(offset);
+
     /// <summary>The nodes of the subtree whose range holds the range, the innermost first.</summary>
     public static IEnumerable<ITreeNode> FindContainingNodesAt(this ITreeNode node, TreeTextRange range)
     {
