@@ -172,4 +172,44 @@ public class SettingsTests
       Assert.Equal(value, model.WinFormsEnabled.Value);
     }
   }
+  // The IDE's settings export writes the settings of the categories that it checks to a file, and its
+  // import writes them back from that file to the global layer.
+  [Fact]
+  public void TheSettingsExportedToAFileAreImportedBack()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    JetBrains.Rider.Model.SettingsHelperModel model = null;
+    scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsHelperModel(lifetime, protocol));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !model.IsReady.Value, System.TimeSpan.FromSeconds(30));
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var enabled = settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled);
+    settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, !enabled);
+    // The backend answers on this thread's dispatcher, which runs while the answer is awaited.
+    TRes Call<TReq, TRes>(JetBrains.Rd.Tasks.RdCall<TReq, TRes> call, TReq request)
+    {
+      var task = call.Start(request);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => task.Result.Value == null, System.TimeSpan.FromSeconds(30));
+      return task.Result.Value.Unwrap();
+    }
+    System.Collections.Generic.List<string> Categories(JetBrains.Rider.Model.SettingsHelperSessionModel session)
+    {
+      scheduler.Queue(() => model.Session.Value = session);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.IsBound, System.TimeSpan.FromSeconds(30));
+      return Call(session.GetAvailableSettingsCategory, JetBrains.Core.Unit.Instance).Select(category => category.Name).ToList();
+    }
+    var export = new JetBrains.Rider.Model.ExportSessionModel();
+    Assert.Contains("WinFormsDesignerSettings", Categories(export));
+    var file = Call(export.WriteToTempFile, new System.Collections.Generic.List<string> { "WinFormsDesignerSettings" });
+    settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, enabled);
+    var import = new JetBrains.Rider.Model.ImportSessionModel(file);
+    Assert.Equal(new[] { "WinFormsDesignerSettings" }, Categories(import));
+    Assert.True(Call(import.WriteToLayer, new System.Collections.Generic.List<string> { "WinFormsDesignerSettings" }));
+    Assert.Equal(!enabled, settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled));
+    settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, enabled);
+  }
 }

@@ -34,5 +34,14 @@ namespace JetBrains.DataFlow
         property.Change.Advise(lifetime, _ => result.Value = properties.All(p => p.Value));
       return result;
     }
+
+    /// <summary>A property that is true while any of the given ones is.</summary>
+    public static IProperty<bool> CreateOr(Lifetime lifetime, params IProperty<bool>[] properties)
+    {
+      var result = new Property<bool>("Or", properties.Any(p => p.Value));
+      foreach (var property in properties)
+        property.Change.Advise(lifetime, _ => result.Value = properties.Any(p => p.Value));
+      return result;
+    }
   }
 }

@@ -55,6 +55,9 @@ namespace JetBrains.Threading
       }
     }
 
+    /// <summary>Pumps the current thread's dispatcher while the condition holds, at most for the timeout.</summary>
+    public static void Run(Func<bool> condition, TimeSpan timeout) => RunOrSleep(condition, timeout);
+
     private sealed class DispatcherScheduler : JetBrains.Collections.Viewable.IScheduler
     {
       private readonly JetDispatcher myDispatcher;

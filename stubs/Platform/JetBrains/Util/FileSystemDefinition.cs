@@ -33,6 +33,7 @@ namespace JetBrains.Util
     /// <summary>Creates an empty file of a new name (the prefix, a unique part, the extension) in the folder.</summary>
     public static FileSystemPath CreateTemporaryFile(FileSystemPath folder, string extension, string prefix)
     {
+      folder ??= GetTempPath();
       System.IO.Directory.CreateDirectory(folder.FullPath);
       while (true)
       {

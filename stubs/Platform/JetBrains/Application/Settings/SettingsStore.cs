@@ -77,10 +77,22 @@ namespace JetBrains.Application.Settings
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
     }
 
-    private static object FromString(string text, Type type) =>
+    internal static object FromString(string text, Type type) =>
       type.IsEnum ? Enum.Parse(type, text) : type == typeof(Guid) ? Guid.Parse(text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 
     private static string KeyOf(MemberInfo member) => member.DeclaringType?.FullName + "." + member.Name;
+
+    /// <summary>The scalar values written to the range (not its defaults), by their stored key (the key class's full name and the entry's name), as text.</summary>
+    public IDictionary<string, string> WrittenValues(ContextRange range)
+    {
+      var values = new Dictionary<string, string>();
+      if (range == ContextRange.ApplicationWide)
+        lock (myStored)
+          foreach (var (key, value) in myStored.Where(pair => !pair.Key.EndsWith("]", StringComparison.Ordinal))) values[key] = value;
+      foreach (var ((written, member), value) in myValues)
+        if (written == range) values[KeyOf(member)] = Convert.ToString(value, CultureInfo.InvariantCulture);
+      return values;
+    }
 
     private ConcurrentDictionary<object, object> Indexed(ContextRange range, MemberInfo member) =>
       myIndexedEntries.GetOrAdd((range, member), _ =>

@@ -10,6 +10,9 @@ namespace JetBrains.Rider.Backend.Resources
     public static string SelectFolderDialogTitle => ResourceManager.GetString("SelectFolderDialogTitle", null);
     public static string SelectFileDialogTitle => ResourceManager.GetString("SelectFileDialogTitle", null);
     public static string SelectFolderOrFileDialogTitle => ResourceManager.GetString("SelectFolderOrFileDialogTitle", null);
+    public static string ExportSettings_Text => ResourceManager.GetString("ExportSettings_Text", null);
+    public static string ImportSettings_Text => ResourceManager.GetString("ImportSettings_Text", null);
+    public static string GettingExportableCategories_Text => ResourceManager.GetString("GettingExportableCategories_Text", null);
     public static string SelectFilesDialogTitle => ResourceManager.GetString("SelectFilesDialogTitle", null);
     public static string ReadSettingsFromEditorconfigProject_Text => ResourceManager.GetString("ReadSettingsFromEditorconfigProject_Text", null);
     public static string DockShowBuildProgressInMacOSDock_Text => ResourceManager.GetString("DockShowBuildProgressInMacOSDock_Text", null);

@@ -19,7 +19,14 @@ namespace JetBrains.Application.Settings.UserInterface
       var layers = new CollectionEvents<UserFriendlySettingsLayer>(lifetime, "UserEditableLayers", new List<UserFriendlySettingsLayer>(), false);
       layers.Add(new UserFriendlySettingsLayer("This computer", 0, false, settingsStore.BindToContextTransient(ContextRange.ApplicationWide)));
       UserEditableLayers = layers;
+      SettingsStore = settingsStore;
     }
+
+    public ISettingsStore SettingsStore { get; }
+
+    /// <summary>The layer of the id: the product's global layer is the store's application-wide one, the first of the user's.</summary>
+    public UserFriendlySettingsLayer GetLayerById(string id) =>
+      id == Storage.DefaultFileStorages.GlobalSettings.ProductGlobalLayerIdValue ? System.Linq.Enumerable.First(UserEditableLayers) : null;
 
     public ICollectionEvents<UserFriendlySettingsLayer> UserEditableLayers { get; }
   }
