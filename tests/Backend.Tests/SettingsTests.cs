@@ -212,4 +212,30 @@ public class SettingsTests
     Assert.Equal(!enabled, settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled));
     settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, enabled);
   }
+  // The settings layers' action that adds a layer from a URI asks the IDE for it, and the settings
+  // file there is read as a layer injected into the global one: its values stand where the global
+  // layer has none.
+  [Fact]
+  public void TheLayerAddedFromAUriIsReadUnderTheGlobalLayer()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var file = Path.Combine(Directory.CreateTempSubdirectory("layer").FullName, "Injected.DotSettings");
+    var key = typeof(JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings).FullName + ".IsDesignerExceptionPopupActive";
+    File.WriteAllText(file, "<Settings><Entry Key=\"" + key + "\">True</Entry></Settings>");
+    scheduler.Queue(() => ((JetBrains.Rd.Tasks.RdCall<JetBrains.Rider.Model.Dialog.EditTextRequest, string>)new JetBrains.Rider.Model.Dialog.DialogModel(lifetime, protocol).EditText)
+      .Set(_ => file));
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    Assert.False(settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.IsDesignerExceptionPopupActive));
+    var action = (JetBrains.Application.UI.ActionsRevised.Menu.IExecutableAction)container.CreateInstance(typeof(JetBrains.Rider.Backend.Features.Settings.Layers.InjectExistingFileFromUriLayerIntoInjectedLayersHostActionBase));
+    var context = JetBrains.Application.DataContext.DataContexts.Instance.CreateWithDataRules(lifetime,
+      new System.Collections.Generic.Dictionary<string, object> { [JetBrains.Application.DataContext.DataConstants.COMPONENT_CONTAINER.Name] = container });
+    Assert.True(action.Update(context, new JetBrains.Application.UI.Actions.ActionPresentation(), () => false));
+    action.Execute(context, () => { });
+    Assert.True(settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.IsDesignerExceptionPopupActive));
+  }
 }

@@ -33,6 +33,7 @@ namespace JetBrains.Application.Settings
     private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
     private readonly List<(ContextRange range, SettingsIndexedKey key, object index, object value)> myIndexed = new List<(ContextRange, SettingsIndexedKey, object, object)>();
     private readonly string myFile;
+    private readonly List<IReadOnlyDictionary<string, string>> myInjected = new List<IReadOnlyDictionary<string, string>>();
 
     public SettingsStore(Optional<AnyProductSettingsLocation> location) : this(location, Array.Empty<IProvider<ISettingsStorageMountPoint>>()) { }
 
@@ -71,6 +72,9 @@ namespace JetBrains.Application.Settings
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
           return FromString(stored, type);
+      lock (myInjected)
+        foreach (var layer in range == ContextRange.ApplicationWide ? myInjected : new List<IReadOnlyDictionary<string, string>>())
+          if (layer.TryGetValue(KeyOf(entry), out var injected)) return FromString(injected, type);
       if (range != ContextRange.ProductDefaults && myValues.TryGetValue((ContextRange.ProductDefaults, entry.Member), out var productDefault)) return productDefault;
       if (DefaultSettingsLayer.Instance.TryGetValue(entry, null, out var layered)) return layered;
       var defaultValue = entry.DefaultValue;
@@ -81,6 +85,13 @@ namespace JetBrains.Application.Settings
       type.IsEnum ? Enum.Parse(type, text) : type == typeof(Guid) ? Guid.Parse(text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 
     private static string KeyOf(MemberInfo member) => member.DeclaringType?.FullName + "." + member.Name;
+
+    /// <summary>Mounts a settings file (of this store's format) as a layer injected into the application-wide one: its values are read where that layer has none, the last injected first.</summary>
+    public void InjectFileLayer(FileSystemPath file)
+    {
+      var values = XDocument.Load(file.FullPath).Root!.Elements("Entry").ToDictionary(entry => (string)entry.Attribute("Key"), entry => entry.Value);
+      lock (myInjected) myInjected.Insert(0, values);
+    }
 
     /// <summary>The scalar values written to the range (not its defaults), by their stored key (the key class's full name and the entry's name), as text.</summary>
     public IDictionary<string, string> WrittenValues(ContextRange range)

@@ -13,6 +13,8 @@ namespace JetBrains.Rider.Backend.Resources
     public static string ExportSettings_Text => ResourceManager.GetString("ExportSettings_Text", null);
     public static string ImportSettings_Text => ResourceManager.GetString("ImportSettings_Text", null);
     public static string GettingExportableCategories_Text => ResourceManager.GetString("GettingExportableCategories_Text", null);
+    public static string EnterURIPath_Caption => ResourceManager.GetString("EnterURIPath_Caption", null);
+    public static string URI_Text => ResourceManager.GetString("URI_Text", null);
     public static string SelectFilesDialogTitle => ResourceManager.GetString("SelectFilesDialogTitle", null);
     public static string ReadSettingsFromEditorconfigProject_Text => ResourceManager.GetString("ReadSettingsFromEditorconfigProject_Text", null);
     public static string DockShowBuildProgressInMacOSDock_Text => ResourceManager.GetString("DockShowBuildProgressInMacOSDock_Text", null);
