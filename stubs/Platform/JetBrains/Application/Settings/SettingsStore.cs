@@ -33,6 +33,7 @@ namespace JetBrains.Application.Settings
     private readonly Dictionary<string, string> myStored = new Dictionary<string, string>();
     private readonly List<(ContextRange range, SettingsIndexedKey key, object index, object value)> myIndexed = new List<(ContextRange, SettingsIndexedKey, object, object)>();
     private readonly string myFile;
+    private readonly List<IReadOnlyDictionary<string, string>> myInjected = new List<IReadOnlyDictionary<string, string>>();
 
     public SettingsStore(Optional<AnyProductSettingsLocation> location) : this(location, Array.Empty<IProvider<ISettingsStorageMountPoint>>()) { }
 
@@ -71,16 +72,38 @@ namespace JetBrains.Application.Settings
       lock (myStored)
         if (range == ContextRange.ApplicationWide && myStored.TryGetValue(KeyOf(entry), out var stored))
           return FromString(stored, type);
+      lock (myInjected)
+        foreach (var layer in range == ContextRange.ApplicationWide ? myInjected : new List<IReadOnlyDictionary<string, string>>())
+          if (layer.TryGetValue(KeyOf(entry), out var injected)) return FromString(injected, type);
       if (range != ContextRange.ProductDefaults && myValues.TryGetValue((ContextRange.ProductDefaults, entry.Member), out var productDefault)) return productDefault;
       if (DefaultSettingsLayer.Instance.TryGetValue(entry, null, out var layered)) return layered;
       var defaultValue = entry.DefaultValue;
       return defaultValue == null ? (type.IsValueType ? Activator.CreateInstance(type) : null) : Convert.ChangeType(defaultValue, type);
     }
 
-    private static object FromString(string text, Type type) =>
+    internal static object FromString(string text, Type type) =>
       type.IsEnum ? Enum.Parse(type, text) : type == typeof(Guid) ? Guid.Parse(text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 
     private static string KeyOf(MemberInfo member) => member.DeclaringType?.FullName + "." + member.Name;
+
+    /// <summary>Mounts a settings file (of this store's format) as a layer injected into the application-wide one: its values are read where that layer has none, the last injected first.</summary>
+    public void InjectFileLayer(FileSystemPath file)
+    {
+      var values = XDocument.Load(file.FullPath).Root!.Elements("Entry").ToDictionary(entry => (string)entry.Attribute("Key"), entry => entry.Value);
+      lock (myInjected) myInjected.Insert(0, values);
+    }
+
+    /// <summary>The scalar values written to the range (not its defaults), by their stored key (the key class's full name and the entry's name), as text.</summary>
+    public IDictionary<string, string> WrittenValues(ContextRange range)
+    {
+      var values = new Dictionary<string, string>();
+      if (range == ContextRange.ApplicationWide)
+        lock (myStored)
+          foreach (var (key, value) in myStored.Where(pair => !pair.Key.EndsWith("]", StringComparison.Ordinal))) values[key] = value;
+      foreach (var ((written, member), value) in myValues)
+        if (written == range) values[KeyOf(member)] = Convert.ToString(value, CultureInfo.InvariantCulture);
+      return values;
+    }
 
     private ConcurrentDictionary<object, object> Indexed(ContextRange range, MemberInfo member) =>
       myIndexedEntries.GetOrAdd((range, member), _ =>
