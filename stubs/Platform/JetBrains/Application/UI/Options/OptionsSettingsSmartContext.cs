@@ -84,9 +84,6 @@ namespace JetBrains.Application.UI.Options
         .MakeGenericMethod(member.DeclaringType, valueType).Invoke(myStore, new[] { lambda, value });
     }
 
-    /// <summary>Keeps the property and the entry equal while the lifetime lasts; the property starts from the entry.</summary>
-    public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, DataFlow.IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
-
     /// <summary>A property that follows the entry both ways while the lifetime lasts (the key's indices, none here, stand for the indexed keys above it).</summary>
     public DataFlow.IProperty<T> GetValueProperty<T>(Lifetime lifetime, SettingsScalarEntry entry, System.Collections.Generic.IDictionary<SettingsKey, object> keyIndices)
     {
