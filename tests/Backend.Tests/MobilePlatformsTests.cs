@@ -217,6 +217,31 @@ public class MobilePlatformsTests
     Assert.Equal(ChangeType.Removed, Assert.Single(told.Last().Changes).ChangeType);
   }
 
+  // The NuGet packages of an Android project's bindings (those whose id starts Xamarin.Android.) are
+  // told to the IDE, at their normalized versions, when the project's packages are updated; the
+  // project's other packages are not.
+  [Fact]
+  public void TellsTheIdeOfTheAndroidPackagesOfAnAndroidProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup>" +
+      "<ItemGroup><PackageReference Include=\"xamarin.android.support.core\" Version=\"28.0\" /><PackageReference Include=\"Newtonsoft.Json\" Version=\"13.0.3\" /></ItemGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, _, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var told = new System.Collections.Concurrent.ConcurrentQueue<XamarinAndroidProjectWithReferences>();
+    ((RdSignal<System.Collections.Generic.List<XamarinAndroidProjectWithReferences>>)typeof(XamarinAndroidNugetPackagesModel)
+        .GetField("_NugetPackagesUpdated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+        .GetValue(ideSolution.GetXamarinAndroidNugetPackagesModel())!)
+      .Advise(definition.Lifetime, projects => projects.ForEach(told.Enqueue));
+
+    solution.GetComponent<JetBrains.ProjectModel.NuGet.Packaging.NuGetPackageReferenceTracker>().EnqueueUpdate(solution.GetAllProjects(), "restored");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => told.IsEmpty, System.TimeSpan.FromSeconds(30));
+    var phone = Assert.Single(told);
+    Assert.Equal(Path.Combine(folder, "Phone.csproj"), phone.ProjectFilePath);
+    Assert.Equal(("xamarin.android.support.core", "28.0.0"), (Assert.Single(phone.References).Id, phone.References[0].Version));
+  }
+
   // The Android options page, which the IDE's options dialog asks for, offers the SDK's folder: the
   // folder that the user chooses there in the IDE becomes the mobile settings' Android SDK path.
   [Fact]

@@ -44,6 +44,9 @@ namespace JetBrains.ProjectModel.NuGet.PackageManagement
 
     public bool IsNuGetProject(IProject project) => GetNuGetProject(project) != null;
 
+    /// <summary>Whether the project references its packages as PackageReference items.</summary>
+    public bool IsNuGetIntegratedProject(IProject project) => GetNuGetProject(project).IsIntegratedProject();
+
     public NuGetProject GetNuGetProject(IProject project)
     {
       lock (myProjects)

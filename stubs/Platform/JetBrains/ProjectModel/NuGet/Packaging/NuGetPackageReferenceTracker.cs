@@ -33,9 +33,16 @@ namespace JetBrains.ProjectModel.NuGet.Packaging
     public ISignal<NuGetProjectWithReferences[]> ProjectsUpdated { get; } = new Signal<NuGetProjectWithReferences[]>();
     public ISignal<NuGetProjectWithReferences[]> ProjectsUpdatedInitial { get; } = new Signal<NuGetProjectWithReferences[]>();
 
-    public void EnqueueUpdate(IEnumerable<IProject> projects, string reason) =>
-      ProjectsUpdated.Fire(projects.Select(project => new NuGetProjectWithReferences(project, GetInstalledPackages(project).ToArray(),
-        mySolutionManager.GetNuGetProject(project).IsIntegratedProject())).ToArray());
+    /// <summary>The projects of an update, after those of ProjectsUpdated have heard of it.</summary>
+    public ISignal<NuGetProjectWithReferences[]> ProjectsUpdatedWithChanges { get; } = new Signal<NuGetProjectWithReferences[]>();
+
+    public void EnqueueUpdate(IEnumerable<IProject> projects, string reason)
+    {
+      var updated = projects.Select(project => new NuGetProjectWithReferences(project, GetInstalledPackages(project).ToArray(),
+        mySolutionManager.GetNuGetProject(project).IsIntegratedProject())).ToArray();
+      ProjectsUpdated.Fire(updated);
+      ProjectsUpdatedWithChanges.Fire(updated);
+    }
 
     /// <summary>The references of all projects whose versions are known.</summary>
     public IEnumerable<PackageReference> GetAllInstalledPackages() => mySolution.GetAllProjects().SelectMany(GetInstalledPackages).Where(x => x.PackageIdentity.HasVersion);
