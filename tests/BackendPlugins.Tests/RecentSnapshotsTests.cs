@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JetBrains.Common.Util.Snapshot.Recent;
+using JetBrains.DotTrace.Ide.Core.Common.Interfaces;
+using JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.Snapshot;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.ProfilingSessions.RecentSnapshots;
 using JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.Storage;
+using JetBrains.ProjectModel;
 using JetBrains.Threading;
 using JetBrains.Util;
 using Xunit;
@@ -85,6 +88,27 @@ public class RecentSnapshotsTests : IDisposable
     Assert.True(left.ShouldBeRemoved.Value);
     Assert.False(left.ShowInList.Value);
     Assert.False(storage.TrySetSnapshotAsSaved(entry, Snapshot("again.dtp")));
+  }
+
+  // Before a recent snapshot's files are deleted, the profiler's plug-in, created in a solution that
+  // the backend's host opens, closes the snapshot where the IDE's viewer has it open; that viewer's
+  // pluggable container is not loaded in the backend, so there is none to close, and the store
+  // then removes the snapshot.
+  [Fact]
+  public void TheSolutionPreparesASnapshotsRemoval()
+  {
+    using var definition = Lifetime.Define();
+    var (container, _) = BackendPluginsTests.ComposeShell(definition.Lifetime, 1);
+    var storage = container.GetComponent<IRecentSnapshotsStorage>();
+    storage.AddSnapshot(Snapshot("app.dtp"), new RecentSnapshotInfoReader(), false);
+    var snapshot = storage.LoadStoredSnapshots().Single();
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(
+      VirtualFileSystemPath.Parse(Directory.CreateDirectory(Path.Combine(myRoot, "solution")).FullName, InteractionContext.Local));
+
+    Assert.IsType<RiderArtifactRemove>(Assert.Single(solution.GetComponents<IIdePrepareSnapshotRemove>())).BeforeDeleteSnapshot(snapshot);
+
+    Assert.True(storage.TryRemoveSnapshot(snapshot));
+    Assert.False(storage.ContainsSnapshot(snapshot.IndexFilePath.Value));
   }
 
   private FileSystemPath Snapshot(string name)

@@ -183,6 +183,8 @@ namespace JetBrains.Application.Components
         return typeof(ComponentContainer).GetMethod(nameof(MakeLazy), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(itemType)
           .Invoke(null, new object[] { new Func<object>(() => Argument(itemType, parameter, owner)) });
       }
+      if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(JetBrains.Application.Extensibility.Pluggable.DynamicSingleton.PluggableComponentProvider<,>))
+        return CreateInstance(type);
       return Argument(type, parameter, owner);
     }
 
