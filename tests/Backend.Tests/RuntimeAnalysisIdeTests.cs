@@ -1,6 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using DPA.Monitoring.Counters.CountersProviders;
+using JetBrains.Application.Settings;
+using JetBrains.DPA.Ide.Rider.Monitoring.Settings;
+using JetBrains.Lifetimes;
 using JetBrains.Rider.Model;
 using Xunit;
 
@@ -29,5 +34,36 @@ public class RuntimeAnalysisIdeTests
       return (flow.DpaReady.Value, flow.MonitoringReady.Value, dpa.IsHighlightingsReady.Value);
     });
     Assert.Equal((true, true, true), state);
+  }
+
+  // The usage statistics of the monitoring's settings count, for the open solution, the counters'
+  // and the metrics' entries (the defaults among them) and those of them turned on.
+  [Fact]
+  public void TheMonitoringSettingsUsagesCountTheEntriesTurnedOn()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (_, container, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var collector = solution.GetComponent<MonitoringSettingsUsagesCollector>();
+    (int, int) Count(string eventId) =>
+      collector.GetMetricsAsync(lifetime).Result.Where(m => m.EventId == eventId).Select(m => ((int)m.Data["total_count"], (int)m.Data["enabled_count"])).Single();
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    settings.SetIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName, false);
+    var (counters, countersOn) = Count("Counters");
+    var (metrics, metricsOn) = Count("Metrics");
+    try
+    {
+      settings.SetIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName, true);
+      settings.SetIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-on", true);
+      settings.SetIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-off", false);
+      Assert.Equal((counters, countersOn + 1), Count("Counters"));
+      Assert.Equal((metrics + 2, metricsOn + 1), Count("Metrics"));
+    }
+    finally
+    {
+      settings.RemoveIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName);
+      settings.RemoveIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-on");
+      settings.RemoveIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-off");
+    }
   }
 }

@@ -329,7 +329,7 @@ public class CoverageIdeTests
     var lifetime = definition.Lifetime;
     var (shell, _) = ProductHost.ComposeShell(lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
     var solution = shell.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(TestProject(), InteractionContext.Local));
-    var collector = solution.GetComponent<SolutionUsagesCollector>();
+    var collector = solution.GetComponents(typeof(SolutionUsagesCollector)).Cast<SolutionUsagesCollector>().Single(c => c.GetGroup().Id == "dotnet.dotcover.solution_state");
     Assert.Empty(collector.GetMetricsAsync(lifetime).Result);
 
     var explored = solution.GetComponent<IUnitTestArtifactExplorationProcess>().WaitForExplorationToFinish(lifetime);

@@ -20,7 +20,7 @@ namespace JetBrains.Application.Settings
     TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index);
 
     /// <summary>The indexes of the entry that have a value, with their values.</summary>
-    System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry);
+    System.Collections.Generic.IDictionary<object, object> EnumIndexedValues(SettingsIndexedEntry entry);
 
     /// <summary>Fires with the entries of each change of the store.</summary>
     JetBrains.Collections.Viewable.ISource<SettingsStoreChangeArgs> Changed { get; }

@@ -135,11 +135,11 @@ namespace JetBrains.Application.Settings
       Indexed(range, entry.Member).TryGetValue(index, out var value) ? value
       : DefaultSettingsLayer.Instance.TryGetValue(entry, index, out var layered) ? layered : null;
 
-    private IEnumerable<KeyValuePair<object, object>> EnumIndexed(ContextRange range, SettingsIndexedEntry entry)
+    private IDictionary<object, object> EnumIndexed(ContextRange range, SettingsIndexedEntry entry)
     {
       var values = DefaultSettingsLayer.Instance.GetIndexedValues(entry).ToDictionary(pair => pair.Key, pair => pair.Value);
       foreach (var pair in Indexed(range, entry.Member)) values[pair.Key] = pair.Value;
-      return values.ToList();
+      return values;
     }
 
     private static SettingsEntry EntryOf(MemberInfo member) =>
@@ -179,7 +179,7 @@ namespace JetBrains.Application.Settings
       public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
         myStore.ReadIndexed(myRange, Schema.GetIndexedEntry(entry), index) is TValue value ? value : default;
 
-      public IEnumerable<KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexed(myRange, entry);
+      public IDictionary<object, object> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexed(myRange, entry);
 
       public ISource<SettingsStoreChangeArgs> Changed => new ChangedSource(myStore, myRange);
 

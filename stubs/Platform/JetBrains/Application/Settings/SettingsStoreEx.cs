@@ -82,7 +82,7 @@ namespace JetBrains.Application.Settings
       public void SetValue<TKey, TValue>(Expression<Func<TKey, TValue>> entry, TValue value) => myStore.SetValue(entry, value);
       public void SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, IProperty<T> property) => myStore.SetBinding(lifetime, entry, property);
       public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) => myStore.GetIndexedValue(entry, index);
-      public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexedValues(entry);
+      public System.Collections.Generic.IDictionary<object, object> EnumIndexedValues(SettingsIndexedEntry entry) => myStore.EnumIndexedValues(entry);
       public JetBrains.Collections.Viewable.ISource<SettingsStoreChangeArgs> Changed => myStore.Changed;
       public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) => myStore.EnumIndexedValues(entry);
       public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) => myStore.SetIndexedValue(entry, index, value);

@@ -57,13 +57,13 @@ namespace JetBrains.Application.Settings.Implementation
     public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
       TryRead(Schema.GetIndexedEntry(entry), index, out var value) && value is TValue typed ? typed : default;
 
-    public IEnumerable<KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry)
+    public IDictionary<object, object> EnumIndexedValues(SettingsIndexedEntry entry)
     {
       var values = new Dictionary<object, object>();
       foreach (var mountPoint in myMountPoints.Reverse())
       foreach (var pair in mountPoint.GetIndexedValues(entry))
         values[pair.Key] = pair.Value;
-      return values.ToList();
+      return values;
     }
 
     public IDictionary<TIndex, TValue> EnumIndexedValues<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry) =>

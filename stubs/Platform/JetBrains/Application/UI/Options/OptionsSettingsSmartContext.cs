@@ -73,7 +73,7 @@ namespace JetBrains.Application.UI.Options
     object IContextBoundSettingsStore.GetValue(SettingsScalarEntry entry) => myStore.GetValue(entry);
     TValue IContextBoundSettingsStore.GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) =>
       myStore.GetIndexedValue(entry, index);
-    System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<object, object>> IContextBoundSettingsStore.EnumIndexedValues(SettingsIndexedEntry entry) =>
+    System.Collections.Generic.IDictionary<object, object> IContextBoundSettingsStore.EnumIndexedValues(SettingsIndexedEntry entry) =>
       myStore.EnumIndexedValues(entry);
     ISource<SettingsStoreChangeArgs> IContextBoundSettingsStore.Changed => myStore.Changed;
     void IContextBoundSettingsStore.SetBinding<T>(Lifetime lifetime, SettingsScalarEntry entry, DataFlow.IProperty<T> property) =>

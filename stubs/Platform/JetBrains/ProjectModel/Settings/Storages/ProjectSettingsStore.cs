@@ -64,7 +64,7 @@ namespace JetBrains.ProjectModel.Settings.Storages
 
     public TValue GetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index) => default;
 
-    public IEnumerable<KeyValuePair<object, object>> EnumIndexedValues(SettingsIndexedEntry entry) => Enumerable.Empty<KeyValuePair<object, object>>();
+    public IDictionary<object, object> EnumIndexedValues(SettingsIndexedEntry entry) => new Dictionary<object, object>();
 
     public void SetIndexedValue<TKey, TIndex, TValue>(Expression<Func<TKey, IIndexedEntry<TIndex, TValue>>> entry, TIndex index, TValue value) =>
       throw new NotSupportedException("A project's settings hold no indexed entries");
