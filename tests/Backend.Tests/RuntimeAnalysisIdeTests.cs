@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using DPA.Core.Settings;
 using DPA.Monitoring.Counters.CountersProviders;
 using JetBrains.Application.Settings;
 using JetBrains.DPA.Ide.Rider.Monitoring.Settings;
@@ -64,6 +65,29 @@ public class RuntimeAnalysisIdeTests
       settings.RemoveIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName);
       settings.RemoveIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-on");
       settings.RemoveIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-off");
+    }
+  }
+
+  // The analysis' general options page, which the options dialog opens by its id: its check box
+  // turns the analysis during debugging on and off.
+  [Fact]
+  public void TheGeneralOptionsPageTurnsTheAnalysisDuringDebugging()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var before = settings.GetValue((DpaSettings s) => s.IsEnabledInDebug);
+    try
+    {
+      var page = (JetBrains.IDE.UI.Options.BeSimpleOptionsPage)container.GetComponent<JetBrains.IDE.UI.Options.OptionsPagesHost>().CreatePage(definition.Lifetime, "RiderDpaPageId");
+      var checkBox = page.Content.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeCheckbox>().Single();
+      Assert.Equal(before, checkBox.Property.Value);
+      checkBox.Property.Value = !before;
+      Assert.Equal(!before, settings.GetValue((DpaSettings s) => s.IsEnabledInDebug));
+    }
+    finally
+    {
+      settings.SetValue((DpaSettings s) => s.IsEnabledInDebug, before);
     }
   }
 }
