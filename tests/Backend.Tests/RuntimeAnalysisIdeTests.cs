@@ -1,6 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using DPA.Core.Settings;
+using DPA.Monitoring.Counters.CountersProviders;
+using JetBrains.Application.Settings;
+using JetBrains.DPA.Ide.Rider.Monitoring.Settings;
+using JetBrains.Lifetimes;
 using JetBrains.Rider.Model;
 using Xunit;
 
@@ -29,5 +35,59 @@ public class RuntimeAnalysisIdeTests
       return (flow.DpaReady.Value, flow.MonitoringReady.Value, dpa.IsHighlightingsReady.Value);
     });
     Assert.Equal((true, true, true), state);
+  }
+
+  // The usage statistics of the monitoring's settings count, for the open solution, the counters'
+  // and the metrics' entries (the defaults among them) and those of them turned on.
+  [Fact]
+  public void TheMonitoringSettingsUsagesCountTheEntriesTurnedOn()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (_, container, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var collector = solution.GetComponent<MonitoringSettingsUsagesCollector>();
+    (int, int) Count(string eventId) =>
+      collector.GetMetricsAsync(lifetime).Result.Where(m => m.EventId == eventId).Select(m => ((int)m.Data["total_count"], (int)m.Data["enabled_count"])).Single();
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    settings.SetIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName, false);
+    var (counters, countersOn) = Count("Counters");
+    var (metrics, metricsOn) = Count("Metrics");
+    try
+    {
+      settings.SetIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName, true);
+      settings.SetIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-on", true);
+      settings.SetIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-off", false);
+      Assert.Equal((counters, countersOn + 1), Count("Counters"));
+      Assert.Equal((metrics + 2, metricsOn + 1), Count("Metrics"));
+    }
+    finally
+    {
+      settings.RemoveIndexedValue((MonitoringSettings s) => s.Counters, SystemNetHttpProvider.ProviderName);
+      settings.RemoveIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-on");
+      settings.RemoveIndexedValue((MonitoringSettings s) => s.Metrics, "test-metric-off");
+    }
+  }
+
+  // The analysis' general options page, which the options dialog opens by its id: its check box
+  // turns the analysis during debugging on and off.
+  [Fact]
+  public void TheGeneralOptionsPageTurnsTheAnalysisDuringDebugging()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var before = settings.GetValue((DpaSettings s) => s.IsEnabledInDebug);
+    try
+    {
+      var page = (JetBrains.IDE.UI.Options.BeSimpleOptionsPage)container.GetComponent<JetBrains.IDE.UI.Options.OptionsPagesHost>().CreatePage(definition.Lifetime, "RiderDpaPageId");
+      var checkBox = page.Content.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeCheckbox>().Single();
+      Assert.Equal(before, checkBox.Property.Value);
+      checkBox.Property.Value = !before;
+      Assert.Equal(!before, settings.GetValue((DpaSettings s) => s.IsEnabledInDebug));
+    }
+    finally
+    {
+      settings.SetValue((DpaSettings s) => s.IsEnabledInDebug, before);
+    }
   }
 }
