@@ -94,7 +94,10 @@ internal static class Program
       document.Text.Reset(File.ReadAllText(file));
     });
     SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
-    var result = solution.GetRiderPsiFeaturesModel().CheckCodeSyntax.Sync(new CheckCodeSyntaxParams(documentId, code));
+    // The backend opens the document on its own thread after the binding: ask again while it holds none yet.
+    CheckCodeResult result = null;
+    SpinWait.SpinUntil(() => (result = solution.GetRiderPsiFeaturesModel().CheckCodeSyntax.Sync(new CheckCodeSyntaxParams(documentId, code))) is not CheckCodeError,
+      TimeSpan.FromSeconds(10));
     Console.WriteLine($"Syntax check of `{code}` in {Path.GetFileName(file)}: {result}");
   }
 
