@@ -37,11 +37,12 @@ public class StaticAnalysisTests
       var scopeAfterFirstChunk = model.IsScopeApplied.Value;
       scheduler.Queue(() => ((ISignal<ScopeAnnouncement>)model.AnnounceScope).Fire(new ScopeAnnouncement(new[] { 2 }, 2)));
       SpinWait.SpinUntil(() => { lock (applied) return applied.Contains("scope"); }, TimeSpan.FromSeconds(30));
-      // Runs until the project's files are loaded (a run over no files tells a total of none).
+      // Runs until the project's files are loaded (a run over no files, or over the first file alone
+      // while the project still loads, tells less than both).
       SpinWait.SpinUntil(() =>
       {
         scheduler.Queue(() => ((ISignal<string>)model.RunLocalInspections).Fire(null));
-        return SpinWait.SpinUntil(() => { lock (progress) return progress.Any(p => p.Total > 0 && p.Current == p.Total); }, TimeSpan.FromSeconds(2));
+        return SpinWait.SpinUntil(() => { lock (progress) return progress.Any(p => p.Total > 0 && p.Current == p.Total) && progress.Select(p => p.FileName).Where(n => n.EndsWith(".cs")).Distinct().Count() == 2; }, TimeSpan.FromSeconds(2));
       }, TimeSpan.FromSeconds(40));
       lock (applied) lock (progress) return (scopeAfterFirstChunk ? new List<string>() : applied.ToList(), progress.ToList());
     });
