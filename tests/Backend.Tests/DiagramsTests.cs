@@ -41,4 +41,22 @@ public class DiagramsTests
     Assert.Equal(nodes.ToHashSet(), new[] { ((RdDiagramNode)edge.Source).Id, ((RdDiagramNode)edge.Target).Id }.ToHashSet());
     Assert.Empty(diagram.DiffNodes);
   }
+
+  // The type-dependency diagram: the IDE asks the details of a type on a diagram by its title; the backend's diagram
+  // host answers over the diagrams' model from the graphs it built, and a title it built none for is an error, not a
+  // silence.
+  [Fact]
+  public void AnswersTheTypeDiagramsQueriesFromTheGraphsItBuilt()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+
+    var fault = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    {
+      var getNodeInfo = (IRdCall<RdGetNodeInfoRequest, RdTypeInfo>)solution.GetDiagramsV2Model().GetNodeInfo;
+      return Assert.ThrowsAny<RdFault>(() => getNodeInfo.Sync(new RdGetNodeInfoRequest("Type Dependencies Diagram for App", "App.Program")));
+    });
+
+    Assert.Equal(typeof(KeyNotFoundException).FullName, fault.ReasonTypeFqn);
+  }
 }

@@ -174,6 +174,15 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
     /// for the frontend to apply.
     /// </summary>
     [NotNull]
+    public RdTypeDependencyDiagramDiffModel AddTypes([NotNull] string fqn, [NotNull] List<int> projectModelElementIds)
+    {
+      myShellLocks.AssertMainThread();
+      // The ids are those of the IDE's project view: the types of the items it names join the stored graph.
+      var projectModelElements = projectModelElementIds.Select(myProjectModelViewHost.GetItemById).WhereNotNull();
+      return myAddElementHandler.AddTypeElementsToGraph(fqn, GetTypeElementsFromSelection(projectModelElements), myFqn2Graph[fqn]);
+    }
+
+    [NotNull]
     public RdTypeDependencyDiagramDiffModel AddAllReferencedTypes([NotNull] string fqn,
       [NotNull] IEnumerable<RdDiagramClrNode> nodes)
     {
@@ -252,7 +261,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
         {
           case RdDependencyKind.Aggregation:
             return RdAggregationEdgeData(fqn, kind, dependency, sourceTypeElement, targetTypeElement);
-          case RdDependencyKind.Usages:
+          case RdDependencyKind.Usage:
             return RdUsageEdgeData(fqn, kind, dependency, sourceTypeElement, targetTypeElement);
           // Inheritance details need only the two end types, so the matched dependency is not
           // passed.
@@ -260,7 +269,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
             return RdInheritanceEdgeData(fqn, kind, sourceTypeElement, targetTypeElement);
           case RdDependencyKind.ReturnType:
             return RdReturnTypeEdgeData(fqn, kind, dependency, sourceTypeElement, targetTypeElement);
-          case RdDependencyKind.ConstructorInjection:
+          case RdDependencyKind.Injection:
             return RdConstructorInjectionEdgeData(fqn, kind, dependency, sourceTypeElement, targetTypeElement);
           default:
             // Any kind added to RdDependencyKind needs a case here, or requests for it throw.

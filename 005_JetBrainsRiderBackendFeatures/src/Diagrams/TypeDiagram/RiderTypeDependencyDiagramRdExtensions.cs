@@ -65,8 +65,8 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
                 var iconId = typeElementNode.TypeElement.GetSolution().GetComponent<PsiIconManager>()
                                             .GetImage(typeElementNode.TypeElement, KnownLanguage.ANY);
                 
-                return new Model.RdDiagramClrNode(fqn: typeElementNode.TypeElement.GetClrName().FullName,
-                                                       module: typeElementNode.TypeElement.Module.GetPersistentID(),
+                return new Model.RdDiagramClrNode(clrFullName: typeElementNode.TypeElement.GetClrName().FullName,
+                                                       psiModuleId: typeElementNode.TypeElement.Module.GetPersistentID(),
                                                        typeKind: typeElementNode.NodeType.ToRdNodeType(),
                                                        icon: iconHost.Transform(iconId),
                                                        displayText: typeElementNode.Name);
@@ -313,7 +313,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
             };
         }
 
-        public static string GetGroupNodeId([NotNull] IDiagramGroupNode groupNode)
+        public static string GetGroupNodeId([NotNull] this IDiagramGroupNode groupNode)
         {
             // The id pairs the object's hash code with the group name, so two groups with the same
             // name (for example a folder and a namespace both called "Core") get different ids.

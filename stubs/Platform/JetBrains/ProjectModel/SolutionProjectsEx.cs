@@ -58,6 +58,9 @@ namespace JetBrains.ProjectModel
     }
 
     /// <summary>The id that names the item from one session to the next: its project's and its own path.</summary>
+    /// <summary>The id that names a module of the code model across sessions: its name.</summary>
+    public static string GetPersistentID(this JetBrains.MelbeTra.Psi.Modules.IPsiModule module) => module.Name;
+
     public static string GetPersistentID(this IProjectItem item) => (item.GetProject()?.ProjectFileLocation?.FullPath ?? "") + "|" + item.Location.FullPath;
 
     /// <summary>The solution's project or item whose persistent id is the given one, or null.</summary>

@@ -7,6 +7,9 @@ namespace JetBrains.Util
 {
   public static class CollectionUtil
   {
+    /// <summary>The sequence as a collection, itself where it is one.</summary>
+    public static ICollection<T> AsCollection<T>(this IEnumerable<T> items) => items as ICollection<T> ?? new List<T>(items);
+
     /// <summary>The first item that the predicate accepts, null where there is none.</summary>
     public static T? FirstOrNull<T>(this IEnumerable<T> source, Func<T, bool> predicate) where T : struct
     {

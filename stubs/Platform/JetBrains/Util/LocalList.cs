@@ -8,6 +8,7 @@ namespace JetBrains.Util
     private List<T> myList;
 
     public void Add(T item) => (myList ??= new List<T>()).Add(item);
+    public void AddRange(IEnumerable<T> items) => (myList ??= new List<T>()).AddRange(items);
     public int Count => myList?.Count ?? 0;
     public T Single() => System.Linq.Enumerable.Single(ResultingList());
     public IList<T> ResultingList() => myList ?? new List<T>();

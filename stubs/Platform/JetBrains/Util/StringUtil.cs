@@ -17,6 +17,9 @@ namespace JetBrains.Util
     /// <summary>Whether the text is null or empty.</summary>
     public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
 
+    /// <summary>The text with its first letter in lower case.</summary>
+    public static string Decapitalize(this string text) => string.IsNullOrEmpty(text) ? text : char.ToLowerInvariant(text[0]) + text.Substring(1);
+
     /// <summary>The words of the text: its parts between white space and punctuation.</summary>
     public static string[] SplitByWords(this string text) =>
       System.Text.RegularExpressions.Regex.Split(text, @"[^\p{L}\p{Nd}_]+").Where(w => w.Length > 0).ToArray();

@@ -13,6 +13,13 @@ namespace JetBrains.MelbeTra.Psi
 
   public static class DeclaredElementEx
   {
+    /// <summary>The language the element is presented in.</summary>
+    public static PsiLanguageType GetPresentationLanguage(this IDeclaredElement element) => PresentationUtil.GetPresentationLanguage(element);
+
+    /// <summary>Where the element's usages can be: the whole solution (the stand-in keeps no cache of domains).</summary>
+    public static JetBrains.MelbeTra.Psi.Search.ISearchDomain GetSearchDomain(this IDeclaredElement element, bool useCache) =>
+      JetBrains.MelbeTra.Psi.Search.SearchDomainFactory.Instance.CreateSearchDomain(element.GetPsiServices().Solution);
+
     /// <summary>The element as the value of a data context's declared elements.</summary>
     public static System.Collections.Generic.ICollection<IDeclaredElement> ToDeclaredElementsDataConstant(this IDeclaredElement element) =>
       new System.Collections.Generic.List<IDeclaredElement> { element };

@@ -15,5 +15,14 @@ namespace JetBrains.MelbeTra.Psi
       var qualified = style.ShowTypeContainer == TypeContainerStyle.QualifiedStyle || style.ShowName == NameStyle.QualifiedName;
       return new RichText(qualified && element is ITypeElement typeElement ? typeElement.GetClrName().FullName : element.ShortName);
     }
+
+    public static RichText Format(PsiLanguageType language, DeclaredElementPresenterStyle style, IDeclaredElement element, out DeclaredElementPresenterMarking marking)
+    {
+      marking = new DeclaredElementPresenterMarking();
+      return Format(language, style, element);
+    }
+
+    public static RichText Format(PsiLanguageType language, DeclaredElementPresenterStyle style, IDeclaredElement element, JetBrains.MelbeTra.Psi.Resolve.ISubstitution substitution,
+      out DeclaredElementPresenterMarking marking) => Format(language, style, element, out marking);
   }
 }

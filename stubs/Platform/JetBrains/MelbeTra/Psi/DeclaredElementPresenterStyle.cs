@@ -1,7 +1,7 @@
 // Stand-in for the vendor platform's DeclaredElementPresenterStyle: what of an element its presentation shows.
 namespace JetBrains.MelbeTra.Psi
 {
-  public class DeclaredElementPresenterStyle
+  public record DeclaredElementPresenterStyle
   {
     public NameStyle ShowName { get; set; } = NameStyle.ShortName;
     public TypeContainerStyle ShowTypeContainer { get; set; }
@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.Psi
     public bool ShowParameterTypes { get; set; }
     public bool ShowParameterNames { get; set; }
     public TypeStyle ShowType { get; set; }
+    public TypeParameterStyle ShowTypeParameters { get; set; }
     public bool ShowTypesQualified { get; set; }
     public int LengthLimit { get; set; }
 

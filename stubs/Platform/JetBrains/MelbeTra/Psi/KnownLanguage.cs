@@ -4,5 +4,8 @@ namespace JetBrains.MelbeTra.Psi
   public abstract class KnownLanguage : PsiLanguageType
   {
     protected KnownLanguage(string name) : base(name) { }
+
+    /// <summary>Any language: what is presented is not of one.</summary>
+    public static readonly PsiLanguageType ANY = UnknownLanguage.Instance;
   }
 }

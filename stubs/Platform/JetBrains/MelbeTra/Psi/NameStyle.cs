@@ -7,6 +7,7 @@ namespace JetBrains.MelbeTra.Psi
     QualifiedName,
     QUALIFIED,
     QUALIFIED_LINE_NUMBER,
-    FULLY_QUALIFIED
+    FULLY_QUALIFIED,
+    SHORT
   }
 }

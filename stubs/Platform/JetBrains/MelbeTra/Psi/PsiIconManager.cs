@@ -9,6 +9,7 @@ namespace JetBrains.MelbeTra.Psi
   public class PsiIconManager
   {
     public IconId GetImage(IDeclaredElement element, PsiLanguageType language, bool withExtensions) => null;
+    public IconId GetImage(IDeclaredElement element, PsiLanguageType language) => GetImage(element, language, true);
     public IconId GetImage(DeclaredElementType elementType) => null;
   }
 }

@@ -4,6 +4,7 @@ namespace JetBrains.MelbeTra.Psi
   public enum TypeContainerStyle
   {
     None,
-    QualifiedStyle
+    QualifiedStyle,
+    CONTAINING_TYPE
   }
 }

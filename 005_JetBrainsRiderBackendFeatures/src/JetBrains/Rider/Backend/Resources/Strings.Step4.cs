@@ -40,5 +40,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string UsageGrouping_Member_Text => ResourceManager.GetString("UsageGrouping_Member_Text", null);
     public static string SearchTarget_Text => ResourceManager.GetString("SearchTarget_Text", null);
     public static string SearchTargets_Text => ResourceManager.GetString("SearchTargets_Text", null);
+    public static string WaitingForCachesToBeBuilt_Text => ResourceManager.GetString("WaitingForCachesToBeBuilt_Text", null);
   }
 }

@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Psi.Caches
   public interface IPsiCaches
   {
     void Update();
-    void WaitForCaches(string reason);
+    /// <summary>Waits until the caches are ready: whether they are.</summary>
+    bool WaitForCaches(string reason);
   }
 }

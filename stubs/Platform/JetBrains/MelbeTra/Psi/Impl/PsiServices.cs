@@ -37,7 +37,11 @@ namespace JetBrains.MelbeTra.Psi.Impl
     public void Update() { }
 
     /// <summary>Runs the main thread's queued work until the caches are ready.</summary>
-    public void WaitForCaches(string reason) => JetBrains.Threading.JetDispatcher.RunOrSleep(() => !myCachesState.IsIdle.Value, System.TimeSpan.MaxValue);
+    public bool WaitForCaches(string reason)
+    {
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !myCachesState.IsIdle.Value, System.TimeSpan.MaxValue);
+      return myCachesState.IsIdle.Value;
+    }
     public ILanguageManager LanguageManager { get; }
     public JetBrains.MelbeTra.Psi.Naming.NamingManager Naming { get; }
     public JetBrains.MelbeTra.Psi.Caches.PsiCachesIdleState CachesState { get; }

@@ -10,5 +10,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
 
     /// <summary>The source files of a project file.</summary>
     System.Collections.Generic.IEnumerable<IPsiSourceFile> GetPsiSourceFilesFor(JetBrains.ProjectModel.IProjectFile projectFile);
+
+    /// <summary>The module of the persistent id: the solution's one module, where the modules are it.</summary>
+    IPsiModule GetById(string persistentId) => this is IPsiModule module && JetBrains.ProjectModel.SolutionProjectsEx.GetPersistentID(module) == persistentId ? module : null;
   }
 }

@@ -11,5 +11,10 @@ namespace JetBrains.MelbeTra.Feature.Services.Resources
     {
       public static readonly IconId Id = new CompiledIconCsId(typeof(AddFile));
     }
+
+    public sealed class TypeLayoutAlt : CompiledIconCsClass
+    {
+      public static readonly IconId Id = new CompiledIconCsId(typeof(TypeLayoutAlt));
+    }
   }
 }

@@ -4,6 +4,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Diagrams.Architecture
   public enum ArchitectureGroupings
   {
     None,
-    SolutionFolders
+    SolutionFolders,
+    ProjectStructure,
+    Namespaces
   }
 }

@@ -20,5 +20,12 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation.ContextNavigation
     /// in the descriptor that <paramref name="createDescriptor"/> makes when the results start.</summary>
     IAsyncOccurrenceBridge CreateAsyncDescriptorBridge(LifetimeDefinition searchLifetime, IDataContext context, string title,
       OccurrencePresentationOptions options, Func<SearchDescriptor> createDescriptor);
+
+    /// <summary>Shows the results of a search that is done in the solution's browser of results.</summary>
+    void ShowFindResults(Func<SearchDescriptor> createDescriptor)
+    {
+      var descriptor = createDescriptor();
+      descriptor.Request.Solution.GetComponent<JetBrains.MelbeTra.Feature.Services.UsageView.IFindResultsBrowser>().ShowContent(descriptor);
+    }
   }
 }

@@ -16,6 +16,12 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation.Descriptors
       SearchTargets = searchTargets;
     }
 
+    /// <summary>The descriptor of a search of usages whose targets are its request's.</summary>
+    public SearchUsagesDescriptor(SearchRequest request, ICollection<IOccurrence> results)
+      : this(request, results, (request as SearchDeclaredElementUsagesRequest)?.SearchTargets ?? new IDeclaredElementEnvoy[0])
+    {
+    }
+
     public IReadOnlyList<IDeclaredElementEnvoy> SearchTargets { get; }
 
     public override IEnumerable<object> SearchTargetOccurrences =>
