@@ -11,11 +11,11 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model
     public static StatsUnitTestingFramework ConvertToUnitTestingFramework(string unitTestingFramework)
     {
       if (unitTestingFramework.StartsWith("MSTest"))
-        return StatsUnitTestingFramework.MSTest;
+        return StatsUnitTestingFramework.MsTest;
       if (unitTestingFramework.StartsWith("NUnit"))
         return StatsUnitTestingFramework.NUnit;
       if (unitTestingFramework.StartsWith("xUnit"))
-        return StatsUnitTestingFramework.xUnit;
+        return StatsUnitTestingFramework.XUnit;
       return StatsUnitTestingFramework.Other;
     }
   }
