@@ -90,4 +90,29 @@ public class RuntimeAnalysisIdeTests
       settings.SetValue((DpaSettings s) => s.IsEnabledInDebug, before);
     }
   }
+
+  // The monitoring's options page, which the options dialog opens by its id: its choice of when the
+  // monitoring starts (always off, during debugging, always on) sets the monitoring's start mode.
+  [Fact]
+  public void TheMonitoringOptionsPageChoosesWhenTheMonitoringStarts()
+  {
+    using var definition = Lifetime.Define();
+    var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    var before = settings.GetValue((MonitoringSettings s) => s.StartMode);
+    try
+    {
+      var page = (JetBrains.IDE.UI.Options.BeSimpleOptionsPage)container.GetComponent<JetBrains.IDE.UI.Options.OptionsPagesHost>().CreatePage(definition.Lifetime, "MonitoringOptionsPageId");
+      var startMode = page.Content.Items.OfType<JetBrains.Rider.Model.UIAutomation.BeRadioGroup>().Single();
+      Assert.Equal(new[] { MonitoringStartMode.AlwaysOff, MonitoringStartMode.DuringDebugging, MonitoringStartMode.AlwaysOn }[startMode.SelectedIndex.Value], before);
+      startMode.SelectedIndex.Value = 2;
+      Assert.Equal(MonitoringStartMode.AlwaysOn, settings.GetValue((MonitoringSettings s) => s.StartMode));
+      startMode.SelectedIndex.Value = 1;
+      Assert.Equal(MonitoringStartMode.DuringDebugging, settings.GetValue((MonitoringSettings s) => s.StartMode));
+    }
+    finally
+    {
+      settings.SetValue((MonitoringSettings s) => s.StartMode, before);
+    }
+  }
 }

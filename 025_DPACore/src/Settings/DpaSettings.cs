@@ -30,6 +30,9 @@ namespace DPA.Core.Settings
     [SettingsEntry(true, "Whether the SQL inspections turn off where the database driver cannot be monitored")]
     public bool IsSqlAutoDisable;
 
+    [SettingsEntry(true, "Whether the collector limits the size of its snapshots")]
+    public bool CollectorLimitSnapshotSize;
+
     [SettingsIndexedEntry("The threshold of each issue type")]
     public IIndexedEntry<IssueType, long> Thresholds;
 
@@ -42,6 +45,7 @@ namespace DPA.Core.Settings
     public static readonly Expression<Func<DpaSettings, bool>> IsNoEtwHostNotificationEnabledExpr = key => key.IsNoEtwHostNotificationEnabled;
     public static readonly Expression<Func<DpaSettings, bool>> IsInsufficientResourceEtwNotificationEnabledExpr = key => key.IsInsufficientResourceEtwNotificationEnabled;
     public static readonly Expression<Func<DpaSettings, bool>> IsSqlAutoDisableExpr = key => key.IsSqlAutoDisable;
+    public static readonly Expression<Func<DpaSettings, bool>> CollectorLimitSnapshotSizeExpr = key => key.CollectorLimitSnapshotSize;
     public static readonly Expression<Func<DpaSettings, IIndexedEntry<IssueType, long>>> ThresholdsExpr = key => key.Thresholds;
     public static readonly Expression<Func<DpaSettings, IIndexedEntry<IssueType, bool>>> EnableInspectionsExpr = key => key.EnableInspections;
   }

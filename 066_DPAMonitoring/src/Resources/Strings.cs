@@ -38,6 +38,17 @@ namespace DPA.Monitoring.Resources
     public static string Settings_MaxTimeSeries_Description => Get(nameof(Settings_MaxTimeSeries_Description));
     public static string Settings_Metric_Description => Get(nameof(Settings_Metric_Description));
     public static string Settings_MonitoringAutoOpenDescription => Get(nameof(Settings_MonitoringAutoOpenDescription));
+    public static string MonitoringOptionPageTitle => Get(nameof(MonitoringOptionPageTitle));
+    public static string OptionsPage_MonitoringMode => Get(nameof(OptionsPage_MonitoringMode));
+    public static string OptionsPage_StartMode_AlwaysOff => Get(nameof(OptionsPage_StartMode_AlwaysOff));
+    public static string OptionsPage_StartMode_OnlyDuringDebug => Get(nameof(OptionsPage_StartMode_OnlyDuringDebug));
+    public static string OptionsPage_StartMode_AlwaysOn => Get(nameof(OptionsPage_StartMode_AlwaysOn));
+    public static string OptionsPage_Behavior => Get(nameof(OptionsPage_Behavior));
+    public static string MonitoringOptionsPage_CollectorLimitSnapshotSize => Get(nameof(MonitoringOptionsPage_CollectorLimitSnapshotSize));
+    public static string MonitoringOptionsPage_CollectorLimitSnapshotInfo => Get(nameof(MonitoringOptionsPage_CollectorLimitSnapshotInfo));
+    public static string OptionsPage_Providers => Get(nameof(OptionsPage_Providers));
+    public static string OptionsPage_WindowsKernelProviderWarning => Get(nameof(OptionsPage_WindowsKernelProviderWarning));
+    public static string OptionsPage_WindowsKernelProvider => Get(nameof(OptionsPage_WindowsKernelProvider));
     public static string Settings_MonitoringShowTotalMemory => Get(nameof(Settings_MonitoringShowTotalMemory));
     public static string Settings_MonitoringStartMode_Description => Get(nameof(Settings_MonitoringStartMode_Description));
     public static string Settings_RefreshInterval_Description => Get(nameof(Settings_RefreshInterval_Description));

@@ -14,6 +14,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// How an element of a grid is aligned in its space.
 	/// </summary>
 	public enum BeAlignment {
-		Center
+		Center,
+		// Top left, as the callers of another version of the model name it.
+		aa_top_left
 	}
 }

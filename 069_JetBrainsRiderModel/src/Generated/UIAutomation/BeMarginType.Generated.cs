@@ -17,6 +17,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Tiny,
 		Left,
 		Big,
-		SUBGROUP
+		SUBGROUP,
+		// A margin on every side, as the callers of another version of the model name it.
+		all
 	}
 }

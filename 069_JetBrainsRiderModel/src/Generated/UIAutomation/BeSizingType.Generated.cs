@@ -22,6 +22,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Content,
 		// The name that the callers of another version of the model use.
 		Auto = Content,
-		FILL = Fill
+		FILL = Fill,
+		size_all = Content,
+		size_fill = Fill
 	}
 }

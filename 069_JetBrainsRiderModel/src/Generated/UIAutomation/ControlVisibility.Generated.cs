@@ -16,6 +16,9 @@ namespace JetBrains.Rider.Model.UIAutomation
 	public enum ControlVisibility {
 		Visible,
 		Hidden,
-		Collapsed
+		Collapsed,
+		// The names that the callers of another version of the model use.
+		VISIBLE = Visible,
+		HIDDEN = Hidden
 	}
 }

@@ -21,6 +21,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// </summary>
 	public enum GridOrientation {
 		Vertical,
-		Horizontal
+		Horizontal,
+		// The name that the callers of another version of the model use.
+		VERTICAL = Vertical
 	}
 }

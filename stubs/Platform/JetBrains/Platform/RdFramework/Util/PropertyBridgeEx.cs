@@ -18,6 +18,9 @@ namespace JetBrains.Platform.RdFramework.Util
         if (args.HasNew) target.Value = convert(args.New);
       });
 
+    public static void FlowInto<T, TRd>(this IViewableProperty<T> source, Lifetime lifetime, IViewableProperty<TRd> target, Func<T, TRd> convert) =>
+      source.Advise(lifetime, value => target.Value = convert(value));
+
     /// <summary>The two properties follow each other: the protocol's takes the data flow's value now, then each changes the other.</summary>
     public static void Bind<T>(this IProperty<T> property, Lifetime lifetime, IViewableProperty<T> model)
     {

@@ -25,8 +25,16 @@ namespace JetBrains.IDE.UI.Extensions
     /// <summary>An empty grid that lays out its items in the direction given.</summary>
     public static BeGrid GetGrid(GridOrientation orientation = GridOrientation.Vertical) => new BeGrid(orientation);
 
+    /// <summary>A grid of the controls in that direction, each taking the size it needs.</summary>
+    public static BeGrid GetAutoGrid(GridOrientation orientation, params BeControl[] controls)
+    {
+      var grid = new BeGrid(orientation);
+      foreach (var control in controls) grid.Items.Add(control);
+      return grid;
+    }
+
     /// <summary>An icon of the IDE's icon packs, as the icon host gives it to the IDE.</summary>
-    public static BeIcon GetBeIcon(JetBrains.UI.Icons.IconId iconId, IconHostBase iconHost) => new BeIcon(iconHost.Transform(iconId));
+    public static BeIcon GetBeIcon(JetBrains.UI.Icons.IconId iconId, IIconHost iconHost) => new BeIcon(iconHost.Transform(iconId));
 
     /// <summary>The icon as a control to put before a text.</summary>
     public static BeIcon GetIcon(JetBrains.UI.Icons.IconId iconId, IconHostBase iconHost) => GetBeIcon(iconId, iconHost);

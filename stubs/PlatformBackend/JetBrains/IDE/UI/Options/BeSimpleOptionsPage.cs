@@ -144,6 +144,28 @@ namespace JetBrains.IDE.UI.Options
       return comboBox;
     }
 
+    /// <summary>A choice of the points' values under the header: the entry takes the chosen one.</summary>
+    public BeRadioGroup AddRadioOption<TKey, TValue>(Expression<Func<TKey, TValue>> entry, string header,
+      params JetBrains.Application.UI.Options.OptionsDialog.SimpleOptions.ViewModel.RadioOptionPoint[] points)
+    {
+      var group = JetBrains.IDE.UI.Extensions.Properties.BePropertyControlsEx.GetBeRadioGroup(GetProperty(entry), Lifetime, header, points,
+        point => (TValue)point.Value, point => (BeControl)new BeLabel(point.Text, false), _ => new BeSpacer());
+      AddControl(group);
+      return group;
+    }
+
+    /// <summary>
+    /// The notice, on a page that edits a solution's settings, that its changes go to the solution's
+    /// layer that the team shares (with a link to the help where the product is not the IDE).
+    /// </summary>
+    protected static void AddSolutionLayerIsDefaultNotification(BeSimpleOptionsPage page, Lifetime lifetime, JetBrains.IDE.UI.IIconHost iconHost,
+      JetBrains.Application.UI.Help.HelpSystem helpSystem, bool showHelpLink)
+    {
+      var notification = new BeNotification(BeNotificationType.Info);
+      notification.Text.Value = "The settings are saved to the solution's shared layer";
+      page.AddControl(notification);
+    }
+
     public BeCheckbox AddBoolOption<TKey>(Expression<Func<TKey, bool>> entry, string text)
     {
       var checkbox = new BeCheckbox(text);
