@@ -22,11 +22,8 @@ namespace JetBrains.IDE.UI.Extensions
     public static BeMargins Create(BeMarginType left, BeMarginType top, BeMarginType right, BeMarginType bottom) =>
       new BeMargins(left, top, right, bottom);
 
-    /// <summary>Margins of so many pixels on each side.</summary>
-    public static BeMargins Create(int left, int top, int right, int bottom) =>
-      new BeMargins(default, default, default, default) { Pixels = (left, top, right, bottom) };
-
-    public (int Left, int Top, int Right, int Bottom) Pixels { get; private init; }
+    /// <summary>Margins of so many pixels on each side (the stand-in draws no margin).</summary>
+    public static BeMargins Create(int left, int top, int right, int bottom) => new BeMargins(default, default, default, default);
 
     /// <summary>The margin of a check box's text from its box, on the left.</summary>
     public static BeMargins CheckBoxMargin { get; } = Create(BeMarginType.Left, default, default, default);
