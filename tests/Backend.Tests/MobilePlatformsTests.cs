@@ -107,6 +107,46 @@ public class MobilePlatformsTests
     Assert.Equal(new[] { "App" }, dirty.ToArray());
   }
 
+  // A build that the IDE asks for while a mobile run configuration is selected gets the custom
+  // properties of the build: the project of the run configuration is built for the frameworks
+  // without a platform and the run configuration's one, not for its other platforms' frameworks.
+  [Fact]
+  public void BuildsTheRunConfigurationsPlatformOfAProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.csproj");
+    File.WriteAllText(projectFile, "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFrameworks>net10.0;net10.0-windows;net10.0-browser</TargetFrameworks>" +
+      "<EnableWindowsTargeting>true</EnableWindowsTargeting></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "public class A {}");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, s) =>
+    {
+      ((JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>)s.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => JetBrains.Core.Unit.Instance);
+      ideSolution = s;
+    });
+    BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
+
+    JetBrains.Rd.Tasks.IRdTask<BuildResultKind> build = null;
+    scheduler.Queue(() =>
+    {
+      ideSolution.GetXamarinFeaturesModel().CurrentRunConfiguration.Value = new RdRunConfiguration(projectFile, "net10.0-windows", null);
+      build = ideSolution.GetSolutionBuilderModel().Build.Start(new BuildArgs(new BuildTarget()));
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => build == null || !build.Result.HasValue, System.TimeSpan.FromMinutes(3));
+
+    Assert.Equal(BuildResultKind.Success, build.Result.Value.Result);
+    Assert.True(File.Exists(Path.Combine(folder, "bin/Debug/net10.0-windows/App.dll")));
+    Assert.True(File.Exists(Path.Combine(folder, "bin/Debug/net10.0/App.dll")));
+    Assert.False(Directory.Exists(Path.Combine(folder, "bin/Debug/net10.0-browser")));
+  }
+
   // A project's properties: those of an Android project let the user choose its Android API level,
   // the one that the project's target framework version names being chosen.
   [Fact]

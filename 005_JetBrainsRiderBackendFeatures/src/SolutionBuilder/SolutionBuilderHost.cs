@@ -24,6 +24,7 @@ namespace JetBrains.Rider.Backend.Features.SolutionBuilder
       {
         var result = new TaskCompletionSource<BuildResultKind>();
         var request = solutionBuilder.CreateBuildRequest(args.Operation.FromRd(), null, SolutionBuilderRequestSilentMode.None);
+        request.BuildPurpose = args.GetBuildPurpose();
         request.OnCompleted(finished => result.TrySetResult(finished.GetBuildResultKind()));
         solutionBuilder.ExecuteBuildRequest(request);
         return result.Task;

@@ -3,6 +3,7 @@ using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.ProjectModel;
 using JetBrains.ProjectModel.Properties;
+using JetBrains.Rider.Model;
 using JetBrains.Util;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
 
@@ -84,6 +85,13 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin
     public static string GetRequestedAndroidProjectProperty([NotNull] this IProject project, [NotNull] string propertyName)
     {
       return project.GetUniqueRequestedProjectProperty(propertyName, x => x.IsXamarinAndroid);
+    }
+    /// <summary>
+    /// Whether the project is the one that the run configuration runs (its project file).
+    /// </summary>
+    public static bool IsProjectInRunConfiguration([NotNull] IProject project, [NotNull] RdRunConfiguration runConfiguration)
+    {
+      return project.ProjectFileLocation.Equals(runConfiguration.ProjectFilePath.ParseVirtualPathSafe(InteractionContext.Local));
     }
     [CanBeNull]
     public static string GetRequestedMaciosProjectProperty([NotNull] this IProject project, [NotNull] string propertyName)

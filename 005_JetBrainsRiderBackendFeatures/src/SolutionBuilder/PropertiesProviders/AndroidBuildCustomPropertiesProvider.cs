@@ -15,6 +15,7 @@ using JetBrains.Rider.Backend.Features.SolutionBuilder.Util;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
+using BuildPurpose = JetBrains.ProjectModel.Features.SolutionBuilders.BuildPurpose;
 
 namespace JetBrains.Rider.Backend.Features.SolutionBuilder.PropertiesProviders
 {

@@ -8,6 +8,7 @@ using JetBrains.ProjectModel.MSBuild.Models;
 using JetBrains.Rider.Backend.Features.SolutionBuilder.Util;
 using JetBrains.Rider.Model;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
+using BuildPurpose = JetBrains.ProjectModel.Features.SolutionBuilders.BuildPurpose;
 
 namespace JetBrains.Rider.Backend.Features.SolutionBuilder.PropertiesProviders
 {

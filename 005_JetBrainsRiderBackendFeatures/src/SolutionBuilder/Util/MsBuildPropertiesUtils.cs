@@ -16,6 +16,7 @@ using JetBrains.Util;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
 using JetBrains.Util.Logging;
 using NuGet.Frameworks;
+using BuildPurpose = JetBrains.ProjectModel.Features.SolutionBuilders.BuildPurpose;
 
 #nullable enable
 

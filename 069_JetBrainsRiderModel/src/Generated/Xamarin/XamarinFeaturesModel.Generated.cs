@@ -29,6 +29,7 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(RdRunConfiguration.Read, RdRunConfiguration.Write);
+			serializers.Register(RdAppleDevice.Read, RdAppleDevice.Write);
 		}
 		
 		//fields
@@ -36,24 +37,31 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public XCodeModel XCodeModel => _XCodeModel;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> _CurrentRunConfiguration;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> CurrentRunConfiguration => _CurrentRunConfiguration;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdOptionalProperty<RdAppleDevice> _CurrentAppleDevice;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Impl.RdOptionalProperty<RdAppleDevice> CurrentAppleDevice => _CurrentAppleDevice;
 		
 		//initializer
-		private XamarinFeaturesModel(XCodeModel xCodeModel, JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> currentRunConfiguration)
+		private XamarinFeaturesModel(XCodeModel xCodeModel, JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration> currentRunConfiguration, JetBrains.Rd.Impl.RdOptionalProperty<RdAppleDevice> currentAppleDevice)
 		{
 			if (xCodeModel == null) throw new ArgumentNullException("xCodeModel");
 			if (currentRunConfiguration == null) throw new ArgumentNullException("currentRunConfiguration");
+			if (currentAppleDevice == null) throw new ArgumentNullException("currentAppleDevice");
 			
 			_XCodeModel = xCodeModel;
 			_CurrentRunConfiguration = currentRunConfiguration;
+			_CurrentAppleDevice = currentAppleDevice;
 			_CurrentRunConfiguration.OptimizeNested = true;
+			_CurrentAppleDevice.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("xCodeModel", _XCodeModel));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("currentRunConfiguration", _CurrentRunConfiguration));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("currentAppleDevice", _CurrentAppleDevice));
 		}
 		//primary constructor
 		internal XamarinFeaturesModel() : this(
 			new XCodeModel(),
-			new JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration>(RdRunConfiguration.Read, RdRunConfiguration.Write)
+			new JetBrains.Rd.Impl.RdOptionalProperty<RdRunConfiguration>(RdRunConfiguration.Read, RdRunConfiguration.Write),
+			new JetBrains.Rd.Impl.RdOptionalProperty<RdAppleDevice>(RdAppleDevice.Read, RdAppleDevice.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -62,6 +70,7 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("xCodeModel = "); _XCodeModel.PrintEx(printer); printer.Println();
 				printer.Print("currentRunConfiguration = "); _CurrentRunConfiguration.PrintEx(printer); printer.Println();
+				printer.Print("currentAppleDevice = "); _CurrentAppleDevice.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

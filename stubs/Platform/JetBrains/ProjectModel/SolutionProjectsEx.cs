@@ -93,6 +93,12 @@ namespace JetBrains.ProjectModel
     public static ICollection<IProject> GetReferencedProjectsFromAllTargetFrameworks(this IProject project, bool transitive) =>
       project.GetReferencedProjects(null, transitive);
 
+    /// <summary>The projects that reference the project (for the framework; the stand-in's references hold for all), each with its framework that does.</summary>
+    public static IEnumerable<KeyValuePair<TargetFrameworkId, IProject>> GetReferencingProjectsEx(this IProject project, TargetFrameworkId targetFrameworkId, bool transitive) =>
+      project.GetSolution().GetAllProjects().Where(p => p != project)
+        .SelectMany(p => p.TargetFrameworkIds.Where(tfm => p.GetReferencedProjects(tfm, transitive).Contains(project))
+          .Select(tfm => new KeyValuePair<TargetFrameworkId, IProject>(tfm, p))).ToList();
+
     public static ICollection<IProject> GetReferencingProjects(this IProject project, IModuleReferencesResolveStore store, TargetFrameworkId targetFrameworkId, bool transitive) =>
       project.GetSolution().GetAllProjects().Where(p => p != project && p.GetReferencedProjects(targetFrameworkId, transitive).Contains(project)).ToList();
   }

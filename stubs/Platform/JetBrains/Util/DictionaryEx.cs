@@ -7,6 +7,8 @@ namespace JetBrains.Util
 {
   public static class DictionaryEx
   {
+    /// <summary>Adds the value under the key unless the value is null.</summary>
+    public static void AddNotNull<TK, TV>(this IDictionary<TK, TV> dictionary, TK key, TV value) { if (value != null) dictionary.Add(key, value); }
     /// <summary>The value of the key, created by the factory and added when the key is absent.</summary>
     public static TV GetOrCreateValue<TK, TV>(this IDictionary<TK, TV> dictionary, TK key) where TV : new() =>
       dictionary.GetOrCreateValue(key, () => new TV());

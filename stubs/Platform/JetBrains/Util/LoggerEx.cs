@@ -38,6 +38,7 @@ namespace JetBrains.Util
     }
     public static void LogTrace(this ILogger logger, string message) => logger.Log(LoggingLevel.TRACE, message);
     public static void Verbose(this ILogger logger, string message) => logger.Log(LoggingLevel.VERBOSE, message);
+    public static void Verbose(this ILogger logger, System.Func<string> message) { if (logger.IsEnabled(LoggingLevel.VERBOSE)) logger.Log(LoggingLevel.VERBOSE, message()); }
     public static void Info(this ILogger logger, string message) => logger.Log(LoggingLevel.INFO, message);
     public static void Info(this ILogger logger, string format, params object[] args) => logger.Log(LoggingLevel.INFO, string.Format(format, args));
 

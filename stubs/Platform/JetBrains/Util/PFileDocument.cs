@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's PFileDocument: a property list file (Info.plist) of the XML
-// format, read into its root dictionary.
+// format, read into its root dictionary, or made of entries and written out.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +19,20 @@ namespace JetBrains.Util
       for (var i = 0; i + 1 < elements.Count; i++)
         if (elements[i].Name.LocalName == "key")
           myEntries[elements[i].Value] = elements[++i];
+    }
+
+    /// <summary>An empty document, to add entries to and write.</summary>
+    public PFileDocument() : this(new XElement("dict")) { }
+
+    public void Add(string key, PValue value) => myEntries[key] = value.ToXml();
+
+    /// <summary>The document in the XML format: the declaration, the document type, then the property list on its own lines.</summary>
+    public string WriteToString()
+    {
+      var dict = new XElement("dict", myEntries.SelectMany(pair => new object[] { new XElement("key", pair.Key), pair.Value }));
+      var document = new XDocument(new XDocumentType("plist", "-//Apple//DTD PLIST 1.0//EN", "http://www.apple.com/DTDs/PropertyList-1.0.dtd", null),
+        new XElement("plist", new XAttribute("version", "1.0"), dict));
+      return "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" + document;
     }
 
     /// <summary>The document of the file, or null where it is missing or not a property list of the XML format.</summary>

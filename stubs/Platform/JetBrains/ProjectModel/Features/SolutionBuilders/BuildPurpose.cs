@@ -1,10 +1,12 @@
-// Stand-in for the vendor platform's BuildPurpose: what a build is for (a plain build, or before a run or a debugging session).
+// Stand-in for the vendor platform's BuildPurpose: what a build is for (a plain build, or before a run, a debugging session or tests).
 namespace JetBrains.ProjectModel.Features.SolutionBuilders
 {
   public enum BuildPurpose
   {
     Default,
     Run,
-    Debug
+    Debug,
+    Test,
+    Build = Default
   }
 }

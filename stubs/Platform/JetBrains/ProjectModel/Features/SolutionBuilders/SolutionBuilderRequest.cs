@@ -40,6 +40,9 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
 
     public BuildMode BuildMode { get; set; }
 
+    /// <summary>What the build is for (a plain build, before a run, ...).</summary>
+    public BuildPurpose BuildPurpose { get; set; }
+
     /// <summary>Whether the request builds each project of the solution.</summary>
     public bool BuildAllProjects => myAllProjects;
 

@@ -69,6 +69,12 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
     public bool IsXamarinTVOS => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinTVOS || IsNetCoreAppFor("tvos");
     public bool IsXamarinWatchOS => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinWatchOS || IsNetCoreAppFor("watchos");
     public bool IsXamarinMacios => IsXamarinIOS || IsXamarinMac || IsXamarinMacCatalyst || IsXamarinTVOS || IsXamarinWatchOS;
+    /// <summary>The Xamarin.iOS framework of before .NET (not netN.0-ios).</summary>
+    public bool IsOldXamarinIOS => myFramework.Framework == FrameworkConstants.FrameworkIdentifiers.XamarinIOs;
+    /// <summary>The framework as the project file names it: the stand-in reads the frameworks from the project's own names, so the id itself.</summary>
+    public TargetFrameworkId TargetFrameworkBeforeEvaluation => this;
+    /// <summary>The framework as an MSBuild property gives it (its short name).</summary>
+    public string GetMsBuildTargetFrameworkText() => myFramework.GetShortFolderName();
     private bool IsNetCoreAppFor(string platform) => IsNetCoreApp && string.Equals(myFramework.Platform, platform, StringComparison.OrdinalIgnoreCase);
     /// <summary>The framework's short name, as a project file writes it, or null where it has none.</summary>
     public string TryGetShortIdentifier() => myFramework.IsUnsupported ? null : myFramework.GetShortFolderName();
