@@ -367,6 +367,34 @@ public class ProjectModelJobsTests
     Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, wix.Content.Value.Sections.Select(section => section.Title));
   }
 
+  // The project view of a WiX project: its references builder reads the project references and the
+  // WiX extensions of the .wixproj (an extension's assembly name from the file its hint path names,
+  // read relative to the project's folder even with a leading backslash, else the file's name), and
+  // the IDE's view shows them under the project's dependencies, the projects in their folder and the
+  // extensions in the WiX extensions' folder.
+  [Fact]
+  public void ShowsTheReferencesOfAWixProjectInItsFolders()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "ext"));
+    File.Copy(typeof(ProjectModelJobsTests).Assembly.Location, Path.Combine(folder, "ext", "UI.dll"));
+    File.WriteAllText(Path.Combine(folder, "Setup.wixproj"), "<Project><PropertyGroup><OutputType>Package</OutputType></PropertyGroup><ItemGroup>" +
+      "<ProjectReference Include=\"..\\App\\App.csproj\" /><WixExtension Include=\"UI\"><HintPath>\\ext\\UI.dll</HintPath></WixExtension>" +
+      "<WixExtension Include=\"Util\"><HintPath>ext\\WixUtil.dll</HintPath></WixExtension></ItemGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, _, solution) = OpenWithIde(definition.Lifetime, folder);
+    var items = ideSolution.GetProjectModelView().Items;
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    IEnumerable<string> Under(int parent) => items.Where(item => item.Value.ParentId == parent).Select(item => item.Value.Name).OrderBy(name => name);
+    int Id(int parent, string name) => items.Single(item => item.Value.ParentId == parent && item.Value.Name == name).Key;
+
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !items.Values.Any(item => item.Name == "Dependencies"), TimeSpan.FromSeconds(30));
+    var dependencies = Id(projectId, "Dependencies");
+    Assert.Equal(new[] { "Projects", "WixProjectExtensionsFolder_Text" }, Under(dependencies));
+    Assert.Equal(new[] { "App" }, Under(Id(dependencies, "Projects")));
+    Assert.Equal(new[] { "Backend.Tests", "WixUtil" }, Under(Id(dependencies, "WixProjectExtensionsFolder_Text")));
+  }
+
   // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
   [Fact]
   public void TellsTheRuntimeToInstallAnSdkFor()

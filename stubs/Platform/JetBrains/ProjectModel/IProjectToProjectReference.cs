@@ -2,7 +2,7 @@
 // project of the solution.
 namespace JetBrains.ProjectModel
 {
-  public interface IProjectToProjectReference
+  public interface IProjectToProjectReference : IProjectToModuleReference
   {
     /// <summary>The referenced project, null when the solution does not hold it.</summary>
     IProject ResolveResult();

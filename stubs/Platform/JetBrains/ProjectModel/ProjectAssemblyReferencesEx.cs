@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's assembly references of a project: those its project file names
-// in Reference items (the stand-in project model resolves no packages to their assemblies).
+// in Reference items, or those a references builder built (the stand-in project model resolves no
+// packages to their assemblies).
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -12,6 +13,11 @@ namespace JetBrains.ProjectModel
   {
     public static IEnumerable<IProjectToAssemblyReference> GetAssemblyReferences(this IProject project, TargetFrameworkId targetFrameworkId)
     {
+      // A references builder of the projects host tells the references of the projects it applies to.
+      if ((project as Impl.ProjectImpl)?.ReferencesDescriptor is { } built)
+        return built.References.Select(reference => reference.First).OfType<Update.ProjectToAssemblyReferenceDescriptor>()
+          .Where(descriptor => descriptor.TargetFrameworkId == null || Equals(descriptor.TargetFrameworkId, targetFrameworkId))
+          .Select(descriptor => new AssemblyReference(new AssemblyReferenceTarget(descriptor.AssemblyNameInfo.Name, descriptor.HintLocation))).ToList();
       var root = XDocumentUtil.TryLoad(project.ProjectFileLocation)?.Root;
       if (root == null) return Enumerable.Empty<IProjectToAssemblyReference>();
       return root.Elements().Where(e => e.Name.LocalName == "ItemGroup").SelectMany(g => g.Elements())
@@ -25,6 +31,7 @@ namespace JetBrains.ProjectModel
     {
       public AssemblyReference(AssemblyReferenceTarget target) => ReferenceTarget = target;
       public AssemblyReferenceTarget ReferenceTarget { get; }
+      public override string ToString() => ReferenceTarget.Name;
     }
   }
 }

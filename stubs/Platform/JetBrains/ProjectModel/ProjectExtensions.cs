@@ -50,7 +50,9 @@ namespace JetBrains.ProjectModel
     /// <summary>The project's references to other projects for a target framework (the stand-in project model reads them for all frameworks at once).</summary>
     public static System.Collections.Generic.IEnumerable<IProjectToProjectReference> GetProjectReferences(this IProject project,
       JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId) =>
-      ((project as JetBrains.ProjectModel.Impl.ProjectImpl)?.ProjectReferences ?? System.Array.Empty<JetBrains.Util.VirtualFileSystemPath>())
+      ((project as JetBrains.ProjectModel.Impl.ProjectImpl)?.ReferencesDescriptor is { } built
+        ? built.References.Select(reference => reference.First).OfType<Update.ProjectToProjectReferenceBySearchDescriptor>().Select(descriptor => descriptor.SearchDescriptor.Location)
+        : (project as JetBrains.ProjectModel.Impl.ProjectImpl)?.ProjectReferences ?? System.Array.Empty<JetBrains.Util.VirtualFileSystemPath>())
         .Select(path => new ProjectReference(project, path));
 
     private sealed class ProjectReference : IProjectToProjectReference
@@ -60,6 +62,7 @@ namespace JetBrains.ProjectModel
       public ProjectReference(IProject owner, JetBrains.Util.VirtualFileSystemPath path) { myOwner = owner; myPath = path; }
       public IProject ResolveResult() => myOwner.GetSolution().GetAllProjects().FirstOrDefault(p => p.ProjectFileLocation.Equals(myPath));
       public IProject GetProject() => myOwner;
+      public override string ToString() => myPath.NameWithoutExtension;
     }
   }
 }

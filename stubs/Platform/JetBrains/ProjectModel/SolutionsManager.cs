@@ -70,6 +70,11 @@ namespace JetBrains.ProjectModel
         solution.Container.RegisterTypes(myConfigurations.ComponentTypes(typeof(JetBrains.IDE.PerClientComponents.SolutionPerClientComponentAttribute))
           .Where(type => type.GetCustomAttribute<JetBrains.IDE.PerClientComponents.SolutionPerClientComponentAttribute>().ClientKind == JetBrains.IDE.PerClientComponents.ClientKind.Local).ToList());
         solution.Container.Compose();
+        // The projects host's references builders tell the references of the projects they apply to.
+        foreach (var project in solution.GetAllProjects().OfType<Impl.ProjectImpl>())
+          project.ReferencesDescriptor = solution.Container.GetComponents(typeof(ProjectsHost.MsBuild.Extensions.IMsBuildProjectReferencesBuilder))
+            .Cast<ProjectsHost.MsBuild.Extensions.IMsBuildProjectReferencesBuilder>().Where(builder => builder.IsApplicable(project.ProjectMark, project.ProjectProperties))
+            .Select(builder => myLogger.Catch(() => builder.BuildProjectReferences(project.ProjectMark, project.ProjectProperties, project.MsBuildProject, _ => { }))).FirstOrDefault(built => built != null);
         // The MSBuild host tells its listeners of each project it loaded, once they exist.
         foreach (var project in solution.GetAllProjects().OfType<Impl.ProjectImpl>())
           foreach (ProjectsHost.MsBuild.IMsBuildProjectListener listener in solution.Container.GetComponents(typeof(ProjectsHost.MsBuild.IMsBuildProjectListener)))

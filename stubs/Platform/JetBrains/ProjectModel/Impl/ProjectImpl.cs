@@ -70,6 +70,8 @@ namespace JetBrains.ProjectModel.Impl
     public IReadOnlyDictionary<string, string> PackageReferenceVersions { get; private set; } = new Dictionary<string, string>();
     /// <summary>The project as the MSBuild host tells its listeners of it: one part, the items and properties as written.</summary>
     public MsBuildProject MsBuildProject { get; private set; }
+    /// <summary>The references that a references builder of the projects host built for the project, null where none applies.</summary>
+    public Update.IProjectReferencesDescriptor ReferencesDescriptor { get; set; }
 
     public ISolution GetSolution() => mySolution;
     public JetBrains.Application.Threading.IShellLocks Locks => mySolution.Locks;

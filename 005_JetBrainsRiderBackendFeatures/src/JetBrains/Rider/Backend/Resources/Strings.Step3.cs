@@ -46,6 +46,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string WindowsInstallerPackageMsi_ComboBoxValue => ResourceManager.GetString("WindowsInstallerPackageMsi_ComboBoxValue", null);
     public static string MergeModuleMsm_ComboBoxValue => ResourceManager.GetString("MergeModuleMsm_ComboBoxValue", null);
     public static string WiXLibraryWixlib_ComboBoxValue => ResourceManager.GetString("WiXLibraryWixlib_ComboBoxValue", null);
+    public static string WixProjectExtensionsFolder_Text => ResourceManager.GetString("WixProjectExtensionsFolder_Text", null);
     public static string ExecutablePackageExe_ComboBoxValue => ResourceManager.GetString("ExecutablePackageExe_ComboBoxValue", null);
     public static string OutputType_ComboBox_Caption => ResourceManager.GetString("OutputType_ComboBox_Caption", null);
     public static string WiXSettings_Text => ResourceManager.GetString("WiXSettings_Text", null);

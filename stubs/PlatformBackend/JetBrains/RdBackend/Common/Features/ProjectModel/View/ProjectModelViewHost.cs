@@ -67,6 +67,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     private readonly Dictionary<object, int> myAppendedIds = new Dictionary<object, int>();
     private readonly Dictionary<object, List<object>> myChildren = new Dictionary<object, List<object>>();
     private readonly Dictionary<Type, Delegate> myExpandProviders = new Dictionary<Type, Delegate>();
+    private readonly Dictionary<Type, Delegate> myPresenters = new Dictionary<Type, Delegate>();
     private readonly ISolution mySolution;
 
     private int Add(IProjectModelElement element)
@@ -154,7 +155,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       myAppendedIds[item] = id;
       if (!myChildren.TryGetValue(parent, out var children)) myChildren[parent] = children = new List<object>();
       children.Add(item);
-      myView.Items[id] = new RdProjectModelItem(item.ToString(), "", parentId, new List<RdProjectUserData>(), null);
+      myView.Items[id] = new RdProjectModelItem(Present(item)?.Name ?? item.ToString(), "", parentId, new List<RdProjectUserData>(), null);
     }
 
     /// <summary>Removes an appender's item, with the items under it.</summary>
@@ -171,11 +172,17 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     public void UpdateItemIfExists(object item)
     {
       if (!myAppendedIds.TryGetValue(item, out var id) || !myView.Items.TryGetValue(id, out var old)) return;
-      myView.Items[id] = new RdProjectModelItem(item.ToString(), old.Location, old.ParentId, old.UserData, old.UnloadReason);
+      myView.Items[id] = new RdProjectModelItem(Present(item)?.Name ?? item.ToString(), old.Location, old.ParentId, old.UserData, old.UnloadReason);
     }
 
     /// <summary>The items that appenders added under the item.</summary>
     public IEnumerable<object> GetChildrenItems(object item) => myChildren.TryGetValue(item, out var children) ? children : Enumerable.Empty<object>();
+
+    /// <summary>The presenter of the appenders' items of the type: the view shows such an item under the name of its descriptor.</summary>
+    public void Present<T>(Func<T, RdProjectModelItemDescriptor> presenter) => myPresenters[typeof(T)] = presenter;
+
+    private RdProjectModelItemDescriptor Present(object item) =>
+      myPresenters.TryGetValue(item.GetType(), out var presenter) ? (RdProjectModelItemDescriptor)presenter.DynamicInvoke(item) : null;
 
     /// <summary>The provider that fills an item of the type when the IDE expands it.</summary>
     public void RegisterExpandProvider<T>(Action<T> provider) => myExpandProviders[typeof(T)] = provider;

@@ -7,5 +7,6 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.References.Impl
     public ProjectDependencyReferenceMark(object reference) => Reference = reference;
 
     public object Reference { get; }
+    public override string ToString() => Reference.ToString();
   }
 }
