@@ -51,7 +51,7 @@ namespace JetBrains.ProjectModel
     public static System.Collections.Generic.IEnumerable<IProjectToProjectReference> GetProjectReferences(this IProject project,
       JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId) =>
       ((project as JetBrains.ProjectModel.Impl.ProjectImpl)?.ReferencesDescriptor is { } built
-        ? built.References.Select(reference => reference.First).OfType<Update.ProjectToProjectReferenceBySearchDescriptor>().Select(descriptor => descriptor.SearchDescriptor.Location)
+        ? built.References.Select(reference => reference.First).OfType<Update.ProjectToProjectReferenceBySearchDescriptor>().Select(descriptor => descriptor.SearchDescriptor.ProjectFileLocation)
         : (project as JetBrains.ProjectModel.Impl.ProjectImpl)?.ProjectReferences ?? System.Array.Empty<JetBrains.Util.VirtualFileSystemPath>())
         .Select(path => new ProjectReference(project, path));
 

@@ -11,6 +11,8 @@ namespace JetBrains.ProjectModel
 
     public RecursiveProjectModelChangeDeltaVisitor() { }
 
+    public RecursiveProjectModelChangeDeltaVisitor(Action<ProjectModelChange> action) { myAction = action; }
+
     public RecursiveProjectModelChangeDeltaVisitor(Action<ProjectModelChange> action, Action<ProjectModelChange> projectModelDelta)
     {
       myAction = action;

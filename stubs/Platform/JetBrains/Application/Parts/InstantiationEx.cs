@@ -8,5 +8,7 @@ namespace JetBrains.Application.Parts
     public const Instantiation WorkspaceApp = Instantiation.DemandAnyThreadSafe;
     public const Instantiation PrimaryComponent = Instantiation.ContainerAsyncPrimaryThread;
     public const Instantiation LegacySolutionComponent = Instantiation.DemandAnySolutionComponent;
+    /// <summary>A component that only the components of its own part ask for, made when first asked.</summary>
+    public const Instantiation PrivateComponent = Instantiation.DemandAnyThreadSafe;
   }
 }
