@@ -15,5 +15,8 @@ namespace JetBrains.ProjectModel.Platforms
     /// <summary>The folder of the installation (where the dotnet host is).</summary>
     public VirtualFileSystemPath RootFolder { get; }
     public Version Version { get; }
+    /// <summary>The runtimes found are those of .NET (Core).</summary>
+    public JetBrains.Application.platforms.FrameworkIdentifier FrameworkIdentifier => JetBrains.Application.platforms.FrameworkIdentifier.NetCoreApp;
+    public RuntimeVersion RuntimeVersion => new RuntimeVersion(Version);
   }
 }

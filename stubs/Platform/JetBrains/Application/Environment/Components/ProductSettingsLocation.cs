@@ -11,5 +11,10 @@ namespace JetBrains.Application.Environment.Components
     public FileSystemPath GetUserSettingsRoamingDir(ApplicationHostDetails details) =>
       FileSystemPath.Parse(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData))
         .Combine(details.CompanyName).Combine(details.HostFolderName).Combine("Settings");
+
+    /// <summary>The running host's folder below the user's local (not roaming) application data.</summary>
+    public FileSystemPath GetUserSettingsNonRoamingDir() =>
+      FileSystemPath.Parse(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData))
+        .Combine(ApplicationHostDetails.Default.CompanyName).Combine(ApplicationHostDetails.Default.HostFolderName);
   }
 }

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface ICSharpExpression : ICSharpTreeNode
+  public interface ICSharpExpression : ICSharpTreeNode, IExpression
   {
     /// <summary>The expression's value where it is a constant.</summary>
     ConstantValue ConstantValue { get; }

@@ -8,5 +8,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   {
     ITokenNode LBracket { get; }
     ITokenNode RBracket { get; }
+    JetBrains.MelbeTra.Psi.Resolve.IReference Reference { get; }
   }
 }

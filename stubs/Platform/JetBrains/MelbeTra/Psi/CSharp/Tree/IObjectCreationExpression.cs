@@ -8,5 +8,7 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   {
     ITokenNode NewKeyword { get; }
     ICreationExpressionInitializer Initializer { get; }
+    IList<ICSharpArgument> Arguments { get; }
+    IReferenceName TypeName { get; }
   }
 }
