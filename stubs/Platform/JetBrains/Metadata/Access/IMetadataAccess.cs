@@ -26,5 +26,11 @@ namespace JetBrains.Metadata.Access
 
     /// <summary>The type of the custom attribute (the type of its constructor).</summary>
     MetadataTypeName GetCustomAttributeTypeName(MetadataToken attributeToken);
+
+    /// <summary>The properties of the method definition (its declaring type).</summary>
+    MethodProperties GetMethodProperties(MetadataToken methodToken);
+
+    /// <summary>The type definition that the nested type definition is declared in; a nil token for a type that is not nested.</summary>
+    MetadataToken GetEnclosingType(MetadataToken typeToken);
   }
 }

@@ -14,6 +14,10 @@ namespace JetBrains.Metadata.Access
 
     public bool IsNil => Rid == 0;
 
+    /// <summary>Whether the token is of a type definition (table 0x02) or a method definition (table 0x06).</summary>
+    public bool IsTypeDef => Value >> 24 == 0x02;
+    public bool IsMethodDef => Value >> 24 == 0x06;
+
     public static explicit operator MetadataToken(int value) => new((uint)value);
     public static implicit operator MetadataToken(uint value) => new(value);
 

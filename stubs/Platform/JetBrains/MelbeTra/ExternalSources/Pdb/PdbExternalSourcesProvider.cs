@@ -17,7 +17,7 @@ using JetBrains.Util;
 namespace JetBrains.MelbeTra.ExternalSources.Pdb
 {
   [SolutionComponent]
-  public class PdbExternalSourcesProvider
+  public class PdbExternalSourcesProvider : JetBrains.MelbeTra.Feature.Services.ExternalSource.IExternalSourcesProvider
   {
     private readonly IReadOnlyList<ISymbolsProvider> mySymbolsProviders;
 

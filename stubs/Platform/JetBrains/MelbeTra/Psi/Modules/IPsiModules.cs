@@ -10,5 +10,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
 
     /// <summary>The source files of a project file.</summary>
     System.Collections.Generic.IEnumerable<IPsiSourceFile> GetPsiSourceFilesFor(JetBrains.ProjectModel.IProjectFile projectFile);
+
+    /// <summary>The module of an assembly for the framework: none, as the stand-in's modules hold no assemblies.</summary>
+    IPsiModule GetPrimaryPsiModule(JetBrains.ProjectModel.Model2.Assemblies.Interfaces.IAssembly assembly, JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId) => null;
   }
 }

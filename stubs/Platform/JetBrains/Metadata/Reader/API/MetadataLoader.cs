@@ -19,6 +19,10 @@ namespace JetBrains.Metadata.Reader.API
     private readonly List<string> mySearchFolders = new();
     private readonly object myLock = new();
 
+    public MetadataLoader(VirtualFileSystemPath[] searchFolders) : this(Array.ConvertAll(searchFolders, folder => folder.ToNativeFileSystemPath()))
+    {
+    }
+
     public MetadataLoader(params FileSystemPath[] searchFolders) : this(searchFolders, true)
     {
     }
@@ -78,6 +82,8 @@ namespace JetBrains.Metadata.Reader.API
     /// <summary>Null when the file is missing or is not an assembly.</summary>
     /// <summary>The assembly of the file, or null; the predicate (which referenced assemblies to load too) is not needed here, as references load on demand.</summary>
     public IMetadataAssembly TryLoadFrom(VirtualFileSystemPath path, System.Func<AssemblyNameInfo, bool> loadReferencePredicate) => TryLoadFrom(path.ToNativeFileSystemPath());
+
+    public IMetadataAssembly TryLoadFrom(VirtualFileSystemPath path, System.Func<AssemblyNameInfo, bool> loadReferencePredicate, bool loadReferencesLazily) => TryLoadFrom(path.ToNativeFileSystemPath());
 
     public IMetadataAssembly TryLoadFrom(AssemblyLocation location) => TryLoadFrom(location?.AssemblyPhysicalPath?.ToNativeFileSystemPath());
 

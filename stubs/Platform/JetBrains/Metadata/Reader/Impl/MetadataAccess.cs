@@ -42,6 +42,15 @@ namespace JetBrains.Metadata.Reader.Impl
       Reader.GetCustomAttributes(MetadataTokens.EntityHandle((int)ownerToken.Value))
         .Select(h => new MetadataToken((uint)MetadataTokens.GetToken(h))).ToList();
 
+    public MethodProperties GetMethodProperties(MetadataToken methodToken) =>
+      new(new MetadataToken((uint)MetadataTokens.GetToken(Reader.GetMethodDefinition((MethodDefinitionHandle)MetadataTokens.EntityHandle((int)methodToken.Value)).GetDeclaringType())));
+
+    public MetadataToken GetEnclosingType(MetadataToken typeToken)
+    {
+      var declaring = Reader.GetTypeDefinition((TypeDefinitionHandle)MetadataTokens.EntityHandle((int)typeToken.Value)).GetDeclaringType();
+      return declaring.IsNil ? new MetadataToken(0x02000000) : new MetadataToken((uint)MetadataTokens.GetToken(declaring));
+    }
+
     public MetadataTypeName GetCustomAttributeTypeName(MetadataToken attributeToken)
     {
       var attribute = Reader.GetCustomAttribute((CustomAttributeHandle)MetadataTokens.EntityHandle((int)attributeToken.Value));

@@ -15,5 +15,8 @@ namespace JetBrains.ProjectModel.Model2.Assemblies.Interfaces
     /// <summary>True when no file of the assembly could be read.</summary>
     bool IsMissing { get; }
     IEnumerable<IAssemblyFile> GetFiles();
+    /// <summary>The framework the assembly is built for (the stand-in reads none: any).</summary>
+    JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId TargetFrameworkId =>
+      JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId.Create(global::NuGet.Frameworks.NuGetFramework.AnyFramework);
   }
 }
