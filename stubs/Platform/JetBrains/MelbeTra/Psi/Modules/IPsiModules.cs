@@ -13,5 +13,8 @@ namespace JetBrains.MelbeTra.Psi.Modules
 
     /// <summary>The module of the persistent id: the solution's one module, where the modules are it.</summary>
     IPsiModule GetById(string persistentId) => this is IPsiModule module && JetBrains.ProjectModel.SolutionProjectsEx.GetPersistentID(module) == persistentId ? module : null;
+
+    /// <summary>The module of an assembly for the framework: none, as the stand-in's modules hold no assemblies.</summary>
+    IPsiModule GetPrimaryPsiModule(JetBrains.ProjectModel.Model2.Assemblies.Interfaces.IAssembly assembly, JetBrains.Util.Dotnet.TargetFrameworkIds.TargetFrameworkId targetFrameworkId) => null;
   }
 }
