@@ -174,4 +174,31 @@ public class AITests
     }
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
+
+  // The IDE's assistant chat asks the backend for the context of the open solution: the target
+  // frameworks of its projects (with no editor, no current project), the solution and its projects as
+  // text, and the code elements of a name, which the code model (it parses no C# here) does not hold.
+  [Fact]
+  public void AnswersTheChatsContextOfTheSolution()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var folder = Directory.CreateTempSubdirectory("solution").FullName;
+      File.WriteAllText(Path.Combine(folder, "App.csproj"),
+        "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+      var (frameworks, context, found) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+      {
+        var chat = solution.GetAIChatModel();
+        return (((IRdCall<JetBrains.Core.Unit, TargetFrameworksResult>)chat.TargetFrameworks).Sync(JetBrains.Core.Unit.Instance),
+          ((IRdCall<JetBrains.Core.Unit, ChatContextResult>)chat.CalculateChatContext).Sync(JetBrains.Core.Unit.Instance),
+          ((IRdCall<SearchParameters, List<RdSearchResult>>)chat.Search).Sync(new SearchParameters("App", RdAiSearchType.All)));
+      });
+      Assert.Empty(frameworks.ProjectTargetFrameworks);
+      Assert.Equal(new[] { ".NETCoreApp,Version=v10.0" }, frameworks.SolutionTargetFrameworks);
+      Assert.Contains("Project: App (.NETCoreApp,Version=v10.0)", context.Text);
+      Assert.Empty(found);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
 }

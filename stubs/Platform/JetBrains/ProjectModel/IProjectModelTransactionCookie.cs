@@ -9,6 +9,8 @@ namespace JetBrains.ProjectModel
   {
     void Remove(IProjectItem item, bool removeFromDisk);
     void AddFile(IProject project, VirtualFileSystemPath location);
+    /// <summary>Adds the file to the folder's project, in the folder that holds it.</summary>
+    void AddFile(IProjectFolder parent, VirtualFileSystemPath location) => AddFile(parent.GetProject(), location);
     /// <summary>Adds the file to the folder's project with the build action and metadata given; the file.</summary>
     IProjectFile AddFile(IProjectFolder parent, VirtualFileSystemPath location, JetBrains.DocumentManagers.Transactions.ProjectHostActions.FileCreationParameters parameters);
     /// <summary>Whether a folder of the name can be added to the parent; the reason where not.</summary>

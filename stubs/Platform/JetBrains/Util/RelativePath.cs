@@ -35,6 +35,8 @@ namespace JetBrains.Util
     public string Path => FullPath;
     public string Name => System.IO.Path.GetFileName(FullPath);
     public string ExtensionNoDot => System.IO.Path.GetExtension(FullPath).TrimStart('.');
+    public string ExtensionWithDot => System.IO.Path.GetExtension(FullPath);
+    public string NameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     public override string ToString() => FullPath;
     public override bool Equals(object obj) => obj is RelativePath other && other.FullPath == FullPath;
     public override int GetHashCode() => FullPath.GetHashCode();

@@ -8,6 +8,7 @@ namespace JetBrains.Util
   public static class VirtualFileSystemPathFilesEx
   {
     public static void WriteAllText(this VirtualFileSystemPath path, string text) => path.ToNativeFileSystemPath().WriteAllText(text);
+    public static void WriteAllText(this VirtualFileSystemPath path, string text, System.Text.Encoding encoding) => path.ToNativeFileSystemPath().WriteAllText(text, encoding);
 
     /// <summary>The file's text, with the encoding its byte order mark names (UTF-8 without one).</summary>
     public static (string Text, System.Text.Encoding Encoding) ReadAllText2(this VirtualFileSystemPath path) => path.ToNativeFileSystemPath().ReadAllText2();

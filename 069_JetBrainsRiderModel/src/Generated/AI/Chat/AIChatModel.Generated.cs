@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The calls between the backend and the IDE's AI assistant: the backend asks it for names once it is ready, and it asks the backend for the declarations to document and has their documentation written.
+	/// The calls between the backend and the IDE's AI assistant: the backend asks it for names once it is ready, and it asks the backend for the declarations to document and has their documentation written; its chat asks the backend for the context of the solution and the editor, the code of ranges, symbols and their usages, and has files created, and the backend shows the chat and sends it messages.
 	/// </summary>
 	public class AIChatModel : RdExtBase
 	{
@@ -31,13 +31,14 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(GenericContextEntry.Read, GenericContextEntry.Write);
+			serializers.Register(RelatedCodeChatAttachment.Read, RelatedCodeChatAttachment.Write);
 		}
 		
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> _GetNameSuggestions;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> GetNameSuggestions => _GetNameSuggestions;
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _IsReady;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> IsReady => _IsReady;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsReady;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsReady => _IsReady;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _IsNameSuggestionsEnabled;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> IsNameSuggestionsEnabled => _IsNameSuggestionsEnabled;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> _UpdateDoc;
@@ -46,9 +47,37 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> FindNearestTarget => _FindNearestTarget;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> _FindTargetsInRange;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> FindTargetsInRange => _FindTargetsInRange;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, ChatContextResult> _CalculateChatContext;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, ChatContextResult> CalculateChatContext => _CalculateChatContext;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<CollectCodeFromRangeParameters, ChatCodeDescription> _CollectCodeFromRange;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<CollectCodeFromRangeParameters, ChatCodeDescription> CollectCodeFromRange => _CollectCodeFromRange;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ProjectFolderParameters, string> _CalculateExpectedNamespace;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<ProjectFolderParameters, string> CalculateExpectedNamespace => _CalculateExpectedNamespace;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetFileNameParameters, string> _GetFileName;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetFileNameParameters, string> GetFileName => _GetFileName;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<CreateNewFileParameters, CreateNewFileResult> _CreateNewFile;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<CreateNewFileParameters, CreateNewFileResult> CreateNewFile => _CreateNewFile;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GetFileSummaryParameters, GetFileSummaryResult> _GetFileSummary;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GetFileSummaryParameters, GetFileSummaryResult> GetFileSummary => _GetFileSummary;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<SearchParameters, System.Collections.Generic.List<RdSearchResult>> _Search;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<SearchParameters, System.Collections.Generic.List<RdSearchResult>> Search => _Search;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<FindUsagesParameters, System.Collections.Generic.List<string>> _FindUsages;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<FindUsagesParameters, System.Collections.Generic.List<string>> FindUsages => _FindUsages;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> _Show;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> Show => _Show;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<SendChatMessageParameters, JetBrains.Core.Unit> _SendChatMessage;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<SendChatMessageParameters, JetBrains.Core.Unit> SendChatMessage => _SendChatMessage;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, TargetFrameworksResult> _TargetFrameworks;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, TargetFrameworksResult> TargetFrameworks => _TargetFrameworks;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult> _LanguageAndTechContext;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult> LanguageAndTechContext => _LanguageAndTechContext;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult> _UnityContext;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult> UnityContext => _UnityContext;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult> _XamlContext;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult> XamlContext => _XamlContext;
 		
 		//initializer
-		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool?> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled, JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> updateDoc, JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> findNearestTarget, JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> findTargetsInRange)
+		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled, JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> updateDoc, JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> findNearestTarget, JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> findTargetsInRange, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, ChatContextResult> calculateChatContext, JetBrains.Rd.Tasks.RdCall<CollectCodeFromRangeParameters, ChatCodeDescription> collectCodeFromRange, JetBrains.Rd.Tasks.RdCall<ProjectFolderParameters, string> calculateExpectedNamespace, JetBrains.Rd.Tasks.RdCall<GetFileNameParameters, string> getFileName, JetBrains.Rd.Tasks.RdCall<CreateNewFileParameters, CreateNewFileResult> createNewFile, JetBrains.Rd.Tasks.RdCall<GetFileSummaryParameters, GetFileSummaryResult> getFileSummary, JetBrains.Rd.Tasks.RdCall<SearchParameters, System.Collections.Generic.List<RdSearchResult>> search, JetBrains.Rd.Tasks.RdCall<FindUsagesParameters, System.Collections.Generic.List<string>> findUsages, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> show, JetBrains.Rd.Tasks.RdCall<SendChatMessageParameters, JetBrains.Core.Unit> sendChatMessage, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, TargetFrameworksResult> targetFrameworks, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult> languageAndTechContext, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult> unityContext, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult> xamlContext)
 		{
 			if (getNameSuggestions == null) throw new ArgumentNullException("getNameSuggestions");
 			if (isReady == null) throw new ArgumentNullException("isReady");
@@ -56,6 +85,20 @@ namespace JetBrains.Rider.Model
 			if (updateDoc == null) throw new ArgumentNullException("updateDoc");
 			if (findNearestTarget == null) throw new ArgumentNullException("findNearestTarget");
 			if (findTargetsInRange == null) throw new ArgumentNullException("findTargetsInRange");
+			if (calculateChatContext == null) throw new ArgumentNullException("calculateChatContext");
+			if (collectCodeFromRange == null) throw new ArgumentNullException("collectCodeFromRange");
+			if (calculateExpectedNamespace == null) throw new ArgumentNullException("calculateExpectedNamespace");
+			if (getFileName == null) throw new ArgumentNullException("getFileName");
+			if (createNewFile == null) throw new ArgumentNullException("createNewFile");
+			if (getFileSummary == null) throw new ArgumentNullException("getFileSummary");
+			if (search == null) throw new ArgumentNullException("search");
+			if (findUsages == null) throw new ArgumentNullException("findUsages");
+			if (show == null) throw new ArgumentNullException("show");
+			if (sendChatMessage == null) throw new ArgumentNullException("sendChatMessage");
+			if (targetFrameworks == null) throw new ArgumentNullException("targetFrameworks");
+			if (languageAndTechContext == null) throw new ArgumentNullException("languageAndTechContext");
+			if (unityContext == null) throw new ArgumentNullException("unityContext");
+			if (xamlContext == null) throw new ArgumentNullException("xamlContext");
 			
 			_GetNameSuggestions = getNameSuggestions;
 			_IsReady = isReady;
@@ -63,6 +106,20 @@ namespace JetBrains.Rider.Model
 			_UpdateDoc = updateDoc;
 			_FindNearestTarget = findNearestTarget;
 			_FindTargetsInRange = findTargetsInRange;
+			_CalculateChatContext = calculateChatContext;
+			_CollectCodeFromRange = collectCodeFromRange;
+			_CalculateExpectedNamespace = calculateExpectedNamespace;
+			_GetFileName = getFileName;
+			_CreateNewFile = createNewFile;
+			_GetFileSummary = getFileSummary;
+			_Search = search;
+			_FindUsages = findUsages;
+			_Show = show;
+			_SendChatMessage = sendChatMessage;
+			_TargetFrameworks = targetFrameworks;
+			_LanguageAndTechContext = languageAndTechContext;
+			_UnityContext = unityContext;
+			_XamlContext = xamlContext;
 			
 			_IsReady.OptimizeNested = true;
 			_IsNameSuggestionsEnabled.OptimizeNested = true;
@@ -73,21 +130,55 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("updateDoc", _UpdateDoc));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findNearestTarget", _FindNearestTarget));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findTargetsInRange", _FindTargetsInRange));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("calculateChatContext", _CalculateChatContext));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("collectCodeFromRange", _CollectCodeFromRange));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("calculateExpectedNamespace", _CalculateExpectedNamespace));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getFileName", _GetFileName));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("createNewFile", _CreateNewFile));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getFileSummary", _GetFileSummary));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("search", _Search));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("findUsages", _FindUsages));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("show", _Show));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("sendChatMessage", _SendChatMessage));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("targetFrameworks", _TargetFrameworks));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("languageAndTechContext", _LanguageAndTechContext));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("unityContext", _UnityContext));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("xamlContext", _XamlContext));
 		}
 		//primary constructor
 		internal AIChatModel() : this(
 			new JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string>(GetNameSuggestionsParameters.Read, GetNameSuggestionsParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
-			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
 			new JetBrains.Rd.Impl.RdProperty<bool?>(ReadBoolNullable, WriteBoolNullable, null),
 			new JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit>(LLMUpdateDocArgs.Read, LLMUpdateDocArgs.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
 			new JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry>(FindTargetArgs.Read, FindTargetArgs.Write, TargetEntry.Read, TargetEntry.Write),
-			new JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>>(FindTargetsInRangeArgs.Read, FindTargetsInRangeArgs.Write, ReadTargetEntryList, WriteTargetEntryList)
+			new JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>>(FindTargetsInRangeArgs.Read, FindTargetsInRangeArgs.Write, ReadTargetEntryList, WriteTargetEntryList),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, ChatContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, ChatContextResult.Read, ChatContextResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<CollectCodeFromRangeParameters, ChatCodeDescription>(CollectCodeFromRangeParameters.Read, CollectCodeFromRangeParameters.Write, ReadChatCodeDescriptionNullable, WriteChatCodeDescriptionNullable),
+			new JetBrains.Rd.Tasks.RdCall<ProjectFolderParameters, string>(ProjectFolderParameters.Read, ProjectFolderParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Tasks.RdCall<GetFileNameParameters, string>(GetFileNameParameters.Read, GetFileNameParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Tasks.RdCall<CreateNewFileParameters, CreateNewFileResult>(CreateNewFileParameters.Read, CreateNewFileParameters.Write, CreateNewFileResult.Read, CreateNewFileResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<GetFileSummaryParameters, GetFileSummaryResult>(GetFileSummaryParameters.Read, GetFileSummaryParameters.Write, GetFileSummaryResult.Read, GetFileSummaryResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<SearchParameters, System.Collections.Generic.List<RdSearchResult>>(SearchParameters.Read, SearchParameters.Write, ReadRdSearchResultList, WriteRdSearchResultList),
+			new JetBrains.Rd.Tasks.RdCall<FindUsagesParameters, System.Collections.Generic.List<string>>(FindUsagesParameters.Read, FindUsagesParameters.Write, ReadstringList, WritestringList),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<SendChatMessageParameters, JetBrains.Core.Unit>(SendChatMessageParameters.Read, SendChatMessageParameters.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, TargetFrameworksResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, TargetFrameworksResult.Read, TargetFrameworksResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, LanguageContextResult.Read, LanguageContextResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, UnityContextResult.Read, UnityContextResult.Write),
+			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, XamlContextResult.Read, XamlContextResult.Write)
 		) {}
 		//statics
 		public static JetBrains.Rd.CtxReadDelegate<bool?> ReadBoolNullable = JetBrains.Rd.Impl.Serializers.ReadBool.NullableStruct();
 		public static JetBrains.Rd.CtxWriteDelegate<bool?> WriteBoolNullable = JetBrains.Rd.Impl.Serializers.WriteBool.NullableStruct();
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<TargetEntry>> ReadTargetEntryList = TargetEntry.Read.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<TargetEntry>> WriteTargetEntryList = TargetEntry.Write.List();
+		public static CtxReadDelegate<ChatCodeDescription> ReadChatCodeDescriptionNullable = new CtxReadDelegate<ChatCodeDescription>(ChatCodeDescription.Read).NullableClass();
+		public static CtxWriteDelegate<ChatCodeDescription> WriteChatCodeDescriptionNullable = new CtxWriteDelegate<ChatCodeDescription>(ChatCodeDescription.Write).NullableClass();
+		public static CtxReadDelegate<System.Collections.Generic.List<RdSearchResult>> ReadRdSearchResultList = new CtxReadDelegate<RdSearchResult>(RdSearchResult.Read).List();
+		public static CtxWriteDelegate<System.Collections.Generic.List<RdSearchResult>> WriteRdSearchResultList = new CtxWriteDelegate<RdSearchResult>(RdSearchResult.Write).List();
+		public static CtxReadDelegate<System.Collections.Generic.List<string>> ReadstringList = new CtxReadDelegate<string>(JetBrains.Rd.Impl.Serializers.ReadString).List();
+		public static CtxWriteDelegate<System.Collections.Generic.List<string>> WritestringList = new CtxWriteDelegate<string>(JetBrains.Rd.Impl.Serializers.WriteString).List();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -99,6 +190,20 @@ namespace JetBrains.Rider.Model
 				printer.Print("updateDoc = "); _UpdateDoc.PrintEx(printer); printer.Println();
 				printer.Print("findNearestTarget = "); _FindNearestTarget.PrintEx(printer); printer.Println();
 				printer.Print("findTargetsInRange = "); _FindTargetsInRange.PrintEx(printer); printer.Println();
+				printer.Print("calculateChatContext = "); _CalculateChatContext.PrintEx(printer); printer.Println();
+				printer.Print("collectCodeFromRange = "); _CollectCodeFromRange.PrintEx(printer); printer.Println();
+				printer.Print("calculateExpectedNamespace = "); _CalculateExpectedNamespace.PrintEx(printer); printer.Println();
+				printer.Print("getFileName = "); _GetFileName.PrintEx(printer); printer.Println();
+				printer.Print("createNewFile = "); _CreateNewFile.PrintEx(printer); printer.Println();
+				printer.Print("getFileSummary = "); _GetFileSummary.PrintEx(printer); printer.Println();
+				printer.Print("search = "); _Search.PrintEx(printer); printer.Println();
+				printer.Print("findUsages = "); _FindUsages.PrintEx(printer); printer.Println();
+				printer.Print("show = "); _Show.PrintEx(printer); printer.Println();
+				printer.Print("sendChatMessage = "); _SendChatMessage.PrintEx(printer); printer.Println();
+				printer.Print("targetFrameworks = "); _TargetFrameworks.PrintEx(printer); printer.Println();
+				printer.Print("languageAndTechContext = "); _LanguageAndTechContext.PrintEx(printer); printer.Println();
+				printer.Print("unityContext = "); _UnityContext.PrintEx(printer); printer.Println();
+				printer.Print("xamlContext = "); _XamlContext.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

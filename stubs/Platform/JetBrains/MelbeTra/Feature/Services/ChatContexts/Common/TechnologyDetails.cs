@@ -2,7 +2,7 @@
 // version.
 namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
 {
-  public sealed class TechnologyDetails
+  public class TechnologyDetails
   {
     /// <summary>A technology known by its name alone.</summary>
     public TechnologyDetails(string name) { Name = name; }
@@ -27,7 +27,18 @@ namespace JetBrains.MelbeTra.Feature.Services.ChatContexts.Common
       Framework,
       Language,
       Library,
-      ClientFramework
+      ClientFramework,
+      AspNet,
+      AspNetCore,
+      Blazor,
+      Console,
+      Forms,
+      Gestalt,
+      GtkSharp,
+      Maui,
+      NUnit,
+      Wpf,
+      Xunit
     }
   }
 }
