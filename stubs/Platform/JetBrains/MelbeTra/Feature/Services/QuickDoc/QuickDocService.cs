@@ -32,6 +32,9 @@ namespace JetBrains.MelbeTra.Feature.Services.QuickDoc
     protected virtual IDataContext ExtendDataContext(Lifetime lifetime, IDataContext context) =>
       DataContexts.CloneWithAdditionalDataRules(lifetime, context, myDataRulesProviders.SelectMany(provider => provider.GetDataRules()));
 
+    /// <summary>The extended context, for the service's helpers outside its class.</summary>
+    internal IDataContext ExtendedDataContext(Lifetime lifetime, IDataContext context) => ExtendDataContext(lifetime, context);
+
     public bool CanShowQuickDoc(IDataContext context)
     {
       var extended = ExtendDataContext(myLifetime, context);
