@@ -34,6 +34,7 @@ using JetBrains.Util;
 using JetBrains.Util.Types;
 using IntRangeModel = JetBrains.Rider.Model.IntRangeModel;
 using SandBox = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.SandBox;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.Completion
 {

@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.Feature.Services.Pencils.Filters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.Pencils
 {

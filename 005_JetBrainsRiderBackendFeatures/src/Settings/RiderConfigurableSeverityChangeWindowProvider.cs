@@ -18,6 +18,7 @@ using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.Inspections;
 using JetBrains.TextControl;
 using JetBrains.Util;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.Settings
 {

@@ -58,6 +58,7 @@ using JetBrains.Util.Dotnet.TargetFrameworkIds;
 using JetBrains.Util.Extension;
 using JetBrains.Util.Logging;
 using JetBrains.Util.Special;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.SolutionAnalysis
 {

@@ -24,6 +24,7 @@ using JetBrains.Application.Settings.Storage;
 using JetBrains.MelbeTra.Daemon.SolutionAnalysis.Qodana;
 using JetBrains.Rider.Model;
 using JetBrains.RdBackend.Common.Features.Util;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.StaticAnalysis;
 

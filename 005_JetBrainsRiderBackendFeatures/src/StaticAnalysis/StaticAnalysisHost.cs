@@ -30,6 +30,7 @@ using JetBrains.Util.Concurrency.Threading;
 using JetBrains.Util.Dotnet.TargetFrameworkIds;
 using JetBrains.Rider.Model.StaticAnalysis;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.StaticAnalysis;
 

@@ -7,6 +7,7 @@ using JetBrains.TextControl.DocumentMarkup;
 using JetBrains.UI.Icons;
 using JetBrains.UI.RichText;
 using JetBrains.Util;
+using Severity = JetBrains.MelbeTra.Feature.Services.Daemon.Severity;
 
 namespace JetBrains.Rider.Backend.Features.AI.DocGen;
 

@@ -52,6 +52,15 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdCSharpNullCheckingPatternEditable.Read, RdCSharpNullCheckingPatternEditable.Write);
 			serializers.Register(RdCodeAnnotationsPage.Read, RdCodeAnnotationsPage.Write);
 			serializers.Register(SymbolServersPage.Read, SymbolServersPage.Write);
+			serializers.Register(EmptyKeywords.Read, EmptyKeywords.Write);
+			serializers.Register(GroupedSearchableKeywords.Read, GroupedSearchableKeywords.Write);
+			serializers.Register(InspectionSeverityPageContent.Read, InspectionSeverityPageContent.Write);
+			serializers.Register(InspectionLanguageGroupModel.Read, InspectionLanguageGroupModel.Write);
+			serializers.Register(InspectionCustomGroupModel.Read, InspectionCustomGroupModel.Write);
+			serializers.Register(SingleInspectionModel.Read, SingleInspectionModel.Write);
+			serializers.Register(CompoundInspectionModel.Read, CompoundInspectionModel.Write);
+			serializers.Register(InspectionBoolSettingModel.Read, InspectionBoolSettingModel.Write);
+			serializers.Register(InspectionSeveritySettingModel.Read, InspectionSeveritySettingModel.Write);
 		}
 		
 		//fields

@@ -14,6 +14,7 @@ using JetBrains.MelbeTra.Daemon.OptionPages.Inspections.ViewModel.CodeInspection
 using JetBrains.MelbeTra.Daemon.SolutionAnalysis.OptionPages.InspectionSeverityPage;
 using JetBrains.MelbeTra.Feature.Services.Daemon;
 using JetBrains.Rider.Model;
+using JetBrains.Rider.Model.Inspections;
 using JetBrains.Util;
 using Severity = JetBrains.Rider.Model.Severity;
 
