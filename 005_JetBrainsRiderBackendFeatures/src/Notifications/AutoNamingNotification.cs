@@ -52,16 +52,16 @@ namespace JetBrains.Rider.Backend.Features.Notifications
         {
           var localLifetime = lt.Lifetime;
 
-          var closeLink = new NotificationPanelCallbackHyperlink(localLifetime, Strings.Close_Text, rightAlign: false,
-            onClick: () =>
+          var closeLink = new NotificationPanelCallbackHyperlink(localLifetime, Strings.Close_Text, false,
+            () =>
             {
               detection.DisableNotification();
               lt.Dispose();
             });
 
           var disableLink = new NotificationPanelCallbackHyperlink(localLifetime, Strings.Disable_Text,
-            rightAlign: false,
-            onClick: () =>
+            false,
+            () =>
             {
               detection.DisableNotification();
               // Unlike Close, Disable also stops applying the auto-detected rules, besides
@@ -70,15 +70,15 @@ namespace JetBrains.Rider.Backend.Features.Notifications
               lt.Dispose();
             });
           var configureLink = new NotificationPanelCallbackHyperlink(localLifetime, Strings.Configure_Text,
-            rightAlign: false,
-            onClick: () =>
+            false,
+            () =>
             {
               Shell.Instance.GetComponent<OptionsManager>().ShowOptionsModal(result.PageHyperlink);
               detection.DisableNotification();
               lt.Dispose();
             });
           var panel = new NotificationPanel(Strings.RiderDetectsNamingConventionsInOpened_Text, "CSharpAutoNaming",
-            links: new INotificationPanelHyperlink[] {configureLink, disableLink, closeLink});
+            new INotificationPanelHyperlink[] {configureLink, disableLink, closeLink});
           // The panel is shown only on documents whose moniker ends with ".cs".
           myNotificationPanelHost.ShowNotificationForAllOpenedWithFilter(localLifetime, Lazy.Of(panel),
             t => t.Document.Moniker.EndsWith(".cs"));

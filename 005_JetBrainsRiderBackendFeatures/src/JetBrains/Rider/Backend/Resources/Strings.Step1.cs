@@ -22,5 +22,9 @@ namespace JetBrains.Rider.Backend.Resources
     public static string GeneratedCodeRegions_Caption => ResourceManager.GetString("GeneratedCodeRegions_Caption", null);
     public static string GeneratedFilesAndDirectories_Caption => ResourceManager.GetString("GeneratedFilesAndDirectories_Caption", null);
     public static string Root_Text => ResourceManager.GetString("Root_Text", null);
+    public static string Close_Text => ResourceManager.GetString("Close_Text", null);
+    public static string Disable_Text => ResourceManager.GetString("Disable_Text", null);
+    public static string Configure_Text => ResourceManager.GetString("Configure_Text", null);
+    public static string RiderDetectsNamingConventionsInOpened_Text => ResourceManager.GetString("RiderDetectsNamingConventionsInOpened_Text", null);
   }
 }
