@@ -139,4 +139,43 @@ public class ProfilerPluginTests
 
     Assert.NotNull(container.GetComponent<CurrentSessionTrackerBuilder>().Build(folder));
   }
+
+  // An AI agent's question about a snapshot, from the IDE: the backend's SDK model starts the SDK
+  // daemon beside it on the first request, to forward the question to; here the daemon ends before
+  // it connects, and the IDE gets the failure result that names the command, not a fault.
+  [Fact]
+  public void ASnapshotQueryIsForwardedToTheSdkDaemon()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    (DotProfilingConfigurationsHost host, DotTraceSdkModel sdk) models = default;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => models = (solution.GetDotProfilingConfigurationsHost(), solution.GetDotTraceSdkModel()));
+    using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port,
+      Directory.CreateTempSubdirectory("sdk-solution-").FullName })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => models.host != null && models.host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "the solution is not open");
+      var none = new List<string>();
+      var filters = new DotTraceSdkFilterParams("time", null, null, none, none, none, none, none, none, none, none, none, null, null);
+      RdTaskResult<DotTraceSdkResult> result = null;
+      scheduler.Queue(() => models.sdk.GetSnapshotInfo.Start(lifetime, new DotTraceSdkInfoArgs("/tmp/app.dtp", "any-stamp", "json", filters))
+        .Result.Advise(lifetime, r => result = r));
+
+      Assert.True(SpinWait.SpinUntil(() => result != null, TimeSpan.FromMinutes(2)), "no answer");
+      var answer = result.Unwrap();
+      Assert.False(answer.Success);
+      Assert.Equal("", answer.Output);
+      Assert.Equal("dotTrace SDK 'GetSnapshotInfo' failed: dotTrace SDK daemon failed to start", answer.Error);
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(30_000)) backend.Kill(true);
+    }
+  }
 }

@@ -1,10 +1,8 @@
-// Stand-in for the vendor platform's ISolutionProcessStartInfoPatcher: adjusts how a process of the solution starts (its runtime, environment).
-using System.Diagnostics;
-
+// Stand-in for the vendor platform's ISolutionProcessStartInfoPatcher: adjusts how a process of the solution starts (its runtime, environment),
+// a program of the product among them.
 namespace JetBrains.Application.Processes
 {
-  public interface ISolutionProcessStartInfoPatcher
+  public interface ISolutionProcessStartInfoPatcher : IProcessStartInfoPatcher
   {
-    ProcessStartInfo Patch(ProcessStartInfo startInfo);
   }
 }

@@ -21,6 +21,15 @@ namespace JetBrains.Application.Processes
     public static JetProcessRuntimeRequest CreateFramework(EnvironmentVariableMutator environmentVariableMutator = null) =>
       new JetProcessRuntimeRequest(false, environmentVariableMutator);
 
+    /// <summary>On the .NET Framework, with the platform asked for; the flags as the platform's callers give them.</summary>
+    public static JetProcessRuntimeRequest CreateFramework(bool useDefaultMono, bool allowCustomMono, JetProcessRuntimePlatformRequest platform,
+      EnvironmentVariableMutator environmentVariableMutator, bool useShell) =>
+      new JetProcessRuntimeRequest(false, environmentVariableMutator);
+
+    /// <summary>On .NET: the program (`Name.exe`) runs as its assembly beside it under the .NET host.</summary>
+    public static JetProcessRuntimeRequest CreateCore(EnvironmentVariableMutator environmentVariableMutator, bool useShell, bool allowRollForward) =>
+      new JetProcessRuntimeRequest(true, environmentVariableMutator);
+
     public bool IsInternalRuntime { get; }
     public EnvironmentVariableMutator Environment { get; }
   }

@@ -6,7 +6,7 @@
 // activator ([ZoneActivator]) counts once the zones it requires are active: it activates each
 // IActivate<Z>, and each IActivateDynamic<Z> whose ActivatorEnabled() is true; IDeactivate<Z>
 // and IDeactivateDynamic<Z> (when IsDeactivateActive() is true) keep Z inactive; the zone
-// markers of an activator's namespace do not apply to it. A class may
+// markers of an activator's namespace apply to it, but for the zones it activates itself. A class may
 // run when the zones of its own [ZoneMarker] and those of the zone markers of its namespace and
 // the namespaces above it are all active.
 using System;
@@ -39,7 +39,7 @@ namespace JetBrains.Application.Environment.RunsProducts
       myActive = Closure(hosts);
       while (true)
       {
-        var ready = activators.Where(a => !applied.ContainsKey(a) && OwnZones(a).All(myActive.Contains)).ToList();
+        var ready = activators.Where(a => !applied.ContainsKey(a) && ActivatorZones(a).All(myActive.Contains)).ToList();
         if (ready.Count == 0) break;
         foreach (var activator in ready) applied[activator] = Apply(activator, createActivator);
         var off = new HashSet<Type>(applied.Values.SelectMany(v => v.off));
@@ -75,6 +75,9 @@ namespace JetBrains.Application.Environment.RunsProducts
       var markers = type.GetCustomAttributes<ZoneMarkerAttribute>(false).ToList();
       return markers.Count == 0 ? Enumerable.Empty<Type>() : markers.SelectMany(marker => marker.Zones).Concat(GenericArguments(type, typeof(IRequire<>)));
     }
+
+    private IEnumerable<Type> ActivatorZones(Type activator) =>
+      RequiredZones(activator).Except(GenericArguments(activator, typeof(IActivate<>)).Concat(GenericArguments(activator, typeof(IActivateDynamic<>))));
 
     public bool IsAllowed(Type type) => RequiredZones(type).All(myActive.Contains);
 

@@ -25,6 +25,9 @@ namespace JetBrains.Platform.RdFramework.ExternalProcess
     public StartupOutputWriter StartupOutputWriter { get; }
     public int ProcessId { get; }
 
+    /// <summary>Whether the process is still connected over the protocol.</summary>
+    public bool IsActive => Protocol.Wire.Connected.Value;
+
     /// <summary>Fires with the exit code when the process ends before its lifetime does.</summary>
     public ISignal<int> ProcessUnexpectedExited { get; }
   }

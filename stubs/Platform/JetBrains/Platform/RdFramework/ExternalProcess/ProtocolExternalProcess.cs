@@ -22,18 +22,18 @@ namespace JetBrains.Platform.RdFramework.ExternalProcess
     private readonly Lifetime myLifetime;
     private readonly IProcessStartInfoPatcher myProcessInfoPatcher;
     private readonly JetProcessRuntimeRequest myRequest;
+    private readonly ILogger myLogger;
 
     protected ProtocolExternalProcess(Lifetime lifetime, ILogger logger, IShellLocks locks, IProcessStartInfoPatcher processInfoPatcher,
       JetProcessRuntimeRequest request, IInteractionContext interactionContext)
     {
       myLifetime = lifetime;
-      Logger = logger;
+      myLogger = logger;
       Locks = locks;
       myProcessInfoPatcher = processInfoPatcher;
       myRequest = request;
     }
 
-    protected ILogger Logger { get; }
     protected IShellLocks Locks { get; }
     protected abstract string Name { get; }
 
@@ -59,6 +59,9 @@ namespace JetBrains.Platform.RdFramework.ExternalProcess
 
     /// <summary>Asks the program to end; false when it was not asked and is to be killed.</summary>
     protected abstract bool Shutdown(TModel model);
+
+    /// <summary>Starts the process and waits until it connects; the connection, or why it did not connect.</summary>
+    public TConnection Run() => RunAsync().GetAwaiter().GetResult();
 
     public Task<TConnection> RunAsync()
     {
@@ -87,8 +90,8 @@ namespace JetBrains.Platform.RdFramework.ExternalProcess
         {
           if (!lifetime.IsAlive) return;
           var exitCode = process.ExitCode;
-          Logger.Warn($"{Name} process exited with code {exitCode}");
-          result.TrySetException(new InvalidOperationException($"{Name} process exited with code {exitCode} before it connected: {output.GetContent()}"));
+          myLogger.Warn($"{Name} process exited with code {exitCode}");
+          result.TrySetException(new ProtocolConnectionException($"{Name} process exited with code {exitCode} before it connected: {output.GetContent()}", output));
           unexpectedExit.Fire(exitCode);
           processDefinition.Terminate();
         };

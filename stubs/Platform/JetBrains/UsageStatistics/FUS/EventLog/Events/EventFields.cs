@@ -21,5 +21,7 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
     /// <summary>A list of texts that the custom validation rule of the id checks.</summary>
     public static StringListEventField StringListValidatedByCustomRule(string name, string description, string ruleId) => new StringListEventField(name, description, ruleId);
     public static LongEventField Long(string name, string description) => new LongEventField(name, description);
+    /// <summary>A list of texts, each one of the allowed values.</summary>
+    public static StringListEventField StringList(string name, string description, IEnumerable<string> allowedValues) => new StringListEventField(name, description, null);
   }
 }

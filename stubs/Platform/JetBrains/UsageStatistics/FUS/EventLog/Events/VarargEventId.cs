@@ -18,5 +18,8 @@ namespace JetBrains.UsageStatistics.FUS.EventLog.Events
     public MetricEvent Metric(params EventPair[] values) => new MetricEvent(myId, values.ToDictionary(v => v.Name, v => v.Value));
 
     public void Log(params EventPair[] values) => myGroup.Log(myId, values.ToDictionary(v => v.Name, v => v.Value));
+
+    /// <summary>An event of a project-model element (the solution): logged as the others.</summary>
+    public void Log(JetBrains.ProjectModel.IProjectModelElement element, params EventPair[] values) => Log(values);
   }
 }
