@@ -178,4 +178,49 @@ public class ProfilerPluginTests
       if (!backend.WaitForExit(30_000)) backend.Kill(true);
     }
   }
+
+  // The AI tools' sessions over a snapshot, from the IDE: the backend opens a session over the
+  // snapshot and answers with its id; the session's call tree awaits the snapshot's opening, which
+  // reaches the profiling engine; the engine knows no snapshot format here, so the IDE gets its
+  // refusal. Closing the session ends it once.
+  [Fact]
+  public void AnAiSessionOverASnapshotReachesTheEngine()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var shellModel = new RdShellModel(lifetime, protocol);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    (DotProfilingConfigurationsHost host, DotTraceAiModel ai) models = default;
+    solutionModel.Solutions.View(lifetime, (_, _, solution) => models = (solution.GetDotProfilingConfigurationsHost(), solution.GetDotTraceAiModel()));
+    var folder = Directory.CreateTempSubdirectory("ai-solution-").FullName;
+    using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port, folder })!;
+    try
+    {
+      Assert.True(SpinWait.SpinUntil(() => models.host != null && models.host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "the solution is not open");
+      RdTaskResult<SdkSession> opened = null;
+      scheduler.Queue(() => models.ai.OpenSession.Start(lifetime, new OpenSnapshotAiArgs(Path.Combine(folder, "app.dtp"))).Result.Advise(lifetime, r => opened = r));
+      Assert.True(SpinWait.SpinUntil(() => opened != null, TimeSpan.FromMinutes(1)), "no session");
+      var session = opened.Unwrap();
+
+      RdTaskResult<string> tree = null;
+      scheduler.Queue(() => models.ai.GetInitialCallTree.Start(lifetime, session).Result.Advise(lifetime, r => tree = r));
+      Assert.True(SpinWait.SpinUntil(() => tree != null, TimeSpan.FromMinutes(1)), "no call tree");
+      Assert.Equal(RdTaskStatus.Faulted, tree.Status);
+      Assert.Equal("OpenSnapshotUtil_UnsupportedFormat", tree.Error.ReasonMessage);
+
+      var closed = new List<bool>();
+      scheduler.Queue(() => models.ai.CloseSession.Start(lifetime, session).Result.Advise(lifetime, r => closed.Add(r.Unwrap())));
+      scheduler.Queue(() => models.ai.CloseSession.Start(lifetime, session).Result.Advise(lifetime, r => closed.Add(r.Unwrap())));
+      Assert.True(SpinWait.SpinUntil(() => closed.Count == 2, TimeSpan.FromMinutes(1)), "not closed");
+      Assert.Equal(new[] { true, false }, closed);
+    }
+    finally
+    {
+      scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
+      if (!backend.WaitForExit(30_000)) backend.Kill(true);
+    }
+  }
 }

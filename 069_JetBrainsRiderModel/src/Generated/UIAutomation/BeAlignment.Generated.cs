@@ -14,6 +14,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// How an element of a grid is aligned in its space.
 	/// </summary>
 	public enum BeAlignment {
-		Center
+		Center,
+		Left
 	}
 }

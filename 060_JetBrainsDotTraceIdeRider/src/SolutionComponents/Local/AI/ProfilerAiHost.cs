@@ -30,6 +30,7 @@ using JetBrains.Util;
 using JetBrains.Util.Logging;
 using JetBrains.Util.Media;
 using JetBrains.Util.Special;
+using FqnNavigator = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.FqnNavigator;
 
 namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI;
 

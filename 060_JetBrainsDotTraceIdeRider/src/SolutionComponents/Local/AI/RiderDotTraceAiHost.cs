@@ -15,6 +15,7 @@ using JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation;
 using JetBrains.Rider.Backend.Features;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
+using FqnNavigator = JetBrains.MelbeTra.Feature.Services.Navigation.FqnNavigation.FqnNavigator;
 
 namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
 {
@@ -28,7 +29,7 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
     private long myNextId = 0;
     private readonly Lifetime myLifetime;
     private readonly FqnNavigator myFqnNavigator;
-    private readonly DotTrace myDotTrace;
+    private readonly Sdk.DotTrace myDotTrace;
     private readonly IShellLocks myThreading;
     [NotNull] private readonly IRemoteHandlerProvider myHandlerProvider;
 
@@ -51,7 +52,7 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
       Lifetime lifetime,
       [NotNull] FqnNavigator fqnNavigator,
       [NotNull] SolutionModel solutionModel,
-      [NotNull] DotTrace dotTrace,
+      [NotNull] Sdk.DotTrace dotTrace,
       [NotNull] IShellLocks shellLocks,
       [NotNull] IRemoteHandlerProvider handlerProvider
     )

@@ -6,5 +6,7 @@ namespace JetBrains.Collections.Viewable
 {
   public interface IViewableList<T> : IList<T>, ISource<ListEvent<T>>
   {
+    /// <summary>The list's changes, as a source of their own.</summary>
+    ISource<ListEvent<T>> Change => this;
   }
 }

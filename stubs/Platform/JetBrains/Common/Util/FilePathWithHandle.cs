@@ -19,5 +19,8 @@ namespace JetBrains.Common.Util
     public string Name => Path.Name;
 
     public static explicit operator FilePathWithHandle(FileSystemPath path) => new FilePathWithHandle(path);
+
+    /// <summary>Whether no file is named (a dialog that was dismissed).</summary>
+    public bool IsNullOrEmpty() => Path.IsNullOrEmpty();
   }
 }

@@ -17,6 +17,7 @@ namespace JetBrains.Util.Media
     public byte A { get; }
     public static JetRgbaColor FromArgb(byte a, byte r, byte g, byte b) => new(r, g, b, a);
     public static JetRgbaColor FromRgba(byte r, byte g, byte b, byte a) => new(r, g, b, a);
+    public static JetRgbaColor FromRgb(byte r, byte g, byte b) => new(r, g, b);
 
     /// <summary>An opaque color from an integer whose bytes, from the lowest, are blue, green and red.</summary>
     public static JetRgbaColor From_BB_GG_RR(int value) => new((byte)(value >> 16), (byte)(value >> 8), (byte)value);

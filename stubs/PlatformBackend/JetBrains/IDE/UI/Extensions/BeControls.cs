@@ -12,7 +12,7 @@ using JetBrains.Util;
 
 namespace JetBrains.IDE.UI.Extensions
 {
-  public static class BeControls
+  public static partial class BeControls
   {
     public static BeGrid GetEmptyGrid() => new BeGrid();
 

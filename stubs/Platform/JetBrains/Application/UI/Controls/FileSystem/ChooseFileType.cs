@@ -17,5 +17,8 @@ namespace JetBrains.Application.UI.Controls.FileSystem
 
     /// <summary>All files, the only kind offered.</summary>
     public static readonly ChooseFileType[] AllFilesOnly = { new("All files", "*.*") };
+
+    /// <summary>The file types of a dialog: one, of the extensions given.</summary>
+    public static ChooseFileType[] Add(string[] extensions, string displayName) => new[] { new ChooseFileType(displayName, extensions) };
   }
 }
