@@ -16,6 +16,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	public enum BeAlignment {
 		Center,
 		// Top left, as the callers of another version of the model name it.
-		aa_top_left
+		aa_top_left,
+		Left
 	}
 }
