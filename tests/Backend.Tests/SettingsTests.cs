@@ -245,6 +245,9 @@ public class SettingsTests
   {
     using var definition = Lifetime.Define();
     var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
+    // The user's global settings keep what an earlier run chose.
+    settings.RemoveIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
     var manager = new JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsManager(new[]
       { new JetBrains.MelbeTra.Feature.Services.Daemon.ConfigurableSeverityItem("UnusedLocal", "CodeSmell", "Unused local", JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING) });
     var page = new JetBrains.MelbeTra.Daemon.SolutionAnalysis.OptionPages.InspectionSeverityPage.CodeInspectionSeverityPage(definition.Lifetime, manager,
@@ -255,7 +258,6 @@ public class SettingsTests
     var item = Assert.IsType<JetBrains.Rider.Model.SingleInspectionModel>(Assert.Single(Assert.Single(Assert.Single(content.Items).Groups).Items));
     Assert.Equal(((int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING, true), (item.Severity.Value.Value, item.IsEnabled.Value));
     item.Severity.Value.Value = (int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR;
-    var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
     JetBrains.MelbeTra.Feature.Services.Daemon.Severity Chosen() =>
       settings.GetIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => Chosen() != JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR || !item.CanResetSeverity.Value, System.TimeSpan.FromSeconds(30));
