@@ -9,6 +9,10 @@ namespace JetBrains.Build
 {
   public static class Compression
   {
+    /// <summary>The zip file of the name that holds the files under their relative paths (logged under its name).</summary>
+    public static ImmutableFileItem ZipCompress(string fileName, IEnumerable<ImmutableFileItem> files, ILogger logger) =>
+      ZipCompress(fileName, System.Linq.Enumerable.ToList(files), logger, fileName);
+
     /// <summary>The zip file of the name that holds the files under their relative paths.</summary>
     public static ImmutableFileItem ZipCompress(string fileName, IReadOnlyCollection<ImmutableFileItem> files, ILogger logger, string title)
     {

@@ -2,7 +2,7 @@
 // not here).
 namespace JetBrains.Build.Running
 {
-  public interface IBuildTaskHost
+  public interface IBuildTaskHost : JetBrains.Application.Threading.Tasks.ITaskHost
   {
   }
 }

@@ -17,6 +17,9 @@ namespace JetBrains.Application.BuildScript.NuGetHelpers
     public static Task<ImmutableArray<ImmutableFileItem>> ExtractBinDirFilesFromPackagesAsync(Lifetime lifetime, IReadOnlyCollection<IJetNugetPackage> packages, IBuildTaskHost tasker) =>
       throw new NotSupportedException("The build system's package store is not here.");
 
+    public static Task<ImmutableArray<ImmutableFileItem>> ExtractBinDirFilesFromPackagesAsync(Lifetime lifetime, IReadOnlyCollection<IJetNugetPackage> packages, JetBrains.Application.Threading.Tasks.ITaskHost tasker) =>
+      throw new NotSupportedException("The build system's package store is not here.");
+
     public static Task<IReadOnlyCollection<IJetNugetPackage>> FindPackagesWithManagedSymbolsAsync(Lifetime lifetime, IReadOnlyCollection<IJetNugetPackage> packages, IEnumerable<IJetNugetPackage> inputPackages, IBuildTaskHost tasker) =>
       throw new NotSupportedException("The build system's package store is not here.");
   }
