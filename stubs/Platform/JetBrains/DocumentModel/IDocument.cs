@@ -27,6 +27,9 @@ namespace JetBrains.DocumentModel
     JetBrains.Util.VirtualFileSystemPath Location => JetBrains.Util.VirtualFileSystemPath.TryParse(Moniker, JetBrains.Util.InteractionContext.SolutionContext);
 
 
+    /// <summary>Sets the whole text; a document that cannot be changed refuses.</summary>
+    void SetText(string text) => throw new System.NotSupportedException("The document " + Moniker + " cannot be changed");
+
     /// <summary>The range of the whole text.</summary>
     JetBrains.Util.TextRange DocumentRange { get; }
 

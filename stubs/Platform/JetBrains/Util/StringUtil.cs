@@ -10,6 +10,12 @@ namespace JetBrains.Util
 
     /// <summary>The text's lines (split at any kind of line break).</summary>
     public static string[] SplitByNewLine(this string text) => text.Split(new[] { "\r\n", "\n", "\r" }, System.StringSplitOptions.None);
+    /// <summary>The lines of the text, at most the count given (the last holding the rest).</summary>
+    public static string[] SplitByNewLine(this string text, int count, System.StringSplitOptions options = System.StringSplitOptions.None) =>
+      text.Split(new[] { "\r\n", "\n", "\r" }, count, options);
+    /// <summary>The text without the prefix, where it starts with it.</summary>
+    public static string TrimFromStart(this string text, string prefix) => text.StartsWith(prefix, System.StringComparison.Ordinal) ? text.Substring(prefix.Length) : text;
+    public static bool IsWhitespace(string text) => text.Trim().Length == 0;
 
     /// <summary>The bytes in hexadecimal, two lower-case digits each.</summary>
     public static string ToHexString(this byte[] bytes) => System.Convert.ToHexStringLower(bytes);

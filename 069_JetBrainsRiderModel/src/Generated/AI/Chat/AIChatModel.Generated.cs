@@ -31,6 +31,12 @@ namespace JetBrains.Rider.Model
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
 			serializers.Register(GenericContextEntry.Read, GenericContextEntry.Write);
+			serializers.Register(ClassContextEntry.Read, ClassContextEntry.Write);
+			serializers.Register(StructContextEntry.Read, StructContextEntry.Write);
+			serializers.Register(InterfaceContextEntry.Read, InterfaceContextEntry.Write);
+			serializers.Register(PropertyContextEntry.Read, PropertyContextEntry.Write);
+			serializers.Register(VariableContextEntry.Read, VariableContextEntry.Write);
+			serializers.Register(MethodContextEntry.Read, MethodContextEntry.Write);
 			serializers.Register(RelatedCodeChatAttachment.Read, RelatedCodeChatAttachment.Write);
 		}
 		

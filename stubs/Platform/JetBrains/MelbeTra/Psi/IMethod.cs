@@ -11,5 +11,8 @@ namespace JetBrains.MelbeTra.Psi
 
     /// <summary>The method's type parameters (none read by the stand-in code model).</summary>
     System.Collections.Generic.IList<ITypeParameter> TypeParameters => System.Array.Empty<ITypeParameter>();
+
+    /// <summary>The method's return type (none read by the stand-in code model).</summary>
+    IType ReturnType => null;
   }
 }

@@ -5,5 +5,6 @@ namespace JetBrains.MelbeTra.Psi.Tree
   public interface IDocCommentBlockOwner : ITreeNode
   {
     IDocCommentBlock DocCommentBlock { get; }
+    void SetDocCommentBlock(IDocCommentBlock block);
   }
 }

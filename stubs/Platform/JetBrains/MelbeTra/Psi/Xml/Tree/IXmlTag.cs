@@ -7,5 +7,17 @@ namespace JetBrains.MelbeTra.Psi.Xml.Tree
   {
     IXmlTagHeader Header { get; }
     IXmlTagFooter Footer { get; }
+
+    /// <summary>The text between the tag's header and footer.</summary>
+    string InnerText
+    {
+      get
+      {
+        var text = GetText();
+        var start = Header.GetText().Length;
+        var end = text.Length - (Footer?.GetText().Length ?? 0);
+        return end > start ? text.Substring(start, end - start) : "";
+      }
+    }
   }
 }

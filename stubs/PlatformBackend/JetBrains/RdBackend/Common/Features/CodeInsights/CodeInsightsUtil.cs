@@ -6,7 +6,7 @@ namespace JetBrains.RdBackend.Common.Features.CodeInsights
 {
   public static class CodeInsightsUtil
   {
-    public static bool IsInvalidForInsights(IDeclaration declaration) =>
+    public static bool IsInvalidForInsights(this IDeclaration declaration) =>
       !declaration.IsValid() || declaration.DeclaredElement == null || !declaration.DeclaredElement.IsValid();
   }
 }
