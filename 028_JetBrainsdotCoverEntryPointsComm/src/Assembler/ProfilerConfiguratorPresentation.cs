@@ -32,7 +32,7 @@ namespace JetBrains.dotCover.EntryPoints.Common.Assembler
         public bool EditNewConfiguration(out CoverageConfiguration resultingConfiguration)
         {
             var dialog = new ProfilerConfiguratorDialogViewModel(myHistorySettings, myDialogService);
-            if (myDialogService.ShowDialog(dialog) == DotCoverDialogResult.Ok)
+            if (myDialogService.ShowDialog(dialog) == DotCoverDialogResult.Accepted)
             {
                 resultingConfiguration = dialog.GetConfiguration();
                 return true;
@@ -48,7 +48,7 @@ namespace JetBrains.dotCover.EntryPoints.Common.Assembler
         public bool EditExistingConfiguration(CoverageConfiguration sourceConfiguration, out CoverageConfiguration resultingConfiguration)
         {
             var dialog = ConfigurationWizardDialogViewModel.CreateLimitedToSingleConfiguration(sourceConfiguration, myDialogService);
-            if (myDialogService.ShowDialog(dialog) == DotCoverDialogResult.Ok)
+            if (myDialogService.ShowDialog(dialog) == DotCoverDialogResult.Accepted)
             {
                 resultingConfiguration = dialog.GetConfiguration();
                 return true;
