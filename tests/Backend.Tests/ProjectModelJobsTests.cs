@@ -510,4 +510,30 @@ public class ProjectModelJobsTests
     Assert.Contains("ResourceManager.GetString(\"Greeting\", resourceCulture)", code);
     Assert.DoesNotContain("Not a name", code);
   }
+
+  // The editor of a project's web path mappings: a mapped web path is a row that substitutes its
+  // real path; saved, the rows are the mapping: a row switched to ignore leaves the path unmapped,
+  // and a row with no web path is dropped.
+  [Fact]
+  public void ThePathMappingEditorSavesItsRowsAsTheProjectsMapping()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Web.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk.Web\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = solution.GetAllProjects().Single();
+    var mapping = solution.GetComponent<JetBrains.Rider.Backend.Features.Paths.RiderPathMappingManager>().GetPathMapping(project);
+    var web = JetBrains.Util.VirtualFileSystemPath.Parse("scripts", JetBrains.Util.InteractionContext.SolutionContext);
+    mapping.SetPathMapping(web, project.Location.Combine("wwwroot"));
+    var controller = solution.GetComponent<JetBrains.Rider.Backend.Features.Paths.RiderPathMappingController>();
+    var rows = controller.GetPathModels(mapping, definition.Lifetime, project);
+    var row = Assert.Single(rows);
+    Assert.Equal((JetBrains.Rider.Backend.Features.Paths.PathStateAction.Substitute, "scripts", "wwwroot"), (row.State.Value, row.WebPath.Value, row.RealPath.Value));
+    row.State.Value = JetBrains.Rider.Backend.Features.Paths.PathStateAction.Ignore;
+    rows.Add(new JetBrains.Rider.Backend.Features.Paths.PathModelElement(JetBrains.Rider.Backend.Features.Paths.PathStateAction.Substitute, "", "wwwroot"));
+    controller.SavePathModelChanges(mapping, rows);
+    Assert.Equal(web, Assert.Single(mapping.GetAllRelativePaths()));
+    Assert.Equal(JetBrains.MelbeTra.Psi.Paths.PathState.None, mapping.GetPathState(web));
+    Assert.Empty(mapping.GetRealPaths(web));
+  }
 }

@@ -78,7 +78,7 @@ namespace JetBrains.Rider.Backend.Features.Paths
         // With no real path, an empty path stands in so the row still gets a display value.
         var realPath = pathMapping.GetRealPaths(path).FirstOrDefault() ?? VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.SolutionContext);
         var pathModelElement =
-          new PathModelElement(pathState.HasFlag(PathState.UserMapped) ? PathStateAction.Mapped : PathStateAction.NotMapped,
+          new PathModelElement(pathState.HasFlag(PathState.UserMapped) ? PathStateAction.Substitute : PathStateAction.Ignore,
             webPath, GetItemRealPath(project, realPath));
         return pathModelElement;
       });
@@ -139,7 +139,7 @@ namespace JetBrains.Rider.Backend.Features.Paths
       {
         if (string.IsNullOrEmpty(pathModel.WebPath.Value)) continue;
         var webPath = VirtualFileSystemPath.Parse(pathModel.WebPath.Value, InteractionContext.SolutionContext);
-        if (pathModel.State.Value == PathStateAction.Mapped)
+        if (pathModel.State.Value == PathStateAction.Substitute)
         {
           if (pathModel.RealPath.Value.IsNotEmpty())
           {

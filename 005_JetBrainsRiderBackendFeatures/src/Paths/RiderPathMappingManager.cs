@@ -114,7 +114,7 @@ namespace JetBrains.Rider.Backend.Features.Paths
         })
         .AddButtonWithListAction<PathModelElement>(BeListAction.Remove);
 
-      return BeControls.GetGrid(GridOrientation.V, (help, BeSizingType.Fit), ((BeControl)list, BeSizingType.Fill));
+      return BeControls.GetGrid(GridOrientation.Vertical, (help, BeSizingType.Fit), ((BeControl)list, BeSizingType.Fill));
     }
 
     protected override void RunPathMappingEditorImpl(IProject project, VirtualFileSystemPath preselectedPath)

@@ -40,5 +40,11 @@ namespace JetBrains.IDE.UI.Extensions
       if (!string.IsNullOrEmpty(property.Value) && !choices.Contains(property.Value)) choices.Add(property.Value);
       return property.GetBeComboBox<string, string>(lifetime, choices, (_, item, _) => item);
     }
+
+    /// <summary>A choice of the values of the property's enum, each shown by the text of the label that the presenter gives it.</summary>
+    public static BeComboBox GetBeComboBoxFromEnum<TEnum>(this IProperty<TEnum> property, Lifetime lifetime, PresentComboItem<TEnum, BeControl> presenter)
+      where TEnum : struct, Enum =>
+      property.GetBeComboBox<TEnum, string>(lifetime, Enum.GetValues<TEnum>(), (lt, value, properties) =>
+        presenter(lt, value, properties) is BeLabel label ? label.Text : value.ToString());
   }
 }

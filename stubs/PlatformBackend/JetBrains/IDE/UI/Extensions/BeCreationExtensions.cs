@@ -140,5 +140,15 @@ namespace JetBrains.IDE.UI.Extensions
     public static T WithMaxSize<T>(this T control, BeControlSizeFixed size, Lifetime lifetime) where T : BeControl => control;
 
     public static void SetText(this BeAbstractText text, string value) => text.Text.Value = value;
+
+    /// <summary>A label of the text; the protocol's label carries no icon, so the IDE shows the text alone.</summary>
+    public static BeLabel GetBeLabel(this string text, IconModel icon) => new BeLabel(text, false);
+
+    /// <summary>A label of the text, on several lines where it is long.</summary>
+    public static BeLabel GetBeLabel(this string text, bool isMultiline) => new BeLabel(text, false);
+
+    /// <summary>A text box bound to the property; its validation shows as the style says (the stand-in's on the text box).</summary>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime, bool isReadOnly, JetBrains.IDE.UI.Extensions.Validation.ValidationStyle style) =>
+      property.GetBeTextBox(lifetime);
   }
 }

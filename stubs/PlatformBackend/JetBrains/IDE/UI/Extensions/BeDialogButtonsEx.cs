@@ -50,5 +50,9 @@ namespace JetBrains.IDE.UI.Extensions
       dialog.Buttons.Add(BeControls.GetLinkButton(text, lifetime, () => dialog.Result.Value = result));
       return dialog;
     }
+
+    /// <summary>A dialog of the caption (which names it for the IDE), its modality and size.</summary>
+    public static BeDialog InDialog(this BeControl content, string caption, DialogModality modality = DialogModality.Modal, BeControlSizeFixed size = null) =>
+      BeDialogEx.InDialog(content, caption, caption);
   }
 }

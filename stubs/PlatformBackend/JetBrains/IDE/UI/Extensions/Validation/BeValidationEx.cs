@@ -67,5 +67,17 @@ namespace JetBrains.IDE.UI.Extensions.Validation
       comboBox.Revalidate.Advise(lifetime, _ => Validate());
       return comboBox;
     }
+
+    /// <summary>The text box shows the message and state that the rule gives for its text, as its text changes.</summary>
+    public static BeTextBox WithValidationRule(this BeTextBox textBox, Lifetime lifetime,
+      Func<string, (string tooltip, JetBrains.Rider.Model.IconModel icon, ValidationStates severity)> rule, JetBrains.Application.Threading.IShellLocks locks)
+    {
+      textBox.Text.Advise(lifetime, text =>
+      {
+        var result = rule(text);
+        textBox.ValidationResult.Value = new ValidationResult(result.severity, result.tooltip ?? "");
+      });
+      return textBox;
+    }
   }
 }
