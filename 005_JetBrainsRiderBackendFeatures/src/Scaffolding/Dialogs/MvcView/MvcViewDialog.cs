@@ -104,7 +104,7 @@ namespace JetBrains.Rider.Backend.Features.Scaffolding.Dialogs.MvcView
         new RazorPageTemplateControl(lifetime, project, myModel.RazorPageTemplateModel);
       myEntityFrameworkClassesControl =
         new EntityFrameworkClassesControl(lifetime, project, myDialogHost, myIconHost, entityFrameworkData,
-          myModel.EntityFrameworkClassesModel, isArea: false);
+          myModel.EntityFrameworkClassesModel);
       myOptionsControl = new RazorPageOptionsControl(lifetime, project, myModel.RazorPageOptionsModel);
       myLayoutPageWithSwitchControl =
         new LayoutPageWithSwitchControl(lifetime, project, myModel.LayoutPageWithSwitchModel, false);

@@ -70,5 +70,6 @@ namespace JetBrains.Rider.Backend.Resources
     public static string AddRazorPageUsingEntityFramework_Text => ResourceManager.GetString("AddRazorPageUsingEntityFramework_Text", null);
     public static string AddRazorPageUsingEntityFrameworkCRUD_Text => ResourceManager.GetString("AddRazorPageUsingEntityFrameworkCRUD_Text", null);
     public static string GenerateRazorPagesUsingEntityFramework_Text => ResourceManager.GetString("GenerateRazorPagesUsingEntityFramework_Text", null);
+    public static string AddMVCView_Text => ResourceManager.GetString("AddMVCView_Text", null);
   }
 }
