@@ -247,19 +247,27 @@ public class SettingsTests
     var (_, container, _) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
     var manager = new JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsManager(new[]
       { new JetBrains.MelbeTra.Feature.Services.Daemon.ConfigurableSeverityItem("UnusedLocal", "CodeSmell", "Unused local", JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING) });
-    var page = new JetBrains.MelbeTra.Daemon.SolutionAnalysis.OptionPages.InspectionSeverityPage.CodeInspectionSeverityPage(definition.Lifetime, manager,
-      new JetBrains.Application.UI.Options.OptionsSettingsSmartContext(container.GetComponent<ISettingsStore>()));
-    var converter = container.GetComponents(typeof(JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter))
-      .Cast<JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter>().OrderBy(c => c.Priority).First(c => c.IsApplicable(page));
-    var content = Assert.IsType<JetBrains.Rider.Model.InspectionSeverityPageContent>(converter.Convert(definition.Lifetime, page));
-    var item = Assert.IsType<JetBrains.Rider.Model.SingleInspectionModel>(Assert.Single(Assert.Single(Assert.Single(content.Items).Groups).Items));
-    Assert.Equal(((int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING, true), (item.Severity.Value.Value, item.IsEnabled.Value));
-    item.Severity.Value.Value = (int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR;
     var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
-    JetBrains.MelbeTra.Feature.Services.Daemon.Severity Chosen() =>
-      settings.GetIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => Chosen() != JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR || !item.CanResetSeverity.Value, System.TimeSpan.FromSeconds(30));
-    Assert.Equal(JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR, Chosen());
-    Assert.True(item.CanResetSeverity.Value);
+    settings.RemoveIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
+    try
+    {
+      var page = new JetBrains.MelbeTra.Daemon.SolutionAnalysis.OptionPages.InspectionSeverityPage.CodeInspectionSeverityPage(definition.Lifetime, manager,
+        new JetBrains.Application.UI.Options.OptionsSettingsSmartContext(container.GetComponent<ISettingsStore>()));
+      var converter = container.GetComponents(typeof(JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter))
+        .Cast<JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter>().OrderBy(c => c.Priority).First(c => c.IsApplicable(page));
+      var content = Assert.IsType<JetBrains.Rider.Model.InspectionSeverityPageContent>(converter.Convert(definition.Lifetime, page));
+      var item = Assert.IsType<JetBrains.Rider.Model.SingleInspectionModel>(Assert.Single(Assert.Single(Assert.Single(content.Items).Groups).Items));
+      Assert.Equal(((int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING, true), (item.Severity.Value.Value, item.IsEnabled.Value));
+      item.Severity.Value.Value = (int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR;
+      JetBrains.MelbeTra.Feature.Services.Daemon.Severity Chosen() =>
+        settings.GetIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => Chosen() != JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR || !item.CanResetSeverity.Value, System.TimeSpan.FromSeconds(30));
+      Assert.Equal(JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR, Chosen());
+      Assert.True(item.CanResetSeverity.Value);
+    }
+    finally
+    {
+      settings.RemoveIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
+    }
   }
 }
