@@ -12,8 +12,10 @@ using Xunit;
 public class MobilePlatformsTests
 {
   // An Android project of the opened folder is detected as a mobile project: the shell's technology
-  // provider names it Xamarin.Android. Its deployment, which no provider of this backend takes,
-  // ends failed with the reason, answered on the deployment session that the IDE started.
+  // provider names it Xamarin.Android, and the IDE's runnable projects list it under the Android kind
+  // with its manifest. Its deployment builds the project's Install target for the device, which this
+  // project has not: it ends failed with the build's errors, answered on the deployment session that
+  // the IDE started.
   [Fact]
   public void DetectsAnAndroidProjectAndAnswersItsDeployment()
   {
@@ -29,7 +31,11 @@ public class MobilePlatformsTests
     var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
     var solutionModel = new SolutionModel(lifetime, protocol);
     Solution ideSolution = null;
-    solutionModel.Solutions.View(lifetime, (_, _, s) => ideSolution = s);
+    solutionModel.Solutions.View(lifetime, (_, _, s) =>
+    {
+      ((JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>)s.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => JetBrains.Core.Unit.Instance);
+      ideSolution = s;
+    });
     var (_, container, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
     var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
@@ -37,13 +43,17 @@ public class MobilePlatformsTests
     Assert.True(project.IsXamarinAndroid());
     Assert.False(project.IsXamarinMacios());
     Assert.Equal(new[] { "Xamarin", "Xamarin.Android" }, container.GetComponent<XamarinProjectTechnologyProvider>().GetProjectTechnology(project).ToArray());
+    var runnable = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetRunnableProjectsModel().Projects;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !runnable.HasValue || runnable.Value == null, System.TimeSpan.FromSeconds(30));
+    var phone = Assert.Single(runnable.Value, p => p.Kind.Equals(new RunnableProjectKind("XamarinAndroid")));
+    Assert.Contains(phone.CustomAttributes, a => a.Key == Key.XamarinAndroidManifestRelativePath && a.Value == "AndroidManifest.xml");
 
     var session = new DeploymentSession(new XamarinAndroidDeploymentArgs("emulator-5554", projectFile, new RunnableProjectKind("XamarinAndroid")));
     scheduler.Queue(() => ideSolution.GetDeploymentHost().NextDeployRequestWithProgress.Value = session);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Result.Maybe.HasValue || session.Result.Value == null, System.TimeSpan.FromSeconds(30));
-    var result = Assert.IsType<FailedDeploymentResult>(session.Result.Value);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Result.Maybe.HasValue || session.Result.Value == null, System.TimeSpan.FromMinutes(2));
+    var result = Assert.IsType<XamarinAndroidDeploymentResult>(session.Result.Value);
     Assert.Equal(DeploymentResultStatus.Failed, result.Status);
-    Assert.Contains("No applicable deployment provider", result.Message);
+    Assert.Contains(result.Errors, error => error.Contains("Install"));
   }
 
   // The project view marks the folder of a MAUI project's Platforms folder that holds the code of one

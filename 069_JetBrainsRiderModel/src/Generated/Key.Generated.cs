@@ -61,6 +61,8 @@ namespace JetBrains.Rider.Model
 		DeviceSpecificBuild,
 		XamarinSdkRoot,
 		InfoPlistPath,
-		IsModernXamarinProject
+		IsModernXamarinProject,
+		ProjectPlistLocation,
+		IsCatalyst
 	}
 }

@@ -65,6 +65,14 @@ namespace JetBrains.Rider.Model
 			if (ReferenceEquals(this, other)) return true;
 			return Equals(Name, other.Name);
 		}
+		public static bool operator ==(RunnableProjectKind left, RunnableProjectKind right)
+		{
+			return Equals(left, right);
+		}
+		public static bool operator !=(RunnableProjectKind left, RunnableProjectKind right)
+		{
+			return !Equals(left, right);
+		}
 		//hash code trait
 		public override int GetHashCode()
 		{

@@ -31,6 +31,8 @@ namespace JetBrains.Rider.Model
 			serializers.Register(XamarinAndroidDeploymentArgs.Read, XamarinAndroidDeploymentArgs.Write);
 			serializers.Register(FailedDeploymentResult.Read, FailedDeploymentResult.Write);
 			serializers.Register(XamarinAndroidDeploymentResult.Read, XamarinAndroidDeploymentResult.Write);
+			serializers.Register(XamarinIOSDeploymentArgs.Read, XamarinIOSDeploymentArgs.Write);
+			serializers.Register(XamarinIOSDeploymentResult.Read, XamarinIOSDeploymentResult.Write);
 		}
 		
 		//fields

@@ -7,6 +7,8 @@ namespace JetBrains.ProjectModel
     WIN_EXE,
     /// <summary>The same as WIN_EXE, under the name some callers use.</summary>
     WINEXE = WIN_EXE,
+    /// <summary>The same as CONSOLE_EXE, under the name some callers use.</summary>
+    EXE = CONSOLE_EXE,
     LIBRARY,
     MODULE,
     APPCONTAINER_EXE,

@@ -8,6 +8,7 @@ using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.Rider.Backend.Features.SolutionBuilder.PropertiesProviders.Xamarin;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
+using CustomTarget = JetBrains.ProjectModel.Features.SolutionBuilders.CustomTarget;
 
 namespace JetBrains.Rider.Backend.Features.DeploymentHost.DeploymentProviders.Xamarin
 {

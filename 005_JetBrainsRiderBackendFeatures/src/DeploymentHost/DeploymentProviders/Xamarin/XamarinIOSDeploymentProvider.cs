@@ -13,6 +13,7 @@ using JetBrains.Rider.Backend.Features.SolutionBuilder.PropertiesProviders.Xamar
 using JetBrains.Rider.Model;
 using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.Util;
+using CustomTarget = JetBrains.ProjectModel.Features.SolutionBuilders.CustomTarget;
 
 namespace JetBrains.Rider.Backend.Features.DeploymentHost.DeploymentProviders.Xamarin
 {
@@ -131,7 +132,7 @@ namespace JetBrains.Rider.Backend.Features.DeploymentHost.DeploymentProviders.Xa
                 {
                     // The session always gets a result: the build errors as strings, with status
                     // Failed whenever HasErrors is true.
-                    deploymentSession.Result.Set(new XamarinIOSDeploymentResult(request.BuildErrors.Select(buildEvent => buildEvent.ToString()).ToList(), request.HasErrors.Value ? DeploymentResultStatus.Failed : DeploymentResultStatus.Succeeded));
+                    deploymentSession.Result.Set(new XamarinIOSDeploymentResult(request.BuildErrors.Select(buildEvent => buildEvent.ToString()).ToList(), request.HasErrors.Value ? DeploymentResultStatus.Failed : DeploymentResultStatus.Success));
                 });
                 mySolutionBuilder.ExecuteBuildRequest(builderRequest);
             }

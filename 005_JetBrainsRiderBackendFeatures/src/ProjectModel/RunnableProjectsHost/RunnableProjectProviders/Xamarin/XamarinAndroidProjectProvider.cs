@@ -74,7 +74,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.Run
         XamarinRunnableProjectKinds.XamarinAndroid,
         projectOutputs,
         new List<EnvironmentVariable>(),
-        treatAsExternal: null,
+        data: null,
         customProperties);
     }
 

@@ -50,6 +50,8 @@ namespace JetBrains.Platform.MsBuildHost.Build
           start.ArgumentList.Add(argument);
         foreach (var property in GetProjectProperties(request, project, projects, globalProperties))
           start.ArgumentList.Add($"-p:{property.Key}=\"{property.Value}\"");
+        foreach (var property in request.AdvancedSettings?.AdditionalMsBuildMetaProperties ?? new List<GlobalProperty>())
+          start.ArgumentList.Add($"-p:{property.Name}=\"{property.Value}\"");
         start.Environment["DOTNET_CLI_TELEMETRY_OPTOUT"] = "1";
         myLogger.Info($"Building {project} with target {request.Target.TargetName}");
         using var process = Process.Start(start)!;

@@ -11,8 +11,9 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     /// <summary>The request that runs now, or the last one.</summary>
     IProperty<SolutionBuilderRequest> RunningRequest { get; }
 
-    /// <summary>A request of the target for the projects (all projects of the solution when none are given).</summary>
-    SolutionBuilderRequest CreateBuildRequest(IBuildSessionTarget target, IReadOnlyCollection<IProject> projects, SolutionBuilderRequestSilentMode silentMode);
+    /// <summary>A request of the target for the projects (all projects of the solution when none are given), with its advanced settings if given.</summary>
+    SolutionBuilderRequest CreateBuildRequest(IBuildSessionTarget target, IReadOnlyCollection<IProject> projects,
+      SolutionBuilderRequestSilentMode silentMode = SolutionBuilderRequestSilentMode.None, SolutionBuilderRequestAdvancedSettings extraSettings = null);
     void ExecuteBuildRequest(SolutionBuilderRequest request);
     /// <summary>The running request, else a new build of the whole solution, started.</summary>
     SolutionBuilderRequest GetOrCreateBuildRequest();

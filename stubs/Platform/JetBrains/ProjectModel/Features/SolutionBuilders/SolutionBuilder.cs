@@ -40,8 +40,9 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     public IProperty<bool> IsReady { get; } = new Property<bool>("SolutionBuilder.IsReady");
     public IProperty<SolutionBuilderRequest> RunningRequest { get; } = new Property<SolutionBuilderRequest>("SolutionBuilder.RunningRequest");
 
-    public SolutionBuilderRequest CreateBuildRequest(IBuildSessionTarget target, IReadOnlyCollection<IProject> projects, SolutionBuilderRequestSilentMode silentMode) =>
-      new SolutionBuilderRequest(myLifetime, target, projects == null || projects.Count == 0 ? mySolution.GetAllProjects() : projects, silentMode);
+    public SolutionBuilderRequest CreateBuildRequest(IBuildSessionTarget target, IReadOnlyCollection<IProject> projects,
+      SolutionBuilderRequestSilentMode silentMode = SolutionBuilderRequestSilentMode.None, SolutionBuilderRequestAdvancedSettings extraSettings = null) =>
+      new SolutionBuilderRequest(myLifetime, target, projects == null || projects.Count == 0 ? mySolution.GetAllProjects() : projects, silentMode) { AdvancedSettings = extraSettings };
 
     public SolutionBuilderRequest GetOrCreateBuildRequest()
     {

@@ -43,6 +43,16 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     /// <summary>What the build is for (a plain build, before a run, ...).</summary>
     public BuildPurpose BuildPurpose { get; set; }
 
+    /// <summary>The request's advanced settings (the MSBuild properties it adds), or null.</summary>
+    public SolutionBuilderRequestAdvancedSettings AdvancedSettings { get; set; }
+
+    /// <summary>The messages of the build's errors, in order.</summary>
+    public IReadOnlyList<string> BuildErrors => Output.Where(output => output.Kind == OutputKind.Error).Select(output => output.Message).ToList();
+
+    /// <summary>Runs the handler when the build ends (now if it has), unless the lifetime has ended by then.</summary>
+    public void ContinueWith(Lifetime lifetime, Action<SolutionBuilderRequest> handler) =>
+      OnCompleted(request => { if (lifetime.IsAlive) handler(request); });
+
     /// <summary>Whether the request builds each project of the solution.</summary>
     public bool BuildAllProjects => myAllProjects;
 

@@ -4,6 +4,10 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
   public enum SolutionBuilderRequestSilentMode
   {
     None,
-    Silent
+    Silent,
+    /// <summary>The build shows nothing but writes its log.</summary>
+    LogOnly,
+    /// <summary>The build shows nothing.</summary>
+    SilentMode
   }
 }
