@@ -395,6 +395,47 @@ public class ProjectModelJobsTests
     Assert.Equal(new[] { "Backend.Tests", "WixUtil" }, Under(Id(dependencies, "WixProjectExtensionsFolder_Text")));
   }
 
+  // A Visual Basic project's properties: the General tab has the language section of the VB provider
+  // (the language versions, the project's one chosen, and the Option switches with their defaults
+  // where the project sets none); the inspections' tab has the VB language level. Applied, the Option
+  // chosen is written into the project file and the level into the project's settings.
+  [Fact]
+  public void EditsTheLanguageItemsOfAVisualBasicProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.vbproj");
+    File.WriteAllText(projectFile, "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework>" +
+      "<LangVersion>16.9</LangVersion><OptionStrict>On</OptionStrict></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var project = solution.GetAllProjects().Single();
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(project);
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !(model.Sessions.TryGetValue(sessionId, out var opened) && opened.TabGroups.Any(g => g.Tabs.Any(t => t.Title == "Inspections" && t.Content.Maybe.HasValue))),
+      TimeSpan.FromSeconds(30));
+    var session = model.Sessions[sessionId];
+    var tabs = session.TabGroups.First().Tabs;
+    var language = tabs[0].Content.Value.Sections.Single(section => section.Title == "Language").Items.Cast<RdEditPropertyItemComboBox>().ToDictionary(item => item.Id);
+    Assert.Equal(new[] { "LangVersion", "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }, language.Keys);
+    Assert.Equal(new[] { "default", "latest", "16.9", "16" }, language["LangVersion"].Values.Take(4).Select(value => value.Id));
+    Assert.Equal("16.9", language["LangVersion"].Value.Value.Id);
+    Assert.Equal(new[] { "On", "On", "Off", "Binary" }, new[] { "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }.Select(id => language[id].Value.Value.Id));
+    var level = (RdEditPropertyItemComboBox)tabs.Single(tab => tab.Title == "Inspections").Content.Value.Sections.Single().Items.Single();
+    Assert.Equal("Default", level.Value.Value.Id);
+
+    scheduler.Queue(() =>
+    {
+      language["OptionStrict"].Value.Value = language["OptionStrict"].Values.Single(value => value.Id == "Off");
+      level.Value.Value = level.Values.Single(value => value.Id == "VB15");
+    });
+    Assert.True(ProjectTemplatesTests.Call(scheduler, session.Apply, JetBrains.Core.Unit.Instance));
+    Assert.Contains("<OptionStrict>Off</OptionStrict>", File.ReadAllText(projectFile));
+    Assert.Equal(JetBrains.MelbeTra.Psi.VB.Impl.MelbeTraSettingsVBLanguageLevel.VB15,
+      JetBrains.MelbeTra.Feature.Services.VB.PropertiesExtender.VBLanguageProperty.GetVBLanguageProperty(project));
+  }
+
   // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
   [Fact]
   public void TellsTheRuntimeToInstallAnSdkFor()

@@ -47,6 +47,14 @@ namespace JetBrains.Rider.Backend.Resources
     public static string MergeModuleMsm_ComboBoxValue => ResourceManager.GetString("MergeModuleMsm_ComboBoxValue", null);
     public static string WiXLibraryWixlib_ComboBoxValue => ResourceManager.GetString("WiXLibraryWixlib_ComboBoxValue", null);
     public static string WixProjectExtensionsFolder_Text => ResourceManager.GetString("WixProjectExtensionsFolder_Text", null);
+    public static string On_ComboBoxValue => ResourceManager.GetString("On_ComboBoxValue", null);
+    public static string Off_ComboBoxValue => ResourceManager.GetString("Off_ComboBoxValue", null);
+    public static string OptionExplicit_ComboBox_Caption => ResourceManager.GetString("OptionExplicit_ComboBox_Caption", null);
+    public static string OptionStrict_ComboBox_Caption => ResourceManager.GetString("OptionStrict_ComboBox_Caption", null);
+    public static string OptionInfer_ComboBox_Caption => ResourceManager.GetString("OptionInfer_ComboBox_Caption", null);
+    public static string Binary_ComboBoxValue => ResourceManager.GetString("Binary_ComboBoxValue", null);
+    public static string Text_ComboBoxValue => ResourceManager.GetString("Text_ComboBoxValue", null);
+    public static string OptionCompare_ComboBox_Caption => ResourceManager.GetString("OptionCompare_ComboBox_Caption", null);
     public static string ExecutablePackageExe_ComboBoxValue => ResourceManager.GetString("ExecutablePackageExe_ComboBoxValue", null);
     public static string OutputType_ComboBox_Caption => ResourceManager.GetString("OutputType_ComboBox_Caption", null);
     public static string WiXSettings_Text => ResourceManager.GetString("WiXSettings_Text", null);

@@ -1,9 +1,10 @@
 // Stand-in for the vendor platform's host of a project's properties in the IDE: when the IDE opens
 // the properties of a project (by its id in the project view), it reads the project's MSBuild
 // properties (those its file writes and the common ones, as MSBuild evaluates them), and publishes a
-// session with the General tab (the output type, target framework and general items of the providers that apply),
-// the tabs of the MSBuild tab providers that apply, and the tabs of the project file's XML. When the
-// IDE applies the session, each changed item is written: an MSBuild item's properties into the
+// session with the General tab (the output type, target framework and general items of the providers that apply,
+// and the language section of the language's provider), the tabs of the MSBuild tab providers that apply, the
+// inspections' tab of the language's level, and the tabs of the project file's XML. When the IDE applies the
+// session, each changed item is written: a settings item through its handler, an MSBuild item's properties into the
 // project file's first property group (a null value removes the property), an XML item's values into
 // its paths; then the project is read anew.
 using System;
@@ -19,7 +20,9 @@ using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.ProjectModel.ProjectsHost.SolutionHost;
 using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects;
+using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.DotSettings;
 using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild;
+using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild.Extensions;
 using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild.Providers;
 using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Utils;
 using JetBrains.Rider.Model;
@@ -40,13 +43,16 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
     private readonly IEnumerable<DefaultTargetFrameworkListProvider> myTargetFrameworkProviders;
     private readonly IEnumerable<GeneralApplicationItemsProvider> myGeneralProviders;
     private readonly IEnumerable<XDocumentTabProviderBase> myXmlProviders;
+    private readonly IEnumerable<ILanguageSpecificItemsProvider> myLanguageProviders;
     private readonly ILogger myLogger;
     private int myLastSessionId;
 
     public EditProjectPropertiesHost(Lifetime lifetime, ISolution solution, ProjectModelViewHost viewHost, IEnumerable<IMsBuildPropertiesTabProvider> tabProviders,
       IEnumerable<DefaultOutputTypeListProvider> outputTypeProviders, IEnumerable<GeneralApplicationItemsProvider> generalProviders,
-      IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger, IEnumerable<DefaultTargetFrameworkListProvider> targetFrameworkProviders)
+      IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger, IEnumerable<DefaultTargetFrameworkListProvider> targetFrameworkProviders,
+      IEnumerable<ILanguageSpecificItemsProvider> languageProviders)
     {
+      myLanguageProviders = languageProviders;
       myLifetime = lifetime;
       mySolution = solution;
       myViewHost = viewHost;
@@ -92,9 +98,24 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
         provider.Add(myLifetime, general, project, properties, preserver);
       foreach (var provider in myGeneralProviders.Where(p => p.IsApplicable(project)).DefaultIfEmpty(new GeneralApplicationItemsProvider()))
         provider.Add(myLifetime, general, project, properties, preserver);
-      var tabs = new List<RdEditProjectPropertyTab> { Tab("General", new List<RdEditPropertySection> { general }) };
+      var generalSections = new List<RdEditPropertySection> { general };
+      var languageProviders = myLanguageProviders.Where(p => p.IsApplicable(project)).ToList();
+      foreach (var provider in languageProviders)
+      {
+        var language = EditPropertyItemBuilder.Section("Language");
+        provider.AddItems(language, project, properties);
+        generalSections.Add(language);
+      }
+      var tabs = new List<RdEditProjectPropertyTab> { Tab("General", generalSections) };
       foreach (var provider in myTabProviders.Where(p => p.IsApplicable(project)).OrderBy(p => p.Order))
         tabs.Add(Tab(provider.TabTitle, provider.CreateSections(myLifetime, project, properties, preserver).ToList()));
+      var dotSettingsPreserver = new DotSettingsPreserver();
+      if (languageProviders.Count > 0)
+      {
+        var inspections = EditPropertyItemBuilder.Section("Inspections");
+        foreach (var provider in languageProviders) inspections.Items.Add(provider.CreateLanguageLevelComboboxForInspectionTab(project, dotSettingsPreserver));
+        tabs.Add(Tab("Inspections", new List<RdEditPropertySection> { inspections }));
+      }
       msBuildItems.AddRange(tabs.SelectMany(Items));
       session.TabGroups.Add(new RdEditProjectPropertyTabGroup("Properties", tabs));
 
@@ -117,6 +138,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
         var edited = XDocument.Load(file, LoadOptions.PreserveWhitespace);
         foreach (var item in changed)
         {
+          if (dotSettingsPreserver.TryApply(item)) continue;
           if (xmlItems.TryGetValue(item, out var provider))
             foreach (var value in provider.GetValues(item, project)) XDocumentUtils.SetValue(edited, value.First, value.Second);
           else
