@@ -436,6 +436,39 @@ public class ProjectModelJobsTests
       JetBrains.MelbeTra.Feature.Services.VB.PropertiesExtender.VBLanguageProperty.GetVBLanguageProperty(project));
   }
 
+  // A program of one file from the IDE's template: made on the solution's node, the file is named after
+  // the node beside the solution file and joins the solution's "Solution Items" folder (level 0); the
+  // same name again makes nothing; made on an external folder outside the solution, it is only written
+  // (level -1).
+  [Fact]
+  public void MakesAFileBasedProgramOnTheSolutionAndOnAnExternalFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    var external = Directory.CreateTempSubdirectory("external").FullName;
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = OpenWithIde(definition.Lifetime, folder);
+    var handler = solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.FileTemplates.FileBasedAppFileTemplateHandler>();
+    RdFileBasedAppCreated Create(RdProjectModelEntity entity)
+    {
+      var task = handler.CreateSingleRunFileFromSolutionHandlerAsync(definition.Lifetime, entity);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !task.IsCompleted, TimeSpan.FromSeconds(30));
+      return task.Result;
+    }
+
+    var created = Create(new RdSolutionRootEntity("Script"));
+    Assert.Equal(Path.Combine(folder, "Script.cs"), created.Path.Value);
+    Assert.Equal(0, created.FolderLevel);
+    Assert.StartsWith("#!/usr/bin/env dotnet", File.ReadAllText(Path.Combine(folder, "Script.cs")));
+    Assert.Contains("Script.cs = Script.cs", File.ReadAllText(solutionFile));
+    Assert.Null(Create(new RdSolutionRootEntity("Script")));
+
+    var outside = Create(new RdExternalFolderEntity("Tool", new RdPath(external)));
+    Assert.Equal(-1, outside.FolderLevel);
+    Assert.True(File.Exists(Path.Combine(external, "Tool.cs")));
+    Assert.DoesNotContain("Tool.cs", File.ReadAllText(solutionFile));
+  }
+
   // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
   [Fact]
   public void TellsTheRuntimeToInstallAnSdkFor()

@@ -12,6 +12,8 @@ namespace JetBrains.Util
     public static RelativePath TryParse(string path) =>
       string.IsNullOrWhiteSpace(path) || System.IO.Path.IsPathRooted(path) ? Empty : Parse(path.Trim());
     public bool IsEmpty => FullPath.Length == 0;
+    /// <summary>The names of the path's folders and file, in order.</summary>
+    public System.Collections.Generic.IEnumerable<string> Components => FullPath.Split('/', System.StringSplitOptions.RemoveEmptyEntries);
     public static readonly RelativePath Empty = new RelativePath("");
     public static implicit operator RelativePath(string path) => Parse(path);
 

@@ -31,9 +31,9 @@ namespace JetBrains.MelbeTra.Resources.Shell
     public static Task<T> StartBackgroundAsync<T>(this Lifetime lifetime, Func<Task<T>> action) => Task.Run(action, lifetime);
 
     /// <summary>Runs the work on the main thread, under the write lock, and completes when the task it returns does.</summary>
-    public static Task StartMainWriteAsync<T>(Lifetime lifetime, Func<Task<T>> action) => lifetime.Start(ShellLocks.MainThreadScheduler, () =>
+    public static Task<T> StartMainWriteAsync<T>(Lifetime lifetime, Func<Task<T>> action) => lifetime.Start(ShellLocks.MainThreadScheduler, () =>
     {
-      using (WriteLockCookie.Create()) return (Task)action();
+      using (WriteLockCookie.Create()) return action();
     }).Unwrap();
 
     public static Task<T> StartBackground<T>(this Lifetime lifetime, Func<T> action) => lifetime.Start(TaskScheduler.Default, action);
