@@ -174,6 +174,37 @@ public class ProjectModelJobsTests
     Assert.Same(project, Assert.Single(updated));
   }
 
+  // Live file tracking: a XAML file of a project changed on disk reloads the project, as the XAML
+  // reload policy says, which first deletes the markup compiler's caches of the project's
+  // intermediate folders (asked for any item); a change of a C# file reloads nothing.
+  [Fact]
+  public void ReloadsAProjectWhoseXamlFileChanged()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), ConsoleProject.Replace("</Project>",
+      "<ItemGroup><None Include=\"View.xaml\" /><None Include=\"Code.cs\" /></ItemGroup></Project>"));
+    File.WriteAllText(Path.Combine(folder, "View.xaml"), "<UserControl />");
+    File.WriteAllText(Path.Combine(folder, "Code.cs"), "class Code { }");
+    var intermediate = Directory.CreateDirectory(Path.Combine(folder, "obj", "Debug", "net10.0")).FullName;
+    File.WriteAllText(Path.Combine(intermediate, "App_MarkupCompile.cache"), "");
+    File.WriteAllText(Path.Combine(intermediate, "App.AssemblyInfo.cs"), "");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var updated = new System.Collections.Concurrent.ConcurrentQueue<JetBrains.ProjectModel.IProject>();
+    solution.GetComponent<JetBrains.Rider.Backend.Features.Xamarin.ProjectUpdatedListener>().Updated.Advise(definition.Lifetime, updated.Enqueue);
+
+    File.WriteAllText(Path.Combine(folder, "Code.cs"), "class Code { int x; }");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => updated.IsEmpty, TimeSpan.FromSeconds(3));
+    Assert.Empty(updated);
+
+    File.WriteAllText(Path.Combine(intermediate, "App_MarkupCompile.cache"), "");
+    File.WriteAllText(Path.Combine(folder, "View.xaml"), "<UserControl x:Name=\"View\" />");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => updated.IsEmpty, TimeSpan.FromSeconds(30));
+    Assert.Same(solution.GetAllProjects().Single(), updated.First());
+    Assert.False(File.Exists(Path.Combine(intermediate, "App_MarkupCompile.cache")));
+    Assert.True(File.Exists(Path.Combine(intermediate, "App.AssemblyInfo.cs")));
+  }
+
   // Refactorings: a rename of a project, as the platform's refactoring runs it through the
   // product's support, tells the IDE a rename is on, gives the project its new name and project file
   // in the solution file and tells the IDE of the project renamed, under the new name.
