@@ -174,6 +174,37 @@ public class ProjectModelJobsTests
     Assert.Same(project, Assert.Single(updated));
   }
 
+  // Live file tracking: a XAML file of a project changed on disk reloads the project, as the XAML
+  // reload policy says, which first deletes the markup compiler's caches of the project's
+  // intermediate folders (asked for any item); a change of a C# file reloads nothing.
+  [Fact]
+  public void ReloadsAProjectWhoseXamlFileChanged()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), ConsoleProject.Replace("</Project>",
+      "<ItemGroup><None Include=\"View.xaml\" /><None Include=\"Code.cs\" /></ItemGroup></Project>"));
+    File.WriteAllText(Path.Combine(folder, "View.xaml"), "<UserControl />");
+    File.WriteAllText(Path.Combine(folder, "Code.cs"), "class Code { }");
+    var intermediate = Directory.CreateDirectory(Path.Combine(folder, "obj", "Debug", "net10.0")).FullName;
+    File.WriteAllText(Path.Combine(intermediate, "App_MarkupCompile.cache"), "");
+    File.WriteAllText(Path.Combine(intermediate, "App.AssemblyInfo.cs"), "");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var updated = new System.Collections.Concurrent.ConcurrentQueue<JetBrains.ProjectModel.IProject>();
+    solution.GetComponent<JetBrains.Rider.Backend.Features.Xamarin.ProjectUpdatedListener>().Updated.Advise(definition.Lifetime, updated.Enqueue);
+
+    File.WriteAllText(Path.Combine(folder, "Code.cs"), "class Code { int x; }");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => updated.IsEmpty, TimeSpan.FromSeconds(3));
+    Assert.Empty(updated);
+
+    File.WriteAllText(Path.Combine(intermediate, "App_MarkupCompile.cache"), "");
+    File.WriteAllText(Path.Combine(folder, "View.xaml"), "<UserControl x:Name=\"View\" />");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => updated.IsEmpty, TimeSpan.FromSeconds(30));
+    Assert.Same(solution.GetAllProjects().Single(), updated.First());
+    Assert.False(File.Exists(Path.Combine(intermediate, "App_MarkupCompile.cache")));
+    Assert.True(File.Exists(Path.Combine(intermediate, "App.AssemblyInfo.cs")));
+  }
+
   // Refactorings: a rename of a project, as the platform's refactoring runs it through the
   // product's support, tells the IDE a rename is on, gives the project its new name and project file
   // in the solution file and tells the IDE of the project renamed, under the new name.
@@ -393,6 +424,80 @@ public class ProjectModelJobsTests
     Assert.Equal(new[] { "Projects", "WixProjectExtensionsFolder_Text" }, Under(dependencies));
     Assert.Equal(new[] { "App" }, Under(Id(dependencies, "Projects")));
     Assert.Equal(new[] { "Backend.Tests", "WixUtil" }, Under(Id(dependencies, "WixProjectExtensionsFolder_Text")));
+  }
+
+  // A Visual Basic project's properties: the General tab has the language section of the VB provider
+  // (the language versions, the project's one chosen, and the Option switches with their defaults
+  // where the project sets none); the inspections' tab has the VB language level. Applied, the Option
+  // chosen is written into the project file and the level into the project's settings.
+  [Fact]
+  public void EditsTheLanguageItemsOfAVisualBasicProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "App.vbproj");
+    File.WriteAllText(projectFile, "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework>" +
+      "<LangVersion>16.9</LangVersion><OptionStrict>On</OptionStrict></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
+    var project = solution.GetAllProjects().Single();
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(project);
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !(model.Sessions.TryGetValue(sessionId, out var opened) && opened.TabGroups.Any(g => g.Tabs.Any(t => t.Title == "Inspections" && t.Content.Maybe.HasValue))),
+      TimeSpan.FromSeconds(30));
+    var session = model.Sessions[sessionId];
+    var tabs = session.TabGroups.First().Tabs;
+    var language = tabs[0].Content.Value.Sections.Single(section => section.Title == "Language").Items.Cast<RdEditPropertyItemComboBox>().ToDictionary(item => item.Id);
+    Assert.Equal(new[] { "LangVersion", "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }, language.Keys);
+    Assert.Equal(new[] { "default", "latest", "16.9", "16" }, language["LangVersion"].Values.Take(4).Select(value => value.Id));
+    Assert.Equal("16.9", language["LangVersion"].Value.Value.Id);
+    Assert.Equal(new[] { "On", "On", "Off", "Binary" }, new[] { "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }.Select(id => language[id].Value.Value.Id));
+    var level = (RdEditPropertyItemComboBox)tabs.Single(tab => tab.Title == "Inspections").Content.Value.Sections.Single().Items.Single();
+    Assert.Equal("Default", level.Value.Value.Id);
+
+    scheduler.Queue(() =>
+    {
+      language["OptionStrict"].Value.Value = language["OptionStrict"].Values.Single(value => value.Id == "Off");
+      level.Value.Value = level.Values.Single(value => value.Id == "VB15");
+    });
+    Assert.True(ProjectTemplatesTests.Call(scheduler, session.Apply, JetBrains.Core.Unit.Instance));
+    Assert.Contains("<OptionStrict>Off</OptionStrict>", File.ReadAllText(projectFile));
+    Assert.Equal(JetBrains.MelbeTra.Psi.VB.Impl.MelbeTraSettingsVBLanguageLevel.VB15,
+      JetBrains.MelbeTra.Feature.Services.VB.PropertiesExtender.VBLanguageProperty.GetVBLanguageProperty(project));
+  }
+
+  // A program of one file from the IDE's template: made on the solution's node, the file is named after
+  // the node beside the solution file and joins the solution's "Solution Items" folder (level 0); the
+  // same name again makes nothing; made on an external folder outside the solution, it is only written
+  // (level -1).
+  [Fact]
+  public void MakesAFileBasedProgramOnTheSolutionAndOnAnExternalFolder()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var solutionFile = WriteSolution(folder, ConsoleProject);
+    var external = Directory.CreateTempSubdirectory("external").FullName;
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = OpenWithIde(definition.Lifetime, folder);
+    var handler = solution.GetComponent<JetBrains.Rider.Backend.Features.ProjectModel.FileTemplates.FileBasedAppFileTemplateHandler>();
+    RdFileBasedAppCreated Create(RdProjectModelEntity entity)
+    {
+      var task = handler.CreateSingleRunFileFromSolutionHandlerAsync(definition.Lifetime, entity);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !task.IsCompleted, TimeSpan.FromSeconds(30));
+      return task.Result;
+    }
+
+    var created = Create(new RdSolutionRootEntity("Script"));
+    Assert.Equal(Path.Combine(folder, "Script.cs"), created.Path.Value);
+    Assert.Equal(0, created.FolderLevel);
+    Assert.StartsWith("#!/usr/bin/env dotnet", File.ReadAllText(Path.Combine(folder, "Script.cs")));
+    Assert.Contains("Script.cs = Script.cs", File.ReadAllText(solutionFile));
+    Assert.Null(Create(new RdSolutionRootEntity("Script")));
+
+    var outside = Create(new RdExternalFolderEntity("Tool", new RdPath(external)));
+    Assert.Equal(-1, outside.FolderLevel);
+    Assert.True(File.Exists(Path.Combine(external, "Tool.cs")));
+    Assert.DoesNotContain("Tool.cs", File.ReadAllText(solutionFile));
   }
 
   // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
