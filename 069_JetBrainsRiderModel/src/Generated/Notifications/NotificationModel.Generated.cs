@@ -29,9 +29,10 @@ namespace JetBrains.Rider.Model.Notifications
 		public RdNotificationEntryType Type { get; private set; }
 		public System.Collections.Generic.List<NotificationHyperlink> Hyperlinks { get; private set; }
 		public string GroupId { get; private set; }
+		public string Tag { get; private set; }
 		
 		//initializer
-		public NotificationModel(string projectId, string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks, string groupId)
+		public NotificationModel(string projectId, string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks, string groupId, string tag)
 		{
 			if (title == null) throw new ArgumentNullException("title");
 			if (body == null) throw new ArgumentNullException("body");
@@ -43,10 +44,14 @@ namespace JetBrains.Rider.Model.Notifications
 			Type = type;
 			Hyperlinks = hyperlinks;
 			GroupId = groupId;
+			Tag = tag;
 		}
+		//secondary constructor
+		public NotificationModel(string projectId, string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks, string groupId)
+			: this(projectId, title, body, isImportant, type, hyperlinks, groupId, null) {}
 		/// <summary>A notification of no project and no group.</summary>
 		public NotificationModel(string title, string body, bool isImportant, RdNotificationEntryType type, System.Collections.Generic.List<NotificationHyperlink> hyperlinks)
-			: this(null, title, body, isImportant, type, hyperlinks, null) {}
+			: this(null, title, body, isImportant, type, hyperlinks, null, null) {}
 		
 		//statics
 		public static CtxReadDelegate<NotificationModel> Read = (ctx, reader) =>
@@ -58,7 +63,8 @@ namespace JetBrains.Rider.Model.Notifications
 			var type = NotificationModel.ReadRdNotificationEntryType(ctx, reader);
 			var hyperlinks = NotificationModel.ReadNotificationHyperlinkList(ctx, reader);
 			var groupId = NotificationModel.ReadStringNullable(ctx, reader);
-			var _result = new NotificationModel(projectId, title, body, isImportant, type, hyperlinks, groupId);
+			var tag = NotificationModel.ReadStringNullable(ctx, reader);
+			var _result = new NotificationModel(projectId, title, body, isImportant, type, hyperlinks, groupId, tag);
 			return _result;
 		};
 		public static CtxWriteDelegate<NotificationModel> Write = (ctx, writer, value) =>
@@ -70,6 +76,7 @@ namespace JetBrains.Rider.Model.Notifications
 			NotificationModel.WriteRdNotificationEntryType(ctx, writer, value.Type);
 			NotificationModel.WriteNotificationHyperlinkList(ctx, writer, value.Hyperlinks);
 			NotificationModel.WriteStringNullable(ctx, writer, value.GroupId);
+			NotificationModel.WriteStringNullable(ctx, writer, value.Tag);
 		};
 		public static JetBrains.Rd.CtxReadDelegate<string> ReadStringNullable = JetBrains.Rd.Impl.Serializers.ReadString.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<string> WriteStringNullable = JetBrains.Rd.Impl.Serializers.WriteString.NullableClass();
@@ -90,7 +97,7 @@ namespace JetBrains.Rider.Model.Notifications
 		{
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			return Equals(ProjectId, other.ProjectId) && Equals(Title, other.Title) && Equals(Body, other.Body) && IsImportant == other.IsImportant && Type == other.Type && System.Linq.Enumerable.SequenceEqual(Hyperlinks, other.Hyperlinks) && Equals(GroupId, other.GroupId);
+			return Equals(ProjectId, other.ProjectId) && Equals(Title, other.Title) && Equals(Body, other.Body) && IsImportant == other.IsImportant && Type == other.Type && System.Linq.Enumerable.SequenceEqual(Hyperlinks, other.Hyperlinks) && Equals(GroupId, other.GroupId) && Equals(Tag, other.Tag);
 		}
 		//hash code trait
 		public override int GetHashCode()
@@ -104,6 +111,7 @@ namespace JetBrains.Rider.Model.Notifications
 				hash = hash * 31 + (int) Type;
 				hash = hash * 31 + System.Linq.Enumerable.Aggregate(Hyperlinks, 0, (h, e) => h * 31 + System.Collections.Generic.EqualityComparer<object>.Default.GetHashCode(e));
 				hash = hash * 31 + (GroupId != null ? GroupId.GetHashCode() : 0);
+				hash = hash * 31 + (Tag != null ? Tag.GetHashCode() : 0);
 				return hash;
 			}
 		}
@@ -119,6 +127,7 @@ namespace JetBrains.Rider.Model.Notifications
 				printer.Print("type = "); Type.PrintEx(printer); printer.Println();
 				printer.Print("hyperlinks = "); Hyperlinks.PrintEx(printer); printer.Println();
 				printer.Print("groupId = "); GroupId.PrintEx(printer); printer.Println();
+				printer.Print("tag = "); Tag.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

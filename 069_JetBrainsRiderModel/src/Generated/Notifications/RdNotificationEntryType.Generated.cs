@@ -22,6 +22,7 @@ namespace JetBrains.Rider.Model.Notifications
 	public enum RdNotificationEntryType {
 		INFO,
 		WARN,
-		ERROR
+		ERROR,
+		ERROR_MESSAGE
 	}
 }
