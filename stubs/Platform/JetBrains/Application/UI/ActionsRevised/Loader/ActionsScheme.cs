@@ -14,7 +14,7 @@ using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 namespace JetBrains.Application.UI.ActionsRevised.Loader
 {
   [ShellComponent]
-  public class ActionsScheme
+  public class ActionsScheme : IActionDefs
   {
     private readonly Dictionary<Type, IActionNodeDef> myNodes = new Dictionary<Type, IActionNodeDef>();
 
@@ -40,6 +40,9 @@ namespace JetBrains.Application.UI.ActionsRevised.Loader
     }
 
     public IDictionary<string, IActionNodeDef> ActionIdToNodes { get; }
+
+    /// <summary>The id of the loaded action of the type.</summary>
+    public string GetActionId<T>() => myNodes[typeof(T)].ActionId;
 
     /// <summary>A resource class's text of the given name; the name itself where no class is given.</summary>
     private static string ResourceText(Type resourceType, string name) =>

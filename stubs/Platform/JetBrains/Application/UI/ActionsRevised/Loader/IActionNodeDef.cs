@@ -4,7 +4,7 @@ using System;
 
 namespace JetBrains.Application.UI.ActionsRevised.Loader
 {
-  public interface IActionNodeDef
+  public interface IActionNodeDef : IActionDefWithIdDescriptor
   {
     string ActionId { get; }
     string Text { get; }
