@@ -21,6 +21,10 @@ namespace JetBrains.DocumentModel
     /// <summary>The range of the whole text of the document.</summary>
     public static DocumentRange GetDocumentRange(this IDocument document) => new DocumentRange(document, new JetBrains.Util.TextRange(0, document.GetTextLength()));
 
+    /// <summary>The range of a line's text, without its line break.</summary>
+    public static DocumentRange GetLineDocumentRange(this IDocument document, Int32<DocLine> line) =>
+      new DocumentRange(document, new JetBrains.Util.TextRange(document.GetLineStartOffset(line), document.GetLineEndOffsetNoLineBreak(line)));
+
     /// <summary>The number of lines of the document (one more than its line breaks).</summary>
     public static Int32<DocLine> GetLineCount(this IDocument document) => new Int32<DocLine>(document.GetText().Split('\n').Length);
 

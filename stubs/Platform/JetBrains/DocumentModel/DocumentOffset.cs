@@ -27,6 +27,8 @@ namespace JetBrains.DocumentModel
     public static DocumentOffset operator +(DocumentOffset offset, int delta) => new DocumentOffset(offset.Document, offset.Offset + delta);
     public static bool operator <(DocumentOffset left, DocumentOffset right) => left.Offset < right.Offset;
     public static bool operator >(DocumentOffset left, DocumentOffset right) => left.Offset > right.Offset;
+    public static bool operator ==(DocumentOffset left, DocumentOffset right) => left.Equals(right);
+    public static bool operator !=(DocumentOffset left, DocumentOffset right) => !left.Equals(right);
     public override string ToString() => $"{Offset} in {Document?.Moniker}";
   }
 }

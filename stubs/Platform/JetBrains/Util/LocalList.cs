@@ -13,6 +13,7 @@ namespace JetBrains.Util
     public T Single() => System.Linq.Enumerable.Single(ResultingList());
     public IList<T> ResultingList() => myList ?? new List<T>();
     public T[] ToArray() => myList?.ToArray() ?? System.Array.Empty<T>();
+    public void Reverse() => myList?.Reverse();
     public IReadOnlyList<T> ReadOnlyList() => myList ?? (IReadOnlyList<T>)new List<T>();
     public List<T>.Enumerator GetEnumerator() => (myList ??= new List<T>()).GetEnumerator();
   }

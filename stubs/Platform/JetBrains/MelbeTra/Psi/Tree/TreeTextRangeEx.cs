@@ -56,6 +56,9 @@ namespace JetBrains.MelbeTra.Psi.Tree
     public static IEnumerable<ITokenNode> PrevTokens(this ITreeNode token) =>
       token.Root().Tokens().TakeWhile(previous => previous != token).Reverse();
 
+    /// <summary>The token and the tokens before it, the nearest first.</summary>
+    public static IEnumerable<ITokenNode> SelfAndPrevTokens(this ITokenNode token) => new[] { token }.Concat(token.PrevTokens());
+
     [System.ThreadStatic] private static HashSet<ITreeNode> ourSkipped;
 
     /// <summary>While this thread walks a subtree (ThisAndDescendants), skips the subtree below the node just walked.</summary>

@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   public interface IReferenceExpression : ICSharpExpression
   {
     IReference Reference { get; }
+    ICSharpIdentifier NameIdentifier { get; }
   }
 }

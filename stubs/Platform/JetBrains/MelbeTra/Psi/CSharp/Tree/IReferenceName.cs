@@ -4,5 +4,7 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
   public interface IReferenceName : ICSharpTreeNode
   {
     string ShortName { get; }
+    ICSharpIdentifier NameIdentifier { get; }
+    JetBrains.MelbeTra.Psi.Resolve.IReference Reference { get; }
   }
 }
