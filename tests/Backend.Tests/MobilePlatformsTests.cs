@@ -184,6 +184,38 @@ public class MobilePlatformsTests
     Assert.Equal("33", api.Value.Value.Id);
   }
 
+  // A project's properties: an Android project gets the Android tab with a check box per ABI (the
+  // default one checked while the project names none); ticking another writes the checked ABIs,
+  // joined in the tab's order, as one property of the project file.
+  [Fact]
+  public void WritesTheCheckedAbisOfAnAndroidProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "Phone.csproj");
+    File.WriteAllText(projectFile,
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    RdEditProjectPropertyTab android = null;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => android ??= model.Sessions.TryGetValue(sessionId, out var session)
+        ? session.TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault(tab => tab.Title == "Android") : null);
+      return android == null;
+    }, System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => android.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
+    var abis = android.Content.Value.Sections.First().Items.OfType<RdEditPropertyItemCheckBox>().ToList();
+    Assert.Equal(new[] { "armeabi-v7a" }, abis.Where(abi => abi.Value.Value).Select(abi => abi.Title));
+
+    scheduler.Queue(() => abis.Single(abi => abi.Title == "x86_64").Value.Value = true);
+    Assert.True(ProjectTemplatesTests.Call(scheduler, model.Sessions[sessionId].Apply, JetBrains.Core.Unit.Instance));
+    Assert.Contains("<AndroidSupportedAbis>armeabi-v7a;x86_64</AndroidSupportedAbis>", File.ReadAllText(projectFile));
+  }
+
   // A Windows Store app project for x64 is listed as runnable under the UWP deployment's kind, run by
   // the WinRT launcher that the application's packages ship for that processor.
   [Fact]

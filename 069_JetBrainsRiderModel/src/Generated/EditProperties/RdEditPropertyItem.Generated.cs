@@ -24,16 +24,16 @@ namespace JetBrains.Rider.Model
 	{
 		//fields
 		public string Id { get; private set; }
-		public string Description { get; private set; }
+		public string Title { get; private set; }
 		public RdEditPropertyBinding Binding { get; private set; }
 		
 		//initializer
-		protected RdEditPropertyItem(string id, string description, RdEditPropertyBinding binding)
+		protected RdEditPropertyItem(string id, string title, RdEditPropertyBinding binding)
 		{
 			if (id == null) throw new ArgumentNullException("id");
-			if (description == null) throw new ArgumentNullException("description");
+			if (title == null) throw new ArgumentNullException("title");
 			Id = id;
-			Description = description;
+			Title = title;
 			Binding = binding;
 		}
 		//statics

@@ -27,7 +27,7 @@ namespace JetBrains.Rider.Model
 		public string ActionArgument { get; private set; }
 		
 		//initializer
-		public RdEditPropertyItemActionLink(string id, string description, RdEditPropertyBinding binding, string actionId, string actionArgument) : base(id, description, binding)
+		public RdEditPropertyItemActionLink(string id, string title, RdEditPropertyBinding binding, string actionId, string actionArgument) : base(id, title, binding)
 		{
 			if (actionId == null) throw new ArgumentNullException("actionId");
 			if (actionArgument == null) throw new ArgumentNullException("actionArgument");
@@ -41,18 +41,18 @@ namespace JetBrains.Rider.Model
 		{
 			var _id = RdId.Read(reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var description = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var binding = RdEditPropertyItemActionLink.ReadRdEditPropertyBindingNullable(ctx, reader);
 			var actionId = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var actionArgument = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new RdEditPropertyItemActionLink(id, description, binding, actionId, actionArgument).WithId(_id);
+			var _result = new RdEditPropertyItemActionLink(id, title, binding, actionId, actionArgument).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdEditPropertyItemActionLink> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Description);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
 			RdEditPropertyItemActionLink.WriteRdEditPropertyBindingNullable(ctx, writer, value.Binding);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.ActionId);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.ActionArgument);
@@ -65,7 +65,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdEditPropertyItemActionLink (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("description = "); Description.PrintEx(printer); printer.Println();
+				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
 				printer.Print("binding = "); Binding.PrintEx(printer); printer.Println();
 				printer.Print("actionId = "); ActionId.PrintEx(printer); printer.Println();
 				printer.Print("actionArgument = "); ActionArgument.PrintEx(printer); printer.Println();

@@ -29,7 +29,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Value => _Value;
 		
 		//initializer
-		private RdEditPropertyItemCheckBox(string id, string description, RdEditPropertyBinding binding, bool isEnabled, bool isInverted, JetBrains.Rd.Impl.RdProperty<bool> value) : base(id, description, binding)
+		private RdEditPropertyItemCheckBox(string id, string title, RdEditPropertyBinding binding, bool isEnabled, bool isInverted, JetBrains.Rd.Impl.RdProperty<bool> value) : base(id, title, binding)
 		{
 			if (value == null) throw new ArgumentNullException("value");
 			
@@ -41,9 +41,9 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("value", _Value));
 		}
 		//primary constructor
-		public RdEditPropertyItemCheckBox(string id, string description, RdEditPropertyBinding binding, bool isEnabled, bool isInverted) : this(
+		public RdEditPropertyItemCheckBox(string id, string title, RdEditPropertyBinding binding, bool isEnabled, bool isInverted) : this(
 			id,
-			description,
+			title,
 			binding,
 			isEnabled,
 			isInverted,
@@ -54,19 +54,19 @@ namespace JetBrains.Rider.Model
 		{
 			var _id = RdId.Read(reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var description = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var binding = RdEditPropertyItemCheckBox.ReadRdEditPropertyBindingNullable(ctx, reader);
 			var isEnabled = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var isInverted = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var value = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
-			var _result = new RdEditPropertyItemCheckBox(id, description, binding, isEnabled, isInverted, value).WithId(_id);
+			var _result = new RdEditPropertyItemCheckBox(id, title, binding, isEnabled, isInverted, value).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdEditPropertyItemCheckBox> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Description);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
 			RdEditPropertyItemCheckBox.WriteRdEditPropertyBindingNullable(ctx, writer, value.Binding);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsEnabled);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsInverted);
@@ -80,7 +80,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdEditPropertyItemCheckBox (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("description = "); Description.PrintEx(printer); printer.Println();
+				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
 				printer.Print("binding = "); Binding.PrintEx(printer); printer.Println();
 				printer.Print("isEnabled = "); IsEnabled.PrintEx(printer); printer.Println();
 				printer.Print("isInverted = "); IsInverted.PrintEx(printer); printer.Println();

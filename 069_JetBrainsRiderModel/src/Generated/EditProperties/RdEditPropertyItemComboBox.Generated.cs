@@ -28,7 +28,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<RdEditPropertyItemComboBoxValue> Value => _Value;
 		
 		//initializer
-		private RdEditPropertyItemComboBox(string id, string description, RdEditPropertyBinding binding, System.Collections.Generic.List<RdEditPropertyItemComboBoxValue> values, JetBrains.Rd.Impl.RdProperty<RdEditPropertyItemComboBoxValue> value) : base(id, description, binding)
+		private RdEditPropertyItemComboBox(string id, string title, RdEditPropertyBinding binding, System.Collections.Generic.List<RdEditPropertyItemComboBoxValue> values, JetBrains.Rd.Impl.RdProperty<RdEditPropertyItemComboBoxValue> value) : base(id, title, binding)
 		{
 			if (values == null) throw new ArgumentNullException("values");
 			if (value == null) throw new ArgumentNullException("value");
@@ -41,9 +41,9 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("value", _Value));
 		}
 		//primary constructor
-		public RdEditPropertyItemComboBox(string id, string description, RdEditPropertyBinding binding, System.Collections.Generic.List<RdEditPropertyItemComboBoxValue> values) : this(
+		public RdEditPropertyItemComboBox(string id, string title, RdEditPropertyBinding binding, System.Collections.Generic.List<RdEditPropertyItemComboBoxValue> values) : this(
 			id,
-			description,
+			title,
 			binding,
 			values,
 			new JetBrains.Rd.Impl.RdProperty<RdEditPropertyItemComboBoxValue>(RdEditPropertyItemComboBox.ReadRdEditPropertyItemComboBoxValueNullable, RdEditPropertyItemComboBox.WriteRdEditPropertyItemComboBoxValueNullable)
@@ -53,18 +53,18 @@ namespace JetBrains.Rider.Model
 		{
 			var _id = RdId.Read(reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var description = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var binding = RdEditPropertyItemComboBox.ReadRdEditPropertyBindingNullable(ctx, reader);
 			var values = RdEditPropertyItemComboBox.ReadRdEditPropertyItemComboBoxValueList(ctx, reader);
 			var value = JetBrains.Rd.Impl.RdProperty<RdEditPropertyItemComboBoxValue>.Read(ctx, reader, RdEditPropertyItemComboBox.ReadRdEditPropertyItemComboBoxValueNullable, RdEditPropertyItemComboBox.WriteRdEditPropertyItemComboBoxValueNullable);
-			var _result = new RdEditPropertyItemComboBox(id, description, binding, values, value).WithId(_id);
+			var _result = new RdEditPropertyItemComboBox(id, title, binding, values, value).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdEditPropertyItemComboBox> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Description);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
 			RdEditPropertyItemComboBox.WriteRdEditPropertyBindingNullable(ctx, writer, value.Binding);
 			RdEditPropertyItemComboBox.WriteRdEditPropertyItemComboBoxValueList(ctx, writer, value.Values);
 			JetBrains.Rd.Impl.RdProperty<RdEditPropertyItemComboBoxValue>.Write(ctx, writer, value._Value);
@@ -81,7 +81,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdEditPropertyItemComboBox (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("description = "); Description.PrintEx(printer); printer.Println();
+				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
 				printer.Print("binding = "); Binding.PrintEx(printer); printer.Println();
 				printer.Print("values = "); Values.PrintEx(printer); printer.Println();
 				printer.Print("value = "); _Value.PrintEx(printer); printer.Println();

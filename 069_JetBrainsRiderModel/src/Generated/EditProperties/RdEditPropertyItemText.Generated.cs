@@ -26,7 +26,7 @@ namespace JetBrains.Rider.Model
 		public string Text { get; private set; }
 		
 		//initializer
-		public RdEditPropertyItemText(string id, string description, RdEditPropertyBinding binding, string text) : base(id, description, binding)
+		public RdEditPropertyItemText(string id, string title, RdEditPropertyBinding binding, string text) : base(id, title, binding)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			
@@ -38,17 +38,17 @@ namespace JetBrains.Rider.Model
 		{
 			var _id = RdId.Read(reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var description = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var binding = RdEditPropertyItemText.ReadRdEditPropertyBindingNullable(ctx, reader);
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var _result = new RdEditPropertyItemText(id, description, binding, text).WithId(_id);
+			var _result = new RdEditPropertyItemText(id, title, binding, text).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdEditPropertyItemText> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Description);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
 			RdEditPropertyItemText.WriteRdEditPropertyBindingNullable(ctx, writer, value.Binding);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 		};
@@ -60,7 +60,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdEditPropertyItemText (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("description = "); Description.PrintEx(printer); printer.Println();
+				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
 				printer.Print("binding = "); Binding.PrintEx(printer); printer.Println();
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 			}

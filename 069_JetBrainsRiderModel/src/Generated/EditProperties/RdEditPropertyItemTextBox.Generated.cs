@@ -32,7 +32,7 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> Value => _Value;
 		
 		//initializer
-		private RdEditPropertyItemTextBox(string id, string description, RdEditPropertyBinding binding, bool isEnabled, bool hasBrowseButton, bool isFolder, string actionId, string actionText, JetBrains.Rd.Impl.RdProperty<string> value) : base(id, description, binding)
+		private RdEditPropertyItemTextBox(string id, string title, RdEditPropertyBinding binding, bool isEnabled, bool hasBrowseButton, bool isFolder, string actionId, string actionText, JetBrains.Rd.Impl.RdProperty<string> value) : base(id, title, binding)
 		{
 			if (value == null) throw new ArgumentNullException("value");
 			
@@ -48,9 +48,9 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("value", _Value));
 		}
 		//primary constructor
-		public RdEditPropertyItemTextBox(string id, string description, RdEditPropertyBinding binding, bool isEnabled, bool hasBrowseButton, bool isFolder, string actionId, string actionText) : this(
+		public RdEditPropertyItemTextBox(string id, string title, RdEditPropertyBinding binding, bool isEnabled, bool hasBrowseButton, bool isFolder, string actionId, string actionText) : this(
 			id,
-			description,
+			title,
 			binding,
 			isEnabled,
 			hasBrowseButton,
@@ -64,7 +64,7 @@ namespace JetBrains.Rider.Model
 		{
 			var _id = RdId.Read(reader);
 			var id = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			var description = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			var title = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var binding = RdEditPropertyItemTextBox.ReadRdEditPropertyBindingNullable(ctx, reader);
 			var isEnabled = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
 			var hasBrowseButton = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
@@ -72,14 +72,14 @@ namespace JetBrains.Rider.Model
 			var actionId = RdEditPropertyItemTextBox.ReadStringNullable(ctx, reader);
 			var actionText = RdEditPropertyItemTextBox.ReadStringNullable(ctx, reader);
 			var value = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, RdEditPropertyItemTextBox.ReadStringNullable, RdEditPropertyItemTextBox.WriteStringNullable);
-			var _result = new RdEditPropertyItemTextBox(id, description, binding, isEnabled, hasBrowseButton, isFolder, actionId, actionText, value).WithId(_id);
+			var _result = new RdEditPropertyItemTextBox(id, title, binding, isEnabled, hasBrowseButton, isFolder, actionId, actionText, value).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<RdEditPropertyItemTextBox> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Id);
-			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Description);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Title);
 			RdEditPropertyItemTextBox.WriteRdEditPropertyBindingNullable(ctx, writer, value.Binding);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsEnabled);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.HasBrowseButton);
@@ -98,7 +98,7 @@ namespace JetBrains.Rider.Model
 			printer.Println("RdEditPropertyItemTextBox (");
 			using (printer.IndentCookie()) {
 				printer.Print("id = "); Id.PrintEx(printer); printer.Println();
-				printer.Print("description = "); Description.PrintEx(printer); printer.Println();
+				printer.Print("title = "); Title.PrintEx(printer); printer.Println();
 				printer.Print("binding = "); Binding.PrintEx(printer); printer.Println();
 				printer.Print("isEnabled = "); IsEnabled.PrintEx(printer); printer.Println();
 				printer.Print("hasBrowseButton = "); HasBrowseButton.PrintEx(printer); printer.Println();

@@ -2,7 +2,8 @@
 // the properties of a project (by its id in the project view), it reads the project's MSBuild
 // properties (those its file writes and the common ones, as MSBuild evaluates them), and publishes a
 // session with the General tab (the output type, target framework and general items of the providers that apply),
-// the tabs of the MSBuild tab providers that apply, and the tabs of the project file's XML. When the
+// the tabs of the MSBuild tab providers that apply, those of the configuration tab providers that give
+// sections for the project, and the tabs of the project file's XML. When the
 // IDE applies the session, each changed item is written: an MSBuild item's properties into the
 // project file's first property group (a null value removes the property), an XML item's values into
 // its paths; then the project is read anew.
@@ -40,12 +41,14 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
     private readonly IEnumerable<DefaultTargetFrameworkListProvider> myTargetFrameworkProviders;
     private readonly IEnumerable<GeneralApplicationItemsProvider> myGeneralProviders;
     private readonly IEnumerable<XDocumentTabProviderBase> myXmlProviders;
+    private readonly IEnumerable<IMsBuildConfigurationTabProvider> myConfigurationTabProviders;
     private readonly ILogger myLogger;
     private int myLastSessionId;
 
     public EditProjectPropertiesHost(Lifetime lifetime, ISolution solution, ProjectModelViewHost viewHost, IEnumerable<IMsBuildPropertiesTabProvider> tabProviders,
       IEnumerable<DefaultOutputTypeListProvider> outputTypeProviders, IEnumerable<GeneralApplicationItemsProvider> generalProviders,
-      IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger, IEnumerable<DefaultTargetFrameworkListProvider> targetFrameworkProviders)
+      IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger, IEnumerable<DefaultTargetFrameworkListProvider> targetFrameworkProviders,
+      IEnumerable<IMsBuildConfigurationTabProvider> configurationTabProviders)
     {
       myLifetime = lifetime;
       mySolution = solution;
@@ -55,6 +58,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
       myTargetFrameworkProviders = targetFrameworkProviders;
       myGeneralProviders = generalProviders;
       myXmlProviders = xmlProviders;
+      myConfigurationTabProviders = configurationTabProviders;
       myLogger = logger;
       var model = solution.GetProtocolSolution().GetEditProjectPropertiesModel();
       model.Open.Set(projectId =>
@@ -95,6 +99,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
       var tabs = new List<RdEditProjectPropertyTab> { Tab("General", new List<RdEditPropertySection> { general }) };
       foreach (var provider in myTabProviders.Where(p => p.IsApplicable(project)).OrderBy(p => p.Order))
         tabs.Add(Tab(provider.TabTitle, provider.CreateSections(myLifetime, project, properties, preserver).ToList()));
+      foreach (var provider in myConfigurationTabProviders.OrderBy(p => p.Order))
+        if (provider.CreateSections(myLifetime, project, properties, preserver) is { Count: > 0 } sections)
+          tabs.Add(Tab(provider.GetTabTitle(project), sections.ToList()));
       msBuildItems.AddRange(tabs.SelectMany(Items));
       session.TabGroups.Add(new RdEditProjectPropertyTabGroup("Properties", tabs));
 
@@ -120,7 +127,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
           if (xmlItems.TryGetValue(item, out var provider))
             foreach (var value in provider.GetValues(item, project)) XDocumentUtils.SetValue(edited, value.First, value.Second);
           else
-            foreach (var (name, value) in preserver.GetChanges(item)) SetProperty(edited, name, value);
+            foreach (var (name, value) in preserver.GetChanges(item, msBuildItems)) SetProperty(edited, name, value);
         }
         edited.Save(file);
         myLogger.Info($"Wrote {changed.Count} changed properties of {project.Name}");

@@ -15,6 +15,6 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.U
       _ => null
     };
 
-    public static string GetNewOrInitialPropertyValue(RdEditPropertyItem item, string initialValue) => GetNewPropertyValue(item) ?? initialValue;
+    public static string GetNewOrInitialPropertyValue(RdEditPropertyItem item, string initialValue = null) => GetNewPropertyValue(item) ?? initialValue;
   }
 }

@@ -10,7 +10,8 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
   public interface IMsBuildPreserver
   {
     void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler);
-    void RegisterCustomHandlerList(string itemId, Func<RdEditPropertyItem, IList<CustomHandlerResult>> handler);
+    /// <summary>The handler of all the items that share the id: it is given them as one list.</summary>
+    void RegisterCustomHandlerList(string itemId, Func<IList<RdEditPropertyItem>, CustomHandlerResult> handler);
     T GetOrCreateDataNoLock<T>(string key, Func<T> create);
   }
 }

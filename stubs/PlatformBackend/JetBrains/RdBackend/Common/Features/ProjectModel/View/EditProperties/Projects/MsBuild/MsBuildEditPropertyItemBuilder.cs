@@ -42,19 +42,20 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     }
 
     public static RdEditPropertySection AddCheckBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name, string caption,
-      bool defaultValue = false, RdEditPropertyBinding binding = null)
+      RdEditPropertyBinding binding = null)
     {
       var value = ValueOf(properties, name);
-      return section.Add(EditPropertyItemBuilder.CheckBox(value == null ? defaultValue : string.Equals(value, "true", StringComparison.OrdinalIgnoreCase), caption, name, binding));
+      return section.Add(EditPropertyItemBuilder.CheckBox(string.Equals(value, "true", StringComparison.OrdinalIgnoreCase), caption, name, binding));
     }
 
-    /// <summary>A check box that is checked while the property is false.</summary>
+    /// <summary>A check box that is checked while the property is false (an absent property counts as false); the
+    /// preserver writes it as any item, its value read inverted.</summary>
     public static RdEditPropertySection AddInvertedCheckBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name,
-      string caption, bool defaultValue = false, RdEditPropertyBinding binding = null)
+      string caption, IMsBuildPreserver preserver, RdEditPropertyBinding binding = null)
     {
       var value = ValueOf(properties, name);
       var item = new RdEditPropertyItemCheckBox(name, caption, binding, true, true);
-      item.Value.Value = value == null ? !defaultValue : !string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
+      item.Value.Value = value == null || !string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
       return section.Add(item);
     }
   }

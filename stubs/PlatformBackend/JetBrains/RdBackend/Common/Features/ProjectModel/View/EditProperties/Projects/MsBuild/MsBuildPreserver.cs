@@ -12,12 +12,13 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
   public sealed class MsBuildPreserver : IMsBuildPreserver
   {
     private readonly Dictionary<string, Func<RdEditPropertyItem, IList<CustomHandlerResult>>> myHandlers = new Dictionary<string, Func<RdEditPropertyItem, IList<CustomHandlerResult>>>();
+    private readonly Dictionary<string, Func<IList<RdEditPropertyItem>, CustomHandlerResult>> myListHandlers = new Dictionary<string, Func<IList<RdEditPropertyItem>, CustomHandlerResult>>();
     private readonly Dictionary<string, object> myData = new Dictionary<string, object>();
 
     public void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler) =>
       myHandlers[itemId] = item => handler(item) is { } result ? new[] { result } : Array.Empty<CustomHandlerResult>();
 
-    public void RegisterCustomHandlerList(string itemId, Func<RdEditPropertyItem, IList<CustomHandlerResult>> handler) => myHandlers[itemId] = handler;
+    public void RegisterCustomHandlerList(string itemId, Func<IList<RdEditPropertyItem>, CustomHandlerResult> handler) => myListHandlers[itemId] = handler;
 
     public T GetOrCreateDataNoLock<T>(string key, Func<T> create)
     {
@@ -25,12 +26,15 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
       return (T)data;
     }
 
-    /// <summary>The properties that the item writes: name and value, a null value removing the property.</summary>
-    public IEnumerable<(string Name, string Value)> GetChanges(RdEditPropertyItem item)
+    /// <summary>The properties that the item writes: name and value, a null value removing the property (a list
+    /// handler is given all the items of the edit that share the item's id).</summary>
+    public IEnumerable<(string Name, string Value)> GetChanges(RdEditPropertyItem item, IEnumerable<RdEditPropertyItem> items)
     {
-      if (myHandlers.TryGetValue(item.Id, out var handler))
+      var listHandler = myListHandlers.GetValueOrDefault(item.Id);
+      if (myHandlers.TryGetValue(item.Id, out var handler) || listHandler != null)
       {
-        foreach (var result in handler(item))
+        var results = listHandler == null ? handler(item) : listHandler(items.Where(i => i.Id == item.Id).ToList()) is { } one ? new[] { one } : Array.Empty<CustomHandlerResult>();
+        foreach (var result in results)
         {
           yield return (result.PropertyName, result.Value);
           if (result.PropertyToRemove != null) yield return (result.PropertyToRemove, null);
