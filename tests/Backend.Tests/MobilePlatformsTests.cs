@@ -216,6 +216,34 @@ public class MobilePlatformsTests
     Assert.Contains("<AndroidSupportedAbis>armeabi-v7a;x86_64</AndroidSupportedAbis>", File.ReadAllText(projectFile));
   }
 
+  // A project's properties: an iOS project gets the iOS tab; its signing identity, which no keychain
+  // here holds, stays chosen as a missing entry rather than being replaced by None.
+  [Fact]
+  public void KeepsTheMissingSigningIdentityOfAnIosProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>Xamarin.iOS</TargetFrameworkIdentifier><TargetFrameworkVersion>v1.0</TargetFrameworkVersion>" +
+      "<CodesignKey>iPhone Developer: Someone</CodesignKey></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    RdEditProjectPropertyTab ios = null;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => ios ??= model.Sessions.TryGetValue(sessionId, out var session)
+        ? session.TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault(tab => tab.Title == "iOS") : null);
+      return ios == null;
+    }, System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ios.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
+    var signing = ios.Content.Value.Sections.Single(section => section.Title == "BundleSigning_SectionName");
+    var identity = signing.Items.OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "CodesignKeyPropertyId");
+    Assert.Equal("iPhone Developer: Someone", identity.Value.Value.Id);
+  }
+
   // A Windows Store app project for x64 is listed as runnable under the UWP deployment's kind, run by
   // the WinRT launcher that the application's packages ship for that processor.
   [Fact]

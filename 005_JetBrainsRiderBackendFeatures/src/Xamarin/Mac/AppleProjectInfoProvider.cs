@@ -22,7 +22,7 @@ public class AppleProjectInfoProvider
   }
 
   [NotNull]
-  public AppleProjectInfo GetAppleProjectInfo([NotNull] IProject project, [CanBeNull] TargetFrameworkId targetFrameworkId)
+  public AppleProjectInfo GetAppleProjectInfo([NotNull] IProject project, [CanBeNull] TargetFrameworkId targetFrameworkId = null)
   {
     // Single throws when no provider claims the project or when more than one does, so provider
     // conditions must not overlap and this must only be called for Apple projects.

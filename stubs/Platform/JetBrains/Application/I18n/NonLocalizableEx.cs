@@ -5,6 +5,8 @@ namespace JetBrains.Application.I18n
   {
     public static string NON_LOCALIZABLE(this string text) => text;
 
+    public static string NonLocalizable(this string text) => text;
+
     /// <summary>Marks a string that is still to be translated.</summary>
     public static string TODO(this string text) => text;
 

@@ -26,14 +26,15 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.U
     }
 
     public static RdEditPropertyItemComboBox ComboBox(List<RdEditPropertyItemComboBoxValue> values, RdEditPropertyItemComboBoxValue selected, string caption, string id,
-      RdEditPropertyBinding binding = null)
+      RdEditPropertyBinding enableBinding = null)
     {
-      var item = new RdEditPropertyItemComboBox(id, caption, binding, values);
+      var item = new RdEditPropertyItemComboBox(id, caption, enableBinding, values);
       item.Value.Value = selected;
       return item;
     }
 
-    public static RdEditPropertyItemCheckBox CheckBox(bool isChecked, string caption, string id, RdEditPropertyBinding binding = null)
+    /// <summary>A check box (an advanced one is shown as any other here).</summary>
+    public static RdEditPropertyItemCheckBox CheckBox(bool isChecked, string caption, string id, RdEditPropertyBinding binding = null, bool isAdvanced = false)
     {
       var item = new RdEditPropertyItemCheckBox(id, caption, binding, true, false);
       item.Value.Value = isChecked;
@@ -47,8 +48,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.U
       return item;
     }
 
-    public static RdEditPropertyItemText Text(string text, string caption, string id = null, RdEditPropertyBinding binding = null) =>
-      new RdEditPropertyItemText(id ?? caption, caption, binding, text ?? "");
+    /// <summary>A text to read (every text is read-only here).</summary>
+    public static RdEditPropertyItemText Text(string text, string caption, string id = null, RdEditPropertyBinding enableBinding = null, bool readOnly = false) =>
+      new RdEditPropertyItemText(id ?? caption, caption, enableBinding, text ?? "");
 
     public static RdEditPropertyItemActionLink ActionLink(string text, string actionId, string actionArgument, RdEditPropertyBinding binding = null) =>
       new RdEditPropertyItemActionLink(actionId, text, binding, actionId, actionArgument);

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Rider.Model;
+using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild
 {
@@ -12,6 +13,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler);
     /// <summary>The handler of all the items that share the id: it is given them as one list.</summary>
     void RegisterCustomHandlerList(string itemId, Func<IList<RdEditPropertyItem>, CustomHandlerResult> handler);
-    T GetOrCreateDataNoLock<T>(string key, Func<T> create);
+    T GetOrCreateDataNoLock<T>(Key<T> key, Func<T> create) where T : class;
+    T GetOrCreateDataNoLock<T, TArg>(Key<T> key, TArg argument, Func<TArg, T> create) where T : class;
   }
 }

@@ -15,15 +15,21 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     private static string ValueOf(Dictionary<string, RdCalculateProperty> properties, string name) =>
       properties.TryGetValue(name, out var property) ? property.ActiveValue.EvaluatedValue : null;
 
-    private static RdEditPropertySection Add(this RdEditPropertySection section, RdEditPropertyItem item)
+    public static RdEditPropertySection Add(this RdEditPropertySection section, RdEditPropertyItem item)
     {
       section.Items.Add(item);
       return section;
     }
 
+    public static RdEditPropertySection Add(this RdEditPropertySection section, IEnumerable<RdEditPropertyItem> items)
+    {
+      foreach (var item in items) section.Items.Add(item);
+      return section;
+    }
+
     public static RdEditPropertySection AddTextBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name, string caption,
-      bool isFolder = false, RdEditPropertyBinding binding = null) =>
-      section.Add(EditPropertyItemBuilder.TextBox(ValueOf(properties, name) ?? "", caption, name, binding: binding));
+      bool isFolder = false, RdEditPropertyBinding enableBinding = null) =>
+      section.Add(EditPropertyItemBuilder.TextBox(ValueOf(properties, name) ?? "", caption, name, binding: enableBinding));
 
     public static RdEditPropertySection AddTextBoxWithBrowseButton(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name,
       string caption, bool isFolder, RdEditPropertyBinding binding = null)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Utils;
 using JetBrains.Rider.Model;
+using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild
 {
@@ -13,16 +14,18 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
   {
     private readonly Dictionary<string, Func<RdEditPropertyItem, IList<CustomHandlerResult>>> myHandlers = new Dictionary<string, Func<RdEditPropertyItem, IList<CustomHandlerResult>>>();
     private readonly Dictionary<string, Func<IList<RdEditPropertyItem>, CustomHandlerResult>> myListHandlers = new Dictionary<string, Func<IList<RdEditPropertyItem>, CustomHandlerResult>>();
-    private readonly Dictionary<string, object> myData = new Dictionary<string, object>();
+    private readonly Dictionary<object, object> myData = new Dictionary<object, object>();
 
     public void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler) =>
       myHandlers[itemId] = item => handler(item) is { } result ? new[] { result } : Array.Empty<CustomHandlerResult>();
 
     public void RegisterCustomHandlerList(string itemId, Func<IList<RdEditPropertyItem>, CustomHandlerResult> handler) => myListHandlers[itemId] = handler;
 
-    public T GetOrCreateDataNoLock<T>(string key, Func<T> create)
+    public T GetOrCreateDataNoLock<T>(Key<T> key, Func<T> create) where T : class => GetOrCreateDataNoLock(key, create, c => c());
+
+    public T GetOrCreateDataNoLock<T, TArg>(Key<T> key, TArg argument, Func<TArg, T> create) where T : class
     {
-      if (!myData.TryGetValue(key, out var data)) myData[key] = data = create();
+      if (!myData.TryGetValue(key, out var data)) myData[key] = data = create(argument);
       return (T)data;
     }
 
