@@ -184,6 +184,66 @@ public class MobilePlatformsTests
     Assert.Equal("33", api.Value.Value.Id);
   }
 
+  // A project's properties: an Android project gets the Android tab with a check box per ABI (the
+  // default one checked while the project names none); ticking another writes the checked ABIs,
+  // joined in the tab's order, as one property of the project file.
+  [Fact]
+  public void WritesTheCheckedAbisOfAnAndroidProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "Phone.csproj");
+    File.WriteAllText(projectFile,
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    RdEditProjectPropertyTab android = null;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => android ??= model.Sessions.TryGetValue(sessionId, out var session)
+        ? session.TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault(tab => tab.Title == "Android") : null);
+      return android == null;
+    }, System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => android.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
+    var abis = android.Content.Value.Sections.First().Items.OfType<RdEditPropertyItemCheckBox>().ToList();
+    Assert.Equal(new[] { "armeabi-v7a" }, abis.Where(abi => abi.Value.Value).Select(abi => abi.Title));
+
+    scheduler.Queue(() => abis.Single(abi => abi.Title == "x86_64").Value.Value = true);
+    Assert.True(ProjectTemplatesTests.Call(scheduler, model.Sessions[sessionId].Apply, JetBrains.Core.Unit.Instance));
+    Assert.Contains("<AndroidSupportedAbis>armeabi-v7a;x86_64</AndroidSupportedAbis>", File.ReadAllText(projectFile));
+  }
+
+  // A project's properties: an iOS project gets the iOS tab; its signing identity, which no keychain
+  // here holds, stays chosen as a missing entry rather than being replaced by None.
+  [Fact]
+  public void KeepsTheMissingSigningIdentityOfAnIosProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>Xamarin.iOS</TargetFrameworkIdentifier><TargetFrameworkVersion>v1.0</TargetFrameworkVersion>" +
+      "<CodesignKey>iPhone Developer: Someone</CodesignKey></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    RdEditProjectPropertyTab ios = null;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => ios ??= model.Sessions.TryGetValue(sessionId, out var session)
+        ? session.TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault(tab => tab.Title == "iOS") : null);
+      return ios == null;
+    }, System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ios.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
+    var signing = ios.Content.Value.Sections.Single(section => section.Title == "BundleSigning_SectionName");
+    var identity = signing.Items.OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "CodesignKeyPropertyId");
+    Assert.Equal("iPhone Developer: Someone", identity.Value.Value.Id);
+  }
+
   // A Windows Store app project for x64 is listed as runnable under the UWP deployment's kind, run by
   // the WinRT launcher that the application's packages ship for that processor.
   [Fact]

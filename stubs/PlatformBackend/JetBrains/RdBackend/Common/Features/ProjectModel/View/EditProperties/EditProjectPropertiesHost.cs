@@ -3,8 +3,9 @@
 // properties (those its file writes and the common ones, as MSBuild evaluates them), and publishes a
 // session with the General tab (the output type, target framework and general items of the providers that apply,
 // and the language section of the language's provider), the tabs of the MSBuild tab providers that apply, the
-// inspections' tab of the language's level, and the tabs of the project file's XML. When the IDE applies the
-// session, each changed item is written: a settings item through its handler, an MSBuild item's properties into the
+// inspections' tab of the language's level, those of the configuration tab providers that give sections for the
+// project, and the tabs of the project file's XML. When the IDE applies the session, each changed item is written:
+// a settings item through its handler, an MSBuild item's properties into the
 // project file's first property group (a null value removes the property), an XML item's values into
 // its paths; then the project is read anew.
 using System;
@@ -44,13 +45,15 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
     private readonly IEnumerable<GeneralApplicationItemsProvider> myGeneralProviders;
     private readonly IEnumerable<XDocumentTabProviderBase> myXmlProviders;
     private readonly IEnumerable<ILanguageSpecificItemsProvider> myLanguageProviders;
+    private readonly IEnumerable<IMsBuildConfigurationTabProvider> myConfigurationTabProviders;
     private readonly ILogger myLogger;
     private int myLastSessionId;
 
     public EditProjectPropertiesHost(Lifetime lifetime, ISolution solution, ProjectModelViewHost viewHost, IEnumerable<IMsBuildPropertiesTabProvider> tabProviders,
       IEnumerable<DefaultOutputTypeListProvider> outputTypeProviders, IEnumerable<GeneralApplicationItemsProvider> generalProviders,
       IEnumerable<XDocumentTabProviderBase> xmlProviders, ILogger logger, IEnumerable<DefaultTargetFrameworkListProvider> targetFrameworkProviders,
-      IEnumerable<ILanguageSpecificItemsProvider> languageProviders)
+      IEnumerable<ILanguageSpecificItemsProvider> languageProviders,
+      IEnumerable<IMsBuildConfigurationTabProvider> configurationTabProviders)
     {
       myLanguageProviders = languageProviders;
       myLifetime = lifetime;
@@ -61,6 +64,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
       myTargetFrameworkProviders = targetFrameworkProviders;
       myGeneralProviders = generalProviders;
       myXmlProviders = xmlProviders;
+      myConfigurationTabProviders = configurationTabProviders;
       myLogger = logger;
       var model = solution.GetProtocolSolution().GetEditProjectPropertiesModel();
       model.Open.Set(projectId =>
@@ -116,6 +120,9 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
         foreach (var provider in languageProviders) inspections.Items.Add(provider.CreateLanguageLevelComboboxForInspectionTab(project, dotSettingsPreserver));
         tabs.Add(Tab("Inspections", new List<RdEditPropertySection> { inspections }));
       }
+      foreach (var provider in myConfigurationTabProviders.OrderBy(p => p.Order))
+        if (provider.CreateSections(myLifetime, project, properties, preserver) is { Count: > 0 } sections)
+          tabs.Add(Tab(provider.GetTabTitle(project), sections.ToList()));
       msBuildItems.AddRange(tabs.SelectMany(Items));
       session.TabGroups.Add(new RdEditProjectPropertyTabGroup("Properties", tabs));
 
@@ -142,7 +149,7 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties
           if (xmlItems.TryGetValue(item, out var provider))
             foreach (var value in provider.GetValues(item, project)) XDocumentUtils.SetValue(edited, value.First, value.Second);
           else
-            foreach (var (name, value) in preserver.GetChanges(item)) SetProperty(edited, name, value);
+            foreach (var (name, value) in preserver.GetChanges(item, msBuildItems)) SetProperty(edited, name, value);
         }
         edited.Save(file);
         myLogger.Info($"Wrote {changed.Count} changed properties of {project.Name}");

@@ -4,13 +4,16 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Rider.Model;
+using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.Projects.MsBuild
 {
   public interface IMsBuildPreserver
   {
     void RegisterCustomHandler(string itemId, Func<RdEditPropertyItem, CustomHandlerResult> handler);
-    void RegisterCustomHandlerList(string itemId, Func<RdEditPropertyItem, IList<CustomHandlerResult>> handler);
-    T GetOrCreateDataNoLock<T>(string key, Func<T> create);
+    /// <summary>The handler of all the items that share the id: it is given them as one list.</summary>
+    void RegisterCustomHandlerList(string itemId, Func<IList<RdEditPropertyItem>, CustomHandlerResult> handler);
+    T GetOrCreateDataNoLock<T>(Key<T> key, Func<T> create) where T : class;
+    T GetOrCreateDataNoLock<T, TArg>(Key<T> key, TArg argument, Func<TArg, T> create) where T : class;
   }
 }

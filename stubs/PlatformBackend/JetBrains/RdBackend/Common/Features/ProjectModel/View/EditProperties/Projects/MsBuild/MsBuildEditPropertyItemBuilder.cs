@@ -15,15 +15,21 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     private static string ValueOf(Dictionary<string, RdCalculateProperty> properties, string name) =>
       properties.TryGetValue(name, out var property) ? property.ActiveValue.EvaluatedValue : null;
 
-    private static RdEditPropertySection Add(this RdEditPropertySection section, RdEditPropertyItem item)
+    public static RdEditPropertySection Add(this RdEditPropertySection section, RdEditPropertyItem item)
     {
       section.Items.Add(item);
       return section;
     }
 
+    public static RdEditPropertySection Add(this RdEditPropertySection section, IEnumerable<RdEditPropertyItem> items)
+    {
+      foreach (var item in items) section.Items.Add(item);
+      return section;
+    }
+
     public static RdEditPropertySection AddTextBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name, string caption,
-      bool isFolder = false, RdEditPropertyBinding binding = null) =>
-      section.Add(EditPropertyItemBuilder.TextBox(ValueOf(properties, name) ?? "", caption, name, binding: binding));
+      bool isFolder = false, RdEditPropertyBinding enableBinding = null) =>
+      section.Add(EditPropertyItemBuilder.TextBox(ValueOf(properties, name) ?? "", caption, name, binding: enableBinding));
 
     public static RdEditPropertySection AddTextBoxWithBrowseButton(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name,
       string caption, bool isFolder, RdEditPropertyBinding binding = null)
@@ -42,19 +48,20 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View.EditProperties.P
     }
 
     public static RdEditPropertySection AddCheckBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name, string caption,
-      bool defaultValue = false, RdEditPropertyBinding binding = null)
+      RdEditPropertyBinding binding = null)
     {
       var value = ValueOf(properties, name);
-      return section.Add(EditPropertyItemBuilder.CheckBox(value == null ? defaultValue : string.Equals(value, "true", StringComparison.OrdinalIgnoreCase), caption, name, binding));
+      return section.Add(EditPropertyItemBuilder.CheckBox(string.Equals(value, "true", StringComparison.OrdinalIgnoreCase), caption, name, binding));
     }
 
-    /// <summary>A check box that is checked while the property is false.</summary>
+    /// <summary>A check box that is checked while the property is false (an absent property counts as false); the
+    /// preserver writes it as any item, its value read inverted.</summary>
     public static RdEditPropertySection AddInvertedCheckBox(this RdEditPropertySection section, Dictionary<string, RdCalculateProperty> properties, string name,
-      string caption, bool defaultValue = false, RdEditPropertyBinding binding = null)
+      string caption, IMsBuildPreserver preserver, RdEditPropertyBinding binding = null)
     {
       var value = ValueOf(properties, name);
       var item = new RdEditPropertyItemCheckBox(name, caption, binding, true, true);
-      item.Value.Value = value == null ? !defaultValue : !string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
+      item.Value.Value = value == null || !string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
       return section.Add(item);
     }
   }
