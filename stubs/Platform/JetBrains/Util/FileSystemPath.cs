@@ -94,6 +94,7 @@ namespace JetBrains.Util
     public void CreateDirectory() => System.IO.Directory.CreateDirectory(FullPath);
     public void DeleteFile() => File.Delete(FullPath);
     public void CopyFile(FileSystemPath destination, bool overwrite) => File.Copy(FullPath, destination.FullPath, overwrite);
+    public void MoveFile(FileSystemPath destination, bool overwrite) => File.Move(FullPath, destination.FullPath, overwrite);
 
     /// <summary>Deletes the file or the folder with all it holds; nothing happens when neither exists.</summary>
     public void Delete()

@@ -12,6 +12,9 @@ namespace JetBrains.Util
     public static string TrimFromEnd(this string text, string suffix, System.StringComparison comparison) =>
       text.EndsWith(suffix, comparison) ? text.Substring(0, text.Length - suffix.Length) : text;
 
+    /// <summary>Whether the texts are equal ignoring case (ordinal); either may be null.</summary>
+    public static bool EqualsOrdinalIgnoreCase(this string text, string other) => string.Equals(text, other, System.StringComparison.OrdinalIgnoreCase);
+
     public static string FormatEx(this string format, params object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
   }
 }

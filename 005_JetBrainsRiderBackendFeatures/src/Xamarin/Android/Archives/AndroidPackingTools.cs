@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
+using JetBrains.ProjectModel;
+using JetBrains.Rider.Backend.Features.ProjectModel.Xamarin;
 using JetBrains.Util;
 
 namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
@@ -14,6 +16,12 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
   {
     [NotNull]
     public static string ToExtension(this AndroidArchiveType archiveType) => archiveType == AndroidArchiveType.Aab ? "aab" : "apk";
+
+    /// <summary>The kind of package that the project builds: its AndroidPackageFormat, an APK unless it says aab.</summary>
+    public static AndroidArchiveType GetCurrentAndroidArchiveType([NotNull] IProject project) =>
+      string.Equals(project.GetRequestedAndroidProjectProperty("AndroidPackageFormat"), "aab", StringComparison.OrdinalIgnoreCase)
+        ? AndroidArchiveType.Aab
+        : AndroidArchiveType.Apk;
 
     /// <summary>The keys of the keystore file; none where keytool is missing or fails.</summary>
     [NotNull]

@@ -26,7 +26,7 @@ namespace JetBrains.ProjectModel.Impl
   {
     /// <summary>The properties that the project model itself reads, besides those the shell's components request.</summary>
     private static readonly string[] OurProperties =
-      { "TargetFramework", "TargetFrameworks", "TargetFrameworkVersion", "TargetFrameworkIdentifier", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration", "Optimize", "TargetPlatformIdentifier", "Platform" };
+      { "TargetFramework", "TargetFrameworks", "TargetFrameworkVersion", "TargetFrameworkIdentifier", "OutputType", "AssemblyName", "TargetPath", "StartupObject", "UsingMicrosoftNETSdkWeb", "RunCommand", "RunArguments", "RunWorkingDirectory", "UseWPF", "UseMaui", "UseWinUI", "ProjectTypeGuids", "RootNamespace", "Configuration", "Optimize", "DebugSymbols", "TargetPlatformIdentifier", "Platform" };
 
     // The items of files: the common ones, and those that the Android SDK makes available to its projects.
     private static readonly string[] ourFileItemTypes = { "Build", "Compile", "None", "Content", "PreDeploy", "PostDeploy", "EmbeddedResource",

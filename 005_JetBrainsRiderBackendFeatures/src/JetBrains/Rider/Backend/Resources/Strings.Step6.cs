@@ -78,5 +78,11 @@ namespace JetBrains.Rider.Backend.Resources
     public static string IPhoneShouldBeConnectedToTheSameNetwork_Text => ResourceManager.GetString("IPhoneShouldBeConnectedToTheSameNetwork_Text", null);
     public static string ResXGenerator_Text => ResourceManager.GetString("ResXGenerator_Text", null);
     public static string GenerateResources_Text => ResourceManager.GetString("GenerateResources_Text", null);
+    public static string TheSelectedBuildConfigurationIsUsingSharedMono_Text => ResourceManager.GetString("TheSelectedBuildConfigurationIsUsingSharedMono_Text", null);
+    public static string AppsCannotBeArchivedWithout__Text => ResourceManager.GetString("AppsCannotBeArchivedWithout__Text", null);
+    public static string AppsCannotBeArchivedWhenTheProjectDoes_Text => ResourceManager.GetString("AppsCannotBeArchivedWhenTheProjectDoes_Text", null);
+    public static string ThePackageNameOfAnAndroidAppMustConsist_Text => ResourceManager.GetString("ThePackageNameOfAnAndroidAppMustConsist_Text", null);
+    public static string AccessDeniedToFileOrDirectory__Text => ResourceManager.GetString("AccessDeniedToFileOrDirectory__Text", null);
+    public static string CannotCreateArchive_Caption => ResourceManager.GetString("CannotCreateArchive_Caption", null);
   }
 }

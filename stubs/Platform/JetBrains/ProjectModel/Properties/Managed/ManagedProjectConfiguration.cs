@@ -5,7 +5,7 @@ using JetBrains.Util.Dotnet.TargetFrameworkIds;
 
 namespace JetBrains.ProjectModel.Properties.Managed
 {
-  public sealed class ManagedProjectConfiguration : IManagedProjectConfiguration
+  public sealed class ManagedProjectConfiguration : IManagedProjectConfiguration, CSharp.ICSharpProjectConfiguration
   {
     public ManagedProjectConfiguration(TargetFrameworkId targetFrameworkId, IPropertiesCollection properties, System.Collections.Generic.ICollection<string> capabilities)
     {
@@ -21,6 +21,7 @@ namespace JetBrains.ProjectModel.Properties.Managed
     public string Name => PropertiesCollection.GetReadOnlyValueSafe("Configuration");
     public string StartupObject => PropertiesCollection.GetReadOnlyValueSafe("StartupObject", string.Empty);
     public bool Optimize => string.Equals(PropertiesCollection.GetReadOnlyValueSafe("Optimize"), "true", StringComparison.OrdinalIgnoreCase);
+    public bool DebugSymbols => string.Equals(PropertiesCollection.GetReadOnlyValueSafe("DebugSymbols"), "true", StringComparison.OrdinalIgnoreCase);
     public bool HasRunCommand => !string.IsNullOrEmpty(PropertiesCollection.GetReadOnlyValueSafe("RunCommand"));
 
     public ProjectOutputType OutputType =>
