@@ -232,6 +232,61 @@ public class MobilePlatformsTests
     Assert.Equal("x86_64", File.ReadAllText(Path.Combine(export.FullPath, "com.example.app-x86_64.apk")));
   }
 
+  // An Android project is archived: a manifest whose package has no dot is refused, then the project
+  // is built and packed through the solution's builder and its package is kept, with the manifest's
+  // package and version, in a folder of the day that the archives' loader lists.
+  [Fact]
+  public void ArchivesAnAndroidProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Phone"));
+    File.WriteAllText(Path.Combine(folder, "Phone", "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion>" +
+      "<TargetPath>$(MSBuildProjectDirectory)/bin/Phone.dll</TargetPath></PropertyGroup><Target Name=\"Build\" />" +
+      "<Target Name=\"PackageForAndroid\"><MakeDir Directories=\"bin\" /><Touch Files=\"bin/com.example.phone.apk;bin/com.example.phone-x86_64.apk\" AlwaysCreate=\"true\" /></Target></Project>");
+    var manifest = Path.Combine(folder, "Phone", "AndroidManifest.xml");
+    File.WriteAllText(manifest, "<manifest package=\"phone\" />");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, s) =>
+    {
+      ((JetBrains.Rd.Tasks.RdCall<bool, JetBrains.Core.Unit>)s.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => JetBrains.Core.Unit.Instance);
+      ideSolution = s;
+    });
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
+    var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
+    var archiver = Assert.Single(solution.GetComponents<JetBrains.Rider.Backend.Features.Xamarin.Archives.IProjectArchiver>(), a => a.IsApplicable(project));
+
+    Assert.False(archiver.CheckProjectConfiguration(project, out var refused));
+    Assert.Equal("ThePackageNameOfAnAndroidAppMustConsist_Text", refused);
+    File.WriteAllText(manifest, "<manifest xmlns:android=\"http://schemas.android.com/apk/res/android\" package=\"com.example.phone\" android:versionCode=\"3\" android:versionName=\"1.2\" />");
+    Assert.True(archiver.CheckProjectConfiguration(project, out _));
+    var result = archiver.TryArchiveAsync(project);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !result.IsCompleted, System.TimeSpan.FromMinutes(2));
+
+    Assert.Equal(JetBrains.Rider.Backend.Features.Xamarin.Archives.ArchiveResult.Success, result.Result);
+    var archive = new JetBrains.Rider.Backend.Features.Xamarin.Android.Archives.AndroidProjectArchiveLoader().LoadArchives()
+      .Single(a => a.ProjectGuid == project.Guid);
+    try
+    {
+      Assert.Equal(("Phone", "com.example.phone", "1.2", "apk"), (archive.Name, archive.ProjectId, archive.Version, archive.Extension));
+      Assert.True(File.Exists(Path.Combine(archive.Root.FullPath, "com.example.phone.apk")));
+      Assert.True(File.Exists(Path.Combine(archive.Root.FullPath, "abi-apks", "com.example.phone-x86_64.apk")));
+    }
+    finally
+    {
+      Directory.Delete(archive.Root.FullPath, true);
+      if (!Directory.EnumerateFileSystemEntries(archive.Root.Parent.FullPath).Any())
+        Directory.Delete(archive.Root.Parent.FullPath);
+    }
+  }
+
   // The Java packages of an Android project: a Java library that the project's file comes to list is
   // told to the IDE as added to the project, once the project is read anew, and as removed once the
   // file lists it no more.
