@@ -233,8 +233,9 @@ public class MobilePlatformsTests
   }
 
   // An Android project is archived: a manifest whose package has no dot is refused, then the project
-  // is built and packed through the solution's builder and its package is kept, with the manifest's
-  // package and version, in a folder of the day that the archives' loader lists.
+  // is built and packed through the solution's builder and its bundle (the format that the project
+  // names) is kept, with the manifest's package and version, in a folder of the day that the archives'
+  // loader lists.
   [Fact]
   public void ArchivesAnAndroidProject()
   {
@@ -242,8 +243,8 @@ public class MobilePlatformsTests
     Directory.CreateDirectory(Path.Combine(folder, "Phone"));
     File.WriteAllText(Path.Combine(folder, "Phone", "Phone.csproj"),
       "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion>" +
-      "<TargetPath>$(MSBuildProjectDirectory)/bin/Phone.dll</TargetPath></PropertyGroup><Target Name=\"Build\" />" +
-      "<Target Name=\"PackageForAndroid\"><MakeDir Directories=\"bin\" /><Touch Files=\"bin/com.example.phone.apk;bin/com.example.phone-x86_64.apk\" AlwaysCreate=\"true\" /></Target></Project>");
+      "<TargetPath>$(MSBuildProjectDirectory)/bin/Phone.dll</TargetPath><AndroidPackageFormat>aab</AndroidPackageFormat></PropertyGroup><Target Name=\"Build\" />" +
+      "<Target Name=\"PackageForAndroid\"><MakeDir Directories=\"bin\" /><Touch Files=\"bin/com.example.phone.aab;bin/com.example.phone-x86_64.aab\" AlwaysCreate=\"true\" /></Target></Project>");
     var manifest = Path.Combine(folder, "Phone", "AndroidManifest.xml");
     File.WriteAllText(manifest, "<manifest package=\"phone\" />");
     using var definition = Lifetime.Define();
@@ -275,9 +276,9 @@ public class MobilePlatformsTests
       .Single(a => a.ProjectGuid == project.Guid);
     try
     {
-      Assert.Equal(("Phone", "com.example.phone", "1.2", "apk"), (archive.Name, archive.ProjectId, archive.Version, archive.Extension));
-      Assert.True(File.Exists(Path.Combine(archive.Root.FullPath, "com.example.phone.apk")));
-      Assert.True(File.Exists(Path.Combine(archive.Root.FullPath, "abi-apks", "com.example.phone-x86_64.apk")));
+      Assert.Equal(("Phone", "com.example.phone", "1.2", "aab"), (archive.Name, archive.ProjectId, archive.Version, archive.Extension));
+      Assert.True(File.Exists(Path.Combine(archive.Root.FullPath, "com.example.phone.aab")));
+      Assert.True(File.Exists(Path.Combine(archive.Root.FullPath, "abi-apks", "com.example.phone-x86_64.aab")));
     }
     finally
     {
