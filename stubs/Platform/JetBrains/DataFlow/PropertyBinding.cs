@@ -43,5 +43,8 @@ namespace JetBrains.DataFlow
         property.Change.Advise(lifetime, _ => result.Value = properties.Any(p => p.Value));
       return result;
     }
+
+    /// <summary>A property that is true while either of the two is, following them as long as they change.</summary>
+    public static IProperty<bool> Or(IProperty<bool> first, IProperty<bool> second) => CreateOr(Lifetime.Eternal, first, second);
   }
 }

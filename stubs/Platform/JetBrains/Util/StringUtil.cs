@@ -15,6 +15,7 @@ namespace JetBrains.Util
       text.Split(new[] { "\r\n", "\n", "\r" }, count, options);
     /// <summary>The text without the prefix, where it starts with it.</summary>
     public static string TrimFromStart(this string text, string prefix) => text.StartsWith(prefix, System.StringComparison.Ordinal) ? text.Substring(prefix.Length) : text;
+    public static string TrimFromStart(this string text, string prefix, System.StringComparison comparison) => text.StartsWith(prefix, comparison) ? text.Substring(prefix.Length) : text;
     public static bool IsWhitespace(string text) => text.Trim().Length == 0;
 
     /// <summary>The bytes in hexadecimal, two lower-case digits each.</summary>

@@ -49,7 +49,7 @@ namespace JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions
                 return;
               }
 
-              if (task.IsCompletedSuccessfully())
+              if (task.IsCompletedSuccessfully)
               {
                 try
                 {

@@ -110,6 +110,9 @@ namespace JetBrains.Util.Logging
     /// <summary>Runs the action; an exception it throws is logged and not rethrown.</summary>
     public static void Catch(Action action) => Log.Root.Catch(action);
 
+    /// <summary>Runs the function; an exception it throws is logged and the default value given back.</summary>
+    public static T Catch<T>(Func<T> function) => Log.Root.Catch(function);
+
     /// <summary>Runs the action; an exception it throws is logged at the verbose level only.</summary>
     public static void CatchSilent(Action action)
     {
