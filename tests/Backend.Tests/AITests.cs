@@ -143,6 +143,58 @@ public class AITests
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
 
+  // The IDE turns its assistant's insights on: the inplace suggestions' manager starts following the
+  // documents' changes (its suggestion settings are on), and stops when the insights go off. The
+  // comment-change provider asks the IDE's assistant with the edit; the assistant, an outside server,
+  // refuses, and the refusal ends the provider's task.
+  [Fact]
+  public void TheInplaceSuggestionsFollowTheIdesInsightsAndAskItsAssistant()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      using var definition = Lifetime.Define();
+      var lifetime = definition.Lifetime;
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+      var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+      var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+      var solutionModel = new SolutionModel(lifetime, protocol);
+      Solution ideSolution = null;
+      solutionModel.Solutions.View(lifetime, (_, _, solution) => ideSolution = solution);
+      var (_, _, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+      var manager = solution.GetComponent<JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions.RiderNextInplaceAISuggestionsManager>();
+      Assert.False(manager.IsSubscribedToDocumentChanges);
+
+      CommentChangeSuggestionRequest asked = null;
+      scheduler.Queue(() =>
+      {
+        var next = ideSolution.GetAINextModel();
+        next.SuggestSemanticCommentChange.SetSync(request =>
+        {
+          asked = request;
+          throw new InvalidOperationException("The AI assistant is not available");
+        });
+        next.InsightsEnabled.Value = true;
+      });
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !manager.IsSubscribedToDocumentChanges, TimeSpan.FromSeconds(30));
+      Assert.True(manager.IsSubscribedToDocumentChanges, "the IDE's insights did not reach the manager");
+
+      var provider = solution.GetComponent<JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions.RiderNextCommentChangeSuggestionProvider>();
+      var suggestion = provider.GetSuggestionsAsync(lifetime, new JetBrains.MelbeTra.Feature.Services.AI.InplaceSuggestions.EditSuggestions.CommentChange.CommentChangeSuggestionContext(
+        "int a = 1;", "int a = 2;", "// a is one", "", new Dictionary<string, JetBrains.DocumentModel.DocumentRange>()));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !suggestion.IsCompleted, TimeSpan.FromSeconds(30));
+      var refused = Assert.ThrowsAny<Exception>(() => suggestion.Result);
+      Assert.Equal("int a = 2;", asked.TextNew);
+      Assert.Contains("The AI assistant is not available", refused.ToString());
+
+      scheduler.Queue(() => ideSolution.GetAINextModel().InsightsEnabled.Value = false);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => manager.IsSubscribedToDocumentChanges, TimeSpan.FromSeconds(30));
+      Assert.False(manager.IsSubscribedToDocumentChanges);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
   // The user turns the assistant's inline completion off in the IDE: the backend's inline prompt
   // setting follows the IDE's switch, application-wide.
   [Fact]
