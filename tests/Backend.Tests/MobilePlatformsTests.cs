@@ -457,4 +457,25 @@ public class MobilePlatformsTests
       settings.SetValue(sdkPath, before);
     }
   }
+
+  // A build's evaluation of an Apple project's properties runs the bundle name target first: the
+  // property that the target sets has its value, which a plain evaluation leaves empty.
+  [Fact]
+  public void EvaluatesAnAppleProjectsPropertiesAfterItsBundleName()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>Xamarin.iOS</TargetFrameworkIdentifier><TargetFrameworkVersion>v1.0</TargetFrameworkVersion></PropertyGroup>" +
+      "<Target Name=\"_GenerateBundleName\"><PropertyGroup><_AppBundleName>Phone</_AppBundleName></PropertyGroup></Target></Project>");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var solutionModel = new SolutionModel(lifetime, new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime));
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
+
+    var properties = solution.GetComponent<JetBrains.Platform.MsBuildHost.Build.MsBuildHostSession>().EvaluateProperties(project, new[] { "_AppBundleName" });
+    Assert.Equal("Phone", properties["_AppBundleName"]);
+  }
 }

@@ -38,9 +38,7 @@ namespace JetBrains.Platform.MsBuildHost.Build
     public async Task Run(SolutionBuilderRequest request)
     {
       var projects = request.Projects.Select(requestProject => requestProject.Project).ToHashSet();
-      var globalProperties = new Dictionary<string, string>();
-      foreach (var provider in myPropertiesProviders)
-        AddAll(globalProperties, provider.GetGlobalProperties(projects.SelectMany(p => p.TargetFrameworkIds).Distinct().ToList()) ?? provider.GetGlobalProperties());
+      var globalProperties = GetGlobalProperties(projects);
       foreach (var requestProject in request.Projects)
       {
         if (request.Lifetime.IsNotAlive) { request.HasCancelled.Value = true; return; }
@@ -48,7 +46,7 @@ namespace JetBrains.Platform.MsBuildHost.Build
         var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
         foreach (var argument in new[] { "build", project.ProjectFileLocation.FullPath, "-nologo", "-t:" + request.Target.TargetName })
           start.ArgumentList.Add(argument);
-        foreach (var property in GetProjectProperties(request, project, projects, globalProperties))
+        foreach (var property in GetProjectProperties(request.BuildPurpose, request.BuildWholeSolution, project, projects, globalProperties))
           start.ArgumentList.Add($"-p:{property.Key}=\"{property.Value}\"");
         foreach (var property in request.AdvancedSettings?.AdditionalMsBuildMetaProperties ?? new List<GlobalProperty>())
           start.ArgumentList.Add($"-p:{property.Name}=\"{property.Value}\"");
@@ -70,14 +68,26 @@ namespace JetBrains.Platform.MsBuildHost.Build
       }
     }
 
-    private Dictionary<string, string> GetProjectProperties(SolutionBuilderRequest request, IProject project, IReadOnlySet<IProject> projects,
+    /// <summary>The properties that a build of the project alone passes to it.</summary>
+    public Dictionary<string, string> GetBuildProperties(IProject project) =>
+      GetProjectProperties(BuildPurpose.Build, false, project, new HashSet<IProject> { project }, GetGlobalProperties(new HashSet<IProject> { project }));
+
+    private Dictionary<string, string> GetGlobalProperties(IReadOnlySet<IProject> projects)
+    {
+      var globalProperties = new Dictionary<string, string>();
+      foreach (var provider in myPropertiesProviders)
+        AddAll(globalProperties, provider.GetGlobalProperties(projects.SelectMany(p => p.TargetFrameworkIds).Distinct().ToList()) ?? provider.GetGlobalProperties());
+      return globalProperties;
+    }
+
+    private Dictionary<string, string> GetProjectProperties(BuildPurpose buildPurpose, bool buildWholeSolution, IProject project, IReadOnlySet<IProject> projects,
       IReadOnlyDictionary<string, string> globalProperties)
     {
       var properties = new Dictionary<string, string>(globalProperties);
       var wasSet = false;
       foreach (var provider in myPropertiesProviders)
       {
-        var projectProperties = provider.TryGetProjectProperties(project, properties, null, request.BuildPurpose, false, request.BuildWholeSolution);
+        var projectProperties = provider.TryGetProjectProperties(project, properties, null, buildPurpose, false, buildWholeSolution);
         wasSet |= projectProperties != null;
         if (projectProperties != null) Add(properties, projectProperties);
         AddAll(properties, provider.GetProjectProperties(project, properties, false));
@@ -90,7 +100,7 @@ namespace JetBrains.Platform.MsBuildHost.Build
     }
 
     // The global properties, and those of the framework that the build sets, where it sets one.
-    private static void Add(Dictionary<string, string> properties, MsBuildProperties added)
+    internal static void Add(Dictionary<string, string> properties, MsBuildProperties added)
     {
       AddAll(properties, added.GlobalProperties);
       if (properties.TryGetValue("TargetFramework", out var targetFramework))
