@@ -478,4 +478,49 @@ public class MobilePlatformsTests
     var properties = solution.GetComponent<JetBrains.Platform.MsBuildHost.Build.MsBuildHostSession>().EvaluateProperties(project, new[] { "_AppBundleName" });
     Assert.Equal("Phone", properties["_AppBundleName"]);
   }
+
+  // An Apple project exported to an Xcode project folder gets its Info.plist and an Xcode project
+  // there; when the user comes back to the IDE, the Info.plist that Xcode changed is brought back
+  // into the project, with the bundle identifier of the Xcode project in place of its variable.
+  [Fact]
+  public void SyncsAnInfoPListChangedInXcodeBackIntoTheProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>Xamarin.iOS</TargetFrameworkIdentifier><TargetFrameworkVersion>v1.0</TargetFrameworkVersion>" +
+      "<Configuration>Debug</Configuration><Configurations>Debug;Release</Configurations></PropertyGroup><ItemGroup><None Include=\"Info.plist\" /></ItemGroup></Project>");
+    var infoPList = Path.Combine(folder, "Info.plist");
+    File.WriteAllText(infoPList, "<plist><dict><key>CFBundleIdentifier</key><string>com.example.phone</string></dict></plist>");
+    var xcodeFolder = Directory.CreateTempSubdirectory("xcode").FullName;
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var solutionModel = new SolutionModel(lifetime, new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime));
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
+    var locks = solution.GetComponent<JetBrains.Application.Threading.IShellLocks>();
+    var exported = false;
+    locks.ExecuteOrQueue(lifetime, "Export", () =>
+    {
+      solution.GetComponent<JetBrains.Rider.Backend.Features.Xamarin.XCode.XCodeProjectUpdater>().Register(new JetBrains.Rider.Backend.Features.Xamarin.XCode.Sync.XCodeProjectSync(project,
+        project.TargetFrameworkIds.Single(), JetBrains.Util.VirtualFileSystemPath.Parse(xcodeFolder, JetBrains.Util.InteractionContext.SolutionContext),
+        solution.GetComponent<JetBrains.Rider.Backend.Features.Xamarin.XCode.XCodeOutput>(), JetBrains.Application.Progress.NullProgressIndicator.Create()));
+      exported = true;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !exported, System.TimeSpan.FromSeconds(30));
+    Assert.Contains("PRODUCT_BUNDLE_IDENTIFIER = \"com.example.phone\";", File.ReadAllText(Path.Combine(xcodeFolder, "Phone.xcodeproj", "project.pbxproj")));
+
+    var xcodeInfoPList = Path.Combine(xcodeFolder, "Info.plist");
+    File.WriteAllText(xcodeInfoPList, "<plist><dict><key>CFBundleIdentifier</key><string>$(PRODUCT_BUNDLE_IDENTIFIER)</string><key>CFBundleDisplayName</key><string>Phone</string></dict></plist>");
+    File.SetLastWriteTimeUtc(xcodeInfoPList, System.DateTime.UtcNow.AddMinutes(1));
+    var active = solution.GetComponent<JetBrains.Application.UI.Components.IIsApplicationActiveState>().IsApplicationActive;
+    locks.ExecuteOrQueue(lifetime, "Come back", () =>
+    {
+      active.Value = false;
+      active.Value = true;
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !File.ReadAllText(infoPList).Contains("CFBundleDisplayName"), System.TimeSpan.FromSeconds(30));
+    Assert.Equal("<plist><dict><key>CFBundleIdentifier</key><string>com.example.phone</string><key>CFBundleDisplayName</key><string>Phone</string></dict></plist>", File.ReadAllText(infoPList));
+  }
 }

@@ -43,9 +43,11 @@ namespace JetBrains.Rider.Model
 		public void FileSystemChanged(string value) => _FileSystemChanged.Fire(value);
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> _Delete;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> Delete => _Delete;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdFsRefreshRequest, JetBrains.Core.Unit> _RefreshPaths;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdFsRefreshRequest, JetBrains.Core.Unit> RefreshPaths => _RefreshPaths;
 		
 		//initializer
-		private FileSystemModel(JetBrains.Rd.Impl.RdSignal<RdDeltaBatch> change, JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo> watchRoots, JetBrains.Rd.Impl.RdProperty<bool> fileSystemTrackerReady, JetBrains.Rd.Impl.RdProperty<RdSyncRequest> syncRequest, JetBrains.Rd.Impl.RdSignal<string> fileSystemChanged, JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> delete)
+		private FileSystemModel(JetBrains.Rd.Impl.RdSignal<RdDeltaBatch> change, JetBrains.Rd.Impl.RdMap<string, RdWatchRootInfo> watchRoots, JetBrains.Rd.Impl.RdProperty<bool> fileSystemTrackerReady, JetBrains.Rd.Impl.RdProperty<RdSyncRequest> syncRequest, JetBrains.Rd.Impl.RdSignal<string> fileSystemChanged, JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit> delete, JetBrains.Rd.Tasks.RdCall<RdFsRefreshRequest, JetBrains.Core.Unit> refreshPaths)
 		{
 			if (change == null) throw new ArgumentNullException("change");
 			if (watchRoots == null) throw new ArgumentNullException("watchRoots");
@@ -53,6 +55,7 @@ namespace JetBrains.Rider.Model
 			if (syncRequest == null) throw new ArgumentNullException("syncRequest");
 			if (fileSystemChanged == null) throw new ArgumentNullException("fileSystemChanged");
 			if (delete == null) throw new ArgumentNullException("delete");
+			if (refreshPaths == null) throw new ArgumentNullException("refreshPaths");
 			
 			_Change = change;
 			_WatchRoots = watchRoots;
@@ -60,6 +63,7 @@ namespace JetBrains.Rider.Model
 			_SyncRequest = syncRequest;
 			_FileSystemChanged = fileSystemChanged;
 			_Delete = delete;
+			_RefreshPaths = refreshPaths;
 			_FileSystemTrackerReady.OptimizeNested = true;
 			_SyncRequest.OptimizeNested = true;
 			_SyncRequest.ValueCanBeNull = true;
@@ -70,6 +74,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("syncRequest", _SyncRequest));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileSystemChanged", _FileSystemChanged));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("delete", _Delete));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("refreshPaths", _RefreshPaths));
 		}
 		//primary constructor
 		internal FileSystemModel() : this(
@@ -78,7 +83,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
 			new JetBrains.Rd.Impl.RdProperty<RdSyncRequest>(FileSystemModel.ReadRdSyncRequestNullable, FileSystemModel.WriteRdSyncRequestNullable),
 			new JetBrains.Rd.Impl.RdSignal<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
-			new JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit>(RdDeleteRequest.Read, RdDeleteRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+			new JetBrains.Rd.Tasks.RdCall<RdDeleteRequest, JetBrains.Core.Unit>(RdDeleteRequest.Read, RdDeleteRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Tasks.RdCall<RdFsRefreshRequest, JetBrains.Core.Unit>(RdFsRefreshRequest.Read, RdFsRefreshRequest.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<RdSyncRequest> ReadRdSyncRequestNullable = RdSyncRequest.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<RdSyncRequest> WriteRdSyncRequestNullable = RdSyncRequest.Write.NullableClass();
@@ -93,6 +99,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("syncRequest = "); _SyncRequest.PrintEx(printer); printer.Println();
 				printer.Print("fileSystemChanged = "); _FileSystemChanged.PrintEx(printer); printer.Println();
 				printer.Print("delete = "); _Delete.PrintEx(printer); printer.Println();
+				printer.Print("refreshPaths = "); _RefreshPaths.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

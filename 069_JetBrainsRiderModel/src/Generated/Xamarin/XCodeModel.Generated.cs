@@ -17,39 +17,57 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// The Xcode integration of the IDE: the messages of its work.
+	/// The Xcode integration of the IDE: the messages of its work, whether it is ready for a sync, and whether it works without Xcode.
 	/// </summary>
 	public sealed class XCodeModel : RdBindableBase
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<XCodeLogMessage> _Log;
 		public void Log(XCodeLogMessage value) => _Log.Fire(value);
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsReady;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsReady => _IsReady;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _IsXCodeLessMode;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> IsXCodeLessMode => _IsXCodeLessMode;
 		
 		//initializer
-		private XCodeModel(JetBrains.Rd.Impl.RdSignal<XCodeLogMessage> log)
+		private XCodeModel(JetBrains.Rd.Impl.RdSignal<XCodeLogMessage> log, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<bool> isXCodeLessMode)
 		{
 			if (log == null) throw new ArgumentNullException("log");
+			if (isReady == null) throw new ArgumentNullException("isReady");
+			if (isXCodeLessMode == null) throw new ArgumentNullException("isXCodeLessMode");
 			
 			_Log = log;
+			_IsReady = isReady;
+			_IsXCodeLessMode = isXCodeLessMode;
+			_IsReady.OptimizeNested = true;
+			_IsXCodeLessMode.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("log", _Log));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isReady", _IsReady));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("isXCodeLessMode", _IsXCodeLessMode));
 		}
 		//primary constructor
 		public XCodeModel() : this(
-			new JetBrains.Rd.Impl.RdSignal<XCodeLogMessage>(XCodeLogMessage.Read, XCodeLogMessage.Write)
+			new JetBrains.Rd.Impl.RdSignal<XCodeLogMessage>(XCodeLogMessage.Read, XCodeLogMessage.Write),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
 		) {}
 		//statics
 		public static CtxReadDelegate<XCodeModel> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
 			var log = JetBrains.Rd.Impl.RdSignal<XCodeLogMessage>.Read(ctx, reader, XCodeLogMessage.Read, XCodeLogMessage.Write);
-			var _result = new XCodeModel(log).WithId(_id);
+			var isReady = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var isXCodeLessMode = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
+			var _result = new XCodeModel(log, isReady, isXCodeLessMode).WithId(_id);
 			return _result;
 		};
 		public static CtxWriteDelegate<XCodeModel> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.RdSignal<XCodeLogMessage>.Write(ctx, writer, value._Log);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsReady);
+			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._IsXCodeLessMode);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -57,6 +75,8 @@ namespace JetBrains.Rider.Model
 			printer.Println("XCodeModel (");
 			using (printer.IndentCookie()) {
 				printer.Print("log = "); _Log.PrintEx(printer); printer.Println();
+				printer.Print("isReady = "); _IsReady.PrintEx(printer); printer.Println();
+				printer.Print("isXCodeLessMode = "); _IsXCodeLessMode.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

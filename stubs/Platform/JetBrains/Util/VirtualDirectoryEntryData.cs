@@ -25,5 +25,7 @@ namespace JetBrains.Util
     public DateTime LastAccessTimeUtc { get; }
     public ulong Length { get; }
     public FileAttributes Attributes { get; }
+
+    public VirtualFileSystemPath GetAbsolutePath() => Parent / RelativePath;
   }
 }

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace JetBrains.Util
 {
-  public sealed class VirtualFileSystemPath : IEquatable<VirtualFileSystemPath>
+  public sealed class VirtualFileSystemPath : IEquatable<VirtualFileSystemPath>, IPath
   {
     private readonly FileSystemPath myPath;
 

@@ -10,6 +10,13 @@ namespace JetBrains.Application.Progress
     string CurrentItemText { get; set; }
     /// <summary>Starts the progress with the number of units of work it has.</summary>
     void Start(int units);
+
+    /// <summary>Starts the progress with its units of work and the name of its task.</summary>
+    void Start(int units, string taskName)
+    {
+      Start(units);
+      TaskName = taskName;
+    }
     void Advance(double units = 1);
   }
 }

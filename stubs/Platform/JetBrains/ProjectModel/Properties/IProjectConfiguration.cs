@@ -8,5 +8,7 @@ namespace JetBrains.ProjectModel.Properties
   {
     TargetFrameworkId TargetFrameworkId { get; }
     IPropertiesCollection PropertiesCollection { get; }
+    /// <summary>The name of the configuration (its MSBuild `Configuration`).</summary>
+    string Name => PropertiesCollection.GetReadOnlyValueSafe("Configuration") ?? "";
   }
 }

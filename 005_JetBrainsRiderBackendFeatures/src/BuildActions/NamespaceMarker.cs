@@ -1,0 +1,5 @@
+namespace JetBrains.Rider.Backend.Features.BuildActions
+{
+  // The namespace of the backend's features that the Xcode sync's jobs import; it holds no type so far.
+  internal static class NamespaceMarker { }
+}
