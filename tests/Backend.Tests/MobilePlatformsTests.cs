@@ -523,4 +523,34 @@ public class MobilePlatformsTests
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => !File.ReadAllText(infoPList).Contains("CFBundleDisplayName"), System.TimeSpan.FromSeconds(30));
     Assert.Equal("<plist><dict><key>CFBundleIdentifier</key><string>com.example.phone</string><key>CFBundleDisplayName</key><string>Phone</string></dict></plist>", File.ReadAllText(infoPList));
   }
+
+  // A file added to an Apple project gets the build action of its kind: an asset catalog's file is
+  // an image asset, a storyboard an interface definition.
+  [Fact]
+  public void GivesTheFilesAddedToAnAppleProjectTheirBuildActions()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var projectFile = Path.Combine(folder, "Phone.csproj");
+    File.WriteAllText(projectFile,
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>Xamarin.iOS</TargetFrameworkIdentifier><TargetFrameworkVersion>v1.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    Directory.CreateDirectory(Path.Combine(folder, "Assets.xcassets", "AppIcon.appiconset"));
+    File.WriteAllText(Path.Combine(folder, "Assets.xcassets", "AppIcon.appiconset", "Contents.json"), "{}");
+    File.WriteAllText(Path.Combine(folder, "Main.storyboard"), "<document/>");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var solutionModel = new SolutionModel(lifetime, new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime));
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    var project = solution.GetAllProjects().Single(p => p.Name == "Phone");
+
+    using (var cookie = JetBrains.DocumentManagers.Transactions.ProjectModelTransactionEx.CreateTransactionCookie(solution, DefaultAction.Commit, "Add"))
+    {
+      cookie.AddFile(project, project.Location / "Assets.xcassets/AppIcon.appiconset/Contents.json");
+      cookie.AddFile(project, project.Location / "Main.storyboard");
+    }
+    var written = File.ReadAllText(projectFile);
+    Assert.Contains("<ImageAsset Include=\"Assets.xcassets\\AppIcon.appiconset\\Contents.json\" />", written);
+    Assert.Contains("<InterfaceDefinition Include=\"Main.storyboard\" />", written);
+  }
 }

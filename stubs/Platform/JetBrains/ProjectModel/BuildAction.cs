@@ -13,6 +13,7 @@ namespace JetBrains.ProjectModel
     public static readonly BuildAction PRE_DEPLOY = new BuildAction("PreDeploy");
     public static readonly BuildAction POST_DEPLOY = new BuildAction("PostDeploy");
     public static readonly BuildAction SCRIPT = new BuildAction("Script");
+    public static readonly BuildAction INTERFACE_DEFINITION = new BuildAction("InterfaceDefinition");
 
     private BuildAction(string name) { Name = name; }
 

@@ -28,7 +28,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin.BuildActions
     {
       // Asset catalog files become ImageAsset before any prefix check, so a catalog inside the
       // resource prefix folder still gets ImageAsset.
-      if (Utils.IsAssetCatalogResource(location))
+      if (JetBrains.Rider.Backend.Features.Xamarin.XCode.Sync.Utils.IsAssetCatalogResource(location))
         return XamarinBuildAction.ImageAsset;
 
       var project = Assertion.NotNull(parentFolder.GetProject(), "parentFolder.GetProject()");

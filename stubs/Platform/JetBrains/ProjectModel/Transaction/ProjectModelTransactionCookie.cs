@@ -64,17 +64,19 @@ namespace JetBrains.ProjectModel.Transaction
     public IProjectFile AddFile(IProjectFolder parent, VirtualFileSystemPath location, JetBrains.DocumentManagers.Transactions.ProjectHostActions.FileCreationParameters parameters)
     {
       var project = parent.GetProject();
+      // Parameters without a build action take the one that the new file's providers give.
+      var buildAction = parameters.BuildAction ?? NewFileBuildAction(project, parent, location);
       if (!location.StartsWith(project.Location))
       {
         var include = Path.GetRelativePath(project.Location.FullPath, location.FullPath).Replace('/', '\\');
         EditProjectFile(project, element =>
         {
           var ns = element.Name.Namespace;
-          element.Add(new XElement(ns + "ItemGroup", new XElement(ns + parameters.BuildAction.Name, new XAttribute("Include", include),
+          element.Add(new XElement(ns + "ItemGroup", new XElement(ns + buildAction.Name, new XAttribute("Include", include),
             parameters.Metadata.Values.Select(pair => new XElement(ns + pair.Key, pair.Value)))));
         });
       }
-      var file = (project as ProjectImpl)?.AddFile(location, parameters.BuildAction);
+      var file = (project as ProjectImpl)?.AddFile(location, buildAction);
       if (file != null)
         myChanges.Add(root => root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED))));
       return file;
@@ -83,9 +85,7 @@ namespace JetBrains.ProjectModel.Transaction
     private void AddProjectFile(IProject project, VirtualFileSystemPath location) => myChanges.Add(root =>
     {
       var folder = Equals(location.Parent, project.Location) ? (IProjectFolder)project : new ProjectFolderImpl(project, location.Parent);
-      var buildAction = mySolution.GetComponents(typeof(JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider))
-        .Cast<JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider>()
-        .FirstOrDefault(provider => provider.IsApplicable(project))?.GetBuildAction(folder, location) ?? BuildAction.NONE;
+      var buildAction = NewFileBuildAction(project, folder, location);
       // A classic project lists each of its files; an SDK-style one, only those outside its folder.
       if (!location.StartsWith(project.Location) || project is ProjectImpl { IsSdkStyle: false })
       {
@@ -100,6 +100,11 @@ namespace JetBrains.ProjectModel.Transaction
       if ((project as ProjectImpl)?.AddFile(location, buildAction) is { } file)
         root.AddChild(new ProjectModelChange(project, ProjectModelChangeType.NONE).AddChild(new ProjectItemChange(file, ProjectModelChangeType.ADDED)));
     });
+
+    private BuildAction NewFileBuildAction(IProject project, IProjectFolder folder, VirtualFileSystemPath location) =>
+      mySolution.GetComponents(typeof(JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider))
+        .Cast<JetBrains.DocumentManagers.Transactions.ProjectHostActions.NewFileBuildActionProvider>()
+        .FirstOrDefault(provider => provider.IsApplicable(project))?.GetBuildAction(folder, location) ?? BuildAction.NONE;
 
     /// <summary>An SDK-style project has each folder below its own already, so only a folder outside it can be added.</summary>
     public bool CanAddFolder(IProjectFolder parent, string name, VirtualFileSystemPath location, out string reason)
