@@ -282,6 +282,10 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdEditPropertyItemComboBox.Read, RdEditPropertyItemComboBox.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeText.Read, JetBrains.Rider.Model.UIAutomation.BeText.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeIcon.Read, JetBrains.Rider.Model.UIAutomation.BeIcon.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSplitter.Read, JetBrains.Rider.Model.UIAutomation.BeSplitter.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeToolbar.Read, JetBrains.Rider.Model.UIAutomation.BeToolbar.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeToggleButton.Read, JetBrains.Rider.Model.UIAutomation.BeToggleButton.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeActionButton.Read, JetBrains.Rider.Model.UIAutomation.BeActionButton.Write);
 			serializers.Register(FrontendIconModel.Read, FrontendIconModel.Write);
 			serializers.Register(ColorIconModel.Read, ColorIconModel.Write);
 			serializers.Register(ToolWindowLocationIconModel.Read, ToolWindowLocationIconModel.Write);

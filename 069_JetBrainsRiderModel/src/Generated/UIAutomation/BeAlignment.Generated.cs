@@ -17,6 +17,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Center,
 		// Top left, as the callers of another version of the model name it.
 		aa_top_left,
-		Left
+		Left,
+		STRETCH
 	}
 }

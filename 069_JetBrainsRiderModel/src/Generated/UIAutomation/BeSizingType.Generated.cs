@@ -24,6 +24,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Auto = Content,
 		FILL = Fill,
 		size_all = Content,
-		size_fill = Fill
+		size_fill = Fill,
+		STAR = Star
 	}
 }

@@ -27,8 +27,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeControl> First => _First;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<BeControl> _Second;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeControl> Second => _Second;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _ControlId;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> ControlId => _ControlId;
 		
-		private BeSplitter(float proportion, bool isVertical, JetBrains.Rd.Impl.RdProperty<BeControl> first, JetBrains.Rd.Impl.RdProperty<BeControl> second)
+		private BeSplitter(float proportion, bool isVertical, JetBrains.Rd.Impl.RdProperty<BeControl> first, JetBrains.Rd.Impl.RdProperty<BeControl> second, JetBrains.Rd.Impl.RdProperty<string> controlId)
 		{
 			Proportion = proportion;
 			IsVertical = isVertical;
@@ -36,15 +38,20 @@ namespace JetBrains.Rider.Model.UIAutomation
 			_First.ValueCanBeNull = true;
 			_Second = second;
 			_Second.ValueCanBeNull = true;
+			_ControlId = controlId;
+			_ControlId.OptimizeNested = true;
+			_ControlId.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("first", _First));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("second", _Second));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("controlId", _ControlId));
 		}
 		public BeSplitter(float proportion, bool isVertical) : this(
 			proportion,
 			isVertical,
 			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
-			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write)
+			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
+			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
 		) {}
 		public static new CtxReadDelegate<BeSplitter> Read = (ctx, reader) =>
 		{
@@ -53,7 +60,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var isVertical = reader.ReadBool();
 			var first = JetBrains.Rd.Impl.RdProperty<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var second = JetBrains.Rd.Impl.RdProperty<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
-			var _result = new BeSplitter(proportion, isVertical, first, second).WithId(_id);
+			var controlId = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
+			var _result = new BeSplitter(proportion, isVertical, first, second, controlId).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeSplitter> Write = (ctx, writer, value) =>
@@ -63,6 +71,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			writer.Write(value.IsVertical);
 			JetBrains.Rd.Impl.RdProperty<BeControl>.Write(ctx, writer, value._First);
 			JetBrains.Rd.Impl.RdProperty<BeControl>.Write(ctx, writer, value._Second);
+			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._ControlId);
 		};
 		public override void Print(PrettyPrinter printer)
 		{
@@ -72,6 +81,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 				printer.Print("isVertical = "); IsVertical.PrintEx(printer); printer.Println();
 				printer.Print("first = "); _First.PrintEx(printer); printer.Println();
 				printer.Print("second = "); _Second.PrintEx(printer); printer.Println();
+				printer.Print("controlId = "); _ControlId.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

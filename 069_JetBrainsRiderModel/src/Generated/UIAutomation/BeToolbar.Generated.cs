@@ -17,7 +17,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A toolbar of buttons, with its title, docked to a side of its panel.
+	/// A toolbar of buttons, with its title, docked to a side of its panel (the content it is over, if any).
 	/// </summary>
 	public sealed class BeToolbar : BeControl
 	{
@@ -26,21 +26,27 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeControl> Title => _Title;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Items;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Items => _Items;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<BeControl> _Content;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeControl> Content => _Content;
 		
-		private BeToolbar(BeDock dock, JetBrains.Rd.Impl.RdProperty<BeControl> title, JetBrains.Rd.Impl.RdList<BeControl> items)
+		private BeToolbar(BeDock dock, JetBrains.Rd.Impl.RdProperty<BeControl> title, JetBrains.Rd.Impl.RdList<BeControl> items, JetBrains.Rd.Impl.RdProperty<BeControl> content)
 		{
 			Dock = dock;
 			_Title = title;
 			_Title.ValueCanBeNull = true;
 			_Items = items;
+			_Content = content;
+			_Content.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("title", _Title));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("items", _Items));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("content", _Content));
 		}
 		public BeToolbar(BeDock dock) : this(
 			dock,
 			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
-			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write)
+			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
+			new JetBrains.Rd.Impl.RdProperty<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write)
 		) {}
 		public static new CtxReadDelegate<BeToolbar> Read = (ctx, reader) =>
 		{
@@ -48,7 +54,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var dock = (BeDock)reader.ReadInt();
 			var title = JetBrains.Rd.Impl.RdProperty<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var items = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
-			var _result = new BeToolbar(dock, title, items).WithId(_id);
+			var content = JetBrains.Rd.Impl.RdProperty<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
+			var _result = new BeToolbar(dock, title, items, content).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeToolbar> Write = (ctx, writer, value) =>
@@ -57,6 +64,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			writer.Write((int)value.Dock);
 			JetBrains.Rd.Impl.RdProperty<BeControl>.Write(ctx, writer, value._Title);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Items);
+			JetBrains.Rd.Impl.RdProperty<BeControl>.Write(ctx, writer, value._Content);
 		};
 		public override void Print(PrettyPrinter printer)
 		{
@@ -65,6 +73,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 				printer.Print("dock = "); Dock.PrintEx(printer); printer.Println();
 				printer.Print("title = "); _Title.PrintEx(printer); printer.Println();
 				printer.Print("items = "); _Items.PrintEx(printer); printer.Println();
+				printer.Print("content = "); _Content.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -44,12 +44,14 @@ namespace JetBrains.Application.UI.ActionsRevised.Loader
     /// <summary>The id of the loaded action of the type.</summary>
     public string GetActionId<T>() => myNodes[typeof(T)].ActionId;
 
+    public IActionDefWithId GetActionDef<T>() => (NodeDef)myNodes[typeof(T)];
+
     /// <summary>A resource class's text of the given name; the name itself where no class is given.</summary>
     private static string ResourceText(Type resourceType, string name) =>
       resourceType == null || name == null ? name
         : resourceType.GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) as string;
 
-    private class NodeDef : IActionNodeDef
+    private class NodeDef : IActionNodeDef, IActionDefWithId
     {
       public NodeDef(string actionId, string text, Type iconType)
       {
@@ -62,6 +64,7 @@ namespace JetBrains.Application.UI.ActionsRevised.Loader
       public string Text { get; }
       public string Description => null;
       public Type IconType { get; }
+      Catalogs.PartCatalogType? IActionDefWithId.IconType => IconType == null ? null : new Catalogs.PartCatalogType(IconType);
     }
 
     private sealed class GroupDef : NodeDef, IActionGroupDef

@@ -4,5 +4,9 @@ namespace JetBrains.Application.UI.ActionsRevised.Loader
   public interface IActionDefWithId
   {
     string ActionId { get; }
+    string Text { get; }
+
+    /// <summary>The class of the action's icon (a compiled icon class), or null.</summary>
+    JetBrains.Application.Catalogs.PartCatalogType? IconType { get; }
   }
 }

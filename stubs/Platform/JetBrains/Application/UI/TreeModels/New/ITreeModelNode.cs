@@ -6,5 +6,7 @@ namespace JetBrains.Application.UI.TreeModels.New
   public interface ITreeModelNode : IUnitTestTreeNode
   {
     new ITreeModelNode Parent { get; }
+    new System.Collections.Generic.IEnumerable<ITreeModelNode> Children { get; }
+    object DataValue { get; }
   }
 }

@@ -33,6 +33,7 @@ namespace JetBrains.MelbeTra.UnitTestFramework.UI.ViewModels.TreeModel.UnitTestS
     public Application.UI.TreeModels.TreeModel Model => null;
     public TreeModelNodeModifiers Modifiers { get; set; }
     public IEnumerable<IUnitTestTreeNode> Children => myChildren;
+    IEnumerable<ITreeModelNode> ITreeModelNode.Children => myChildren;
     IBindableView<TreeModelNode> TreeModelNode.Children => this;
     IBindableCollection<TreeModelNode> TreeModelNode.ChildrenUnsorted => this;
     public bool HasChildren => myChildren.Count > 0;

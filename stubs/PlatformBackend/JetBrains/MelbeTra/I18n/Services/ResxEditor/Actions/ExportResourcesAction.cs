@@ -1,0 +1,10 @@
+// Stand-in for the vendor platform's ExportResourcesAction: an action of the editor's toolbar (the IDE runs it by its id).
+using JetBrains.Application.UI.ActionsRevised.Menu;
+
+namespace JetBrains.MelbeTra.I18n.Services.ResxEditor.Actions
+{
+  [Action("ResxEditor.ExportResourcesAction", "Export Resources")]
+  public class ExportResourcesAction
+  {
+  }
+}
