@@ -46,4 +46,29 @@ public class AzureFunctionsTests
     Assert.Equal(AzureFunctionsWorkerRdModel.Default, Ask(inProcess));
     Assert.Equal(AzureFunctionsWorkerRdModel.Unknown, Ask(plain));
   }
+
+  // The cache of a functions project's local settings: the parsed local.settings.json of the
+  // project's folder, read anew once the file changed, and none (no failure) for a file that does not parse.
+  [Fact]
+  public void TheLocalSettingsCacheFollowsTheProjectsSettingsFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Functions.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+      "<ItemGroup><None Include=\"local.settings.json\" /></ItemGroup></Project>");
+    var settings = Path.Combine(folder, "local.settings.json");
+    File.WriteAllText(settings, "{ \"Values\": { \"FUNCTIONS_WORKER_RUNTIME\": \"dotnet\" } }");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var cache = (JetBrains.ProjectModel.Caches.ProjectFileDataCacheBase<Newtonsoft.Json.Linq.JObject>)
+      solution.GetComponent<JetBrains.Rider.Backend.Features.AzureFunctions.LocalSettings.ILocalSettingsJsonDataCache>();
+    var project = System.Linq.Enumerable.Single(solution.GetAllProjects());
+
+    Assert.Equal("dotnet", (string)cache.GetData(project)["Values"]["FUNCTIONS_WORKER_RUNTIME"]);
+    File.WriteAllText(settings, "{ \"Values\": { \"FUNCTIONS_WORKER_RUNTIME\": \"dotnet-isolated\" } }");
+    File.SetLastWriteTimeUtc(settings, DateTime.UtcNow.AddMinutes(1));
+    Assert.Equal("dotnet-isolated", (string)cache.GetData(project)["Values"]["FUNCTIONS_WORKER_RUNTIME"]);
+    File.WriteAllText(settings, "{ \"Values\": ");
+    File.SetLastWriteTimeUtc(settings, DateTime.UtcNow.AddMinutes(2));
+    Assert.Null(cache.GetData(project));
+  }
 }

@@ -119,6 +119,13 @@ namespace JetBrains.Util.Logging
       try { action(); }
       catch (Exception e) { Log.Root.Verbose(e.ToString()); }
     }
+
+    /// <summary>Runs the function; an exception it throws is logged at the verbose level only, and the value given back instead.</summary>
+    public static T CatchSilent<T>(Func<T> function, T valueOnFailure)
+    {
+      try { return function(); }
+      catch (Exception e) { Log.Root.Verbose(e.ToString()); return valueOnFailure; }
+    }
     public static void LogError(string message) => Log.Root.Error(message);
 
     /// <summary>Logs the message, formatted with its arguments, as an error.</summary>
