@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using JetBrains.IDE.UI.Extensions;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest;
 using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest.Dialog;
@@ -52,6 +53,22 @@ public class UnitTestingTests
     var notification = dialog.FileTemplateNotification.Value;
     Assert.Equal(BeNotificationType.Info, notification.Severity);
     Assert.StartsWith(JetBrains.Rider.Backend.Resources.Strings.GenerateUnitTest_Dialog_Notification_FileTemplateCanBeEdited_Text, notification.Text.Text);
+  }
+
+  // The backend's view of the create-test dialog that its factory makes marks the class name while
+  // the dialog's model holds the empty name as an error, and clears the mark once a name is typed.
+  [Fact]
+  public void TheCreateTestDialogViewMarksAnEmptyClassName()
+  {
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var dialog = solution.GetComponent<CreateUnitTestDialogFactory>().Create(definition.Lifetime, null);
+    var view = solution.GetComponent<NoopCreateUnitTestDialogViewFactory>().Compose(definition.Lifetime, dialog);
+    var className = view.Descendants<BeTextBox>().First();
+    Assert.Equal(ValidationStates.error, className.ValidationResult.Value.State);
+    className.Text.Value = "CalculatorTests";
+    Assert.Equal("CalculatorTests", dialog.ClassName.Value);
+    Assert.Null(className.ValidationResult.Value);
   }
 
   // A test class that goes to a new project has the backend add that project's file to the open

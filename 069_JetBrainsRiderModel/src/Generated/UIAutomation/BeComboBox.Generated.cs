@@ -20,22 +20,18 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// A choice of one of its items, with its text; where the backend draws the items, their controls
 	/// (presentations) in the items' order.
 	/// </summary>
-	public sealed class BeComboBox : BeControl
+	public sealed class BeComboBox : BeControlWithValidation
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] public string Text { get; private set; }
 		[JetBrains.Annotations.NotNull] public System.Collections.Generic.List<string> Items { get; private set; }
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<int> _SelectedIndex;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<int> SelectedIndex => _SelectedIndex;
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ValidationResult> _ValidationResult;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ValidationResult> ValidationResult => _ValidationResult;
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Revalidate;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Revalidate => _Revalidate;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdList<BeControl> _Presentations;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Presentations => _Presentations;
 		
 		//initializer
-		private BeComboBox(string text, System.Collections.Generic.List<string> items, JetBrains.Rd.Impl.RdProperty<int> selectedIndex, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> revalidate, JetBrains.Rd.Impl.RdList<BeControl> presentations)
+		private BeComboBox(string text, System.Collections.Generic.List<string> items, JetBrains.Rd.Impl.RdProperty<int> selectedIndex, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult, JetBrains.Rd.Impl.RdSignal<ValidationTrigger> revalidate, JetBrains.Rd.Impl.RdList<BeControl> presentations) : base(validationResult, revalidate)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			if (items == null) throw new ArgumentNullException("items");
@@ -44,15 +40,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 			Text = text;
 			Items = items;
 			_SelectedIndex = selectedIndex;
-			_ValidationResult = validationResult ?? throw new ArgumentNullException("validationResult");
-			_Revalidate = revalidate ?? throw new ArgumentNullException("revalidate");
 			_Presentations = presentations ?? throw new ArgumentNullException("presentations");
 			_SelectedIndex.OptimizeNested = true;
-			_ValidationResult.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("selectedIndex", _SelectedIndex));
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("validationResult", _ValidationResult));
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("revalidate", _Revalidate));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("presentations", _Presentations));
 		}
 		//primary constructor
@@ -61,7 +52,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			items,
 			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, 0),
 			new JetBrains.Rd.Impl.RdProperty<ValidationResult>(JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass()),
-			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdSignal<ValidationTrigger>(JetBrains.Rd.Impl.Serializers.ReadEnum<ValidationTrigger>, JetBrains.Rd.Impl.Serializers.WriteEnum<ValidationTrigger>),
 			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
@@ -74,7 +65,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var items = BeComboBox.ReadStringList(ctx, reader);
 			var selectedIndex = JetBrains.Rd.Impl.RdProperty<int>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt);
 			var validationResult = JetBrains.Rd.Impl.RdProperty<ValidationResult>.Read(ctx, reader, JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass());
-			var revalidate = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var revalidate = JetBrains.Rd.Impl.RdSignal<ValidationTrigger>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadEnum<ValidationTrigger>, JetBrains.Rd.Impl.Serializers.WriteEnum<ValidationTrigger>);
 			var presentations = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var _result = new BeComboBox(text, items, selectedIndex, validationResult, revalidate, presentations).WithId(_id);
 			return _result;
@@ -86,7 +77,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			BeComboBox.WriteStringList(ctx, writer, value.Items);
 			JetBrains.Rd.Impl.RdProperty<int>.Write(ctx, writer, value._SelectedIndex);
 			JetBrains.Rd.Impl.RdProperty<ValidationResult>.Write(ctx, writer, value._ValidationResult);
-			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Revalidate);
+			JetBrains.Rd.Impl.RdSignal<ValidationTrigger>.Write(ctx, writer, value._Revalidate);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Presentations);
 		};
 		//pretty print

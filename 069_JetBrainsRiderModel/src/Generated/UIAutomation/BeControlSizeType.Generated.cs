@@ -26,6 +26,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Tall,
 		Large,
 		ExtraLarge,
-		LARGE
+		LARGE,
+		Narrow
 	}
 }

@@ -19,38 +19,33 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// <summary>
 	/// A text box with its text, which the backend can focus.
 	/// </summary>
-	public sealed class BeTextBox : BeControl
+	public sealed class BeTextBox : BeControlWithValidation
 	{
 		//fields
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Text;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> Text => _Text;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _Focus;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> Focus => _Focus;
-		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<ValidationResult> _ValidationResult;
-		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<ValidationResult> ValidationResult => _ValidationResult;
 		
 		//initializer
-		private BeTextBox(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> focus, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult)
+		private BeTextBox(JetBrains.Rd.Impl.RdProperty<string> text, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> focus, JetBrains.Rd.Impl.RdProperty<ValidationResult> validationResult, JetBrains.Rd.Impl.RdSignal<ValidationTrigger> revalidate) : base(validationResult, revalidate)
 		{
-			if (validationResult == null) throw new ArgumentNullException("validationResult");
 			if (text == null) throw new ArgumentNullException("text");
 			if (focus == null) throw new ArgumentNullException("focus");
 			
 			_Text = text;
 			_Focus = focus;
-			_ValidationResult = validationResult;
 			_Text.OptimizeNested = true;
-			_ValidationResult.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", _Text));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("focus", _Focus));
-			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("validationResult", _ValidationResult));
 		}
 		//primary constructor
 		public BeTextBox() : this(
 			new JetBrains.Rd.Impl.RdProperty<string>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
 			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Impl.RdProperty<ValidationResult>(JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass())
+			new JetBrains.Rd.Impl.RdProperty<ValidationResult>(JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass()),
+			new JetBrains.Rd.Impl.RdSignal<ValidationTrigger>(JetBrains.Rd.Impl.Serializers.ReadEnum<ValidationTrigger>, JetBrains.Rd.Impl.Serializers.WriteEnum<ValidationTrigger>)
 		) {}
 		//statics
 		public static new CtxReadDelegate<BeTextBox> Read = (ctx, reader) =>
@@ -59,7 +54,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var text = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString);
 			var focus = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
 			var validationResult = JetBrains.Rd.Impl.RdProperty<ValidationResult>.Read(ctx, reader, JetBrains.Rider.Model.UIAutomation.ValidationResult.Read.NullableClass(), JetBrains.Rider.Model.UIAutomation.ValidationResult.Write.NullableClass());
-			var _result = new BeTextBox(text, focus, validationResult).WithId(_id);
+			var revalidate = JetBrains.Rd.Impl.RdSignal<ValidationTrigger>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadEnum<ValidationTrigger>, JetBrains.Rd.Impl.Serializers.WriteEnum<ValidationTrigger>);
+			var _result = new BeTextBox(text, focus, validationResult, revalidate).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeTextBox> Write = (ctx, writer, value) =>
@@ -68,6 +64,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Text);
 			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._Focus);
 			JetBrains.Rd.Impl.RdProperty<ValidationResult>.Write(ctx, writer, value._ValidationResult);
+			JetBrains.Rd.Impl.RdSignal<ValidationTrigger>.Write(ctx, writer, value._Revalidate);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -77,6 +74,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 				printer.Print("text = "); _Text.PrintEx(printer); printer.Println();
 				printer.Print("focus = "); _Focus.PrintEx(printer); printer.Println();
 				printer.Print("validationResult = "); _ValidationResult.PrintEx(printer); printer.Println();
+				printer.Print("revalidate = "); _Revalidate.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -6,5 +6,8 @@ namespace JetBrains.IDE.UI.Extensions
   public static class BeControlSizes
   {
     public static BeControlSizeFixed GetSize(BeControlSizeType width, BeControlSizeType height) => new BeControlSizeFixed(width, height);
+
+    /// <summary>A size of the width, the height fitting the content.</summary>
+    public static BeControlSizeFixed GetSize(BeControlSizeType width) => GetSize(width, BeControlSizeType.FIT_TO_CONTENT);
   }
 }

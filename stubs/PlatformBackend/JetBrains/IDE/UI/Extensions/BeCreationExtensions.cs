@@ -15,12 +15,13 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static BeLabel GetBeLabel(this string text) => new BeLabel(text, false);
 
-    /// <summary>A check box with the text that follows the property both ways while the lifetime lasts.</summary>
-    public static BeCheckbox GetBeCheckBox(this IProperty<bool> property, Lifetime lifetime, string text, bool isEnabled = true)
+    /// <summary>A check box with the text (also as its tooltip, where asked) that follows the property both ways while the lifetime lasts.</summary>
+    public static BeCheckbox GetBeCheckBox(this IProperty<bool> property, Lifetime lifetime, string text, bool isEnabled = true, bool tooltip = false)
     {
       var checkBox = new BeCheckbox(text);
       checkBox.Property.Value = property.Value;
       checkBox.Enabled.Value = isEnabled;
+      if (tooltip) checkBox.Tooltip.Value = text;
       property.Change.Advise_HasNew(lifetime, args => checkBox.Property.Value = args.New);
       checkBox.Property.Advise(lifetime, value => property.Value = value);
       return checkBox;

@@ -1,10 +1,27 @@
-// Stand-in for the vendor platform's BindableProperty: a bindable value held in a field.
+// Stand-in for the vendor platform's BindableProperty: a bindable value held in a field, which tells
+// of each change of it.
+using System.Collections.Generic;
+using System.ComponentModel;
+
 namespace JetBrains.Application.UI.BindableLinq.Interfaces
 {
   public class BindableProperty<T> : IBindable<T>
   {
-    public BindableProperty(T value) { Value = value; }
+    private T myValue;
 
-    public T Value { get; set; }
+    public BindableProperty(T value) { myValue = value; }
+
+    public event PropertyChangedEventHandler PropertyChanged;
+
+    public T Value
+    {
+      get => myValue;
+      set
+      {
+        if (EqualityComparer<T>.Default.Equals(myValue, value)) return;
+        myValue = value;
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Value)));
+      }
+    }
   }
 }

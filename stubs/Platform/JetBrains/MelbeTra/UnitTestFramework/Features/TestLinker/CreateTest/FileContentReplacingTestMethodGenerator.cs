@@ -23,6 +23,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest
 
     public string Text { get; }
     public string ProviderName { get; }
+    public string CheckboxLabel => Text;
+    public string ComboboxItemLabel => ProviderName;
 
     public abstract bool IsAvailable();
 
