@@ -102,6 +102,36 @@ public class AITests
     }
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
+  // The IDE's inline prompt detector asks whether a range of an open C# document holds syntax errors
+  // or unresolved references. The backend's code model parses no C# here, so the range of its text
+  // holds no node with either.
+  [Fact]
+  public void TheInlinePromptDetectorFindsNoUnresolvedSymbolWhereTheCodeModelHasNone()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var file = Path.Combine(folder, "A.cs");
+    File.WriteAllText(file, "class A { B b; }");
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var unresolved = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+      {
+        var documentId = new RdFileDocumentId(file);
+        var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+        scheduler.Queue(() =>
+        {
+          solution.DocumentsOperationModel.Documents.Add(documentId, document);
+          document.Text.Reset("class A { B b; }");
+        });
+        SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
+        return ((IRdCall<IsUnresolvedSymbolArgs, bool>)solution.GetAIInlinePromptDetectorModel().IsUnresolvedSymbol)
+          .Sync(new IsUnresolvedSymbolArgs(documentId, new RdDocumentVersion(document.Text.Version), new RdTextRange(10, 11)));
+      });
+      Assert.False(unresolved);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
   // The IDE's assistant completes code at the caret of an editor: it asks the backend for the prompt,
   // the caret's member with a placeholder, and to check the code that it got. Where the IDE's data
   // context names no editor, there is no caret: no prompt, and the check fails.

@@ -97,7 +97,7 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     public virtual void RequestForRecoverDocument(RdDocumentId documentId) => WarnToLoggerDocumentNeedsRecover(documentId);
 
     /// <summary>The backend document of an open document, or null.</summary>
-    public IDocument TryGetDocument(RdDocumentId documentId) =>
+    public RiderDocument TryGetDocument(RdDocumentId documentId) =>
       documentId != null && OpenedDocuments.TryGetValue(documentId, out var document) ? document : null;
 
     /// <summary>The backend document of an open document, or null.</summary>

@@ -13,6 +13,6 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     void ViewDocuments(Lifetime lifetime, Action<Lifetime, RdDocumentId, IDocument, IDocumentViewModel> handler);
 
     /// <summary>The backend document of an open document, or null.</summary>
-    IDocument TryGetDocument(RdDocumentId documentId);
+    RiderDocument TryGetDocument(RdDocumentId documentId);
   }
 }

@@ -29,6 +29,9 @@ namespace JetBrains.RdBackend.Common.Features.PatchSynchronizationEngine
 
     public RdDocumentModel DocumentModel => myDocumentModel;
 
+    /// <summary>The version of the IDE's copy that the document holds now.</summary>
+    public RdDocumentVersion DocumentVersion => new RdDocumentVersion(myDocumentModel.Text.Version);
+
     /// <summary>Sends the backend document's text to the IDE's copy, as its first change.</summary>
     public void SendInitialTextChange() => myDocumentModel.Text.Reset(myDocument.GetText());
   }
