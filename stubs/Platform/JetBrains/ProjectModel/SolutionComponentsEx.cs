@@ -6,7 +6,7 @@ namespace JetBrains.ProjectModel
 {
   public static class SolutionComponentsEx
   {
-    public static IEnumerable<T> GetComponents2<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>();
+    public static IReadOnlyList<T> GetComponents2<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>().ToList();
 
     public static IEnumerable<T> GetComponents<T>(this ISolution solution) => solution.GetComponents(typeof(T)).Cast<T>();
 

@@ -8,6 +8,9 @@ namespace JetBrains.Util
     /// <summary>The characters that separate the parts of a path.</summary>
     public static readonly char[] SeparatorChars = { '/', '\\' };
 
+    /// <summary>The path of this machine's file system that the text names.</summary>
+    public static FileSystemPath Parse(string path) => FileSystemPath.Parse(path);
+
     /// <summary>The folder of temporary files.</summary>
     public static FileSystemPath GetTempPath() => FileSystemPath.Parse(System.IO.Path.GetTempPath());
 

@@ -62,9 +62,10 @@ namespace JetBrains.Util
     public FileSystemPath Directory => Parent;
     public bool ExistsFile => !IsEmpty && File.Exists(FullPath);
     public DateTime FileLastAccessedTimeUtc => File.GetLastAccessTimeUtc(FullPath);
-    public void AssertAbsolute()
+    public FileSystemPath AssertAbsolute()
     {
       if (!IsAbsolute) throw new System.ArgumentException($"The path '{FullPath}' is not absolute");
+      return this;
     }
 
     public bool ExistsDirectory => !IsEmpty && System.IO.Directory.Exists(FullPath);

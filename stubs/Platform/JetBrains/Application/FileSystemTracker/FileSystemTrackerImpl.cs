@@ -32,6 +32,10 @@ namespace JetBrains.Application.FileSystemTracker
 
     public ISignal<FileSystemChange> Changes { get; } = new Signal<FileSystemChange>();
 
+    /// <summary>It dispatches each change at once.</summary>
+    public IViewableProperty<bool> AutoCommitAllowed { get; } = new ViewableProperty<bool>(true);
+    public IViewableProperty<bool> AutoCommitEnabled { get; } = new ViewableProperty<bool>(true);
+
     public void DispatchChange(FileSystemEventPathTrie changes) =>
       DispatchChange(new FileSystemChange(changes.Paths.Select(path => new FileSystemChangeDelta(null, FileSystemChangeType.CHANGED, path, path)).ToList()));
 

@@ -15,5 +15,9 @@ namespace JetBrains.Application.FileSystemTracker
 
     /// <summary>Calls the handler with each change of the file, while the lifetime lasts.</summary>
     void AdviseFileChanges(Lifetime lifetime, VirtualFileSystemPath path, Action<FileSystemChangeDelta> handler);
+
+    /// <summary>Whether the changes it reports may be, and are, applied to the documents as they come.</summary>
+    JetBrains.Collections.Viewable.IViewableProperty<bool> AutoCommitAllowed { get; }
+    JetBrains.Collections.Viewable.IViewableProperty<bool> AutoCommitEnabled { get; }
   }
 }

@@ -31,6 +31,13 @@ namespace JetBrains.MelbeTra.Psi
     public static IFile GetPsiFile(this IPsiSourceFile sourceFile, PsiLanguageType language, JetBrains.DocumentModel.DocumentRange range) =>
       sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).FirstOrDefault(file => Equals(file.Language, language));
 
+    /// <summary>The file's one tree in the language, or null where it has none or several.</summary>
+    public static IFile GetTheOnlyPsiFile(this IPsiSourceFile sourceFile, PsiLanguageType language)
+    {
+      var files = sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).Where(file => Equals(file.Language, language)).ToList();
+      return files.Count == 1 ? files[0] : null;
+    }
+
     /// <summary>The tree of the file in a language of type TLanguage that holds the range.</summary>
     public static IFile GetPsiFile<TLanguage>(this IPsiSourceFile sourceFile, JetBrains.DocumentModel.DocumentRange range) where TLanguage : PsiLanguageType =>
       sourceFile.GetPsiFiles<TLanguage>().FirstOrDefault();

@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Psi
   {
     public TreeOffset(int offset) { Offset = offset; }
     public int Offset { get; }
+    public bool IsValid() => Offset >= 0;
     public static TreeOffset operator +(TreeOffset offset, int delta) => new TreeOffset(offset.Offset + delta);
     public static TreeOffset operator -(TreeOffset offset, int delta) => new TreeOffset(offset.Offset - delta);
     public static bool operator <(TreeOffset left, TreeOffset right) => left.Offset < right.Offset;

@@ -10,7 +10,7 @@ using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.Feature.Services.Daemon
 {
   [ShellComponent]
-  public class HighlightingSettingsManager
+  public class HighlightingSettingsManager : IHighlightingSettingsManager
   {
     public HighlightingSettingsManager(IEnumerable<ConfigurableSeverityItem> items)
     {

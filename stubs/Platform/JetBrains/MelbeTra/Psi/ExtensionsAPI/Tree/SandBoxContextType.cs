@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
   {
     Normal,
     Child,
-    Replace
+    Replace,
+    BASED_ON_IFILE
   }
 }

@@ -11,5 +11,10 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree
     }
 
     public static void CreateSandBoxFor(this IFile file, IPsiModule module) => file.CreateSandBoxFor(module, file.Language);
+
+    /// <summary>A sandbox whose code sees the context of another tree.</summary>
+    public static void CreateSandBoxWithContextFor(this IFile file, IPsiModule module, ITreeNode context, SandBoxContextType contextType, PsiLanguageType language)
+    {
+    }
   }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's ISecondaryRangeTranslator: maps ranges of code generated from a
 // file (a Razor page's C#) back to the file.
-namespace JetBrains.MelbeTra.Psi.Impl.Shared
+namespace JetBrains.MelbeTra.Psi.Files
 {
   public interface ISecondaryRangeTranslator
   {
