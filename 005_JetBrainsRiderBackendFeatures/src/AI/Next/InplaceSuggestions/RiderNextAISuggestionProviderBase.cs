@@ -34,7 +34,7 @@ namespace JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions
     /// Registers a hint with the front end; when the front end answers, its Execute call runs the
     /// action synchronously and replies with Unit.
     /// </summary>
-    public void AddNextStep(JetBrains.Lifetimes.Lifetime lifetime, string hint, Action execute)
+    public void AddNextStep(JetBrains.Lifetimes.Lifetime lifetime, string hint, System.Action execute)
     {
       AINextModel.AddNextStepToAskAI.Start(lifetime, hint).Result.Advise(lifetime, result =>
       {

@@ -55,7 +55,7 @@ namespace JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions
               return;
             }
 
-            if (task.IsCompletedSuccessfully())
+            if (task.IsCompletedSuccessfully)
             {
               try
               {
@@ -115,7 +115,7 @@ namespace JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions
               return;
             }
 
-            if (task.IsCompletedSuccessfully())
+            if (task.IsCompletedSuccessfully)
             {
               try
               {

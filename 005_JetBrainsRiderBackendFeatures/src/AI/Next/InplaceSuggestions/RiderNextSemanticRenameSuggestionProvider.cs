@@ -52,7 +52,7 @@ namespace JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions
               return;
             }
 
-            if (task.IsCompletedSuccessfully())
+            if (task.IsCompletedSuccessfully)
             {
               try
               {

@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Rider.Model;
 	
 	/// <summary>
-	/// The IDE's inplace suggestions of its assistant: whether insights are on, the next steps the backend offers, and the backend's questions about an edit.
+	/// The IDE's inplace suggestions of its assistant: whether insights are on, the next steps the backend offers, and the backend's questions about an edit (a comment's change, a rename, a changed member, the tests to run).
 	/// </summary>
 	public class AINextModel : RdExtBase
 	{
@@ -39,28 +39,52 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<string, AINextStep> AddNextStepToAskAI => _AddNextStepToAskAI;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse> _SuggestSemanticCommentChange;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse> SuggestSemanticCommentChange => _SuggestSemanticCommentChange;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse> _SuggestSemanticRename;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse> SuggestSemanticRename => _SuggestSemanticRename;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> _MemberRename;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> MemberRename => _MemberRename;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> _XmlDocUpdate;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> XmlDocUpdate => _XmlDocUpdate;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> _SuggestTestRun;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> SuggestTestRun => _SuggestTestRun;
 		
 		//initializer
-		private AINextModel(JetBrains.Rd.Impl.RdProperty<bool> insightsEnabled, JetBrains.Rd.Tasks.RdCall<string, AINextStep> addNextStepToAskAI, JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse> suggestSemanticCommentChange)
+		private AINextModel(JetBrains.Rd.Impl.RdProperty<bool> insightsEnabled, JetBrains.Rd.Tasks.RdCall<string, AINextStep> addNextStepToAskAI, JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse> suggestSemanticCommentChange, JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse> suggestSemanticRename, JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> memberRename, JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> xmlDocUpdate, JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> suggestTestRun)
 		{
 			if (insightsEnabled == null) throw new ArgumentNullException("insightsEnabled");
 			if (addNextStepToAskAI == null) throw new ArgumentNullException("addNextStepToAskAI");
 			if (suggestSemanticCommentChange == null) throw new ArgumentNullException("suggestSemanticCommentChange");
+			if (suggestSemanticRename == null) throw new ArgumentNullException("suggestSemanticRename");
+			if (memberRename == null) throw new ArgumentNullException("memberRename");
+			if (xmlDocUpdate == null) throw new ArgumentNullException("xmlDocUpdate");
+			if (suggestTestRun == null) throw new ArgumentNullException("suggestTestRun");
 			
 			_InsightsEnabled = insightsEnabled;
 			_AddNextStepToAskAI = addNextStepToAskAI;
 			_SuggestSemanticCommentChange = suggestSemanticCommentChange;
+			_SuggestSemanticRename = suggestSemanticRename;
+			_MemberRename = memberRename;
+			_XmlDocUpdate = xmlDocUpdate;
+			_SuggestTestRun = suggestTestRun;
 			_InsightsEnabled.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("insightsEnabled", _InsightsEnabled));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("addNextStepToAskAI", _AddNextStepToAskAI));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("suggestSemanticCommentChange", _SuggestSemanticCommentChange));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("suggestSemanticRename", _SuggestSemanticRename));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("memberRename", _MemberRename));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("xmlDocUpdate", _XmlDocUpdate));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("suggestTestRun", _SuggestTestRun));
 		}
 		//primary constructor
 		internal AINextModel() : this(
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
 			new JetBrains.Rd.Tasks.RdCall<string, AINextStep>(JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString, AINextStep.Read, AINextStep.Write),
-			new JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse>(CommentChangeSuggestionRequest.Read, CommentChangeSuggestionRequest.Write, CommentChangeSuggestionResponse.Read, CommentChangeSuggestionResponse.Write)
+			new JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse>(CommentChangeSuggestionRequest.Read, CommentChangeSuggestionRequest.Write, CommentChangeSuggestionResponse.Read, CommentChangeSuggestionResponse.Write),
+			new JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse>(RenameSuggestionRequest.Read, RenameSuggestionRequest.Write, RenameSuggestionResponse.Read, RenameSuggestionResponse.Write),
+			new JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse>(OnMemberImplementationChangeSuggestionsRequest.Read, OnMemberImplementationChangeSuggestionsRequest.Write, OnMemberImplementationChangeSuggestionsResponse.Read, OnMemberImplementationChangeSuggestionsResponse.Write),
+			new JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse>(OnMemberImplementationChangeSuggestionsRequest.Read, OnMemberImplementationChangeSuggestionsRequest.Write, OnMemberImplementationChangeSuggestionsResponse.Read, OnMemberImplementationChangeSuggestionsResponse.Write),
+			new JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse>(SuggestTestRunRequest.Read, SuggestTestRunRequest.Write, SuggestTestRunResponse.Read, SuggestTestRunResponse.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -70,6 +94,10 @@ namespace JetBrains.Rider.Model
 				printer.Print("insightsEnabled = "); _InsightsEnabled.PrintEx(printer); printer.Println();
 				printer.Print("addNextStepToAskAI = "); _AddNextStepToAskAI.PrintEx(printer); printer.Println();
 				printer.Print("suggestSemanticCommentChange = "); _SuggestSemanticCommentChange.PrintEx(printer); printer.Println();
+				printer.Print("suggestSemanticRename = "); _SuggestSemanticRename.PrintEx(printer); printer.Println();
+				printer.Print("memberRename = "); _MemberRename.PrintEx(printer); printer.Println();
+				printer.Print("xmlDocUpdate = "); _XmlDocUpdate.PrintEx(printer); printer.Println();
+				printer.Print("suggestTestRun = "); _SuggestTestRun.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -11,6 +11,8 @@ namespace JetBrains.MelbeTra.UnitTestFramework.Elements
     Int32<IUnitTestElement> Id { get; }
     UnitTestElementNaturalId NaturalId { get; }
     string ShortName { get; }
+    /// <summary>The name it is shown by: its short name.</summary>
+    string Name => ShortName;
     UnitTestElementKind Kind { get; }
     IUnitTestElement Parent { get; }
     IReadOnlyCollection<IUnitTestElement> Children { get; }
