@@ -271,4 +271,42 @@ public class SettingsTests
       settings.RemoveIndexedValue(JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities, "UnusedLocal");
     }
   }
+  // The code style page goes to the IDE by its converter: its entries as options with their values and
+  // severities; a value and a severity that the IDE chooses are the entry's settings.
+  [Fact]
+  public void TheCodeStylePageWritesTheValueAndSeverityThatTheIdeChooses()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var store = container.GetComponent<ISettingsStore>();
+    var settings = store.BindToContextTransient(ContextRange.ApplicationWide);
+    var severities = JetBrains.MelbeTra.Feature.Services.Daemon.HighlightingSettingsAccessor.InspectionSeverities;
+    var before = settings.GetValue((JetBrains.MelbeTra.Psi.Format.GeneralVirtualIndentingSettings s) => s.EnableVirtualIndenting);
+    settings.RemoveIndexedValue(severities, "VirtualIndent");
+    try
+    {
+      var options = new JetBrains.Application.UI.Options.OptionsSettingsSmartContext(store);
+      var editor = new JetBrains.MelbeTra.Feature.Services.OptionPages.CodeStyle.ViewModels.ValueEditors.BoolValueEditorViewModel(lifetime, options,
+        settings.Schema.GetScalarEntry((JetBrains.MelbeTra.Psi.Format.GeneralVirtualIndentingSettings s) => s.EnableVirtualIndenting));
+      var severity = new JetBrains.MelbeTra.Feature.Services.OptionPages.CodeStyle.ViewModels.SeverityItem(lifetime, options, "VirtualIndent",
+        JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING);
+      var page = new JetBrains.MelbeTra.Feature.Services.OptionPages.CodeStyle.CodeStylePage(lifetime, container,
+        new[] { new JetBrains.MelbeTra.Feature.Services.OptionPages.CodeStyle.ViewModels.CodeStyleEntry("Indent code virtually", editor, severity) });
+      var converter = container.GetComponents(typeof(JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter))
+        .Cast<JetBrains.Rider.Backend.Features.Settings.OptionsPage.IOptionPageConverter>().OrderBy(c => c.Priority).First(c => c.IsApplicable(page));
+      var content = Assert.IsType<JetBrains.Rider.Model.CodeStylePageContent>(converter.Convert(lifetime, page));
+      var option = Assert.IsType<JetBrains.Rider.Model.CodeStyleBoolOption>(Assert.Single(content.Options));
+      Assert.Equal((before, (int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.WARNING), (option.Value.Value, option.Severity.Value.Value));
+      option.Value.Value = !before;
+      option.Severity.Value.Value = (int)JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR;
+      Assert.Equal(!before, settings.GetValue((JetBrains.MelbeTra.Psi.Format.GeneralVirtualIndentingSettings s) => s.EnableVirtualIndenting));
+      Assert.Equal(JetBrains.MelbeTra.Feature.Services.Daemon.Severity.ERROR, settings.GetIndexedValue(severities, "VirtualIndent"));
+    }
+    finally
+    {
+      settings.SetValue((JetBrains.MelbeTra.Psi.Format.GeneralVirtualIndentingSettings s) => s.EnableVirtualIndenting, before);
+      settings.RemoveIndexedValue(severities, "VirtualIndent");
+    }
+  }
 }

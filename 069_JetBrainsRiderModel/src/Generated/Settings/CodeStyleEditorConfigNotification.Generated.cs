@@ -24,26 +24,51 @@ namespace JetBrains.Rider.Model
 		//fields
 		public string Text { get; private set; }
 		public bool ShowEditLink { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _NavigateToHelp;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> NavigateToHelp => _NavigateToHelp;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> _EditEditorConfig;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.ISignal<JetBrains.Core.Unit> EditEditorConfig => _EditEditorConfig;
 		
 		//initializer
-		public CodeStyleEditorConfigNotification(string text, bool showEditLink)
+		private CodeStyleEditorConfigNotification(string text, bool showEditLink, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> navigateToHelp, JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit> editEditorConfig)
 		{
-			Text = text ?? throw new ArgumentNullException("text");
+			if (text == null) throw new ArgumentNullException("text");
+			if (navigateToHelp == null) throw new ArgumentNullException("navigateToHelp");
+			if (editEditorConfig == null) throw new ArgumentNullException("editEditorConfig");
+			
+			Text = text;
 			ShowEditLink = showEditLink;
+			_NavigateToHelp = navigateToHelp;
+			_EditEditorConfig = editEditorConfig;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("navigateToHelp", _NavigateToHelp));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("editEditorConfig", _EditEditorConfig));
 		}
+		//primary constructor
+		public CodeStyleEditorConfigNotification(string text, bool showEditLink) : this(
+			text,
+			showEditLink,
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
+			new JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
+		) {}
 		//statics
 		public static CtxReadDelegate<CodeStyleEditorConfigNotification> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var showEditLink = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			return new CodeStyleEditorConfigNotification(text, showEditLink).WithId(_id);
+			var navigateToHelp = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var editEditorConfig = JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid);
+			var _result = new CodeStyleEditorConfigNotification(text, showEditLink, navigateToHelp, editEditorConfig).WithId(_id);
+			return _result;
 		};
 		public static CtxWriteDelegate<CodeStyleEditorConfigNotification> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.ShowEditLink);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._NavigateToHelp);
+			JetBrains.Rd.Impl.RdSignal<JetBrains.Core.Unit>.Write(ctx, writer, value._EditEditorConfig);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -52,6 +77,8 @@ namespace JetBrains.Rider.Model
 			using (printer.IndentCookie()) {
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("showEditLink = "); ShowEditLink.PrintEx(printer); printer.Println();
+				printer.Print("navigateToHelp = "); _NavigateToHelp.PrintEx(printer); printer.Println();
+				printer.Print("editEditorConfig = "); _EditEditorConfig.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -22,11 +22,11 @@ namespace JetBrains.Rider.Model
 	public sealed class InspectionSeverityPageContent : OptionsPageContentBase
 	{
 		//fields
-		public System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement> Severities { get; private set; }
+		public System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement> Severities { get; private set; }
 		public System.Collections.Generic.List<InspectionSeverityRootModelBase> Items { get; private set; }
 		
 		//initializer
-		public InspectionSeverityPageContent(System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement> severities, System.Collections.Generic.List<InspectionSeverityRootModelBase> items)
+		public InspectionSeverityPageContent(System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement> severities, System.Collections.Generic.List<InspectionSeverityRootModelBase> items)
 		{
 			if (severities == null) throw new ArgumentNullException("severities");
 			if (items == null) throw new ArgumentNullException("items");
@@ -51,8 +51,8 @@ namespace JetBrains.Rider.Model
 			WriteSeverityElementList(ctx, writer, value.Severities);
 			WriteInspectionSeverityRootModelBaseList(ctx, writer, value.Items);
 		};
-		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement>> ReadSeverityElementList = new JetBrains.Rd.CtxReadDelegate<JetBrains.Rider.Model.Inspections.SeverityElement>(JetBrains.Rider.Model.Inspections.SeverityElement.Read).List();
-		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement>> WriteSeverityElementList = new JetBrains.Rd.CtxWriteDelegate<JetBrains.Rider.Model.Inspections.SeverityElement>(JetBrains.Rider.Model.Inspections.SeverityElement.Write).List();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement>> ReadSeverityElementList = new JetBrains.Rd.CtxReadDelegate<JetBrains.Rider.Model.SeverityElement>(JetBrains.Rider.Model.SeverityElement.Read).List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement>> WriteSeverityElementList = new JetBrains.Rd.CtxWriteDelegate<JetBrains.Rider.Model.SeverityElement>(JetBrains.Rider.Model.SeverityElement.Write).List();
 		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<InspectionSeverityRootModelBase>> ReadInspectionSeverityRootModelBaseList = JetBrains.Rd.Impl.Polymorphic<InspectionSeverityRootModelBase>.Read.List();
 		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<InspectionSeverityRootModelBase>> WriteInspectionSeverityRootModelBaseList = JetBrains.Rd.Impl.Polymorphic<InspectionSeverityRootModelBase>.Write.List();
 		//pretty print

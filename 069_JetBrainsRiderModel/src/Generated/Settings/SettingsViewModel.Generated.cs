@@ -61,6 +61,18 @@ namespace JetBrains.Rider.Model
 			serializers.Register(CompoundInspectionModel.Read, CompoundInspectionModel.Write);
 			serializers.Register(InspectionBoolSettingModel.Read, InspectionBoolSettingModel.Write);
 			serializers.Register(InspectionSeveritySettingModel.Read, InspectionSeveritySettingModel.Write);
+			serializers.Register(CodeStylePageContent.Read, CodeStylePageContent.Write);
+			serializers.Register(CodeStyleGroupOption.Read, CodeStyleGroupOption.Write);
+			serializers.Register(CodeStyleBoolOption.Read, CodeStyleBoolOption.Write);
+			serializers.Register(CodeStyleEnumOption.Read, CodeStyleEnumOption.Write);
+			serializers.Register(CodeStyleFlaggedEnumOption.Read, CodeStyleFlaggedEnumOption.Write);
+			serializers.Register(CodeStyleNumericOption.Read, CodeStyleNumericOption.Write);
+			serializers.Register(CodeStyleStringOption.Read, CodeStyleStringOption.Write);
+			serializers.Register(CodeStyleOrderedCollectionOption.Read, CodeStyleOrderedCollectionOption.Write);
+			serializers.Register(CodeStyleCodePreview.Read, CodeStyleCodePreview.Write);
+			serializers.Register(CodeStyleDiffPreview.Read, CodeStyleDiffPreview.Write);
+			serializers.Register(CodeStyleDescriptionPreview.Read, CodeStyleDescriptionPreview.Write);
+			serializers.Register(CodeStyleNonePreview.Read, CodeStyleNonePreview.Write);
 		}
 		
 		//fields

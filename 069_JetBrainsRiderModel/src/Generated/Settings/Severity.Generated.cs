@@ -22,13 +22,13 @@ namespace JetBrains.Rider.Model
 	public sealed class Severity : RdBindableBase
 	{
 		//fields
-		public System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement> PossibleValues { get; private set; }
+		public System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement> PossibleValues { get; private set; }
 		public bool IsEnabled { get; private set; }
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<int> _Value;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<int> Value => _Value;
 		
 		//initializer
-		private Severity(System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement> possibleValues, bool isEnabled, JetBrains.Rd.Impl.RdProperty<int> value)
+		private Severity(System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement> possibleValues, bool isEnabled, JetBrains.Rd.Impl.RdProperty<int> value)
 		{
 			if (possibleValues == null) throw new ArgumentNullException("possibleValues");
 			if (value == null) throw new ArgumentNullException("value");
@@ -41,7 +41,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("value", _Value));
 		}
 		//primary constructor
-		public Severity(System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement> possibleValues, bool isEnabled) : this(
+		public Severity(System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement> possibleValues, bool isEnabled) : this(
 			possibleValues,
 			isEnabled,
 			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt)
@@ -63,8 +63,8 @@ namespace JetBrains.Rider.Model
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsEnabled);
 			JetBrains.Rd.Impl.RdProperty<int>.Write(ctx, writer, value._Value);
 		};
-		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement>> ReadSeverityElementList = new JetBrains.Rd.CtxReadDelegate<JetBrains.Rider.Model.Inspections.SeverityElement>(JetBrains.Rider.Model.Inspections.SeverityElement.Read).List();
-		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.Inspections.SeverityElement>> WriteSeverityElementList = new JetBrains.Rd.CtxWriteDelegate<JetBrains.Rider.Model.Inspections.SeverityElement>(JetBrains.Rider.Model.Inspections.SeverityElement.Write).List();
+		public static JetBrains.Rd.CtxReadDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement>> ReadSeverityElementList = new JetBrains.Rd.CtxReadDelegate<JetBrains.Rider.Model.SeverityElement>(JetBrains.Rider.Model.SeverityElement.Read).List();
+		public static JetBrains.Rd.CtxWriteDelegate<System.Collections.Generic.List<JetBrains.Rider.Model.SeverityElement>> WriteSeverityElementList = new JetBrains.Rd.CtxWriteDelegate<JetBrains.Rider.Model.SeverityElement>(JetBrains.Rider.Model.SeverityElement.Write).List();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{

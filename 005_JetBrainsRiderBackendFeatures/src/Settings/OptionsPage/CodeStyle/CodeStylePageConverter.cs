@@ -476,7 +476,7 @@ namespace JetBrains.Rider.Backend.Features.Settings.OptionsPage.CodeStyle
             {
                 switch (option.Severity)
                 {
-                    case Daemon.Severity.ERROR_OBSOLETE:
+                    case Daemon::Severity.ERROR_OBSOLETE:
                         continue;
                     default:
                         var value = (int) option.Severity;

@@ -42,6 +42,13 @@ namespace JetBrains.Application.Threading
 
     public static void ExecuteOrQueueReadLock(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueueReadLock(Lifetime.Eternal, name, action);
 
+    /// <summary>Queues the action to run under the read lock on the main thread.</summary>
+    public static void QueueReadLock(this IShellLocks locks, string name, Action action) =>
+      locks.QueueAt(Lifetime.Eternal, name, TimeSpan.Zero, () =>
+      {
+        using (locks.UsingReadLock()) action();
+      });
+
     /// <summary>The same as ExecuteOrQueueReadLock.</summary>
     public static void ExecuteOrQueueReadLockEx(this IShellLocks locks, Lifetime lifetime, string name, Action action) => locks.ExecuteOrQueueReadLock(lifetime, name, action);
 

@@ -17,6 +17,7 @@ namespace JetBrains.Util.dataStructures
 
     public bool TryGetRightByLeft(TLeft left, out TRight right) => myLeftToRight.TryGetValue(left, out right);
     public bool TryGetLeftByRight(TRight right, out TLeft left) => myRightToLeft.TryGetValue(right, out left);
+    public TLeft GetLeftByRight(TRight right) => myRightToLeft[right];
     public TRight this[TLeft left] => myLeftToRight[left];
 
     public IEnumerator<KeyValuePair<TLeft, TRight>> GetEnumerator() => myLeftToRight.GetEnumerator();

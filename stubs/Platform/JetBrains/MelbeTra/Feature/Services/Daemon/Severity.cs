@@ -12,6 +12,7 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
     SUGGESTION,
     WARNING,
     ERROR,
-    INVALID_SEVERITY
+    INVALID_SEVERITY,
+    ERROR_OBSOLETE
   }
 }

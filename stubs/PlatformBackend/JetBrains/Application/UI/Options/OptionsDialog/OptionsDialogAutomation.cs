@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's OptionsDialogAutomation: an open options dialog: the page that
 // a request selects is made (once) for the dialog's lifetime and shown in preview; saving keeps what
 // its pages changed (the stand-in settings' pages write each change through), cancelling closes it.
+// Its session keeps how the dialog's data context is made.
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
@@ -14,8 +15,9 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
   {
     private readonly Dictionary<string, OptionsPageInOptionsContextAutomation> myPages = new();
 
-    public OptionsDialogAutomation(Lifetime lifetime, OptionsPagesHost pagesHost)
+    public OptionsDialogAutomation(Lifetime lifetime, OptionsPagesHost pagesHost, Func<Lifetime, JetBrains.Application.DataContext.DataContexts, JetBrains.Application.DataContext.IDataContext> getContext = null)
     {
+      SessionDefinition = new OptionsDialogSessionDefinition(new OptionsDialogSessionParameters(getContext));
       Model = new OptionsDialogViewModel(new OptionPagesTree(pagesHost));
       Model.Options.SelectPageRequested.Change.Advise(lifetime, args =>
       {
@@ -30,6 +32,7 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
     }
 
     public OptionsDialogViewModel Model { get; }
+    public OptionsDialogSessionDefinition SessionDefinition { get; }
     public OptionsAutomation OptionsAutomation { get; } = new();
     public ISignal<JetBrains.Core.Unit> CloseRequested { get; } = new Signal<JetBrains.Core.Unit>();
     public ICommand CommandSave { get; }

@@ -16,6 +16,6 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
 
     /// <summary>The automation of a dialog that edits the layer of the name (the stand-in store has one layer, whatever the name).</summary>
     public OptionsDialogAutomation Create(Lifetime lifetime, string layerDisplayName, Func<Lifetime, DataContexts, IDataContext> getDataContext) =>
-      new OptionsDialogAutomation(lifetime, myPagesHost);
+      new OptionsDialogAutomation(lifetime, myPagesHost, getDataContext);
   }
 }

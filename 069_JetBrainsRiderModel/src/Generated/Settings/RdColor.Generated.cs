@@ -8,7 +8,7 @@
 //     the code is regenerated.
 // </auto-generated>
 //------------------------------------------------------------------------------
-namespace JetBrains.Rider.Model.Inspections
+namespace JetBrains.Rider.Model
 {
 	using JetBrains.Rider.Model;
 	using JetBrains.Rd;

@@ -8,50 +8,45 @@
 //     the code is regenerated.
 // </auto-generated>
 //------------------------------------------------------------------------------
-namespace JetBrains.Rider.Model.Inspections
+namespace JetBrains.Rider.Model
 {
-	using JetBrains.Rider.Model;
 	using JetBrains.Rd;
 	using JetBrains.Rd.Base;
 	using JetBrains.Rd.Impl;
 	using JetBrains.Rd.Util;
 	using System;
-
 	
 	/// <summary>
-	/// A value of an enum and the text that the IDE shows for it.
+	/// A preview of code.
 	/// </summary>
-	public sealed class EnumWithValue : IPrintable
+	public sealed class CodeStyleCodePreview : CodeStylePreviewBase
 	{
 		//fields
-		public int Value { get; private set; }
-		public string Text { get; private set; }
+		[JetBrains.Annotations.NotNull] public string Text { get; private set; }
 		
 		//initializer
-		public EnumWithValue(int value, string text)
+		public CodeStyleCodePreview(string text)
 		{
-			Value = value;
+			if (text == null) throw new ArgumentNullException("text");
 			Text = text;
 		}
 		
 		//statics
-		public static CtxReadDelegate<EnumWithValue> Read = (ctx, reader) =>
+		public static CtxReadDelegate<CodeStyleCodePreview> Read = (ctx, reader) =>
 		{
-			var value = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
-			return new EnumWithValue(value, text);
+			var _result = new CodeStyleCodePreview(text);
+			return _result;
 		};
-		public static CtxWriteDelegate<EnumWithValue> Write = (ctx, writer, value) =>
+		public static CtxWriteDelegate<CodeStyleCodePreview> Write = (ctx, writer, value) =>
 		{
-			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Value);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 		};
 		//pretty print
-		public void Print(PrettyPrinter printer)
+		public override void Print(PrettyPrinter printer)
 		{
-			printer.Println("EnumWithValue (");
+			printer.Println("CodeStyleCodePreview (");
 			using (printer.IndentCookie()) {
-				printer.Print("value = "); Value.PrintEx(printer); printer.Println();
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");

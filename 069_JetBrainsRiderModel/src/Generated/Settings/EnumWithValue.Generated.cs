@@ -8,7 +8,7 @@
 //     the code is regenerated.
 // </auto-generated>
 //------------------------------------------------------------------------------
-namespace JetBrains.Rider.Model.Inspections
+namespace JetBrains.Rider.Model
 {
 	using JetBrains.Rider.Model;
 	using JetBrains.Rd;
@@ -19,40 +19,40 @@ namespace JetBrains.Rider.Model.Inspections
 
 	
 	/// <summary>
-	/// A severity that the dialog of an inspection's severity offers, with its color.
+	/// A value of an enum and the text that the IDE shows for it.
 	/// </summary>
-	public sealed class SeverityElement : IPrintable
+	public sealed class EnumWithValue : IPrintable
 	{
 		//fields
-		public EnumWithValue Value { get; private set; }
-		public RdColor Color { get; private set; }
+		public int Value { get; private set; }
+		public string Text { get; private set; }
 		
 		//initializer
-		public SeverityElement(EnumWithValue value, RdColor color)
+		public EnumWithValue(int value, string text)
 		{
 			Value = value;
-			Color = color;
+			Text = text;
 		}
 		
 		//statics
-		public static CtxReadDelegate<SeverityElement> Read = (ctx, reader) =>
+		public static CtxReadDelegate<EnumWithValue> Read = (ctx, reader) =>
 		{
-			var value = EnumWithValue.Read(ctx, reader);
-			var color = RdColor.Read(ctx, reader);
-			return new SeverityElement(value, color);
+			var value = JetBrains.Rd.Impl.Serializers.ReadInt(ctx, reader);
+			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
+			return new EnumWithValue(value, text);
 		};
-		public static CtxWriteDelegate<SeverityElement> Write = (ctx, writer, value) =>
+		public static CtxWriteDelegate<EnumWithValue> Write = (ctx, writer, value) =>
 		{
-			EnumWithValue.Write(ctx, writer, value.Value);
-			RdColor.Write(ctx, writer, value.Color);
+			JetBrains.Rd.Impl.Serializers.WriteInt(ctx, writer, value.Value);
+			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 		};
 		//pretty print
 		public void Print(PrettyPrinter printer)
 		{
-			printer.Println("SeverityElement (");
+			printer.Println("EnumWithValue (");
 			using (printer.IndentCookie()) {
 				printer.Print("value = "); Value.PrintEx(printer); printer.Println();
-				printer.Print("color = "); Color.PrintEx(printer); printer.Println();
+				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
