@@ -250,11 +250,11 @@ public abstract class OffscreenApplicationLauncher<TBackendAppModel, TRiderAppMo
     processReadinessModel.Ready.Fire(new ProcessIsReady(backendStartupWindows.ToArray()));
   }
 
-  private Application InitializeAvaloniaMachinery(WindowManagementModel model)
+  private Avalonia.Application InitializeAvaloniaMachinery(WindowManagementModel model)
   {
     AvaloniaLocator.CurrentMutable.Bind<IClipboard>().ToConstant(ClipboardFactory.Create(model));
-    Application.Current.Resources.Add("ThemeLoader", _themeLoader);
-    return Application.Current;
+    Avalonia.Application.Current.Resources.Add("ThemeLoader", _themeLoader);
+    return Avalonia.Application.Current;
   }
 
 

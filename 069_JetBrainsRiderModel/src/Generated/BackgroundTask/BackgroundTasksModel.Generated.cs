@@ -45,7 +45,7 @@ namespace JetBrains.Rider.Model.BackgroundTask
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("tasks", _Tasks));
 		}
 		//primary constructor
-		internal BackgroundTasksModel() : this(
+		public BackgroundTasksModel() : this(
 			new JetBrains.Rd.Impl.RdMap<int, RdBackgroundTask>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdBackgroundTask.Read, RdBackgroundTask.Write)
 		) {}
 		//pretty print

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Avalonia;
+using Avalonia.Headless;
+using Avalonia.Threading;
+using JetBrains.AvaloniaExternal.Host.BaseControls;
+using JetBrains.AvaloniaExternal.Host.Startup;
+using JetBrains.Collections.Viewable;
+using JetBrains.Core;
+using JetBrains.Lifetimes;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
+using JetBrains.Rider.Model;
+using JetBrains.Rider.Model.BackgroundTask;
+using JetBrains.Rider.Model.Dialog;
+using JetBrains.Rider.Model.MessageBox;
+using JetBrains.Rider.Model.Notifications;
+using JetBrains.UI.Avalonia.Ide.Application.Rider;
+using JetBrains.UI.Avalonia.Theming;
+using Xunit;
+
+public class OffscreenLauncherTests
+{
+  // An off-screen application, started with the ports and links the IDE gives, connects to the
+  // backend's and the IDE's protocols, tells the backend that it is ready with its main views'
+  // windows, follows the IDE's theme and ends when the backend asks it to.
+  [Fact]
+  public void ConnectsReportsItsWindowsFollowsTheThemeAndEnds()
+  {
+    AppBuilder.Configure<Application>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).SetupWithoutStarting();
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    Protocol Server(string name, out int port)
+    {
+      var wire = new SocketWire.Server(lifetime, scheduler, null, name);
+      port = wire.Port;
+      return new Protocol(name, new Serializers(), new Identities(IdKind.Server), scheduler, wire, lifetime);
+    }
+    var backend = Server("Test backend", out var backendPort);
+    var ide = Server("Test IDE", out var idePort);
+    var readiness = new ExternalProcessReadinessModel();
+    var windowManagement = new WindowManagementModel();
+    ProcessIsReady ready = null;
+    scheduler.InvokeOrQueue(() =>
+    {
+      readiness.BindProtocolModel(backend, "readiness", lifetime);
+      windowManagement.BindProtocolModel(ide, "windows", lifetime);
+      readiness.Ready.Advise(lifetime, value => ready = value);
+    });
+
+    var themes = new ThemeLoader();
+    var ended = false;
+    new Launcher(themes, () => ended = true).Launch(new RiderProfilerProcessArguments
+    {
+      AppName = "Test app", BackendProtocolPort = backendPort, RiderProtocolPort = idePort,
+      WindowManagementModelLink = "windows", ProcessReadinessModelLink = "readiness", BackendAppModelLink = "backendApp",
+      RiderAppModelLink = "riderApp", RiderActionModelLink = "riderActions", BackendActionModelLink = "backendActions",
+      BackgroundTasksModelLink = "backgroundTasks"
+    });
+
+    Assert.True(PumpUntil(() => ready != null), "the application did not tell it is ready");
+    var window = Assert.Single(ready.Windows);
+    Assert.Equal(new BackendStartupWindow("main", "mainInput"), window);
+
+    scheduler.Queue(() => windowManagement.CurrentTheme.Value = ExternalAppTheme.DarculaBlue);
+    Assert.True(PumpUntil(() => themes.ThemeSelected.Value == SupportedThemes.DarculaBlue), "the theme was not followed");
+
+    scheduler.Queue(() => readiness.TerminateLifetime.Fire(Unit.Instance));
+    Assert.True(PumpUntil(() => ended), "the application did not end");
+  }
+
+  private static bool PumpUntil(Func<bool> condition)
+  {
+    var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(30);
+    while (!condition())
+    {
+      if (DateTime.UtcNow > deadline) return false;
+      Dispatcher.UIThread.RunJobs();
+      Thread.Sleep(10);
+    }
+    return true;
+  }
+
+  private class Launcher : OffscreenApplicationLauncher<ExternalAppLoggerModel, ExternalAppLoggerModel>
+  {
+    public Launcher(IThemeLoader themeLoader, Action terminationCleanup) : base(themeLoader, terminationCleanup) { }
+
+    protected override ExternalAppLoggerModel CreateBackendAppModel() => new ExternalAppLoggerModel();
+
+    protected override ExternalAppLoggerModel CreateRiderAppModel() => new ExternalAppLoggerModel();
+
+    protected override void ConfigureModels(ExternalAppLoggerModel backendAppModel, ExternalAppLoggerModel riderAppModel,
+      DialogModel dialogModel, NotificationsModel notificationsModel, MessageBoxModel messageBoxModel,
+      BackgroundTasksModel backgroundTasksModel, Lifetime lifetime) { }
+
+    protected override IEnumerable<MainToolWindowControl> CreateMainViews(ExternalAppLoggerModel backendAppModel,
+      ExternalAppLoggerModel riderAppModel, Lifetime lifetime)
+    {
+      yield return new MainView();
+    }
+  }
+
+  private class MainView : MainToolWindowControl
+  {
+    public MainView() : base("main", "mainInput") { }
+  }
+
+  private class ThemeLoader : IThemeLoader
+  {
+    public IViewableProperty<SupportedThemes> ThemeSelected { get; } = new ViewableProperty<SupportedThemes>(SupportedThemes.LightBlue);
+
+    public void LoadTheme(Application application, SupportedThemes theme) { }
+  }
+}
