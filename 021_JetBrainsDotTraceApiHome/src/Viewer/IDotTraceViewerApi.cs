@@ -14,5 +14,14 @@ namespace JetBrains.DotTrace.Api.Viewer
     void OpenSnapshot(FileSystemPath path, string name);
     void RequestAnalysis(FileSystemPath snapshotPath, string grazieUrl, IReadOnlyDictionary<string, string> grazieHeaders);
     void DiscardAnalysis(FileSystemPath snapshotPath);
+
+    /// <summary>
+    /// Whether the viewer can send a snapshot to an AI analysis of its own; one that cannot (as
+    /// part 063's stand-in viewer) offers none.
+    /// </summary>
+    bool IsAiSnapshotAnalysisAvailable => false;
+
+    void AnalyzeSnapshotWithAi(FileSystemPath snapshotPath) =>
+      throw new System.NotSupportedException("This viewer has no AI analysis of snapshots");
   }
 }

@@ -5,7 +5,7 @@ using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 using JetBrains.Application.UI.ActionsRevised.Menu;
 using JetBrains.Application.UI.Actions;
 using JetBrains.Application.UI.Controls.FileSystem;
-using JetBrains.Application.UI.Icons.CommonThemedIcons.CommonThemedIcons;
+using JetBrains.Application.UI.Icons.CommonThemedIcons;
 using JetBrains.Common.SnapshotManagement;
 using JetBrains.Common.SnapshotManagement.Actions;
 using JetBrains.DotTrace.Api.Viewer;
