@@ -2,9 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
+using Avalonia.Controls.Templates;
+using Avalonia.Data;
 using Avalonia.Headless;
+using Avalonia.Platform;
 using Avalonia.Threading;
+using JetBrains.AvaloniaExternal.Host.Actions.Commands;
 using JetBrains.AvaloniaExternal.Host.BaseControls;
+using JetBrains.AvaloniaExternal.Host.RemoteSurface;
 using JetBrains.AvaloniaExternal.Host.Startup;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
@@ -28,7 +35,8 @@ public class OffscreenLauncherTests
   [Fact]
   public void ConnectsReportsItsWindowsFollowsTheThemeAndEnds()
   {
-    AppBuilder.Configure<Application>().UseHeadless(new AvaloniaHeadlessPlatformOptions()).SetupWithoutStarting();
+    HeadlessAvalonia.Run(() =>
+    {
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
     var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
@@ -69,6 +77,41 @@ public class OffscreenLauncherTests
 
     scheduler.Queue(() => readiness.TerminateLifetime.Fire(Unit.Instance));
     Assert.True(PumpUntil(() => ended), "the application did not end");
+    });
+  }
+
+  // A command that the application's markup makes for a control runs the IDE's action of its id
+  // through the window root that the control is under; a control under no such root runs nothing.
+  [Fact]
+  public void RunsTheIdesActionThroughTheControlsWindowRoot()
+  {
+    HeadlessAvalonia.Run(() =>
+    {
+      var invoked = new List<string>();
+      using var definition = Lifetime.Define();
+      RemoteAction.Invoked.Advise(definition.Lifetime, action => invoked.Add(action.ActionId));
+      var button = new Button();
+      new ExecuteRiderActionCommand(button, "RunAction").Execute(null);
+      Assert.Empty(invoked);
+
+      var root = new RiderControlRoot(AvaloniaLocator.Current.GetRequiredService<IWindowingPlatform>().CreateWindow())
+      {
+        Content = button,
+        Template = new FuncControlTemplate<RiderControlRoot>((_, _) => new ContentPresenter
+          { Name = "PART_ContentPresenter", [!ContentPresenter.ContentProperty] = new Binding("Content") { RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent) } })
+      };
+      root.Measure(Size.Infinity);
+      new ExecuteRiderActionCommand(button, "RunAction").Execute(null);
+      Assert.Equal("RunAction", Assert.Single(invoked));
+    });
+  }
+
+  // Avalonia's headless platform, whose dispatcher runs on one thread of its own for all the tests.
+  private static class HeadlessAvalonia
+  {
+    private static readonly HeadlessUnitTestSession ourSession = HeadlessUnitTestSession.StartNew(typeof(Application));
+
+    public static void Run(Action test) => ourSession.Dispatch(test, CancellationToken.None).GetAwaiter().GetResult();
   }
 
   private static bool PumpUntil(Func<bool> condition)
