@@ -9,6 +9,7 @@ using Avalonia.Data;
 using Avalonia.Headless;
 using Avalonia.Platform;
 using Avalonia.Threading;
+using JetBrains.AvaloniaExternal.Host;
 using JetBrains.AvaloniaExternal.Host.Actions.Commands;
 using JetBrains.AvaloniaExternal.Host.BaseControls;
 using JetBrains.AvaloniaExternal.Host.RemoteSurface;

@@ -8,18 +8,21 @@
 //     the code is regenerated.
 // </auto-generated>
 //------------------------------------------------------------------------------
-namespace JetBrains.Rider.Model
+namespace JetBrains.AvaloniaExternal.Host
 {
 	using JetBrains.Annotations;
 	using JetBrains.Collections.Viewable;
 	using JetBrains.Rd;
 	using JetBrains.Rd.Base;
 	using JetBrains.Rd.Impl;
+	using JetBrains.Rider.Model;
 	using System;
 	using System.Collections.Generic;
 
 	/// <summary>
-	/// The IDE's side of the windows of an off-screen application: the theme the IDE is drawn in.
+	/// The IDE's side of the windows of an off-screen application of part 023's generation: the theme the IDE is drawn in.
+	/// (In the host's namespace: part 076's launcher, of another generation, names a window management model of its own
+	/// beside JetBrains.Rider.Model.)
 	/// </summary>
 	public class WindowManagementModel : RdExtBase
 	{

@@ -4,6 +4,7 @@
 // Avalonia's platform registered, if any.
 using Avalonia;
 using Avalonia.Input.Platform;
+using JetBrains.AvaloniaExternal.Host;
 using JetBrains.Rider.Model;
 
 namespace JetBrains.UI.Avalonia.Ide.Application.Rider

@@ -4,6 +4,7 @@
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.Rd;
+using JetBrains.AvaloniaExternal.Host;
 using JetBrains.Rider.Model;
 
 namespace JetBrains.UI.Avalonia.Ide.Application.Rider
