@@ -19,6 +19,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Big,
 		SUBGROUP,
 		// A margin on every side, as the callers of another version of the model name it.
-		all
+		all,
+		Px,
+		None,
+		All = all,
+		Custom
 	}
 }

@@ -19,7 +19,13 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// <summary>
 	/// Which of a dialog's place and size the IDE keeps for its next showing.
 	/// </summary>
+	[Flags]
 	public enum DialogLayoutPersistenceMode {
-		RespectUserSize
+		RespectUserSize = 0,
+		Persist = 1 << 0,
+		Remember = 1 << 1,
+		// The names that the callers of another version of the model use.
+		PositionAndSize = Persist | Remember,
+		PERSIST_LOCATION_AND_SIZE = Persist | Remember
 	}
 }

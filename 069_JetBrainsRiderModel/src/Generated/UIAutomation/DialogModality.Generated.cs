@@ -21,6 +21,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// </summary>
 	public enum DialogModality {
 		Modal,
-		MODAL
+		MODAL,
+		ApplicationModal,
+		Global
 	}
 }

@@ -6,6 +6,9 @@ namespace JetBrains.Util
   {
     None,
     OK,
-    Cancel
+    Cancel,
+    // The names that the callers of another version of the platform use.
+    NONE = None,
+    CANCEL = Cancel
   }
 }

@@ -17,7 +17,7 @@ using static JetBrains.Rider.Model.UIAutomation.HeaderStyle;
 using static JetBrains.Rider.Model.UIAutomation.UpdateSourceTrigger;
 using static JetBrains.Rider.Model.UIAutomation.ValidationStates;
 using static JetBrains.Rider.Model.UIAutomation.ValidationStyle;
-using static JetBrains.Util.Assertion;
+using static JetBrains.Diagnostics.Assertion;
 
 namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
 {

@@ -6,7 +6,6 @@ using JetBrains.Application.UI.Controls.FileSystem;
 using JetBrains.DataFlow;
 using JetBrains.IDE.UI;
 using JetBrains.IDE.UI.Extensions;
-using JetBrains.IDE.UI.Extensions.BeControls;
 using JetBrains.IDE.UI.Extensions.PathActions;
 using JetBrains.IDE.UI.Extensions.Validation;
 using JetBrains.Lifetimes;

@@ -73,7 +73,7 @@ namespace JetBrains.IDE.UI.Extensions
     }
 
     /// <summary>A text box bound to the property; the stand-in passes each edit on as it comes, whatever the trigger.</summary>
-    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime, JetBrains.IDE.UI.UpdateSourceTrigger updateTrigger) =>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime, UpdateSourceTrigger updateTrigger) =>
       property.GetBeTextBox(lifetime);
 
     /// <summary>A label of the text; the protocol's label carries no icon, so the IDE shows the text alone.</summary>
@@ -148,7 +148,7 @@ namespace JetBrains.IDE.UI.Extensions
     public static BeLabel GetBeLabel(this string text, bool isMultiline) => new BeLabel(text, false);
 
     /// <summary>A text box bound to the property; its validation shows as the style says (the stand-in's on the text box).</summary>
-    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime, bool isReadOnly, JetBrains.IDE.UI.Extensions.Validation.ValidationStyle style) =>
+    public static BeTextBox GetBeTextBox(this IProperty<string> property, Lifetime lifetime, bool isReadOnly, ValidationStyle style) =>
       property.GetBeTextBox(lifetime);
   }
 }

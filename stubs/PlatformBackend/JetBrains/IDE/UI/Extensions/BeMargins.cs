@@ -25,6 +25,9 @@ namespace JetBrains.IDE.UI.Extensions
     /// <summary>Margins of so many pixels on each side (the stand-in draws no margin).</summary>
     public static BeMargins Create(int left, int top, int right, int bottom) => new BeMargins(default, default, default, default);
 
+    /// <summary>Margins of so many units of the type on each side (the stand-in draws no margin).</summary>
+    public static BeMargins Create(BeMarginType type, int left, int top, int right, int bottom) => new BeMargins(type, type, type, type);
+
     /// <summary>The margin of a check box's text from its box, on the left.</summary>
     public static BeMargins CheckBoxMargin { get; } = Create(BeMarginType.Left, default, default, default);
   }

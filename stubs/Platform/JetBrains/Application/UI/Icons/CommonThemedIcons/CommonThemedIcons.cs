@@ -23,6 +23,15 @@ namespace JetBrains.Application.UI.Icons.CommonThemedIcons
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(View));
     }
 
+    public sealed class Remove : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+    }
+
+    public sealed class Success : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
+    {
+      public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Success));
+    }
+
     public sealed class Debug : JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsClass
     {
       public static readonly JetBrains.UI.Icons.IconId Id = new JetBrains.Application.Icons.CompiledIconsCs.CompiledIconCsId(typeof(Debug));

@@ -1,0 +1,15 @@
+// Stand-in for the vendor platform's BeTreeGridDataRuleProvider: the data rules that a list of the
+// IDE's UI adds to the data context of the actions run on its rows (its context menu).
+using System.Collections.Generic;
+using JetBrains.Application.DataContext;
+
+namespace JetBrains.IDE.UI.Extensions
+{
+  public abstract class BeTreeGridDataRuleProvider<T>
+  {
+    protected abstract IEnumerable<IDataRule> GetTreeDataRules();
+
+    /// <summary>The rules of the list's data context.</summary>
+    public IEnumerable<IDataRule> GetDataRules() => GetTreeDataRules();
+  }
+}
