@@ -20,6 +20,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 		SUBGROUP,
 		// A margin on every side, as the callers of another version of the model name it.
 		all,
-		SHELL
+		SHELL,
+		Px,
+		None,
+		All = all,
+		Custom
 	}
 }

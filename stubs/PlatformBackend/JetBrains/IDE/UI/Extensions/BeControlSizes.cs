@@ -9,5 +9,9 @@ namespace JetBrains.IDE.UI.Extensions
 
     /// <summary>A size of the width, the height fitting the content.</summary>
     public static BeControlSizeFixed GetSize(BeControlSizeType width) => GetSize(width, BeControlSizeType.FIT_TO_CONTENT);
+
+    /// <summary>A size of the width and height in pixels (-1: the IDE chooses), which the IDE measures.</summary>
+    public static BeControlSizeFixed GetCustomSize(int width, int height) =>
+      new BeControlSizeFixed(BeControlSizeType.FIT_TO_CONTENT, BeControlSizeType.FIT_TO_CONTENT);
   }
 }
