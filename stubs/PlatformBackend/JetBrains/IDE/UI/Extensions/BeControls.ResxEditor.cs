@@ -36,13 +36,5 @@ namespace JetBrains.IDE.UI.Extensions
       button.Tooltip.Value = tooltip;
       return button;
     }
-
-    /// <summary>The grid, showing only the element.</summary>
-    public static BeGrid SetElement(this BeGrid grid, BeControl element)
-    {
-      grid.Items.Clear();
-      grid.Items.Add(element);
-      return grid;
-    }
   }
 }

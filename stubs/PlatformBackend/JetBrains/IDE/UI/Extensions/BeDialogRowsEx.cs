@@ -28,13 +28,6 @@ namespace JetBrains.IDE.UI.Extensions
 
   public static class BeDialogRowsEx
   {
-    /// <summary>The grid shows the control alone, in place of what it showed.</summary>
-    public static void SetElement(this BeGrid grid, BeControl control)
-    {
-      grid.Items.Clear();
-      grid.Items.Add(control);
-    }
-
     public static BeLabel WithCustomTextSize(this BeLabel label) => label;
 
     /// <summary>A label of the property's text (the model's label holds the text it is made with).</summary>
