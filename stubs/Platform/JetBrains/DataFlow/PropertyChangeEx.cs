@@ -93,13 +93,13 @@ namespace JetBrains.DataFlow
       });
     }
 
-    /// <summary>Calls the handler with the value (now, when it has one, and after each change to a value other than null), with a lifetime that ends at the next change.</summary>
+    /// <summary>Calls the handler with the value (now, when it has one, and after each change), with a lifetime that ends at the next change.</summary>
     public static void ForEachValue<T>(this IProperty<T> property, Lifetime lifetime, Action<Lifetime, T> handler)
     {
       var values = new SequentialLifetimes(lifetime);
       property.Change.Advise(lifetime, args =>
       {
-        if (args.HasNew) values.Next(valueLifetime => { if (args.New != null) handler(valueLifetime, args.New); });
+        if (args.HasNew) values.Next(valueLifetime => handler(valueLifetime, args.New));
       });
     }
   }
