@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using JetBrains.Collections.Viewable;
+using JetBrains.IDE.UI.Extensions;
 using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
@@ -345,6 +346,59 @@ public class MobilePlatformsTests
       Directory.Delete(archive.Root.FullPath, true);
       if (!Directory.EnumerateFileSystemEntries(archive.Root.Parent.FullPath).Any())
         Directory.Delete(archive.Root.Parent.FullPath);
+    }
+  }
+
+  // The IDE views the archives of a solution with an Android project: the backend's action opens the
+  // archives' dialog, whose list shows the solution's archive; its main button goes to the Android
+  // publisher's page of the archive, already signed, and then publishes it, copying its package to the
+  // export folder beside it.
+  [Fact]
+  public void PublishesAnArchiveThatTheIdeViews()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "Phone"));
+    File.WriteAllText(Path.Combine(folder, "Phone", "Phone.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>MonoAndroid</TargetFrameworkIdentifier><TargetFrameworkVersion>v13.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    Solution ideSolution = null;
+    solutionModel.Solutions.View(lifetime, (_, _, s) => ideSolution = s);
+    var (_, container, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, System.TimeSpan.FromSeconds(30));
+    var day = JetBrains.Rider.Backend.Features.Xamarin.Android.Archives.AndroidProjectArchiveLoader.ArchivesRoot / ("test-" + System.Guid.NewGuid());
+    var archive = Directory.CreateDirectory(Path.Combine(day.FullPath, "Phone.apkarchive")).FullName;
+    File.WriteAllText(Path.Combine(archive, "archive.xml"),
+      $"<Archive><Name>Phone</Name><PackageName>com.example.phone</PackageName><SolutionPath>{solution.SolutionFilePath.FullPath}</SolutionPath><LastUsedKeystore>release.keystore</LastUsedKeystore></Archive>");
+    File.WriteAllText(Path.Combine(archive, "com.example.phone.apk"), "package");
+    try
+    {
+      var execute = (JetBrains.Rd.Tasks.IRdCall<RdExecuteActionArgs, bool>)ideSolution.GetRdBackendActionsModel().ExecuteAction;
+      var executed = JetBrains.Rd.Tasks.RdTaskEx.AsTask(execute.Start(lifetime, new RdExecuteActionArgs("Xamarin.ViewArchives", new System.Collections.Generic.List<RdDataConstant>())));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !executed.IsCompleted, System.TimeSpan.FromSeconds(30));
+      Assert.True(executed.Result);
+      var dialog = Assert.Single(container.GetComponent<JetBrains.IDE.UI.DialogHost>().Dialogs);
+      var list = dialog.Descendants<JetBrains.Rider.Model.UIAutomation.BeTreeGrid>().Single();
+      Assert.Equal("com.example.phone", Assert.Single(list.Rows).Descendants<JetBrains.Rider.Model.UIAutomation.BeLabel>().ElementAt(2).Text);
+      Assert.Equal(0, list.SelectedRow.Value);
+
+      var main = (JetBrains.Rider.Model.UIAutomation.BeButton)dialog.Buttons.Last();
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !main.Enabled.Value, System.TimeSpan.FromSeconds(30));
+      main.Click.Fire(JetBrains.Core.Unit.Instance);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !dialog.Descendants<JetBrains.Rider.Model.UIAutomation.BeLabel>()
+        .Any(l => l.Text == "_AlreadySignedWith_Keystore_Text"), System.TimeSpan.FromSeconds(30));
+      main.Click.Fire(JetBrains.Core.Unit.Instance);
+      var exported = Path.Combine(day.FullPath, "Phone", "com.example.phone.apk");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !File.Exists(exported), System.TimeSpan.FromSeconds(30));
+      Assert.Equal("package", File.ReadAllText(exported));
+    }
+    finally
+    {
+      Directory.Delete(day.FullPath, true);
     }
   }
 

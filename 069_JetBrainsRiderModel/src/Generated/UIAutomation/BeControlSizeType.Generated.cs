@@ -26,6 +26,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Tall,
 		Large,
 		ExtraLarge,
-		LARGE
+		LARGE,
+		MEDIUM,
+		HUGE,
+		NORMAL,
+		AUTO
 	}
 }

@@ -18,6 +18,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		title,
 		Normal,
 		Smaller,
+		BIG,
 		// The name that the callers of another version of the model use.
 		None = Normal
 	}

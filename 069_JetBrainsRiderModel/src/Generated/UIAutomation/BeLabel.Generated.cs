@@ -24,23 +24,35 @@ namespace JetBrains.Rider.Model.UIAutomation
 		//fields
 		[JetBrains.Annotations.NotNull] public string Text { get; private set; }
 		[JetBrains.Annotations.NotNull] public bool IsHeader { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly BeTextSettings _Settings;
+		[JetBrains.Annotations.NotNull] public BeTextSettings Settings => _Settings;
 		
 		//initializer
-		public BeLabel(string text, bool isHeader)
+		private BeLabel(string text, bool isHeader, BeTextSettings settings)
 		{
 			if (text == null) throw new ArgumentNullException("text");
+			if (settings == null) throw new ArgumentNullException("settings");
 			
 			Text = text;
 			IsHeader = isHeader;
+			_Settings = settings;
 			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("settings", _Settings));
 		}
+		//primary constructor
+		public BeLabel(string text, bool isHeader) : this(
+			text,
+			isHeader,
+			new BeTextSettings()
+		) {}
 		//statics
 		public static new CtxReadDelegate<BeLabel> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var isHeader = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			var _result = new BeLabel(text, isHeader).WithId(_id);
+			var settings = BeTextSettings.Read(ctx, reader);
+			var _result = new BeLabel(text, isHeader, settings).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeLabel> Write = (ctx, writer, value) =>
@@ -48,6 +60,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.IsHeader);
+			BeTextSettings.Write(ctx, writer, value._Settings);
 		};
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -56,6 +69,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			using (printer.IndentCookie()) {
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("isHeader = "); IsHeader.PrintEx(printer); printer.Println();
+				printer.Print("settings = "); _Settings.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

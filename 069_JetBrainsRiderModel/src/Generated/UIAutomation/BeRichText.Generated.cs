@@ -21,39 +21,62 @@ namespace JetBrains.Rider.Model.UIAutomation
 	/// </summary>
 	public sealed class BeRichText : BeControl
 	{
-		public JetBrains.Rider.Model.RichTextModel Text { get; private set; }
+		//fields
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.RichTextModel> _Text;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<JetBrains.Rider.Model.RichTextModel> Text => _Text;
 		public bool Wrap { get; private set; }
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.IconModel> _Icon;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<JetBrains.Rider.Model.IconModel> Icon => _Icon;
 		
-		public BeRichText(JetBrains.Rider.Model.RichTextModel text, bool wrap)
+		//initializer
+		private BeRichText(JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.RichTextModel> text, bool wrap, JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.IconModel> icon)
 		{
 			if (text == null) throw new ArgumentNullException("text");
-			Text = text;
-			Wrap = wrap;
+			if (icon == null) throw new ArgumentNullException("icon");
 			
+			_Text = text;
+			Wrap = wrap;
+			_Icon = icon;
+			_Icon.ValueCanBeNull = true;
+			
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("text", _Text));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("icon", _Icon));
 		}
+		//secondary constructor
+		public BeRichText(JetBrains.Rider.Model.RichTextModel text, bool wrap) : this(
+			new JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.RichTextModel>(JetBrains.Rider.Model.RichTextModel.Read, JetBrains.Rider.Model.RichTextModel.Write, text),
+			wrap,
+			new JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.IconModel>(JetBrains.Rider.Model.IconModel.Read.NullableClass(), JetBrains.Rider.Model.IconModel.Write.NullableClass())
+		) {}
+		//statics
 		public static new CtxReadDelegate<BeRichText> Read = (ctx, reader) =>
 		{
 			var _id = RdId.Read(reader);
-			var text = JetBrains.Rider.Model.RichTextModel.Read(ctx, reader);
+			var text = JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.RichTextModel>.Read(ctx, reader, JetBrains.Rider.Model.RichTextModel.Read, JetBrains.Rider.Model.RichTextModel.Write);
 			var wrap = JetBrains.Rd.Impl.Serializers.ReadBool(ctx, reader);
-			var _result = new BeRichText(text, wrap).WithId(_id);
+			var icon = JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.IconModel>.Read(ctx, reader, JetBrains.Rider.Model.IconModel.Read.NullableClass(), JetBrains.Rider.Model.IconModel.Write.NullableClass());
+			var _result = new BeRichText(text, wrap, icon).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeRichText> Write = (ctx, writer, value) =>
 		{
 			value.RdId.Write(writer);
-			JetBrains.Rider.Model.RichTextModel.Write(ctx, writer, value.Text);
+			JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.RichTextModel>.Write(ctx, writer, value._Text);
 			JetBrains.Rd.Impl.Serializers.WriteBool(ctx, writer, value.Wrap);
+			JetBrains.Rd.Impl.RdProperty<JetBrains.Rider.Model.IconModel>.Write(ctx, writer, value._Icon);
 		};
+		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
 			printer.Println("BeRichText (");
 			using (printer.IndentCookie()) {
-				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
+				printer.Print("text = "); _Text.PrintEx(printer); printer.Println();
 				printer.Print("wrap = "); Wrap.PrintEx(printer); printer.Println();
+				printer.Print("icon = "); _Icon.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}
+		//toString
 		public override string ToString()
 		{
 			var printer = new SingleLinePrettyPrinter();

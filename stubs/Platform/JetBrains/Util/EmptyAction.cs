@@ -4,5 +4,7 @@ namespace JetBrains.Util
 {
   public static class EmptyAction
   {
+    /// <summary>The action that does nothing.</summary>
+    public static readonly System.Action Instance = () => { };
   }
 }

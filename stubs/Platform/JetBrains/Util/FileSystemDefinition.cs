@@ -8,6 +8,9 @@ namespace JetBrains.Util
     /// <summary>The characters that separate the parts of a path.</summary>
     public static readonly char[] SeparatorChars = { '/', '\\' };
 
+    public static readonly string DirectorySeparatorString = System.IO.Path.DirectorySeparatorChar.ToString();
+    public static readonly string AltDirectorySeparatorString = System.IO.Path.AltDirectorySeparatorChar.ToString();
+
     /// <summary>The folder of temporary files.</summary>
     public static FileSystemPath GetTempPath() => FileSystemPath.Parse(System.IO.Path.GetTempPath());
 

@@ -14,6 +14,12 @@ namespace JetBrains.Util
       return false;
     }
 
+    public static bool ShowOKCancel(string text, string caption)
+    {
+      ourLogger.Warn("{0}: {1} (answered cancel)", caption, text);
+      return false;
+    }
+
     public static void ShowError(string text, string caption) => ourLogger.Error("{0}: {1}", caption, text);
 
     public static void ShowError(string text) => ourLogger.Error(text);

@@ -21,7 +21,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
 
     public AndroidPublishArchiveExecutor([NotNull] AndroidProjectArchive archive,
       [NotNull] FileSystemPath exportPath, AndroidArchiveType archiveType,
-      [CanBeNull] AndroidKeystoreEntry keystore, [CanBeNull] string password)
+      [CanBeNull] AndroidKeystoreEntry keystore = null, [CanBeNull] string password = null)
       : base(exportPath)
     {
       myArchive = archive;

@@ -61,16 +61,16 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Archives.Pages
 
     /// <summary>
     /// Rich text whose content follows the property: each value is run through converter and styled
-    /// with textStyle for as long as lifetime lasts.
+    /// with style for as long as lifetime lasts.
     /// </summary>
     public static BeRichText GetRichText<T>(IProperty<T> description, Lifetime lifetime, 
       Func<T, string> converter,
-      TextStyle textStyle,
+      TextStyle style,
       [CanBeNull] IconModel icon = null, 
       bool wrap = false)
     {
       var be = BeCreationExtensions.GetBeRichText(IPropertyEx.Select(description, lifetime, "BeRichText.ConvertFromString",
-        (_, s) => new RichText(converter(s), textStyle).ToModelRichText()), lifetime, wrap);
+        (_, s) => new RichText(converter(s), style).ToModelRichText()), lifetime, wrap);
       // The icon is set only when one is given, so a null icon leaves the control's default
       // unchanged.
       if (icon != null)

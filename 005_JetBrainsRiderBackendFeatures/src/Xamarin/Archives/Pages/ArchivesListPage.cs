@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using JetBrains.Application.DataContext;
 using JetBrains.Application.I18n;
 using JetBrains.Application.UI.Actions;
+using JetBrains.Application.UI.Actions.ActionManager;
 using JetBrains.Application.UI.ActionSystem.ActionsRevised.Menu;
 using JetBrains.Application.UI.ActionsRevised.Loader;
 using JetBrains.Application.UI.ActionsRevised.Menu;
@@ -17,6 +18,7 @@ using JetBrains.IDE.UI.Extensions;
 using JetBrains.IDE.UI.Extensions.Properties;
 using JetBrains.Lifetimes;
 using JetBrains.ProjectModel;
+using JetBrains.RdBackend.Common.Features.Actions;
 using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.Rider.Backend.Features.Xamarin.Android.Archives;
 using JetBrains.Rider.Backend.Features.Xamarin.XamarinDialogUi;
@@ -180,7 +182,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Archives.Pages
         public static ArchivesListPage CreateFor(ISolution solution, ProjectArchiveInfo justArchivedPackageInfo = null)
         {
             var rawArchives = solution.GetComponents<IProjectArchiveLoader>().SelectMany(loader => loader.LoadArchives());
-            var filteredArchives = rawArchives.Where(x => x.SolutionPath.Equals(solution.SolutionFilePath));
+            var filteredArchives = rawArchives.Where(x => x.SolutionPath.Equals(solution.SolutionFilePath.ToNativeFileSystemPath()));
             var accessibleArchives = filteredArchives.OrderByDescending(arch => arch.CreationDate).ToList();
             return new ArchivesListPage(solution, accessibleArchives, justArchivedPackageInfo);
         }

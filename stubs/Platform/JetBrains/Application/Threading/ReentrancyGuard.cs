@@ -31,6 +31,9 @@ namespace JetBrains.Application.Threading
       get { lock (myQueue) return myQueue.Count == 0; }
     }
 
+    /// <summary>Runs the action later on this thread's queue, for as long as the shell lives.</summary>
+    public void Queue(string name, Action action) => Queue(Lifetime.Eternal, name, action);
+
     public void Queue(Lifetime lifetime, string name, Action action, TaskPriority priority = TaskPriority.Normal)
     {
       lock (myQueue) myQueue.Add((lifetime, name, action, priority));

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's helpers of the IDE's UI controls: the controls inside a
-// control (the items of its grids, the labels and contents of its radio buttons, a dialog's content
+// control (the items of its grids, the rows of its lists, a toolbar's list and buttons, the labels and contents of its radio buttons, a dialog's content
 // and buttons, at any depth) of a type.
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,8 @@ namespace JetBrains.IDE.UI.Extensions
         BeVerticalGrid grid => grid.Items.ToList(),
         BeGrid grid => grid.Items.ToList(),
         BeSpanGrid grid => grid.Items.ToList(),
+        BeTreeGrid grid => grid.Rows.ToList(),
+        BeToolbar toolbar => (toolbar.Title.HasValue && toolbar.Title.Value != null ? new[] { toolbar.Title.Value } : new BeControl[0]).Concat(toolbar.Items).ToList(),
         BeRadioGroup group => group.Labels.Concat(group.Contents).ToList(),
         BeDialog dialog => (dialog.Content.HasValue && dialog.Content.Value != null ? new[] { dialog.Content.Value } : new BeControl[0]).Concat(dialog.Buttons).ToList(),
         _ => new List<BeControl>()

@@ -32,8 +32,15 @@ namespace JetBrains.IDE.UI.Extensions
       return grid;
     }
 
-    /// <summary>The grid, whose columns the IDE sizes as the definition says (a hint of its layout).</summary>
-    public static BeGrid WithColumnsFeelingLucky(this BeGrid grid, string columnsDefinition) => grid;
+    /// <summary>The grid's controls as rows of a grid of the columns (as "auto, *"), which the IDE lays out.</summary>
+    public static BeSpanGrid WithColumnsFeelingLucky(this BeGrid grid, string columnsDefinition)
+    {
+      var spanGrid = new BeSpanGrid(columnsDefinition);
+      var items = grid.Items.ToList();
+      grid.Items.Clear();
+      foreach (var item in items) spanGrid.Items.Add(item);
+      return spanGrid;
+    }
 
     public static BeGrid AddElement(this BeGrid grid, BeControl element)
     {
@@ -132,6 +139,17 @@ namespace JetBrains.IDE.UI.Extensions
 
     /// <summary>A control of the rich text, wrapped where asked; the IDE draws it.</summary>
     public static BeRichText GetBeRichText(this RichTextModel text, object tooltip = null, bool wrap = false) => new BeRichText(text, wrap);
+
+    /// <summary>A rich text that follows the property while the lifetime lasts.</summary>
+    public static BeRichText GetBeRichText(IProperty<RichTextModel> text, Lifetime lifetime, bool wrap)
+    {
+      var richText = new BeRichText(text.Value, wrap);
+      text.Change.Advise(lifetime, args =>
+      {
+        if (args.HasNew) richText.Text.Value = args.New;
+      });
+      return richText;
+    }
 
     /// <summary>The control, its least size asked of the IDE; the sizes are not kept here.</summary>
     public static T WithMinSize<T>(this T control, BeControlSizeFixed size, Lifetime lifetime) where T : BeControl => control;

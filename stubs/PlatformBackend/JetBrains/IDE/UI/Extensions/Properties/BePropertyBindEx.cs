@@ -21,6 +21,10 @@ namespace JetBrains.IDE.UI.Extensions.Properties
       return label;
     }
 
+    /// <summary>A rich text that follows the property while the lifetime lasts.</summary>
+    public static BeRichText GetBeRichText(this IProperty<JetBrains.UI.RichText.RichText> text, Lifetime lifetime) =>
+      BeCreationExtensions.GetBeRichText(text.Select(lifetime, "BeRichText", value => value.ToModelRichText()), lifetime, false);
+
     /// <summary>The control's property takes the property's value now and each change, while the lifetime lasts.</summary>
     public static void Bind<T>(this IProperty<T> property, Lifetime lifetime, IViewableProperty<T> target)
     {

@@ -3,7 +3,7 @@
 using System;
 using JetBrains.Util;
 
-namespace JetBrains.IDE.UI.Options
+namespace JetBrains.IDE.UI.Extensions
 {
   public static class BeSimplePathValidationRules
   {
@@ -26,5 +26,34 @@ namespace JetBrains.IDE.UI.Options
     }
     /// <summary>The path names a file or a folder that exists.</summary>
     public static readonly Func<FileSystemPath, bool> MustBeExisting = path => path != null && path.Exists != FileSystemPath.Existence.Missing;
+
+    /// <summary>The path is not a file or folder that is read-only.</summary>
+    public static readonly Func<FileSystemPath, bool> IsNotReadOnly = path =>
+      path != null && (path.Exists == FileSystemPath.Existence.Missing ||
+                       (System.IO.File.GetAttributes(path.FullPath) & System.IO.FileAttributes.ReadOnly) == 0);
+
+    /// <summary>The nearest folder of the path that exists can be written to.</summary>
+    public static readonly Func<FileSystemPath, bool> CanWrite = path =>
+    {
+      var folder = path;
+      while (folder != null && !folder.IsEmpty && !folder.ExistsDirectory) folder = folder.Parent;
+      if (folder == null || folder.IsEmpty) return false;
+      try
+      {
+        var probe = System.IO.Path.Combine(folder.FullPath, System.IO.Path.GetRandomFileName());
+        System.IO.File.WriteAllBytes(probe, Array.Empty<byte>());
+        System.IO.File.Delete(probe);
+        return true;
+      }
+      catch (Exception)
+      {
+        return false;
+      }
+    };
+
+    /// <summary>The root of the path (its drive, or / ) exists.</summary>
+    public static readonly Func<FileSystemPath, bool> RootDirectoryExists = path =>
+      path != null && !path.IsEmpty && System.IO.Path.IsPathRooted(path.FullPath) &&
+      System.IO.Directory.Exists(System.IO.Path.GetPathRoot(path.FullPath));
   }
 }

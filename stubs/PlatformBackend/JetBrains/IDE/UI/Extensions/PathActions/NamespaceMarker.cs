@@ -1,8 +1,0 @@
-// Stand-in for the vendor platform's JetBrains.IDE.UI.Extensions.PathActions namespace, which files import without using a
-// type of it so far: this internal type only makes the namespace exist.
-namespace JetBrains.IDE.UI.Extensions.PathActions
-{
-  internal static class NamespaceMarker
-  {
-  }
-}
