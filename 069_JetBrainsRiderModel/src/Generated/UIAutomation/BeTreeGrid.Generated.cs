@@ -69,7 +69,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Rows);
 			JetBrains.Rd.Impl.RdProperty<int>.Write(ctx, writer, value._SelectedRow);
 		};
-		public static  CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
+		public static CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		
 		//pretty print
 		public override void Print(PrettyPrinter printer)

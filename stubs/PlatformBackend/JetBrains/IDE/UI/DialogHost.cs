@@ -32,10 +32,13 @@ namespace JetBrains.IDE.UI
 
     public void Show(Func<Lifetime, BeControl> createDialog, Lifetime lifetime = default, Action onClose = null)
     {
-      if (lifetime == default) lifetime = myLifetime.CreateNested().Lifetime;
-      onClose ??= () => { };
-      if (createDialog(lifetime) is BeDialog dialog) Dialogs.Add(lifetime, dialog);
-      lifetime.OnTermination(onClose);
+      var shown = (lifetime == default ? myLifetime : lifetime).CreateNested();
+      if (createDialog(shown.Lifetime) is BeDialog dialog)
+      {
+        Dialogs.Add(shown.Lifetime, dialog);
+        dialog.Result.Change.Advise(shown.Lifetime, _ => shown.Terminate());
+      }
+      shown.Lifetime.OnTermination(onClose ?? (() => { }));
     }
   }
 }
