@@ -27,6 +27,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Large,
 		ExtraLarge,
 		LARGE,
-		Narrow
+		Narrow,
+		MEDIUM,
+		HUGE,
+		NORMAL,
+		AUTO
 	}
 }

@@ -10,6 +10,8 @@ namespace JetBrains.Util
 
     /// <summary>The path of this machine's file system that the text names.</summary>
     public static FileSystemPath Parse(string path) => FileSystemPath.Parse(path);
+    public static readonly string DirectorySeparatorString = System.IO.Path.DirectorySeparatorChar.ToString();
+    public static readonly string AltDirectorySeparatorString = System.IO.Path.AltDirectorySeparatorChar.ToString();
 
     /// <summary>The folder of temporary files.</summary>
     public static FileSystemPath GetTempPath() => FileSystemPath.Parse(System.IO.Path.GetTempPath());
