@@ -553,4 +553,24 @@ public class MobilePlatformsTests
     Assert.Contains("<ImageAsset Include=\"Assets.xcassets\\AppIcon.appiconset\\Contents.json\" />", written);
     Assert.Contains("<InterfaceDefinition Include=\"Main.storyboard\" />", written);
   }
+
+  // The child projects that the projects host loads for a MAUI project with a platform's folder are
+  // marked as sub-model projects of its platforms, so that the project model does not show them as
+  // projects of their own.
+  [Fact]
+  public void MarksTheChildProjectsOfAMauiProjectAsItsSubModel()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App", "Platforms", "Android"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project><PropertyGroup><UseMaui>true</UseMaui><TargetFrameworks>net10.0-android</TargetFrameworks></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var mark = JetBrains.ProjectModel.ProjectMarkEx.GetProjectMark(solution.GetAllProjects().Single(p => p.Name == "App"));
+
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !solution.ProjectModelSynchronizer.GetChildrenProjectMarks(mark).All(child => child is JetBrains.ProjectModel.ProjectsHost.SubModelProjectMark),
+      System.TimeSpan.FromSeconds(30));
+    var child = Assert.IsType<JetBrains.ProjectModel.ProjectsHost.SubModelProjectMark>(Assert.Single(solution.ProjectModelSynchronizer.GetChildrenProjectMarks(mark)));
+    Assert.Equal(("MauiPlatform", true, "net10.0-android"), (child.Classifier, child.Primary, child.Name));
+  }
 }

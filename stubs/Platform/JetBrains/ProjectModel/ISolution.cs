@@ -21,5 +21,7 @@ namespace JetBrains.ProjectModel
     IProjectFile SolutionFile { get; }
     /// <summary>The path of the solution's file, empty for a folder without one.</summary>
     VirtualFileSystemPath SolutionFilePath => SolutionFile?.Location ?? VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.SolutionContext);
+    /// <summary>What reloads the solution's projects in the projects host.</summary>
+    ProjectsHost.ProjectModelSynchronizer ProjectModelSynchronizer => GetComponent<ProjectsHost.ProjectModelSynchronizer>();
   }
 }
