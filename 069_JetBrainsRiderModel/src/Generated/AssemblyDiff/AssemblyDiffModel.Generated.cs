@@ -28,6 +28,7 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.RegisterToplevelOnce(typeof(AssemblyExplorerModel), AssemblyExplorerModel.RegisterDeclaredTypesSerializers);
 		}
 		
 		//fields

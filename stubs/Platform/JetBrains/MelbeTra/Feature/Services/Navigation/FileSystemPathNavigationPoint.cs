@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's FileSystemPathNavigationPoint: a file by its path, which
-// navigation opens in an editor.
+// navigation opens in an editor, at the range given.
 using JetBrains.IDE;
 using JetBrains.ProjectModel;
 using JetBrains.UI.Icons;
@@ -20,6 +20,8 @@ namespace JetBrains.MelbeTra.Feature.Services.Navigation
     }
 
     public VirtualFileSystemPath Path { get; }
+    public FileSystemPath File => Path.ToNativeFileSystemPath();
+    public TextRange TextRange { get; init; }
 
     public Task<bool> Navigate(NavigationOptions options) =>
       Task.FromResult(mySolution.GetComponent<IEditorManager>().OpenFile(Path, new OpenFileOptions(options.Activate, options.TabOptions)) != null);

@@ -36,6 +36,8 @@ namespace JetBrains.RdBackend.Common.Features.Util.Tree
 
     protected void Present<T>(Func<T, TProtocolItem> presenter) where T : TValue => myPresenter = value => presenter((T)value);
 
+    protected void Present(Func<TValue, TProtocolItem> presenter) => myPresenter = presenter;
+
     public TKey GetIdByItem(TValue item)
     {
       lock (myLock) return myByValue.TryGetValue(item, out var node) ? node.Id : default;
