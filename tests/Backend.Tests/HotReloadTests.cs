@@ -97,4 +97,33 @@ public class HotReloadTests
     Assert.Equal(("AppKit.NSApplication", "Main"), (entryPoint.TypeName, entryPoint.MethodName));
     Assert.Equal(4, session.Info.Value.Info.AgentPath.Count);
   }
+
+  // Before a XAML file is reloaded its document is checked once the code model and the analysis are
+  // done with it: well-formed markup is handed on with its text, markup with errors is refused.
+  [Fact]
+  public void ValidatesAXamlDocumentBeforeItIsReloaded()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup>" +
+      "<ItemGroup><None Include=\"Good.xaml\" /><None Include=\"Bad.xaml\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "Good.xaml"), "<Window xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Grid /></Window>");
+    File.WriteAllText(Path.Combine(folder, "Bad.xaml"), "<Window xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Grid></Window>");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var project = System.Linq.Enumerable.Single(solution.GetAllProjects());
+    var validator = solution.GetComponent<JetBrains.Rider.Backend.Features.HotReload.XamlHotReloadValidator>();
+
+    string Validate(string name)
+    {
+      var file = System.Linq.Enumerable.Single(JetBrains.ProjectModel.ProjectItemsEx.GetAllProjectFiles(project, f => f.Name == name));
+      var document = solution.GetComponent<JetBrains.DocumentManagers.DocumentManager>().GetOrCreateDocument(file);
+      string outcome = null;
+      validator.ValidateBeforeReload(definition.Lifetime, document, text => outcome = text, () => outcome = "errors");
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => outcome == null, TimeSpan.FromSeconds(20));
+      return outcome;
+    }
+
+    Assert.Equal(File.ReadAllText(Path.Combine(folder, "Good.xaml")), Validate("Good.xaml"));
+    Assert.Equal("errors", Validate("Bad.xaml"));
+  }
 }

@@ -33,6 +33,9 @@ namespace JetBrains.DocumentModel
     /// <summary>The range of the whole text.</summary>
     JetBrains.Util.TextRange DocumentRange { get; }
 
+    /// <summary>The version of the document's text (of the text itself here: another text, another stamp).</summary>
+    JetBrains.Application.Changes.ModificationStamp LastModificationStamp => new JetBrains.Application.Changes.ModificationStamp(System.StringComparer.Ordinal.GetHashCode(GetText()));
+
     /// <summary>Raised after the document's text changed.</summary>
     event System.EventHandler<JetBrains.DataFlow.EventArgs<DocumentChange>> DocumentChanged;
   }

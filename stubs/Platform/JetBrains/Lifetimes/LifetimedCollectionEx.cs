@@ -9,6 +9,12 @@ namespace JetBrains.Lifetimes
     public static void AddLifetimed<T>(this ICollection<T> collection, Lifetime lifetime, T item) =>
       lifetime.Bracket(() => collection.Add(item), () => collection.Remove(item));
 
+    /// <summary>Adds the items for as long as the lifetime lasts.</summary>
+    public static void AddRange<T>(this ICollection<T> collection, Lifetime lifetime, IEnumerable<T> items)
+    {
+      foreach (var item in items) collection.AddLifetimed(lifetime, item);
+    }
+
     /// <summary>Adds the entry while the lifetime lasts: it is removed when the lifetime ends.</summary>
     public static void Add<TKey, TValue>(this JetBrains.Collections.Viewable.IViewableMap<TKey, TValue> map, Lifetime lifetime, TKey key, TValue value) =>
       lifetime.Bracket(() => map.Add(key, value), () => map.Remove(key));

@@ -10,5 +10,8 @@ namespace JetBrains.ProjectModel
     public static IProjectFile GetRootDependsUponFile(this IProjectFile projectFile) => projectFile;
 
     public static IReadOnlyCollection<IProjectFile> GetThisAndDependentFilesTransitive(this IProjectFile projectFile) => new[] { projectFile };
+
+    /// <summary>The files that depend upon the file (none here).</summary>
+    public static IReadOnlyCollection<IProjectFile> GetDependentFiles(this IProjectFile projectFile) => System.Array.Empty<IProjectFile>();
   }
 }

@@ -278,6 +278,8 @@ namespace JetBrains.Util
 
     public static IReadOnlyList<T> ToIReadOnlyList<T>(this IEnumerable<T> source) => source.ToList();
 
+    public static IList<T> ToIList<T>(this IEnumerable<T> source) => source.ToList();
+
     /// <summary>Adds the items to the set.</summary>
     public static void AddRange<T>(this ISet<T> set, IEnumerable<T> items)
     {

@@ -9,6 +9,8 @@ namespace JetBrains.MelbeTra.Daemon
   {
     public ISignal<string> Invalidated { get; } = new Signal<string>();
 
+    public ISignal<DaemonStateChangedEventArgs> DaemonStateChanged { get; } = new Signal<DaemonStateChangedEventArgs>();
+
     public virtual void Invalidate(string reason) => Invalidated.Fire(reason);
 
     private int mySuspended;

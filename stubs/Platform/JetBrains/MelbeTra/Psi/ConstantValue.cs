@@ -7,5 +7,8 @@ namespace JetBrains.MelbeTra.Psi
 
     public object Value { get; }
     public bool IsString() => Value is string;
+
+    /// <summary>The value as a string, null where it is none.</summary>
+    public string AsString() => Value as string;
   }
 }

@@ -4,10 +4,8 @@ using JetBrains.Metadata.Reader.API;
 
 namespace JetBrains.MelbeTra.Psi
 {
-  public interface IAttributesOwner : IDeclaredElement
+  public interface IAttributesOwner : IDeclaredElement, IAttributesSet
   {
-    IList<IAttributeInstance> GetAttributeInstances(IClrTypeName clrName, AttributesSource attributesSource);
-
     /// <summary>The instances of all the element's attributes.</summary>
     IList<IAttributeInstance> GetAttributeInstances(AttributesSource attributesSource);
   }

@@ -16,7 +16,7 @@ namespace JetBrains.MelbeTra.Psi
   [ZoneActivator]
   public class PsiLanguageZonesActivator : IRequire<IPsiLanguageZone>, IActivate<DaemonZone>, IActivate<ILanguageHtmlZone>, IActivate<ILanguageCSharpZone>, IActivate<ILanguageVBZone>, IActivate<IWebPsiLanguageZone>,
     IActivate<ILanguageJsonNewZone>, IActivate<PsiFeaturesImplZone>, IActivate<DaemonEngineZone>,
-    IActivate<SweaZone>, IActivate<JetBrains.MelbeTra.Psi.Resx.ILanguageResxZone>
+    IActivate<SweaZone>, IActivate<JetBrains.MelbeTra.Psi.Resx.ILanguageResxZone>, IActivate<JetBrains.MelbeTra.Psi.Xaml.ILanguageXamlZone>
   {
   }
 }

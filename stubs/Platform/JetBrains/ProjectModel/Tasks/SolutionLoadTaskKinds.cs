@@ -39,6 +39,8 @@ namespace JetBrains.ProjectModel.Tasks
     PreventFurtherLoad = Preparing,
     /// <summary>When the solution's modules are ready for the code model.</summary>
     PreparePsiModules = AfterProjectsBackendLoaded,
+    /// <summary>When the projects' files may be looked through.</summary>
+    PrepareFiles = AfterProjectsBackendLoaded,
     /// <summary>When the code model may be read.</summary>
     PreparePSI = PsiFilesLoaded,
     /// <summary>When the solution's components may serve the IDE.</summary>

@@ -7,5 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Files
   [SolutionComponent]
   public class AsyncCommitService
   {
+    /// <summary>Runs the work that the client wants done before a commit (the documents are committed at all times here).</summary>
+    public void RequestCommit(JetBrains.MelbeTra.Psi.IAsyncCommitClient client) => client.BeforeCommit()?.Invoke();
   }
 }

@@ -2,10 +2,8 @@
 // inheritors found.
 namespace JetBrains.MelbeTra.Psi.Search
 {
-  public class FindResultInheritedElement : FindResult
+  public class FindResultInheritedElement : FindResultDeclaredElement
   {
-    public FindResultInheritedElement(IDeclaredElement declaredElement) { DeclaredElement = declaredElement; }
-
-    public IDeclaredElement DeclaredElement { get; }
+    public FindResultInheritedElement(IDeclaredElement declaredElement) : base(declaredElement) { }
   }
 }

@@ -8,5 +8,11 @@ namespace JetBrains.MelbeTra.Feature.Services.Daemon
 
     /// <summary>Drops the results of the analysis of the document, so that it is analysed again.</summary>
     void Invalidate(string reason, JetBrains.DocumentModel.IDocument document);
+
+    /// <summary>Where the analysis of the document is (no analysis runs here, so it is idle).</summary>
+    DaemonStateWithDescription StateWithDescription(JetBrains.DocumentModel.IDocument document) => new DaemonStateWithDescription(DaemonState.Idle, "");
+
+    /// <summary>Tells of a document whose analysis went into another state.</summary>
+    JetBrains.Collections.Viewable.ISignal<DaemonStateChangedEventArgs> DaemonStateChanged { get; }
   }
 }

@@ -99,6 +99,18 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
       return id;
     }
 
+    /// <summary>Shows a file or folder that the view shows anew, with the values that the view's extensions add to it now.</summary>
+    public void UpdateItem(IProjectModelElement item)
+    {
+      if (!myIds.TryGetValue(item, out var id) || !myView.Items.TryGetValue(id, out var old)) return;
+      var userData = new List<RdProjectUserData>();
+      foreach (var extension in myExtensions)
+        if (item is IProjectFile file && extension.TryAddUserData(file, out var name, out var value) ||
+            item is IProjectFolder folder && extension.TryAddUserData(folder, out name, out value))
+          userData.Add(new RdProjectUserData(name, value));
+      myView.Items[id] = new RdProjectModelItem(old.Name, old.Location, old.ParentId, userData, old.UnloadReason);
+    }
+
     /// <summary>The element of the view's item, null for an unknown id.</summary>
     public int GetIdByProjectModelElement(IProjectModelElement element) => GetIdByItem(element);
 
