@@ -7,5 +7,6 @@ namespace JetBrains.MelbeTra.Psi.Naming
   public class NamingManager
   {
     public JetBrains.MelbeTra.Psi.Naming.Elements.NameParser Parsing { get; } = new JetBrains.MelbeTra.Psi.Naming.Elements.NameParser();
+    public JetBrains.MelbeTra.Psi.Naming.Impl.UniqueNamesService UniqueNamesService { get; } = new JetBrains.MelbeTra.Psi.Naming.Impl.UniqueNamesService();
   }
 }

@@ -7,5 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Resolve
   {
     ITreeNode GetTreeNode();
     IResolveResult Resolve();
+    /// <summary>The name that the reference is written with: its node's text.</summary>
+    string GetName() => GetTreeNode()?.GetText();
   }
 }

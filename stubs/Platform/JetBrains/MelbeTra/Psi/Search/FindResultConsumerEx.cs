@@ -1,6 +1,7 @@
 // Stand-in for the vendor platform's helpers of search consumers.
 using System;
 using System.Collections.Generic;
+using JetBrains.MelbeTra.Psi.Resolve;
 
 namespace JetBrains.MelbeTra.Psi.Search
 {
@@ -13,6 +14,16 @@ namespace JetBrains.MelbeTra.Psi.Search
     /// <summary>Hands on the found elements of the domain's modules only.</summary>
     public static IFindResultConsumer<IDeclaredElement> CreateFilteringResultConsumer(this ISearchDomain domain, IFindResultConsumer<IDeclaredElement> consumer) =>
       new Consumer(element => { if (domain.IsSolutionWide || element is IClrDeclaredElement clr && domain.Contains(clr.Module)) consumer.Consume(element); });
+
+    /// <summary>Adds the references that a search finds to the collection.</summary>
+    public static IFindResultConsumer<IReference> ConsumeReferences(this ICollection<IReference> references) => new ReferenceConsumer(references);
+
+    private sealed class ReferenceConsumer : IFindResultConsumer<IReference>
+    {
+      private readonly ICollection<IReference> myReferences;
+      public ReferenceConsumer(ICollection<IReference> references) => myReferences = references;
+      public void Consume(IReference result) => myReferences.Add(result);
+    }
 
     private sealed class Consumer : IFindResultConsumer<IDeclaredElement>
     {

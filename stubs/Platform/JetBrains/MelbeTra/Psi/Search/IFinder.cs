@@ -12,6 +12,14 @@ namespace JetBrains.MelbeTra.Psi.Search
     IReference[] FindReferences(IDeclaredElement[] elements, ISearchDomain searchDomain, IProgressIndicator progress) =>
       System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(elements, FindAllReferences));
     /// <summary>The references to the element in the files of the domain's modules.</summary>
+    /// <summary>Hands each reference to the elements in the domain to the consumer.</summary>
+    void Find(IDeclaredElement[] elements, ISearchDomain domain, IFindResultConsumer<IReference> consumer, SearchPattern pattern, IProgressIndicator progress)
+    {
+      foreach (var element in elements)
+      foreach (var reference in FindReferences(element, domain, progress))
+        consumer.Consume(reference);
+    }
+
     IReference[] FindReferences(IDeclaredElement element, ISearchDomain domain, IProgressIndicator progress) =>
       System.Array.FindAll(FindAllReferences(element), reference => domain.Contains(reference.GetTreeNode().GetSourceFile()?.PsiModule));
 

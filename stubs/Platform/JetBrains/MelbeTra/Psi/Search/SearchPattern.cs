@@ -4,6 +4,7 @@ namespace JetBrains.MelbeTra.Psi.Search
   [System.Flags]
   public enum SearchPattern
   {
-    REFERENCES = 1
+    REFERENCES = 1,
+    FIND_USAGES = REFERENCES
   }
 }

@@ -10,6 +10,9 @@ namespace JetBrains.MelbeTra.Feature.Services.AI
 
     public GPTChatTokenCounter(TokenProfile profile) { myEncoding = GptEncoding.GetEncoding("cl100k_base"); }
 
+    /// <summary>A counter of the default profile.</summary>
+    public GPTChatTokenCounter() : this(TokenProfile.Default) { }
+
     public int Count(string text) => myEncoding.Encode(text).Count;
   }
 }

@@ -11,6 +11,9 @@ namespace JetBrains.MelbeTra.Feature.Services.AI.Explain
       End = end;
     }
 
+    /// <summary>The code of the one node.</summary>
+    public static CodeRange CreateSingle(ITreeNode node) => new CodeRange(node, node);
+
     public ITreeNode Start { get; }
     public ITreeNode End { get; }
   }

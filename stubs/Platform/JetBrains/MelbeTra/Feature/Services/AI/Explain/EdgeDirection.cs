@@ -8,6 +8,9 @@ namespace JetBrains.MelbeTra.Feature.Services.AI.Explain
   {
     None = 0,
     /// <summary>The member that holds the range, to inspect it whole.</summary>
-    Inspect = 1 << 0
+    Inspect = 1 << 0,
+    /// <summary>The code that uses the range, read from the range back to where it is declared.</summary>
+    DownstreamBackward = 1 << 1,
+    All = Inspect | DownstreamBackward
   }
 }

@@ -11,7 +11,8 @@ namespace JetBrains.MelbeTra.Feature.Services.AI.Suggestions
     string CalculateNameSuggestionsContext(ISolution solution, IPsiSourceFile psiFile, IDeclaredElement declaredElement,
       string originalName, int tokenLimit, string placeholderName);
 
-    int GetElementType(IDeclaredElement declaredElement);
+    /// <summary>The kind of the element that the assistant is told; a language's context that tells none answers 0, no kind.</summary>
+    int GetElementType(IDeclaredElement declaredElement) => 0;
 
     bool? CheckNameIsValid(IDeclaredElement declaredElement, ITreeNode targetToken, string name);
   }
