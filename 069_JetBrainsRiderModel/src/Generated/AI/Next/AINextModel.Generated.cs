@@ -30,6 +30,7 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(AiInsightTimestampModel.Read, AiInsightTimestampModel.Write);
 		}
 		
 		//fields
