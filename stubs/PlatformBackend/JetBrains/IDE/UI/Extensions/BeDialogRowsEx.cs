@@ -1,5 +1,5 @@
-// Stand-in for the vendor platform's helpers that lay out a dialog's rows: a header, a notice of a
-// rich text, a grid showing one control at a time, a section the user expands and collapses, the
+// Stand-in for the vendor platform's helpers that lay out a dialog's rows: a notice of a
+// rich text, a grid of named columns, a section the user expands and collapses, the
 // label of a text property and a choice of the items of a data-flow list.
 using System.Collections.Generic;
 using JetBrains.DataFlow;
@@ -10,8 +10,6 @@ namespace JetBrains.IDE.UI.Extensions
 {
   public static partial class BeControls
   {
-    public static BeLabel GetHeader(string text) => new BeLabel(text ?? "", true);
-
     /// <summary>An empty grid of rows, in the named columns: a filling one takes the width left, the others fit their content.</summary>
     public static BeSpanGrid GetSpanGrid((BeSizingType Sizing, string Name)[] columns) =>
       new BeSpanGrid(string.Join(",", System.Linq.Enumerable.Select(columns, column => column.Sizing == BeSizingType.Fill ? "*" : "auto")));
