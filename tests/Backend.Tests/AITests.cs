@@ -132,6 +132,36 @@ public class AITests
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
 
+  // The IDE's assistant converted code that the user pasted and has the backend put it after the
+  // original, which the backend comments out in the editor last focused: with no editor focused, an
+  // open file of the solution gets no converted code.
+  [Fact]
+  public void PutsNoConvertedCodeWithoutAFocusedEditor()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    var file = Path.Combine(folder, "A.cs");
+    File.WriteAllText(file, "class A { }");
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var result = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+      {
+        var documentId = new RdFileDocumentId(file);
+        var document = new RdDocumentModel(CreationSide.Frontend, new List<DocumentExtension>(), false);
+        scheduler.Queue(() =>
+        {
+          solution.DocumentsOperationModel.Documents.Add(documentId, document);
+          document.Text.Reset("class A { }");
+        });
+        SpinWait.SpinUntil(() => document.IsBound, TimeSpan.FromSeconds(10));
+        return ((IRdCall<ApplyConvertedCodeParameters, ConvertedCodeResult>)solution.GetAIConverterModel().ApplyConvertedCode)
+          .Sync(new ApplyConvertedCodeParameters(documentId, new RdTextRange(0, 11), "class B { }"), new RpcTimeouts(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60)));
+      });
+      Assert.Equal("Text control can't be retrieved", Assert.IsType<ConvertedCodeError>(result).Message);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
   // The IDE's assistant completes code at the caret of an editor: it asks the backend for the prompt,
   // the caret's member with a placeholder, and to check the code that it got. Where the IDE's data
   // context names no editor, there is no caret: no prompt, and the check fails.

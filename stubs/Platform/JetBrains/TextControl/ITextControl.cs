@@ -12,6 +12,8 @@ namespace JetBrains.TextControl
     IDocument Document { get; }
     ITextControlWindow Window { get; }
     ITextControlCaret Caret { get; }
+    /// <summary>The editor's selected ranges (the editor is the IDE's: none is selected here).</summary>
+    ISelection Selection => new TextControlSelection();
     T GetData<T>(Key<T> key) where T : class;
     void PutData<T>(Key<T> key, T value) where T : class;
   }

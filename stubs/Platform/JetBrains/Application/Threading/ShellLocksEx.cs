@@ -18,6 +18,12 @@ namespace JetBrains.Application.Threading
       JetBrains.Diagnostics.Assertion.Assert(locks is not ShellLocks shellLocks || shellLocks.IsReadAccessAllowed(), "Read access is not allowed on this thread");
 
     public static bool IsWriteLockHeld(this IShellLocks locks) => ShellLocks.IsWriteLockHeldByThisThread;
+
+    /// <summary>Runs the action under the shell's write lock.</summary>
+    public static void ExecuteWithWriteLock(this IShellLocks locks, Action action)
+    {
+      using (locks.UsingWriteLock()) action();
+    }
     public static void ExecuteOrQueue(this IShellLocks locks, string name, Action action) => locks.ExecuteOrQueue(Lifetime.Eternal, name, action);
     public static void ExecuteOrQueue(this IThreading threading, Lifetime lifetime, string name, Action action) => ((IShellLocks)threading).ExecuteOrQueue(lifetime, name, action);
 

@@ -11,6 +11,11 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
     {
     }
 
+    /// <summary>Formats the range of a document in the language's trees with the default profile (none here: it is left as it is).</summary>
+    public static void Format(PsiLanguageType language, JetBrains.ProjectModel.ISolution solution, JetBrains.DocumentModel.DocumentRange range)
+    {
+    }
+
     /// <summary>Formats the range of a document in the language's trees (none here: it is left as it is).</summary>
     public static void Format(PsiLanguageType language, JetBrains.ProjectModel.ISolution solution, JetBrains.DocumentModel.DocumentRange range,
       CodeFormatProfile profile, bool extendToWholeLines, bool formatInjections, JetBrains.Application.Progress.IProgressIndicator progress)

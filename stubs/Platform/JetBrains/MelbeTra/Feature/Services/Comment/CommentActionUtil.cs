@@ -25,7 +25,21 @@ namespace JetBrains.MelbeTra.Feature.Services.Comment
       return provider == null ? null : (provider, psiFile);
     }
 
-    public TextControlCommand CreateCommand(Action<ITextControl> action) => new TextControlCommand(action);
+    /// <summary>The block-comment provider of the language of the range's file, with that file's tree; null when there is none.</summary>
+    public (IBlockCommentActionProvider provider, IFile psiFile)? GetBlockCommentProvider(JetBrains.DocumentModel.DocumentRange range, IProjectFile projectFile, bool strictAvailability)
+    {
+      var sourceFile = range.Document.GetPsiSourceFile(projectFile.GetSolution());
+      var psiFile = sourceFile == null ? null : sourceFile.GetPsiServices().Files.GetPsiFiles(sourceFile).FirstOrDefault();
+      var provider = psiFile == null ? null : myLanguageManager.TryGetService<IBlockCommentActionProvider>(psiFile.Language);
+      return provider == null ? null : (provider, psiFile);
+    }
+
+    /// <summary>Comments the range out: the language services' work, which the stand-in does not do (it finds no provider to ask).</summary>
+    public void ExecuteBlockComment(IBlockCommentActionProvider provider, IFile psiFile, ITextControl textControl, IProjectFile projectFile, JetBrains.DocumentModel.DocumentRange range)
+    {
+    }
+
+    public static TextControlCommand CreateCommand(Action<ITextControl> action) => new TextControlCommand(action);
 
     /// <summary>Comments the editor's lines: the language services' work, which the stand-in does not do (it finds no provider to ask).</summary>
     public void ExecuteLineComment(ILineCommentActionProvider provider, IFile psiFile, ITextControl textControl, IProjectFile projectFile, bool uncommentOnly, bool moveCaretToNextLine)

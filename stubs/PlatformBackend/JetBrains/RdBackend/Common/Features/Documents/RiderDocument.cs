@@ -21,6 +21,9 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     public string Moniker { get; }
     /// <summary>The path of the document's file (its moniker).</summary>
     public string FullPath => Moniker;
+
+    /// <summary>The file of the document, the path its moniker names.</summary>
+    public VirtualFileSystemPath Location => VirtualFileSystemPath.TryParse(Moniker, InteractionContext.Local);
     /// <summary>Whether the document is one of the IDE's sandboxes (an editor of text that is no file's).</summary>
     public bool IsSandboxed { get; set; }
     public HostProtocolDocumentOperationHandler Handler { get; set; }
