@@ -31,7 +31,9 @@ public class ResxEditorTests
       editor.Content.Advise(definition.Lifetime, value => content = value);
       editor.OpenEditorFromFrontend.Fire(Unit.Instance);
     });
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => content?.ToString().Contains("de: Hallo") != true, TimeSpan.FromSeconds(30));
+    // The content is printed while the backend's thread may still fill it: a print that meets a change is retried.
+    bool Shown() { try { return content?.ToString().Contains("de: Hallo") == true; } catch (InvalidOperationException) { return false; } }
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !Shown(), TimeSpan.FromSeconds(30));
 
     var splitter = Assert.IsType<BeSplitter>(Assert.Single(Assert.IsType<BeGrid>(content).Items));
     Assert.Contains("Texts.resx", splitter.First.Value.ToString());
