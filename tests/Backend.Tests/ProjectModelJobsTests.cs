@@ -557,6 +557,30 @@ public class ProjectModelJobsTests
     Assert.Equal("hello.csproj", Path.GetFileName(project.ProjectFilePath.Value));
     Assert.Contains($"<EntryPointFilePath>{program}</EntryPointFilePath>", File.ReadAllText(project.ProjectFilePath.Value));
   }
+  // Web references: the project view shows a project's WCF web reference (a folder of its connected
+  // services that records one) under its name; the IDE's update of it hands on to the WCF client
+  // tool, and where the tool cannot run, the request faults with why.
+  [Fact]
+  public void UpdatesAWebReferenceThroughTheClientTool()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    WriteSolution(folder, ConsoleProject);
+    var reference = Path.Combine(folder, "App", "Connected Services", "Weather");
+    Directory.CreateDirectory(reference);
+    File.WriteAllText(Path.Combine(reference, "ConnectedService.json"), "{\"ExtendedData\":{\"inputs\":[\"http://localhost:1/Weather.svc\"]}}");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, _) = OpenWithIde(definition.Lifetime, folder);
+    var items = ideSolution.GetProjectModelView().Items;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !items.Values.Any(item => item.Name == "Weather"), TimeSpan.FromSeconds(30));
+    var id = items.Single(item => item.Value.Name == "Weather").Key;
+
+    JetBrains.Rd.Tasks.IRdTask<JetBrains.Core.Unit> task = null;
+    scheduler.Queue(() => task = ideSolution.GetProjectModelTasks().UpdateWebReference.Start(new RdUpdateWebReferenceCommand(id)));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => task == null || !task.Result.HasValue, TimeSpan.FromMinutes(2));
+    Assert.Equal(JetBrains.Rd.Tasks.RdTaskStatus.Faulted, task.Result.Value.Status);
+    Assert.Contains("dotnet-svcutil", task.Result.Value.Error.ReasonMessage);
+  }
+
   // Custom tools: the IDE asks for the tools of a project's file (no tool takes a C# file) and runs
   // them; an id that the project view does not know faults the request (no result).
   [Fact]

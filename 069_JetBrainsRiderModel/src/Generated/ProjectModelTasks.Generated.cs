@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Model
 	using JetBrains.Lifetimes;
 	
 	/// <summary>
-	/// Tasks of the solution's project model: the target frameworks of each project, by its id in the project view, whether a project is being renamed and the elements that a rename changed, and the custom tools of the view's files (listed, run, and whether a save runs them synchronously).
+	/// Tasks of the solution's project model: the target frameworks of each project, by its id in the project view, whether a project is being renamed and the elements that a rename changed, the custom tools of the view's files (listed, run, and whether a save runs them synchronously), and the web references' dialog sessions, by their ids, and updates.
 	/// </summary>
 	public class ProjectModelTasks : RdExtBase
 	{
@@ -33,6 +33,9 @@ namespace JetBrains.Rider.Model
 			serializers.Register(RdRenameSolutionFolderEvent.Read, RdRenameSolutionFolderEvent.Write);
 			serializers.Register(RdCustomToolCommand.Read, RdCustomToolCommand.Write);
 			serializers.Register(RdCustomToolListResult.Read, RdCustomToolListResult.Write);
+			serializers.Register(RdAddWebReferenceSession.Read, RdAddWebReferenceSession.Write);
+			serializers.Register(RdEditWebReferenceSession.Read, RdEditWebReferenceSession.Write);
+			serializers.Register(RdUpdateWebReferenceCommand.Read, RdUpdateWebReferenceCommand.Write);
 		}
 		
 		//fields
@@ -50,9 +53,13 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit> ExecuteCustomTool => _ExecuteCustomTool;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool?> _SyncExecuteCustomTool;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool?> SyncExecuteCustomTool => _SyncExecuteCustomTool;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdMap<int, RdWebReferenceSessionBase> _WebReferenceSessions;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableMap<int, RdWebReferenceSessionBase> WebReferenceSessions => _WebReferenceSessions;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RdUpdateWebReferenceCommand, JetBrains.Core.Unit> _UpdateWebReference;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RdUpdateWebReferenceCommand, JetBrains.Core.Unit> UpdateWebReference => _UpdateWebReference;
 		
 		//initializer
-		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories, JetBrains.Rd.Impl.RdProperty<bool> isActiveProjectRename, JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> projectElementRenamed, JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult> getCustomTools, JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit> executeCustomTool, JetBrains.Rd.Impl.RdProperty<bool?> syncExecuteCustomTool)
+		private ProjectModelTasks(JetBrains.Rd.Impl.RdMap<int, RdProjectTargetFramework> targetFrameworks, JetBrains.Rd.Impl.RdProperty<System.Collections.Generic.List<string>> externalSourceDirectories, JetBrains.Rd.Impl.RdProperty<bool> isActiveProjectRename, JetBrains.Rd.Impl.RdSignal<RdRenameEventBase> projectElementRenamed, JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult> getCustomTools, JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit> executeCustomTool, JetBrains.Rd.Impl.RdProperty<bool?> syncExecuteCustomTool, JetBrains.Rd.Impl.RdMap<int, RdWebReferenceSessionBase> webReferenceSessions, JetBrains.Rd.Tasks.RdCall<RdUpdateWebReferenceCommand, JetBrains.Core.Unit> updateWebReference)
 		{
 			if (getCustomTools == null) throw new ArgumentNullException("getCustomTools");
 			if (executeCustomTool == null) throw new ArgumentNullException("executeCustomTool");
@@ -61,6 +68,8 @@ namespace JetBrains.Rider.Model
 			if (projectElementRenamed == null) throw new ArgumentNullException("projectElementRenamed");
 			if (targetFrameworks == null) throw new ArgumentNullException("targetFrameworks");
 			if (externalSourceDirectories == null) throw new ArgumentNullException("externalSourceDirectories");
+			if (webReferenceSessions == null) throw new ArgumentNullException("webReferenceSessions");
+			if (updateWebReference == null) throw new ArgumentNullException("updateWebReference");
 			
 			_TargetFrameworks = targetFrameworks;
 			_ExternalSourceDirectories = externalSourceDirectories;
@@ -72,6 +81,8 @@ namespace JetBrains.Rider.Model
 			_SyncExecuteCustomTool = syncExecuteCustomTool;
 			_SyncExecuteCustomTool.OptimizeNested = true;
 			_SyncExecuteCustomTool.ValueCanBeNull = true;
+			_WebReferenceSessions = webReferenceSessions;
+			_UpdateWebReference = updateWebReference;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("targetFrameworks", _TargetFrameworks));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("externalSourceDirectories", _ExternalSourceDirectories));
@@ -80,6 +91,8 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("getCustomTools", _GetCustomTools));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("executeCustomTool", _ExecuteCustomTool));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("syncExecuteCustomTool", _SyncExecuteCustomTool));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("webReferenceSessions", _WebReferenceSessions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("updateWebReference", _UpdateWebReference));
 		}
 		//primary constructor
 		internal ProjectModelTasks() : this(
@@ -89,7 +102,9 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Impl.RdSignal<RdRenameEventBase>(RdRenameEventBase.Read, RdRenameEventBase.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, RdCustomToolListResult>(RdCustomToolCommand.Read, RdCustomToolCommand.Write, RdCustomToolListResult.Read, RdCustomToolListResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<RdCustomToolCommand, JetBrains.Core.Unit>(RdCustomToolCommand.Read, RdCustomToolCommand.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid),
-			new JetBrains.Rd.Impl.RdProperty<bool?>(ProjectModelTasks.ReadBoolNullable, ProjectModelTasks.WriteBoolNullable)
+			new JetBrains.Rd.Impl.RdProperty<bool?>(ProjectModelTasks.ReadBoolNullable, ProjectModelTasks.WriteBoolNullable),
+			new JetBrains.Rd.Impl.RdMap<int, RdWebReferenceSessionBase>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, RdWebReferenceSessionBase.Read, RdWebReferenceSessionBase.Write),
+			new JetBrains.Rd.Tasks.RdCall<RdUpdateWebReferenceCommand, JetBrains.Core.Unit>(RdUpdateWebReferenceCommand.Read, RdUpdateWebReferenceCommand.Write, JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<bool?> ReadBoolNullable = JetBrains.Rd.Impl.Serializers.ReadBool.NullableStruct();
 		public static JetBrains.Rd.CtxWriteDelegate<bool?> WriteBoolNullable = JetBrains.Rd.Impl.Serializers.WriteBool.NullableStruct();
@@ -107,6 +122,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("getCustomTools = "); _GetCustomTools.PrintEx(printer); printer.Println();
 				printer.Print("executeCustomTool = "); _ExecuteCustomTool.PrintEx(printer); printer.Println();
 				printer.Print("syncExecuteCustomTool = "); _SyncExecuteCustomTool.PrintEx(printer); printer.Println();
+				printer.Print("webReferenceSessions = "); _WebReferenceSessions.PrintEx(printer); printer.Println();
+				printer.Print("updateWebReference = "); _UpdateWebReference.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -20,6 +20,7 @@ namespace JetBrains.Rider.Model
 	/// The kind of a folder of a project's dependencies in the project view.
 	/// </summary>
 	public enum RdDependencyFolderDescriptorType {
-		AnalyzersFolder
+		AnalyzersFolder,
+		Folder
 	}
 }

@@ -41,6 +41,8 @@ namespace JetBrains.ProjectModel.Tasks
     PreparePsiModules = AfterProjectsBackendLoaded,
     /// <summary>When the projects' files may be looked through.</summary>
     PrepareFiles = AfterProjectsBackendLoaded,
+    /// <summary>When the solution's caches are loaded.</summary>
+    LoadCachesDone = PostLoadCachesPerModule,
     /// <summary>When the code model may be read.</summary>
     PreparePSI = PsiFilesLoaded,
     /// <summary>When the solution's components may serve the IDE.</summary>

@@ -119,11 +119,12 @@ namespace JetBrains.RdBackend.Common.Features.ProjectModel.View
     /// <summary>The items of the view under the id (one here).</summary>
     public IEnumerable<IProjectModelElement> GetItemsById(int id) => GetItemById(id) is { } item ? new[] { item } : new IProjectModelElement[0];
 
-    /// <summary>The item of the id as the type asked for (a project's mark for a project), null if it is none.</summary>
+    /// <summary>The item of the id as the type asked for (a project's mark for a project, an appender's item), null if it is none.</summary>
     public T GetItemById<T>(int id) where T : class
     {
       var item = GetItemById(id);
       if (item is T found) return found;
+      if (myAppendedIds.FirstOrDefault(pair => pair.Value == id).Key is T appended) return appended;
       if (item is IProject project && project.GetProjectMark() is T mark) return mark;
       return myUnloaded.TryGetValue(id, out var unloaded) ? unloaded as T : null;
     }
