@@ -500,6 +500,35 @@ public class ProjectModelJobsTests
     Assert.DoesNotContain("Tool.cs", File.ReadAllText(solutionFile));
   }
 
+  // A file made from a file template in a project's folder is added through the solution's new-item
+  // helper: with the IDE's settings of CRLF line separators and no byte order mark for new files, it
+  // holds the template's text with CRLF line breaks, in UTF-8 without a byte order mark, and joins the project.
+  [Fact]
+  public void AddsANewFileWithTheLineSeparatorAndEncodingOfTheIdesSettings()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    WriteSolution(folder, ConsoleProject);
+    using var definition = Lifetime.Define();
+    var protocol = Ide(definition.Lifetime, out var port, out var scheduler);
+    var ideSettings = new SettingsModel(definition.Lifetime, protocol);
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder, port);
+    scheduler.Queue(() =>
+    {
+      ideSettings.LineSeparator.Value = LineSeparators.CRLF;
+      ideSettings.NoBomForNewFiles.Value = true;
+    });
+    var settings = solution.GetComponent<SettingsModel>();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !settings.NoBomForNewFiles.HasTrueValue() || !settings.LineSeparator.HasValue(), TimeSpan.FromSeconds(30));
+    var project = solution.GetAllProjects().Single(p => p.Name == "App");
+    var template = new JetBrains.MelbeTra.Feature.Services.LiveTemplates.Templates.Template(Guid.NewGuid()) { Text = "class Added\n{\n}\n" };
+    template.CustomProperties["Extension"] = "cs";
+
+    var file = solution.GetComponent<JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates.FileTemplatesManager>()
+      .CreateFileFromTemplateAsync("Added", new JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates.ProjectFolderWithLocation(project), template).Result;
+    Assert.Equal(project, file.GetProject());
+    Assert.Equal("class Added\r\n{\r\n}\r\n", System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(Path.Combine(folder, "App", "Added.cs"))));
+  }
+
   // Installing an SDK: the IDE asks the backend which runtime of this machine to download an SDK for.
   [Fact]
   public void TellsTheRuntimeToInstallAnSdkFor()

@@ -39,38 +39,54 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> WinFormsEnabled => _WinFormsEnabled;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _ShowDesignerExceptions;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> ShowDesignerExceptions => _ShowDesignerExceptions;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<LineSeparators> _LineSeparator;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<LineSeparators> LineSeparator => _LineSeparator;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _NoBomForNewFiles;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> NoBomForNewFiles => _NoBomForNewFiles;
 		
 		//initializer
-		private SettingsModel(JetBrains.Rd.Impl.RdMap<RdPath, DocumentEncoding> fileEncodings, JetBrains.Rd.Impl.RdProperty<DocumentEncoding> defaultEncoding, JetBrains.Rd.Impl.RdProperty<bool> winFormsEnabled, JetBrains.Rd.Impl.RdProperty<bool> showDesignerExceptions)
+		private SettingsModel(JetBrains.Rd.Impl.RdMap<RdPath, DocumentEncoding> fileEncodings, JetBrains.Rd.Impl.RdProperty<DocumentEncoding> defaultEncoding, JetBrains.Rd.Impl.RdProperty<bool> winFormsEnabled, JetBrains.Rd.Impl.RdProperty<bool> showDesignerExceptions, JetBrains.Rd.Impl.RdProperty<LineSeparators> lineSeparator, JetBrains.Rd.Impl.RdProperty<bool> noBomForNewFiles)
 		{
 			if (fileEncodings == null) throw new ArgumentNullException("fileEncodings");
 			if (defaultEncoding == null) throw new ArgumentNullException("defaultEncoding");
 			if (winFormsEnabled == null) throw new ArgumentNullException("winFormsEnabled");
 			if (showDesignerExceptions == null) throw new ArgumentNullException("showDesignerExceptions");
+			if (lineSeparator == null) throw new ArgumentNullException("lineSeparator");
+			if (noBomForNewFiles == null) throw new ArgumentNullException("noBomForNewFiles");
 			
 			_FileEncodings = fileEncodings;
 			_DefaultEncoding = defaultEncoding;
 			_WinFormsEnabled = winFormsEnabled;
 			_ShowDesignerExceptions = showDesignerExceptions;
+			_LineSeparator = lineSeparator;
+			_NoBomForNewFiles = noBomForNewFiles;
 			_DefaultEncoding.OptimizeNested = true;
 			_DefaultEncoding.ValueCanBeNull = true;
 			_WinFormsEnabled.OptimizeNested = true;
 			_ShowDesignerExceptions.OptimizeNested = true;
+			_LineSeparator.OptimizeNested = true;
+			_NoBomForNewFiles.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("fileEncodings", _FileEncodings));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("defaultEncoding", _DefaultEncoding));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("winFormsEnabled", _WinFormsEnabled));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("showDesignerExceptions", _ShowDesignerExceptions));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("lineSeparator", _LineSeparator));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("noBomForNewFiles", _NoBomForNewFiles));
 		}
 		//primary constructor
 		private SettingsModel() : this(
 			new JetBrains.Rd.Impl.RdMap<RdPath, DocumentEncoding>(RdPath.Read, RdPath.Write, DocumentEncoding.Read, DocumentEncoding.Write),
 			new JetBrains.Rd.Impl.RdProperty<DocumentEncoding>(SettingsModel.ReadDocumentEncodingNullable, SettingsModel.WriteDocumentEncodingNullable),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool),
+			new JetBrains.Rd.Impl.RdProperty<LineSeparators>(ReadLineSeparators, WriteLineSeparators),
 			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool)
 		) {}
 		public static JetBrains.Rd.CtxReadDelegate<DocumentEncoding> ReadDocumentEncodingNullable = DocumentEncoding.Read.NullableClass();
 		public static JetBrains.Rd.CtxWriteDelegate<DocumentEncoding> WriteDocumentEncodingNullable = DocumentEncoding.Write.NullableClass();
+		public static JetBrains.Rd.CtxReadDelegate<LineSeparators> ReadLineSeparators = JetBrains.Rd.Impl.Serializers.ReadEnum<LineSeparators>;
+		public static JetBrains.Rd.CtxWriteDelegate<LineSeparators> WriteLineSeparators = JetBrains.Rd.Impl.Serializers.WriteEnum<LineSeparators>;
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -80,6 +96,8 @@ namespace JetBrains.Rider.Model
 				printer.Print("defaultEncoding = "); _DefaultEncoding.PrintEx(printer); printer.Println();
 				printer.Print("winFormsEnabled = "); _WinFormsEnabled.PrintEx(printer); printer.Println();
 				printer.Print("showDesignerExceptions = "); _ShowDesignerExceptions.PrintEx(printer); printer.Println();
+				printer.Print("lineSeparator = "); _LineSeparator.PrintEx(printer); printer.Println();
+				printer.Print("noBomForNewFiles = "); _NoBomForNewFiles.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

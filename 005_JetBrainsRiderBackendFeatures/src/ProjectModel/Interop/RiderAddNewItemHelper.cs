@@ -10,6 +10,7 @@ using JetBrains.DocumentModel.impl;
 using JetBrains.DocumentModel.Storage;
 using JetBrains.ProjectModel;
 using JetBrains.RdBackend.Common.Features.Documents;
+using JetBrains.MelbeTra.Feature.Services.LiveTemplates.FileTemplates;
 using JetBrains.MelbeTra.Feature.Services.Util;
 using JetBrains.Rider.Model;
 using JetBrains.Text;

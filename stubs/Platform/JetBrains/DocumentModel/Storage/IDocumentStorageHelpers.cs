@@ -4,5 +4,6 @@ namespace JetBrains.DocumentModel.Storage
   public interface IDocumentStorageHelpers
   {
     void SaveAllDocuments();
+    void SaveDocument(IDocument document);
   }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's document storage: writes the text of each document of a file
-// that differs from the file's.
+// that differs from the file's; one document is saved by the solution's document operations.
 using System.IO;
 using JetBrains.DocumentManagers;
 using JetBrains.ProjectModel;
@@ -10,8 +10,16 @@ namespace JetBrains.DocumentModel.Storage
   public class DocumentStorageHelpers : IDocumentStorageHelpers
   {
     private readonly DocumentManager myDocumentManager;
+    private readonly ISolution mySolution;
 
-    public DocumentStorageHelpers(DocumentManager documentManager) { myDocumentManager = documentManager; }
+    public DocumentStorageHelpers(DocumentManager documentManager, ISolution solution)
+    {
+      myDocumentManager = documentManager;
+      mySolution = solution;
+    }
+
+    public void SaveDocument(IDocument document) =>
+      mySolution.GetComponent<JetBrains.RdBackend.Common.Features.Documents.RiderDocumentOperationsImplCore>().SaveDocument(document);
 
     public void SaveAllDocuments()
     {

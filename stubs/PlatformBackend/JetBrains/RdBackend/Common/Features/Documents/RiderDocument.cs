@@ -7,7 +7,7 @@ using JetBrains.Util;
 
 namespace JetBrains.RdBackend.Common.Features.Documents
 {
-  public class RiderDocument : IDocument
+  public class RiderDocument : JetBrains.DocumentModel.impl.ManagedDocumentBase
   {
     private readonly Dictionary<object, object> myData = new Dictionary<object, object>();
     private string myText;
@@ -18,7 +18,7 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       myText = text;
     }
 
-    public string Moniker { get; }
+    public override string Moniker { get; }
     /// <summary>The path of the document's file (its moniker).</summary>
     public string FullPath => Moniker;
 
@@ -29,16 +29,16 @@ namespace JetBrains.RdBackend.Common.Features.Documents
     public HostProtocolDocumentOperationHandler Handler { get; set; }
     public IDocumentSynchronizer DocumentSynchronizer { get; set; }
 
-    public TextRange DocumentRange => new TextRange(0, GetText().Length);
+    public override TextRange DocumentRange => new TextRange(0, GetText().Length);
 
-    public string GetText()
+    public override string GetText()
     {
       lock (myData) return myText;
     }
 
-    public event EventHandler<JetBrains.DataFlow.EventArgs<DocumentChange>> DocumentChanged;
+    public override event EventHandler<JetBrains.DataFlow.EventArgs<DocumentChange>> DocumentChanged;
 
-    public void SetText(string text)
+    public override void SetText(string text)
     {
       lock (myData)
       {
@@ -48,12 +48,12 @@ namespace JetBrains.RdBackend.Common.Features.Documents
       DocumentChanged?.Invoke(this, new JetBrains.DataFlow.EventArgs<DocumentChange>(new DocumentChange(this)));
     }
 
-    public void PutData<T>(Key<T> key, T value) where T : class
+    public override void PutData<T>(Key<T> key, T value)
     {
       lock (myData) myData[key] = value;
     }
 
-    public T GetData<T>(Key<T> key) where T : class
+    public override T GetData<T>(Key<T> key)
     {
       lock (myData) return myData.TryGetValue(key, out var value) ? (T)value : null;
     }
