@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.Feature.Services.AI.InplaceSuggestions.EditSuggestions.TestRun;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions;
 using JetBrains.Rider.Model;
 using Xunit;
@@ -60,6 +62,27 @@ public class AINextTests
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => offered == null, TimeSpan.FromSeconds(30));
       Assert.Equal("Calculator", asked.TypeName);
       Assert.Equal("Run tests for: Calculator", offered);
+    }
+    finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
+  }
+
+  // The IDE matches a value against a regular expression of the code: the backend answers whether it
+  // matched, with the named groups that took part in the match (numbered ones left out).
+  [Fact]
+  public void VerifiesARegularExpressionMatchForTheIde()
+  {
+    Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
+    try
+    {
+      var (matched, missed) = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, _) =>
+      {
+        var verify = (IRdCall<RegexVerificationRequest, RegexVerificationResult>)solution.GetAINextModel().VerifyRegexMatch;
+        return (verify.Sync(new RegexVerificationRequest(@"(?<year>\d{4})-(\d{2})(?<suffix>x)?", (int)RegexOptions.None, "2024-05")),
+          verify.Sync(new RegexVerificationRequest("^a$", (int)RegexOptions.None, "b")));
+      });
+      Assert.True(matched.Success);
+      Assert.Equal(new List<RegexMatchGroup> { new("year", "2024") }, matched.Groups);
+      Assert.False(missed.Success);
     }
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }

@@ -4,5 +4,6 @@ namespace JetBrains.Util
   public static class CharEx
   {
     public static bool IsLetterFast(this char c) => char.IsLetter(c);
+    public static bool IsDigitFast(this char c) => c >= '0' && c <= '9';
   }
 }

@@ -83,9 +83,11 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult> XamlContext => _XamlContext;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<GenerateTestsParameters, string> _GenerateTests;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<GenerateTestsParameters, string> GenerateTests => _GenerateTests;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<ExpandRazorRangeParameters, ExpandRazorRangeResult> _ExpandRazorRange;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<ExpandRazorRangeParameters, ExpandRazorRangeResult> ExpandRazorRange => _ExpandRazorRange;
 		
 		//initializer
-		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled, JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> updateDoc, JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> findNearestTarget, JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> findTargetsInRange, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, ChatContextResult> calculateChatContext, JetBrains.Rd.Tasks.RdCall<CollectCodeFromRangeParameters, ChatCodeDescription> collectCodeFromRange, JetBrains.Rd.Tasks.RdCall<ProjectFolderParameters, string> calculateExpectedNamespace, JetBrains.Rd.Tasks.RdCall<GetFileNameParameters, string> getFileName, JetBrains.Rd.Tasks.RdCall<CreateNewFileParameters, CreateNewFileResult> createNewFile, JetBrains.Rd.Tasks.RdCall<GetFileSummaryParameters, GetFileSummaryResult> getFileSummary, JetBrains.Rd.Tasks.RdCall<SearchParameters, System.Collections.Generic.List<RdSearchResult>> search, JetBrains.Rd.Tasks.RdCall<FindUsagesParameters, System.Collections.Generic.List<string>> findUsages, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> show, JetBrains.Rd.Tasks.RdCall<SendChatMessageParameters, JetBrains.Core.Unit> sendChatMessage, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, TargetFrameworksResult> targetFrameworks, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult> languageAndTechContext, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult> unityContext, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult> xamlContext, JetBrains.Rd.Tasks.RdCall<GenerateTestsParameters, string> generateTests)
+		private AIChatModel(JetBrains.Rd.Tasks.RdCall<GetNameSuggestionsParameters, string> getNameSuggestions, JetBrains.Rd.Impl.RdProperty<bool> isReady, JetBrains.Rd.Impl.RdProperty<bool?> isNameSuggestionsEnabled, JetBrains.Rd.Tasks.RdCall<LLMUpdateDocArgs, JetBrains.Core.Unit> updateDoc, JetBrains.Rd.Tasks.RdCall<FindTargetArgs, TargetEntry> findNearestTarget, JetBrains.Rd.Tasks.RdCall<FindTargetsInRangeArgs, System.Collections.Generic.List<TargetEntry>> findTargetsInRange, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, ChatContextResult> calculateChatContext, JetBrains.Rd.Tasks.RdCall<CollectCodeFromRangeParameters, ChatCodeDescription> collectCodeFromRange, JetBrains.Rd.Tasks.RdCall<ProjectFolderParameters, string> calculateExpectedNamespace, JetBrains.Rd.Tasks.RdCall<GetFileNameParameters, string> getFileName, JetBrains.Rd.Tasks.RdCall<CreateNewFileParameters, CreateNewFileResult> createNewFile, JetBrains.Rd.Tasks.RdCall<GetFileSummaryParameters, GetFileSummaryResult> getFileSummary, JetBrains.Rd.Tasks.RdCall<SearchParameters, System.Collections.Generic.List<RdSearchResult>> search, JetBrains.Rd.Tasks.RdCall<FindUsagesParameters, System.Collections.Generic.List<string>> findUsages, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, JetBrains.Core.Unit> show, JetBrains.Rd.Tasks.RdCall<SendChatMessageParameters, JetBrains.Core.Unit> sendChatMessage, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, TargetFrameworksResult> targetFrameworks, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult> languageAndTechContext, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult> unityContext, JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult> xamlContext, JetBrains.Rd.Tasks.RdCall<GenerateTestsParameters, string> generateTests, JetBrains.Rd.Tasks.RdCall<ExpandRazorRangeParameters, ExpandRazorRangeResult> expandRazorRange)
 		{
 			if (getNameSuggestions == null) throw new ArgumentNullException("getNameSuggestions");
 			if (isReady == null) throw new ArgumentNullException("isReady");
@@ -108,6 +110,7 @@ namespace JetBrains.Rider.Model
 			if (unityContext == null) throw new ArgumentNullException("unityContext");
 			if (xamlContext == null) throw new ArgumentNullException("xamlContext");
 			if (generateTests == null) throw new ArgumentNullException("generateTests");
+			if (expandRazorRange == null) throw new ArgumentNullException("expandRazorRange");
 			
 			_GetNameSuggestions = getNameSuggestions;
 			_IsReady = isReady;
@@ -130,6 +133,7 @@ namespace JetBrains.Rider.Model
 			_UnityContext = unityContext;
 			_XamlContext = xamlContext;
 			_GenerateTests = generateTests;
+			_ExpandRazorRange = expandRazorRange;
 			
 			_IsReady.OptimizeNested = true;
 			_IsNameSuggestionsEnabled.OptimizeNested = true;
@@ -155,6 +159,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("unityContext", _UnityContext));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("xamlContext", _XamlContext));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("generateTests", _GenerateTests));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("expandRazorRange", _ExpandRazorRange));
 		}
 		//primary constructor
 		internal AIChatModel() : this(
@@ -178,7 +183,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, LanguageContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, LanguageContextResult.Read, LanguageContextResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, UnityContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, UnityContextResult.Read, UnityContextResult.Write),
 			new JetBrains.Rd.Tasks.RdCall<JetBrains.Core.Unit, XamlContextResult>(JetBrains.Rd.Impl.Serializers.ReadVoid, JetBrains.Rd.Impl.Serializers.WriteVoid, XamlContextResult.Read, XamlContextResult.Write),
-			new JetBrains.Rd.Tasks.RdCall<GenerateTestsParameters, string>(GenerateTestsParameters.Read, GenerateTestsParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString)
+			new JetBrains.Rd.Tasks.RdCall<GenerateTestsParameters, string>(GenerateTestsParameters.Read, GenerateTestsParameters.Write, JetBrains.Rd.Impl.Serializers.ReadString, JetBrains.Rd.Impl.Serializers.WriteString),
+			new JetBrains.Rd.Tasks.RdCall<ExpandRazorRangeParameters, ExpandRazorRangeResult>(ExpandRazorRangeParameters.Read, ExpandRazorRangeParameters.Write, ExpandRazorRangeResult.Read, ExpandRazorRangeResult.Write)
 		) {}
 		//statics
 		public static JetBrains.Rd.CtxReadDelegate<bool?> ReadBoolNullable = JetBrains.Rd.Impl.Serializers.ReadBool.NullableStruct();
@@ -217,6 +223,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("unityContext = "); _UnityContext.PrintEx(printer); printer.Println();
 				printer.Print("xamlContext = "); _XamlContext.PrintEx(printer); printer.Println();
 				printer.Print("generateTests = "); _GenerateTests.PrintEx(printer); printer.Println();
+				printer.Print("expandRazorRange = "); _ExpandRazorRange.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

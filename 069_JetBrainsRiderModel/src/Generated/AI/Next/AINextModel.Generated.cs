@@ -30,6 +30,10 @@ namespace JetBrains.Rider.Model
 		protected override Action<ISerializers> Register => RegisterDeclaredTypesSerializers;
 		public static void RegisterDeclaredTypesSerializers(ISerializers serializers)
 		{
+			serializers.Register(RenameSuggestionHighlighterModel.Read, RenameSuggestionHighlighterModel.Write);
+			serializers.Register(CommentChangeSuggestionHighlighterModel.Read, CommentChangeSuggestionHighlighterModel.Write);
+			serializers.Register(AnnotatorHighlighterModel.Read, AnnotatorHighlighterModel.Write);
+			serializers.Register(RegexExampleHighlighterModel.Read, RegexExampleHighlighterModel.Write);
 			serializers.Register(AiInsightTimestampModel.Read, AiInsightTimestampModel.Write);
 		}
 		
@@ -48,9 +52,11 @@ namespace JetBrains.Rider.Model
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> XmlDocUpdate => _XmlDocUpdate;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> _SuggestTestRun;
 		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> SuggestTestRun => _SuggestTestRun;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Tasks.RdCall<RegexVerificationRequest, RegexVerificationResult> _VerifyRegexMatch;
+		[JetBrains.Annotations.NotNull] public JetBrains.Rd.Tasks.RdCall<RegexVerificationRequest, RegexVerificationResult> VerifyRegexMatch => _VerifyRegexMatch;
 		
 		//initializer
-		private AINextModel(JetBrains.Rd.Impl.RdProperty<bool> insightsEnabled, JetBrains.Rd.Tasks.RdCall<string, AINextStep> addNextStepToAskAI, JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse> suggestSemanticCommentChange, JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse> suggestSemanticRename, JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> memberRename, JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> xmlDocUpdate, JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> suggestTestRun)
+		private AINextModel(JetBrains.Rd.Impl.RdProperty<bool> insightsEnabled, JetBrains.Rd.Tasks.RdCall<string, AINextStep> addNextStepToAskAI, JetBrains.Rd.Tasks.RdCall<CommentChangeSuggestionRequest, CommentChangeSuggestionResponse> suggestSemanticCommentChange, JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse> suggestSemanticRename, JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> memberRename, JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse> xmlDocUpdate, JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse> suggestTestRun, JetBrains.Rd.Tasks.RdCall<RegexVerificationRequest, RegexVerificationResult> verifyRegexMatch)
 		{
 			if (insightsEnabled == null) throw new ArgumentNullException("insightsEnabled");
 			if (addNextStepToAskAI == null) throw new ArgumentNullException("addNextStepToAskAI");
@@ -59,6 +65,7 @@ namespace JetBrains.Rider.Model
 			if (memberRename == null) throw new ArgumentNullException("memberRename");
 			if (xmlDocUpdate == null) throw new ArgumentNullException("xmlDocUpdate");
 			if (suggestTestRun == null) throw new ArgumentNullException("suggestTestRun");
+			if (verifyRegexMatch == null) throw new ArgumentNullException("verifyRegexMatch");
 			
 			_InsightsEnabled = insightsEnabled;
 			_AddNextStepToAskAI = addNextStepToAskAI;
@@ -67,6 +74,7 @@ namespace JetBrains.Rider.Model
 			_MemberRename = memberRename;
 			_XmlDocUpdate = xmlDocUpdate;
 			_SuggestTestRun = suggestTestRun;
+			_VerifyRegexMatch = verifyRegexMatch;
 			_InsightsEnabled.OptimizeNested = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("insightsEnabled", _InsightsEnabled));
@@ -76,6 +84,7 @@ namespace JetBrains.Rider.Model
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("memberRename", _MemberRename));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("xmlDocUpdate", _XmlDocUpdate));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("suggestTestRun", _SuggestTestRun));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("verifyRegexMatch", _VerifyRegexMatch));
 		}
 		//primary constructor
 		internal AINextModel() : this(
@@ -85,7 +94,8 @@ namespace JetBrains.Rider.Model
 			new JetBrains.Rd.Tasks.RdCall<RenameSuggestionRequest, RenameSuggestionResponse>(RenameSuggestionRequest.Read, RenameSuggestionRequest.Write, RenameSuggestionResponse.Read, RenameSuggestionResponse.Write),
 			new JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse>(OnMemberImplementationChangeSuggestionsRequest.Read, OnMemberImplementationChangeSuggestionsRequest.Write, OnMemberImplementationChangeSuggestionsResponse.Read, OnMemberImplementationChangeSuggestionsResponse.Write),
 			new JetBrains.Rd.Tasks.RdCall<OnMemberImplementationChangeSuggestionsRequest, OnMemberImplementationChangeSuggestionsResponse>(OnMemberImplementationChangeSuggestionsRequest.Read, OnMemberImplementationChangeSuggestionsRequest.Write, OnMemberImplementationChangeSuggestionsResponse.Read, OnMemberImplementationChangeSuggestionsResponse.Write),
-			new JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse>(SuggestTestRunRequest.Read, SuggestTestRunRequest.Write, SuggestTestRunResponse.Read, SuggestTestRunResponse.Write)
+			new JetBrains.Rd.Tasks.RdCall<SuggestTestRunRequest, SuggestTestRunResponse>(SuggestTestRunRequest.Read, SuggestTestRunRequest.Write, SuggestTestRunResponse.Read, SuggestTestRunResponse.Write),
+			new JetBrains.Rd.Tasks.RdCall<RegexVerificationRequest, RegexVerificationResult>(RegexVerificationRequest.Read, RegexVerificationRequest.Write, RegexVerificationResult.Read, RegexVerificationResult.Write)
 		) {}
 		//pretty print
 		public override void Print(PrettyPrinter printer)
@@ -99,6 +109,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("memberRename = "); _MemberRename.PrintEx(printer); printer.Println();
 				printer.Print("xmlDocUpdate = "); _XmlDocUpdate.PrintEx(printer); printer.Println();
 				printer.Print("suggestTestRun = "); _SuggestTestRun.PrintEx(printer); printer.Println();
+				printer.Print("verifyRegexMatch = "); _VerifyRegexMatch.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

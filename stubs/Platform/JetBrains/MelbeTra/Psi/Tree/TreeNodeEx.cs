@@ -126,6 +126,10 @@ namespace JetBrains.MelbeTra.Psi.Tree
 
     public static void AssertIsValid(this ITreeNode node, string message) => JetBrains.Diagnostics.Assertion.Assert(node.IsValid(), message);
 
+    /// <summary>The nearest ancestor of type T (the node itself counted when asked), or null.</summary>
+    public static T GetContainingNode<T>(this ITreeNode node, bool returnThis) where T : class, ITreeNode =>
+      node.GetContainingNode<T>(_ => true, returnThis);
+
     public static T GetContainingNode<T>(this ITreeNode node) where T : class, ITreeNode
     {
       for (var parent = node.Parent; parent != null; parent = parent.Parent)

@@ -24,6 +24,8 @@ namespace JetBrains.Util.dataStructures.TypedIntrinsics
     public static bool operator <(Int32<T> left, Int32<T> right) => left.Value < right.Value;
     public static bool operator >=(Int32<T> left, Int32<T> right) => left.Value >= right.Value;
     public static bool operator <=(Int32<T> left, Int32<T> right) => left.Value <= right.Value;
+    public static bool operator >=(Int32<T> left, int right) => left.Value >= right;
+    public static bool operator <=(Int32<T> left, int right) => left.Value <= right;
     public static bool operator ==(Int32<T> left, Int32<T> right) => left.Value == right.Value;
     public static bool operator !=(Int32<T> left, Int32<T> right) => left.Value != right.Value;
     public static explicit operator int(Int32<T> value) => value.Value;

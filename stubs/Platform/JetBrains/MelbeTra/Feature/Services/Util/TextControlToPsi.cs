@@ -25,6 +25,10 @@ namespace JetBrains.MelbeTra.Feature.Services.Util
     public static IEnumerable<IDeclaredElement> GetDeclaredElements(ISolution solution, DocumentOffset offset, out bool isFound) =>
       GetDeclaredElements(solution, offset, SourceFilesMask.ALL_FILES, out isFound);
 
+    /// <summary>The innermost node of type T at the editor's caret, or null.</summary>
+    public static T GetElementFromCaretPosition<T>(ISolution solution, JetBrains.TextControl.ITextControl textControl) where T : class, ITreeNode =>
+      GetElements<T>(solution, new DocumentOffset(textControl.Document, JetBrains.TextControl.TextControlCaretEx.Offset(textControl.Caret))).FirstOrDefault();
+
     public static IEnumerable<T> GetElements<T>(ISolution solution, DocumentOffset offset) where T : class, ITreeNode
     {
       var sourceFile = offset.Document.GetPsiSourceFile(solution);

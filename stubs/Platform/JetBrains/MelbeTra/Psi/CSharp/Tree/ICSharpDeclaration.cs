@@ -6,6 +6,6 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface ICSharpDeclaration : ICSharpTreeNode, IDeclaration
   {
-    ITokenNode NameIdentifier { get; }
+    ICSharpIdentifier NameIdentifier { get; }
   }
 }

@@ -5,5 +5,7 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
   public interface ICSharpIdentifier : ICSharpTreeNode, ITokenNode
   {
+    /// <summary>The name that the identifier writes.</summary>
+    string Name => GetText();
   }
 }

@@ -2,7 +2,7 @@
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface ICSharpLiteralExpression : IPrimaryExpression
+  public interface ICSharpLiteralExpression : IPrimaryExpression, IStringLiteralOwner
   {
   }
 }

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.CSharp.Tree
 {
-  public interface IInterpolatedStringExpression : ITreeNode
+  public interface IInterpolatedStringExpression : IStringLiteralOwner
   {
     IReadOnlyList<ITokenNode> Literals { get; }
   }

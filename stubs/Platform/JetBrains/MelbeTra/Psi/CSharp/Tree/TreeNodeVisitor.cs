@@ -38,6 +38,8 @@ namespace JetBrains.MelbeTra.Psi.CSharp.Tree
     public virtual void VisitUnsafeCodeFixedStatement(IUnsafeCodeFixedStatement unsafeCodeFixedStatementParam, TContext context) => VisitNode(unsafeCodeFixedStatementParam, context);
     public virtual void VisitUnsafeCodeUnsafeStatement(IUnsafeCodeUnsafeStatement unsafeCodeUnsafeStatementParam, TContext context) => VisitNode(unsafeCodeUnsafeStatementParam, context);
     public virtual void VisitUncheckedStatement(IUncheckedStatement uncheckedStatementParam, TContext context) => VisitNode(uncheckedStatementParam, context);
+    public virtual void VisitCSharpLiteralExpression(ICSharpLiteralExpression cSharpLiteralExpressionParam, TContext context) => VisitNode(cSharpLiteralExpressionParam, context);
+    public virtual void VisitInterpolatedStringExpression(IInterpolatedStringExpression interpolatedStringExpressionParam, TContext context) => VisitNode(interpolatedStringExpressionParam, context);
     public virtual void VisitElementAccessExpression(IElementAccessExpression elementAccessExpressionParam, TContext context) => VisitNode(elementAccessExpressionParam, context);
   }
 }
