@@ -9,6 +9,10 @@ using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Backend.Features.AI.Next.InplaceSuggestions;
+using JetBrains.Rider.Backend.Features.AI.Next.RegexExample;
+using JetBrains.DocumentModel;
+using JetBrains.TextControl.DocumentMarkup;
+using JetBrains.Util;
 using JetBrains.Rider.Model;
 using Xunit;
 
@@ -67,22 +71,46 @@ public class AINextTests
   }
 
   // The IDE matches a value against a regular expression of the code: the backend answers whether it
-  // matched, with the named groups that took part in the match (numbered ones left out).
+  // matched, with the named groups that took part in the match (numbered ones left out), and the
+  // highlighter of that pattern with those options then shows the matched value as an example.
   [Fact]
-  public void VerifiesARegularExpressionMatchForTheIde()
+  public void VerifiesARegularExpressionMatchAndShowsItAsAnExampleOfThePattern()
   {
     Environment.SetEnvironmentVariable("AIAssistantPlugin", "1");
     try
     {
-      var (matched, missed) = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, _) =>
+      using var definition = Lifetime.Define();
+      var lifetime = definition.Lifetime;
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+      var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+      var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+      var solutionModel = new SolutionModel(lifetime, protocol);
+      Solution ideSolution = null;
+      solutionModel.Solutions.View(lifetime, (_, _, solution) => ideSolution = solution);
+      var (_, _, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution == null, TimeSpan.FromSeconds(30));
+      const string pattern = @"(?<year>\d{4})-(\d{2})(?<suffix>x)?";
+      const RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.Multiline;
+      var verify = (IRdCall<RegexVerificationRequest, RegexVerificationResult>)ideSolution.GetAINextModel().VerifyRegexMatch;
+      // The backend answers on its dispatcher, which this thread runs.
+      RegexVerificationResult Verify(RegexVerificationRequest request)
       {
-        var verify = (IRdCall<RegexVerificationRequest, RegexVerificationResult>)solution.GetAINextModel().VerifyRegexMatch;
-        return (verify.Sync(new RegexVerificationRequest(@"(?<year>\d{4})-(\d{2})(?<suffix>x)?", (int)RegexOptions.None, "2024-05")),
-          verify.Sync(new RegexVerificationRequest("^a$", (int)RegexOptions.None, "b")));
-      });
+        var task = verify.Start(lifetime, request);
+        JetBrains.Threading.JetDispatcher.RunOrSleep(() => task.Result.Value == null, TimeSpan.FromSeconds(30));
+        return task.Result.Value.Unwrap();
+      }
+      var matched = Verify(new RegexVerificationRequest(pattern, (int)options, "2024-05"));
+      var missed = Verify(new RegexVerificationRequest("^a$", (int)RegexOptions.None, "b"));
       Assert.True(matched.Success);
       Assert.Equal(new List<RegexMatchGroup> { new("year", "2024") }, matched.Groups);
       Assert.False(missed.Success);
+
+      var range = new TextRange(0, pattern.Length);
+      var highlighter = new DocumentMarkup(null).AddHighlighter(range, RegexpExampleHighlighting.ID, 0,
+        new RegexpExampleHighlighting(DocumentRange.InvalidRange, pattern, (int)options));
+      var model = (RegexExampleHighlighterModel)solution.GetComponent<NextRegexExampleModelCreator>().CreateModel(1, new RdDocumentVersion(1), highlighter, 0);
+      Assert.Equal("IgnoreCase | Multiline", model.OptionsText);
+      Assert.Equal("2024-05", Assert.Single(model.Examples).Value);
     }
     finally { Environment.SetEnvironmentVariable("AIAssistantPlugin", null); }
   }
