@@ -9,16 +9,27 @@ using Avalonia.Data;
 using Avalonia.Headless;
 using Avalonia.Platform;
 using Avalonia.Threading;
+using JetBrains.Application.Threading;
+using JetBrains.AvaloniaExternal.Core.Arguments;
 using JetBrains.AvaloniaExternal.Host;
 using JetBrains.AvaloniaExternal.Host.Actions.Commands;
 using JetBrains.AvaloniaExternal.Host.BaseControls;
 using JetBrains.AvaloniaExternal.Host.RemoteSurface;
 using JetBrains.AvaloniaExternal.Host.Startup;
 using JetBrains.Collections.Viewable;
+using JetBrains.Common.Util.DataPipes;
+using JetBrains.dotMemory.Core;
+using JetBrains.dotMemory.Presentation.Standalone.ProfilingSession.Workspace;
+using JetBrains.dotMemory.StandaloneComponents.Assembler.Scoping;
+using JetBrains.Profiler.Configuration;
+using JetBrains.Profiler.Windows.Argument;
+using JetBrains.Profiler.Windows.Info;
+using JetBrains.Profilers;
 using JetBrains.Core;
 using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
+using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.BackgroundTask;
 using JetBrains.Rider.Model.Dialog;
@@ -50,7 +61,7 @@ public class OffscreenLauncherTests
     var backend = Server("Test backend", out var backendPort);
     var ide = Server("Test IDE", out var idePort);
     var readiness = new ExternalProcessReadinessModel();
-    var windowManagement = new WindowManagementModel();
+    var windowManagement = new JetBrains.AvaloniaExternal.Host.WindowManagementModel();
     ProcessIsReady ready = null;
     scheduler.InvokeOrQueue(() =>
     {
@@ -78,6 +89,81 @@ public class OffscreenLauncherTests
 
     scheduler.Queue(() => readiness.TerminateLifetime.Fire(Unit.Instance));
     Assert.True(PumpUntil(() => ended), "the application did not end");
+    });
+  }
+
+  // The memory profiler's launcher, started the same way with the standalone application's scope,
+  // opens a workspace for the configuration file that the backend asks it to profile, answers a
+  // snapshot of a process that does not run at once, and follows the IDE's theme by its id, or by
+  // its flags for an id it does not know.
+  [Fact]
+  public void MemoryProfilerLauncherOpensTheBackendsConfigurationAndFollowsTheTheme()
+  {
+    HeadlessAvalonia.Run(() =>
+    {
+      using var definition = Lifetime.Define();
+      var lifetime = definition.Lifetime;
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+      Protocol Server(string name, out int port)
+      {
+        var wire = new SocketWire.Server(lifetime, scheduler, null, name);
+        port = wire.Port;
+        return new Protocol(name, new Serializers(), new Identities(IdKind.Server), scheduler, wire, lifetime);
+      }
+      var backend = Server("Test backend", out var backendPort);
+      var ide = Server("Test IDE", out var idePort);
+      var readiness = new ExternalProcessReadinessModel();
+      var windowManagement = new JetBrains.Rider.Model.WindowManagementModel();
+      var backendApp = new DotMemoryBackendModel();
+      ProcessIsReady ready = null;
+      scheduler.InvokeOrQueue(() =>
+      {
+        readiness.BindProtocolModel(backend, "readiness", lifetime);
+        backendApp.BindProtocolModel(backend, "backendApp", lifetime);
+        windowManagement.BindProtocolModel(ide, "windows", lifetime);
+        readiness.Ready.Advise(lifetime, value => ready = value);
+      });
+      var configurationFile = System.IO.Path.GetTempFileName();
+      System.IO.File.WriteAllText(configurationFile, new ProfileConfiguration
+      {
+        Info = new MemoryInfo { CollectFinalizers = true }, Argument = new StandaloneArgument { FileName = "/opt/app/App" }
+      }.ToXmlString());
+
+      var scope = new StandaloneGlobalScope();
+      var themes = scope.Create<JetBrains.UI.Avalonia.OldTheming.IThemeLoader>();
+      Application.Current.Resources.Remove("ThemeLoader");
+      try
+      {
+        new DotMemoryAppLauncher(lifetime, scope, themes, new ExternalProcessArguments
+          {
+            BackendProtocolPort = backendPort, RiderProtocolPort = idePort, WindowManagementModelLink = "windows",
+            ProcessReadinessModelLink = "readiness", BackendAppModelLink = "backendApp", RiderAppModelLink = "riderApp",
+            RiderActionModelLink = "riderActions", BackendActionModelLink = "backendActions", BackgroundTasksModelLink = "backgroundTasks"
+          }, new ExternalProcessAvaloniaArguments(), new ShellLocks(), () => { }, new IconHost(), HostProcess.Rider, false).Launch();
+        Assert.True(PumpUntil(() => ready != null), "the launcher did not tell it is ready");
+        Assert.Equal(2, ready.Windows.Length);
+
+        var workspaces = scope.Create<IDataController<WithCatch<WorkspaceOrigin>>>();
+        scheduler.Queue(() => backendApp.Profile.Fire(configurationFile));
+        Assert.True(PumpUntil(() => workspaces.HasValue), "no workspace was opened");
+        var configuration = workspaces.Value.Value.Configuration;
+        Assert.Equal("/opt/app/App", Assert.IsType<StandaloneArgument>(configuration.Argument).FileName);
+        Assert.True(Assert.IsType<MemoryInfo>(configuration.Info).CollectFinalizers);
+
+        IRdTask<Unit> snapshot = null;
+        scheduler.Queue(() => snapshot = ((RdCall<int, Unit>)backendApp.GetSnapshot).Start(-1));
+        Assert.True(PumpUntil(() => snapshot?.Result.Value?.Status == RdTaskStatus.Success), "a snapshot of no process was not answered");
+
+        scheduler.Queue(() => windowManagement.CurrentTheme.Value = new ExternalAppThemeInfo("Darcula", false, true));
+        Assert.True(PumpUntil(() => themes.ThemeSelected.Value == JetBrains.UI.Avalonia.OldTheming.SupportedThemes.New_Dark), "a known theme was not followed");
+        scheduler.Queue(() => windowManagement.CurrentTheme.Value = new ExternalAppThemeInfo("Custom", true, true));
+        Assert.True(PumpUntil(() => themes.ThemeSelected.Value == JetBrains.UI.Avalonia.OldTheming.SupportedThemes.Dark), "an unknown old dark theme was not followed");
+      }
+      finally
+      {
+        Application.Current.Resources.Remove("ThemeLoader");
+        System.IO.File.Delete(configurationFile);
+      }
     });
   }
 
@@ -149,6 +235,10 @@ public class OffscreenLauncherTests
   private class MainView : MainToolWindowControl
   {
     public MainView() : base("main", "mainInput") { }
+  }
+
+  private class IconHost : JetBrains.IDE.UI.IIconHost
+  {
   }
 
   private class ThemeLoader : IThemeLoader

@@ -9,6 +9,8 @@ namespace JetBrains.Util
 
     public static void LogExceptionSilently(ILogger logger, System.Exception exception) => LoggerEx.LogExceptionSilently(logger, exception);
 
+    public static void LogException(ILogger logger, System.Exception exception) => LoggerEx.LogException(logger, exception);
+
     public static void Catch(ILogger logger, System.Action action) => Catch(logger, () => { action(); return 0; });
 
     public static T Catch<T>(ILogger logger, System.Func<T> action)

@@ -13,6 +13,7 @@ namespace JetBrains.Profiler.Configuration
     public IArgument Argument { get; set; }
     public ICoreOptions CoreOptions { get; set; }
     public IHostParameters HostParameters { get; set; }
+    public IHostOptions HostOptions { get; set; }
 
     /// <summary>A copy whose parts are new objects, made through the configuration's stored form.</summary>
     public ProfileConfiguration Clone() => HostXmlUtil.CreateProfileConfiguration(this.ToXmlString(), new HostXmlResurrector());

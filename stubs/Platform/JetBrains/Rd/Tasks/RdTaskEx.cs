@@ -9,6 +9,10 @@ namespace JetBrains.Rd.Tasks
 {
   public static class RdTaskEx
   {
+    /// <summary>Answers the call with the handler's task, named with its request and response types.</summary>
+    public static void SetAsync<TReq, TRes>(this IRdEndpoint<TReq, TRes> endpoint, Func<Lifetime, TReq, Task<TRes>> handler) =>
+      endpoint.SetAsync(handler, null, null);
+
     /// <summary>An RdTask that completes (with Unit) when the task does.</summary>
     public static RdTask<JetBrains.Core.Unit> ToRdTask(this System.Threading.Tasks.Task task) =>
       task.ContinueWith(t => { t.GetAwaiter().GetResult(); return JetBrains.Core.Unit.Instance; }, System.Threading.Tasks.TaskScheduler.Default).ToRdTask();

@@ -3,6 +3,7 @@
 // refuses with that reason.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Lifetimes;
 using JetBrains.Profiler.Configuration;
 using JetBrains.Profiler.Configuration.HostParameters;
@@ -18,6 +19,10 @@ namespace JetBrains.Profiler.Host
     {
       public IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeNative) =>
         AttachHelper.GetProcessesToAttach(new Windows.SysTools.SysTools(), includeNative, true);
+
+      public IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeSelf, bool includeRunningEverywhere) =>
+        AttachHelper.GetProcessesToAttach(new Windows.SysTools.SysTools(), false, true)
+          .Where(process => includeSelf || process.ProcessId != Environment.ProcessId);
 
       public void Profile(ProfileConfiguration configuration, FileSystemPath sessionFolder) =>
         throw new NotSupportedException($"The profiling engine is not here: cannot profile {configuration.Argument?.GetType().Name} into {sessionFolder}");

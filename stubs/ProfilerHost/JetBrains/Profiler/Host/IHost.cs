@@ -10,6 +10,9 @@ namespace JetBrains.Profiler.Host
   {
     IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeNative);
 
+    /// <summary>The processes to attach to, this one among them when asked; the host lists this machine's only.</summary>
+    IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeSelf, bool includeRunningEverywhere);
+
     /// <summary>Profiles the configuration, writing the session's snapshots to the folder.</summary>
     void Profile(ProfileConfiguration configuration, FileSystemPath sessionFolder);
   }

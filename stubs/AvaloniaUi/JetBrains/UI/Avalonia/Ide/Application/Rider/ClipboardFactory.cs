@@ -11,6 +11,6 @@ namespace JetBrains.UI.Avalonia.Ide.Application.Rider
 {
   public static class ClipboardFactory
   {
-    public static IClipboard Create(WindowManagementModel model) => AvaloniaLocator.Current.GetService<IClipboard>();
+    public static IClipboard Create(JetBrains.AvaloniaExternal.Host.WindowManagementModel model) => AvaloniaLocator.Current.GetService<IClipboard>();
   }
 }

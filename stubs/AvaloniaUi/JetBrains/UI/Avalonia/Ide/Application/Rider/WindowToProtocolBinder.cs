@@ -12,9 +12,9 @@ namespace JetBrains.UI.Avalonia.Ide.Application.Rider
   public static class WindowToProtocolBinder
   {
     public static string AppName { get; private set; }
-    public static WindowManagementModel Model { get; private set; }
+    public static JetBrains.AvaloniaExternal.Host.WindowManagementModel Model { get; private set; }
 
-    public static void Initialize(string appName, IProtocol protocol, WindowManagementModel model, IScheduler scheduler, Lifetime lifetime)
+    public static void Initialize(string appName, IProtocol protocol, JetBrains.AvaloniaExternal.Host.WindowManagementModel model, IScheduler scheduler, Lifetime lifetime)
     {
       AppName = appName;
       Model = model;
