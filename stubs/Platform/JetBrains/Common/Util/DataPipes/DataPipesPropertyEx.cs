@@ -27,7 +27,7 @@ namespace JetBrains.Common.Util.DataPipes
     public static IDataProvider<T> SwitchToThreadPool<T>(this IDataProvider<T> source, DataPipeLifetime lifetime) => source;
 
     /// <summary>Passes a value on only when it differs from the last one passed on.</summary>
-    public static IDataProvider<T> SkipIfEquals<T>(this IDataProvider<T> source, IEqualityComparer<T> comparer)
+    public static IDataProvider<T> SkipIfEquals<T>(this IDataProvider<T> source, IEqualityComparer<T> comparer = null)
     {
       comparer ??= EqualityComparer<T>.Default;
       var result = new DataProvider<T>();

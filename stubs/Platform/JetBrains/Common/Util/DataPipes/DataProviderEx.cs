@@ -1,5 +1,9 @@
 // Stand-in for the vendor platform's data pipes: the operators on data providers.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using JetBrains.Common.Util.Tasks;
 using JetBrains.Lifetimes;
 
 namespace JetBrains.Common.Util.DataPipes
@@ -62,6 +66,76 @@ namespace JetBrains.Common.Util.DataPipes
         beforeChange(source);
         h(value);
       }), () => source.HasValue, () => source.Value);
+
+    /// <summary>Tags each change with a marker made from the value, so that updates that follow from it can be matched to
+    /// it; this stand-in hands the values on in the order they come, so there is nothing to match and the source is passed.</summary>
+    public static IDataProvider<T> AddCoherentMarkerByMarkerType<T, TMarker>(this IDataProvider<T> source, Func<T, TMarker> marker) => source;
+
+    /// <summary>As SwitchToMainThread.</summary>
+    public static IDataProvider<T> ToMainThread<T>(this IDataProvider<T> source) => source;
+
+    /// <summary>As SwitchToThreadPool: the combination that follows runs on the thread its values come on.</summary>
+    public static IDataProvider<T> Switch<T>(this IDataProvider<T> source) => source;
+
+    /// <summary>Hands a value on after the update that set it: with no scheduler here, at once.</summary>
+    public static IDataProvider<T> DeferUpdate<T>(this IDataProvider<T> source) => source;
+
+    /// <summary>The source, which the pipes' lifetime already bounds here.</summary>
+    public static IDataProvider<T> InjectLifetime<T>(this IDataProvider<T> source, DataPipeLifetime lifetime) => source;
+
+    /// <summary>The function of each value, none for a null value; none at all (null) for no source.</summary>
+    public static IDataProvider<TResult> TransformSafe<T, TResult>(this IDataProvider<T> source, Func<T, TResult> transform) =>
+      source?.Transform(value => value == null ? default : transform(value));
+
+    /// <summary>The values of the pipe that the function gives for each value (none for a null value).</summary>
+    public static IDataProvider<TResult> SelectSafe<T, TResult>(this IDataProvider<T> source, Func<T, IDataProvider<TResult>> select) =>
+      source.Transform(value => value == null ? null : select(value)).Flatten(true);
+
+    /// <summary>The values of the first pipe while the condition is true, of the second while it is false.</summary>
+    public static IDataProvider<T> Select<T>(this IDataProvider<bool> condition, IDataProvider<T> whenTrue, IDataProvider<T> whenFalse) =>
+      condition.Transform(value => value ? whenTrue : whenFalse).Flatten(true);
+
+    /// <summary>The items of each value as an array.</summary>
+    public static IDataProvider<T[]> ToArray<T>(this IDataProvider<IEnumerable<T>> source) =>
+      source.Transform(value => value?.ToArray());
+
+    /// <summary>The last values of the sources combined once all have one; each combination gets its own execution
+    /// controller, cancelled when a newer one starts.</summary>
+    public static IDataProvider<TResult> Combine<T1, T2, T3, T4, TResult>(this IDataProvider<T1> first, IDataProvider<T2> second,
+      IDataProvider<T3> third, IDataProvider<T4> fourth, Func<T1, T2, T3, T4, IExecutionController, TResult> combine)
+    {
+      CancellationTokenSource current = null;
+      return CombineAll(() =>
+      {
+        current?.Cancel();
+        current = new CancellationTokenSource();
+        return combine(first.Value, second.Value, third.Value, fourth.Value, new ExecutionController(current.Token));
+      }, Part(first), Part(second), Part(third), Part(fourth));
+    }
+
+    /// <summary>The last values of the six sources combined once all have one.</summary>
+    public static IDataProvider<TResult> Combine<T1, T2, T3, T4, T5, T6, TResult>(this IDataProvider<T1> first, IDataProvider<T2> second,
+      IDataProvider<T3> third, IDataProvider<T4> fourth, IDataProvider<T5> fifth, IDataProvider<T6> sixth,
+      Func<T1, T2, T3, T4, T5, T6, TResult> combine) =>
+      CombineAll(() => combine(first.Value, second.Value, third.Value, fourth.Value, fifth.Value, sixth.Value),
+        Part(first), Part(second), Part(third), Part(fourth), Part(fifth), Part(sixth));
+
+    private static (Func<bool> HasValue, Action<Action> Subscribe) Part<T>(IDataProvider<T> source) =>
+      (() => source.HasValue, handler => source.Subscribe(Lifetime.Eternal, _ => handler()));
+
+    private static IDataProvider<TResult> CombineAll<TResult>(Func<TResult> combine, params (Func<bool> HasValue, Action<Action> Subscribe)[] sources)
+    {
+      var result = new DataProvider<TResult>();
+      foreach (var source in sources)
+        source.Subscribe(() => { if (sources.All(s => s.HasValue())) result.Value = combine(); });
+      return result;
+    }
+
+    private sealed class ExecutionController : IExecutionController
+    {
+      public ExecutionController(CancellationToken token) { Token = token; }
+      public CancellationToken Token { get; }
+    }
 
     public static IDataNotifier<T> Publish<T>(this IDataProvider<T> source) => source;
 

@@ -12,6 +12,8 @@ namespace JetBrains.Common.Util.DataPipes
 
     public static IDataController<T> CreateWithoutValue<T>() => new DataController<T>();
 
+    public static IDataProvider<T> Null<T>() where T : class => new DataController<T>(null);
+
     public static IDataSignalController CreateSignal() => new DataSignal();
 
     public static IAsyncDataController<T> CreateAsync<T>(T value, IAsyncDataControllerGroup group = null) => new DataController<T>(value);

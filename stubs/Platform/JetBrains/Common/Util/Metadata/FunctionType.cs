@@ -5,6 +5,7 @@ namespace JetBrains.Common.Util.Metadata
   {
     ManagedMethod,
     Native,
-    Special
+    Special,
+    ThreadRoot
   }
 }

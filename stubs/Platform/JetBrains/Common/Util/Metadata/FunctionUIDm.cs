@@ -15,6 +15,7 @@ namespace JetBrains.Common.Util.Metadata
     public static FunctionUIDm Create(ulong value) => new FunctionUIDm(value);
     public ulong AsUlong() => myValue;
     public FunctionType Type => (FunctionType)(myValue >> 56);
+    public bool IsThreadRoot => Type == FunctionType.ThreadRoot;
 
     public bool Equals(FunctionUIDm other) => myValue == other.myValue;
     public override bool Equals(object obj) => obj is FunctionUIDm other && Equals(other);

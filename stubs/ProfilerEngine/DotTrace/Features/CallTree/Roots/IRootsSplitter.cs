@@ -1,0 +1,7 @@
+// Stand-in for the profiling engine's IRootsSplitter: splits a call tree's roots by thread.
+namespace JetBrains.DotTrace.Features.CallTree.Roots
+{
+  public interface IRootsSplitter<TPtr>
+  {
+  }
+}
