@@ -126,4 +126,41 @@ public class HotReloadTests
     Assert.Equal(File.ReadAllText(Path.Combine(folder, "Good.xaml")), Validate("Good.xaml"));
     Assert.Equal("errors", Validate("Bad.xaml"));
   }
+
+  // The IDE's options dialog asks for the hot reload page: it shows the check boxes of the hot
+  // reload settings, with this platform's note on the debugger's ones.
+  [Fact]
+  public void TheHotReloadPageShowsItsCheckBoxes()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    SettingsViewModel model = null;
+    scheduler.Queue(() => model = new SettingsViewModel(lifetime, protocol));
+    BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    OptionsPageInfo body = null;
+    scheduler.Queue(() =>
+    {
+      var dialog = new OptionsDialog(null);
+      model.OptionsDialog.Value = dialog;
+      var page = new LoadedOptionsPage();
+      page.Body.Advise(lifetime, value => body = value);
+      dialog.LoadedPages[new PageId("HotReloadSettings")] = page;
+    });
+    // The controls reach the IDE after the page's body, on the IDE's thread; the link comes last.
+    var content = "";
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => content = body?.Content.ToString() ?? "");
+      return !content.Contains("HowItWorks_Text");
+    }, TimeSpan.FromSeconds(30));
+    Assert.StartsWith(nameof(BeSimpleOptionsPageContent), content);
+    Assert.Contains("EnableHotReloadWhenDebugging_Text", content);
+    Assert.Contains("AutomaticallyApplyChangesOnStepAndResume_Text", content);
+    Assert.Contains("EnableHotReloadWhenRunningWithoutDebugging_Text", content);
+    Assert.Contains("EnableXAMLHotReloadForXamarinForms_Text", content);
+    Assert.Contains("Net8AndLater_Text", content);
+  }
 }

@@ -17,7 +17,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 	using System;
 	
 	/// <summary>
-	/// A check box with its text and whether it is checked.
+	/// A check box with its text, whether it is checked, and the description shown with it.
 	/// </summary>
 	public sealed class BeCheckbox : BeControl
 	{
@@ -25,23 +25,31 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public string Text { get; private set; }
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<bool> _Property;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<bool> Property => _Property;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<string> _Description;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<string> Description => _Description;
 		
 		//initializer
-		private BeCheckbox(string text, JetBrains.Rd.Impl.RdProperty<bool> property)
+		private BeCheckbox(string text, JetBrains.Rd.Impl.RdProperty<bool> property, JetBrains.Rd.Impl.RdProperty<string> description)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			if (property == null) throw new ArgumentNullException("property");
+			if (description == null) throw new ArgumentNullException("description");
 			
 			Text = text;
 			_Property = property;
+			_Description = description;
 			_Property.OptimizeNested = true;
+			_Description.OptimizeNested = true;
+			_Description.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("property", _Property));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("description", _Description));
 		}
 		//primary constructor
 		public BeCheckbox(string text) : this(
 			text,
-			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false)
+			new JetBrains.Rd.Impl.RdProperty<bool>(JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool, false),
+			new JetBrains.Rd.Impl.RdProperty<string>(ReadStringNullable, WriteStringNullable)
 		) {}
 		//statics
 		public static new CtxReadDelegate<BeCheckbox> Read = (ctx, reader) =>
@@ -49,7 +57,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var _id = RdId.Read(reader);
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var property = JetBrains.Rd.Impl.RdProperty<bool>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadBool, JetBrains.Rd.Impl.Serializers.WriteBool);
-			var _result = new BeCheckbox(text, property).WithId(_id);
+			var description = JetBrains.Rd.Impl.RdProperty<string>.Read(ctx, reader, ReadStringNullable, WriteStringNullable);
+			var _result = new BeCheckbox(text, property, description).WithId(_id);
 			return _result;
 		};
 		public static new CtxWriteDelegate<BeCheckbox> Write = (ctx, writer, value) =>
@@ -57,7 +66,10 @@ namespace JetBrains.Rider.Model.UIAutomation
 			value.RdId.Write(writer);
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 			JetBrains.Rd.Impl.RdProperty<bool>.Write(ctx, writer, value._Property);
+			JetBrains.Rd.Impl.RdProperty<string>.Write(ctx, writer, value._Description);
 		};
+		public static JetBrains.Rd.CtxReadDelegate<string> ReadStringNullable = new JetBrains.Rd.CtxReadDelegate<string>(JetBrains.Rd.Impl.Serializers.ReadString).NullableClass();
+		public static JetBrains.Rd.CtxWriteDelegate<string> WriteStringNullable = new JetBrains.Rd.CtxWriteDelegate<string>(JetBrains.Rd.Impl.Serializers.WriteString).NullableClass();
 		//pretty print
 		public override void Print(PrettyPrinter printer)
 		{
@@ -65,6 +77,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			using (printer.IndentCookie()) {
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("property = "); _Property.PrintEx(printer); printer.Println();
+				printer.Print("description = "); _Description.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

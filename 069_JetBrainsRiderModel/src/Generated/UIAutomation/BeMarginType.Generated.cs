@@ -24,6 +24,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Px,
 		None,
 		All = all,
-		Custom
+		Custom,
+		Cozy,
+		Internal
 	}
 }

@@ -88,7 +88,7 @@ namespace JetBrains.IDE.UI.Extensions
     }
 
     /// <summary>The same link, with an id to find it by.</summary>
-    public static BeLinkButton GetLinkButton(string text, Lifetime lifetime, Action action, string id) => GetLinkButton(text, lifetime, action);
+    public static BeLinkButton GetLinkButton(string text, Lifetime lifetime, Action action, string anchor) => GetLinkButton(text, lifetime, action);
 
     /// <summary>A notification of the kind whose text follows the property while the lifetime lasts.</summary>
     public static BeNotification GetNotification(Lifetime lifetime, IProperty<string> text, BeNotificationType type)

@@ -16,6 +16,9 @@ namespace JetBrains.IDE.UI.Extensions
   {
     public static BeLabel GetHeader(string text) => new BeLabel(text, true);
 
+    /// <summary>The same header, drawn in the style given (the IDE chooses how).</summary>
+    public static BeLabel GetHeader(string text, HeaderStyle style) => GetHeader(text);
+
     public static BeLabel GetBeLabel(string text, IconModel icon) => text.GetBeLabel(icon);
 
     /// <summary>A link whose text follows the property, that runs the action each time it is clicked, while the lifetime lasts.</summary>

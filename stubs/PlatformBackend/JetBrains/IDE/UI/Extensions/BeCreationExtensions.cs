@@ -160,6 +160,11 @@ namespace JetBrains.IDE.UI.Extensions
 
     public static void SetText(this BeAbstractText text, string value) => text.Text.Value = value;
 
+    /// <summary>The text of a control's text property (as a check box's description).</summary>
+    public static string GetText(this JetBrains.Collections.Viewable.IViewableProperty<string> text) => text.Value;
+
+    public static void SetText(this JetBrains.Collections.Viewable.IViewableProperty<string> text, string value) => text.Value = value;
+
     /// <summary>A label of the text; the protocol's label carries no icon, so the IDE shows the text alone.</summary>
     public static BeLabel GetBeLabel(this string text, IconModel icon) => new BeLabel(text, false);
 
