@@ -31,8 +31,14 @@ public class WebOptionsTests
       page.Body.Advise(lifetime, value => body = value);
       dialog.LoadedPages[new JetBrains.Rider.Model.PageId("RiderIisExpressOptionsPage")] = page;
     });
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => body == null, System.TimeSpan.FromSeconds(30));
-    var content = Assert.IsType<JetBrains.Rider.Model.BeSimpleOptionsPageContent>(body.Content).ToString();
+    // The controls reach the IDE after the page's body, on the IDE's thread.
+    var content = "";
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => content = body?.Content.ToString() ?? "");
+      return !content.Contains("iisExpress64Bit");
+    }, System.TimeSpan.FromSeconds(30));
+    Assert.StartsWith(nameof(JetBrains.Rider.Model.BeSimpleOptionsPageContent), content);
     Assert.Contains("IISExpressIsNotInstalledToInstallIIS_WarningTextWithLink_Text", content);
     Assert.Contains("ASPNETCoreModuleIsNotInstalledToInstall_WarningTextWithLink_Text", content);
     Assert.Contains("iisExpress32Bit", content);
