@@ -12,5 +12,8 @@ namespace DPA.Core.resources.DpaCore.ThemedIcons
     private static readonly Lazy<string> Pack = new Lazy<string>(() => "DpaCore");
 
     public sealed class DpaLogo { public static readonly IconId Id = new CompiledIconId(Pack, nameof(DpaLogo)); }
+    public sealed class Closure { public static readonly IconId Id = new CompiledIconId(Pack, nameof(Closure)); }
+    public sealed class Loh { public static readonly IconId Id = new CompiledIconId(Pack, nameof(Loh)); }
+    public sealed class Soh { public static readonly IconId Id = new CompiledIconId(Pack, nameof(Soh)); }
   }
 }

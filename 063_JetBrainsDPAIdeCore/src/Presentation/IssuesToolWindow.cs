@@ -132,7 +132,7 @@ namespace JetBrains.DPA.Ide.Core.Presentation
         case IssueType.Loh:
           return iconHostBase.Transform(DpaCoreThemedIcons.Loh.Id);
         
-        case IssueType.Soh:
+        case IssueType.TopSoh:
           return iconHostBase.Transform(DpaCoreThemedIcons.Soh.Id);
         
         // Only Closure, Loh and Soh have icons, and any other issue type throws.

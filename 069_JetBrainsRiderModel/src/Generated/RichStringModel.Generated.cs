@@ -17,36 +17,40 @@ namespace JetBrains.Rider.Model
 	using System;
 	
 	/// <summary>
-	/// A piece of a rich text, in its colour (the default one where it names none), drawn with the IDE's text attributes where it names them.
+	/// A piece of a rich text, in its colour (the default one where it names none), drawn with the IDE's text attributes where it names them, in its font style.
 	/// </summary>
 	public sealed class RichStringModel : IPrintable, IEquatable<RichStringModel>
 	{
 		public string Text { get; private set; }
 		[JetBrains.Annotations.CanBeNull] public ThemeColorId Color { get; private set; }
 		[JetBrains.Annotations.CanBeNull] public JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel Attributes { get; private set; }
+		public FontStyle FontStyle { get; private set; }
 		
-		public RichStringModel(string text, ThemeColorId color = null, JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel attributes = null)
+		public RichStringModel(string text, ThemeColorId color = null, JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel attributes = null, FontStyle FontStyle = FontStyle.Regular)
 		{
 			if (text == null) throw new ArgumentNullException("text");
 			Text = text;
 			Color = color;
 			Attributes = attributes;
+			this.FontStyle = FontStyle;
 		}
 		public static CtxReadDelegate<RichStringModel> Read = (ctx, reader) =>
 		{
 			var text = JetBrains.Rd.Impl.Serializers.ReadString(ctx, reader);
 			var color = ThemeColorId.Read.NullableClass()(ctx, reader);
 			var attributes = JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Read.NullableClass()(ctx, reader);
-			return new RichStringModel(text, color, attributes);
+			var fontStyle = (FontStyle)reader.ReadInt();
+			return new RichStringModel(text, color, attributes, fontStyle);
 		};
 		public static CtxWriteDelegate<RichStringModel> Write = (ctx, writer, value) =>
 		{
 			JetBrains.Rd.Impl.Serializers.WriteString(ctx, writer, value.Text);
 			ThemeColorId.Write.NullableClass()(ctx, writer, value.Color);
 			JetBrains.Rider.Model.HighlighterRegistration.TextAttributesKeyModel.Write.NullableClass()(ctx, writer, value.Attributes);
+			writer.Write((int)value.FontStyle);
 		};
 		public override bool Equals(object obj) => obj is RichStringModel other && Equals(other);
-		public bool Equals(RichStringModel other) => other != null && Equals(Text, other.Text) && Equals(Color, other.Color) && Equals(Attributes, other.Attributes);
+		public bool Equals(RichStringModel other) => other != null && Equals(Text, other.Text) && Equals(Color, other.Color) && Equals(Attributes, other.Attributes) && FontStyle == other.FontStyle;
 		public override int GetHashCode() => (Text?.GetHashCode() ?? 0) ^ (Color?.GetHashCode() ?? 0) ^ (Attributes?.GetHashCode() ?? 0);
 		public void Print(PrettyPrinter printer)
 		{
@@ -55,6 +59,7 @@ namespace JetBrains.Rider.Model
 				printer.Print("text = "); Text.PrintEx(printer); printer.Println();
 				printer.Print("color = "); Color.PrintEx(printer); printer.Println();
 				printer.Print("attributes = "); Attributes.PrintEx(printer); printer.Println();
+				printer.Print("fontStyle = "); FontStyle.PrintEx(printer); printer.Println();
 			}
 			printer.Print(")");
 		}

@@ -24,6 +24,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		Px,
 		None,
 		All = all,
-		Custom
+		Custom,
+		Percent
 	}
 }

@@ -113,6 +113,11 @@ namespace JetBrains.Common.Util.DataPipes
       }, Part(first), Part(second), Part(third), Part(fourth));
     }
 
+    /// <summary>The last values of the three sources combined once all have one.</summary>
+    public static IDataProvider<TResult> Combine<T1, T2, T3, TResult>(this IDataProvider<T1> first, IDataProvider<T2> second,
+      IDataProvider<T3> third, Func<T1, T2, T3, TResult> combine) =>
+      CombineAll(() => combine(first.Value, second.Value, third.Value), Part(first), Part(second), Part(third));
+
     /// <summary>The last values of the six sources combined once all have one.</summary>
     public static IDataProvider<TResult> Combine<T1, T2, T3, T4, T5, T6, TResult>(this IDataProvider<T1> first, IDataProvider<T2> second,
       IDataProvider<T3> third, IDataProvider<T4> fourth, IDataProvider<T5> fifth, IDataProvider<T6> sixth,

@@ -5,5 +5,8 @@ namespace JetBrains.Application.UI.Options.OptionsDialog
   public interface IOptionsDialogViewOwner
   {
     void Show(WindowModality modality, string pageId);
+
+    /// <summary>Opens the dialog at the parameters' page.</summary>
+    void Show(OptionsDialogParameters parameters) => Show(WindowModality.None, parameters.Page);
   }
 }

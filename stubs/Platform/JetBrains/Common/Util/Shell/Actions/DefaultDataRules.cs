@@ -1,5 +1,7 @@
 // Stand-in for the vendor platform's DefaultDataRules: a data rule of a constant's value.
-namespace JetBrains.Application.DataContext
+using JetBrains.Application.DataContext;
+
+namespace JetBrains.Common.Util.Shell.Actions
 {
   public static class DefaultDataRules
   {
