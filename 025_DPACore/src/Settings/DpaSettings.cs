@@ -33,6 +33,9 @@ namespace DPA.Core.Settings
     [SettingsEntry(true, "Whether the collector limits the size of its snapshots")]
     public bool CollectorLimitSnapshotSize;
 
+    [SettingsEntry(true, "Whether the editor highlights the issues")]
+    public bool IsHighlightingsEnabled;
+
     [SettingsIndexedEntry("The threshold of each issue type")]
     public IIndexedEntry<IssueType, long> Thresholds;
 
@@ -46,6 +49,7 @@ namespace DPA.Core.Settings
     public static readonly Expression<Func<DpaSettings, bool>> IsInsufficientResourceEtwNotificationEnabledExpr = key => key.IsInsufficientResourceEtwNotificationEnabled;
     public static readonly Expression<Func<DpaSettings, bool>> IsSqlAutoDisableExpr = key => key.IsSqlAutoDisable;
     public static readonly Expression<Func<DpaSettings, bool>> CollectorLimitSnapshotSizeExpr = key => key.CollectorLimitSnapshotSize;
+    public static readonly Expression<Func<DpaSettings, bool>> IsHighlightingsEnabledExpr = key => key.IsHighlightingsEnabled;
     public static readonly Expression<Func<DpaSettings, IIndexedEntry<IssueType, long>>> ThresholdsExpr = key => key.Thresholds;
     public static readonly Expression<Func<DpaSettings, IIndexedEntry<IssueType, bool>>> EnableInspectionsExpr = key => key.EnableInspections;
   }

@@ -72,6 +72,8 @@ namespace JetBrains.DPA.Ide.Core.Assembler
       scope.RegisterFrontendProcessingScopeComponents(lifetime);
       myConfigurator.SetupProcessingScope(scope, lifetime);
       scope.InitFrontend(lifetime);
+      // What shows the configuration's issues in the IDE, for as long as its processing lasts.
+      new PresentationScope(lifetime, this, scope.Builder);
     }
 
     public void SetupPresentationScope(PresentationScope scope, Lifetime lifetime) => myConfigurator.SetupPresentationScope(scope, lifetime);

@@ -37,7 +37,7 @@ using JetBrains.Util;
 namespace JetBrains.DPA.Ide.Core.Presentation
 {
   [UsedImplicitly]
-  public class IssuesToolWindow
+  public partial class IssuesToolWindow
   {
     private readonly ILogger myLogger;
 

@@ -19,6 +19,7 @@ using JetBrains.Diagnostics;
 using JetBrains.Diagnostics.StringInterpolation;
 using DPA.Core.Presentation.Impl;
 using DPA.Core.Processing;
+using DPA.Core.Model;
 using DPA.Core.Settings;
 
 namespace JetBrains.DPA.Ide.Rider.DpaPresentationScope

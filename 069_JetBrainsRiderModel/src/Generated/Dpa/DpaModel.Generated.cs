@@ -26,6 +26,11 @@ namespace JetBrains.Rider.Model
     public RdProperty<bool> HighlightigsEnabled { get; }
     public RdSignal<ToolWindowTab> ActivateToolWindow { get; }
     public RdProperty<bool> IsToolWindowVisible { get; }
+    /// <summary>The contents of the tool window's tabs: the memory allocation, database and web issues, and the thresholds.</summary>
+    public RdProperty<JetBrains.Rider.Model.UIAutomation.BeControl> MemoryTab { get; }
+    public RdProperty<JetBrains.Rider.Model.UIAutomation.BeControl> SqlTab { get; }
+    public RdProperty<JetBrains.Rider.Model.UIAutomation.BeControl> AspTab { get; }
+    public RdProperty<JetBrains.Rider.Model.UIAutomation.BeControl> ThresholdsTab { get; }
     public RdProperty<StatusBarInfo> StatusBarInfo { get; }
     public RdSignal<StacktraceRequest> ShowStacktrace { get; }
     public RdSignal<string> NavigateTo { get; }

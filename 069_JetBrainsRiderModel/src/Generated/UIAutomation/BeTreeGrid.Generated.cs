@@ -28,9 +28,11 @@ namespace JetBrains.Rider.Model.UIAutomation
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableList<BeControl> Rows => _Rows;
 		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<int> _SelectedRow;
 		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<int> SelectedRow => _SelectedRow;
+		[JetBrains.Annotations.NotNull] private readonly JetBrains.Rd.Impl.RdProperty<BeEmptyText> _EmptyText;
+		[JetBrains.Annotations.NotNull] public JetBrains.Collections.Viewable.IViewableProperty<BeEmptyText> EmptyText => _EmptyText;
 		
 		//initializer
-		private BeTreeGrid(System.Collections.Generic.List<string> columns, JetBrains.Rd.Impl.RdList<BeControl> rows, JetBrains.Rd.Impl.RdProperty<int> selectedRow)
+		private BeTreeGrid(System.Collections.Generic.List<string> columns, JetBrains.Rd.Impl.RdList<BeControl> rows, JetBrains.Rd.Impl.RdProperty<int> selectedRow, JetBrains.Rd.Impl.RdProperty<BeEmptyText> emptyText)
 		{
 			if (columns == null) throw new ArgumentNullException("columns");
 			if (rows == null) throw new ArgumentNullException("rows");
@@ -40,15 +42,19 @@ namespace JetBrains.Rider.Model.UIAutomation
 			_Rows = rows;
 			_SelectedRow = selectedRow;
 			_SelectedRow.OptimizeNested = true;
+			_EmptyText = emptyText;
+			_EmptyText.ValueCanBeNull = true;
 			
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("rows", _Rows));
 			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("selectedRow", _SelectedRow));
+			BindableChildren.Add(new System.Collections.Generic.KeyValuePair<string, object>("emptyText", _EmptyText));
 		}
 		//primary constructor
 		public BeTreeGrid(System.Collections.Generic.List<string> columns) : this(
 			columns,
 			new JetBrains.Rd.Impl.RdList<BeControl>(JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write),
-			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, -1)
+			new JetBrains.Rd.Impl.RdProperty<int>(JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt, -1),
+			new JetBrains.Rd.Impl.RdProperty<BeEmptyText>(BeEmptyText.Read.NullableClass(), BeEmptyText.Write.NullableClass())
 		) {}
 		//statics
 		public static new CtxReadDelegate<BeTreeGrid> Read = (ctx, reader) =>
@@ -57,7 +63,8 @@ namespace JetBrains.Rider.Model.UIAutomation
 			var columns = ReadStringList(ctx, reader);
 			var rows = JetBrains.Rd.Impl.RdList<BeControl>.Read(ctx, reader, JetBrains.Rd.Impl.Polymorphic<BeControl>.Read, JetBrains.Rd.Impl.Polymorphic<BeControl>.Write);
 			var selectedRow = JetBrains.Rd.Impl.RdProperty<int>.Read(ctx, reader, JetBrains.Rd.Impl.Serializers.ReadInt, JetBrains.Rd.Impl.Serializers.WriteInt);
-			var _result = new BeTreeGrid(columns, rows, selectedRow).WithId(_id);
+			var emptyText = JetBrains.Rd.Impl.RdProperty<BeEmptyText>.Read(ctx, reader, BeEmptyText.Read.NullableClass(), BeEmptyText.Write.NullableClass());
+			var _result = new BeTreeGrid(columns, rows, selectedRow, emptyText).WithId(_id);
 			return _result;
 		};
 		public static CtxReadDelegate<System.Collections.Generic.List<string>> ReadStringList = JetBrains.Rd.Impl.Serializers.ReadString.List();
@@ -68,6 +75,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 			WriteStringList(ctx, writer, value.Columns);
 			JetBrains.Rd.Impl.RdList<BeControl>.Write(ctx, writer, value._Rows);
 			JetBrains.Rd.Impl.RdProperty<int>.Write(ctx, writer, value._SelectedRow);
+			JetBrains.Rd.Impl.RdProperty<BeEmptyText>.Write(ctx, writer, value._EmptyText);
 		};
 		public static CtxWriteDelegate<System.Collections.Generic.List<string>> WriteStringList = JetBrains.Rd.Impl.Serializers.WriteString.List();
 		

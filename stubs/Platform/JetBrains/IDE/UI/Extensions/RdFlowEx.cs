@@ -31,6 +31,10 @@ namespace JetBrains.IDE.UI.Extensions
       source.Change.Advise(lifetime, args => { if (args.HasNew) target.Value = convert(args.New); });
     }
 
+    /// <summary>Handles the protocol property's values (the current one first) until the handler returns true.</summary>
+    public static void AdviseUntil<T>(this IViewableProperty<T> property, Lifetime lifetime, Func<T, bool> handler) =>
+      JetBrains.Collections.Viewable.ReactiveEx.AdviseUntil(property, lifetime, handler);
+
     /// <summary>Keeps the two properties equal both ways while the lifetime lasts; the protocol's property starts from the source.</summary>
     public static void BindRd<T>(this IViewableProperty<T> source, Lifetime lifetime, IViewableProperty<T> rdProperty)
     {
