@@ -26,6 +26,7 @@ namespace JetBrains.Rider.Model.UIAutomation
 		All = all,
 		Custom,
 		Cozy,
-		Internal
+		Internal,
+		Percent
 	}
 }
