@@ -32,9 +32,14 @@ public class RuntimeAnalysisIdeTests
         dpa.IntegrationLevel.Value = 10;
       });
       SpinWait.SpinUntil(() => flow.DpaReady.Value && flow.MonitoringReady.Value && dpa.IsHighlightingsReady.Value, TimeSpan.FromMinutes(1));
-      return (flow.DpaReady.Value, flow.MonitoringReady.Value, dpa.IsHighlightingsReady.Value);
+      var ready = (flow.DpaReady.Value, flow.MonitoringReady.Value, dpa.IsHighlightingsReady.Value);
+      // The IDE shows the tool window: its tabs get the lists of the issues, the allocations' first.
+      scheduler.Queue(() => dpa.IsToolWindowVisible.Value = true);
+      SpinWait.SpinUntil(() => dpa.MemoryTab.HasValue, TimeSpan.FromSeconds(30));
+      return (ready, tab: dpa.MemoryTab.HasValue ? dpa.MemoryTab.Value : null);
     });
-    Assert.Equal((true, true, true), state);
+    Assert.Equal((true, true, true), state.ready);
+    Assert.Equal(new[] { "Issue", "Amount" }, Assert.IsType<JetBrains.Rider.Model.UIAutomation.BeTreeGrid>(state.tab).Columns);
   }
 
   // The usage statistics of the monitoring's settings count, for the open solution, the counters'

@@ -270,6 +270,7 @@ namespace JetBrains.Rider.Model
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpacer.Read, JetBrains.Rider.Model.UIAutomation.BeSpacer.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Read, JetBrains.Rider.Model.UIAutomation.BeVerticalGrid.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeGrid.Read, JetBrains.Rider.Model.UIAutomation.BeGrid.Write);
+			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeTreeGrid.Read, JetBrains.Rider.Model.UIAutomation.BeTreeGrid.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeSpanGrid.Read, JetBrains.Rider.Model.UIAutomation.BeSpanGrid.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeRichText.Read, JetBrains.Rider.Model.UIAutomation.BeRichText.Write);
 			serializers.Register(JetBrains.Rider.Model.UIAutomation.BeNotification.Read, JetBrains.Rider.Model.UIAutomation.BeNotification.Write);

@@ -126,6 +126,15 @@ namespace JetBrains.Rd.Reflection
       if (type.GetField("Read", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) is Delegate ownRead && ownRead.GetType() == typeof(CtxReadDelegate<>).MakeGenericType(type)
           && type.GetField("Write", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) is Delegate ownWrite && ownWrite.GetType() == typeof(CtxWriteDelegate<>).MakeGenericType(type))
         return ((c, r) => ownRead.DynamicInvoke(c, r), (c, w, v) => ownWrite.DynamicInvoke(c, w, v));
+      // A generated type that others derive from (a control of the UI models) is read and written
+      // through the protocol's registry of its subtypes, as its generated users do.
+      if (typeof(IRdBindable).IsAssignableFrom(type) && type.IsAbstract && !typeof(RdReflectionBindableBase).IsAssignableFrom(type))
+      {
+        var polymorphic = typeof(JetBrains.Rd.Impl.Polymorphic<>).MakeGenericType(type);
+        var read = (Delegate)polymorphic.GetField("Read")!.GetValue(null);
+        var write = (Delegate)polymorphic.GetField("Write")!.GetValue(null);
+        return ((c, r) => read.DynamicInvoke(c, r), (c, w, v) => write.DynamicInvoke(c, w, v));
+      }
       if (typeof(IRdBindable).IsAssignableFrom(type))
       {
         // A reflection model's own plain fields (those given to its constructor) follow its id.
