@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's SettingsFileLive: a settings file of indexed keys that is read
-// when it is opened and written at each Flush and when its lifetime ends. Each key stands under its
+// when it is opened and written whole at each Flush and when its lifetime ends. Each key stands under its
 // key class's name and index (below the keys of its parent indices); an entry whose value was never
 // set reads as its SettingsEntry's default. Each change is told through Changed, with the keys it
 // added, changed (and which of their entries) or removed.
@@ -56,7 +56,10 @@ namespace JetBrains.Application.Settings
           new XAttribute("Name", record.KeyName), new XAttribute("Index", record.Index.ToString()), new XAttribute("Parent", record.ParentPath),
           record.Values.Where(value => value.Value != null).Select(value => new XElement("Entry", new XAttribute("Name", value.Key), new XAttribute("Value", value.Value))))));
       myPath.Directory.CreateDirectory();
-      root.Save(myPath.FullPath);
+      // Written beside the file and moved over it, so that another reader of the file never sees it half written.
+      var written = myPath.FullPath + "." + Guid.NewGuid().ToString("N");
+      root.Save(written);
+      System.IO.File.Move(written, myPath.FullPath, true);
     }
 
     public IIndexedKey<TKey> CreateIndexedKey<TKey>(object index, IDictionary<Type, object> parentIndex = null) where TKey : class, new() =>
