@@ -18,6 +18,7 @@ using Xunit;
 // The game-engine plug-in's backend, started as its own product: it finds the game editor of the
 // solution, connects to it, opens the editor's documents (with the text the editor has) and sends
 // the highlighters of a document's markup to the editor.
+[Collection("Another product")]
 public class GameEnginePluginTests
 {
   [Fact]
@@ -57,4 +58,11 @@ public class GameEnginePluginTests
     var sent = Assert.IsType<DefaultHighlighterModel>(Assert.Single(editor.Highlighters.Values));
     Assert.Equal((highlighter.Id, 6, 12), (sent.Id, sent.Start, sent.End));
   }
+}
+
+// The process's shell (the platform's Shell.Instance) is the last one composed: the test of another
+// product runs alone, so that the backend's tests do not ask its shell for their components.
+[CollectionDefinition("Another product", DisableParallelization = true)]
+public class AnotherProductCollection
+{
 }
