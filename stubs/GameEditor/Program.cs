@@ -1,6 +1,6 @@
 // Stand-in for the game editor (a host program that is not rebuilt) as the coverage service
-// starts it: it runs a test run for each name on its command line, collecting coverage data for
-// it through the profiler API, saves the data once all have run, stays open for a second and
+// starts it: it runs a test run of two seconds for each name on its command line, collecting coverage
+// data for it through the profiler API, saves the data once all have run, stays open for a second and
 // ends. Given -projectPath and a folder, it opens that game project: while it runs, its process id
 // stands in the project's Library/EditorInstance.json.
 using System;
@@ -27,7 +27,7 @@ internal static class Program
     {
       Console.WriteLine($"Editor: {testRun}");
       MeasureProfiler.StartCollectingData(testRun);
-      Thread.Sleep(200);
+      Thread.Sleep(2000);
     }
     MeasureProfiler.SaveData();
     Thread.Sleep(1000);
