@@ -622,9 +622,9 @@ public class MobilePlatformsTests
     var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
     var mark = JetBrains.ProjectModel.ProjectMarkEx.GetProjectMark(solution.GetAllProjects().Single(p => p.Name == "App"));
 
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !solution.ProjectModelSynchronizer.GetChildrenProjectMarks(mark).All(child => child is JetBrains.ProjectModel.ProjectsHost.SubModelProjectMark),
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !solution.ProjectModelSynchronizer.CreateReloadDescriptorBy(mark).ChildrenProjectMarks.All(child => child is JetBrains.ProjectModel.ProjectsHost.SubModelProjectMark),
       System.TimeSpan.FromSeconds(30));
-    var child = Assert.IsType<JetBrains.ProjectModel.ProjectsHost.SubModelProjectMark>(Assert.Single(solution.ProjectModelSynchronizer.GetChildrenProjectMarks(mark)));
+    var child = Assert.IsType<JetBrains.ProjectModel.ProjectsHost.SubModelProjectMark>(Assert.Single(solution.ProjectModelSynchronizer.CreateReloadDescriptorBy(mark).ChildrenProjectMarks));
     Assert.Equal(("MauiPlatform", true, "net10.0-android"), (child.Classifier, child.Primary, child.Name));
   }
 }

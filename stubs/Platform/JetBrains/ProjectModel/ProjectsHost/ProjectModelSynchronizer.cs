@@ -26,9 +26,6 @@ namespace JetBrains.ProjectModel.ProjectsHost
         .Select((framework, index) => new ChildProjectMark(index == 0, framework.GetMsBuildTargetFrameworkText())));
     }
 
-    /// <summary>The child projects of the mark, as its last update gave them.</summary>
-    public IReadOnlyCollection<ChildProjectMark> GetChildrenProjectMarks(IProjectMark projectMark) => CreateReloadDescriptorBy(projectMark).ChildrenProjectMarks.ToList();
-
     public void UpdateProject(ReloadDescriptor descriptor)
     {
       lock (myChildren) myChildren[descriptor.ProjectMark] = descriptor.ChildrenProjectMarks.ToList();

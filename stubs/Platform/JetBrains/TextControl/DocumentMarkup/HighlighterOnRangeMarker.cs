@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's HighlighterOnRangeMarker: a highlighter of a document's range,
-// drawn with a registered id's attributes or its own, with its tooltip provider and user data.
+// drawn with a registered id's attributes or its own, with its user data.
 using System.Threading;
 using JetBrains.DocumentModel;
 using JetBrains.Util;
@@ -21,7 +21,6 @@ namespace JetBrains.TextControl.DocumentMarkup
       myAttributes = attributes;
       AreaType = areaType;
       Layer = layer;
-      TooltipProvider = tooltipProvider;
       myUserData = userData;
       Id = Interlocked.Increment(ref ourLastId);
     }
@@ -31,7 +30,6 @@ namespace JetBrains.TextControl.DocumentMarkup
     public string AttributeId => myAttributes.RegisteredId;
     public int? Layer { get; }
     public AreaType AreaType { get; }
-    public IHighlighterTooltipProvider TooltipProvider { get; }
     public object UserData => myUserData?.Value;
 
     /// <summary>A registered attributes' id, or attributes of its own.</summary>

@@ -16,13 +16,11 @@ namespace JetBrains.IDE.UI.Extensions.PathActions
       (Func<FileSystemPath, bool> Rule, ValidationStates State)[] validationRules = null)
     {
       Path = path;
-      Propagation = propagation;
       Options = options;
       ValidationRules = validationRules ?? Array.Empty<(Func<FileSystemPath, bool>, ValidationStates)>();
     }
 
     public IProperty<string> Path { get; }
-    public BeInvalidValuePropagation Propagation { get; }
     public BrowsePathOptions Options { get; }
     public (Func<FileSystemPath, bool> Rule, ValidationStates State)[] ValidationRules { get; }
   }
