@@ -14,7 +14,7 @@ using Xunit;
 public class RuntimeAnalysisIdeTests
 {
   // The IDE turns the analysis on in an open solution (its integration level, the collector it
-  // runs, the monitoring's start): the IDE side's entry point starts the analysis' backend process,
+  // runs, the monitoring's start) once the backend has filled the model: the IDE side's entry point starts the analysis' backend process,
   // and what the backend answers reaches the IDE's model: the analysis and the monitoring ready, the
   // build configuration's issues ready to show.
   [Fact]
@@ -25,6 +25,8 @@ public class RuntimeAnalysisIdeTests
     {
       var dpa = solution.GetDpaModel();
       var flow = solution.GetDpaRiderProcessControlFlow();
+      // The IDE changes the values once the backend has bound its settings to the model.
+      Assert.True(SpinWait.SpinUntil(() => dpa.MonitoringStartMode.HasValue, TimeSpan.FromMinutes(1)), "the backend did not bind its settings");
       scheduler.Queue(() =>
       {
         dpa.CollectorMode.Value = DpaCollectorMode.EventPipe;
