@@ -21,11 +21,8 @@ namespace JetBrains.Util
 
     private FileSystemPath(string path) { FullPath = path; }
 
-    public static FileSystemPath Parse(string path)
-    {
-      if (path == null) throw new ArgumentNullException(nameof(path));
-      return TryParse(path);
-    }
+    /// <summary>The path of the string; no string (a setting never set) is the empty path.</summary>
+    public static FileSystemPath Parse(string path) => TryParse(path);
 
     public static FileSystemPath TryParse(string path, FileSystemPathInternStrategy internStrategy) => TryParse(path);
 
