@@ -122,6 +122,7 @@ public sealed class SoftDebuggingTests : IDisposable
     };
     Assert.Equal(12, Evaluate("numbers.Length * 5 + sum + number * 2"));
     Assert.Equal("1!", Evaluate("number.ToString() + \"!\""));
+    Assert.Equal(2, Evaluate("(number + 99).ToString().Substring(1).Length"));
     RunToEnd();
   }
 

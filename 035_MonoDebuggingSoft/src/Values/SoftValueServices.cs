@@ -57,7 +57,7 @@ namespace Mono.Debugging.Soft.Values
       {
         null or PrimitiveValue { Value: null } => new NullRole(reference,
           myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)reference.DeclaredType)?.Mirror ?? Corlib(reference.OriginatingFrame).GetType("System.Object"))),
-        StringMirror stringMirror => new StringRole(reference, myTypeUniverse.GetReifiedType(stringMirror.Type)),
+        StringMirror stringMirror => new StringRole(reference, myTypeUniverse.GetReifiedType(stringMirror.Type), options, this),
         PrimitiveValue primitive => new PrimitiveRole(reference, myTypeUniverse.GetReifiedType(GetPrimitiveType(primitive, reference.OriginatingFrame))),
         _ => new SoftObjectValueRole(reference, myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)GetValueType(value)).Mirror), options, this, this)
       };
@@ -166,10 +166,20 @@ namespace Mono.Debugging.Soft.Values
       public NullRole(IValueReference<Value> reference, IReifiedType type) : base(reference, type) { }
     }
 
-    private sealed class StringRole : RoleBase, IStringValueRole<Value>
+    /// <summary>A string, which is an object in the debuggee: as one, its fields, properties and methods are read.</summary>
+    private sealed class StringRole : RoleBase, IStringValueRole<Value>, IMutableToObjectValueRole<Value>
     {
-      public StringRole(IValueReference<Value> reference, IReifiedType type) : base(reference, type) { }
+      private readonly IValueFetchOptions myOptions;
+      private readonly SoftValueServices myServices;
+
+      public StringRole(IValueReference<Value> reference, IReifiedType type, IValueFetchOptions options, SoftValueServices services) : base(reference, type)
+      {
+        myOptions = options;
+        myServices = services;
+      }
+
       public string GetString() => ((StringMirror)Value).Value;
+      public IObjectValueRole<Value> ToObject() => new SoftObjectValueRole(ValueReference, ReifiedType, myOptions, myServices, myServices);
     }
 
     private sealed class PrimitiveRole : RoleBase, IPrimitiveValueRole<Value>
