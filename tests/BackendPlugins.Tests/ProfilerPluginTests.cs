@@ -64,7 +64,8 @@ public class ProfilerPluginTests
   }
 
   // The IDE's attach dialog: the backend lists the .NET processes of this machine (the backend's
-  // own among them, with its runtime and its user), and attaching with
+  // own among them, with its runtime and its user; this test's own with its attach configurations),
+  // and, asked for them, the native ones too; attaching with
   // the sampling configuration builds an attach configuration for the process and starts a session,
   // which reaches the profiling engine; the engine is not here, so the IDE gets its refusal.
   [Fact]
@@ -92,6 +93,11 @@ public class ProfilerPluginTests
       var own = Assert.Single(listed.Unwrap(), p => p.Pid == backend.Id);
       Assert.Equal((Runtime.Net, Environment.UserName), (own.Runtime, own.UserName));
       Assert.EndsWith("/" + Environment.Version, own.RuntimeDescription);
+      Assert.Contains(sampling.Id, Assert.Single(listed.Unwrap(), p => p.Pid == Environment.ProcessId).Configurations);
+      RdTaskResult<List<AttachProcessInfo>> withNative = null;
+      scheduler.Queue(() => host.UpdateProcessesListRequest.Start(lifetime, true).Result.Advise(lifetime, r => withNative = r));
+      Assert.True(SpinWait.SpinUntil(() => withNative != null, TimeSpan.FromMinutes(1)), "no process list with native ones");
+      Assert.Contains(withNative.Unwrap(), p => p.Runtime == Runtime.Native);
 
       RdTaskResult<Unit> attached = null;
       scheduler.Queue(() => host.AttachRequestCall.Start(lifetime, new DotAttachRequest(backend.Id, sampling)).Result.Advise(lifetime, r => attached = r));

@@ -11,7 +11,7 @@ namespace JetBrains.Profiler.Configurations.Linux
     public override Dictionary<ProfilingAction, Node> ChildrenDict => new Dictionary<ProfilingAction, Node>
     {
       [ProfilingAction.Profile] = new Unix.Profile(),
-      [ProfilingAction.Attach] = new MacOs.Attach(),
+      [ProfilingAction.Attach] = new Unix.Attach(),
       [ProfilingAction.ProfileTests] = new Unix.ProfileTests()
     };
   }

@@ -8,7 +8,7 @@ namespace JetBrains.Profiler.Configurations.MacOs
     public override Dictionary<ProfilingAction, Node> ChildrenDict => new Dictionary<ProfilingAction, Node>
     {
       [ProfilingAction.Profile] = new Unix.Profile(),
-      [ProfilingAction.Attach] = new Attach(),
+      [ProfilingAction.Attach] = new Unix.Attach(),
       [ProfilingAction.ProfileTests] = new Unix.ProfileTests()
     };
   }

@@ -16,6 +16,18 @@ namespace JetBrains.Profiler.Configurations.Unix
     };
   }
 
+  /// <summary>
+  /// Attaching on Linux and macOS: macOS's attach types of .NET Core, filed under the runtime that
+  /// the attach list gives a .NET process.
+  /// </summary>
+  internal class Attach : DictNode<Runtime>
+  {
+    public override Dictionary<Runtime, Node> ChildrenDict => new Dictionary<Runtime, Node>
+    {
+      [Runtime.Net] = new MacOs.Attach().ChildrenDict[Runtime.DotNetCore]
+    };
+  }
+
   internal class ProfileTests : DictNode<Runtime>
   {
     public override Dictionary<Runtime, Node> ChildrenDict => new Dictionary<Runtime, Node>

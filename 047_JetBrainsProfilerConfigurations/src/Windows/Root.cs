@@ -37,8 +37,7 @@ namespace JetBrains.Profiler.Configurations.Windows
   {
     public override Dictionary<Runtime, Node> ChildrenDict => new Dictionary<Runtime, Node>
     {
-      [Runtime.NetFx] = new AttachTypes(new Sampling(), new Timeline(), new MemorySampled()),
-      [Runtime.Core] = new AttachTypes(new Sampling(), new Timeline(), new MemorySampled()),
+      [Runtime.Net] = new AttachTypes(new Sampling(), new Timeline(), new MemorySampled()),
       [Runtime.Mono] = new AttachTypes(new Timeline()),
       [Runtime.UnityMono] = new AttachTypes(new Timeline()),
       [Runtime.MonoTimeline] = new AttachTypes(new Timeline()),

@@ -30,7 +30,8 @@ namespace JetBrains.Profiler.Host
         {
           var found = Runtimes(process);
           var runtimes = found.Select(r => r.Type).ToList();
-          var info = new ProcessInfo(process.Id, found.ToArray(), Name(process), CommandLine(process.Id), User(process.Id),
+          // A process without a runtime that its modules show is native: its runtime is none.
+          var info = new ProcessInfo(process.Id, found.Count == 0 ? new[] { new RuntimeInfo(RuntimeType.None) } : found.ToArray(), Name(process), CommandLine(process.Id), User(process.Id),
             Enum.TryParse(RuntimeInformation.OSArchitecture.ToString(), out JetArchitecture architecture) ? architecture : JetArchitecture.Unknown);
           if (runtimes.Contains(RuntimeType.CoreCLR) || includeMonoVm && runtimes.Contains(RuntimeType.Mono) ||
               includeNative && !runtimes.Contains(RuntimeType.CoreCLR) && !runtimes.Contains(RuntimeType.Mono))

@@ -17,8 +17,12 @@ namespace JetBrains.Profiler.Host
 
     private sealed class LocalHost : IHost
     {
+      // The profiler's host profiles .NET and Node.js: a runtime other than these (Java, Python) is
+      // not .NET's to its callers.
       public IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeNative) =>
-        AttachHelper.GetProcessesToAttach(new Windows.SysTools.SysTools(), includeNative, true);
+        AttachHelper.GetProcessesToAttach(new Windows.SysTools.SysTools(), includeNative, true)
+          .Select(p => new ProcessInfo(p.ProcessId, p.Runtimes.Select(r => r.Type is RuntimeType.Java or RuntimeType.Python3 ? new RuntimeInfo(RuntimeType.NotDotNet) : r).ToArray(),
+            p.Name, p.CommandLine, p.UserInfo, p.Architecture));
 
       public IEnumerable<ProcessInfo> GetProcessesToAttach(bool includeSelf, bool includeRunningEverywhere) =>
         AttachHelper.GetProcessesToAttach(new Windows.SysTools.SysTools(), false, true)

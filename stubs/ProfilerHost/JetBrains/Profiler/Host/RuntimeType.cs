@@ -9,12 +9,12 @@ namespace JetBrains.Profiler.Host
     Java,
     Python3,
     UnityEditor,
-    // The names that another generation of the host's callers give the same runtimes, and the
-    // runtimes that the stand-in does not detect.
+    // The runtimes that the stand-in does not detect.
+    NetFramework,
+    NodeJs,
+    // The names that another generation of the host's callers give the same runtimes.
     NotDotNet = None,
     NetCore = CoreCLR,
-    NetFrameworkMono = Mono,
-    NetFramework,
-    NodeJs
+    NetFrameworkMono = Mono
   }
 }
