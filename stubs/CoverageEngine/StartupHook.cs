@@ -1,7 +1,8 @@
 // Stand-in for the coverage engine's core inside a profiled .NET process: the launcher's stand-in
 // names this assembly as the startup hook of the processes it starts (which their child processes
 // inherit). When a process of the session ends, it notes the assemblies it loaded whose symbols
-// (.pdb) lie beside them in the session folder, for the snapshot of the session's end.
+// (.pdb) lie beside them (but its own: the engine is not part of the program) in the session
+// folder, for the snapshot of the session's end.
 using System;
 using System.IO;
 using System.Linq;
@@ -18,7 +19,7 @@ internal static class StartupHook
       {
         if (!Directory.Exists(folder)) return;
         var lines = AppDomain.CurrentDomain.GetAssemblies()
-          .Where(a => !a.IsDynamic && a.Location.Length > 0 && File.Exists(Path.ChangeExtension(a.Location, ".pdb")))
+          .Where(a => !a.IsDynamic && a != typeof(StartupHook).Assembly && a.Location.Length > 0 && File.Exists(Path.ChangeExtension(a.Location, ".pdb")))
           .Select(a => $"module\t{a.GetName().Name}\t1\t{a.Location}");
         File.WriteAllLines(Path.Combine(folder, Guid.NewGuid().ToString("N") + ".modules"), lines);
       }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection.Metadata;
 using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Collections.Viewable;
@@ -10,6 +11,7 @@ using JetBrains.Core;
 using JetBrains.Lifetimes;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
+using JetBrains.Rider.Model.UIAutomation;
 using Xunit;
 
 public class UnitTestRunTests
@@ -100,17 +102,22 @@ public class UnitTestRunTests
   // The IDE's covering-tests popup covers its tests (its cover-all action, with the popup's tests of
   // a session in the action's context): the backend runs them with the "Cover" host under the
   // coverage engine's stand-in, and the run's snapshot becomes the solution's coverage, which the
-  // IDE's coverage browser is asked to show, as a workspace with its snapshot.
+  // IDE's coverage browser is asked to show, as a workspace with its snapshot. The coverage
+  // indicator's summary gives the statements of the covered project (none covered: the stand-in
+  // measures no coverage).
   [Fact]
   public void CoversTheTestsOfTheCoveringTestsPopup()
   {
-    var (activated, shown, results) = BackendTests.WithOpenSolution(TestProject(), (solution, scheduler) =>
+    var folder = TestProject();
+    var (activated, shown, results, summary) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var host = solution.GetRdUnitTestHost();
       var browser = solution.GetDotCoverModel().SolutionCoverageBrowser;
       var workspaces = solution.GetDotCoverModel().Workspaces;
+      var indicator = solution.GetDotCoverModel().CoverageIndicatorHost;
       var activated = false;
       scheduler.Queue(() => browser.ActivationRequested.Advise(Lifetime.Eternal, _ => activated = true));
+      scheduler.Queue(() => indicator.Visible.Value = true);
       var sessionId = CreateSession(solution, host);
       RdUnitTestSession session = null;
       Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session) && NodesOf(session, scheduler).Count == 4, TimeSpan.FromSeconds(30)),
@@ -131,12 +138,30 @@ public class UnitTestRunTests
       }
       Assert.True(SpinWait.SpinUntil(Shown, TimeSpan.FromMinutes(2)), "the coverage browser did not show the run's coverage");
       SpinWait.SpinUntil(() => NodesOf(session, scheduler).Values.Count(node => node.Status == RdUnitTestStatus.Failed) == 1, TimeSpan.FromSeconds(30));
-      return (activated, Shown(), NodesOf(session, scheduler).Values.ToDictionary(node => node.Text, node => node.Status));
+      // The labels of the summary's columns (coverage, continuous testing) as the IDE has them.
+      List<string> Summary()
+      {
+        var labels = new TaskCompletionSource<List<string>>();
+        scheduler.Queue(() => labels.SetResult(((BeGrid)indicator.SummaryViewModel.Value).Items
+          .SelectMany(column => ((BeGrid)column).Items.Select(label => ((BeText)label).Text.Maybe.ValueOrDefault)).ToList()));
+        return labels.Task.Result;
+      }
+      SpinWait.SpinUntil(() => Summary()[0]?.StartsWith("Code Coverage") == true, TimeSpan.FromSeconds(30));
+      return (activated, Shown(), NodesOf(session, scheduler).Values.ToDictionary(node => node.Text, node => node.Status), Summary());
     });
     Assert.True(activated);
     Assert.True(shown);
     Assert.Equal(RdUnitTestStatus.Success, results["Adds"]);
     Assert.Equal(RdUnitTestStatus.Failed, results["Fails"]);
+    Assert.Equal(new[] { "Code Coverage: 0%", "Covered Statements: 0", $"Total Statements: {StatementsOf(folder)}", "Continuous Testing Off", "", "", "", "", "" }, summary);
+  }
+
+  // The statements of the project's build: the visible sequence points of its symbols.
+  private static int StatementsOf(string folder)
+  {
+    using var provider = MetadataReaderProvider.FromPortablePdbStream(File.OpenRead(Path.Combine(folder, "Tests", "bin", "Debug", "net10.0", "Tests.pdb")));
+    var reader = provider.GetMetadataReader();
+    return reader.MethodDebugInformation.Sum(method => reader.GetMethodDebugInformation(method).GetSequencePoints().Count(point => !point.IsHidden));
   }
 
   // The session's tree as the protocol's thread holds it (it changes the tree while the test reads).

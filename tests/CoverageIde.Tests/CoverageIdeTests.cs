@@ -347,13 +347,13 @@ public class CoverageIdeTests
     store.AddExcludeFilter(new[] { new CoverageFilter("Calc*", "*", "Calc.Math*", "", true), new CoverageFilter("Other", "*", "Other.*", "Run", false) });
     store.AddAttributeFilter(new[] { new AttributeFilter("System.CodeDom.Compiler.GeneratedCodeAttribute", false), new AttributeFilter("Calc.NoCoverageAttribute", true) });
 
-    // The tree's nodes are the methods with symbols of the modules the run loaded, counted in buckets.
+    // The tree's nodes are the methods with symbols of the modules the run loaded (the project's
+    // few), counted in buckets.
     var metrics = collector.GetMetricsAsync(lifetime).Result.Select(m => m.ToString()).OrderBy(m => m, StringComparer.Ordinal).ToList();
-    Assert.Matches("^node_count {count: [1-9][0-9]*00\\+}$", metrics[1]);
-    metrics.RemoveAt(1);
     Assert.Equal(new[]
     {
       "exclude_attibute_filters {disabled_default_attributes: True, custom_attribute: True}",
+      "node_count {count: 0+}",
       "runtime_coverage_filters {filter_type: Exclude, assembly_filter_count: 1, class_filter_count: 1, method_filter_count: 0}",
       "runtime_coverage_filters {filter_type: Include, assembly_filter_count: 0, class_filter_count: 0, method_filter_count: 0}",
       "solution_coverage_toolbar {highlighting_enabled: True, flatten_namespaces_enabled: False, target_frameworks_excluded: False, solution_structure_matching_enabled: False}",

@@ -24,7 +24,8 @@ namespace JetBrains.dotCover.Ide.Core.UnitTesting.Model.ContinuousTesting.Contro
     {
       myUnitTestingFacade = unitTestingFacade;
       mySessionManager = sessionManager;
-      ContinuousTestingSession = new Property<IUnitTestSession>("ContinuousTestingController.ContinuousTestingSession");
+      // No session at first: continuous testing is off.
+      ContinuousTestingSession = new Property<IUnitTestSession>("ContinuousTestingController.ContinuousTestingSession", null);
       // The session repository destroying the session turns continuous testing off.
       unitTestingFacade.SessionRepository.SessionDestroyed.Advise(lifetime, session =>
       {
