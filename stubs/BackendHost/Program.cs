@@ -3,9 +3,10 @@
 // product's environment zone) with its arguments from the assemblies beside it. With
 // `/Product=RiderFlow` it starts the game-engine plug-in's backend instead, a product of its own,
 // made of the plug-in's assembly and those it references (the IDE backend's features and plug-ins
-// are not part of it), with its log in backend.<start time>.log of the log folder (JETLOGS). Its
-// exit code is that program's. Arguments: the product's command line (`/Port=N` and other
-// `/Key[=Value]`) and, optionally, a solution folder.
+// are not part of it), with its log in <process id>.backend.log of the log folder (JETLOGS), the name
+// under which its error reports attach the backend's log. Its exit code is that program's.
+// Arguments: the product's command line (`/Port=N` and other `/Key[=Value]`) and, optionally, a
+// solution folder.
 using JetBrains.Application.Components;
 using JetBrains.Application.Environment.RunsProducts;
 using JetBrains.Application.Hosting;
@@ -22,7 +23,7 @@ public static class Program
   {
     if (!IsGameEngineProduct(args)) return RiderBackendProgram.Main(args);
     using var shell = Lifetime.Define(Lifetime.Eternal, "Shell");
-    Logger.AttachRootListener(shell.Lifetime, new FileLogEventListener(Logger.LogFolderPath / "backend.{pdate}.log"), LoggingLevel.INFO);
+    Logger.AttachRootListener(shell.Lifetime, new FileLogEventListener(Logger.LogFolderPath / $"{System.Environment.ProcessId}.backend.log"), LoggingLevel.INFO);
     return ProductHost.Run(shell.Lifetime, args, typeof(IRiderFlowProductEnvironmentZone), true);
   }
 

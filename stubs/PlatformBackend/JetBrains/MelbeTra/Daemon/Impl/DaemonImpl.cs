@@ -1,5 +1,6 @@
 // Stand-in for the vendor platform's DaemonImpl: the daemon of a solution. It keeps an analysis
-// process for each document that an editor shows on the screen, with the document's markup, and
+// process for each document that an editor shows on the screen, or another program's editor (the
+// documents whose daemon model a product's daemon host binds), with the document's markup, and
 // drops a document's process (and the highlighters of its markup) when no editor shows it.
 // A product's own daemon (derived) replaces it. It takes the solution's services that its analysis
 // would use where they are there.
@@ -41,6 +42,7 @@ namespace JetBrains.MelbeTra.Daemon.Impl
     protected readonly IDocumentMarkupManager myDocumentMarkupManager;
     private readonly ISolution mySolution;
     private readonly ITextControlManager myTextControlManager;
+    private readonly List<IDocument> myDocumentsShownElsewhere = new List<IDocument>();
 
     public DaemonImpl(ISolution solution, [CanBeNull] IPsiServices psiServices, [CanBeNull] DocumentManager documentManager, IShellLocks locks,
       ITextControlManager textControlManager, [CanBeNull] InvisibleTextControlsTracker textControlsTracker, [CanBeNull] ChangeManager changeManager,
@@ -73,6 +75,17 @@ namespace JetBrains.MelbeTra.Daemon.Impl
       get { lock (mySyncRoot) return myDaemonProcesses.ToList(); }
     }
 
+    /// <summary>Runs on the document as on one that an editor shows, while the lifetime lasts (another program's editor shows it).</summary>
+    public void ShowDocument(Lifetime lifetime, IDocument document)
+    {
+      lifetime.Bracket(() => { lock (mySyncRoot) myDocumentsShownElsewhere.Add(document); }, () =>
+      {
+        lock (mySyncRoot) myDocumentsShownElsewhere.Remove(document);
+        OnVisibleTextControlsChanged(null, null);
+      });
+      OnVisibleTextControlsChanged(null, null);
+    }
+
     protected virtual void OnStagesChanged()
     {
     }
@@ -80,9 +93,10 @@ namespace JetBrains.MelbeTra.Daemon.Impl
     /// <summary>Starts the process of each shown document that has none, and removes those of documents no longer shown.</summary>
     protected void OnVisibleTextControlsChanged(object sender, object args)
     {
-      var shown = myTextControlManager.TextControls.Where(textControl => textControl.Window.IsVisibleOnScreen.Value).Select(textControl => textControl.Document).Distinct().ToList();
+      var onScreen = myTextControlManager.TextControls.Where(textControl => textControl.Window.IsVisibleOnScreen.Value).Select(textControl => textControl.Document).ToList();
       lock (mySyncRoot)
       {
+        var shown = onScreen.Concat(myDocumentsShownElsewhere).Distinct().ToList();
         foreach (var process in myDaemonProcesses.Where(process => !shown.Contains(process.Document)).ToList())
           RemoveDaemonFromDocument(process.Document);
         foreach (var document in shown.Where(document => myDaemonProcesses.All(process => process.Document != document)))

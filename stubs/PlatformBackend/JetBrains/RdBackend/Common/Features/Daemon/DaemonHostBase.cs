@@ -1,6 +1,6 @@
 // Stand-in for the vendor platform's DaemonHostBase: the backend side of the IDE's daemon model, over
 // the solution's daemon: the daemon model of a document that an editor shows, bound while the editor
-// shows it.
+// shows it, and the daemon runs on the document meanwhile.
 using JetBrains.Application.Threading;
 using JetBrains.DocumentManagers;
 using JetBrains.DocumentModel;
@@ -26,9 +26,10 @@ namespace JetBrains.RdBackend.Common.Features.Daemon
 
     protected DaemonImpl Daemon { get; }
 
-    /// <summary>Binds the daemon model of a document for as long as its editor shows it (the state it would carry is the code model's, not here).</summary>
+    /// <summary>Binds the daemon model of a document for as long as its editor shows it, the daemon running on the document meanwhile (the state the model would carry is the code model's, not here).</summary>
     public void BindDaemonModel(Lifetime lifetime, IDocument document, RdDaemonModel daemonModel)
     {
+      Daemon.ShowDocument(lifetime, document);
       Logger.Verbose($"Daemon model of {document} bound");
       lifetime.OnTermination(() => Logger.Verbose($"Daemon model of {document} unbound"));
     }
