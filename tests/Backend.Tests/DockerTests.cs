@@ -58,6 +58,25 @@ public class DockerTests
     action.Update(context, presentation, () => true);
     Assert.False(presentation.Visible);
   }
+
+  // The project view marks a console project as one that Docker and Docker Compose support can be
+  // enabled for, even when it has a Dockerfile already.
+  [Fact]
+  public void MarksAConsoleProjectOfTheProjectViewForDocker()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    Directory.CreateDirectory(Path.Combine(folder, "App"));
+    File.WriteAllText(Path.Combine(folder, "App", "App.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "App", "Dockerfile"), "FROM mcr.microsoft.com/dotnet/runtime:10.0");
+    using var definition = Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, folder);
+    var view = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>();
+
+    var item = JetBrains.RdBackend.Common.Features.ProjectModelExtensions.GetProtocolSolution(solution).GetProjectModelView().Items[view.GetIdByItem(solution.GetAllProjects().Single())];
+    Assert.Contains(new RdProjectUserData("DockerIntegrationAvailable", "True"), item.UserData);
+    Assert.Contains(new RdProjectUserData("DockerComposeIntegrationAvailable", "True"), item.UserData);
+  }
 }
 
 public class DockerRunnableProjectTests

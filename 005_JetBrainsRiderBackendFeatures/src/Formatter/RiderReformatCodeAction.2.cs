@@ -44,9 +44,4 @@ namespace JetBrains.Rider.Backend.Features.Formatter
     public class RiderSpaciousFormatCodeAction : SpaciousFormatCodeAction
     {
     }
-
-    [Action(typeof(Strings), "CompactFormatActionText")]
-    public class RiderCompactFormatCodeAction : CompactFormatCodeAction
-    {
-    }
 }

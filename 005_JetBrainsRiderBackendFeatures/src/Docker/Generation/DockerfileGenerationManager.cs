@@ -30,13 +30,14 @@ namespace JetBrains.Rider.Backend.Features.Docker.Generation
       myLogger = logger;
     }
 
-    public bool CanEnableDockerSupport(IProject project)
+    public bool CanEnableDockerSupport(IProject project, bool checkDockerfileExists = true)
     {
       using (project.Locks.UsingReadLock())
       {
         // Support can be enabled only for a .NET Core project with no file named Dockerfile
-        // anywhere in its tree, so this returns false after a successful EnableDocker.
-        return project.IsDotNetCoreProject() && project.GetSubItemsRecursively(DockerfileName).IsEmpty();
+        // anywhere in its tree, so this returns false after a successful EnableDocker; without
+        // checkDockerfileExists it tells only whether the project is one Docker supports.
+        return project.IsDotNetCoreProject() && (!checkDockerfileExists || project.GetSubItemsRecursively(DockerfileName).IsEmpty());
       }
     }
 

@@ -13,9 +13,9 @@ namespace JetBrains.Rider.Backend.Features.Docker.Generation.ProjectView
   [ShellComponent]
   public class DockerComposeProjectViewIntegration : ProjectModelViewPresenterExtension
   {
-    private readonly DockerGenerationManager myGenerationManager;
+    private readonly DockerComposeGenerationManager myGenerationManager;
 
-    public DockerComposeProjectViewIntegration(DockerGenerationManager generationManager)
+    public DockerComposeProjectViewIntegration(DockerComposeGenerationManager generationManager)
     {
       myGenerationManager = generationManager;
     }

@@ -12,9 +12,9 @@ namespace JetBrains.Rider.Backend.Features.Docker.Generation.ProjectView
   [ShellComponent]
   public class DockerProjectViewIntegration : ProjectModelViewPresenterExtension
   {
-    private readonly DockerGenerationManager myGenerationManager;
+    private readonly DockerfileGenerationManager myGenerationManager;
 
-    public DockerProjectViewIntegration(DockerGenerationManager generationManager)
+    public DockerProjectViewIntegration(DockerfileGenerationManager generationManager)
     {
       myGenerationManager = generationManager;
     }

@@ -5,6 +5,7 @@ using JetBrains.Application.I18n;
 using JetBrains.Platform.MsBuildHost.ProjectModel;
 using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.ProjectsHost.Diagnostic;
+using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild.Diagnostic;
 using JetBrains.Util;
 using JetBrains.Rider.Backend.Resources;

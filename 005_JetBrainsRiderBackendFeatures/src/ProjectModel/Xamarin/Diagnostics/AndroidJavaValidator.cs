@@ -6,6 +6,7 @@ using JetBrains.Application.I18n;
 using JetBrains.Platform.MsBuildHost.ProjectModel;
 using JetBrains.ProjectModel.ProjectsHost;
 using JetBrains.ProjectModel.ProjectsHost.Diagnostic;
+using JetBrains.ProjectModel.ProjectsHost.MsBuild;
 using JetBrains.ProjectModel.ProjectsHost.MsBuild.Diagnostic;
 using JetBrains.RdBackend.Common.Features.ProjectModel.Diagnostic;
 using JetBrains.Rider.Backend.Resources;
