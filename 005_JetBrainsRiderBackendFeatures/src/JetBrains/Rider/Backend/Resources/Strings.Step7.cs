@@ -71,5 +71,7 @@ namespace JetBrains.Rider.Backend.Resources
     public static string AddRazorPageUsingEntityFrameworkCRUD_Text => ResourceManager.GetString("AddRazorPageUsingEntityFrameworkCRUD_Text", null);
     public static string GenerateRazorPagesUsingEntityFramework_Text => ResourceManager.GetString("GenerateRazorPagesUsingEntityFramework_Text", null);
     public static string AddMVCView_Text => ResourceManager.GetString("AddMVCView_Text", null);
+    public static string TheProjectFileParsingError_Text => ResourceManager.GetString("TheProjectFileParsingError_Text", null);
+    public static string TheTargetExecutionError_Text => ResourceManager.GetString("TheTargetExecutionError_Text", null);
   }
 }

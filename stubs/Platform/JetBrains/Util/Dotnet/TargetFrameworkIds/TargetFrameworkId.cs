@@ -24,7 +24,9 @@ namespace JetBrains.Util.Dotnet.TargetFrameworkIds
 
     public static TargetFrameworkId Create(string name) => new TargetFrameworkId(NuGetFramework.Parse(name));
     public static TargetFrameworkId Create(NuGetFramework framework) => new TargetFrameworkId(framework);
-    public static TargetFrameworkId Create(string frameworkIdentifier, System.Version version) => new TargetFrameworkId(new NuGetFramework(frameworkIdentifier, version));
+    /// <summary>The framework of the identifier and version; without a version, the identifier is a name ("net40").</summary>
+    public static TargetFrameworkId Create(string frameworkIdentifier, System.Version version) =>
+      new TargetFrameworkId(version == null ? NuGetFramework.Parse(frameworkIdentifier) : new NuGetFramework(frameworkIdentifier, version));
     public NuGetFramework NuGetFramework => myFramework;
 
     /// <summary>Orders frameworks by their identifier, then their version (net8.0 before net10.0).</summary>
