@@ -239,6 +239,44 @@ public class NuGetTests
     });
   }
 
+  // A package installed with two package sources named (the folder of packages and another) is one of
+  // the project's installed packages, for the tool window, the installed-package check and the project
+  // view's NuGet model; uninstalled, it is no longer.
+  [Fact]
+  public void InstallsAndUninstallsAPackageWithTwoSources()
+  {
+    var folder = CreateSolution("<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    var config = Path.Combine(folder, "NuGet.Config");
+    File.WriteAllText(config, File.ReadAllText(config).Replace("</packageSources>",
+      $"<add key=\"other\" value=\"{Directory.CreateDirectory(Path.Combine(folder, "other")).FullName}\" /></packageSources>"));
+    WithIde(folder, (lifetime, ide, solution) =>
+    {
+      var project = solution.GetAllProjects().Single();
+      var view = ide.GetProjectModelView().Items;
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !view.Values.Any(item => item.Name == "App"), System.TimeSpan.FromSeconds(30));
+      var projectId = view.Single(item => item.Value.Name == "App").Key;
+      void Run(System.Threading.Tasks.Task operation)
+      {
+        JetBrains.Threading.JetDispatcher.RunOrSleep(() => !operation.IsCompleted, System.TimeSpan.FromSeconds(120));
+        operation.Wait();
+      }
+      bool Installed() => Ask(lifetime, ide.GetRiderNuGetInstalledPackageCheckerHostModel().IsExactPackageInstalled,
+        new RdNuGetIsPackageInstalledArgs(Path.Combine(folder, "App.csproj"), "Demo.Lib", "1.2.3", new RdTargetFrameworkInfo("net10.0", "net10.0")));
+
+      Run(solution.GetComponent<JetBrains.Rider.Backend.Features.NuGet.RiderNuGetNativePackageManager>().InstallPackage(project, "Demo.Lib", "1.2.3"));
+      var direct = Assert.Single(Ask(lifetime, ide.GetNuGetHost().InstalledPackages, projectId).Direct);
+      Assert.Equal(new RdPackageIdentity("Demo.Lib", "1.2.3"), direct.Identity);
+      Assert.True(Installed());
+      var references = ide.GetNuGetHost().NuGetProjectModel.Projects;
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !references.Values.Any(p => p.References.Count > 0), System.TimeSpan.FromSeconds(30));
+      Assert.Equal("Demo.Lib", Assert.Single(Assert.Single(references.Values).References).Id);
+
+      Run(solution.GetComponent<NuGetOperator>().UninstallAsync(project, "Demo.Lib"));
+      Assert.Empty(Ask(lifetime, ide.GetNuGetHost().InstalledPackages, projectId).Direct);
+      Assert.False(Installed());
+    });
+  }
+
   // The NuGet options page in the IDE's options dialog offers the restore options' values; turning
   // off there the restore of missing packages turns off the restore on startup, which the design-time
   // build's restore follows.

@@ -147,8 +147,30 @@ public class UnitTestRunTests
     return nodes.Task.Result;
   }
 
-  // A folder with a small xunit project of a test that passes and one that fails.
-  private static string TestProject()
+  // A run of a session of a project that holds no tests ends at once, as a run with nothing to run.
+  [Fact]
+  public void RunsAnEmptySessionToItsEnd()
+  {
+    var state = BackendTests.WithOpenSolution(TestProject("namespace Calc { public class Math { } }"), (solution, scheduler) =>
+    {
+      var host = solution.GetRdUnitTestHost();
+      var sessionId = CreateSession(solution, host);
+      RdUnitTestSession session = null;
+      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session), TimeSpan.FromSeconds(30)));
+      scheduler.Queue(() => host.SessionManager.ActiveSessionId.Value = sessionId);
+      var run = new RdExecuteActionArgs("UnitTestSession.RunAll", new List<RdDataConstant> { new RdUnitTestConstant(sessionId) });
+      var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
+      Assert.True(SpinWait.SpinUntil(() => execute.Sync(run), TimeSpan.FromSeconds(10)), "the run did not start");
+      SpinWait.SpinUntil(() => session.State.Maybe.ValueOrDefault is { IsFinished: true, IsIdle: true }, TimeSpan.FromSeconds(30));
+      return session.State.Value;
+    });
+    Assert.True(state.IsFinished);
+    Assert.Equal(0, state.TotalCount);
+  }
+
+  // A folder with a small xunit project of a test that passes and one that fails (or of the code given).
+  private static string TestProject(string code = "namespace Calc { public class MathTests { [Xunit.Fact] public void Adds() => Xunit.Assert.Equal(2, 1 + 1); " +
+    "[Xunit.Fact] public void Fails() => Xunit.Assert.Equal(3, 1 + 1); } }")
   {
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     File.WriteAllText(Path.Combine(folder, "nuget.config"),
@@ -158,9 +180,7 @@ public class UnitTestRunTests
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup><ItemGroup>" +
       "<PackageReference Include=\"Microsoft.NET.Test.Sdk\" Version=\"18.0.1\" /><PackageReference Include=\"xunit\" Version=\"2.9.3\" />" +
       "<PackageReference Include=\"xunit.runner.visualstudio\" Version=\"3.1.5\" /></ItemGroup></Project>");
-    File.WriteAllText(Path.Combine(folder, "Tests", "MathTests.cs"),
-      "namespace Calc { public class MathTests { [Xunit.Fact] public void Adds() => Xunit.Assert.Equal(2, 1 + 1); " +
-      "[Xunit.Fact] public void Fails() => Xunit.Assert.Equal(3, 1 + 1); } }");
+    File.WriteAllText(Path.Combine(folder, "Tests", "MathTests.cs"), code);
     return folder;
   }
 

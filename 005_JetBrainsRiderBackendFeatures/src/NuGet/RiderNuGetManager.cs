@@ -24,7 +24,7 @@ namespace JetBrains.Rider.Backend.Features.NuGet
   {
     public RiderNuGetManager(Lifetime lifetime, ISolution solution, SolutionModel solutionModel, NuGetSearcher searcher, NuGetOperator nuGetOperator,
       NuGetNupkgStorage nupkgStorage, NuGetFrontendMetadataProvider metadataProvider, ProjectModelViewHost projectModelViewHost,
-      NuGetPackageCheckerProvider packageCheckerProvider, NuGetVulnerablePackagesProvider vulnerablePackagesProvider)
+      NuGetPackageCheckerProvider packageCheckerProvider, NuGetVulnerablePackagesProvider vulnerablePackagesProvider, ILogger logger)
     {
       var host = solutionModel.GetCurrentSolution().GetNuGetHost();
       host.Search.SetAsync(async (requestLifetime, request) =>
@@ -39,11 +39,20 @@ namespace JetBrains.Rider.Backend.Features.NuGet
         }).ToList();
       });
       host.InstalledPackages.Set(projectId => metadataProvider.GetMetadata(projectModelViewHost.GetItemOrThrow<IProject>(projectId)));
+      // The answer says whether the restore succeeded; a restore that failed is logged.
       host.Restore.SetAsync(async (_, request) =>
       {
-        await nuGetOperator.RestoreAsync(request.Mode.FromRd(), request.Strategy.FromRd(), "Restore asked by the NuGet tool window");
+        var result = NuGetOperationResult.Fail;
+        try
+        {
+          result = (await nuGetOperator.RestoreAsync(request.Mode.FromRd(), request.Strategy.FromRd(), "Restore asked by the NuGet tool window")).Result;
+        }
+        catch (InvalidOperationException e)
+        {
+          logger.Warn(e.Message);
+        }
         ApplyFinished.Fire(solution.GetAllProjects().ToList());
-        return true;
+        return result == NuGetOperationResult.Success;
       });
     }
 

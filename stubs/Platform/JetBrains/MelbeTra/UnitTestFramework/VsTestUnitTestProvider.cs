@@ -38,11 +38,12 @@ namespace JetBrains.MelbeTra.UnitTestFramework
       await process.WaitForExitAsync(cancellationToken);
       if (process.ExitCode != 0) throw new InvalidOperationException($"dotnet test --list-tests ended with {process.ExitCode}: {output}");
 
-      var lines = output.Split('\n').Select(l => l.Trim()).ToList();
+      var lines = output.Split('\n').Select(l => l.TrimEnd()).ToList();
       var start = lines.IndexOf("The following Tests are available:");
       var elements = new List<IUnitTestElement>();
       var classes = new Dictionary<string, UnitTestElement>();
-      foreach (var test in lines.Skip(start + 1).Where(l => l.Length > 0))
+      // The tests are the indented lines below the heading (a project with none has a message there).
+      foreach (var test in lines.Skip(start + 1).Where(l => l.StartsWith("    ")).Select(l => l.Trim()))
       {
         // A test's name is its class's full name, a dot and its method (with a theory's arguments).
         var method = test.IndexOf('(') is var paren and >= 0 ? test.Substring(0, paren) : test;

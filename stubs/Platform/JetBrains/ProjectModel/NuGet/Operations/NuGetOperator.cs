@@ -1,7 +1,8 @@
 // Stand-in for the vendor platform's NuGetOperator, which runs the solution's package operations
 // one at a time and tells when each has finished. Custom operations run for real; restore, install
-// and uninstall run with the SDK's `dotnet` (restore, add and remove package; after a removal the
-// post-uninstall operations run with the packages each project had before it); the reason of an
+// and uninstall run with the SDK's `dotnet` (restore, add and remove package; the project whose file
+// the SDK changed is reloaded, as the platform reloads a project whose file changed; after a removal
+// the post-uninstall operations run with the packages each project had before it); the reason of an
 // operation is logged, and its reporter is current while it runs (cancelling it stops the
 // operations that wait); after each, the assets files that were read may have changed. A custom
 // action waits for the operations before it. Updating all packages of a project needs NuGet's package-management
@@ -14,6 +15,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Collections.Viewable;
 using JetBrains.Lifetimes;
+using JetBrains.ProjectModel.ProjectsHost.SolutionHost;
 using JetBrains.Util;
 using NuGet.PackageManagement;
 using NuGet.Packaging.Core;
@@ -79,12 +81,12 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     /// <summary>Adds a reference to the package's version to the project, and restores it.</summary>
     public Task<NuGetOperationAggregatedResult> InstallAsync(IProject project, PackageIdentity package, ResolutionContext resolutionContext, NuGetFeedContext feedContext) =>
       RunAsync($"Install {package} into {project.Name}", () =>
-        Dotnet(project, new[] { "add", project.ProjectFileLocation.FullPath, "package", package.Id, "--version", package.Version.ToNormalizedString() }.Concat(Sources(feedContext)).ToArray()));
+        ChangeProject(project, new[] { "add", project.ProjectFileLocation.FullPath, "package", package.Id, "--version", package.Version.ToNormalizedString() }.Concat(Sources(feedContext)).ToArray()));
 
     /// <summary>Adds a reference to the newest version of the package (a prerelease where the context allows) to the project.</summary>
     public Task<NuGetOperationAggregatedResult> InstallLatestAsync(IProject project, string packageId, ResolutionContext resolutionContext, NuGetFeedContext feedContext) =>
       RunAsync($"Install {packageId} into {project.Name}", () =>
-        Dotnet(project, new[] { "add", project.ProjectFileLocation.FullPath, "package", packageId }
+        ChangeProject(project, new[] { "add", project.ProjectFileLocation.FullPath, "package", packageId }
           .Concat(resolutionContext.IncludePrerelease ? new[] { "--prerelease" } : Array.Empty<string>()).Concat(Sources(feedContext)).ToArray()));
 
     public Task<NuGetOperationAggregatedResult> UpdateAllInProjectAsync(IProject project, ResolutionContext resolutionContext, NuGetFeedContext feedContext) =>
@@ -95,7 +97,7 @@ namespace JetBrains.ProjectModel.NuGet.Operations
       RunAsync($"Uninstall {packageId} from {project.Name}", () =>
       {
         var before = mySolution.GetAllProjects().ToDictionary(p => p, p => myTracker.GetInstalledPackages(p).Select(r => r.PackageIdentity.Id).Distinct().ToArray());
-        Dotnet(project, "remove", project.ProjectFileLocation.FullPath, "package", packageId);
+        ChangeProject(project, "remove", project.ProjectFileLocation.FullPath, "package", packageId);
         foreach (var operation in myPostUninstallOperations)
           operation.Run(project, packageId, before).Wait();
       });
@@ -105,8 +107,17 @@ namespace JetBrains.ProjectModel.NuGet.Operations
     internal static NotSupportedException NoEngine(string what) =>
       new NotSupportedException($"Cannot {what}: NuGet's package-management engine is not part of this build.");
 
+    // The SDK's `add package` takes one source option: several sources go in it separated by semicolons.
     private static string[] Sources(NuGetFeedContext feedContext) =>
-      feedContext.PrimaryFeeds.Concat(feedContext.SecondaryFeeds).Select(feed => feed.Url).Distinct().SelectMany(url => new[] { "--source", url }).ToArray();
+      feedContext.PrimaryFeeds.Concat(feedContext.SecondaryFeeds).Select(feed => feed.Url).Distinct().ToArray() is { Length: > 0 } urls
+        ? new[] { "--source", string.Join(";", urls) } : Array.Empty<string>();
+
+    // The SDK changes the project's file: the project is read anew before the operation ends.
+    private void ChangeProject(IProject project, params string[] arguments)
+    {
+      Dotnet(project, arguments);
+      mySolution.ProjectsHostContainer().GetComponent<ISolutionHost>().ReloadProjectAsync(project.GetProjectMark(), "Project file changed by the SDK").Wait();
+    }
 
     private async Task<NuGetOperationAggregatedResult> RunAsync(string reason, Action operation)
     {
