@@ -31,12 +31,13 @@ public class WebOptionsTests
       page.Body.Advise(lifetime, value => body = value);
       dialog.LoadedPages[new JetBrains.Rider.Model.PageId("RiderIisExpressOptionsPage")] = page;
     });
-    // The controls reach the IDE after the page's body, on the IDE's thread.
+    // The controls reach the IDE after the page's body, on the IDE's thread, and the items of its
+    // grids (the warnings) after the grids.
     var content = "";
     JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
     {
       scheduler.Queue(() => content = body?.Content.ToString() ?? "");
-      return !content.Contains("iisExpress64Bit");
+      return !content.Contains("iisExpress64Bit") || !content.Contains("ASPNETCoreModuleIsNotInstalledToInstall_WarningTextWithLink_Text");
     }, System.TimeSpan.FromSeconds(30));
     Assert.StartsWith(nameof(JetBrains.Rider.Model.BeSimpleOptionsPageContent), content);
     Assert.Contains("IISExpressIsNotInstalledToInstallIIS_WarningTextWithLink_Text", content);
