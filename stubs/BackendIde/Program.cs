@@ -27,6 +27,12 @@ internal static class Program
       Console.Error.WriteLine("Usage: BackendIde <path to BackendHost.dll> [<solution folder> [<file of the solution> <code>]]");
       return 2;
     }
+    var relativeFile = args.Length == 4 ? Path.GetRelativePath(args[1], args[2]) : null;
+    if (args.Length == 4 && (!File.Exists(args[2]) || relativeFile.StartsWith(".." + Path.DirectorySeparatorChar) || Path.IsPathRooted(relativeFile)))
+    {
+      Console.Error.WriteLine($"File {args[2]} not found in {args[1]}");
+      return 1;
+    }
 
     using var lifetimeDefinition = Lifetime.Define();
     var lifetime = lifetimeDefinition.Lifetime;
@@ -108,14 +114,15 @@ internal static class Program
     var view = solution.GetProjectModelView().Items;
     var runnable = solution.GetRunnableProjectsModel().Projects;
     var frameworks = solution.GetProjectModelTasks().TargetFrameworks;
-    bool IsLoadedProject(RdProjectModelItem item) => item.ParentId != 0 && item.UnloadReason == null;
+    // The projects are the items right under the solution (the items under a project are its files, folders and dependencies).
+    bool IsProject(RdProjectModelItem item) => view.TryGetValue(item.ParentId, out var parent) && parent.ParentId == 0;
     SpinWait.SpinUntil(() => runnable.HasValue && runnable.Value != null && view.Count > 0 &&
-      view.Where(item => IsLoadedProject(item.Value)).All(item => frameworks.ContainsKey(item.Key)), TimeSpan.FromMinutes(1));
+      view.Where(item => IsProject(item.Value) && item.Value.UnloadReason == null).All(item => frameworks.ContainsKey(item.Key)), TimeSpan.FromMinutes(1));
     using (var shown = new ManualResetEventSlim())
     {
       scheduler.Queue(() =>
       {
-        foreach (var (id, item) in view.OrderBy(item => item.Key))
+        foreach (var (id, item) in view.Where(item => item.Value.ParentId == 0 || IsProject(item.Value)).OrderBy(item => item.Key))
         {
           var userData = string.Concat(item.UserData.Select(data => $", {data.Name} = {data.Value}"));
           Console.WriteLine(item.ParentId == 0 ? $"Solution {item.Name} ({item.Location})"
