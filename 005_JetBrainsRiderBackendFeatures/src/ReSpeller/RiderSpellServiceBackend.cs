@@ -37,8 +37,9 @@ namespace JetBrains.Rider.Backend.Features.ReSpeller
       // Cached spell results are dropped whenever the engine changes.
       EngineUpdated.Advise(lifetime, _ => SpellService.ResetCache());
       // For each model set, the dictionary is rebuilt from all sources. It follows their later
-      // additions and removals until lt ends, when the model is replaced or cleared.
-      SpellCheckerModel.ForEachValue(lifetime, (lt, spellCheckerModel) =>
+      // additions and removals until lt ends, when the model is replaced or cleared (the solution's
+      // watcher clears it when its solution closes: no model, no dictionary).
+      SpellCheckerModel.ForEachValue_NotNull(lifetime, (lt, spellCheckerModel) =>
         {
           var rdDictionary = new RdDictionary();
           foreach (var source in dictionarySourcesList)
