@@ -33,15 +33,19 @@ namespace JetBrains.DPA.Ide.Core.FrontendControllerScope
 
     public (IProtocol Protocol, IScheduler Scheduler, Process Process) Start(Lifetime lifetime)
     {
-      var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "DpaBackendProtocol");
-      var wire = new SocketWire.Server(lifetime, scheduler, null, "DpaBackend " + myKind);
-      var protocol = new JetBrains.Rd.Impl.Protocol("DpaBackend", new Serializers(), new Identities(IdKind.Server), scheduler, wire, lifetime);
+      // The connection ends first when the lifetime ends: the backend ends once it has lost it, and
+      // only then is waited for.
+      var connection = Lifetime.Define(lifetime, "DpaBackendConnection");
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(connection.Lifetime, "DpaBackendProtocol");
+      var wire = new SocketWire.Server(connection.Lifetime, scheduler, null, "DpaBackend " + myKind);
+      var protocol = new JetBrains.Rd.Impl.Protocol("DpaBackend", new Serializers(), new Identities(IdKind.Server), scheduler, wire, connection.Lifetime);
       var backend = Path.Combine(Path.GetDirectoryName(typeof(DpaExternalProcessStarter).Assembly.Location)!, BackendAssemblyName + ".dll");
       var startInfo = myPatcher.Patch(new ProcessStartInfo("dotnet") { UseShellExecute = false, ArgumentList = { backend, wire.Port.ToString(), Environment.ProcessId.ToString() } });
       var process = Process.Start(startInfo) ?? throw new InvalidOperationException($"{BackendAssemblyName} did not start");
       ourLogger.Info($"{BackendAssemblyName} started, pid {process.Id}, port {wire.Port}");
       lifetime.OnTermination(() =>
       {
+        connection.Terminate();
         if (!process.WaitForExit(30_000)) process.Kill();
         process.Dispose();
       });
