@@ -1,5 +1,5 @@
 // Stand-in for the vendor platform's RdLoadError of its MSBuild host: an error or warning that
-// MSBuild gave loading a project, with the target and task that gave it, its place and its code.
+// MSBuild gave loading a project (the target and task that gave it are not kept), its place and its code.
 namespace JetBrains.Platform.MsBuildHost.Models
 {
   public sealed class RdLoadError
@@ -7,8 +7,6 @@ namespace JetBrains.Platform.MsBuildHost.Models
     public RdLoadError(RdMsBuildUserMessage message, string targetName, string taskName, string file, int line, int column, string code)
     {
       Message = message;
-      TargetName = targetName;
-      TaskName = taskName;
       File = file;
       Line = line;
       Column = column;
@@ -16,8 +14,6 @@ namespace JetBrains.Platform.MsBuildHost.Models
     }
 
     public RdMsBuildUserMessage Message { get; }
-    public string TargetName { get; }
-    public string TaskName { get; }
     public string File { get; }
     public int Line { get; }
     public int Column { get; }
