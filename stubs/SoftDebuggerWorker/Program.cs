@@ -23,7 +23,6 @@ using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Values;
 using Mono.Debugging.Client.Values.Render;
-using Mono.Debugging.Evaluation;
 using Mono.Debugging.Soft;
 using Mono.Debugging.Soft.Steppers;
 using Threading;
@@ -81,7 +80,7 @@ else
   {
     Console.WriteLine($"{args[2]} = {Show(thread.CallStack.TopFrame.EvaluateExpression(args[2], options), options)}");
   }
-  catch (EvaluatorException e)
+  catch (Exception e)
   {
     Console.WriteLine($"{args[2]}: {e.Message}");
   }

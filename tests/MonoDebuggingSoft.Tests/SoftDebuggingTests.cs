@@ -123,6 +123,10 @@ public sealed class SoftDebuggingTests : IDisposable
     Assert.Equal(12, Evaluate("numbers.Length * 5 + sum + number * 2"));
     Assert.Equal("1!", Evaluate("number.ToString() + \"!\""));
     Assert.Equal(2, Evaluate("(number + 99).ToString().Substring(1).Length"));
+
+    // An array's element, by its index.
+    Assert.Equal(2, Evaluate("numbers[1]"));
+
     RunToEnd();
   }
 

@@ -59,6 +59,7 @@ namespace Mono.Debugging.Soft.Values
           myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)reference.DeclaredType)?.Mirror ?? Corlib(reference.OriginatingFrame).GetType("System.Object"))),
         StringMirror stringMirror => new StringRole(reference, myTypeUniverse.GetReifiedType(stringMirror.Type), options, this),
         PrimitiveValue primitive => new PrimitiveRole(reference, myTypeUniverse.GetReifiedType(GetPrimitiveType(primitive, reference.OriginatingFrame))),
+        ArrayMirror array => new SoftArrayValueRole(reference, myTypeUniverse.GetReifiedType(array.Type), this, options),
         _ => new SoftObjectValueRole(reference, myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)GetValueType(value)).Mirror), options, this, this)
       };
     }

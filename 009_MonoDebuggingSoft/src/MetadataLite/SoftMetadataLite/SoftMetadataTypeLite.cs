@@ -51,7 +51,7 @@ namespace Mono.Debugging.Soft.MetadataLite.SoftMetadataLite
 
     public bool IsCorLibType => Mirror.Assembly.Domain.Corlib.Id == Mirror.Assembly.Id;
 
-    public bool IsValueType => Mirror.IsValueType;
+    public bool IsValueType => Mirror.IsValueType || Mirror.IsPrimitive;
 
     public bool IsEnum => Mirror.IsEnum;
 

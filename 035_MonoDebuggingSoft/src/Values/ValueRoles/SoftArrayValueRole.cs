@@ -9,7 +9,7 @@ using Mono.Debugging.Soft.MetadataLite;
 using Mono.Debugging.Soft.MetadataLite.SoftMetadataLite;
 using Mono.Debugging.Soft.Utils;
 using TypeSystem;
-using IMetadataTypeLite = MetadataLite.API.IMetadataTypeLite;
+using IMetadataTypeLite = Mono.Debugging.MetadataLite.API.IMetadataTypeLite;
 
 namespace Mono.Debugging.Soft.Values.ValueRoles
 {
