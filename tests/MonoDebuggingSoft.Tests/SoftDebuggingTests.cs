@@ -123,6 +123,10 @@ public sealed class SoftDebuggingTests : IDisposable
     Assert.Equal(12, Evaluate("numbers.Length * 5 + sum + number * 2"));
     Assert.Equal("1!", Evaluate("number.ToString() + \"!\""));
     Assert.Equal(2, Evaluate("(number + 99).ToString().Substring(1).Length"));
+
+    // Type objects, names through the frame's namespaces and the method's usings, static properties.
+    Assert.Equal("Program", Evaluate("typeof(Program).Name"));
+    Assert.Equal(true, Evaluate("Thread.CurrentThread.ManagedThreadId > 0"));
     RunToEnd();
   }
 

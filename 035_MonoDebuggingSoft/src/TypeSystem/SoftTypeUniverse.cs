@@ -77,21 +77,24 @@ namespace Mono.Debugging.Soft.TypeSystem
 
     public IDebuggerHierarchyObject Parent => null;
 
-    public IValueReference GetTypeObject(IStackFrame frame) => throw new NotSupportedException("The type object of a soft-debugger type is not a value of a frame");
+    public IValueReference GetTypeObject(IStackFrame frame) => new SoftTypeObjectReference((IStackFrame<StackFrame>)frame, Mirror, myUniverse.ValueServices);
 
     public IEnumerable<IValueReference> GetStaticFields(IStackFrame frame, Func<IMetadataFieldLite, bool> filter) =>
       Mirror.GetFields().Where(x => x.IsStatic && filter(x.ToLite()))
         .Select(x => (IValueReference)new SoftStaticFieldReference((IStackFrame<StackFrame>)frame, x, myUniverse.ValueServices));
 
     public IEnumerable<IValueReference> GetStaticProperties(IStackFrame frame, Func<IMetadataPropertyLite, bool> filter) =>
-      Enumerable.Empty<IValueReference>();
+      Mirror.GetProperties().Select(x => x.ToLite()).Where(x => x.IsStatic && x.Getter != null && filter(x))
+        .Select(x => (IValueReference)new SoftStaticPropertyReference((IStackFrame<StackFrame>)frame, x, myUniverse.ValueServices));
 
-    public IValue GetTypeObjectValue(IStackFrame frame) => throw new NotSupportedException("The type object of a soft-debugger type is not a value of a frame");
+    public IValue GetTypeObjectValue(IStackFrame frame) =>
+      ((IValueReference<Value>)GetTypeObject(frame)).ToValue(myUniverse.ValueServices, myUniverse.ValueServices, myUniverse.ValueServices);
 
     public IEnumerable<IValue> GetStaticFieldValues(IStackFrame frame, Func<IMetadataFieldLite, bool> filter) =>
       GetStaticFields(frame, filter).Cast<IValueReference<Value>>().ToValues(myUniverse.ValueServices, myUniverse.ValueServices, myUniverse.ValueServices);
 
-    public IEnumerable<IValue> GetStaticPropertyValues(IStackFrame frame, Func<IMetadataPropertyLite, bool> filter) => Enumerable.Empty<IValue>();
+    public IEnumerable<IValue> GetStaticPropertyValues(IStackFrame frame, Func<IMetadataPropertyLite, bool> filter) =>
+      GetStaticProperties(frame, filter).Cast<IValueReference<Value>>().ToValues(myUniverse.ValueServices, myUniverse.ValueServices, myUniverse.ValueServices);
 
     public Value CallStaticMethod(IStackFrame frame, IValueFetchOptions options, Func<IMetadataMethodLite, bool> filter, params Value[] arguments) =>
       CallStaticMethod(frame, options, filter, Array.Empty<IMetadataTypeLite>(), arguments);

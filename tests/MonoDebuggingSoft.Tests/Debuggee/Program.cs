@@ -1,6 +1,6 @@
+using System;
 using System.Diagnostics;
 using System.Threading;
-
 namespace SoftDebuggee
 {
   public static class Program

@@ -123,4 +123,55 @@ namespace Mono.Debugging.Soft.Values.ValueReferences
 
     public override void SetValue(Value value, IValueFetchOptions options) => myField.DeclaringType.SetValue(myField, value);
   }
+
+  /// <summary>A static property of a type: its getter called in the frame's thread when read, its setter when written.</summary>
+  public class SoftStaticPropertyReference : SoftFrameValueReference, IPropertyValueReference<Value>
+  {
+    private readonly SoftValueServices myServices;
+
+    public SoftStaticPropertyReference([NotNull] IStackFrame<StackFrame> frame, [NotNull] IMetadataPropertyLite property, [NotNull] SoftValueServices services)
+      : base(frame, services)
+    {
+      Property = property;
+      myServices = services;
+    }
+
+    public IMetadataPropertyLite Property { get; }
+
+    public override IMetadataTypeLite DeclaredType => Property.Type;
+
+    public override string DefaultName => Property.Name;
+
+    public override ValueOriginKind OriginKind => ValueOriginKind.Property;
+
+    public override bool IsWriteable => Property.Setter != null;
+
+    public override Value GetValue(IValueFetchOptions options) =>
+      myServices.CallMethod(Frame, options, Property.OwnerType, Property.Getter, System.Array.Empty<IMetadataTypeLite>(), null);
+
+    public override void SetValue(Value value, IValueFetchOptions options) =>
+      myServices.CallMethod(Frame, options, Property.OwnerType, Property.Setter ?? throw new System.InvalidOperationException($"The property '{Property.Name}' has no setter"),
+        System.Array.Empty<IMetadataTypeLite>(), null, value);
+  }
+
+  /// <summary>The type object (System.Type in the debuggee) of a type.</summary>
+  public class SoftTypeObjectReference : SoftFrameValueReference
+  {
+    private readonly TypeMirror myType;
+
+    public SoftTypeObjectReference([NotNull] IStackFrame<StackFrame> frame, [NotNull] TypeMirror type, [NotNull] IValueRoleFactory<Value> roleFactory)
+      : base(frame, roleFactory) => myType = type;
+
+    public override IMetadataTypeLite DeclaredType => null;
+
+    public override string DefaultName => myType.FullName;
+
+    public override ValueOriginKind OriginKind => ValueOriginKind.Other;
+
+    public override bool IsWriteable => false;
+
+    public override Value GetValue(IValueFetchOptions options) => myType.GetTypeObject();
+
+    public override void SetValue(Value value, IValueFetchOptions options) => throw new System.InvalidOperationException("The type object is read-only");
+  }
 }

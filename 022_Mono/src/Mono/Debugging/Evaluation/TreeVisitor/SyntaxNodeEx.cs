@@ -4,7 +4,9 @@ using JetBrains.Annotations;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp;
 using Microsoft.CodeAnalysis.CSharp.Syntax;
+using Mono.Debugging.Client;
 using Mono.Debugging.Client.CallStacks;
+using Mono.Debugging.Evaluation.TypeResolution;
 using TypeSystem;
 
 namespace Mono.Debugging.Evaluation.TreeVisitor
@@ -47,10 +49,17 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
         default:
         {
           var name = GetName(type, frame, out var arguments);
-          return name == null || arguments.Any(x => x == null) ? null : frame.GetType(name, arguments.ToArray());
+          if (name == null || arguments.Any(x => x == null))
+            return null;
+          return frame.GetType(name, arguments.ToArray()) ?? (GetFullName<TValue>(frame, name) is { } fullName ? frame.GetType(fullName, arguments.ToArray()) : null);
         }
       }
     }
+
+    /// <summary>The full name of the type that a name names in the namespaces the frame's expressions see, as the session's type resolver finds it.</summary>
+    [CanBeNull]
+    private static string GetFullName<TValue>([NotNull] IStackFrame frame, [NotNull] string name) where TValue : class =>
+      ((DebuggerSession<TValue>)frame.DebuggerSession).GetComponent<IEvaluatorTypeResolver>().Resolve(frame, frame.DebuggerSession.EvaluationOptions, name, null);
 
     /// <summary>The CLR name of the simple or generic name (<c>List`1</c>), with its type arguments resolved.</summary>
     [NotNull]
