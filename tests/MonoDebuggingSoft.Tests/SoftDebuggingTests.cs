@@ -127,6 +127,10 @@ public sealed class SoftDebuggingTests : IDisposable
     // An array's element, by its index.
     Assert.Equal(2, Evaluate("numbers[1]"));
 
+    // Type objects, names through the frame's namespaces and the method's usings, static properties.
+    Assert.Equal("Program", Evaluate("typeof(Program).Name"));
+    Assert.Equal(true, Evaluate("Thread.CurrentThread.ManagedThreadId > 0"));
+
     RunToEnd();
   }
 
