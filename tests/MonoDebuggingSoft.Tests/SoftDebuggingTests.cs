@@ -123,6 +123,12 @@ public sealed class SoftDebuggingTests : IDisposable
     Assert.Equal(12, Evaluate("numbers.Length * 5 + sum + number * 2"));
     Assert.Equal("1!", Evaluate("number.ToString() + \"!\""));
     Assert.Equal(2, Evaluate("(number + 99).ToString().Substring(1).Length"));
+
+    // Object's methods on a boxed receiver, a boxed argument, a constructor by its arguments, a decimal.
+    Assert.Equal("Int32", Evaluate("number.GetType().Name"));
+    Assert.Equal("a1", Evaluate("string.Concat(\"a\", number)"));
+    Assert.Equal(2, Evaluate("new System.Text.StringBuilder(\"ab\").Length"));
+    Assert.Equal(1.5, Evaluate("decimal.ToDouble(1.5m)"));
     RunToEnd();
   }
 

@@ -16,8 +16,9 @@ namespace Mono.Debugging.Soft.RuntimeInvocation
 {
   /// <summary>
   /// Finds the method of the virtual machine that a call of the evaluated expression names: among
-  /// the methods of the owner type (and its bases) with the name, those whose parameters take the
-  /// arguments, the one whose parameter types match the arguments' the most exactly. The methods
+  /// the methods of the owner type (and its bases, an override standing for the base's method it
+  /// overrides) with the name, those whose parameters take the arguments, the one whose parameter
+  /// types match the arguments' the most exactly. The methods
   /// of a type are read from the runtime once per app domain, until the domain loads an assembly.
   /// </summary>
   [DebuggerSessionComponent(typeof(SoftDebuggerType))]
@@ -42,7 +43,7 @@ namespace Mono.Debugging.Soft.RuntimeInvocation
 
     public ResolutionResult<TypeMirror, MethodMirror> ResolveOwnMethod(IStackFrame stackFrame, string methodName, IReifiedType ownerType,
       IReifiedType[] invocationGenericTypeArgs, IReifiedType[] argTypes, BindingFlags flags) =>
-      Resolve(Mirror(ownerType), methodName, false, invocationGenericTypeArgs, argTypes, flags);
+      Resolve(Mirror(ownerType), methodName, true, invocationGenericTypeArgs, argTypes, flags);
 
     /// <summary>The static methods with the name marked as extensions, of the receiver's type and its bases, whose first parameter takes the receiver.</summary>
     public ResolutionResult<TypeMirror, MethodMirror> ResolveExtensionMethod(IStackFrame stackFrame, string methodName, IReifiedType receiverType,
@@ -96,8 +97,10 @@ namespace Mono.Debugging.Soft.RuntimeInvocation
     {
       var isStatic = (flags & BindingFlags.Static) != 0;
       var isInstance = (flags & BindingFlags.Instance) != 0;
+      var signatures = new HashSet<string>();
       var candidates = (withBaseTypes ? BaseTypes(owner) : new[] { owner })
-        .SelectMany(x => GetMethods(x).Where(m => m.Name == name && (m.IsStatic ? isStatic : isInstance)).Select(m => ResolutionMethodInfo.Create(m, x)))
+        .SelectMany(x => GetMethods(x).Where(m => m.Name == name && (m.IsStatic ? isStatic : isInstance) && signatures.Add(Signature(m)))
+          .Select(m => ResolutionMethodInfo.Create(m, x)))
         .ToList();
       return ResolveFromCandidateList(null, invocationGenericTypeArgs, argTypes, candidates);
     }
@@ -124,6 +127,10 @@ namespace Mono.Debugging.Soft.RuntimeInvocation
       }
       return score;
     }
+
+    /// <summary>A method's parameter types and type parameter count: an override has those of the base's method it stands for.</summary>
+    private static string Signature([NotNull] MethodMirror method) =>
+      string.Join(",", method.GetParameters().Select(x => x.ParameterType.Id)) + "`" + (method.IsGenericMethod ? method.GetGenericArguments().Length : 0);
 
     private static bool IsSame([NotNull] TypeMirror left, [NotNull] TypeMirror right) => left.Id == right.Id && left.VirtualMachine == right.VirtualMachine;
 

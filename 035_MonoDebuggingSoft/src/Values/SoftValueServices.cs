@@ -15,8 +15,11 @@ using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Values;
 using Mono.Debugging.Client.Values.Render;
 using Mono.Debugging.Commons.Values.ValueRoles;
+using Mono.Debugging.Evaluation.OverloadResolution;
+using Mono.Debugging.Evaluation.RuntimeInvocation;
 using Mono.Debugging.Soft.CallStacks;
 using Mono.Debugging.Soft.MetadataLite.SoftMetadataLite;
+using Mono.Debugging.Soft.RuntimeInvocation;
 using Mono.Debugging.Soft.TypeSystem;
 using Mono.Debugging.Soft.Values.ValueRoles;
 using TypeSystem;
@@ -42,6 +45,7 @@ namespace Mono.Debugging.Soft.Values
     }
 
     [Injected] public IEnumerable<IChildrenRenderer<Value>> ChildrenRenderers { get; protected internal set; }
+    [Injected] public SoftDebuggerMethodResolver MethodResolver { get; protected internal set; }
 
     public IValueRoleFactory<Value> RoleFactory => this;
     public IValueFactory<Value> ValueFactory => this;
@@ -68,7 +72,9 @@ namespace Mono.Debugging.Soft.Values
 
     public bool IsValid(Value value) => value is not ObjectMirror { IsCollected: true };
 
-    public Value CreatePrimitive(IStackFrame frame, IValueFetchOptions options, object value) => VirtualMachine(frame).CreateValue(value);
+    /// <summary>A primitive value; a decimal, which the evaluator reads as a literal's primitive too, is a struct made in the debuggee.</summary>
+    public Value CreatePrimitive(IStackFrame frame, IValueFetchOptions options, object value) =>
+      value is decimal d ? CreateDecimal(frame, options, d) : VirtualMachine(frame).CreateValue(value);
 
     public Value CreateString(IStackFrame frame, IValueFetchOptions options, string s) => frame.GetSoftFrame().Domain.CreateString(s);
 
@@ -90,9 +96,10 @@ namespace Mono.Debugging.Soft.Values
     public Value CreateObjectWithConstructorIfNeeded(IStackFrame stackFrame, IEvaluationOptions options, IMetadataTypeLite type, Value[] args)
     {
       var mirror = ((SoftMetadataTypeLite)type).Mirror;
-      var constructor = mirror.GetMethods().FirstOrDefault(x => x.Name == ".ctor" && x.GetParameters().Length == args.Length)
-                        ?? throw new InvalidOperationException($"{type.FullName} has no constructor of {args.Length} arguments");
-      return mirror.NewInstance(stackFrame.GetSoftFrame().Thread, constructor, args, InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded);
+      var resolution = MethodResolver.ResolveConstructor(stackFrame, myTypeUniverse.GetReifiedType(mirror),
+        args.Select(x => x is PrimitiveValue { Value: null } ? null : myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)GetValueType(x)).Mirror)).ToArray());
+      var constructor = ((ResolutionResult<TypeMirror, MethodMirror>)resolution.ThrowIfFailed()).SelectedCandidate.Method;
+      return mirror.NewInstance(stackFrame.GetSoftFrame().Thread, constructor, Box(stackFrame, constructor, args), InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded);
     }
 
     public Value CreateByteArray(IStackFrame frame, IValueFetchOptions options, byte[] values)
@@ -102,12 +109,13 @@ namespace Mono.Debugging.Soft.Values
       return array;
     }
 
-    /// <summary>A decimal made in the debuggee from its four 32-bit parts.</summary>
+    /// <summary>A decimal made in the debuggee from its 96-bit integer's three parts, its sign and its scale.</summary>
     public Value CreateDecimal(IStackFrame frame, IValueFetchOptions options, decimal d)
     {
       var parts = decimal.GetBits(d);
       var type = Corlib(frame).GetType("System.Decimal").ToLite();
-      return CreateObjectWithConstructorIfNeeded(frame, (IEvaluationOptions)options, type, parts.Select(x => CreatePrimitive(frame, options, x)).ToArray());
+      var args = new object[] { parts[0], parts[1], parts[2], parts[3] < 0, (byte)(parts[3] >> 16) };
+      return CreateObjectWithConstructorIfNeeded(frame, (IEvaluationOptions)options, type, args.Select(x => CreatePrimitive(frame, options, x)).ToArray());
     }
 
     public IMetadataTypeLite GetValueType(Value value) => value switch
@@ -127,6 +135,9 @@ namespace Mono.Debugging.Soft.Values
       if (methodTypeArguments.Length > 0)
         mirror = mirror.MakeGenericMethod(methodTypeArguments.Select(x => ((SoftMetadataTypeLite)x).Mirror).ToArray());
       const InvokeOptions invokeOptions = InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded;
+      arguments = Box(frame, mirror, arguments);
+      if (thisObject is PrimitiveValue or StructMirror && !mirror.IsStatic && IsBoxedBy(mirror.DeclaringType))
+        thisObject = frame.GetSoftFrame().Domain.CreateBoxedValue(thisObject);
       return thisObject switch
       {
         ObjectMirror objectMirror => objectMirror.InvokeMethod(thread, mirror, arguments, invokeOptions),
@@ -135,6 +146,18 @@ namespace Mono.Debugging.Soft.Values
         _ => ((SoftMetadataTypeLite)constructedType).Mirror.InvokeMethod(thread, mirror, arguments, invokeOptions)
       };
     }
+
+    /// <summary>The arguments, each value-type value passed to a parameter of a reference type boxed in the debuggee.</summary>
+    private static Value[] Box(IStackFrame frame, MethodMirror method, Value[] arguments)
+    {
+      var parameters = method.GetParameters();
+      return arguments.Select((x, i) => x is PrimitiveValue { Value: not null } or StructMirror && i < parameters.Length && IsBoxedBy(parameters[i].ParameterType)
+        ? frame.GetSoftFrame().Domain.CreateBoxedValue(x)
+        : x).ToArray();
+    }
+
+    /// <summary>Whether a value-type value is boxed to be of the type: Object, ValueType, Enum and the interfaces.</summary>
+    private static bool IsBoxedBy(TypeMirror type) => type.IsInterface || type.FullName is "System.Object" or "System.ValueType" or "System.Enum";
 
     public IValueEntity GetValueStubForException(Exception exception, string name, IStackFrame frame) => throw exception;
 
