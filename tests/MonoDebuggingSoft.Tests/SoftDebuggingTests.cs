@@ -131,6 +131,13 @@ public sealed class SoftDebuggingTests : IDisposable
     Assert.Equal("Program", Evaluate("typeof(Program).Name"));
     Assert.Equal(true, Evaluate("Thread.CurrentThread.ManagedThreadId > 0"));
 
+    // Object's methods on a boxed receiver, a boxed argument, a constructor by its arguments, a decimal.
+    Assert.Equal("Int32", Evaluate("number.GetType().Name"));
+    Assert.Equal("System.Int32[]", Evaluate("numbers.ToString()"));
+    Assert.Equal("a1", Evaluate("string.Concat(\"a\", number)"));
+    Assert.Equal(2, Evaluate("new System.Text.StringBuilder(\"ab\").Length"));
+    Assert.Equal(1.5, Evaluate("decimal.ToDouble(1.5m)"));
+
     RunToEnd();
   }
 
