@@ -23,6 +23,7 @@ using Mono.Debugging.Client;
 using Mono.Debugging.Client.DebuggerOptions;
 using Mono.Debugging.Client.Values;
 using Mono.Debugging.Client.Values.Render;
+using Mono.Debugging.Evaluation;
 using Mono.Debugging.Soft;
 using Mono.Debugging.Soft.Steppers;
 using Threading;
@@ -82,7 +83,7 @@ else
   }
   catch (Exception e)
   {
-    Console.WriteLine($"{args[2]}: {e.Message}");
+    Console.WriteLine($"{args[2]}: {(e is EvaluatorException ? "" : e.GetType().Name + ": ")}{e.Message}");
   }
   stop = null;
   session.GetComponent<SoftStepper>().StepOver(thread);
