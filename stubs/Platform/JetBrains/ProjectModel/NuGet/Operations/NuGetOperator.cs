@@ -1,12 +1,12 @@
 // Stand-in for the vendor platform's NuGetOperator, which runs the solution's package operations
-// one at a time and tells when each has finished. Custom operations run for real; restore, install
-// and uninstall run with the SDK's `dotnet` (restore, add and remove package; the project whose file
-// the SDK changed is reloaded, as the platform reloads a project whose file changed; after a removal
-// the post-uninstall operations run with the packages each project had before it); the reason of an
-// operation is logged, and its reporter is current while it runs (cancelling it stops the
-// operations that wait); after each, the assets files that were read may have changed. A custom
-// action waits for the operations before it. Updating all packages of a project needs NuGet's package-management
-// engine, which no registry serves, so it refuses.
+// one at a time and tells when each has finished. Custom operations run for real; restore, install,
+// update and uninstall run with the SDK's `dotnet` (restore, add and remove package; updating all
+// packages of a project adds each package it references anew, at the newest version of the sources;
+// the project whose file the SDK changed is reloaded, as the platform reloads a project whose file
+// changed; after a removal the post-uninstall operations run with the packages each project had
+// before it); the SDK's processes end with the solution. The reason of an operation is logged, and
+// its reporter is current while it runs (cancelling it stops the operations that wait); after each,
+// the assets files that were read may have changed. A custom action waits for the operations before it.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -85,12 +85,15 @@ namespace JetBrains.ProjectModel.NuGet.Operations
 
     /// <summary>Adds a reference to the newest version of the package (a prerelease where the context allows) to the project.</summary>
     public Task<NuGetOperationAggregatedResult> InstallLatestAsync(IProject project, string packageId, ResolutionContext resolutionContext, NuGetFeedContext feedContext) =>
-      RunAsync($"Install {packageId} into {project.Name}", () =>
-        ChangeProject(project, new[] { "add", project.ProjectFileLocation.FullPath, "package", packageId }
-          .Concat(resolutionContext.IncludePrerelease ? new[] { "--prerelease" } : Array.Empty<string>()).Concat(Sources(feedContext)).ToArray()));
+      RunAsync($"Install {packageId} into {project.Name}", () => AddLatest(project, packageId, resolutionContext, feedContext));
 
+    /// <summary>Brings each package that the project references to its newest version in the sources (a prerelease where the context allows).</summary>
     public Task<NuGetOperationAggregatedResult> UpdateAllInProjectAsync(IProject project, ResolutionContext resolutionContext, NuGetFeedContext feedContext) =>
-      throw NoEngine("update the packages");
+      RunAsync($"Update the packages of {project.Name}", () =>
+      {
+        foreach (var packageId in myTracker.GetInstalledPackages(project).Select(r => r.PackageIdentity.Id).Distinct(StringComparer.OrdinalIgnoreCase).ToList())
+          AddLatest(project, packageId, resolutionContext, feedContext);
+      });
 
     /// <summary>Removes the project's reference to the package, then runs the post-uninstall operations.</summary>
     public Task<NuGetOperationAggregatedResult> UninstallAsync(IProject project, string packageId, UninstallationContext uninstallationContext = null) =>
@@ -106,6 +109,10 @@ namespace JetBrains.ProjectModel.NuGet.Operations
 
     internal static NotSupportedException NoEngine(string what) =>
       new NotSupportedException($"Cannot {what}: NuGet's package-management engine is not part of this build.");
+
+    private void AddLatest(IProject project, string packageId, ResolutionContext resolutionContext, NuGetFeedContext feedContext) =>
+      ChangeProject(project, new[] { "add", project.ProjectFileLocation.FullPath, "package", packageId }
+        .Concat(resolutionContext.IncludePrerelease ? new[] { "--prerelease" } : Array.Empty<string>()).Concat(Sources(feedContext)).ToArray());
 
     // The SDK's `add package` takes one source option: several sources go in it separated by semicolons.
     private static string[] Sources(NuGetFeedContext feedContext) =>
@@ -146,6 +153,9 @@ namespace JetBrains.ProjectModel.NuGet.Operations
       foreach (var argument in arguments) start.ArgumentList.Add(argument);
       start.Environment["DOTNET_CLI_TELEMETRY_OPTOUT"] = "1";
       using var process = Process.Start(start)!;
+      // A process still running when the solution closes (a restore on startup at shutdown) ends with it, with what it started.
+      using var running = myLifetime.CreateNested();
+      running.Lifetime.OnTermination(() => { if (!process.HasExited) process.Kill(true); });
       var errors = process.StandardError.ReadToEndAsync();
       var output = process.StandardOutput.ReadToEnd();
       process.WaitForExit();
