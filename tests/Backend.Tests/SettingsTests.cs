@@ -199,7 +199,8 @@ public class SettingsTests
     System.Collections.Generic.List<string> Categories(JetBrains.Rider.Model.SettingsHelperSessionModel session)
     {
       scheduler.Queue(() => model.Session.Value = session);
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.IsBound, System.TimeSpan.FromSeconds(30));
+      // The session counts as bound once its own binding is done, its calls' included (IsBound holds from the start of it).
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.IsBoundProperty.Value, System.TimeSpan.FromSeconds(30));
       return Call(session.GetAvailableSettingsCategory, JetBrains.Core.Unit.Instance).Select(category => category.Name).ToList();
     }
     var export = new JetBrains.Rider.Model.ExportSessionModel();
