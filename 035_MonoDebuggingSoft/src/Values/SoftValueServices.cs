@@ -85,8 +85,9 @@ namespace Mono.Debugging.Soft.Values
       var array = Corlib(frame).GetType("System.Array");
       var createInstance = array.GetMethods().First(x => x.Name == "CreateInstance" && x.GetParameters() is { Length: 2 } parameters &&
                                                           parameters[1].ParameterType.FullName == "System.Int32");
-      return array.InvokeMethod(frame.GetSoftFrame().Thread, createInstance, new Value[] { ((SoftMetadataTypeLite)elementType).Mirror.GetTypeObject(), CreatePrimitive(frame, options, length) },
-        InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded);
+      var thread = frame.GetSoftFrame().Thread;
+      return Call(thread, () => array.InvokeMethod(thread, createInstance, new Value[] { ((SoftMetadataTypeLite)elementType).Mirror.GetTypeObject(), CreatePrimitive(frame, options, length) },
+        InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded));
     }
 
     public Value CreateNullReference(IStackFrame frame, IValueFetchOptions options) => VirtualMachine(frame).CreateValue(null);
@@ -100,7 +101,8 @@ namespace Mono.Debugging.Soft.Values
       var resolution = MethodResolver.ResolveConstructor(stackFrame, myTypeUniverse.GetReifiedType(mirror),
         args.Select(x => x is PrimitiveValue { Value: null } ? null : myTypeUniverse.GetReifiedType(((SoftMetadataTypeLite)GetValueType(x)).Mirror)).ToArray());
       var constructor = ((ResolutionResult<TypeMirror, MethodMirror>)resolution.ThrowIfFailed()).SelectedCandidate.Method;
-      return mirror.NewInstance(stackFrame.GetSoftFrame().Thread, constructor, Box(stackFrame, constructor, args), InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded);
+      var thread = stackFrame.GetSoftFrame().Thread;
+      return Call(thread, () => mirror.NewInstance(thread, constructor, Box(stackFrame, constructor, args), InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded));
     }
 
     public Value CreateByteArray(IStackFrame frame, IValueFetchOptions options, byte[] values)
@@ -139,13 +141,30 @@ namespace Mono.Debugging.Soft.Values
       arguments = Box(frame, mirror, arguments);
       if (thisObject is PrimitiveValue or StructMirror && !mirror.IsStatic && IsBoxedBy(mirror.DeclaringType))
         thisObject = frame.GetSoftFrame().Domain.CreateBoxedValue(thisObject);
-      return thisObject switch
+      return Call(thread, () => thisObject switch
       {
         ObjectMirror objectMirror => objectMirror.InvokeMethod(thread, mirror, arguments, invokeOptions),
         StructMirror structMirror => structMirror.InvokeMethod(thread, mirror, arguments, invokeOptions),
         PrimitiveValue primitive when !mirror.IsStatic => primitive.InvokeMethod(thread, mirror, arguments, invokeOptions),
         _ => ((SoftMetadataTypeLite)constructedType).Mirror.InvokeMethod(thread, mirror, arguments, invokeOptions)
-      };
+      });
+    }
+
+    /// <summary>
+    /// A call in the thread. The runtime answers a call before the thread is suspended again, and reads no frame values of a
+    /// thread that is not; so the thread's frames, which the call drops, are fetched again, which the runtime answers only
+    /// once the thread is suspended, before a frame is read.
+    /// </summary>
+    private static Value Call(ThreadMirror thread, Func<Value> call)
+    {
+      try
+      {
+        return call();
+      }
+      finally
+      {
+        thread.GetFrames();
+      }
     }
 
     /// <summary>The arguments, each value-type value passed to a parameter of a reference type boxed in the debuggee.</summary>
