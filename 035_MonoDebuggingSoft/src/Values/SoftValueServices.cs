@@ -21,6 +21,7 @@ using Mono.Debugging.Soft.CallStacks;
 using Mono.Debugging.Soft.MetadataLite.SoftMetadataLite;
 using Mono.Debugging.Soft.RuntimeInvocation;
 using Mono.Debugging.Soft.TypeSystem;
+using Mono.Debugging.Soft.Utils;
 using Mono.Debugging.Soft.Values.ValueRoles;
 using TypeSystem;
 using TypeSystem.KnownTypes;
@@ -139,8 +140,8 @@ namespace Mono.Debugging.Soft.Values
         mirror = mirror.MakeGenericMethod(methodTypeArguments.Select(x => ((SoftMetadataTypeLite)x).Mirror).ToArray());
       const InvokeOptions invokeOptions = InvokeOptions.DisableBreakpoints | InvokeOptions.SingleThreaded;
       arguments = Box(frame, mirror, arguments);
-      if (thisObject is PrimitiveValue or StructMirror && !mirror.IsStatic && IsBoxedBy(mirror.DeclaringType))
-        thisObject = frame.GetSoftFrame().Domain.CreateBoxedValue(thisObject);
+      if (!mirror.IsStatic && IsBoxedBy(mirror.DeclaringType))
+        thisObject = thisObject.BoxIfNeeded(frame, (SoftDebuggerSession)frame.DebuggerSession);
       return Call(thread, () => thisObject switch
       {
         ObjectMirror objectMirror => objectMirror.InvokeMethod(thread, mirror, arguments, invokeOptions),
@@ -171,8 +172,8 @@ namespace Mono.Debugging.Soft.Values
     private static Value[] Box(IStackFrame frame, MethodMirror method, Value[] arguments)
     {
       var parameters = method.GetParameters();
-      return arguments.Select((x, i) => x is PrimitiveValue { Value: not null } or StructMirror && i < parameters.Length && IsBoxedBy(parameters[i].ParameterType)
-        ? frame.GetSoftFrame().Domain.CreateBoxedValue(x)
+      return arguments.Select((x, i) => i < parameters.Length && IsBoxedBy(parameters[i].ParameterType)
+        ? x.BoxIfNeeded(frame, (SoftDebuggerSession)frame.DebuggerSession)
         : x).ToArray();
     }
 
