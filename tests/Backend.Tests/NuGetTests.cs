@@ -43,11 +43,11 @@ public class NuGetTests
 
   // Opens the folder in a backend composed in this process, with a test IDE on the protocol, and
   // hands the IDE's side of the opened solution and the backend's solution to the call.
-  private static void WithIde(string folder, System.Action<Lifetime, Solution, ISolution> call)
+  private void WithIde(string folder, System.Action<Lifetime, Solution, ISolution> call)
   {
     using var definition = Lifetime.Define();
     var lifetime = definition.Lifetime;
-    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var scheduler = myIde = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
     var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
     var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
     Solution ideSolution = null;
@@ -55,6 +55,20 @@ public class NuGetTests
     var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
     Assert.True(SpinWait.SpinUntil(() => ideSolution != null, System.TimeSpan.FromSeconds(30)));
     call(lifetime, ideSolution, solution);
+  }
+
+  private IScheduler myIde;
+
+  // The IDE's models change on the IDE's thread: they are read there.
+  private T OnIde<T>(System.Func<T> read)
+  {
+    var value = new System.Threading.Tasks.TaskCompletionSource<T>();
+    myIde.Queue(() =>
+    {
+      try { value.SetResult(read()); }
+      catch (System.Exception e) { value.SetException(e); }
+    });
+    return value.Task.Result;
   }
 
   // The backend answers on its main thread, which is the test's thread: it runs while the answer is awaited.
@@ -116,8 +130,8 @@ public class NuGetTests
     {
       var projects = ide.GetNuGetHost().NuGetProjectModel.Projects;
       Assert.True(Ask(lifetime, ide.GetNuGetHost().Restore, new RdNuGetRestoreRequest(RdNuGetNotificationMode.Data, RdNuGetRestoreStrategy.FromDotNet7), 120));
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !projects.Values.Any(p => p.ImplicitReferences.Count > 0), System.TimeSpan.FromSeconds(30));
-      var project = Assert.Single(projects.Values);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !OnIde(() => projects.Values.Any(p => p.ImplicitReferences.Count > 0)), System.TimeSpan.FromSeconds(30));
+      var project = Assert.Single(OnIde(() => projects.Values.ToList()));
       Assert.True(project.IsIntegrated);
       Assert.Equal("Demo.Lib", Assert.Single(project.References).Id);
       var implicitReference = Assert.Single(project.ImplicitReferences);
@@ -253,8 +267,8 @@ public class NuGetTests
     {
       var project = solution.GetAllProjects().Single();
       var view = ide.GetProjectModelView().Items;
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !view.Values.Any(item => item.Name == "App"), System.TimeSpan.FromSeconds(30));
-      var projectId = view.Single(item => item.Value.Name == "App").Key;
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !OnIde(() => view.Values.Any(item => item.Name == "App")), System.TimeSpan.FromSeconds(30));
+      var projectId = OnIde(() => view.Single(item => item.Value.Name == "App").Key);
       void Run(System.Threading.Tasks.Task operation)
       {
         JetBrains.Threading.JetDispatcher.RunOrSleep(() => !operation.IsCompleted, System.TimeSpan.FromSeconds(120));
@@ -268,8 +282,8 @@ public class NuGetTests
       Assert.Equal(new RdPackageIdentity("Demo.Lib", "1.2.3"), direct.Identity);
       Assert.True(Installed());
       var references = ide.GetNuGetHost().NuGetProjectModel.Projects;
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !references.Values.Any(p => p.References.Count > 0), System.TimeSpan.FromSeconds(30));
-      Assert.Equal("Demo.Lib", Assert.Single(Assert.Single(references.Values).References).Id);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !OnIde(() => references.Values.Any(p => p.References.Count > 0)), System.TimeSpan.FromSeconds(30));
+      Assert.Equal("Demo.Lib", Assert.Single(Assert.Single(OnIde(() => references.Values.ToList())).References).Id);
 
       Run(solution.GetComponent<NuGetOperator>().UninstallAsync(project, "Demo.Lib"));
       Assert.Empty(Ask(lifetime, ide.GetNuGetHost().InstalledPackages, projectId).Direct);
