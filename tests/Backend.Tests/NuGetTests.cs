@@ -59,18 +59,6 @@ public class NuGetTests
 
   private IScheduler myIde;
 
-  // The IDE's models change on the IDE's thread: they are read there.
-  private T OnIde<T>(System.Func<T> read)
-  {
-    var value = new System.Threading.Tasks.TaskCompletionSource<T>();
-    myIde.Queue(() =>
-    {
-      try { value.SetResult(read()); }
-      catch (System.Exception e) { value.SetException(e); }
-    });
-    return value.Task.Result;
-  }
-
   // The backend answers on its main thread, which is the test's thread: it runs while the answer is awaited.
   private static TRes Ask<TReq, TRes>(Lifetime lifetime, IRdEndpoint<TReq, TRes> call, TReq request, int seconds = 30)
   {
@@ -130,8 +118,8 @@ public class NuGetTests
     {
       var projects = ide.GetNuGetHost().NuGetProjectModel.Projects;
       Assert.True(Ask(lifetime, ide.GetNuGetHost().Restore, new RdNuGetRestoreRequest(RdNuGetNotificationMode.Data, RdNuGetRestoreStrategy.FromDotNet7), 120));
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !OnIde(() => projects.Values.Any(p => p.ImplicitReferences.Count > 0)), System.TimeSpan.FromSeconds(30));
-      var project = Assert.Single(OnIde(() => projects.Values.ToList()));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !myIde.OnIde(() => projects.Values.Any(p => p.ImplicitReferences.Count > 0)), System.TimeSpan.FromSeconds(30));
+      var project = Assert.Single(myIde.OnIde(() => projects.Values.ToList()));
       Assert.True(project.IsIntegrated);
       Assert.Equal("Demo.Lib", Assert.Single(project.References).Id);
       var implicitReference = Assert.Single(project.ImplicitReferences);
@@ -267,8 +255,8 @@ public class NuGetTests
     {
       var project = solution.GetAllProjects().Single();
       var view = ide.GetProjectModelView().Items;
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !OnIde(() => view.Values.Any(item => item.Name == "App")), System.TimeSpan.FromSeconds(30));
-      var projectId = OnIde(() => view.Single(item => item.Value.Name == "App").Key);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !myIde.OnIde(() => view.Values.Any(item => item.Name == "App")), System.TimeSpan.FromSeconds(30));
+      var projectId = myIde.OnIde(() => view.Single(item => item.Value.Name == "App").Key);
       void Run(System.Threading.Tasks.Task operation)
       {
         JetBrains.Threading.JetDispatcher.RunOrSleep(() => !operation.IsCompleted, System.TimeSpan.FromSeconds(120));
@@ -282,8 +270,8 @@ public class NuGetTests
       Assert.Equal(new RdPackageIdentity("Demo.Lib", "1.2.3"), direct.Identity);
       Assert.True(Installed());
       var references = ide.GetNuGetHost().NuGetProjectModel.Projects;
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !OnIde(() => references.Values.Any(p => p.References.Count > 0)), System.TimeSpan.FromSeconds(30));
-      Assert.Equal("Demo.Lib", Assert.Single(Assert.Single(OnIde(() => references.Values.ToList())).References).Id);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !myIde.OnIde(() => references.Values.Any(p => p.References.Count > 0)), System.TimeSpan.FromSeconds(30));
+      Assert.Equal("Demo.Lib", Assert.Single(Assert.Single(myIde.OnIde(() => references.Values.ToList())).References).Id);
 
       Run(solution.GetComponent<NuGetOperator>().UninstallAsync(project, "Demo.Lib"));
       Assert.Empty(Ask(lifetime, ide.GetNuGetHost().InstalledPackages, projectId).Direct);
