@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using JetBrains.Core;
 using JetBrains.MelbeTra.ExternalSources.AssemblyExplorer.ExplorerNodesModel.Nodes;
 using JetBrains.Rd.Tasks;
@@ -37,12 +36,7 @@ public class AssemblyDiffTests
       var tree = new RdAssemblyDiffTree(new AssemblyDiffLocations(old, current));
       scheduler.Queue(() => model.Trees[1] = tree);
       // The IDE's copy of the items is read on the protocol's thread, which changes it.
-      List<KeyValuePair<int, RdAssemblyDiffItem>> Items(int? parent)
-      {
-        var items = new TaskCompletionSource<List<KeyValuePair<int, RdAssemblyDiffItem>>>();
-        scheduler.Queue(() => items.SetResult(tree.Items.Where(item => item.Value.Item.ParentId == parent).ToList()));
-        return items.Task.Result;
-      }
+      List<KeyValuePair<int, RdAssemblyDiffItem>> Items(int? parent) => scheduler.OnIde(() => tree.Items.Where(item => item.Value.Item.ParentId == parent).ToList());
       string Text(RdAssemblyDiffItem item) => item.Item.Descriptor is RdAssemblyExplorerItemDescriptor descriptor ? string.Concat(descriptor.Text.Parts.Select(part => part.Text)) : "";
       SpinWait.SpinUntil(() => Items(null).Count == 1, TimeSpan.FromSeconds(20));
       var root = Items(null).Single().Key;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using JetBrains.Core;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
@@ -23,12 +22,8 @@ public class AssemblyExplorerTests
       var model = solution.GetAssemblyExplorerModel();
       string Text(RdAssemblyExplorerItem item) => item.Descriptor is RdAssemblyExplorerItemDescriptor descriptor ? string.Concat(descriptor.Text.Parts.Select(part => part.Text)) : "";
       // The IDE's copy of the items is read on the protocol's thread, which changes it.
-      List<(int Id, string Text)> Children(int? parent)
-      {
-        var items = new TaskCompletionSource<List<KeyValuePair<int, RdAssemblyExplorerItem>>>();
-        scheduler.Queue(() => items.SetResult(model.Items.ToList()));
-        return items.Task.Result.Where(item => item.Value.ParentId == parent).Select(item => (item.Key, Text(item.Value))).ToList();
-      }
+      List<(int Id, string Text)> Children(int? parent) =>
+        scheduler.OnIde(() => model.Items.ToList()).Where(item => item.Value.ParentId == parent).Select(item => (item.Key, Text(item.Value))).ToList();
       (int Id, string Text) WaitFor(int? parent, string prefix)
       {
         (int, string) found = default;

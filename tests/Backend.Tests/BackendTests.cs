@@ -43,7 +43,7 @@ public class BackendTests
     using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => shellModel.Connected.Value, TimeSpan.FromSeconds(60)), "the backend did not connect");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => shellModel.Connected.Value), TimeSpan.FromSeconds(60)), "the backend did not connect");
       scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
       Assert.True(backend.WaitForExit(60_000), "the backend did not shut down");
       Assert.Equal(0, backend.ExitCode);
@@ -55,8 +55,8 @@ public class BackendTests
   }
 
   // Starts the backend on a solution folder, with the IDE's models, and waits until the solution
-  // is open and its documents are ready; the IDE's action then runs on its protocol thread. Options
-  // are more arguments of the backend's command line.
+  // is open and its documents are ready; the IDE's action then runs, and reads the IDE's models on
+  // the protocol's thread (the scheduler it gets). Options are more arguments of the backend's command line.
   internal static T WithOpenSolution<T>(string folder, Func<Solution, IScheduler, T> ide, params string[] options) =>
     WithOpenSolution(folder, (_, solution, scheduler) => ide(solution, scheduler), options);
 
@@ -96,11 +96,11 @@ public class BackendTests
   public void OpensTheSolutionFolderOfItsCommandLine()
   {
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
-    var paths = WithOpenSolution(folder, (solution, _) =>
+    var paths = WithOpenSolution(folder, (solution, scheduler) =>
     {
       var specialPaths = solution.GetDiagnosticsModel().SpecialPaths;
-      SpinWait.SpinUntil(() => specialPaths.ContainsKey("SolutionCacheFolder"), TimeSpan.FromSeconds(10));
-      return specialPaths.Keys.ToList();
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => specialPaths.ContainsKey("SolutionCacheFolder")), TimeSpan.FromSeconds(10));
+      return scheduler.OnIde(() => specialPaths.Keys.ToList());
     });
     Assert.Contains("SolutionCacheFolder", paths);
     Assert.Contains("JetLogs", paths);
@@ -141,11 +141,11 @@ public class BackendTests
     Directory.CreateDirectory(Path.Combine(folder, "Lib"));
     File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><UserSecretsId>lib-secrets</UserSecretsId></PropertyGroup></Project>");
-    var items = WithOpenSolution(folder, (solution, _) =>
+    var items = WithOpenSolution(folder, (solution, scheduler) =>
     {
       var view = solution.GetProjectModelView().Items;
-      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
-      return view.ToDictionary(item => item.Key, item => item.Value);
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => view.Count == 2), TimeSpan.FromSeconds(30));
+      return scheduler.OnIde(() => view.ToDictionary(item => item.Key, item => item.Value));
     });
     var solutionItem = Assert.Single(items, item => item.Value.ParentId == 0);
     var project = Assert.Single(items, item => item.Value.ParentId == solutionItem.Key).Value;
@@ -163,11 +163,11 @@ public class BackendTests
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     File.WriteAllText(Path.Combine(folder, "App.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
-    var projects = WithOpenSolution(folder, (solution, _) =>
+    var projects = WithOpenSolution(folder, (solution, scheduler) =>
     {
       var runnable = solution.GetRunnableProjectsModel().Projects;
-      SpinWait.SpinUntil(() => runnable.HasValue && runnable.Value != null, TimeSpan.FromSeconds(30));
-      return runnable.Value;
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => runnable.HasValue && runnable.Value != null), TimeSpan.FromSeconds(30));
+      return scheduler.OnIde(() => runnable.Value);
     });
     var project = Assert.Single(projects);
     Assert.Equal("App", project.Name);
@@ -192,8 +192,8 @@ public class BackendTests
     using var backend = Process.Start("dotnet", new[] { HostDll, "/Port=" + wire.Port })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
-      Assert.Contains(Environment.Version.ToString(), shellModel.BackendRuntime.Value);
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => shellModel.Initialized.Value), TimeSpan.FromSeconds(60)), "the backend did not initialize");
+      Assert.Contains(Environment.Version.ToString(), scheduler.OnIde(() => shellModel.BackendRuntime.Value));
 
       var xml = Path.Combine(Directory.CreateTempSubdirectory("backend").FullName, "environment.xml");
       ((JetBrains.Rd.Tasks.IRdCall<string, JetBrains.Core.Unit>)shellModel.AnalyzeEnvironment).Sync(xml);
@@ -224,8 +224,8 @@ public class BackendTests
       using var backend = Process.Start(start)!;
       try
       {
-        Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
-        var filters = shellModel.VcxFilters.Value;
+        Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => shellModel.Initialized.Value), TimeSpan.FromSeconds(60)), "the backend did not initialize");
+        var filters = scheduler.OnIde(() => shellModel.VcxFilters.Value);
         scheduler.Queue(() => withIde(shellModel));
         return filters;
       }

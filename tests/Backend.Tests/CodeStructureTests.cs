@@ -30,8 +30,8 @@ public class CodeStructureTests
         solution.DocumentsOperationModel.GetRiderFocusesModel().FocusedTextControlsPerClient["Host"] = editorId;
         model.IsToolWindowVisible.Value = true;
       });
-      SpinWait.SpinUntil(() => model.Tree.HasValue && model.Tree.Value?.DocumentId != null, TimeSpan.FromSeconds(10));
-      return model.Tree.HasValue ? model.Tree.Value : null;
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => model.Tree.HasValue && model.Tree.Value?.DocumentId != null), TimeSpan.FromSeconds(10));
+      return scheduler.OnIde(() => model.Tree.HasValue ? model.Tree.Value : null);
     });
     Assert.Equal(new RdFileDocumentId(file), tree?.DocumentId);
     Assert.Equal("root", tree.Nodes[0].Text);

@@ -126,8 +126,8 @@ public class DatabaseTests
         lock (problems) problems.Add(problem);
         problemLifetime.OnTermination(() => { lock (problems) problems.Remove(problem); });
       }));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (problems) return problems.Count == 0; }, System.TimeSpan.FromMinutes(2));
-    var problem = Assert.IsType<SqlProjWorker::JetBrains.Rider.Model.RdSqlProjectProblem>(Assert.Single(problems));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => problems.Count == 0), System.TimeSpan.FromMinutes(2));
+    var problem = Assert.IsType<SqlProjWorker::JetBrains.Rider.Model.RdSqlProjectProblem>(Assert.Single(scheduler.OnIde(() => problems.ToList())));
     Assert.Equal((script, 46010, 1), (problem.Document, problem.ErrorCode, problem.Line));
   }
 }
