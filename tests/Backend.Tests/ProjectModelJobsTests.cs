@@ -314,7 +314,7 @@ public class ProjectModelJobsTests
     Assert.DoesNotContain("ProjectReference", File.ReadAllText(Path.Combine(folder, "App", "App.csproj")));
     Assert.Equal("App", Assert.Single(solution.GetAllProjects()).Name);
     Assert.Equal("Lib", Assert.Single(removed).Name);
-    Assert.Equal(Path.Combine(folder, "Lib"), Assert.Single(deleted));
+    Assert.Equal(Path.Combine(folder, "Lib"), Assert.Single(scheduler.OnIde(() => deleted.ToList())));
     Assert.False(Directory.Exists(Path.Combine(folder, "Lib")));
   }
 
@@ -390,12 +390,12 @@ public class ProjectModelJobsTests
     var model = ideSolution.GetEditProjectPropertiesModel();
 
     var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !(model.Sessions.TryGetValue(sessionId, out var session) && session.TabGroups.Any(g => g.Tabs.Count > 1)), TimeSpan.FromSeconds(30));
-    var tabs = model.Sessions[sessionId].TabGroups.First().Tabs;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => model.Sessions.TryGetValue(sessionId, out var session) && session.TabGroups.Any(g => g.Tabs.Count > 1)), TimeSpan.FromSeconds(30));
+    var tabs = scheduler.OnIde(() => model.Sessions[sessionId].TabGroups.First().Tabs.ToList());
     Assert.Equal(new[] { "General", "WiXSettings_Text" }, tabs.Select(t => t.Title));
     var wix = tabs[1];
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => wix.Content.Maybe.Value?.Sections.Count is null or 0, TimeSpan.FromSeconds(10));
-    Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, wix.Content.Value.Sections.Select(section => section.Title));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => wix.Content.Maybe.Value?.Sections.Count) is null or 0, TimeSpan.FromSeconds(10));
+    Assert.Equal(new[] { "AdditionalToolOptions_Caption", "Paths_SectionTitle" }, scheduler.OnIde(() => wix.Content.Value.Sections.ToList()).Select(section => section.Title));
   }
 
   // The project view of a WiX project: its references builder reads the project references and the
@@ -413,13 +413,13 @@ public class ProjectModelJobsTests
       "<ProjectReference Include=\"..\\App\\App.csproj\" /><WixExtension Include=\"UI\"><HintPath>\\ext\\UI.dll</HintPath></WixExtension>" +
       "<WixExtension Include=\"Util\"><HintPath>ext\\WixUtil.dll</HintPath></WixExtension></ItemGroup></Project>");
     using var definition = Lifetime.Define();
-    var (ideSolution, _, solution) = OpenWithIde(definition.Lifetime, folder);
+    var (ideSolution, scheduler, solution) = OpenWithIde(definition.Lifetime, folder);
     var items = ideSolution.GetProjectModelView().Items;
     var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
-    IEnumerable<string> Under(int parent) => items.Where(item => item.Value.ParentId == parent).Select(item => item.Value.Name).OrderBy(name => name);
-    int Id(int parent, string name) => items.Single(item => item.Value.ParentId == parent && item.Value.Name == name).Key;
+    IEnumerable<string> Under(int parent) => scheduler.OnIde(() => items.Where(item => item.Value.ParentId == parent).Select(item => item.Value.Name).OrderBy(name => name).ToList());
+    int Id(int parent, string name) => scheduler.OnIde(() => items.Single(item => item.Value.ParentId == parent && item.Value.Name == name).Key);
 
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !items.Values.Any(item => item.Name == "Dependencies"), TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => items.Values.Any(item => item.Name == "Dependencies")), TimeSpan.FromSeconds(30));
     var dependencies = Id(projectId, "Dependencies");
     Assert.Equal(new[] { "Projects", "WixProjectExtensionsFolder_Text" }, Under(dependencies));
     Assert.Equal(new[] { "App" }, Under(Id(dependencies, "Projects")));
@@ -444,17 +444,17 @@ public class ProjectModelJobsTests
     var model = ideSolution.GetEditProjectPropertiesModel();
 
     var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !(model.Sessions.TryGetValue(sessionId, out var opened) && opened.TabGroups.Any(g => g.Tabs.Any(t => t.Title == "Inspections" && t.Content.Maybe.HasValue))),
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => model.Sessions.TryGetValue(sessionId, out var opened) && opened.TabGroups.Any(g => g.Tabs.Any(t => t.Title == "Inspections" && t.Content.Maybe.HasValue))),
       TimeSpan.FromSeconds(30));
-    var session = model.Sessions[sessionId];
-    var tabs = session.TabGroups.First().Tabs;
-    var language = tabs[0].Content.Value.Sections.Single(section => section.Title == "Language").Items.Cast<RdEditPropertyItemComboBox>().ToDictionary(item => item.Id);
+    var session = scheduler.OnIde(() => model.Sessions[sessionId]);
+    var tabs = scheduler.OnIde(() => session.TabGroups.First().Tabs.ToList());
+    var language = scheduler.OnIde(() => tabs[0].Content.Value.Sections.Single(section => section.Title == "Language").Items.Cast<RdEditPropertyItemComboBox>().ToDictionary(item => item.Id));
     Assert.Equal(new[] { "LangVersion", "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }, language.Keys);
     Assert.Equal(new[] { "default", "latest", "16.9", "16" }, language["LangVersion"].Values.Take(4).Select(value => value.Id));
-    Assert.Equal("16.9", language["LangVersion"].Value.Value.Id);
-    Assert.Equal(new[] { "On", "On", "Off", "Binary" }, new[] { "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }.Select(id => language[id].Value.Value.Id));
-    var level = (RdEditPropertyItemComboBox)tabs.Single(tab => tab.Title == "Inspections").Content.Value.Sections.Single().Items.Single();
-    Assert.Equal("Default", level.Value.Value.Id);
+    Assert.Equal("16.9", scheduler.OnIde(() => language["LangVersion"].Value.Value.Id));
+    Assert.Equal(new[] { "On", "On", "Off", "Binary" }, scheduler.OnIde(() => new[] { "OptionExplicit", "OptionStrict", "OptionInfer", "OptionCompare" }.Select(id => language[id].Value.Value.Id).ToList()));
+    var level = scheduler.OnIde(() => (RdEditPropertyItemComboBox)tabs.Single(tab => tab.Title == "Inspections").Content.Value.Sections.Single().Items.Single());
+    Assert.Equal("Default", scheduler.OnIde(() => level.Value.Value.Id));
 
     scheduler.Queue(() =>
     {
@@ -579,9 +579,9 @@ public class ProjectModelJobsTests
     var data = new RdFileBasedProgramProjectData();
 
     scheduler.Queue(() => ideSolution.GetFileBasedProgramModel().FileBasedProgramProjects.Add(new RdFileBasedProgramSource(new RdPath(program)), data));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => data.ProjectFilePath.Maybe.ValueOrDefault == null, TimeSpan.FromSeconds(60));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => data.ProjectFilePath.Maybe.ValueOrDefault) == null, TimeSpan.FromSeconds(60));
 
-    var project = data.ProjectFilePath.Value;
+    var project = scheduler.OnIde(() => data.ProjectFilePath.Value);
     Assert.False(project.Failed);
     Assert.Equal("hello.csproj", Path.GetFileName(project.ProjectFilePath.Value));
     Assert.Contains($"<EntryPointFilePath>{program}</EntryPointFilePath>", File.ReadAllText(project.ProjectFilePath.Value));
@@ -600,8 +600,8 @@ public class ProjectModelJobsTests
     using var definition = Lifetime.Define();
     var (ideSolution, scheduler, _) = OpenWithIde(definition.Lifetime, folder);
     var items = ideSolution.GetProjectModelView().Items;
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !items.Values.Any(item => item.Name == "Weather"), TimeSpan.FromSeconds(30));
-    var id = items.Single(item => item.Value.Name == "Weather").Key;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => items.Values.Any(item => item.Name == "Weather")), TimeSpan.FromSeconds(30));
+    var id = scheduler.OnIde(() => items.Single(item => item.Value.Name == "Weather").Key);
 
     JetBrains.Rd.Tasks.IRdTask<JetBrains.Core.Unit> task = null;
     scheduler.Queue(() => task = ideSolution.GetProjectModelTasks().UpdateWebReference.Start(new RdUpdateWebReferenceCommand(id)));

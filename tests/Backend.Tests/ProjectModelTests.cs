@@ -70,11 +70,11 @@ public class ProjectModelTests
   {
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     File.WriteAllText(Path.Combine(folder, "Bad.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup>");
-    var items = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var items = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var view = solution.GetProjectModelView().Items;
-      SpinWait.SpinUntil(() => view.Count == 2, System.TimeSpan.FromSeconds(30));
-      return view.Values.ToList();
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => view.Count) == 2, System.TimeSpan.FromSeconds(30));
+      return scheduler.OnIde(() => view.Values.ToList());
     });
     var project = Assert.Single(items, item => item.ParentId != 0);
     Assert.Equal("Bad", project.Name);

@@ -143,7 +143,7 @@ public class SettingsTests
       new[] { source, shared }, null, null, null, null, (layer, _) => copiedTo = layer);
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => dialog == null, System.TimeSpan.FromSeconds(30));
     var listed = Assert.Single(dialog.Layers);
-    Assert.Equal("Solution team-shared", listed.DisplayName.Value);
+    Assert.Equal("Solution team-shared", scheduler.OnIde(() => listed.DisplayName.Value));
     scheduler.Queue(() => dialog.Close.Fire(listed.Id));
     JetBrains.Threading.JetDispatcher.RunOrSleep(() => copiedTo == null, System.TimeSpan.FromSeconds(30));
     Assert.Same(shared, copiedTo);
@@ -161,15 +161,15 @@ public class SettingsTests
     JetBrains.Rider.Model.SettingsModel model = null;
     scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsModel(lifetime, protocol));
     var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !model.WinFormsEnabled.Maybe.HasValue, System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !scheduler.OnIde(() => model.WinFormsEnabled.Maybe.HasValue), System.TimeSpan.FromSeconds(30));
     var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
     var enabled = settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled);
-    Assert.Equal(enabled, model.WinFormsEnabled.Value);
+    Assert.Equal(enabled, scheduler.OnIde(() => model.WinFormsEnabled.Value));
     foreach (var value in new[] { !enabled, enabled })
     {
       settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, value);
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => model.WinFormsEnabled.Value != value, System.TimeSpan.FromSeconds(30));
-      Assert.Equal(value, model.WinFormsEnabled.Value);
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => model.WinFormsEnabled.Value) != value, System.TimeSpan.FromSeconds(30));
+      Assert.Equal(value, scheduler.OnIde(() => model.WinFormsEnabled.Value));
     }
   }
   // The IDE's settings export writes the settings of the categories that it checks to a file, and its
@@ -185,7 +185,7 @@ public class SettingsTests
     JetBrains.Rider.Model.SettingsHelperModel model = null;
     scheduler.Queue(() => model = new JetBrains.Rider.Model.SettingsHelperModel(lifetime, protocol));
     var (_, container, _) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !model.IsReady.Value, System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => model == null || !scheduler.OnIde(() => model.IsReady.Value), System.TimeSpan.FromSeconds(30));
     var settings = container.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
     var enabled = settings.GetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled);
     settings.SetValue((JetBrains.Rider.Backend.Features.Designer.WinForms.Settings.WinFormsDesignerSettings s) => s.Enabled, !enabled);
@@ -200,7 +200,7 @@ public class SettingsTests
     {
       scheduler.Queue(() => model.Session.Value = session);
       // The session counts as bound once its own binding is done, its calls' included (IsBound holds from the start of it).
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.IsBoundProperty.Value, System.TimeSpan.FromSeconds(30));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => session.IsBoundProperty.Value), System.TimeSpan.FromSeconds(30));
       return Call(session.GetAvailableSettingsCategory, JetBrains.Core.Unit.Instance).Select(category => category.Name).ToList();
     }
     var export = new JetBrains.Rider.Model.ExportSessionModel();
