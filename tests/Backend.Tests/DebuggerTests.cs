@@ -143,10 +143,10 @@ public class DebuggerTests
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     File.WriteAllText(Path.Combine(folder, "App.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><OutputType>Exe</OutputType><TargetFramework>net10.0</TargetFramework><PlatformTarget>x64</PlatformTarget></PropertyGroup></Project>");
-    var (assembly, tfm) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var (assembly, tfm) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var view = solution.GetProjectModelView().Items;
-      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => view.Count) == 2, TimeSpan.FromSeconds(30));
       var host = solution.GetDebuggerDockerHelperHost();
       var project = new DotnetProjectProperties("App", null);
       return (((IRdCall<DotnetProjectProperties, DotnetAssemblyInfo>)host.GetDotnetAssemblyInfo).Sync(project),
@@ -172,7 +172,7 @@ public class DebuggerTests
         using var definition = Lifetime.Define();
         DumpDebuggerHostModel host = null;
         scheduler.Queue(() => host = new DumpDebuggerHostModel(definition.Lifetime, shell.Proto));
-        Assert.True(SpinWait.SpinUntil(() => host != null && host.IsReady.Maybe.HasValue && host.IsReady.Value, TimeSpan.FromSeconds(30)), "the dump host is not ready");
+        Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host != null && host.IsReady.Maybe.HasValue && host.IsReady.Value), TimeSpan.FromSeconds(30)), "the dump host is not ready");
         return ((IRdCall<RdPath, GetDumpInfoResult>)host.GetDebugInfo).Sync(new RdPath(dump));
       });
       var clr = Assert.Single(info.Clrs);

@@ -54,7 +54,7 @@ public class DockerTests
     var project = File.ReadAllText(projectFile);
     Assert.Contains("<DockerDefaultTargetOS>Linux</DockerDefaultTargetOS>", project);
     Assert.Contains("<None Include=\"..\\.dockerignore\" />", project);
-    Assert.Contains(projectFile, madeWritable);
+    Assert.Contains(projectFile, scheduler.OnIde(() => madeWritable.ToList()));
     action.Update(context, presentation, () => true);
     Assert.False(presentation.Visible);
   }

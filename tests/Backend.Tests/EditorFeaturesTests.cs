@@ -26,7 +26,7 @@ public class EditorFeaturesTests
       document.Text.Reset(text);
     });
     // The document is bound before the map holds it: wait for both.
-    Assert.True(SpinWait.SpinUntil(() => document.IsBound && solution.DocumentsOperationModel.Documents.ContainsKey(documentId), TimeSpan.FromSeconds(10)));
+    Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => document.IsBound && solution.DocumentsOperationModel.Documents.ContainsKey(documentId)), TimeSpan.FromSeconds(10)));
     return documentId;
   }
 
@@ -66,8 +66,8 @@ public class EditorFeaturesTests
       OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A { void M() {} }", extension);
       var session = new CrumbSession(1, 15);
       scheduler.Queue(() => extension.CrumbSession.Value = session);
-      SpinWait.SpinUntil(() => session.Crumbs.HasValue, TimeSpan.FromSeconds(10));
-      return session.Crumbs.HasValue ? session.Crumbs.Value : null;
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => session.Crumbs.HasValue), TimeSpan.FromSeconds(10));
+      return scheduler.OnIde(() => session.Crumbs.HasValue ? session.Crumbs.Value : null);
     });
     Assert.NotNull(crumbs);
     Assert.Empty(crumbs);
@@ -125,7 +125,7 @@ public class EditorFeaturesTests
     var answers = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var documentId = OpenDocument(solution, scheduler, Path.Combine(folder, "A.cs"), "class A {}");
-      var document = solution.DocumentsOperationModel.Documents[documentId];
+      var document = scheduler.OnIde(() => solution.DocumentsOperationModel.Documents[documentId]);
       var editorId = new TextControlId(documentId, TextControlLocation.Editor, 1);
       scheduler.Queue(() => document.TextControls.Add(editorId, new TextControlModel()));
       var quickDoc = solution.GetQuickDocHostModel();
@@ -154,9 +154,9 @@ public class EditorFeaturesTests
       SpinWait.SpinUntil(() =>
       {
         scheduler.Queue(() => altEnter.AltEnterPopupRequested.Value = true);
-        return SpinWait.SpinUntil(() => requested && !altEnter.AltEnterPopupRequested.Value, TimeSpan.FromSeconds(1));
+        return SpinWait.SpinUntil(() => scheduler.OnIde(() => requested && !altEnter.AltEnterPopupRequested.Value), TimeSpan.FromSeconds(1));
       }, TimeSpan.FromSeconds(20));
-      return (requested && !altEnter.AltEnterPopupRequested.Value, altEnter.AltEnterPopup.Value);
+      return scheduler.OnIde(() => (requested && !altEnter.AltEnterPopupRequested.Value, altEnter.AltEnterPopup.Value));
     });
     Assert.True(taken, "the backend did not take the request");
     Assert.Null(popup);
@@ -173,18 +173,19 @@ public class EditorFeaturesTests
     var (layers, first, saved, second) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var model = solution.GetSpellCheckerModel();
-      SpinWait.SpinUntil(() => model.RdDictionary.Value != null && model.DictionaryLayers.Value.Count > 0, TimeSpan.FromSeconds(20));
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => model.RdDictionary.Value != null && model.DictionaryLayers.Value.Count > 0), TimeSpan.FromSeconds(20));
       EditDictionaryDialog Open()
       {
         var dialog = new EditDictionaryDialog();
         scheduler.Queue(() => model.EditDictionaryDialog.Value = dialog);
-        SpinWait.SpinUntil(() => dialog.Content.HasValue, TimeSpan.FromSeconds(20));
+        SpinWait.SpinUntil(() => scheduler.OnIde(() => dialog.Content.HasValue), TimeSpan.FromSeconds(20));
         return dialog;
       }
+      List<string> Words(EditDictionaryDialog opened) => scheduler.OnIde(() => opened.Content.Value.Words);
       var dialog = Open();
-      var before = dialog.Content.Value.Words;
+      var before = Words(dialog);
       var answer = Answer(dialog.Save, new EditDictionarySaveRequest(null, new List<string>(before) { word }));
-      return (model.DictionaryLayers.Value.ConvertAll(layer => layer.Layer), before, answer, Open().Content.Value.Words);
+      return (scheduler.OnIde(() => model.DictionaryLayers.Value.ConvertAll(layer => layer.Layer)), before, answer, Words(Open()));
     });
     Assert.Equal(new[] { "This computer" }, layers);
     Assert.DoesNotContain(word, first);
@@ -312,13 +313,13 @@ public class EditorFeaturesTests
   {
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     var session = new ImplementationViewSessionModel(null, new List<RdDataConstant>());
-    var done = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
+    var (done, items) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       scheduler.Queue(() => solution.GetShowImplementationsModel().Session.Value = session);
-      return SpinWait.SpinUntil(() => session.SearchDone.Maybe.HasValue, TimeSpan.FromSeconds(20));
+      return (SpinWait.SpinUntil(() => scheduler.OnIde(() => session.SearchDone.Maybe.HasValue), TimeSpan.FromSeconds(20)), scheduler.OnIde(() => System.Linq.Enumerable.ToList(session.Items)));
     });
     Assert.True(done);
-    Assert.Empty(session.Items);
+    Assert.Empty(items);
   }
 
   // The IDE asks the JSON schema of the backend's EditorConfig properties: the backend writes those

@@ -48,10 +48,10 @@ public class EditorTests
     var severity = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var pencils = solution.GetPencilsModel();
-      Assert.True(SpinWait.SpinUntil(() => pencils.IsInitialized.Value && pencils.Configuration.HasValue, TimeSpan.FromSeconds(10)));
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => pencils.IsInitialized.Value && pencils.Configuration.HasValue), TimeSpan.FromSeconds(10)));
       scheduler.Queue(() => ((ISignal<string>)pencils.UpdateSeverity).Fire("WARNING"));
-      SpinWait.SpinUntil(() => pencils.Configuration.Value.SeverityValue.Value == "WARNING", TimeSpan.FromSeconds(10));
-      return pencils.Configuration.Value.SeverityValue.Value;
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => pencils.Configuration.Value.SeverityValue.Value) == "WARNING", TimeSpan.FromSeconds(10));
+      return scheduler.OnIde(() => pencils.Configuration.Value.SeverityValue.Value);
     });
     Assert.Equal("WARNING", severity);
   }
@@ -75,7 +75,7 @@ public class HighlighterRegistryTests
     using var backend = System.Diagnostics.Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => registration.BackendReady.Value, TimeSpan.FromSeconds(60)), "the backend's registry did not get ready");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => registration.BackendReady.Value), TimeSpan.FromSeconds(60)), "the backend's registry did not get ready");
       scheduler.Queue(() => registration.Registry.Value = registry);
       SpinWait.SpinUntil(() => { lock (ids) return ids.Count > 0; }, TimeSpan.FromSeconds(10));
       Thread.Sleep(500);

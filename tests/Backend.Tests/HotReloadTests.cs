@@ -36,8 +36,8 @@ public class HotReloadTests
     var hotReload = ideSolution.GetHotReloadModel();
     Assert.True(ProjectTemplatesTests.Call(scheduler, hotReload.CheckProjectConfigRuntimeHotReload, new HotReloadSupportedInfo("Debuggable", "net10.0")));
     Assert.False(ProjectTemplatesTests.Call(scheduler, hotReload.CheckProjectConfigRuntimeHotReload, new HotReloadSupportedInfo("Optimized", "net10.0")));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !hotReload.RuntimeHotReloadEnabled.Maybe.HasValue, TimeSpan.FromSeconds(10));
-    Assert.True(hotReload.RuntimeHotReloadEnabled.Value);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => hotReload.RuntimeHotReloadEnabled.Maybe.HasValue), TimeSpan.FromSeconds(10));
+    Assert.True(scheduler.OnIde(() => hotReload.RuntimeHotReloadEnabled.Value));
   }
 
   // Hot reload hooks the entry point of the built application: its type, method and parameter types
@@ -71,9 +71,10 @@ public class HotReloadTests
     var session = new RdHotReloadSession(projectId, RdHotReloadSessionProvider.XamlWindows, 0);
 
     scheduler.Queue(() => ideSolution.GetDebuggerHotReloadModel().Sessions[1] = session);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Info.Maybe.HasValue, TimeSpan.FromSeconds(10));
-    Assert.True(session.Info.Maybe.HasValue);
-    Assert.Null(session.Info.Value.Info);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => session.Info.Maybe.HasValue), TimeSpan.FromSeconds(10));
+    var info = scheduler.OnIde(() => session.Info.Maybe);
+    Assert.True(info.HasValue);
+    Assert.Null(info.Value.Info);
   }
 
   // Xamarin hot reload of a Mac app: the Mac provider takes a MAUI project for macOS and the session
@@ -92,10 +93,11 @@ public class HotReloadTests
     var session = new RdHotReloadSession(projectId, RdHotReloadSessionProvider.XamarinHotReload, 0);
 
     scheduler.Queue(() => ideSolution.GetDebuggerHotReloadModel().Sessions[1] = session);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Info.Maybe.HasValue, TimeSpan.FromSeconds(10));
-    var entryPoint = Assert.Single(session.Info.Value.Info.EntryPoint);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => session.Info.Maybe.HasValue), TimeSpan.FromSeconds(10));
+    var info = scheduler.OnIde(() => session.Info.Value);
+    var entryPoint = Assert.Single(info.Info.EntryPoint);
     Assert.Equal(("AppKit.NSApplication", "Main"), (entryPoint.TypeName, entryPoint.MethodName));
-    Assert.Equal(4, session.Info.Value.Info.AgentPath.Count);
+    Assert.Equal(4, info.Info.AgentPath.Count);
   }
 
   // Before a XAML file is reloaded its document is checked once the code model and the analysis are

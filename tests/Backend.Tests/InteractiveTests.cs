@@ -22,12 +22,12 @@ public class InteractiveTests
     Directory.CreateDirectory(Path.Combine(folder, "Lib"));
     File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
-    var (project, solution) = BackendTests.WithOpenSolution(folder, (protocolSolution, _) =>
+    var (project, solution) = BackendTests.WithOpenSolution(folder, (protocolSolution, scheduler) =>
     {
       var view = protocolSolution.GetProjectModelView().Items;
-      SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => view.Count) == 2, TimeSpan.FromSeconds(30));
       var paths = (IRdCall<int, List<string>>)protocolSolution.GetRdCSharpInteractiveHost().RequestNodeAssemblyPaths;
-      return (paths.Sync(view.Single(item => item.Value.Name == "Lib").Key), paths.Sync(view.Single(item => item.Value.ParentId == 0).Key));
+      return (paths.Sync(scheduler.OnIde(() => view.Single(item => item.Value.Name == "Lib").Key)), paths.Sync(scheduler.OnIde(() => view.Single(item => item.Value.ParentId == 0).Key)));
     });
     var output = Path.Combine(folder, "Lib", "bin", "Debug", "net10.0", "Lib.dll");
     Assert.Equal(new[] { output }, project);

@@ -20,14 +20,14 @@ public class MicroservicesTests
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     File.WriteAllText(Path.Combine(folder, "Lib.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
-    var (first, second, upToDate, resolved) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var (first, second, upToDate, resolved) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var resolver = solution.GetRdUrlResolver();
       var timeouts = new RpcTimeouts(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60));
       var initialize = (IRdCall<Unit, List<RdUrlTargetInfoWithKey>>)resolver.InitializeIfNecessary;
       var firstAnswer = initialize.Sync(Unit.Instance, timeouts);
       var secondAnswer = initialize.Sync(Unit.Instance, timeouts);
-      var isUpToDate = SpinWait.SpinUntil(() => resolver.IsUpToDate.Maybe.HasValue && resolver.IsUpToDate.Value, TimeSpan.FromSeconds(30));
+      var isUpToDate = SpinWait.SpinUntil(() => scheduler.OnIde(() => resolver.IsUpToDate.Maybe.HasValue && resolver.IsUpToDate.Value), TimeSpan.FromSeconds(30));
       var path = new RdUrlPath(new List<RdUrlPathSegment> { new RdExactUrlPathSegment(""), new RdExactUrlPathSegment("api") });
       var targets = ((IRdCall<RdUrlResolveRequest, RdUrlTargetInfo[]>)resolver.ResolveUrl).Sync(new RdUrlResolveRequest(null, null, path, null), timeouts);
       return (firstAnswer, secondAnswer, isUpToDate, targets);

@@ -18,13 +18,13 @@ public class NavigationTests
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
     var file = Path.Combine(folder, "Notes.txt");
     File.WriteAllText(file, "notes");
-    var editors = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var editors = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var call = (IRdCall<RdFileNavigationRequest, Unit>)solution.GetRiderNavigationModel().NavigateToFile;
       SpinWait.SpinUntil(() => { try { call.Sync(new RdFileNavigationRequest(file, null, null)); return true; } catch (Exception) { return false; } }, TimeSpan.FromSeconds(10));
       var documents = solution.DocumentsOperationModel.Documents;
-      SpinWait.SpinUntil(() => documents.Any(d => d.Key is RdFileDocumentId id && id.FilePath == file && d.Value.TextControls.Count > 0), TimeSpan.FromSeconds(10));
-      return documents.Where(d => d.Key is RdFileDocumentId id && id.FilePath == file).Sum(d => d.Value.TextControls.Count);
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => documents.Any(d => d.Key is RdFileDocumentId id && id.FilePath == file && d.Value.TextControls.Count > 0)), TimeSpan.FromSeconds(10));
+      return scheduler.OnIde(() => documents.Where(d => d.Key is RdFileDocumentId id && id.FilePath == file).Sum(d => d.Value.TextControls.Count));
     });
     Assert.Equal(1, editors);
   }

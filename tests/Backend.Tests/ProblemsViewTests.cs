@@ -26,8 +26,8 @@ public class ProblemsViewTests
         model.ProblemsDiffs.Advise(JetBrains.Lifetimes.Lifetime.Eternal, diffs => { lock (problems) problems.AddRange(diffs.SelectMany(d => d.Diff.ToAdd)); });
         model.Initialized.Value = true;
       });
-      SpinWait.SpinUntil(() => { lock (problems) return problems.Count > 0 && view.Count == 2; }, TimeSpan.FromSeconds(30));
-      lock (problems) return (problems.ToList(), view.ToDictionary(i => i.Key, i => i.Value));
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => { lock (problems) return problems.Count > 0 && view.Count == 2; }), TimeSpan.FromSeconds(30));
+      return scheduler.OnIde(() => { lock (problems) return (problems.ToList(), view.ToDictionary(i => i.Key, i => i.Value)); });
     });
     var item = Assert.IsType<RdProblemsViewProjectModelItem>(Assert.Single(items));
     Assert.Equal(RdProblemsViewItemAttentionKind.ERROR, item.AttentionKind);
