@@ -83,7 +83,7 @@ public class BackendPluginsTests
         : new RdGetExistsSuccess(remoteFiles.GetValueOrDefault(path.Value, RdFileSystemPathExistence.Missing)));
     });
     var (container, _) = ComposeShell(lifetime, wire.Port);
-    Assert.True(SpinWait.SpinUntil(() => ide?.Connected.Value == true, TimeSpan.FromSeconds(30)), "the backend's model did not connect");
+    Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => ide?.Connected.Value == true), TimeSpan.FromSeconds(30)), "the backend's model did not connect");
 
     var context = ((IInteractionContextCreator)container.GetComponent(typeof(IInteractionContextCreator))).Create("wsl");
     Assert.Equal(("wsl", false), (context.ContextId, context.IsWindowsContext));

@@ -33,13 +33,13 @@ public class CoverageIndicatorTests
       Assert.True(SpinWait.SpinUntil(() => indicator != null, TimeSpan.FromMinutes(2)), "no solution");
       scheduler.Queue(() => indicator.Visible.Value = true);
 
-      Assert.True(SpinWait.SpinUntil(() => indicator.IndicatorInfo.Maybe.HasValue && indicator.IndicatorInfo.Value != null, TimeSpan.FromSeconds(30)), "the indicator got no state");
-      var info = indicator.IndicatorInfo.Value;
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => indicator.IndicatorInfo.Maybe.HasValue && indicator.IndicatorInfo.Value != null), TimeSpan.FromSeconds(30)), "the indicator got no state");
+      var info = scheduler.OnIde(() => indicator.IndicatorInfo.Value);
       Assert.Equal(RdDotCoverCoverageIndicatorStateType.Uncover, info.State);
       Assert.False(info.Failed);
       Assert.False(info.ContinuousTestingOn);
       Assert.Equal("CoveragePercent", info.Tooltip);
-      Assert.IsType<BeGrid>(indicator.SummaryViewModel.Value);
+      Assert.IsType<BeGrid>(scheduler.OnIde(() => indicator.SummaryViewModel.Value));
     }
     finally
     {

@@ -41,10 +41,10 @@ public class ProfilerPluginTests
     using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port, folder })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => host != null && host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "profiling cannot start");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host != null && host.CanStartProfiling.Value), TimeSpan.FromMinutes(2)), "profiling cannot start");
       ConfigurationView sampling = null;
-      Assert.True(SpinWait.SpinUntil(() => host.RuntimeToAllProfileConfigurations.TryGetValue(Runtime.Core, out var views) &&
-        (sampling = views.Find(v => v.Name == "Configurations_Templates_Sampling")) != null, TimeSpan.FromSeconds(30)), "the configurations of .NET are not listed");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host.RuntimeToAllProfileConfigurations.TryGetValue(Runtime.Core, out var views) &&
+        (sampling = views.Find(v => v.Name == "Configurations_Templates_Sampling")) != null), TimeSpan.FromSeconds(30)), "the configurations of .NET are not listed");
       var program = Path.Combine(folder, "App.dll");
       var request = new DotProfileRequest(program, "--verbose", folder, false, new List<EnvironmentVariable> { new EnvironmentVariable("MODE", "test") },
         Runtime.Core, null, sampling);
@@ -54,7 +54,7 @@ public class ProfilerPluginTests
       Assert.True(SpinWait.SpinUntil(() => result != null, TimeSpan.FromMinutes(1)), "no answer");
       Assert.Equal(RdTaskStatus.Faulted, result.Status);
       Assert.Contains("The profiling engine is not here: cannot profile CoreClrArgument", result.Error.ReasonMessage);
-      Assert.Equal(ProfileType.Performance, host.CurrentExecutorType.Value);
+      Assert.Equal(ProfileType.Performance, scheduler.OnIde(() => host.CurrentExecutorType.Value));
     }
     finally
     {
@@ -85,7 +85,7 @@ public class ProfilerPluginTests
     try
     {
       ConfigurationView sampling = null;
-      Assert.True(SpinWait.SpinUntil(() => host != null && (sampling = host.AllAttachConfigurations.Maybe.ValueOrDefault?.Find(v => v.Name == "Configurations_Templates_Sampling")) != null,
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host != null && (sampling = host.AllAttachConfigurations.Maybe.ValueOrDefault?.Find(v => v.Name == "Configurations_Templates_Sampling")) != null),
         TimeSpan.FromMinutes(2)), "the attach configurations are not listed");
       RdTaskResult<List<AttachProcessInfo>> listed = null;
       scheduler.Queue(() => host.UpdateProcessesListRequest.Start(lifetime, false).Result.Advise(lifetime, r => listed = r));
@@ -165,7 +165,7 @@ public class ProfilerPluginTests
       Directory.CreateTempSubdirectory("sdk-solution-").FullName })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => models.host != null && models.host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "the solution is not open");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => models.host != null && models.host.CanStartProfiling.Value), TimeSpan.FromMinutes(2)), "the solution is not open");
       var none = new List<string>();
       var filters = new DotTraceSdkFilterParams("time", null, null, none, none, none, none, none, none, none, none, none, null, null);
       RdTaskResult<DotTraceSdkResult> result = null;
@@ -205,7 +205,7 @@ public class ProfilerPluginTests
     using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port, folder })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => models.host != null && models.host.CanStartProfiling.Value, TimeSpan.FromMinutes(2)), "the solution is not open");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => models.host != null && models.host.CanStartProfiling.Value), TimeSpan.FromMinutes(2)), "the solution is not open");
       RdTaskResult<SdkSession> opened = null;
       scheduler.Queue(() => models.ai.OpenSession.Start(lifetime, new OpenSnapshotAiArgs(Path.Combine(folder, "app.dtp"))).Result.Advise(lifetime, r => opened = r));
       Assert.True(SpinWait.SpinUntil(() => opened != null, TimeSpan.FromMinutes(1)), "no session");
@@ -220,8 +220,8 @@ public class ProfilerPluginTests
       var closed = new List<bool>();
       scheduler.Queue(() => models.ai.CloseSession.Start(lifetime, session).Result.Advise(lifetime, r => closed.Add(r.Unwrap())));
       scheduler.Queue(() => models.ai.CloseSession.Start(lifetime, session).Result.Advise(lifetime, r => closed.Add(r.Unwrap())));
-      Assert.True(SpinWait.SpinUntil(() => closed.Count == 2, TimeSpan.FromMinutes(1)), "not closed");
-      Assert.Equal(new[] { true, false }, closed);
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => closed.Count == 2), TimeSpan.FromMinutes(1)), "not closed");
+      Assert.Equal(new[] { true, false }, scheduler.OnIde(() => closed.ToArray()));
     }
     finally
     {

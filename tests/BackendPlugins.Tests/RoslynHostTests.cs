@@ -75,7 +75,7 @@ public class RoslynHostTests
     host.StartProcess();
     var first = host.WorkerLifetime;
 
-    JetDispatcher.RunOrSleep(() => ide?.Solutions.Count != 1, TimeSpan.FromSeconds(30));
+    JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => ide?.Solutions.Count != 1), TimeSpan.FromSeconds(30));
     scheduler.Queue(() => ((ISignal<Unit>)ide.Solutions.Values.Single().GetRoslynHostModel().RestartRoslynWorker).Fire(Unit.Instance));
     JetDispatcher.RunOrSleep(() => first.IsAlive, TimeSpan.FromSeconds(30));
     Assert.False(first.IsAlive);

@@ -60,7 +60,7 @@ public class SqlProjectsPluginTests
     var (container, _) = BackendPluginsTests.ComposeShell(lifetime, wire.Port);
     var solution = container.GetComponent<SolutionsManager>().OpenSolution(JetBrains.Util.VirtualFileSystemPath.Parse(folder, JetBrains.Util.InteractionContext.Local));
     var projectId = solution.GetComponent<ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
-    JetDispatcher.RunOrSleep(() => model == null || model.ItemTemplates.Count < 7, TimeSpan.FromSeconds(60));
+    JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => model == null || model.ItemTemplates.Count < 7), TimeSpan.FromSeconds(60));
     TRes Call<TReq, TRes>(JetBrains.Rd.Tasks.IRdCall<TReq, TRes> call, TReq request)
     {
       JetBrains.Rd.Tasks.IRdTask<TRes> task = null;
@@ -72,7 +72,7 @@ public class SqlProjectsPluginTests
     var offered = Call(model.GetTemplates, new RdGetTemplatesCommand(new RdTemplateNodeLocation(projectId))).TemplateIds;
     Assert.Equal(7, offered.Count);
     Assert.Empty(Call(model.GetTemplates, new RdGetTemplatesCommand(new RdTemplatePathLocation(folder))).TemplateIds);
-    var table = model.ItemTemplates.Values.Single(template => template.Name == "A table of the database");
+    var table = scheduler.OnIde(() => model.ItemTemplates.Values.ToList()).Single(template => template.Name == "A table of the database");
     Assert.Contains(table.Id, offered);
     Call(model.CreateFromTemplate, new RdCreateFromTemplateCommand(new RdTemplateNodeLocation(projectId), "Tables/Orders", table, null, null));
 
