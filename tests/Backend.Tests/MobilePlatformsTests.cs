@@ -51,8 +51,8 @@ public class MobilePlatformsTests
 
     var session = new DeploymentSession(new XamarinAndroidDeploymentArgs("emulator-5554", projectFile, new RunnableProjectKind("XamarinAndroid")));
     scheduler.Queue(() => ideSolution.GetDeploymentHost().NextDeployRequestWithProgress.Value = session);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Result.Maybe.HasValue || session.Result.Value == null, System.TimeSpan.FromMinutes(2));
-    var result = Assert.IsType<XamarinAndroidDeploymentResult>(session.Result.Value);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => !session.Result.Maybe.HasValue || session.Result.Value == null), System.TimeSpan.FromMinutes(2));
+    var result = Assert.IsType<XamarinAndroidDeploymentResult>(scheduler.OnIde(() => session.Result.Value));
     Assert.Equal(DeploymentResultStatus.Failed, result.Status);
     Assert.Contains(result.Errors, error => error.Contains("Install"));
   }
@@ -172,7 +172,7 @@ public class MobilePlatformsTests
     var model = ideSolution.GetEditProjectPropertiesModel();
 
     var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !model.Sessions.TryGetValue(sessionId, out _), System.TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => model.Sessions.TryGetValue(sessionId, out _)), System.TimeSpan.FromSeconds(30));
     // The session's tabs reach the IDE after the session, on the IDE's thread.
     RdEditProjectPropertyTab general = null;
     JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
@@ -180,9 +180,9 @@ public class MobilePlatformsTests
       scheduler.Queue(() => general ??= model.Sessions[sessionId].TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault());
       return general == null;
     }, System.TimeSpan.FromSeconds(30));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => general.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
-    var api = general.Content.Value.Sections.SelectMany(section => section.Items).OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "AndroidApiProperty");
-    Assert.Equal("33", api.Value.Value.Id);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => general.Content.Maybe.Value?.Sections.Count) is null or 0, System.TimeSpan.FromSeconds(10));
+    var api = scheduler.OnIde(() => general.Content.Value.Sections.SelectMany(section => section.Items).OfType<RdEditPropertyItemComboBox>().ToList()).Single(item => item.Id == "AndroidApiProperty");
+    Assert.Equal("33", scheduler.OnIde(() => api.Value.Value).Id);
   }
 
   // A project's properties: an Android project gets the Android tab with a check box per ABI (the
@@ -208,12 +208,12 @@ public class MobilePlatformsTests
         ? session.TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault(tab => tab.Title == "Android") : null);
       return android == null;
     }, System.TimeSpan.FromSeconds(30));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => android.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
-    var abis = android.Content.Value.Sections.First().Items.OfType<RdEditPropertyItemCheckBox>().ToList();
-    Assert.Equal(new[] { "armeabi-v7a" }, abis.Where(abi => abi.Value.Value).Select(abi => abi.Title));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => android.Content.Maybe.Value?.Sections.Count) is null or 0, System.TimeSpan.FromSeconds(10));
+    var abis = scheduler.OnIde(() => android.Content.Value.Sections.First().Items.OfType<RdEditPropertyItemCheckBox>().ToList());
+    Assert.Equal(new[] { "armeabi-v7a" }, scheduler.OnIde(() => abis.Where(abi => abi.Value.Value).Select(abi => abi.Title).ToArray()));
 
     scheduler.Queue(() => abis.Single(abi => abi.Title == "x86_64").Value.Value = true);
-    Assert.True(ProjectTemplatesTests.Call(scheduler, model.Sessions[sessionId].Apply, JetBrains.Core.Unit.Instance));
+    Assert.True(ProjectTemplatesTests.Call(scheduler, scheduler.OnIde(() => model.Sessions[sessionId].Apply), JetBrains.Core.Unit.Instance));
     Assert.Contains("<AndroidSupportedAbis>armeabi-v7a;x86_64</AndroidSupportedAbis>", File.ReadAllText(projectFile));
   }
 
@@ -239,10 +239,10 @@ public class MobilePlatformsTests
         ? session.TabGroups.FirstOrDefault()?.Tabs.FirstOrDefault(tab => tab.Title == "iOS") : null);
       return ios == null;
     }, System.TimeSpan.FromSeconds(30));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => ios.Content.Maybe.Value?.Sections.Count is null or 0, System.TimeSpan.FromSeconds(10));
-    var signing = ios.Content.Value.Sections.Single(section => section.Title == "BundleSigning_SectionName");
-    var identity = signing.Items.OfType<RdEditPropertyItemComboBox>().Single(item => item.Id == "CodesignKeyPropertyId");
-    Assert.Equal("iPhone Developer: Someone", identity.Value.Value.Id);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => ios.Content.Maybe.Value?.Sections.Count) is null or 0, System.TimeSpan.FromSeconds(10));
+    var signing = scheduler.OnIde(() => ios.Content.Value.Sections.ToList()).Single(section => section.Title == "BundleSigning_SectionName");
+    var identity = scheduler.OnIde(() => signing.Items.OfType<RdEditPropertyItemComboBox>().ToList()).Single(item => item.Id == "CodesignKeyPropertyId");
+    Assert.Equal("iPhone Developer: Someone", scheduler.OnIde(() => identity.Value.Value).Id);
   }
 
   // A Windows Store app project for x64 is listed as runnable under the UWP deployment's kind, run by

@@ -62,7 +62,7 @@ public class NotificationsTests
     });
     try
     {
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution?.DocumentsOperationModel.IsReady.Value != true, TimeSpan.FromSeconds(30));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => ideSolution?.DocumentsOperationModel.IsReady.Value) != true, TimeSpan.FromSeconds(30));
       var documentId = new RdFileDocumentId(file);
       var editor = new TextControlModel();
       var panels = new List<NotificationPanelModel>();
@@ -85,11 +85,11 @@ public class NotificationsTests
         });
       });
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (panels) return panels.Count == 0; }, TimeSpan.FromSeconds(30));
-      var shown = Assert.Single(panels);
+      var shown = Assert.Single(scheduler.OnIde(() => panels.ToList()));
       Assert.Contains("BuildPsiFileSizeThreshold", shown.Message);
       scheduler.Queue(() => ((NotificationPanelCallbackHyperlinkModel)shown.Hyperlinks.Single()).Clicked.Fire(JetBrains.Core.Unit.Instance));
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (panels) return panels.Count != 0; }, TimeSpan.FromSeconds(30));
-      Assert.Empty(panels);
+      Assert.Empty(scheduler.OnIde(() => panels.ToList()));
       Assert.Equal(0, settings.GetIndexedValue(PerformanceThresholdSettingsAccessor.BuildPsiFileSizeThreshold, "CSHARP"));
     }
     finally

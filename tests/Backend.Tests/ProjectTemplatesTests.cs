@@ -66,10 +66,10 @@ public class ProjectTemplatesTests
     BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
     var session = new RdProjectTemplateSession(new List<RdProjectTemplateSource> { new RdProjectTemplateSource(templates) }, true, false);
     scheduler.Queue(() => model.Session.Value = session);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Templates.HasValue, TimeSpan.FromMinutes(2));
-    Assert.True(session.Templates.HasValue, "the backend listed no templates");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => session.Templates.HasValue), TimeSpan.FromMinutes(2));
+    Assert.True(scheduler.OnIde(() => session.Templates.HasValue), "the backend listed no templates");
 
-    var template = session.Templates.Value.SelectMany(platform => platform.Categories).Select(category => category.Content)
+    var template = scheduler.OnIde(() => session.Templates.Value).SelectMany(platform => platform.Categories).Select(category => category.Content)
       .OfType<RdProjectTemplateList>().SelectMany(list => list.Templates).Single(t => t.Id == "Tests.Greeting.CSharp");
     var result = Call(scheduler, session.ExpandProjectTemplate, new RdExpandProjectTemplateCommand(template.Id, template.Sdk, "Hi", output,
       new List<RdTemplateParameterValue> { new RdTemplateParameterValue("Greeting", "Bonjour") }, null));

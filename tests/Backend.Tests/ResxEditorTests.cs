@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
 using JetBrains.Lifetimes;
@@ -31,15 +32,14 @@ public class ResxEditorTests
       editor.Content.Advise(definition.Lifetime, value => content = value);
       editor.OpenEditorFromFrontend.Fire(Unit.Instance);
     });
-    // The content is printed while the backend's thread may still fill it: a print that meets a change is retried.
-    bool Shown() { try { return content?.ToString().Contains("de: Hallo") == true; } catch (InvalidOperationException) { return false; } }
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !Shown(), TimeSpan.FromSeconds(30));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => content?.ToString().Contains("de: Hallo") == true), TimeSpan.FromSeconds(30));
 
-    var splitter = Assert.IsType<BeSplitter>(Assert.Single(Assert.IsType<BeGrid>(content).Items));
-    Assert.Contains("Texts.resx", splitter.First.Value.ToString());
-    var items = Assert.IsType<BeToolbar>(splitter.Second.Value);
-    Assert.Contains("ResxEditor.AddNewResourceElementAction", items.ToString());
-    var rows = items.Content.Value.ToString();
+    var grid = Assert.IsType<BeGrid>(content);
+    var splitter = Assert.IsType<BeSplitter>(Assert.Single(scheduler.OnIde(() => grid.Items.ToList())));
+    Assert.Contains("Texts.resx", scheduler.OnIde(() => splitter.First.Value.ToString()));
+    var items = Assert.IsType<BeToolbar>(scheduler.OnIde(() => splitter.Second.Value));
+    Assert.Contains("ResxEditor.AddNewResourceElementAction", scheduler.OnIde(() => items.ToString()));
+    var rows = scheduler.OnIde(() => items.Content.Value.ToString());
     Assert.Contains("Greeting", rows);
     Assert.Contains("Hello", rows);
     Assert.Contains("de: Hallo", rows);
