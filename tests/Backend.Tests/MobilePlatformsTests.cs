@@ -393,7 +393,9 @@ public class MobilePlatformsTests
         .Any(l => l.Text == "_AlreadySignedWith_Keystore_Text"), System.TimeSpan.FromSeconds(30));
       main.Click.Fire(JetBrains.Core.Unit.Instance);
       var exported = Path.Combine(day.FullPath, "Phone", "com.example.phone.apk");
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !File.Exists(exported), System.TimeSpan.FromSeconds(30));
+      // The publisher copies on a task of its own: the copy is whole once the page's output tells it done.
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => !dialog.Descendants<JetBrains.Rider.Model.UIAutomation.BeTextControl>()
+        .Any(output => output.Text.Maybe.Value?.Contains("[DONE]") == true), System.TimeSpan.FromSeconds(30));
       Assert.Equal("package", File.ReadAllText(exported));
     }
     finally
