@@ -26,19 +26,19 @@ public class RuntimeAnalysisIdeTests
       var dpa = solution.GetDpaModel();
       var flow = solution.GetDpaRiderProcessControlFlow();
       // The IDE changes the values once the backend has bound its settings to the model.
-      Assert.True(SpinWait.SpinUntil(() => dpa.MonitoringStartMode.HasValue, TimeSpan.FromMinutes(1)), "the backend did not bind its settings");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => dpa.MonitoringStartMode.HasValue), TimeSpan.FromMinutes(1)), "the backend did not bind its settings");
       scheduler.Queue(() =>
       {
         dpa.CollectorMode.Value = DpaCollectorMode.EventPipe;
         dpa.MonitoringStartMode.Value = MonitoringStartMode.RunAndKeepMonitoring;
         dpa.IntegrationLevel.Value = 10;
       });
-      SpinWait.SpinUntil(() => flow.DpaReady.Value && flow.MonitoringReady.Value && dpa.IsHighlightingsReady.Value, TimeSpan.FromMinutes(1));
-      var ready = (flow.DpaReady.Value, flow.MonitoringReady.Value, dpa.IsHighlightingsReady.Value);
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => flow.DpaReady.Value && flow.MonitoringReady.Value && dpa.IsHighlightingsReady.Value), TimeSpan.FromMinutes(1));
+      var ready = scheduler.OnIde(() => (flow.DpaReady.Value, flow.MonitoringReady.Value, dpa.IsHighlightingsReady.Value));
       // The IDE shows the tool window: its tabs get the lists of the issues, the allocations' first.
       scheduler.Queue(() => dpa.IsToolWindowVisible.Value = true);
-      SpinWait.SpinUntil(() => dpa.MemoryTab.HasValue, TimeSpan.FromSeconds(30));
-      return (ready, tab: dpa.MemoryTab.HasValue ? dpa.MemoryTab.Value : null);
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => dpa.MemoryTab.HasValue), TimeSpan.FromSeconds(30));
+      return (ready, tab: scheduler.OnIde(() => dpa.MemoryTab.HasValue ? dpa.MemoryTab.Value : null));
     });
     Assert.Equal((true, true, true), state.ready);
     Assert.Equal(new[] { "Issue", "Amount" }, Assert.IsType<JetBrains.Rider.Model.UIAutomation.BeTreeGrid>(state.tab).Columns);

@@ -47,7 +47,7 @@ public class ShellDiagnosticsTests
       var start = new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port })
         { Environment = { ["JETLOGS"] = logs, ["JET_BACKEND_RUNTIME_EVENTS"] = "gc jit" } };
       using var backend = Process.Start(start)!;
-      Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => shellModel.Initialized.Value), TimeSpan.FromSeconds(60)), "the backend did not initialize");
       Assert.Equal(0, ((IRdCall<int, int>)shellModel.GetZombieSolutionCount).Sync(0, new RpcTimeouts(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60))));
       scheduler.Queue(() => shellModel.ShutdownRequest.Value = true);
       Assert.True(backend.WaitForExit(60_000), "the backend did not shut down");
@@ -101,9 +101,9 @@ public class ShellDiagnosticsTests
 
     var session = new RdProjectTemplateSession(new System.Collections.Generic.List<RdProjectTemplateSource> { new RdProjectTemplateSource(templates) }, true, false);
     scheduler.Queue(() => templatesModel.Session.Value = session);
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !session.Templates.HasValue, TimeSpan.FromMinutes(2));
-    var template = session.Templates.Value.SelectMany(platform => platform.Categories).Select(category => category.Content)
-      .OfType<RdProjectTemplateList>().SelectMany(list => list.Templates).Single(t => t.Id == "Tests.Greeting.CSharp");
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => session.Templates.HasValue), TimeSpan.FromMinutes(2));
+    var template = scheduler.OnIde(() => session.Templates.Value.SelectMany(platform => platform.Categories).Select(category => category.Content)
+      .OfType<RdProjectTemplateList>().SelectMany(list => list.Templates).Single(t => t.Id == "Tests.Greeting.CSharp"));
     var output = Path.Combine(Directory.CreateTempSubdirectory("expanded").FullName, "Hi");
     ProjectTemplatesTests.Call(scheduler, session.ExpandProjectTemplate, new RdExpandProjectTemplateCommand(template.Id, template.Sdk, "Hi", output,
       new System.Collections.Generic.List<RdTemplateParameterValue>(), null));
@@ -125,7 +125,7 @@ public class ShellDiagnosticsTests
     using var backend = Process.Start("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "BackendHost.dll"), "/Port=" + wire.Port })!;
     try
     {
-      Assert.True(SpinWait.SpinUntil(() => shellModel.Initialized.Value, TimeSpan.FromSeconds(60)), "the backend did not initialize");
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => shellModel.Initialized.Value), TimeSpan.FromSeconds(60)), "the backend did not initialize");
       var measurement = ((IRdCall<string, BindableMeasurePerformanceResult>)shellModel.MeasurePerformance).Sync("typing", new RpcTimeouts(TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(60)));
       var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
       scheduler.Queue(() => measurement.Log.Advise(definition.Lifetime, lines.Enqueue));

@@ -102,9 +102,10 @@ public class ShellServicesTests
       .GetField("_EnsurePrerequisite", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(new SelfProfilingModel(lifetime, protocol)));
     BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
     var answer = ProjectTemplatesTests.Call(scheduler, ensure, new PrerequisiteInfo(Path.GetTempPath(), ProfilerKind.DotMemory));
-    JetBrains.Threading.JetDispatcher.RunOrSleep(() => answer.Result.Value == null, TimeSpan.FromSeconds(30));
-    Assert.False(answer.Result.Value.Success);
-    Assert.Contains("DotMemory", answer.Result.Value.Error);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => answer.Result.Value) == null, TimeSpan.FromSeconds(30));
+    var result = scheduler.OnIde(() => answer.Result.Value);
+    Assert.False(result.Success);
+    Assert.Contains("DotMemory", result.Error);
   }
   // The shell's file dialogs are the IDE's: the backend sends the dialog's title and file kinds
   // (extensions without wildcard) and takes the path the IDE answers.
@@ -194,7 +195,7 @@ public class ShellServicesTests
       cookie.Remove(notes, true);
     }
 
-    var request = Assert.Single(deleted);
+    var request = Assert.Single(scheduler.OnIde(() => deleted.ToList()));
     Assert.Equal(Path.Combine(folder, "Notes.txt"), request.Path);
     Assert.False(request.DisableUndo);
     Assert.False(File.Exists(request.Path));

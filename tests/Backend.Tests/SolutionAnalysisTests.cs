@@ -26,12 +26,12 @@ public class SolutionAnalysisTests
       {
         var model = solution.GetSolutionAnalysisModel();
         var state = (JetBrains.Rd.Impl.RdProperty<SolutionAnalysisState>)model.State;
-        SpinWait.SpinUntil(() => model.HostReady.Value && state.HasValue, TimeSpan.FromSeconds(30));
-        var before = state.Value;
+        SpinWait.SpinUntil(() => scheduler.OnIde(() => model.HostReady.Value && state.HasValue), TimeSpan.FromSeconds(30));
+        var before = scheduler.OnIde(() => state.Value);
         scheduler.Queue(() => ((ISignal<bool>)model.SetEnabled).Fire(true));
-        SpinWait.SpinUntil(() => state.Value.Enabled, TimeSpan.FromSeconds(30));
+        SpinWait.SpinUntil(() => scheduler.OnIde(() => state.Value.Enabled), TimeSpan.FromSeconds(30));
         var fromSettings = ((JetBrains.Rd.Tasks.IRdCall<JetBrains.Core.Unit, bool>)model.GetEnabledFromBackendSettings).Sync(JetBrains.Core.Unit.Instance);
-        return (before, state.Value, fromSettings);
+        return (before, scheduler.OnIde(() => state.Value), fromSettings);
       });
       Assert.False(before.Enabled);
       Assert.True(after.Enabled);

@@ -34,7 +34,7 @@ public class StaticAnalysisTests
         ((ISignal<ScopeAnnouncement>)model.AnnounceScope).Fire(new ScopeAnnouncement(new[] { 1 }, 2));
       });
       SpinWait.SpinUntil(() => { lock (applied) return applied.Contains("config"); }, TimeSpan.FromSeconds(30));
-      var scopeAfterFirstChunk = model.IsScopeApplied.Value;
+      var scopeAfterFirstChunk = scheduler.OnIde(() => model.IsScopeApplied.Value);
       scheduler.Queue(() => ((ISignal<ScopeAnnouncement>)model.AnnounceScope).Fire(new ScopeAnnouncement(new[] { 2 }, 2)));
       SpinWait.SpinUntil(() => { lock (applied) return applied.Contains("scope"); }, TimeSpan.FromSeconds(30));
       // Runs until the project's files are loaded (a run over no files, or over the first file alone

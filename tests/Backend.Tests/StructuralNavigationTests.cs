@@ -23,10 +23,10 @@ public class StructuralNavigationTests
   public void TellsTheIdeThatTabSelectsTheNextCodeElement()
   {
     var folder = Directory.CreateTempSubdirectory("solution").FullName;
-    var selectedByTab = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var selectedByTab = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var property = solution.GetRiderStructuralNavigationModel().IsSelectedByTabNavigation;
-      return SpinWait.SpinUntil(() => property.Value, TimeSpan.FromSeconds(10));
+      return SpinWait.SpinUntil(() => scheduler.OnIde(() => property.Value), TimeSpan.FromSeconds(10));
     });
     Assert.True(selectedByTab);
   }
@@ -51,7 +51,7 @@ public class StructuralNavigationTests
     var settings = shell.GetComponent<ISettingsStore>().BindToContextTransient(ContextRange.ApplicationWide);
     try
     {
-      JetBrains.Threading.JetDispatcher.RunOrSleep(() => ideSolution?.DocumentsOperationModel.IsReady.Value != true, TimeSpan.FromSeconds(30));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => scheduler.OnIde(() => ideSolution?.DocumentsOperationModel.IsReady.Value) != true, TimeSpan.FromSeconds(30));
       var documentId = new RdFileDocumentId(file);
       var editor = new TextControlModel();
       var panels = new List<NotificationPanelModel>();
@@ -77,12 +77,12 @@ public class StructuralNavigationTests
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => solution.GetComponent<JetBrains.RdBackend.Common.Features.TextControls.ITextControlHost>().GetTextControls().Count == 0, TimeSpan.FromSeconds(30));
       shell.GetComponent<IUsageStatisticsCounters>().GetCounter("TabNavigation").Value.Count.Value = 1;
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (panels) return panels.Count == 0; }, TimeSpan.FromSeconds(30));
-      var shown = Assert.Single(panels);
+      var shown = Assert.Single(scheduler.OnIde(() => panels.ToList()));
       Assert.Equal("StructuralNavigation", shown.PanelId);
       var neverAgain = shown.Hyperlinks.OfType<NotificationPanelCallbackHyperlinkModel>().Single(link => link.Text == "Never show again");
       scheduler.Queue(() => neverAgain.Clicked.Fire(JetBrains.Core.Unit.Instance));
       JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (panels) return panels.Count != 0; }, TimeSpan.FromSeconds(30));
-      Assert.Empty(panels);
+      Assert.Empty(scheduler.OnIde(() => panels.ToList()));
       Assert.False(settings.GetValue((EditorSettings s) => s.StructuralNavigationIsEnabled));
     }
     finally

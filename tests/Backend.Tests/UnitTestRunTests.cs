@@ -26,10 +26,10 @@ public class UnitTestRunTests
     var (listed, results, state) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var host = solution.GetRdUnitTestHost();
-      var sessionId = CreateSession(solution, host);
+      var sessionId = CreateSession(solution, host, scheduler);
       RdUnitTestSession session = null;
       Dictionary<int, RdUnitTestTreeNode> Nodes() => NodesOf(session, scheduler);
-      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session) && Nodes().Count == 4, TimeSpan.FromSeconds(30)),
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host.Sessions.TryGetValue(sessionId, out session)) && Nodes().Count == 4, TimeSpan.FromSeconds(30)),
         "the session's tree did not come");
       var tree = Nodes().Values.ToList();
       var listed = tree.Select(node => (node.Text, Parent: tree.SingleOrDefault(p => p.Id == node.ParentId)?.Text, node.TestsCount)).ToList();
@@ -39,10 +39,10 @@ public class UnitTestRunTests
       var run = new RdExecuteActionArgs("UnitTestSession.RunAll", new List<RdDataConstant> { new RdUnitTestConstant(sessionId) });
       var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
       Assert.True(SpinWait.SpinUntil(() => execute.Sync(run), TimeSpan.FromSeconds(10)), "the run did not start");
-      Assert.True(SpinWait.SpinUntil(() => session.State.Maybe.ValueOrDefault is { IsFinished: true, IsIdle: true }, TimeSpan.FromMinutes(2)),
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => session.State.Maybe.ValueOrDefault is { IsFinished: true, IsIdle: true }), TimeSpan.FromMinutes(2)),
         "the run did not finish");
       SpinWait.SpinUntil(() => Nodes().Values.Count(node => node.Status == RdUnitTestStatus.Success) == 1, TimeSpan.FromSeconds(10));
-      return (listed, Nodes().Values.ToDictionary(node => node.Text, node => node.Status), session.State.Value);
+      return (listed, Nodes().Values.ToDictionary(node => node.Text, node => node.Status), scheduler.OnIde(() => session.State.Value));
     });
 
     Assert.Contains(("Tests", null, 2), listed);
@@ -65,9 +65,9 @@ public class UnitTestRunTests
     var (descriptor, results) = BackendTests.WithOpenSolution(TestProject(), (solution, scheduler) =>
     {
       var host = solution.GetRdUnitTestHost();
-      var sessionId = CreateSession(solution, host);
+      var sessionId = CreateSession(solution, host, scheduler);
       RdUnitTestSession session = null;
-      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session), TimeSpan.FromSeconds(30)));
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host.Sessions.TryGetValue(sessionId, out session)), TimeSpan.FromSeconds(30)));
       RdUnitTestDebuggerSessionStartDescriptor started = null;
       scheduler.Queue(() => host.DebugSessions.View(Lifetime.Eternal, (lifetime, _, debugSession) =>
       {
@@ -118,9 +118,9 @@ public class UnitTestRunTests
       var activated = false;
       scheduler.Queue(() => browser.ActivationRequested.Advise(Lifetime.Eternal, _ => activated = true));
       scheduler.Queue(() => indicator.Visible.Value = true);
-      var sessionId = CreateSession(solution, host);
+      var sessionId = CreateSession(solution, host, scheduler);
       RdUnitTestSession session = null;
-      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session) && NodesOf(session, scheduler).Count == 4, TimeSpan.FromSeconds(30)),
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host.Sessions.TryGetValue(sessionId, out session)) && NodesOf(session, scheduler).Count == 4, TimeSpan.FromSeconds(30)),
         "the session's tree did not come");
       var tests = NodesOf(session, scheduler).Values.Where(node => node.TestsCount == 1 && node.Text != "MathTests")
         .Select(node => new RdDotCoverCoveringTestId(sessionId, node.ElementId)).ToList();
@@ -129,23 +129,13 @@ public class UnitTestRunTests
         new List<RdDataConstant> { new RdDotCoverCoveringTestsPopupDataConstant(tests, new List<RdDotCoverCoveringTestId>()) });
       var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
       Assert.True(SpinWait.SpinUntil(() => execute.Sync(cover), TimeSpan.FromSeconds(10)), "the coverage did not start");
-      bool Shown()
-      {
-        var shown = new TaskCompletionSource<bool>();
-        scheduler.Queue(() => shown.SetResult(browser.WorkspaceId.Maybe.ValueOrDefault is { } id && workspaces.TryGetValue(id, out var workspace)
-          && workspace.Snapshot.Maybe.ValueOrDefault != null));
-        return shown.Task.Result;
-      }
+      bool Shown() => scheduler.OnIde(() => browser.WorkspaceId.Maybe.ValueOrDefault is { } id && workspaces.TryGetValue(id, out var workspace)
+        && workspace.Snapshot.Maybe.ValueOrDefault != null);
       Assert.True(SpinWait.SpinUntil(Shown, TimeSpan.FromMinutes(2)), "the coverage browser did not show the run's coverage");
       SpinWait.SpinUntil(() => NodesOf(session, scheduler).Values.Count(node => node.Status == RdUnitTestStatus.Failed) == 1, TimeSpan.FromSeconds(30));
       // The labels of the summary's columns (coverage, continuous testing) as the IDE has them.
-      List<string> Summary()
-      {
-        var labels = new TaskCompletionSource<List<string>>();
-        scheduler.Queue(() => labels.SetResult(((BeGrid)indicator.SummaryViewModel.Value).Items
-          .SelectMany(column => ((BeGrid)column).Items.Select(label => ((BeText)label).Text.Maybe.ValueOrDefault)).ToList()));
-        return labels.Task.Result;
-      }
+      List<string> Summary() => scheduler.OnIde(() => ((BeGrid)indicator.SummaryViewModel.Value).Items
+        .SelectMany(column => ((BeGrid)column).Items.Select(label => ((BeText)label).Text.Maybe.ValueOrDefault)).ToList());
       SpinWait.SpinUntil(() => Summary()[0]?.StartsWith("Code Coverage") == true, TimeSpan.FromSeconds(30));
       return (activated, Shown(), NodesOf(session, scheduler).Values.ToDictionary(node => node.Text, node => node.Status), Summary());
     });
@@ -165,12 +155,8 @@ public class UnitTestRunTests
   }
 
   // The session's tree as the protocol's thread holds it (it changes the tree while the test reads).
-  private static Dictionary<int, RdUnitTestTreeNode> NodesOf(RdUnitTestSession session, IScheduler scheduler)
-  {
-    var nodes = new TaskCompletionSource<Dictionary<int, RdUnitTestTreeNode>>();
-    scheduler.Queue(() => nodes.SetResult(session.TreeDescriptor.Nodes.ToDictionary(n => n.Key, n => n.Value)));
-    return nodes.Task.Result;
-  }
+  private static Dictionary<int, RdUnitTestTreeNode> NodesOf(RdUnitTestSession session, IScheduler scheduler) =>
+    scheduler.OnIde(() => session.TreeDescriptor.Nodes.ToDictionary(n => n.Key, n => n.Value));
 
   // A run of a session of a project that holds no tests ends at once, as a run with nothing to run.
   [Fact]
@@ -179,15 +165,15 @@ public class UnitTestRunTests
     var state = BackendTests.WithOpenSolution(TestProject("namespace Calc { public class Math { } }"), (solution, scheduler) =>
     {
       var host = solution.GetRdUnitTestHost();
-      var sessionId = CreateSession(solution, host);
+      var sessionId = CreateSession(solution, host, scheduler);
       RdUnitTestSession session = null;
-      Assert.True(SpinWait.SpinUntil(() => host.Sessions.TryGetValue(sessionId, out session), TimeSpan.FromSeconds(30)));
+      Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => host.Sessions.TryGetValue(sessionId, out session)), TimeSpan.FromSeconds(30)));
       scheduler.Queue(() => host.SessionManager.ActiveSessionId.Value = sessionId);
       var run = new RdExecuteActionArgs("UnitTestSession.RunAll", new List<RdDataConstant> { new RdUnitTestConstant(sessionId) });
       var execute = (IRdCall<RdExecuteActionArgs, bool>)solution.GetRdBackendActionsModel().ExecuteAction;
       Assert.True(SpinWait.SpinUntil(() => execute.Sync(run), TimeSpan.FromSeconds(10)), "the run did not start");
-      SpinWait.SpinUntil(() => session.State.Maybe.ValueOrDefault is { IsFinished: true, IsIdle: true }, TimeSpan.FromSeconds(30));
-      return session.State.Value;
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => session.State.Maybe.ValueOrDefault is { IsFinished: true, IsIdle: true }), TimeSpan.FromSeconds(30));
+      return scheduler.OnIde(() => session.State.Value);
     });
     Assert.True(state.IsFinished);
     Assert.Equal(0, state.TotalCount);
@@ -210,12 +196,12 @@ public class UnitTestRunTests
   }
 
   // Once the backend has discovered the tests, a session of the project's tests.
-  private static Guid CreateSession(Solution solution, RdUnitTestHost host)
+  private static Guid CreateSession(Solution solution, RdUnitTestHost host, IScheduler scheduler)
   {
     var view = solution.GetProjectModelView().Items;
-    SpinWait.SpinUntil(() => view.Count == 2, TimeSpan.FromSeconds(30));
+    SpinWait.SpinUntil(() => scheduler.OnIde(() => view.Count == 2), TimeSpan.FromSeconds(30));
     ((IRdCall<Unit, Unit>)host.WaitForDiscovering).Sync(Unit.Instance, new RpcTimeouts(TimeSpan.FromMinutes(2), TimeSpan.FromMinutes(2)));
-    var project = view.Single(item => item.Value.Name == "Tests").Key;
+    var project = scheduler.OnIde(() => view.Single(item => item.Value.Name == "Tests").Key);
     return ((IRdCall<RdUnitTestCriterion, Guid>)host.CreateSession).Sync(new RdProjectFolderCriterion(project));
   }
 }

@@ -26,11 +26,11 @@ public class UnitTestingTests
       "<ItemGroup><PackageReference Include=\"Microsoft.NET.Test.Sdk\" Version=\"18.0.1\" /><PackageReference Include=\"xunit\" Version=\"2.9.3\" /></ItemGroup></Project>");
     File.WriteAllText(Path.Combine(folder, "Lib", "Lib.csproj"),
       "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
-    var (tests, lib, session) = BackendTests.WithOpenSolution(folder, (solution, _) =>
+    var (tests, lib, session) = BackendTests.WithOpenSolution(folder, (solution, scheduler) =>
     {
       var view = solution.GetProjectModelView().Items;
-      SpinWait.SpinUntil(() => view.Count == 3, TimeSpan.FromSeconds(30));
-      int Id(string name) => view.Single(item => item.Value.Name == name).Key;
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => view.Count == 3), TimeSpan.FromSeconds(30));
+      int Id(string name) => scheduler.OnIde(() => view.Single(item => item.Value.Name == name).Key);
       var host = solution.GetRdUnitTestHost();
       var isUnitTestProject = (IRdCall<IsUnitTestProjectRequest, bool>)host.IsUnitTestProject;
       var createSession = (IRdCall<RdUnitTestCriterion, Guid>)host.CreateSession;

@@ -45,9 +45,9 @@ public class UsagesTests
       bool DirectoryRule(Solution solution, IScheduler scheduler, bool? turnTo)
       {
         var rules = solution.GetFindUsagesHost().GroupingRules;
-        Assert.True(SpinWait.SpinUntil(() => rules.Maybe.HasValue, TimeSpan.FromSeconds(30)));
-        var rule = rules.Value.Items.Single(r => r.Id == "Directory");
-        var enabled = rule.Enabled.Value;
+        Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => rules.Maybe.HasValue), TimeSpan.FromSeconds(30)));
+        var rule = scheduler.OnIde(() => rules.Value.Items.Single(r => r.Id == "Directory"));
+        var enabled = scheduler.OnIde(() => rule.Enabled.Value);
         if (turnTo is { } value)
         {
           scheduler.Queue(() => rule.Enabled.Value = value);

@@ -36,7 +36,7 @@ public class WebOptionsTests
     var content = "";
     JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
     {
-      scheduler.Queue(() => content = body?.Content.ToString() ?? "");
+      content = scheduler.OnIde(() => body?.Content.ToString() ?? "");
       return !content.Contains("iisExpress64Bit") || !content.Contains("ASPNETCoreModuleIsNotInstalledToInstall_WarningTextWithLink_Text");
     }, System.TimeSpan.FromSeconds(30));
     Assert.StartsWith(nameof(JetBrains.Rider.Model.BeSimpleOptionsPageContent), content);
