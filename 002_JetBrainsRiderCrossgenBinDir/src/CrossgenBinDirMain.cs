@@ -112,7 +112,7 @@ namespace JetBrains.Rider.CrossgenBinDir
       {
         // On Windows the desktop runtime is needed as a reference, and exactly one version folder
         // must exist.
-        cppJitReferences.Add((binDir / platform / "dotnet" / "shared" / "Microsoft.WindowsDesktop.App").GetDirectoryEntries("*", PathSearchFlags.ExcludeFiles).Single().GetAbsolutePath());
+        cppJitReferences.Add((crossgenDir / platform / "dotnet" / "shared" / "Microsoft.WindowsDesktop.App").GetDirectoryEntries("*", PathSearchFlags.ExcludeFiles).Single().GetAbsolutePath());
       }
       cppJitReferences.Add(coreclr);
       
