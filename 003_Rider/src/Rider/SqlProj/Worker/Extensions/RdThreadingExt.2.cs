@@ -36,6 +36,7 @@ namespace Rider.Sqlproj.Worker.Extensions
         {
             var resultRef = default(T);
             Exception? exception = null;
+            var completed = false;
 
             using (var waiter = new AutoResetEvent(false))
             using (var nested = lifetime.CreateNested())
@@ -60,11 +61,18 @@ namespace Rider.Sqlproj.Worker.Extensions
                     }
                     finally
                     {
-                        waiter.Set();
+                        completed = true;
+                        using var cookie = nested.Lifetime.UsingExecuteIfAlive();
+                        if (cookie.Succeed) waiter.Set();
                     }
                 });
 
                 waiter.WaitOne();
+            }
+
+            if (!completed)
+            {
+                throw new OperationCanceledException();
             }
 
             if (exception is not null)
