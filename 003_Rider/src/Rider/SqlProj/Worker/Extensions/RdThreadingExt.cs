@@ -41,7 +41,7 @@ namespace Rider.SqlProj.Worker.Extensions
           callLifetimeDef.Lifetime.OnTermination(() => waiter.Set());
 
           // Sorry for formatting, fixes MelbeTra internal implementation warnings
-          scheduler.Queue(() =>
+          scheduler.InvokeOrQueue(() =>
           {
             try
             {
@@ -58,8 +58,7 @@ namespace Rider.SqlProj.Worker.Extensions
             }
           });
 
-          // Blocks the caller; calling this from the scheduler's own thread would wait for work
-          // that cannot run.
+          // Blocks the caller until the action has run or the lifetime has ended.
           waiter.WaitOne();
         }
       }
