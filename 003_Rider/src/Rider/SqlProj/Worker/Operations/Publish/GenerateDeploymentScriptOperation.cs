@@ -20,7 +20,7 @@ public class GenerateDeploymentScriptOperation(Lifetime lifetime, DacProfile pro
   {
     var dacServices = new DacServices(profile.TargetConnectionString);
     // Unlike deployment, the package is loaded in place from the build output.
-    var dacPackage = DacPackage.Load(pathToDacpac);
+    using var dacPackage = DacPackage.Load(pathToDacpac);
     dacServices.Message += (_, args) => LogMessage(context, args.Message);
     return Task.FromResult(dacServices.GenerateDeployScript(dacPackage, profile.TargetDatabaseName, profile.DeployOptions, Lifetime.ToCancellationToken()));
   }
