@@ -39,10 +39,10 @@ public static class ObjectTypes
         // Union does not add a value twice, and Except removes a value that is absent without
         // complaint.
         options.ExcludeObjectTypes = exclude
-            ? options.ExcludeObjectTypes
+            ? (options.ExcludeObjectTypes ?? Array.Empty<ObjectType>())
                 .Union([OurObjectTypes[objectTypeId].Value])
                 .ToArray()
-            : options.ExcludeObjectTypes
+            : (options.ExcludeObjectTypes ?? Array.Empty<ObjectType>())
                 .Except([OurObjectTypes[objectTypeId].Value])
                 .ToArray();
     }
