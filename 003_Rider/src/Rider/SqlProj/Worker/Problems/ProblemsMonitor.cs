@@ -95,17 +95,15 @@ namespace Rider.SqlProj.Worker.Problems
 
         private void AddError(DataSchemaError dataSchemaError, IErrorProvider errorProvider)
         {
-            // Mapping and the map insert both run inside the queued action, so an error added and
-            // removed before it runs is still added afterwards.
-            mySsdtWorkerFrontend.InvokeOrQueueIfAlive(mySsdtWorkerFrontend.Lifetime, () =>
-            {
-                var rdProblem = errorProvider.MapToRdProblem(dataSchemaError);
-                // TryAdd skips duplicates, so the initial scan and a later ErrorsAdded event for
-                // the same error yield one problem.
-                if (myErrorToIdMap.TryAdd(dataSchemaError, new DataSchemaErrorInfo(rdProblem,
-                    errorProvider.ErrorManager)))
-                    mySsdtWorkerFrontend.Model.Problems.Add(rdProblem);
-            });
+            // The map insert runs before the add is queued, so a later removal finds the entry and
+            // queues its removal after the add.
+            var rdProblem = errorProvider.MapToRdProblem(dataSchemaError);
+            // TryAdd skips duplicates, so the initial scan and a later ErrorsAdded event for
+            // the same error yield one problem.
+            if (myErrorToIdMap.TryAdd(dataSchemaError, new DataSchemaErrorInfo(rdProblem,
+                errorProvider.ErrorManager)))
+                mySsdtWorkerFrontend.InvokeOrQueueIfAlive(mySsdtWorkerFrontend.Lifetime,
+                    () => { mySsdtWorkerFrontend.Model.Problems.Add(rdProblem); });
         }
 
         private class DataSchemaErrorInfo
