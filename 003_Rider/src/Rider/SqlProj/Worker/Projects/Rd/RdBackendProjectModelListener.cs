@@ -56,10 +56,12 @@ internal class RdBackendProjectModelListener : IWorkerInitializedListener
         });
 
 
-        // Mirrors every model's problems into this project's list. Each problem is added while it
-        // lives and removed when its lifetime ends.
-        _sqlModelsManager.SqlModels.View(backendLifetime, (modelLifetime, _, sqlModel) =>
+        // Mirrors the problems of this project's model into this project's list. Each problem is
+        // added while it lives and removed when its lifetime ends.
+        _sqlModelsManager.SqlModels.View(backendLifetime, (modelLifetime, modelKey, sqlModel) =>
         {
+          if (modelKey.ProjectGuid != projectGuid)
+            return;
           sqlModel.ViewProblems(modelLifetime, (problemLifetime, problem) =>
           {
             var rdProblem = problem.ToRdProblemBackend();
