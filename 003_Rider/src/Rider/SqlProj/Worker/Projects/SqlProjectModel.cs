@@ -154,7 +154,32 @@ public class SqlProject : ISqlProject
   /// <summary>
   /// Callers wrap many edits in this cookie, so only one ProjectChange fires for all of them.
   /// </summary>
-  public IDisposable BeginBulkUpdate() => _updateScope.BeginUpdate();
+  public IDisposable BeginBulkUpdate()
+  {
+    using (_projectModelLock.UsingWriteLock())
+      return new LockedUpdateCookie(_projectModelLock, _updateScope.BeginUpdate());
+  }
+
+  /// <summary>
+  /// Closes the wrapped cookie under the write lock, so the batch is reported while the lock is held.
+  /// </summary>
+  private sealed class LockedUpdateCookie : IDisposable
+  {
+    private readonly SqlProjectModelLock _lock;
+    private readonly UpdateCookie _cookie;
+
+    public LockedUpdateCookie(SqlProjectModelLock projectModelLock, UpdateCookie cookie)
+    {
+      _lock = projectModelLock;
+      _cookie = cookie;
+    }
+
+    public void Dispose()
+    {
+      using (_lock.UsingWriteLock())
+        _cookie.Dispose();
+    }
+  }
 
   /// <summary>
   /// Collects changes across nested cookies. _modifiers counts open cookies; for example, a bulk
