@@ -35,14 +35,14 @@ namespace Rider.SqlProj.Worker.Projects
 
     /// <summary>
     /// Null state or a missing model counts as stale. A different model instance, as after a
-    /// rebuild, returns false; only writes to the same model since the copy make it stale.
+    /// rebuild, also counts as stale, as do writes to the same model since the copy.
     /// </summary>
     public bool IsStale(SqlProjectState sqlProjectState)
     {
       var model = sqlProjectState?.SqlTaskHost.Model;
       if (model == null) return true;
 
-      if (!ReferenceEquals(myOriginalModel, model)) return false;
+      if (!ReferenceEquals(myOriginalModel, model)) return true;
 
       return myModificationCount != model.WriteCount;
     }
