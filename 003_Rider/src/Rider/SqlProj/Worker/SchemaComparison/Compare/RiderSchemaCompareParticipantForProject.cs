@@ -105,6 +105,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Compare
                 myLogger.Error(e, "Error during model population");
             }
             // Cancellation also ends here, returning false without recording an error.
+            mySqlProjectSnapshot = null;
             return false;
         }
         
