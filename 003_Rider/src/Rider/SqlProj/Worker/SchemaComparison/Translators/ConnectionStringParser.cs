@@ -72,9 +72,10 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Translators
         case "SqlPassword":
           return new RdSqlPasswordAuthentication(connectionStringBuilder.UserID, connectionStringBuilder.Password);
         case "ActiveDirectoryPassword":
+        case "ActiveDirectoryServicePrincipal":
+          return GuessAuthentication(connectionStringBuilder);
         case "ActiveDirectoryIntegrated":
         case "ActiveDirectoryInteractive":
-        case "ActiveDirectoryServicePrincipal":
         case "ActiveDirectoryDeviceCodeFlow":
         case "ActiveDirectoryManagedIdentity":
         case "ActiveDirectoryMSI":
