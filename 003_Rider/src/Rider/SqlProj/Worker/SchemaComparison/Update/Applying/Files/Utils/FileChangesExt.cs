@@ -19,18 +19,22 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Applying.Files.Utils
             // Sorted by offset and then longest first, so a containing change comes before the
             // changes inside it.
             var changes = changesInFile.OrderBy(x => x, new PositionChangeInFileComparer()).ToArray();
+            var absorbed = new HashSet<int>();
             
             for (var i = 0; i < changes.Length; i++)
             {
+                if (absorbed.Contains(i))
+                    continue;
+
                 var change = changes[i];
 
                 for (var j = i + 1; j < changes.Length; j++)
                 {
                     var nextChange = changes[j];
-                    // Each nested change advances i so the outer loop skips it; for example a
+                    // Each nested change is marked so the outer loop skips it; for example a
                     // change at 10 length 20 absorbs one at 12 length 5.
                     if (nextChange.IsWithin(change))
-                        i++;
+                        absorbed.Add(j);
                     else if (change.Offset + change.Length < nextChange.Offset)
                         break;
                 }
