@@ -36,9 +36,9 @@ internal class SqlExtendedPropertyProcessor : GeneralAddProcessor, IRegisteredAd
             // file.
             var ownerElement = GetClosestNonComposingParent(property.Host);
 
-            // The processor is chosen by the host's type, but the element passed to it is the
-            // non-composing owner.
-            if (processingState.GetAddProcessor(property.Host).ProcessChild(
+            // The processor is chosen by the non-composing owner's type, and that owner is the
+            // element passed to it.
+            if (processingState.GetAddProcessor(ownerElement).ProcessChild(
                 context,
                 processingState,
                 ownerElement,
