@@ -76,12 +76,16 @@ internal class SqlProjWorkerRunner
                 // run, with Terminate as the callback.
                 ProcessWatchdog.StartWatchdogForPid(options.ParentPid, Lifetime.Eternal, _processWatchdogGracefulTimeout, Terminate);
 
-                // Captures the outer variables, so it sees models assigned later and skips any
-                // that are still null. Each termination is queued onto that model's own scheduler,
-                // so it also works when called from another thread.
+                // Captures the outer variables, so it sees models assigned later. A frontend model
+                // that is still null is skipped; without a backend model the backend lifetime is
+                // terminated directly. Otherwise each termination is queued onto that model's own
+                // scheduler, so it also works when called from another thread.
                 void Terminate()
                 {
-                    backend?.GetProtoOrThrow().Scheduler.InvokeOrQueue(() => backendModelLifetimeDefinition.Terminate());
+                    if (backend != null)
+                        backend.GetProtoOrThrow().Scheduler.InvokeOrQueue(() => backendModelLifetimeDefinition.Terminate());
+                    else
+                        backendModelLifetimeDefinition.Terminate();
                     frontend?.GetProtoOrThrow().Scheduler.InvokeOrQueue(() => frontendModelLifetimeDefinition.Terminate());
                 }
             });
