@@ -126,7 +126,7 @@ public static class ExpressionBuilder
     // This conversion lets a void method fit an Action and lets a result be widened into the
     // delegate's return type. The delegate's parameter types must still match the method's
     // parameter types exactly.
-    var castResult = Expression.Convert(call, method.ReturnType);
+    var castResult = Expression.Convert(call, typeof(T).GetMethod("Invoke")!.ReturnType);
 
     var lambdaParameters = new List<ParameterExpression> {instance};
     lambdaParameters.AddRange(parameters);
