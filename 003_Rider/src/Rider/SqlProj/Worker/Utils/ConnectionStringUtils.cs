@@ -13,8 +13,8 @@ public static class ConnectionStringUtils
         {
             var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(connectionString);
 
-            if (sqlConnectionStringBuilder.Password != null)
-                sqlConnectionStringBuilder.Password = null;
+            if (!string.IsNullOrEmpty(sqlConnectionStringBuilder.Password))
+                sqlConnectionStringBuilder.Remove("Password");
 
             return sqlConnectionStringBuilder.ConnectionString;
         }
