@@ -201,11 +201,11 @@ namespace JetBrains.Rider.Backend.Features.AI.Next
             var insightsEnabled = DaemonProcess.Solution.GetProtocolSolution().GetAINextModel().InsightsEnabled.Maybe.ValueOrDefault;
             if (!insightsEnabled) return;
             
-            // Descendants of nested types are visited again from the outer type, so a method
-            // inside a nested type can be reported more than once.
+            // Each type declaration contributes only its own methods; nested types are visited
+            // on their own.
             foreach (var typeDeclaration in psiFile.Descendants<ITypeDeclaration>())
             {
-                foreach (var method in typeDeclaration.Descendants<IMethodDeclaration>())
+                foreach (var method in typeDeclaration.MemberDeclarations.OfType<IMethodDeclaration>())
                 {
                     var fullDocRange = method.GetDocumentRange();
                     var identifierDocRange = method.NameIdentifier.GetDocumentRange();
