@@ -50,12 +50,13 @@ public class AISemanticRenameAction : IExecutableAction
     
     // The pointer is resolved again at execution time, so the rename targets the declaration as it
     // is now, not as it was when the suggestion was made.
-    var declaredElement = declarationPointer.GetTreeNode().DeclaredElement;
-    var declaration = declaredElement?.GetDeclarations().FirstOrDefault();
+    var declaredElement = declarationPointer.GetTreeNode()?.DeclaredElement;
+    if (declaredElement == null) return;
+    var declaration = declaredElement.GetDeclarations().FirstOrDefault();
     
     // The confirmation callback always returns true, so the workflow goes ahead without asking the
     // user.
-    var refactoring = new InplaceRenameWorkflow(solution, declarationPointer.GetTreeNode().DeclaredElement!, renameHighlighter!.NewName,
+    var refactoring = new InplaceRenameWorkflow(solution, declaredElement, renameHighlighter!.NewName,
       () => true, declaration);
     RefactoringActionUtil.ExecuteRefactoring(context, refactoring);
   }
