@@ -102,10 +102,10 @@ public class CSharpNameSuggestionsContext : IFileNameSuggestionsContext
     }
     else
     {
-      // The name has to be a valid identifier and also unique in scope; null means no check could
-      // be made.
+      // The name has to be a valid identifier and also unique in scope when a target token is
+      // given; null means no check could be made.
       return CheckNameIsValid(renameHelper, declaredElement, name) &&
-             CheckNameIsUnique(declaredElement, targetToken, name);
+             (targetToken == null || CheckNameIsUnique(declaredElement, targetToken, name));
     }
   }
 
