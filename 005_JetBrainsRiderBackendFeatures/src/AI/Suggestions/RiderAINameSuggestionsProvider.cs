@@ -85,8 +85,8 @@ public class RiderAINameSuggestionsProvider : AINameSuggestionsProviderBase
       using var _ = CompilationContextCookie.GetOrCreate(psiFile.ResolveContext);
       var elementType = declaredElement.GetElementType();
       // Stands in the name slot only when the provider does not support a placeholder.
-      var originalName = elementType.PresentableName;
-      var placeholder = GetSuggestionPromptProvider(psiFile).IsPlaceholderSupported(elementType)
+      var originalName = declaredElement.ShortName;
+      var placeholder = GetSuggestionPromptProvider(psiFile)?.IsPlaceholderSupported(elementType) == true
         ? $"**{Placeholder}**"
         : null;
       var codeContext = GetCodeContext(declaredElement, psiFile, placeholder);
