@@ -228,9 +228,9 @@ public class BackendErrorCheckerHost
             }
             else
             {
-                // The constructor is given modifiedContent directly, so a null value is not caught
-                // by the null check in ParseFile.
-                var psiFile = ParseFile(psiSourceFile.PrimaryPsiLanguage, psiSourceFile, new StringBuffer(modifiedContent));
+                // A null modifiedContent yields no buffer, so the null check in ParseFile catches
+                // it.
+                var psiFile = ParseFile(psiSourceFile.PrimaryPsiLanguage, psiSourceFile, modifiedContent == null ? null : new StringBuffer(modifiedContent));
                 if (psiFile == null)
                 {
                     logger.Warn("Failed to parse file");
