@@ -183,9 +183,15 @@ namespace JetBrains.Rider.Backend.Features.AssemblyExplorer
       {
         myHost.InvokeOperation(() =>
         {
-          var node = myHost.GetItemsById(request.Id).Single();
-          myHost.Descriptor.Navigate(node, myPopupWindowContext.Source, request.RequestFocus, TabOptions.Unknown);
-          rdTask.Set(Unit.Instance);
+          try
+          {
+            var node = myHost.GetItemsById(request.Id).Single();
+            myHost.Descriptor.Navigate(node, myPopupWindowContext.Source, request.RequestFocus, TabOptions.Unknown);
+          }
+          finally
+          {
+            rdTask.Set(Unit.Instance);
+          }
         });
       }, () =>
       {
