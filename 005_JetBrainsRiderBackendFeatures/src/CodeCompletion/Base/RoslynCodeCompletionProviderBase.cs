@@ -104,6 +104,8 @@ public abstract class RoslynCodeCompletionProviderBase
     var previousCharOffset = coords.Offset - 1 < 0 ? 0 : coords.Offset - 1;
     var nextCharOffset = coords.Offset + 1 > document.GetTextLength() ? document.GetTextLength() : coords.Offset + 1;
     var suffix = document.GetText(new TextRange(previousCharOffset, nextCharOffset));
+    if (suffix.Length == 0)
+      return null;
     return new RdRoslynCodeCompletionArgs(path, new RdCoords((int)coords.ToDocumentCoords().Line,
       (int)coords.ToDocumentCoords().Column), suffix.First(), suffix.Last());
   }
