@@ -160,7 +160,7 @@ namespace JetBrains.Rider.Backend.Features.CodeCompletion.ExternalProviders.Rosl
       var docLength = textControl.Document.GetTextLength();
       var prevSymbol = caretOffset <= 0 ? null : textControl.Document.GetText(new TextRange(caretOffset - 1, caretOffset))[0] as char?;
       var twoSymbolsFromCaret = caretOffset >= docLength ? null : textControl.Document.GetText(new TextRange(caretOffset, caretOffset + 1))[0] as char?;
-      return (prevSymbol, twoSymbolsFromCaret);
+      return (twoSymbolsFromCaret, prevSymbol);
     }
 
     private Task<List<RdRoslynCodeCompletionItem>> GetCompletionItemsAsync(Lifetime lifetime,
