@@ -18,10 +18,10 @@ namespace JetBrains.Rider.Backend.Features.Daemon.HighlighterGeneration.FileData
         return "FUNCTION_ARROW";
 
       var externalName = IdeaHighlightingAttributeIds.GetExternalName(attributeId);
-      // For example an external name JS.KEYWORD becomes JS_JS.KEYWORD, and a name resolves only
+      // For example an external name JS.KEYWORD becomes JS_KEYWORD, and a name resolves only
       // when that exact string is in the field set.
       if (!externalName.StartsWith("JS.")) return null;
-      var field = "JS_" + externalName;
+      var field = "JS_" + externalName.Substring("JS.".Length);
       if (!Fields.Contains(field)) return null;
       return field;
     }
