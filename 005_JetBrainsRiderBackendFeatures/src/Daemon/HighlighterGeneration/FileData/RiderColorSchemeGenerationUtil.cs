@@ -33,8 +33,7 @@ namespace JetBrains.Rider.Backend.Features.Daemon.HighlighterGeneration.FileData
     }
 
     /// <summary>
-    /// These are the ordinals the settings file uses. Strikeout is 0, which PrintValueTag treats as
-    /// absent and omits.
+    /// These are the ordinals the settings file uses. Strikeout is 0, which PrintValueTag still writes.
     /// </summary>
     public static int GetEffectTypeOrdinalInSettings(IdeaEffectType type)
     {
@@ -79,8 +78,8 @@ namespace JetBrains.Rider.Backend.Features.Daemon.HighlighterGeneration.FileData
                          : "");
 
       var effectType = GetEffectTypeOrdinalInSettings(attributes.EffectType);
-      // An EFFECT_TYPE option is written only for a nonzero ordinal.
-      return printValueTag + (effectType != 0
+      // An EFFECT_TYPE option is written for a nonzero ordinal and for strikeout.
+      return printValueTag + (effectType != 0 || attributes.EffectType == IdeaEffectType.STRIKEOUT
                ? fields + ToOptionTag("EFFECT_TYPE", effectType.ToString())
                : "") +
              PrintColorTag(attributes.ErrorStripeColor.ToColor(), "ERROR_STRIPE_COLOR", fields) +
