@@ -42,8 +42,8 @@ namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Daemon
     private static int GetOffset([NotNull] this IDocument document, [NotNull] SqlProjFileProblem problem)
     {
       // Positions come in 1-based and are made 0-based; a missing value becomes -1.
-      var line = AdjustPosition(problem.Line);
-      var column = AdjustPosition(problem.Column);
+      var line = Math.Max(AdjustPosition(problem.Line), 0);
+      var column = Math.Max(AdjustPosition(problem.Column), 0);
       
       var coords = new DocumentCoords((Int32<DocLine>) line, (Int32<DocColumn>) column);
 
