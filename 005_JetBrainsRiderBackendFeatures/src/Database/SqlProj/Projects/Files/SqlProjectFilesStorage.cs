@@ -30,7 +30,7 @@ namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Projects.Files
       // change is used when there is one.
       var currentFilePath = (change as ProjectItemChange)?.OldLocation ?? projectFile.Location;
       // Removing a path that is not in the map does nothing.
-      myRdSqlProjectFiles.Remove(currentFilePath.FileAccessPath);
+      myRdSqlProjectFiles.Remove(currentFilePath.FullPath);
     }
 
     public bool ContainsFile([NotNull] IProjectFile projectFile)
