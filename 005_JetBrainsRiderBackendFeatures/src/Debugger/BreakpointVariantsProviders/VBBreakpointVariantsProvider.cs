@@ -83,7 +83,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger.BreakpointVariantsProviders
                 }
 
                 // The End line of a function is a spot of its own, checked apart from its body.
-                if (function.EndDeclaration.GetDocumentRange().TextRange.IntersectsOrContacts(ref lineTextRange))
+                if (function.EndDeclaration != null && function.EndDeclaration.GetDocumentRange().TextRange.IntersectsOrContacts(ref lineTextRange))
                 {
                     var textRange = function.EndDeclaration.GetDocumentRange().TextRange;
                     var prefixLength = Math.Min(textRange.EndOffset, lineTextRange.EndOffset) - textRange.StartOffset;
