@@ -257,7 +257,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DFA
     {
       lifetime.ThrowIfNotAlive();
       var imports = CollectImports(lifetime, (ICSharpFile)(declaration.GetSourceFile() ?? throw new NullReferenceException("Not null source file is expected here")).GetPrimaryPsiFile());
-      var namespaceWithUsings = GetNamespaceWithUsings(GetAliasesFromNamespaceAndFile(namespaceDeclaration), imports, namespaceName,
+      var namespaceWithUsings = GetNamespaceWithUsings(GetAliasesFromNamespaceAndFile(TryGetNamespaceDeclaration(declaration)), imports, namespaceName,
         declaration.GetText(), ((ICSharpFile)declaration.GetSourceFile().GetPrimaryPsiFile().NotNull("declaration.GetSourceFile().GetPrimaryPsiFile()")).GetPreprocessorConditionals(),
         out var _);
       
