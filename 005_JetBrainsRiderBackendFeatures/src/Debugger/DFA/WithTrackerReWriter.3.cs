@@ -56,9 +56,9 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DFA
         var sl = x.Statements.Last();
         return (x.Statements, sc.GetLocation().GetLineSpan(), sl.GetLocation().GetLineSpan());
       }).ToArray();
-      // Only the first label of the last section is checked, so a default label placed elsewhere
-      // is not seen and another default is added.
-      var d = node.Sections.Last().Labels.FirstOrDefault() is DefaultSwitchLabelSyntax;
+      // Every label of every section is checked, so a default label placed anywhere is seen and
+      // no other default is added.
+      var d = node.Sections.Any(s => s.Labels.Any(l => l is DefaultSwitchLabelSyntax));
       // A single section without a default gets an added default that grays that one section when
       // no case matches.
       if (!d && node.Sections.Count == 1)
