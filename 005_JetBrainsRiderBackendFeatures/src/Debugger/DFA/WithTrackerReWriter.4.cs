@@ -258,7 +258,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DFA
     {
       // Pushed before visiting the body so a break or continue inside finds this loop as the
       // innermost one.
-      myCurrentLoopsStatements.Push((node.Statement, ++myNodeId));
+      myCurrentLoopsStatements.Push((node.Statement, myNodeId++));
       var visitDoStatement = base.VisitDoStatement(node);
       myCurrentLoopsStatements.Pop();
       return visitDoStatement;
