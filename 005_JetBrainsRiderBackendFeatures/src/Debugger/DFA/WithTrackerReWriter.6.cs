@@ -135,13 +135,13 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DFA
             var syntaxExpressionHint = AddHintCall(nodeId, l, c, location, "DropFalseHintAddTrueHint").AssertNotNull();
             bool annotate;
             // The condition is parenthesized so a lower-precedence expression, such as an
-            // assignment or conditional, stays a single operand of the ||.
+            // assignment or conditional, stays a single operand of the &&.
             var simpleNameSyntaxRight =
-                SyntaxFactory.BinaryExpression(SyntaxKind.LogicalOrExpression,
+                SyntaxFactory.BinaryExpression(SyntaxKind.LogicalAndExpression,
                     SyntaxFactory.ParenthesizedExpression(TryClearAnnotate(expressionSyntax, out annotate)), syntaxExpressionHint);
-            // Generated shape is (AddFalseHint || ((expr) || DropFalseHintAddTrueHint));
+            // Generated shape is (AddFalseHint || ((expr) && DropFalseHintAddTrueHint));
             // short-circuiting makes the false hint run first, so the left call must return false
-            // for the rest to run. The right call runs only when expr is false, so the hints
+            // for the rest to run. The right call runs only when expr is true, so the hints
             // depend on this operand order.
             var expressionSyntaxLeft = SyntaxFactory.BinaryExpression(SyntaxKind.LogicalOrExpression, invocationExpressionSyntaxHint, 
                 simpleNameSyntaxRight);
