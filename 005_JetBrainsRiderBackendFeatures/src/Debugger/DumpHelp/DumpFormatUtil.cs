@@ -11,10 +11,13 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DumpHelp
 
     public static DumpFormatType GetDumpFormat(IPath dumpFile)
     {
-      // The match ignores case, so "DMP" counts; every other extension, diagsession included, is
+      // The match ignores case, so "DMP" counts; every other extension, except diagsession, is
       // Unknown.
       if (String.Equals(dumpFile.ExtensionNoDot, Dmp, StringComparison.OrdinalIgnoreCase))
         return DumpFormatType.Dmp;
+
+      if (String.Equals(dumpFile.ExtensionNoDot, DiagSession, StringComparison.OrdinalIgnoreCase))
+        return DumpFormatType.Diagsession;
 
       return DumpFormatType.Unknown;
     }

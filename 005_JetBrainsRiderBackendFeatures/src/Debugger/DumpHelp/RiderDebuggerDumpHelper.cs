@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DumpHelp
       myLogger = logger;
     }
 
-    public bool IsSupportedFormat(FileSystemPath dumpFile) => DumpFormatUtil.GetDumpFormat(dumpFile) != DumpFormatType.Unknown;
+    public bool IsSupportedFormat(FileSystemPath dumpFile) => DumpFormatUtil.GetDumpFormat(dumpFile) == DumpFormatType.Dmp;
 
     public DumpInfo GetDebugInfoForDump(FileSystemPath dumpFile, ITaskExecutor taskExecutor = null)
     {
@@ -28,6 +28,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DumpHelp
       {
         case DumpFormatType.Dmp:
           return ProcessDmpFile(dumpFile);
+        case DumpFormatType.Diagsession:
         case DumpFormatType.Unknown:
           throw new System.NotSupportedException($"Dump file: {dumpFile} is not supported");
         default:
