@@ -61,6 +61,8 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DumpHelp
         myLogger.Warn($"Count of ClrInfos != 1 for {dumpFile}");
       }
       var clrInfo = target.ClrVersions.FirstOrDefault();
+      if (clrInfo == null)
+        return null;
       var architecture = target.DataReader.Architecture;
       return GetResultFromClrInfo(clrInfo, architecture);
 
@@ -104,7 +106,9 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DumpHelp
         throw new FileNotFoundException($"Didn't find dmp file for {dump}");
 
       var result = ProcessDmpFile(dumpFile);
-      // Calling ProcessDmpFile can return null, in which case this assignment throws.
+      // Calling ProcessDmpFile can return null, in which case null is returned as is.
+      if (result == null)
+        return null;
       result.Symbols = symbolFiles;
       return result;
     }
