@@ -113,13 +113,13 @@ namespace JetBrains.Rider.Backend.Features.Debugger.Sessions
     {
       lock (myLock)
       {
-        // Returns the live symbol list, not a copy; callers must not enumerate it while symbols
-        // can still be added or removed on the main thread.
+        // Returns a copy of the symbol list taken under the lock, so callers may enumerate it
+        // while symbols are added or removed on the main thread.
         foreach (var info in myByNameMap.Values)
         {
           var file = info.FindFileByLocation(assemblyLocation);
           if (file is not null)
-            return info.Symbols;
+            return info.Symbols.ToList();
         }
       }
       
