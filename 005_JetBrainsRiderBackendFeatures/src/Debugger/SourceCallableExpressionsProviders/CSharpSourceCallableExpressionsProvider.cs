@@ -289,6 +289,8 @@ namespace JetBrains.Rider.Backend.Features.Debugger.SourceCallableExpressionsPro
           myLogger.Trace("Breaking expression call sites list building during initializer processing");
           return false;
         }
+
+        return true;
       }
 
       foreach (var child in node.Children())
@@ -531,9 +533,8 @@ namespace JetBrains.Rider.Backend.Features.Debugger.SourceCallableExpressionsPro
                 return false;
 
             }
-            // After a prefix operator, control continues to the checks that follow rather than
-            // returning here.
-            break;
+            // A prefix operator is fully handled here.
+            return true;
         }
 
         if (node is IPrimaryExpression)
@@ -678,9 +679,9 @@ namespace JetBrains.Rider.Backend.Features.Debugger.SourceCallableExpressionsPro
             return false;
           }
             
-          // Only predefined unary operators are recorded here. A unary operator resolved to a
-          // non-predefined operator adds no entry.
-          if (operatorElement.IsPredefined)
+          // Only user-defined unary operators are recorded here. A unary operator resolved to a
+          // predefined operator adds no entry.
+          if (!operatorElement.IsPredefined)
           {
             list.Add(new CallSiteExpression(node, operatorElement.ShortName,
               unaryOperatorExpression.OperatorSign));
