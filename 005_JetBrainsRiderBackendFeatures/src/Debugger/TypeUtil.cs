@@ -46,6 +46,10 @@ namespace JetBrains.Rider.Backend.Features.Debugger
           // never; cancellation is the sole non-result outcome.
           tcs.SetResult(result);
         }
+        catch (OperationCanceledException)
+        {
+          throw;
+        }
         catch (Exception e)
         {
           logger.Warn(e, "Failed to DoRedolveType");
