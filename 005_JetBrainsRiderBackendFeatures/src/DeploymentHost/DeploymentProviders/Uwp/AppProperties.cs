@@ -118,9 +118,9 @@ namespace JetBrains.Rider.Backend.Features.DeploymentHost.DeploymentProviders.Uw
                         break;
                     case "RegisteredVersion":
                         registeredVersionAdded = false;
-                        // ToString on a null version gives an empty string, so the element is
+                        // An unset version is written as an empty string, so the element is
                         // written empty rather than throwing.
-                        inElement.Value = RegisteredVersion.ToString();
+                        inElement.Value = RegisteredVersion?.ToString() ?? string.Empty;
                         break;
                     case "JitOptimizationSuppressed":
                         jitOptimizationSuppressedAdded = false;
@@ -147,7 +147,7 @@ namespace JetBrains.Rider.Backend.Features.DeploymentHost.DeploymentProviders.Uw
                 myXElement.Add(new XElement(XName.Get("RegisteredPackagePublisher", myXElement.Name.NamespaceName), RegisteredPackagePublisher));
 
             if (registeredVersionAdded)
-                myXElement.Add(new XElement(XName.Get("RegisteredVersion", myXElement.Name.NamespaceName), RegisteredVersion.ToString()));
+                myXElement.Add(new XElement(XName.Get("RegisteredVersion", myXElement.Name.NamespaceName), RegisteredVersion?.ToString() ?? string.Empty));
 
             if (jitOptimizationSuppressedAdded)
                 myXElement.Add(new XElement(XName.Get("JitOptimizationSuppressed", myXElement.Name.NamespaceName), JitOptimizationSuppressed.ToString().Capitalize()));
