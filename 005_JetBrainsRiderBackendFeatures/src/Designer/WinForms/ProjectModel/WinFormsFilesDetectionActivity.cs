@@ -187,7 +187,7 @@ namespace JetBrains.Rider.Backend.Features.Designer.WinForms.ProjectModel
         // dependent is chosen; with one file that file is used. If none of several files
         // qualifies, the class yields no file.
         var withDesignerFiles = files.Count > 1
-          ? files.FirstOrDefault(file => file.GetDependentFiles().Any(dependentFile => dependentFile.Name.ToLower().EndsWith(".designer.cs")))
+          ? files.FirstOrDefault(file => file != null && file.GetDependentFiles().Any(dependentFile => dependentFile.Name.ToLower().EndsWith(".designer.cs")))
           : files.FirstOrDefault();
         if (withDesignerFiles != null)
           targetFiles.Add(withDesignerFiles);
