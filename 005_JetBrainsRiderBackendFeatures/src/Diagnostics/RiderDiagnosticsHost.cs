@@ -120,11 +120,14 @@ namespace JetBrains.Rider.Backend.Features.Diagnostics
             builder.AppendLine($"  @ {pr.Name}");
           }
 
-          var nuGetPackages = myPackageReferenceTracker.GetInstalledPackages(project).Select(r => r.PackageIdentity).ToList();
-          builder.AppendLine($"  NuGet Packages ({nuGetPackages.Count})");
-          foreach (var package in nuGetPackages)
+          if (myPackageReferenceTracker != null)
           {
-            builder.AppendLine($"  * {package.Id} v{package.Version}");
+            var nuGetPackages = myPackageReferenceTracker.GetInstalledPackages(project).Select(r => r.PackageIdentity).ToList();
+            builder.AppendLine($"  NuGet Packages ({nuGetPackages.Count})");
+            foreach (var package in nuGetPackages)
+            {
+              builder.AppendLine($"  * {package.Id} v{package.Version}");
+            }
           }
         }
       }
