@@ -212,7 +212,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.ArchitectureDiagram
           graphDescriptor.IncludeTransitive = enabled;
           var scope = GetScopeByIds(definedScope);
           UpdateProjectDiagramViewModel(fqn, scope, 
-            false, false, false);
+            graphDescriptor.ShowDiff, false, false);
         }
       }
     }
