@@ -32,7 +32,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.ArchitectureDiagram
       if (file.IsEmpty)
         throw new InvalidPathException($"Diagram file for path {path} is not found");
 
-      var xmlDoc = new System.Xml.XmlDocument();
+      var xmlDoc = new System.Xml.XmlDocument { XmlResolver = null };
       xmlDoc.Load(path);
       return (myGraphPersistence.ReadGraphFromXml(xmlDoc), file.Name);
     }
