@@ -316,8 +316,8 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
       var typeElement = mySolution.GetPsiServices().Symbols.GetSymbolScope(module, false, false)
         .GetTypeElementByCLRName(typeFullName);
 
-      // The resolve context comes from the type's source file, via SingleItem.
-      using (CompilationContextCookie.GetOrCreate(typeElement.GetSourceFiles().SingleItem.ResolveContext))
+      // The resolve context comes from the type's single source file, or from its module otherwise.
+      using (CompilationContextCookie.GetOrCreate(typeElement.GetSourceFiles().SingleItem?.ResolveContext ?? module.GetContextFromModule()))
       using (ReadLockCookie.Create())
       {
         var (occurrences, request) = GetReferenceOccurrences(typeElement);
@@ -333,7 +333,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
       var typeElement = mySolution.GetPsiServices().Symbols.GetSymbolScope(module, false, false)
         .GetTypeElementByCLRName(typeFullName);
 
-      using (CompilationContextCookie.GetOrCreate(typeElement.GetSourceFiles().SingleItem.ResolveContext))
+      using (CompilationContextCookie.GetOrCreate(typeElement.GetSourceFiles().SingleItem?.ResolveContext ?? module.GetContextFromModule()))
       using (ReadLockCookie.Create())
       {
         var (occurrences, request) = GetUsageOccurrences(typeElement);
