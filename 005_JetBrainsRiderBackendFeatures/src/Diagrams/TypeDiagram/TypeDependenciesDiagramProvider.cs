@@ -44,14 +44,15 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
     /// </summary>
     public void BuildTypeDependenciesDiagram(ICollection<IProjectModelElement> projectModelElements)
     {
-      // The type elements are collected before any lock or wait, so the same set feeds both the
-      // graph and the title.
-      var typeElements = GetTypeElementsFromSelection(projectModelElements);
+      // The type elements are collected under the read lock once the caches are ready, so the same
+      // set feeds both the graph and the title.
+      ICollection<ITypeElement> typeElements;
 
       using (mySolution.Locks.UsingReadLock())
       {
         // If the cache wait returns false, the whole build is abandoned and no diagram is shown.
         if (!mySolution.GetPsiServices().Caches.WaitForCaches(Strings.WaitingForCachesToBeBuilt_Text)) return;
+        typeElements = GetTypeElementsFromSelection(projectModelElements);
       }
 
       using (CommitCookie.AssertCommitted(mySolution).WaitForCaches(Strings.Search_Text))
