@@ -210,9 +210,9 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
 			var psiModule = mySolution.PsiModules().GetById(psiModuleName);
 			var typeElement = mySolution.GetPsiServices().Symbols.GetSymbolScope(psiModule, false).GetTypeElementByCLRName(typeFullName);
 
-			// The resolve context comes from the type's only source file. A type declared in
-			// several files, such as a partial class, does not have a single item here.
-			using (CompilationContextCookie.GetOrCreate(typeElement.GetSourceFiles().SingleItem.ResolveContext))
+			// The resolve context comes from the module the type is looked up in, which also
+			// covers a type declared in several files, such as a partial class.
+			using (CompilationContextCookie.GetOrCreate(psiModule.GetContextFromModule()))
 				using (ReadLockCookie.Create())
 				{
 					var (occurrences, searchRequest) = GetReferenceOccurrences(typeElement);
@@ -228,7 +228,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
 			var psiModule = mySolution.PsiModules().GetById(psiModuleName);
 			var typeElement = mySolution.GetPsiServices().Symbols.GetSymbolScope(psiModule, false).GetTypeElementByCLRName(typeFullName);
 
-			using (CompilationContextCookie.GetOrCreate(typeElement.GetSourceFiles().SingleItem.ResolveContext))
+			using (CompilationContextCookie.GetOrCreate(psiModule.GetContextFromModule()))
 				using (ReadLockCookie.Create())
 				{
 					var (occurrences, searchRequest) = GetUsageOccurrences(typeElement);
