@@ -45,7 +45,7 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
             // The icon lookup and the name read the PSI, so they run under a read lock.
             using (ReadLockCookie.Create())
             {
-                var iconImage = typeElementNode.TypeElement.GetSolution().GetComponent<PsiIconManager>().GetImage(typeElementNode.TypeElement, KnownLanguage.ANY);
+                var iconImage = typeElementNode.TypeElement?.GetSolution().GetComponent<PsiIconManager>().GetImage(typeElementNode.TypeElement, KnownLanguage.ANY);
                 return new RdDiagramClrNode(typeElementNode.TypeElement?.GetClrName().FullName, typeElementNode.NodeType.ToRdNodeType(), iconHost.Transform(iconImage), typeElementNode.Name);
             }
         }
