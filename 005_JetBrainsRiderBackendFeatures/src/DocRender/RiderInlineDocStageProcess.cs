@@ -140,7 +140,7 @@ public class RiderInlineDocStageProcess : IDaemonStageProcess
     Consumer.ConsumeHighlighting(new HighlightingInfo(docCommentBlockRange, fold));
 
     // Recorded only on success, so a later declaration under the same owner can still try.
-    processedOwners.Add(ownerCandidate);
+    processedOwners.Add(docCommentBlock.Parent ?? ownerCandidate);
   }
 
   private string? GetPreprocessedHtmlTextFromOwner(
