@@ -184,11 +184,11 @@ public class DockerComposeGenerationManager
       if (solutionFolder == null)
         return;
 
-      // The transaction defaults to Rollback, so adding the file relies on the cookie being
-      // committed on successful dispose rather than on the default action.
+      // The transaction defaults to Commit, so adding the file is applied when the cookie is
+      // disposed.
       using (project.Locks.UsingWriteLock())
       using (var transactionCookie =
-             solution.CreateTransactionCookie(DefaultAction.Rollback, myInitializeDockerComposeSupportCommandName))
+             solution.CreateTransactionCookie(DefaultAction.Commit, myInitializeDockerComposeSupportCommandName))
       {
         transactionCookie.AddFile(solutionFolder, composeFilePath);
       }
