@@ -168,11 +168,17 @@ namespace JetBrains.Rider.Backend.Features.Evaluation
     {
       var result = new List<ResolvedApiCall>();
       var solutionDir = mySolution.SolutionDirectory;
+      var visitedOwners = new HashSet<ITreeNode>();
 
       foreach (var element in methodDeclaration.ThisAndDescendants().ToEnumerable())
       {
         // For an identifier the references hang on its parent node, so the parent is asked
         // instead; a null parent or element gives an empty collection rather than a failure.
+        // Each node's references are taken only once.
+        var owner = element is IIdentifier ownerIdentifier ? ownerIdentifier.Parent : element;
+        if (owner != null && !visitedOwners.Add(owner))
+          continue;
+
         var references = element is IIdentifier identifier
           ? identifier.Parent?.GetFirstClassReferences() ?? ReferenceCollection.Empty
           : element?.GetFirstClassReferences() ?? ReferenceCollection.Empty;
