@@ -37,7 +37,7 @@ namespace JetBrains.Rider.Backend.Features.Foldings.Asp
     {
       var htmlNode = element as IHtmlTreeNode;
       // Nodes that are not HTML tree nodes cannot accept the visitor and are skipped.
-      htmlNode?.AcceptVisitor(BaseVisitor, context);
+      htmlNode?.AcceptVisitor(this, context);
     }
 
     public void ProcessAfterInterior(ITreeNode element, FoldingHighlightingConsumer context)
