@@ -35,10 +35,10 @@ namespace JetBrains.Rider.Backend.Features.Foldings.Razor
 
     public void ProcessBeforeInterior(ITreeNode element, FoldingHighlightingConsumer context)
     {
-      // Only HTML nodes go to the HTML visitor here; Razor nodes reach the Visit overrides through
-      // the base visitor.
+      // Nodes are visited by this processor; Razor nodes reach the Visit overrides and HTML nodes
+      // fall through to the base visitor.
       if (element is IHtmlTreeNode htmlTreeNode)
-        htmlTreeNode.AcceptVisitor(BaseVisitor, context);
+        htmlTreeNode.AcceptVisitor(this, context);
     }
 
     public void ProcessAfterInterior(ITreeNode element, FoldingHighlightingConsumer context)
