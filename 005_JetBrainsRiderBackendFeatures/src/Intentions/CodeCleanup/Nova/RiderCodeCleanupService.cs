@@ -360,12 +360,11 @@ namespace JetBrains.Rider.Backend.Features.Intentions.CodeCleanup.Nova
     private static IEnumerable<IProjectModelElement> FilterProjectModelElements(
       IEnumerable<IProjectModelElement> projectModelElements)
     {
-      // Projects are replaced by their project file, while folders and the solution itself are
-      // dropped, so only projects and concrete items reach the collector.
+      // Projects are replaced by their project file, which stands for the project's files in the
+      // collector; folders, the solution and concrete items are passed on, so the collector gathers
+      // the sources they contain.
       return projectModelElements.SelectNotNull(element =>
-        element is IProject project ? project.ProjectFile :
-        element is IProjectFolder ? (IProjectModelElement) null :
-        element is ISolution ? (IProjectModelElement) null : element);
+        element is IProject project ? project.ProjectFile : element);
     }
   }
 }
