@@ -107,10 +107,13 @@ namespace JetBrains.Rider.Backend.Features.Mcp
                       {
                         // The consumer can be called from the parallel finder; seen guards against
                         // the same implementation reported under several roots.
-                        if (result is FindResultOverridableMember fom && seen.Add(fom.OverridableMember))
+                        lock (seen)
                         {
-                          deleted.Add(McpHostUtil.Present(fom.OverridableMember));
-                          McpHostUtil.AddDeclarationFiles(solution, fom.OverridableMember, affectedFiles);
+                          if (result is FindResultOverridableMember fom && seen.Add(fom.OverridableMember))
+                          {
+                            deleted.Add(McpHostUtil.Present(fom.OverridableMember));
+                            McpHostUtil.AddDeclarationFiles(solution, fom.OverridableMember, affectedFiles);
+                          }
                         }
                         return FindExecution.Continue;
                       });
