@@ -50,17 +50,18 @@ namespace JetBrains.Rider.Backend.Features.Microservices.Search
         
         public override ICollection<IOccurrence> Search(IProgressIndicator progressIndicator)
         {
+            ICollection<IOccurrence> requestItems = null;
             try
             {
                 // The base result is used as a writable collection, so it must not be null before
                 // frontend items are added to it.
-                var requestItems = Assertion.NotNull(base.Search(progressIndicator), "base.Search(progressIndicator)");
+                requestItems = Assertion.NotNull(base.Search(progressIndicator), "base.Search(progressIndicator)");
                 var finder = Solution.GetProtocolSolution().GetRdEndpointsFinder();
                 // Only a query parameter element can be turned into the request. Any other target
                 // fails the assertion here rather than sending a bad request.
                 var routeData = Assertion.NotNull(Target.GetValidDeclaredElement() as IUrlQueryParameterDeclaredElement, "Target.GetValidDeclaredElement() as IUrlQueryParameterDeclaredElement");
-                // Synchronous round trip to the client. A timeout jumps to the catch block and
-                // discards the backend results gathered so far.
+                // Synchronous round trip to the client. A timeout jumps to the catch block, which
+                // returns the backend results gathered so far.
                 var references = finder.FindFrontendUrlQueryParameterDeclarations.SyncInterruptible(
                     new RdFindFrontedUrlQueryParameterReferencesRequest(routeData.Path.ToRdUrlPath(), routeData.ShortName));
                 foreach (var frontendReferenceData in references)
@@ -72,11 +73,10 @@ namespace JetBrains.Rider.Backend.Features.Microservices.Search
             }
             catch (TimeoutException e)
             {
-                // log and return no occurrences
+                // log and return the backend occurrences found so far
                 Logger.LogException(e);
-                // On timeout the caller gets no occurrences at all, including those the backend
-                // search had already found.
-                return EmptyList<IOccurrence>.Instance;
+                // On timeout the caller gets the occurrences the backend search had already found.
+                return requestItems ?? EmptyList<IOccurrence>.Instance;
             }
         }
     }
