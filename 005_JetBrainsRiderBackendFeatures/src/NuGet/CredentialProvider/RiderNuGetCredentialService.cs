@@ -89,9 +89,9 @@ namespace JetBrains.Rider.Backend.Features.NuGet.CredentialProvider
       if (type == CredentialRequestType.Proxy)
       {
         LogVerbose("CredentialRequestType.Proxy is not supported");
-        // Proxy requests are rejected outright because none of the chained providers is queried
+        // Proxy requests get no credentials because none of the chained providers is queried
         // for proxy credentials.
-        throw new ArgumentException("CredentialRequestType.Proxy is not supported.", nameof(type));
+        return null;
       }
 
       var semaphoreAcquired = false;
