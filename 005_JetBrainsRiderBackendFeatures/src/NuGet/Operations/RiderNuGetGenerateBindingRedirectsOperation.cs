@@ -93,10 +93,11 @@ namespace JetBrains.Rider.Backend.Features.NuGet.Operations
       }
       catch (Exception e)
       {
-        // After an exception the returned task is still unstarted, so completion still depends on
+        // After an exception a completed failed task is returned, so completion does not depend on
         // Finish being fired.
         OnException(e, NuGetNotification.GenerateBindingRedirectsFailed(project.Name, e,
           new[] { NuGetNotificationButton.ShowLog }), mode, result);
+        return Task.FromResult(messenger.Finished(NuGetOperationResult.Fail));
       }
       return resultTask;
     }
