@@ -132,10 +132,12 @@ namespace JetBrains.Rider.Backend.Features.NuGet.Operations
       {
         OnException(e, NuGetNotification.MigrateFailed(project.Name, e,
           new[] { NuGetNotificationButton.ShowLog }), mode, result);
+        result.Add(project);
+        return messenger.Finished(NuGetOperationResult.Fail);
       }
 
-      // Success is returned even after a caught exception; the failure is reported only through
-      // OnException and the aggregated result.
+      // Success is returned only when no exception was caught; a caught exception is reported
+      // through OnException and the aggregated result.
       result.Add(project);
       return messenger.Finished(NuGetOperationResult.Success);
     }
