@@ -20,7 +20,7 @@ namespace JetBrains.Rider.Backend.Features.NuGet
   {
     
     /// <summary>
-    /// Shared result sent when the requested item is not a project; no comparison is made and both
+    /// Shared result sent when verification cannot run; no comparison is made and both
     /// texts are empty.
     /// </summary>
     private static readonly RdNuGetVerifyPackageSpecsResult ourFailResult = new RdNuGetVerifyPackageSpecsResult(false, "", "");
@@ -89,14 +89,16 @@ namespace JetBrains.Rider.Backend.Features.NuGet
             {
               nuGetHost.Log.Fire(NuGetLogMessage.IdeError(
                 ".NET CLI does not exist. Please set up .NET CLI path in (File | Settings | Build, Execution, Deployment | Toolset and Build)"));
+              locks.Queue(lifetime, "RiderNuGetPackageSpecsVerifier::Finishing", () => rdHost.VerifyPackageSpecsFinish(ourFailResult));
               return;
             }
             var process = dotnetCoreToolset.Cli.CreateProcess("restore", new[] { $"\"{project.ProjectFileLocation.ToNativeFileSystemPath().FileAccessPath}\"" }, project.ProjectFileLocation.Directory, true);
             process.Start();
-            // Output is read only after exit; large output could fill the pipe buffers first.
-            process.WaitForExit();
+            // Both streams are drained before waiting for exit so the pipe buffers cannot fill.
+            var errTask = process.StandardError.ReadToEndAsync();
             var message = process.StandardOutput.ReadToEnd();
-            var err = process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            var err = errTask.Result;
             nuGetHost.Log.Fire(NuGetLogMessage.IdeDebug(message));
             nuGetHost.Log.Fire(NuGetLogMessage.IdeError(err));
 
