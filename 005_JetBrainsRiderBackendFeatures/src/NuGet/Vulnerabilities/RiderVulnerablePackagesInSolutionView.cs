@@ -59,9 +59,9 @@ namespace JetBrains.Rider.Backend.Features.NuGet.Vulnerabilities
       {
         foreach (var pkg in myVulnerablePackagesTracker.VulnerablePackages.Keys)
         {
-          // Add runs first, so a package is marked even when no project references it yet. Later
-          // calls to Report never fire it, but View checks it again on replay.
-          if (myReportedNuGets.Add(pkg) && ShouldBeReported(pkg))
+          // A package is marked only once a project references it, so a later call to Report
+          // fires it when a reference appears. View checks it again on replay.
+          if (ShouldBeReported(pkg) && myReportedNuGets.Add(pkg))
             myNewPackageSignal.Fire(pkg);
         }
       }
