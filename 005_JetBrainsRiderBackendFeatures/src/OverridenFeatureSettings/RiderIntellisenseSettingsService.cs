@@ -13,7 +13,7 @@ namespace JetBrains.Rider.Backend.Features.OverridenFeatureSettings
   {
     public override LookupListSorting GetLookupListSorting(IContextBoundSettingsStore boundStore)
     {
-      return LookupListSorting.Alphabetically;
+      return LookupListSorting.ByRelevance;
     }
 
     public override IntellisenseEnabledType GetIntellisenseEnabledType(IContextBoundSettingsStore boundStore)
