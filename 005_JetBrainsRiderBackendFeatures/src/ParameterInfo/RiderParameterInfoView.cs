@@ -117,6 +117,9 @@ namespace JetBrains.Rider.Backend.Features.ParameterInfo
                 ctx,
                 myTextAttributesKeyProvider);
 
+            myMaxIndex = signaturePresentations.Count();
+            myEndIndex = myMaxIndex;
+
             var range =
               ParameterInfoUtils.GetRange(editorParameterInfoHandler, ctx);
 
