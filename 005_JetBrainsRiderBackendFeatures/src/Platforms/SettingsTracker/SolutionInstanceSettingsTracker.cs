@@ -20,11 +20,13 @@ namespace JetBrains.Rider.Backend.Features.Platforms.SettingsTracker
     public void WhenSolutionInstanceSettingsLoaded([NotNull] ISolution solution)
     {
       Solution = solution;
+      HasChanged.Fire();
     }
 
     public void WhenSolutionInstanceTerminated()
     {
       Solution = null;
+      HasChanged.Fire();
     }
   }
 }
