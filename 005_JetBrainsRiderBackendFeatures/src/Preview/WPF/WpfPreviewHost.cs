@@ -125,9 +125,14 @@ namespace JetBrains.Rider.Backend.Features.Preview.WPF
       }
       else
       {
-        // Adding with the session lifetime removes the entry from the map automatically when the
-        // session ends.
-        availablePreviews.Add(session.SessionLifetime, id, markupPreview);
+        // The entry is removed from the map when the session ends, unless a newer preview has
+        // replaced it by then.
+        availablePreviews.Add(id, markupPreview);
+        session.SessionLifetime.OnTermination(() =>
+        {
+          if (availablePreviews.TryGetValue(id, out var current) && ReferenceEquals(current, markupPreview))
+            availablePreviews.Remove(id);
+        });
       }
     }
 
