@@ -64,7 +64,12 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.CustomTools.SettingFiles
             {
                 // Generate runs before anything is written. A GeneratorException from either file
                 // therefore leaves both files untouched.
-                var (file, newContent, appConfigFile, newConfigContent) = Generate(projectFile);
+                (IProjectFile file, string newContent, IProjectFile appConfigFile, string newConfigContent) generated;
+                using (myLocks.UsingReadLock())
+                {
+                    generated = Generate(projectFile);
+                }
+                var (file, newContent, appConfigFile, newConfigContent) = generated;
                 var filesToSave = new List<VirtualFileSystemPath>();
                 var filesSaveErrors = new List<string>();
                 // Both the designer file and the config file are written in one call. Per-file
