@@ -147,9 +147,9 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.FileTemplates
 
 
     /// <summary>
-    /// The response task is always completed with Unit, even when the location can't be resolved or
-    /// creation throws inside the async body. The client therefore can't tell success from failure
-    /// by the result alone.
+    /// The response task is completed with Unit even when the location can't be resolved, and with
+    /// the exception when creation throws inside the async body. For an unresolved location the
+    /// client therefore can't tell success from failure by the result alone.
     /// </summary>
     private RdTask<Unit> CreateFromTemplateHandler(Lifetime handlerLifetime, RdCreateFromTemplateCommand command)
     {
@@ -204,7 +204,11 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.FileTemplates
           {
             mySingleFileCustomToolManager.ExecuteSync(file, false);
           });
-        }).ContinueWith(t => { responseTask.Set(Unit.Instance); });
+        }).ContinueWith(t =>
+        {
+          if (t.IsFaulted) responseTask.Set(t.Exception.GetBaseException());
+          else responseTask.Set(Unit.Instance);
+        });
       }
 
       // This trace is logged when creation has been started, not when it has finished, because the
