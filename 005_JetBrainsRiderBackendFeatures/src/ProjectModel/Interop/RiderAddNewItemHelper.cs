@@ -79,7 +79,7 @@ public class RiderAddNewItemHelper : AddNewItemHelper
 
     protected override void WriteText(VirtualFileSystemPath path, string fileText)
     {
-        myLogger.Info($"NoBomForNewFiles Value: {myNoBomForNewFiles.Value}");
+        myLogger.Info($"NoBomForNewFiles Value: {(myNoBomForNewFiles.HasValue() ? myNoBomForNewFiles.Value.ToString() : "<unset>")}");
 
         // With NoBomForNewFiles set, files are written as UTF-8 without a byte order mark;
         // otherwise the base encoding rules apply.
