@@ -129,9 +129,9 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetE
 
       protected override string GetDefaultOption(IReadOnlyCollection<string> options)
       {
-        // The highest SDK is the default. This is a plain string ordering, so "10.0" sorts below
-        // "9.0".
-        return options.OrderByDescending().First();
+        // The highest SDK is the default. Options are compared as versions, so "10.0" sorts above
+        // "9.0", and "Unknown" sorts below any version.
+        return options.OrderByDescending(x => Version.TryParse(x, out var version) ? version : null).First();
       }
     }
   }
