@@ -255,7 +255,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetE
       {
         // Versions 1 to 3 use the "netcoreapp" moniker; later ones use the "net" moniker, e.g.
         // v5.0 becomes "net5.0".
-        if (version.StartsWith("v1") || version.StartsWith("v2") || version.StartsWith("v3"))
+        if (Regex.IsMatch(version, @"^v[123](\.|$)"))
           return new[] {new FrameworkVersionName("netcoreapp" + version.RemoveStart("v"),
           "netcoreapp" + version.RemoveStart("v"))};
         return new[] {new FrameworkVersionName("net" + version.RemoveStart("v"),
