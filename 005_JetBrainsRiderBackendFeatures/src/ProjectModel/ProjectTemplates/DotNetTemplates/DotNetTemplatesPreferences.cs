@@ -52,9 +52,10 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
             if (!sharedFolder.ExistsDirectory)
                 return;
 
-            // The sort is by name as a string, not as a version. For example "10.0.0" sorts before
-            // "9.0.0", so "9.0.0" would be picked.
-            var runtimeVersion = sharedFolder.GetChildDirectories().Select(x => x.Name).OrderBy().LastOrDefault();
+            // The sort is by the numeric version part of the name, then by name. For example "10.0.0"
+            // sorts after "9.0.0", so "10.0.0" is picked.
+            var runtimeVersion = sharedFolder.GetChildDirectories().Select(x => x.Name)
+                .OrderBy(GetVersionKey).ThenBy(x => x, StringComparer.Ordinal).LastOrDefault();
 
             if (runtimeVersion == null)
             {
@@ -88,6 +89,13 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
             {
                 myLogger.Error(ex);
             }
+        }
+
+        private static Version GetVersionKey(string name)
+        {
+            var dash = name.IndexOf('-');
+            Version version;
+            return Version.TryParse(dash < 0 ? name : name.Substring(0, dash), out version) ? version : new Version(0, 0);
         }
     }
 }
