@@ -36,9 +36,9 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
 
     public static string GetMiddleOption(this List<RdProjectTemplateGroupOption> options)
     {
-      // For 4 options the center is 2, for 3 it is 2 and for 1 it is 1, so odd counts land past
-      // the end and fall back to the last option.
-      var center = (int)Math.Ceiling(1.0 * options.Count / 2);
+      // For 4 options the center is 2, for 3 it is 1 and for 1 it is 0; an index past
+      // the end falls back to the last option.
+      var center = (int)Math.Floor(1.0 * options.Count / 2);
       if (center < 0 || center >= options.Count)
         return options.Last().Option;
       return options[center].Option;
