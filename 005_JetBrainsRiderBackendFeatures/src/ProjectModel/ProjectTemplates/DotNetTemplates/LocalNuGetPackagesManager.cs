@@ -76,7 +76,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
       {
         var browseRootFolder = myDotNetTemplateSourceProvider.GetTemplateEngineSource().Combine("packages");
         var unsortedPackageInfos = GetPackagesFromDirectory(browseRootFolder.FullPath)
-          .Where(pi => pi.Id.Contains(packageId)).ToList();
+          .Where(pi => string.Equals(pi.Id, packageId, StringComparison.OrdinalIgnoreCase)).ToList();
         // Ordinal string comparison of versions, so "1.10.0" sorts before "1.9.0" and the last
         // entry is not always the highest version. On no match, LastOrDefault yields null.
         var sortedPackageInfos = EnumerableExJet.Sort(unsortedPackageInfos, (pi1, pi2) => String.Compare(pi1.Version, pi2.Version, StringComparison.Ordinal));
@@ -150,10 +150,9 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
       var resultPackagePath = cachePath.Combine("packages").Combine($"{packageInfo.Id}.{packageInfo.Version}.nupkg").ToNativeFileSystemPath();
       
       // Taken before the download so the list holds only the copies that were installed earlier.
-      // Contains matches substrings, so an id like "A" also matches "A.B" packages, which are then
-      // removed too.
+      // Only packages whose id equals the requested id are matched.
       var packagesWithTheSameIdsInstalled = GetPackagesFromDirectory(cachePath.Combine("packages").FullPath)
-        .Where(pi => pi.Id.Contains(packageInfo.Id)).ToList();
+        .Where(pi => string.Equals(pi.Id, packageInfo.Id, StringComparison.OrdinalIgnoreCase)).ToList();
 
       // Disposing this definition at method exit removes the temporary download folder, whether
       // the install succeeded or failed.
@@ -192,13 +191,14 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
         
         myLogger.Info($"Successfully move package from {pathToDownload} to {resultPackagePath}");
 
-        // Old copies are deleted only after the new package is in place. If the installed version
-        // equals the requested one, its path is the same as resultPackagePath and the freshly
-        // moved file is deleted.
+        // Old copies are deleted only after the new package is in place. A copy whose path is the
+        // same as resultPackagePath is the freshly moved file and is kept.
         if (packagesWithTheSameIdsInstalled.Any())
         {
           foreach (var installedPackage in packagesWithTheSameIdsInstalled)
           {
+            if (string.Equals($"{installedPackage.Id}.{installedPackage.Version}.nupkg", resultPackagePath.Name, StringComparison.OrdinalIgnoreCase))
+              continue;
             UninstallPackageGlobally(installedPackage);
             myLogger.Info($"Deleted previous package: {installedPackage.Id}.{installedPackage.Version}.");
           }
@@ -329,15 +329,12 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates.DotNetT
         return new List<IPackageSearchMetadata>();
       }
 
-      // Orders newest first by publish date; if either entry has no publish date the pair compares
-      // as equal, so undated entries keep no defined place. The First/FirstOrDefault picks in
+      // Orders highest version first. The First/FirstOrDefault picks in
       // GetLatestVersionOfPackageByIdAsync depend on this order.
       var psmSorted =
         preview.Sort((psm1, psm2) =>
         {
-          if (psm1.Published != null && psm2.Published != null)
-            return -psm1.Published.Value.DateTime.CompareTo(psm2.Published.Value.DateTime);
-          return 0;
+          return psm2.Identity.Version.CompareTo(psm1.Identity.Version);
         });
 
       // TryAdd fails when a concurrent call cached the same id first; this call still returns its
