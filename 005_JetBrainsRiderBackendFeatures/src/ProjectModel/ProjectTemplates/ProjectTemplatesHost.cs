@@ -269,11 +269,11 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.ProjectTemplates
       var cliSdk = solution.GetComponent<RiderSolutionToolset>().GetDotNetCoreToolset();
       
       var globalJson = GlobalJsonParser.FindAndParse(solution.SolutionDirectory);
-      // Null when global.json is absent or equals the default model. True only for the Disable and
-      // LatestMinor policies, and false for any other explicit policy.
+      // Null when global.json is absent or equals the default model. False only for the Disable
+      // policy, and true for any other policy.
       var isRollForwardEnabled = globalJson.Equals(GlobalJsonModel.Default)
         ? default(bool?)
-        : globalJson.RollForward is GlobalJsonRollForwardPolicy.Disable or GlobalJsonRollForwardPolicy.LatestMinor;
+        : globalJson.RollForward is not GlobalJsonRollForwardPolicy.Disable;
 
       return new RdSolutionToolsetInfo(
         cliSdk?.Cli.InstallationFolder.NativePath, 
