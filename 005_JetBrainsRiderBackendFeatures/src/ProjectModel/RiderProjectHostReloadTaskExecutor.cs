@@ -32,7 +32,9 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel
     {
       if (async) return true;
       // A sync reload is reported as not ready while an async reload holds the lock.
-      return !System.Threading.Monitor.IsEntered(myLocker);
+      if (!System.Threading.Monitor.TryEnter(myLocker)) return false;
+      System.Threading.Monitor.Exit(myLocker);
+      return true;
     }
 
     public override void Execute(Func<ProjectStructureChange> executeAction,
