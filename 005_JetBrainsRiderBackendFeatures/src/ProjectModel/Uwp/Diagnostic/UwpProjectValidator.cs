@@ -35,12 +35,12 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Uwp.Diagnostic
             if (!string.Equals(msBuildProject.GetPropertyValue("OutputType"), "AppContainerExe"))
                 return EmptyList<ProjectLoadDiagnostic>.Instance;
 
-            // A PackageReference in any project part together with a project.json beside the
-            // project file is a hard error, and the checks below are skipped.
+            // A project.json beside the project file with no PackageReference in any project
+            // part is a hard error, and the checks below are skipped.
             var hasPackageReferenceInProject = msBuildProject.Parts.Any(rdProject => rdProject.GetItems("PackageReference").Any());
             var hasProjectJsonInProjectFolder = projectMark.Location.Directory.Combine("project.json").ExistsFile;
 
-            if (hasPackageReferenceInProject && hasProjectJsonInProjectFolder)
+            if (!hasPackageReferenceInProject && hasProjectJsonInProjectFolder)
             {
                 return new List<ProjectLoadDiagnostic>
                 {
