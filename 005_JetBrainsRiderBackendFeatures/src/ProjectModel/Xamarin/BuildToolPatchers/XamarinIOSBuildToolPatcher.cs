@@ -25,7 +25,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin.BuildToolPatcher
           && fsPath.IsAbsolute)
       {
         // The raw setting string is passed, not the interned parsed path.
-        buildTool.EnvironmentVariables.Add("MD_MTOUCH_SDK_ROOT", path);
+        buildTool.EnvironmentVariables["MD_MTOUCH_SDK_ROOT"] = path;
       }
     }
   }
