@@ -28,7 +28,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin.Statistics
       if (XamarinUtils.IsXamarinTVOS(project))
         yield return "MAUI.TVOS";
       if (XamarinUtils.IsXamarinWatchOS(project))
-        yield return "MAUI.Tizen";
+        yield return "MAUI.WatchOS";
       if (XamarinUtils.IsRazorSdkProject(project))
         yield return "MAUI.BlazorHybrid";
     }
