@@ -81,6 +81,7 @@ namespace JetBrains.Rider.Backend.Features.Publishing
         SolutionLoadTaskKinds.PreparePsi, 
         () =>
         {
+          ReloadSupportedTargets();
           PopulateProjects(toolsetSeqLifetimes.Next());
           myProjectsInitiallyPopulated = true;
         }));
@@ -169,9 +170,10 @@ namespace JetBrains.Rider.Backend.Features.Publishing
         else if (line.Contains("<UserName>"))
           username = GetNodeValue(line);
 
-        // The scan stops once both method and provider are found. Any later TargetFramework,
-        // configuration, platform or UserName lines are then never read.
-        if (provider.IsNotEmpty() && providerName.IsNotEmpty())
+        // The scan stops once method, provider, TargetFramework, configuration, platform and
+        // UserName have all been found.
+        if (provider.IsNotEmpty() && providerName.IsNotEmpty() && targetFramework != null &&
+            lastUsedConfiguration.IsNotEmpty() && lastUsedPlatform.IsNotEmpty() && username != null)
           break;
       }
 
