@@ -87,7 +87,7 @@ public partial class RiderSpellingAndGrammarDataBuilder(INamingPolicyCache namin
         result.Add(new RiderSpellCheckerData(nodeWordRanges, currentNode!, checkingContext));
       nodeIdx++;
       nodeWordRanges = new List<RdTextRange>();
-      currentNode = nodeIdx == treeNodes.Count ? null : treeNodes.ElementAt(nodeIdx);
+      currentNode = nodeIdx >= treeNodes.Count ? null : treeNodes.ElementAt(nodeIdx);
     }
 
     foreach (var wordPart in TextSplitter.SplitToWords(textToCheck.ToString()))
