@@ -48,7 +48,8 @@ namespace JetBrains.Rider.Backend.Features.ReSpeller
         // Duplicate words from different sources are all sent; no de-duplication happens here.
         foreach (var word in dictionarySourcesList.SelectMany(x => x.Words))
           rdDictionary.Content.Add(word);
-        rdDictionary.Content.Advise(lifetime, e =>
+        foreach (var source in dictionarySourcesList)
+        source.Words.Advise(lifetime, e =>
         {
           switch (e.Kind)
           {
