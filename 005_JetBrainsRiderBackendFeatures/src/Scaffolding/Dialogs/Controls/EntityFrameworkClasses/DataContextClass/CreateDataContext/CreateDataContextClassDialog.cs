@@ -91,7 +91,7 @@ namespace JetBrains.Rider.Backend.Features.Scaffolding.Dialogs.Controls.EntityFr
       // Matching is on the full class name, so the same short name in another namespace is not a
       // clash.
       var existingClass = dataCollector.ScaffoldingClasses
-        .FirstOrDefault(clazz => clazz.FullClassName == newClassName);
+        .FirstOrDefault(clazz => clazz.FullClassName == (maxIndex > 0 ? newClassName : entityFrameworkNamespace + "." + newClassName));
 
       // On a clash the dialog stays open and only the text box shows the error, so the user can
       // edit and retry.
