@@ -164,6 +164,7 @@ namespace JetBrains.Rider.Backend.Features.Search.Semantic
     private async void PrepareSemanticCaches()
     {
       await myCacheEventsService.Start(myLifetime);
+      await ProcessEvents();
     }
     
     /// <summary>
