@@ -381,14 +381,13 @@ namespace JetBrains.Rider.Backend.Features.Settings.OptionsPage.CodeStyle
                         id, description, severity)
                         { Value = { Value = new OrderedCollection(new List<string>(orderedItemModel.Modifiers))! } };
                     // The two subscriptions run in opposite directions: front-end edits go to
-                    // UpdateValue, and backend changes rebuild the item list in place from
+                    // UpdateValue, and backend changes send a new item list built from
                     // Modifiers.
                     orderedOption.Value.Change.Advise(lifetime,
                         val => { orderedItemModel.UpdateValue(val.Items); });
                     orderedItemModel.Value.Change.Advise(lifetime, val =>
                     {
-                        orderedOption.Value.Value.Items.Clear();
-                        orderedOption.Value.Value.Items.AddRange(orderedItemModel.Modifiers);
+                        orderedOption.Value.Value = new OrderedCollection(new List<string>(orderedItemModel.Modifiers))!;
                     });
                     itemOption = orderedOption;
 
