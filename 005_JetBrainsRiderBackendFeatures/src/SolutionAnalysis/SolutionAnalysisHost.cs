@@ -578,9 +578,9 @@ namespace JetBrains.Rider.Backend.Features.SolutionAnalysis
           {
             if (nodesWithErrors.TryGetValue(file, out var id))
             {
-              // Model keys carry the module display name, so each target of a multi-targeted file
+              // Model keys carry the target framework string, so each target of a multi-targeted file
               // is ignored separately.
-              var withContext = new SolutionAnalysisIdWithContext(id, sourceFile.PsiModule.DisplayName);
+              var withContext = new SolutionAnalysisIdWithContext(id, sourceFile.PsiModule.TargetFrameworkId.PresentableString);
               if (myModel.FileErrors.ContainsKey(withContext))
                 myModel.FileErrors[withContext].IgnoreIssues.Fire(new SolutionAnalysisIgnore(new List<SolutionAnalysisError>(), true));
             }
@@ -1174,7 +1174,7 @@ namespace JetBrains.Rider.Backend.Features.SolutionAnalysis
     {
       // The tracker is taken and cleared so that its suspend time is reported once. SendFusData
       // runs only once per host, guarded by myHasAlreadySentSweaFinished.
-      var tracker = myTracker;
+      var tracker = myTracker ?? new SolutionAnalysisSuspendTimeTracker();
       myTracker = null;
       
       // fake files are backups, do not count them here
