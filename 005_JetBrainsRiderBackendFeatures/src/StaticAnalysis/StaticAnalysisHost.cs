@@ -290,10 +290,10 @@ public class StaticAnalysisHost
       var isCompletedOnce = myDeferredCacheController.CompletedOnce.Value;
       var isProcessing = myDeferredCacheController.IsProcessing.Value;
       var hasDirtyFiles = myDeferredCacheController.HasDirtyFiles();
-      // Waiting continues while caches are processing or any file is dirty; each change of
-      // CompletedOnce or IsProcessing queues another check, so the promise resolves on the first
-      // check that finds the controller idle and clean.
-      if (isProcessing || hasDirtyFiles)
+      // Waiting continues until caches have completed once, and while caches are processing or any
+      // file is dirty; each change of CompletedOnce or IsProcessing queues another check, so the
+      // promise resolves on the first check that finds the controller idle and clean.
+      if (!isCompletedOnce || isProcessing || hasDirtyFiles)
       {
         myLogger.Verbose(
           $"DeferredCacheController: completedOnce {isCompletedOnce} isProcessing {isProcessing} hasDirtyFiles {hasDirtyFiles}");
