@@ -315,6 +315,8 @@ namespace JetBrains.Rider.Backend.Features.StickyLines.CSharp
         private static void VisitCodeBlockWithAnchor(ITokenNode lbrace, ITokenNode rbrace, ITreeNode? anchorNode,
             StickyLinesConsumer context)
         {
+            if (lbrace == null || rbrace == null)
+                return;
             var startOffset = lbrace.GetDocumentStartOffset();
             var endOffset = rbrace.GetDocumentEndOffset();
             var anchorOffset = anchorNode?.GetDocumentStartOffset();
