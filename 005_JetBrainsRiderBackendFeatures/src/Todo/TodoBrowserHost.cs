@@ -128,6 +128,8 @@ namespace JetBrains.Rider.Backend.Features.Todo
             }
           }
         }
+
+        myTodoModel.Ready.SetValue(true);
       };
 
       activity.DoStart();
@@ -167,7 +169,7 @@ namespace JetBrains.Rider.Backend.Features.Todo
             }
           }
 
-          // Set after the first batch of updates, not after the initial collection.
+          // Also set after each batch of updates.
           myTodoModel.Ready.SetValue(true);
         });
       });
