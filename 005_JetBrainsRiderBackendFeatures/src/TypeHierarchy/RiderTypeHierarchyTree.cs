@@ -194,7 +194,8 @@ namespace JetBrains.Rider.Backend.Features.TypeHierarchy
         myCurrentlyUpdatingItemIds.Remove(itemId);
         // The parent id is taken from the current item because a node refresh keeps its place in
         // the tree and changes only its presentation.
-        var item = view.Items[itemId];
+        if (!view.Items.TryGetValue(itemId, out var item))
+          continue;
         var viewNode = GetViewNode(view.Style, itemId);
         if (viewNode != null)
         {
