@@ -40,7 +40,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting
           {
             session.State.ForEachValue(lifetime, (stateLifetime, state) =>
             {
-              if (state == BuildRunState.InterruptedNoErrorsReported)
+              if (state.HasFlag(BuildRunState.Completed) && !session.HasErrors.Value && !session.HasCancelled.Value)
                 locks.Queue(lifetime, "RiderUnitTestBuildWatcher::BuildIsNeeded.SetValue(false)",
                   () => BuildIsNeeded.SetValue(false));
             });

@@ -41,8 +41,12 @@ namespace JetBrains.ProjectModel.Features.SolutionBuilders
     public IProperty<SolutionBuilderRequest> RunningRequest { get; } = new Property<SolutionBuilderRequest>("SolutionBuilder.RunningRequest");
 
     public SolutionBuilderRequest CreateBuildRequest(IBuildSessionTarget target, IReadOnlyCollection<IProject> projects,
-      SolutionBuilderRequestSilentMode silentMode = SolutionBuilderRequestSilentMode.None, SolutionBuilderRequestAdvancedSettings extraSettings = null) =>
-      new SolutionBuilderRequest(myLifetime, target, projects == null || projects.Count == 0 ? mySolution.GetAllProjects() : projects, silentMode) { AdvancedSettings = extraSettings };
+      SolutionBuilderRequestSilentMode silentMode = SolutionBuilderRequestSilentMode.None, SolutionBuilderRequestAdvancedSettings extraSettings = null)
+    {
+      var allProjects = mySolution.GetAllProjects();
+      return new SolutionBuilderRequest(myLifetime, target, projects == null || projects.Count == 0 ? allProjects : projects, silentMode)
+        { AdvancedSettings = extraSettings, SolutionProjectCount = allProjects.Count };
+    }
 
     public SolutionBuilderRequest GetOrCreateBuildRequest()
     {
