@@ -156,9 +156,9 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting
       }
 
       var mapping = myMappings[bestRegisteredDescriptorType];
-      // The interface is closed over the concrete runtime type rather than the registered base
-      // type. The call only binds if the mapping implements it for that exact type.
-      var mappingInterface = typeof(IRiderDebugSessionDescriptorMapping<>).MakeGenericType(runtimeDescriptorType);
+      // The interface is closed over the registered type that matched, which the mapping
+      // implements, so a derived runtime descriptor type also binds.
+      var mappingInterface = typeof(IRiderDebugSessionDescriptorMapping<>).MakeGenericType(bestRegisteredDescriptorType);
       var mapperMethod = mappingInterface.GetMethod(nameof(IRiderDebugSessionDescriptorMapping<IRuntimeDescriptor>.GetSessionDescriptor))
                          .NotNull("mappingInterface.GetMethod(nameof(IRiderDebugSessionDescriptorMapping<IRuntimeDescriptor>.GetSessionDescriptor))");
       var descriptor = Expression.Parameter(typeof(IRuntimeDescriptor));
