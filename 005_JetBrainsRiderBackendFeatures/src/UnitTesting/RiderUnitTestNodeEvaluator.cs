@@ -96,28 +96,26 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting
           }
         }
 
-        // Nodes disposed while waiting in the queue are skipped.
-        if (node.IsDisposed)
-          continue;
-
-        node.TestsCount.Evaluate();
-        // Nodes with no tests are not reported unless they are session nodes, which always fire
-        // after their result is evaluated.
-        var needsFire = node.TestsCount.Value > 0;
-        if (node is IUnitTestSessionTreeNode sessionNode)
+        using (myUnitTestLock.ReadLock.Using())
         {
-          sessionNode.Result.Evaluate();
-          needsFire = true;
-        }
+          // Nodes disposed while waiting in the queue are skipped.
+          if (node.IsDisposed)
+            continue;
 
-        if (needsFire)
-        {
+          node.TestsCount.Evaluate();
+          // Nodes with no tests are not reported unless they are session nodes, which always fire
+          // after their result is evaluated.
+          var needsFire = node.TestsCount.Value > 0;
+          if (node is IUnitTestSessionTreeNode sessionNode)
+          {
+            sessionNode.Result.Evaluate();
+            needsFire = true;
+          }
+
           // Listeners get the node while the unit test read lock is held, so writers cannot change
           // the tree during the callback.
-          using (myUnitTestLock.ReadLock.Using())
-          {
+          if (needsFire)
             Evaluated.Fire(node);
-          }
         }
       }
     }
