@@ -168,11 +168,11 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
         // and that the array is non-empty.
         TestCount allTests = this.myAllFilters.First<IUnitTestSessionStatusFilter>().Count.Value;
         // The repository has solution tests, so an empty view comes from the tree itself. A zero
-        // total in the all-tests filter points to an active filter, and anything else means the
-        // tree is empty.
+        // total in the all-tests filter means the tree is empty, and anything else points to an
+        // active filter.
         if (this.myElementRepository.Query((IUnitTestElementCriterion) SolutionCriterion.Instance).Any<IUnitTestElement>())
         {
-          this.RdSession.TreeDescriptor.EmptyReason.Value = allTests.Total == 0 ? RdUnitTestEmptyReason.FilterIsNotEmpty : RdUnitTestEmptyReason.TreeIsEmpty;
+          this.RdSession.TreeDescriptor.EmptyReason.Value = allTests.Total == 0 ? RdUnitTestEmptyReason.TreeIsEmpty : RdUnitTestEmptyReason.FilterIsNotEmpty;
         }
         else
         {
