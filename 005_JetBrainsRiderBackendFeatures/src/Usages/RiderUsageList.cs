@@ -313,7 +313,7 @@ namespace JetBrains.Rider.Backend.Features.Usages
         occurrence.ReferenceData.EndOffsetInLine,
         occurrence.ReferenceData.Position.StartOffset,
         occurrence.ReferenceData.Position.EndOffset,
-        projectFile.GetDocument().Moniker
+        projectFile?.GetDocument()?.Moniker ?? string.Empty
       );
     }
 
