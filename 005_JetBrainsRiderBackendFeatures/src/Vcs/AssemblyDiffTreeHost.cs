@@ -223,8 +223,14 @@ namespace JetBrains.Rider.Backend.Features.Vcs
         }
 
 
-        // Single throws if the id is unknown or ambiguous; InvokeOperation logs and rethrows it.
-        var item = GetItemsById(request.Id).Single();
+        // An unknown or ambiguous id completes the task without navigating.
+        var items = GetItemsById(request.Id).ToList();
+        if (items.Count != 1)
+        {
+          task.Set(Unit.Instance);
+          return null;
+        }
+        var item = items[0];
         var navigationView = myTreeNavigator.Navigate(item);
         if (navigationView != null)
         {
