@@ -38,9 +38,9 @@ namespace JetBrains.Rider.Backend.Features.Web.Options
           break;
       }
 
-      // An empty configured string is not null, so it is parsed here rather than falling through
-      // to auto-detection, unlike the module lookup below.
-      if (path != null)
+      // An empty configured string counts as unset and falls through to auto-detection, like the
+      // module lookup below.
+      if (!string.IsNullOrEmpty(path))
       {
         iisErrorMessage = null;
         return FileSystemPath.TryParse(path);
