@@ -123,7 +123,7 @@ namespace JetBrains.Rider.Backend.Features.Web.Options
       // Converts between the stored string and a path; the chooser works on paths while settings
       // keep strings.
       var propertyPath = property.SelectTwoWay(Lifetime,
-        stringPath => FileSystemPath.Parse(stringPath), path => path.FullPath);
+        stringPath => FileSystemPath.TryParse(stringPath), path => path.FullPath);
       // The first detected module is the default value and all detected modules are suggestions; a
       // missing file is flagged as an error.
       base.AddFileChooserOption(propertyPath, toolTipText, defaultValues.FirstOrDefault(),
