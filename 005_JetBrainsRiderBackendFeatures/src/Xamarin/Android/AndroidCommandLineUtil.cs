@@ -107,6 +107,9 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android
           return false;
         }
 
+        // The parameterless wait also lets the asynchronous output events finish.
+        process.WaitForExit();
+
         if (process.ExitCode != 0)
         {
           onOutput($"[Failed] process exit code is {process.ExitCode}");
