@@ -102,8 +102,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
           foreach (var sourceAbiApkPackage in sourceAbiApkPackages)
           {
             var signedAbiApkPackagePath = AlignAndSignPackage(lifetime, sourceAbiApkPackage, myKeystore, password);
-            if (!signedAbiApkPackagePath.IsEmpty)
-              packagesToExportSuccessfully &= CopyPackage(signedAbiApkPackagePath);
+            packagesToExportSuccessfully &= !signedAbiApkPackagePath.IsEmpty && CopyPackage(signedAbiApkPackagePath);
           }
         }
         else
