@@ -139,9 +139,9 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
         foreach (var directory in buildToolsRoot.GetChildDirectories())
         {
           if (!Version.TryParse(directory.Name, out var version))
-            version = new Version(int.MaxValue, int.MaxValue);
-          // Add throws on a duplicate key, so two unparsable folder names would both map to
-          // int.MaxValue.int.MaxValue and fail here.
+            version = new Version(int.MaxValue, int.MaxValue - foundPaths.Count);
+          // Add throws on a duplicate key, so each unparsable folder name gets its own key
+          // above any plain version number.
           foundPaths.Add(version, directory);
         }
 
