@@ -29,11 +29,11 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Archives.Actions
       var archiver = GetArchivers(solution, project).SingleItem();
       if (archiver == null || project == null) return;
 
-      // A failed check with no message does not block archiving; only a message is shown as an
-      // error.
-      if (!archiver.CheckProjectConfiguration(project, out var message) && message != null)
+      // A failed check blocks archiving; an error is shown only when the check gives a
+      // message.
+      if (!archiver.CheckProjectConfiguration(project, out var message))
       {
-        MessageBox.ShowError(message, Strings.AppsCannotBeArchivedWithThisProject_Caption);
+        if (message != null) MessageBox.ShowError(message, Strings.AppsCannotBeArchivedWithThisProject_Caption);
         return;
       }
 
