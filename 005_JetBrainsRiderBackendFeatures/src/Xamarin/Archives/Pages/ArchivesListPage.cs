@@ -96,14 +96,14 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Archives.Pages
             public bool Update(IDataContext context, ActionPresentation presentation, DelegateUpdate nextUpdate)
             {
                 var parameter = context.GetData(ourArchivesPageDataConstant);
-                return parameter?.mySelectedArchive.Value != null;
+                return parameter?.mySelectedArchive.Value is not (null or MissingProjectArchive);
             }
 
             public void Execute(IDataContext context, DelegateExecute nextExecute)
             {
                 var archivesPageViewModel = context.GetData(ourArchivesPageDataConstant);
                 var selectedArchive = archivesPageViewModel?.mySelectedArchive.Value;
-                if (selectedArchive == null)
+                if (selectedArchive is null or MissingProjectArchive)
                     return;
 
                 // Deletion is irreversible, so it waits for explicit confirmation; cancelling
