@@ -256,7 +256,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.XCode.TypeInterop.ObjC
       if (!reader.NextIdentifier(out var methodName))
         return false;
       var action = new NSObjectTypeModel.IBActionModel(methodName);
-      if (!ParseMethodParameter(action, reader, null))
+      if (reader.CurrentChar(':') && !ParseMethodParameter(action, reader, null))
         return false;
 
       // Extra labelled parameters are read until the declaration ends with ';' or a body opens
@@ -271,11 +271,9 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.XCode.TypeInterop.ObjC
 
       if (isImplementation)
       {
-        // The method body is skipped up to the first '}' found, then the line after it is
-        // consumed.
+        // The method body is skipped up to the first '}' found.
         if (!reader.ReadUntil('}'))
           return false;
-        reader.NextLine(out _);
         // Actions already declared in the header are not added a second time from the
         // implementation.
         if (model.Actions.FindIndex(item => item.Equals(action)) == -1)
