@@ -115,6 +115,7 @@ namespace Debugger.Common.ManagedSymbols.UnmangedSymbols
         if (PdbUtils.TryGetPdbType(stream, out var type) && type == DebugInfoType.IMAGE_DEBUG_TYPE_CODEVIEW)
         {
           myLogger.Verbose("Could not create unmanaged sym reader for windows pdb, because current platform is not windows. Use fall back reader.");
+          stream.Dispose();
           return CreateFallBackReader(lifetime, symbolsInfo, metadataImportHolder);
         }
       // The native reader gets a child lifetime, so a failed creation can end it without ending
@@ -147,6 +148,10 @@ namespace Debugger.Common.ManagedSymbols.UnmangedSymbols
         }
 
         return CreateFallBackReader(lifetime, symbolsInfo, metadataImportHolder);
+      }
+      finally
+      {
+        stream.Dispose();
       }
     }
 
