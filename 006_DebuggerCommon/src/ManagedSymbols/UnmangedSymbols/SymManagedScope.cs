@@ -91,8 +91,9 @@ namespace Debugger.Common.ManagedSymbols.UnmangedSymbols
               return null;
             }
 
-            // Walks from the root scope through its parents, comparing offsets at each step.
-            for (IManagedLocalScope scope = method.RootScope; scope != null; scope = scope.Parent)
+            // Walks from the root scope down through the children containing this range, comparing offsets at each step.
+            for (IManagedLocalScope scope = method.RootScope; scope != null;
+                 scope = scope.Children.FirstOrDefault(x => x.StartOffset <= StartOffset && EndOffset <= x.EndOffset))
             {
               if (scope.StartOffset == StartOffset && scope.EndOffset == EndOffset) return scope.ImportScope;
             }
