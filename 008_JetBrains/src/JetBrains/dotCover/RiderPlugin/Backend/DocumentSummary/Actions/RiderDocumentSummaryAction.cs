@@ -99,6 +99,8 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.DocumentSummary.Actions
     public static string ToHtml(System.Collections.Generic.List<RichTextModel>? lines)
     {
       var builder= new StringBuilder();
+      if (lines is null)
+        return string.Empty;
       
       for (int i = 0; i < lines.Count; i++)
       {
