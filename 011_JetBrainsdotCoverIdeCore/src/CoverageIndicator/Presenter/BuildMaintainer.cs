@@ -91,9 +91,9 @@ namespace JetBrains.dotCover.Ide.Core.CoverageIndicator.Presenter
 
     private void ProcessBuildState(SolutionBuilderRequest request, BuildRunState state)
     {
-      // Idle and Successful carry no change for the indicator; a new run clears the failed state
+      // Idle carries no change for the indicator; a new run clears the failed state
       // anyway.
-      if (state is BuildRunState.Idle or BuildRunState.Successful)
+      if (state is BuildRunState.Idle)
         return;
 
       // Build events may come from any thread; state is only changed on the main dispatcher.
