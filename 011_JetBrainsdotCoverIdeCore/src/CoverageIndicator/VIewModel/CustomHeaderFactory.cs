@@ -69,7 +69,7 @@ namespace JetBrains.dotCover.Ide.Core.CoverageIndicator.VIewModel
       void SetTimeline(TimelineRunResult runResult, string builtInfo)
       {
         timeline.Add(runResult);
-        runHistory.Data.SetValue((uint)timeline);
+        runHistory.Data.SetValue(timeline);
         lastRunLabel.Text.SetValue($"Last Run: {builtInfo}");
       }
       
