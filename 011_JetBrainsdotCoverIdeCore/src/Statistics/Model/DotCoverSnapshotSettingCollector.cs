@@ -164,7 +164,7 @@ namespace JetBrains.dotCover.Ide.Core.Statistics.Model
             return Task.FromResult(0);
           }
 
-          var provider = workspace.SnapshotContainer.GetValue().TryGetComponent<ICoverageTreeStructureProvider>();
+          var provider = workspace.SnapshotContainer.GetValue()?.TryGetComponent<ICoverageTreeStructureProvider>();
           return provider != null ? provider.GetEstimatedNodesCount() : Task.FromResult(0);
         }
       ).ConfigureAwait(false);
