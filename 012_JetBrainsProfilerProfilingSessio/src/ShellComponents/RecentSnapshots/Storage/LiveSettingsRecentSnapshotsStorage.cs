@@ -119,9 +119,9 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
         // it.
         entryInfos = ((IEnumerable<IIndexedKey<RecentSnapshotSettingsKey>>) this.mySnapshotsLiveFile.GetAllKeys<RecentSnapshotSettingsKey>((IDictionary<Type, object>) null)).Select<IIndexedKey<RecentSnapshotSettingsKey>, (IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>((Func<IIndexedKey<RecentSnapshotSettingsKey>, (IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>) (indexedKey => (indexedKey, ILoggerEx.Catch<RecentSnapshotSettingsKey>(this.myLogger, (Func<RecentSnapshotSettingsKey>) (() => indexedKey.GetEntry()))))).ToArray<(IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>();
       }));
-      // This selector reads ConfigurationXml from every entry, including any null entry left by
-      // the read above.
-      List<(IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration)> snapshotInfos = entryInfos.Select(entry => (indexedKey:entry.indexedKey, settingsKey:entry.settingsKey, configuration:this.TryReadProfileConfiguration(entry.settingsKey.ConfigurationXml))).ToList();
+      // This selector reads ConfigurationXml from every entry; a null entry left by the read above
+      // gets a null configuration.
+      List<(IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration)> snapshotInfos = entryInfos.Select(entry => (indexedKey:entry.indexedKey, settingsKey:entry.settingsKey, configuration:entry.settingsKey == null ? (ProfileConfiguration) null : this.TryReadProfileConfiguration(entry.settingsKey.ConfigurationXml))).ToList();
       this.CleanupRecentSnapshots(snapshotInfos, recentSnapshotIndexFilePathSettingsKeys);
       // Entries that throw while being built are logged and dropped instead of failing the whole
       // load.
