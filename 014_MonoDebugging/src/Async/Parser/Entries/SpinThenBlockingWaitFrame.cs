@@ -56,7 +56,6 @@ public sealed class SpinThenBlockingWaitFrame<TValue, TStackFrame>(
         [NotNull] IPresentationOptions options
     ) {
         var @this = Frame?.GetThis(options) as IValue<TValue>;
-        // Unlike the other lookups, this uses the throwing conversion AsTaskSafe.
-        return @this?.ValueReference.AsTaskSafe(options);
+        return @this?.ValueReference.AsTaskSafeNoThrow(options);
     }
 }
