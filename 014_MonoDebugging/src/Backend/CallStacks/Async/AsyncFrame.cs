@@ -89,14 +89,12 @@ namespace Mono.Debugging.Backend.CallStacks.Async
       // Nothing to extend when the stack has no physical frames.
       if (physicalFrames.IsEmpty()) yield break;
 
+      // The counter is shared by all physical frames, so async frames of every chain are
+      // numbered consecutively from physicalFrames.Count; with 5 frames, they are 5, 6, ...
+      var asyncIndex = 0;
       foreach (var frame in physicalFrames)
       {
         cancellationToken.ThrowIfCancellationRequested();
-
-        // The counter restarts at zero for every physical frame, so the async frames of two
-        // different physical frames both start at physicalFrames.Count; with 5 frames, each chain
-        // is numbered 5, 6, ...
-        var asyncIndex = 0;
 
         foreach (var asyncStateMachine in CalculateStateMachines(frame))
         {
@@ -233,10 +231,9 @@ namespace Mono.Debugging.Backend.CallStacks.Async
       if (asyncFrame == null)
         return null;
 
-      // "this" is read from the hoisted field of the physical frame's state machine, not from the
-      // async frame's own state machine.
-      return ((IFramePhysicalAdapter<TValue>)asyncFrame.PhysicalAdapter)
-        .GetThis()
+      // "this" is read from the hoisted field of the async frame's own state machine.
+      return ((AsyncStateMachineDecorator<TValue>)asyncFrame.AsyncAsyncStateMachine)
+        .ValueReference
         .GetHoistedThisReference(options);
     }
 
