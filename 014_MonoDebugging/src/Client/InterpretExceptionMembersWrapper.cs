@@ -54,8 +54,8 @@ namespace Mono.Debugging.Client
       }
       catch (Exception ex) when (ex is EvaluatorException || ex is COMException)
       {
-        // Computed before the branch because the fallback evaluator also receives the full-invoke
-        // options.
+        // Options used for the retry with full invokes; the fallback evaluator receives the
+        // caller's options.
         var fullInvokesOpts = myOptions.AllowFullInvokes(true);
         if (!myOptions.AllowTargetInvoke && ex is TargetInvokeDisabledException)
         {
@@ -87,7 +87,7 @@ namespace Mono.Debugging.Client
         if (fallbackEvaluator == null)
           throw;
         
-        return fallbackEvaluator(fullInvokesOpts);
+        return fallbackEvaluator(myOptions);
       }
     }
   }
