@@ -28,7 +28,7 @@ namespace Mono.Debugging.Evaluation
                 // The expression's own import list replaces any namespace imports already in the
                 // options.
                 evaluationOptions.NamespaceImports = evaluationExpression.ImportsList;
-                evaluationOptions.ExtraAssemblyInfos = evaluationOptions.ExtraAssemblyInfos;
+                evaluationOptions.ExtraAssemblyInfos = evaluationExpression.AssemblyInfos;
             });
             return evaluators.Evaluate(frame, evaluationExpression.Expression, newOptions);
         }
