@@ -19,7 +19,7 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
 
         public static bool TryBlockCoversInstruction(this IMethodBodyExceptionHandler handler, Instruction instruction)
         {
-            return handler.TryOffset < instruction.Offset && instruction.Offset < handler.TryOffset + handler.TryLength;
+            return handler.TryOffset <= instruction.Offset && instruction.Offset < handler.TryOffset + handler.TryLength;
         }
     }
 }
