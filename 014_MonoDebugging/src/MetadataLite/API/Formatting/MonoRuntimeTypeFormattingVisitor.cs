@@ -103,7 +103,7 @@ namespace Mono.Debugging.MetadataLite.API.Formatting
 
     /// <summary>
     /// Rewrites the arity after the backtick from GenericParameterCount. For a nested type it
-    /// becomes that total, including the declaring type's parameters. Names without a backtick pass
+    /// counts only the type's own parameters, excluding the declaring type's. Names without a backtick pass
     /// through unchanged.
     /// </summary>
     private static string TrimGenericTypeIfNeeded(string name, IMetadataTypeLite type)
@@ -114,7 +114,8 @@ namespace Mono.Debugging.MetadataLite.API.Formatting
         return name;
       }
 
-      return name.Substring(0, backtickIndex + 1) + type.GenericParameterCount;
+      int ownParameterCount = type.GenericParameterCount - (type.DeclaringType?.GenericParameterCount ?? 0);
+      return name.Substring(0, backtickIndex + 1) + ownParameterCount;
     }
   }
 }
