@@ -74,9 +74,8 @@ internal class IjentFileSystemInteraction : IVirtualFileSystemInteraction
 
   public void SetFileModificationTimeUtc(VirtualFileSystemPath path, DateTime value)
   {
-    // Only the Millisecond component (0-999) of the UTC time is sent; for 12:30:05.250 that is
-    // 250.
-    var setArgs = new RdSetFileModificationTimeArgs(path.ToRd(), value.ToUniversalTime().Millisecond);
+    // The UTC time is sent as milliseconds since the Unix epoch.
+    var setArgs = new RdSetFileModificationTimeArgs(path.ToRd(), new DateTimeOffset(value.ToUniversalTime()).ToUnixTimeMilliseconds());
     myModel.SetFileModificationTime.SyncInterruptible(setArgs, ourVfsOperationTimeout).ThrowIfNotSuccess();
   }
 
