@@ -102,7 +102,9 @@ internal abstract class IjentFileStream(
     ThrowIfCantRead();
     var rdArgs = new RdReadArgs(count, FilePosition, myStreamId);
     // The call is cancelled when the token fires.
-    var rdResult = await myModel.Read.Start(ToLifetime(cancellationToken), rdArgs).AsTask();
+    using var lifetimeDef = new LifetimeDefinition();
+    using var registration = cancellationToken.Register(lifetimeDef.Terminate);
+    var rdResult = await myModel.Read.Start(lifetimeDef.Lifetime, rdArgs).AsTask();
     return ProcessReadResponse(rdResult, buffer, offset);
   }
 
@@ -121,7 +123,9 @@ internal abstract class IjentFileStream(
     ThrowIfClosed();
     ThrowIfCantWrite();
     var rdArgs = GetWriteArgs(buffer, offset, count);
-    var rdResult = await myModel.Write.Start(ToLifetime(cancellationToken), rdArgs).AsTask();
+    using var lifetimeDef = new LifetimeDefinition();
+    using var registration = cancellationToken.Register(lifetimeDef.Terminate);
+    var rdResult = await myModel.Write.Start(lifetimeDef.Lifetime, rdArgs).AsTask();
     ProcessWriteResponse(rdResult, count);
   }
 
@@ -198,14 +202,6 @@ internal abstract class IjentFileStream(
     // Advances by the requested count, since a successful write is taken to have written all of
     // it.
     Position += bytesWritten;
-  }
-
-  private static Lifetime ToLifetime(CancellationToken cancellationToken)
-  {
-    // The definition is never terminated unless the token is cancelled.
-    var lifetimeDef = new LifetimeDefinition();
-    cancellationToken.Register(lifetimeDef.Terminate);
-    return lifetimeDef.Lifetime;
   }
 
   private void ThrowIfClosed()
