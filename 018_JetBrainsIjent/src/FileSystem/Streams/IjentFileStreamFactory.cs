@@ -38,8 +38,8 @@ internal class IjentFileStreamFactory
     var openWriteArgs = CreateOpenWriteArgs(path, fileMode, fileShare);
     var result = RdCallEx.SyncInterruptible(myModel.OpenWrite, openWriteArgs, TimeSpan.MaxValue, ExchangeMoments.None);
     var rdOpenStreamSuccess = result.GetOrThrow<RdOpenStreamSuccess>();
-    // Starts the append stream at position zero rather than the current file length.
-    var length = 0L;
+    // Starts the append stream at the current file length.
+    var length = fileMode == FileMode.Append ? path.GetFileLength() : 0L;
     return fileMode == FileMode.Append
       ? new AppendWriteOnlyIjentFileStream(myModel, rdOpenStreamSuccess.StreamId, length)
       : new WriteOnlyIjentFileStream(myModel, rdOpenStreamSuccess.StreamId);
