@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Data.Common;
 using Microsoft.Data.SqlClient;
 
 namespace SqlServerDriver.Backend.Jdbc.Driver.Utils;
@@ -10,7 +11,7 @@ internal static class ConnectionStringUtils
 {
     /// <summary>
     /// Appends properties as name=value pairs after the URL, adding a separator when needed; values
-    /// are appended without quoting, so a value holding ';' or '=' changes how the string parses.
+    /// are quoted as needed, so a value holding ';' or '=' keeps its meaning.
     /// </summary>
     public static string Merge(string url, IReadOnlyDictionary<string, string>? properties)
     {
@@ -25,9 +26,7 @@ internal static class ConnectionStringUtils
         {
             foreach (var (name, value) in properties)
             {
-                result.Append(name);
-                result.Append('=');
-                result.Append(value);
+                DbConnectionStringBuilder.AppendKeyValuePair(result, name, value);
                 result.Append(';');
             }
         }
