@@ -98,9 +98,11 @@ namespace Mono.Debugging.Backend.Values.Render.ChildrenRenderers
       if (proxyType.GenericParameterCount > 0)
         proxyType = proxyType.MakeGenericType(instanceType.GenericArguments);
 
-      // CreateProxyInstance returns null when no single-parameter constructor exists, and the
-      // GetChildren call on the next line does not check for that.
+      // CreateProxyInstance returns null when no single-parameter constructor exists, and then
+      // no children are produced.
       var proxyValue = CreateProxyInstance(proxyType, valueRole.ValueReference, ValueServices, Invocator, Logger);
+      if (proxyValue == null)
+        yield break;
       // Proxy members are shown as a public, flat view. Private members, grouping,
       // compiler-generated members and raw nodes for browsable values are all turned off.
       foreach (var entity in proxyValue.GetChildren(options.WithOverridden(opts =>
