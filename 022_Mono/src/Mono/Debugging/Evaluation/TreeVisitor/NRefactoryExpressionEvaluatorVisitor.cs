@@ -535,7 +535,7 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
 
     /// <summary>
     /// Builds a dotted type name from nested member accesses and fills args with resolved type
-    /// arguments in order. A generic qualifier appends its CLR arity suffix to the combined name.
+    /// arguments in order. A generic member name appends its CLR arity suffix to the combined name.
     /// null means the expression is not a plain name chain or a type argument could not be
     /// resolved.
     /// </summary>
@@ -555,9 +555,9 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
         return null;
       }
 
-      var nameWithoutGenerics = typeName + "." + mre.Name;
+      var nameWithoutGenerics = typeName + "." + mre.Name.Identifier.Text;
 
-      if (mre.Expression is GenericNameSyntax lgs)
+      if (mre.Name is GenericNameSyntax lgs)
       {
         var generics = lgs.TypeArgumentList.Arguments;
         if (generics.Count > 0)
@@ -1812,7 +1812,7 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
         }
         
         // Nested types are found with the CLR '+' separator.
-        var nestedTypeResult = Context.StackFrame.GetType(Name + "+" + name);
+        var nestedTypeResult = Context.StackFrame.GetType(FullName + "+" + name);
         if (nestedTypeResult is null)
         {
           return null;
