@@ -34,9 +34,18 @@ public class AvaloniaScheduler : IScheduler
   {
     try
     {
-      // An exception from any action ends this loop for good, and later actions never run.
+      // An exception from any action is logged, and the loop goes on with the next action.
       foreach (var task in _tasks.GetConsumingEnumerable())
-        task.Invoke();
+      {
+        try
+        {
+          task.Invoke();
+        }
+        catch (Exception e)
+        {
+          _logger.LogException(e);
+        }
+      }
     }
     catch (Exception e)
     {
@@ -47,6 +56,12 @@ public class AvaloniaScheduler : IScheduler
   public virtual void Queue([NotNull] Action action)
   {
     // After the lifetime ends, adding is refused and the action is dropped without notice.
-    _tasks.TryAdd(action);
+    try
+    {
+      _tasks.TryAdd(action);
+    }
+    catch (InvalidOperationException)
+    {
+    }
   }
 }
