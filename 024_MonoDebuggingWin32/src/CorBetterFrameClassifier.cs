@@ -48,10 +48,10 @@ namespace Mono.Debugging.Win32
     public bool IsTaskInnerInvoke(IStackFrameInternal frame) => IsTaskOrInheritorMethod(frame, "InnerInvoke");
 
     /// <summary>
-    /// Matches the same Task.Run frames as IsTaskRun; callers cannot tell the two apart by this
-    /// check.
+    /// Matches the internal Task.Execute frames, which are distinct from the Task.Run frames
+    /// matched by IsTaskRun.
     /// </summary>
-    public bool IsTaskExecute(IStackFrameInternal frame) => IsTaskMethod(frame, "Run");
+    public bool IsTaskExecute(IStackFrameInternal frame) => IsTaskMethod(frame, "Execute");
 
     public bool IsTaskRun(IStackFrameInternal frame) => IsTaskMethod(frame, "Run");
 
