@@ -137,6 +137,7 @@ public class UserUnhandledBreakpointHandler : IBreakpointHandler
     // checked too.
     if (method.Name == "MoveNext"
         && TryGetKickOffMethod(frame, out var kickoffMethod)
+        && kickoffMethod != null
         && kickoffMethod.HasCustomAttribute("System.Diagnostics.DebuggerDisableUserUnhandledExceptionsAttribute"))
       return true;
 
