@@ -19,6 +19,8 @@ namespace Mono.Debugging.Win32.Sos
 
     private readonly InvalidatableValue<(DataTarget, ClrRuntime, SosMethodLocator)?> myLazySos;
 
+    [CanBeNull] private DataTarget myLastDataTarget;
+
     public SosHost([NotNull] CorDebuggerSession corDebuggerSession)
     {
       myCorDebuggerSession = corDebuggerSession;
@@ -47,9 +49,13 @@ namespace Mono.Debugging.Win32.Sos
     {
       // Any failure is logged and turned into null, so one bad attach or dump does not break the
       // callers that only want optional SOS data.
+      myLastDataTarget?.Dispose();
+      myLastDataTarget = null;
       try
       {
-        return CreateInitializer().Initialize();
+        var result = CreateInitializer().Initialize();
+        myLastDataTarget = result.Item1;
+        return result;
       }
       catch (Exception e)
       {
