@@ -448,7 +448,11 @@ namespace Mono.Debugging.Win32.Steppers.Impl
           // skipped rather than aborting the whole range.
           var maxLiveCount = new uint[8];
           if (nativeCode.GetReturnValueLiveOffset((uint)instruction.Offset, 8U, out live, maxLiveCount).FAILED())
+          {
+            if (onlyFirst)
+              break;
             continue;
+          }
           for (var index = 0; index < live; ++index)
           {
             // One breakpoint goes on each native offset where the returned value is live. A single
