@@ -168,6 +168,7 @@ namespace DPA.Core.DataSessionScope
                         var resultNode = new EventWithCallstack<AllocationTick>(allocationTick, CallTreeNode.GetNodeIndex(stackwalk.CallTreePtr));
                         myClrEvents.OnAllocationTickWithCallstack.Fire(myReader.Buffer.SystemData.Tick, resultNode);
                     }
+                    myAllocationTicks.Remove(stackwalk.TargetTimeStamp);
                     break;
                 }
 
