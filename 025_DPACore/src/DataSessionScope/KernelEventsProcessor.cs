@@ -366,6 +366,7 @@ public class KernelEventsProcessor
                     {
                         var (start, end) = sampleState.InsertFakeRange();
                         ReportSample(start, end, threadId, sampleState.AttachedCallStack, sampleState.ThreadState);
+                        sampleState.AdjustNextTimestamp();
                         sampleState.PostponedWaitingTime = sampleState.Timestamp;
                     }
                     else
