@@ -169,7 +169,6 @@ namespace DPA.Core.Session.Impl
     {
       source.OnModuleLoad.FlowInto(lifetime, target.OnModuleLoad);
       source.OnMethodLoad.FlowInto(lifetime, target.OnMethodLoad);
-      source.OnMethodLoad.FlowInto(lifetime, target.OnMethodLoad);
       source.OnMethodOffsets.FlowInto(lifetime, target.OnMethodOffsets);
 
       source.OnAllocationTickWithCallstack.FlowInto(lifetime, target.OnAllocationTickWithCallstack);
