@@ -151,6 +151,7 @@ public static class RiderInstallTasks
     );
   }
 
+  [BuildStep]
   public static ICollection<AssemblyToNgenInstallArtifact> ProvideAssembliesToNgen(
     ExtractPackagesToBinDir extractToBinDir, [NotNull] ProductBinariesDirArtifact binDir, ILogger logger)
   {
