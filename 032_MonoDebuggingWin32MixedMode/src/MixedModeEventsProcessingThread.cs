@@ -86,7 +86,16 @@ namespace Mono.Debugging.Win32.MixedMode
             foreach (var remainingEvent in myEvents)
             {
               if (remainingEvent != onTermination)
-                LoopBody(remainingEvent);
+              {
+                try
+                {
+                  LoopBody(remainingEvent);
+                }
+                catch (Exception e)
+                {
+                  myLogger.Error(e);
+                }
+              }
             }
           }
         }
@@ -177,11 +186,9 @@ namespace Mono.Debugging.Win32.MixedMode
               if (myPostponedWinEvents.TryDequeue(out var postponedEvent))
               {
                 WriteDebugEventForLLDB(postponedEvent.Event);
-                // More events are still queued, so the state stays
-                // LLDBProcessesPostponedOutOfBandEvent and the next continue from LLDB sends the
-                // next one.
-                if (myPostponedWinEvents.Any())
-                  break;
+                // The state stays LLDBProcessesPostponedOutOfBandEvent and the next continue from
+                // LLDB sends the next one, or continues the in-band event once the queue is empty.
+                break;
               }
 
               SetState(State.LLDBProcessesInBoundEvent);
