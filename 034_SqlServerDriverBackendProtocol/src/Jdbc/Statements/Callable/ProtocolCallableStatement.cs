@@ -118,9 +118,10 @@ internal class ProtocolCallableStatement : ProtocolStatement<IJdbcCallableStatem
 
         for (var i = 0; i < states.Count; i++)
         {
-            // The callback captures the shared loop variable i; the index it sees depends on when
-            // the pool invokes it.
-            parameters[i] = _statementParametersPool.Rent(states[i], _ => CurrentState.GetParameter(i, _));
+            // The callback captures a per-iteration copy of i, so it sees this parameter's index
+            // whenever the pool invokes it.
+            var index = i;
+            parameters[i] = _statementParametersPool.Rent(states[i], _ => CurrentState.GetParameter(index, _));
         }
 
         return parameters;
