@@ -105,9 +105,10 @@ internal class ProtocolPreparedStatement : ProtocolStatement<IJdbcPreparedStatem
 
         for (var i = 0; i < states.Count; i++)
         {
-            // The lambda captures the loop variable; in C# a for-loop variable is shared across
-            // iterations, so the index is whatever i holds when the callback runs.
-            parameters[i] = _statementParametersPool.Rent(states[i], _ => CurrentState.GetParameter(i, _));
+            // The lambda captures a per-iteration copy of the index, since a for-loop variable is
+            // shared across iterations.
+            var index = i;
+            parameters[i] = _statementParametersPool.Rent(states[i], _ => CurrentState.GetParameter(index, _));
         }
 
         return parameters;
