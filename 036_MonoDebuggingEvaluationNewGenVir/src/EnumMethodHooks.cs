@@ -25,8 +25,8 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
           ulong result;
           try
           {
-            // Convert.ToUInt64 throws on negative values, for example an enum member equal to -1.
-            result = Convert.ToUInt64(value);
+            // Signed values keep their bits, so an enum member equal to -1 becomes ulong.MaxValue.
+            result = ToUInt64Bits(value);
           }
           catch (Exception ex)
           {
@@ -37,6 +37,11 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
 
           return new PrimitiveStackValue(result, mi.MethodSpecification.Method.ReturnValue.Type);
         }
+
+        private static ulong ToUInt64Bits(object value) =>
+          value is sbyte or short or int or long
+            ? unchecked((ulong) Convert.ToInt64(value))
+            : Convert.ToUInt64(value);
 
         public static ObjectStackValue Enum_GetEnumInfo__RuntimeType__Bool(MethodInstantiation mi,
           TypeObjectStackValue type,
@@ -107,7 +112,9 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
               namesArrayInterpreterStackValue.SetElementValue(i,
                 new StringStackValue(enumElements[i].Item1, namesArrayType));
             valuesArrayInterpreterStackValue.SetElementValue(i,
-              new PrimitiveStackValue(Convert.ChangeType(val, tStorageType), valuesArrayType));
+              new PrimitiveStackValue(
+                tStorageType == typeof(ulong) ? ToUInt64Bits(val) : Convert.ChangeType(val, tStorageType),
+                valuesArrayType));
           }
 
           var returningObjectStackValue =
