@@ -206,7 +206,10 @@ namespace Mono.Debugging.Win32.Breakpoints
         // Offset 0 puts the breakpoint at the first IL instruction, so it hits on method entry.
         InsertionResult<ICorDebugModule>[] createResult = CreateCorDebugFunctionBreakpoint(moduleInfo, method.Token, 0, out ICorDebugFunctionBreakpoint corBp);
         if (corBp == null)
-          return createResult;
+        {
+          results.AddRange(createResult);
+          continue;
+        }
 
         base.LogBreakpointInserted(breakpoint);
 
