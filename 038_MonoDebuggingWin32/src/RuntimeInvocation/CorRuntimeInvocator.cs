@@ -117,12 +117,6 @@ public class CorRuntimeInvocator : RuntimeInvocator<ICorValue>
       stackFrame, eval, options, parameterTypes, metadataTypeGenericArguments, argValues, parameters, result);
 
     var valueResult = CorValue.Create(LoadValue());
-    // Copies the boxed receiver back into the original value so mutations by the method stay
-    // visible.
-    if (thisValueCopy is not null)
-    {
-      target!.Value.Unwrap().CopyTo(thisValueCopy.Value, false);
-    }
     return new InvocationResult<ICorValue>(valueResult);
 
     // Deferred: the function is looked up and invoked only when the caller loads the result.
@@ -144,7 +138,14 @@ public class CorRuntimeInvocator : RuntimeInvocator<ICorValue>
           corMethodGenericArguments,
           target?.Value == null ? corValues : [target.Value, .. corValues], stackFrame.CallStack.Thread, options, eval
         );
-      return myDebuggerSession.RuntimeInvoke(stackFrame, call, options);
+      var invokeResult = myDebuggerSession.RuntimeInvoke(stackFrame, call, options);
+      // Copies the boxed receiver back into the original value so mutations by the method stay
+      // visible.
+      if (thisValueCopy is not null)
+      {
+        target!.Value.Unwrap().CopyTo(thisValueCopy.Value, false);
+      }
+      return invokeResult;
     };
   }
 
