@@ -153,7 +153,15 @@ namespace Mono.Debugging.Tools
 
         public void CallAfterComplete(Action action)
         {
-          Actions.Add(action);
+          lock(Actions)
+          {
+            if(!IsCompleted)
+            {
+              Actions.Add(action);
+              return;
+            }
+          }
+          action();
         }
       }
 
@@ -225,11 +233,16 @@ namespace Mono.Debugging.Tools
         
         if(myCancellationCookie is CompletedCookie completedCookie)
         {
-          completedCookie.IsCompleted = true;
+          Action[] actions;
+          lock(completedCookie.Actions)
+          {
+            completedCookie.IsCompleted = true;
+            actions = completedCookie.Actions.ToArray();
+          }
           
-          // Callbacks run on the disposing thread in the order they were added. An exception
-          // thrown by one stops the rest from running.
-          foreach(var action in completedCookie.Actions)
+          // Callbacks added before completion run on the disposing thread in the order they were
+          // added. An exception thrown by one stops the rest from running.
+          foreach(var action in actions)
             action();
         }
       }
