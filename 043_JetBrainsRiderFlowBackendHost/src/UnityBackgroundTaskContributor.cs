@@ -17,9 +17,9 @@ namespace JetBrains.RiderFlow.BackendHost
             protocolController.UnityConnectionAlive.WhenTrue(lifetime, sessionLifetime =>
             {
                 var notificationsModelTasks = protocolController.GetModel<BackgroundTasksModel>().Tasks;
-                // The view is bound to the component lifetime, not the session lifetime, so it
-                // outlives a single connection; each entry is removed when its task lifetime ends.
-                manager.BackgroundTasks.View(lifetime, (taskLifetime, id, task) =>
+                // The view is bound to the session lifetime, so it ends with a single connection;
+                // each entry is removed when its task lifetime or the session ends.
+                manager.BackgroundTasks.View(sessionLifetime, (taskLifetime, id, task) =>
                 {
                     var notificationModel =
                         RdBackgroundTaskAdapter.CreateAndInit(taskLifetime, task, manager.Locks);
