@@ -10,12 +10,12 @@ namespace JetBrains.RiderFlow.BackendHost
   {
     public UnityLogsController(LoggerModel loggerModel, Lifetime lifetime, UnityProtocolController protocolController)
     {
-      ReactiveEx.WhenTrue(protocolController.UnityConnectionAlive, lifetime, _ =>
+      ReactiveEx.WhenTrue(protocolController.UnityConnectionAlive, lifetime, connectionLifetime =>
       {
         var model = protocolController.GetModel<LoggerModel>();
-        // Subscribed on the component lifetime, not the connection one, so each reconnection adds
-        // another subscription while earlier ones keep forwarding to their own model.
-        loggerModel.Message.Advise(lifetime, (entry) => model.Message.Fire(entry));
+        // Subscribed on the connection lifetime, so each subscription ends when its connection
+        // goes away and only the current model receives forwarded messages.
+        loggerModel.Message.Advise(connectionLifetime, (entry) => model.Message.Fire(entry));
       });
     }
   }
