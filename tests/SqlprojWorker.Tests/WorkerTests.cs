@@ -120,6 +120,19 @@ public sealed class WorkerTests : IDisposable
     Eventually(() => !Frontend(m => m.Problems).Any(), "the mended script has no problem: " + string.Join("; ", Frontend(m => m.Problems)));
   }
 
+  // Each project's backend list holds only the problems of its own scripts.
+  [Fact]
+  public void ReportsEachProjectsProblemsToTheBackendOnlyInThatProject()
+  {
+    var first = myIde.LoadProject(WriteProject("First", new Dictionary<string, string>(ourVersion1) { ["Tables/Broken.sql"] = "CREATE TABLE [dbo].[Broken] ([Id] INT NOT NULL PRIMARY KEY,, )" }));
+    var second = myIde.LoadProject(WriteProject("Second", new Dictionary<string, string>(ourVersion1) { ["Tables/Broken.sql"] = "CREATE TABLE [dbo].[Broken] ([Id] INT NOT NULL PRIMARY KEY,, )" }));
+    List<string> Paths(Guid guid) => myIde.On(myIde.BackendScheduler, () => myIde.Backend.LoadedProjects[guid].Problems.OfType<Backend.RdSqlProjDocumentProblem>().Select(p => p.Path).ToList());
+
+    Eventually(() => Paths(first).Contains(Path.Combine(myFolder, "First", "Tables", "Broken.sql")) && Paths(second).Contains(Path.Combine(myFolder, "Second", "Tables", "Broken.sql")), "both projects' problems reached the backend");
+    Assert.All(Paths(first), p => Assert.StartsWith(Path.Combine(myFolder, "First"), p));
+    Assert.All(Paths(second), p => Assert.StartsWith(Path.Combine(myFolder, "Second"), p));
+  }
+
   [Fact]
   public void BuildsTheDacpacThroughTheBackendAndReportsTheUnreachableServerOfTheDeployScript()
   {
