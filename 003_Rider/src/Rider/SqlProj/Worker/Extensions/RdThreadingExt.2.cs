@@ -49,7 +49,7 @@ namespace Rider.Sqlproj.Worker.Extensions
                 // Ending the lifetime wakes the waiter so a cancelled caller is not stuck waiting.
                 nested.Lifetime.OnTermination(WaiterTermination);
 
-                scheduler.Queue(() =>
+                scheduler.InvokeOrQueue(() =>
                 {
                     try
                     {
