@@ -290,7 +290,7 @@ namespace JetBrains.Rider.Backend.Features.Debugger.DFA
 
     public override SyntaxNode VisitForEachStatement(ForEachStatementSyntax node)
     {
-      myCurrentLoopsStatements.Push((node.Statement, ++myNodeId));
+      myCurrentLoopsStatements.Push((node.Statement, myNodeId++));
       var visitForEachStatement = base.VisitForEachStatement(node);
       myCurrentLoopsStatements.Pop();
       return visitForEachStatement;
