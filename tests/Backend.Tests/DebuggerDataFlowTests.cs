@@ -20,4 +20,16 @@ public class DebuggerDataFlowTests
     Assert.Matches(@"if \(.*\)\s*\{\s*___GeneratedEvaluationAssembly___Tracker\.GrayOutRestOfLoop\(.*\);\s*continue;", rewritten);
     Assert.Empty(currentNodes);
   }
+
+  // A switch whose default label is in its first section keeps that one default: a second one
+  // added by the rewriter would make the rewritten code fail to compile.
+  [Fact]
+  public void TheDataFlowRewriterAddsNoSecondDefaultToASwitch()
+  {
+    var code = "class A\n{\n  void M(int x)\n  {\n    var s = 0;\n    switch (x)\n    {\n      default:\n        s = 1;\n        break;\n      case 1:\n        s = 2;\n        break;\n    }\n  }\n}";
+    var rewritten = WithTrackerReWriter.Visit(CSharpSyntaxTree.ParseText(code), 5, 4, 3, out _, out _, out _).ToFullString();
+
+    Assert.Single(System.Text.RegularExpressions.Regex.Matches(rewritten, @"\bdefault\s*:"));
+  }
+
 }
