@@ -32,4 +32,14 @@ public class DebuggerDataFlowTests
     Assert.Single(System.Text.RegularExpressions.Regex.Matches(rewritten, @"\bdefault\s*:"));
   }
 
+  // An if's condition keeps its own value: the tracker's true hint runs only when the condition
+  // holds, so a false condition does not take the hint's value and enter the if's body.
+  [Fact]
+  public void TheDataFlowRewriterCallsTheTrueHintOnlyOnATrueCondition()
+  {
+    var code = "class A\n{\n  void M(int x)\n  {\n    var s = 0;\n    if (x > 2) s = 3;\n  }\n}";
+    var rewritten = WithTrackerReWriter.Visit(CSharpSyntaxTree.ParseText(code), 5, 4, 3, out _, out _, out _).ToFullString();
+
+    Assert.Matches(@"\|\|\s*\(x > 2\)\s*&&\s*___GeneratedEvaluationAssembly___Tracker\.DropFalseHintAddTrueHint_", rewritten);
+  }
 }
