@@ -34,9 +34,9 @@ namespace JetBrains.Rider.Backend.Features.StickyLines.Razor
 
     public void ProcessBeforeInterior(ITreeNode element, StickyLinesConsumer context)
     {
-      // Non-HTML nodes are left to the Razor visit methods.
+      // Razor nodes reach the Razor visit methods; HTML nodes pass through to the base visitor.
       if (element is IHtmlTreeNode htmlTreeNode)
-        htmlTreeNode.AcceptVisitor(BaseVisitor, context);
+        htmlTreeNode.AcceptVisitor(this, context);
     }
 
     public void ProcessAfterInterior(ITreeNode element, StickyLinesConsumer context)

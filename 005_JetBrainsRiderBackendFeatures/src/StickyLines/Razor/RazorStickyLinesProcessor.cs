@@ -35,9 +35,10 @@ namespace JetBrains.Rider.Backend.Features.StickyLines.Razor
 
     public void ProcessBeforeInterior(ITreeNode element, StickyLinesConsumer context)
     {
-      // Handing HTML nodes to this visitor passes them through without adding regions.
+      // Razor nodes reach the Visit overrides; HTML nodes pass through to the base visitor, which
+      // adds no regions.
       if (element is IHtmlTreeNode htmlNode)
-        htmlNode.AcceptVisitor(BaseVisitor, context);
+        htmlNode.AcceptVisitor(this, context);
     }
 
     public void ProcessAfterInterior(ITreeNode element, StickyLinesConsumer context)
