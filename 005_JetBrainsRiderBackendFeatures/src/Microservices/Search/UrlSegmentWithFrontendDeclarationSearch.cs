@@ -40,15 +40,15 @@ namespace JetBrains.Rider.Backend.Features.Microservices.Search
         
         public override ICollection<IOccurrence> Search(IProgressIndicator progressIndicator)
         {
+            ICollection<IOccurrence> requestItems = null;
             try
             {
-                var requestItems = Assertion.NotNull(base.Search(progressIndicator), "base.Search(progressIndicator)");
+                requestItems = Assertion.NotNull(base.Search(progressIndicator), "base.Search(progressIndicator)");
                 var finder = Solution.GetProtocolSolution().GetRdEndpointsFinder();
                 // The target must still resolve to a URL segment element. Otherwise the assertion
                 // fails before any request is sent.
                 var segmentData = Assertion.NotNull(Target.GetValidDeclaredElement() as IUrlSegmentDeclaredElement, "Target.GetValidDeclaredElement() as IUrlSegmentDeclaredElement");
-                // A timeout here drops the whole result, including the backend items already
-                // collected in requestItems.
+                // A timeout here returns the backend items already collected in requestItems.
                 var references = finder.FindFrontendUrlPathDeclarations.SyncInterruptible(
                     new RdFindFrontendUrlPathReferencesRequest(segmentData.Path.ToRdUrlPath()));
                 foreach (var frontendReferenceData in references)
@@ -60,9 +60,9 @@ namespace JetBrains.Rider.Backend.Features.Microservices.Search
             }
             catch (TimeoutException e)
             {
-                // log and return no occurrences
+                // log and return the backend occurrences found so far
                 Logger.LogException(e);
-                return EmptyList<IOccurrence>.Instance;
+                return requestItems ?? EmptyList<IOccurrence>.Instance;
             }
         }
     }
