@@ -222,7 +222,11 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.FileTemplates
                     mySolution.Locks.ReentrancyGuard.Execute("SingleFileCustomToolManager.ExecuteSync", () =>
                         mySingleFileCustomToolManager.ExecuteSync(file, false)
                     );
-                }).ContinueWith(_ => result.Set(Unit.Instance));
+                }).ContinueWith(t =>
+                {
+                    if (t.IsFaulted) result.Set(t.Exception.GetBaseException());
+                    else result.Set(Unit.Instance);
+                });
             }
 
             // Reached as soon as the asynchronous creation has been started, before it completes.
