@@ -25,7 +25,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin
       if (XamarinUtils.IsXamarinIOS(project)) yield return "MAUI.IOS";
       if (XamarinUtils.IsXamarinMacios(project)) yield return "MAUI.MacOS";
       if (XamarinUtils.IsXamarinTVOS(project)) yield return "MAUI.TVOS";
-      if (XamarinUtils.IsXamarinWatchOS(project)) yield return "MAUI.Tizen";
+      if (XamarinUtils.IsXamarinWatchOS(project)) yield return "MAUI.WatchOS";
     }
   }
 }
