@@ -28,9 +28,8 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin
         yield return "MAUI.MacOS";
       if (XamarinUtils.IsXamarinTVOS(project))
         yield return "MAUI.TVOS";
-      // The watchOS check yields the "MAUI.Tizen" tag.
       if (XamarinUtils.IsXamarinWatchOS(project))
-        yield return "MAUI.Tizen";
+        yield return "MAUI.WatchOS";
     }
   }
 }
