@@ -40,7 +40,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xamarin
                 yield return "MAUI.TVOS";
 
             if (XamarinUtils.IsXamarinWatchOS(project))
-                yield return "MAUI.Tizen";
+                yield return "MAUI.WatchOS";
 
             if (XamarinUtils.IsRazorSdkProject(project))
                 yield return "MAUI.BlazorHybrid";
