@@ -9,12 +9,11 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
     public static class ExceptionHandlerEx
     {
         /// <summary>
-        /// Both bounds are strict, so an instruction at exactly HandlerOffset is not counted as
-        /// covered. Example: offset 10, length 5 covers 11 to 14.
+        /// The start is included and the end is not. Example: offset 10, length 5 covers 10 to 14.
         /// </summary>
         public static bool HandlerBlockCoversInstruction(this IMethodBodyExceptionHandler handler, Instruction instruction)
         {
-            return handler.HandlerOffset < instruction.Offset && instruction.Offset < handler.HandlerOffset + handler.HandlerLength;
+            return handler.HandlerOffset <= instruction.Offset && instruction.Offset < handler.HandlerOffset + handler.HandlerLength;
         }
 
         public static bool TryBlockCoversInstruction(this IMethodBodyExceptionHandler handler, Instruction instruction)
