@@ -100,6 +100,15 @@ public class ProtocolTests : IClassFixture<BackendFixture>
     }
 
     [Fact]
+    public void PropertyInfo_KeepsAValueThatHoldsASemicolon()
+    {
+        var properties = _backend.Call(_backend.Driver.GetPropertyInfo,
+            Info("Server=localhost", ("Application Name", "Reports; nightly"))).ToDictionary(p => p.Name);
+
+        Assert.Equal("Reports; nightly", properties["Application Name"].Value);
+    }
+
+    [Fact]
     public void Terminate_StopsTheHost()
     {
         var backend = new BackendFixture();
