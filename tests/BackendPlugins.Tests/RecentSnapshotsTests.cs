@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using JetBrains.Common.Util.Snapshot.Recent;
 using JetBrains.DotTrace.Ide.Core.Common.Interfaces;
 using JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.Snapshot;
@@ -88,6 +89,23 @@ public class RecentSnapshotsTests : IDisposable
     Assert.True(left.ShouldBeRemoved.Value);
     Assert.False(left.ShowInList.Value);
     Assert.False(storage.TrySetSnapshotAsSaved(entry, Snapshot("again.dtp")));
+  }
+
+  // An entry of the live file that can no longer be read (its last access date is not a date) is
+  // deleted when the stored snapshots are loaded, and the load goes on without it.
+  [Fact]
+  public void AnUnreadableEntryIsDroppedWhenTheSnapshotsLoad()
+  {
+    using (var first = Lifetime.Define())
+      Compose(first.Lifetime).AddSnapshot(Snapshot("app.dtp"), new RecentSnapshotInfoReader(), false);
+    var file = Directory.GetFiles(Path.Combine(myRoot, "data"), "*", SearchOption.AllDirectories)
+      .Single(path => File.ReadAllText(path).Contains(nameof(RecentSnapshotSettingsKey)));
+    var document = XDocument.Load(file);
+    document.Descendants("Entry").Single(entry => (string)entry.Attribute("Name") == nameof(RecentSnapshotSettingsKey.LastAccessDateUtc)).SetAttributeValue("Value", "yesterday");
+    document.Save(file);
+
+    using var second = Lifetime.Define();
+    Assert.Empty(Compose(second.Lifetime).LoadStoredSnapshots());
   }
 
   // Before a recent snapshot's files are deleted, the profiler's plug-in, created in a solution that
