@@ -193,6 +193,22 @@ public class OffscreenLauncherTests
     });
   }
 
+  // The host's scheduler goes on with the next action after one throws, and an action queued once
+  // its lifetime has ended is dropped without an exception.
+  [Fact]
+  public void SchedulerGoesOnAfterAFailingActionAndDropsActionsAfterItsEnd()
+  {
+    var definition = Lifetime.Define();
+    var scheduler = new AvaloniaScheduler(definition.Lifetime);
+    var ran = new ManualResetEventSlim();
+    scheduler.Queue(() => throw new InvalidOperationException("the action failed"));
+    scheduler.Queue(ran.Set);
+    Assert.True(ran.Wait(TimeSpan.FromSeconds(30)), "the action after a failing one did not run");
+
+    definition.Terminate();
+    scheduler.Queue(() => { });
+  }
+
   // Avalonia's headless platform, whose dispatcher runs on one thread of its own for all the tests.
   private static class HeadlessAvalonia
   {
