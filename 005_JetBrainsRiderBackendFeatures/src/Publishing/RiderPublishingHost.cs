@@ -109,6 +109,7 @@ namespace JetBrains.Rider.Backend.Features.Publishing
             scheduler.EnqueueTask(new SolutionLoadTask(GetType(), "Enqueue populate projects", SolutionLoadTaskKinds.Done,
                 () =>
                 {
+                    ReloadSupportedTargets();
                     PopulateProjects(toolsetSeqLifetimes.Next());
                     // Set only after the first population, so a toolset change arriving during it
                     // does not start a second, overlapping population.
