@@ -126,6 +126,8 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
         Logger.CatchIgnore(() => process.Kill());
         return -1;
       }
+      // The parameterless wait also lets the asynchronous output events finish.
+      process.WaitForExit();
       return process.ExitCode;
     }
 
