@@ -73,14 +73,14 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Archives.Pages
             {
                 var parameter = context.GetData(ourArchivesPageDataConstant);
                 // Enabled only when the page is in the data context and something is selected.
-                return parameter?.mySelectedArchive.Value != null;
+                return parameter?.mySelectedArchive.Value is not (null or MissingProjectArchive);
             }
 
             public void Execute(IDataContext context, DelegateExecute nextExecute)
             {
                 var archivesPageViewModel = context.GetData(ourArchivesPageDataConstant);
                 var archive = archivesPageViewModel?.mySelectedArchive.Value;
-                if (archive == null)
+                if (archive is null or MissingProjectArchive)
                     return;
 
                 Shell.Instance.GetComponent<ICommonLocateFile>().LocateFile(archive.Root);
