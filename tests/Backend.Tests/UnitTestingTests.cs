@@ -2,10 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using JetBrains.Collections.Viewable;
 using JetBrains.IDE.UI.Extensions;
 using JetBrains.Lifetimes;
 using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest;
 using JetBrains.MelbeTra.UnitTestFramework.Features.TestLinker.CreateTest.Dialog;
+using JetBrains.ProjectModel.Features.SolutionBuilders;
+using JetBrains.Rd;
+using JetBrains.Rd.Impl;
 using JetBrains.Rd.Tasks;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.UIAutomation;
@@ -89,5 +93,33 @@ public class UnitTestingTests
     Assert.Equal("Tests", created.Result.Project.Name);
     Assert.Contains(created.Result.Project, solution.GetAllProjects());
     Assert.Contains("Tests\\Tests.csproj", File.ReadAllText(Path.Combine(folder, "Folder.sln")));
+  }
+
+  // A project whose program is not built yet has the unit-test tree ask for a build; once a build of
+  // the whole solution, as the IDE asks for it, ends without errors, the tree asks no more.
+  [Fact]
+  public void AWholeSolutionBuildEndsTheAskForABuild()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Lib.csproj"),
+      "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    new SolutionModel(lifetime, protocol).Solutions.View(lifetime, (_, _, ideSolution) =>
+      ((RdCall<bool, JetBrains.Core.Unit>)ideSolution.GetRiderProjectDocumentOperationModel().SaveAllEditorsAfterBackendSync).SetSync(_ => JetBrains.Core.Unit.Instance));
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, wire.Port);
+    var watcher = solution.GetComponent<JetBrains.Rider.Backend.Features.UnitTesting.RiderUnitTestBuildWatcher>();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !watcher.IsReady.Value, TimeSpan.FromSeconds(60));
+    Assert.Equal(RdUnitTestEmptyReason.NeedToBuild, watcher.GetRelevantEmptyTreeReason());
+
+    var builder = solution.GetComponent<ISolutionBuilder>();
+    var request = builder.CreateBuildRequest(BuildSessionTarget.Build, null, SolutionBuilderRequestSilentMode.None);
+    builder.ExecuteBuildRequest(request);
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => watcher.BuildIsNeeded.Value, TimeSpan.FromMinutes(3));
+    Assert.False(request.HasErrors.Value);
+    Assert.Equal(RdUnitTestEmptyReason.Unknown, watcher.GetRelevantEmptyTreeReason());
   }
 }
