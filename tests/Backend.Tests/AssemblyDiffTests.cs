@@ -49,4 +49,23 @@ public class AssemblyDiffTests
       ["Changed"] = AssemblyDiffState.Modified, ["Gone"] = AssemblyDiffState.Removed, ["Kept"] = AssemblyDiffState.Equal, ["New"] = AssemblyDiffState.Added
     }, states);
   }
+
+  // The IDE asks to navigate to an item that the diff tree no longer holds: the backend answers the
+  // call, without navigating.
+  [Fact]
+  public void AnswersANavigationToAnItemTheTreeNoLongerHolds()
+  {
+    var assemblies = Directory.CreateTempSubdirectory("assemblies").FullName;
+    var old = Compile(assemblies, "old", "public class Kept {}");
+    var current = Compile(assemblies, "current", "public class Kept {}");
+    var answer = BackendTests.WithOpenSolution(Directory.CreateTempSubdirectory("solution").FullName, (solution, scheduler) =>
+    {
+      var tree = new RdAssemblyDiffTree(new AssemblyDiffLocations(old, current));
+      scheduler.Queue(() => solution.GetAssemblyDiffModel().Trees[1] = tree);
+      SpinWait.SpinUntil(() => scheduler.OnIde(() => tree.Items.Count == 1), TimeSpan.FromSeconds(20));
+      var root = scheduler.OnIde(() => tree.Items.Single().Key);
+      return ((IRdCall<RdDiffNavigateRequest, Unit>)tree.Navigate).Sync(new RdDiffNavigateRequest(root + 1));
+    });
+    Assert.Equal(Unit.Instance, answer);
+  }
 }
