@@ -438,7 +438,7 @@ namespace Mono.Debugging.Backend.Values.Render.TablePresenters
             // Static members are turned off so every column is a per-row instance value.
             options = options.WithOverridden(x => x.StaticMembers = false);
             //we could not alter elementType here via GetTypeProxy. We would have different problems with properties of member objects of the collection
-            var type = elementType.GetProxyType(stackFrame, logger, true) ?? elementType;
+            var type = elementType;
             // membersThatHideInfo lists members hidden by same-named ones; GetColumnName uses it
             // to add the declaring type to those column names.
             return DataTableChildrenPresentationUtils.EnumerateMembersForDataTable(type, options, token, out membersThatHideInfo);
