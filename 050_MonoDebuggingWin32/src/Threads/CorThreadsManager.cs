@@ -42,6 +42,9 @@ namespace Mono.Debugging.Win32.Threads
       ourLogger.Trace()?.Log($"Continue single thread: {threadToResume.Id}");
       // Suspends every thread except threadToResume, so only that thread runs after the continue.
       HResultsEx.AssertSucceeded(
+        mySession.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_RUN, null),
+        "process.SetAllThreadsDebugState (CorDebugThreadState.THREAD_RUN)");
+      HResultsEx.AssertSucceeded(
         mySession.CorProcess.SetAllThreadsDebugState(CorDebugThreadState.THREAD_SUSPEND, threadToResume.Thread.CorDebugThread),
         "process.SetAllThreadsDebugState (CorDebugThreadState.THREAD_RUN)");
       DoContinue();
