@@ -4,7 +4,7 @@ using JetBrains.dotCover.Core.Platform.Zones;
 namespace JetBrains.dotCover.Model.Interface;
 
 [ZoneDefinition]
-public class IDotCoverModelZone : IZone, IRequire<IDotCoverFeatureZone>
+public interface IDotCoverModelZone : IZone, IRequire<IDotCoverFeatureZone>
 {
 }
 
