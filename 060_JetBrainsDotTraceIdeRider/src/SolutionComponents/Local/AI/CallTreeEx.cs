@@ -59,25 +59,28 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
         
         return acc;
       }
-      void ProcessNode(ITreeNode node)
+      void ProcessNode(ITreeNode node, bool isRoot)
       {
-        var key = getKey(node);
-        // Each occurrence adds its own value plus its native subtree to the running sum for its
-        // key, so native work is charged to the nearest managed ancestor of each occurrence.
-        result[key] = result.TryGetValue(key, out var existingValue) ? AggregateNatives(node, agg(node, existingValue)) : AggregateNatives(node, agg(node, defaultValue));
+        if (isRoot || node.IsManaged())
+        {
+          var key = getKey(node);
+          // Each occurrence adds its own value plus its native subtree to the running sum for its
+          // key, so native work is charged to the nearest managed ancestor of each occurrence.
+          result[key] = result.TryGetValue(key, out var existingValue) ? AggregateNatives(node, agg(node, existingValue)) : AggregateNatives(node, agg(node, defaultValue));
+        }
 
         if (node.Children != null)
         {
           foreach (var childNode in node.Children)
           {
-            // The walk goes into every child, native ones included. A native child is therefore
-            // also keyed on its own name, beside being counted under its parent.
-            ProcessNode(childNode);
+            // The walk goes into every child, native ones included. A native child is not keyed
+            // on its own name, as it is already counted under its nearest counted ancestor.
+            ProcessNode(childNode, false);
           }
         }
       }
       
-      ProcessNode(callTree);
+      ProcessNode(callTree, true);
       
       return result;
     }
