@@ -192,6 +192,8 @@ public class ProfilerAiHost : IAiActivityReport
 
   private void OnSendPromptWithHistoryButtonClick()
   {
+    if (myModel.ProfilerAiSession.Value == null || myAiChatLogFilePath == null)
+      return;
     var text = myInputTextBox.Text.Value;
     // The user entry is logged before the file is read, so the history sent includes this prompt
     // as its last item.
@@ -206,6 +208,8 @@ public class ProfilerAiHost : IAiActivityReport
 
   private void OnSendPromptButtonClick()
   {
+    if (myModel.ProfilerAiSession.Value == null)
+      return;
     var text = myInputTextBox.Text.Value;
     myModel.ProfilerAiSession.Value.ActivityLog.Add(new ProfilerAiActivity(text, ProfilerAiActivityType.User));
     SendPrompt(text);
