@@ -25,10 +25,10 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
   {
     public FileActivityReport(JetBrains.Util.FileSystemPath reportFilePath)
     {
-      // OpenOrCreate does not truncate, so a shorter log written over an existing file leaves old
-      // bytes at its end; FileShare.Read lets the chat window read the log while it is still open
+      // Create truncates an existing file, so a shorter log leaves no old bytes at its end;
+      // FileShare.Read lets the chat window read the log while it is still open
       // here.
-      this.myWriter = new global::System.IO.StreamWriter(reportFilePath.OpenStream(global::System.IO.FileMode.OpenOrCreate, global::System.IO.FileAccess.Write, global::System.IO.FileShare.Read));
+      this.myWriter = new global::System.IO.StreamWriter(reportFilePath.OpenStream(global::System.IO.FileMode.Create, global::System.IO.FileAccess.Write, global::System.IO.FileShare.Read));
       // Flushing every line keeps the file current for the prompt-with-history button, which reads
       // it back mid-session.
       this.myWriter.AutoFlush = true;
