@@ -85,8 +85,8 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.Controller
       
       try
       {
-        // The Select is lazy, so the try block does not cover per-process work; the caller's
-        // ToList is where a failure for one process surfaces.
+        // The list is built inside the try block, so a failure for one process yields an empty
+        // list.
         return host
           .GetProcessesToAttach(includeNative)
           .Select(p =>
@@ -98,12 +98,13 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.Controller
               p.CommandLine,
               p.ProcessId, 
               "",
-              p.Runtimes.First().Type + "/" + p.Runtimes.First().Version?.ToString(),
+              p.Runtimes.Any() ? p.Runtimes.First().Type + "/" + p.Runtimes.First().Version?.ToString() : string.Empty,
               p.UserInfo?.Name ?? string.Empty, 
               p.InstructionSet.ToString(),
               runtime, 
               configurationsForRuntime);
-          });
+          })
+          .ToList();
       }
       catch
       {
