@@ -66,15 +66,10 @@ public class AsyncManualResetEvent
   /// </summary>
   public void Set()
   {
-    // Copy the field first, so the deferred completion targets the iteration current at Set, not
-    // one created by a later Reset. Completion runs on the thread pool, so a WaitAsync right after
-    // Set may still get a pending task.
+    // Copy the field first, so the completion targets the iteration current at Set. Completion is
+    // immediate, so a later Reset sees a completed source; continuations still run asynchronously.
     var myTcs2 = myTcs;
-    _ = Task.Factory.StartNew(
-      () => myTcs2.TrySetResult(true),
-      CancellationToken.None,
-      TaskCreationOptions.RunContinuationsAsynchronously,
-      TaskScheduler.Default);
+    myTcs2.TrySetResult(true);
   }
 
   /// <summary>
