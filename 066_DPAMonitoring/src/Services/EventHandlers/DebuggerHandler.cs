@@ -70,7 +70,6 @@ namespace DPA.Monitoring.Services.EventHandlers
         else if (from <= item.From)
         {
           result += to - item.From;
-          break;
         }
         else if (from <= item.To)
         {
