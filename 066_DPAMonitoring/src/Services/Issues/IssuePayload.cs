@@ -138,15 +138,12 @@ public record IssueSemanticDescriptor(
 )
 {
   /// <summary>
-  /// Built from Kind, name, location and signature only. Connection string, source and call stack
-  /// are compared case-insensitively or by similarity, so hashing them could split equal
+  /// Built from Kind only. Connection string, source and call stack are compared case-insensitively
+  /// or by similarity, and a null field matches any value, so hashing other fields could split equal
   /// descriptors.
   /// </summary>
   private readonly int myHashCode =
-    Kind.GetHashCode() ^
-    (EntityName?.GetHashCode() ?? 0) ^
-    (EntityLocation?.GetHashCode() ?? 0) ^
-    (Signature?.GetHashCode() ?? 0);
+    Kind.GetHashCode();
 
   public virtual bool Equals(IssueSemanticDescriptor? other) => Equals(this, other);
   
