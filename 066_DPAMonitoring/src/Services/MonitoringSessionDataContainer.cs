@@ -127,7 +127,7 @@ namespace DPA.Monitoring.Services
             // analysis of that snapshot is requested.
             processLifetime.Lifetime.Intersect(lifetime).OnTermination(() =>
             {
-                if (!String.IsNullOrWhiteSpace(SnapshotPath))
+                if (lifetime.IsAlive && !String.IsNullOrWhiteSpace(SnapshotPath))
                 {
                     autoProfilingTrigger.RequestAnalysis(SnapshotPath);
                 }
@@ -244,8 +244,8 @@ namespace DPA.Monitoring.Services
                 {
                     first = false;
                     //an issue is growing and the last range is not closed
-                    var lastRange = issue.Ranges.Last();
-                    if (lastRange.start == start && lastRange.end < end)
+                    var lastRange = issue.Ranges.LastOrDefault();
+                    if (issue.Ranges.Any() && lastRange.start == start && lastRange.end < end)
                     {
                         // The growing range is removed from both the timeline and the issue, then
                         // re-added below with its new end, so it is not shown twice.
