@@ -64,9 +64,10 @@ namespace JetBrains.DPA.Protocol.Backend.ControllerScope
           var processExitedProperty = new ViewableProperty<bool>();
           // TryAdd keeps the first entry, so a repeated start for the same process and creation
           // time shares the first start's exit flag.
-          myProcessExitedProperties.TryAdd(
-            new ProcessExitInfo(melbetraSessionStart.ProcessStartInfo.ProcessId,
-              melbetraSessionStart.ProcessStartInfo.CreationTime), processExitedProperty);
+          var processExitInfo = new ProcessExitInfo(melbetraSessionStart.ProcessStartInfo.ProcessId,
+            melbetraSessionStart.ProcessStartInfo.CreationTime);
+          if (!myProcessExitedProperties.TryAdd(processExitInfo, processExitedProperty))
+            processExitedProperty = myProcessExitedProperties[processExitInfo];
           // Unlike the VS start, the call completes only after the mediator's session start task
           // finishes on its scheduler.
           await lt.StartAsync(mediatorScheduler,
