@@ -64,7 +64,7 @@ namespace JetBrains.DPA.Protocol.Backend.ShellScope
         // One sequential scheduler per solution, so controller, DPA and monitoring scopes are
         // created one after another on shell tasks.
         var scheduler = new SequentialScheduler("BackendSequentialScheduler", shellLocks.Tasks.Scheduler, false);
-        CreateScopesAsync(scheduler, lifetime, solution).NoAwait();
+        CreateScopesAsync(scheduler, solutionLifetime, solution).NoAwait();
       });
 
       async Task CreateScopesAsync(SequentialScheduler scheduler,
@@ -89,7 +89,7 @@ namespace JetBrains.DPA.Protocol.Backend.ShellScope
 
         // Each time DpaEnabled turns true a new DPA scope is created; turning it false ends
         // dpaEnabledLifetime and tears that scope down.
-        dpaProtocolSolution.DpaEnabled.View(lifetime, (dpaEnabledLifetime, isDpaEnabled) =>
+        dpaProtocolSolution.DpaEnabled.View(anyLifetime, (dpaEnabledLifetime, isDpaEnabled) =>
         {
           ourLogger.Verbose($"DpaEnabled {isDpaEnabled}");
           if (isDpaEnabled)
@@ -138,9 +138,9 @@ namespace JetBrains.DPA.Protocol.Backend.ShellScope
         var monitoringReady = new ViewableProperty<bool>(false);
         // Monitoring is ready for every start mode except Manual; each change re-runs the view
         // below.
-        dpaProtocolSolution.StartMode.FlowInto(lifetime, monitoringReady, mode => mode != ProtocolMonitoringStartMode.Manual);
+        dpaProtocolSolution.StartMode.FlowInto(anyLifetime, monitoringReady, mode => mode != ProtocolMonitoringStartMode.Manual);
 
-        monitoringReady.View(lifetime, (monitoringEnabledLifetime, isEnabled) =>
+        monitoringReady.View(anyLifetime, (monitoringEnabledLifetime, isEnabled) =>
         {
           ourLogger.Verbose($"isMonitoringEnabled {isEnabled}");
           if (isEnabled)
