@@ -85,6 +85,26 @@ public record XamlEvent(
 
     var ns = child.Parent.Name.Namespace;
 
+    // A {x:Type ...} value names the type after the extension name; a prefixed name resolves its
+    // namespace from the prefix in scope on the style.
+    targetType = targetType.Trim();
+    if (targetType.StartsWith("{") && targetType.EndsWith("}"))
+    {
+      var parts = targetType.Substring(1, targetType.Length - 2).Trim().Split((char[])null, 2, System.StringSplitOptions.RemoveEmptyEntries);
+      if (parts.Length != 2)
+        return null;
+      targetType = parts[1].Trim();
+    }
+
+    var colon = targetType.IndexOf(':');
+    if (colon > 0)
+    {
+      if (child.Parent.GetNamespaceOfPrefix(targetType.Substring(0, colon)) is not { } prefixNs)
+        return null;
+      ns = prefixNs;
+      targetType = targetType.Substring(colon + 1);
+    }
+
     // The target type must resolve in the WPF schema, otherwise the setter is ignored.
     if (SchemaContext.GetXamlType(new XamlTypeName(ns.NamespaceName, targetType))?.UnderlyingType == null)
       return null;
