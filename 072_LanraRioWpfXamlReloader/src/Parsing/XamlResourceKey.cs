@@ -132,10 +132,12 @@ internal abstract record XamlResourceKey
           return new SimpleKey(xmlKeyAttr.Value);
       
         var targetTypeAttr = style.Attribute("TargetType");
-        // The TargetType value is read as a bare type token, so a braced "{x:Type ...}" value is
-        // not unwrapped here.
+        // The TargetType value is read as a bare type token, and a braced "{x:Type ...}" value is
+        // parsed as markup.
         if (targetTypeAttr != null)
-          return ParseTypeReference(targetTypeAttr.Value, style);
+          return targetTypeAttr.Value.TrimStart().StartsWith('{')
+            ? Parse(targetTypeAttr.Value, style)
+            : ParseTypeReference(targetTypeAttr.Value, style);
 
         return null;
     }
