@@ -33,7 +33,7 @@ internal class SafeOpExpanderDecorator(IOpExpander inner) : IOpExpander
     {
         try
         {
-            return inner.Expand(operation, context);
+            return [.. inner.Expand(operation, context)];
         }
         catch (Exception ex)
         {
