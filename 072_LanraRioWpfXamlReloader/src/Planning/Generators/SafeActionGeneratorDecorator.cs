@@ -41,7 +41,7 @@ internal class SafeActionGeneratorDecorator : IActionGenerator
   {
     try
     {
-      return myInner.Plan(operation, context);
+      return new List<PhasedAction>(myInner.Plan(operation, context));
     }
     catch (Exception ex)
     {
