@@ -91,7 +91,17 @@ public static class DirtyPropertyTracker
 
         var dp = rule.Property;
         var dpd = DependencyPropertyDescriptor.FromProperty(dp, dp.OwnerType);
-        dpd.AddValueChanged(element, (_, _) => MarkDirty(element, dp));
+        EventHandler handler = (_, _) => MarkDirty(element, dp);
+        dpd.AddValueChanged(element, handler);
+        if (element is FrameworkElement frameworkElement)
+        {
+          frameworkElement.Unloaded += (_, _) => dpd.RemoveValueChanged(element, handler);
+          frameworkElement.Loaded += (_, _) =>
+          {
+            dpd.RemoveValueChanged(element, handler);
+            dpd.AddValueChanged(element, handler);
+          };
+        }
       }), handledEventsToo: true);
   }
 
