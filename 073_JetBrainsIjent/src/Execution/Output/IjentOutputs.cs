@@ -132,6 +132,7 @@ internal class IjentProcessOutput
   private void StartProcessing()
   {
     var reader = myOutputChannel.Reader;
+    var decoder = System.Text.Encoding.UTF8.GetDecoder();
     ShellLifetimes.StartBackgroundAsync(Lifetime, async () =>
     {
       while (Lifetime.IsAlive)
@@ -143,9 +144,10 @@ internal class IjentProcessOutput
         }
 
         var data = await reader.ReadAsync(Lifetime);
-        // Each chunk is decoded by itself, so a multi-byte character split across two chunks
-        // decodes wrongly.
-        var output = System.Text.Encoding.UTF8.GetString(data);
+        // The decoder keeps the bytes of an incomplete character until the next chunk arrives.
+        var chars = new char[decoder.GetCharCount(data, 0, data.Length)];
+        var count = decoder.GetChars(data, 0, data.Length, chars, 0);
+        var output = new string(chars, 0, count);
         myProcessor?.Invoke(output);
       }
     }).NoAwait();
