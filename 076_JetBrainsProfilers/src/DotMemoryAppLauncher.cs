@@ -136,7 +136,7 @@ namespace JetBrains.Profilers
       // profiling anything.
       if (p == null || p.Runtimes.Length == 0)
       {
-        tcs.SetResult(Unit.Instance);
+        tcs.TrySetResult(Unit.Instance);
         return;
       }
 
@@ -192,7 +192,7 @@ namespace JetBrains.Profilers
                 });
               });
           }
-          else tcs.SetResult(Unit.Instance);
+          else tcs.TrySetResult(Unit.Instance);
         });
 
         profileNotifier.Value = new WithCatch<WorkspaceOrigin>(wsOrigin,
