@@ -35,6 +35,8 @@ namespace JetBrains.MelbeTra.Features.WinForms.Designer.External.Surface.Service
       where TService : class
     {
       var existingService = serviceProvider.GetService<TService>();
+      if (existingService != null)
+        serviceProvider.GetService<IServiceContainer>()?.RemoveService(typeof(TService));
       // Registration goes through the provider's own IServiceContainer; if the provider exposes
       // none, the assertion fails instead of dropping the service.
       serviceProvider.GetService<IServiceContainer>().NotNull("serviceProvider.GetService<IServiceContainer>() != null").AddService(typeof(TService), service);
