@@ -227,7 +227,7 @@ namespace JetBrains.Rider.PMC.Plugin.NuGet.Cmdlets.Processors
                 }
                 else
                 {
-                    identity = ParsePackageIdentityFromNupkgPath(Context.InputData.Id, @"\");
+                    identity = ParsePackageIdentityFromNupkgPath(Path.GetFileName(Context.InputData.Id), @"\");
                 }
                 
             }
