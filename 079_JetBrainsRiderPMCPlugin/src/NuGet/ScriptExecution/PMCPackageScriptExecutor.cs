@@ -43,7 +43,8 @@ public class PMCPackageScriptExecutor
     if (File.Exists(scriptPath) && parentDirectory != null)
     {
       // Only init.ps1 is deduplicated per package identity; any other script runs on every call.
-      if (scriptPath.EndsWith(PowerShellScripts.Init, StringComparison.OrdinalIgnoreCase))
+      var isInitScript = scriptPath.EndsWith(PowerShellScripts.Init, StringComparison.OrdinalIgnoreCase);
+      if (isInitScript)
       {
         // Skip executing init.ps1 if any session already executes it
         if (!sessionContext.ScriptExecutionStates.TryAdd(packageIdentity, PackageScriptState.FoundAndExecuted))
@@ -58,7 +59,17 @@ public class PMCPackageScriptExecutor
       // terminates anything.
       await using (cancellationToken.Register(() => executionLifetimeDef.Terminate()))
       {
-        await AddPathToEnvironmentAsync(parentDirectory, sessionContext.Model, executionLifetimeDef.Lifetime);
+        try
+        {
+          await AddPathToEnvironmentAsync(parentDirectory, sessionContext.Model, executionLifetimeDef.Lifetime);
+        }
+        catch
+        {
+          // The script did not run, so a later call may run it.
+          if (isInitScript)
+            sessionContext.ScriptExecutionStates.TryRemove(packageIdentity, out _);
+          throw;
+        }
 
         var pmcProject = project?.ToRd(myProjectModelViewHost);
         var scriptPackage = new RdScriptPackage(packageIdentity.Id, packageIdentity.Version.ToString(), packageInstallPath);
@@ -84,6 +95,9 @@ public class PMCPackageScriptExecutor
           // Failures are always logged. The exception reaches the caller only when throwOnFailure
           // is set.
           myLogger.Warn(ex);
+          // The script did not complete, so a later call may run it again.
+          if (isInitScript)
+            sessionContext.ScriptExecutionStates.TryRemove(packageIdentity, out _);
           // Rethrow for user feedback
           if (throwOnFailure)
             throw;
