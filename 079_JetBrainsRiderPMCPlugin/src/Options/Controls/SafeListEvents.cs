@@ -366,9 +366,18 @@ public class SafeListEvents<TValue> : CollectionEvents<TValue>, IListEvents<TVal
         if (Equals(value, ListStorage[index]))
           return;
 
+        // A value already present elsewhere in a unique list is rejected by Insert before anything
+        // is removed.
+        if (IsUniqueItems && ListStorage.Contains(value))
+        {
+          Insert(index, value, null);
+          return;
+        }
+
         // Replacement is a remove then an insert at the same index, so listeners see two events;
         // setting an equal value fires none.
-        RemoveAt(index, null);
+        if (!RemoveAt(index, null))
+          return;
         Insert(index, value, null);
       }
       finally
