@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Annotations;
 using JetBrains.Collections;
 using JetBrains.Rd;
@@ -69,7 +70,7 @@ namespace JetBrains.Rider.Model.Unity.FrontendBackend {
 				Milliseconds == other.Milliseconds && 
 				FramePercentage == other.FramePercentage && 
 				MemoryAllocation == other.MemoryAllocation && 
-				Equals(Parents, other.Parents) && 
+				(Parents == null ? other.Parents == null : other.Parents != null && Parents.SequenceEqual(other.Parents)) && 
 				CallesCount == other.CallesCount && 
 				Equals(Stats, other.Stats) && 
 				QualifiedName == other.QualifiedName;
