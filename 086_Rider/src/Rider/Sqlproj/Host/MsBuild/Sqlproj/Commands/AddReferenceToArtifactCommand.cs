@@ -45,7 +45,7 @@ public class AddReferenceToArtifactCommand : AddDatabaseReferenceCommand
 
     /// <summary>
     /// This overload is for system database dacpacs. It creates no variables and writes only the
-    /// suppress flag plus the optional condition.
+    /// suppress flag, the database name as a literal value plus the optional condition.
     /// </summary>
     public void Add(
         string pathToArtifact,
@@ -57,6 +57,9 @@ public class AddReferenceToArtifactCommand : AddDatabaseReferenceCommand
         {
             new("SuppressMissingDependenciesErrors", suppressMissingDependenciesErrors.ToString())
         };
+
+        if (!string.IsNullOrEmpty(databaseName))
+            properties.Add(new("DatabaseVariableLiteralValue", databaseName));
 
         AddReference(pathToArtifact, properties, condition);
     }
