@@ -58,9 +58,14 @@ public class MsBuildAddOrUpdateSqlCmdVariableSession
 
         foreach (var variable in sqlCmdVariable)
         {
-            // No Value metadata is added here, unlike in the add path, so the generated variable
-            // value is not regenerated on edit.
+            // The existing Value metadata is carried over rather than regenerated, so the generated
+            // variable value is kept on edit.
             var metadata = new List<RdItemMetadata>(_requestedMetadata);
+            var existingValue = variable.Metadata.FirstOrDefault(x => x.Name == "Value")?.UnevaluatedValue;
+            if (!existingValue.IsNullOrEmpty())
+            {
+                metadata.Add(new RdItemMetadata("Value", existingValue!, IsList: false));
+            }
             if (!defaultValue.IsNullOrEmpty())
             {
                 metadata.Add(new RdItemMetadata("DefaultValue", defaultValue, IsList: false));
