@@ -152,8 +152,9 @@ internal class SqlProjWorkerProjectModelSynchronizer
 
     private void RemoveProject(IProject project)
     {
-        // The map entry is not removed, only its lifetime ended.
+        // The map entry is removed after its lifetime is ended.
         _projectToDefinitionMap.GetValueSafe(project)?.Terminate();
+        _projectToDefinitionMap.Remove(project);
         _projectsStorage.RemoveProject(project);
         _sqlProjWorkerToBackendModel.LoadedProjects.Remove(project.Guid);
     }
