@@ -44,6 +44,30 @@ public class TablePresenterTests
     Assert.All(TablePresentersUtils.GetOneDimensionCollectionCellValues(Row(1), elementType, frame, options, CancellationToken.None, services, logger),
       cell => Assert.IsType<NullRowStubValue>(cell));
   }
+
+  // A row type with a debugger display proxy: the cells are read from the row object itself, so
+  // the columns are the row's own members, not the proxy's.
+  [Fact]
+  public void RowTypeWithAProxyIsShownByItsOwnMembers()
+  {
+    using var session = new TestSession(_ => { });
+    var method = TestMethods.Get(nameof(TablePresenterTests), nameof(RowTypeWithAProxyIsShownByItsOwnMembers));
+    var rows = new List<ProxiedRow> { new() { Name = "a" } };
+    session.GetComponent<TestDebuggee>().Locals[method] = new() { ["rows"] = new(rows) };
+    var frame = session.GetComponent<TestThreadsManager>().Start(method).CallStack.TopFrame;
+    var options = session.EvaluationOptions;
+    var services = session.GetComponent<TestValueServices>();
+    var logger = Logger.GetLogger<TablePresenterTests>();
+    var collection = (IValueRole<TestValue>)frame.GetLocalVariables2(options).Single().GetPrimaryRole(options);
+    var elementType = TablePresentersUtils.GetElementType(frame, collection);
+
+    Assert.Equal(new[] { new ColumnNameType("Name", "string") },
+      TablePresentersUtils.GetOneDimensionCollectionColumnNameType(elementType, frame, options, CancellationToken.None, logger));
+    var row = new TestLocalReference("[0]", new StrongBox<object>(rows[0]), frame, services).ToValue(services);
+    var cells = TablePresentersUtils.GetOneDimensionCollectionCellValues(row, elementType, frame, options, CancellationToken.None, services, logger)
+      .Select(cell => ((IValue<TestValue>)cell).ValueReference.GetValue(options).Value);
+    Assert.Equal(new object[] { "a" }, cells);
+  }
 }
 
 public class TableRowBase
@@ -55,4 +79,16 @@ public class TableRow : TableRowBase
 {
   public string Name;
   public new string Price;
+}
+
+[System.Diagnostics.DebuggerTypeProxy(typeof(ProxiedRowView))]
+public class ProxiedRow
+{
+  public string Name;
+}
+
+public class ProxiedRowView
+{
+  public ProxiedRowView(ProxiedRow row) { Title = row.Name; }
+  public string Title;
 }
