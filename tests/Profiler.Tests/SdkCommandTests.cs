@@ -48,6 +48,17 @@ public class SdkCommandTests
     Assert.Null(TimeParser.ParseToNanoseconds(" "));
   }
 
+  // An event that is set and then reset at once stays unset: a wait after the reset does not end.
+  [Fact]
+  public async Task ResetRightAfterSetLeavesTheEventUnset()
+  {
+    var signal = new AsyncManualResetEvent();
+    signal.Set();
+    signal.Reset();
+    await Task.Delay(200);
+    Assert.False(signal.WaitAsync().IsCompleted);
+  }
+
   // The timeline command needs a timeline snapshot; on one it keeps only the interval types asked
   // for, by their aliases too, and applies the time range asked for.
   [Fact]
