@@ -118,10 +118,9 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       int processId = p.ProcessId;
       // Attach candidates carry no session yet, so the session id is left empty.
       string sessionId = "";
-      RuntimeType type = p.Runtimes.First<RuntimeInfo>().Type;
       // Example: a .NET Core runtime whose version is 6.0 gives "NetCore/6.0"; a null version
-      // leaves only "NetCore/".
-      string str = type.ToString() + "/" + p.Runtimes.First<RuntimeInfo>().Version?.ToString();
+      // leaves only "NetCore/", and a process with no runtime gets an empty string.
+      string str = p.Runtimes.Any() ? p.Runtimes.First<RuntimeInfo>().Type.ToString() + "/" + p.Runtimes.First<RuntimeInfo>().Version?.ToString() : string.Empty;
       string name = p.UserInfo?.Name ?? string.Empty;
       var architecture = p.Architecture.ToPlatformIdName();
       return new AttachProcessInfo(presentableName, commandLine, processId, sessionId, str, name, architecture, runtime, configurations);
@@ -133,9 +132,9 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
         throw new ArgumentNullException(nameof (host));
       try
       {
-        // The sequence is lazy, so only errors raised by GetProcessesToAttach itself are caught
-        // here; the caller's ToList triggers the per-item conversion outside this try.
-        return host.GetProcessesToAttach(includeNative).Select<ProcessInfo, AttachProcessInfo>(p => CreateAttachProcessInfo(p, storeManager));
+        // The list is built inside the try block, so a failure for one process yields an empty
+        // list.
+        return host.GetProcessesToAttach(includeNative).Select<ProcessInfo, AttachProcessInfo>(p => CreateAttachProcessInfo(p, storeManager)).ToList();
       }
       catch
       {
