@@ -37,4 +37,19 @@ public class CallGraphTests
     Assert.Equal(20, graph.TryGetEdgeData(run, parse).TotalRunningTime);
     Assert.Equal(new[] { "Parse", "Run" }, graph.Outgoing(run).Select(n => n.Fqn.MethodName).OrderBy(n => n));
   }
+
+  // Hotspots charge native work to the nearest managed caller and count it once, so the own
+  // payloads add up to the tree's total.
+  [Fact]
+  public void HotspotsCountNativeWorkOnceUnderItsManagedCaller()
+  {
+    const ulong native = 1UL << 56;
+    var tree = Node(1, "Root", 18, 0,
+      Node(2, "Main", 18, 10,
+        Node(native | 3, "Read", 8, 5,
+          Node(native | 4, "Poll", 3, 3))));
+    var ownByFqn = tree.AggregateOwnPayloadByFqn();
+    Assert.Equal(18, ownByFqn.Values.Sum());
+    Assert.Equal(18, ownByFqn[tree.Children[0].Fqn.ToString()]);
+  }
 }
