@@ -114,6 +114,22 @@ namespace DPA.Tests
     }
 
     [Fact]
+    public void EveryDebuggerBreakInsideAFreezeCountsAgainstIt()
+    {
+      var container = StartSession();
+      var events = myDataSession.ClrEventsController;
+
+      // An 800 ms freeze with two breaks in it, 300 ms each, the later one lasting past its end:
+      // 200 ms are left, under the threshold.
+      events.OnDebuggerBreak.Fire(Ticks(TimeSpan.FromMilliseconds(750)), new DebuggerBreak(1));
+      events.OnDebuggerContinue.Fire(Ticks(TimeSpan.FromMilliseconds(450)), new DebuggerContinue(1));
+      events.OnDebuggerBreak.Fire(Ticks(TimeSpan.FromMilliseconds(300)), new DebuggerBreak(1));
+      events.OnDebuggerContinue.Fire(Ticks(TimeSpan.FromMilliseconds(-100)), new DebuggerContinue(1));
+      events.OnMessageCheckDelay.Fire(Ticks(TimeSpan.Zero), new MessageCheckDelay(1, 800));
+      Assert.Equal(0, container.GetIssueCount().Count);
+    }
+
+    [Fact]
     public void TheCountersOfTheProvidersAskedForAddUp()
     {
       var container = StartSession();
