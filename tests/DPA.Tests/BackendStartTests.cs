@@ -40,6 +40,7 @@ namespace DPA.Tests
     private readonly MonitoringProtocolModel myMonitoring = new MonitoringProtocolModel();
     private IScheduler myScheduler;
     private DpaRiderModel myRider;
+    private DpaProtocolRoot myRoot;
     private Task<int> myBackend;
 
     public void Dispose()
@@ -62,6 +63,7 @@ namespace DPA.Tests
         var facade = new ReflectionSerializersFacade();
         root = facade.InitBind(new DpaProtocolRoot(), lifetime, protocol);
         myRider = facade.InitBind(new DpaRiderModel(), lifetime, protocol);
+        myRoot = root;
       });
       var backendDll = typeof(JetBrains.DPA.Protocol.Backend.Program).Assembly.Location;
       myBackend = inThisProcess
@@ -127,6 +129,14 @@ namespace DPA.Tests
       myLifetime.Terminate();
       Assert.True(myBackend.Wait(TimeSpan.FromSeconds(60)));
       Assert.Equal(0, myBackend.Result);
+    }
+
+    [Fact]
+    public void ClosingTheSolutionEndsItsScopes()
+    {
+      StartBackend();
+      OnScheduler(myScheduler, () => myRoot.DpaSolution.Value = null);
+      Assert.True(WaitFor(() => !myRider.DpaReady.Value && !myRider.MonitoringReady.Value));
     }
 
     [Fact]
