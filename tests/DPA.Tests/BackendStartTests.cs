@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DPA.Core.DataCollector;
@@ -137,6 +138,21 @@ namespace DPA.Tests
       StartBackend();
       OnScheduler(myScheduler, () => myRoot.DpaSolution.Value = null);
       Assert.True(WaitFor(() => !myRider.DpaReady.Value && !myRider.MonitoringReady.Value));
+    }
+
+    [Fact]
+    public void OneStopOfAProcessEndsEachSessionStartedForIt()
+    {
+      StartBackend();
+      var process = new DPA.Core.Processing.Impl.ProcessTree.ProcessStartInfo(4343, new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc), 0, "App");
+      var start = new MelbetraSessionStart(new BuildConfigurationInfo { Identity = new BuildConfigurationId("Debug"), Name = "Debug" }, process);
+      ((IRdCall<MelbetraSessionStart, JetBrains.Core.Unit>)mySolution.StartMelbeTraSession).Sync(start);
+      ((IRdCall<MelbetraSessionStart, JetBrains.Core.Unit>)mySolution.StartMelbeTraSession).Sync(start);
+      Assert.True(WaitFor(() => myMonitoring.Sessions.Count == 2));
+
+      ((IRdCall<DPA.Core.Processing.Impl.ProcessTree.ProcessExitInfo, JetBrains.Core.Unit>)mySolution.StopMelbeTraSession)
+        .Sync(new DPA.Core.Processing.Impl.ProcessTree.ProcessExitInfo(process.ProcessId, process.CreationTime));
+      Assert.True(WaitFor(() => myMonitoring.Sessions.Values.All(session => session.IsFinished.Value)));
     }
 
     [Fact]
