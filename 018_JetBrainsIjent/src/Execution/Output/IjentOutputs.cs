@@ -138,6 +138,7 @@ internal class IjentProcessOutput
   private void StartProcessing()
   {
     var reader = myOutputChannel.Reader;
+    var decoder = System.Text.Encoding.UTF8.GetDecoder();
 
     // Chunks read before a processor is set are thrown away.
     Lifetime.StartBackgroundAsync(async () =>
@@ -148,11 +149,10 @@ internal class IjentProcessOutput
         if (!waitResult)
           break;
 
-        var encoding = System.Text.Encoding.UTF8;
         var bytes = await reader.ReadAsync(Lifetime);
-        // Each chunk is decoded by itself, so a multi-byte character split across two chunks comes
-        // out as replacement characters.
-        var data = encoding.GetString(bytes);
+        // The decoder keeps the bytes of an incomplete character until the next chunk arrives.
+        var chars = new char[decoder.GetCharCount(bytes, 0, bytes.Length)];
+        var data = new string(chars, 0, decoder.GetChars(bytes, 0, bytes.Length, chars, 0));
         myProcessor?.Invoke(data);
       }
     }).NoAwait();
