@@ -17,7 +17,7 @@ internal class SafeDirtyRuleProviderDecorator(IDirtyRuleProvider inner) : IDirty
   {
     try
     {
-      return inner.Get() ?? [];
+      return [.. inner.Get() ?? []];
     }
     catch (Exception e)
     {
