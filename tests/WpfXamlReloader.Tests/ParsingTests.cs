@@ -70,4 +70,12 @@ public class ParsingTests
     Assert.Equal(new SimpleKey("{v:Type Gauge}"), XamlResourceKey.Parse("{v:Type Gauge}", element));
     Assert.Equal(new SimpleKey("{x:Type"), XamlResourceKey.Parse("{x:Type", element));
   }
+
+  [Fact]
+  public void AStyleWithoutKeyIsKeyedByItsBracedTargetType()
+  {
+    var style = XElement.Parse($$"""<Style xmlns="{{Presentation}}" xmlns:x="{{Xaml}}" TargetType="{x:Type Button}"/>""");
+
+    Assert.Equal(new TypeKey("Button", Presentation), XamlResourceKey.ParseStyleResourceKey(style));
+  }
 }
