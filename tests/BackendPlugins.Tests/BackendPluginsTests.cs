@@ -103,6 +103,45 @@ public class BackendPluginsTests
       resources.Result.Value.Unwrap().OrderBy(r => r.Id));
   }
 
+  // The remote-environment plug-in reads a remote process's output as one UTF-8 stream, so a
+  // character that the IDE sends split over two chunks comes out whole.
+  [Fact]
+  public void DecodesRemoteOutputAcrossChunks()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var (wire, protocol, scheduler) = Ide(lifetime);
+    var bytes = System.Text.Encoding.UTF8.GetBytes("\u00e9!");
+    InteractionContextModel ide = null;
+    scheduler.Queue(() =>
+    {
+      ide = new InteractionContextModel(lifetime, protocol);
+      ide.GetContextInfo.SetSync(_ => new RdContextInfo(RdJetPlatform.Linux));
+      ide.CreateProcess.SetSync(_ => 1);
+      ide.CreateOutputChannel.SetSync(_ => 2);
+      ide.StartOutputChannel.SetSync(id =>
+      {
+        ide.OutputChannelData.Fire(new RdOutputChannelData(id, bytes[..1]));
+        ide.OutputChannelData.Fire(new RdOutputChannelData(id, bytes[1..]));
+        return JetBrains.Core.Unit.Instance;
+      });
+      ide.CloseOutputChannel.SetSync(_ => JetBrains.Core.Unit.Instance);
+    });
+    var (container, _) = ComposeShell(lifetime, wire.Port);
+    Assert.True(SpinWait.SpinUntil(() => scheduler.OnIde(() => ide?.Connected.Value == true), TimeSpan.FromSeconds(30)), "the backend's model did not connect");
+
+    // The process and its output are the plug-in's own classes, reached by their members' names.
+    object Call(object target, string name, params object[] args) => target.GetType().GetMethod(name).Invoke(target, args);
+    var context = ((IInteractionContextCreator)container.GetComponent(typeof(IInteractionContextCreator))).Create("wsl");
+    var process = Call(context.GetType().GetProperty("ExecutionInteraction").GetValue(context), "Create", new System.Diagnostics.ProcessStartInfo("tool"), false);
+    var output = "";
+    Call(process, "SubscribeProcessingOutput", new Action<string>(text => output += text));
+    Call(process, "StartProcessingOutput");
+    Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref output).EndsWith('!'), TimeSpan.FromSeconds(30)), "the output did not arrive");
+    Assert.Equal("\u00e9!", output);
+    Call(process, "Dispose");
+  }
+
   // The JSON plug-in's syntax-highlighting service of the JSON language, as the shell creates it,
   // gives a small JSON file no processor of its own.
   [Fact]
