@@ -105,6 +105,7 @@ namespace JetBrains.Rider.Backend.Features.Database.SqlProj.Projects
       // protocol entries are cleared.
       var projectDefinition = myProjectToDefinitionMap.GetValueSafe(project);
       projectDefinition?.Terminate();
+      myProjectToDefinitionMap.Remove(project);
 
       myProjectsStorage.RemoveProject(project);
       ((IDictionary<Guid, RdProject>) mySqlProjWorkerToBackendModel.Projects).Remove(project.Guid);
