@@ -129,4 +129,15 @@ public sealed class ConsoleJobTests : IClassFixture<ConsoleJobTests.Console>
 
     Assert.Contains("'Demo.Lib'", Assert.Single(myConsole.Run("Uninstall-Package Demo.Lib -ProjectName Alpha").errors));
   }
+
+  // Install-Package with the path of a local package file (its folders separated as the system
+  // separates them) installs the package that the file's name names, at its version.
+  [Fact]
+  public void InstallsAPackageFromALocalPackageFile()
+  {
+    var file = Path.Combine(myConsole.Folder, "feed", "Demo.Lib.2.0.0.nupkg");
+
+    Assert.Empty(myConsole.Run($"Install-Package '{file}' -ProjectName Beta").errors);
+    Assert.Equal(new[] { "Demo.Lib|2.0.0" }, myConsole.Run("Get-Package -ProjectName Beta | ForEach-Object { $_.Id + '|' + ($_.Versions -join ',') }").output);
+  }
 }
