@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using JetBrains.Application.Components;
 using JetBrains.Application.Environment;
 using JetBrains.Application.Environment.RunsProducts;
@@ -11,6 +12,9 @@ using JetBrains.RdBackend.Common.Features.ProjectModel;
 using JetBrains.Rider.Backend.Product;
 using JetBrains.Rider.Model;
 using JetBrains.Util;
+using Rider.Sqlproj.Host.MsBuild.Extensions;
+using Rider.Sqlproj.Host.MsBuild.Sqlproj.Databases;
+using Rider.Sqlproj.Host.MsBuild.Sqlproj.Locations;
 using Xunit;
 
 public class HostTests
@@ -39,5 +43,23 @@ public class HostTests
     foreach (var type in solutionComponents) Assert.Single(solution.GetComponents(type));
     var project = Assert.Single(solution.GetAllProjects());
     Assert.True(project.IsSdkSqlProject());
+  }
+
+  // A system database added as an artifact reference (a different database on the same server, named
+  // without a variable) keeps its database name in the project file.
+  [Fact]
+  public void AddsASystemDatabaseArtifactReferenceWithItsName()
+  {
+    using var definition = Lifetime.Define();
+    var folder = Directory.CreateTempSubdirectory("sqlproj-solution-").FullName;
+    File.Copy(SampleProject, Path.Combine(folder, "Sample.sqlproj"));
+    var (container, _) = ProductHost.ComposeShell(definition.Lifetime, new[] { "/Port=1" }, typeof(IRiderProductEnvironmentZone));
+    var solution = container.GetComponent<SolutionsManager>().OpenSolution(VirtualFileSystemPath.Parse(folder, InteractionContext.Local));
+
+    solution.EditMsBuildSqlProject(Assert.Single(solution.GetAllProjects()), session =>
+      session.AddReferenceToSystemDatabaseAsArtifact(MasterDatabase.Instance, new DifferentDatabaseSameServer("master", null, false)));
+
+    var reference = Assert.Single(XDocument.Load(Path.Combine(folder, "Sample.sqlproj")).Descendants().Where(e => e.Name.LocalName == "ArtifactReference"));
+    Assert.Equal("master", reference.Elements().SingleOrDefault(e => e.Name.LocalName == "DatabaseVariableLiteralValue")?.Value);
   }
 }
