@@ -11,7 +11,7 @@ using ExternalProvidersRegister = JetBrains.RdBackend.Common.Features.PatchSynch
 using Generators = JetBrains.MelbeTra.Feature.Services.Generate;
 using ILookupItem = JetBrains.MelbeTra.Feature.Services.CodeCompletion.Infrastructure.LookupItems.ILookupItem;
 
-// The editor features of the backend (build step 2): each request of the IDE runs through the
+// The editor features of the backend: each request of the IDE runs through the
 // feature's own code to the code model and back.
 public class EditorFeaturesTests
 {

@@ -12,7 +12,7 @@ using JetBrains.Rider.Backend.Features.Refactorings.RenameSolutionFolder;
 using JetBrains.Rider.Model;
 using Xunit;
 
-// The project model's jobs of issue 15, each through the backend composed as its host composes it,
+// The project model's jobs, each through the backend composed as its host composes it,
 // on a solution folder the test writes.
 public class ProjectModelJobsTests
 {
