@@ -2,7 +2,7 @@ namespace JetBrains.Rider.Backend.Resources
 {
   /// <summary>
   /// The keys of Strings that the files of the project model, solution builder, web, Docker and
-  /// the other folders of the third build step read and that no other piece of the class holds.
+  /// the folders beside them read and that no other piece of the class holds.
   /// </summary>
   public static partial class Strings
   {

@@ -1,8 +1,8 @@
 namespace JetBrains.Rider.Backend.Resources
 {
   /// <summary>
-  /// The keys of Strings that the files of the mobile platforms (the sixth build step) read and that
-  /// no other piece of the class holds.
+  /// The keys of Strings that the files of the mobile platforms read and that no
+  /// other piece of the class holds.
   /// </summary>
   public static partial class Strings
   {

@@ -1,7 +1,7 @@
 namespace JetBrains.Rider.Backend.Resources
 {
   /// <summary>
-  /// The keys of Strings that the files of unit testing and source links (the fifth build step) read and that no other
+  /// The keys of Strings that the files of unit testing and source links read and that no other
   /// piece of the class holds.
   /// </summary>
   public static partial class Strings

@@ -2,7 +2,7 @@ namespace JetBrains.Rider.Backend.Resources
 {
   /// <summary>
   /// The keys of Strings that the files of NuGet, the problems view, the database and scaffolding
-  /// support and the other folders of the seventh build step read and that no other piece of the
+  /// support and the folders beside them read and that no other piece of the
   /// class holds.
   /// </summary>
   public static partial class Strings

@@ -1,8 +1,7 @@
 namespace JetBrains.Rider.Backend.Resources
 {
   /// <summary>
-  /// The keys of Strings that the files of the editor features (the second build step) read and
-  /// that no other piece of the class holds.
+  /// The keys of Strings that the files of the editor features read and that no other piece of the class holds.
   /// </summary>
   public static partial class Strings
   {
