@@ -12,7 +12,7 @@ using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.UIAutomation;
 using JetBrains.dotCover.Ide.Core.CoverageIndicator.Presenter.Interface;
 
-namespace JetBrains.dotCover.Ide.Core.CoverageIndicator.VIewModel
+namespace JetBrains.dotCover.Ide.Core.CoverageIndicator.ViewModel
 {
   /// <summary>
   /// Created on demand per solution; the factory itself keeps no per-header state, so each Create
