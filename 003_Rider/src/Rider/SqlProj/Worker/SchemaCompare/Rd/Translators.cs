@@ -80,9 +80,9 @@ public static class Translators
                 RdSchemaCompareParticipantForDatabase(
                     ConnectionStringParser.Parse(databaseSchemaCompareParticipant
                         .ConnectionString), databaseSchemaCompareParticipant.DatabaseName),
-            DacpacSchemaCompareParticipant dacpAcSchemaCompareParticipant => new
+            DacpacSchemaCompareParticipant dacpacSchemaCompareParticipant => new
                 RdSchemaCompareParticipantForDacpac(
-                    dacpAcSchemaCompareParticipant.DacpacFilePath, dacpAcSchemaCompareParticipant.Name),
+                    dacpacSchemaCompareParticipant.DacpacFilePath, dacpacSchemaCompareParticipant.Name),
             null => null,
             _ => throw new ArgumentOutOfRangeException(nameof(participant), participant, null)
         };
