@@ -69,13 +69,13 @@ internal class SqlServerDriver : IJdbcDriver
 
         var result = new List<(IDriverProperty, string)>();
 
-        foreach (var kvp in _driverPropertyProvider.GetAll())
+        foreach (var driverProperty in _driverPropertyProvider.GetAll())
         {
-            var value = kvp.Name == "Password"
-                ? kvp.DefaultValue
-                : connectionStringBuilder![kvp.Name].ToString()!;
+            var value = driverProperty.Name == "Password"
+                ? driverProperty.DefaultValue
+                : connectionStringBuilder![driverProperty.Name].ToString()!;
 
-            result.Add((kvp, value)!);
+            result.Add((driverProperty, value)!);
         }
 
         return result;
