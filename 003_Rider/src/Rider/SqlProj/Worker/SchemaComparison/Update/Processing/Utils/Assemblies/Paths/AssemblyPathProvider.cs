@@ -19,9 +19,9 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Utils.Assembli
       string assemblyName = GetAssemblyName(assemblyContents);
       string fileName = (assemblyName ?? assemblyInfo.SqlAssemblyName) + ".dll";
       string path = context.GetPath(sqlAssembly);
-      string path2 = System.IO.Path.Combine(path, fileName);
+      string assemblyPath = System.IO.Path.Combine(path, fileName);
       // Subclasses decide the final path: adding may rename it, updating keeps it as is.
-      return PostProcessPath(path2);
+      return PostProcessPath(assemblyPath);
     }
 
     private static string GetAssemblyName(byte[] assemblyContents)
