@@ -22,12 +22,12 @@ internal static class ProjectModelExt
         queue.Enqueue(change);
         while (queue.Count > 0)
         {
-            var change1 = queue.Dequeue();
-            if (change1.ProjectModelElement is IProject project && project.IsSyncProject())
-                list.Add((project, change1));
+            var currentChange = queue.Dequeue();
+            if (currentChange.ProjectModelElement is IProject project && project.IsSyncProject())
+                list.Add((project, currentChange));
             else
             {
-                foreach (var child in change1.GetChildren())
+                foreach (var child in currentChange.GetChildren())
                     queue.Enqueue(child);
             }
         }
