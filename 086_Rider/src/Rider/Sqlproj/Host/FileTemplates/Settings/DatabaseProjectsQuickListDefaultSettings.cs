@@ -59,19 +59,19 @@ public class DatabaseProjectsQuickListDefaultSettings : HaveDefaultSettings<Quic
             return;
 
         // An entry is addressed by two indexes: the quick list's GUID and the template's GUID.
-        var key1 = _settingsSchema.GetIndexedKey<QuickListSettings>();
-        var key2 = _settingsSchema.GetIndexedKey<EntrySettings>();
+        var quickListKey = _settingsSchema.GetIndexedKey<QuickListSettings>();
+        var entryKey = _settingsSchema.GetIndexedKey<EntrySettings>();
 
         var dictionary = new Dictionary<SettingsKey, object>
         {
-            { key1, new GuidIndex(quickList.QuickListUID) },
-            { key2, new GuidIndex(new Guid(guid)) }
+            { quickListKey, new GuidIndex(quickList.QuickListUID) },
+            { entryKey, new GuidIndex(new Guid(guid)) }
         };
 
         // The indexed key is created only when absent, so a repeat run updates the name and
         // position instead of adding a duplicate.
-        if (!ScalarSettingsStoreAccess.IsIndexedKeyDefined(mountPoint, key2, dictionary, null, _logger))
-            ScalarSettingsStoreAccess.CreateIndexedKey(mountPoint, key2, dictionary, null, _logger);
+        if (!ScalarSettingsStoreAccess.IsIndexedKeyDefined(mountPoint, entryKey, dictionary, null, _logger))
+            ScalarSettingsStoreAccess.CreateIndexedKey(mountPoint, entryKey, dictionary, null, _logger);
 
         SetValue<EntrySettings, string>(mountPoint, e => e.EntryName, name, dictionary);
         SetValue(mountPoint, (EntrySettings e) => e.Position, position, dictionary);
