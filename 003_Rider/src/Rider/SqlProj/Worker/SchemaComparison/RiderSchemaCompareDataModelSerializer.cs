@@ -28,8 +28,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison
       // serializer.
       if (!IsProjectModelProvider(childNode))
         return base.DeserializeModelProvider(parent);
-      var result = mySchemaCompareProjectParticipantSerializer.Deserialize(childNode);
-      return result;
+      return mySchemaCompareProjectParticipantSerializer.Deserialize(childNode);
     }
 
     private static bool IsProjectModelProvider(XmlNode node)
