@@ -18,7 +18,7 @@ namespace Rider.Sqlproj.Worker.Projects.Rd;
 /// </summary>
 public class RdFrontendProjectModelUpdater(SqlModelsManager sqlModelsManager, ProjectsStorage projectsStorage) : IWorkerInitializedListener
 {
-    private const SqlPlatforms DefaultTargetPlatform = (SqlPlatforms)16384;
+    private const SqlPlatforms DefaultTargetPlatform = SqlPlatforms.Sql170;
 
     public void WorkerInitialized(RdModels rdModels)
     {

@@ -6,8 +6,8 @@ namespace Rider.Sqlproj.Worker.Projects.Rd.Translators;
 
 public static class TargetPlatformTranslator
 {
-    private const Platforms CloudDw = (Platforms)512;
-    private const Platforms SynapseDw = (Platforms)4096;
+    private const Platforms CloudDw = Platforms.SqlDw;
+    private const Platforms SynapseDw = Platforms.SqlDwUnified;
     private const Platforms OnPremisesPlatforms = (Platforms)134235610;
 
     /// <summary>
