@@ -109,7 +109,7 @@ namespace Rider.SqlProj.Worker.Projects.Documents
     {
       var normalizedText = NormalizeLineEndings(text);
       var createHandler = ScriptHandle.Create(Path, normalizedText, myFileProperties,
-        (CachedString.ScriptCacheStyle)1);
+        CachedString.ScriptCacheStyle.CacheInMemoryBasedOnThreshold);
       // Adding a handle for a path already present goes to the task host as an update of that
       // script.
       mySqlProjectState.SqlTaskHost.Add(new[] { createHandler });
