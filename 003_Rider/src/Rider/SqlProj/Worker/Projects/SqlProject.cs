@@ -122,12 +122,12 @@ namespace Rider.SqlProj.Worker.Projects
     private static UnsafeSqlTaskHost CreateTaskHost(string dsp, ErrorManager errorManager)
     {
       var databaseSchemaProvider = GetProvider(dsp);
-      var options = UnsafeSqlTaskHost.Create(databaseSchemaProvider, errorManager, true, null);
+      var taskHost = UnsafeSqlTaskHost.Create(databaseSchemaProvider, errorManager, true, null);
 
       // Model building stays synchronous; ResolveModel and the snapshots expect the model to be
       // resolved on the calling thread.
-      options.AllowAsyncModelBuilding = false;
-      return options;
+      taskHost.AllowAsyncModelBuilding = false;
+      return taskHost;
     }
 
     private static DatabaseSchemaProvider GetProvider(string dsp)
