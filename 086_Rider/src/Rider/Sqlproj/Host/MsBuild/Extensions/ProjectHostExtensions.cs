@@ -18,7 +18,7 @@ public static class ProjectHostExtensions
     public static void EditMsBuildSqlProject(this ISolution solution, IProject project, Action<MsBuildSqlprojModificationSession> action)
     {
         var solutionHost = solution.ProjectsHostContainer().GetComponent<ISolutionHost>();
-        ExecuteHost(solutionHost, project, (host, mark, c) =>
+        ExecuteHost(solutionHost, project, (host, mark, projectItem) =>
         {
             if (host is not MsBuildProjectHost msBuildHost)
                 return;
@@ -29,8 +29,8 @@ public static class ProjectHostExtensions
             {
                 msBuildHost.EditProject(mark, session =>
                 {
-                    var moduleHost = new MsBuildSqlprojModificationSession(project, session);
-                    action(moduleHost);
+                    var modificationSession = new MsBuildSqlprojModificationSession(project, session);
+                    action(modificationSession);
                 });
                 // The reload is started but not awaited, so the project model updates after this
                 // method returns.
