@@ -44,8 +44,8 @@ internal class ProjectChangesApplier(RdModels rdModels) : IProjectChangesApplier
             return;
         }
 
-        var files = new RdRefreshFileSystemRequest([], [], changedFiles);
-        rdModels.Frontend.Model.RefreshFileSystem(files);
+        var request = new RdRefreshFileSystemRequest([], [], changedFiles);
+        rdModels.Frontend.Model.RefreshFileSystem(request);
     }
 
     private Task<RdSqlProjectApplyChangesResult> UpdateProjectModel(Lifetime lifetime,
