@@ -172,9 +172,9 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing
 
     public SetProjectProperty SetProjectProperty(string propertyName, string propertyValue)
     {
-      var textChange = new SetProjectProperty(propertyName, propertyValue);
-      myPropertyChanges.Add(textChange);
-      return textChange;
+      var propertyChange = new SetProjectProperty(propertyName, propertyValue);
+      myPropertyChanges.Add(propertyChange);
+      return propertyChange;
     }
 
     /// <summary>
