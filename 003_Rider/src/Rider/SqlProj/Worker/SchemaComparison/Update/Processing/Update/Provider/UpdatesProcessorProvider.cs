@@ -21,7 +21,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Update.Provide
       {
         // Types not available in the loaded schema model are skipped; when two processors claim
         // one type, the one registered later wins.
-        foreach (OptionalType item in Enumerable.Where<OptionalType>(registeredUpdatesProcessor.HandlesTypes, (OptionalType x) => x.IsAvailable()))
+        foreach (OptionalType item in registeredUpdatesProcessor.HandlesTypes.Where(x => x.IsAvailable()))
           myUpdatesProcessors[item.GetUnderlyingType()] = registeredUpdatesProcessor;
       }
     }
