@@ -21,8 +21,8 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Update.Provide
       {
         // Types not available in the loaded schema model are skipped; when two processors claim
         // one type, the one registered later wins.
-        foreach (OptionalType item in registeredUpdatesProcessor.HandlesTypes.Where(x => x.IsAvailable()))
-          myUpdatesProcessors[item.GetUnderlyingType()] = registeredUpdatesProcessor;
+        foreach (OptionalType availableType in registeredUpdatesProcessor.HandlesTypes.Where(x => x.IsAvailable()))
+          myUpdatesProcessors[availableType.GetUnderlyingType()] = registeredUpdatesProcessor;
       }
     }
 
