@@ -31,7 +31,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Update.Provide
       Type type = modelElement.GetType();
       // Lookup is by exact runtime type, so subclasses of a registered type fall back to the
       // general processor.
-      return myUpdatesProcessors.ContainsKey(type) ? myUpdatesProcessors[type] : (IUpdatesProcessor) myFallbackProcessor;
+      return myUpdatesProcessors.ContainsKey(type) ? myUpdatesProcessors[type] : myFallbackProcessor;
     }
   }
 }
