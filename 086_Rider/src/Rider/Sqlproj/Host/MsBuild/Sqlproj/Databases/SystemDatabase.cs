@@ -17,11 +17,11 @@ public abstract class SystemDatabase
 
     public abstract (string package, string version) GetPackageAndVersion(DatabaseSchemaProvider schemaProvider);
 
-    public VirtualFileSystemPath GetDotNetCorePath(DatabaseSchemaProvider platforms)
+    public VirtualFileSystemPath GetDotNetCorePath(DatabaseSchemaProvider schemaProvider)
     {
         // The folder name comes from the schema provider's name. The empty-path branch returns a
         // value that GetPathToDacpac rejects.
-        var platform = GetSystemDacpacFolderName(platforms);
+        var platform = GetSystemDacpacFolderName(schemaProvider);
         if (platform is not null)
         {
             return GetDotNetCorePath(platform);
@@ -29,9 +29,9 @@ public abstract class SystemDatabase
         return VirtualFileSystemPath.GetEmptyPathFor(InteractionContext.SolutionContext);
     }
 
-    public VirtualFileSystemPath GetDotNetFrameworkPath(DatabaseSchemaProvider platforms)
+    public VirtualFileSystemPath GetDotNetFrameworkPath(DatabaseSchemaProvider schemaProvider)
     {
-        var platform = GetSystemDacpacFolderName(platforms);
+        var platform = GetSystemDacpacFolderName(schemaProvider);
         if (platform is not null)
         {
             return GetDotNetFrameworkPath(platform);
@@ -58,11 +58,11 @@ public abstract class SystemDatabase
     /// </summary>
     private static string AsDacpacFile(string databaseName) => databaseName.ToLower() + ".dacpac";
 
-    private static string? GetSystemDacpacFolderName(DatabaseSchemaProvider platforms)
+    private static string? GetSystemDacpacFolderName(DatabaseSchemaProvider schemaProvider)
     {
         // Provider name "Dw" uses the AzureDw folder. Every other name is used as the folder name
         // unchanged.
-        var folder = platforms.Name switch
+        var folder = schemaProvider.Name switch
         {
             "Dw" => "AzureDw",
             var otherPlatform => otherPlatform
