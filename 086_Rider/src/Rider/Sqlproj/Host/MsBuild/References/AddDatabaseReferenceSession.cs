@@ -36,13 +36,13 @@ public class AddDatabaseReferenceSession
     /// Picks the first extension whose CanAdd accepts the request type; dictionary order decides
     /// ties, so CanAdd checks should not overlap.
     /// </summary>
-    private void AddHandler(RdAddDatabaseReference obj)
+    private void AddHandler(RdAddDatabaseReference request)
     {
-        var extension = _myExtensions.Values.FirstOrDefault(x => x.CanAdd(obj));
+        var extension = _myExtensions.Values.FirstOrDefault(x => x.CanAdd(request));
         if (extension == null)
-            throw new System.InvalidOperationException($"No extension found for {obj.GetType().Name}");
+            throw new System.InvalidOperationException($"No extension found for {request.GetType().Name}");
         
-        AddReference(extension, obj);
+        AddReference(extension, request);
     }
 
     /// <summary>
