@@ -163,9 +163,9 @@ internal class SqlProjectsHost
     {
         try
         {
-            var c = await lifetime.StartBackground(() =>
+            var connection = await lifetime.StartBackground(() =>
                 SqlProjWorkerConnection.Connect(lifetime, rdConnection.Port, _shellRdDispatcher));
-            var worker = new SqlProjectWorker(lifetime, _solution, _storage, _solutionBuilder, c, _documentHost,
+            var worker = new SqlProjectWorker(lifetime, _solution, _storage, _solutionBuilder, connection, _documentHost,
                 _documentManager, _changesApplier, _changeManager);
             worker.Start();
         }
