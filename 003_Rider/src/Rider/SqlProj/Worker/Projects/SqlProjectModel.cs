@@ -46,10 +46,10 @@ public class SqlProject : ISqlProject
     // The lock is the outer using, so the cookie is disposed first and ProjectChanged subscribers
     // run while the write lock is still held.
     using (_projectModelLock.UsingWriteLock())
-    using (var _ = _updateScope.BeginUpdate())
+    using (var updateCookie = _updateScope.BeginUpdate())
     {
       _properties.SetProperty(name, value);
-      _.PropertyChanged(name);
+      updateCookie.PropertyChanged(name);
     }
   }
 
@@ -75,34 +75,34 @@ public class SqlProject : ISqlProject
     bool? quotedIdentifiers = null, bool? ansiNulls = null)
   {
     using (_projectModelLock.UsingWriteLock())
-    using (var _ = _updateScope.BeginUpdate())
+    using (var updateCookie = _updateScope.BeginUpdate())
     {
       var file = _files.Add(pathToFile, fileText, quotedIdentifiers, ansiNulls);
-      _.FileAdded(file);
+      updateCookie.FileAdded(file);
     }
   }
 
   public void RemoveFile(string pathToFile)
   {
     using (_projectModelLock.UsingWriteLock())
-    using (var _ = _updateScope.BeginUpdate())
+    using (var updateCookie = _updateScope.BeginUpdate())
     {
       // Only a file that really existed is reported as removed.
       if (_files.Remove(pathToFile))
-        _.FileRemoved(pathToFile);
+        updateCookie.FileRemoved(pathToFile);
     }
   }
 
   public void UpdateFile(string pathToFile, string text)
   {
     using (_projectModelLock.UsingWriteLock())
-    using (var _ = _updateScope.BeginUpdate())
+    using (var updateCookie = _updateScope.BeginUpdate())
     {
       var file = _files.UpdateFile(pathToFile, text);
       // An unknown path is ignored and adds nothing to the batch.
       if (file == null)
         return;
-      _.FileChanged(file);
+      updateCookie.FileChanged(file);
     }
   }
 
