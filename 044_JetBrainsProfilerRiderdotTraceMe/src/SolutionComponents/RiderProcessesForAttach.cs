@@ -120,10 +120,10 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       string sessionId = "";
       // Example: a .NET Core runtime whose version is 6.0 gives "NetCore/6.0"; a null version
       // leaves only "NetCore/", and a process with no runtime gets an empty string.
-      string str = p.Runtimes.Any() ? p.Runtimes.First<RuntimeInfo>().Type.ToString() + "/" + p.Runtimes.First<RuntimeInfo>().Version?.ToString() : string.Empty;
-      string name = p.UserInfo?.Name ?? string.Empty;
+      string runtimeDescription = p.Runtimes.Any() ? p.Runtimes.First<RuntimeInfo>().Type.ToString() + "/" + p.Runtimes.First<RuntimeInfo>().Version?.ToString() : string.Empty;
+      string userName = p.UserInfo?.Name ?? string.Empty;
       var architecture = p.Architecture.ToPlatformIdName();
-      return new AttachProcessInfo(presentableName, commandLine, processId, sessionId, str, name, architecture, runtime, configurations);
+      return new AttachProcessInfo(presentableName, commandLine, processId, sessionId, runtimeDescription, userName, architecture, runtime, configurations);
     }
 
     private IEnumerable<AttachProcessInfo> GetActiveProcessesList(IHost host, AttachConfigurationsBuilder storeManager, bool includeNative)
@@ -168,8 +168,8 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
     /// </summary>
     private static Runtime GetRuntime(ProcessInfo p)
     {
-      bool flag1 = false;
-      bool flag2 = false;
+      bool hasDotNet = false;
+      bool hasNodeJs = false;
       foreach (RuntimeInfo runtime in p.Runtimes)
       {
         switch (runtime.Type)
@@ -179,18 +179,18 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
           case RuntimeType.NetCore:
           case RuntimeType.NetFramework:
           case RuntimeType.NetFrameworkMono:
-            flag1 = true;
+            hasDotNet = true;
             continue;
           case RuntimeType.NodeJs:
-            flag2 = true;
+            hasNodeJs = true;
             continue;
           default:
             throw new ArgumentOutOfRangeException();
         }
       }
-      if (flag1)
+      if (hasDotNet)
         return Runtime.Net;
-      return flag2 ? Runtime.NodeJs : Runtime.Native;
+      return hasNodeJs ? Runtime.NodeJs : Runtime.Native;
     }
     
     /// <summary>
@@ -217,13 +217,13 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       public List<ConfigurationId> GetConfigurations(Runtime runtime)
       {
         ConfigurationId selectedConfiguration = this.SelectedAttachConfigurations.Get(runtime);
-        IEnumerable<ConfigurationEntry> source1 = this.AllConfigurations.Value.Where<ConfigurationEntry>(entry => Requests.AvailableInOsAndRuntimeAndAction(entry, Requests.Os(), new Runtime?(runtime), ProfilingAction.Attach));
-        var source2 = source1.Select((entry, idx) => new
+        IEnumerable<ConfigurationEntry> attachConfigurations = this.AllConfigurations.Value.Where<ConfigurationEntry>(entry => Requests.AvailableInOsAndRuntimeAndAction(entry, Requests.Os(), new Runtime?(runtime), ProfilingAction.Attach));
+        var selectedFirst = attachConfigurations.Select((entry, idx) => new
         {
           configurationId = entry.ConfigurationId,
           index = idx
         }).OrderBy(pair => pair.configurationId.Equals(selectedConfiguration) ? int.MinValue : pair.index);
-        return source2.Select(pair => pair.configurationId).ToList<ConfigurationId>();
+        return selectedFirst.Select(pair => pair.configurationId).ToList<ConfigurationId>();
       }
     }
   }
