@@ -306,32 +306,32 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       {
         RecentSnapshotId = tempSnapshot.Id
       });
-      IIndexedKey<RecentSnapshotSettingsKey> key1 = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) tempSnapshot.Id, (IDictionary<Type, object>) null);
-      RecentSnapshotSettingsKey snapshotSettingsKey1 = key1.GetEntry();
-      this.FixRecentSnapshotId(snapshotSettingsKey1);
-      snapshotSettingsKey1.Name = savedSnapshotPath.NameWithoutExtension;
-      snapshotSettingsKey1.IndexFilePath = savedSnapshotPath;
-      snapshotSettingsKey1.State = RecentSnapshotState.Saved;
-      key1.SetEntry(snapshotSettingsKey1);
+      IIndexedKey<RecentSnapshotSettingsKey> savedKey = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) tempSnapshot.Id, (IDictionary<Type, object>) null);
+      RecentSnapshotSettingsKey savedEntry = savedKey.GetEntry();
+      this.FixRecentSnapshotId(savedEntry);
+      savedEntry.Name = savedSnapshotPath.NameWithoutExtension;
+      savedEntry.IndexFilePath = savedSnapshotPath;
+      savedEntry.State = RecentSnapshotState.Saved;
+      savedKey.SetEntry(savedEntry);
       tempSnapshot.Name.SetValue(savedSnapshotPath.NameWithoutExtension, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       tempSnapshot.IndexFilePath.SetValue(savedSnapshotPath, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       tempSnapshot.IsTemporary.SetValue(false, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       // The old temp path gets a new entry under a fresh id, hidden and marked for removal, so the
       // temp file stays tracked for deletion while the original id now belongs to the saved path.
-      string str = Guid.NewGuid().ToString();
+      string tempId = Guid.NewGuid().ToString();
       this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) indexFilePath.FullPath, (IDictionary<Type, object>) null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
       {
-        RecentSnapshotId = str
+        RecentSnapshotId = tempId
       });
-      IIndexedKey<RecentSnapshotSettingsKey> key2 = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) str, (IDictionary<Type, object>) null);
-      RecentSnapshotSettingsKey snapshotSettingsKey2 = key2.GetEntry();
-      snapshotSettingsKey2.Id = str;
-      snapshotSettingsKey2.Name = indexFilePath.NameWithoutExtension;
-      snapshotSettingsKey2.IndexFilePath = indexFilePath;
-      snapshotSettingsKey2.State = RecentSnapshotState.Temporary;
-      snapshotSettingsKey2.ShouldBeRemoved = true;
-      snapshotSettingsKey2.ShowInList = false;
-      key2.SetEntry(snapshotSettingsKey2);
+      IIndexedKey<RecentSnapshotSettingsKey> tempKey = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) tempId, (IDictionary<Type, object>) null);
+      RecentSnapshotSettingsKey tempEntry = tempKey.GetEntry();
+      tempEntry.Id = tempId;
+      tempEntry.Name = indexFilePath.NameWithoutExtension;
+      tempEntry.IndexFilePath = indexFilePath;
+      tempEntry.State = RecentSnapshotState.Temporary;
+      tempEntry.ShouldBeRemoved = true;
+      tempEntry.ShowInList = false;
+      tempKey.SetEntry(tempEntry);
       this.EnqueueRefreshSnapshot((IRecentSnapshot) tempSnapshot);
       return true;
     }
@@ -386,36 +386,36 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // Unless a last-opened date is given, the latest of the file access time, the creation date
       // (or access time) and the recorded start time is used; for example access 10:00, creation
       // none and start 11:00 gives 11:00.
-      DateTime val2 = lastOpenedDate ?? ((IEnumerable<DateTime>) new DateTime[3]{ dateTime, creationDate ?? dateTime, recentSnapshotInfo.StartTimeUtc }).Max();
-      string str = Guid.NewGuid().ToString();
-      RecentSnapshotSettingsKey snapshotSettingsKey1 = new RecentSnapshotSettingsKey();
-      snapshotSettingsKey1.Id = str;
-      snapshotSettingsKey1.Name = name;
-      snapshotSettingsKey1.IsFavorite = false;
-      snapshotSettingsKey1.LastAccessDateUtc = val2;
+      DateTime lastAccessDate = lastOpenedDate ?? ((IEnumerable<DateTime>) new DateTime[3]{ dateTime, creationDate ?? dateTime, recentSnapshotInfo.StartTimeUtc }).Max();
+      string snapshotId = Guid.NewGuid().ToString();
+      RecentSnapshotSettingsKey newSettingsKey = new RecentSnapshotSettingsKey();
+      newSettingsKey.Id = snapshotId;
+      newSettingsKey.Name = name;
+      newSettingsKey.IsFavorite = false;
+      newSettingsKey.LastAccessDateUtc = lastAccessDate;
       DateTime? nullable = creationDate;
-      snapshotSettingsKey1.StartTimeUtc = nullable ?? recentSnapshotInfo.StartTimeUtc;
-      snapshotSettingsKey1.EndTimeUtc = recentSnapshotInfo.EndTimeUtc;
-      snapshotSettingsKey1.State = isTemporary ? RecentSnapshotState.Temporary : RecentSnapshotState.Saved;
-      snapshotSettingsKey1.ShowInList = true;
-      snapshotSettingsKey1.IndexFilePath = snapshotPath;
-      snapshotSettingsKey1.ProcessName = recentSnapshotInfo.ProcessName;
-      snapshotSettingsKey1.CommandLine = recentSnapshotInfo.CommandLine;
-      snapshotSettingsKey1.ConfigurationXml = recentSnapshotInfo.ConfigurationXml;
-      snapshotSettingsKey1.Modules = string.Empty;
-      settingsKey = snapshotSettingsKey1;
+      newSettingsKey.StartTimeUtc = nullable ?? recentSnapshotInfo.StartTimeUtc;
+      newSettingsKey.EndTimeUtc = recentSnapshotInfo.EndTimeUtc;
+      newSettingsKey.State = isTemporary ? RecentSnapshotState.Temporary : RecentSnapshotState.Saved;
+      newSettingsKey.ShowInList = true;
+      newSettingsKey.IndexFilePath = snapshotPath;
+      newSettingsKey.ProcessName = recentSnapshotInfo.ProcessName;
+      newSettingsKey.CommandLine = recentSnapshotInfo.CommandLine;
+      newSettingsKey.ConfigurationXml = recentSnapshotInfo.ConfigurationXml;
+      newSettingsKey.Modules = string.Empty;
+      settingsKey = newSettingsKey;
       // Modules are stored as child keys under the new id instead of in the comma-separated
       // Modules field, which is left empty.
       foreach (FileSystemPath module in recentSnapshotInfo.Modules)
-        this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>((object) GuidIndex.NewGuid(), (IDictionary<Type, object>) SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>((object) str)).SetEntry(new RecentSnapshotModulesKey()
+        this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>((object) GuidIndex.NewGuid(), (IDictionary<Type, object>) SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>((object) snapshotId)).SetEntry(new RecentSnapshotModulesKey()
         {
           Module = module.FullPath
         });
-      indexedKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) str, (IDictionary<Type, object>) null);
+      indexedKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) snapshotId, (IDictionary<Type, object>) null);
       indexedKey.SetEntry(settingsKey);
       this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
       {
-        RecentSnapshotId = str
+        RecentSnapshotId = snapshotId
       });
       // Flushing is queued rather than run inline, so callers off the main thread can add
       // snapshots.
@@ -549,25 +549,25 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // The data pipe lifetime comes from the component lifetime, not from snapshotLifetime.
       DataPipeLifetime dataPipeLifetime = this.myLifetime.CreateDataPipeLifetime();
       IDataSignalController indexUpdateChanger = DataProviders.CreateSignal();
-      IDataProvider<TVoid> dataProvider1 = indexUpdateChanger.ToProvider();
-      IProperty<FileSystemPath> property = indexedKey.GetProperty<FileSystemPath>((Expression<Func<RecentSnapshotSettingsKey, FileSystemPath>>) (_ => _.IndexFilePath), indexFilePathLifetime);
-      IDataProvider<FileSystemPath> dataProvider2 = property.ToDataProvider<FileSystemPath>();
+      IDataProvider<TVoid> indexUpdates = indexUpdateChanger.ToProvider();
+      IProperty<FileSystemPath> indexFilePath = indexedKey.GetProperty<FileSystemPath>((Expression<Func<RecentSnapshotSettingsKey, FileSystemPath>>) (_ => _.IndexFilePath), indexFilePathLifetime);
+      IDataProvider<FileSystemPath> indexFilePaths = indexFilePath.ToDataProvider<FileSystemPath>();
       // Pipeline: each Raise of the update signal or change of IndexFilePath emits the current
       // path, which is probed for size, existence and use on the thread pool; equal results are
       // skipped, and the rest are delivered on the main thread.
-      IDataProvider<(long snapshotSize, bool indexFileExists, bool fileInUse)> observable = dataProvider1.Combine<TVoid, FileSystemPath, FileSystemPath>(dataProvider2, (Func<TVoid, FileSystemPath, FileSystemPath>) ((_, filePath) => filePath)).SwitchToThreadPool<FileSystemPath>(dataPipeLifetime).Transform<FileSystemPath, (long snapshotSize, bool indexFileExists, bool fileInUse)>((Func<FileSystemPath, (long snapshotSize, bool indexFileExists, bool fileInUse)>) (filePath => (CalculateSnapshotSize(filePath), FileExists(filePath), TryCheckFileInUse(filePath)))).SkipIfEquals<(long snapshotSize, bool indexFileExists, bool fileInUse)>(null).SwitchToMainThread<(long snapshotSize, bool indexFileExists, bool fileInUse)>(false);
+      IDataProvider<(long snapshotSize, bool indexFileExists, bool fileInUse)> observable = indexUpdates.Combine<TVoid, FileSystemPath, FileSystemPath>(indexFilePaths, (Func<TVoid, FileSystemPath, FileSystemPath>) ((_, filePath) => filePath)).SwitchToThreadPool<FileSystemPath>(dataPipeLifetime).Transform<FileSystemPath, (long snapshotSize, bool indexFileExists, bool fileInUse)>((Func<FileSystemPath, (long snapshotSize, bool indexFileExists, bool fileInUse)>) (filePath => (CalculateSnapshotSize(filePath), FileExists(filePath), TryCheckFileInUse(filePath)))).SkipIfEquals<(long snapshotSize, bool indexFileExists, bool fileInUse)>(null).SwitchToMainThread<(long snapshotSize, bool indexFileExists, bool fileInUse)>(false);
       IProperty<long> size = observable.Transform(_ => _.snapshotSize).ToProperty<long>(indexFilePathLifetime, "Size", (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<long>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       IProperty<bool> isIndexFileExists = observable.Transform(_ => _.indexFileExists).ToProperty<bool>(indexFilePathLifetime, "IsIndexFileExists", (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       IProperty<bool> isIndexFileInUse = observable.Transform(_ => _.fileInUse).ToProperty<bool>(indexFilePathLifetime, "IsIndexFileInUse", (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      IProperty<RecentSnapshotState> property1 = indexedKey.GetProperty<RecentSnapshotState>((Expression<Func<RecentSnapshotSettingsKey, RecentSnapshotState>>) (_ => _.State), indexFilePathLifetime);
+      IProperty<RecentSnapshotState> state = indexedKey.GetProperty<RecentSnapshotState>((Expression<Func<RecentSnapshotSettingsKey, RecentSnapshotState>>) (_ => _.State), indexFilePathLifetime);
       Property<bool> isTemporary = new Property<bool>(indexFilePathLifetime, "RecentSnapshot.IsTemporary").EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      property.CombineCustom<FileSystemPath, RecentSnapshotState, bool>(property1, "RecentSnapshot.IsTemporary", new Func<FileSystemPath, RecentSnapshotState, bool>(this.IsTemporary)).FlowIntoReadonly<bool>(indexFilePathLifetime, (IProperty<bool>) isTemporary, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      indexFilePath.CombineCustom<FileSystemPath, RecentSnapshotState, bool>(state, "RecentSnapshot.IsTemporary", new Func<FileSystemPath, RecentSnapshotState, bool>(this.IsTemporary)).FlowIntoReadonly<bool>(indexFilePathLifetime, (IProperty<bool>) isTemporary, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       Property<bool> isInitialized = new Property<bool>(indexFilePathLifetime, "RecentSnapshot.IsInitialized").EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       LiveRecentSnapshot snapshot = new LiveRecentSnapshot(lifetimedDefinition, (Func<IEnumerable<string>>) (() => this.ReadModules(settingsKey)), indexUpdateChanger, isInitialized)
       {
         Id = StringUtil.IsNullOrEmpty(settingsKey.Id) ? settingsKey.IndexFilePath.FullPath : settingsKey.Id,
         Name = indexedKey.GetProperty<string>((Expression<Func<RecentSnapshotSettingsKey, string>>) (_ => _.Name), indexFilePathLifetime),
-        IndexFilePath = property,
+        IndexFilePath = indexFilePath,
         IsFavorite = indexedKey.GetProperty<bool>((Expression<Func<RecentSnapshotSettingsKey, bool>>) (_ => _.IsFavorite), indexFilePathLifetime),
         LastAccessDate = indexedKey.GetProperty<DateTime>((Expression<Func<RecentSnapshotSettingsKey, DateTime>>) (_ => _.LastAccessDateUtc), indexFilePathLifetime),
         ShowInList = indexedKey.GetProperty<bool>((Expression<Func<RecentSnapshotSettingsKey, bool>>) (_ => _.ShowInList), indexFilePathLifetime),
@@ -644,10 +644,10 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
     {
       if (StringUtil.IsNullOrEmpty(settingsKey.Modules))
         return;
-      foreach (string str in settingsKey.Modules.Split(','))
+      foreach (string module in settingsKey.Modules.Split(','))
         this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>((object) GuidIndex.NewGuid(), (IDictionary<Type, object>) SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>((object) settingsKey.Id)).SetEntry(new RecentSnapshotModulesKey()
         {
-          Module = str
+          Module = module
         });
       settingsKey.Modules = string.Empty;
       this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) settingsKey.Id, (IDictionary<Type, object>) null).SetEntry(settingsKey);
