@@ -19,7 +19,7 @@ public class SnapshotsDownloadEvents
     {
       throw new ArgumentNullException(nameof (host));
     }
-    host.Connections.ForEachItemFreeThreaded(lifetime, (lifetime1, bridge) => bridge.Operation.Advise(lifetime1, (args =>
+    host.Connections.ForEachItemFreeThreaded(lifetime, (connectionLifetime, bridge) => bridge.Operation.Advise(connectionLifetime, (args =>
     {
       // Callbacks arrive free-threaded from any connection, so the lock keeps the set and event
       // order consistent.

@@ -51,31 +51,31 @@ namespace JetBrains.DotTrace.Ide.Rider.SolutionComponents.Local.AI
     /// </summary>
     protected static string DecorateMessage(ProfilerAiActivityType activity, string message)
     {
-      string str;
+      string header;
       switch (activity)
       {
         case ProfilerAiActivityType.User:
-          str = "User";
+          header = "User";
           break;
         case ProfilerAiActivityType.Assistant:
-          str = "Assistant";
+          header = "Assistant";
           break;
         case ProfilerAiActivityType.FunctionCall:
-          str = "Function Call";
+          header = "Function Call";
           break;
         case ProfilerAiActivityType.FunctionResult:
-          str = "Function Result";
+          header = "Function Result";
           break;
         case ProfilerAiActivityType.DebugMessage:
-          str = "Debug Message";
+          header = "Debug Message";
           break;
         case ProfilerAiActivityType.ErrorMessage:
-          str = "Error Message";
+          header = "Error Message";
           break;
         default:
           throw new global::System.ArgumentOutOfRangeException();
       }
-      return "------------------------------ " + str + " ------------------------------\r\n" + message + "\r\n";
+      return "------------------------------ " + header + " ------------------------------\r\n" + message + "\r\n";
     }
   }
 }
