@@ -44,12 +44,12 @@ public class AsyncManualResetEvent
     // still observe Set.
     var registration = cancellationToken.Register(() => tcsWithCancel.TrySetCanceled(cancellationToken));
     _ = task.ContinueWith(
-      task1 =>
+      completedTask =>
       {
-        if (task1.IsCanceled)
+        if (completedTask.IsCanceled)
           tcsWithCancel.TrySetCanceled();
-        else if (task1.IsFaulted)
-          tcsWithCancel.TrySetException(task1.Exception?.InnerExceptions ?? (System.Collections.Generic.IEnumerable<Exception>)new Exception[] { task1.Exception! });
+        else if (completedTask.IsFaulted)
+          tcsWithCancel.TrySetException(completedTask.Exception?.InnerExceptions ?? (System.Collections.Generic.IEnumerable<Exception>)new Exception[] { completedTask.Exception! });
         else
           tcsWithCancel.TrySetResult(true);
 
@@ -68,8 +68,8 @@ public class AsyncManualResetEvent
   {
     // Copy the field first, so the completion targets the iteration current at Set. Completion is
     // immediate, so a later Reset sees a completed source; continuations still run asynchronously.
-    var myTcs2 = myTcs;
-    myTcs2.TrySetResult(true);
+    var tcs = myTcs;
+    tcs.TrySetResult(true);
   }
 
   /// <summary>
