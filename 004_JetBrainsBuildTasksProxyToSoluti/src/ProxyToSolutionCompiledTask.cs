@@ -83,17 +83,17 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
 
     private static Dictionary<string,string> ConvertTaskItemToDictionary(ITaskItem item, IBuildEngine engine)
     {
-      ITaskItem2 as2 = item as ITaskItem2;
+      ITaskItem2 itemWithEscaping = item as ITaskItem2;
       // Metadata crosses the boundary escaped; ITaskItem2 can give it escaped directly, otherwise
       // the plain values are escaped one by one below.
-      IDictionary customMetadata = as2 != null ? as2.CloneCustomMetadataEscaped() : item.CloneCustomMetadata();
+      IDictionary customMetadata = itemWithEscaping != null ? itemWithEscaping.CloneCustomMetadataEscaped() : item.CloneCustomMetadata();
       Dictionary<string, string> ret = new Dictionary<string, string>(
         customMetadata.Count + SpecialMetadataPassedIn.Length, System.StringComparer.InvariantCultureIgnoreCase);
 
       foreach ( DictionaryEntry cm in customMetadata )
       {
         string value = (string) cm.Value;
-        if (as2 == null) value = EscapingUtilities.Escape(value);
+        if (itemWithEscaping == null) value = EscapingUtilities.Escape(value);
 
         ret[(string) cm.Key] = value;
       }
@@ -101,7 +101,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
       // Identity and FullPath are well-known metadata that the custom clone leaves out, so they
       // are added explicitly and overwrite any custom entry of the same name.
       foreach ( string meta in SpecialMetadataPassedIn )
-        ret[meta] = as2 != null ? as2.GetMetadataValueEscaped(meta) : EscapingUtilities.Escape(item.GetMetadata(meta));
+        ret[meta] = itemWithEscaping != null ? itemWithEscaping.GetMetadataValueEscaped(meta) : EscapingUtilities.Escape(item.GetMetadata(meta));
 
       return ret;
     }

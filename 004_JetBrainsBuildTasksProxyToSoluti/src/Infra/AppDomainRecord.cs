@@ -59,8 +59,8 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask.Infra
         // The temp file is used only to get a unique name; a directory with a ".dir" suffix serves
         // as the domain base and the file is then deleted.
         string path = Path.GetTempFileName();
-        string str = path + ".dir";
-        Directory.CreateDirectory(str);
+        string baseDirectory = path + ".dir";
+        Directory.CreateDirectory(baseDirectory);
         try
         {
           File.Delete(path);
@@ -69,7 +69,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask.Infra
         AppDomainSetup info = new AppDomainSetup()
         {
           TargetFrameworkName = ".NETFramework,Version=v10.0",
-          ApplicationBase = str
+          ApplicationBase = baseDirectory
         };
         return AppDomain.CreateDomain(identity.TargetAssemblySimpleName, AppDomainRecord.MakeAppDomainEvidence(), info);
       }
