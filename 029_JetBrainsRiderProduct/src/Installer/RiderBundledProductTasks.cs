@@ -230,12 +230,12 @@ namespace JetBrains.Rider.Product.Installer
         alienRidArtifact);
       
       // To make function compatible with [BuildStep], we need to plop out the same types.
-      var mergeables1 = mergeables.Select(x => new MergeableRiderBundledProductsPackagesArtifact(x.OwnersSorted, x.PackageIdentities, x.RuntimeId)).ToArray();
+      var mergeableArtifacts = mergeables.Select(x => new MergeableRiderBundledProductsPackagesArtifact(x.OwnersSorted, x.PackageIdentities, x.RuntimeId)).ToArray();
       // The base artifact type is rewrapped into the BuildStep-facing type. The package sets and
       // RIDs carry over unchanged.
-      var mains1 = mains.Select(x => new RiderProductPackagesArtifact(x.PackageIdentities, x.RuntimeId)).ToArray();
+      var mainArtifacts = mains.Select(x => new RiderProductPackagesArtifact(x.PackageIdentities, x.RuntimeId)).ToArray();
 
-      return Tuple.Create(mergeables1, mains1);
+      return Tuple.Create(mergeableArtifacts, mainArtifacts);
     }
     
     [BuildStep]
