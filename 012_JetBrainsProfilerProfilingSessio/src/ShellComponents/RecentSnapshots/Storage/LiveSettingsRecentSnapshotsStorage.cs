@@ -114,10 +114,10 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       (IIndexedKey<RecentSnapshotSettingsKey> indexedKey, RecentSnapshotSettingsKey settingsKey)[] entryInfos = null;
       this.myThreading.Dispatcher.Invoke("LiveSettingsRecentSnapshotsInfoStorage.LoadStoredSnapshots", (Action) (() =>
       {
-        recentSnapshotIndexFilePathSettingsKeys = this.mySnapshotsLiveFile.GetAllKeys<RecentSnapshotIndexFilePathSettingsKey>((IDictionary<Type, object>) null).ToHashSet<IIndexedKey<RecentSnapshotIndexFilePathSettingsKey>, string>((Func<IIndexedKey<RecentSnapshotIndexFilePathSettingsKey>, string>) (a => a.GetIndex<string>()));
+        recentSnapshotIndexFilePathSettingsKeys = this.mySnapshotsLiveFile.GetAllKeys<RecentSnapshotIndexFilePathSettingsKey>(null).ToHashSet<IIndexedKey<RecentSnapshotIndexFilePathSettingsKey>, string>((Func<IIndexedKey<RecentSnapshotIndexFilePathSettingsKey>, string>) (a => a.GetIndex<string>()));
         // A key whose entry fails to read is kept with a null entry, so the cleanup below deletes
         // it.
-        entryInfos = ((IEnumerable<IIndexedKey<RecentSnapshotSettingsKey>>) this.mySnapshotsLiveFile.GetAllKeys<RecentSnapshotSettingsKey>((IDictionary<Type, object>) null)).Select<IIndexedKey<RecentSnapshotSettingsKey>, (IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>((Func<IIndexedKey<RecentSnapshotSettingsKey>, (IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>) (indexedKey => (indexedKey, ILoggerEx.Catch<RecentSnapshotSettingsKey>(this.myLogger, (Func<RecentSnapshotSettingsKey>) (() => indexedKey.GetEntry()))))).ToArray<(IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>();
+        entryInfos = ((IEnumerable<IIndexedKey<RecentSnapshotSettingsKey>>) this.mySnapshotsLiveFile.GetAllKeys<RecentSnapshotSettingsKey>(null)).Select<IIndexedKey<RecentSnapshotSettingsKey>, (IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>((Func<IIndexedKey<RecentSnapshotSettingsKey>, (IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>) (indexedKey => (indexedKey, ILoggerEx.Catch<RecentSnapshotSettingsKey>(this.myLogger, (Func<RecentSnapshotSettingsKey>) (() => indexedKey.GetEntry()))))).ToArray<(IIndexedKey<RecentSnapshotSettingsKey>, RecentSnapshotSettingsKey)>();
       }));
       // This selector reads ConfigurationXml from every entry; a null entry left by the read above
       // gets a null configuration.
@@ -133,9 +133,9 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
     /// A snapshot counts as present if its path has a path-to-id index key, or if an entry is keyed
     /// directly by the path, which is the form used when Id is empty.
     /// </summary>
-    public bool ContainsSnapshot(FileSystemPath snapshotPath) => this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotIndexFilePathSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null) || this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null);
+    public bool ContainsSnapshot(FileSystemPath snapshotPath) => this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotIndexFilePathSettingsKey>(snapshotPath.FullPath, null) || this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotSettingsKey>(snapshotPath.FullPath, null);
 
-    private bool ContainsSnapshotById(string snapshotId) => this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotSettingsKey>((object) snapshotId, (IDictionary<Type, object>) null);
+    private bool ContainsSnapshotById(string snapshotId) => this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotSettingsKey>(snapshotId, null);
 
     public void AddSnapshot(
       FileSystemPath snapshotPath,
@@ -149,7 +149,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       RecentSnapshotSettingsKey settingsKey;
       ProfileConfiguration configuration;
       if (!this.ReadAndAddSnapshot(snapshotPath, reader, isTemporary, name, creationDate, lastOpenedDate, out indexedKey, out settingsKey, out configuration))
-        throw new ArgumentException(string.Format("Snapshot {0} already exist.", (object) snapshotPath));
+        throw new ArgumentException(string.Format("Snapshot {0} already exist.", snapshotPath));
     }
 
     void IRecentSnapshotsLightweightStorage.AddOrUpdateSnapshot(
@@ -175,15 +175,15 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
         throw new ArgumentNullException(nameof (snapshot));
       if (!this.ContainsSnapshot(snapshot.IndexFilePath.Value))
         return false;
-      IIndexedKey<RecentSnapshotSettingsKey> key = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) snapshot.Id, (IDictionary<Type, object>) null);
+      IIndexedKey<RecentSnapshotSettingsKey> key = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>(snapshot.Id, null);
       RecentSnapshotSettingsKey snapshotSettingsKey = key.GetEntry();
       snapshotSettingsKey.ShowInList = false;
       snapshotSettingsKey.ShouldBeRemoved = true;
       key.SetEntry(snapshotSettingsKey);
       // The snapshot's readonly properties are updated with the shared token to match what was
       // written.
-      snapshot.ShowInList.SetValue(false, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      snapshot.ShouldBeRemoved.SetValue(true, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      snapshot.ShowInList.SetValue(false, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      snapshot.ShouldBeRemoved.SetValue(true, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       return true;
     }
 
@@ -195,8 +195,8 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
     {
       if (snapshot == null)
         throw new ArgumentNullException(nameof (snapshot));
-      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) snapshot.IndexFilePath.Value.FullPath, (IDictionary<Type, object>) null);
-      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotSettingsKey>((object) snapshot.Id, (IDictionary<Type, object>) null);
+      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(snapshot.IndexFilePath.Value.FullPath, null);
+      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotSettingsKey>(snapshot.Id, null);
       return true;
     }
 
@@ -215,12 +215,12 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
         return false;
       // The path index key is moved to the new path, keeping the same id, before the entry's own
       // path is updated.
-      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) snapshot.IndexFilePath.Value.FullPath, (IDictionary<Type, object>) null);
-      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) newIndexFilePath.FullPath, (IDictionary<Type, object>) null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
+      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(snapshot.IndexFilePath.Value.FullPath, null);
+      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(newIndexFilePath.FullPath, null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
       {
         RecentSnapshotId = snapshot.Id
       });
-      IIndexedKey<RecentSnapshotSettingsKey> key = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) snapshot.Id, (IDictionary<Type, object>) null);
+      IIndexedKey<RecentSnapshotSettingsKey> key = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>(snapshot.Id, null);
       RecentSnapshotSettingsKey snapshotSettingsKey = key.GetEntry();
       // Entries keyed by path have an empty Id; the path is copied into Id before the path itself
       // changes.
@@ -228,8 +228,8 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       snapshotSettingsKey.Name = newName;
       snapshotSettingsKey.IndexFilePath = newIndexFilePath;
       key.SetEntry(snapshotSettingsKey);
-      snapshot.IndexFilePath.SetValue(newIndexFilePath, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      snapshot.Name.SetValue(newName, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      snapshot.IndexFilePath.SetValue(newIndexFilePath, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      snapshot.Name.SetValue(newName, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       this.EnqueueRefreshSnapshot(snapshot);
       return true;
     }
@@ -301,29 +301,29 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // Captured before the snapshot's IndexFilePath is overwritten below; the old path is needed
       // to re-register the temp file.
       FileSystemPath indexFilePath = tempSnapshot.IndexFilePath.Value;
-      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) indexFilePath.FullPath, (IDictionary<Type, object>) null);
-      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) savedSnapshotPath.FullPath, (IDictionary<Type, object>) null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
+      this.mySnapshotsLiveFile.DeleteIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(indexFilePath.FullPath, null);
+      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(savedSnapshotPath.FullPath, null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
       {
         RecentSnapshotId = tempSnapshot.Id
       });
-      IIndexedKey<RecentSnapshotSettingsKey> savedKey = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) tempSnapshot.Id, (IDictionary<Type, object>) null);
+      IIndexedKey<RecentSnapshotSettingsKey> savedKey = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>(tempSnapshot.Id, null);
       RecentSnapshotSettingsKey savedEntry = savedKey.GetEntry();
       this.FixRecentSnapshotId(savedEntry);
       savedEntry.Name = savedSnapshotPath.NameWithoutExtension;
       savedEntry.IndexFilePath = savedSnapshotPath;
       savedEntry.State = RecentSnapshotState.Saved;
       savedKey.SetEntry(savedEntry);
-      tempSnapshot.Name.SetValue(savedSnapshotPath.NameWithoutExtension, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      tempSnapshot.IndexFilePath.SetValue(savedSnapshotPath, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      tempSnapshot.IsTemporary.SetValue(false, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      tempSnapshot.Name.SetValue(savedSnapshotPath.NameWithoutExtension, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      tempSnapshot.IndexFilePath.SetValue(savedSnapshotPath, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      tempSnapshot.IsTemporary.SetValue(false, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       // The old temp path gets a new entry under a fresh id, hidden and marked for removal, so the
       // temp file stays tracked for deletion while the original id now belongs to the saved path.
       string tempId = Guid.NewGuid().ToString();
-      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) indexFilePath.FullPath, (IDictionary<Type, object>) null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
+      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(indexFilePath.FullPath, null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
       {
         RecentSnapshotId = tempId
       });
-      IIndexedKey<RecentSnapshotSettingsKey> tempKey = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>((object) tempId, (IDictionary<Type, object>) null);
+      IIndexedKey<RecentSnapshotSettingsKey> tempKey = this.mySnapshotsLiveFile.GetKey<RecentSnapshotSettingsKey>(tempId, null);
       RecentSnapshotSettingsKey tempEntry = tempKey.GetEntry();
       tempEntry.Id = tempId;
       tempEntry.Name = indexFilePath.NameWithoutExtension;
@@ -370,7 +370,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
         throw new ArgumentNullException(nameof (reader));
       // The index file must exist; the reader and the file's access time depend on it.
       if (!snapshotPath.ExistsFile)
-        throw new ArgumentException(string.Format("Snapshot index file {0} does not exist.", (object) snapshotPath));
+        throw new ArgumentException(string.Format("Snapshot index file {0} does not exist.", snapshotPath));
       indexedKey = (IIndexedKey<RecentSnapshotSettingsKey>) null;
       settingsKey = (RecentSnapshotSettingsKey) null;
       configuration = (ProfileConfiguration) null;
@@ -407,13 +407,13 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // Modules are stored as child keys under the new id instead of in the comma-separated
       // Modules field, which is left empty.
       foreach (FileSystemPath module in recentSnapshotInfo.Modules)
-        this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>((object) GuidIndex.NewGuid(), (IDictionary<Type, object>) SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>((object) snapshotId)).SetEntry(new RecentSnapshotModulesKey()
+        this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>(GuidIndex.NewGuid(), SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>(snapshotId)).SetEntry(new RecentSnapshotModulesKey()
         {
           Module = module.FullPath
         });
-      indexedKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) snapshotId, (IDictionary<Type, object>) null);
+      indexedKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>(snapshotId, null);
       indexedKey.SetEntry(settingsKey);
-      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
+      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(snapshotPath.FullPath, null).SetEntry(new RecentSnapshotIndexFilePathSettingsKey()
       {
         RecentSnapshotId = snapshotId
       });
@@ -432,7 +432,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       IIndexedKey<RecentSnapshotSettingsKey> snapshotKey;
       RecentSnapshotSettingsKey snapshotEntry;
       if (!this.TryLoadSnapshotSettings(snapshotPath, out snapshotKey, out snapshotEntry))
-        throw new ArgumentException(string.Format("Cannot update last access date due to additional recent snapshot data cannot be found for path '{0}'. This could be due to an error while saving the snapshot. Try restarting dotTrace Home and try again.", (object) snapshotPath));
+        throw new ArgumentException(string.Format("Cannot update last access date due to additional recent snapshot data cannot be found for path '{0}'. This could be due to an error while saving the snapshot. Try restarting dotTrace Home and try again.", snapshotPath));
       if (snapshotEntry.ShouldBeRemoved)
         return;
       RecentSnapshotSettingsKey snapshotSettingsKey = snapshotEntry;
@@ -460,14 +460,14 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       this.myThreading.AssertMainThread();
       if (!this.ContainsSnapshot(snapshotPath))
         return false;
-      if (this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null))
+      if (this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotSettingsKey>(snapshotPath.FullPath, null))
       {
-        snapshotKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null);
+        snapshotKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>(snapshotPath.FullPath, null);
         snapshotEntry = snapshotKey.GetEntry();
       }
-      if (this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotIndexFilePathSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null))
+      if (this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotIndexFilePathSettingsKey>(snapshotPath.FullPath, null))
       {
-        IIndexedKey<RecentSnapshotIndexFilePathSettingsKey> indexFilePathKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) snapshotPath.FullPath, (IDictionary<Type, object>) null);
+        IIndexedKey<RecentSnapshotIndexFilePathSettingsKey> indexFilePathKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(snapshotPath.FullPath, null);
         string recentSnapshotId = indexFilePathKey.GetEntry().RecentSnapshotId;
         if (!this.TryLoadSnapshotSettingsById(recentSnapshotId, out snapshotKey, out snapshotEntry))
         {
@@ -489,7 +489,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       this.myThreading.AssertMainThread();
       if (!this.ContainsSnapshotById(snapshotId))
         return false;
-      snapshotKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) snapshotId, (IDictionary<Type, object>) null);
+      snapshotKey = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>(snapshotId, null);
       snapshotEntry = snapshotKey.GetEntry();
       return snapshotKey != null && snapshotEntry != null;
     }
@@ -544,7 +544,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       this.myThreading.AssertMainThread();
       // Every live property and subscription lives on this sub-lifetime, so terminating it through
       // the snapshot detaches them all.
-      LifetimeDefinition lifetimedDefinition = snapshotLifetime.CreateSubLifetimeDefinition(string.Format("Recent snapshot {0}", (object) settingsKey.IndexFilePath));
+      LifetimeDefinition lifetimedDefinition = snapshotLifetime.CreateSubLifetimeDefinition(string.Format("Recent snapshot {0}", settingsKey.IndexFilePath));
       Lifetime indexFilePathLifetime = lifetimedDefinition.Lifetime;
       // The data pipe lifetime comes from the component lifetime, not from snapshotLifetime.
       DataPipeLifetime dataPipeLifetime = this.myLifetime.CreateDataPipeLifetime();
@@ -556,9 +556,9 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // path, which is probed for size, existence and use on the thread pool; equal results are
       // skipped, and the rest are delivered on the main thread.
       IDataProvider<(long snapshotSize, bool indexFileExists, bool fileInUse)> observable = indexUpdates.Combine<TVoid, FileSystemPath, FileSystemPath>(indexFilePaths, (Func<TVoid, FileSystemPath, FileSystemPath>) ((_, filePath) => filePath)).SwitchToThreadPool<FileSystemPath>(dataPipeLifetime).Transform<FileSystemPath, (long snapshotSize, bool indexFileExists, bool fileInUse)>((Func<FileSystemPath, (long snapshotSize, bool indexFileExists, bool fileInUse)>) (filePath => (CalculateSnapshotSize(filePath), FileExists(filePath), TryCheckFileInUse(filePath)))).SkipIfEquals<(long snapshotSize, bool indexFileExists, bool fileInUse)>(null).SwitchToMainThread<(long snapshotSize, bool indexFileExists, bool fileInUse)>(false);
-      IProperty<long> size = observable.Transform(_ => _.snapshotSize).ToProperty<long>(indexFilePathLifetime, "Size", (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<long>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      IProperty<bool> isIndexFileExists = observable.Transform(_ => _.indexFileExists).ToProperty<bool>(indexFilePathLifetime, "IsIndexFileExists", (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
-      IProperty<bool> isIndexFileInUse = observable.Transform(_ => _.fileInUse).ToProperty<bool>(indexFilePathLifetime, "IsIndexFileInUse", (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      IProperty<long> size = observable.Transform(_ => _.snapshotSize).ToProperty<long>(indexFilePathLifetime, "Size", LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<long>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      IProperty<bool> isIndexFileExists = observable.Transform(_ => _.indexFileExists).ToProperty<bool>(indexFilePathLifetime, "IsIndexFileExists", LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+      IProperty<bool> isIndexFileInUse = observable.Transform(_ => _.fileInUse).ToProperty<bool>(indexFilePathLifetime, "IsIndexFileInUse", LiveSettingsRecentSnapshotsStorage.ourReadonlyToken).EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       IProperty<RecentSnapshotState> state = indexedKey.GetProperty<RecentSnapshotState>((Expression<Func<RecentSnapshotSettingsKey, RecentSnapshotState>>) (_ => _.State), indexFilePathLifetime);
       Property<bool> isTemporary = new Property<bool>(indexFilePathLifetime, "RecentSnapshot.IsTemporary").EnsureReadonly<bool>(LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
       indexFilePath.CombineCustom<FileSystemPath, RecentSnapshotState, bool>(state, "RecentSnapshot.IsTemporary", new Func<FileSystemPath, RecentSnapshotState, bool>(this.IsTemporary)).FlowIntoReadonly<bool>(indexFilePathLifetime, (IProperty<bool>) isTemporary, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
@@ -586,7 +586,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // with this snapshot, but only once something has read Changed and created the signal.
       observable.DeferUpdate<(long snapshotSize, bool indexFileExists, bool fileInUse)>(new TimeSpan()).Subscribe<(long snapshotSize, bool indexFileExists, bool fileInUse)>(indexFilePathLifetime, (LifetimedValueUpdatedHandler<(long snapshotSize, bool indexFileExists, bool fileInUse)>) ((a, _) =>
       {
-        isInitialized.SetValue(true, (object) LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
+        isInitialized.SetValue(true, LiveSettingsRecentSnapshotsStorage.ourReadonlyToken);
         ISignal<RecentSnapshotStorageChange> myChangedSignal = this.myChangedSignal;
         if (myChangedSignal == null)
           return;
@@ -631,8 +631,8 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
 
     private IEnumerable<string> ReadModules(string recentSnapshotId)
     {
-      Dictionary<Type, object> indexDefinition = SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>((object) recentSnapshotId);
-      foreach (RecentSnapshotModulesKey moduleEntry in this.mySnapshotsLiveFile.GetAllEntries<RecentSnapshotModulesKey>((IDictionary<Type, object>) indexDefinition, false))
+      Dictionary<Type, object> indexDefinition = SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>(recentSnapshotId);
+      foreach (RecentSnapshotModulesKey moduleEntry in this.mySnapshotsLiveFile.GetAllEntries<RecentSnapshotModulesKey>(indexDefinition, false))
         yield return moduleEntry.Module;
     }
 
@@ -645,12 +645,12 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       if (StringUtil.IsNullOrEmpty(settingsKey.Modules))
         return;
       foreach (string module in settingsKey.Modules.Split(','))
-        this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>((object) GuidIndex.NewGuid(), (IDictionary<Type, object>) SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>((object) settingsKey.Id)).SetEntry(new RecentSnapshotModulesKey()
+        this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotModulesKey>(GuidIndex.NewGuid(), SettingsExtension.ParentIndex<RecentSnapshotSettingsKey>(settingsKey.Id)).SetEntry(new RecentSnapshotModulesKey()
         {
           Module = module
         });
       settingsKey.Modules = string.Empty;
-      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>((object) settingsKey.Id, (IDictionary<Type, object>) null).SetEntry(settingsKey);
+      this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotSettingsKey>(settingsKey.Id, null).SetEntry(settingsKey);
     }
 
     /// <summary>
@@ -672,7 +672,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
           return false;
         default:
           // Any state other than None, Temporary and Saved is rejected.
-          throw new ArgumentOutOfRangeException(nameof (state), (object) state, (string) null);
+          throw new ArgumentOutOfRangeException(nameof (state), state, (string) null);
       }
     }
 
@@ -745,7 +745,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
         indexedKey.Delete();
         return true;
       }
-      if (!(StringUtil.IsNullOrEmpty(entry.Id) && this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotIndexFilePathSettingsKey>((object) entry.IndexFilePath.FullPath, (IDictionary<Type, object>) null)))
+      if (!(StringUtil.IsNullOrEmpty(entry.Id) && this.mySnapshotsLiveFile.IsIndexedKeyDefined<RecentSnapshotIndexFilePathSettingsKey>(entry.IndexFilePath.FullPath, null)))
         return false;
       indexedKey.Delete();
       return true;
@@ -797,7 +797,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       {
         if (!recentSnapshotIndexFilePathSettingsKeys.Contains(settingsKey.IndexFilePath.FullPath))
         {
-          IIndexedKey<RecentSnapshotIndexFilePathSettingsKey> key = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>((object) settingsKey.IndexFilePath.FullPath, (IDictionary<Type, object>) null);
+          IIndexedKey<RecentSnapshotIndexFilePathSettingsKey> key = this.mySnapshotsLiveFile.CreateIndexedKey<RecentSnapshotIndexFilePathSettingsKey>(settingsKey.IndexFilePath.FullPath, null);
           RecentSnapshotIndexFilePathSettingsKey snapshotFilePathSettingsKey = key.GetEntry();
           snapshotFilePathSettingsKey.RecentSnapshotId = settingsKey.Id;
           key.SetEntry(snapshotFilePathSettingsKey);
