@@ -393,8 +393,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       newSettingsKey.Name = name;
       newSettingsKey.IsFavorite = false;
       newSettingsKey.LastAccessDateUtc = lastAccessDate;
-      DateTime? nullable = creationDate;
-      newSettingsKey.StartTimeUtc = nullable ?? recentSnapshotInfo.StartTimeUtc;
+      newSettingsKey.StartTimeUtc = creationDate ?? recentSnapshotInfo.StartTimeUtc;
       newSettingsKey.EndTimeUtc = recentSnapshotInfo.EndTimeUtc;
       newSettingsKey.State = isTemporary ? RecentSnapshotState.Temporary : RecentSnapshotState.Saved;
       newSettingsKey.ShowInList = true;
@@ -435,10 +434,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
         throw new ArgumentException(string.Format("Cannot update last access date due to additional recent snapshot data cannot be found for path '{0}'. This could be due to an error while saving the snapshot. Try restarting dotTrace Home and try again.", snapshotPath));
       if (snapshotEntry.ShouldBeRemoved)
         return;
-      RecentSnapshotSettingsKey snapshotSettingsKey = snapshotEntry;
-      DateTime? nullable = lastOpenedDate;
-      DateTime dateTime = nullable ?? DateTime.UtcNow;
-      snapshotSettingsKey.LastAccessDateUtc = dateTime;
+      snapshotEntry.LastAccessDateUtc = lastOpenedDate ?? DateTime.UtcNow;
       snapshotEntry.ShowInList = true;
       this.FixRecentSnapshotId(snapshotEntry);
       snapshotKey.SetEntry(snapshotEntry);
