@@ -83,9 +83,9 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
           lock (bufferForSending)
           {
             bufferForSending.Clear();
-            KeyValuePair<string, string> keyValuePair;
-            while (queueMessages.TryDequeue(out keyValuePair))
-              bufferForSending.Add(keyValuePair);
+            KeyValuePair<string, string> message;
+            while (queueMessages.TryDequeue(out message))
+              bufferForSending.Add(message);
             fnLogWriters.Invoke(bufferForSending);
           }
         }
@@ -100,9 +100,9 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
         lock (bufferForSending)
         {
           bufferForSending.Clear();
-          KeyValuePair<string, string> keyValuePair;
-          while (queueMessages.TryDequeue(out keyValuePair))
-            bufferForSending.Add(keyValuePair);
+          KeyValuePair<string, string> message;
+          while (queueMessages.TryDequeue(out message))
+            bufferForSending.Add(message);
           fnLogWriters.Invoke(bufferForSending);
         }
         // Writers must not be called after disposal. The queue they capture is dropped here.
