@@ -198,7 +198,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
         // Single throws if no exported type, or more than one, has this exact case-sensitive name.
         // Both cases are rewrapped with the search details.
         taskType = ((IEnumerable<Type>) taskAssembly.ExportedTypes).Single<Type>((Func<Type, bool>) (t => string.Equals(t.Name, targetClassSimpleName, StringComparison.Ordinal)));
-        logwriters["L"](string.Format("Loaded Task class by simple name {0} as {1}.", (object) targetClassSimpleName, (object) taskType));
+        logwriters["L"](string.Format("Loaded Task class by simple name {0} as {1}.", targetClassSimpleName, taskType));
       }
       catch (Exception ex)
       {
@@ -208,7 +208,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
       // both 2 and 4 parameters is built with 4.
       ConstructorInfo constructorInfo = ((IEnumerable<ConstructorInfo>) taskType.GetConstructors(BindingFlags.Instance | BindingFlags.Public)).Where<ConstructorInfo>((Func<ConstructorInfo, bool>) (c => c.GetParameters().Length >= 1 && c.GetParameters().Length <= 4)).OrderByDescending<ConstructorInfo, int>((Func<ConstructorInfo, int>) (ctor => ctor.GetParameters().Length)).FirstOrDefault<ConstructorInfo>();
       if (constructorInfo == (ConstructorInfo) null)
-        throw new InvalidOperationException(string.Format("Found the in-solution-compiled task class “{0}”, but could not find a public instance constructor on it with a suitable number of parameters [{1}…{2}].", (object) taskType.AssemblyQualifiedName, (object) 1, (object) 4));
+        throw new InvalidOperationException(string.Format("Found the in-solution-compiled task class “{0}”, but could not find a public instance constructor on it with a suitable number of parameters [{1}…{2}].", taskType.AssemblyQualifiedName, 1, 4));
       List<Dictionary<string, string>> paramout = new List<Dictionary<string, string>>();
       switch (constructorInfo.GetParameters().Length)
       {
@@ -225,7 +225,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
           Activator.CreateInstance(taskType, (object) paramin.ToArray(), (object) paramout, (object) logwriters, (object) IsolatedExecutionStub.BuildInParallel(fnBuildInParallel));
           break;
         default:
-          throw new InvalidOperationException(string.Format("Don't know how to handle a ctor with {0:N0} parameters on task “{1}”.", (object) constructorInfo.GetParameters().Length, (object) taskType.AssemblyQualifiedName));
+          throw new InvalidOperationException(string.Format("Don't know how to handle a ctor with {0:N0} parameters on task “{1}”.", constructorInfo.GetParameters().Length, taskType.AssemblyQualifiedName));
       }
       return paramout;
     }
@@ -367,7 +367,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
         seenAssemblyNames.Add(reference.Name);
         if (myWhitelistedReferencePrefixes.Any<string>((Func<string, bool>) (x => reference.Name.StartsWith(x))))
         {
-          logwriters["L"](string.Format("Task Proxy: assembly reference {0} is white-listed and may not be found in project references.", (object) reference));
+          logwriters["L"](string.Format("Task Proxy: assembly reference {0} is white-listed and may not be found in project references.", reference));
           return;
         }
         foreach (string referencePath in references)
@@ -376,7 +376,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
           // paths with the same name are never considered.
           if (string.Equals(Path.GetFileNameWithoutExtension(referencePath), reference.Name, StringComparison.InvariantCultureIgnoreCase))
           {
-            logwriters["L"](string.Format("Task Proxy resolved an assembly reference {0} into {1} ({2}).", (object) reference.Name, (object) referencePath, (object) reference));
+            logwriters["L"](string.Format("Task Proxy resolved an assembly reference {0} into {1} ({2}).", reference.Name, referencePath, reference));
             Assembly assembly = loadFromDelegate(referencePath);
             referencesMap[reference.Name] = assembly;
             CheckReferences(assembly, referencesMap, seenAssemblyNames, references, logwriters, targetAssemblySimpleName, loadFromDelegate);
@@ -385,7 +385,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
         }
         // An unresolved non-whitelisted reference aborts the whole check, listing every candidate
         // path.
-        string message = string.Format("Task Proxy: For task {0} could not resolve a reference {1} ({2}).", (object) targetAssemblySimpleName, (object) reference.Name, (object) reference) + Environment.NewLine + "Most likely you need to add a reference to " + reference.Name + " to your project." + Environment.NewLine + Environment.NewLine + "Candidates: " + Environment.NewLine + string.Join(", " + Environment.NewLine, references);
+        string message = string.Format("Task Proxy: For task {0} could not resolve a reference {1} ({2}).", targetAssemblySimpleName, reference.Name, reference) + Environment.NewLine + "Most likely you need to add a reference to " + reference.Name + " to your project." + Environment.NewLine + Environment.NewLine + "Candidates: " + Environment.NewLine + string.Join(", " + Environment.NewLine, references);
         throw new Exception(message);
       }
 
