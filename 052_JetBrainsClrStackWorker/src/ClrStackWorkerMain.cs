@@ -97,9 +97,9 @@ public static class ClrStackWorkerMain
             Rider.Model.ClrStackWorker.CollectStackTracesResult.Write(new SerializationCtx(new Serializers(), new SequentialIdentities(IdKind.Client), null), cookie.Writer, result);
             // Copies out exactly the written byte count, because the thread-local writer's buffer
             // may be larger than the data.
-            var temp = new byte[cookie.Count];
-            cookie.CopyTo(temp);
-            serializeTo.WriteAllBytes(temp);
+            var bytes = new byte[cookie.Count];
+            cookie.CopyTo(bytes);
+            serializeTo.WriteAllBytes(bytes);
             return 0;
         }
     }
