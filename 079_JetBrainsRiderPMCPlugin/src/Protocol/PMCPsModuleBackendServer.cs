@@ -132,11 +132,11 @@ namespace JetBrains.Rider.PMC.Plugin.Protocol
     /// </summary>
     private static int FindFreePort()
     {
-      var tmp = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-      tmp.Start();
+      var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+      listener.Start();
 
-      var port = ((IPEndPoint)tmp.LocalEndpoint).Port;
-      tmp.Stop();
+      var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+      listener.Stop();
 
       return port;
     }
