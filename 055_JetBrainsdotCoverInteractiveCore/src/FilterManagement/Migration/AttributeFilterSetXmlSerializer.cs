@@ -43,9 +43,9 @@ namespace JetBrains.dotCover.Interactive.Core.FilterManagement.Migration
             if (xmlNodeList == null)
                 return list;
 
-            foreach (var o in xmlNodeList)
+            foreach (var node in xmlNodeList)
             {
-                var filterElement = o as XmlElement;
+                var filterElement = node as XmlElement;
                 if (filterElement == null)
                     continue;
 
