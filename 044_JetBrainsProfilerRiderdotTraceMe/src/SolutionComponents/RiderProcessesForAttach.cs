@@ -63,7 +63,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
         // the "Process not found" fault below rather than an exception.
         ProcessInfo processInfo = CollectionUtil.EmptyIfNull<ProcessInfo>(Logger.CatchIgnore<IEnumerable<ProcessInfo>>(() => profilingHost.GetProcessesToAttach(true), null)).FirstOrDefault(p => p.ProcessId == request.Pid);
         if (processInfo == null)
-          return RdTask<Unit>.Faulted(new ApplicationException("Process not found").AddDataUnsafe<ApplicationException>("PID", (object) request.Pid));
+          return RdTask<Unit>.Faulted(new ApplicationException("Process not found").AddDataUnsafe<ApplicationException>("PID", request.Pid));
         Runtime runtime = RiderProcessesForAttach.GetRuntime(processInfo);
         // The chosen configuration is remembered per runtime before building, so it is listed
         // first next time even if building or launching fails.
@@ -98,7 +98,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       // The active attach configuration must be set first, because BuildProfileConfiguration reads
       // it.
       this.myConfigurationManager.SetActiveAttachConfiguration(request.ConfigurationView);
-      ProfileConfiguration configuration = this.myConfigurationManager.BuildProfileConfiguration(ConfigurationSource.Attach, (ProfileConfiguration) null, IdeProfilingConfiguration.Create(attachArgument, (KeyValueItem[]) null));
+      ProfileConfiguration configuration = this.myConfigurationManager.BuildProfileConfiguration(ConfigurationSource.Attach, null, IdeProfilingConfiguration.Create(attachArgument, null));
       // Performance attach is only valid in sampling mode; any other measure type fails the
       // assertion.
       if (configuration.Info is PerformanceInfo info)
