@@ -47,7 +47,7 @@ namespace JetBrains.Build.Tasks.ProxyToSolutionCompiledTaskTask
     /// A null lease keeps this remoting object alive for as long as its domain lives, instead of
     /// expiring while a long task still uses it.
     /// </summary>
-    public override object InitializeLifetimeService() => (object) null;
+    public override object InitializeLifetimeService() => null;
 
     /// <summary>
     /// Adapts the task's five-argument parallel-build callback to the single-argument wrapper by
