@@ -771,15 +771,15 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // is left as is.
       foreach (IGrouping<FileSystemPath, (IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration)> duplicates in snapshotInfos.GroupBy(a => a.settingsKey.IndexFilePath).Where(a => !a.IsSingle()).ToArray())
       {
-        (IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration) tuple1 = duplicates.FirstOrDefault(a => !StringUtil.IsNullOrEmpty(a.settingsKey.Id));
-        IIndexedKey<RecentSnapshotSettingsKey> indexedKey1 = tuple1.snapshotInfo;
-        RecentSnapshotSettingsKey recentSnapshotSettingsKey = tuple1.settingsKey;
-        ProfileConfiguration profileConfiguration = tuple1.configuration;
-        if (indexedKey1 != null || recentSnapshotSettingsKey != null || !(profileConfiguration == (ProfileConfiguration) null))
+        (IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration) kept = duplicates.FirstOrDefault(a => !StringUtil.IsNullOrEmpty(a.settingsKey.Id));
+        IIndexedKey<RecentSnapshotSettingsKey> keptKey = kept.snapshotInfo;
+        RecentSnapshotSettingsKey keptSettingsKey = kept.settingsKey;
+        ProfileConfiguration keptConfiguration = kept.configuration;
+        if (keptKey != null || keptSettingsKey != null || !(keptConfiguration == (ProfileConfiguration) null))
         {
           foreach ((IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration) duplicate in duplicates.ToArray())
           {
-            if (duplicate.snapshotInfo != indexedKey1 || duplicate.settingsKey != recentSnapshotSettingsKey || !(duplicate.configuration == profileConfiguration))
+            if (duplicate.snapshotInfo != keptKey || duplicate.settingsKey != keptSettingsKey || !(duplicate.configuration == keptConfiguration))
             {
               duplicate.snapshotInfo.Delete();
               snapshotInfos.Remove(duplicate);
