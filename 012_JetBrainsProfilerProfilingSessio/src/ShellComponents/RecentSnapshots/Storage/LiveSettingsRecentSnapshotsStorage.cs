@@ -99,7 +99,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
     {
       Signal<RecentSnapshotStorageChange> signal = new Signal<RecentSnapshotStorageChange>("LiveSettingsRecentSnapshotsInfoStorage.myChangedSignal");
       this.mySnapshotsLiveFile.Changed.Advise(this.myLifetime, new Action<SettingsStoreChangeArgs>(this.OnSnapshotsFileChanged));
-      return (ISignal<RecentSnapshotStorageChange>) signal;
+      return signal;
     }
 
     /// <summary>
@@ -110,7 +110,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
     public IEnumerable<ILiveRecentSnapshot> LoadStoredSnapshots()
     {
       List<LiveRecentSnapshot> snapshots = new List<LiveRecentSnapshot>();
-      HashSet<string> recentSnapshotIndexFilePathSettingsKeys = (HashSet<string>) null;
+      HashSet<string> recentSnapshotIndexFilePathSettingsKeys = null;
       (IIndexedKey<RecentSnapshotSettingsKey> indexedKey, RecentSnapshotSettingsKey settingsKey)[] entryInfos = null;
       this.myThreading.Dispatcher.Invoke("LiveSettingsRecentSnapshotsInfoStorage.LoadStoredSnapshots", (Action) (() =>
       {
@@ -121,12 +121,12 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       }));
       // This selector reads ConfigurationXml from every entry; a null entry left by the read above
       // gets a null configuration.
-      List<(IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration)> snapshotInfos = entryInfos.Select(entry => (indexedKey:entry.indexedKey, settingsKey:entry.settingsKey, configuration:entry.settingsKey == null ? (ProfileConfiguration) null : this.TryReadProfileConfiguration(entry.settingsKey.ConfigurationXml))).ToList();
+      List<(IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration)> snapshotInfos = entryInfos.Select(entry => (indexedKey:entry.indexedKey, settingsKey:entry.settingsKey, configuration:entry.settingsKey == null ? null : this.TryReadProfileConfiguration(entry.settingsKey.ConfigurationXml))).ToList();
       this.CleanupRecentSnapshots(snapshotInfos, recentSnapshotIndexFilePathSettingsKeys);
       // Entries that throw while being built are logged and dropped instead of failing the whole
       // load.
       this.myThreading.Dispatcher.Invoke("LiveSettingsRecentSnapshotsInfoStorage.LoadStoredSnapshots", (Action) (() => snapshots.AddRange(snapshotInfos.Select<(IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration), LiveRecentSnapshot>((Func<(IIndexedKey<RecentSnapshotSettingsKey> snapshotInfo, RecentSnapshotSettingsKey settingsKey, ProfileConfiguration configuration), LiveRecentSnapshot>) (a => this.TryReadLiveSnapshot(a.snapshotInfo, a.settingsKey, a.configuration))).WhereNotNull<LiveRecentSnapshot>())));
-      return (IEnumerable<ILiveRecentSnapshot>) snapshots;
+      return snapshots;
     }
 
     /// <summary>
@@ -236,12 +236,12 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
 
     public bool TryLoadReadonlySnapshot(FileSystemPath snapshotPath, out IRecentSnapshot recentSnapshot)
     {
-      recentSnapshot = (IRecentSnapshot) null;
+      recentSnapshot = null;
       IIndexedKey<RecentSnapshotSettingsKey> snapshotKey;
       RecentSnapshotSettingsKey snapshotEntry;
       if (!this.TryLoadSnapshotSettings(snapshotPath, out snapshotKey, out snapshotEntry))
         return false;
-      recentSnapshot = (IRecentSnapshot) this.ReadSnapshot(snapshotKey, snapshotEntry, this.TryReadProfileConfiguration(snapshotEntry.ConfigurationXml));
+      recentSnapshot = this.ReadSnapshot(snapshotKey, snapshotEntry, this.TryReadProfileConfiguration(snapshotEntry.ConfigurationXml));
       return true;
     }
 
@@ -250,12 +250,12 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       FileSystemPath snapshotPath,
       out ILiveRecentSnapshot recentSnapshot)
     {
-      recentSnapshot = (ILiveRecentSnapshot) null;
+      recentSnapshot = null;
       IIndexedKey<RecentSnapshotSettingsKey> indexedKey;
       RecentSnapshotSettingsKey settingsKey;
       if (!this.TryLoadSnapshotSettings(snapshotPath, out indexedKey, out settingsKey))
         return false;
-      recentSnapshot = (ILiveRecentSnapshot) this.ReadLiveSnapshot(snapshotLifetime, indexedKey, settingsKey, this.TryReadProfileConfiguration(settingsKey.ConfigurationXml));
+      recentSnapshot = this.ReadLiveSnapshot(snapshotLifetime, indexedKey, settingsKey, this.TryReadProfileConfiguration(settingsKey.ConfigurationXml));
       return true;
     }
 
@@ -264,12 +264,12 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       string snapshotId,
       out ILiveRecentSnapshot recentSnapshot)
     {
-      recentSnapshot = (ILiveRecentSnapshot) null;
+      recentSnapshot = null;
       IIndexedKey<RecentSnapshotSettingsKey> indexedKey;
       RecentSnapshotSettingsKey settingsKey;
       if (!this.TryLoadSnapshotSettingsById(snapshotId, out indexedKey, out settingsKey))
         return false;
-      recentSnapshot = (ILiveRecentSnapshot) this.ReadLiveSnapshot(snapshotLifetime, indexedKey, settingsKey, this.TryReadProfileConfiguration(settingsKey.ConfigurationXml));
+      recentSnapshot = this.ReadLiveSnapshot(snapshotLifetime, indexedKey, settingsKey, this.TryReadProfileConfiguration(settingsKey.ConfigurationXml));
       return true;
     }
 
@@ -332,7 +332,7 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       tempEntry.ShouldBeRemoved = true;
       tempEntry.ShowInList = false;
       tempKey.SetEntry(tempEntry);
-      this.EnqueueRefreshSnapshot((IRecentSnapshot) tempSnapshot);
+      this.EnqueueRefreshSnapshot(tempSnapshot);
       return true;
     }
 
@@ -371,9 +371,9 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       // The index file must exist; the reader and the file's access time depend on it.
       if (!snapshotPath.ExistsFile)
         throw new ArgumentException(string.Format("Snapshot index file {0} does not exist.", snapshotPath));
-      indexedKey = (IIndexedKey<RecentSnapshotSettingsKey>) null;
-      settingsKey = (RecentSnapshotSettingsKey) null;
-      configuration = (ProfileConfiguration) null;
+      indexedKey = null;
+      settingsKey = null;
+      configuration = null;
       if (this.ContainsSnapshot(snapshotPath))
       {
         this.UpdateLastAccessDate(snapshotPath, lastOpenedDate);
@@ -450,8 +450,8 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       out IIndexedKey<RecentSnapshotSettingsKey> snapshotKey,
       out RecentSnapshotSettingsKey snapshotEntry)
     {
-      snapshotKey = (IIndexedKey<RecentSnapshotSettingsKey>) null;
-      snapshotEntry = (RecentSnapshotSettingsKey) null;
+      snapshotKey = null;
+      snapshotEntry = null;
       // Asserts the main thread; TryLoadReadonlySnapshot and TryLoadLiveSnapshot go through here.
       this.myThreading.AssertMainThread();
       if (!this.ContainsSnapshot(snapshotPath))
@@ -480,8 +480,8 @@ namespace JetBrains.Profiler.ProfilingSessions.ShellComponents.RecentSnapshots.S
       out IIndexedKey<RecentSnapshotSettingsKey> snapshotKey,
       out RecentSnapshotSettingsKey snapshotEntry)
     {
-      snapshotKey = (IIndexedKey<RecentSnapshotSettingsKey>) null;
-      snapshotEntry = (RecentSnapshotSettingsKey) null;
+      snapshotKey = null;
+      snapshotEntry = null;
       this.myThreading.AssertMainThread();
       if (!this.ContainsSnapshotById(snapshotId))
         return false;
