@@ -49,8 +49,8 @@ namespace JetBrains.DotTrace.Sdk.SnapshotComponents.Timeline
     /// </summary>
     private static readonly (KnownEventTypes type, string name)[] ourIntervalTypes = new[]
     {
-      ((KnownEventTypes)28, "UiFreeze"),
-      ((KnownEventTypes)8, "BlockingGC"),
+      ((KnownEventTypes)UiFreezeEventType, "UiFreeze"),
+      ((KnownEventTypes)GcEventType, "BlockingGC"),
       ((KnownEventTypes)76, "HttpRequest"),
       ((KnownEventTypes)123, "Tasks"),
       ((KnownEventTypes)73, "Jitting"),
