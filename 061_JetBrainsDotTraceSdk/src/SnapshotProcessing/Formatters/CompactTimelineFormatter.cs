@@ -109,10 +109,10 @@ namespace JetBrains.DotTrace.Sdk.SnapshotProcessing.Formatters
                 foreach (var evt in overview.NotableEvents)
                 {
                     double startMs = evt.StartNs / 1_000_000.0;
-                    double durMs2 = evt.DurationNs / 1_000_000.0;
+                    double eventDurMs = evt.DurationNs / 1_000_000.0;
 
                     // Unlike the other rows, this uses the current culture and no "ms" suffix.
-                    sb.AppendLine($"{evt.Type} {startMs:F0} {durMs2:F0} {evt.Description}");
+                    sb.AppendLine($"{evt.Type} {startMs:F0} {eventDurMs:F0} {evt.Description}");
                 }
             }
 
