@@ -49,12 +49,12 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       this.myConfigurationManager = configurationManager;
       // Snapshot of all stored configurations plus the per-runtime selection, shared by the list
       // and single-process handlers so both order configurations the same way.
-      AttachConfigurationsBuilder configurationsStoreInfo = new RiderProcessesForAttach.AttachConfigurationsBuilder(storeManager.AllConfigurations.ToSink(lifetime), storeManager.SelectedMapAttach);
+      AttachConfigurationsBuilder configurationsBuilder = new RiderProcessesForAttach.AttachConfigurationsBuilder(storeManager.AllConfigurations.ToSink(lifetime), storeManager.SelectedMapAttach);
       // The host is created lazily on the first protocol request and then reused; it is bound to
       // the component lifetime.
       Lazy<IHost> localHost = new Lazy<IHost>(() => HostUtil.CreateHost(new LocalHostParameters(), lifetime, hostManager));
-      host.RdHost.UpdateProcessesListRequest.Set((_, includeNative) => RdTask<List<AttachProcessInfo>>.Successful(this.GetActiveProcessesList(localHost.Value, configurationsStoreInfo, includeNative).ToList()));
-      host.RdHost.RequestSingleProcess.Set((_, pid) => RdTask<AttachProcessInfo>.Successful(this.GetSingleProcess(localHost.Value, configurationsStoreInfo, pid)));
+      host.RdHost.UpdateProcessesListRequest.Set((_, includeNative) => RdTask<List<AttachProcessInfo>>.Successful(this.GetActiveProcessesList(localHost.Value, configurationsBuilder, includeNative).ToList()));
+      host.RdHost.RequestSingleProcess.Set((_, pid) => RdTask<AttachProcessInfo>.Successful(this.GetSingleProcess(localHost.Value, configurationsBuilder, pid)));
       host.RdHost.AttachRequestCall.Set((lf, request) =>
       {
         this.myLogger.Info("AttachRequest: Value arrived " + request.Pid.ToString());
@@ -109,10 +109,10 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
     [NotNull]
     private static AttachProcessInfo CreateAttachProcessInfo(
       [NotNull] ProcessInfo p,
-      [NotNull] RiderProcessesForAttach.AttachConfigurationsBuilder storeManager)
+      [NotNull] RiderProcessesForAttach.AttachConfigurationsBuilder configurationsBuilder)
     {
       Runtime runtime = RiderProcessesForAttach.GetRuntime(p);
-      List<ConfigurationId> configurations = storeManager.GetConfigurations(runtime);
+      List<ConfigurationId> configurations = configurationsBuilder.GetConfigurations(runtime);
       string presentableName = p.GetPresentableName();
       string commandLine = p.CommandLine;
       int processId = p.ProcessId;
@@ -126,7 +126,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       return new AttachProcessInfo(presentableName, commandLine, processId, sessionId, runtimeDescription, userName, architecture, runtime, configurations);
     }
 
-    private IEnumerable<AttachProcessInfo> GetActiveProcessesList(IHost host, AttachConfigurationsBuilder storeManager, bool includeNative)
+    private IEnumerable<AttachProcessInfo> GetActiveProcessesList(IHost host, AttachConfigurationsBuilder configurationsBuilder, bool includeNative)
     {
       if (host == null)
         throw new ArgumentNullException(nameof (host));
@@ -134,7 +134,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       {
         // The list is built inside the try block, so a failure for one process yields an empty
         // list.
-        return host.GetProcessesToAttach(includeNative).Select<ProcessInfo, AttachProcessInfo>(p => CreateAttachProcessInfo(p, storeManager)).ToList();
+        return host.GetProcessesToAttach(includeNative).Select<ProcessInfo, AttachProcessInfo>(p => CreateAttachProcessInfo(p, configurationsBuilder)).ToList();
       }
       catch
       {
@@ -146,7 +146,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
     /// Returns null when the pid is not listed or enumeration throws; native processes are always
     /// included.
     /// </summary>
-    private AttachProcessInfo GetSingleProcess(IHost host, AttachConfigurationsBuilder storeManager, int pid)
+    private AttachProcessInfo GetSingleProcess(IHost host, AttachConfigurationsBuilder configurationsBuilder, int pid)
     {
       if (host == null)
         throw new ArgumentNullException(nameof (host));
@@ -154,7 +154,7 @@ namespace JetBrains.Profiler.Rider.dotTraceMemoryPlugin.SolutionComponents
       {
         ProcessInfo process = host.GetProcessesToAttach(true).FirstOrDefault<ProcessInfo>(p => p.ProcessId == pid);
         if (process != null)
-          return CreateAttachProcessInfo(process, storeManager);
+          return CreateAttachProcessInfo(process, configurationsBuilder);
       }
       catch
       {
