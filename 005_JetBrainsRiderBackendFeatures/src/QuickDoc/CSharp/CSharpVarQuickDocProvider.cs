@@ -52,18 +52,18 @@ namespace JetBrains.Rider.Backend.Features.QuickDoc.CSharp
       {
         // The order of checks fixes precedence: a multiple local declaration wins over a
         // declaration expression, then a var pattern, then a var deconstruction pattern.
-        var item1 = node.ContainingNodes<IMultipleLocalVariableDeclaration>().ToEnumerable().FirstOrDefault();
-        if (item1?.VarKeyword != null)
-          return item1;
-        var item2 = node.ContainingNodes<IDeclarationExpression>().ToEnumerable().FirstOrDefault();
-        if (item2?.VarKeyword != null)
-          return item2;
-        var item3 = node.ContainingNodes<IVarPattern>().ToEnumerable().FirstOrDefault();
-        if (item3?.VarKeyword != null)
-          return item3;
-        var item4 = node.ContainingNodes<IVarDeconstructionPattern>().ToEnumerable().FirstOrDefault();
-        if (item4?.VarKeyword != null)
-          return item4;
+        var multipleDeclaration = node.ContainingNodes<IMultipleLocalVariableDeclaration>().ToEnumerable().FirstOrDefault();
+        if (multipleDeclaration?.VarKeyword != null)
+          return multipleDeclaration;
+        var declarationExpression = node.ContainingNodes<IDeclarationExpression>().ToEnumerable().FirstOrDefault();
+        if (declarationExpression?.VarKeyword != null)
+          return declarationExpression;
+        var varPattern = node.ContainingNodes<IVarPattern>().ToEnumerable().FirstOrDefault();
+        if (varPattern?.VarKeyword != null)
+          return varPattern;
+        var varDeconstructionPattern = node.ContainingNodes<IVarDeconstructionPattern>().ToEnumerable().FirstOrDefault();
+        if (varDeconstructionPattern?.VarKeyword != null)
+          return varDeconstructionPattern;
         return null;
       }).FirstNotNull<ITreeNode>();
     }
