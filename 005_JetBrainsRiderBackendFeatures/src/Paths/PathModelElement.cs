@@ -100,8 +100,8 @@ namespace JetBrains.Rider.Backend.Features.Paths
       foreach (var p in mySolution.GetTopLevelProjects())
       {
         var baseProjPath = p.Location;
-        var item2 = path == baseProjPath ? (IProjectItem)p : ChooseProjectItemController.ParseItemName(mySolution, baseProjPath.Name + @"\" + GetRelativePath(baseProjPath, path));
-        if (item2 != null) return ChooseProjectItemController.PresentInternal(item2);
+        var topLevelItem = path == baseProjPath ? (IProjectItem)p : ChooseProjectItemController.ParseItemName(mySolution, baseProjPath.Name + @"\" + GetRelativePath(baseProjPath, path));
+        if (topLevelItem != null) return ChooseProjectItemController.PresentInternal(topLevelItem);
       }
       return GetRelativePath(baseProjectPath, path);
     }

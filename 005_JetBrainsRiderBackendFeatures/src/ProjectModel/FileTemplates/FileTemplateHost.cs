@@ -287,17 +287,17 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.FileTemplates
             if (parentPath == null)
                 return null;
 
-            var location1 = itemName == null ? parentPath : parentPath.Combine(itemName).Parent;
+            var folderLocation = itemName == null ? parentPath : parentPath.Combine(itemName).Parent;
             // Missing project folders are created only when createFolders is set; a lookup needs
             // exactly one matching folder. Without a project folder, the result carries just the
             // path and the solution.
             var folderForFileToCreate = createFolders
-                ? folder?.GetOrCreateProjectFolder(location1)
-                : folder?.FindProjectItemsByLocation(location1).OfType<IProjectFolder>().SingleItem();
+                ? folder?.GetOrCreateProjectFolder(folderLocation)
+                : folder?.FindProjectItemsByLocation(folderLocation).OfType<IProjectFolder>().SingleItem();
 
             return folderForFileToCreate != null
                 ? new ProjectFolderWithLocation(folderForFileToCreate)
-                : new ProjectFolderWithLocation(null, location1, mySolution);
+                : new ProjectFolderWithLocation(null, folderLocation, mySolution);
         }
     }
 }

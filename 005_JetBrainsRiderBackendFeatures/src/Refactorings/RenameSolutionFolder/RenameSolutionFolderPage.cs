@@ -70,9 +70,9 @@ namespace JetBrains.Rider.Backend.Features.Refactorings.RenameSolutionFolder
       Assertion.Assert(location.Name == nameText, "Wrong solution folder location");
       if (location.IsAbsolute && location.ExistsDirectory)
       {
-        var iconModel2 = TextDataValidationEx.GetIcon(ValidationStates.Warning, iconHostBase);
+        var warningIconModel = TextDataValidationEx.GetIcon(ValidationStates.Warning, iconHostBase);
         var message = Strings.DirectoryWithTheMatchingName_Exists_Text.Format(nameText.NON_LOCALIZABLE());
-        grid.AddElements(message.GetBeLabel(iconModel2, true));
+        grid.AddElements(message.GetBeLabel(warningIconModel, true));
       }
 
       return grid;

@@ -34,12 +34,12 @@ public class IdentityLayoutPageControl : LayoutPageControl
     // An empty path is not an error: the field shows no message until the user types something.
     if (path.IsNullOrEmpty())
       return ("".NON_LOCALIZABLE(), null, ValidationStates.Normal);
-    FileSystemPath path1 = FileSystemPath.TryParse(path);
+    FileSystemPath parsedPath = FileSystemPath.TryParse(path);
     // Absolute paths must lie under the project folder; relative paths must begin with the project
     // name.
-    return path1.IsAbsolute
-      ? CheckAbsolutePath(path1)
-      : CheckRelativePath(Project, path1);
+    return parsedPath.IsAbsolute
+      ? CheckAbsolutePath(parsedPath)
+      : CheckRelativePath(Project, parsedPath);
   }
 
   private (string, IconModel?, ValidationStates) CheckAbsolutePath([NotNull] FileSystemPath path)
@@ -61,12 +61,12 @@ public class IdentityLayoutPageControl : LayoutPageControl
   {
     // The first component of a relative path is taken as the project name, e.g.
     // "MyApp/Pages/Shared/_Layout.cshtml" is checked against a project named "MyApp".
-    string[] array = path.Components.ToStringArray();
-    if (array.IsEmpty())
+    string[] components = path.Components.ToStringArray();
+    if (components.IsEmpty())
       return ("".NON_LOCALIZABLE(), null, ValidationStates.Normal);
-    string str = array[0];
+    string projectName = components[0];
     // The name comparison is ordinal and case-sensitive, so a differently cased project name is
     // reported as a mismatch.
-    return ((IProjectModelElement) project).Name != str ? ProjectMismatchError() : ValidateLayoutFileExtension(path);
+    return ((IProjectModelElement) project).Name != projectName ? ProjectMismatchError() : ValidateLayoutFileExtension(path);
   }
 }
