@@ -66,11 +66,11 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.WixProjects
         var name = addProjectReference.Project.Name;
         var relativePath = addProjectReference.Project.ProjectFileLocation.TryMakeRelativeTo(myProject.Location).FullPath;
         // The project GUID is written lower-case inside curly braces.
-        var str3 = addProjectReference.Project.Guid.ToUpperCurlyString().ToLower();
+        var projectGuid = addProjectReference.Project.Guid.ToUpperCurlyString().ToLower();
         var listItemMetadata = new List<RdItemMetadata>
         {
           new RdItemMetadata("Name", name, false),
-          new RdItemMetadata("Project", str3, false),
+          new RdItemMetadata("Project", projectGuid, false),
           new RdItemMetadata("Private", "True", false),
           new RdItemMetadata("DoNotHarvest", "True", false),
           new RdItemMetadata("RefProjectOutputGroups", "Binaries;Content;Satellites", false),

@@ -37,19 +37,19 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.WixProjects.View
     private static FileSystemPath GetWixDocumentDirectory([NotNull] IProject project)
     {
       // The tool path is tried first, looking for its "doc" subfolder.
-      var requestedProjectProperty1 = project.GetUniqueRequestedProjectProperty(WixProjectPropertiesRequest.WixToolPathPropertyName);
-      if (requestedProjectProperty1.IsNotEmpty())
+      var toolPath = project.GetUniqueRequestedProjectProperty(WixProjectPropertiesRequest.WixToolPathPropertyName);
+      if (toolPath.IsNotEmpty())
       {
-        var fileSystemPath = FileSystemPath.TryParse(requestedProjectProperty1).Combine(WixSchemaDirectoryName);
+        var fileSystemPath = FileSystemPath.TryParse(toolPath).Combine(WixSchemaDirectoryName);
         // Only an absolute path to a folder that exists is accepted.
         if (fileSystemPath.IsAbsolute && fileSystemPath.ExistsDirectory)
           return fileSystemPath;
       }
 
-      var requestedProjectProperty2 = project.GetUniqueRequestedProjectProperty(WixProjectPropertiesRequest.WixInstallPathPropertyName);
-      if (requestedProjectProperty2.IsNotEmpty())
+      var installPath = project.GetUniqueRequestedProjectProperty(WixProjectPropertiesRequest.WixInstallPathPropertyName);
+      if (installPath.IsNotEmpty())
       {
-        var path = FileSystemPath.TryParse(requestedProjectProperty2);
+        var path = FileSystemPath.TryParse(installPath);
         // If the install path ends in "bin", "doc" is looked for next to it, e.g. C:\Wix\bin gives
         // C:\Wix\doc.
         var directoryName = (path.Name.Equals("bin", System.StringComparison.OrdinalIgnoreCase) ? path.Parent : path).Combine(WixSchemaDirectoryName);
