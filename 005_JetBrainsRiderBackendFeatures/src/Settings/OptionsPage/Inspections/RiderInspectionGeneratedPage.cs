@@ -79,16 +79,16 @@ namespace JetBrains.Rider.Backend.Features.Settings.OptionsPage.Inspections
             var generatedRegionsMasksStore = new MyStringStore<GeneratedCodeSettingsKey>(optionsSettingsSmartContext,
                 GeneratedCodeSettingsAccessor.GeneratedCodeRegions);
 
-            var riderSimpleStringListOption1 = new RiderSimpleStringListOption(lifetime,
+            var generatedFileMasksOption = new RiderSimpleStringListOption(lifetime,
                 JetBrains.Rider.Backend.Resources.Strings.GeneratedFileMasks_Caption,
                 generatedFilesMasksStore);
-            var riderSimpleStringListOption2 = new RiderSimpleStringListOption(lifetime,
+            var generatedRegionsOption = new RiderSimpleStringListOption(lifetime,
                 JetBrains.Rider.Backend.Resources.Strings.GeneratedCodeRegions_Caption,
                 generatedRegionsMasksStore);
             // The file-mask list and the region list are shown together as the two sides of one
             // option.
-            var indexedEntryEditorStringsOption = new RiderSimpleTwoSideOption(lifetime, riderSimpleStringListOption1,
-                riderSimpleStringListOption2);
+            var indexedEntryEditorStringsOption = new RiderSimpleTwoSideOption(lifetime, generatedFileMasksOption,
+                generatedRegionsOption);
 
             // Without a solution there is nothing to resolve file and folder paths against, so the
             // file-set editor is left out and only a notice takes its place; the mask and region

@@ -318,25 +318,25 @@ namespace JetBrains.Rider.Backend.Features.Settings.OptionsPage.Inspections
 	        return severity;
 
         case HighlightingSeveritySettingViewModel severitySettingItem:
-	        var severity2 = new Severity(severitySettingItem.SeverityOptions.Select(it =>
+	        var settingSeverity = new Severity(severitySettingItem.SeverityOptions.Select(it =>
 		        new SeverityElement(new EnumWithValue((int)it.Severity, it.Display), new RdColor(it.Color.A, it.Color.R, it.Color.G, it.Color.B))).ToList(), true);
 
-	        severity2.Value.Value = (int)severitySettingItem.SeverityValue.Value;
+	        settingSeverity.Value.Value = (int)severitySettingItem.SeverityValue.Value;
 
-	        severity2.Value.Change.Advise(dialogLifetime, i =>
+	        settingSeverity.Value.Change.Advise(dialogLifetime, i =>
 	        {
 		        WithLocalChange(() => myDispatcher.Queue(() => { severitySettingItem.SeverityValue.Value = (JetBrains.MelbeTra.Feature.Services.Daemon.Severity)i; }));
 	        });
 
 	        severitySettingItem.SeverityValue.Change.Advise_HasNew(dialogLifetime, args => myDispatcher.Queue(() =>
 	        {
-		        if (severity2.Value.Value != (int)args.New)
+		        if (settingSeverity.Value.Value != (int)args.New)
 		        {
-			        WithLocalChange(() => severity2.Value.Value = (int)args.New);
+			        WithLocalChange(() => settingSeverity.Value.Value = (int)args.New);
 		        }
 	        }));
 
-	        return severity2;
+	        return settingSeverity;
 
         // Only compound, single and severity-setting items carry a severity list.
         default:

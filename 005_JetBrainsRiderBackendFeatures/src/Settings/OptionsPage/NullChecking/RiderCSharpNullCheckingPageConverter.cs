@@ -95,13 +95,13 @@ namespace JetBrains.Rider.Backend.Features.Settings.OptionsPage.NullChecking
       var editablePattern = model as CSharpEditableNullCheckingPatternViewModel;
       if (editablePattern != null)
       {
-        var model2 = new RdCSharpNullCheckingPatternEditable(model.Name);
-        editablePattern.Example.FlowInto(lifetime, model2.Example);
-        editablePattern.PatternText.BindTwoWay(lifetime, model2.PatternText);
-        editablePattern.CanUseForAssertion.BindTwoWay(lifetime, model2.CanUseForAssertion);
+        var editableModel = new RdCSharpNullCheckingPatternEditable(model.Name);
+        editablePattern.Example.FlowInto(lifetime, editableModel.Example);
+        editablePattern.PatternText.BindTwoWay(lifetime, editableModel.PatternText);
+        editablePattern.CanUseForAssertion.BindTwoWay(lifetime, editableModel.CanUseForAssertion);
         // Validation flows only to the client, converted into the model's own result type.
-        editablePattern.ValidationResult.FlowInto(lifetime, model2.ValidationResult, it => new CSharpNullCheckingValidationResult(it.IsValid, it.Message));
-        result = model2;
+        editablePattern.ValidationResult.FlowInto(lifetime, editableModel.ValidationResult, it => new CSharpNullCheckingValidationResult(it.IsValid, it.Message));
+        result = editableModel;
       }
       
       // Any view model type other than the two handled above ends here with no result.
