@@ -106,9 +106,9 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.XCode.Models
                     $"\t\t\t}}; name = {Quote(scheme)}; }};");
         configurations.Add(id);
       }
-      var list = NextId();
-      objects.Add($"{list} = {{isa = XCConfigurationList; buildConfigurations = ({List(configurations)}); defaultConfigurationIsVisible = 0; defaultConfigurationName = {Quote(myScheme)}; }};");
-      return list;
+      var configurationListId = NextId();
+      objects.Add($"{configurationListId} = {{isa = XCConfigurationList; buildConfigurations = ({List(configurations)}); defaultConfigurationIsVisible = 0; defaultConfigurationName = {Quote(myScheme)}; }};");
+      return configurationListId;
     }
 
     private string FileReference(List<string> objects, string path, string sourceTree)

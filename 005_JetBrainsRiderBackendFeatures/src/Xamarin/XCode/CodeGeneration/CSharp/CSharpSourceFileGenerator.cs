@@ -84,11 +84,11 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.XCode.CodeGeneration.CSharp
         var keyword = ToKeyword(outlet.AccessRights);
 
         var cliType = outlet.Type.CliType;
-        var type2 = cliType.FullName;
+        var typeName = cliType.FullName;
         if (outlet.IsCollection)
-          type2 += "[]";
+          typeName += "[]";
 
-        writer.WriteLine("\t\t" + keyword + type2 + " " + cliName + " { get; set; }");
+        writer.WriteLine("\t\t" + keyword + typeName + " " + cliName + " { get; set; }");
         writer.WriteLine();
       }
 
