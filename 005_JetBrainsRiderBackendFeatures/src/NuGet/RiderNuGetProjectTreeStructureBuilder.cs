@@ -98,11 +98,11 @@ namespace JetBrains.Rider.Backend.Features.NuGet
       // project is rebuilt, not just the changed one.
       myLockFileTracker.Invalidated.Advise(lifetime, () =>
       {
-        var array = myNuGetSolutionManager.GetAllValidNuGetProjects().Select(project =>
+        var projectsWithReferences = myNuGetSolutionManager.GetAllValidNuGetProjects().Select(project =>
           new NuGetProjectWithReferences(project,
             myPackageReferenceTracker.GetInstalledPackages(project).ToArray(),
             myNuGetSolutionManager.GetNuGetProject(project).IsIntegratedProject())).ToArray();
-        UpdateProjects(array);
+        UpdateProjects(projectsWithReferences);
       });
     }
 
@@ -110,11 +110,11 @@ namespace JetBrains.Rider.Backend.Features.NuGet
     {
       // Projects that are not NuGet projects are dropped here, so the front-end model only ever
       // holds entries for NuGet projects.
-      var list = projectsWithReferences.Where(it => myNuGetSolutionManager.IsNuGetProject(it.Project)).ToList();
+      var nuGetProjects = projectsWithReferences.Where(it => myNuGetSolutionManager.IsNuGetProject(it.Project)).ToList();
       // An empty batch schedules nothing. Non-empty batches may run later on the dispatcher, so
       // the list is materialized now and is not re-filtered against later state.
-      if (list.Any())
-        myLocks.ExecuteOrQueueEx(myLifetime, nameof(RiderNuGetProjectTreeStructureBuilder) + "::" + nameof(UpdateProjects), () => UpdateRdNuGetProjectModel(list));
+      if (nuGetProjects.Any())
+        myLocks.ExecuteOrQueueEx(myLifetime, nameof(RiderNuGetProjectTreeStructureBuilder) + "::" + nameof(UpdateProjects), () => UpdateRdNuGetProjectModel(nuGetProjects));
     }
 
     private void UpdateRdNuGetProjectModel(IReadOnlyCollection<NuGetProjectWithReferences> projectsWithReferences)
@@ -129,14 +129,14 @@ namespace JetBrains.Rider.Backend.Features.NuGet
         foreach (var nuGetProjectWithReferences in projectsWithReferences)
         {
           var idByItem = myProjectModelViewHost.GetIdByItem(nuGetProjectWithReferences.Project);
-          var array = nuGetProjectWithReferences.PackageReferences.ToArray();
+          var packageReferences = nuGetProjectWithReferences.PackageReferences.ToArray();
           // Projects without lock file info get an empty implicit-dependency list instead of null.
-          var enumerable = myLockFileTracker
+          var implicitDependencies = myLockFileTracker
                              .GetLockFileInfoForProject(nuGetProjectWithReferences.Project)
                              ?.GetJoinedReverseDependencies()
                            ?? new List<NuGetImplicitPackageIdentity>();
-          var nuGetProject = new RdNuGetProject(array.Select(r => r.PackageIdentity.ToRd()).ToList(),
-            enumerable.Select(p => p.ToRd()).ToList(),
+          var nuGetProject = new RdNuGetProject(packageReferences.Select(r => r.PackageIdentity.ToRd()).ToList(),
+            implicitDependencies.Select(p => p.ToRd()).ToList(),
             nuGetProjectWithReferences.IsIntegratedProject);
 
           // Assigning by view id overwrites any earlier entry for the same project, so repeated
