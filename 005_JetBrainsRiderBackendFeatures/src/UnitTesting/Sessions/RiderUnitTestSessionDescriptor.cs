@@ -261,18 +261,17 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       // myAllFilters may not be assigned yet. In that case, and when no filter matches the status,
       // the answer is false.
       IUnitTestSessionStatusFilter[] allFilters = this.myAllFilters;
-      IUnitTestSessionStatusFilter unitTestSessionStatusFilter1;
+      IUnitTestSessionStatusFilter matchingFilter;
       if (allFilters == null)
       {
-        unitTestSessionStatusFilter1 = (IUnitTestSessionStatusFilter) null;
+        matchingFilter = null;
       }
       else
       {
-        unitTestSessionStatusFilter1 = ((IEnumerable<IUnitTestSessionStatusFilter>) allFilters).FirstOrDefault<IUnitTestSessionStatusFilter>((Func<IUnitTestSessionStatusFilter, bool>) (f => f.Status == status));
+        matchingFilter = allFilters.FirstOrDefault(f => f.Status == status);
       }
-      IUnitTestSessionStatusFilter unitTestSessionStatusFilter2 = unitTestSessionStatusFilter1;
       // Total counts every test with this status, including those hidden by the additional filter.
-      return unitTestSessionStatusFilter2 != null && unitTestSessionStatusFilter2.Count.Value.Total > 0;
+      return matchingFilter != null && matchingFilter.Count.Value.Total > 0;
     }
   }
 }
