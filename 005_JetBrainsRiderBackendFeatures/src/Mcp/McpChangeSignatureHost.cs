@@ -136,15 +136,15 @@ public class McpChangeSignatureHost : IStartupActivity
                 }
 
                 var newSignature = BuildNewSignature(model);
-                var hierarchy2 = model.AllParametersOwners;
+                var allParametersOwners = model.AllParametersOwners;
                 // Every owner in the hierarchy beyond the target itself is counted, so a method
                 // with no overrides reports zero.
-                var impactedCallers = Math.Max(0, hierarchy2.Count - 1);
+                var impactedCallers = Math.Max(0, allParametersOwners.Count - 1);
 
                 // Ordinal set so each file path appears once however many references it holds.
                 var occurrenceFiles = new HashSet<string>(StringComparer.Ordinal);
                 var occurrenceCount = 0;
-                foreach (var instance in hierarchy2)
+                foreach (var instance in allParametersOwners)
                 {
                   var element = instance.Element;
                   if (!element.IsValid()) continue;
@@ -161,7 +161,7 @@ public class McpChangeSignatureHost : IStartupActivity
                   McpHostUtil.AddDeclarationFiles(solution, element, occurrenceFiles);
                 }
 
-                var warnings = CollectRemovedParameterWarnings(solution, hierarchy2, removedParameterIndices);
+                var warnings = CollectRemovedParameterWarnings(solution, allParametersOwners, removedParameterIndices);
 
                 var fileStrings = occurrenceFiles.OrderBy(f => f, StringComparer.Ordinal).ToList();
 

@@ -1033,23 +1033,23 @@ namespace JetBrains.Rider.Backend.Features.SolutionAnalysis
         else
         {
           state = IndicatorState.IN_PROGRESS;
-          int total1;
+          int totalFiles;
           int left;
           // The lock on myIssues keeps TotalFilesToBeAnalyzed and FilesToBeReanalyzedCount
           // consistent with each other; reading them separately could yield left > total and a
           // negative fraction.
           lock (myIssues)
           {
-            total1 = myIssues.TotalFilesToBeAnalyzed;
+            totalFiles = myIssues.TotalFilesToBeAnalyzed;
             left = myIssues.FilesToBeReanalyzedCount;
           }
 
-          Logger.Assert(total1 > 0, "total > 0");
-          Logger.Assert(total1 >= left, "total >= left");
+          Logger.Assert(totalFiles > 0, "total > 0");
+          Logger.Assert(totalFiles >= left, "total >= left");
           // The completed share of files to reanalyse. For example, with 40 files in total and 10
           // left, pct is 30 / 40 = 0.75. Both counters are read under the same lock so that left
           // never exceeds total between the two reads.
-          pct = ((double) (total1 - left)) / total1;
+          pct = ((double) (totalFiles - left)) / totalFiles;
         }
       }
 

@@ -31,7 +31,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.Xaml
         }
       }
 
-      return projectItem is IProjectFile file1 && file1.LanguageType.Is<XamlProjectFileType>();
+      return projectItem is IProjectFile projectFile && projectFile.LanguageType.Is<XamlProjectFileType>();
     }
   }
 }
