@@ -109,17 +109,17 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       this.TreeHost = riderUnitTestTreeHost;
       // The progress bar view model is created on first use, in UpdateState, and is bound to the
       // descriptor's lifetime.
-      this.myProgressBar = Lazy.Of<UnitTestSessionProgressBarViewModel>((Func<UnitTestSessionProgressBarViewModel>) (() => new UnitTestSessionProgressBarViewModel(this.myLifetime, this.Session, this.ResultManager)));
+      this.myProgressBar = Lazy.Of<UnitTestSessionProgressBarViewModel>(() => new UnitTestSessionProgressBarViewModel(this.myLifetime, this.Session, this.ResultManager));
       this.LaunchCount = new Property<int>(myLifetime, "RiderUnitTestSessionDescriptor::LaunchCount", 0);
       // Status changes are grouped over 50 ms, so a burst of result updates produces one
       // UpdateState on the main thread instead of one per change.
       this.myUpdateStateEvent = this.myLocks.CreateGroupingEvent(this.myLifetime, "UnitTestStatusUpdate", 50.Milliseconds());
       // Grouped events arrive here and rebuild the whole session state, the filter counts and the
       // empty reason.
-      this.myUpdateStateEvent.Outgoing.Advise(this.myLifetime, (Action) (() => this.UpdateState()));
+      this.myUpdateStateEvent.Outgoing.Advise(this.myLifetime, () => this.UpdateState());
       this.myResultDataUpdater = new RiderUnitTestSessionResultDataUpdater(this.myLifetime, this.myLogger.GetSublogger("ResultDataUpdater"), this.myLocks, this.Session, resultDataConverter, this.TreeHost, this.RdSession);
       // The termination is logged, which helps trace late callbacks that run after disposal.
-      this.myLifetime.OnTermination((Action) (() => this.LogDiagnostics("Lifetime is terminated")));
+      this.myLifetime.OnTermination(() => this.LogDiagnostics("Lifetime is terminated"));
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       this.myLocks.AssertMainThread();
       // TryExecute skips the update once the lifetime has ended, so a late grouped event does not
       // write to a torn-down model.
-      this.myLifetime.TryExecute((Action) (() =>
+      this.myLifetime.TryExecute(() =>
       {
         // This assumes the filter at index 0 is the all-tests filter, as CreateFilters builds it,
         // and that the array is non-empty.
@@ -180,7 +180,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
           // example that a build has not produced tests yet.
           this.RdSession.TreeDescriptor.EmptyReason.Value = this.myBuildWatcher.GetRelevantEmptyTreeReason();
         }
-      }));
+      });
     }
 
     private void UpdateState()
@@ -214,7 +214,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
         IList<FileSystemPath> childFiles
           = RiderUnitTestLogConstants.GetRunnerLogFolder().GetChildFiles("*", default(PathSearchFlags), default(FileSystemPathInternStrategy));
         // When several files share a creation time, the first one in the listed order wins.
-        return childFiles.Any() ? childFiles.OrderByDescending<FileSystemPath, DateTime>((Func<FileSystemPath, DateTime>) (f => f.FileCreationTimeUtc)).First<FileSystemPath>().FullPath : "";
+        return childFiles.Any() ? childFiles.OrderByDescending(f => f.FileCreationTimeUtc).First().FullPath : "";
       }
       catch (Exception)
       {
