@@ -83,11 +83,11 @@ namespace JetBrains.Rider.Backend.Features.NuGet
       // its current references at once.
       projectsCollection.Projects.View(lifetime, (lt, project) =>
       {
-        var a = myPackageReferenceTracker
+        var installedPackages = myPackageReferenceTracker
           .GetInstalledPackages(project)
           .ToArray();
-        var b = myNuGetSolutionManager.GetNuGetProject(project).IsIntegratedProject();
-        UpdateProjects(new[] {new NuGetProjectWithReferences(project, a, b)});
+        var isIntegratedProject = myNuGetSolutionManager.GetNuGetProject(project).IsIntegratedProject();
+        UpdateProjects(new[] {new NuGetProjectWithReferences(project, installedPackages, isIntegratedProject)});
         // When a project leaves the viewable collection, only a grouped event is fired. Several
         // removals within 10 ms collapse into one sweep of obsolete entries instead of one per
         // project.
