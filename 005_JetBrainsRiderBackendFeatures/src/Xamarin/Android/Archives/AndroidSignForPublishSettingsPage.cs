@@ -302,7 +302,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
       /// The constructor parameter lists the action that belongs to this group; the body is left
       /// empty on purpose.
       /// </summary>
-      public KeystoreGroupActions(RevealKeystoreContextAction a1)
+      public KeystoreGroupActions(RevealKeystoreContextAction revealKeystoreAction)
       {
       }
     }

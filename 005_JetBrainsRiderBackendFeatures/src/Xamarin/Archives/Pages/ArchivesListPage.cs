@@ -59,7 +59,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Archives.Pages
         [ActionGroup]
         public class ArchivesGroupActions : IAction
         {
-            public ArchivesGroupActions(RevealArchiveContextAction a1, RemoveArchiveContextAction a2)
+            public ArchivesGroupActions(RevealArchiveContextAction revealArchiveAction, RemoveArchiveContextAction removeArchiveAction)
             {
             }
         }
