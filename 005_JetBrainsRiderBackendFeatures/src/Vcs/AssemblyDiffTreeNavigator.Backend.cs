@@ -137,10 +137,10 @@ namespace JetBrains.Rider.Backend.Features.Vcs
     /// </summary>
     private IEnumerable<INavigationPoint> CreateNavigationPoints<TNavigationProvider, TNavigationData>(TNavigationData target) where TNavigationProvider : class, INavigationProvider<TNavigationData>
     {
-      var source = myFeaturePartsContainer.GetFeatureParts<TNavigationProvider>(provider => provider.IsApplicable(target)).ToList();
-      var list = source.FilterOverriddenComponents().AsList<TNavigationProvider>();
+      var applicableProviders = myFeaturePartsContainer.GetFeatureParts<TNavigationProvider>(provider => provider.IsApplicable(target)).ToList();
+      var providers = applicableProviders.FilterOverriddenComponents().AsList<TNavigationProvider>();
       var navigationPointList = new List<INavigationPoint>();
-      foreach (var navigationProvider in list)
+      foreach (var navigationProvider in providers)
       {
         var navigationPoints = navigationProvider.CreateNavigationPoints(target);
         if (navigationPoints != null)
