@@ -307,8 +307,7 @@ namespace JetBrains.Rider.Backend.Features.Microservices
     [CanBeNull]
     private IDocument FindDocument(RdDocumentPosition rdDocumentPosition)
     {
-      var document = myProjectModelViewHost.GetItemById<IProjectFile>(rdDocumentPosition.FileId)?.GetDocument();
-      return document;
+      return myProjectModelViewHost.GetItemById<IProjectFile>(rdDocumentPosition.FileId)?.GetDocument();
     }
 
     [CanBeNull]

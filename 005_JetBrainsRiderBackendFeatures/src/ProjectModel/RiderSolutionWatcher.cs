@@ -156,8 +156,7 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel
       {
         var solutionDirectory = rdTempRiderSolution.SolutionTempDirectory.ParseVirtualPath(InteractionContext.SolutionContext);
         // A temporary solution starts with no project files.
-        var solution = new VirtualSolutionMark(solutionDirectory, new List<VirtualFileSystemPath>());
-        return solution;
+        return new VirtualSolutionMark(solutionDirectory, new List<VirtualFileSystemPath>());
       }
 
       throw new Exception($"Unknown solution description '{description.GetType().Name}'");

@@ -236,8 +236,7 @@ namespace JetBrains.Rider.Backend.Features.SolutionBuilder.Util
           runConfigurationOverride.TargetFramework,
           runConfigurationOverride.RuntimeIdentifier)
         : null;
-      var actualRunConfiguration = runConfigurationFromOverride ?? runConfiguration;
-      return actualRunConfiguration;
+      return runConfigurationFromOverride ?? runConfiguration;
     }
 
     [return: CanBeNull]

@@ -141,8 +141,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.Android.Archives
       // or "aabarchive".
       var folderName = project.Name + " " + time + "." + androidArchiveType.ToExtension() + "archive";
       // Archives are grouped under one folder per day, named yyyy-MM-dd.
-      var targetDir = AndroidProjectArchiveLoader.ArchivesRoot / date / folderName;
-      return targetDir;
+      return AndroidProjectArchiveLoader.ArchivesRoot / date / folderName;
     }
 
     public static XDocument CreateArchiveXml([NotNull] IProject project, [CanBeNull] string keyStoreName, [NotNull] AndroidManifest manifest, [NotNull] string packageName, [CanBeNull] ICSharpProjectConfiguration configuration, DateTime stamp)
