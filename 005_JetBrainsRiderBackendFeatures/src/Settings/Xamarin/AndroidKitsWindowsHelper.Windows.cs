@@ -121,13 +121,13 @@ namespace JetBrains.Rider.Backend.Features.Settings.Xamarin
 
       var regPath = @"SOFTWARE\JavaSoft\Java Development Kit";
 
-      var sunJavaHomePath1 = GetValueFromRegistry(LocalMachineKeyName, regPath + @"\1.8", "JavaHome");
-      if (ValidateJdkUsingJarSigner(sunJavaHomePath1))
-        yield return sunJavaHomePath1;
+      var sunJava8HomePath = GetValueFromRegistry(LocalMachineKeyName, regPath + @"\1.8", "JavaHome");
+      if (ValidateJdkUsingJarSigner(sunJava8HomePath))
+        yield return sunJava8HomePath;
 
-      var sunJavaHomePath2 = GetValueFromRegistry(LocalMachineKeyName, regPath + @"\1.7", "JavaHome");
-      if (ValidateJdkUsingJarSigner(sunJavaHomePath2))
-        yield return sunJavaHomePath2;
+      var sunJava7HomePath = GetValueFromRegistry(LocalMachineKeyName, regPath + @"\1.7", "JavaHome");
+      if (ValidateJdkUsingJarSigner(sunJava7HomePath))
+        yield return sunJava7HomePath;
 
       var sunJavaHomePath = GetValueFromRegistry(LocalMachineKeyName, regPath + @"\1.6", "JavaHome");
       if (ValidateJdkUsingJarSigner(sunJavaHomePath))
