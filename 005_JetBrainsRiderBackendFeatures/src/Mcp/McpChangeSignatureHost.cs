@@ -128,10 +128,10 @@ public class McpChangeSignatureHost : IStartupActivity
                 var removedParameterIndices = model.ChangeSignatureParameters
                   .Where(p => parameters.Parameters.All(d => !NameMatches(p, d.Name, derivedNames))).Select(p => p.OriginalParameterIndex).Where(index => index >= 0).ToList();
 
-                var error2 = ApplyDesiredParameters(model, parameters.Parameters, derivedNames);
-                if (error2 != null)
+                var parametersError = ApplyDesiredParameters(model, parameters.Parameters, derivedNames);
+                if (parametersError != null)
                 {
-                  tcs.TrySetResult(Fail(error2));
+                  tcs.TrySetResult(Fail(parametersError));
                   return;
                 }
 

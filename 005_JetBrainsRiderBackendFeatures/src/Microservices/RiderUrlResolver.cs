@@ -338,13 +338,13 @@ namespace JetBrains.Rider.Backend.Features.Microservices
       return null;
     }
 
-    private void OnChangeFromChangeManager(ChangeEventArgs obj)
+    private void OnChangeFromChangeManager(ChangeEventArgs changeEventArgs)
     {
       // Only providers whose endpoint trees changed are refreshed; duplicates are removed so each
       // signal fires at most once per change batch.
-      var providers = obj.ChangeMap.GetChanges<EndpointsTreeChange>().Select(x => x.ProviderName).Distinct()
+      var providers = changeEventArgs.ChangeMap.GetChanges<EndpointsTreeChange>().Select(x => x.ProviderName).Distinct()
         .ToArray();
-      var applicationUrlsChanges = obj.ChangeMap.GetChanges<ApplicationUrlsChange>().Any();
+      var applicationUrlsChanges = changeEventArgs.ChangeMap.GetChanges<ApplicationUrlsChange>().Any();
       if (applicationUrlsChanges)
       {
         // Application URLs can affect all Urls

@@ -233,13 +233,13 @@ namespace JetBrains.Rider.Backend.Features.QuickDoc
           using (CompilationContextCookie.GetOrCreate(dataContext.GetContext()))
           {
             elementInfo = null;
-            myQuickDocService.ResolveGoto(dataContext, (presenter1, languageType) =>
+            myQuickDocService.ResolveGoto(dataContext, (refetchedPresenter, languageType) =>
             {
-              var id1 = presenter1.GetId();
-              var htmlPresenter1 = presenter1.GetHtml(languageType);
-              elementInfo = new QuickDocElementInfo(htmlPresenter1.Text?.ToRichAttributedTextModel(
+              var refetchedId = refetchedPresenter.GetId();
+              var refetchedHtmlPresenter = refetchedPresenter.GetHtml(languageType);
+              elementInfo = new QuickDocElementInfo(refetchedHtmlPresenter.Text?.ToRichAttributedTextModel(
                                                       myTextAttributesKeyProvider) ??
-                                                    myNoDocumentationModel, htmlPresenter1.Title?.Text, id1);
+                                                    myNoDocumentationModel, refetchedHtmlPresenter.Title?.Text, refetchedId);
             });
             return elementInfo;
           }
