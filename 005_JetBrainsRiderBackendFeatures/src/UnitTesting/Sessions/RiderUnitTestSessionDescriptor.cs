@@ -105,8 +105,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       UnitTestPredefinedGrouping[] predefinedGroupings = UnitTestPredefinedGrouping.GetPredefinedGroupings();
       RiderUnitTestGroupingController presentationController
         = new RiderUnitTestGroupingController(logger, this, allGroupings, predefinedGroupings);
-      RiderUnitTestTreeHost riderUnitTestTreeHost = new RiderUnitTestTreeHost(lifetime, logger, locks, this.RdSession.TreeDescriptor, (IUnitTestSessionRunWindow) this, iconHost, windowPopupWindowContext, presentationController, explorationFacade, 1);
-      this.TreeHost = riderUnitTestTreeHost;
+      this.TreeHost = new RiderUnitTestTreeHost(lifetime, logger, locks, this.RdSession.TreeDescriptor, this, iconHost, windowPopupWindowContext, presentationController, explorationFacade, 1);
       // The progress bar view model is created on first use, in UpdateState, and is bound to the
       // descriptor's lifetime.
       this.myProgressBar = Lazy.Of<UnitTestSessionProgressBarViewModel>(() => new UnitTestSessionProgressBarViewModel(this.myLifetime, this.Session, this.ResultManager));
@@ -170,7 +169,7 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
         // The repository has solution tests, so an empty view comes from the tree itself. A zero
         // total in the all-tests filter means the tree is empty, and anything else points to an
         // active filter.
-        if (this.myElementRepository.Query((IUnitTestElementCriterion) SolutionCriterion.Instance).Any<IUnitTestElement>())
+        if (this.myElementRepository.Query(SolutionCriterion.Instance).Any<IUnitTestElement>())
         {
           this.RdSession.TreeDescriptor.EmptyReason.Value = allTests.Total == 0 ? RdUnitTestEmptyReason.TreeIsEmpty : RdUnitTestEmptyReason.FilterIsNotEmpty;
         }
@@ -243,16 +242,16 @@ namespace JetBrains.Rider.Backend.Features.UnitTesting.Sessions
       // and FilterCount is filled by the same indices.
       return new IUnitTestSessionStatusFilter[10]
       {
-        (IUnitTestSessionStatusFilter) allTestsFilter,
-        (IUnitTestSessionStatusFilter) successTestsFilter,
-        (IUnitTestSessionStatusFilter) failedTestsFilter,
-        (IUnitTestSessionStatusFilter) ignoredTestsFilter,
-        (IUnitTestSessionStatusFilter) abortedTestsFilter,
-        (IUnitTestSessionStatusFilter) inconclusiveTestsFilter,
-        (IUnitTestSessionStatusFilter) unknownTestsFilter,
-        (IUnitTestSessionStatusFilter) pendingTestsFilter,
-        (IUnitTestSessionStatusFilter) runningTestsFilter,
-        (IUnitTestSessionStatusFilter) brokenTestsFilter
+        allTestsFilter,
+        successTestsFilter,
+        failedTestsFilter,
+        ignoredTestsFilter,
+        abortedTestsFilter,
+        inconclusiveTestsFilter,
+        unknownTestsFilter,
+        pendingTestsFilter,
+        runningTestsFilter,
+        brokenTestsFilter
       };
     }
 
