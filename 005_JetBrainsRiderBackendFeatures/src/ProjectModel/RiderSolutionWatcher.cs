@@ -110,9 +110,9 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel
           // Set before opening. The termination handler above resets it to false.
           solutionModel.HasBackedSolution.SetValue(true);
           solution.IsLoading.SetValue(true);
-          var instance = riderSolutionManager.OpenSolution(location, Pair.Of(solution, solutionOpenHelper));
+          var openedSolution = riderSolutionManager.OpenSolution(location, Pair.Of(solution, solutionOpenHelper));
           // OpenSolution may return null, in which case no stopwatch is stored.
-          instance?.PutData(StartLoadingSolutionKey, elapsed);
+          openedSolution?.PutData(StartLoadingSolutionKey, elapsed);
         });
       }, lifetime, "Wait for shell to load solution");
     }

@@ -214,13 +214,13 @@ namespace JetBrains.Rider.Backend.Features.SolutionAnalysis
       var idleAndRefreshed = CompositeProperty<bool, bool, bool>.Create(lifetime, cachesLoaded,
         processingIssues, (a, b) => a && b);
 
-      var tmp = CompositeProperty<bool, bool, bool>.Create(lifetime, idle, idleAndRefreshed,
+      var isReady = CompositeProperty<bool, bool, bool>.Create(lifetime, idle, idleAndRefreshed,
         (a, b) => a && b);
 
-      tmp = CompositeProperty<bool, bool, bool>.Create(lifetime, tmp, sweaConfiguration.Completed,
+      isReady = CompositeProperty<bool, bool, bool>.Create(lifetime, isReady, sweaConfiguration.Completed,
         (a, b) => a && b);
 
-      tmp.Change.Advise_HasNew(lifetime, args =>
+      isReady.Change.Advise_HasNew(lifetime, args =>
       {
         myLogger.Verbose("Updating procotol completed state from SWEA to {0}", args.New);
         myLocks.ExecuteOrQueueEx(myLifetime, "SolutionAnalysisHost::UpdateReadyState", () =>
