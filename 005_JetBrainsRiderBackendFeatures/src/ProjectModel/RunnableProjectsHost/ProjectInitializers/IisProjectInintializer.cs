@@ -67,8 +67,8 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.Pro
     {
       // Only the value "true", in any letter case, turns generation off; any other value, or no
       // variable, leaves it on.
-      var s = Environment.GetEnvironmentVariable("RIDER_DISABLE_IIS_EXPRESS_CONFIG");
-      if (applicationConfigPath.ExistsFile && string.Equals(s, "true", StringComparison.OrdinalIgnoreCase))
+      var disableConfigValue = Environment.GetEnvironmentVariable("RIDER_DISABLE_IIS_EXPRESS_CONFIG");
+      if (applicationConfigPath.ExistsFile && string.Equals(disableConfigValue, "true", StringComparison.OrdinalIgnoreCase))
       {
         myLogger.Info("Skip config file generation");
         return true;

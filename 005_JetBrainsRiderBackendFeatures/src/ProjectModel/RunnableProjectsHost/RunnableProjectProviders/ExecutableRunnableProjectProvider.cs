@@ -67,8 +67,8 @@ namespace JetBrains.Rider.Backend.Features.ProjectModel.RunnableProjectsHost.Run
         
         // Entries are tab separated NAME=VALUE pairs; a pair whose value itself contains '='
         // splits into more than two parts and is dropped.
-        var t = s.Split('\t');
-        foreach (var item in t)
+        var entries = s.Split('\t');
+        foreach (var item in entries)
         {
           var pair = item.Split('=');
           if (pair.Length == 2)
