@@ -482,7 +482,7 @@ namespace JetBrains.Rider.Backend.Features.Settings.OptionsPage.CodeStyle
                         var color = option.Color;
                         possibleValuesWithString.Add(new SeverityElement(
                             new EnumWithValue(value, option.Display),
-                            new RdColor((int) color.A, (int) color.R, (int) color.G, (int) color.B)));
+                            new RdColor(color.A, color.R, color.G, color.B)));
                         mappedPossibleValues[value] = option;
                         break;
                 }
