@@ -372,10 +372,10 @@ namespace JetBrains.Rider.Backend.Features.Debugger
         {
           // Results other than inherited type elements are skipped, and the search always
           // continues, so every inheritor is collected.
-          if (!(findResult is FindResultInheritedElement result0))
+          if (!(findResult is FindResultInheritedElement inheritedElementResult))
             return FindExecution.Continue;
 
-          if (!(result0.DeclaredElement is ITypeElement inheritorsTypeElement))
+          if (!(inheritedElementResult.DeclaredElement is ITypeElement inheritorsTypeElement))
             return FindExecution.Continue;
 
           var exceptionModel = inheritorsTypeElement.ToProjectExceptionModel();

@@ -147,8 +147,8 @@ namespace JetBrains.Rider.Backend.Features.Debugger
       // get referenceExpression
 
       IReferenceExpression referenceExpression = null;
-      var node1 = reparseResult.NewNode;
-      switch (node1)
+      var newNode = reparseResult.NewNode;
+      switch (newNode)
       {
         case IReferenceExpression expression:
           referenceExpression = expression;

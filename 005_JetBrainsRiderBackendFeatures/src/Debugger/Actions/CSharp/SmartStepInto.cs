@@ -48,14 +48,14 @@ namespace JetBrains.Rider.Backend.Features.Debugger.Actions.CSharp
       {
         // Structs are only filtered on IsAbstract and a missing declared element.
         case IStructDeclaration structDeclaration:
-          var dec1 = structDeclaration.DeclaredElement;
-          if (dec1 != null && !dec1.IsAbstract)
+          var structElement = structDeclaration.DeclaredElement;
+          if (structElement != null && !structElement.IsAbstract)
             return classLikeDeclaration;
           break;
         // Abstract and static classes are excluded; sealed ones pass, unlike in the VB action.
         case IClassDeclaration classDeclaration:
-          var dec2 = classDeclaration.DeclaredElement;
-          if (dec2 != null && !dec2.IsAbstract && !dec2.IsStaticClass())
+          var classElement = classDeclaration.DeclaredElement;
+          if (classElement != null && !classElement.IsAbstract && !classElement.IsStaticClass())
             return classLikeDeclaration;
           break;
       }
