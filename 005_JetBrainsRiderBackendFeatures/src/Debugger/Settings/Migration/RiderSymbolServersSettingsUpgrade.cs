@@ -25,11 +25,11 @@ namespace JetBrains.Rider.Backend.Features.Debugger.Settings.Migration
     {
       // Each old value is read and then written to its new key; the restore flag and the server
       // list are moved independently.
-      var value = store.GetValue<SymbolServersSettingsKey, bool>(key => key.RestoreDecompileSetting);
-      store.UpgradeValue<RiderRestoreDecompileSettingsKey, bool>(key => key.RestoreDecompileSetting, value);
+      var restoreDecompileSetting = store.GetValue<SymbolServersSettingsKey, bool>(key => key.RestoreDecompileSetting);
+      store.UpgradeValue<RiderRestoreDecompileSettingsKey, bool>(key => key.RestoreDecompileSetting, restoreDecompileSetting);
 
-      var value2 = store.GetValue<SymbolServersSettingsKey, string>(key => key.ServerListValue);
-      store.UpgradeValue<RiderSymbolServersSettingsKey, string>(key => key.SymbolServers, value2);
+      var serverList = store.GetValue<SymbolServersSettingsKey, string>(key => key.ServerListValue);
+      store.UpgradeValue<RiderSymbolServersSettingsKey, string>(key => key.SymbolServers, serverList);
     }
   }
 }
