@@ -15,8 +15,8 @@ namespace JetBrains.Rider.Backend.Features.Debugger.Utils
     public static bool IsDebuggerSolution(this ISolution solution)
     {
       var protocolSolution = solution.GetProtocolSolution();
-      var tmp = protocolSolution.SolutionOpenStrategy.Description as RdTemporarySolution;
-      return tmp != null && DebuggerSolutionTag.Equals(tmp.Tag);
+      var temporarySolution = protocolSolution.SolutionOpenStrategy.Description as RdTemporarySolution;
+      return temporarySolution != null && DebuggerSolutionTag.Equals(temporarySolution.Tag);
     }
   }
 }
