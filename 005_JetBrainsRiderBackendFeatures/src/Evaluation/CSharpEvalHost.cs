@@ -192,13 +192,13 @@ namespace JetBrains.Rider.Backend.Features.Evaluation
           if (!resolveResult.ResolveErrorType.IsAcceptable)
             continue;
 
-          var element2 = resolveResult.DeclaredElement;
+          var declaredElement = resolveResult.DeclaredElement;
           // Only methods and properties are reported; fields, types, locals and other declared
           // elements are dropped. Each reference is added separately, so the same member called
           // twice appears twice.
-          if (element2 is IMethod || element2 is IProperty)
+          if (declaredElement is IMethod || declaredElement is IProperty)
           {
-            var qualifiedName = GetQualifiedName(element2);
+            var qualifiedName = GetQualifiedName(declaredElement);
             if (qualifiedName == null)
               continue;
 
@@ -206,7 +206,7 @@ namespace JetBrains.Rider.Backend.Features.Evaluation
             var filePath = "";
             // A member with no source files, such as one from a compiled assembly, is still listed
             // with an empty path and not marked as project content.
-            var sourceFiles = element2.GetSourceFiles();
+            var sourceFiles = declaredElement.GetSourceFiles();
             if (!sourceFiles.IsEmpty)
             {
               var sourceFile = sourceFiles.FirstOrDefault();

@@ -155,16 +155,16 @@ namespace JetBrains.Rider.Backend.Features.Diagrams.TypeDiagram
                 0,
                 (element, i) =>
                 {
-                    var element1 = element as ITypeElement;
+                    var baseTypeElement = element as ITypeElement;
                     // The set stops a base type reached along several paths from being listed
                     // twice, and returning false keeps the walk from going past it.
                     if (allBaseTypes.Contains(element))
                         return false;
                     // System.Object is left out because every class would otherwise show it as a
                     // base type.
-                    if (TypeElementUtil.IsObjectClass(element1))
+                    if (TypeElementUtil.IsObjectClass(baseTypeElement))
                         return false;
-                    allBaseTypes.Add(element1);
+                    allBaseTypes.Add(baseTypeElement);
                     return true;
                 }).OfType<ITypeElement>().Select((baseType) => baseType.ToRdRelatedTypeInfo(iconHost)).ToList();
         }
