@@ -32,18 +32,18 @@ namespace JetBrains.Rider.Backend.BuildScript.Plugins
         {
           // The bundle-plugins copy drops the first component of targetFolder, while the dev-run
           // copy below keeps the full path under "Rider".
-          var dir = ((binariesDirArtifact.ProductBinariesDir.Parent / "Rider") / "Frontend") / "out" / "bundle-plugins" / targetFolder.RemoveFirstComponent();
-          if (!dir.ExistsDirectory)
-            dir.CreateDirectory();
+          var bundlePluginsDir = ((binariesDirArtifact.ProductBinariesDir.Parent / "Rider") / "Frontend") / "out" / "bundle-plugins" / targetFolder.RemoveFirstComponent();
+          if (!bundlePluginsDir.ExistsDirectory)
+            bundlePluginsDir.CreateDirectory();
 
           // Existing files with the same relative path are overwritten on every run.
-          dir.Combine(file.File.RelativePath).WriteAllBytes(file.File.FileContent.ReadAllBytes());
+          bundlePluginsDir.Combine(file.File.RelativePath).WriteAllBytes(file.File.FileContent.ReadAllBytes());
 
-          var dir2 = ((binariesDirArtifact.ProductBinariesDir.Parent / "Rider") / "Frontend") / "out" / "dev-run" / "Rider" / targetFolder;
-          if (!dir2.ExistsDirectory)
-            dir2.CreateDirectory();
+          var devRunDir = ((binariesDirArtifact.ProductBinariesDir.Parent / "Rider") / "Frontend") / "out" / "dev-run" / "Rider" / targetFolder;
+          if (!devRunDir.ExistsDirectory)
+            devRunDir.CreateDirectory();
 
-          dir2.Combine(file.File.RelativePath).WriteAllBytes(file.File.FileContent.ReadAllBytes());
+          devRunDir.Combine(file.File.RelativePath).WriteAllBytes(file.File.FileContent.ReadAllBytes());
         }
       }
     }
