@@ -72,7 +72,7 @@ namespace JetBrains.Rider.Backend.Features.Docker.Generation.ProjectTemplates
         if (templateInfo.Identity.StartsWith("Microsoft.Web.Blazor.Wasm"))
         {
           var dotnetVersion = templateInfo.Identity.Substring(templateInfo.Identity.Length - 3);
-          var isDotNetVersionSupported = double.TryParse(dotnetVersion , NumberStyles.Any, CultureInfo.InvariantCulture, out var num) && num >= 5; 
+          var isDotNetVersionSupported = double.TryParse(dotnetVersion , NumberStyles.Any, CultureInfo.InvariantCulture, out var version) && version >= 5; 
           return isDotNetVersionSupported ;
         }
         

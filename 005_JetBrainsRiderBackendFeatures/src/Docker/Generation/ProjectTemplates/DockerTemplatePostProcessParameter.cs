@@ -32,12 +32,12 @@ namespace JetBrains.Rider.Backend.Features.Docker.Generation.ProjectTemplates
 
     public void PostProcess(ISolution solution, ICollection<IProject> projects, ICollection<string> parameters)
     {
-      var str = parameters.SingleItem(x=>x.StartsWith(DockerTemplateConstants.DockerSupportParameterName));
-      if (str == null)
+      var dockerSupportParameter = parameters.SingleItem(x=>x.StartsWith(DockerTemplateConstants.DockerSupportParameterName));
+      if (dockerSupportParameter == null)
         return;
       // Takes the text after the last '=', for example "DockerSupport=true" gives "true". A value
       // that is not a bool is logged and nothing is enabled.
-      var valueAsStr = str.Split('=').Last();
+      var valueAsStr = dockerSupportParameter.Split('=').Last();
       if (!bool.TryParse(valueAsStr, out var value))
       {
         Logger.LogError($"Can not parse `{valueAsStr}` as bool value");
@@ -67,10 +67,10 @@ namespace JetBrains.Rider.Backend.Features.Docker.Generation.ProjectTemplates
 
     public void PostProcess(ISolution solution, ICollection<IProject> projects, ICollection<string> parameters)
     {
-      var str = parameters.SingleItem(x => x.StartsWith(DockerTemplateConstants.DockerComposeParameterName));
-      if (str == null)
+      var dockerComposeParameter = parameters.SingleItem(x => x.StartsWith(DockerTemplateConstants.DockerComposeParameterName));
+      if (dockerComposeParameter == null)
         return;
-      var valueAsStr = str.Split('=').Last();
+      var valueAsStr = dockerComposeParameter.Split('=').Last();
       if (!bool.TryParse(valueAsStr, out var value))
       {
         Logger.LogError($"Can not parse `{valueAsStr}` as bool value");
