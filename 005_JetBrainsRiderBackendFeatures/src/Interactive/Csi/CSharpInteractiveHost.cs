@@ -76,7 +76,7 @@ namespace JetBrains.Rider.Backend.Features.Interactive.Csi
       }
     }
 
-    private RdTask<RdCsiSessionInfo> GetNewCsiSessionInfo(Lifetime arg1, Unit arg2)
+    private RdTask<RdCsiSessionInfo> GetNewCsiSessionInfo(Lifetime lifetime, Unit unit)
     {
       var store = mySolution.GetSettingsStore();
 
