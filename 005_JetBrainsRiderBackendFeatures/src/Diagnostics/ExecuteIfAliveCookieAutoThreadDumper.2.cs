@@ -72,14 +72,13 @@ namespace JetBrains.Rider.Backend.Features.Diagnostics
         var resultFile = await
           rdShellModel.CollectBackendDump.Start(Lifetime.Eternal, collectBackendDumpArgs).AsTask().ConfigureAwait(false);
 
-        var myFile = resultFile;
-        if (myFile == null)
+        if (resultFile == null)
           return null;
 
-        var str = logger.Catch(() => myFile.ToFileSystemPathNoCache().ReadAllText2().Text);
+        var dump = logger.Catch(() => resultFile.ToFileSystemPathNoCache().ReadAllText2().Text);
         // A whitespace-only or unreadable file counts as no dump, so the caller falls back to
         // waiting.
-        return str.IsNullOrWhitespace() ? null : str;
+        return dump.IsNullOrWhitespace() ? null : dump;
       }
       catch (Exception e) when (!e.IsOperationCanceled())
       {
