@@ -57,7 +57,7 @@ namespace JetBrains.Rider.Backend.Features.Dialog
         private static RgbaColor ColorToModel(JetRgbaColor? color)
         {
             if (color.HasValue)
-                return new RgbaColor((int) color.Value.R, (int) color.Value.G, (int) color.Value.B, (int) color.Value.A);
+                return new RgbaColor(color.Value.R, color.Value.G, color.Value.B, color.Value.A);
             return null;
         }
 

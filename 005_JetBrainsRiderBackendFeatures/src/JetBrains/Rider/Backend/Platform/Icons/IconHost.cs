@@ -260,7 +260,7 @@ namespace JetBrains.Rider.Backend.Platform.Icons
         // Any IconId type without a case here reaches Assertion.Fail, so a new kind needs its own
         // case.
         default:
-          Assertion.Fail("Unsupported IconId type {0}", (object) iconId.GetType().FullName);
+          Assertion.Fail("Unsupported IconId type {0}", iconId.GetType().FullName);
           return null;
       }
     }
@@ -273,7 +273,7 @@ namespace JetBrains.Rider.Backend.Platform.Icons
     [NotNull]
     private static IconModel VisitColorIconId(ColorIconId colorIconId)
     {
-      var color = new RgbaColor((int)colorIconId.Color.R, (int)colorIconId.Color.G, (int)colorIconId.Color.B, (int)colorIconId.Color.A);
+      var color = new RgbaColor(colorIconId.Color.R, colorIconId.Color.G, colorIconId.Color.B, colorIconId.Color.A);
       return new ColorIconModel(color);
     }
 
