@@ -402,11 +402,9 @@ namespace JetBrains.Rider.Backend.Features.Completion
     {
       // References are filtered to those entirely inside the target range, so names outside the
       // suggestion within the containing node are ignored.
-      var list = targetNode.ThisAndDescendants().ToEnumerable()
-        .SelectMany(node => (IEnumerable<IReference>) GetReferences(node))
+      return targetNode.ThisAndDescendants().ToEnumerable()
+        .SelectMany(node => GetReferences(node))
         .Where(reference => reference.GetTreeTextRange().ContainedIn(ref targetRange));
-      
-      return list;
     }
 
     private static ReferenceCollection GetReferences(ITreeNode node)
