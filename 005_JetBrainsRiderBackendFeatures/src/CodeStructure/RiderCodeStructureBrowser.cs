@@ -212,17 +212,17 @@ namespace JetBrains.Rider.Backend.Features.CodeStructure
       var languageType = currentSourceFile?.PrimaryPsiLanguage;
       // The first provider that accepts the language wins. A null language (no focused file) is
       // still passed to IsValid.
-      var myRegisteredProvider = myExtendedFileStructureLanguages
+      var registeredProvider = myExtendedFileStructureLanguages
         .Where(e => e.IsValid(languageType))
         .FirstNotNull();
-      var supportsExtendedStructure = myRegisteredProvider != null;
+      var supportsExtendedStructure = registeredProvider != null;
       var fileName = currentSourceFile?.Name;
       myLogger.Trace($"Extended file structure support is {(supportsExtendedStructure ? "supported" : "not supported")} {(fileName != null ? $"for {fileName}" : "")}");
       var controller = CreateController(queryLifetime);
       // The extended tree needs a GoTo controller. If none can be created, for example when there
       // is no focused source file, the basic tree is built instead.
       if (supportsExtendedStructure && controller != null)
-        BuildExtendedTree(queryLifetime, buildBasicTree, controller, id, myRegisteredProvider);
+        BuildExtendedTree(queryLifetime, buildBasicTree, controller, id, registeredProvider);
       else
         BuildBasicTree(queryLifetime, buildBasicTree, id);
     }
