@@ -45,7 +45,7 @@ namespace Mono.Debugging.Soft.Breakpoints
     public void BindBreakEventsForType(TypeMirror type)
     {
       ISymbolUrl[] sources = type.GetSourceFiles(true).Select(x => (ISymbolUrl)new SymbolUrl(x)).ToArray();
-      this.BindBreakEventsForType(type, type.Module, (Func<BreakEvent, bool>) (breakEvent =>
+      this.BindBreakEventsForType(type, type.Module, breakEvent =>
       {
         switch (breakEvent)
         {
@@ -60,33 +60,33 @@ namespace Mono.Debugging.Soft.Breakpoints
             return methodBreakpoint.ClrTypeName == type.TryGetGenericTypeDefinition().FullName;
           default:
             throw new InvalidOperationException(
-              string.Format("Invalid BreakEvent {0}", (object) breakEvent));
+              string.Format("Invalid BreakEvent {0}", breakEvent));
         }
-      }));
+      });
     }
 
     public void BindBreakEventsForModule(ModuleMirror module, bool canGetDebugInfoFromHost)
     {
-      this.BindBreakEventsForModule(module, (Func<BreakEvent, bool>) (breakEvent =>
+      this.BindBreakEventsForModule(module, breakEvent =>
       {
         // Catchpoints and method breakpoints always qualify. Without host debug info, line
         // breakpoints qualify only when they are in solution files.
         if (canGetDebugInfoFromHost || breakEvent is Catchpoint || breakEvent is MethodBreakpoint)
           return true;
         return breakEvent is LineBreakpoint lineBreakpoint && lineBreakpoint.IsSolutionFile;
-      }));
+      });
     }
 
     [CanBeNull]
     public BreakEventInfo<ModuleMirror> GetBreakEventInfo([NotNull] EventRequest request)
     {
       BreakEvent breakEvent = this.GetBreakEvent(request);
-      return breakEvent == null ? (BreakEventInfo<ModuleMirror>) null : this.GetBreakEventInfo(breakEvent);
+      return breakEvent == null ? null : this.GetBreakEventInfo(breakEvent);
     }
 
     [CanBeNull]
     public BreakEvent GetBreakEvent([NotNull] EventRequest request) =>
-      this.TryGetBreakEvent((IDebuggerBreakEvent) new DebuggerBreakEvent<EventRequest>(request,
+      this.TryGetBreakEvent(new DebuggerBreakEvent<EventRequest>(request,
         (IEqualityComparer<EventRequest>) null));
 
     protected override InsertionResult<ModuleMirror>[] InsertBreakpoint(
@@ -99,7 +99,7 @@ namespace Mono.Debugging.Soft.Breakpoints
         $"Trying to insert breakpoint {breakpoint} into method {method}, sequence point {sequencePoint}");
       IEnumerable<MethodMirror> candidates = this.GetCandidates(method, moduleInfo);
       this.Logger.WhenTrace()?.Trace(
-        $"Available method mirrors: {string.Join(", ", candidates.Select<MethodMirror, string>((Func<MethodMirror, string>) (m => string.Format("{0} ({1})", (object) m.Name, (object) m.MetadataToken))))}");
+        $"Available method mirrors: {string.Join(", ", candidates.Select<MethodMirror, string>(m => string.Format("{0} ({1})", m.Name, m.MetadataToken)))}");
       if (candidates.IsEmpty<MethodMirror>())
       {
         this.Logger.WhenTrace()?.Trace("No method mirrors are available");
@@ -107,18 +107,18 @@ namespace Mono.Debugging.Soft.Breakpoints
         // Without a document URL, or with no loaded type for that document, the failure is
         // reported as TypeNotLoaded. Any other empty result falls through to a plain failure with
         // no kind.
-        if (url == null || this.myAppDomainsManager.GetTypes((ISymbolUrl) url, false).IsEmpty<TypeMirror>())
+        if (url == null || this.myAppDomainsManager.GetTypes(url, false).IsEmpty<TypeMirror>())
         {
           this.Logger.WhenTrace()?.Trace(
             url == null ? "No document url is provided" : "No types are loaded yet");
           return new InsertionResult<ModuleMirror>(
             string.Format("Didn't find loaded method for {0}:{1}. Type is not loaded yet.",
-              (object) ((ISymbolUrl) sequencePoint.Document.Url).ShortName.Name,
-              (object) sequencePoint.StartLine),
+              sequencePoint.Document.Url.ShortName.Name,
+              sequencePoint.StartLine),
             BreakpointInsertionFailureKind.TypeNotLoaded).WrapInArray<InsertionResult<ModuleMirror>>();
         }
         return new InsertionResult<ModuleMirror>(
-          string.Format("Didn't find loaded method for {0}", (object) sequencePoint))
+          string.Format("Didn't find loaded method for {0}", sequencePoint))
           .WrapInArray<InsertionResult<ModuleMirror>>();
       }
       // All candidates are assumed to share one declaring type, so the first one decides whether
@@ -141,14 +141,14 @@ namespace Mono.Debugging.Soft.Breakpoints
         // method's locations.
         int ilOffset = location?.ILOffset ?? sequencePoint.Offset;
         EventRequest breakpointRequest = this.CreateBreakpointRequest(methodMirror, ilOffset);
-        bindingBreakEventList.Add((IBindingBreakEvent<ModuleMirror>) new SoftDebuggerBindingLineBreakpointRequest(
+        bindingBreakEventList.Add(new SoftDebuggerBindingLineBreakpointRequest(
           breakpoint.Lifetime.Intersect(moduleInfo.Lifetime), breakpointRequest, ilOffset, methodMirror.Id,
           moduleInfo.Module.Id, this.mySession, location != null));
       }
       this.LogBreakpointInserted(breakpoint, sequencePoint);
       return bindingBreakEventList.Select<IBindingBreakEvent<ModuleMirror>, InsertionResult<ModuleMirror>>(
-        (Func<IBindingBreakEvent<ModuleMirror>, InsertionResult<ModuleMirror>>) (x =>
-          new InsertionResult<ModuleMirror>(x))).ToArray<InsertionResult<ModuleMirror>>();
+        x =>
+          new InsertionResult<ModuleMirror>(x)).ToArray<InsertionResult<ModuleMirror>>();
     }
 
     [CanBeNull]
@@ -159,8 +159,8 @@ namespace Mono.Debugging.Soft.Breakpoints
       // Picks the location whose IL offset is closest to the sequence point's offset, so an offset
       // that is not an exact location still lands on the nearest one. It returns null when the
       // method has no locations, and the caller then falls back to the raw sequence point offset.
-      return method.Locations.TakeMin<Location, int>((Func<Location, int>) (x =>
-        Math.Abs(x.ILOffset - sequencePoint.Offset)));
+      return method.Locations.TakeMin<Location, int>(x =>
+        Math.Abs(x.ILOffset - sequencePoint.Offset));
     }
 
     [NotNull]
@@ -178,14 +178,14 @@ namespace Mono.Debugging.Soft.Breakpoints
         {
           MethodMirror methodMirror = moduleInfo.Module.Assembly.GetMethod(method.Token);
           if (methodMirror != null)
-            return (IEnumerable<MethodMirror>) methodMirror.WrapInArray<MethodMirror>();
-          this.Logger.Error(string.Format("method mirror is null for methodToken: {0}", (object) method.Token));
+            return methodMirror.WrapInArray<MethodMirror>();
+          this.Logger.Error(string.Format("method mirror is null for methodToken: {0}", method.Token));
         }
         catch (Exception ex)
         {
           this.Logger.Error(ex,
-            string.Format("Failed to get method from token: {0} for module {1}", (object) method.Token,
-              (object) moduleInfo.Module.Name));
+            string.Format("Failed to get method from token: {0} for module {1}", method.Token,
+              moduleInfo.Module.Name));
         }
       }
 
@@ -197,13 +197,13 @@ namespace Mono.Debugging.Soft.Breakpoints
       {
         List<MethodMirror> list = this.myAppDomainsManager.GetMethods(method, true, this.Logger).ToList<MethodMirror>();
         if (list.Any<MethodMirror>() || !this.mySession.IsExperimentalFullPdbSupportEnabled())
-          return (IEnumerable<MethodMirror>) list;
+          return list;
         IManagedSymbolReader reader = moduleInfo.Reader;
         if (reader == null || reader.SymbolsType != SymbolsType.NONE)
         {
           this.Logger.Trace(
             $"Didn't find any method mirrors for method {method} inside internal document with non full pdb");
-          return (IEnumerable<MethodMirror>) list;
+          return list;
         }
       }
 
@@ -215,12 +215,12 @@ namespace Mono.Debugging.Soft.Breakpoints
                             FileSystemPath.TryParse(moduleInfo.Module.Assembly.Location);
       string owningClassFullName = MetadataUtil.GetOwningClassFullName(method.Token, path);
       return owningClassFullName == null
-        ? (IEnumerable<MethodMirror>) EmptyArray<MethodMirror>.Instance
+        ? EmptyArray<MethodMirror>.Instance
         : this.mySession.AppDomainsManager.ForceGetTypesForNameAndMvid(owningClassFullName, mvid, true, true)
-          .Where<TypeMirror>((Func<TypeMirror, bool>) (x => x.Module.Id == moduleInfo.Module.Id))
+          .Where<TypeMirror>(x => x.Module.Id == moduleInfo.Module.Id)
           .SelectNotNull<TypeMirror, MethodMirror>(
-            (Func<TypeMirror, MethodMirror>) (x => x.GetMethods().FirstOrDefault<MethodMirror>(
-              (Func<MethodMirror, bool>) (m => (long) m.MetadataToken == (long) method.Token))));
+            x => x.GetMethods().FirstOrDefault<MethodMirror>(
+              m => m.MetadataToken == method.Token));
     }
 
     protected override InsertionResult<ModuleMirror>[] InsertCatchpoint(Catchpoint catchpoint) =>
@@ -244,19 +244,19 @@ namespace Mono.Debugging.Soft.Breakpoints
       // 2.25, so on older versions it is silently left at its default.
       if (!version.AtLeast(2, 9))
         return new InsertionResult<ModuleMirror>(
-          string.Format("Invalid protocol version MajorVersion: {0}, MinorVersion: {1}", (object) version.MajorVersion,
-            (object) version.MinorVersion)).WrapInArray<InsertionResult<ModuleMirror>>();
+          string.Format("Invalid protocol version MajorVersion: {0}, MinorVersion: {1}", version.MajorVersion,
+            version.MinorVersion)).WrapInArray<InsertionResult<ModuleMirror>>();
       string exceptionName = catchpoint.ExceptionName;
       List<TypeMirror> list = (currentExceptionTypeInstance == null
           ? this.myAppDomainsManager.ForceGetTypesForName(exceptionName, false, true)
-          : (IEnumerable<TypeMirror>) new List<TypeMirror>()
+          : new List<TypeMirror>()
           {
             currentExceptionTypeInstance
           })
         .ToList<TypeMirror>();
       if (list.IsEmpty<TypeMirror>())
         return new InsertionResult<ModuleMirror>(
-          string.Format("Didn't find loaded types for {0}", (object) catchpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
+          string.Format("Didn't find loaded types for {0}", catchpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
       List<InsertionResult<ModuleMirror>> insertionResultList = new List<InsertionResult<ModuleMirror>>();
       foreach (TypeMirror type in list)
       {
@@ -264,7 +264,7 @@ namespace Mono.Debugging.Soft.Breakpoints
         // filter is widened by name so that instantiations loaded later can bind. This happens
         // only when no specific type instance was passed in.
         if (type.IsGenericTypeDefinition && currentExceptionTypeInstance == null)
-          this.myTypeLoadManager.UpdateTypeLoadFiltersForTypeNames((IEnumerable<string>)new string[1]
+          this.myTypeLoadManager.UpdateTypeLoadFiltersForTypeNames(new string[1]
           {
             exceptionName
           });
@@ -272,7 +272,7 @@ namespace Mono.Debugging.Soft.Breakpoints
         SoftDebuggerAppDomainsInfo.SoftDebuggerModuleInfo orCreateModuleInfo =
           this.mySession.AppDomainsManager.GetOrCreateModuleInfo(type.Module);
         InsertionResult<ModuleMirror> insertionResult = new InsertionResult<ModuleMirror>(
-          (IBindingBreakEvent<ModuleMirror>) new SoftDebuggerBindingCatchpointRequest(
+          new SoftDebuggerBindingCatchpointRequest(
             catchpoint.Lifetime.Intersect(orCreateModuleInfo.Lifetime),
             catchpointRequest, type, this.mySession));
         insertionResultList.Add(insertionResult);
@@ -294,18 +294,18 @@ namespace Mono.Debugging.Soft.Breakpoints
       VersionInfo version = this.mySession.VirtualMachine.Version;
       if (!version.AtLeast(2, 9))
         return new InsertionResult<ModuleMirror>(
-          string.Format("Invalid protocol version MajorVersion: {0}, MinorVersion: {1}", (object) version.MajorVersion,
-            (object) version.MinorVersion)).WrapInArray<InsertionResult<ModuleMirror>>();
+          string.Format("Invalid protocol version MajorVersion: {0}, MinorVersion: {1}", version.MajorVersion,
+            version.MinorVersion)).WrapInArray<InsertionResult<ModuleMirror>>();
       List<TypeMirror> list = this.myAppDomainsManager.ForceGetTypesForName(breakpoint.ClrTypeName, false, true).ToList<TypeMirror>();
       if (list.IsEmpty<TypeMirror>())
         return new InsertionResult<ModuleMirror>(
-          string.Format("Didn't find loaded types for {0}", (object) breakpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
+          string.Format("Didn't find loaded types for {0}", breakpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
       List<MethodMirror> methodMirrorList = list.SelectMany<TypeMirror, MethodMirror>(
-          (Func<TypeMirror, IEnumerable<MethodMirror>>) (t => t.GetMethods()))
-        .Where<MethodMirror>((Func<MethodMirror, bool>) (m => m.Name == breakpoint.MethodName)).ToList<MethodMirror>();
+          t => t.GetMethods())
+        .Where<MethodMirror>(m => m.Name == breakpoint.MethodName).ToList<MethodMirror>();
       if (methodMirrorList.IsEmpty<MethodMirror>())
         return new InsertionResult<ModuleMirror>(
-          string.Format("Didn't find methods for ${0}", (object) breakpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
+          string.Format("Didn't find methods for ${0}", breakpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
       List<InsertionResult<ModuleMirror>> insertionResultList = new List<InsertionResult<ModuleMirror>>();
       foreach (MethodMirror methodMirror in methodMirrorList)
       {
@@ -319,7 +319,7 @@ namespace Mono.Debugging.Soft.Breakpoints
             breakpoint.Lifetime.Intersect(orCreateModuleInfo.Lifetime), breakpointRequest, methodMirror.Id,
             orCreateModuleInfo.Module.Id, this.mySession);
         insertionResultList.Add(new InsertionResult<ModuleMirror>(
-          (IBindingBreakEvent<ModuleMirror>) bindingEvent));
+          bindingEvent));
       }
 
       return insertionResultList.ToArray();
@@ -340,7 +340,7 @@ namespace Mono.Debugging.Soft.Breakpoints
       this.mySession.QueueBreakEventForTypeLoadFilter(breakEvent.BreakEvent);
 
     protected override IModuleResolveContextCookie CreateModuleResolveContext() =>
-      (IModuleResolveContextCookie) new SoftDebuggerModuleResolveContextCookie(this.mySession);
+      new SoftDebuggerModuleResolveContextCookie(this.mySession);
 
     private bool NeedUpdateTypeLoadFilter(BreakEvent breakEvent)
     {
@@ -353,7 +353,7 @@ namespace Mono.Debugging.Soft.Breakpoints
           LineBreakpoint lineBreakpoint = (LineBreakpoint) breakEvent;
           List<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>> list = DebugPathsUtils
             .GetPathSymbolManager(lineBreakpoint.FileName)
-            .GetSymbolDocumentsWithModules<ModuleMirror>((IAppDomainsManager<ModuleMirror>) this.myAppDomainsManager)
+            .GetSymbolDocumentsWithModules<ModuleMirror>(this.myAppDomainsManager)
             .ToList<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>>();
           // Returns true when no symbol document is known yet, or when every document resolves to
           // no method. For the first document that resolves, the result is true only if one of its
@@ -367,10 +367,10 @@ namespace Mono.Debugging.Soft.Breakpoints
                 lineBreakpoint.IsMultiMethodBreakpoint).ToList<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>();
             if (!list2.IsEmpty<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>())
               return list2.Any<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>(
-                (Func<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>, bool>) (pair =>
+                pair =>
                   pair.Item1.Documents.First<IManagedSymbolDocument>().IsInternal() &&
                   this.myAppDomainsManager
-                    .GetMethods(pair.Item1, false, this.Logger).IsEmpty<MethodMirror>()));
+                    .GetMethods(pair.Item1, false, this.Logger).IsEmpty<MethodMirror>());
           }
 
           return true;
@@ -411,13 +411,13 @@ namespace Mono.Debugging.Soft.Breakpoints
       ExceptionEventRequest exceptionRequest =
         this.mySession.VirtualMachine.CreateExceptionRequest(type, true, true);
       if (!this.mySession.VirtualMachine.Version.AtLeast(2, 25))
-        return (EventRequest) exceptionRequest;
+        return exceptionRequest;
       exceptionRequest.IncludeSubclasses = includeSubclasses;
-      return (EventRequest) exceptionRequest;
+      return exceptionRequest;
     }
 
     [NotNull]
     private EventRequest CreateBreakpointRequest([NotNull] MethodMirror method, int ilOffset) =>
-      this.mySession.VirtualMachine.CreateBreakpointRequest(method, (long) ilOffset);
+      this.mySession.VirtualMachine.CreateBreakpointRequest(method, ilOffset);
   }
 }
