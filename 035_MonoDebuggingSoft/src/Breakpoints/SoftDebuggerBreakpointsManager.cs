@@ -195,15 +195,15 @@ namespace Mono.Debugging.Soft.Breakpoints
       // also returns the empty list.
       if (method.Documents.First<IManagedSymbolDocument>().IsInternal())
       {
-        List<MethodMirror> list = this.myAppDomainsManager.GetMethods(method, true, this.Logger).ToList<MethodMirror>();
-        if (list.Any<MethodMirror>() || !this.mySession.IsExperimentalFullPdbSupportEnabled())
-          return list;
+        List<MethodMirror> methods = this.myAppDomainsManager.GetMethods(method, true, this.Logger).ToList<MethodMirror>();
+        if (methods.Any<MethodMirror>() || !this.mySession.IsExperimentalFullPdbSupportEnabled())
+          return methods;
         IManagedSymbolReader reader = moduleInfo.Reader;
         if (reader == null || reader.SymbolsType != SymbolsType.NONE)
         {
           this.Logger.Trace(
             $"Didn't find any method mirrors for method {method} inside internal document with non full pdb");
-          return list;
+          return methods;
         }
       }
 
@@ -247,18 +247,18 @@ namespace Mono.Debugging.Soft.Breakpoints
           string.Format("Invalid protocol version MajorVersion: {0}, MinorVersion: {1}", version.MajorVersion,
             version.MinorVersion)).WrapInArray<InsertionResult<ModuleMirror>>();
       string exceptionName = catchpoint.ExceptionName;
-      List<TypeMirror> list = (currentExceptionTypeInstance == null
+      List<TypeMirror> exceptionTypes = (currentExceptionTypeInstance == null
           ? this.myAppDomainsManager.ForceGetTypesForName(exceptionName, false, true)
           : new List<TypeMirror>()
           {
             currentExceptionTypeInstance
           })
         .ToList<TypeMirror>();
-      if (list.IsEmpty<TypeMirror>())
+      if (exceptionTypes.IsEmpty<TypeMirror>())
         return new InsertionResult<ModuleMirror>(
           string.Format("Didn't find loaded types for {0}", catchpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
       List<InsertionResult<ModuleMirror>> insertionResultList = new List<InsertionResult<ModuleMirror>>();
-      foreach (TypeMirror type in list)
+      foreach (TypeMirror type in exceptionTypes)
       {
         // A generic type definition matches no thrown instantiation by itself. The type-load
         // filter is widened by name so that instantiations loaded later can bind. This happens
@@ -269,11 +269,11 @@ namespace Mono.Debugging.Soft.Breakpoints
             exceptionName
           });
         EventRequest catchpointRequest = this.CreatCatchpointRequest(type, catchpoint.IncludeSubclasses);
-        SoftDebuggerAppDomainsInfo.SoftDebuggerModuleInfo orCreateModuleInfo =
+        SoftDebuggerAppDomainsInfo.SoftDebuggerModuleInfo moduleInfo =
           this.mySession.AppDomainsManager.GetOrCreateModuleInfo(type.Module);
         InsertionResult<ModuleMirror> insertionResult = new InsertionResult<ModuleMirror>(
           new SoftDebuggerBindingCatchpointRequest(
-            catchpoint.Lifetime.Intersect(orCreateModuleInfo.Lifetime),
+            catchpoint.Lifetime.Intersect(moduleInfo.Lifetime),
             catchpointRequest, type, this.mySession));
         insertionResultList.Add(insertionResult);
       }
@@ -296,11 +296,11 @@ namespace Mono.Debugging.Soft.Breakpoints
         return new InsertionResult<ModuleMirror>(
           string.Format("Invalid protocol version MajorVersion: {0}, MinorVersion: {1}", version.MajorVersion,
             version.MinorVersion)).WrapInArray<InsertionResult<ModuleMirror>>();
-      List<TypeMirror> list = this.myAppDomainsManager.ForceGetTypesForName(breakpoint.ClrTypeName, false, true).ToList<TypeMirror>();
-      if (list.IsEmpty<TypeMirror>())
+      List<TypeMirror> types = this.myAppDomainsManager.ForceGetTypesForName(breakpoint.ClrTypeName, false, true).ToList<TypeMirror>();
+      if (types.IsEmpty<TypeMirror>())
         return new InsertionResult<ModuleMirror>(
           string.Format("Didn't find loaded types for {0}", breakpoint)).WrapInArray<InsertionResult<ModuleMirror>>();
-      List<MethodMirror> methodMirrorList = list.SelectMany<TypeMirror, MethodMirror>(
+      List<MethodMirror> methodMirrorList = types.SelectMany<TypeMirror, MethodMirror>(
           t => t.GetMethods())
         .Where<MethodMirror>(m => m.Name == breakpoint.MethodName).ToList<MethodMirror>();
       if (methodMirrorList.IsEmpty<MethodMirror>())
@@ -309,15 +309,15 @@ namespace Mono.Debugging.Soft.Breakpoints
       List<InsertionResult<ModuleMirror>> insertionResultList = new List<InsertionResult<ModuleMirror>>();
       foreach (MethodMirror methodMirror in methodMirrorList)
       {
-        SoftDebuggerAppDomainsInfo.SoftDebuggerModuleInfo orCreateModuleInfo =
+        SoftDebuggerAppDomainsInfo.SoftDebuggerModuleInfo moduleInfo =
           this.mySession.AppDomainsManager.GetOrCreateModuleInfo(methodMirror.DeclaringType.Module);
         // Method breakpoints are placed at IL offset 0, the method entry. Every overload with a
         // matching name gets its own request.
         EventRequest breakpointRequest = this.CreateBreakpointRequest(methodMirror, 0);
         SoftDebuggerBindingMethodBreakpointRequest bindingEvent =
           new SoftDebuggerBindingMethodBreakpointRequest(
-            breakpoint.Lifetime.Intersect(orCreateModuleInfo.Lifetime), breakpointRequest, methodMirror.Id,
-            orCreateModuleInfo.Module.Id, this.mySession);
+            breakpoint.Lifetime.Intersect(moduleInfo.Lifetime), breakpointRequest, methodMirror.Id,
+            moduleInfo.Module.Id, this.mySession);
         insertionResultList.Add(new InsertionResult<ModuleMirror>(
           bindingEvent));
       }
@@ -351,22 +351,22 @@ namespace Mono.Debugging.Soft.Breakpoints
           return false;
         case LineBreakpoint _:
           LineBreakpoint lineBreakpoint = (LineBreakpoint) breakEvent;
-          List<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>> list = DebugPathsUtils
+          List<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>> documentsWithModules = DebugPathsUtils
             .GetPathSymbolManager(lineBreakpoint.FileName)
             .GetSymbolDocumentsWithModules<ModuleMirror>(this.myAppDomainsManager)
             .ToList<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>>();
           // Returns true when no symbol document is known yet, or when every document resolves to
           // no method. For the first document that resolves, the result is true only if one of its
           // methods is internal and has no loaded mirror yet.
-          if (list.IsEmpty<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>>())
+          if (documentsWithModules.IsEmpty<Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>>>())
             return true;
-          foreach (Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>> tuple in list)
+          foreach (Tuple<IManagedSymbolDocument, IModuleInfo<ModuleMirror>> documentWithModule in documentsWithModules)
           {
-            List<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>> list2 = tuple.Item1
+            List<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>> methodsAndSequencePoints = documentWithModule.Item1
               .ResolveBestMethodAndSequencePoints(lineBreakpoint.Line, lineBreakpoint.Column,
                 lineBreakpoint.IsMultiMethodBreakpoint).ToList<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>();
-            if (!list2.IsEmpty<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>())
-              return list2.Any<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>(
+            if (!methodsAndSequencePoints.IsEmpty<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>())
+              return methodsAndSequencePoints.Any<Tuple<IManagedSymbolMethod, IManagedSequencePoint[]>>(
                 pair =>
                   pair.Item1.Documents.First<IManagedSymbolDocument>().IsInternal() &&
                   this.myAppDomainsManager
