@@ -1322,12 +1322,12 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
             continue;
           }
 
-          IReifiedType[] typeArgsek = getter.IsGenericMethod
+          IReifiedType[] typeArgs = getter.IsGenericMethod
             ? getter.GenericArguments.Select(x => myContext.Facade.TypeUniverse.GetReifiedType(myContext.StackFrame.GetAppDomainId(), x)).ToArray()
             : EmptyArray<IReifiedType>.Instance;
 
-          var result2 = myMethodResolver.ResolveOwnMethod(myContext.StackFrame, getter.Name, result.ReifiedType, typeArgsek, indicesTypes, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-          if (result2.IsSuccess())
+          var resolvedGetter = myMethodResolver.ResolveOwnMethod(myContext.StackFrame, getter.Name, result.ReifiedType, typeArgs, indicesTypes, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+          if (resolvedGetter.IsSuccess())
           {
             return myContext.CreateRoleResult(new IndexerValueReference<TValue>(obj.ValueReference, propertyValueReference.Property, myContext.Facade.RoleFactory, indices));
           }
