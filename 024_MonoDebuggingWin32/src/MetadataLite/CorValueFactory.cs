@@ -158,9 +158,9 @@ public class CorValueFactory : IValueFactory<ICorValue>
       // the type's own generic arguments, before the call is made.
       for (var i = 0; i < args.Length; i++)
       {
-        var type1 = method.Parameters[i].Type;
+        var parameterType = method.Parameters[i].Type;
         var argumentObject = CorValueUtil.ConvertArgIfNeeded(
-          args[i], semiRealEval, type1,
+          args[i], semiRealEval, parameterType,
           reifiedType.TypeParameters(true).ConstructMetadataTypes(frameSession),
           [], stackFrame, options);
         argRealValues[i] = argumentObject.Value;
