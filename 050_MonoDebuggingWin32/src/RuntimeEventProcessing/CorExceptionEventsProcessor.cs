@@ -509,12 +509,12 @@ namespace Mono.Debugging.Win32.RuntimeEventProcessing
       return myActiveExceptionsByThread.GetValueSafe(thread)?.Exception ?? thread.GetCurrentException();
     }
 
-    private void OnFrameIPChanged(FrameIPChangeArg obj)
+    private void OnFrameIPChanged(FrameIPChangeArg frameIPChange)
     {
       myLogger.Trace("Invalidate exception for thread, because frame ip changed");
       // Moving the IP leaves the recorded throw position stale, so the pinned exception is
       // released.
-      InvalidateActiveExceptionForThread(obj.Thread);
+      InvalidateActiveExceptionForThread(frameIPChange.Thread);
     }
 
     private void InvalidateActiveExceptionForThread(ICorDebugThread thread)
