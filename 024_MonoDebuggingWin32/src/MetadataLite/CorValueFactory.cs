@@ -175,13 +175,12 @@ public class CorValueFactory : IValueFactory<ICorValue>
     if (args.Length == 0)
     {
       // args.Length == 0 -> we try to create any instance of this type without calling a constructor.
-      var reifiedType2 = reifiedType.GetClass();
+      var corClass = reifiedType.GetClass();
       var typeParameters = reifiedType.TypeParameters(true);
-      var csthread = stackFrame.CallStack.Thread;
-      var beForAlot = options;
-      var semiRealEval = frameSession.RuntimeInvoke(stackFrame, new CorNewObjectNoConstructorCall(frameSession, reifiedType2, 
-        typeParameters, csthread, beForAlot, stackFrame.CreateEval()), options);
-      return SimpleCorValue.Create(semiRealEval);
+      var thread = stackFrame.CallStack.Thread;
+      var callPresentableResult = frameSession.RuntimeInvoke(stackFrame, new CorNewObjectNoConstructorCall(frameSession, corClass, 
+        typeParameters, thread, options, stackFrame.CreateEval()), options);
+      return SimpleCorValue.Create(callPresentableResult);
     }
 
     // Better to throw an exception than return null (because NRE will be later).
