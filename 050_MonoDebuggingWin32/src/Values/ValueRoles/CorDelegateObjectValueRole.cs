@@ -141,7 +141,7 @@ namespace Mono.Debugging.Win32.Values.ValueRoles
     public DelegateSubscribers.DelegateSourceInfo GetDelegateMethodSymbolsInfo(
       IValueFetchOptions evaluationOptions,
       IDebuggerSession session,
-      ILogger loggern
+      ILogger logger
     )
     {
       // For an async lambda the MoveNext method is used, since that is where its body lives.
