@@ -60,10 +60,10 @@ public class IndexerValueReference<TValue> : ICachedValueReference<TValue> where
     var setter = mySetter ?? throw ValueErrors.ValueError("The indexer has no setter");
     // The setter takes the indices followed by the new value, e.g. indices (i, j) become (i, j,
     // value).
-    var indeceSecond = myIndices.Concat(value).ToArray();
+    var setterArguments = myIndices.Concat(value).ToArray();
     myParent.GetExactPrimaryRole<TValue, IMutableToObjectValueRole<TValue>>(options)
          .ToObject()
-         .CallInstanceMethod(options, setter, indeceSecond);
+         .CallInstanceMethod(options, setter, setterArguments);
     // The cache is dropped after a write, so the next read calls the getter again instead of
     // returning a stale value.
     ResetCache();
