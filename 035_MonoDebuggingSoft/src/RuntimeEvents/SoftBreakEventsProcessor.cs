@@ -27,12 +27,12 @@ namespace Mono.Debugging.Soft.RuntimeEvents
 
     public void HandleBreakEventSet([NotNull] Event @event, [NotNull] ThreadMirror thread)
     {
-      var thread1 = thread.GetDebuggerThread(Session);
+      var debuggerThread = thread.GetDebuggerThread(Session);
       switch (@event)
       {
         case BreakpointEvent breakpointEvent:
           var info = Session.BreakpointsManager.GetBreakEventInfo(breakpointEvent.Request);
-          if (info?.BreakEvent is Breakpoint breakpoint && !BreakEventsUtil.ShouldContinueOnBreakpoint(breakpoint, thread1, info, Session, Logger))
+          if (info?.BreakEvent is Breakpoint breakpoint && !BreakEventsUtil.ShouldContinueOnBreakpoint(breakpoint, debuggerThread, info, Session, Logger))
             Stop(thread, new TargetEventArgs(TargetEventType.TargetStopped));
           else
             Session.Continue();
@@ -48,7 +48,7 @@ namespace Mono.Debugging.Soft.RuntimeEvents
           var userCode = Session.AssemblyFilters == null || exceptionAssembly != null && Session.AssemblyFilters.Any(x => x.Id == exceptionAssembly.Id);
           if (Session.BreakpointsManager.GetBreakEvent(exceptionEvent.Request) is Catchpoint catchpoint)
           {
-            if (!BreakEventsUtil.ShouldContinueOnCatchpoint(catchpoint, userCode, Logger, Session, thread1.CallStack.TopFrame, exceptionEvent.Exception))
+            if (!BreakEventsUtil.ShouldContinueOnCatchpoint(catchpoint, userCode, Logger, Session, debuggerThread.CallStack.TopFrame, exceptionEvent.Exception))
               Stop(thread, new HandledExceptionTargetEventArgs(false, userCode, catchpoint.ExceptionName));
             else
               Session.Continue();
