@@ -141,19 +141,19 @@ namespace Mono.Debugging.Client.AppDomainsInfo
       // lock to a write lock.
       using var __ = ObjectInfoLock.UsingWriteLock();
       // Another thread may have added the key between the two locks.
-      if (ObjectsInfo.TryGetValue(objKey, out var objectInfo1))
-        return objectInfo1.Value;
+      if (ObjectsInfo.TryGetValue(objKey, out var infoItem))
+        return infoItem.Value;
 
       var definition = new LifetimeDefinition(myLifetime);
 
       // Runs under the write lock, blocking every other caller until it returns.
       var value = CreateObjectInfo(definition.Lifetime, obj);
 
-      objectInfo1 = new InfoItem<TObjectInfo>(definition, value);
+      infoItem = new InfoItem<TObjectInfo>(definition, value);
 
-      ObjectsInfo.Add(objKey, objectInfo1);
+      ObjectsInfo.Add(objKey, infoItem);
 
-      return objectInfo1.Value;
+      return infoItem.Value;
     }
 
     [CanBeNull]
