@@ -523,7 +523,7 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
 
         if (isBinaryLogicalOperator)
         {
-          var longValue = (long)Convert.ToInt64(resultOfOperation);
+          var longValue = Convert.ToInt64(resultOfOperation);
           return myContext.CreateEnumRoleResult(leftRole.ReifiedType, longValue);
         }
 
