@@ -19,7 +19,7 @@ namespace Mono.Debugging.Soft.RuntimeEvents
       Session.OnDebuggerOutput(false, $"Thread started: {thread}\n");
       Session.OnTargetEvent(new TargetEventArgs(TargetEventType.ThreadStarted)
       {
-        Thread = (IThread)thread
+        Thread = thread
       });
     }
 
@@ -50,7 +50,7 @@ namespace Mono.Debugging.Soft.RuntimeEvents
       Session.OnDebuggerOutput(false, "Thread finished: " + threadString + "\n");
       Session.OnTargetEvent(new TargetEventArgs(TargetEventType.ThreadStopped)
       {
-        Thread = (IThread)thread
+        Thread = thread
       });
     }
   }

@@ -45,7 +45,7 @@ namespace Mono.Debugging.Soft.Connections.StartArgs.Android
         {
           myLogger.Info($"Attempt {count}");
           outputSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { Blocking = true };
-          outputSocket.Connect(Address, (int)OutputPort);
+          outputSocket.Connect(Address, OutputPort);
           var received = new byte[20];
           // Peek leaves the bytes in the socket, so the ReadLine below still sees the full
           // handshake line.
