@@ -85,32 +85,32 @@ namespace Mono.Debugging.Win32.Utils {
 
     [CanBeNull]
     public static IMetadataMethod FindAsyncStateMachineKickOff([NotNull] IMetadataMethod moveNext) {
-      return FindKickoff(moveNext, (Func<IMetadataMethod, IMetadataClassType>)GetAsyncStateMachineType);
+      return FindKickoff(moveNext, GetAsyncStateMachineType);
     }
     
     [CanBeNull]
     public static IMetadataMethod FindIteratorKickoff([NotNull] IMetadataMethod moveNext) {
-      return FindKickoff(moveNext, (Func<IMetadataMethod, IMetadataClassType>)GetIteratorStateMachineType);
+      return FindKickoff(moveNext, GetIteratorStateMachineType);
     }
     
     [CanBeNull]
     public static IMetadataMethod FindAsyncIteratorKickoff([NotNull] IMetadataMethod moveNext) {
-      return FindKickoff(moveNext, (Func<IMetadataMethod, IMetadataClassType>)GetAsyncIteratorStateMachineType);
+      return FindKickoff(moveNext, GetAsyncIteratorStateMachineType);
     }
     
     [CanBeNull]
     public static IMetadataMethod FindAsyncStateMachineMoveNext([NotNull] IMetadataMethod kickoff) {
-      return FindMoveNext(kickoff, (Func<IMetadataMethod, IMetadataClassType>)GetAsyncStateMachineType, "MoveNext");
+      return FindMoveNext(kickoff, GetAsyncStateMachineType, "MoveNext");
     }
     
     [CanBeNull]
     public static IMetadataMethod FindIteratorMoveNext([NotNull] IMetadataMethod kickoff) {
-      return FindMoveNext(kickoff, (Func<IMetadataMethod, IMetadataClassType>)GetIteratorStateMachineType, "MoveNext");
+      return FindMoveNext(kickoff, GetIteratorStateMachineType, "MoveNext");
     }
     
     [CanBeNull]
     public static IMetadataMethod FindAsyncIteratorMoveNext([NotNull] IMetadataMethod kickoff) {
-      return FindMoveNext(kickoff, (Func<IMetadataMethod, IMetadataClassType>)GetAsyncIteratorStateMachineType, "MoveNext");
+      return FindMoveNext(kickoff, GetAsyncIteratorStateMachineType, "MoveNext");
     }
     
     [CanBeNull]
