@@ -43,7 +43,7 @@ internal sealed class CorNativeFrame : CorFrameBase, ICorNativeFrame
   public override int GetHashCode()
   {
     // Uses the native frame object's hash, in line with Equals, which compares those same objects.
-    return myFrame != null ? ((object)myFrame).GetHashCode() : 0;
+    return myFrame != null ? myFrame.GetHashCode() : 0;
   }
 
   #endregion

@@ -62,7 +62,7 @@ namespace Mono.Debugging.Win32.Values
 
     public bool IsManaged => myFrame.Frame.GetFrameType() == ICorDebugFrameEx.CorFrameType.ILFrame;
 
-    private CorTypeUniverse TypeUniverse => (CorTypeUniverse)mySession.TypeUniverse;
+    private CorTypeUniverse TypeUniverse => mySession.TypeUniverse;
 
     /// <summary>The runtime's generic arguments of the frame: those of the method's class, then those of the method.</summary>
     [NotNull]

@@ -178,7 +178,7 @@ namespace Mono.Debugging.Win32.Steppers.Impl
           // spurious break.
           if (!Equals(thread, mySteppingThread))
           {
-            myLogger.WhenTrace()?.Log("Return value breakpoint was hit on thread {0} but initial stepping thread was {1}. Skipping.", (object)thread.ThreadId, (object)(mySteppingThread?.ThreadId ?? -1L));
+            myLogger.WhenTrace()?.Log("Return value breakpoint was hit on thread {0} but initial stepping thread was {1}. Skipping.", thread.ThreadId, mySteppingThread?.ThreadId ?? -1L);
             mySession.ThreadsManager.ContinueWithTimeStamp();
             return true;
           }

@@ -197,8 +197,8 @@ namespace Mono.Debugging.Win32.Values.ValueRoles
       
       return new DelegateSubscribers.DelegateSourceInfo(
         DebugPathsUtils.ResolveUserPathOrConvertUrl(symbolDocument.Url).Path,
-        (int)methodCoords.StartLine,
-        (int)methodCoords.StartColumn
+        methodCoords.StartLine,
+        methodCoords.StartColumn
         );
     }
     
