@@ -53,7 +53,7 @@ namespace Mono.Debugging.Backend.CallStacks
 
         public override IEnumerable<IValueReference<TValue>> GetLocalVariablesReferences([NotNull] IStackFrame<TFrame> frame, [NotNull] IPresentationOptions options)
         {
-            var method = ((IFramePhysicalAdapter) frame.PhysicalAdapter).Method;
+            var method = frame.PhysicalAdapter.Method;
             var physicalAdapter = (IFramePhysicalAdapter<TValue>) frame.PhysicalAdapter;
             var variables = physicalAdapter.GetLocalVariables();
 
