@@ -125,7 +125,7 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
         /// <summary>The type object of a type handle (ldtoken's value): typeof(T).</summary>
         public static TypeObjectStackValue Type_GetTypeFromHandle(MethodHooks hooks, MethodInstantiation m, TypeObjectStackValue handle) =>
           new(handle.MetadataTypeValue, hooks.Interpreter.KnownTypesProvider.GetKnownType("System.RuntimeType")
-                                        ?? (IMetadataType)m.MethodSpecification.Method.ReturnValue.Type);
+                                        ?? m.MethodSpecification.Method.ReturnValue.Type);
       }
 
       private sealed class HookEntry

@@ -545,7 +545,7 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
         var specification = myMetadata.GetMethodFromToken((MetadataToken)operand, myMethod.MethodSpecification.Method)
                             ?? throw new InterpreterException($"The interpreter cannot find the method {operand} called from {myMethod}");
         return new MethodSpecification(specification.Method,
-          (IMetadataClassType)specification.OwnerType.SubstituteGenericArguments(myMethod),
+          specification.OwnerType.SubstituteGenericArguments(myMethod),
           specification.Arguments.Select(argument => argument.SubstituteGenericArguments(myMethod)).ToArray());
       }
 
@@ -553,7 +553,7 @@ namespace Mono.Debugging.Evaluation.NewGen.VirtualExecution
       {
         var specification = myMetadata.GetFieldFromToken((MetadataToken)operand, myMethod.MethodSpecification.Method)
                             ?? throw new InterpreterException($"The interpreter cannot find the field {operand} used in {myMethod}");
-        return new FieldSpecification(specification.Field, (IMetadataClassType)specification.OwnerType.SubstituteGenericArguments(myMethod));
+        return new FieldSpecification(specification.Field, specification.OwnerType.SubstituteGenericArguments(myMethod));
       }
 
       private IMetadataType ResolveType(object operand) =>
