@@ -374,7 +374,7 @@ internal static class HoistedValuesExtractor
         return objectValueRole;
 
       case IPointerLikeValueRole<TValue> pointerLikeValueRole:
-        return ((IValueReference<TValue>)pointerLikeValueRole.UnderlyingValueReference).AsObjectSafe(options);
+        return pointerLikeValueRole.UnderlyingValueReference.AsObjectSafe(options);
 
       default:
         return null;
