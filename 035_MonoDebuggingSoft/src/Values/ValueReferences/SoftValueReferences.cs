@@ -24,7 +24,7 @@ namespace Mono.Debugging.Soft.Values.ValueReferences
 
     [NotNull] protected IStackFrame<StackFrame> Frame { get; }
 
-    public IDebuggerHierarchyObject Parent => Frame as IDebuggerHierarchyObject;
+    public IDebuggerHierarchyObject Parent => Frame;
 
     public abstract IMetadataTypeLite DeclaredType { get; }
 
