@@ -462,7 +462,7 @@ namespace Mono.Debugging.Win32.Steppers.Impl
             ppBreakpoint.Activate(true);
             // calli has no method token operand, so its target is recorded as 0. Later name
             // lookups for it depend on what ReturnValueBreakpoint does with a zero token.
-            var callTarget = instruction.Code.Value == OpcodeValue.Call || instruction.Code.Value == OpcodeValue.Callvirt ? (uint)((MetadataToken)instruction.Operand).Value : 0U;
+            var callTarget = instruction.Code.Value == OpcodeValue.Call || instruction.Code.Value == OpcodeValue.Callvirt ? ((MetadataToken)instruction.Operand).Value : 0U;
             myReturnValueBreakpoints.Add(new ReturnValueBreakpoint(ppBreakpoint, (uint)instruction.Offset, callTarget, function));
           }
 
