@@ -127,8 +127,7 @@ namespace Mono.Debugging.HotReload
         var assemblyBytes = fsp.ReadAllBytes();
         var symbolBytes = TryReadSymbols();
 
-        var loadAssemblyResult = LoadAssemblyWithDiagnostics(stackFrame, assemblyBytes, symbolBytes);
-        return loadAssemblyResult;
+        return LoadAssemblyWithDiagnostics(stackFrame, assemblyBytes, symbolBytes);
       }
       catch (Exception e)
       {

@@ -216,8 +216,7 @@ namespace Mono.Debugging.Marshallable
         }
 
         TValue[] arguments = Arguments.Select(arg => arg.Marshal(frame, options)).ToArray();
-        TValue result = myReifiedType.CallStaticMethod(frame, options, method, arguments);
-        return result;
+        return myReifiedType.CallStaticMethod(frame, options, method, arguments);
       }
     }
   }

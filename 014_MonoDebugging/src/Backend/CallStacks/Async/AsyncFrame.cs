@@ -38,8 +38,7 @@ namespace Mono.Debugging.Backend.CallStacks.Async
         // values are TValue.
         var thisReference = ((IFramePhysicalAdapter<TValue>)frame.PhysicalAdapter).GetThis();
 
-        var result = thisReference?.AsStateMachineSafe<TValue>(evaluationOptions);
-        return result;
+        return thisReference?.AsStateMachineSafe<TValue>(evaluationOptions);
       }
       catch (Exception e)
       {

@@ -828,8 +828,7 @@ namespace Mono.Debugging.Evaluation.TreeVisitor
       }
       else
       {
-        var rightResult = conditionalExpression.WhenNotNull.AcceptVisitorIfNeeded(this);
-        return rightResult;
+        return conditionalExpression.WhenNotNull.AcceptVisitorIfNeeded(this);
       }
     }
 
