@@ -48,8 +48,7 @@ namespace Mono.Debugging.Win32.Metadata
         return null;
       }
 
-      var metadataMethod = metadataAssemblyInternals.GetMethodFromToken(methodToken)?.Method;
-      return metadataMethod;
+      return metadataAssemblyInternals.GetMethodFromToken(methodToken)?.Method;
     }
 
     public ISet<IManagedImport> GetAvailableImports(IStackFrame stackFrame)
