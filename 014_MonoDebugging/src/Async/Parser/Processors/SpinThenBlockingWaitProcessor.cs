@@ -56,9 +56,9 @@ namespace Mono.Debugging.Async.Parser.Processors
     /// </summary>
     private sealed class SetOnInvokeMresInvokeProcessor : IAsyncFramesProcessor<ContinuationFrame<TValue, TStackFrame>, TValue, TStackFrame>
     {
-      private readonly IStackFrameInternal doh;
+      private readonly IStackFrameInternal spinThenBlockingWaitFrame;
 
-      public SetOnInvokeMresInvokeProcessor([NotNull] IStackFrameInternal spinThenBlockingWaitFrame) { this.doh = spinThenBlockingWaitFrame; }
+      public SetOnInvokeMresInvokeProcessor([NotNull] IStackFrameInternal spinThenBlockingWaitFrame) { this.spinThenBlockingWaitFrame = spinThenBlockingWaitFrame; }
       public bool Matches(IAsyncFramesClassifier classifier, IStackFrame<TStackFrame> frame)
         => classifier.IsSetOnInvokeMresInvoke(frame);
 
@@ -69,7 +69,7 @@ namespace Mono.Debugging.Async.Parser.Processors
         var prev = context.TryGetFrame(frame.Index - 1);
         return prev == null
                  ? (ContinuationFrame<TValue, TStackFrame>)new NoContinuationFrame<TValue, TStackFrame>(frame)
-                 : new ActionContinuationFrame<TValue, TStackFrame>((IStackFrame<TStackFrame>)doh, prev, null, null, context);
+                 : new ActionContinuationFrame<TValue, TStackFrame>((IStackFrame<TStackFrame>)spinThenBlockingWaitFrame, prev, null, null, context);
       }
 
       /// <summary>
