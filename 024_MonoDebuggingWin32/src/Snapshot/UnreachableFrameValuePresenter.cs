@@ -28,9 +28,9 @@ namespace Mono.Debugging.Win32.Snapshot
     /// </summary>
     public int Priority => 0;
 
-    public bool IsApplicable(IValueRole param, IMetadataTypeLite param2, IPresentationOptions param3, IUserDataHolder param4)
+    public bool IsApplicable(IValueRole role, IMetadataTypeLite instanceType, IPresentationOptions options, IUserDataHolder dataHolder)
     {
-      return param is UnreachableFrameValueRole;
+      return role is UnreachableFrameValueRole;
     }
   }
 }
