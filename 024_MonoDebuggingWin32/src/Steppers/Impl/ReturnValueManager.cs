@@ -619,12 +619,12 @@ namespace Mono.Debugging.Win32.Steppers.Impl
 
       public IReadOnlyList<ExpressionCallSite> TryGetExpressionList(IManagedSequencePoint sequencePoint)
       {
-        var str = sequencePoint.Document.Url.ResolveUserPathOrConvertUrl().Path;
+        var path = sequencePoint.Document.Url.ResolveUserPathOrConvertUrl().Path;
         var startLine = sequencePoint.StartLine;
         var startCol = sequencePoint.StartColumn;
         var endLine = sequencePoint.EndLine;
         var endCol = sequencePoint.EndColumn;
-        var otherKey = new Entry(str, startLine, startCol, endLine, endCol);
+        var otherKey = new Entry(path, startLine, startCol, endLine, endCol);
         return TryGetExpressionList(otherKey);
       }
 
