@@ -358,22 +358,22 @@ namespace Mono.Debugging.Win32.Steppers.Impl
 
       foreach (CorModuleInfo module in modules)
       {
-        IMetadataAssembly? mmodule =
+        IMetadataAssembly? moduleAssembly =
           module.Metadata?.MetadataAssembly; // Checked for null
 
-        if (mmodule != null)
+        if (moduleAssembly != null)
         {
-          if (assembly == mmodule)
+          if (assembly == moduleAssembly)
           {
             return module;
           }
 
-          if (assembly.Id == mmodule.Id)
+          if (assembly.Id == moduleAssembly.Id)
           {
             candidateByID = module;
           }
 
-          if (assembly.Id.Mvid == mmodule.Id.Mvid)
+          if (assembly.Id.Mvid == moduleAssembly.Id.Mvid)
           {
             candidateByMvid = module;
           }
