@@ -29,11 +29,11 @@ namespace DPA.Core.DataCollector.Dal.V2.ProfilerSessionDataProvider
 				case EventId.SessionInterrupted:
 				{
 					// The process-name limit subtracts the session name, its one-byte terminator
-					// and the four-byte process id, so "abc" leaves num - 8 bytes.
-					int num = contentReader.ReadSize();
-					string sessionName = contentReader.ReadAnsiStringUntilNullOrEnd(num);
+					// and the four-byte process id, so "abc" leaves payloadSize - 8 bytes.
+					int payloadSize = contentReader.ReadSize();
+					string sessionName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize);
 					uint processId = contentReader.ReadUnaligned<uint>();
-					string processName = contentReader.ReadAnsiStringUntilNullOrEnd(num - (sessionName.Length + 1) - 4);
+					string processName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - (sessionName.Length + 1) - 4);
 					buffer.SessionInterruptedId2 = new SessionInterruptedId2
 					{
 						SessionName = sessionName,
@@ -46,16 +46,16 @@ namespace DPA.Core.DataCollector.Dal.V2.ProfilerSessionDataProvider
 				{
 					// Same layout as SessionInterrupted, followed by a four-byte reason that the
 					// size limit on the process name does not account for.
-					int num2 = contentReader.ReadSize();
-					string sessionName2 = contentReader.ReadAnsiStringUntilNullOrEnd(num2);
-					uint processId2 = contentReader.ReadUnaligned<uint>();
-					string processName2 = contentReader.ReadAnsiStringUntilNullOrEnd(num2 - (sessionName2.Length + 1) - 4);
+					int payloadSize = contentReader.ReadSize();
+					string sessionName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize);
+					uint processId = contentReader.ReadUnaligned<uint>();
+					string processName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - (sessionName.Length + 1) - 4);
 					uint interruptReason = contentReader.ReadUnaligned<uint>();
 					buffer.SessionInterruptedId13V1 = new SessionInterruptedId13V1
 					{
-						SessionName = sessionName2,
-						ProcessId = processId2,
-						ProcessName = processName2,
+						SessionName = sessionName,
+						ProcessId = processId,
+						ProcessName = processName,
 						InterruptReason = interruptReason
 					};
 					break;
@@ -71,9 +71,9 @@ namespace DPA.Core.DataCollector.Dal.V2.ProfilerSessionDataProvider
 					break;
 				case EventId.ThreadName:
 				{
-					int num3 = contentReader.ReadSize();
+					int payloadSize = contentReader.ReadSize();
 					// The thread name is UTF-16, unlike the ANSI strings in the other events here.
-					string name = contentReader.ReadUnicodeStringUntilNullOrEnd(num3);
+					string name = contentReader.ReadUnicodeStringUntilNullOrEnd(payloadSize);
 					buffer.ThreadNameId5 = new ThreadNameId5
 					{
 						Name = name
@@ -85,11 +85,11 @@ namespace DPA.Core.DataCollector.Dal.V2.ProfilerSessionDataProvider
 					break;
 				case EventId.LogReport:
 				{
-					int num4 = contentReader.ReadSize();
+					int payloadSize = contentReader.ReadSize();
 					// The one-byte severity comes before the message, which is why the message
-					// limit is num4 - 1.
+					// limit is payloadSize - 1.
 					LogSeverity severity = (LogSeverity)contentReader.ReadUnaligned<byte>();
-					string message = contentReader.ReadAnsiStringUntilNullOrEnd(num4 - 1);
+					string message = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - 1);
 					buffer.LogReportId7 = new LogReportId7
 					{
 						Severity = severity,
@@ -99,70 +99,70 @@ namespace DPA.Core.DataCollector.Dal.V2.ProfilerSessionDataProvider
 				}
 				case EventId.LogReport_6V1:
 				{
-					int num5 = contentReader.ReadSize();
-					LogSeverity severity2 = (LogSeverity)contentReader.ReadUnaligned<byte>();
-					string message2 = contentReader.ReadAnsiStringUntilNullOrEnd(num5 - 1);
+					int payloadSize = contentReader.ReadSize();
+					LogSeverity severity = (LogSeverity)contentReader.ReadUnaligned<byte>();
+					string message = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - 1);
 					// The error code follows the message, so the message must end with its
 					// terminator or it would run into these four bytes.
 					uint errorCode = contentReader.ReadUnaligned<uint>();
 					buffer.LogReportId14V1 = new LogReportId14V1
 					{
-						Severity = severity2,
-						Message = message2,
+						Severity = severity,
+						Message = message,
 						ErrorCode = errorCode
 					};
 					break;
 				}
 				case EventId.LostEventsBegin:
 				{
-					int num6 = contentReader.ReadSize();
-					// The eight-byte counter comes first; the session name is then limited to num6
-					// - 8 bytes, and the eight-byte tick follows it.
+					int payloadSize = contentReader.ReadSize();
+					// The eight-byte counter comes first; the session name is then limited to
+					// payloadSize - 8 bytes, and the eight-byte tick follows it.
 					ulong number = contentReader.ReadUnaligned<ulong>();
-					string sessionName3 = contentReader.ReadAnsiStringUntilNullOrEnd(num6 - 8);
+					string sessionName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - 8);
 					ulong tick = contentReader.ReadUnaligned<ulong>();
 					buffer.LostEventsBeginId8 = new LostEventsBeginId8
 					{
 						Number = number,
-						SessionName = sessionName3,
+						SessionName = sessionName,
 						Tick = tick
 					};
 					break;
 				}
 				case EventId.LostEventsEnd:
 				{
-					int num7 = contentReader.ReadSize();
-					ulong number2 = contentReader.ReadUnaligned<ulong>();
-					string sessionName4 = contentReader.ReadAnsiStringUntilNullOrEnd(num7 - 8);
-					ulong tick2 = contentReader.ReadUnaligned<ulong>();
+					int payloadSize = contentReader.ReadSize();
+					ulong number = contentReader.ReadUnaligned<ulong>();
+					string sessionName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - 8);
+					ulong tick = contentReader.ReadUnaligned<ulong>();
 					buffer.LostEventsEndId9 = new LostEventsEndId9
 					{
-						Number = number2,
-						SessionName = sessionName4,
-						Tick = tick2
+						Number = number,
+						SessionName = sessionName,
+						Tick = tick
 					};
 					break;
 				}
 				case EventId.ProviderInUse:
 				{
-					int num8 = contentReader.ReadSize();
+					int payloadSize = contentReader.ReadSize();
 					// ANSI strings take one byte per character plus a terminator, so offset grows
 					// by Length + 1, and by 4 for the process id.
 					int offset = 0;
-					string providerName = contentReader.ReadAnsiStringUntilNullOrEnd(num8 - offset);
+					string providerName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - offset);
 					offset += providerName.Length + 1;
-					uint processId3 = contentReader.ReadUnaligned<uint>();
+					uint processId = contentReader.ReadUnaligned<uint>();
 					offset += 4;
-					string sessionName5 = contentReader.ReadAnsiStringUntilNullOrEnd(num8 - offset);
-					offset += sessionName5.Length + 1;
-					string processName3 = contentReader.ReadAnsiStringUntilNullOrEnd(num8 - offset);
-					offset += processName3.Length + 1;
+					string sessionName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - offset);
+					offset += sessionName.Length + 1;
+					string processName = contentReader.ReadAnsiStringUntilNullOrEnd(payloadSize - offset);
+					offset += processName.Length + 1;
 					buffer.ProviderInUseId10 = new ProviderInUseId10
 					{
 						ProviderName = providerName,
-						ProcessId = processId3,
-						SessionName = sessionName5,
-						ProcessName = processName3
+						ProcessId = processId,
+						SessionName = sessionName,
+						ProcessName = processName
 					};
 					break;
 				}
