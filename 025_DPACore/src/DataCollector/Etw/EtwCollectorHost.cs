@@ -38,16 +38,16 @@ namespace DPA.Core.DataCollector.Etw
       myLogsCollector = logsCollector;
       // The log mask stays unset unless TRACE logging is on; then no LoggerMaskParam is passed to
       // the collector.
-      EtwCollectorLogMask? nullable = new EtwCollectorLogMask?();
+      EtwCollectorLogMask? logMask = new EtwCollectorLogMask?();
       if (ourLogger.IsEnabled(LoggingLevel.TRACE))
-        nullable = new EtwCollectorLogMask?(EtwCollectorLogMask.jet_collector_reset_on_ack);
-      ourLogger.Trace<ProcessElevatorApi.HostLaunchMode, EtwCollectorLogMask?>("Starting {0} with logmask: {1}", collectorHostMode, nullable);
+        logMask = new EtwCollectorLogMask?(EtwCollectorLogMask.jet_collector_reset_on_ack);
+      ourLogger.Trace<ProcessElevatorApi.HostLaunchMode, EtwCollectorLogMask?>("Starting {0} with logmask: {1}", collectorHostMode, logMask);
       var etwFilesList = EtwFiles.GetDpaFiles(JetRuntimeId.ProcessRuntimeId, JetRuntimeId.OSRuntimeId, false, false);
       var errors = new List<Tuple<string, uint>>();
       // First throws if the file list has no elevator or host entry, so construction fails before
       // anything is started.
-      var tuple1 = etwFilesList.First(fileInfo => fileInfo.Item3 == EtwFiles.Marker.Elevator);
-      var tuple2 = etwFilesList.First(fileInfo => fileInfo.Item3 == EtwFiles.Marker.Host);
+      var elevatorFile = etwFilesList.First(fileInfo => fileInfo.Item3 == EtwFiles.Marker.Elevator);
+      var collectorFile = etwFilesList.First(fileInfo => fileInfo.Item3 == EtwFiles.Marker.Host);
       // Registered before the elevator is created so its log files are picked up even if creation
       // reports errors below.
       if (!logDir.IsEmpty && logsCollector != null)
@@ -56,13 +56,13 @@ namespace DPA.Core.DataCollector.Etw
       // list and rethrown together.
       myProcessElevatorApi = ProcessElevatorApi.Create(
         lifetime, (message, code) => errors.Add(Tuple.Create(message, code)), true, collectorHostMode, default(ProcessElevatorApi.HostDeleteOptions), tryWaitHostExit,
-        tuple1.Item1 / tuple1.Item2, null, logDir);
+        elevatorFile.Item1 / elevatorFile.Item2, null, logDir);
       if (errors.Any())
         throw new AggregateException(errors.Select(error => new ApplicationException(error.ToString())));
-      myCollectorProcessPath = (FileSystemPath) (tuple2.Item1 / tuple2.Item2);
+      myCollectorProcessPath = (FileSystemPath) (collectorFile.Item1 / collectorFile.Item2);
       myCollectorParams = new List<ICollectorParam>();
-      if (nullable.HasValue)
-        myCollectorParams.Add(new LoggerMaskParam(nullable.Value));
+      if (logMask.HasValue)
+        myCollectorParams.Add(new LoggerMaskParam(logMask.Value));
     }
 
     /// <summary>
