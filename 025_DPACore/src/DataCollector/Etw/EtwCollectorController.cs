@@ -134,7 +134,7 @@ namespace DPA.Core.DataCollector.Etw
 
       // The handle is passed together with this process id so the collector host can find the
       // handle in its owner process.
-      CreateProcessSession(lifetime, (int) Process.GetCurrentProcess().Id, (int) streamingFileHandle.DangerousGetHandle());
+      CreateProcessSession(lifetime, Process.GetCurrentProcess().Id, (int) streamingFileHandle.DangerousGetHandle());
     }
 
     public void CreateProcessSession(Lifetime lifetime, int handleOwnerPid, int handle)

@@ -51,7 +51,7 @@ namespace DPA.Core.DataCollector.Etw
       // Registered before the elevator is created so its log files are picked up even if creation
       // reports errors below.
       if (!logDir.IsEmpty && logsCollector != null)
-        logsCollector.RegisterLogFilesByMask(new FilesByMask(logDir, String.Format("JetBrains.Process.Elevator*{0}.log", (object) Process.GetCurrentProcess().Id)));
+        logsCollector.RegisterLogFilesByMask(new FilesByMask(logDir, String.Format("JetBrains.Process.Elevator*{0}.log", Process.GetCurrentProcess().Id)));
       // Creation errors arrive through the callback, not as exceptions, so they are gathered in a
       // list and rethrown together.
       myProcessElevatorApi = ProcessElevatorApi.Create(
@@ -59,7 +59,7 @@ namespace DPA.Core.DataCollector.Etw
         elevatorFile.Item1 / elevatorFile.Item2, null, logDir);
       if (errors.Any())
         throw new AggregateException(errors.Select(error => new ApplicationException(error.ToString())));
-      myCollectorProcessPath = (FileSystemPath) (collectorFile.Item1 / collectorFile.Item2);
+      myCollectorProcessPath = collectorFile.Item1 / collectorFile.Item2;
       myCollectorParams = new List<ICollectorParam>();
       if (logMask.HasValue)
         myCollectorParams.Add(new LoggerMaskParam(logMask.Value));
