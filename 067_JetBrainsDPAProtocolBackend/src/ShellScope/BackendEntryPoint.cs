@@ -78,8 +78,7 @@ namespace JetBrains.DPA.Protocol.Backend.ShellScope
           scopeLifetime =>
           {
             var configurator = new BackendControllerScopeConfigurator(dpaProtocolSolution);
-            var result = Task.FromResult(new global::DPA.Core.Assembler.ControllerScope(scopeLifetime, scheduler, configurator, backendShellScope.Builder));
-            return result;
+            return Task.FromResult(new global::DPA.Core.Assembler.ControllerScope(scopeLifetime, scheduler, configurator, backendShellScope.Builder));
           });
 
         // A null scope means creation did not complete, so no DPA or monitoring scopes are
