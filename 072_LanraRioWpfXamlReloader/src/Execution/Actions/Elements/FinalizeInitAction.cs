@@ -15,8 +15,8 @@ internal record FinalizeInitAction(ElementKey Key) : IReloadAction
     {
         // The cast throws if the stored element does not implement ISupportInitialize, so only
         // elements that support initialization may be finalized.
-        var obj = context.Live.GetValue<ElementKey, DependencyObject>(Key);
+        var element = context.Live.GetValue<ElementKey, DependencyObject>(Key);
 
-        ((ISupportInitialize)obj).EndInit();
+        ((ISupportInitialize)element).EndInit();
     }
 }
