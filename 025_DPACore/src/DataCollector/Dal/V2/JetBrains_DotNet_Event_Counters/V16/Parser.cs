@@ -25,29 +25,29 @@ namespace DPA.Core.DataCollector.Dal.V2.JetBrains_DotNet_Event_Counters.V16
       {
         // The payload size in bytes bounds each string read, so a missing terminator cannot read
         // past this record.
-        int totalSize1 = contentReader.ReadSize();
-        int currentOffset1 = 0;
+        int totalSize = contentReader.ReadSize();
+        int currentOffset = 0;
 
-        string providerName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize1 - currentOffset1);
+        string providerName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
         // This counts UTF-16 units plus the null terminator at two bytes each; for example, "cpu"
         // advances by (3 + 1) * 2 = 8.
-        currentOffset1 += (providerName.Length + 1) * 2;
+        currentOffset += (providerName.Length + 1) * 2;
 
-        string name = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize1 - currentOffset1);
-        currentOffset1 += (name.Length + 1) * 2;
+        string name = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (name.Length + 1) * 2;
 
-        string displayName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize1 - currentOffset1);
-        currentOffset1 += (displayName.Length + 1) * 2;
+        string displayName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (displayName.Length + 1) * 2;
 
-        string displayUnits = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize1 - currentOffset1);
-        currentOffset1 += (displayUnits.Length + 1) * 2;
+        string displayUnits = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (displayUnits.Length + 1) * 2;
 
         // The two doubles follow the four strings directly, with no padding, hence ReadUnaligned.
         double increment = contentReader.ReadUnaligned<double>();
-        currentOffset1 += 8;
+        currentOffset += 8;
 
         double intervalSec = contentReader.ReadUnaligned<double>();
-        currentOffset1 += 8;
+        currentOffset += 8;
 
         // The record is built only after every field is read, so a failing read leaves
         // SumCounterId1 unchanged.
@@ -65,26 +65,26 @@ namespace DPA.Core.DataCollector.Dal.V2.JetBrains_DotNet_Event_Counters.V16
       case (EventId) 2:
       {
         // This is the same layout as event 1, with the mean in place of the increment.
-        int totalSize2 = contentReader.ReadSize();
-        int currentOffset2 = 0;
+        int totalSize = contentReader.ReadSize();
+        int currentOffset = 0;
 
-        string providerName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize2 - currentOffset2);
-        currentOffset2 += (providerName.Length + 1) * 2;
+        string providerName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (providerName.Length + 1) * 2;
 
-        string name = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize2 - currentOffset2);
-        currentOffset2 += (name.Length + 1) * 2;
+        string name = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (name.Length + 1) * 2;
 
-        string displayName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize2 - currentOffset2);
-        currentOffset2 += (displayName.Length + 1) * 2;
+        string displayName = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (displayName.Length + 1) * 2;
 
-        string displayUnits = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize2 - currentOffset2);
-        currentOffset2 += (displayUnits.Length + 1) * 2;
+        string displayUnits = contentReader.ReadUnicodeStringUntilNullOrEnd(totalSize - currentOffset);
+        currentOffset += (displayUnits.Length + 1) * 2;
 
         double mean = contentReader.ReadUnaligned<double>();
-        currentOffset2 += 8;
+        currentOffset += 8;
 
         double intervalSec = contentReader.ReadUnaligned<double>();
-        currentOffset2 += 8;
+        currentOffset += 8;
 
         // A failing read leaves MeanCounterId2 unchanged.
         buffer.MeanCounterId2 = new MeanCounterId2
