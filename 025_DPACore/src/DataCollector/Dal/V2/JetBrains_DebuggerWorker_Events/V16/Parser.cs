@@ -14,7 +14,7 @@ namespace DPA.Core.DataCollector.Dal.V2.JetBrains_DebuggerWorker_Events.V16
 
       switch (buffer.EventId)
       {
-      case (EventId) 0:
+      case EventId.StackWalk:
         buffer.StackWalk = contentReader.ReadUnaligned<StackWalk>();
         return;
       case (EventId) 1:

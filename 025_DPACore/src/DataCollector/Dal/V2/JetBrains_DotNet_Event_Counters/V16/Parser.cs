@@ -18,7 +18,7 @@ namespace DPA.Core.DataCollector.Dal.V2.JetBrains_DotNet_Event_Counters.V16
 
       switch (buffer.EventId)
       {
-      case (EventId) 0:
+      case EventId.StackWalk:
         buffer.StackWalk = contentReader.ReadUnaligned<StackWalk>();
         return;
       case (EventId) 1:
