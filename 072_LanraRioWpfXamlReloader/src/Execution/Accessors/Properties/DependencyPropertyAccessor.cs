@@ -88,11 +88,11 @@ internal readonly struct DependencyPropertyAccessor(DependencyObject target, Dep
     }
 
     // Resolve SourceResourceKey from resources and assign
-    if (bindingInfo is { SourceResourceKey: { } sourceKey, Binding: System.Windows.Data.Binding binding2 }) {
+    if (bindingInfo is { SourceResourceKey: { } sourceKey, Binding: System.Windows.Data.Binding sourcedBinding }) {
       var source = resourceLookupTarget.TryFindResource(sourceKey);
       // A missing source resource leaves the binding's source unchanged instead of clearing it.
       if (source != null) {
-        binding2.Source = source;
+        sourcedBinding.Source = source;
       }
     }
 
