@@ -36,7 +36,7 @@ public class UiFreezeProvider
       {
         // Cheap pre-check: if the raw delay is already below the threshold, the break time cannot
         // lift it over.
-        if ((long)x.Event.DelayTimeMs < thresholdMs)
+        if (x.Event.DelayTimeMs < thresholdMs)
           return;
         // Converts the delay to ticks to find the window [Timestamp - delay, Timestamp] and
         // measure the break time inside it.
@@ -47,7 +47,7 @@ public class UiFreezeProvider
         // Clamped at zero. For example, a delay of 500 ms with 300 ms at a break leaves 200 ms.
         var noBreakTimeMs = delayTimeMs >= x.Event.DelayTimeMs ? 0 : (int)(x.Event.DelayTimeMs - delayTimeMs);
         var delayTimeMsWithoutBreakTime = (uint)noBreakTimeMs;
-        if ((long)delayTimeMsWithoutBreakTime < thresholdMs)
+        if (delayTimeMsWithoutBreakTime < thresholdMs)
           return;
         var time = sessionTickCalculator.ToDateTime(x.Timestamp);
         if (existingIssues is null)
