@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using DPA.Core.DataCollector;
@@ -161,11 +163,16 @@ namespace DPA.Tests
       // The backend attaches to the process with the runtime's own debugging library, which is
       // loaded into the backend: it runs as its own process, as the IDE starts it.
       StartBackend(inThisProcess: false);
-      // A .NET process that waits: the backend itself, waiting for an IDE that is not there.
+      // A .NET process that waits: the backend itself, connected to an IDE that says nothing. It is
+      // asked once it has connected, its runtime started: the runtime's debugging library reads a
+      // starting runtime unguarded, and a read of one that is not yet up can crash the backend.
       var backendDll = typeof(JetBrains.DPA.Protocol.Backend.Program).Assembly.Location;
-      using var process = Process.Start(new ProcessStartInfo("dotnet", new[] { backendDll, "1" }) { RedirectStandardError = true });
+      var silentIde = new TcpListener(IPAddress.Loopback, 0);
+      silentIde.Start();
+      using var process = Process.Start(new ProcessStartInfo("dotnet", new[] { backendDll, ((IPEndPoint)silentIde.LocalEndpoint).Port.ToString() }) { RedirectStandardError = true });
       try
       {
+        using var connection = silentIde.AcceptTcpClient();
         var result = StartProcess(process.Id);
         // The process is asked until its main thread waits in its dispatcher (it may still be starting).
         var collect = (IRdCall<long, string>)myMonitoring.CollectStackTraces;
@@ -177,6 +184,7 @@ namespace DPA.Tests
       finally
       {
         process.Kill();
+        silentIde.Stop();
       }
     }
   }
