@@ -81,6 +81,22 @@ public sealed class WorkerTests : IDisposable
     Assert.DoesNotContain("Orphans", projectFile);
   }
 
+  [Fact]
+  public void UpdatesAFileTableWhosePrimaryKeyIsRenamedInPlace()
+  {
+    const string fileTable = "CREATE TABLE [dbo].[Docs] AS FILETABLE WITH (FILETABLE_DIRECTORY = N'Docs', FILETABLE_PRIMARY_KEY_CONSTRAINT_NAME = [{0}]);";
+    Write("Source/dbo/Docs.sql", string.Format(fileTable, "PK_New"));
+    Write("Target/dbo/Docs.sql", string.Format(fileTable, "PK_Old"));
+    using var ide = Started();
+    var comparison = ide.Compare(ide.LoadProject(WriteProject("Source", @"dbo\Docs.sql")), ide.LoadProject(WriteProject("Target", @"dbo\Docs.sql")));
+    var update = ide.UpdateTarget(comparison);
+
+    Assert.Equal(RdSchemaCompareOperationStatus.Success, update.Result.Status);
+    var script = File.ReadAllText(Path.Combine(myFolder, "Target/dbo/Docs.sql"));
+    Assert.Contains("AS FILETABLE", script);
+    Assert.Contains("FILETABLE_PRIMARY_KEY_CONSTRAINT_NAME = [PK_New]", script);
+  }
+
   private WorkerIde Started()
   {
     var ide = new WorkerIde(ourWorkerDll, ourToolsFolder);

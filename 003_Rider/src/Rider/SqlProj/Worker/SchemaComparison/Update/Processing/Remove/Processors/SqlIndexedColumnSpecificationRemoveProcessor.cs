@@ -13,7 +13,7 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Remove.Process
     /// rejected, like FileTable system constraints.
     /// </summary>
     [UsedImplicitly]
-    internal class SqlIndexedColumnSpecificationRemoveProcessor : GeneralRemoveProcessor
+    internal class SqlIndexedColumnSpecificationRemoveProcessor : GeneralRemoveProcessor, IRegisteredRemoveProcessor
     {
         protected override bool DoProcess(
             ProjectUpdateContext context,
@@ -28,10 +28,10 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Update.Processing.Remove.Process
         }
 
         /// <summary>
-        /// Declared with new because the base class already exposes HandlesTypes; this narrows the
-        /// handled types to indexed column specifications.
+        /// Registers this processor for indexed column specifications through the interface; every
+        /// other type keeps the general removal.
         /// </summary>
-        public new IEnumerable<OptionalType> HandlesTypes { get; } = new[]
+        public IEnumerable<OptionalType> HandlesTypes { get; } = new[]
         {
             KnownTypes.Schema.SqlIndexedColumnSpecification
         };
