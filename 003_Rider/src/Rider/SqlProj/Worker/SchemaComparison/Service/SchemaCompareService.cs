@@ -162,8 +162,8 @@ internal class SchemaCompareService
     Action<ProgressEventArgs>? progress = null)
     where TEventArgs : OperationEventArgs
   {
-    // Stays null if the action throws OperationCanceledException or never raises the completion
-    // event, yet the finally block still dereferences it.
+    // Stays null if the action throws or never raises the completion event; the status is then
+    // left as it was.
     TEventArgs? raisedEvent = null;
 
     // Only the last event raised during the action is kept; the completion event is expected to be
@@ -213,7 +213,8 @@ internal class SchemaCompareService
           mySchemaCompareSession.SyncModels(myModel);
           // The SSDT result flags are cast straight to the Rd enum, so the two enums must keep the
           // same underlying values.
-          mySchemaCompareSession.Status.Value = (RdSchemaCompareOperationResultFlags)raisedEvent.ResultFlags;
+          if (raisedEvent != null)
+            mySchemaCompareSession.Status.Value = (RdSchemaCompareOperationResultFlags)raisedEvent.ResultFlags;
         });
     }
 
