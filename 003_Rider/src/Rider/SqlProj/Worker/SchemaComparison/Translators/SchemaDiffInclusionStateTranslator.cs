@@ -9,8 +9,8 @@ namespace Rider.SqlProj.Worker.SchemaComparison.Translators
   public static class SchemaDiffInclusionStateTranslator
   {
     /// <summary>
-    /// Error and Ignore collapse into None, so the front end sees only three explicit states
-    /// besides None.
+    /// PartiallyIncluded and IncludedByDependencyNoChildren collapse into None, so the front end
+    /// sees only three explicit states besides None.
     /// </summary>
     public static RdSchemaCompareDiffInclusionState ToRd(this SchemaDiffInclusionState inclusionState)
     {
