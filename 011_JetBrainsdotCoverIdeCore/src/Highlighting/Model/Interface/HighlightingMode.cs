@@ -1,8 +1,8 @@
 namespace JetBrains.dotCover.Ide.Core.Highlighting.Model.Interface
 {
   /// <summary>
-  /// How the editor shows coverage: line markers only (no statement backgrounds), or statement
-  /// backgrounds only (no line markers).
+  /// How the editor shows coverage: statement backgrounds only (no line markers), or line markers
+  /// only (no statement backgrounds).
   /// </summary>
   public enum HighlightingMode
   {

@@ -81,7 +81,7 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
 
       void Update(CoverageChangedEventArgs args) => myTaskRunner.Run(lifetime, () =>
       {
-        var statements = new Statements(args, info, HighlightingMode.HighlightersOnly);
+        var statements = new Statements(args, info, HighlightingMode.LineBoomarksOnly);
         var context = new ReadActivityContext(contributor, coverageMarkup, contributor.Document, statements, info);
         return myReadActivityRunner.Start(lifetime, new TaskCompletionSource<Missing>(), context, _ => { }, Collect,
           completed =>

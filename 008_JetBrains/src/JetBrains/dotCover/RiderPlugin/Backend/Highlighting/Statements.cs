@@ -35,9 +35,9 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
             }
             else
             {
-                // In this mode all backgrounds go, whatever changed; otherwise only statements
-                // whose ranges moved lose theirs.
-                if (highlightingMode == HighlightingMode.HighlightersOnly)
+                // With line markers only all backgrounds go, whatever changed; otherwise only
+                // statements whose ranges moved lose theirs.
+                if (highlightingMode == HighlightingMode.LineBoomarksOnly)
                 {
                     StatementsToRemoveBackgrounds.AddRange(validDocumentInfo.StatementBackgrounds.Keys);
                 }
@@ -46,7 +46,7 @@ namespace JetBrains.dotCover.RiderPlugin.Backend.Highlighting
                     StatementsToRemoveBackgrounds.AddRange(args.StatementsWithChangedRanges);
                 }
 
-                if (highlightingMode == HighlightingMode.LineBoomarksOnly)
+                if (highlightingMode == HighlightingMode.HighlightersOnly)
                 {
                     StatementsToRemoveLineMarkers.AddRange(validDocumentInfo.StatementLineMarkers.Keys);
                 }
