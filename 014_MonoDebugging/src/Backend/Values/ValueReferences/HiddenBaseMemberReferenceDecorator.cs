@@ -42,7 +42,7 @@ internal class HiddenBaseMemberReferenceDecorator<TValue> : IValueReference<TVal
   public IMetadataEntityLite? Entity => (OriginReference as IMetadataEntityValueReference)?.Entity;
 
   /// <summary>
-  /// The parent is the frame's parent, not the origin's parent.
+  /// The parent is the origin's parent, the object that owns the member.
   /// </summary>
-  public IDebuggerHierarchyObject Parent => OriginatingFrame.Parent;
+  public IDebuggerHierarchyObject Parent => OriginReference.Parent;
 }
