@@ -336,8 +336,8 @@ internal class WpfProvider : HotReloadProviderBase
 
     // Record content only after a successful reload so that a no-op (RD not yet in
     // MergedDictionaries) does not poison the dedup entry — the subsequent Add event can retry.
-    myAppliedContent.Set(obj, content);
     result.EnsureSuccessful();
+    myAppliedContent.Set(obj, content);
   }
 
   [CanBeNull]
