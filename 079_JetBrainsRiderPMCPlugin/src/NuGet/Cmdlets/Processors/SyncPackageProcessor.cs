@@ -79,8 +79,8 @@ namespace JetBrains.Rider.PMC.Plugin.NuGet.Cmdlets.Processors
 
     private async Task SyncPackagesAsync(global::NuGet.Packaging.Core.PackageIdentity packageIdentity)
     {
-      // One try wraps the whole loop: the first failure stops the remaining projects, and projects
-      // already processed keep their changes.
+      // A project that has the package already is reported and the others are still synced; any
+      // other failure stops the remaining projects, and projects already processed keep their changes.
       try
       {
         var args = new CmdletNuGetOperationArgs()
@@ -94,23 +94,26 @@ namespace JetBrains.Rider.PMC.Plugin.NuGet.Cmdlets.Processors
 
         foreach (var project in Context.ProjectsToSync)
         {
-          if (Context.InputData.WhatIf)
+          try
           {
-            var actions = await myNuGetOperationService.PreviewInstallPackageAsync(project, packageIdentity, args);
+            if (Context.InputData.WhatIf)
+            {
+              var actions = await myNuGetOperationService.PreviewInstallPackageAsync(project, packageIdentity, args);
 
-            Session.WriteMessage(Model.PowerShell.RdMessageLevel.Info, "\nProject '" + myNuGetSolutionManager.GetUniqueNameOrName(project) + "':");
+              Session.WriteMessage(Model.PowerShell.RdMessageLevel.Info, "\nProject '" + myNuGetSolutionManager.GetUniqueNameOrName(project) + "':");
 
-            Session.WriteNuGetProjectActions(actions.ToArray());
+              Session.WriteNuGetProjectActions(actions.ToArray());
+            }
+            else
+            {
+              await myNuGetOperationService.InstallPackageAsync(project, packageIdentity, args);
+            }
           }
-          else
+          catch (InvalidOperationException e) when (e.InnerException is PackageAlreadyInstalledException)
           {
-            await myNuGetOperationService.InstallPackageAsync(project, packageIdentity, args);
+            Session.WriteMessage(Model.PowerShell.RdMessageLevel.Info, e.Message);
           }
         }
-      }
-      catch (InvalidOperationException e) when (e.InnerException is PackageAlreadyInstalledException)
-      {
-        Session.WriteMessage(Model.PowerShell.RdMessageLevel.Info, e.Message);
       }
       catch (global::NuGet.Packaging.Signing.SignatureException e)
       {
