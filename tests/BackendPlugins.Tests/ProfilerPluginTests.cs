@@ -130,6 +130,10 @@ public class ProfilerPluginTests
 
     Assert.Equal(DialogBoxCommandId.No, answer);
     Assert.Equal(("Stop profiling?", RdMessageBoxType.YesNo), (shown.Message, shown.Type));
+
+    // Yes/No/Cancel holds the Ok/Cancel bit: its box still offers Yes and No.
+    container.GetComponent<IAlertUser>().Alert("Save the snapshot?", MessageBoxFlags.MB_YESNOCANCEL);
+    Assert.Equal(RdMessageBoxType.YesNoCancel, shown.Type);
   }
 
   // The profilers' sessions in the backend's shell: the plug-in turns on the zones of the sessions

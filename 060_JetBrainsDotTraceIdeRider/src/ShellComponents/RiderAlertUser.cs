@@ -115,16 +115,16 @@ namespace JetBrains.DotTrace.Ide.Rider.ShellComponents
     }
 
     /// <summary>
-    /// Checks Yes/No first, then Ok/Cancel, then Yes/No/Cancel; no flag gives a plain Ok box.
+    /// Checks Yes/No first, then Yes/No/Cancel, then Ok/Cancel; no flag gives a plain Ok box.
     /// </summary>
     private static RdMessageBoxType ConvertType(MessageBoxFlags flags)
     {
       var type = RdMessageBoxType.Ok;
       // HasFlag is a bit test, so a combined value that contains the Yes/No bits is shown as
-      // Yes/No.
+      // Yes/No; Yes/No/Cancel holds the Ok/Cancel bit, so it is tested before Ok/Cancel.
       if (flags.HasFlag(MessageBoxFlags.MB_YESNO)) type = RdMessageBoxType.YesNo;
-      else if (flags.HasFlag(MessageBoxFlags.MB_OKCANCEL)) type = RdMessageBoxType.OkCancel;
       else if (flags.HasFlag(MessageBoxFlags.MB_YESNOCANCEL)) type = RdMessageBoxType.YesNoCancel;
+      else if (flags.HasFlag(MessageBoxFlags.MB_OKCANCEL)) type = RdMessageBoxType.OkCancel;
       return type;
     }
 
@@ -132,8 +132,8 @@ namespace JetBrains.DotTrace.Ide.Rider.ShellComponents
     {
       var type = RdMessageBoxType.Ok;
       if (mButton.HasFlag(MbButton.MB_YESNO)) type = RdMessageBoxType.YesNo;
-      else if (mButton.HasFlag(MbButton.MB_OKCANCEL)) type = RdMessageBoxType.OkCancel;
       else if (mButton.HasFlag(MbButton.MB_YESNOCANCEL)) type = RdMessageBoxType.YesNoCancel;
+      else if (mButton.HasFlag(MbButton.MB_OKCANCEL)) type = RdMessageBoxType.OkCancel;
       return type;
     }
   }
