@@ -5,13 +5,13 @@ using DPA.Core.Model.Id;
 namespace DPA.Core.Storage.Dal
 {
   /// <summary>
-  /// Explicit layout with a fixed Size: the offsets below must stay in step with Size, which is 36
-  /// bytes here (28 + 4 + 4).
+  /// Explicit layout with a fixed Size: the offsets below must stay in step with Size, which is 40
+  /// bytes here (28 + 4 + 8).
   /// </summary>
   [StructLayout(LayoutKind.Explicit, Size = Size)]
   public readonly struct Issue
   {
-    public const int Size = 36;
+    public const int Size = 40;
 
     [FieldOffset(0)]
     public readonly IssueType Type;
@@ -22,8 +22,8 @@ namespace DPA.Core.Storage.Dal
     [FieldOffset(20)]
     public readonly StackTraceId StacktraceId;
     /// <summary>
-    /// The hash and the type name id each take only 4 bytes, so changing the width of either type
-    /// means moving the offsets and changing Size.
+    /// The hash takes 4 bytes and the type name id 8, so changing the width of either type means
+    /// moving the offsets and changing Size.
     /// </summary>
     [FieldOffset(28)]
     public readonly IssueMatcherHash IssueMatcherHash;
