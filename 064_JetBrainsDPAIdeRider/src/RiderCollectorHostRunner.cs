@@ -26,7 +26,7 @@ namespace JetBrains.DPA.Ide.Rider
 
       model.ShowEtwHelp.Advise(lifetime, (Unit _) =>
       {
-        helpSystem.ShowProductHelp(HelpIds.CodeAnalysis.DotMemoryUnitCollectionsCreationReport, "");
+        helpSystem.ShowProductHelp("Dynamic_Program_Analysis", "");
       });
 
       // Mirrors the host running state into the protocol model so the frontend sees every change.
