@@ -17,6 +17,7 @@ using JetBrains.Profiler.ProfilingSessions.ShellComponents.Sessions;
 using JetBrains.Profiler.ProfilingSessions.Util;
 using JetBrains.Rider.Model;
 using JetBrains.Rider.Model.MessageBox;
+using JetBrains.Threading;
 using JetBrains.Util;
 using Xunit;
 
@@ -134,6 +135,12 @@ public class ProfilerPluginTests
     // Yes/No/Cancel holds the Ok/Cancel bit: its box still offers Yes and No.
     container.GetComponent<IAlertUser>().Alert("Save the snapshot?", MessageBoxFlags.MB_YESNOCANCEL);
     Assert.Equal(RdMessageBoxType.YesNoCancel, shown.Type);
+
+    // An alert that does not wait tells the answer to its callback.
+    DialogBoxCommandId? later = null;
+    container.GetComponent<IAlertUser>().AlertAsync("Stop profiling?", MbButton.MB_YESNO, default, r => later = r);
+    Assert.True(SpinWait.SpinUntil(() => { JetDispatcher.PumpMessagesOnce(); return later != null; }, TimeSpan.FromSeconds(30)), "no answer");
+    Assert.Equal(DialogBoxCommandId.No, later);
   }
 
   // The profilers' sessions in the backend's shell: the plug-in turns on the zones of the sessions

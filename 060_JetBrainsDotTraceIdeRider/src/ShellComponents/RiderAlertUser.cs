@@ -76,9 +76,8 @@ namespace JetBrains.DotTrace.Ide.Rider.ShellComponents
         {
           if (resultCallback == null) return;
           var response = ConvertResponse(task.Result);
-          // The callback is invoked asynchronously and EndInvoke is passed as the completion
-          // callback so the async call is finished.
-          resultCallback.BeginInvoke(response, resultCallback.EndInvoke, null);
+          // The callback is invoked asynchronously, on the thread pool.
+          Task.Run(() => resultCallback(response));
         },
         null,
         CancellationToken.None,
@@ -94,7 +93,7 @@ namespace JetBrains.DotTrace.Ide.Rider.ShellComponents
 
           if (task.IsFaulted) myLogger.Error(task.Exception, "Rider dialog request has been failed");
           else myLogger.Error("Rider dialog request has been failed");
-          resultCallback.BeginInvoke(DialogBoxCommandId.Cancel, resultCallback.EndInvoke, null);
+          Task.Run(() => resultCallback(DialogBoxCommandId.Cancel));
         },
         null,
         CancellationToken.None,
