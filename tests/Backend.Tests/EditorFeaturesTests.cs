@@ -193,6 +193,28 @@ public class EditorFeaturesTests
     Assert.Contains(word, second);
   }
 
+  // The grammar checker's target of a proto comment, a markup attribute or markup text reaches the
+  // IDE's editor as a model of its kind of text, with the inspection that suppresses its mistakes.
+  [Fact]
+  public void MakesTheGrammarCheckersTargetsOfProtoCommentsAndMarkup()
+  {
+    using var definition = JetBrains.Lifetimes.Lifetime.Define();
+    var (_, _, solution) = BackendTests.OpenInProcess(definition.Lifetime, Directory.CreateTempSubdirectory("solution").FullName);
+    var creator = solution.GetComponent<JetBrains.Rider.Backend.Features.ReSpeller.Daemon.RiderGrammarMarkHighlighterModelCreator>();
+    string Target(JetBrains.MelbeTra.Features.ReSpeller.Daemon.CheckingContext context)
+    {
+      var ranges = new[] { new GrammarCheckerTextRange(GrammarCheckerRangeType.UseForGrammarCheck, new RdTextRange(0, 4)) };
+      var data = new JetBrains.Rider.Backend.Features.ReSpeller.Daemon.RiderGrammarCheckerData(Array.Empty<JetBrains.MelbeTra.Psi.Tree.ITreeNode>(), ranges, context, JetBrains.DocumentModel.DocumentRange.InvalidRange);
+      var highlighting = new JetBrains.Rider.Backend.Features.ReSpeller.Daemon.RiderRangeToGrammarCheckHighlighting(JetBrains.DocumentModel.DocumentRange.InvalidRange, context, data);
+      var highlighter = new JetBrains.TextControl.DocumentMarkup.DocumentMarkup(null).AddHighlighter(new JetBrains.Util.TextRange(0, 4), highlighting.AttributeId, 0, highlighting);
+      var model = (GrammarCheckerTargetRangeHighlighterModel)creator.CreateModel(1, new RdDocumentVersion(1), highlighter, 0);
+      return $"{model.Data.Type} {model.Data.SeverityId}";
+    }
+    Assert.Equal(new[] { "COMMENT GrammarMistakeInComment", "OTHER GrammarMistakeInMarkupAttribute", "OTHER GrammarMistakeInMarkupText" },
+      new[] { Target(JetBrains.MelbeTra.Features.ReSpeller.Daemon.CheckingContext.ProtoComment), Target(JetBrains.MelbeTra.Features.ReSpeller.Daemon.CheckingContext.MarkupAttribute),
+        Target(JetBrains.MelbeTra.Features.ReSpeller.Daemon.CheckingContext.MarkupText) });
+  }
+
   // The IDE asks the lookup of the current hotspot of a live template being filled in: the live
   // template host looks the variable's macro up among the product's macros (none here) and answers
   // an empty lookup that takes the focus at once.

@@ -73,10 +73,13 @@ namespace JetBrains.Rider.Backend.Features.ReSpeller.Daemon
       switch (context)
       {
         case CheckingContext.Comment:
+        case CheckingContext.ProtoComment:
           return GrammarCheckerTargetType.COMMENT;
         case CheckingContext.StringLiteral:
           return GrammarCheckerTargetType.LITERAL;
         case CheckingContext.General:
+        case CheckingContext.MarkupAttribute:
+        case CheckingContext.MarkupText:
         case CheckingContext.XmlDocOneString:
         case CheckingContext.XmlDocTagBody:
           return GrammarCheckerTargetType.OTHER;
