@@ -136,6 +136,42 @@ public class ProjectModelJobsTests
     Assert.All(created, t => Assert.Equal(projectFile, Entry(t, RunConfigurationTemplateKey.Project)));
   }
 
+  // The gutter mark of a program of one file, where no provider makes templates, offers to create
+  // and run the IDE's file-based program template alone, not its templates of other types.
+  [Fact]
+  public void OffersOnlyTheFileBasedProgramTemplateForAProgramOfOneFile()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "App.csproj"), ConsoleProject);
+    var program = Path.Combine(folder, "Program.cs");
+    File.WriteAllText(program, "System.Console.WriteLine(\"Hi\");");
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var protocol = Ide(lifetime, out var port, out _);
+    var run = new RunConfigurationExecutorDescriptor("Run", "Run");
+    var created = new List<RunConfigurationTemplate>();
+    var solutionModel = new SolutionModel(lifetime, protocol);
+    solutionModel.Solutions.View(lifetime, (_, _, ideSolution) =>
+    {
+      var model = ideSolution.GetRunConfigurationModel();
+      model.CreateAndRun.SetSync(template => { lock (created) created.Add(template); return true; });
+      model.Templates.Value = new[] { "DotNetProject", "DotNetStaticMethod", "RunDotNetFile" }
+        .Select(type => new RunConfigurationTemplate(run, type, new List<string> { "NetCoreApp" }, new List<RunConfigurationTemplateEntry>())).ToList();
+    });
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, folder, port);
+    var host = solution.GetComponent<JetBrains.Rider.Backend.Features.RunConfiguration.RunConfigurationHost>();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => host.AvailableTemplates.Count == 0, TimeSpan.FromSeconds(30));
+    var project = solution.GetAllProjects().Single();
+    var marker = new JetBrains.Rider.Backend.Features.RunMarkers.FileBasedProgramRunMarkerHighlighting(project, JetBrains.Util.VirtualFileSystemPath.Parse(program, JetBrains.Util.InteractionContext.SolutionContext),
+      null, "Run", JetBrains.DocumentModel.DocumentRange.InvalidRange, project.TargetFrameworkIds.Single());
+    var highlighter = new JetBrains.TextControl.DocumentMarkup.DocumentMarkup(null).AddHighlighter(new JetBrains.Util.TextRange(0), "Run", 0, marker);
+
+    var items = new JetBrains.Rider.Backend.Features.RunMarkers.RunMarkerGutterMarkImpls.FileBasedProgramRunMarkerGutterMark().GetBulbMenuItems(highlighter).ToList();
+    Assert.Single(items).Executable.Execute();
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (created) return created.Count == 0; }, TimeSpan.FromSeconds(30));
+    lock (created) Assert.Equal("RunDotNetFile", Assert.Single(created).TypeId);
+  }
+
   // The IDE's side of the protocol with the solution it is told of, once the backend opened the folder.
   internal static (Solution, IScheduler, ISolution) OpenWithIde(Lifetime lifetime, string folder)
   {

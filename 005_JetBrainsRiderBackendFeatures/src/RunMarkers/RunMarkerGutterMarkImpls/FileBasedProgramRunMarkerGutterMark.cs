@@ -86,7 +86,7 @@ namespace JetBrains.Rider.Backend.Features.RunMarkers.RunMarkerGutterMarkImpls
       }
       else
       {
-        foreach (var template in availableTemplates.Where(template =>
+        foreach (var template in availableTemplates.Where(template => template.TypeId == DotNetFileBasedProgramTypeId &&
                    !configurationExistsForExecutor.Contains(template.Executor.Id)))
         {
           foreach (var runnableProject in runnableProjects)
