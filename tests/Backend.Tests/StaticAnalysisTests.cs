@@ -51,4 +51,31 @@ public class StaticAnalysisTests
     Assert.Contains(progress, p => p.Total > 0 && p.Current == p.Total);
     Assert.Equal(new[] { "A.cs", "B.cs" }, progress.Select(p => p.FileName).Where(n => n.EndsWith(".cs")).Distinct().OrderBy(n => n));
   }
+
+  // The IDE announces a scope of one file of the project: the local inspections run over that file
+  // alone, not over every file of the solution.
+  [Fact]
+  public void RunsTheLocalInspectionsOverTheAnnouncedFileAlone()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Lib.csproj"), "<Project Sdk=\"Microsoft.NET.Sdk\"><PropertyGroup><TargetFramework>net10.0</TargetFramework><EnableDefaultCompileItems>false</EnableDefaultCompileItems></PropertyGroup><ItemGroup><Compile Include=\"*.cs\" /></ItemGroup></Project>");
+    File.WriteAllText(Path.Combine(folder, "A.cs"), "class A {}");
+    File.WriteAllText(Path.Combine(folder, "B.cs"), "class B {}");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    IEnumerable<JetBrains.ProjectModel.IProjectFile> Files() => JetBrains.ProjectModel.ProjectItemsEx.GetAllProjectFiles(solution.GetAllProjects().Single(), f => f.Name.EndsWith(".cs"));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => Files().Count() < 2, TimeSpan.FromSeconds(30));
+    var scope = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(Files().Single(f => f.Name == "A.cs"));
+    var model = ideSolution.GetStaticAnalysisModel();
+    var progress = new List<InspectProgress>();
+    scheduler.Queue(() =>
+    {
+      model.ConsumeInspectProgress.Advise(definition.Lifetime, p => { lock (progress) progress.Add(p); });
+      ((ISignal<ScopeAnnouncement>)model.AnnounceScope).Fire(new ScopeAnnouncement(new[] { scope }, 1));
+    });
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !scheduler.OnIde(() => model.IsScopeApplied.Value), TimeSpan.FromSeconds(30));
+    scheduler.Queue(() => ((ISignal<string>)model.RunLocalInspections).Fire(null));
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => { lock (progress) return !progress.Any(p => p.Total > 0 && p.Current == p.Total); }, TimeSpan.FromSeconds(30));
+    lock (progress) Assert.Equal(new[] { "1 A.cs" }, progress.Where(p => p.FileName.EndsWith(".cs")).Select(p => $"{p.Total} {p.FileName}").Distinct());
+  }
 }

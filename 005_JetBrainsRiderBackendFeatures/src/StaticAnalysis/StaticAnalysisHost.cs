@@ -71,8 +71,7 @@ public class StaticAnalysisHost
     var writeLockAssertLifeTime = Lifetime.Define(lifetime);
 
     // Accumulates the announced scope in chunks; it is filled and cleared only on the shell lock
-    // thread or in the reset handler, and its content is passed to the runs but not otherwise read
-    // here.
+    // thread or in the reset handler, and the runs collect their files from it.
     var scopeDef = new List<int>();
 
     model.ConfigureInspections.Advise(lifetime, configurations =>
@@ -222,7 +221,10 @@ public class StaticAnalysisHost
         if (!wait)
           myLogger.Error("AsyncInspectionRun: awaiter");
       }
-      var files = CollectFilesInProject(myProjectModelViewHost.GetCurrentSolution());
+      // The announced scope's items of the project view, or the whole solution where none was announced.
+      var files = scopeDef.Count == 0
+        ? CollectFilesInProject(myProjectModelViewHost.GetCurrentSolution())
+        : scopeDef.SelectMany(myProjectModelViewHost.GetItemsById).SelectMany(CollectFilesInProject).Distinct().ToArray();
       // Starts true so that a failed or thrown run clears IsReady instead of retrying forever.
       var restart = true;
       try
@@ -351,14 +353,14 @@ public class StaticAnalysisHost
     nestedStore.CommitTransaction();
   }
 
-  private IProjectFile[] CollectFilesInProject(ISolution solution)
+  private IProjectFile[] CollectFilesInProject(IProjectModelElement element)
   {
     // Files the daemon excludes are left out of both scopes.
-    var collector = new CollectFilesVisitor(DaemonExcludedFilesManager.GetInstance(solution), false);
+    var collector = new CollectFilesVisitor(DaemonExcludedFilesManager.GetInstance(element.GetSolution()), false);
 
     using (ReadLockCookie.Create())
     {
-      solution.Accept(collector);
+      element.Accept(collector);
     }
 
     return collector.Files.ToArray();
