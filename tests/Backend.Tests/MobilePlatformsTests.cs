@@ -245,6 +245,30 @@ public class MobilePlatformsTests
     Assert.Equal("iPhone Developer: Someone", scheduler.OnIde(() => identity.Value.Value).Id);
   }
 
+  // A project's properties: a watchOS project gets the tab of its own platform, titled WatchOS.
+  [Fact]
+  public void TitlesTheAppleTabOfAWatchOsProject()
+  {
+    var folder = Directory.CreateTempSubdirectory("solution").FullName;
+    File.WriteAllText(Path.Combine(folder, "Watch.csproj"),
+      "<Project><PropertyGroup><TargetFrameworkIdentifier>Xamarin.WatchOS</TargetFrameworkIdentifier><TargetFrameworkVersion>v1.0</TargetFrameworkVersion></PropertyGroup></Project>");
+    using var definition = Lifetime.Define();
+    var (ideSolution, scheduler, solution) = ProjectModelJobsTests.OpenWithIde(definition.Lifetime, folder);
+    var projectId = solution.GetComponent<JetBrains.RdBackend.Common.Features.ProjectModel.View.ProjectModelViewHost>().GetIdByItem(solution.GetAllProjects().Single());
+    var model = ideSolution.GetEditProjectPropertiesModel();
+
+    var sessionId = ProjectTemplatesTests.Call(scheduler, model.Open, projectId);
+    System.Collections.Generic.List<string> titles = null;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() =>
+    {
+      scheduler.Queue(() => titles ??= model.Sessions.TryGetValue(sessionId, out var session) && session.TabGroups.FirstOrDefault() is { Tabs.Count: > 1 } group
+        ? group.Tabs.Select(tab => tab.Title).ToList() : null);
+      return titles == null;
+    }, System.TimeSpan.FromSeconds(30));
+    Assert.Contains("WatchOS", titles);
+    Assert.DoesNotContain("Mac", titles);
+  }
+
   // A Windows Store app project for x64 is listed as runnable under the UWP deployment's kind, run by
   // the WinRT launcher that the application's packages ship for that processor.
   [Fact]

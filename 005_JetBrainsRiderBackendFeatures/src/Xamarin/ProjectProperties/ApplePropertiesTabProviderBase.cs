@@ -110,9 +110,7 @@ namespace JetBrains.Rider.Backend.Features.Xamarin.ProjectProperties
     public string GetTabTitle(IProject project)
     {
       if (project.IsXamarinIOS()) return "iOS";
-      // IsXamarinMacios is checked before the watchOS and tvOS tests, so a project matching it
-      // gets the "Mac" title even if it also matches a later test.
-      if (project.IsXamarinMacios()) return "Mac";
+      if (project.IsXamarinMac()) return "Mac";
       if (project.IsXamarinWatchOS()) return "WatchOS";
       if (project.IsXamarinTVOS()) return "tvOS";
       // Only reached for a project none of the four checks recognise; callers should only ask for
