@@ -47,6 +47,36 @@ public class DebuggerTests
     Assert.Equal(LoadSymbolsFailureReason.AssemblyNotFound, ((LoadSymbolsFailure)unknown).Reason);
   }
 
+  // Two debugger sessions, one after the other, load the same assembly file: the file is in the
+  // project model since the first, and the assembly's location is found by its name again while the
+  // second session runs (the backend composed in this process, waiting for workers).
+  [Fact]
+  public void ALaterSessionFindsTheLocationOfAnAssemblyThatAnEarlierOneLoaded()
+  {
+    var assembly = typeof(DebuggerTests).Assembly;
+    var port = FreePort();
+    using var definition = Lifetime.Define();
+    var (container, _) = Program.ComposeShell(definition.Lifetime, new[] { "/Port=1", "/DebuggerWorkerPort=" + port });
+    var solution = container.GetComponent<JetBrains.ProjectModel.SolutionsManager>().OpenSolution(
+      JetBrains.Util.VirtualFileSystemPath.Parse(Directory.CreateTempSubdirectory("solution").FullName, JetBrains.Util.InteractionContext.Local));
+    var manager = solution.GetComponent<JetBrains.Rider.Backend.Features.Debugger.RiderDebuggedProcessInfoManager>();
+    var found = new System.Collections.Generic.List<JetBrains.Util.FileSystemPath>();
+    for (var session = 0; session < 2; session++)
+    {
+      var worker = Lifetime.Define(definition.Lifetime);
+      var scheduler = SingleThreadScheduler.RunOnSeparateThread(worker.Lifetime, "Test worker");
+      var protocol = new Protocol("Test worker", new Serializers(), new Identities(IdKind.Client), scheduler,
+        new SocketWire.Client(worker.Lifetime, scheduler, port, "Test worker"), worker.Lifetime);
+      var model = new DebuggerWorkerToHostModel(worker.Lifetime, protocol);
+      scheduler.Queue(() => model.Modules["Backend.Tests"] = new ModuleInfo(assembly.FullName!, assembly.Location, assembly.ManifestModule.ModuleVersionId));
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => manager.TryGetAssemblyLocation("Backend.Tests") == null, TimeSpan.FromSeconds(30));
+      found.Add(manager.TryGetAssemblyLocation("Backend.Tests"));
+      worker.Terminate();
+      JetBrains.Threading.JetDispatcher.RunOrSleep(() => manager.TryGetAssemblyLocation("Backend.Tests") != null, TimeSpan.FromSeconds(30));
+    }
+    Assert.All(found, location => Assert.Equal(assembly.Location, location?.FullPath));
+  }
+
   // A module's symbols name a source file by URL (source link): the worker asks the backend for it,
   // which fetches it to a local file when its checksum is the symbols' one, and refuses it otherwise.
   // The server asks for credentials, which the backend asks of the IDE's password safe.

@@ -160,8 +160,17 @@ namespace JetBrains.Rider.Backend.Features.Debugger
           continue;
         }
 
-        // Already loaded paths are skipped before the name map is updated, so a second session
-        // that loads the same file never records it for lookup.
+        lock (myActiveSessionAssemblies)
+        {
+          var sessionAssemblies = myActiveSessionAssemblies.GetValueSafe(sessionId);
+          // The session may have ended between the enqueue and this pass, so the entry can be
+          // missing.
+          if (sessionAssemblies != null)
+            sessionAssemblies[assemblyNameInfo] = location;
+        }
+
+        // Every session records the name for lookup, but a file is added to the project model only
+        // by the first session that loads it.
         if (myLoadedAssemblyCookies.ContainsKey(location))
         {
           myLogger.Verbose("Assembly {0} skipped because the location already loaded into Project Model (location {1})", assemblyNameInfo,
@@ -172,14 +181,6 @@ namespace JetBrains.Rider.Backend.Features.Debugger
 
         myLogger.Verbose("Assembly {0}:{1} loaded in session {2}", assemblyNameInfo, location, sessionId);
         paths.Add(location);
-        lock (myActiveSessionAssemblies)
-        {
-          var sessionAssemblies = myActiveSessionAssemblies.GetValueSafe(sessionId);
-          // The session may have ended between the enqueue and this pass, so the entry can be
-          // missing.
-          if (sessionAssemblies != null)
-            sessionAssemblies[assemblyNameInfo] = location;
-        }
       }
 
       if (paths.IsEmpty())
