@@ -112,6 +112,32 @@ public class ShellDiagnosticsTests
     Assert.Contains(lines, line => line.StartsWith("FUS Backend: ") && line.Contains("[\"rider.project.templates\", v1]: \"expanded\" {\"id\":\"third.party\""));
   }
 
+  // The code model's caches get busy while they index and idle again: the time they were busy, a
+  // second or more, reaches the IDE's usage statistics as the solution's cache processing.
+  [Fact]
+  public void ReportsTheTimeTheCachesWereBusyToTheIdesUsageStatistics()
+  {
+    using var definition = Lifetime.Define();
+    var lifetime = definition.Lifetime;
+    var scheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test IDE");
+    var wire = new SocketWire.Server(lifetime, scheduler, null, "Test IDE");
+    var protocol = new Protocol("Test IDE", new Serializers(), new Identities(IdKind.Client), scheduler, wire, lifetime);
+    var activities = new System.Collections.Concurrent.ConcurrentQueue<FusSolutionActivity>();
+    new SolutionModel(lifetime, protocol).Solutions.View(lifetime, (solutionLifetime, _, ideSolution) =>
+      ((ISource<FusSolutionActivity>)typeof(FusModel).GetField("_TrackSolutionActivity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+        .GetValue(ideSolution.GetFusModel())).Advise(solutionLifetime, activities.Enqueue));
+    var (_, _, solution) = BackendTests.OpenInProcess(lifetime, Directory.CreateTempSubdirectory("solution").FullName, wire.Port);
+    var caches = solution.GetComponent<JetBrains.MelbeTra.Psi.Caches.PsiCachesState>();
+
+    caches.IsIdle.Value = false;
+    Thread.Sleep(1100);
+    caches.IsIdle.Value = true;
+    JetBrains.Threading.JetDispatcher.RunOrSleep(() => !activities.Any(a => a.Id == "R#.Cache.Processing"), TimeSpan.FromSeconds(30));
+
+    var activity = Assert.Single(activities, a => a.Id == "R#.Cache.Processing");
+    Assert.InRange(activity.FinishTime - activity.StartTime, 1000, 60_000);
+  }
+
   // The IDE measures the backend's typing: stopped, the measurement sends the figures of the typing
   // handlers' watchdog to the IDE's log of the measurement.
   [Fact]

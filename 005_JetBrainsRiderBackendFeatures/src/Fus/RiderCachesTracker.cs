@@ -28,11 +28,11 @@ namespace JetBrains.Rider.Backend.Features.Fus
       if (!args.HasOld || !args.HasNew)
         return;
 
-      if (!args.Old && args.New)
+      if (args.Old && !args.New)
         myCachesActivity = myFusHost.StartSolutionActivity("Cache.Processing");
 
       // Busy periods shorter than one second are not reported.
-      if (args.Old && !args.New)
+      if (!args.Old && args.New)
         myCachesActivity?.FinishWhen(TimeSpan.FromSeconds(1));
     }
   }
