@@ -77,11 +77,10 @@ public class SafeRenameHost : IStartupActivity
         return Fail(RdRenameErrorKind.FileNotFound, "Cannot parse file: " + parameters.FilePath);
 
       element = McpHostUtil.ResolveSymbol(file, parameters.SymbolName);
-      // An unresolved, invalid or non-renamable symbol all report FileNotFound, so the caller
-      // cannot tell them apart.
-      if (element == null || !element.IsValid() ||
-          RenameRefactoringService.Instance.CheckRenameAvailability(element) != RenameAvailabilityCheckResult.CanBeRenamed)
-        return Fail(RdRenameErrorKind.FileNotFound);
+      if (element == null || !element.IsValid())
+        return Fail(RdRenameErrorKind.SymbolNotFound);
+      if (RenameRefactoringService.Instance.CheckRenameAvailability(element) != RenameAvailabilityCheckResult.CanBeRenamed)
+        return Fail(RdRenameErrorKind.NotRenamable);
 
       newName = NormalizeNewName(element, parameters.NewName);
       if (newName == null)

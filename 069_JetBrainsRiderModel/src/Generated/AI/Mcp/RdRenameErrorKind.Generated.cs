@@ -27,6 +27,8 @@ namespace JetBrains.Rider.Model
 		FileNotFound,
 		Unchanged,
 		Stale,
-		Engine
+		Engine,
+		SymbolNotFound,
+		NotRenamable
 	}
 }
