@@ -26,12 +26,12 @@ public static class ModelTechnologyUtils
   };
 
   /// <summary>
-  /// Game engine details keep their build-from-source flag and are given TechnologyType.Blazor. All
-  /// other details map their type through ToModelType.
+  /// Game engine details keep their build-from-source flag. All details map their type through
+  /// ToModelType.
   /// </summary>
   public static List<TechnologyData> ToModelTechnologiesData(IEnumerable<TechnologyDetails> details) => details
     .Select(x =>
-      x is GameEngineDetails gameEngine ? new GameEngineData(gameEngine.IsBuiltFromSource, gameEngine.Name, gameEngine.Version, TechnologyType.Blazor) :
+      x is GameEngineDetails gameEngine ? new GameEngineData(gameEngine.IsBuiltFromSource, gameEngine.Name, gameEngine.Version, ToModelType(gameEngine.Type)) :
       new TechnologyData(x.Name, x.Version, ToModelType(x.Type))).ToList();
 
   /// <summary>
