@@ -18,7 +18,7 @@ namespace JetBrains.Rider.Backend.Features.OverridenFeatureSettings
 
     public override IntellisenseEnabledType GetIntellisenseEnabledType(IContextBoundSettingsStore boundStore)
     {
-      return IntellisenseEnabledType.DISABLED_FOR_BACKGROUND;
+      return IntellisenseEnabledType.Enabled;
     }
   }
 }
