@@ -98,7 +98,7 @@ public class PSModelVisualStudioInitializer : IPSModelInitializer
     // Misc
     model.ShowPMC.Advise(connectionLifetime, () =>
     {
-      SolutionRdFrontendBackendModelEx.GetRdFrontendBackendModel(mySolution.GetProtocolSolution());
+      SolutionRdFrontendBackendModelEx.GetRdFrontendBackendModel(mySolution.GetProtocolSolution()).ShowPMC();
     });
 
     model.IsCPSProject.SetSync(args => { return vsProjectCompatibilityService.IsCPSProject(GetProjectById(args)); });

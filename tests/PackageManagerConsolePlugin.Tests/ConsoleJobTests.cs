@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using JetBrains.Collections.Viewable;
 using JetBrains.Core;
@@ -35,6 +36,7 @@ public sealed class ConsoleJobTests : IClassFixture<ConsoleJobTests.Console>
     private readonly System.Management.Automation.PowerShell myPowerShell;
 
     public readonly string Folder = Solution.Create("Demo.Lib", "1.0.0", "2.0.0");
+    public readonly RdFrontendBackendModel Frontend;
 
     public Console()
     {
@@ -50,6 +52,7 @@ public sealed class ConsoleJobTests : IClassFixture<ConsoleJobTests.Console>
       lifetime.OnTermination(() => shellModel.ShutdownRequest.Value = true);
 
       Eventually(() => model != null, "the backend opened no solution");
+      Frontend = model;
       var start = (IRdCall<Unit, PSConnectionInfo>)model.StartPsModuleBackendServer;
       PSConnectionInfo connection = null;
       // The call fails while the plug-in has not set its handler yet.
@@ -139,5 +142,19 @@ public sealed class ConsoleJobTests : IClassFixture<ConsoleJobTests.Console>
 
     Assert.Empty(myConsole.Run($"Install-Package '{file}' -ProjectName Beta").errors);
     Assert.Equal(new[] { "Demo.Lib|2.0.0" }, myConsole.Run("Get-Package -ProjectName Beta | ForEach-Object { $_.Id + '|' + ($_.Versions -join ',') }").output);
+  }
+
+  // The console asks to be shown: the plug-in hands the request on to the IDE's frontend.
+  [Fact]
+  public void HandsTheConsolesShowRequestOnToTheFrontend()
+  {
+    var shown = false;
+    var signal = (RdSignal<Unit>)typeof(RdFrontendBackendModel).GetField("_ShowPMC", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(myConsole.Frontend)!;
+    using var lifetime = new LifetimeDefinition();
+    signal.Advise(lifetime.Lifetime, _ => shown = true);
+
+    PsModuleExecutionContext.BackendModel.ShowPMC();
+
+    Assert.True(SpinWait.SpinUntil(() => shown, TimeSpan.FromMinutes(1)), "the frontend was not asked to show the console");
   }
 }
