@@ -1,3 +1,4 @@
+extern alias worker;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -10,7 +11,8 @@ using JetBrains.Lifetimes;
 using JetBrains.Rd;
 using JetBrains.Rd.Impl;
 using JetBrains.Rider.Model;
-using JetBrains.Rider.Sqlproj.Worker.Frontend.Generated;
+using worker::JetBrains.Rider.Sqlproj.Worker.Backend.Generated;
+using worker::JetBrains.Rider.Sqlproj.Worker.Frontend.Generated;
 using Xunit;
 
 // The test plays the IDE's frontend: it listens for the backend, which its host starts with a
@@ -43,6 +45,47 @@ public sealed class WorkerJobTests : IDisposable
   public void HandsTheSolutionsSqlProjectToTheWorker()
   {
     var lifetime = myLifetime.Lifetime;
+    var (model, scheduler, folder) = StartBackend(lifetime);
+
+    var (frontend, backendPort) = StartWorker(lifetime);
+    var connection = new RdSqlProjWorkerConnection(backendPort);
+    scheduler.Queue(() => ((IViewableProperty<RdSqlProjWorkerConnection>)model.WorkerConnection).Value = connection);
+    Eventually(() => connection.ConnectionEstablished.HasValue && connection.ConnectionEstablished.Value, "the backend did not connect to the worker");
+
+    Eventually(() => frontend.Projects.ToList().Any(p => p.ProjectFilePath == Path.Combine(folder, "Sample.sqlproj")), "the worker has not the project");
+    Eventually(() => frontend.Problems.ToList().Any(p => p.Text.Contains("[dbo].[ListInvoices]") && p.Text.Contains("[dbo].[Invoices]")),
+      "the worker reported no problem of the project's procedure");
+  }
+
+  // The test plays the worker too: a build of a project that the solution does not hold ends as
+  // failed, and the worker does not wait for it.
+  [Fact]
+  public void FailsTheBuildOfAProjectThatIsNotLoaded()
+  {
+    var lifetime = myLifetime.Lifetime;
+    var (model, scheduler, _) = StartBackend(lifetime);
+    var workerScheduler = SingleThreadScheduler.RunOnSeparateThread(lifetime, "Test worker");
+    var wire = new SocketWire.Server(lifetime, workerScheduler, null, "Test worker");
+    var protocol = new Protocol("Test worker", new Serializers(), new Identities(IdKind.Server), workerScheduler, wire, lifetime);
+    SqlProjWorkerToBackendModel backend = null;
+    workerScheduler.Queue(() => backend = new SqlProjWorkerToBackendModel(lifetime, protocol));
+    var connection = new RdSqlProjWorkerConnection(wire.Port);
+    scheduler.Queue(() => ((IViewableProperty<RdSqlProjWorkerConnection>)model.WorkerConnection).Value = connection);
+    Eventually(() => connection.ConnectionEstablished.HasValue && connection.ConnectionEstablished.Value, "the backend did not connect to the worker");
+
+    RdBuildStatus? status = null;
+    workerScheduler.Queue(() =>
+    {
+      var session = new RdBuildProjectsSession([Guid.NewGuid()]);
+      session.Completed.Advise(lifetime, result => status = result);
+      backend.BuildProjectsSessions.Add(session);
+    });
+    Eventually(() => status == RdBuildStatus.Failed, "the build was not completed as failed");
+  }
+
+  /// <summary>Starts the backend on a copy of the sample, as the IDE does; returns its model, the test IDE's scheduler and the solution folder.</summary>
+  private (IdeaToRiderModel, IScheduler, string) StartBackend(Lifetime lifetime)
+  {
     var sample = Path.Combine(AppContext.BaseDirectory, "Sample");
     var folder = Directory.CreateTempSubdirectory("sqlproj-solution-").FullName;
     foreach (var file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
@@ -63,14 +106,7 @@ public sealed class WorkerJobTests : IDisposable
     lifetime.OnTermination(() => shellModel.ShutdownRequest.Value = true);
 
     Eventually(() => model != null && model.StartWorker.Value, "the backend did not ask for the worker");
-    var (frontend, backendPort) = StartWorker(lifetime);
-    var connection = new RdSqlProjWorkerConnection(backendPort);
-    scheduler.Queue(() => ((IViewableProperty<RdSqlProjWorkerConnection>)model.WorkerConnection).Value = connection);
-    Eventually(() => connection.ConnectionEstablished.HasValue && connection.ConnectionEstablished.Value, "the backend did not connect to the worker");
-
-    Eventually(() => frontend.Projects.ToList().Any(p => p.ProjectFilePath == Path.Combine(folder, "Sample.sqlproj")), "the worker has not the project");
-    Eventually(() => frontend.Problems.ToList().Any(p => p.Text.Contains("[dbo].[ListInvoices]") && p.Text.Contains("[dbo].[Invoices]")),
-      "the worker reported no problem of the project's procedure");
+    return (model, scheduler, folder);
   }
 
   /// <summary>Starts the worker as the IDE's frontend does; returns the frontend's model and the port the worker opened for the backend.</summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using JetBrains.Application;
 using JetBrains.Application.changes;
 using JetBrains.Application.Components;
@@ -95,8 +96,8 @@ internal class SqlProjectWorker
         void StartBuild()
         {
             var container = mySolution.ProjectsHostContainer().GetComponent<ISolutionStructureContainer>();
-            // First() throws when a requested project id is not loaded. That exception surfaces in
-            // the background task, and the session is never completed.
+            // First() throws when a requested project id is not loaded. That exception faults the
+            // background task, and the session is then completed as failed (below).
             var projects = rdSession.ProjectIds.Select(x => container.GetProjectsByGuid(x).First());
 
             var buildRequest = new SolutionBuilderRequest
@@ -129,7 +130,9 @@ internal class SqlProjectWorker
 
         
         // Starts the build from a background read-lock task so the caller's thread is not blocked.
-        ShellLifetimes.StartBackgroundRead(buildRequestLifetime, StartBuild).NoAwait();
+        ShellLifetimes.StartBackgroundRead(buildRequestLifetime, StartBuild).ContinueWith(
+            _ => rdSession.GetProtoOrThrow().Scheduler.InvokeOrQueue(() => rdSession.Completed(RdBuildStatus.Failed)),
+            TaskContinuationOptions.OnlyOnFaulted).NoAwait();
     }
 
     /// <summary>
