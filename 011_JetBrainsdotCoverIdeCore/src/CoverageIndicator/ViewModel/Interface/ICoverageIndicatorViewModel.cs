@@ -12,7 +12,10 @@ namespace JetBrains.dotCover.Ide.Core.CoverageIndicator.ViewModel.Interface
   {
     Normal,
     Success,
-    Failed
+    Failed,
+    InProgressNormal,
+    InProgressSuccess,
+    InProgressFailed
   }
 
   /// <summary>
